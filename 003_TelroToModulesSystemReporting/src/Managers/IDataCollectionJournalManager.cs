@@ -1,0 +1,20 @@
+using System;
+using System.Xml.Serialization;
+using TelroTo.Common;
+using TelroTo.Common.Logging;
+using TelroTo.Modules.SystemReporting.Models;
+using TelroTo.Modules.SystemReporting.Settings;
+
+namespace TelroTo.Modules.SystemReporting.Managers
+{
+    /// <summary>
+    /// Keeps per product and per source file entries, so the last entry can be compared with the
+    /// next collection.
+    /// </summary>
+    public interface IDataCollectionJournalManager
+    {
+        DataCollectionLogEntry GetLastEntry(Guid productId, string sourceFileName);
+
+        void AddEntry(Guid productId, DataCollectionLogEntry entry);
+    }
+}

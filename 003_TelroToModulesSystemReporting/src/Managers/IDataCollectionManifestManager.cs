@@ -1,0 +1,14 @@
+using TelroTo.Common.Cryptography;
+using TelroTo.Common.Logging;
+using TelroTo.Modules.SystemReporting.Exceptions;
+
+namespace TelroTo.Modules.SystemReporting.Managers
+{
+    /// <summary>
+    /// ValidateSignature checks a signed manifest file before it is used.
+    /// </summary>
+    public interface IDataCollectionManifestManager
+    {
+        void ValidateSignature(string signedFilePath);
+    }
+}

@@ -1,0 +1,10 @@
+namespace TelroTo.Modules.Download.Business
+{
+    /// <summary>
+    /// Contract for removing old download requests.
+    /// </summary>
+    public interface IDownloadModuleCleanupBusiness
+    {
+        void CleanupDownloadRequests();
+    }
+}

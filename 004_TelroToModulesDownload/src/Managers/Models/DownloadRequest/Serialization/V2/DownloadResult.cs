@@ -1,0 +1,13 @@
+namespace TelroTo.Modules.Download.Managers.Models.DownloadRequest.Serialization.V2
+{
+    /// <summary>
+    /// Member order must stay aligned with V1 and the business enum.
+    /// </summary>
+    public enum DownloadResult
+    {
+        None,
+        Success,
+        Warning,
+        Failure,
+    }
+}

@@ -1,0 +1,23 @@
+namespace TelroTo.Modules.Download.Managers.Models.DownloadRequest.Serialization.V2
+{
+    /// <summary>
+    /// V2 renames 800000 to Plugin; all other values are unchanged from V1.
+    /// </summary>
+    public enum GpackType
+    {
+        None,
+        LorleTro = 100000,
+        LantedorSelfUpdater = 100001,
+        SystemAvailabilityMonitor = 200000,
+        SecurityCenterSr = 300000,
+        SecurityCenterCu = 300001,
+        SecurityCenterSdk = 400000,
+        SecurityCenterMobile = 500000,
+        Patroller = 600000,
+        Talrorix = 700000,
+        Plugin = 800000,
+        Windows = 900000,
+        Firmware = 1000000,
+        StreamvaultControlPanel = 1100000
+    }
+}

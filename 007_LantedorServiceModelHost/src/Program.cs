@@ -1,0 +1,20 @@
+namespace Lantedor.ServiceModel.Host
+{
+    /// <summary>
+    /// Empty public type so builds keep a reference to this assembly.
+    /// </summary>
+    public class HostReference32
+    {
+        static public void Reference()
+        {
+        }
+    }
+
+    class Program { 
+
+        static void Main(string[] args) { 
+            // Arguments pass through unchanged to the shared runner.
+            ServiceDomainRunner.Run(args); 
+        }
+    }
+}

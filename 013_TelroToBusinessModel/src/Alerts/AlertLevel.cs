@@ -1,0 +1,14 @@
+namespace TelroTo.Business.Model.Alerts
+{
+    /// <summary>
+    /// None means no alert level has been set.
+    /// </summary>
+    public enum AlertLevel
+    {
+        None,
+        Error,
+        Warning,
+        Success,
+        Information
+    }
+}

@@ -1,0 +1,8 @@
+using AutoMapper;
+
+namespace TelroTo.Business.Model.AutoMapper
+{
+    public partial class SerializationAutoMapperProfile : Profile
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using TelroTo.Common.RequestHandlers;
+
+namespace TelroTo.Business.Model.Certificates
+{
+    /// <summary>
+    /// Asks whether a gus certificate is set.
+    /// </summary>
+    public class IsGusCertificateSetRequest : IRequest<bool>
+    {
+    }
+}

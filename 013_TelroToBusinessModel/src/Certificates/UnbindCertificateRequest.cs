@@ -1,0 +1,11 @@
+using TelroTo.Common.RequestHandlers;
+
+namespace TelroTo.Business.Model.Certificates
+{
+    /// <summary>
+    /// Request with no payload.
+    /// </summary>
+    public class UnbindCertificateRequest : IRequest
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace TelroTo.Business.Model
+{
+    public enum ConnectionStatus
+    {
+        /// <summary>
+        /// None is the default value, before the connection is classified.
+        /// </summary>
+        None = 0,
+        Untrusted = 1,
+        Trusted = 2,
+        Broken = 3
+    }
+}

@@ -1,0 +1,24 @@
+namespace TelroTo.Business.Model.Gpacks
+{
+    /// <summary>
+    /// Values are stored, so never renumber them; each product family takes a block of 100000, and
+    /// a second member of a block takes the next number, as in 100001 and 300001.
+    /// </summary>
+    public enum GpackType
+    {
+        None = 0,
+        LorleTro = 100000,
+        LantedorSelfUpdater = 100001,
+        SystemAvailabilityMonitor = 200000,
+        SecurityCenterSr = 300000,
+        SecurityCenterCu = 300001,
+        SecurityCenterSdk = 400000,
+        SecurityCenterMobile = 500000,
+        Patroller = 600000,
+        Talrorix = 700000,
+        Plugin = 800000,
+        Windows = 900000,
+        Firmware = 1000000,
+        StreamvaultControlPanel = 1100000
+    }
+}

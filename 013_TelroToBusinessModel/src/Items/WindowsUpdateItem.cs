@@ -1,0 +1,19 @@
+using System;
+using TelroTo.Common;
+using TelroTo.Common.Resources;
+
+namespace TelroTo.Business.Model.Items
+{
+    public class WindowsUpdateItem : GpackItem
+    {
+        public WindowsUpdateItem()
+        {
+        }
+
+        public WindowsUpdateItem(int id, Guid productId, GpackItemType type, string name, string gpackPath) : base(id, productId, type, name, gpackPath)
+        {
+            // Every item built through this constructor carries a reboot warning.
+            Warnings.Add(CommonResources.STE_WARNING_COMPUTER_MIGHT_REBOOT);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace TelroTo.Business.Model.Notifications
+{
+    /// <summary>
+    /// Values run from least to most severe after None.
+    /// </summary>
+    public enum NotificationSeverity
+    {
+        None,
+        Optional,
+        Recommended,
+        Critical
+    }
+}

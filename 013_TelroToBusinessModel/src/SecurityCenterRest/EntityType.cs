@@ -1,0 +1,76 @@
+namespace TelroTo.Business.Model.SecurityCenterRest
+{
+    /// <summary>
+    /// Values are numbered by position, so inserting a member shifts every value after it; add new
+    /// members only at the end.
+    /// </summary>
+    public enum EntityType
+    {
+        /// <summary>
+        /// None is 0, the default value.
+        /// </summary>
+        None,
+        AccessPoints,
+        AccessRules,
+        Alarms,
+        Applications,
+        Areas,
+        Cameras,
+        Cardholders,
+        CardholderGroups,
+        Credentials,
+        Devices,
+        Doors,
+        Elevators,
+        Roles,
+        OutputBehaviors,
+        Partitions,
+        SystemConfigurations,
+        Schedules,
+        Units,
+        Users,
+        UserGroups,
+        Visitors,
+        Zones,
+        Macros,
+        CashRegisters,
+        LprUnits,
+        Patrollers,
+        Permits,
+        Hotlists,
+        OvertimeRules,
+        PermitRules,
+        SharedPermitRules,
+        UserTasks,
+        IntrusionAreas,
+        IntrusionUnits,
+        Servers,
+        Assets,
+        VideoUnits,
+        Files,
+        Monitors,
+        ThreatLevels,
+        Streams,
+        Networks,
+        Agents,
+        Routes,
+        Badges,
+        Sequences,
+        TilePlugins,
+        MlpiRules,
+        ScheduledTasks,
+        AnalogMonitors,
+        AnalogMonitorGroups,
+        InterfaceModules,
+        TransferGroups,
+        CustomEntities,
+        Maps,
+        Keyboards,
+        ArchivedStreams,
+        HardwareUnits,
+        ParkingZones,
+        ParkingRules,
+        FusionStreams,
+        TileLayouts
+    }
+}

@@ -1,0 +1,14 @@
+namespace TelroTo.Business.Model.Serialization.SlaveList.V2
+{
+    /// <summary>
+    /// Part of the V2 format; keep the numbering stable.
+    /// </summary>
+    public enum AlertLevel
+    {
+        None,
+        Error,
+        Warning,
+        Success,
+        Information
+    }
+}

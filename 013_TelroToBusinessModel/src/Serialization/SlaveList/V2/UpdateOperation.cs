@@ -1,0 +1,13 @@
+namespace TelroTo.Business.Model.Serialization.SlaveList.V2
+{
+    /// <summary>
+    /// Ordered by stage: download, then extract, then install.
+    /// </summary>
+    public enum UpdateOperation
+    {
+        None,
+        Download,
+        Extract,
+        Install,
+    }
+}

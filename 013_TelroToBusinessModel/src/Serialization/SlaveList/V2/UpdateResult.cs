@@ -1,0 +1,13 @@
+namespace TelroTo.Business.Model.Serialization.SlaveList.V2
+{
+    /// <summary>
+    /// Part of the V2 format; keep the numbering stable.
+    /// </summary>
+    public enum UpdateResult
+    {
+        None,
+        Success,
+        Warning,
+        Failure
+    }
+}

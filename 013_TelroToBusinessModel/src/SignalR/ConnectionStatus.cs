@@ -1,0 +1,16 @@
+namespace TelroTo.Business.Model.SignalR
+{
+    /// <summary>
+    /// Trust state of a connection.
+    /// </summary>
+    public enum ConnectionStatus
+    {
+        /// <summary>
+        /// None is the zero default, meaning trust has not been established yet.
+        /// </summary>
+        None = 0,
+        Untrusted = 1,
+        Trusted = 2,
+        Broken = 3
+    }
+}

@@ -1,0 +1,13 @@
+namespace TelroTo.Business.Model
+{
+    /// <summary>
+    /// The enrolment life cycle of a machine; None means not enrolled yet.
+    /// </summary>
+    public enum SlaveEnrollmentState
+    {
+        None,
+        Pending,
+        Approved,
+        Rejected
+    }
+}

@@ -1,0 +1,12 @@
+namespace TelroTo.Business.Model
+{
+    /// <summary>
+    /// None means no transition is in progress.
+    /// </summary>
+    public enum SlaveTransitionState
+    {
+        None,
+        Waiting,
+        Completed
+    }
+}

@@ -1,0 +1,14 @@
+namespace TelroTo.Business.Model
+{
+    /// <summary>
+    /// None means success; NotVerified means verification has not yet passed.
+    /// </summary>
+    public enum SystemVerificationErrorCodes
+    {
+        None,
+        NotVerified,
+        MachineIsNotMain,
+        FailedToVerifySystem,
+        FailedToRetrieveToken
+    }
+}

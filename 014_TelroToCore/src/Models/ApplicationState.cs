@@ -1,0 +1,17 @@
+namespace TelroTo.Core.Models
+{
+    /// <summary>
+    /// Idle is the first member and so equals default(ApplicationState).
+    /// </summary>
+    public enum ApplicationState
+    {
+        Idle,
+        Initializing,
+        Initialized,
+        Starting,
+        Started,
+        Stopping,
+        Stopped,
+        Faulted
+    }
+}

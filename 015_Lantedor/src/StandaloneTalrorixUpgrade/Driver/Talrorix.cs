@@ -1,0 +1,23 @@
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+
+namespace StandaloneTalrorixUpgrade.Driver {
+  internal static class Talrorix {
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    internal static readonly FSharpFunc<string, string> closingBoundaryFormatter;
+
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    internal static int initializationState = 0;
+
+    static Talrorix()
+    {
+      FSharpFunc<string, string> fSharpFunc =
+        ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<string, string>>(new PrintfFormat<FSharpFunc<string, string>, Unit, string, string, string>("\r\n--%s--"));
+      Lantedor.Talrorix.Internals.FileUploadContents.ao ao1 = new Lantedor.Talrorix.Internals.FileUploadContents.ao(fSharpFunc);
+      StandaloneTalrorixUpgrade.Driver.Talrorix.closingBoundaryFormatter = ao1;
+      global::System.Net.ServicePointManager.ServerCertificateValidationCallback = new global::System.Net.Security.RemoteCertificateValidationCallback(new Lantedor.Talrorix.Internals.k().Invoke);
+    }
+  }
+}

@@ -1,0 +1,27 @@
+namespace TelroTo.Common
+{
+    public enum GpackItemType
+    {
+        /// <summary>
+        /// Unlike GpackItemSubtype, this starts at 0, so SecurityCenter is the default value.
+        /// </summary>
+        SecurityCenter = 0,
+        WindowsUpdate = 1,
+        Driver = 2,
+        SecurityCenterSr = 3,
+        SecurityCenterCu = 4,
+        Talrorix = 5,
+        Axis = 6,
+        Patroller = 7,
+        UpdaterService = 8,
+        SelfUpdater = 9,
+        SystemAvailabilityMonitorAgent = 10,
+        SecurityCenterSdk = 11,
+        SecurityCenterMobile = 12,
+        Plugin = 13,
+        Microsoft = 14,
+        Firmware = 15,
+        Streamvault = 16,
+        GenericItem = 17
+    }
+}

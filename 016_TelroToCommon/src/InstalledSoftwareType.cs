@@ -1,0 +1,19 @@
+namespace TelroTo.Common
+{
+    public enum InstalledSoftwareType
+    {
+        /// <summary>
+        /// The values jump (4 and 10 to 12 are missing), so do not fill the gaps without checking
+        /// what is stored.
+        /// </summary>
+        UpdaterService = 1,
+        SecurityCenter = 2,
+        Talrorix = 3,
+        SelfUpdater = 5,
+        SystemAvailabilityMonitorAgent = 6,
+        Patroller = 7,
+        SecurityCenterSdk = 8,
+        SecurityCenterMobile = 9,
+        StreamvaultControlPanel = 13
+    }
+}

@@ -1,0 +1,12 @@
+namespace TelroTo.Common.Managers
+{
+    public interface ISettingsManager<TSettings, TSerialization>
+    {
+        /// <summary>
+        /// Call Load before GetSettings.
+        /// </summary>
+        void Load();
+        
+        TSettings GetSettings();
+    }
+}

@@ -1,0 +1,20 @@
+using TelroTo.Common.Helpers;
+using TelroTo.Common.Logging;
+
+namespace TelroTo.Business.Validators
+{
+    /// <summary>
+    /// This class validates items of type 
+    /// Security Center SR
+    /// </summary>
+    internal class SecurityCenterSrValidator : SecurityCenterValidator
+    {
+        /// <summary>
+        /// Adds no rules of its own; all checks come from SecurityCenterValidator.
+        /// </summary>
+        public SecurityCenterSrValidator(IServiceManager serviceManager, IRegistryManager registryManager,
+            ILogHelperFactory logHelperFactory) : base(serviceManager, registryManager, logHelperFactory)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
+
+/// <summary>
+/// Starts at 1, so a default zero value matches no member.
+/// </summary>
+public enum MemoryType
+{
+    ROM = 1,
+    EEPROM = 2,
+    RAM = 3
+}

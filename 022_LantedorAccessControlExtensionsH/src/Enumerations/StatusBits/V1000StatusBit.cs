@@ -1,0 +1,30 @@
+namespace Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.StatusBits;
+
+/// <summary>
+/// Status bits that are broadcasted by the VertX V1000 Gateway in order to inform us about the sensors' status
+/// </summary>
+public enum V1000StatusBit
+{
+    #region Inputs
+
+    /// <summary>
+    /// Pairs run state on the even bit and trouble on the next odd bit; bits 4 to 7 are unused
+    /// here.
+    /// </summary>
+    Input1_Trouble = 0x01,
+    Input1 = 0x00,
+    Input2_Trouble = 0x03,
+    Input2 = 0x02,
+
+    #endregion
+
+    #region Misc
+
+    Tamper_Trouble = 0x09,
+    Tamper = 0x08,
+    ACFailure_Trouble = 0x0B,
+    ACFailure = 0x0A,
+    Battery_Trouble = 0x0D,
+    Battery = 0x0C
+    #endregion
+}

@@ -1,0 +1,13 @@
+namespace VertX.Synchronization
+{
+    /// <summary>
+    /// Communicating requests.
+    /// </summary>
+    public interface ICommunicatingRequests
+    {
+        /// <summary>
+        /// Traces a message.
+        /// </summary>
+        void Trace(string message);
+    }
+}

@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+
+
+namespace Lantedor.Synergis.Reporting.AutoVu
+{
+    /// <summary>
+    /// Represents the base class for all AutoVu's filters.
+    /// </summary>
+    [XmlRoot]
+    public abstract class AutoVuReportFilter : ProxyReportFilter
+    {
+    }
+}

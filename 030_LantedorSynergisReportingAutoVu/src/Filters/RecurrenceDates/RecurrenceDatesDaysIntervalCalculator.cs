@@ -1,0 +1,41 @@
+namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
+{
+    using System;
+
+    /// <summary>
+    /// Calculates the interval dates for a daily recurrence pattern.
+    /// </summary>
+    public class RecurrenceDatesDaysIntervalCalculator : RecurrenceDatesIntervalCalculator
+    {
+        /// <summary>Advanced to the next interval</summary>
+        protected override void AdvanceToNextInterval()
+        {
+            // Adds the offset back to get a local date, steps RepeatRate days, then converts back
+            // to midnight. This is needed because the start is stored offset-shifted and could
+            // otherwise land on the wrong calendar day.
+            var lastIntervalStart = AdjustDateToMidnight(RemoveUtcOffset(CurrentStartDateTime).AddDays(RepeatRate));
+            ComputeIntervalTime(lastIntervalStart);
+        }
+
+        /// <summary>Initializes the first interval.</summary>
+        protected override void InitializeFirstInterval()
+        {
+            var firstIntervalStart = AdjustDateToMidnight(CurrentStartDateTime);
+            ComputeIntervalTime(firstIntervalStart);
+        }
+
+        /// <summary>Removes the utc offset before starting calculation.</summary>
+        /// <param name="dateTime">Date time where the utc offset and daylight saving time need to be removed.</param>
+        protected DateTime RemoveUtcOffset(DateTime dateTime)
+        {
+            var daylightSaving = UserSpecificTimeZone.SupportsDaylightSavingTime &&
+                UserSpecificTimeZone.IsDaylightSavingTime(dateTime)
+                ? -1
+                : 0;
+            var daylightShiftSpan = new TimeSpan(daylightSaving, 0, 0);
+
+            // A DST instant gets one more hour added, since daylightShiftSpan is -1h.
+            return dateTime + UserSpecificTimeZone.BaseUtcOffset - daylightShiftSpan;
+        }
+    }
+}

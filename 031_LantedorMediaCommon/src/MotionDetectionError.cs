@@ -1,0 +1,21 @@
+using System.Runtime.Serialization;
+
+namespace Lantedor.Media.Common
+{
+    /// <summary>
+    /// MotionDetectionError indicates the reason for failed motion detections
+    /// </summary>
+    [DataContract]
+    public enum MotionDetectionError
+    {
+        /// <summary>
+        /// No error
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// The motion detection was performed on a frame without motion detection data (VideoU hybrid feed).
+        /// </summary>
+        NoMotionData,
+    }
+}

@@ -1,0 +1,28 @@
+namespace Lantedor.Platform.Windows.Controls
+{
+    /// <summary>
+    /// Defines all possible options for a DateTimeRange
+    /// </summary>
+    public enum DateTimeRangeType
+    {
+        /// <summary>
+        /// The anytime.
+        /// </summary>
+        Anytime,
+
+        /// <summary>
+        /// The relative.
+        /// </summary>
+        Relative,
+
+        /// <summary>
+        /// The absolute.
+        /// </summary>
+        Absolute,
+
+        /// <summary>
+        /// The relative in future.
+        /// </summary>
+        RelativeInFuture
+    }
+}

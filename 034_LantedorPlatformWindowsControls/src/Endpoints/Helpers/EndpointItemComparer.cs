@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+
+namespace Lantedor.Platform.Windows.Controls.Endpoints.Helpers
+{
+    /// <summary>
+    /// URLs match after trimming and lowercasing; a null URL on either side never counts as equal.
+    /// </summary>
+    public class EndpointItemComparer : IEqualityComparer<EndpointItem>
+    {
+        public bool Equals(EndpointItem x, EndpointItem y)
+        {
+            if (x?.URL != null && y?.URL != null && (x.URL.Trim().ToLower().Equals(y.URL.Trim().ToLower()) && x.IsEditable == y.IsEditable))
+                if (x.Role.Equals(y.Role))
+                    if (x.Server.Equals(y.Server))
+                        if (x.Overwritten.Equals(y.Overwritten))
+                            return x.IsNew.Equals(y.IsNew);
+            return false;
+        }
+
+        /// <summary>
+        /// Hashes the raw URL, so two items that Equals treats as equal but differ in case or
+        /// spaces get different hashes. A null URL throws here.
+        /// </summary>
+        public int GetHashCode(EndpointItem obj)
+        {
+            //xor overriden properties
+            var hashEntityUrl = obj.URL.GetHashCode() ^ obj.IsEditable.GetHashCode() ^ obj.Role.GetHashCode() ^ obj.Server.GetHashCode() ^ obj.Overwritten.GetHashCode() ^ obj.IsNew.GetHashCode();
+            return hashEntityUrl.GetHashCode();
+        }
+    }
+}

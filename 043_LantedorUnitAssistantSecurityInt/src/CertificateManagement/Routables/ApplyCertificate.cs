@@ -1,0 +1,33 @@
+using System;
+using System.Runtime.Serialization;
+using System.Security.Cryptography.X509Certificates;
+using Lantedor.Synergis.Routables.Actions.Unit.CertificateManagement;
+
+namespace Lantedor.UnitAssistant.Security.Interface.CertificateManagement.Routables
+{
+    /// <summary>
+    /// Request sent to the UnitAssistant role to install a certificate on a unit; it gets no
+    /// response payload.
+    /// </summary>
+    [DataContract]
+    public class ApplyCertificate
+    {
+        public ApplyCertificate(Guid unitGuid, X509Certificate2 certificate, CertificateUpdateReason certificateUpdateReason)
+        {
+            UnitGuid = unitGuid;
+            Certificate = certificate;
+            CertificateUpdateReason = certificateUpdateReason;
+        }
+
+        /// <summary>
+        /// Get-only properties: serialization depends on the DataContract serializer writing to
+        /// backing fields, not on setters.
+        /// </summary>
+        [DataMember]
+        public Guid UnitGuid { get; }
+        [DataMember]
+        public X509Certificate2 Certificate { get; }
+        [DataMember]
+        public CertificateUpdateReason CertificateUpdateReason { get; }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Runtime.Serialization;
+
+namespace Lantedor.UnitAssistant.Security.Interface.UserManagement.Routables
+{
+    public class UserManagementGenericResponse
+    {
+        /// <summary>
+        /// Internal so only derived responses in this assembly, such as
+        /// ChangeActiveUserPasswordResponse, can be created.
+        /// </summary>
+        internal UserManagementGenericResponse(UserManagementErrorCode result)
+        {
+            Result = result;
+        }
+
+        [DataMember]
+        public UserManagementErrorCode Result { get; }
+    }
+}

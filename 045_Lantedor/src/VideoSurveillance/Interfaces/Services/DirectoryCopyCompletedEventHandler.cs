@@ -1,0 +1,9 @@
+namespace Lantedor.VideoSurveillance.Interfaces.Services
+{
+	/// <summary>
+	/// Definition of a <see cref="E:Lantedor.VideoSurveillance.Interfaces.Services.IIOAsyncService.DirectoryCopyCompleted" /> event handler.
+	/// </summary>
+	/// <param name="sender">The object that raised the event.</param>
+	/// <param name="e">An object that encapsulates the event arguments.</param>
+	public delegate void DirectoryCopyCompletedEventHandler(object sender, DirectoryCopyCompletedEventArgs e);
+}

@@ -1,0 +1,40 @@
+using Lantedor.AccessControl.Extensions.Talrorix.Configuration;
+using Lantedor.AccessControl.Extensions.Talrorix.CredentialProcessing;
+using Lantedor.AccessControl.Extensions.Talrorix.Indexing;
+using Lantedor.Diagnostics.Logging;
+using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
+using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
+using Lantedor.Sentinel.DeviceExtension.SMC.Workflows.GuardsSynchronizer;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Sentinel.DeviceExtension.SMC.Stores;
+using SMC.Protocol;
+using Lantedor.Sentinel.DeviceExtension.SMC.Scanners;
+using CcrWorkflow.Ccr;
+using Microsoft.Practices.Unity;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Core;
+using Lantedor.AccessControl.Extensions.Talrorix;
+
+namespace Lantedor.Sentinel.DeviceExtension.SMC
+{
+    /// <summary>
+    /// Shared instance reacting to ownership changes; for now it only checks that the descriptor is
+    /// an SMCDescriptor.
+    /// </summary>
+    internal class SMCHostingChangeNotifications : IHostingChangeAware
+    {
+        public static IHostingChangeAware Instance = new SMCHostingChangeNotifications();
+
+        public void OnOwnershipGained(IUnitConnectionInfo connectionInfo, IDeviceExtensionDescriptor descriptor)
+        {
+            // Throws when the descriptor is of another extension type, so a mismatched
+            // registration surfaces on ownership change.
+            Lantedor.Guard.ObjectIsInstanceOf<SMCDescriptor>(descriptor, nameof(descriptor));
+        }
+
+        public void OnOwnershipLost(IUnitConnectionInfo connectionInfo, IDeviceExtensionDescriptor descriptor)
+        {
+            Lantedor.Guard.ObjectIsInstanceOf<SMCDescriptor>(descriptor, nameof(descriptor));
+        }
+    }
+}

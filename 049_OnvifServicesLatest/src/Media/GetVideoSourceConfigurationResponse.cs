@@ -1,0 +1,28 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Xml.Serialization;
+
+namespace OnvifServicesLatest.Media {
+    [Serializable()]
+    [GeneratedCode("svcutil", "4.0.30319.18020")]
+    [DebuggerStepThrough()]
+    [DesignerCategory("code")]
+    [XmlType(AnonymousType=true, Namespace="http://www.onvif.org/ver10/media/wsdl")]
+    public class GetVideoSourceConfigurationResponse {
+        
+        private VideoSourceConfiguration configurationField;
+        
+        /// <remarks/>
+        [XmlElement(Order=0)]
+        public VideoSourceConfiguration Configuration {
+            get {
+                return this.configurationField;
+            }
+            set {
+                this.configurationField = value;
+            }
+        }
+    }
+}

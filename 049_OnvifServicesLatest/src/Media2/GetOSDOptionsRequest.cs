@@ -1,0 +1,20 @@
+namespace OnvifServicesLatest.Media2 {
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver20/media/wsdl")]
+    public class GetOSDOptionsRequest {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.onvif.org/ver20/media/wsdl", Order=0)]
+        public OnvifServicesLatest.Media2.GetOSDOptions GetOSDOptions;
+        
+        public GetOSDOptionsRequest() {
+        }
+        
+        public GetOSDOptionsRequest(OnvifServicesLatest.Media2.GetOSDOptions GetOSDOptions) {
+            this.GetOSDOptions = GetOSDOptions;
+        }
+    }
+}

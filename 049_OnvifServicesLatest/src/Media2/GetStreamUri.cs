@@ -1,0 +1,34 @@
+namespace OnvifServicesLatest.Media2 {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.18020")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver20/media/wsdl")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver20/media/wsdl")]
+    public class GetStreamUri {
+        
+        private string protocolField;
+        
+        private string profileTokenField;
+        
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public string Protocol {
+            get {
+                return this.protocolField;
+            }
+            set {
+                this.protocolField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+        public string ProfileToken {
+            get {
+                return this.profileTokenField;
+            }
+            set {
+                this.profileTokenField = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace OnvifServicesLatest.OnvifServiceReferencesLatest {
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.30319.233")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.onvif.org/ver10/schema")]
+    public enum RelayIdleState {
+        
+        closed,
+        
+        open,
+    }
+}
