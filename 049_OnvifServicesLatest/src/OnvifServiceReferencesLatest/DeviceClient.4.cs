@@ -2,8 +2,6 @@ namespace OnvifServicesLatest.OnvifServiceReferencesLatest {
     using System.ServiceModel;
     
     
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class DeviceClient : System.ServiceModel.ClientBase<OnvifServicesLatest.OnvifServiceReferencesLatest.Device>, OnvifServicesLatest.OnvifServiceReferencesLatest.Device {
         public void GetDeviceInformationAsync(object userState) {
             if ((this.onBeginGetDeviceInformationDelegate == null)) {

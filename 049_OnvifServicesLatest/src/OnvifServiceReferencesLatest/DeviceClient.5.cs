@@ -4,8 +4,6 @@ namespace OnvifServicesLatest.OnvifServiceReferencesLatest {
     
     
     /// <remarks/>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class DeviceClient : System.ServiceModel.ClientBase<Device>, Device {
 
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]

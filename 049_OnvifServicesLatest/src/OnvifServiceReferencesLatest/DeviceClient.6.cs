@@ -5,8 +5,6 @@ namespace OnvifServicesLatest.OnvifServiceReferencesLatest {
     using System;
     
     
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class DeviceClient : System.ServiceModel.ClientBase<Device>, Device {
         /// <remarks/>
         public void SetHostnameAsync(string Name, object userState) {

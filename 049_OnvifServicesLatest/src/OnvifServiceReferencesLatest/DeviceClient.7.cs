@@ -1,6 +1,4 @@
 namespace OnvifServicesLatest.OnvifServiceReferencesLatest {
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class DeviceClient : System.ServiceModel.ClientBase<Device>, Device {
         private object[] OnEndGetNetworkProtocols(System.IAsyncResult result) {
             OnvifServicesLatest.OnvifServiceReferencesLatest.NetworkProtocol[] retVal = this.EndGetNetworkProtocols(result);

@@ -3,8 +3,6 @@ namespace OnvifServicesLatest.OnvifServiceReferencesLatest {
     using System.ComponentModel;
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class MediaClient : System.ServiceModel.ClientBase<Media>, Media {
         
         public void GetCompatibleVideoEncoderConfigurationsAsync(string ProfileToken, object userState) {
