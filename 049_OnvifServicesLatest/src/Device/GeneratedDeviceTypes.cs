@@ -117,6 +117,79 @@ namespace OnvifServicesLatest.Device {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.onvif.org/ver10/schema")]
+    public partial class Capabilities {
+        private DeviceCapabilities deviceField;
+
+        private EventCapabilities eventsField;
+
+        private ImagingCapabilities imagingField;
+
+        private MediaCapabilities mediaField;
+
+        public DeviceCapabilities Device {
+            get {
+                return this.deviceField;
+            }
+            set {
+                this.deviceField = value;
+            }
+        }
+
+        public EventCapabilities Events {
+            get {
+                return this.eventsField;
+            }
+            set {
+                this.eventsField = value;
+            }
+        }
+
+        public ImagingCapabilities Imaging {
+            get {
+                return this.imagingField;
+            }
+            set {
+                this.imagingField = value;
+            }
+        }
+
+        public MediaCapabilities Media {
+            get {
+                return this.mediaField;
+            }
+            set {
+                this.mediaField = value;
+            }
+        }
+
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.18020")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.onvif.org/ver10/schema")]
+    public enum CapabilityCategory {
+        
+        All,
+        
+        Analytics,
+        
+        Device,
+        
+        Events,
+        
+        Imaging,
+        
+        Media,
+        
+        PTZ,
+        
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.18020")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver10/device/wsdl")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver10/device/wsdl", IsNullable=false)]
     public partial class CreateCertificate {
@@ -550,7 +623,47 @@ namespace OnvifServicesLatest.Device {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.onvif.org/ver10/schema")]
+    public partial class DeviceCapabilities {
+        private string xAddrField;
+
+        [System.Xml.Serialization.XmlElementAttribute(DataType="anyURI")]
+        public string XAddr {
+            get {
+                return this.xAddrField;
+            }
+            set {
+                this.xAddrField = value;
+            }
+        }
+
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.18020")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.onvif.org/ver10/schema")]
     public partial class DeviceEntity {
+
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.18020")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.onvif.org/ver10/schema")]
+    public partial class EventCapabilities {
+        private string xAddrField;
+
+        [System.Xml.Serialization.XmlElementAttribute(DataType="anyURI")]
+        public string XAddr {
+            get {
+                return this.xAddrField;
+            }
+            set {
+                this.xAddrField = value;
+            }
+        }
 
     }
 
@@ -637,6 +750,17 @@ namespace OnvifServicesLatest.Device {
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver10/device/wsdl")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver10/device/wsdl", IsNullable=false)]
     public partial class GetCapabilities {
+        private CapabilityCategory[] categoryField;
+
+        [System.Xml.Serialization.XmlElementAttribute("Category", Order=0)]
+        public CapabilityCategory[] Category {
+            get {
+                return this.categoryField;
+            }
+            set {
+                this.categoryField = value;
+            }
+        }
 
     }
 
@@ -664,6 +788,17 @@ namespace OnvifServicesLatest.Device {
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver10/device/wsdl")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver10/device/wsdl", IsNullable=false)]
     public partial class GetCapabilitiesResponse {
+        private Capabilities capabilitiesField;
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public Capabilities Capabilities {
+            get {
+                return this.capabilitiesField;
+            }
+            set {
+                this.capabilitiesField = value;
+            }
+        }
 
     }
 
@@ -946,6 +1081,65 @@ namespace OnvifServicesLatest.Device {
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver10/device/wsdl")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver10/device/wsdl", IsNullable=false)]
     public partial class GetDeviceInformationResponse {
+        private string manufacturerField;
+
+        private string modelField;
+
+        private string firmwareVersionField;
+
+        private string serialNumberField;
+
+        private string hardwareIdField;
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public string Manufacturer {
+            get {
+                return this.manufacturerField;
+            }
+            set {
+                this.manufacturerField = value;
+            }
+        }
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+        public string Model {
+            get {
+                return this.modelField;
+            }
+            set {
+                this.modelField = value;
+            }
+        }
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=2)]
+        public string FirmwareVersion {
+            get {
+                return this.firmwareVersionField;
+            }
+            set {
+                this.firmwareVersionField = value;
+            }
+        }
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
+        public string SerialNumber {
+            get {
+                return this.serialNumberField;
+            }
+            set {
+                this.serialNumberField = value;
+            }
+        }
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=4)]
+        public string HardwareId {
+            get {
+                return this.hardwareIdField;
+            }
+            set {
+                this.hardwareIdField = value;
+            }
+        }
 
     }
 
@@ -2302,6 +2496,26 @@ namespace OnvifServicesLatest.Device {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.onvif.org/ver10/schema")]
+    public partial class ImagingCapabilities {
+        private string xAddrField;
+
+        [System.Xml.Serialization.XmlElementAttribute(DataType="anyURI")]
+        public string XAddr {
+            get {
+                return this.xAddrField;
+            }
+            set {
+                this.xAddrField = value;
+            }
+        }
+
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.18020")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver10/device/wsdl")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver10/device/wsdl", IsNullable=false)]
     public partial class LoadCACertificates {
@@ -2458,6 +2672,26 @@ namespace OnvifServicesLatest.Device {
         public LoadCertificatesResponse1(LoadCertificatesResponse LoadCertificatesResponse) {
             this.LoadCertificatesResponse = LoadCertificatesResponse;
         }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.18020")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.onvif.org/ver10/schema")]
+    public partial class MediaCapabilities {
+        private string xAddrField;
+
+        [System.Xml.Serialization.XmlElementAttribute(DataType="anyURI")]
+        public string XAddr {
+            get {
+                return this.xAddrField;
+            }
+            set {
+                this.xAddrField = value;
+            }
+        }
+
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.18020")]

@@ -9,6 +9,26 @@ namespace OnvifServicesLatest.Event {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.w3.org/2005/08/addressing")]
+    public partial class AttributedURIType {
+        private string valueField;
+
+        [System.Xml.Serialization.XmlTextAttribute()]
+        public string Value {
+            get {
+                return this.valueField;
+            }
+            set {
+                this.valueField = value;
+            }
+        }
+
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.18020")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://docs.oasis-open.org/wsn/b-2")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://docs.oasis-open.org/wsn/b-2", IsNullable=false)]
     public partial class CreatePullPoint {
@@ -66,6 +86,17 @@ namespace OnvifServicesLatest.Event {
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver10/events/wsdl")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver10/events/wsdl", IsNullable=false)]
     public partial class CreatePullPointSubscription {
+        private string initialTerminationTimeField;
+
+        [System.Xml.Serialization.XmlElementAttribute(IsNullable=true)]
+        public string InitialTerminationTime {
+            get {
+                return this.initialTerminationTimeField;
+            }
+            set {
+                this.initialTerminationTimeField = value;
+            }
+        }
 
     }
 
@@ -93,6 +124,41 @@ namespace OnvifServicesLatest.Event {
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver10/events/wsdl")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver10/events/wsdl", IsNullable=false)]
     public partial class CreatePullPointSubscriptionResponse {
+        private EndpointReferenceType subscriptionReferenceField;
+
+        private System.DateTime currentTimeField;
+
+        private System.DateTime terminationTimeField;
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public EndpointReferenceType SubscriptionReference {
+            get {
+                return this.subscriptionReferenceField;
+            }
+            set {
+                this.subscriptionReferenceField = value;
+            }
+        }
+
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://docs.oasis-open.org/wsn/b-2", Order=1)]
+        public System.DateTime CurrentTime {
+            get {
+                return this.currentTimeField;
+            }
+            set {
+                this.currentTimeField = value;
+            }
+        }
+
+        [System.Xml.Serialization.XmlElementAttribute(Namespace="http://docs.oasis-open.org/wsn/b-2", Order=2)]
+        public System.DateTime TerminationTime {
+            get {
+                return this.terminationTimeField;
+            }
+            set {
+                this.terminationTimeField = value;
+            }
+        }
 
     }
 
@@ -165,6 +231,25 @@ namespace OnvifServicesLatest.Event {
         public DestroyPullPointResponse1(DestroyPullPointResponse DestroyPullPointResponse) {
             this.DestroyPullPointResponse = DestroyPullPointResponse;
         }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.18020")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.w3.org/2005/08/addressing")]
+    public partial class EndpointReferenceType {
+        private AttributedURIType addressField;
+
+        public AttributedURIType Address {
+            get {
+                return this.addressField;
+            }
+            set {
+                this.addressField = value;
+            }
+        }
+
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.18020")]
@@ -450,6 +535,56 @@ namespace OnvifServicesLatest.Event {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://docs.oasis-open.org/wsn/b-2")]
+    public partial class NotificationMessageHolderType {
+        private TopicExpressionType topicField;
+
+        private NotificationMessageHolderTypeMessage messageField;
+
+        public TopicExpressionType Topic {
+            get {
+                return this.topicField;
+            }
+            set {
+                this.topicField = value;
+            }
+        }
+
+        public NotificationMessageHolderTypeMessage Message {
+            get {
+                return this.messageField;
+            }
+            set {
+                this.messageField = value;
+            }
+        }
+
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.18020")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://docs.oasis-open.org/wsn/b-2")]
+    public partial class NotificationMessageHolderTypeMessage {
+        private System.Xml.XmlElement anyField;
+
+        [System.Xml.Serialization.XmlAnyElementAttribute()]
+        public System.Xml.XmlElement Any {
+            get {
+                return this.anyField;
+            }
+            set {
+                this.anyField = value;
+            }
+        }
+
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.18020")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://docs.oasis-open.org/wsn/b-2")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://docs.oasis-open.org/wsn/b-2", IsNullable=false)]
     public partial class Notify {
@@ -552,6 +687,29 @@ namespace OnvifServicesLatest.Event {
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver10/events/wsdl")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver10/events/wsdl", IsNullable=false)]
     public partial class PullMessages {
+        private string timeoutField;
+
+        private int messageLimitField;
+
+        [System.Xml.Serialization.XmlElementAttribute(DataType="duration", Order=0)]
+        public string Timeout {
+            get {
+                return this.timeoutField;
+            }
+            set {
+                this.timeoutField = value;
+            }
+        }
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+        public int MessageLimit {
+            get {
+                return this.messageLimitField;
+            }
+            set {
+                this.messageLimitField = value;
+            }
+        }
 
     }
 
@@ -588,6 +746,41 @@ namespace OnvifServicesLatest.Event {
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver10/events/wsdl")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver10/events/wsdl", IsNullable=false)]
     public partial class PullMessagesResponse {
+        private System.DateTime currentTimeField;
+
+        private System.DateTime terminationTimeField;
+
+        private NotificationMessageHolderType[] notificationMessageField;
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public System.DateTime CurrentTime {
+            get {
+                return this.currentTimeField;
+            }
+            set {
+                this.currentTimeField = value;
+            }
+        }
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+        public System.DateTime TerminationTime {
+            get {
+                return this.terminationTimeField;
+            }
+            set {
+                this.terminationTimeField = value;
+            }
+        }
+
+        [System.Xml.Serialization.XmlElementAttribute("NotificationMessage", Namespace="http://docs.oasis-open.org/wsn/b-2", Order=2)]
+        public NotificationMessageHolderType[] NotificationMessage {
+            get {
+                return this.notificationMessageField;
+            }
+            set {
+                this.notificationMessageField = value;
+            }
+        }
 
     }
 
@@ -857,6 +1050,38 @@ namespace OnvifServicesLatest.Event {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://docs.oasis-open.org/wsn/b-2")]
     public partial class TopicExpressionDialectUnknownFaultType {
+
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.18020")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://docs.oasis-open.org/wsn/b-2")]
+    public partial class TopicExpressionType {
+        private string dialectField;
+
+        private string valueField;
+
+        [System.Xml.Serialization.XmlAttributeAttribute(DataType="anyURI")]
+        public string Dialect {
+            get {
+                return this.dialectField;
+            }
+            set {
+                this.dialectField = value;
+            }
+        }
+
+        [System.Xml.Serialization.XmlTextAttribute()]
+        public string Value {
+            get {
+                return this.valueField;
+            }
+            set {
+                this.valueField = value;
+            }
+        }
 
     }
 

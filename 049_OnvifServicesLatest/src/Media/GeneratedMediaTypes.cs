@@ -1762,8 +1762,15 @@ namespace OnvifServicesLatest.Media {
     [System.ServiceModel.MessageContractAttribute(WrapperName="GetProfilesResponse", WrapperNamespace="http://www.onvif.org/ver10/media/wsdl", IsWrapped=true)]
     public partial class GetProfilesResponse {
         
+        [System.Xml.Serialization.XmlElementAttribute("Profiles")]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.onvif.org/ver10/media/wsdl", Order=0)]
+        public Profile[] Profiles;
 
         public GetProfilesResponse() {
+        }
+
+        public GetProfilesResponse(Profile[] Profiles) {
+            this.Profiles = Profiles;
         }
     }
 
@@ -1882,6 +1889,29 @@ namespace OnvifServicesLatest.Media {
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver10/media/wsdl")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver10/media/wsdl", IsNullable=false)]
     public partial class GetStreamUri {
+        private StreamSetup streamSetupField;
+
+        private string profileTokenField;
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public StreamSetup StreamSetup {
+            get {
+                return this.streamSetupField;
+            }
+            set {
+                this.streamSetupField = value;
+            }
+        }
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+        public string ProfileToken {
+            get {
+                return this.profileTokenField;
+            }
+            set {
+                this.profileTokenField = value;
+            }
+        }
 
     }
 
@@ -1909,6 +1939,17 @@ namespace OnvifServicesLatest.Media {
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver10/media/wsdl")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver10/media/wsdl", IsNullable=false)]
     public partial class GetStreamUriResponse {
+        private MediaUri mediaUriField;
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public MediaUri MediaUri {
+            get {
+                return this.mediaUriField;
+            }
+            set {
+                this.mediaUriField = value;
+            }
+        }
 
     }
 
