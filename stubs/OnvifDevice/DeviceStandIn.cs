@@ -84,7 +84,9 @@ namespace OnvifDevice
             {
                 status = 500;
                 reply = env == Soap12
-                    ? new XElement(env + "Fault",
+                    // The prefixes of the codes are declared on the Fault itself: Mono's client reads the fault apart
+                    // from the envelope and would not see declarations made there.
+                    ? new XElement(env + "Fault", new XAttribute(XNamespace.Xmlns + "env", env), new XAttribute(XNamespace.Xmlns + "ter", Ter),
                         new XElement(env + "Code", new XElement(env + "Value", "env:Sender"),
                             new XElement(env + "Subcode", new XElement(env + "Value", "ter:" + fault.Subcode))),
                         new XElement(env + "Reason", new XElement(env + "Text", new XAttribute(XNamespace.Xml + "lang", "en"), fault.Message)))

@@ -144,6 +144,7 @@ namespace OnvifServicesLatest.Imaging {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver20/imaging/wsdl")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver20/imaging/wsdl")]
     public partial class GetImagingSettings {
         
         private string videoSourceTokenField;
@@ -166,6 +167,7 @@ namespace OnvifServicesLatest.Imaging {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver20/imaging/wsdl")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver20/imaging/wsdl")]
     public partial class GetImagingSettingsResponse {
         
         private ImagingSettings20 imagingSettingsField;
