@@ -75,6 +75,12 @@ namespace OnvifDevice
                 var messageId = request.Root.Element(env + "Header")?.Element(Wsa + "MessageID");
                 string path = context.Request.Url.AbsolutePath.TrimStart('/');
                 string host = context.Request.Url.Host, baseAddress = context.Request.Url.GetLeftPart(UriPartial.Authority) + "/";
+                // The action comes in the WS-Addressing header, the SOAP 1.2 content type or the SOAP 1.1 SOAPAction header.
+                string requested = (string)request.Root.Element(env + "Header")?.Element(Wsa + "Action")
+                    ?? ContentTypeAction(context.Request.ContentType) ?? context.Request.Headers["SOAPAction"]?.Trim('"');
+                string op = body.Name.LocalName;
+                if (!string.IsNullOrEmpty(requested) && !requested.EndsWith("/" + op) && !requested.EndsWith("/" + op + "Request"))
+                    throw new SoapFault("ActionNotSupported", "Action " + requested + " does not name " + op + ".");
                 reply = Dispatch(path, body, host, baseAddress, out string action);
                 if (messageId != null)
                     headers = new[] { new XElement(Wsa + "Action", new XAttribute(env + "mustUnderstand", env == Soap12 ? "true" : "1"), action),
@@ -132,6 +138,8 @@ namespace OnvifDevice
             {
                 if (op == "GetProfiles")
                     return new XElement(Trt + "GetProfilesResponse", device.Profiles.Select(Profile));
+                if (op == "GetProfile")
+                    return new XElement(Trt + "GetProfileResponse", Profile(FindProfile((string)body.Element(Trt + "ProfileToken"))).WithName(Trt + "Profile"));
                 if (op == "GetStreamUri")
                 {
                     var profile = FindProfile((string)body.Element(Trt + "ProfileToken"));
@@ -191,6 +199,12 @@ namespace OnvifDevice
             throw new SoapFault("ActionNotSupported", "The device does not answer " + body.Name + " at /" + path + ".");
         }
 
+        static string ContentTypeAction(string contentType)
+        {
+            var match = System.Text.RegularExpressions.Regex.Match(contentType ?? "", "action=\"?([^\";]*)");
+            return match.Success ? match.Groups[1].Value : null;
+        }
+
         XElement Capabilities(XElement body, string baseAddress)
         {
             var asked = body.Elements(Tds + "Category").Select(c => c.Value).ToList();
@@ -219,6 +233,11 @@ namespace OnvifDevice
             device.Profiles.FirstOrDefault(p => p.Token == token) ?? throw new SoapFault("NoProfile", "No profile with token '" + token + "'.");
 
         static string X(float value) => XmlConvert.ToString(value);
+    }
+
+    static class XElementExtensions
+    {
+        public static XElement WithName(this XElement element, XName name) { element.Name = name; return element; }
     }
 
     public class SoapFault : Exception

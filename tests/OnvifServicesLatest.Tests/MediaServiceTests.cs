@@ -30,6 +30,16 @@ namespace OnvifServicesLatest.Tests
         }
 
         [Fact]
+        public void GetProfile_gives_the_profile_of_the_token()
+        {
+            var client = Client();
+            var profile = client.GetProfile(new GetProfileRequest(new GetProfile { ProfileToken = "sub" })).GetProfileResponse.Profile;
+            client.Close();
+            Assert.Equal("SubStream", profile.Name);
+            Assert.Equal(640, profile.VideoEncoderConfiguration.Resolution.Width);
+        }
+
+        [Fact]
         public void GetStreamUri_gives_the_stream_of_the_profile()
         {
             var client = Client();

@@ -1698,6 +1698,17 @@ namespace OnvifServicesLatest.Media {
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver10/media/wsdl")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver10/media/wsdl", IsNullable=false)]
     public partial class GetProfile {
+        private string profileTokenField;
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public string ProfileToken {
+            get {
+                return this.profileTokenField;
+            }
+            set {
+                this.profileTokenField = value;
+            }
+        }
 
     }
 
@@ -1725,6 +1736,17 @@ namespace OnvifServicesLatest.Media {
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.onvif.org/ver10/media/wsdl")]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="http://www.onvif.org/ver10/media/wsdl", IsNullable=false)]
     public partial class GetProfileResponse {
+        private Profile profileField;
+
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public Profile Profile {
+            get {
+                return this.profileField;
+            }
+            set {
+                this.profileField = value;
+            }
+        }
 
     }
 

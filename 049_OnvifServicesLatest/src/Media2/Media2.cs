@@ -87,12 +87,12 @@ namespace OnvifServicesLatest.Media2
         
         GetVideoEncoderConfigurationsResponse EndGetVideoEncoderConfigurations(System.IAsyncResult result);
         
-        [OperationContract(Action="http://www.onvif.org/ver20/media/wsdlGetAudioSourceConfigurations/", ReplyAction="*")]
+        [OperationContract(Action="http://www.onvif.org/ver20/media/wsdl/GetAudioSourceConfigurations", ReplyAction="*")]
         [XmlSerializerFormat]
         [ServiceKnownType(typeof(DeviceEntity))]
         GetAudioSourceConfigurationsResponse GetAudioSourceConfigurations(GetAudioSourceConfigurationsRequest request);
         
-        [OperationContract(AsyncPattern=true, Action="http://www.onvif.org/ver20/media/wsdlGetAudioSourceConfigurations/", ReplyAction="*")]
+        [OperationContract(AsyncPattern=true, Action="http://www.onvif.org/ver20/media/wsdl/GetAudioSourceConfigurations", ReplyAction="*")]
         System.IAsyncResult BeginGetAudioSourceConfigurations(GetAudioSourceConfigurationsRequest request, System.AsyncCallback callback, object asyncState);
         
         GetAudioSourceConfigurationsResponse EndGetAudioSourceConfigurations(System.IAsyncResult result);
@@ -217,12 +217,12 @@ namespace OnvifServicesLatest.Media2
         
         SetVideoSourceConfigurationResponse EndSetAudioDecoderConfiguration(System.IAsyncResult result);
         
-        [OperationContract(Action="http://www.onvif.org/ver20/media/wsdlGetVideoSourceConfigurationOptions/", ReplyAction="*")]
+        [OperationContract(Action="http://www.onvif.org/ver20/media/wsdl/GetVideoSourceConfigurationOptions", ReplyAction="*")]
         [XmlSerializerFormat]
         [ServiceKnownType(typeof(DeviceEntity))]
         GetVideoSourceConfigurationOptionsResponse1 GetVideoSourceConfigurationOptions(GetVideoSourceConfigurationOptionsRequest request);
         
-        [OperationContract(AsyncPattern=true, Action="http://www.onvif.org/ver20/media/wsdlGetVideoSourceConfigurationOptions/", ReplyAction="*")]
+        [OperationContract(AsyncPattern=true, Action="http://www.onvif.org/ver20/media/wsdl/GetVideoSourceConfigurationOptions", ReplyAction="*")]
         System.IAsyncResult BeginGetVideoSourceConfigurationOptions(GetVideoSourceConfigurationOptionsRequest request, System.AsyncCallback callback, object asyncState);
         
         GetVideoSourceConfigurationOptionsResponse1 EndGetVideoSourceConfigurationOptions(System.IAsyncResult result);
