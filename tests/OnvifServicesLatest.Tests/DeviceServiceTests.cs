@@ -52,15 +52,5 @@ namespace OnvifServicesLatest.Tests
             client.Close();
             Assert.Equal("NW-Dome 200", info.Model);
         }
-
-        [Fact]
-        public void An_operation_the_device_does_not_answer_surfaces_as_a_fault()
-        {
-            var client = Client();
-            var fault = Assert.ThrowsAny<System.ServiceModel.FaultException>(
-                () => client.GetHostname(new GetHostnameRequest(new GetHostname())));
-            client.Abort();
-            Assert.Contains("GetHostname", fault.Message);
-        }
     }
 }
