@@ -1,4 +1,4 @@
-// Stand-in for an ONVIF device on the network: runs the SOAP device stand-in until Enter is pressed.
+// Stand-in for an ONVIF device on the network: runs the SOAP device stand-in until Enter is pressed (or it is killed).
 using System;
 using System.IO;
 
@@ -19,7 +19,8 @@ namespace OnvifDevice
             {
                 device.Start();
                 Console.WriteLine("ONVIF device stand-in: " + device.DeviceServiceAddress + " (Enter stops it)");
-                Console.ReadLine();
+                // Started in the background (no input), it runs until it is killed.
+                if (Console.ReadLine() == null) System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
             }
             return 0;
         }
