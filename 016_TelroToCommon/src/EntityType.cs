@@ -75,6 +75,11 @@ namespace TelroTo.Common
         HardwareUnits,
         ParkingZones,
         ParkingRules,
-        FusionStream
+        FusionStream,
+        // Members below are the ones the other update-service parts use; they are appended so the values above stay.
+        Platform_AccessControlUnit = 44,
+        Platform_Camera = 45,
+        Platform_IO = 46,
+        Platform_LPR = 47
     }
 }

@@ -7,6 +7,9 @@ namespace TelroTo.Common
         /// <summary>
         /// Undefined is 2, not the default.
         /// </summary>
-        Undefined = 2
+        Undefined = 2,
+        // Members below are the ones the other update-service parts use; they are appended so the values above stay.
+        AllLocalAndFederatedArchives = 3,
+        NotFederated = 4
     }
 }

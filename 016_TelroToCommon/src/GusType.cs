@@ -7,6 +7,17 @@ namespace TelroTo.Common
         /// </summary>
         Master = 0,
         Slave = 1,
-        Standalone = 2
+        Standalone = 2,
+        // Members below are the ones the other update-service parts use; they are appended so the values above stay.
+        LegacyMasterGus = 3,
+        MASTER = Master,
+        Main = Master,
+        MainGus = Master,
+        MainStandalone = 4,
+        Nimbus = 5,
+        None = 6,
+        SlaveGus = Slave,
+        SlaveStandalone = 7,
+        SlaveWithMain = 8
     }
 }

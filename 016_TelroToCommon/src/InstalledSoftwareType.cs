@@ -14,6 +14,15 @@ namespace TelroTo.Common
         Patroller = 7,
         SecurityCenterSdk = 8,
         SecurityCenterMobile = 9,
-        StreamvaultControlPanel = 13
+        StreamvaultControlPanel = 13,
+        // Members below are the ones the other update-service parts use; they are appended so the values above stay.
+        AutoUpdate = 14,
+        Gus = 15,
+        LantedorAutoUpdater = 16,
+        SecurityCenterServer = 17,
+        SecurityCenterWithSdk = 18,
+        StreamVaultControlPanel = 19,
+        SysAvailabilityMonitorAgent = 20,
+        UpdateService = 21
     }
 }

@@ -7,6 +7,10 @@ namespace TelroTo.Common
         /// </summary>
         None = 0,
         SystemReporting = 1,
-        RecommendedFirmware = 2
+        RecommendedFirmware = 2,
+        // Members below are the ones the other update-service parts use; they are appended so the values above stay.
+        SYSTEM_REPORTING = SystemReporting,
+        Server = 3,
+        System = 4
     }
 }

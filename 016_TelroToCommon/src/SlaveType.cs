@@ -9,6 +9,9 @@ namespace TelroTo.Common
         OnlineServer,
         OfflineServer,
         OnlineWorkstation,
-        OfflineWorkstation
+        OfflineWorkstation,
+        // Members below are the ones the other update-service parts use; they are appended so the values above stay.
+        Miscellaneous,
+        Server
     }
 }

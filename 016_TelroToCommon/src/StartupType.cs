@@ -8,6 +8,9 @@ namespace TelroTo.Common
         Unknown,
         Auto,
         Manual,
-        Disabled
+        Disabled,
+        // Members below are the ones the other update-service parts use; they are appended so the values above stay.
+        AutomaticAndRunning,
+        AutomaticButOnDelay
     }
 }

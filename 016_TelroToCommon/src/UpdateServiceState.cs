@@ -11,5 +11,17 @@ namespace TelroTo.Common
         Downloading = 3,
         Processing = 4,
         Locked = 5,
+        // Members below are the ones the other update-service parts use; they are appended so the values above stay.
+        Busy = 6,
+        CheckingForUpdates = 7,
+        CompletedDownload = 8,
+        Download = 9,
+        DownloadOnlyInProgress = 10,
+        GoodToGo = 11,
+        InstallationInProgress = 12,
+        NotConfigured = 13,
+        Ready = 14,
+        Updating = 15,
+        NotAvailable = 16
     }
 }

@@ -10,5 +10,13 @@ namespace TelroTo.Common.Diagnostics
         Error,
         Warning,
         Inconclusive,
+        // Members below are the ones the other update-service parts use; they are appended so the values above stay.
+        Critical,
+        Failed,
+        Failure,
+        InProgress,
+        Information,
+        Normal,
+        Ok
     }
 }

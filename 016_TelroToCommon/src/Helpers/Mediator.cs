@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using TelroTo.Common.Logging;
 using TelroTo.Common.RequestHandlers;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace TelroTo.Common.Helpers
 {

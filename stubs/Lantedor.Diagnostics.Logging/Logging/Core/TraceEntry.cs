@@ -15,6 +15,12 @@ namespace Lantedor.Diagnostics.Logging.Core
             Message = Format(message, args);
         }
 
+        public TraceEntry(Exception exception, string message, params object[] args)
+            : this(message ?? exception?.Message, args)
+        {
+            Exception = exception;
+        }
+
         public string Message { get; set; }
 
         public string DetailedMessage { get; set; }
