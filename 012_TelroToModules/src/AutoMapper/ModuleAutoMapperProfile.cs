@@ -13,7 +13,7 @@ namespace TelroTo.Modules.AutoMapper
         {
             // A null Version maps to a null string.
             CreateMap<Version, string>().ConstructUsing(version => (version != null) ? version.ToString() : null);
-            CreateMap<string, Version>().ConstructUsing(s =>
+            CreateMap<string, Version>().ConstructUsing((s, context) =>
                                                         {
                                                             Version v;
                                                             // A string that cannot be parsed maps to null

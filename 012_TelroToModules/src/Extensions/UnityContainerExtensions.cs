@@ -12,13 +12,16 @@ using TelroTo.Modules.Configuration;
 using TelroTo.Modules.Constants;
 using TelroTo.Modules.DependencyResolver;
 
-using Microsoft.Practices.Unity;
-
-using Module = TelroTo.Modules.Configuration.Module;
-using Serialization = TelroTo.Modules.Configuration.Serialization;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 
 namespace TelroTo.Modules.Extensions
 {
+    // Inside the namespace, so that the alias wins over the Module base class of TelroTo.Modules.
+    using Module = TelroTo.Modules.Configuration.Module;
+    using Serialization = TelroTo.Modules.Configuration.Serialization;
+
     /// <summary>
     /// Unity container extensions used to register the updater service modules.
     /// </summary>
