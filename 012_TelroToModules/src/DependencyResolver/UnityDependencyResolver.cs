@@ -98,8 +98,8 @@ namespace TelroTo.Modules.DependencyResolver
                 if (typeof(T).IsAssignableFrom(registration.RegisteredType))
                 {
                     // Resolve from container in order to honor
-                    // lifetime restrictions
-                    var resolved = _unityContainer.Resolve(registration.MappedToType);
+                    // lifetime restrictions (Unity 5 keeps them on the registered type and name)
+                    var resolved = _unityContainer.Resolve(registration.RegisteredType, registration.Name);
                     
                     // Unity container returns null when no registration exists
                     // so we must Assert that it does not return null

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using TelroTo.Common.Logging;
 using TelroTo.Common.RequestHandlers;
 using Unity;
+using Unity.Lifetime;
 
 namespace TelroTo.Common.Helpers
 {
@@ -73,7 +74,7 @@ namespace TelroTo.Common.Helpers
                 object handler = null;
                 try
                 {
-                    handler = _container.Resolve(genericHandlerType, service.Name);
+                    handler = ResolveRegistration(service, genericHandlerType);
                 }
                 catch (Exception ex)
                 {
@@ -93,5 +94,43 @@ namespace TelroTo.Common.Helpers
             return null;
         }
 
+        /// <summary>
+        /// Unity 5 closes an open-generic registration only when its mapped type is open generic
+        /// too. A handler class registered against the open interface is built from its own type
+        /// and kept by the registration's lifetime manager, as Unity 4 kept it.
+        /// </summary>
+        private object ResolveRegistration(IContainerRegistration service, Type genericHandlerType)
+        {
+            if (service.MappedToType.IsGenericTypeDefinition)
+            {
+                return _container.Resolve(genericHandlerType, service.Name);
+            }
+
+            var lifetime = service.LifetimeManager;
+            if (lifetime == null)
+            {
+                return _container.Resolve(service.MappedToType, service.Name);
+            }
+
+            // A synchronized lifetime manager holds its lock from a GetValue without value until
+            // SetValue or Recover.
+            var handler = lifetime.GetValue();
+            if (handler != LifetimeManager.NoValue)
+            {
+                return handler;
+            }
+
+            try
+            {
+                handler = _container.Resolve(service.MappedToType, service.Name);
+                lifetime.SetValue(handler);
+                return handler;
+            }
+            catch
+            {
+                (lifetime as SynchronizedLifetimeManager)?.Recover();
+                throw;
+            }
+        }
     }
 }
