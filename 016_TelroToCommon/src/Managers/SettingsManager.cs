@@ -46,7 +46,10 @@ namespace TelroTo.Common.Managers
                 if (File.Exists(GetFilePath()))
                 {
                     var deserialization = _serializationManager.Deserialize<TSerialization>(GetFilePath());
-                    _settings = _mappingHelper.Map<TSerialization, TSettings>(deserialization);
+                    // An unreadable file deserializes to null (the serializer logs it); the
+                    // current settings are kept then too.
+                    if (deserialization != null)
+                        _settings = _mappingHelper.Map<TSerialization, TSettings>(deserialization);
                 }
             }
             catch (Exception ex)
