@@ -58,8 +58,9 @@ namespace TelroTo.Modules.DependencyResolver
                 // The wrapper ignores the container it receives and always passes this resolver,
                 // which wraps the root container.
                 Func<IUnityContainer, object> wrapper = container => resolveFunc(this);
-                _unityContainer.RegisterType<TFrom, TTo>(name, new HierarchicalLifetimeManager(),
-                    new InjectionFactory(wrapper));
+                // Unity 5 takes a factory through RegisterFactory, not as an injection member of
+                // a type mapping.
+                _unityContainer.RegisterFactory<TFrom>(name, wrapper, new HierarchicalLifetimeManager());
             }
         /// <summary>
         /// Resolves the type specified

@@ -853,7 +853,16 @@ namespace TelroTo.Common.Constants
             // is, for example, C:\Program Files (x86)\Lantedor Update Service.
             // TelroToConfigurationFilePath and DefaultLogFolderPath are built from this value
             // once, at type initialization.
-            return Path.Combine(Path.GetPathRoot(Environment.SystemDirectory), Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), UPDATER_SERVICE_NAME);
+            return Path.Combine(GetSystemDriveRoot(), Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), UPDATER_SERVICE_NAME);
+        }
+
+        /// <summary>
+        /// The root of the system drive, for example C:\. Mono on Linux gives no system directory;
+        /// the file system root stands for it there.
+        /// </summary>
+        private static string GetSystemDriveRoot()
+        {
+            return string.IsNullOrEmpty(Environment.SystemDirectory) ? "/" : Path.GetPathRoot(Environment.SystemDirectory);
         }
 
         /// <summary>
@@ -865,7 +874,7 @@ namespace TelroTo.Common.Constants
             // The CommonApplicationData path is normally absolute, so Path.Combine keeps only that
             // path, for example C:\ProgramData. Every program data helper below and many static
             // paths build on this value.
-            return Path.Combine(Path.GetPathRoot(Environment.SystemDirectory), Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
+            return Path.Combine(GetSystemDriveRoot(), Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
         }
 
         /// <summary>
@@ -905,7 +914,7 @@ namespace TelroTo.Common.Constants
         /// </summary>
         public static string GetSecurityCenterBackupDatabasePath()
         {
-            return Path.Combine(Path.GetPathRoot(Environment.SystemDirectory), SECURITY_CENTER_BACKUP_DATABASE_FOLDER);
+            return Path.Combine(GetSystemDriveRoot(), SECURITY_CENTER_BACKUP_DATABASE_FOLDER);
         }
 
         /// <summary>
@@ -1100,7 +1109,7 @@ namespace TelroTo.Common.Constants
             // This path sits at the root of the system drive, for example C:\Lantedor\Gpack, and is
             // outside program data. It is recomputed on each call. GpackFolderPath and the
             // Extract*FolderPath fields each call it once during type initialization.
-            return Path.Combine(Path.GetPathRoot(Environment.SystemDirectory), LANTEDOR, GPACK_FOLDER_NAME);
+            return Path.Combine(GetSystemDriveRoot(), LANTEDOR, GPACK_FOLDER_NAME);
         }
 
         #region Updater Service Installation Parameters
