@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 
 namespace TelroTo.Modules.DependencyResolver
 {
@@ -56,8 +58,9 @@ namespace TelroTo.Modules.DependencyResolver
                 // The wrapper ignores the container it receives and always passes this resolver,
                 // which wraps the root container.
                 Func<IUnityContainer, object> wrapper = container => resolveFunc(this);
-                _unityContainer.RegisterType<TFrom, TTo>(name, new HierarchicalLifetimeManager(),
-                    new InjectionFactory(wrapper));
+                // Unity 5 takes a factory through RegisterFactory, not as an injection member of
+                // a type mapping.
+                _unityContainer.RegisterFactory<TFrom>(name, wrapper, new HierarchicalLifetimeManager());
             }
         /// <summary>
         /// Resolves the type specified
@@ -96,8 +99,8 @@ namespace TelroTo.Modules.DependencyResolver
                 if (typeof(T).IsAssignableFrom(registration.RegisteredType))
                 {
                     // Resolve from container in order to honor
-                    // lifetime restrictions
-                    var resolved = _unityContainer.Resolve(registration.MappedToType);
+                    // lifetime restrictions (Unity 5 keeps them on the registered type and name)
+                    var resolved = _unityContainer.Resolve(registration.RegisteredType, registration.Name);
                     
                     // Unity container returns null when no registration exists
                     // so we must Assert that it does not return null
