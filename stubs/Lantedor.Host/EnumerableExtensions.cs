@@ -1,0 +1,17 @@
+// Stand-in for the host platform's collection helpers.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Lantedor
+{
+    public static class EnumerableExtensions
+    {
+        /// <summary>SequenceEqual that accepts null: two nulls are equal, one null is not.</summary>
+        public static bool SafeSequenceEquals<T>(this IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+                return first == null && second == null;
+            return first.SequenceEqual(second);
+        }
+    }
+}
