@@ -24,9 +24,9 @@ namespace Lantedor.StreamManagement
         /// Any process that opens this name shares one counter, stored in a mapped int.
         /// </summary>
         private const string MiscMapName = "com.lantedor.SeaOtters.test_allocator";
+        private static readonly ILogger s_logger = GlobalLogManager.GetClassLogger(typeof(InterProcessIntAllocator));
         public static readonly InterProcessIntAllocator MiscRange = new InterProcessIntAllocator(MiscMapName, DefaultMinPort, DefaultMaxPort);
 
-        private static readonly ILogger s_logger = GlobalLogManager.GetClassLogger(typeof(InterProcessIntAllocator));
         private readonly MemoryMappedFile m_mappedFile;
         private readonly MemoryMappedViewAccessor m_mappedView;
         private readonly IntPtr m_mapPtr;
@@ -52,7 +52,7 @@ namespace Lantedor.StreamManagement
         {
             // CreateOrOpen attaches to an existing counter of the same name, so its current value
             // is kept and not reset.
-            m_mappedFile = MemoryMappedFile.CreateOrOpen(mapName, sizeof(int));
+            m_mappedFile = CreateOrOpenSharedMap(mapName, sizeof(int));
             m_mappedView = m_mappedFile.CreateViewAccessor();
             // The raw pointer is valid only while m_mappedView is alive. Both are kept as fields
             // for that reason.

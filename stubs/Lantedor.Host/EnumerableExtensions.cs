@@ -13,5 +13,8 @@ namespace Lantedor
                 return first == null && second == null;
             return first.SequenceEqual(second);
         }
+
+        /// <summary>The items' text joined with the separator.</summary>
+        public static string StringJoin<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
     }
 }

@@ -1,0 +1,7 @@
+// Stand-in for the host platform's performance counters (see PerformanceCounterBase).
+namespace Lantedor.Diagnostics.Performance
+{
+    public class RateOfCountsPerSecondPerformanceCounter : PerformanceCounterBase
+    {
+    }
+}

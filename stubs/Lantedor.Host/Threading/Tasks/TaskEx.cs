@@ -1,0 +1,17 @@
+// Stand-in for the host platform's task helpers.
+using System.Threading.Tasks;
+using Lantedor.Diagnostics.Logging;
+
+namespace Lantedor.Threading.Tasks
+{
+    public static class TaskEx
+    {
+        private static readonly ILogger s_logger = GlobalLogManager.GetClassLogger(typeof(TaskEx));
+
+        /// <summary>Lets a task run on without awaiting it; its failure is logged instead of going unobserved.</summary>
+        public static void FireAndForget(Task task)
+        {
+            task?.ContinueWith(t => s_logger.TraceError(t.Exception, "Fire-and-forget task failed"), TaskContinuationOptions.OnlyOnFaulted);
+        }
+    }
+}
