@@ -116,6 +116,10 @@ namespace Lantedor.Media.Common
         /// <summary>
         /// Represent a denial of decoder instantiation because the installed driver doesn't support the requested codec.
         /// </summary>
-        OutdatedDriver
+        OutdatedDriver,
+
+        // Other names the callers use for Accepted.
+        Selected = Accepted,
+        Allocatable = Accepted
     }
 }

@@ -124,6 +124,19 @@ namespace Lantedor.Media.Common
         /// <summary>
         /// Represents Onvif exported analytics.
         /// </summary>
-        OnvifAnalytics
+        OnvifAnalytics,
+
+        // Other names the callers use for the members above, and the bounds of the video and audio ranges
+        // that EncodingTypeExtensions tests.
+        Unknown = None,
+        FirstVideo = Mjpeg,
+        LastVideo = Av1,
+        FirstAudio = MpegAudio,
+        LastAudio = Pcm,
+        MJpeg = Mjpeg,
+        Jpeg = Mjpeg,
+        H265 = Hevc,
+        MxPeg = Mxpeg,
+        Mp3 = MpegAudio
     }
 }

@@ -1,0 +1,18 @@
+// Stand-in for the host platform's product definitions: where the product keeps its files. The machine-wide data
+// folder is the LANTEDOR_MACHINE_APPLICATION_DATA environment variable when set, else "Lantedor" in the common
+// application data folder.
+using System;
+using System.IO;
+
+namespace Lantedor.Platform.Common
+{
+    public static class Define
+    {
+        public static class Product
+        {
+            public static string MachineApplicationData { get; } =
+                Environment.GetEnvironmentVariable("LANTEDOR_MACHINE_APPLICATION_DATA")
+                ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Lantedor");
+        }
+    }
+}

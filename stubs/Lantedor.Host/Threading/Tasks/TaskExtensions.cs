@@ -1,0 +1,39 @@
+// Stand-in for the host platform's task helpers.
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Lantedor.Threading.Tasks
+{
+    public static class TaskExtensions
+    {
+        /// <summary>The task's result, or OperationCanceledException as soon as the token is cancelled.</summary>
+        public static async Task<T> WithCancellation<T>(this Task<T> task, CancellationToken token)
+        {
+            var cancelled = new TaskCompletionSource<bool>();
+            using (token.Register(() => cancelled.TrySetResult(true)))
+            {
+                if (await Task.WhenAny(task, cancelled.Task).ConfigureAwait(false) != task)
+                    throw new OperationCanceledException(token);
+            }
+            return await task.ConfigureAwait(false);
+        }
+
+        /// <summary>Calls <paramref name="onException"/> when the task fails or is cancelled; the returned task ends as the task did.</summary>
+        public static async Task OnException(this Task task, Action<Exception> onException)
+        {
+            try
+            {
+                await task.ConfigureAwait(false);
+            }
+            catch (Exception e)
+            {
+                onException(e);
+                throw;
+            }
+        }
+
+        /// <summary>Waits for the task and throws its own exception, not an AggregateException.</summary>
+        public static void WaitOrRethrow(this Task task) => task.GetAwaiter().GetResult();
+    }
+}

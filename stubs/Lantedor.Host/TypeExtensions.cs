@@ -1,0 +1,19 @@
+// Stand-in for the host platform's reflection helpers.
+using System;
+using System.Linq;
+
+namespace Lantedor
+{
+    public static class TypeExtensions
+    {
+        /// <summary>The full name as written in C#: "System.Collections.Generic.List&lt;System.String&gt;" rather than "List`1[...]".</summary>
+        public static string GetFriendlyTypeFullName(this Type type)
+        {
+            if (!type.IsGenericType)
+                return type.FullName ?? type.Name;
+            var name = type.GetGenericTypeDefinition().FullName ?? type.Name;
+            name = name.Substring(0, name.IndexOf('`'));
+            return name + "<" + string.Join(", ", type.GetGenericArguments().Select(GetFriendlyTypeFullName)) + ">";
+        }
+    }
+}
