@@ -83,9 +83,9 @@ namespace Lantedor.Codec.AvCodec {
                     num = frameSize.PixelAspectRatio.Numerator,
                     den = frameSize.PixelAspectRatio.Denominator
                 };
-                // The 30/1 value is stored as the time base, so frame timestamps count in units of
-                // 1/30 second.
-                m_avCodecContext->time_base = FrameRate;
+                // The time base is the inverse of the 30/1 frame rate, so frame timestamps count in
+                // units of 1/30 second.
+                m_avCodecContext->time_base = new AVRational { num = FrameRate.den, den = FrameRate.num };
                 m_avCodecContext->pix_fmt =
                     AvCodecFrame.ToAvPixelFormat(AvCodecFrame.ToAvFrameFormat(inputFrameFormat), encodingType);
                 
