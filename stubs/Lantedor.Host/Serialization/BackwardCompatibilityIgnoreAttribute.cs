@@ -6,6 +6,10 @@ namespace Lantedor.Serialization
     [AttributeUsage(AttributeTargets.All)]
     public sealed class BackwardCompatibilityIgnoreAttribute : Attribute
     {
+        public BackwardCompatibilityIgnoreAttribute() : this(true)
+        {
+        }
+
         public BackwardCompatibilityIgnoreAttribute(bool ignore)
         {
             Ignore = ignore;

@@ -13,5 +13,8 @@ namespace Lantedor.Threading.Tasks
         {
             task?.ContinueWith(t => s_logger.TraceError(t.Exception, "Fire-and-forget task failed"), TaskContinuationOptions.OnlyOnFaulted);
         }
+
+        /// <summary>Waits for the task's result and throws its own exception, not an AggregateException.</summary>
+        public static T GetResultOrRethrow<T>(Task<T> task) => task.GetAwaiter().GetResult();
     }
 }
