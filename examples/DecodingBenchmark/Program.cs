@@ -14,7 +14,7 @@ using Lantedor.Nvidia;
 namespace DecodingBenchmark
 {
     /// <summary>
-    /// Does the host's part for the decoding benchmark of Lantedor.Media.Video.Decoding: encodes H.264 frames at the
+    /// Does the host's part for the decoding benchmark of Lantedor.Media.VideoDecoding: encodes H.264 frames at the
     /// benchmark's resolutions with Lantedor.Codec.AvCodec, packs them as the BenchmarkData.zip the product ships, and
     /// runs BenchmarkRunner with FileSystemStorage over them. This machine has no NVIDIA or QuickSync decoder; the
     /// decoder given for QuickSync is FFmpeg's software decoder, so the frames are decoded for real.
