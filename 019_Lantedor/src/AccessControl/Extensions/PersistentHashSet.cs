@@ -62,7 +62,7 @@ namespace Lantedor.AccessControl.Extensions
         {
             if (string.IsNullOrEmpty(fileName))
             {
-                throw new ArgumentNullException(fileName);
+                throw new ArgumentNullException(nameof(fileName));
             }
 
             m_fileName = fileName;
@@ -79,7 +79,7 @@ namespace Lantedor.AccessControl.Extensions
         {
             if (string.IsNullOrEmpty(fileName))
             {
-                throw new ArgumentNullException(fileName);
+                throw new ArgumentNullException(nameof(fileName));
             }
 
             EnforcePersistence = enforcePersistence;

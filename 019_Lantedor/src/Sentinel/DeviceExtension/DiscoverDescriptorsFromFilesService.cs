@@ -4,7 +4,6 @@ using System.Linq;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Reflection;
 using Lantedor.Sentinel.Common.Config.Define;
-using Lantedor.Sentinel.Common.Tools;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.AccessControl.Common.Tools;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Lantedor.Sentinel.Common.Interfaces.Credentials;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
+using static Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
 
 namespace Lantedor.Sentinel.DeviceExtension
 {
@@ -10,7 +10,7 @@ namespace Lantedor.Sentinel.DeviceExtension
     /// Common base for offline synchronization payloads defined in this assembly; each subclass
     /// pairs an operation type with its serialization id.
     /// </summary>
-    public abstract class SpecializedOfflineSynchronizationInfoBase : OfflineSynchronizationInfo.OfflineSynchronizationInfoBase
+    public abstract class SpecializedOfflineSynchronizationInfoBase : Synergis.Routables.Actions.OfflineSynchronizationInfo.OfflineSynchronizationInfoBase
     {
         #region Constructors
 

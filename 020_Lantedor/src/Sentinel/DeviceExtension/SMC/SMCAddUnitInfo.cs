@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Lantedor.Sentinel.Common.XmlBusinessObjects.InterfaceModule.Talrorix;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Routables.Actions.Unit;
 

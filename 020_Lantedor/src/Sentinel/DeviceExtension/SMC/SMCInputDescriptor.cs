@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using Lantedor.AccessControl.Extensions.Interfaces;
 using Lantedor.AccessControl.Extensions.Talrorix;
 using Lantedor.Sentinel.Common.XmlBusinessObjects;
-using Lantedor.Sentinel.Common.XmlBusinessObjects.InterfaceModule.Talrorix;
 using Lantedor.Serialization;
 using Lantedor.Synergis.Common.XmlBusinessObjects.InterfaceModule.Mercury;
 using Lantedor.Synergis.Common.Config.Enumerations;

@@ -4,7 +4,6 @@ namespace Lantedor.Sentinel.DeviceExtension.Talrorix
     using System.Text;
     using System.Collections.Generic;
     using System.Linq;
-    using Lantedor.AccessControl.Core.Interfaces;
     using Lantedor.AccessControl.Extensions.Interfaces;
     using Lantedor.AccessControl.Extensions.Talrorix;
     using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;

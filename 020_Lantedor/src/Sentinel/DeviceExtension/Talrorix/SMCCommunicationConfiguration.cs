@@ -1,14 +1,8 @@
-using Lantedor.Platform.Common.CommonLibs.Log;
-using Lantedor.Sentinel.Common.Utils.Log;
 using System;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading.Tasks;
-using Lantedor.AccessControl.Extensions.Talrorix.Communication;
-using Lantedor.AccessControl.Extensions.Talrorix.SignalR;
-using Lantedor.Common;
-using Lantedor.Sentinel.Common.Utils.Extensions;
 
 namespace Lantedor.Sentinel.DeviceExtension.Talrorix
 {

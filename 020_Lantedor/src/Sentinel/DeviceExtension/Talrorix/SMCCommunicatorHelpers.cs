@@ -2,16 +2,10 @@ using System;
 using System.Net;
 using System.Net.Http;
 using Lantedor.AccessControl.Extensions.Talrorix;
-using Lantedor.AccessControl.Extensions.Talrorix.Exceptions;
-using Lantedor.Platform.Common.CommonLibs.Log;
-using Lantedor.Sentinel.Common.Utils.Log;
-using Lantedor.Common;
 using System.Security;
-using Lantedor.Sentinel.Common.Utils.Extensions;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 using System.Net.NetworkInformation;
-using Lantedor.Synergis.Common.Extensions;
 
 namespace Lantedor.Sentinel.DeviceExtension.Talrorix
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Lantedor.Synergis.Common.Defines;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.AccessManager;
 using Lantedor.Synergis.Common.Interfaces.Descriptors;

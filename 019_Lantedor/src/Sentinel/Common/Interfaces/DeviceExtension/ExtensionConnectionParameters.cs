@@ -1,7 +1,6 @@
 using System;
 using Lantedor.AccessControl.Common;
 using Lantedor.Platform.Common.Define;
-using Lantedor.Synergis.Common.Interfaces.Config;
 
 namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
 {

@@ -5,7 +5,6 @@ using System.Runtime;
 using System.Runtime.Serialization;
 using Lantedor.AccessControl.Common.Enumerations;
 using Lantedor.AccessControl.Common.Tools;
-using Lantedor.AccessControl.Core.Interfaces;
 using Lantedor.AccessControl.Interfaces;
 using Lantedor.AccessControl.Utils;
 using Lantedor.Sentinel.Common.Interfaces.Credentials;
@@ -1983,7 +1982,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
             /// The event
             /// </summary>
             [DataMember]
-            public AccessResponses.Event Event { get; set; }
+            public AccessControl.Interfaces.AccessResponses.Event Event { get; set; }
 
             /// <summary>
             /// Gets or sets the chrono handle.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Lantedor.AccessControl.Interfaces.Devices;
-using Lantedor.Synergis.Common.Defines;
 using Lantedor.Synergis.Common.Interfaces.AccessManager;
 using Lantedor.Synergis.Common.Interfaces.Descriptors;
 using Lantedor.Synergis.Common.Interfaces.DeviceExtension;

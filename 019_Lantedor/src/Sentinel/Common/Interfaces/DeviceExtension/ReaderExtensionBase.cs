@@ -1,11 +1,8 @@
 using System;
 using Lantedor.AccessControl.Common;
 using Lantedor.AccessControl.Common.Interfaces.AccessControl;
-using Lantedor.AccessControl.ExtensionsInterface;
-using Lantedor.AccessControl.Interfaces.AccessControl.AccessRequests;
 using Lantedor.AccessControl.Interfaces.AccessResponses;
 using Lantedor.Diagnostics.Logging;
-using Lantedor.Sentinel.Common.Credentials;
 
 namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
 {

@@ -1,0 +1,15 @@
+// What the host asks a unit to synchronise.
+using System;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
+{
+    public interface IOfflineSynchronizationInfo
+    {
+        Guid UnitGuid { get; }
+
+        OfflineSynchronizationOperationType SynchronizationType { get; }
+
+        SpecializedOfflineSynchronizationInfo SpecializedInfo { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+// A reader of a unit.
+using System;
+
+namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
+{
+    public interface IReader : IDevice
+    {
+    }
+}

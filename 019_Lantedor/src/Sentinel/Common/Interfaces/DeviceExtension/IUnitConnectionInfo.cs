@@ -1,0 +1,9 @@
+// How the host reaches a unit (address, credentials...); each driver brings its own kind.
+using System;
+
+namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
+{
+    public interface IUnitConnectionInfo
+    {
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the host platform's developer-attention helper: writes what needs a developer's attention to the trace.
+using System;
+using System.Diagnostics;
+
+namespace Lantedor.AccessControl.Common.Tools
+{
+    public static class Developer
+    {
+        public static void RaiseAttention(string message)
+            => Trace.TraceWarning("Developer attention: {0}", message);
+
+        public static void RaiseAttentionWithContext(object context, string message)
+            => Trace.TraceWarning("Developer attention ({0}): {1}", context, message);
+
+        public static void RaiseAttentionWithContext(this Exception ex, string message)
+            => Trace.TraceWarning("Developer attention: {0}: {1}", message, ex);
+
+        /// <summary>Raises an attention when <paramref name="condition"/> is false.</summary>
+        public static void RaiseAttentionIfNot(bool condition, string message)
+        {
+            if (!condition)
+                RaiseAttention(message);
+        }
+    }
+}

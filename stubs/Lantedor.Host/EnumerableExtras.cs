@@ -1,0 +1,16 @@
+// Stand-in for the host platform's enumerable helpers (static forms of the LINQ calls).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Lantedor
+{
+    public static class EnumerableExtras
+    {
+        public static IEnumerable<IGrouping<TKey, T>> GroupBy<T, TKey>(IEnumerable<T> source, Func<T, TKey> key)
+            => Enumerable.GroupBy(source, key);
+
+        public static bool Any<T>(IEnumerable<T> source, Func<T, bool> predicate)
+            => Enumerable.Any(source, predicate);
+    }
+}

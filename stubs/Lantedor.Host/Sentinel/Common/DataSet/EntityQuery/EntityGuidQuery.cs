@@ -1,0 +1,15 @@
+// Stand-in for the host platform's entity query by Guid: collects (entity, type, fields) requests.
+using System;
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
+{
+    public class EntityGuidQuery
+    {
+        public EntityGuidQuery(EntityQueryType type) { QueryType = type; }
+        public EntityQueryType QueryType { get; }
+        public List<Tuple<Guid, EntityType, ValidFlags>> QueryData { get; } = new List<Tuple<Guid, EntityType, ValidFlags>>();
+        public void AddQuery(Guid entity, EntityType type, ValidFlags flags) => QueryData.Add(Tuple.Create(entity, type, flags));
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the host platform's custom field value type.
+using System;
+
+namespace Lantedor.Sentinel.Common.Interfaces.CustomFields
+{
+    public enum CustomFieldType
+    {
+        String = 0,
+        Integer,
+        Boolean,
+        Bool = Boolean,
+        DateTime,
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the host platform's localised string table. The product's texts are not in this tree:
+// a text id is answered with its number, never with made-up wording.
+using System;
+
+namespace Lantedor.Sentinel.Resources
+{
+    public static class TLanguage
+    {
+        public static string GetString(int id) => "#" + id;
+    }
+}

@@ -1,0 +1,31 @@
+// Stand-in for the host platform's XML helpers (XmlSerializer based).
+using System;
+using System.IO;
+using System.Xml;
+using System.Xml.Serialization;
+
+namespace Lantedor.Serialization
+{
+    public static class XmlHelpers
+    {
+        /// <summary>The object's XML without declaration or indentation; namespaces kept when asked.</summary>
+        public static string SerializeToCompactXml(object o, bool withNamespaces)
+        {
+            var settings = new XmlWriterSettings { OmitXmlDeclaration = true, Indent = false };
+            var ns = new XmlSerializerNamespaces();
+            if (!withNamespaces) ns.Add(string.Empty, string.Empty);
+            using (var sw = new StringWriter())
+            {
+                using (var w = XmlWriter.Create(sw, settings))
+                    new XmlSerializer(o.GetType()).Serialize(w, o, ns);
+                return sw.ToString();
+            }
+        }
+
+        public static T Deserialize<T>(string xml, bool withNamespaces)
+        {
+            using (var reader = new StringReader(xml))
+                return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+        }
+    }
+}

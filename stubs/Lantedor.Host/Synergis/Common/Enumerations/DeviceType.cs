@@ -1,0 +1,14 @@
+// Stand-in for the host platform's device type enumeration.
+using System;
+
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    public enum DeviceType
+    {
+        Unknown = 0,
+        Input,
+        Output,
+        Reader,
+        CardReader,
+    }
+}

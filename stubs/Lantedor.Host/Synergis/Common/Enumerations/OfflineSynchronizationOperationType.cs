@@ -1,0 +1,58 @@
+// Stand-in for the host platform's offline synchronization operation flags (Lantedor.Synergis.Common.Enumerations).
+using System;
+
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    [Flags]
+    public enum OfflineSynchronizationOperationType : long
+    {
+        NotSet = 0,
+        AccessRuleMembershipModified = 1L << 0,
+        AccessStatusModified = 1L << 1,
+        AlarmActivationStates = 1L << 2,
+        Antipassback = 1L << 3,
+        Archive = 1L << 4,
+        CardAndKeyPad = 1L << 5,
+        CardFormat = 1L << 6,
+        Cardholder = 1L << 7,
+        CardholderAntipassbackExemption = 1L << 8,
+        CardholderMembershipModified = 1L << 9,
+        CredentialReassignmentInfoModified = 1L << 10,
+        Credentials = 1L << 11,
+        DeletedCredentialModified = 1L << 12,
+        Device = 1L << 13,
+        Elevator = 1L << 14,
+        FastCredentialAccessStatus = 1L << 15,
+        FullCredential = 1L << 16,
+        IOLinking = 1L << 17,
+        Interlock = 1L << 18,
+        KeepAlive = 1L << 19,
+        LockdownReset = 1L << 20,
+        MaintenanceMode = 1L << 21,
+        OSSBlacklist = 1L << 22,
+        Outputs = 1L << 23,
+        Partitions = 1L << 24,
+        ReloadDatabase = 1L << 25,
+        Schedule = 1L << 26,
+        Schedules = 1L << 27,
+        SendConfigMessages = 1L << 28,
+        SendOrientationAndLanguageSettings = 1L << 29,
+        SynchronizationRequest = 1L << 30,
+        UpdateDateTimeSettings = 1L << 31,
+        UpdateIOLinks = 1L << 32,
+        UpdateInputDescriptors = 1L << 33,
+        UpdateKeypadLocal = 1L << 34,
+        UpdateLockdownState = 1L << 35,
+        UpdateNetworkLink = 1L << 36,
+        UpdateNetworkSettings = 1L << 37,
+        UpdateOutputDescriptors = 1L << 38,
+        UpdateOutputPorts = 1L << 39,
+        UpdateReaderDescriptors = 1L << 40,
+        UpdateScheduleConfiguration = 1L << 41,
+        UpdateStandAloneReaderTable = 1L << 42,
+        UpdateTamperConfiguration = 1L << 43,
+        UpdateWebServerSettings = 1L << 44,
+        All_APConfiguration = Schedule | Elevator | Interlock | Antipassback,
+        All = -1L,
+    }
+}

@@ -1,0 +1,35 @@
+// Stand-in for the host platform's entity field validity flags (which parts of an entity a query or update carries).
+using System;
+
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    [Flags]
+    public enum ValidFlags : long
+    {
+        None = 0,
+        Valid = 1L << 0,
+        Base = 1L << 1,
+        Identity = 1L << 2,
+        Name = 1L << 3,
+        TypeGuid = 1L << 4,
+        State = 1L << 5,
+        IpAddress = 1L << 6,
+        FullContact = 1L << 7,
+        SerialNumber = 1L << 8,
+        Configuration = 1L << 9,
+        XmlData = 1L << 10,
+        SpecificTable = 1L << 11,
+        Deleted = 1L << 12,
+        CacheFlags = 1L << 13,
+        FLAG_CUSTOM_FIELDS = 1L << 14,
+        Data1 = 1L << 15,
+        Data6 = 1L << 16,
+        Data7 = 1L << 17,
+        Data8 = 1L << 18,
+        Data12 = 1L << 19,
+        Data15 = 1L << 20,
+        Data16 = 1L << 21,
+        Data23 = 1L << 22,
+        AllEntities = -1L,
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the host platform's zone arming state enumeration.
+using System;
+
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    public enum ZoneArmingState
+    {
+        Unknown = 0,
+        Armed,
+        Disarmed,
+    }
+}

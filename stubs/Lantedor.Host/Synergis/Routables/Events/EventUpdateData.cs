@@ -1,0 +1,10 @@
+// Stand-in for the host platform's entity update notification.
+using System;
+
+namespace Lantedor.Synergis.Routables.Events
+{
+    public class EventUpdateData
+    {
+        public Guid EntityGuid { get; set; }
+    }
+}
