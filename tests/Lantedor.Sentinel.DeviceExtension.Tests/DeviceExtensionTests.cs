@@ -8,12 +8,18 @@ using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Synergis.Common.Enumerations;
 using Xunit;
-using static Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
+using Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
 
 namespace Lantedor.Sentinel.DeviceExtension.Tests
 {
     public class DeviceExtensionTests
     {
+        private sealed class TypeOnlyInfo : OfflineSynchronizationInfoBase
+        {
+            public TypeOnlyInfo(OfflineSynchronizationOperationType type) : base(type, SerializationId.None) { }
+            public override object Clone() => new TypeOnlyInfo(Type);
+        }
+
         [Fact]
         public void Scanner_finds_the_plugin_descriptor_mapped_in_a_dll_of_the_folder()
         {

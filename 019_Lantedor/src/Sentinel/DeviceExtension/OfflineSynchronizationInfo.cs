@@ -2,7 +2,7 @@ using System;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Routables.Actions;
-using static Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
+using Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
 
 namespace Lantedor.Sentinel.DeviceExtension
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Lantedor.Sentinel.Common.Interfaces.Credentials;
 using Lantedor.Synergis.Common.Enumerations;
-using static Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
+using Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
 
 namespace Lantedor.Sentinel.DeviceExtension
 {
