@@ -11,5 +11,8 @@ namespace Lantedor.Configuration
 
         /// <summary>The value given to the property when the file holds none.</summary>
         public object DefaultValue { get; set; }
+
+        /// <summary>Whether the file must hold the key.</summary>
+        public bool IsRequired { get; set; }
     }
 }

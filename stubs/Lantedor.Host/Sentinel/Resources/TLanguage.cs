@@ -1,4 +1,5 @@
-// Stand-in for the host platform's localized string table. The texts are not available here: a string is its id.
+// Stand-in for the host platform's localised string table. The product's texts are not in this tree:
+// a text id is answered with its number, never with made-up wording.
 using System.Globalization;
 
 namespace Lantedor.Sentinel.Resources
