@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 using Lantedor.Platform.Common;
+using Lantedor.Synergis.Common.Config;
 
 namespace Lantedor.Media.Common.Hardware
 {

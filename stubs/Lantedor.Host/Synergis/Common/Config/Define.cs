@@ -4,7 +4,7 @@
 using System;
 using System.IO;
 
-namespace Lantedor.Platform.Common
+namespace Lantedor.Synergis.Common.Config
 {
     public static class Define
     {
