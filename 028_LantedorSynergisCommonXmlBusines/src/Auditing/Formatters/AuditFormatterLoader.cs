@@ -2,7 +2,6 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.IntrusionDetection.Auditin
 {
     using Lantedor.Platform.Audit;
     using Lantedor.Platform.Audit.Formatters;
-    using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
     using Lantedor.Sentinel.Resources;
     using System.Collections.Generic;
 

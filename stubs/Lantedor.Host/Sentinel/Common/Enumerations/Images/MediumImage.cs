@@ -1,0 +1,8 @@
+// Stand-in for the host platform's image catalogue (medium images). The host's images are not in this tree: only None.
+namespace Lantedor.Sentinel.Common.Enumerations.Images
+{
+    public enum MediumImage
+    {
+        None = 0,
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the host platform's enumeration attribute: ties an enum member to its display-text resource and images.
+using System;
+using Lantedor.Sentinel.Common.Enumerations.Images;
+
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Enum)]
+    public class EnumerationAttribute : Attribute
+    {
+        public int ResourceId { get; set; }
+
+        public SmallImage SmallImage { get; set; }
+
+        public MediumImage MediumImage { get; set; }
+
+        public LargeImage LargeImage { get; set; }
+    }
+}
