@@ -1,0 +1,44 @@
+// Stand-in for Talrorix units: runs UnitStandIn on the given ports of 127.0.0.1 until it is stopped (Ctrl+C or kill),
+// or for the given number of seconds.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
+
+namespace TalrorixUnit
+{
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            var ports = new List<int>();
+            int seconds = -1;
+            for (int i = 1; i < args.Length; i++)
+            {
+                if (args[i] == "--seconds" && i + 1 < args.Length)
+                {
+                    seconds = int.Parse(args[++i], CultureInfo.InvariantCulture);
+                }
+                else
+                {
+                    ports.Add(int.Parse(args[i], CultureInfo.InvariantCulture));
+                }
+            }
+            if (args.Length < 2 || ports.Count == 0)
+            {
+                Console.Error.WriteLine("Usage: TalrorixUnit <output folder> <port> [<port> ...] [--seconds N]");
+                return 2;
+            }
+
+            using (var units = new UnitStandIn(args[0], ports))
+            using (var stop = new ManualResetEventSlim())
+            {
+                units.Log += line => Console.WriteLine(line);
+                Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
+                Console.WriteLine("Talrorix unit stand-in on 127.0.0.1 port(s) {0}", string.Join(", ", ports));
+                stop.Wait(seconds < 0 ? Timeout.Infinite : seconds * 1000);
+            }
+            return 0;
+        }
+    }
+}

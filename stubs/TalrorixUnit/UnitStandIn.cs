@@ -1,0 +1,184 @@
+// Stand-in for Talrorix units, the devices StandaloneTalrorixUpgrade pushes firmware to. Each port on 127.0.0.1 is one
+// unit: POST /login answers an ".AUTHENTICATION" cookie; POST /Update/set with that cookie and a multipart body takes
+// the "File-Upload" part and stores it as <output folder>/unit-<port>/<file name>. Anything else is refused.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+
+namespace TalrorixUnit
+{
+    public sealed class UnitStandIn : IDisposable
+    {
+        private const string AuthenticationCookie = ".AUTHENTICATION";
+
+        private readonly HttpListener m_listener = new HttpListener();
+        private readonly ConcurrentDictionary<string, int> m_sessions = new ConcurrentDictionary<string, int>();
+        private readonly string m_outputFolder;
+        private readonly Task m_serving;
+
+        public UnitStandIn(string outputFolder, IEnumerable<int> ports)
+        {
+            m_outputFolder = outputFolder;
+            foreach (int port in ports)
+            {
+                m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            }
+            m_listener.Start();
+            m_serving = Task.Run(Serve);
+        }
+
+        /// <summary>Told of each thing a unit does.</summary>
+        public event Action<string> Log;
+
+        /// <summary>Where the unit of that port stores what it receives.</summary>
+        public string UnitFolder(int port) => Path.Combine(m_outputFolder, "unit-" + port);
+
+        private async Task Serve()
+        {
+            while (m_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = await m_listener.GetContextAsync().ConfigureAwait(false);
+                }
+                catch (Exception) when (!m_listener.IsListening)
+                {
+                    return;
+                }
+                catch (HttpListenerException)
+                {
+                    return;
+                }
+                catch (ObjectDisposedException)
+                {
+                    return;
+                }
+                _ = Task.Run(() => Answer(context));
+            }
+        }
+
+        private void Answer(HttpListenerContext context)
+        {
+            HttpListenerRequest request = context.Request;
+            int port = request.Url.Port;
+            try
+            {
+                if (request.HttpMethod == "POST" && request.Url.AbsolutePath == "/login")
+                {
+                    string token = Guid.NewGuid().ToString("N");
+                    m_sessions[token] = port;
+                    context.Response.Headers.Add(HttpResponseHeader.SetCookie, AuthenticationCookie + "=" + token + "; Path=/");
+                    Reply(context, 200, "OK");
+                    Log?.Invoke($"unit {port}: login");
+                }
+                else if (request.HttpMethod == "POST" && request.Url.AbsolutePath == "/Update/set")
+                {
+                    Cookie cookie = request.Cookies[AuthenticationCookie];
+                    if (cookie == null || !m_sessions.TryGetValue(cookie.Value, out int sessionPort) || sessionPort != port)
+                    {
+                        Reply(context, 401, "Not logged in");
+                        Log?.Invoke($"unit {port}: upload refused, not logged in");
+                        return;
+                    }
+
+                    byte[] body;
+                    using (var buffer = new MemoryStream())
+                    {
+                        request.InputStream.CopyTo(buffer);
+                        body = buffer.ToArray();
+                    }
+                    if (!TryReadFilePart(request.ContentType, body, out string fileName, out byte[] contents))
+                    {
+                        Reply(context, 400, "No File-Upload part");
+                        Log?.Invoke($"unit {port}: upload refused, no File-Upload part");
+                        return;
+                    }
+
+                    string folder = UnitFolder(port);
+                    Directory.CreateDirectory(folder);
+                    string path = Path.Combine(folder, Path.GetFileName(fileName));
+                    File.WriteAllBytes(path, contents);
+                    Reply(context, 200, "Update received");
+                    Log?.Invoke($"unit {port}: received {fileName} ({contents.Length} bytes), nobackup={request.QueryString["nobackup"]}, stored in {path}");
+                }
+                else
+                {
+                    Reply(context, 404, "Not found");
+                }
+            }
+            catch (Exception ex)
+            {
+                Log?.Invoke($"unit {port}: {ex.Message}");
+                Reply(context, 500, ex.Message);
+            }
+        }
+
+        /// <summary>Finds the "File-Upload" part of a multipart/form-data body: its file name and bytes.</summary>
+        internal static bool TryReadFilePart(string contentType, byte[] body, out string fileName, out byte[] contents)
+        {
+            fileName = null;
+            contents = null;
+            Match boundaryMatch = Regex.Match(contentType ?? string.Empty, "boundary=\"?([^\";]+)\"?");
+            if (!boundaryMatch.Success)
+            {
+                return false;
+            }
+
+            // Latin-1 keeps one char per byte, so text offsets are byte offsets.
+            Encoding latin1 = Encoding.GetEncoding(28591);
+            string text = latin1.GetString(body);
+            string delimiter = "--" + boundaryMatch.Groups[1].Value;
+
+            int partStart = text.IndexOf(delimiter, StringComparison.Ordinal);
+            while (partStart >= 0)
+            {
+                int headerStart = partStart + delimiter.Length;
+                if (string.CompareOrdinal(text, headerStart, "--", 0, 2) == 0)
+                {
+                    return false;
+                }
+                int headerEnd = text.IndexOf("\r\n\r\n", headerStart, StringComparison.Ordinal);
+                int nextDelimiter = text.IndexOf("\r\n" + delimiter, headerStart, StringComparison.Ordinal);
+                if (headerEnd < 0 || nextDelimiter < 0)
+                {
+                    return false;
+                }
+
+                string header = text.Substring(headerStart, headerEnd - headerStart);
+                Match disposition = Regex.Match(header, "name=\"File-Upload\"; filename=\"([^\"]*)\"");
+                if (disposition.Success)
+                {
+                    fileName = disposition.Groups[1].Value;
+                    int dataStart = headerEnd + 4;
+                    contents = new byte[nextDelimiter - dataStart];
+                    Array.Copy(body, dataStart, contents, 0, contents.Length);
+                    return true;
+                }
+                partStart = nextDelimiter + 2;
+            }
+            return false;
+        }
+
+        private static void Reply(HttpListenerContext context, int status, string text)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            context.Response.StatusCode = status;
+            context.Response.ContentType = "text/plain; charset=utf-8";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+
+        public void Dispose()
+        {
+            m_listener.Stop();
+            m_listener.Close();
+        }
+    }
+}
