@@ -8,7 +8,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
 using Lantedor.AccessControl.MobileCredential.Common.Extensions;
-using Lantedor.AccessControl.MobileCredential.Common.HIDOrigo.Classes;
 using Lantedor.AccessControl.MobileCredential.Common.Interfaces;
 using Lantedor.Diagnostics.Logging;
 using Newtonsoft.Json;
@@ -16,6 +15,9 @@ using Newtonsoft.Json.Linq;
 
 namespace Lantedor.AccessControl.MobileCredential.Common.HIDOrigo
 {
+    // Inside the namespace, so that the type wins over the namespace Lantedor.AccessControl.MobileCredential.
+    using MobileCredential = global::Lantedor.AccessControl.MobileCredential.Common.Interfaces.MobileCredential;
+
     internal class HIDOrigoClient : IMobileCredentialClient, IDisposable
     {
         #region Private members

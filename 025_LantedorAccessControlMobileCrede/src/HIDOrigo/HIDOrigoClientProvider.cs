@@ -1,4 +1,3 @@
-using Lantedor.AccessControl.MobileCredential.Common.HID;
 using Lantedor.AccessControl.MobileCredential.Common.Interfaces;
 using System.Security;
 
