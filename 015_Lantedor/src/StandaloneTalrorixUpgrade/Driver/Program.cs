@@ -10,7 +10,7 @@ namespace StandaloneTalrorixUpgrade.Driver
     {
         internal const string Usage =
             "Usage: StandaloneTalrorixUpgrade <firmware file> <units file>\r\n" +
-            "  units file: one unit a line, \"<base url> <user> <password>\" (e.g. https://10.0.0.5 admin secret);\r\n" +
+            "  units file: one unit a line, \"<base url> <user> <password>\" (e.g. https://unit-1.example admin secret);\r\n" +
             "  blank lines and lines starting with # are skipped.";
 
         /// <summary>The units of a units file, as (base url, user, password).</summary>
