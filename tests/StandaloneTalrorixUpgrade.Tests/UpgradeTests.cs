@@ -38,18 +38,18 @@ namespace StandaloneTalrorixUpgrade.Tests
         }
 
         [Fact]
-        public void Firmware_is_pushed_to_every_unit_and_a_dead_unit_fails_alone()
+        public async Task Firmware_is_pushed_to_every_unit_and_a_dead_unit_fails_alone()
         {
             int first = FreePort(), second = FreePort(), dead = FreePort();
             string firmware = Firmware(9 * 1024 * 1024 + 17); // more than one 8 MiB chunk
             using (var units = new UnitStandIn(Path.Combine(m_folder, "out"), new[] { first, second }))
             {
-                var results = Talrorix.Internals.parallelSendFirmware(new[]
+                var results = await Talrorix.Internals.parallelSendFirmware(new[]
                 {
                     Tuple.Create("http://127.0.0.1:" + first, "admin", "pw"),
                     Tuple.Create("http://127.0.0.1:" + dead, "admin", "pw"),
                     Tuple.Create("http://127.0.0.1:" + second, "admin", "pw"),
-                }, firmware).Result;
+                }, firmware);
 
                 Assert.Equal(new[] { true, false, true }, results);
                 Assert.Equal(File.ReadAllBytes(firmware), File.ReadAllBytes(Path.Combine(units.UnitFolder(first), "fw-2.4.bin")));
@@ -58,7 +58,7 @@ namespace StandaloneTalrorixUpgrade.Tests
         }
 
         [Fact]
-        public void A_unit_that_gives_no_authentication_cookie_gets_no_upload()
+        public async Task A_unit_that_gives_no_authentication_cookie_gets_no_upload()
         {
             int port = FreePort();
             using (var unit = new HttpListener())
@@ -72,9 +72,9 @@ namespace StandaloneTalrorixUpgrade.Tests
                     context.Response.Close();
                 });
 
-                bool updated = Talrorix.Internals.fileUpload("admin", "http://127.0.0.1:" + port, "pw", Firmware(10), "application/binary").Result;
+                bool updated = await Talrorix.Internals.fileUpload("admin", "http://127.0.0.1:" + port, "pw", Firmware(10), "application/binary");
 
-                serving.Wait(5000);
+                await serving;
                 Assert.False(updated);
             }
         }
