@@ -1,11 +1,18 @@
 // Stand-in for the host platform's image provider. The product's images are not in this tree: no image.
 using System;
 using System.Windows.Media;
+using System.Drawing;
+using Lantedor.Sentinel.Common.Enumerations.Images;
 
 namespace Lantedor.Sentinel.Resources
 {
     public static class ImageProvider
     {
         public static ImageSource GetImageSource(Images image) => null;
+        public static Image GetImage(SmallImage image) => null;
+
+        public static Image GetImage(MediumImage image) => null;
+
+        public static Image GetImage(LargeImage image) => null;
     }
 }

@@ -7,5 +7,7 @@ namespace Lantedor.Sentinel.Resources
     public static class TLanguage
     {
         public static string GetString(int resourceId) => resourceId.ToString(CultureInfo.InvariantCulture);
+
+        public static string GetString(int resourceId, CultureInfo culture) => GetString(resourceId);
     }
 }

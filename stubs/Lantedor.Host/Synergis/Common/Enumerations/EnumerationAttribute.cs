@@ -1,5 +1,6 @@
 // Stand-in for the host platform's enumeration attribute: ties an enum member to its display-text resource.
 using System;
+using Lantedor.Sentinel.Common.Enumerations.Images;
 
 namespace Lantedor.Synergis.Common.Enumerations
 {
@@ -7,5 +8,11 @@ namespace Lantedor.Synergis.Common.Enumerations
     public class EnumerationAttribute : Attribute
     {
         public int ResourceId { get; set; }
+
+        public SmallImage SmallImage { get; set; }
+
+        public MediumImage MediumImage { get; set; }
+
+        public LargeImage LargeImage { get; set; }
     }
 }

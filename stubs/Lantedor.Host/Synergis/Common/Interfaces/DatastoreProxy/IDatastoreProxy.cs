@@ -7,5 +7,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     {
         Guid ApplicationGuid { get; }
         IEntityManager EntityManager { get; }
+        /// <summary>The cache of files (pictures, sounds) the directory holds.</summary>
+        IFileCacheManager FileCacheManager { get; }
     }
 }
