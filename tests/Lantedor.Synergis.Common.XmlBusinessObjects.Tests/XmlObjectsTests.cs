@@ -101,6 +101,8 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
         {
             public readonly System.Collections.Generic.Dictionary<Guid, System.Drawing.Image> Files = new System.Collections.Generic.Dictionary<Guid, System.Drawing.Image>();
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IFileCacheManager FileCacheManager => this;
+            public Guid ApplicationGuid => Guid.Empty;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager EntityManager => null;
             public System.Drawing.Image GetPicture(Guid fileId) => Files.TryGetValue(fileId, out var image) ? image : null;
         }
 
