@@ -10,6 +10,7 @@ namespace Lantedor.ServiceModel.Host
         }
     }
 
+#if HOST32_PROGRAM // 047's Program is the one built; this copy stays out (see README)
     class Program { 
 
         static void Main(string[] args) { 
@@ -17,4 +18,5 @@ namespace Lantedor.ServiceModel.Host
             ServiceDomainRunner.Run(args); 
         }
     }
+#endif
 }

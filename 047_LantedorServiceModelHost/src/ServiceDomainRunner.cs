@@ -4,6 +4,7 @@ using System.IO;
 using System.Collections.Generic;
 
 using Lantedor.Diagnostics;
+using Lantedor.Diagnostics.Logging;
 using Lantedor.Diagnostics.Logging.Core;
 using Lantedor.Utils;
 

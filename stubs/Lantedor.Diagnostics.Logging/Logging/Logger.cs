@@ -16,6 +16,9 @@ namespace Lantedor.Diagnostics.Logging
 
         public string FullName { get; }
 
+        /// <summary>The name of the process's domain (service domain, role), written with every trace once set.</summary>
+        public static string AppDomainName { get; set; }
+
         public LogSeverity Enabled { get; set; }
 
         public bool IsDebugEnabled => IsSeverityEnabled(LogSeverity.Debug);
@@ -40,7 +43,7 @@ namespace Lantedor.Diagnostics.Logging
             if (entry == null || !IsSeverityEnabled(severity))
                 return;
             lock (s_consoleLock)
-                Console.Error.WriteLine("{0:HH:mm:ss.fff} [{1}] {2}: {3}", DateTime.Now, severity, FullName, entry);
+                Console.Error.WriteLine("{0:HH:mm:ss.fff} [{1}] {2}{3}: {4}", DateTime.Now, severity, AppDomainName == null ? "" : "(" + AppDomainName + ") ", FullName, entry);
         }
 
         private void Trace(LogSeverity severity, Exception exception, string message, object[] args)
