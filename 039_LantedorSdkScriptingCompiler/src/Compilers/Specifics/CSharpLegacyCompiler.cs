@@ -6,6 +6,7 @@ namespace Lantedor.Sdk.Scripting.Compiler.Compilers.Specifics
     using Microsoft.CSharp;
     using Results;
     using Results.Errors;
+    using Interfaces.Compilation;
 
     /// <summary>
     /// Builds C# macros with the CodeDom provider and the v4.0 compiler, then inspects the

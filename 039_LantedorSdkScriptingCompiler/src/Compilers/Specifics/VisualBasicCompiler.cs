@@ -6,6 +6,7 @@ namespace Lantedor.Sdk.Scripting.Compiler.Compilers.Specifics
     using Microsoft.VisualBasic;
     using Results;
     using Results.Errors;
+    using Interfaces.Compilation;
 
     /// <summary>
     /// Builds Visual Basic macros with the CodeDom provider and the v4.0 compiler, and follows the

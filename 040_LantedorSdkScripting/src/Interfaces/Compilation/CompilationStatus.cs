@@ -54,6 +54,37 @@ namespace Lantedor.Sdk.Scripting.Interfaces.Compilation
         /// <summary>
         /// An internal error occurred during compilation.
         /// </summary>
-        Unknown
+        Unknown,
+
+        /// <summary>
+        /// The name the compiler gives <see cref="Valid"/>.
+        /// </summary>
+        Success = Valid,
+
+        /// <summary>
+        /// The name the compiler gives <see cref="NoMacro"/>.
+        /// </summary>
+        NoMacroFound = NoMacro,
+
+        /// <summary>
+        /// The name the compiler gives <see cref="MultipleMacros"/>.
+        /// </summary>
+        MultipleMacroFound = MultipleMacros,
+
+        /// <summary>
+        /// The name the compiler gives <see cref="HasErrors"/>: compilation or inspection failed, see the errors and
+        /// <see cref="ICompilationDetails.ErrorDetails"/>.
+        /// </summary>
+        FailedDetailed = HasErrors,
+
+        /// <summary>
+        /// The macro is of a kind the host can't run (an async Execute method).
+        /// </summary>
+        UnsupportedMacro = Unknown + 1,
+
+        /// <summary>
+        /// An exception was thrown while the compiled macro was inspected.
+        /// </summary>
+        UnhandledException
     }
 }

@@ -1,0 +1,26 @@
+// Stand-in for the host platform's collection helpers (extension methods in namespace Lantedor):
+// ForEach, ConvertAll and StringJoin over any sequence.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Lantedor
+{
+    public static class CollectionExtensions
+    {
+        /// <summary>Runs <paramref name="action"/> on each item, in order.</summary>
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            foreach (var item in source)
+                action(item);
+        }
+
+        /// <summary>A new list with <paramref name="converter"/> applied to each item.</summary>
+        public static List<TOutput> ConvertAll<TInput, TOutput>(this IEnumerable<TInput> source, Func<TInput, TOutput> converter)
+            => source.Select(converter).ToList();
+
+        /// <summary>The items' texts joined with <paramref name="separator"/>.</summary>
+        public static string StringJoin<T>(this IEnumerable<T> source, string separator)
+            => string.Join(separator, source);
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the host platform's utilities (Lantedor.Utils.Utilities): where this process's binaries are.
+using System;
+using System.IO;
+using System.Reflection;
+
+namespace Lantedor.Utils
+{
+    public static class Utilities
+    {
+        /// <summary>The folder of the program that started this process (its entry assembly), else the domain's base folder.</summary>
+        public static string GetCurrentProcessBinariesPath()
+        {
+            var entry = Assembly.GetEntryAssembly();
+            return entry != null && !string.IsNullOrEmpty(entry.Location)
+                ? Path.GetDirectoryName(entry.Location)
+                : AppDomain.CurrentDomain.BaseDirectory;
+        }
+    }
+}
