@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Lantedor.Diagnostics.Logging;
+using Lantedor.Diagnostics.Logging.Core;
 using Lantedor.Media.Core;
 using Lantedor.Media.MediaExtensions;
 using Lantedor.Platform.Common.Core.PluginInstaller;
@@ -31,7 +32,7 @@ namespace Lantedor.Sdk.Media.Extension.Contract
         /// All known custom engine factories.
         /// </summary>
         private readonly Dictionary<string, IMediaEngineFactory> m_factories = new Dictionary<string, IMediaEngineFactory>();
-        private readonly ILogger m_logger;
+        private readonly IInstanceLogger m_logger;
 
 
         #endregion

@@ -26,7 +26,7 @@ namespace Lantedor.Sdk.Media.Extension.Engines
     {
         #region Members
 
-        private readonly ILogger m_logger;
+        private readonly IInstanceLogger m_logger;
 
         private readonly string m_scheme;
 
