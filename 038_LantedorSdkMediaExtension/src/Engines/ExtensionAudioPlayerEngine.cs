@@ -14,6 +14,8 @@ namespace Lantedor.Sdk.Media.Extension.Engines
         public ExtensionAudioPlayerEngine(IAudioPlayerExtension extension, ExtensionSession session)
             : base(extension, session)
         {
+            // The factory hands audio engines out without initializing them: the events are hooked here.
+            AttachExtension();
         }
 
         /// <summary>Raised when the extension starts or stops playing.</summary>
@@ -34,6 +36,11 @@ namespace Lantedor.Sdk.Media.Extension.Engines
         public void Stop()
         {
             Extension?.StopPlayingAudio();
+        }
+
+        /// <summary>Already attached when created.</summary>
+        public override void InitializeEngine()
+        {
         }
 
         public override void AttachExtension()
