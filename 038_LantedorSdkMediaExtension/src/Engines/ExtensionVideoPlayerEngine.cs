@@ -21,7 +21,8 @@ namespace Lantedor.Sdk.Media.Extension.Engines
     internal sealed class ExtensionVideoPlayerEngine : ExtensionVideoEngineBase<IVideoExtension>, IVideoPlayerEngine
     {
         private readonly EngineSink m_sink = new EngineSink();
-        private Canvas m_renderingSurface;
+        /// <summary>The Canvas the extension draws on; held as object so that the engine loads where WPF is missing (Mono).</summary>
+        private object m_renderingSurface;
         private int m_generation;
 
         public ExtensionVideoPlayerEngine(IVideoExtension extension, ExtensionSession session)
@@ -32,8 +33,11 @@ namespace Lantedor.Sdk.Media.Extension.Engines
         /// <summary>Raised with the extension's video dimensions.</summary>
         public event EventHandler<Events.VideoDimensionRefreshedEventArgs> VideoDimensionRefreshed;
 
-        /// <summary>Receives a frame statistics buffer for each frame the extension renders.</summary>
+        /// <summary>What goes to the hosting process: a frame statistics buffer for each frame the extension renders.</summary>
         public IMediaSink Sink => m_sink;
+
+        /// <summary>The number of buffers handed to the hosting process.</summary>
+        public int BuffersToHost => m_sink.Count;
 
         /// <summary>The size of the extension's view.</summary>
         public System.Windows.Size ViewSize
@@ -122,19 +126,19 @@ namespace Lantedor.Sdk.Media.Extension.Engines
         /// <summary>Shows the surface the extension draws on.</summary>
         public void PrepareVideoContainer()
         {
-            if (m_renderingSurface != null)
+            if (m_renderingSurface is Canvas canvas)
             {
-                m_renderingSurface.Visibility = System.Windows.Visibility.Visible;
+                canvas.Visibility = System.Windows.Visibility.Visible;
             }
         }
 
         /// <summary>Hides and clears the surface the extension draws on.</summary>
         public void CleanVideoContainer()
         {
-            if (m_renderingSurface != null)
+            if (m_renderingSurface is Canvas canvas)
             {
-                m_renderingSurface.Visibility = System.Windows.Visibility.Collapsed;
-                m_renderingSurface.Children.Clear();
+                canvas.Visibility = System.Windows.Visibility.Collapsed;
+                canvas.Children.Clear();
             }
         }
 
@@ -183,18 +187,14 @@ namespace Lantedor.Sdk.Media.Extension.Engines
             m_generation++;
         }
 
-        /// <summary>Passes the engine's buffers to the outputs attached to it.</summary>
+        /// <summary>Counts the buffers handed to the hosting process (which is not here).</summary>
         private sealed class EngineSink : IMediaSink
         {
-            public event Action<SinkBuffer> BufferPushed;
+            private int m_count;
 
-            public void Push(SinkBuffer buffer) => BufferPushed?.Invoke(buffer);
-        }
+            public int Count => m_count;
 
-        /// <summary>Attaches an output to the engine's frames.</summary>
-        internal void AttachOutput(Lantedor.Media.Rendering.Outputs.IMediaOutput output)
-        {
-            m_sink.BufferPushed += output.PushToOutput;
+            public void Push(SinkBuffer buffer) => System.Threading.Interlocked.Increment(ref m_count);
         }
     }
 }
