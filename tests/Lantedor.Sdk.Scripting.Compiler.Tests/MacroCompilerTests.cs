@@ -10,6 +10,8 @@ using Xunit;
 
 namespace Lantedor.Sdk.Scripting.Compiler.Tests
 {
+    // One collection: ClearMacroFolder empties the compile folder that every compilation on this machine writes to.
+    [Collection("Macro compile folder")]
     public class MacroCompilerTests
     {
         private const string Usings = "using System;\nusing System.Threading.Tasks;\nusing Lantedor.Sdk.Scripting.Interfaces;\nusing Lantedor.Sdk.Scripting.Interfaces.Attributes;\n";
