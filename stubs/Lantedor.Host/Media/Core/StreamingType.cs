@@ -1,4 +1,4 @@
-// Stand-in for the host media stack's media types (ids) and their families (Lantedor.Media.Core.StreamingType).
+// Stand-in for the host media stack's media types (Lantedor.Media.Core.StreamingType): ids of this stand-in's own, not the platform's, and their families.
 using System;
 
 namespace Lantedor.Media.Core
