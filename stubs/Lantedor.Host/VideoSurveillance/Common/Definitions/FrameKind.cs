@@ -11,5 +11,6 @@ namespace Lantedor.VideoSurveillance.Common.Definitions
         KeyFrame = 2,
         SchemaOnly = 4,
         MetadataOnly = 8,
+        SdkExtension = 16,
     }
 }
