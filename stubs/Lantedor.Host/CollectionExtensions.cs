@@ -1,5 +1,5 @@
 // Stand-in for the host platform's collection helpers (extension methods in namespace Lantedor):
-// ForEach, ConvertAll and StringJoin over any sequence.
+// ForEach and ConvertAll over any sequence (StringJoin is in EnumerableExtensions).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,9 +18,5 @@ namespace Lantedor
         /// <summary>A new list with <paramref name="converter"/> applied to each item.</summary>
         public static List<TOutput> ConvertAll<TInput, TOutput>(this IEnumerable<TInput> source, Func<TInput, TOutput> converter)
             => source.Select(converter).ToList();
-
-        /// <summary>The items' texts joined with <paramref name="separator"/>.</summary>
-        public static string StringJoin<T>(this IEnumerable<T> source, string separator)
-            => string.Join(separator, source);
     }
 }

@@ -61,7 +61,7 @@ namespace Lantedor.Sdk.Scripting.Compiler.Tests
             var async = m_compiler.Compile(Usings + MacroClass("Later", "public override async void Execute() { await Task.Delay(1); }"));
 
             Assert.All(new[] { none, two, async }, d => Assert.Equal(CompilationStatus.FailedDetailed, d.CompilationStatus));
-            Assert.Equal("Macro Execute method can not be async void.", Assert.Single(async.Errors, e => e.Severity == ErrorSeverity.Error).Message);
+            Assert.Equal("14916", Assert.Single(async.Errors, e => e.Severity == ErrorSeverity.Error).Message);
         }
 
         [Fact]

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Lantedor.Diagnostics.Logging;
-using Lantedor.Diagnostics.Logging.Core;
 using Lantedor.Media.Core;
 using Lantedor.Media.MediaExtensions;
 using Lantedor.Platform.Common.Core.PluginInstaller;

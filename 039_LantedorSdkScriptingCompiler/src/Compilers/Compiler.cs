@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lantedor.Diagnostics.Logging;
-using Lantedor.Diagnostics.Logging.Core;
 using Lantedor.Sdk.Scripting.Compiler.Compilers.Managers;
 using Lantedor.Sdk.Scripting.Compiler.Compilers.Specifics;
 using Lantedor.Sdk.Scripting.Compiler.Compilers.Specifics.Domain;

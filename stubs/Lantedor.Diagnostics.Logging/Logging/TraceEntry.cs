@@ -2,7 +2,7 @@
 using System;
 using System.Globalization;
 
-namespace Lantedor.Diagnostics.Logging.Core
+namespace Lantedor.Diagnostics.Logging
 {
     public class TraceEntry
     {
