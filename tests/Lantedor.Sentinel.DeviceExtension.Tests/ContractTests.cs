@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Lantedor.AccessControl.Common.Enumerations;
+using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.AccessControl.Interfaces;
 using Lantedor.Sentinel.Common.Interfaces.Credentials;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;

@@ -1,4 +1,3 @@
-using HID.VertX.Com.Wrapper;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,8 +8,6 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations.Readers;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations.ScheduleDescriptions;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
@@ -18,7 +15,6 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Workflows;
 using Lantedor.AccessControl.Extensions.HID.VertX.Secure.Synchronization;
 using Lantedor.AccessControl.Extensions.Interfaces;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
-using Lantedor.EventsCategories.System;
 using Lantedor.Sentinel.Common.Config.Enumerations;
 using Lantedor.Sentinel.Common.Interfaces.Credentials;
 using Lantedor.Sentinel.DeviceExtension;
@@ -27,12 +23,8 @@ using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Monitoring;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
-using Lantedor.Synergis.Common.Security;
 using Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
 using AccessGroupComputation = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation;
-using Credential = Lantedor.Sentinel.Resources.Credential;
 
 namespace Synchronization
 {

@@ -1,6 +1,6 @@
 // Stand-in for the host platform's access decision: granted or denied, with the reason.
 using System;
-using Lantedor.AccessControl.Common.Enumerations;
+using Lantedor.Synergis.Common.Config.Enumerations;
 
 namespace Lantedor.AccessControl.Interfaces
 {

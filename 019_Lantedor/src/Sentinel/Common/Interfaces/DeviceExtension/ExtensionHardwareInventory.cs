@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Lantedor.AccessControl.Interfaces.Devices;
 using Lantedor.Synergis.Common.Interfaces.AccessManager;
-using Lantedor.Synergis.Common.Interfaces.Descriptors;
 using Lantedor.Synergis.Common.Interfaces.DeviceExtension;
 
 namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension

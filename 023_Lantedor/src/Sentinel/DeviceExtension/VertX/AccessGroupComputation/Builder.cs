@@ -10,7 +10,6 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
-using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
 
 namespace Lantedor.Sentinel.DeviceExtension.VertX.AccessGroupComputation

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Lantedor.Sentinel.DeviceExtension.VertX.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 
 namespace Lantedor.Sentinel.DeviceExtension.VertX.AccessGroupComputation

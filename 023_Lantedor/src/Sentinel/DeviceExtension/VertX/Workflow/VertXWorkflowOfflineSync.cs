@@ -4,8 +4,6 @@ using System.IO;
 using System.Threading;
 using Lantedor.AccessControl.Common.Tools;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
-using Lantedor.AccessControl.Extensions.HID.VertX.Common.Logging;
-using Lantedor.AccessControl.Extensions.HID.VertX.Common.Tools;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
@@ -19,7 +17,6 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using VertX;
-using VertX.Common;
 
 namespace Lantedor.Sentinel.DeviceExtension.VertX.Workflow
 {

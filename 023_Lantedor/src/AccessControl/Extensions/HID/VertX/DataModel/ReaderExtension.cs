@@ -4,7 +4,6 @@ using System.Threading;
 using Lantedor;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DataModel.InterfaceContinuousItemInfo;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Inputs;
 using Lantedor.Diagnostics.Logging;

@@ -1,4 +1,3 @@
-using Lantedor.Ares.Extensions.Common.DataModel;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
@@ -21,7 +20,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
     /// <summary>
     /// Implements an input of a VertX extension.
     /// </summary>
-    public class VertXInputExtension : Interfaces.Devices.InputExtensionBase, IDisposable
+    public class VertXInputExtension : AccessControl.Interfaces.Devices.InputExtensionBase, IDisposable
     {
         /// <summary>
         /// Synchronizes access to the input state.

@@ -1,4 +1,3 @@
-using Lantedor.Platform.Common.Core;
 
 namespace Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers
 {

@@ -6,7 +6,6 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Api.Configurations
     using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
     using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
     using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
-    using Lantedor.Directory.Proxy;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 

@@ -1,10 +1,7 @@
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
-using Lantedor.Directory.Proxy.Helpers;
-using Lantedor.Platform.Common.Core.CustomFields;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.Common.Interfaces.CustomFields;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
-using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Sentinel.DeviceExtension;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;
@@ -15,7 +12,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using GsirVertXDM = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Model;
+using GsirVertXDM = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation.Model;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation
 {

@@ -4,7 +4,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Exceptions;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Sentinel;

@@ -7,7 +7,6 @@ using EtwLog;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.Interfaces;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation.JitInsertionData;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension;

@@ -1,7 +1,6 @@
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
 {
     using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
-    using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Events;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

@@ -2,8 +2,6 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
 {
     using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
     using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation;
-    using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Events;
-    using Lantedor.Synergis.Access.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
     using System;

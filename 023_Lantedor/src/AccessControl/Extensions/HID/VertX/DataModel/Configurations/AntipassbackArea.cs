@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Lantedor.Sentinel.Common.Config.Enumerations;
-using Lantedor.Synergis.Access.Common.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

@@ -7,7 +7,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
 
     using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 
-    using CfgFileLocation = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.CfgFile.FileLocation;
+    using CfgFileLocation = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations.CfgFile.FileLocation;
 
     /// <summary>
     /// Base for one controller configuration file. It fetches the file, keeps its raw lines, lets a

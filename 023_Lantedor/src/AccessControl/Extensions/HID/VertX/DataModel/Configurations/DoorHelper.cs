@@ -1,13 +1,10 @@
 using System;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
-using Lantedor.AccessControl.Extensions.HID.VertX.Common.Logging;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Device;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
-using Lantedor.Sentinel.Common.Interfaces.UnitPropertyExtension;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
 {

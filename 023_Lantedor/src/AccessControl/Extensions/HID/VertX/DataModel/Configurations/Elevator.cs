@@ -12,7 +12,6 @@ using Lantedor.Sentinel.DeviceExtension;
 
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
-using Lantedor.AccessControl.Extensions.HID.VertX.Common.Interfaces;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Workflows;
 

@@ -1,6 +1,5 @@
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Events;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
 using System;
 using System.Collections.Generic;

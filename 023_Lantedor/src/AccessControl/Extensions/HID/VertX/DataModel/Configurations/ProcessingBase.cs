@@ -7,7 +7,6 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Workflows;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.Interfaces;
-using Lantedor.Reporting.Reporters;
 using Lantedor.Sentinel.Common.Config.Enumerations;
 using Lantedor.Sentinel.Common.Interfaces.Credentials;
 using Lantedor.Sentinel.DeviceExtension;

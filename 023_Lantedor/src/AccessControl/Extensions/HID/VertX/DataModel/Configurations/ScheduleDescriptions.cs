@@ -6,7 +6,6 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 using Lantedor.Sentinel.Common.Config;
 using Lantedor.Sentinel.Common.XmlBusinessObjects.Coverage;
-using Lantedor.Sentinel.Common.XmlBusinessObjects.Behavior;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
 using Lantedor.Sentinel.Common.XmlBusinessObjects;
 using Lantedor.Sentinel.Common.Interfaces.XmlBusinessObject;

@@ -7,7 +7,6 @@ using System.Text;
 
 using Lantedor.Collections;
 using Lantedor.Sentinel.DeviceExtension;
-using Lantedor.Sentinel.DSProxy.Helpers;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
@@ -20,10 +19,8 @@ using Lantedor.Sentinel.Common.Interfaces.XmlBusinessObject;
 using Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior;
 using Lantedor.Sentinel.Common.XmlBusinessObjects.Unit;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.BoardConfiguration;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
-using Lantedor.AccessControl.Extensions.HID.VertX.Common.Configurations;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
 {

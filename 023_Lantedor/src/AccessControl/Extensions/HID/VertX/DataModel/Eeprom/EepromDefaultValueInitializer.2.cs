@@ -9,7 +9,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
     /// interface. It only fills in addresses the descriptor cannot read back, so every value
     /// already present is kept as it is, even if it differs from the default.
     /// </summary>
-    public class EepromDefaultValueInitializer
+    public partial class EepromDefaultValueInitializer
     {
         /// <summary>
         /// interfaceID picks which interface's EEPROM image inside descriptor is read and written.

@@ -1,8 +1,6 @@
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Collections;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses;
-using Lantedor.RoleManagement;
 using System.Collections.Generic;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
@@ -12,7 +10,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
     /// adds: an address that already has a setting is left as it is, so running it again on the
     /// same descriptor sets nothing and returns an empty list.
     /// </summary>
-    public class EepromDefaultValueInitializer
+    public partial class EepromDefaultValueInitializer
     {
         /// <summary>
         /// eepromAddressesSet lists only the addresses this call wrote, in the order they were set,

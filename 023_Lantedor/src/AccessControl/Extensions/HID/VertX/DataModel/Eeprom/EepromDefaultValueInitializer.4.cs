@@ -4,7 +4,7 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExte
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
 {
-    public class EepromDefaultValueInitializer
+    public partial class EepromDefaultValueInitializer
     {
         /// <summary>
         /// Fills only the EEPROM addresses that have no value yet in the descriptor for this board

@@ -7,7 +7,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
     /// <summary>
     /// Public class that initializes default values if needed
     /// </summary>
-    public class EepromDefaultValueInitializer
+    public partial class EepromDefaultValueInitializer
     {
         /// <summary>
         /// If default eeprom values are not set on this session (connection), this will

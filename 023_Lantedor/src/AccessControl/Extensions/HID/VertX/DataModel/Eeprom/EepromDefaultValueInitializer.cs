@@ -8,7 +8,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
     /// <summary>
     /// Encapsulate the logic needed to initialize the default values in the EEPROM.
     /// </summary>
-    public class EepromDefaultValueInitializer
+    public partial class EepromDefaultValueInitializer
     {
         /// <summary>
         /// Initializes the default values in the descriptor for the V1000 if needed.

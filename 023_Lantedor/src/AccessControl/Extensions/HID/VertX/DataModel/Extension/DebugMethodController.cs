@@ -1,5 +1,4 @@
 using System.Reflection;
-using Lantedor.AccessControl.BusinessObjects.Logging;
 using Lantedor.AccessControl.Extensions;
 using Lantedor.AccessControl.Interfaces.AccessManager;
 using Lantedor.Diagnostics.Logging;

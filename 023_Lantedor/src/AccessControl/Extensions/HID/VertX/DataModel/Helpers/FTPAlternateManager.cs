@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Core;
 using Lantedor.Diagnostics;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;

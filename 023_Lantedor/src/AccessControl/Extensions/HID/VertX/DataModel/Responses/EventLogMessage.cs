@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses;
-using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension.VertX.Api.Responses;
 

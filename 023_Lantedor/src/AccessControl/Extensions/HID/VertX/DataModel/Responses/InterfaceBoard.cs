@@ -1,6 +1,6 @@
 using System;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors.Descriptor;
+using static Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors.Descriptor;
 using System.Collections.Generic;
 using System.Linq;
 

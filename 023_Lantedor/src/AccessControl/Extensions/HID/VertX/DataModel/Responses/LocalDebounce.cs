@@ -1,7 +1,5 @@
 using System.Xml.Serialization;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
-using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.EvoSC;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.VertXDevice;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
-using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.EvoSC;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
 {

@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Xml.Serialization;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
-using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.EvoSC;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.VertXDevice;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
 {

@@ -1,4 +1,3 @@
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.VertXDevice;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses

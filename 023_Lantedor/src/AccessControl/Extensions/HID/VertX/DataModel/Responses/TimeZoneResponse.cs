@@ -1,5 +1,4 @@
 using System;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.VertXDevice;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses

@@ -1,7 +1,5 @@
 using Lantedor.AccessControl.Extensions;
-using Lantedor.AccessControl.Extensions.DeviceExtensions;
 using Lantedor.Platform;
-using Lantedor.Platform.DataModel.Enumerations;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension;
 

@@ -2,28 +2,18 @@ using System;
 using System.Linq;
 using System.Text;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
-using Lantedor.Sentinel.Common.Configuration;
 using Lantedor.Sentinel.Common.Interfaces;
 using System.IO;
 using System.Xml.Serialization;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common;
-using Lantedor.AccessControl.Entities;
-using Lantedor.AccessControl.Credentials;
 using Lantedor.Configuration;
-using Lantedor.AccessControl.Extensions.HID.VertX.Common.Configs;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.FunctionCodes;
 using Lantedor.Sentinel.Common;
 using Lantedor.AccessControl.Interfaces.Devices;
-using Lantedor.AccessControl.Interfaces.Credentials;
 using Lantedor.Synergis.Common.Config.Enumerations;
-using Lantedor.Sentinel.Engine.Common.Management.Core;
-using Lantedor.Sentinel.Engine.Common.Management.Core.Custom;
-using Lantedor.Sentinel.Export.Infrastructure.Common;
-using Lantedor.Sentinel.Common.Interfaces.Device;
 using Lantedor.AccessControl.Interfaces;
-using Lantedor.Synergis.AccessControl.Server.Common.Types;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors
 {

@@ -2,16 +2,11 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
 {
 	using System;
 	using Lantedor.Configuration;
-	using Lantedor.ServiceModel.Publishing.Core;
-	using Lantedor.ServiceModel.ServiceInterfaces;
-	using Lantedor.RoleManagement.Descriptors;
 	using Lantedor.ServiceModel;
-	using Lantedor.Sentinel.Common.Config.Settings;
 	using Lantedor.AccessControl.Extensions.HID.VertX.Utilities;
 	using Lantedor.Sentinel.DeviceExtension;
 	using Lantedor.Synergis.Common.Interfaces.AccessManager;
 	using Unity;
-	using Lantedor.RoleManagement.Helpers;
 
 	public class ExtensionHostLifetimeNotifications : IHostlifetimeAware
 	{

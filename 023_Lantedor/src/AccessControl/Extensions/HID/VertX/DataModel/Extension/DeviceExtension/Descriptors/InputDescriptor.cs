@@ -5,8 +5,6 @@ using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.StatusBits;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Iofunctions;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.PlasticCard.Readers;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors
 {

@@ -1,22 +1,15 @@
 using System;
 using System.Reflection;
 
-using Lantedor.AccessControl.Credentials;
 using Lantedor.AccessControl.Extensions;
-using Lantedor.AccessControl.Extensions.DeviceExtensions;
 using Lantedor.AccessControl.Interfaces.AccessManager;
 using Lantedor.AccessControl.Interfaces.Devices;
-using Lantedor.AccessControl.Routables;
-using Lantedor.Directory.Proxy;
 using Lantedor.Diagnostics;
-using Lantedor.Platform.BusinessObjects;
 using Lantedor.Platform.Interfaces;
-using Lantedor.Platform.Routables;
 using Lantedor.ServiceModel;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Windows.Controls;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors
 {

@@ -6,7 +6,7 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses;
 using Lantedor.AccessControl.Interfaces.AccessManager;
 using Lantedor.AccessControl.Interfaces.Devices;
-using Lantedor.Sentinel.Common.Interfaces.DeviceExtension.ExtensionHardwareInventory;
+using static Lantedor.Sentinel.Common.Interfaces.DeviceExtension.ExtensionHardwareInventory;
 using Lantedor.Synergis.Common.Config.Enumerations;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors

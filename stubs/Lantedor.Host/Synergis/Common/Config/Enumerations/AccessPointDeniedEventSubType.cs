@@ -1,7 +1,7 @@
 // Stand-in for the host platform's access denial reasons.
 using System;
 
-namespace Lantedor.AccessControl.Common.Enumerations
+namespace Lantedor.Synergis.Common.Config.Enumerations
 {
     public enum AccessPointDeniedEventSubType
     {

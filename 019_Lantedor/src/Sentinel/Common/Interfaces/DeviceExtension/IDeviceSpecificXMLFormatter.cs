@@ -1,0 +1,10 @@
+// A descriptor that builds its devices from their XML.
+using System;
+
+namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
+{
+    public interface IDeviceSpecificXMLFormatter
+    {
+        IDevice BuildDeviceFromXml(string xml, Type deviceType);
+    }
+}

@@ -1,0 +1,48 @@
+// Stand-in for the host platform's configuration manager. No configuration files exist here: every
+// section is built from the DefaultValue of its [ConfigurationProperty] attributes.
+using System;
+using System.Collections.Concurrent;
+using System.ComponentModel;
+using System.Reflection;
+using Lantedor.Configuration.Core;
+
+namespace Lantedor.Configuration
+{
+    public class GlobalConfigurationManager
+    {
+        private readonly ConcurrentDictionary<string, object> m_containers = new ConcurrentDictionary<string, object>();
+
+        public static GlobalConfigurationManager Instance { get; } = new GlobalConfigurationManager();
+
+        /// <summary>The section of type T from the configuration file named <paramref name="fileName"/>.</summary>
+        public static T GetConfigurationSection<T>(string fileName) where T : class, new()
+            => Instance.GetSectionContainer<T>(fileName).Section;
+
+        public SectionContainer<T> GetSectionContainer<T>(string fileName) where T : class, new()
+            => (SectionContainer<T>)m_containers.GetOrAdd(fileName + "|" + typeof(T).FullName, _ => new SectionContainer<T>(fileName, CreateWithDefaults<T>()));
+
+        internal static T CreateWithDefaults<T>() where T : class, new()
+        {
+            var section = new T();
+            foreach (var property in typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                var attribute = property.GetCustomAttribute<ConfigurationPropertyAttribute>();
+                if (attribute?.DefaultValue == null || !property.CanWrite)
+                    continue;
+                property.SetValue(section, Convert(attribute.DefaultValue, property.PropertyType));
+            }
+            return section;
+        }
+
+        private static object Convert(object value, Type type)
+        {
+            if (type.IsInstanceOfType(value))
+                return value;
+            if (value is string text)
+                return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(text);
+            if (type.IsEnum)
+                return Enum.ToObject(type, value);
+            return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+}

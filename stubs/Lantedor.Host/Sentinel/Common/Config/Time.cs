@@ -1,0 +1,19 @@
+// Stand-in for the host platform's time of day.
+using System;
+
+namespace Lantedor.Sentinel.Common.Config
+{
+    public struct Time : IComparable<Time>, IEquatable<Time>
+    {
+        public Time(int hour, int minute, int second) { Hour = hour; Minute = minute; Second = second; }
+        public int Hour { get; }
+        public int Minute { get; }
+        public int Second { get; }
+        public TimeSpan ToTimeSpan() => new TimeSpan(Hour, Minute, Second);
+        public int CompareTo(Time other) => ToTimeSpan().CompareTo(other.ToTimeSpan());
+        public bool Equals(Time other) => Hour == other.Hour && Minute == other.Minute && Second == other.Second;
+        public override bool Equals(object obj) => obj is Time t && Equals(t);
+        public override int GetHashCode() => (Hour * 60 + Minute) * 60 + Second;
+        public override string ToString() => ToTimeSpan().ToString();
+    }
+}

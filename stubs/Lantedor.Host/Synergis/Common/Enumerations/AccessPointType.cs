@@ -1,0 +1,16 @@
+// Stand-in for the host platform's access point kinds.
+using System;
+
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    public enum AccessPointType
+    {
+        None = 0,
+        DoorSide,
+        DoorLock,
+        DoorSensor,
+        Rex,
+        ElevatorFloor,
+        EntrySensor,
+    }
+}
