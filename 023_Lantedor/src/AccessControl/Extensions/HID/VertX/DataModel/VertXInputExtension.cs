@@ -14,6 +14,7 @@ using System.Threading;
 using Descriptor = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors.Descriptor;
 using LantedorInputStates = Lantedor.Synergis.Common.Enumerations.InputState;
 using InputState = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses.InputState;
+using StatusBits = Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.StatusBits;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
 {

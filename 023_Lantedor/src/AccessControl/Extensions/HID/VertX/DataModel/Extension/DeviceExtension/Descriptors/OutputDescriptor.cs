@@ -5,6 +5,8 @@ using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Synergis.Common.Config.Enumerations;
+using FunctionCodes = Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.FunctionCodes;
+using StatusBits = Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.StatusBits;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors
 {
