@@ -1,9 +1,11 @@
-// Stand-in for the host platform's event-to-action description (the event that triggers an output).
+// Stand-in for the host platform's event-to-action description: the action an event triggers.
 using System;
+using Lantedor.Synergis.Routables.Actions;
 
 namespace Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior
 {
     public interface IActionEventInfo
     {
+        RoutableAction Action { get; }
     }
 }

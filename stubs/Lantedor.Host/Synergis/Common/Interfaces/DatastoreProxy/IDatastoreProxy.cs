@@ -7,5 +7,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     {
         Guid ApplicationGuid { get; }
         IEntityManager EntityManager { get; }
+        IAlarmManager AlarmManager { get; }
     }
 }

@@ -1,12 +1,22 @@
 // Stand-in for the host platform's access control unit business object.
 using System;
 using System.Collections.Generic;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public interface IBOAccessControlUnit
+    public interface IBOAccessControlUnit : IBOEntity
     {
-        Guid EntityGuid { get; }
         IEnumerable<Guid> Devices { get; }
+        IList<Guid> Doors { get; }
+        IList<Guid> Elevators { get; }
+        IList<Guid> Areas { get; }
+        IList<Guid> Zones { get; }
+        byte ExtensionType { get; }
+        AccessControlUnitType AccessControlUnitType { get; }
+        OfflineSynchronizationMode OfflineSyncMode { get; }
+        string SpecificExtensionXml { get; set; }
+        IEnumerable<Guid> GetUnitAccessPoints();
+        void SetZoneLinkingMappings(IList<IZoneLinkingMapping> mappings);
     }
 }

@@ -1,9 +1,17 @@
 // Stand-in for the host platform's area business object.
 using System;
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public interface IBOArea : IBOEntity
     {
+        AntipassbackMode AntipassbackMode { get; }
+        bool AntipassbackStrict { get; }
+        int AntipassbackTimeout { get; }
+        IList<Guid> PerimeterDoors { get; }
+        IList<Guid> IncludedAreas { get; }
+        IBehavior GetBehavior(BehaviorType type);
     }
 }

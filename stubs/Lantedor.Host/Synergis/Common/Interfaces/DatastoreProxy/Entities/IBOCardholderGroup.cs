@@ -1,9 +1,11 @@
 // Stand-in for the host platform's cardholder group business object.
 using System;
+using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public interface IBOCardholderGroup : IBOEntity
     {
+        bool GetAllRelatedAccessPointRules(ref List<Guid> rules);
     }
 }

@@ -1,9 +1,26 @@
 // Stand-in for the host platform's door business object.
 using System;
+using System.Collections.Generic;
+using Lantedor.Sentinel.Common.Interfaces.XmlBusinessObject;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public interface IBODoor : IBOEntity
     {
+        IEnumerable<IBODevice> Readers { get; }
+        IList<Guid> Devices { get; }
+        IList<Guid> PerimeterAreas { get; }
+        IList<IBehavior> Behaviors { get; }
+        uint NormalGrantTime { get; }
+        uint ExtendedGrantTime { get; }
+        uint DoorRelockDelay { get; }
+        BehaviorType DoorForcedBehavior { get; }
+        BehaviorType DoorHeldBehavior { get; }
+        IDoorAutoUnlockOverride AutoUnlockOverride { get; }
+        List<Guid> UnlockingCoverages { get; }
+        List<Guid> UnlockingExceptionsCoverages { get; }
+        IBehavior GetBehavior(BehaviorType type);
+        void FetchDoorSides(out IBOAccessPoint sideA, out IBOAccessPoint sideB);
     }
 }

@@ -1,9 +1,15 @@
 // Stand-in for the host platform's elevator business object.
 using System;
+using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public interface IBOElevator : IBOEntity
     {
+        IList<Guid> Devices { get; }
+        uint ElevatorRelayTimeout { get; }
+        bool IsFreeAccessOnNormalOutput { get; }
+        List<Guid> UnlockingCoverages { get; }
+        List<Guid> UnlockingExceptionsCoverages { get; }
     }
 }

@@ -1,5 +1,8 @@
 // Stand-in for the host platform's business-object entity base.
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior;
 using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
@@ -8,6 +11,12 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         Guid EntityGuid { get; }
         string Name { get; }
-        EntityType EntityType { get; }
+        EntityType Type { get; }
+
+        /// <summary>The entities this one contains (access points of a door, devices of an elevator...).</summary>
+        IList<Guid> Children { get; }
+
+        /// <summary>The event-to-actions of the entity (and, when asked, those it inherits); false when there are none.</summary>
+        bool GetEvent2Action(bool includeInherited, out Collection<IActionEventInfo> infos);
     }
 }

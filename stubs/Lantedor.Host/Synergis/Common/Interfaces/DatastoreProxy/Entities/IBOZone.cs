@@ -1,9 +1,17 @@
 // Stand-in for the host platform's zone business object.
 using System;
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public interface IBOZone : IBOEntity
     {
+        ZoneType ZoneType { get; }
+        string ZoneFormula { get; }
+        IList<Guid> Schedules { get; }
+        int ZoneNormalEvent { get; }
+        int ZoneActiveEvent { get; }
+        int ZoneTroubleEvent { get; }
     }
 }

@@ -1,0 +1,12 @@
+// Stand-in for the host platform's access control unit kinds.
+using System;
+
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    public enum AccessControlUnitType
+    {
+        Unknown = 0,
+        HIDVertXController,
+        HIDEdgeEvoController,
+    }
+}
