@@ -23,18 +23,5 @@ public enum EdgeEvoModuleType
 
     EVM = 0x20,
 
-    EWM = 0x40,
-    // Members the drivers (021, 023, 024) use that this version of the enum lacked.
-    Beeper = 128,
-    Door = 256,
-    Edm = 512,
-    Elevator = 1024,
-    Elm = 2048,
-    EvoLocalIO = 4096,
-    Input = 8192,
-    Ism = 16384,
-    Oio = 32768,
-    Primary = 65536,
-    Reader = 131072,
-    Wiegand = 262144,
+    EWM = 0x40
 }

@@ -16,17 +16,4 @@ public enum Requests : int
     SaveIOLinker,
     ExecuteChangeover,
     QueryInputStatus,
-    // Members the drivers (021, 023, 024) use that this version of the enum lacked.
-    CardAndKeypad = 11,
-    CommitDatabase = 12,
-    DownloadSchedulesToInterface = 13,
-    FetchElevatorDataFromMemory = 14,
-    ReadTemperature = 15,
-    SetTimeMode = 16,
-    SynchronizationRequest = 17,
-    SystemQuery = 18,
-    SystemSettings = 19,
-    UpdateUserInfo = 20,
-    VerifyInterface = 21,
-    Version = 22,
 }

@@ -40,19 +40,4 @@ public enum V2000FunctionCode
     /// Disable Aux2Relay and clear its state
     /// </summary>
     DisableAux2Relay = 0xA3,
-    // Members the drivers (021, 023, 024) use that this version of the enum lacked.
-    AuxRelay201 = 164,
-    AuxRelay211 = 165,
-    DriveLock200 = 166,
-    DriveLock210 = 167,
-    OUTPUT0 = 168,
-    OUTPUT1 = 169,
-    OUTPUT16 = 170,
-    OUTPUT17 = 171,
-    Output1 = 172,
-    Output2 = 173,
-    V2000_FWD_STRIKE_ON = 174,
-    V2000_FWD_STRIKE_ON2 = 175,
-    V2000_SIREN_ON = 176,
-    V2000_SIREN_ON2 = 177,
 }

@@ -11,11 +11,4 @@ public enum V200FunctionCode
     // relays state are clear in V200
     DisableRelay1 = 96,
     DisableRelay2 = 97,
-    // Members the drivers (021, 023, 024) use that this version of the enum lacked.
-    AUXOUT_SIREN = 98,
-    AUXOUT_STRIKE = 99,
-    OUTPUT0 = 100,
-    OUTPUT1 = 101,
-    Relay200 = 102,
-    Relay201 = 103,
 }

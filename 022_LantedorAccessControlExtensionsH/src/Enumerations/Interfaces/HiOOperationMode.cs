@@ -24,16 +24,6 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.Interf
         /// <summary>
         /// Production mode
         /// </summary>
-        Running = 3,
-
-        /// <summary>
-        /// No mode chosen (configuration value not set)
-        /// </summary>
-        NotSet = 4,
-
-        /// <summary>
-        /// The unit runs as a HiO server
-        /// </summary>
-        HiOServerMode = 5
+        Running = 3
     }
 }

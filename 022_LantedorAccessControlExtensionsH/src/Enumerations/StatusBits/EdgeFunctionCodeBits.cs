@@ -12,12 +12,5 @@ public enum EdgeFunctionCodeBits
     DenyAccessReader1 = 8,
     Reader1RequestPin = 9,
     Door1HeldDoor = 10,
-    Door1ForcedDoor = 11,
-    // Members the drivers (021, 023, 024) use that this version of the enum lacked.
-    AuxRelay = 12,
-    DriveLock = 13,
-    LedControl = 14,
-    Output0 = 15,
-    Output1 = 16,
-    SoundBuzzer = 17,
+    Door1ForcedDoor = 11
 }

@@ -28,14 +28,4 @@ public enum EdgeStatusBit
     /// Input Pass 2
     /// </summary>
     Door1_Forced = 25,
-    // Members the drivers (021, 023, 024) use that this version of the enum lacked.
-    AcPower = 26,
-    BatteryStatus = 27,
-    Inp1StsBit = 28,
-    Inp2StsBit = 29,
-    S_D0 = 30,
-    S_OTHER_0_AlarmInput_A0_TERM_1 = 31,
-    S_OTHER_0_AlarmInput_B0_TERM_2 = 32,
-    S_OTHER_0_AlarmInput_C0_TERM_3 = 33,
-    S_REX0 = 34,
 }

@@ -25,15 +25,6 @@ public enum V1000StatusBit
     ACFailure_Trouble = 0x0B,
     ACFailure = 0x0A,
     Battery_Trouble = 0x0D,
-    Battery = 0x0C,
+    Battery = 0x0C
     #endregion
-    // Members the drivers (021, 023, 024) use that this version of the enum lacked.
-    BatteryStatus = 14,
-    Input0 = 15,
-    PowerSupplySts = 16,
-    S_I0_A_Standard_Input_P0_TERM_5 = 17,
-    S_I0_B_Standard_Input_P0_TERM_6 = 18,
-    S_OTHER_0_AlarmInput_A0_TERM_S1 = 19,
-    S_OTHER_0_AlarmInput_B0_TERM_S2 = 20,
-    S_OTHER_0_AlarmInput_C0_TERM_S3 = 21,
 }

@@ -55,21 +55,5 @@ public enum V100StatusBit
     Battery_Trouble = 0x17,
     Battery = 0x16,
 
-    #endregion Misc,
-    // Members the drivers (021, 023, 024) use that this version of the enum lacked.
-    BatteryStatus = 28,
-    DestDIn = 29,
-    DoorDIn = 30,
-    Inp1StsBit = 31,
-    Inp2StsBit = 32,
-    Inp3StsBit = 33,
-    Inp4StsBit = 34,
-    PowerSupplySts = 35,
-    S_D0 = 36,
-    S_D1 = 37,
-    S_OTHER_0_AlarmInput_A0_TERM_4 = 38,
-    S_OTHER_0_AlarmInput_B0_TERM_5 = 39,
-    S_OTHER_0_AlarmInput_C0_TERM_6 = 40,
-    S_REX0 = 41,
-    S_REX1 = 42,
+    #endregion Misc
 }

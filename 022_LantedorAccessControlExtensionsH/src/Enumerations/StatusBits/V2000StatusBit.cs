@@ -36,22 +36,6 @@ public enum V2000StatusBit
     ACFailure_Trouble = 0x15,
     ACFailure = 0x14,
     Battery_Trouble = 0x17,
-    Battery = 0x16,
+    Battery = 0x16
     #endregion
-    // Members the drivers (021, 023, 024) use that this version of the enum lacked.
-    BatteryStatus = 28,
-    DestDIn = 29,
-    DoorDIn = 30,
-    Input0 = 31,
-    Input1 = 32,
-    Input2 = 33,
-    Input3 = 34,
-    PowerSupplySts = 35,
-    S_D0 = 36,
-    S_D1 = 37,
-    S_OTHER_0_AlarmInput_A0_TERM_S1 = 38,
-    S_OTHER_0_AlarmInput_B0_TERM_S2 = 39,
-    S_OTHER_0_AlarmInput_C0_TERM_S3 = 40,
-    S_REX0 = 41,
-    S_REX1 = 42,
 }

@@ -22,14 +22,5 @@ public enum V300StatusBit
     Battery_Trouble = 0x0F,
     Battery = 0x0E,
 
-    #endregion,
-    // Members the drivers (021, 023, 024) use that this version of the enum lacked.
-    BatteryStatus = 16,
-    Input0 = 17,
-    PowerSupplySts = 18,
-    RX0_0 = 19,
-    RX1_2 = 20,
-    S_OTHER_0_AlarmInput_A0_TERM_10 = 21,
-    S_OTHER_0_AlarmInput_B0_TERM_12 = 22,
-    S_OTHER_0_AlarmInput_C0_TERM_14 = 23,
+    #endregion
 }
