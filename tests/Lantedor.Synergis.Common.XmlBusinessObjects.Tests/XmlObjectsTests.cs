@@ -103,6 +103,7 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IFileCacheManager FileCacheManager => this;
             public Guid ApplicationGuid => Guid.Empty;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager EntityManager => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IAlarmManager AlarmManager => null;
             public System.Drawing.Image GetPicture(Guid fileId) => Files.TryGetValue(fileId, out var image) ? image : null;
         }
 

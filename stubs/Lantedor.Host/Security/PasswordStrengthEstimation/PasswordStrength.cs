@@ -1,8 +1,15 @@
-// Stand-in for the host platform's password strength estimation: the measured strength of a password.
+// Stand-in for the host platform's password strength scale.
+using System;
+
 namespace Lantedor.Security.PasswordStrengthEstimation
 {
     public enum PasswordStrength
     {
+        Unknown = 0,
+        VeryWeak,
+        Weak,
+        Medium,
         Strong,
+        VeryStrong,
     }
 }

@@ -9,5 +9,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         IEntityManager EntityManager { get; }
         /// <summary>The cache of files (pictures, sounds) the directory holds.</summary>
         IFileCacheManager FileCacheManager { get; }
+        IAlarmManager AlarmManager { get; }
     }
 }
