@@ -103,10 +103,10 @@ namespace TelroTo.Business.Model.AutoMapper
         public BusinessAutoMapperProfile()
         {
             // A null Version maps to a null string, e.g. 12.6 becomes "12.6".
-            CreateMap<Version, string>().ConstructUsing(version => version?.ToString());
+            CreateMap<Version, string>().ConstructUsing((version, context) => version?.ToString());
             // Text that does not parse gives null instead of throwing: "12.6" becomes 12.6, while
             // "abc" becomes null.
-            CreateMap<string, Version>().ConstructUsing(s => Version.TryParse(s, out Version result) ? result : null);
+            CreateMap<string, Version>().ConstructUsing((s, context) => Version.TryParse(s, out Version result) ? result : null);
             
             ConfigureBusinessToCommon();
             ConfigureBusinessModelMapping();

@@ -5,26 +5,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using TelroTo.Business.Model.Information;
-using TelroTo.Business.Model.Repository;
-using TelroTo.Business.Model.Serialization.Cloud;
-using TelroTo.Business.Model.Serialization.EncryptedCloud;
 using TelroTo.Business.Model.Serialization.InstallationInformation.V1;
 using TelroTo.Business.Model.Serialization.LocalMachineInformation.V1;
 using TelroTo.Business.Model.Serialization.MasterGusParameters.V2;
-using TelroTo.Business.Model.Serialization.Monitoring;
 using TelroTo.Business.Model.Serialization.PinnedCertificate.V1;
-using TelroTo.Business.Model.Serialization.PingResult;
-using TelroTo.Business.Model.Serialization.Repository;
-using TelroTo.Business.Model.Serialization.Workstation;
-using TelroTo.Business.Model.Repository.Response;
-using TelroTo.Business.Model.Serialization.Cloud.V2;
-using TelroTo.Business.Model.Serialization.EncryptedCloud.V1;
-using TelroTo.Business.Model.Serialization.MasterGusParameters.V3;
-using TelroTo.Business.Model.Serialization.Monitoring.V2;
 using TelroTo.Business.Model.Serialization.ServiceInformation.V1;
-using TelroTo.Business.Model.Workstation;
-using TelroTo.Business.Model.Workstation.Pool;
-using TelroTo.Business.Model.Serialization.Monitoring.V3;
 
 namespace TelroTo.Business.Model.AutoMapper
 {
@@ -41,8 +26,8 @@ namespace TelroTo.Business.Model.AutoMapper
             // The object is built by passing null to the constructor instead of letting the mapper
             // pick one. Maintenance and ServerAdminWebToken are skipped, so after a load they hold
             // only what that constructor gives them.
-            CreateMap<Serialization.MasterGusParameters.V2.MasterGusParameters, Installation.MasterGusParameters>()
-                .ConstructUsing(x => new Installation.MasterGusParameters(null))
+            CreateMap<Serialization.MasterGusParameters.V2.MasterGusParameters, Model.MasterGusParameters>()
+                .ConstructUsing(x => new Model.MasterGusParameters(null))
                 .ForMember(dst => dst.Maintenance, opt => opt.Ignore()) // m_maintenance is initialized in constructor.
                 .ForMember(dst => dst.ServerAdminWebToken, opt => opt.Ignore()) // WebToken is not contained in the serialized parameters
 
@@ -52,10 +37,10 @@ namespace TelroTo.Business.Model.AutoMapper
             // UnreachableWorkstations are always written as empty lists, whatever the in-memory
             // object holds. A save followed by a load therefore returns a MasterGusParameters with
             // no servers or workstations.
-            CreateMap<Installation.MasterGusParameters, Serialization.MasterGusParameters.V2.MasterGusParameters>()
-                .ForMember(x => x.Servers, opt => opt.ResolveUsing(parameters => Enumerable.Empty<Installation.SlaveConfiguration>()))
-                .ForMember(x => x.Workstations, opt => opt.ResolveUsing(parameters => Enumerable.Empty<Installation.SlaveConfiguration>()))
-                .ForMember(x => x.UnreachableWorkstations, opt => opt.ResolveUsing(parameters => Enumerable.Empty<Installation.SlaveConfiguration>()))
+            CreateMap<Model.MasterGusParameters, Serialization.MasterGusParameters.V2.MasterGusParameters>()
+                .ForMember(x => x.Servers, opt => opt.MapFrom((parameters, _) => Enumerable.Empty<Model.SlaveConfiguration>()))
+                .ForMember(x => x.Workstations, opt => opt.MapFrom((parameters, _) => Enumerable.Empty<Model.SlaveConfiguration>()))
+                .ForMember(x => x.UnreachableWorkstations, opt => opt.MapFrom((parameters, _) => Enumerable.Empty<Model.SlaveConfiguration>()))
                 .ForMember(x => x.SerializerVersion, opt => opt.Ignore())
                 .AfterMap((src, dest) =>
                 {
@@ -66,20 +51,20 @@ namespace TelroTo.Business.Model.AutoMapper
 
             // The enum maps are needed because the stored and in-memory enum types are different
             // types with matching names.
-            CreateMap<Serialization.MasterGusParameters.V2.ServerAdminEndpoint, Installation.ServerAdminEndpoint>();
-            CreateMap<Installation.ServerAdminEndpoint, Serialization.MasterGusParameters.V2.ServerAdminEndpoint>();
-            CreateMap<Serialization.MasterGusParameters.V2.ServerAdminEndpointType, Installation.ServerAdminEndpointType>();
-            CreateMap<Installation.ServerAdminEndpointType, Serialization.MasterGusParameters.V2.ServerAdminEndpointType>();
+            CreateMap<Serialization.MasterGusParameters.V2.ServerAdminEndpoint, Model.ServerAdminEndpoint>();
+            CreateMap<Model.ServerAdminEndpoint, Serialization.MasterGusParameters.V2.ServerAdminEndpoint>();
+            CreateMap<Serialization.MasterGusParameters.V2.ServerAdminEndpointType, Model.ServerAdminEndpointType>();
+            CreateMap<Model.ServerAdminEndpointType, Serialization.MasterGusParameters.V2.ServerAdminEndpointType>();
 
             // PrivateAddresses is never filled when loading a SlaveConfiguration.
-            CreateMap<Serialization.MasterGusParameters.V2.SlaveConfiguration, Installation.SlaveConfiguration>()
+            CreateMap<Serialization.MasterGusParameters.V2.SlaveConfiguration, Model.SlaveConfiguration>()
                 .ForMember(dest => dest.PrivateAddresses, opt => opt.Ignore()) // Not supported.
             ;
-            CreateMap<Installation.SlaveConfiguration, Serialization.MasterGusParameters.V2.SlaveConfiguration>();
-            CreateMap<Serialization.MasterGusParameters.V2.ServerAddress, Installation.ServerAddress>();
-            CreateMap<Installation.ServerAddress, Serialization.MasterGusParameters.V2.ServerAddress>();
-            CreateMap<Serialization.MasterGusParameters.V2.ServerAddressTypes, Installation.ServerAddressTypes>();
-            CreateMap<Installation.ServerAddressTypes, Serialization.MasterGusParameters.V2.ServerAddressTypes>();
+            CreateMap<Model.SlaveConfiguration, Serialization.MasterGusParameters.V2.SlaveConfiguration>();
+            CreateMap<Serialization.MasterGusParameters.V2.ServerAddress, Model.ServerAddress>();
+            CreateMap<Model.ServerAddress, Serialization.MasterGusParameters.V2.ServerAddress>();
+            CreateMap<Serialization.MasterGusParameters.V2.ServerAddressTypes, Model.ServerAddressTypes>();
+            CreateMap<Model.ServerAddressTypes, Serialization.MasterGusParameters.V2.ServerAddressTypes>();
         }
 
 		#endregion
@@ -89,37 +74,41 @@ namespace TelroTo.Business.Model.AutoMapper
         {
             // InternetDisabled is not read from the stored setting, so it keeps whatever the
             // in-memory type sets for it.
-            CreateMap<Serialization.InternetCheckerSetting.V1.InternetCheckerSetting, Security.InternetCheckerSetting>()
+            // The file keeps the timeout in milliseconds.
+            CreateMap<Serialization.InternetCheckerSetting.V1.InternetCheckerSetting, Model.InternetCheckerSetting>()
+                .ConstructUsing(x => new Model.InternetCheckerSetting(null))
                 .ForMember(dst => dst.InternetDisabled, opt => opt.Ignore()) // InternetDisabled is dynamically initialized.
+                .ForMember(dst => dst.Timeout, opt => opt.MapFrom(src => TimeSpan.FromMilliseconds(src.Timeout)))
             ;
 
-            CreateMap<Security.InternetCheckerSetting, Serialization.InternetCheckerSetting.V1.InternetCheckerSetting>();
+            CreateMap<Model.InternetCheckerSetting, Serialization.InternetCheckerSetting.V1.InternetCheckerSetting>()
+                .ForMember(dst => dst.Timeout, opt => opt.MapFrom(src => (int)src.Timeout.TotalMilliseconds));
         }
 
         private void ConfigurePinnedCertificateV1()
         {
             // Certificate is not copied by the mapper, so a loaded PinnedCertificate has its
             // Certificate left unset by this map. Any value there must be assigned elsewhere.
-            CreateMap<Serialization.PinnedCertificate.V1.PinnedCertificate, Security.PinnedCertificate>()
+            CreateMap<Serialization.PinnedCertificate.V1.PinnedCertificate, Model.PinnedCertificate>()
                 .ForMember(dst => dst.Certificate, opt => opt.Ignore()) // Must be casted for the right type.
             ;
-            CreateMap<Security.PinnedCertificate, Serialization.PinnedCertificate.V1.PinnedCertificate>();
+            CreateMap<Model.PinnedCertificate, Serialization.PinnedCertificate.V1.PinnedCertificate>();
 
             // IncludeBase makes the client and server maps reuse the base map's settings,
             // including the skipped Certificate. Each derived type needs its own pair of maps so
             // that its extra members are mapped.
-            CreateMap<Serialization.PinnedCertificate.V1.ClientPinnedCertificate, Security.ClientPinnedCertificate>()
-                .IncludeBase<Serialization.PinnedCertificate.V1.PinnedCertificate, Security.PinnedCertificate>()
+            CreateMap<Serialization.PinnedCertificate.V1.ClientPinnedCertificate, Model.ClientPinnedCertificate>()
+                .IncludeBase<Serialization.PinnedCertificate.V1.PinnedCertificate, Model.PinnedCertificate>()
             ;
-            CreateMap<Security.ClientPinnedCertificate, Serialization.PinnedCertificate.V1.ClientPinnedCertificate>()
-                .IncludeBase<Security.PinnedCertificate, Serialization.PinnedCertificate.V1.PinnedCertificate>()
+            CreateMap<Model.ClientPinnedCertificate, Serialization.PinnedCertificate.V1.ClientPinnedCertificate>()
+                .IncludeBase<Model.PinnedCertificate, Serialization.PinnedCertificate.V1.PinnedCertificate>()
             ;
 
-            CreateMap<Serialization.PinnedCertificate.V1.ServerPinnedCertificate, Security.ServerPinnedCertificate>()
-                .IncludeBase<Serialization.PinnedCertificate.V1.PinnedCertificate, Security.PinnedCertificate>()
+            CreateMap<Serialization.PinnedCertificate.V1.ServerPinnedCertificate, Model.ServerPinnedCertificate>()
+                .IncludeBase<Serialization.PinnedCertificate.V1.PinnedCertificate, Model.PinnedCertificate>()
             ;
-            CreateMap<Security.ServerPinnedCertificate, Serialization.PinnedCertificate.V1.ServerPinnedCertificate>()
-                .IncludeBase<Security.PinnedCertificate, Serialization.PinnedCertificate.V1.PinnedCertificate>()
+            CreateMap<Model.ServerPinnedCertificate, Serialization.PinnedCertificate.V1.ServerPinnedCertificate>()
+                .IncludeBase<Model.PinnedCertificate, Serialization.PinnedCertificate.V1.PinnedCertificate>()
             ;
         }
 
@@ -154,7 +143,7 @@ namespace TelroTo.Business.Model.AutoMapper
             // from a previous value survives.
             CreateMap<Serialization.InstallationInformation.V1.SecurityCenterSuiteInstallationInformation, Installation.SecurityCenterSuiteInstallationInformation>()
                 .ForMember(x => x.CompPackBeforeInstallVersions, opt => opt.Ignore())
-                .ForSourceMember(x => x.CompPackBeforeInstallVersions, opt => opt.Ignore())
+                .ForSourceMember(x => x.CompPackBeforeInstallVersions, opt => opt.DoNotValidate())
                 .AfterMap((src, dest) =>
                 {
                     dest.CompPackBeforeInstallVersions = new List<Version>();
@@ -173,7 +162,7 @@ namespace TelroTo.Business.Model.AutoMapper
             // saved list can be shorter than the in-memory one, but never contains null.
             CreateMap<Installation.SecurityCenterSuiteInstallationInformation, Serialization.InstallationInformation.V1.SecurityCenterSuiteInstallationInformation>()
                 .ForMember(x => x.CompPackBeforeInstallVersions, opt => opt.Ignore())
-                .ForSourceMember(x => x.CompPackBeforeInstallVersions, opt => opt.Ignore())
+                .ForSourceMember(x => x.CompPackBeforeInstallVersions, opt => opt.DoNotValidate())
                 .AfterMap((src, dest) =>
                 {
                     // A new list replaces whatever the destination held, so the output has only
@@ -223,11 +212,11 @@ namespace TelroTo.Business.Model.AutoMapper
 		/// </summary>
 		private void ConfigureSlaveBackupListV1()
         {
-            CreateMap<Serialization.SlaveBackupList.V1.SlaveBackup, Business.Model.Backup.SlaveBackup>();
-            CreateMap<Business.Model.Backup.SlaveBackup, Serialization.SlaveBackupList.V1.SlaveBackup>();
+            CreateMap<Serialization.SlaveBackupList.V1.SlaveBackup, Business.Model.SlaveBackup>();
+            CreateMap<Business.Model.SlaveBackup, Serialization.SlaveBackupList.V1.SlaveBackup>();
 
-            CreateMap<Serialization.SlaveBackupList.V1.SlaveBackupList, Business.Model.Backup.SlaveBackupList>();
-            CreateMap<Business.Model.Backup.SlaveBackupList, Serialization.SlaveBackupList.V1.SlaveBackupList>();
+            CreateMap<Serialization.SlaveBackupList.V1.SlaveBackupList, Business.Model.SlaveBackupList>();
+            CreateMap<Business.Model.SlaveBackupList, Serialization.SlaveBackupList.V1.SlaveBackupList>();
         }
 
 		#endregion
@@ -239,8 +228,8 @@ namespace TelroTo.Business.Model.AutoMapper
             // stored as its RawData bytes, or null when there is no certificate. The endpoint is
             // stored as its string form, or null when it is absent.
             CreateMap<Information.ServiceInformation, Serialization.ServiceInformation.V1.ServiceInformation>()
-                .ForMember(x => x.Certificate, opt => opt.ResolveUsing(src => src?.Certificate?.RawData))
-                .ForMember(x => x.Endpoint, opt => opt.ResolveUsing(src => src.Endpoint?.ToString()))
+                .ForMember(x => x.Certificate, opt => opt.MapFrom((src, _) => src?.Certificate?.RawData))
+                .ForMember(x => x.Endpoint, opt => opt.MapFrom((src, _) => src.Endpoint?.ToString()))
             ;
         }
 

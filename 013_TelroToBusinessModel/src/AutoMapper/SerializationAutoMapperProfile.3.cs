@@ -48,11 +48,11 @@ namespace TelroTo.Business.Model.AutoMapper
             // Loading a saved product: an empty ProductId is filled from the product type, so
             // files saved without an id still load with one. Any non-empty id is kept as saved.
             this.CreateMap<InstallationRequests.V1.GpackItem, GpackItem>()
-                .ForMember(dest => dest.ProductId, opt => opt.ResolveUsing(item => item.ProductId != Guid.Empty ? item.ProductId : (Guid)GetProductId(item.Type)))
+                .ForMember(dest => dest.ProductId, opt => opt.MapFrom((item, _) => item.ProductId != Guid.Empty ? item.ProductId : (Guid)GetProductId(item.Type)))
                 .ForMember(dest => dest.Description, opt => opt.Ignore())
                 .ForMember(dest => dest.InstallationNeedsReboot, opt => opt.Ignore())
-                .ForMember(dest => dest.InstalledVersion, opt => opt.ResolveUsing(
-                    src =>
+                .ForMember(dest => dest.InstalledVersion, opt => opt.MapFrom((src, _) =>
+                    
                     {
                         Version installedVersion = null;
                         if (!string.IsNullOrEmpty(src.InstalledVersionString))
@@ -67,8 +67,8 @@ namespace TelroTo.Business.Model.AutoMapper
                 .ForMember(dest => dest.IsPrerequisite, opt => opt.Ignore())
                 .ForMember(dest => dest.PrerequisiteName, opt => opt.Ignore())
                 .ForMember(dest => dest.Validations, opt => opt.Ignore())
-                .ForMember(dest => dest.Version, opt => opt.ResolveUsing(
-                    src =>
+                .ForMember(dest => dest.Version, opt => opt.MapFrom((src, _) =>
+                    
                     { 
                         // Same rule as InstalledVersion: null or empty text gives a null Version,
                         // and malformed text throws.
@@ -134,8 +134,8 @@ namespace TelroTo.Business.Model.AutoMapper
 
             // Error codes are mapped in both directions so a saved request keeps its service error
             // code.
-            this.CreateMap<WcfService.Library.GusErrorCode, Serialization.InstallationRequests.V1.GusErrorCode>();
-            this.CreateMap<Serialization.InstallationRequests.V1.GusErrorCode, WcfService.Library.GusErrorCode>();
+            this.CreateMap<Model.GusErrorCode, Serialization.InstallationRequests.V1.GusErrorCode>();
+            this.CreateMap<Serialization.InstallationRequests.V1.GusErrorCode, Model.GusErrorCode>();
         }
     }
 }

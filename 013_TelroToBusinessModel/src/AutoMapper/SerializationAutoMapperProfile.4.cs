@@ -40,11 +40,11 @@ namespace TelroTo.Business.Model.AutoMapper
             // Upgrading a first-version list drops every item whose Type is in the excluded list
             // before mapping, so the second-version list can be shorter than the source. An empty
             // source list gives an empty list.
-            CreateMap<Serialization.ProductList.V1.ProductList, Serialization.ProductList.V2.ProductList>().ForMember(dst => dst.Items, opt => opt.ResolveUsing(src => src.Items.Where(x => !blackListedProductTypes.Contains(x.Type)).Select(Mapper.Map<Serialization.ProductList.V1.Product, Serialization.ProductList.V2.Product>).ToList()));
+            CreateMap<Serialization.ProductList.V1.ProductList, Serialization.ProductList.V2.ProductList>().ForMember(dst => dst.Items, opt => opt.MapFrom((src, _) => src.Items.Where(x => !blackListedProductTypes.Contains(x.Type)).Select(Mapper.Map<Serialization.ProductList.V1.Product, Serialization.ProductList.V2.Product>).ToList()));
 
             // The second-version Id is not copied but derived from the first-version product kind
             // through GetProductId, so two items of the same kind get the same Id.
-            CreateMap<Serialization.ProductList.V1.Product, Serialization.ProductList.V2.Product>().ForMember(dst => dst.Id, opt => opt.ResolveUsing(product => GetProductId(product.Type)));
+            CreateMap<Serialization.ProductList.V1.Product, Serialization.ProductList.V2.Product>().ForMember(dst => dst.Id, opt => opt.MapFrom((product, _) => GetProductId(product.Type)));
 
             // IncludeBase pulls in the base product maps, so a derived map also gets the rule its
             // base map sets up, such as the derived Id.

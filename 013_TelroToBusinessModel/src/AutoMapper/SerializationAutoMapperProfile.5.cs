@@ -43,11 +43,11 @@ namespace TelroTo.Business.Model.AutoMapper
 
 			// SlaveList (for previous versions)
 			this.CreateMap<Serialization.SlaveList.V1.SlaveList, SlaveList>()
-			    .ForMember(dst => dst.Items, opt => opt.ResolveUsing(src => src.Items.Select(Mapper.Map<Serialization.SlaveList.V1.Slave, Serialization.SlaveList.V2.Slave>).ToList()));
+			    .ForMember(dst => dst.Items, opt => opt.MapFrom((src, _) => src.Items.Select(Mapper.Map<Serialization.SlaveList.V1.Slave, Serialization.SlaveList.V2.Slave>).ToList()));
 
 			// Gus (Abstract)
 			this.CreateMap<Serialization.SlaveList.V1.Gus, Serialization.SlaveList.V2.Gus>()
-			    .ForMember(dst => dst.Products, opt => opt.ResolveUsing(src =>
+			    .ForMember(dst => dst.Products, opt => opt.MapFrom((src, _) =>
 			    {
 				    // Products whose V1 Type is in blackListedProductTypes are removed before
 				    // mapping, so GetProductId never runs for those types. An empty Products list
@@ -56,7 +56,7 @@ namespace TelroTo.Business.Model.AutoMapper
 					                    x => !blackListedProductTypes.Contains(x.Type))
 				              .Select(Mapper.Map<Serialization.SlaveList.V1.Product, Product>).ToList();
 			    }))
-			    .ForMember(dst => dst.Updates, opt => opt.ResolveUsing(src =>
+			    .ForMember(dst => dst.Updates, opt => opt.MapFrom((src, _) =>
 			    {
 				    // Updates are filtered against blackListedUpdateTypes the same way before
 				    // mapping. The Alerts member that follows is never copied from the source; it
@@ -81,7 +81,7 @@ namespace TelroTo.Business.Model.AutoMapper
 			// Product (Abstract)
 			this.CreateMap<Serialization.SlaveList.V1.Product, Product>()
 			    .ForMember(dst => dst.Id,
-			               opt => opt.ResolveUsing(product => GetProductId(product.Type)));
+			               opt => opt.MapFrom((product, _) => GetProductId(product.Type)));
 
 			// LantedorProduct (Abstract)
 			this.CreateMap<Serialization.SlaveList.V1.LantedorProduct, LantedorProduct>()
@@ -101,7 +101,7 @@ namespace TelroTo.Business.Model.AutoMapper
 
 			// Update (Abstract)
 			this.CreateMap<Serialization.SlaveList.V1.Update, Update>()
-			    .ForMember(x => x.ProductId, opt => opt.ResolveUsing(src => GetProductId(src.Type)));
+			    .ForMember(x => x.ProductId, opt => opt.MapFrom((src, _) => GetProductId(src.Type)));
 
 			// LantedorUpdate (Abstract)
 			this.CreateMap<Serialization.SlaveList.V1.LantedorUpdate, LantedorUpdate>()

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AutoMapper;
-using TelroTo.Business.Model.Common;
 using TelroTo.Business.Model.Serialization.ServerList.V1;
 using TelroTo.Business.Model.Serialization.UpdateList.V1;
 using TelroTo.Business.Model.Serialization.UpdateList.V2;
@@ -42,7 +41,7 @@ namespace TelroTo.Business.Model.AutoMapper
             // The filter runs before mapping, so blacklisted items never reach the per-item map or
             // GetProductId.
             CreateMap<Model.Serialization.UpdateList.V1.UpdateList, Model.Serialization.UpdateList.V2.UpdateList>()
-                .ForMember(dst => dst.Items, opt => opt.ResolveUsing(src => src.Items
+                .ForMember(dst => dst.Items, opt => opt.MapFrom((src, _) => src.Items
                 .Where(x=>!blackListedUpdateTypes.Contains(x.Type))
                 .Select(Mapper.Map<Model.Serialization.UpdateList.V1.Update, Model.Serialization.UpdateList.V2.Update>).ToList()));
 
@@ -50,7 +49,7 @@ namespace TelroTo.Business.Model.AutoMapper
             // GetProductId, so every type that passes the blacklist must be one GetProductId can
             // handle.
             CreateMap<Model.Serialization.UpdateList.V1.Update, Model.Serialization.UpdateList.V2.Update>()
-                .ForMember(x => x.ProductId, opt=>opt.ResolveUsing(src => GetProductId(src.Type)));
+                .ForMember(x => x.ProductId, opt=>opt.MapFrom((src, _) => GetProductId(src.Type)));
 
             CreateMap<Model.Serialization.UpdateList.V1.UpdateType, Model.Serialization.UpdateList.V2.UpdateType>();
             CreateMap<Model.Serialization.UpdateList.V1.UpdateSeverity, Model.Serialization.UpdateList.V2.UpdateSeverity>();

@@ -27,8 +27,8 @@ namespace TelroTo.Business.Model.AutoMapper
             // check uses an exact type match, so a subclass of V1.DownloadOperation is not tested
             // against the blacklist.
             CreateMap<V1.UpdateRequestList, V2.UpdateRequestList>()
-                .ForMember(dst => dst.Items, opt => opt.ResolveUsing(new Func<V1.UpdateRequestList, System.Collections.Generic.List<V2.UpdateRequest>>
-                    (src => src.Items.Where(x => !x.Operations.Any(y => y.GetType() == typeof(V1.DownloadOperation) && blackListedGpackTypes.Contains(((V1.DownloadOperation)y).GpackType))).Select(Mapper.Map<V1.UpdateRequest, V2.UpdateRequest>).ToList())
+                .ForMember(dst => dst.Items, opt => opt.MapFrom(new Func<V1.UpdateRequestList, V2.UpdateRequestList, System.Collections.Generic.List<V2.UpdateRequest>>
+                    ((src, _) => src.Items.Where(x => !x.Operations.Any(y => y.GetType() == typeof(V1.DownloadOperation) && blackListedGpackTypes.Contains(((V1.DownloadOperation)y).GpackType))).Select(Mapper.Map<V1.UpdateRequest, V2.UpdateRequest>).ToList())
                 ));
 
             // Members map by name, so a V1 member renamed in V2 is left at its default unless
@@ -48,11 +48,11 @@ namespace TelroTo.Business.Model.AutoMapper
 
             // Map from Serialized to InMemory
             CreateMap<V2.UpdateRequestList, IEnumerable<Updates.UpdateRequest>>()
-                .ConvertUsing(new Func<V2.UpdateRequestList, IEnumerable<Updates.UpdateRequest>>(list => list.Items.Select(Mapper.Map<V2.UpdateRequest, Updates.UpdateRequest>).ToList()));
+                .ConvertUsing(new Func<V2.UpdateRequestList, IEnumerable<Updates.UpdateRequest>, IEnumerable<Updates.UpdateRequest>>((list, _) => list.Items.Select(Mapper.Map<V2.UpdateRequest, Updates.UpdateRequest>).ToList()));
 
             // Map from InMemory to Serialized
             CreateMap<IEnumerable<Updates.UpdateRequest>, V2.UpdateRequestList>()
-                .ConvertUsing(new Func<IEnumerable<Updates.UpdateRequest>, V2.UpdateRequestList>(list => new V2.UpdateRequestList { Items = list.Select(Mapper.Map<Updates.UpdateRequest, V2.UpdateRequest>).ToList() }));
+                .ConvertUsing(new Func<IEnumerable<Updates.UpdateRequest>, V2.UpdateRequestList, V2.UpdateRequestList>((list, _) => new V2.UpdateRequestList { Items = list.Select(Mapper.Map<Updates.UpdateRequest, V2.UpdateRequest>).ToList() }));
 
             // These will be used by the above ConvertUsing lambdas.
             CreateMap<V2.UpdateRequest, Updates.UpdateRequest>();
@@ -90,7 +90,7 @@ namespace TelroTo.Business.Model.AutoMapper
             // Builds the result from a default CoreCleanupSettings and copies only the values that
             // are set, so a setting absent from the stored file keeps the in-memory default
             // instead of becoming zero.
-            CreateMap<Serialization.CoreSettings.Cleanup.V1.CoreCleanupSettings, CoreCleanupSettings>().ConstructUsing((Serialization.CoreSettings.Cleanup.V1.CoreCleanupSettings src) =>
+            CreateMap<Serialization.CoreSettings.Cleanup.V1.CoreCleanupSettings, CoreCleanupSettings>().ConstructUsing((Serialization.CoreSettings.Cleanup.V1.CoreCleanupSettings src, ResolutionContext context) =>
             {
                 CoreCleanupSettings output = new CoreCleanupSettings();
                 // A stored zero is HasValue and is copied as zero; only null falls back to the
@@ -113,12 +113,12 @@ namespace TelroTo.Business.Model.AutoMapper
         {
             // Map from Serialized to InMemory
             CreateMap<Serialization.CompatibilityAlertList.V1.CompatibilityAlertList, IEnumerable<CompatibilityAlert>>()
-                .ConvertUsing(new Func<Serialization.CompatibilityAlertList.V1.CompatibilityAlertList, IEnumerable<CompatibilityAlert>>(list =>
+                .ConvertUsing(new Func<Serialization.CompatibilityAlertList.V1.CompatibilityAlertList, IEnumerable<CompatibilityAlert>, IEnumerable<CompatibilityAlert>>((list, _) =>
                     list.Items.Select(Mapper.Map<Serialization.CompatibilityAlertList.V1.CompatibilityAlert, CompatibilityAlert>).ToList()));
 
             // Map from InMemory to Serialized
             CreateMap<IEnumerable<CompatibilityAlert>, Serialization.CompatibilityAlertList.V1.CompatibilityAlertList>()
-                .ConvertUsing(new Func<IEnumerable<CompatibilityAlert>, Serialization.CompatibilityAlertList.V1.CompatibilityAlertList>(list =>
+                .ConvertUsing(new Func<IEnumerable<CompatibilityAlert>, Serialization.CompatibilityAlertList.V1.CompatibilityAlertList, Serialization.CompatibilityAlertList.V1.CompatibilityAlertList>((list, _) =>
                     new Serialization.CompatibilityAlertList.V1.CompatibilityAlertList {Items = Mapper.Map<IEnumerable<CompatibilityAlert>, IEnumerable<Serialization.CompatibilityAlertList.V1.CompatibilityAlert>>(list).ToList()}));
 
             // For the above ConvertUsing lambdas. 

@@ -15,7 +15,7 @@ namespace TelroTo.Business.Model.AutoMapper
             // Null versions stay null instead of throwing, so optional version fields can be
             // round-tripped.
             this.CreateMap<Version, string>()
-                .ConstructUsing(version =>
+                .ConstructUsing((version, context) =>
                 {
                     if (version == null)
                     {
@@ -28,7 +28,7 @@ namespace TelroTo.Business.Model.AutoMapper
             // Text that does not parse, including null or empty, yields null rather than an
             // exception, so a malformed stored version loads as missing.
             this.CreateMap<string, Version>()
-                .ConstructUsing(s => Version.TryParse(s, out var version) ? version : null);
+                .ConstructUsing((s, context) => Version.TryParse(s, out var version) ? version : null);
 
             // Updater Service Parameters - V1
             this.ConfigureUpdateServiceParametersV1();
@@ -192,7 +192,7 @@ namespace TelroTo.Business.Model.AutoMapper
                 .ForMember(dest => dest.UseMainAsProxy, opt => opt.Ignore())
                 .ForMember(dest => dest.ServerAdminWebToken, opt => opt.Ignore())
                 .ForMember(dest => dest.ServerAddresses, opt => opt.Ignore())
-                .ForMember(dest => dest.MaxRequestForwards, opt => opt.ResolveUsing(parameters => 2))
+                .ForMember(dest => dest.MaxRequestForwards, opt => opt.MapFrom((parameters, _) => 2))
                 .ConstructUsing(x => new Model.MasterGusParameters(null));
 
             // These endpoint and schedule types are read only; no reverse maps exist for the V1

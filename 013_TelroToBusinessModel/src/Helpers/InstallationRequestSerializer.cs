@@ -60,7 +60,7 @@ namespace TelroTo.Business.Model.Helpers
         }
 
         /// <see cref="IInstallationRequestSerializer.DeserializeInstallationRequest"/>
-        public Model.InstallationRequest DeserializeInstallationRequest()
+        public InstallationRequest DeserializeInstallationRequest()
         {
             // A missing file means no pending request and yields null rather than an exception; a
             // corrupt file still throws from the serializer.
@@ -70,11 +70,11 @@ namespace TelroTo.Business.Model.Helpers
             }
 
             var serializable = _installationRequestSerializer.DeserializeFromXml<V1.InstallationRequest>(GlobalConstants.InstallationRequestFilePath);
-            return _mappingHelper.Map<V1.InstallationRequest, Model.InstallationRequest>(serializable);
+            return _mappingHelper.Map<V1.InstallationRequest, InstallationRequest>(serializable);
         }
 
         /// <see cref="IInstallationRequestSerializer.DeserializeInstallationResult"/>
-        public Model.InstallationRequest DeserializeInstallationResult()
+        public InstallationRequest DeserializeInstallationResult()
         {
             // Reads the results file as a single request with the single-request serializer,
             // unlike DeserializeInstallationResults below.
@@ -84,7 +84,7 @@ namespace TelroTo.Business.Model.Helpers
             }
 
             var serializable = _installationRequestSerializer.DeserializeFromXml<V1.InstallationRequest>(GlobalConstants.InstallationResultsFilePath);
-            return _mappingHelper.Map<V1.InstallationRequest, Model.InstallationRequest>(serializable);
+            return _mappingHelper.Map<V1.InstallationRequest, InstallationRequest>(serializable);
         }
 
         /// <see cref="IInstallationRequestSerializer.DeserializeInstallationResults"/>
@@ -102,12 +102,12 @@ namespace TelroTo.Business.Model.Helpers
         }
 
         /// <see cref="IInstallationRequestSerializer.PersistInstallationRequest"/>
-        public void PersistInstallationRequest(Model.InstallationRequest installationRequest)
+        public void PersistInstallationRequest(InstallationRequest installationRequest)
         {
             // This mutates the caller's object: its timestamp is reset to the time of persisting,
             // not the time of creation.
             installationRequest.Timestamp = DateTime.Now;
-            var serializable = _mappingHelper.Map<Model.InstallationRequest, V1.InstallationRequest>(installationRequest);
+            var serializable = _mappingHelper.Map<InstallationRequest, V1.InstallationRequest>(installationRequest);
             _installationRequestSerializer.SerializeToXml(serializable, GlobalConstants.InstallationRequestFilePath);
         }
 

@@ -36,7 +36,7 @@ namespace TelroTo.Business.Model.Helpers
             _serializer = serializer;
         }
 
-        public void Backup(MasterGusParameters masterGusParameters)
+        public void Backup(Serialization.MasterGusParameters.V1.MasterGusParameters masterGusParameters)
         {
             // An existing file is never overwritten, so the first backup taken is the one kept.
             if (File.Exists(GetSlaveBackupListFilePath()))
@@ -48,8 +48,8 @@ namespace TelroTo.Business.Model.Helpers
             try
             {
                 // Null lists are treated as empty, so a backup is still written with no entries.
-                var servers = masterGusParameters.Servers ?? new List<SlaveConfiguration>();
-                var workstations = masterGusParameters.Workstations ?? new List<SlaveConfiguration>();
+                var servers = masterGusParameters.Servers ?? new List<Serialization.MasterGusParameters.V1.SlaveConfiguration>();
+                var workstations = masterGusParameters.Workstations ?? new List<Serialization.MasterGusParameters.V1.SlaveConfiguration>();
 
                 // The date written here is what starts the re-enrollment grace period.
                 var slaveBackupList = new SlaveBackupList

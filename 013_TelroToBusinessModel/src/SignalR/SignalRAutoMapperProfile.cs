@@ -11,6 +11,12 @@ using TelroTo.Business.Model.Updates;
 using TelroTo.Common;
 using TelroTo.Common.Helpers;
 using TelroTo.Common.Resources;
+// The business update types; SignalR.Master and SignalR.Web have their own of the same names.
+using Update = TelroTo.Business.Model.Updates.Update;
+using UpdateState = TelroTo.Business.Model.Updates.UpdateState;
+using UpdateOperation = TelroTo.Business.Model.Updates.UpdateOperation;
+using UpdateStatus = TelroTo.Business.Model.Updates.UpdateStatus;
+using UpdateResult = TelroTo.Business.Model.Updates.UpdateResult;
 
 namespace TelroTo.Business.Model.SignalR
 {
@@ -22,7 +28,7 @@ namespace TelroTo.Business.Model.SignalR
             this.CreateMap<Version, string>().ConstructUsing(version => version != null ? version.ToString() : null);
             // An unparsable or null string becomes a null Version instead of throwing, so bad
             // version text from a client arrives as "no version".
-            this.CreateMap<string, Version>().ConstructUsing(s => Version.TryParse(s, out Version result) ? result : null);
+            this.CreateMap<string, Version>().ConstructUsing((s, context) => Version.TryParse(s, out Version result) ? result : null);
 
             this.ConfigureLegacyModels();
             this.ConfigureWebModels();
@@ -74,8 +80,8 @@ namespace TelroTo.Business.Model.SignalR
                 .ForMember(x => x.Type, opt => opt.Ignore())
                 .ForMember(x => x.LastSync, opt => opt.Ignore())
                 .ForMember(x => x.Products, opt => opt.Ignore())
-                .ForMember(x => x.AlertCount, opt => opt.ResolveUsing(src => src.Alerts?.Count ?? 0))
-                .ForMember(x => x.MostSevereAlertLevel, opt => opt.ResolveUsing(src =>
+                .ForMember(x => x.AlertCount, opt => opt.MapFrom((src, _) => src.Alerts?.Count ?? 0))
+                .ForMember(x => x.MostSevereAlertLevel, opt => opt.MapFrom((src, _) =>
                 {
                     // Error outranks Warning, so one error among any number of warnings gives
                     // Error. A null or empty Alerts list gives None, and so do alerts whose levels
@@ -121,13 +127,13 @@ namespace TelroTo.Business.Model.SignalR
                 .Include<CompatibilityAlert, Web.Alert>();
             this.CreateMap<DiagnosticAlert, Web.Alert>()
                 .ForMember(x => x.Id, opt => opt.MapFrom(y => y.Id))
-                .ForMember(x => x.Timestamp, opt => opt.ResolveUsing(src => src.Timestamp == DateTime.MinValue ? null : src.Timestamp.ToString("o")));
+                .ForMember(x => x.Timestamp, opt => opt.MapFrom((src, _) => src.Timestamp == DateTime.MinValue ? null : src.Timestamp.ToString("o")));
             this.CreateMap<CompatibilityAlert, Web.Alert>()
                 .ForMember(x => x.Id, opt => opt.Ignore())
                 .ForMember(x => x.Timestamp, opt => opt.Ignore());
 
             this.CreateMap<TelroTo.Business.Model.Authentication.UpdateService.SystemVerificationResult, Web.SystemVerificationResult>()
-                .ForMember(x => x.Message, opt => opt.ResolveUsing(src =>
+                .ForMember(x => x.Message, opt => opt.MapFrom((src, _) =>
                 {
                     // Codes not listed, including any added later, get the generic "try again"
                     // message.

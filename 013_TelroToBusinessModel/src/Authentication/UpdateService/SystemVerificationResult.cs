@@ -1,5 +1,4 @@
 using System;
-using TelroTo.Business.Model.Serialization.Contracts;
 
 namespace TelroTo.Business.Model.Authentication.UpdateService
 {

@@ -34,20 +34,20 @@ namespace TelroTo.Business.Model.Serialization.UpdateServiceParameters.V2
                     out CollectionPolicy policy))
                 {
                     // A stored NotDefined is read back as Default.
-                    if (policy == CollectionPolicy.NotDefined) //obsolete value => switch back to default
-                        policy = CollectionPolicy.Default;
+                    if (policy == TelroTo.Common.CollectionPolicy.NotDefined) //obsolete value => switch back to default
+                        policy = TelroTo.Common.CollectionPolicy.Default;
                     CollectionPolicy = policy;
                 }
                 else
                 {
                     // Any value that cannot be parsed, or a missing element, gives Default, so the
                     // policy is never null after parsing.
-                    CollectionPolicy = CollectionPolicy.Default;
+                    CollectionPolicy = TelroTo.Common.CollectionPolicy.Default;
                 }
             }
             catch
             {
-                CollectionPolicy = CollectionPolicy.Default;
+                CollectionPolicy = TelroTo.Common.CollectionPolicy.Default;
             }
         }
 

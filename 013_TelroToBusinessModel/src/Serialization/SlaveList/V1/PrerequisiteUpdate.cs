@@ -1,0 +1,11 @@
+namespace TelroTo.Business.Model.Serialization.SlaveList.V1
+{
+    /// <summary>
+    /// Identifies a required earlier update by hash and name.
+    /// </summary>
+    public class PrerequisiteUpdate
+    {
+        public string Hash { get; set; }
+        public string Name { get; set; }
+    }
+}

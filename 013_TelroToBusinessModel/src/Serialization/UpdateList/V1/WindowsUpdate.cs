@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+
+namespace TelroTo.Business.Model.Serialization.UpdateList.V1
+{
+    /// <summary>
+    /// Adds the Windows release the update targets.
+    /// </summary>
+    [XmlType("WindowsUpdate")]
+    public class WindowsUpdate : MicrosoftUpdate
+    {
+        public string ReleaseId { get; set; }
+    }
+}

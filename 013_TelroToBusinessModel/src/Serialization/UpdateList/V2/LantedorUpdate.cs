@@ -1,0 +1,12 @@
+using System.Xml.Serialization;
+
+namespace TelroTo.Business.Model.Serialization.UpdateList.V2
+{
+    /// <summary>
+    /// Serialized under the element name LantedorUpdate; renaming breaks stored files.
+    /// </summary>
+    [XmlType("LantedorUpdate")]
+    public class LantedorUpdate : Update
+    {
+    }
+}

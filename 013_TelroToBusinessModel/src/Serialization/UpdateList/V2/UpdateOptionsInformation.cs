@@ -1,0 +1,11 @@
+namespace TelroTo.Business.Model.Serialization.UpdateList.V2
+{
+    /// <summary>
+    /// Options for an update, with a message shown alongside them.
+    /// </summary>
+    public class UpdateOptionsInformation
+    {
+        public UpdateOptions Options { get; set; }
+        public string Message { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Xml.Serialization;
+
+namespace TelroTo.Business.Model.Serialization.UpdateRequestList.V1
+{
+    /// <summary>
+    /// The install step of an update request; it carries no values of its own.
+    /// </summary>
+    [XmlType("InstallOperation")]
+    public class InstallOperation : Operation
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace TelroTo.Business.Model.Serialization.UpdateRequestList.V2
+{
+    /// <summary>
+    /// Where an update request stands.
+    /// </summary>
+    public class UpdateRequestState
+    {
+        public UpdateRequestStatus Status { get; set; }
+    }
+}
