@@ -68,21 +68,21 @@ namespace Lantedor.AutoUpdate.ViewModel
 
         private void SelfUpdateCommandStatusChanged(CommandStatusChangedArgs eventArgs)
         {
-            // Succeeded, failed and canceled all close the app. Cancellation is logged with the
-            // same failed message and FailureReason. Any other state is ignored and the app keeps
-            // running.
+            // Success, error and exception endings all close the app. An exception ending is logged
+            // with the same failed message and FailureReason. Any other state is ignored and the app
+            // keeps running.
             switch (eventArgs.State)
             {
-                case CommandState.SUCCEEDED:
+                case CommandState.EndSuccessful:
                     InvokeApplicationReadyToClose();
                     break;
 
-                case CommandState.FAILED:
+                case CommandState.EndError:
                     m_logger.TraceWarning(String.Format(CommonResources.STE_LOG_SELF_UPDATER_FAILED, eventArgs.FailureReason));
                     InvokeApplicationReadyToClose();
                     break;
 
-                case CommandState.CANCELED:
+                case CommandState.EndException:
                     m_logger.TraceWarning(String.Format(CommonResources.STE_LOG_SELF_UPDATER_FAILED, eventArgs.FailureReason));
                     InvokeApplicationReadyToClose();
                     break;
