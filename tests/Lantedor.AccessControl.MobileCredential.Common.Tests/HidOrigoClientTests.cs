@@ -182,7 +182,7 @@ namespace Lantedor.AccessControl.MobileCredential.Common.Tests
         [Fact]
         public async Task Throttled_requests_and_requests_over_the_client_limit_wait_and_go_through()
         {
-            using (var client = Client(requestLimit: 1, requestWindow: TimeSpan.FromSeconds(1)))
+            using (var client = Client(requestLimit: 1, requestWindow: TimeSpan.FromSeconds(3)))
             {
                 await client.AuthenticateClient(None);
                 m_cloud.ThrottleNext(1);
@@ -190,7 +190,7 @@ namespace Lantedor.AccessControl.MobileCredential.Common.Tests
 
                 await client.GetCustomerInfo(None);   // 403, retried after 5 s
                 int afterThrottle = m_cloud.ApiRequests;
-                await client.GetAllPartNumbers(None); // over 1 request a second: rejected by the client, retried after 5 s
+                await client.GetAllPartNumbers(None); // over 1 request in 3 seconds: rejected by the client, retried after 5 s
 
                 Assert.Equal(2, afterThrottle);
                 Assert.Equal(3, m_cloud.ApiRequests);
