@@ -9,20 +9,12 @@ using BrataVik;
 using System.Data.SqlClient;
 using Lantedor.Sdk.Entities;
 using Lantedor.Sdk.Queries;
-using Lantedor.Sdk.Queries.Results;
 using Lantedor.Sdk;
-using Lantedor.Sdk.Entities.Macros;
-using Lantedor.Sdk.Workspace.View.RepresentationHelpers;
 using System.Text;
 using System.Collections.Generic;
 using System.Data;
 using System.Configuration;
 using System.Linq.Expressions;
-using Lantedor.Sdk.Entities.Actions;
-using Lantedor.Sdk.Queries.Wrappers.IntrusionDetectionArea;
-using Lantedor.Sdk.Entities.SecurityClearance;
-using Lantedor.Sdk.Media;
-using WatsonWebserver;
 
 
 namespace EntityManipulationConsole
