@@ -9,13 +9,9 @@ using System.Threading.Tasks;
 using System.Windows.Media.Imaging;
 using Lantedor.Sdk;
 using Lantedor.Sdk.Entities;
-using Lantedor.Sdk.Events;
-using Lantedor.Sdk.Credentials;
-using Lantedor.Sdk.Results;
 using Lantedor.Sdk.Queries;
 using APIBridge.Metro.Models;
-using APIBridge.Metro.Interfaces;
-using APIBridge.Metro.Utilities;
+using Camera = Lantedor.Sdk.Entities.Camera;
 using ConnectionState = Lantedor.Sdk.ConnectionState;
 
 namespace APIBridge.Metro.Services

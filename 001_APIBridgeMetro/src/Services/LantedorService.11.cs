@@ -9,8 +9,8 @@ using System.Threading.Tasks;
 using Lantedor.Sdk;
 using Lantedor.Sdk.Entities;
 using Lantedor.Sdk.Queries;
-using Lantedor.Sdk.Enums;
 using APIBridge.Metro.Models;
+using AnalogMonitor = Lantedor.Sdk.Entities.AnalogMonitor;
 using Camera = APIBridge.Metro.Models.Camera;
 
 namespace APIBridge.Metro.Services

@@ -6,10 +6,10 @@ using System.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using APIBridge.Metro.Models;
+using Camera = Lantedor.Sdk.Entities.Camera;
+using AnalogMonitor = Lantedor.Sdk.Entities.AnalogMonitor;
 using Lantedor.Sdk;
-using Lantedor.Sdk.Credentials;
 using Lantedor.Sdk.Entities;
-using Lantedor.Sdk.Entities.Cameras;
 using Entity = Lantedor.Sdk.Entities.Entity;
 using Lantedor.Sdk.Queries;
 

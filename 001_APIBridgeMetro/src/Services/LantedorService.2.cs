@@ -14,11 +14,10 @@ using System.Threading.Tasks;
 using Lantedor.Sdk;
 using Lantedor.Sdk.Entities;
 using Lantedor.Sdk.Queries;
-using Lantedor.Sdk.Credentials;
+using Camera = Lantedor.Sdk.Entities.Camera;
+using AnalogMonitor = Lantedor.Sdk.Entities.AnalogMonitor;
 using Lantedor.Sdk.Streaming;
-using Lantedor.Sdk.Diagnostics;
 using APIBridge.Metro.Models;
-using Lantedor.Sdk.Entities.VideoUnits;
 using System.Xml.Serialization;
 using System.Collections.ObjectModel;
 
@@ -915,7 +914,7 @@ namespace APIBridge.Metro.Services
                             // has to keep the object well-formed at that point.
                             kindBag.Append(sb);
 
-                            sb.Append("\"unitGUID\":\"" + (cam.Unit?.Guid.ToString() ?? "") + "\",");
+                            sb.Append("\"unitGUID\":\"" + cam.Unit.ToString() + "\",");
                             sb.Append("\"vendor\":" + JsonEscape(cam.Vendor ?? "") + ",");
                             sb.Append("\"model\":" + JsonEscape(cam.Model ?? "") + ",");
                             sb.Append("\"ipAddress\":" + JsonEscape(cam.IPAddress.ToString()) + ",");

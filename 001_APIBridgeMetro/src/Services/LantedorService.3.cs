@@ -20,7 +20,7 @@ namespace APIBridge.Metro.Services
         /// Reads the first candidate property, by name via reflection, that exists and is non-null,
         /// in the order given. Returns "" for a null entity or when no candidate yields a value.
         /// </summary>
-        private static string GetSdkProperty(object entity, string[] candidateNames)
+        private static string GetSdkProperty(object entity, params string[] candidateNames)
         {
             if (entity == null) return "";
             var type = entity.GetType();

@@ -6,9 +6,6 @@ using System.Threading;
 using Lantedor.Sdk;
 using Lantedor.Sdk.Entities;
 using Lantedor.Sdk.Queries;
-using Lantedor.Sdk.Administration.Entities;
-using Lantedor.Sdk.Media;
-using Lantedor.Sdk.Media.Classes;
 using System.Data;
 using System.IO;
 using APIBridge.Metro.Models;
@@ -155,7 +152,7 @@ namespace APIBridge.Metro.Services
                 _logger.Log(LogLevel.Info, $"Updating camera associations for monitor {monitorGuid}...");
 
                 // Get the monitor entity
-                var monitor = _sdk.GetEntity(monitorGuid) as Lantedor.Sdk.Administration.Entities.AnalogMonitor;
+                var monitor = _sdk.GetEntity(monitorGuid) as Lantedor.Sdk.Entities.AnalogMonitor;
                 if (monitor == null)
                 {
                     var result = new LantedorOperationResult<bool>
@@ -420,7 +417,7 @@ namespace APIBridge.Metro.Services
                     }
                 }
 
-                await ExportNestedXml(filePath, parameters);
+                await ExportXMLperLine(parameters, filePath);
                 _logger.Log(LogLevel.Success, $"Forge XML export completed: {filePath}");
 
                 // Archive the progress JSONL once the export finished, so the next run
@@ -436,7 +433,7 @@ namespace APIBridge.Metro.Services
                     {
                         string completedFile = Path.Combine(documentsPath,
                             $"LantedorForge_completed{scope}_{timestamp}.jsonl");
-                        // This runs only after ExportNestedXml returns. If the export throws, the
+                        // This runs only after ExportXMLperLine returns. If the export throws, the
                         // progress file stays in place.
                         File.Move(streamFile, completedFile);
                         _logger.Log(LogLevel.Info, $"[STREAM] Progress file archived to {Path.GetFileName(completedFile)}");

@@ -9,6 +9,7 @@ using Lantedor.Sdk;
 using Lantedor.Sdk.Entities;
 using Lantedor.Sdk.Queries;
 using APIBridge.Metro.Models;
+using AnalogMonitor = Lantedor.Sdk.Entities.AnalogMonitor;
 
 namespace APIBridge.Metro.Services
 {

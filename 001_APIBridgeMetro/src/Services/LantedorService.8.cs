@@ -11,7 +11,7 @@ using Lantedor.Sdk.Queries;
 using Path = System.IO.Path;
 using File = System.IO.File;
 using Directory = System.IO.Directory;
-using EntityType = Lantedor.Sdk.Enums.EntityType;
+using EntityType = Lantedor.Sdk.EntityType;
 using APIBridge.Metro.Models;
 
 namespace APIBridge.Metro.Services

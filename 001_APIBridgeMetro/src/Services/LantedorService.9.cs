@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using System.IO;
 using Lantedor.Sdk;
 using Lantedor.Sdk.Queries;
-using Lantedor.Sdk.Media;
 using Lantedor.Sdk.Entities;
 using Entity = Lantedor.Sdk.Entities.Entity;
 using Camera = Lantedor.Sdk.Entities.Camera;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Lantedor.Sdk;
 using Lantedor.Sdk.Entities;
 using Lantedor.Sdk.Queries;
-using Lantedor.Sdk.Events;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Runtime.InteropServices;

@@ -7,10 +7,10 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading.Tasks;
 using APIBridge.Metro.Models;
+using AnalogMonitor = Lantedor.Sdk.Entities.AnalogMonitor;
 using Lantedor.Sdk;
 using Lantedor.Sdk.Entities;
 using Lantedor.Sdk.Queries;
-using Lantedor.Sdk.Results;
 
 namespace APIBridge.Metro.Services
 {

@@ -110,7 +110,7 @@ namespace APIBridge.Metro.ViewModels
                     StatusMessage = "Monitor query failed; reconnecting and retrying...";
                     // Exactly one retry after reconnect; a second failure ends Discover and leaves
                     // the previous caches and unit list untouched.
-                    await LantedorService.TryReconnectAsync(maxAttempts: 60);
+                    await LantedorService.TryReconnectAsync(waitSeconds: 60);
                     monResult = await LantedorService.GetAnalogMonitorsAsync();
                     if (!monResult.Success)
                     {
@@ -123,7 +123,7 @@ namespace APIBridge.Metro.ViewModels
                 // Camera batch.
                 if (!LantedorService.IsLiveNow())
                 {
-                    await LantedorService.TryReconnectAsync(maxAttempts: 60);
+                    await LantedorService.TryReconnectAsync(waitSeconds: 60);
                 }
 
                 StatusMessage = "Loading Cameras...";
@@ -131,7 +131,7 @@ namespace APIBridge.Metro.ViewModels
                 if (!camResult.Success)
                 {
                     StatusMessage = "Camera query failed; reconnecting and retrying...";
-                    await LantedorService.TryReconnectAsync(maxAttempts: 60);
+                    await LantedorService.TryReconnectAsync(waitSeconds: 60);
                     camResult = await LantedorService.GetCamerasAsync();
                     if (!camResult.Success)
                     {

@@ -12,7 +12,6 @@ using System.Runtime;
 using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
 using Lantedor.Sdk;
-using Lantedor.Sdk.Enums;
 using System.Collections.Generic;
 using APIBridge.Metro.Models;
 using APIBridge.Metro.Commands;

@@ -352,7 +352,7 @@ namespace APIBridge.Metro.ViewModels
         {
             try
             {
-                var bmp = await LantedorService.GetCameraSnapshotAsync(cameraGuid);
+                var bmp = await LantedorService.GetCameraThumbnailAsync(cameraGuid);
                 // Freeze so the bitmap can be handed to the UI thread.
                 if (bmp != null && bmp.CanFreeze) bmp.Freeze();
                 // Assigned through the dispatcher because Snapshot is bound to the grid; the

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Lantedor.Sdk;
 using Lantedor.Sdk.Entities;
-using Lantedor.Sdk.Enums;
 using APIBridge.Metro.Commands;
 using APIBridge.Metro.Services;
 using APIBridge.Metro.Views;

@@ -12,6 +12,7 @@ using Lantedor.Sdk.Queries;
 using APIBridge.Metro.Commands;
 using APIBridge.Metro.Models;
 using APIBridge.Metro.Services;
+using AnalogMonitor = APIBridge.Metro.Models.AnalogMonitor;
 
 namespace APIBridge.Metro.ViewModels
 {

@@ -25,7 +25,7 @@ namespace APIBridge.Metro.ViewModels
         /// Scanned once when the instance is built. Bundled copies are excluded, so an empty list
         /// means only the app's own DLLs are in use.
         /// </summary>
-        public List<InstalledSdk> InstalledSdks { get; } = SdkInstallScanner.Scan(includeBundled: false);
+        public List<InstalledSdk> InstalledSdks { get; } = SdkInstallScanner.Scan();
 
         public string InstalledSummary
         {

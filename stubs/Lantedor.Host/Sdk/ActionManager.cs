@@ -18,12 +18,15 @@ namespace Lantedor.Sdk
                 throw new SdkException($"Entity {entity} not found.");
             monitor.ConnectedEntity = entity;
             m_engine.Directory.Save();
+            m_engine.OnEntityInvalidated(monitor);
         }
 
         public void RemoveFromAnalogMonitor(Guid analogMonitor)
         {
-            FindMonitor(analogMonitor).ConnectedEntity = Guid.Empty;
+            var monitor = FindMonitor(analogMonitor);
+            monitor.ConnectedEntity = Guid.Empty;
             m_engine.Directory.Save();
+            m_engine.OnEntityInvalidated(monitor);
         }
 
         private AnalogMonitor FindMonitor(Guid guid)

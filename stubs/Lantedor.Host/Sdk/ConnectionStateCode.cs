@@ -43,5 +43,17 @@ namespace Lantedor.Sdk
         UnidentifiedClientApplication,
         UserAccountLocked,
         WrongDomainForUserAndSupervisorCredentials,
+        Lost,
+        Failure,
+        Authenticating,
+        Logging,
+        Licensing,
+        Login,
+        ConnectionError,
+        Redirect,
+        Forced,
+        Reconnecting,
+        Shutdown,
+        Validating,
     }
 }

@@ -27,6 +27,7 @@ namespace Lantedor.Sdk
         [XmlElement("videoUnit", typeof(VideoUnit))]
         [XmlElement("area", typeof(Area))]
         [XmlElement("partition", typeof(Partition))]
+        [XmlElement("videoStream", typeof(VideoStream))]
         public List<Entity> Entities { get; set; } = new List<Entity>();
 
         [XmlIgnore]

@@ -15,6 +15,7 @@ namespace Lantedor.Sdk
             LoginManager = new LoginManager(this);
             ReportManager = new ReportManager(this);
             ActionManager = new ActionManager(this);
+            ConfigurationData = new ConfigurationData(this);
         }
 
         /// <summary>Version of this SDK stand-in's assembly.</summary>
@@ -24,6 +25,7 @@ namespace Lantedor.Sdk
         public LoginManager LoginManager { get; }
         public ReportManager ReportManager { get; }
         public ActionManager ActionManager { get; }
+        public ConfigurationData ConfigurationData { get; }
 
         /// <summary>The directory this engine is logged on to; null while logged off.</summary>
         internal DirectoryData Directory { get; private set; }
@@ -31,6 +33,13 @@ namespace Lantedor.Sdk
         public event EventHandler<LogonStatusChangedEventArgs> LogonStatusChanged;
         public event EventHandler LoggedOn;
         public event EventHandler LoggedOff;
+        public event EventHandler<EntitiesInvalidatedEventArgs> EntitiesInvalidated;
+        public event EventHandler<EntitiesInvalidatedEventArgs> EntitiesAdded;
+        public event EventHandler<EntitiesInvalidatedEventArgs> EntitiesRemoved;
+
+        /// <summary>Tells the session's listeners that an entity changed in the directory.</summary>
+        internal void OnEntityInvalidated(Entity entity) =>
+            EntitiesInvalidated?.Invoke(this, new EntitiesInvalidatedEventArgs(new[] { new EntityUpdateInfo(entity.Guid, entity.EntityType) }));
 
         /// <summary>
         /// Logs on to the directory: Success when a directory is reachable and the credentials are

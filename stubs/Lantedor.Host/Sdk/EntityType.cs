@@ -10,5 +10,6 @@ namespace Lantedor.Sdk
         NVR,
         Area,
         Partition,
+        VideoStream,
     }
 }

@@ -17,6 +17,7 @@ namespace Lantedor.Sdk
             {
                 case ReportType.EntityConfiguration:
                 case ReportType.Configuration:
+                case ReportType.Entity:
                     return new EntityConfigurationQuery(m_engine, type);
                 case ReportType.CameraConfiguration:
                     return new CameraConfigurationQuery(m_engine);

@@ -4,6 +4,7 @@ namespace Lantedor.Sdk
     public enum ReportType
     {
         EntityConfiguration,
+        Entity,
         Configuration,
         CameraConfiguration,
     }

@@ -7,18 +7,23 @@ using System.Xml.Serialization;
 
 namespace Lantedor.Sdk.Entities
 {
-    public class VideoUnit : Entity
+    public class VideoUnit : Entity, IPartitionSupport
     {
         [XmlIgnore] public override EntityType EntityType => EntityType.VideoUnit;
         public string IPAddress { get; set; } = "";
         public string MacAddress { get; set; } = "";
         public int CommandPort { get; set; } = 5500;
-        public double Latitude { get; set; }
-        public double Longitude { get; set; }
+        public string Latitude { get; set; } = "";
+        public string Longitude { get; set; } = "";
         public string SerialNumber { get; set; } = "";
         public string FirmwareVersion { get; set; } = "";
         public string Model { get; set; } = "";
         public string Manufacturer { get; set; } = "";
+        [XmlIgnore] public int Port => CommandPort;
+        [XmlIgnore] public State State => RunningState;
+        [XmlIgnore] public GeoCoordinate Location => new GeoCoordinate { Latitude = ToDouble(Latitude), Longitude = ToDouble(Longitude) };
+
+        private static double ToDouble(string value) => double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var d) ? d : 0;
         [XmlIgnore] public bool IsRunning => RunningState == State.Running;
 
         [XmlIgnore] public List<Guid> Cameras => Children<Camera>(c => c.Unit);

@@ -15,6 +15,8 @@ namespace Lantedor.Sdk.Queries
         public Collection<EntityType> EntityTypes { get; } = new Collection<EntityType>();
         public EntityTypeFilter EntityTypeFilter { get; } = new EntityTypeFilter();
         public Collection<Guid> EntityGuids { get; } = new Collection<Guid>();
+        public bool DownloadAllRelatedData { get; set; }
+        public bool StrictResults { get; set; }
 
         protected override DataTable Run()
         {

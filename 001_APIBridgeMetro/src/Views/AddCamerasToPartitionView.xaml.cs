@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace APIBridge.Metro.Views
+{
+    public partial class AddCamerasToPartitionView : UserControl
+    {
+        public AddCamerasToPartitionView()
+        {
+            InitializeComponent();
+        }
+    }
+}
