@@ -12,7 +12,8 @@ namespace APIBridge.Metro.Services
     {
         private readonly LoggingService _logger;
         private readonly LantedorService _lantedorService;
-        private const string TestHost = "203.0.113.10";
+        // The self-test server comes from the SelfTestHost setting (App.config), by default this machine.
+        private static readonly string TestHost = System.Configuration.ConfigurationManager.AppSettings["SelfTestHost"] ?? "localhost";
         private const string TestUsername = "testuser";
         private const string TestPassword = "<TEST_PASSWORD>";
 
