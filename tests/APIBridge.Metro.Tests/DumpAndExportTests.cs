@@ -49,7 +49,7 @@ namespace APIBridge.Metro.Tests
             var result = m_service.DumpAllCamerasToJsonAsync().Result;
 
             Assert.True(result.Success, result.Message);
-            var lines = File.ReadAllLines(Directory.GetFiles(m_folders.Documents, "Cameras_dump_completed_*.jsonl").Single());
+            var lines = File.ReadAllLines(m_folders.New("Cameras_dump_completed_*.jsonl").Single());
             Assert.Equal(2, lines.Length);
             Assert.Contains(lines, l => l.Contains("\"name\":\"Lobby Cam\"") && l.Contains("\"isSequence\":false"));
         }
@@ -60,15 +60,14 @@ namespace APIBridge.Metro.Tests
             var result = m_service.ExportToXmlAsync(new ExportParameters()).Result;
 
             Assert.True(result.Success, result.Message);
-            var device = XDocument.Load(result.Data).Root.Element("monitors").Element("monitor_device");
-            Assert.Equal("127.0.0.40", device.Attribute("ipaddress").Value);
+            var device = XDocument.Load(result.Data).Root.Element("monitors").Elements("monitor_device").Single(d => d.Attribute("ipaddress").Value == "127.0.0.40");
             var decoders = device.Descendants("decoder").ToList();
             Assert.Equal(3, decoders.Count);
             var shown = decoders.Single(d => d.Element("guid").Value == TestDirectory.Shown.ToString());
             Assert.Equal("Lobby Cam", shown.Element("connectedcamera").Element("name").Value);
             Assert.Equal("None", decoders.Single(d => d.Element("guid").Value == TestDirectory.Free.ToString()).Element("connectedcamera").Value);
-            Assert.Empty(Directory.GetFiles(m_folders.Documents, "LantedorForge_progress*.jsonl"));
-            Assert.Single(Directory.GetFiles(m_folders.Documents, "LantedorForge_completed_*.jsonl"));
+            Assert.Empty(m_folders.New("LantedorForge_progress*.jsonl"));
+            Assert.Single(m_folders.New("LantedorForge_completed_*.jsonl"));
         }
     }
 }

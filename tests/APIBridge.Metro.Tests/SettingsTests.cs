@@ -24,7 +24,7 @@ namespace APIBridge.Metro.Tests
                     MediaRouterUrl = "https://127.0.0.1/push"
                 });
 
-                var file = Directory.GetFiles(folders.Home, "settings.encrypted", SearchOption.AllDirectories);
+                var file = Directory.GetFiles(folders.AppData, "settings.encrypted", SearchOption.AllDirectories);
                 var xml = XDocument.Load(Assert.Single(file)).Root;
                 Assert.Equal("smtp.local", xml.Element("SmtpServer").Value);
                 Assert.DoesNotContain("secret", xml.Element("SmtpPassword").Value + xml.Element("SharedKey").Value + xml.Element("SecurityCenterPassword").Value);

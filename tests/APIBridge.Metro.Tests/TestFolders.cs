@@ -1,34 +1,46 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace APIBridge.Metro.Tests
 {
     /// <summary>
-    /// Points the user's folders (Documents, application data) at a fresh temporary home, so the
-    /// program's files land there and not in the real ones.
+    /// The user's Documents and application data folders, where the program writes its dumps, exports
+    /// and settings (under Mono a temporary home, see test.runsettings). Files a test makes are removed
+    /// after it, and files that were there before are put back as they were.
     /// </summary>
     public sealed class TestFolders : IDisposable
     {
-        private readonly string m_oldHome = Environment.GetEnvironmentVariable("HOME");
-        private readonly string m_oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+        private readonly Dictionary<string, byte[]> m_before;
 
         public TestFolders()
         {
-            Home = Path.Combine(Path.GetTempPath(), "apibridge-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Home);
-            Environment.SetEnvironmentVariable("HOME", Home);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Home, ".config"));
+            Directory.CreateDirectory(Documents);
+            Directory.CreateDirectory(AppData);
+            m_before = AllFiles().ToDictionary(f => f, File.ReadAllBytes);
         }
-
-        public string Home { get; }
 
         public string Documents => Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
+        public string AppData => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SelreNo");
+
+        /// <summary>The files matching the pattern that the test made in Documents.</summary>
+        public string[] New(string pattern) => Directory.GetFiles(Documents, pattern).Where(f => !m_before.ContainsKey(f)).ToArray();
+
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("HOME", m_oldHome);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", m_oldConfig);
-            try { Directory.Delete(Home, true); } catch (IOException) { }
+            foreach (var file in AllFiles().Where(f => !m_before.ContainsKey(f)))
+                File.Delete(file);
+            foreach (var kept in m_before)
+                File.WriteAllBytes(kept.Key, kept.Value);
         }
+
+        /// <summary>The program's files: in Documents those of its dumps and exports, and its application data.</summary>
+        private IEnumerable<string> AllFiles() =>
+            new[] { "LantedorForge_*", "*_dump_*", "*_parallel_*" }.SelectMany(p => Directory.GetFiles(Documents, p))
+                .Concat(Directory.GetFiles(AppData, "*", SearchOption.AllDirectories))
+                .Concat(Directory.Exists(Path.Combine(Documents, "LantedorForge_archive")) ? Directory.GetFiles(Path.Combine(Documents, "LantedorForge_archive"), "*", SearchOption.AllDirectories) : new string[0])
+                .Distinct().ToList();
     }
 }

@@ -147,7 +147,7 @@ namespace APIBridge.Metro.ViewModels
                     StatusMessage = "Dumping ALL analog monitors to JSON (no camera query, no filter)...";
                     StatusColor = Brushes.Blue;
                     LoggingService.LogInfo("Starting AnalogMonitor dump to JSON");
-                    LantedorOperationResult<string> monitorDump = await LantedorService.DumpAllAnalogMonitorsToJsonAsync();
+                    LantedorOperationResult<string> monitorDump = await LantedorService.DumpAnalogMonitorsAllAsync();
                     if (monitorDump.Success)
                     {
                         StatusMessage = "Dumped. " + monitorDump.Message + "\nFile: " + monitorDump.Data;
@@ -239,7 +239,7 @@ namespace APIBridge.Metro.ViewModels
                     LoggingService.LogInfo("Chain step 1 (VideoUnits): " + (vu.Success ? "OK" : "FAILED") + " - " + vu.Message);
                     StatusMessage = "Chain dump: STEP 1/3 done. " + vu.Message + "\nSTEP 2/3 - AnalogMonitors...";
 
-                    LantedorOperationResult<string> mon = await LantedorService.DumpAllAnalogMonitorsToJsonAsync();
+                    LantedorOperationResult<string> mon = await LantedorService.DumpAnalogMonitorsAllAsync();
                     LoggingService.LogInfo("Chain step 2 (AnalogMonitors): " + (mon.Success ? "OK" : "FAILED") + " - " + mon.Message);
                     StatusMessage = "Chain dump: STEP 2/3 done. " + mon.Message + "\nSTEP 3/3 - Cameras...";
 
@@ -330,7 +330,7 @@ namespace APIBridge.Metro.ViewModels
                     StatusMessage = "Dumping ALL analog monitors to JSON (no camera query, no filter)...";
                     StatusColor = Brushes.Blue;
                     LoggingService.LogInfo("Starting AnalogMonitor dump to JSON");
-                    LantedorOperationResult<string> monitorDump = await LantedorService.DumpAllAnalogMonitorsToJsonAsync();
+                    LantedorOperationResult<string> monitorDump = await LantedorService.DumpAnalogMonitorsAllAsync();
                     if (monitorDump.Success)
                     {
                         StatusMessage = "Dumped. " + monitorDump.Message + "\nFile: " + monitorDump.Data;
@@ -419,7 +419,7 @@ namespace APIBridge.Metro.ViewModels
                     LoggingService.LogInfo("Chain step 1 (VideoUnits): " + (vu.Success ? "OK" : "FAILED") + " - " + vu.Message);
                     StatusMessage = "Chain dump: STEP 1/3 done. " + vu.Message + "\nSTEP 2/3 - AnalogMonitors...";
 
-                    LantedorOperationResult<string> mon = await LantedorService.DumpAllAnalogMonitorsToJsonAsync();
+                    LantedorOperationResult<string> mon = await LantedorService.DumpAnalogMonitorsAllAsync();
                     LoggingService.LogInfo("Chain step 2 (AnalogMonitors): " + (mon.Success ? "OK" : "FAILED") + " - " + mon.Message);
                     StatusMessage = "Chain dump: STEP 2/3 done. " + mon.Message + "\nSTEP 3/3 - Cameras...";
 
