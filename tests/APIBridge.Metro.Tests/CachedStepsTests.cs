@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using APIBridge.Metro.Commands;
 using APIBridge.Metro.ViewModels;
@@ -71,6 +72,27 @@ namespace APIBridge.Metro.Tests
             Assert.Contains($"Sdk.ActionManager.DisplayOnAnalogMonitor(Guid.Parse(\"{TestDirectory.Shown}\"), Guid.Parse(\"{TestDirectory.Lobby}\"));", vm.MacroOutput);
             Assert.Contains("// skipped (no connected camera): WF103 - Analog monitor - 3", vm.MacroOutput);
             Assert.Contains("Actions emitted for 3 monitor(s), skipped 1.", vm.MacroOutput);
+        }
+
+        [Fact]
+        public void BulkCsvAssociationGivesEachCsvCameraAnEmptyMonitorOfTheScopeAndNamesIt()
+        {
+            var csv = Path.Combine(m_folders.Documents, "bulk_dump_test.csv");
+            File.WriteAllLines(csv, new[] { "NAME,GUID", $"\"Dock, north\",{TestDirectory.Dock}", $"Lobby Cam,{TestDirectory.Lobby}", "broken,not-a-guid" });
+            var vm = new BulkAssociationViewModel { CsvPath = csv };
+            typeof(BulkAssociationViewModel).GetMethod("LoadCsv", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(vm, null);
+            Run(vm.DiscoverUnitsCommand, () => !vm.IsBusy);
+            vm.SelectedUnit = vm.AvailableUnits.Single(u => u.VideoUnitGuid == TestDirectory.Decoder);
+
+            vm.PreviewCommand.Execute(null);
+            Run(vm.RunCommand, () => !vm.IsBusy);
+
+            Assert.Equal(2, vm.Rows.Count);
+            Assert.Equal("No empty monitor available", vm.Rows[1].Status);
+            var monitor = (AnalogMonitor)m_directory.Find(TestDirectory.Free);
+            Assert.Equal(TestDirectory.Dock, monitor.ConnectedEntity);
+            Assert.Equal("VD - Dock, north - VF2-5500-5003", monitor.Name);
+            Assert.StartsWith("Original: WF103 - Analog monitor - 3", monitor.Description);
         }
     }
 }
