@@ -36,10 +36,11 @@ namespace APIBridge.Metro.Tests
                 File.WriteAllBytes(kept.Key, kept.Value);
         }
 
-        /// <summary>The program's files: in Documents those of its dumps and exports, and its application data.</summary>
+        /// <summary>The program's files: in Documents those of its dumps, exports and extracts, and its application data.</summary>
         private IEnumerable<string> AllFiles() =>
             new[] { "LantedorForge_*", "*_dump_*", "*_parallel_*" }.SelectMany(p => Directory.GetFiles(Documents, p))
                 .Concat(Directory.GetFiles(AppData, "*", SearchOption.AllDirectories))
+                .Concat(Directory.Exists(Path.Combine(Documents, "SelreNo")) ? Directory.GetFiles(Path.Combine(Documents, "SelreNo"), "*", SearchOption.AllDirectories) : new string[0])
                 .Concat(Directory.Exists(Path.Combine(Documents, "LantedorForge_archive")) ? Directory.GetFiles(Path.Combine(Documents, "LantedorForge_archive"), "*", SearchOption.AllDirectories) : new string[0])
                 .Distinct().ToList();
     }

@@ -1,0 +1,127 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using APIBridge.Metro.Commands;
+using APIBridge.Metro.ViewModels;
+using Lantedor.Sdk;
+using Lantedor.Sdk.Entities;
+using Xunit;
+
+namespace APIBridge.Metro.Tests
+{
+    /// <summary>Steps that work on the live session, connected to a directory given to the SDK stand-in.</summary>
+    [Collection("user folders")]
+    public class ConnectedStepsTests : IDisposable
+    {
+        private readonly TestFolders m_folders = new TestFolders();
+        private readonly DirectoryData m_directory = TestDirectory.Create();
+
+        public ConnectedStepsTests()
+        {
+            DirectoryData.Current = m_directory;
+            Assert.True(App.LantedorService.ConnectAsync("op", "pw", "localhost").Result.Success);
+        }
+
+        public void Dispose()
+        {
+            DirectoryData.Current = null;
+            m_folders.Dispose();
+        }
+
+        private static void Run(RelayCommand command, Func<bool> done)
+        {
+            command.Execute(null);
+            Assert.True(SpinWait.SpinUntil(done, 15000), "the command did not finish");
+        }
+
+        [Fact]
+        public void ArchiveExtractorSendsTheStateQueryToTheUnitAndKeepsItsAnswer()
+        {
+            var listener = new TcpListener(IPAddress.Any, 0);
+            listener.Start();
+            var unit = Task.Run(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                {
+                    var stream = client.GetStream();
+                    var buffer = new byte[64];
+                    int read = stream.Read(buffer, 0, buffer.Length);
+                    var answer = Encoding.ASCII.GetBytes("asked: " + Encoding.ASCII.GetString(buffer, 0, read));
+                    stream.Write(answer, 0, answer.Length);
+                    Thread.Sleep(1500);
+                }
+            });
+            try
+            {
+                var vm = new ArchiveExtractorViewModel { Port = ((IPEndPoint)listener.LocalEndpoint).Port, TimeoutSeconds = 1 };
+                Run(vm.DiscoverUnitsCommand, () => !vm.IsBusy && vm.Units.Count > 0);
+                foreach (var u in vm.Units)
+                    u.IsSelected = u.IpAddress == "127.0.0.40";
+
+                Run(vm.ExtractSelectedCommand, () => !vm.IsBusy && vm.Units.Any(u => !string.IsNullOrEmpty(u.LastDumpFile)));
+
+                var row = vm.Units.Single(u => u.IpAddress == "127.0.0.40");
+                Assert.Equal("asked: state all\r\n", File.ReadAllText(row.LastDumpFile));
+                Assert.Contains("127.0.0.40", File.ReadAllLines(vm.CsvPath).Last());
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void SyncDecoderNamesRenamesTheDecodersNamedAfterAnotherCamera()
+        {
+            var vm = new DecoderNameSyncViewModel();
+            vm.LoadAsync().Wait();
+
+            var item = Assert.Single(vm.Items);
+            Assert.Equal(TestDirectory.Renamed, item.MonitorGuid);
+            vm.SyncAsync().Wait();
+
+            Assert.Equal("Dock Cam - WF102-5002", m_directory.Find(TestDirectory.Renamed).Name);
+            Assert.Equal("VD - Lobby Cam - WF101-5001", m_directory.Find(TestDirectory.Shown).Name);
+        }
+    
+        [Fact]
+        public void ConnectLogsOnAndSavedCredentialsComeBackWithTheirPasswordProtected()
+        {
+            App.LantedorService.DisconnectAsync().Wait();
+            var vm = new ConnectSecurityViewModel { Hostname = "localhost", Username = "op", Password = "pw" };
+
+            Run(vm.ConnectCommand, () => vm.IsConnected);
+            vm.SaveCredentialsCommand.Execute(null);
+
+            Assert.DoesNotContain("\"pw\"", File.ReadAllText(Path.Combine(m_folders.AppData, "APIBridge", "users.json")));
+            var reloaded = new ConnectSecurityViewModel();
+            Assert.Equal(("localhost", "op", "pw"), (reloaded.Hostname, reloaded.Username, reloaded.Password));
+        }
+
+        [Fact]
+        public void ConnectivityCheckReachesTheDirectoryPortAndReportsAClosedOne()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int open = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var vm = new ConnectivityVerificationViewModel { Host = "127.0.0.1", Port = open };
+            try
+            {
+                vm.VerifyAsync().Wait();
+                Assert.Contains($"TCP 127.0.0.1:{open}: OK", vm.Results);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+
+            vm.VerifyAsync().Wait();
+            Assert.Contains(vm.Results, r => r.StartsWith($"TCP 127.0.0.1:{open}: FAILED"));
+        }
+    }
+}
