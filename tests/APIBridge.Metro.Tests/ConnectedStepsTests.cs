@@ -33,7 +33,7 @@ namespace APIBridge.Metro.Tests
             m_folders.Dispose();
         }
 
-        private static void Run(RelayCommand command, Func<bool> done)
+        private static void Run(System.Windows.Input.ICommand command, Func<bool> done)
         {
             command.Execute(null);
             Assert.True(SpinWait.SpinUntil(done, 15000), "the command did not finish");
@@ -122,6 +122,31 @@ namespace APIBridge.Metro.Tests
 
             vm.VerifyAsync().Wait();
             Assert.Contains(vm.Results, r => r.StartsWith($"TCP 127.0.0.1:{open}: FAILED"));
+        }
+    
+        [Fact]
+        public void ListingStepsListTheDirectorysCamerasDecodersAndEntities()
+        {
+            var cameras = new ListCamerasViewModel();
+            Run(cameras.LoadCamerasCommand, () => !cameras.IsLoading && cameras.Cameras.Count > 0);
+            var decoders = new ListDecodersViewModel();
+            Run(decoders.LoadMonitorsCommand, () => !decoders.IsLoading && decoders.Monitors.Count > 0);
+
+            Assert.Equal(new[] { "Dock Cam", "Lobby Cam" }, cameras.Cameras.Select(c => c.Name).OrderBy(n => n));
+            var shown = decoders.Monitors.Single(m => m.Guid == TestDirectory.Shown);
+            Assert.Equal(("Lobby Cam", "127.0.0.40"), (shown.ConnectedCameraName, shown.IpAddress));
+            Assert.Equal(4, decoders.Monitors.Count);
+        }
+
+        [Fact]
+        public void UnconnectedDecodersListsOnlyTheMonitorsShowingNothing()
+        {
+            var vm = new UnconnectedDecodersViewModel();
+            Run(vm.DiscoverUnitsCommand, () => !vm.IsBusy && vm.AvailableUnits.Count > 0);
+            vm.SelectedUnit = vm.AvailableUnits.First(u => u.VideoUnitGuid == TestDirectory.Decoder);
+            Run(vm.RefreshCommand, () => !vm.IsBusy && vm.UnconnectedDecoders.Count > 0);
+
+            Assert.Equal(TestDirectory.Free, Assert.Single(vm.UnconnectedDecoders).Guid);
         }
     }
 }
