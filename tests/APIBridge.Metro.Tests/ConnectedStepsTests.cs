@@ -148,5 +148,20 @@ namespace APIBridge.Metro.Tests
 
             Assert.Equal(TestDirectory.Free, Assert.Single(vm.UnconnectedDecoders).Guid);
         }
+    
+        [Fact]
+        public void AddToPartitionAddsCamerasAndTheUnitsOfMonitors()
+        {
+            var partition = m_directory.Add(new Partition { Name = "Site A" });
+            var vm = new AddCamerasToPartitionViewModel();
+            Run(vm.LoadCommand, () => !vm.IsBusy && vm.AvailableEntities.Count > 0);
+            vm.SearchText = "Lobby";
+            vm.StageAllVisibleCommand.Execute(null);
+            vm.SelectedPartition = vm.Partitions.Single(p => p.Guid == partition.Guid);
+
+            Run(vm.CommitCommand, () => !vm.IsBusy && partition.Members.Count == 3);
+
+            Assert.Equal(new[] { TestDirectory.Lobby, TestDirectory.Decoder, TestDirectory.PreferredDecoder }.OrderBy(g => g), partition.Members.OrderBy(g => g));
+        }
     }
 }

@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 
 namespace Lantedor.Sdk.Entities
 {
-    public class AnalogMonitor : Entity, IPartitionSupport
+    public class AnalogMonitor : Entity
     {
         [XmlIgnore] public override EntityType EntityType => EntityType.AnalogMonitor;
         public Guid Unit { get; set; }
