@@ -163,5 +163,20 @@ namespace APIBridge.Metro.Tests
 
             Assert.Equal(new[] { TestDirectory.Lobby, TestDirectory.Decoder, TestDirectory.PreferredDecoder }.OrderBy(g => g), partition.Members.OrderBy(g => g));
         }
+    
+        [Fact]
+        public void StreamCyclerSwitchesEachCamerasStreamAndRestoresIt()
+        {
+            var vm = new StreamCycleViewModel { DwellSeconds = 0 };
+            Run(vm.RefreshFromServerCommand, () => !vm.IsBusy && vm.AvailableUnits.Count > 0);
+            vm.SelectedUnit = vm.AvailableUnits.First(u => u.VideoUnitGuid == TestDirectory.Decoder);
+            Run(vm.AnalyzeCommand, () => !vm.IsBusy && vm.Rows.Count == 2);
+
+            Run(vm.RunCycleCommand, () => !vm.IsBusy && vm.Rows.All(r => !r.Status.EndsWith("…")));
+
+            Assert.Equal("Cycled & restored (Unicast → BestAvailable)", vm.Rows.Single(r => r.CameraGuid == TestDirectory.Lobby).Status);
+            Assert.Equal("Skipped (no stream / read failed)", vm.Rows.Single(r => r.CameraGuid == TestDirectory.Dock).Status);
+            Assert.Equal(StreamConnectionType.BestAvailable, m_directory.Entities.OfType<VideoStream>().Single().PreferredConnectionType);
+        }
     }
 }

@@ -13,5 +13,9 @@ namespace Lantedor.Sdk
         WanOnly = 8,
         MobileLan = 16,
         MobileWan = 32,
+        Unicast = 64,
+        Multicast = 128,
+        /// <summary>Let the system choose; not a flag.</summary>
+        BestAvailable = int.MinValue,
     }
 }

@@ -19,8 +19,8 @@ namespace Lantedor.Sdk.Entities
         public string SignalType { get; set; } = "Digital";
         public bool SupportsMultipleSimultaneousStreams { get; set; }
         public bool IsPathChangeable { get; set; } = true;
-        public StreamConnectionType SupportedConnectionTypes { get; set; } = StreamConnectionType.ViewOnly | StreamConnectionType.RecordingOnly | StreamConnectionType.LanOnly;
-        public StreamConnectionType PreferredConnectionType { get; set; } = StreamConnectionType.LanOnly;
+        public StreamConnectionType SupportedConnectionTypes { get; set; } = StreamConnectionType.ViewOnly | StreamConnectionType.RecordingOnly | StreamConnectionType.LanOnly | StreamConnectionType.Unicast;
+        public StreamConnectionType PreferredConnectionType { get; set; } = StreamConnectionType.BestAvailable;
         [XmlIgnore] public StreamConnectionType ConnectionType => PreferredConnectionType;
 
         [XmlIgnore] public StreamPath StreamPathDefault => Path("RTSP");
