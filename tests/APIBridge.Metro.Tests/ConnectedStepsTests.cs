@@ -178,5 +178,18 @@ namespace APIBridge.Metro.Tests
             Assert.Equal("Skipped (no stream / read failed)", vm.Rows.Single(r => r.CameraGuid == TestDirectory.Dock).Status);
             Assert.Equal(StreamConnectionType.BestAvailable, m_directory.Entities.OfType<VideoStream>().Single().PreferredConnectionType);
         }
+    
+        [Fact]
+        public void AssociateMonitorsEvenlyNamesTheWfMonitorsAfterTheCamerasInTurn()
+        {
+            var vm = new UpdateDecoderNamesViewModel();
+            Run(vm.PreviewAssociationsCommand, () => !vm.IsLoading && vm.AssociationPreviews.Count == 2);
+
+            Run(vm.ApplyAssociationsCommand, () => !vm.IsLoading && m_directory.Find(TestDirectory.Free).Name == "Dock Cam - WF103-5003");
+
+            Assert.Equal("Lobby Cam - WF102-5002", m_directory.Find(TestDirectory.Renamed).Name);
+            Assert.StartsWith("Original: WF102 - Analog monitor - 2 | Updated: ", m_directory.Find(TestDirectory.Renamed).Description);
+            Assert.Equal("VD - Lobby Cam - WF101-5001", m_directory.Find(TestDirectory.Shown).Name);
+        }
     }
 }
