@@ -191,5 +191,21 @@ namespace APIBridge.Metro.Tests
             Assert.StartsWith("Original: WF102 - Analog monitor - 2 | Updated: ", m_directory.Find(TestDirectory.Renamed).Description);
             Assert.Equal("VD - Lobby Cam - WF101-5001", m_directory.Find(TestDirectory.Shown).Name);
         }
+    
+        [Fact]
+        public void ApplyAssociationsReassociatesEachMonitorOfTheUnitWithItsCamera()
+        {
+            var vm = new AssociateMonitorsViewModel();
+            Run(vm.DiscoverUnitsCommand, () => !vm.IsBusy && vm.AvailableUnits.Count > 0);
+            vm.SelectedUnit = vm.AvailableUnits.First(u => u.VideoUnitGuid == TestDirectory.Decoder);
+            Run(vm.LoadUnitCommand, () => !vm.IsBusy && vm.Items.Count == 3);
+            int invalidatedBefore = App.LantedorService.InvalidatedCount;
+
+            Run(vm.ReassociateAllCommand, () => !vm.IsBusy && vm.Items.Count(i => i.Status == "reassociated") == 2);
+
+            Assert.Equal(TestDirectory.Dock, ((AnalogMonitor)m_directory.Find(TestDirectory.Renamed)).ConnectedEntity);
+            Assert.Equal(Guid.Empty, ((AnalogMonitor)m_directory.Find(TestDirectory.Free)).ConnectedEntity);
+            Assert.True(App.LantedorService.InvalidatedCount >= invalidatedBefore + 2);
+        }
     }
 }
