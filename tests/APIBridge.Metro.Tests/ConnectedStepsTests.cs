@@ -207,5 +207,20 @@ namespace APIBridge.Metro.Tests
             Assert.Equal(Guid.Empty, ((AnalogMonitor)m_directory.Find(TestDirectory.Free)).ConnectedEntity);
             Assert.True(App.LantedorService.InvalidatedCount >= invalidatedBefore + 2);
         }
+    
+        [Fact]
+        public void MismatchedConnectionsFlagsTheDecoderNamedUnlikeItsCamera()
+        {
+            var vm = new MismatchedConnectionsViewModel(App.LantedorService, App.LoggingService);
+            Run(vm.DiscoverUnitsCommand, () => !vm.IsBusy && vm.AvailableUnits.Count > 0);
+            vm.SelectedUnit = vm.AvailableUnits.First(u => u.VideoUnitGuid == TestDirectory.Decoder);
+
+            vm.AnalyzeCommand.Execute(null);
+            Assert.True(SpinWait.SpinUntil(() => !vm.IsBusy && vm.MismatchedConnections.Count > 0, 15000), vm.StatusMessage);
+
+            var mismatch = Assert.Single(vm.MismatchedConnections);
+            Assert.Equal((TestDirectory.Renamed, "Dock Cam"), (mismatch.MonitorGuid, mismatch.CameraName));
+            Assert.True(mismatch.SimilarityPercentage < vm.SimilarityThreshold);
+        }
     }
 }
