@@ -222,5 +222,17 @@ namespace APIBridge.Metro.Tests
             Assert.Equal((TestDirectory.Renamed, "Dock Cam"), (mismatch.MonitorGuid, mismatch.CameraName));
             Assert.True(mismatch.SimilarityPercentage < vm.SimilarityThreshold);
         }
+    
+        [Fact]
+        public void ParallelBulkExportDumpsOverSeveralSessionsThenWritesTheForgeXml()
+        {
+            var vm = new BulkParallelExportViewModel { LicenseCount = 2 };
+            vm.StartCommand.Execute(null);
+            Assert.True(SpinWait.SpinUntil(() => !vm.IsRunning && m_folders.New("LantedorForge_PARALLEL_*.xml").Any(), 30000), vm.Status);
+
+            var xml = File.ReadAllText(m_folders.New("LantedorForge_PARALLEL_*.xml").Single());
+            Assert.Contains("Lobby Cam", xml);
+            Assert.Contains("WF103 - Analog monitor - 3", xml);
+        }
     }
 }
