@@ -234,5 +234,15 @@ namespace APIBridge.Metro.Tests
             Assert.Contains("Lobby Cam", xml);
             Assert.Contains("WF103 - Analog monitor - 3", xml);
         }
+    
+        [Fact]
+        public void ReviewDataCountsTheMonitorsShowingACamera()
+        {
+            var vm = new ReviewDataViewModel();
+            Run(vm.LoadDataCommand, () => !vm.IsLoading && vm.MonitorCount == 4);
+
+            Assert.Equal((2, 3), (vm.CameraCount, vm.AssociationCount));
+            Assert.Contains(vm.Associations, a => a.MonitorGuid == TestDirectory.Twin && a.CameraName == "Lobby Cam");
+        }
     }
 }
