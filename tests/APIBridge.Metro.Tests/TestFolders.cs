@@ -16,6 +16,8 @@ namespace APIBridge.Metro.Tests
 
         public TestFolders()
         {
+            if (Type.GetType("Mono.Runtime") != null && !Documents.StartsWith(Path.GetTempPath().TrimEnd('/')))
+                throw new InvalidOperationException("Under Mono these tests need HOME in a temporary folder: run them with test.runsettings.");
             Directory.CreateDirectory(Documents);
             Directory.CreateDirectory(AppData);
             m_before = AllFiles().ToDictionary(f => f, File.ReadAllBytes);
