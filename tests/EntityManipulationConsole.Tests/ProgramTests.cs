@@ -167,6 +167,7 @@ namespace EntityManipulationConsole.Tests
 
         [Theory]
         [InlineData("--bogus")]
+        [InlineData("--help")]
         [InlineData()]
         public void BadOrMissingSwitchPrintsTheHelp(params string[] args)
         {
