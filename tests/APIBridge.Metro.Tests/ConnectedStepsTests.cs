@@ -244,5 +244,18 @@ namespace APIBridge.Metro.Tests
             Assert.Equal((2, 3), (vm.CameraCount, vm.AssociationCount));
             Assert.Contains(vm.Associations, a => a.MonitorGuid == TestDirectory.Twin && a.CameraName == "Lobby Cam");
         }
+    
+        [Fact]
+        public void ReassociateUnitRemovesAndReappliesEachLinkOfTheUnit()
+        {
+            var vm = new ReassociateUnitViewModel();
+            Run(vm.RefreshFromServerCommand, () => !vm.IsBusy && vm.AvailableUnits.Count > 0);
+            vm.SelectedUnit = vm.AvailableUnits.First(u => u.VideoUnitGuid == TestDirectory.PreferredDecoder);
+            Run(vm.LoadUnitCommand, () => !vm.IsBusy && vm.Items.Count == 1);
+
+            Run(vm.RunCommand, () => !vm.IsBusy && vm.Items[0].Status.StartsWith("reassociated"));
+
+            Assert.Equal(TestDirectory.Lobby, ((AnalogMonitor)m_directory.Find(TestDirectory.Twin)).ConnectedEntity);
+        }
     }
 }
