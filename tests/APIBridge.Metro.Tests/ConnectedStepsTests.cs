@@ -142,7 +142,7 @@ namespace APIBridge.Metro.Tests
         public void UnconnectedDecodersListsOnlyTheMonitorsShowingNothing()
         {
             var vm = new UnconnectedDecodersViewModel();
-            Run(vm.DiscoverUnitsCommand, () => !vm.IsBusy && vm.AvailableUnits.Count > 0);
+            Run(vm.DiscoverUnitsCommand, () => !vm.IsBusy && !string.IsNullOrEmpty(vm.LastRefreshTime));
             vm.SelectedUnit = vm.AvailableUnits.First(u => u.VideoUnitGuid == TestDirectory.Decoder);
             Run(vm.RefreshCommand, () => !vm.IsBusy && vm.UnconnectedDecoders.Count > 0);
 
