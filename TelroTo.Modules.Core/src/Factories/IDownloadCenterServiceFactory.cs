@@ -1,0 +1,9 @@
+using TelroTo.Modules.Core.Proxies.DownloadCenterProxy;
+
+namespace TelroTo.Modules.Core.Factories
+{
+    public interface IDownloadCenterServiceFactory
+    {
+        IDownloadCenterService GetDownloadCenterService();
+    }
+}

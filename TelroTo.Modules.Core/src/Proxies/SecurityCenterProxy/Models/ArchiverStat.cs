@@ -1,0 +1,51 @@
+// Model of the Security Center platform server's answers, in the shape the modules map from by name.
+using System;
+using System.Collections.Generic;
+
+namespace TelroTo.Modules.Core.Proxies.SecurityCenterProxy.Models
+{
+    public class ArchiverStat
+    {
+        public Agent Agent { get; set; }
+        public int ActiveCameras { get; set; }
+        public int ArchivingCameras { get; set; }
+        public long AverageDiskUsagePerDay { get; set; }
+        public long AverageDiskUsagePerCameraDay { get; set; }
+        public string ArchivingSpan { get; set; }
+        public double ArchiverReceivingRate { get; set; }
+        public double ArchiverWritingRate { get; set; }
+        public double ComputerNetworkTrafficIn { get; set; }
+        public double ComputerNetworkTrafficOut { get; set; }
+        public int WorstCaseBandwidthKbitSec { get; set; }
+        public string EstimatedRemainingRecordingSpan { get; set; }
+        public IEnumerable<DiskGroup> DiskGroup { get; set; }
+
+        public string ProcessRunningTimeFromStartup { get; set; }
+        public long? PhysicalMemoryAllocatedInBytes { get; set; }
+        public long? PeakPhysicalMemoryAllocatedInBytes { get; set; }
+        public int? TotalQueueFullCountLast24Hrs { get; set; }
+        public int? TotalFrameHolderSizeInBytes { get; set; }
+        public int? TotalFramesInFrameHoldersCount { get; set; }
+        public int? TotalRecordingProblemCountLast24Hrs { get; set; }
+        public int? TotalRecordingStateChangeCountLast24Hrs { get; set; }
+        public int? TotalFrameContainerErrorCountLast24Hrs { get; set; }
+        public int? TotalDeviceNotRunningCountLast24Hrs { get; set; }
+        public int? TotalMotionCountLast24Hrs { get; set; }
+        public int? SetConfigCountLast24Hrs { get; set; }
+        public int? OmnicastEventCountLast24Hrs { get; set; }
+
+        public int? FilesDeletedOnDiskFullCountLast24Hrs { get; set; }
+        public int? FilesDeletedOnExpirationCountLast24Hrs { get; set; }
+        public int? PacketsLostCountLast24Hrs { get; set; }
+        public int? PacketsLostEventCountLast24Hrs { get; set; }
+        public DateTime? DateTimeOfLastDbQueueDelay { get; set; }
+
+        public int? CloudArchivesBacklogFilesCount { get; set; }
+        public int? CloudArchivesBacklogSizeInBytes { get; set; }
+        public DateTime? CloudArchivesBacklogOldestFileStartTime { get; set; }
+        public int? CloudArchivesUploadSpeedInBytesPerSecond { get; set; }
+        public DateTime? CloudArchivesUploadSpeedStartTime { get; set; }
+        public DateTime? CloudArchivesUploadSpeedEndTime { get; set; }
+
+    }
+}

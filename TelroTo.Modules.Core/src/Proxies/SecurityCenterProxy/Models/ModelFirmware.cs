@@ -1,0 +1,25 @@
+// Model of the Security Center platform server's answers, in the shape the modules map from by name.
+using System;
+using System.Diagnostics.CodeAnalysis;
+using TelroTo.Common;
+
+namespace TelroTo.Modules.Core.Proxies.SecurityCenterProxy.Models
+{
+    [ExcludeFromCodeCoverage]
+    public class ModelFirmware
+    {
+        public EntityType EntityType { get; set; }
+
+        public string Manufacturer { get; set; }
+
+        public string ModelName { get; set; }
+
+        public string FirmwareVersion { get; set; }
+
+        public string DriverName { get; set; }
+
+        public Guid? DriverGuid { get; set; }
+
+        public Guid? HostedDriverGuid { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+// Model of the Security Center platform server's answers, in the shape the modules map from by name.
+namespace TelroTo.Modules.Core.Proxies.SecurityCenterProxy.Models
+{
+    public enum RecFirmwareStatus
+    {
+        Unknown,
+        Latest,
+        Optional,
+        Recommended,
+        Critical,
+        Custom
+    }
+}

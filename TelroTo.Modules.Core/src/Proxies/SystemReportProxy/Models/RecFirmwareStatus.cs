@@ -1,0 +1,13 @@
+// Wire model of the online service, in the shape that the modules' own models map to by name.
+namespace TelroTo.Modules.Core.Proxies.SystemReportProxy.Models
+{
+    public enum RecFirmwareStatus
+    {
+        Unknown,
+        Latest,
+        Optional,
+        Recommended,
+        Critical,
+        Custom
+    }
+}

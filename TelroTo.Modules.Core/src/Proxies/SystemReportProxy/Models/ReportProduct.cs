@@ -1,0 +1,11 @@
+// Wire model of the online service, in the shape that the modules' own models map to by name.
+using System;
+
+namespace TelroTo.Modules.Core.Proxies.SystemReportProxy.Models
+{
+    public class ReportProduct
+    {
+        public string Name { get; set; }
+        public string Version { get; set; }
+    }
+}

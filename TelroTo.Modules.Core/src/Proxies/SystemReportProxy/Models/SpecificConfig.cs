@@ -1,0 +1,14 @@
+// Wire model of the online service, in the shape that the modules' own models map to by name.
+using System;
+
+namespace TelroTo.Modules.Core.Proxies.SystemReportProxy.Models
+{
+    public class SpecificConfig
+    {
+        public string DriverName { get; set; }
+
+        public Guid DriverGuid { get; set; }
+
+        public Guid HostedDriverGuid { get; set; }
+    }
+}

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using TelroTo.Modules.Core.Proxies.Services;
+using TelroTo.Modules.Core.Proxies.SystemReportProxy.Models;
+
+namespace TelroTo.Modules.Core.Proxies.SystemReportProxy
+{
+    /// <summary>
+    /// JSON client of the online system report service (paths under api/). Each report kind has a
+    /// "needed" query, asked with the hashed identifiers only, and a submission.
+    /// </summary>
+    public class SystemReportService : JsonServiceClient, ISystemReportService
+    {
+        public SystemReportService(Uri baseAddress, TimeSpan timeout, string token)
+            : base(baseAddress, timeout, false)
+        {
+            Client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
+        }
+
+        /// <summary>
+        /// Asks the report service for a token for this machine (known to it by the hash of its name).
+        /// </summary>
+        public static string RequestToken(Uri baseAddress, TimeSpan timeout, string machineNameHash)
+        {
+            using (var client = new TokenClient(baseAddress, timeout))
+            {
+                return client.Request(machineNameHash);
+            }
+        }
+
+        public string GetApiVersion() => Wait(GetAsync<string>("api/version"));
+
+        public bool IsInventoryReportNeeded(string systemIdHash) =>
+            Wait(GetAsync<bool>("api/inventory/needed?systemIdHash=" + Escape(systemIdHash)));
+
+        public bool IsMachineReportNeeded(string windowsSidHash, string machineNameHash) =>
+            Wait(GetAsync<bool>("api/machine/needed?windowsSidHash=" + Escape(windowsSidHash) + "&machineNameHash=" + Escape(machineNameHash)));
+
+        public bool IsDiagnosticReportNeeded(string windowsSidHash, string machineNameHash) =>
+            Wait(GetAsync<bool>("api/diagnostic/needed?windowsSidHash=" + Escape(windowsSidHash) + "&machineNameHash=" + Escape(machineNameHash)));
+
+        public bool IsArchiverStatsReportNeeded(string systemIdHash) =>
+            Wait(GetAsync<bool>("api/archiverstats/needed?systemIdHash=" + Escape(systemIdHash)));
+
+        public bool IsUpdateRecommendedFirmwareNeeded(string systemIdHash) =>
+            Wait(GetAsync<bool>("api/firmware/needed?systemIdHash=" + Escape(systemIdHash)));
+
+        public bool SubmitInventoryReport(InventoryReport inventoryReport) => Submit("api/inventory", inventoryReport);
+
+        public bool SubmitMachineReport(MachineReport machineReport) => Submit("api/machine", machineReport);
+
+        public bool SubmitDiagnosticReport(DiagnosticReport diagnosticReport) => Submit("api/diagnostic", diagnosticReport);
+
+        public bool SubmitArchiverStatsReport(ArchiverStatsReport archiverStatsReport) => Submit("api/archiverstats", archiverStatsReport);
+
+        public RecommendedFirmwareReport GetRecommendedFirmwareReport(FirmwareReport firmwareReport) =>
+            Wait(SendAsync<RecommendedFirmwareReport>(HttpMethod.Post, "api/firmware/recommendations", firmwareReport));
+
+        public bool SubmitLogs(IEnumerable<GusLog> logs) => Submit("api/logs", logs);
+
+        private bool Submit(string path, object report)
+        {
+            Wait(SendAsync(HttpMethod.Post, path, report));
+            return true;
+        }
+
+        private sealed class TokenClient : JsonServiceClient
+        {
+            public TokenClient(Uri baseAddress, TimeSpan timeout) : base(baseAddress, timeout, false)
+            {
+            }
+
+            public string Request(string machineNameHash) =>
+                Wait(SendAsync<string>(HttpMethod.Post, "api/token", new { MachineNameHash = machineNameHash }));
+        }
+
+        private static string Escape(string value) => Uri.EscapeDataString(value ?? string.Empty);
+
+        // The report service's callers are synchronous and catch the proxy's own exceptions, not AggregateException.
+        private static T Wait<T>(System.Threading.Tasks.Task<T> task) => task.GetAwaiter().GetResult();
+
+        private static void Wait(System.Threading.Tasks.Task task) => task.GetAwaiter().GetResult();
+    }
+}
