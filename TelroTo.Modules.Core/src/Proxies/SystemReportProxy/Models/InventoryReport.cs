@@ -13,6 +13,6 @@ namespace TelroTo.Modules.Core.Proxies.SystemReportProxy.Models
         public IEnumerable<Camera> Cameras { get; set; }
         public IEnumerable<Role> Roles { get; set; }
         public DatabaseDetails DatabaseDetails { get; set; }
-        public string SecurityCenterVersion { get; set; }
+        public SystemInfo SystemInfo { get; set; }
     }
 }

@@ -9,6 +9,5 @@ namespace TelroTo.Modules.Core.Proxies.SystemReportProxy.Models
 
         public Guid RoleTypeId { get; set; }
 
-        public RoleType Type { get; set; }
     }
 }
