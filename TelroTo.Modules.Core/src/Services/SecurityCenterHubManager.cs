@@ -46,7 +46,9 @@ namespace TelroTo.Modules.Core.Services
                 {
                     return;
                 }
-                _polling = Task.Run(() => PollAsync(_stop.Token));
+                // Where the directory stands is read now, so what it raises once Connect returns is received.
+                var lastSequence = ReadPositionOrDefault();
+                _polling = Task.Run(() => PollAsync(lastSequence, _stop.Token));
             }
         }
 
@@ -62,9 +64,25 @@ namespace TelroTo.Modules.Core.Services
             }
         }
 
-        private async Task PollAsync(CancellationToken stop)
+        private long? ReadPositionOrDefault()
         {
-            long? lastSequence = null;
+            try
+            {
+                using (var proxy = _securityCenterProxyFactory.GetSecurityCenterProxy())
+                {
+                    var events = proxy.GetEvents(0).GetAwaiter().GetResult().ToList();
+                    return events.Count == 0 ? 0 : events.Max(e => e.Sequence);
+                }
+            }
+            catch (Exception exception)
+            {
+                _logger.TraceError(exception, "Unable to read the Security Center notifications");
+                return null;
+            }
+        }
+
+        private async Task PollAsync(long? lastSequence, CancellationToken stop)
+        {
             while (!stop.IsCancellationRequested)
             {
                 try
