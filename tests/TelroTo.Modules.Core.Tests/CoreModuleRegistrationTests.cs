@@ -44,7 +44,8 @@ namespace TelroTo.Modules.Core.Tests
                 Assert.Equal("CoreModule", module.Name);
                 module.Initialize();
                 Assert.Equal(ModuleState.Initialized, module.State);
-                Assert.Contains(container.Registrations, r => r.RegisteredType.FullName == "TelroTo.Modules.Core.Services.ISystemInformationService");
+                // The modules and the engine resolve the Core services by the types they were compiled against.
+                Assert.IsType<Diagnostics.DiagnosticService>(container.Resolve<Services.IDiagnosticService>());
             }
             finally
             {

@@ -148,7 +148,7 @@ namespace TelroTo.Modules.Extensions
                 {
                     _logger.TraceInformation("Registering module (Name=" + module.Assembly + ")");
 
-                    var moduleTypes = Assembly.LoadFile(assemblies.FirstOrDefault()).GetExportedTypes()
+                    var moduleTypes = Assembly.LoadFrom(assemblies.FirstOrDefault()).GetExportedTypes()
                                               .Where(t => typeof(IModule).IsAssignableFrom(t))
                                               .Where(x => !x.IsAbstract);
                     // Here `continue` skips to the next module, so an assembly that has no
