@@ -1,28 +1,14 @@
 // Model of the Security Center platform server's answers, in the shape the modules map from by name.
-using System.Diagnostics.CodeAnalysis;
 
 namespace TelroTo.Modules.Core.Proxies.SecurityCenterProxy.Models
 {
-    [ExcludeFromCodeCoverage]
     public class AccessControlUnit : Unit
     {
-
-
-
-
-
-
-
         public string Username { get; set; }
-
-
-
 
         public double? Latitude { get; set; }
 
         public double? Longitude { get; set; }
-
-
 
         public string IPAddress { get; set; }
 

@@ -3,9 +3,6 @@ namespace TelroTo.Modules.Core.Proxies.SecurityCenterProxy.Models
 {
     public class Agent
     {
-
-
-
         public string Id { get; set; }
 
         public string RoleId { get; set; }

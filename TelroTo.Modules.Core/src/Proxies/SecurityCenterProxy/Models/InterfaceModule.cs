@@ -1,19 +1,10 @@
 // Model of the Security Center platform server's answers, in the shape the modules map from by name.
-using System.Diagnostics.CodeAnalysis;
 
 namespace TelroTo.Modules.Core.Proxies.SecurityCenterProxy.Models
 {
-    [ExcludeFromCodeCoverage]
     public class InterfaceModule : Unit
     {
-
-
-
-
         public string InterfaceType { get; set; }
-
-
-
 
         public bool? AcFail { get; set; }
 
@@ -23,13 +14,9 @@ namespace TelroTo.Modules.Core.Proxies.SecurityCenterProxy.Models
 
         public bool? Tamper { get; set; }
 
-
         public string IPAddress { get; set; }
 
-
         public string PhysicalName { get; set; }
-
-
 
     }
 }

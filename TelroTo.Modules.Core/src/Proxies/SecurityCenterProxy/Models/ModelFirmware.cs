@@ -1,11 +1,9 @@
 // Model of the Security Center platform server's answers, in the shape the modules map from by name.
 using System;
-using System.Diagnostics.CodeAnalysis;
 using TelroTo.Common;
 
 namespace TelroTo.Modules.Core.Proxies.SecurityCenterProxy.Models
 {
-    [ExcludeFromCodeCoverage]
     public class ModelFirmware
     {
         public EntityType EntityType { get; set; }

@@ -1,10 +1,8 @@
 // Model of the Security Center platform server's answers, in the shape the modules map from by name.
-using System.Diagnostics.CodeAnalysis;
 using TelroTo.Common;
 
 namespace TelroTo.Modules.Core.Proxies.SecurityCenterProxy.Models
 {
-    [ExcludeFromCodeCoverage]
     public class RecommendedPlatform
     {
         public EntityType EntityType { get; set; }

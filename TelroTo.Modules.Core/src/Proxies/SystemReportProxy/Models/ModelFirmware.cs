@@ -1,10 +1,8 @@
 // Wire model of the online service, in the shape that the modules' own models map to by name.
 using System;
-using System.Diagnostics.CodeAnalysis;
 
 namespace TelroTo.Modules.Core.Proxies.SystemReportProxy.Models
 {
-    [ExcludeFromCodeCoverage]
     public class ModelFirmware
     {
         public TelroTo.Common.EntityType EntityType { get; set; }

@@ -1,9 +1,7 @@
 // Wire model of the online service, in the shape that the modules' own models map to by name.
-using System.Diagnostics.CodeAnalysis;
 
 namespace TelroTo.Modules.Core.Proxies.SystemReportProxy.Models
 {
-    [ExcludeFromCodeCoverage]
     public class ModelPlatform
     {
         public TelroTo.Common.EntityType EntityType { get; set; }

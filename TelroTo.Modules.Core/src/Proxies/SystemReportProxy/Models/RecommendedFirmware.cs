@@ -1,13 +1,10 @@
 // Wire model of the online service, in the shape that the modules' own models map to by name.
 using System;
-using System.Diagnostics.CodeAnalysis;
 
 namespace TelroTo.Modules.Core.Proxies.SystemReportProxy.Models
 {
-    [ExcludeFromCodeCoverage]
     public class RecommendedFirmware
     {
-
         public string Manufacturer { get; set; }
 
         public string ModelName { get; set; }

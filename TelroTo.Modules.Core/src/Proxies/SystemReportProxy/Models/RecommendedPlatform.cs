@@ -1,12 +1,9 @@
 // Wire model of the online service, in the shape that the modules' own models map to by name.
-using System.Diagnostics.CodeAnalysis;
 
 namespace TelroTo.Modules.Core.Proxies.SystemReportProxy.Models
 {
-    [ExcludeFromCodeCoverage]
     public class RecommendedPlatform
     {
-
         public string Manufacturer { get; set; }
 
         public string ModelName { get; set; }
