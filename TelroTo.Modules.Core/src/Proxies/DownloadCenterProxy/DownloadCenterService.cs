@@ -1,4 +1,5 @@
 using System;
+using TelroTo.Modules.Core.Extensions;
 using TelroTo.Modules.Core.Proxies.Services;
 
 namespace TelroTo.Modules.Core.Proxies.DownloadCenterProxy
@@ -13,6 +14,6 @@ namespace TelroTo.Modules.Core.Proxies.DownloadCenterProxy
         {
         }
 
-        public string GetApiVersion() => GetAsync<string>("api/downloadcenter/version").GetAwaiter().GetResult();
+        public string GetApiVersion() => GetAsync<string>("api/downloadcenter/version").WaitResult();
     }
 }

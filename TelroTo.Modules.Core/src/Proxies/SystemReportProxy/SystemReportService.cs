@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using TelroTo.Modules.Core.Extensions;
 using TelroTo.Modules.Core.Proxies.Services;
 using TelroTo.Modules.Core.Proxies.SystemReportProxy.Models;
 
@@ -8,7 +9,8 @@ namespace TelroTo.Modules.Core.Proxies.SystemReportProxy
 {
     /// <summary>
     /// JSON client of the online system report service (paths under api/). Each report kind has a
-    /// "needed" query, asked with the hashed identifiers only, and a submission.
+    /// "needed" query, asked with the hashed identifiers only, and a submission. Its callers are
+    /// synchronous and catch the proxy's own exceptions, so calls wait and throw those unwrapped.
     /// </summary>
     public class SystemReportService : JsonServiceClient, ISystemReportService
     {
@@ -29,22 +31,22 @@ namespace TelroTo.Modules.Core.Proxies.SystemReportProxy
             }
         }
 
-        public string GetApiVersion() => Wait(GetAsync<string>("api/version"));
+        public string GetApiVersion() => GetAsync<string>("api/version").WaitResult();
 
         public bool IsInventoryReportNeeded(string systemIdHash) =>
-            Wait(GetAsync<bool>("api/inventory/needed?systemIdHash=" + Escape(systemIdHash)));
+            GetAsync<bool>("api/inventory/needed?systemIdHash=" + Escape(systemIdHash)).WaitResult();
 
         public bool IsMachineReportNeeded(string windowsSidHash, string machineNameHash) =>
-            Wait(GetAsync<bool>("api/machine/needed?windowsSidHash=" + Escape(windowsSidHash) + "&machineNameHash=" + Escape(machineNameHash)));
+            GetAsync<bool>("api/machine/needed?windowsSidHash=" + Escape(windowsSidHash) + "&machineNameHash=" + Escape(machineNameHash)).WaitResult();
 
         public bool IsDiagnosticReportNeeded(string windowsSidHash, string machineNameHash) =>
-            Wait(GetAsync<bool>("api/diagnostic/needed?windowsSidHash=" + Escape(windowsSidHash) + "&machineNameHash=" + Escape(machineNameHash)));
+            GetAsync<bool>("api/diagnostic/needed?windowsSidHash=" + Escape(windowsSidHash) + "&machineNameHash=" + Escape(machineNameHash)).WaitResult();
 
         public bool IsArchiverStatsReportNeeded(string systemIdHash) =>
-            Wait(GetAsync<bool>("api/archiverstats/needed?systemIdHash=" + Escape(systemIdHash)));
+            GetAsync<bool>("api/archiverstats/needed?systemIdHash=" + Escape(systemIdHash)).WaitResult();
 
         public bool IsUpdateRecommendedFirmwareNeeded(string systemIdHash) =>
-            Wait(GetAsync<bool>("api/firmware/needed?systemIdHash=" + Escape(systemIdHash)));
+            GetAsync<bool>("api/firmware/needed?systemIdHash=" + Escape(systemIdHash)).WaitResult();
 
         public bool SubmitInventoryReport(InventoryReport inventoryReport) => Submit("api/inventory", inventoryReport);
 
@@ -55,13 +57,13 @@ namespace TelroTo.Modules.Core.Proxies.SystemReportProxy
         public bool SubmitArchiverStatsReport(ArchiverStatsReport archiverStatsReport) => Submit("api/archiverstats", archiverStatsReport);
 
         public RecommendedFirmwareReport GetRecommendedFirmwareReport(FirmwareReport firmwareReport) =>
-            Wait(SendAsync<RecommendedFirmwareReport>(HttpMethod.Post, "api/firmware/recommendations", firmwareReport));
+            SendAsync<RecommendedFirmwareReport>(HttpMethod.Post, "api/firmware/recommendations", firmwareReport).WaitResult();
 
         public bool SubmitLogs(IEnumerable<GusLog> logs) => Submit("api/logs", logs);
 
         private bool Submit(string path, object report)
         {
-            Wait(SendAsync(HttpMethod.Post, path, report));
+            SendAsync(HttpMethod.Post, path, report).WaitDone();
             return true;
         }
 
@@ -72,14 +74,9 @@ namespace TelroTo.Modules.Core.Proxies.SystemReportProxy
             }
 
             public string Request(string machineNameHash) =>
-                Wait(SendAsync<string>(HttpMethod.Post, "api/token", new { MachineNameHash = machineNameHash }));
+                SendAsync<string>(HttpMethod.Post, "api/token", new { MachineNameHash = machineNameHash }).WaitResult();
         }
 
         private static string Escape(string value) => Uri.EscapeDataString(value ?? string.Empty);
-
-        // The report service's callers are synchronous and catch the proxy's own exceptions, not AggregateException.
-        private static T Wait<T>(System.Threading.Tasks.Task<T> task) => task.GetAwaiter().GetResult();
-
-        private static void Wait(System.Threading.Tasks.Task task) => task.GetAwaiter().GetResult();
     }
 }
