@@ -46,6 +46,12 @@ namespace TelroTo.Modules.Core.Tests
                 Assert.Equal(ModuleState.Initialized, module.State);
                 // The modules and the engine resolve the Core services by the types they were compiled against.
                 Assert.IsType<Diagnostics.DiagnosticService>(container.Resolve<Services.IDiagnosticService>());
+                Assert.All(new[]
+                {
+                    typeof(Services.IApplicationService), typeof(Services.ISystemInformationService), typeof(Services.IMachineInformationService),
+                    typeof(Services.ILantedorSoftwareService), typeof(Services.IAuthenticationService), typeof(Services.ISecurityCenterHubManager),
+                    typeof(Facades.IUpdaterServiceFacade), typeof(Factories.IGusWebServiceFactory), typeof(Factories.IDownloadCenterServiceFactory)
+                }, type => Assert.NotNull(container.Resolve(type)));
             }
             finally
             {
