@@ -1,5 +1,5 @@
 using System.Runtime.Serialization;
-using Lantedor.UnitAssistant.Interface.Extensions;
+using Lantedor.UnitAssistant.Interface.Helper;
 
 namespace Lantedor.UnitAssistant.Interface.Routables
 {

@@ -1,4 +1,3 @@
-using Lantedor.ServiceModel.ServiceAgent;
 using System.Threading.Tasks;
 
 namespace Lantedor.UnitAssistant.Interface.Services

@@ -6,7 +6,6 @@ namespace Lantedor.UnitAssistant.Interface.Settings
     using System.Reflection;
     using Lantedor.Platform.Audit.Attributes;
     using Lantedor.Platform.Audit.Formatters;
-    using Lantedor.Platform.Audit.Providers;
     using Lantedor.UnitAssistant.Interface.Command;
 
     /// <summary>

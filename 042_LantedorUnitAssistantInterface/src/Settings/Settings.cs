@@ -3,7 +3,6 @@ namespace Lantedor.UnitAssistant.Interface.Settings
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
-    using Lantedor.Platform.Audit.Providers;
     using Lantedor.Platform.Common;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 

@@ -16,6 +16,12 @@ namespace Lantedor.Platform.Audit
         {
         }
 
+        public AuditDataDisplay(AuditData data, string message)
+            : this(data)
+        {
+            Message = message;
+        }
+
         public Guid EntityId { get; }
 
         public Guid PropertyId { get; }

@@ -19,7 +19,9 @@ namespace Lantedor.Platform.Audit
             }
         }
 
-        public abstract AuditDataDisplay Translate(AuditData data, AuditAttribute auditAttribute, CultureInfo culture = null);
+        /// <summary>The entry as a message: the property's description, then the old and the new value.</summary>
+        public virtual AuditDataDisplay Translate(AuditData data, AuditAttribute auditAttribute, CultureInfo culture = null)
+            => new AuditDataDisplay(data, $"{auditAttribute.GetPropertyDescription(culture)}: {data.OldValue} -> {data.NewValue}");
 
         /// <summary>
         /// The names of the entities the entry is about. The host reads them from its directory, which is not here:

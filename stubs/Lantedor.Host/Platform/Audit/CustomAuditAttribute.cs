@@ -13,6 +13,15 @@ namespace Lantedor.Platform.Audit
             FormatterType = formatterType;
         }
 
+        /// <summary>An audited property of an entity of kind <paramref name="entityType"/>, described by its formatter.</summary>
+        public CustomAuditAttribute(string propertyId, SdkType entityType, Type formatterType)
+            : this(propertyId, 0, formatterType)
+        {
+            EntityType = entityType;
+        }
+
+        public SdkType? EntityType { get; }
+
         /// <summary>The <see cref="AuditFormatter"/> type that handles this property.</summary>
         public Type FormatterType { get; }
 

@@ -30,6 +30,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         Data15 = 1L << 20,
         Data16 = 1L << 21,
         Data23 = 1L << 22,
+        RunningState = 1L << 23,
         AllEntities = -1L,
     }
 }

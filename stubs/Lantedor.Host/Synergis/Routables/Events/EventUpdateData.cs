@@ -6,5 +6,8 @@ namespace Lantedor.Synergis.Routables.Events
     public class EventUpdateData
     {
         public Guid EntityGuid { get; set; }
+
+        /// <summary>Which fields of the entity changed (a <c>ValidFlags</c> value).</summary>
+        public long ValidFlag { get; set; }
     }
 }

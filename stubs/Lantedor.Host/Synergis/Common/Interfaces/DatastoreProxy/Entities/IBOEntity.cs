@@ -13,6 +13,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         string Name { get; }
         EntityType Type { get; }
 
+        /// <summary>Whether the entity is running (its running state is online).</summary>
+        bool Running { get; }
+
         /// <summary>The entities this one contains (access points of a door, devices of an elevator...).</summary>
         IList<Guid> Children { get; }
 

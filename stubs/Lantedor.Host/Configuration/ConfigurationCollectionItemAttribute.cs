@@ -1,0 +1,11 @@
+// Stand-in for the host platform's configuration library: names the element of each item of a list property.
+using System;
+
+namespace Lantedor.Configuration
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    public class ConfigurationCollectionItemAttribute : Attribute
+    {
+        public string Name { get; set; }
+    }
+}

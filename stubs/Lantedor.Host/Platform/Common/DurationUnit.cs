@@ -1,0 +1,13 @@
+// Stand-in for the host platform's calendar units of a GregorianDuration.
+namespace Lantedor.Platform.Common
+{
+    public enum DurationUnit
+    {
+        Second,
+        Minute,
+        Hour,
+        Day,
+        Month,
+        Year
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform's results of a report query.
+namespace Lantedor.Sentinel.Common.Interfaces.ReportQuery
+{
+    public interface IReportQueryResults
+    {
+    }
+}

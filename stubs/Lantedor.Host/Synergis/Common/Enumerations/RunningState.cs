@@ -1,0 +1,10 @@
+// Stand-in for the host platform's running state of an entity.
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    public enum RunningState
+    {
+        Offline,
+        Online,
+        Warning
+    }
+}
