@@ -104,6 +104,12 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public Guid ApplicationGuid => Guid.Empty;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager EntityManager => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IAlarmManager AlarmManager => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IRequestManager RequestManager => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEventManager EventManager => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IAuditTrailsManager AuditTrailsManager => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IActivityTrailsManager ActivityTrailsManager => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows.IWFCertificate WFCertificate => null;
+            public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.RoutableReceivedEventArgs> RoutableReceived { add { } remove { } }
             public System.Drawing.Image GetPicture(Guid fileId) => Files.TryGetValue(fileId, out var image) ? image : null;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Security.Cryptography.X509Certificates;
+using System.Linq;
 using System.Text.RegularExpressions;
 
 using Lantedor.Platform.Common;

@@ -1,4 +1,6 @@
 // Stand-in for the host platform's task helpers.
+using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Diagnostics.Logging;
 
@@ -15,6 +17,18 @@ namespace Lantedor.Threading.Tasks
         }
 
         /// <summary>Waits for the task's result and throws its own exception, not an AggregateException.</summary>
+        /// <summary>The task's result, or OperationCanceledException as soon as <paramref name="ct"/> is cancelled.</summary>
+        public static async Task<T> WithCancellation<T>(Task<T> task, CancellationToken ct)
+        {
+            var cancelled = new TaskCompletionSource<bool>();
+            using (ct.Register(() => cancelled.TrySetResult(true)))
+            {
+                if (await Task.WhenAny(task, cancelled.Task).ConfigureAwait(false) != task)
+                    throw new OperationCanceledException(ct);
+            }
+            return await task.ConfigureAwait(false);
+        }
+
         public static T GetResultOrRethrow<T>(Task<T> task) => task.GetAwaiter().GetResult();
     }
 }

@@ -8,5 +8,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         None = 0,
         AddAccessControlUnits,
         DeleteAccessControlUnits,
+        ModifyVideoUnits,
     }
 }

@@ -31,6 +31,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         Data16 = 1L << 21,
         Data23 = 1L << 22,
         RunningState = 1L << 23,
+        User = 1L << 24,
+        Mandated = 1L << 25,
         AllEntities = -1L,
     }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the host platform's entity update notification.
 using System;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Routables.Events
 {
     public class EventUpdateData
     {
         public Guid EntityGuid { get; set; }
+
+        public EntityType EntityType { get; set; }
 
         /// <summary>Which fields of the entity changed (a <c>ValidFlags</c> value).</summary>
         public long ValidFlag { get; set; }

@@ -1,5 +1,7 @@
 // Stand-in for the host platform's datastore proxy (the role's gateway to the directory's entities).
 using System;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -10,5 +12,13 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// <summary>The cache of files (pictures, sounds) the directory holds.</summary>
         IFileCacheManager FileCacheManager { get; }
         IAlarmManager AlarmManager { get; }
+        IRequestManager RequestManager { get; }
+        IEventManager EventManager { get; }
+        IAuditTrailsManager AuditTrailsManager { get; }
+        IActivityTrailsManager ActivityTrailsManager { get; }
+        IWFCertificate WFCertificate { get; }
+
+        /// <summary>Raised for each routable (action, event) that reaches this proxy.</summary>
+        event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
     }
 }

@@ -17,6 +17,12 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// <summary>The entity of that Guid when it is a T, loaded with at least the given fields; else null.</summary>
         T GetEntity<T>(Guid entity, ValidFlags flags) where T : class, IBOEntity;
 
+        /// <summary>The entity of that Guid and type when it is a T, loaded with at least the given fields; else null.</summary>
+        T GetEntity<T>(Guid entity, EntityType type, ValidFlags flags) where T : class, IBOEntity;
+
+        /// <summary>Runs a query of custom entities; the result lists the Guids found.</summary>
+        System.Threading.Tasks.Task<EntityQueryResult> EntityQueryAsync(CustomEntityPageQuery query);
+
         /// <summary>Raised when entities changed in the directory (or locally).</summary>
         event EventHandler<EntityInvalidatedEventArgs> EntityInvalidated;
 
@@ -30,6 +36,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Queues a change of entities and waits until it ran.</summary>
         void QueueAndWaitUpdateWorkItem(VoidDelegate method);
+
+        /// <summary>Sends the changes to the directory.</summary>
+        void UpdateDS();
 
         /// <summary>Sends the queued changes to the directory; false when the directory refused them.</summary>
         bool SafeUpdateDS();

@@ -2,7 +2,7 @@
 using System;
 using System.Threading.Tasks;
 
-namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
     public static class EntityManagerExtensions
     {

@@ -1,0 +1,21 @@
+// Stand-in for the host platform's result of an entity query: the Guids of the entities found.
+using System;
+using System.Collections.Generic;
+
+namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
+{
+    public class EntityQueryResult
+    {
+        public EntityQueryResult(bool successful, IEnumerable<Guid> results)
+        {
+            Successful = successful;
+            Results = new List<Guid>(results);
+        }
+
+        public bool Successful { get; }
+
+        public IReadOnlyList<Guid> Results { get; }
+
+        public int ResultCount => Results.Count;
+    }
+}

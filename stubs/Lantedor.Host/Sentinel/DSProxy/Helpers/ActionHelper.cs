@@ -1,0 +1,29 @@
+// Stand-in for the host platform's action builders: the certificate renewal action, sent to the unit assistant role.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Synergis.Routables.Actions;
+using Lantedor.Synergis.Routables.Actions.Unit.CertificateManagement;
+
+namespace Lantedor.Sentinel.DSProxy.Helpers
+{
+    public static class ActionHelper
+    {
+        public static RoutableAction CreateActionRenewExpiringCertificates(IDatastoreProxy proxy, IReadOnlyCollection<Guid> unitGuids,
+            CertificateSigningRequestParameters parameters, TimeSpan renewalPeriod, CertificateUpdateParametersSource parametersSource,
+            CertificateUpdateReason reason, TargetedEntities targetedEntities)
+        {
+            return new RenewExpiringCertificatesAction
+            {
+                Recipient = proxy.EntityManager.SystemConfiguration.UnitAssistantId,
+                UnitGuids = unitGuids.ToList(),
+                Parameters = parameters,
+                RenewalPeriod = renewalPeriod,
+                ParametersSource = parametersSource,
+                Reason = reason,
+                TargetedEntities = targetedEntities
+            };
+        }
+    }
+}

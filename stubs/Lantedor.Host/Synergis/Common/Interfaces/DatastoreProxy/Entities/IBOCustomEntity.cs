@@ -1,0 +1,14 @@
+// Stand-in for the host platform's custom entity (an entity of a type a plug-in or role declares).
+using System;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public interface IBOCustomEntity : IBOEntity
+    {
+        /// <summary>The Guid of the entity's custom type.</summary>
+        Guid? CustomEntityType { get; }
+
+        /// <summary>The entity's own data, as text.</summary>
+        string XmlInfo { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the host platform's unit entity (a device on the network: video unit, controller...).
+using System;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public interface IBOUnit : IBOEntity
+    {
+        bool SupportsCertificateManagement { get; }
+
+        /// <summary>The Guid of the unit's last uploaded certificate in the directory.</summary>
+        Guid CertificateId { get; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the host platform's request manager: sends a request to an entity (a role) and awaits its answer.
+using System;
+using System.Threading.Tasks;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
+{
+    public interface IRequestManager
+    {
+        Task<TResponse> SendRequestAsync<TResponse>(Guid recipient, object request, TimeSpan timeout);
+    }
+}
