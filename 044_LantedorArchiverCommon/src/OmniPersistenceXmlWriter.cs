@@ -31,8 +31,27 @@ namespace Lantedor.Archiver.Common
 
         public void AddValue(string name, string value, int type)
         {
-            // The type argument is ignored and ValueType is always 0 here.
-            _builder.AppendFormat("{2}<{0} ElementType=\"1\" ValueType=\"0\">{1}</{0}>\r\n", name, value, _indent);
+            _builder.AppendFormat("{2}<{0} ElementType=\"1\" ValueType=\"{3}\">{1}</{0}>\r\n", name, value, _indent, type);
+        }
+
+        public void AddValue(string name, string value, uint type)
+        {
+            AddValue(name, value, (int)type);
+        }
+
+        public void AddValue(string name, string value, XmlValueType type)
+        {
+            AddValue(name, value, (int)type);
+        }
+
+        /// <summary>
+        /// The ValueType written with a value: a number, text, or text to keep confidential (credentials).
+        /// </summary>
+        public enum XmlValueType
+        {
+            Numeric = 0,
+            String = 1,
+            Confidential = 2
         }
 
         public void AddValue(string name, int value)

@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using Lantedor.Parsing.Xsd2CS;
 using Lantedor.VideoSurveillance.BusinessObjects;
 using Lantedor.VideoSurveillance.Common.Enumerations;
 

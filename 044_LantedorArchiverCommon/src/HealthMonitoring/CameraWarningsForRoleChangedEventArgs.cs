@@ -7,7 +7,7 @@ namespace Lantedor.Archiver.Common.HealthMonitoring
     /// <summary>
     /// Carries ready-localized text and the list of cameras that the warning applies to.
     /// </summary>
-    public class CameraWarningsForRoleChangedEventArgs : EventArgs
+    public class CameraWarningsForRoleChangedEventArgs : System.EventArgs
     {
         public List<Guid> AffectedCameras { get; private set; }
         public OmnicastEvent WarningType { get; private set; }

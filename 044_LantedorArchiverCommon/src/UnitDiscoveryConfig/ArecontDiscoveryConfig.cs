@@ -37,7 +37,7 @@ namespace Lantedor.Archiver.Common.UnitDiscoveryConfig
         [XmlIgnore]
         public IPAddress StartIP
         {
-            get { return IpAddressExtensions.ToIpAddress(StartIPSerializable); }
+            get { return IPAddressExtensions.ToIpAddress(StartIPSerializable); }
             // Only IPv4 fits in the uint. Any other address, such as an IPv6 one, is stored as 0,
             // the same value as 0.0.0.0.
             set { StartIPSerializable = value.IsIPv4() ? (uint)value.ToLongValue() : 0; }
@@ -55,7 +55,7 @@ namespace Lantedor.Archiver.Common.UnitDiscoveryConfig
         [XmlIgnore]
         public IPAddress StopIP
         {
-            get { return IpAddressExtensions.ToIpAddress(StopIPSerializable); }
+            get { return IPAddressExtensions.ToIpAddress(StopIPSerializable); }
             set { StopIPSerializable = value.IsIPv4() ? (uint)value.ToLongValue() : 0; }
         }
 

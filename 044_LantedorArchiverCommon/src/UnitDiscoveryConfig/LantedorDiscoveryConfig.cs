@@ -65,7 +65,7 @@ namespace Lantedor.Archiver.Common.UnitDiscoveryConfig
         [XmlIgnore]
         public IPAddress StartIP
         {
-            get { return IpAddressExtensions.ToIpAddress(StartIPSerializable); }
+            get { return IPAddressExtensions.ToIpAddress(StartIPSerializable); }
             // Only IPv4 fits in the uint. Any other address, such as IPv6, is stored as 0, the
             // same value as 0.0.0.0.
             set { StartIPSerializable = value.IsIPv4() ? (uint)value.ToLongValue() : 0; }
@@ -83,7 +83,7 @@ namespace Lantedor.Archiver.Common.UnitDiscoveryConfig
         [XmlIgnore]
         public IPAddress StopIP
         {
-            get { return IpAddressExtensions.ToIpAddress(StopIPSerializable); }
+            get { return IPAddressExtensions.ToIpAddress(StopIPSerializable); }
             set { StopIPSerializable = value.IsIPv4() ? (uint)value.ToLongValue() : 0; }
         }
 

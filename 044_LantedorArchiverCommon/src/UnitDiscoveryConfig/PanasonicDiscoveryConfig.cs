@@ -67,7 +67,7 @@ namespace Lantedor.Archiver.Common.UnitDiscoveryConfig
         [XmlIgnore]
         public IPAddress StartIP
         {
-            get { return IpAddressExtensions.ToIpAddress(StartIPSerializable); }
+            get { return IPAddressExtensions.ToIpAddress(StartIPSerializable); }
             // Only IPv4 fits in the uint. Any other address, such as IPv6, is stored as 0, the
             // same value as 0.0.0.0.
             set { StartIPSerializable = value.IsIPv4() ? (uint)value.ToLongValue() : 0; }
@@ -85,7 +85,7 @@ namespace Lantedor.Archiver.Common.UnitDiscoveryConfig
         [XmlIgnore]
         public IPAddress StopIP
         {
-            get { return IpAddressExtensions.ToIpAddress(StopIPSerializable); }
+            get { return IPAddressExtensions.ToIpAddress(StopIPSerializable); }
             // The same rule applies to the stop address, so a non-IPv4 stop value is also stored
             // as 0.
             set { StopIPSerializable = value.IsIPv4() ? (uint)value.ToLongValue() : 0; }

@@ -77,7 +77,7 @@ namespace Lantedor.Archiver.Common.UnitDiscoveryConfig
             get { return ((Int64) StartIPSerializable).ToIpAddress(); }
             // Anything that is not IPv4, such as an IPv6 address, is stored as 0 and reads back as
             // 0.0.0.0.
-            set { StartIPSerializable = IpAddressExtensions.IsIPv4(value) ? (UInt32)value.ToLongValue() : 0; }
+            set { StartIPSerializable = IPAddressExtensions.IsIPv4(value) ? (UInt32)value.ToLongValue() : 0; }
         }
 
         [XmlElement("StopIP")]
@@ -88,7 +88,7 @@ namespace Lantedor.Archiver.Common.UnitDiscoveryConfig
         {
             get { return ((Int64) StopIPSerializable).ToIpAddress(); }
             // Same encoding as StartIP. A non-IPv4 stop address also collapses to 0.
-            set { StopIPSerializable = IpAddressExtensions.IsIPv4(value) ? (UInt32)value.ToLongValue() : 0; }
+            set { StopIPSerializable = IPAddressExtensions.IsIPv4(value) ? (UInt32)value.ToLongValue() : 0; }
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace Lantedor.Archiver.Common.UnitDiscoveryConfig
         {
             get { return ((Int64) StartIPSerializable).ToIpAddress(); }
             // Non-IPv4 values are stored as 0, so an IPv6 address reads back as 0.0.0.0.
-            set { StartIPSerializable = IpAddressExtensions.IsIPv4(value) ? (UInt32)value.ToLongValue() : 0; }
+            set { StartIPSerializable = IPAddressExtensions.IsIPv4(value) ? (UInt32)value.ToLongValue() : 0; }
         }
 
         [XmlElement("StopIP")]
@@ -41,7 +41,7 @@ namespace Lantedor.Archiver.Common.UnitDiscoveryConfig
         public IPAddress StopIP
         {
             get { return ((Int64) StopIPSerializable).ToIpAddress(); }
-            set { StopIPSerializable = IpAddressExtensions.IsIPv4(value) ? (UInt32)value.ToLongValue() : 0; }
+            set { StopIPSerializable = IPAddressExtensions.IsIPv4(value) ? (UInt32)value.ToLongValue() : 0; }
         }
 
         [XmlElement("UserName")]

@@ -31,6 +31,43 @@ namespace Lantedor.Serialization
             }
         }
 
+        /// <summary>The object as XML of <paramref name="type"/>, without declaration or namespaces, indented when asked.</summary>
+        public static string SerializeToCompactXml(object value, Type type, bool indent = false)
+        {
+            var serializer = new XmlSerializer(type);
+            var settings = new XmlWriterSettings { Indent = indent, OmitXmlDeclaration = true };
+            var namespaces = new XmlSerializerNamespaces();
+            namespaces.Add(string.Empty, string.Empty);
+            using (var text = new StringWriter())
+            using (var writer = XmlWriter.Create(text, settings))
+            {
+                serializer.Serialize(writer, value, namespaces);
+                writer.Flush();
+                return text.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Reads a <typeparamref name="T"/> from XML, knowing <paramref name="extraTypes"/> too, under the root
+        /// <paramref name="root"/> when given. Empty XML gives default(T); unreadable XML throws, or gives default(T)
+        /// when <paramref name="safe"/>.
+        /// </summary>
+        public static T Deserialize<T>(string xml, Type[] extraTypes = null, XmlAttributeOverrides overrides = null, XmlRootAttribute root = null, bool safe = false)
+        {
+            if (string.IsNullOrEmpty(xml))
+                return default(T);
+            var serializer = new XmlSerializer(typeof(T), overrides, extraTypes ?? Type.EmptyTypes, root, null);
+            try
+            {
+                using (var reader = new StringReader(xml))
+                    return (T)serializer.Deserialize(reader);
+            }
+            catch (InvalidOperationException) when (safe)
+            {
+                return default(T);
+            }
+        }
+
         /// <summary>Reads a <typeparamref name="T"/> from XML; empty or unreadable XML gives default(T).</summary>
         public static T SafeDeserialize<T>(this string xml)
         {

@@ -1,0 +1,17 @@
+// Stand-in for the host platform's kinds of video streams a unit offers, named by Guid. The Guids are this stand-in's
+// own (made from the names), not the platform's.
+using System;
+
+namespace Lantedor.Sentinel.Common.Config.Enumerations
+{
+    public static class StreamingType
+    {
+        public static readonly Guid Live = new Guid("831da48a-1d46-557d-9b96-c02e7fa6d6f3");
+        public static readonly Guid Archiving = new Guid("f487ced0-d37f-5a4f-991a-fa9824e63528");
+        public static readonly Guid Export = new Guid("d21fd57a-6153-5917-8626-52e68ffeda51");
+        public static readonly Guid HighRes = new Guid("8e4972d2-2029-54dd-bfd8-d26dcb80b967");
+        public static readonly Guid LowRes = new Guid("1dec96fb-caf4-5960-9467-d9881aeffd5a");
+        public static readonly Guid Remote = new Guid("a3ace14e-4d5b-5872-a740-5fc5b45fa7e2");
+        public static readonly Guid EdgePlayback = new Guid("13a085e3-4846-5b7a-82d7-8014b1237583");
+    }
+}
