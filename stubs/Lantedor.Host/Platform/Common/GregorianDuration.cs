@@ -1,10 +1,13 @@
 // Stand-in for the host platform's calendar duration: a count of one calendar unit (2 years, 6 months...). Its text
-// is the ISO 8601 form (P2Y, P6M, P10D, PT5H, PT30M, PT45S).
+// is the ISO 8601 form (P2Y, P6M, P10D, PT5H, PT30M, PT45S), also through its TypeConverter (so serializers write it
+// as that text).
 using System;
+using System.ComponentModel;
 using System.Globalization;
 
 namespace Lantedor.Platform.Common
 {
+    [TypeConverter(typeof(GregorianDurationConverter))]
     public struct GregorianDuration : IEquatable<GregorianDuration>
     {
         public GregorianDuration(int value, DurationUnit unit)
