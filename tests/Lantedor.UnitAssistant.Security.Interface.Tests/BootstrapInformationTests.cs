@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Threading.Tasks;
+using Lantedor.Platform.Common;
+using Lantedor.Security.Cryptography;
+using Lantedor.Sentinel.Common.DataSet.EntityQuery;
+using Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
+using Lantedor.UnitAssistant.Security.Interface.CertificateManagement;
+using Lantedor.UnitAssistant.Security.Interface.CertificateManagement.Model;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace Lantedor.UnitAssistant.Security.Interface.Tests
+{
+    public class BootstrapInformationTests
+    {
+        [Fact]
+        public async Task Bootstrap_information_stored_encrypted_in_its_custom_entity_reads_back()
+        {
+            var expected = new BootstrapInformation(
+                new BootstrapSecurityPolicy(new GregorianDuration(2, DurationUnit.Year), new GregorianDuration(1, DurationUnit.Day)),
+                new CertificateChain("Q0VSVA==", new[] { "Uk9PVA==" }),
+                new Uri("https://localhost/profiles/unit"));
+            var entity = new CustomEntity { XmlInfo = AesEncryptor.Default.Encrypt(JsonConvert.SerializeObject(expected)) };
+            Assert.DoesNotContain("localhost", entity.XmlInfo);
+
+            var provider = new BootstrapInformationProvider(new Proxy(entity));
+
+            var actual = await provider.GetBootstrapInformationAsync();
+
+            Assert.True(expected.Equals(actual));
+        }
+
+        [Fact]
+        public async Task A_custom_entity_without_information_is_an_error()
+        {
+            var provider = new BootstrapInformationProvider(new Proxy(new CustomEntity { XmlInfo = "" }));
+
+            await Assert.ThrowsAsync<CertificateManagementException>(() => provider.GetBootstrapInformationAsync());
+        }
+
+        private sealed class CustomEntity : IBOCustomEntity
+        {
+            public Guid EntityGuid { get; } = Guid.NewGuid();
+            public string Name => CustomEntityBootstrapInformation.CustomEntityName;
+            public EntityType Type => EntityType.CustomEntity;
+            public bool Running => true;
+            public IList<Guid> Children { get; } = new List<Guid>();
+            public bool GetEvent2Action(bool includeInherited, out Collection<IActionEventInfo> infos) { infos = null; return false; }
+            public Guid? CustomEntityType => CustomEntityBootstrapInformation.CustomEntityType;
+            public string XmlInfo { get; set; }
+        }
+
+        private sealed class Proxy : IDatastoreProxy, IEntityManager
+        {
+            private readonly CustomEntity m_entity;
+            public Proxy(CustomEntity entity) { m_entity = entity; }
+
+            public Guid ApplicationGuid => Guid.Empty;
+            public IEntityManager EntityManager => this;
+            public IFileCacheManager FileCacheManager => null;
+            public IAlarmManager AlarmManager => null;
+            public IRequestManager RequestManager => null;
+            public IEventManager EventManager => null;
+            public IAuditTrailsManager AuditTrailsManager => null;
+            public IActivityTrailsManager ActivityTrailsManager => null;
+            public IWFCertificate WFCertificate => null;
+            public event EventHandler<RoutableReceivedEventArgs> RoutableReceived { add { } remove { } }
+
+            public Task<EntityQueryResult> EntityQueryAsync(CustomEntityPageQuery query)
+                => Task.FromResult(new EntityQueryResult(true, query.CustomTypes.Contains(m_entity.CustomEntityType.Value) ? new[] { m_entity.EntityGuid } : new Guid[0]));
+            public T GetEntity<T>(Guid entity) where T : class, IBOEntity => entity == m_entity.EntityGuid ? m_entity as T : null;
+            public T GetEntity<T>(Guid entity, ValidFlags flags) where T : class, IBOEntity => GetEntity<T>(entity);
+            public T GetEntity<T>(Guid entity, EntityType type, ValidFlags flags) where T : class, IBOEntity => GetEntity<T>(entity);
+            public event EventHandler<EntityInvalidatedEventArgs> EntityInvalidated { add { } remove { } }
+            public void ExecuteEntityQuery(EntityGuidQuery query) { }
+            public bool EntityExist(Guid entity, bool fromCache) => entity == m_entity.EntityGuid;
+            public IBOSystemConfiguration SystemConfiguration => null;
+            public void QueueUpdateWorkItem(VoidDelegate method) => method();
+            public void QueueAndWaitUpdateWorkItem(VoidDelegate method) => method();
+            public void UpdateDS() { }
+            public bool SafeUpdateDS() => true;
+        }
+    }
+}
