@@ -7,6 +7,13 @@ namespace Lantedor
 {
     public static class EnumerableExtras
     {
+        /// <summary>Removes the given keys from the dictionary.</summary>
+        public static void RemoveAll<TKey, TValue>(IDictionary<TKey, TValue> dictionary, IEnumerable<TKey> keys)
+        {
+            foreach (var key in keys)
+                dictionary.Remove(key);
+        }
+
         public static IEnumerable<IGrouping<TKey, T>> GroupBy<T, TKey>(IEnumerable<T> source, Func<T, TKey> key)
             => Enumerable.GroupBy(source, key);
 

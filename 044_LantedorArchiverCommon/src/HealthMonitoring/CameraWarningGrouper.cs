@@ -3,7 +3,6 @@ using Lantedor.Archiver.Common.Interfaces;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Diagnostics.Logging.Extensions;
 using Lantedor.Diagnostics.Timing;
-using Lantedor.EventArgs;
 using Lantedor.Platform.Common.Extensions;
 using Lantedor.Sentinel;
 using Lantedor.Sentinel.Resources;
@@ -23,11 +22,11 @@ namespace Lantedor.Archiver.Common.HealthMonitoring
     /// </summary>
     public class CameraWarningGrouper : IDisposable
     {
-        private readonly IEntityProvider m_entityProvider;
+        private readonly ICameraGuidFinder m_entityProvider;
 
         private readonly ILogger m_logger;
 
-        private readonly IWorkerThread m_workerThread;
+        private readonly IBasicWorkerThread m_workerThread;
 
         /// <summary>
         /// Index from camera to the per-type states it appears in, so removing a camera only visits
@@ -62,7 +61,7 @@ namespace Lantedor.Archiver.Common.HealthMonitoring
 
         public event EventHandler<CameraWarningsForRoleChangedEventArgs> CameraWarningsForRoleChanged;
 
-        public CameraWarningGrouper(IWorkerThread workerThread, IEntityProvider entityProvider, bool warnWhenDeleteFilesOnDiskFull)
+        public CameraWarningGrouper(IBasicWorkerThread workerThread, ICameraGuidFinder entityProvider, bool warnWhenDeleteFilesOnDiskFull)
         {
             Guard.ArgumentNotNull(entityProvider, "entityProvider");
             Guard.ArgumentNotNull(workerThread, "workerThread");

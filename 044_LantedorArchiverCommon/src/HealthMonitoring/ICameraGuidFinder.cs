@@ -14,5 +14,10 @@ namespace Lantedor.Archiver.Common.HealthMonitoring
 
         Guid GetCameraGuid(Guid source);
         Guid GetFusionStreamGuid(Guid source);
+
+        /// <summary>
+        /// The server an agent (archiver source) runs on.
+        /// </summary>
+        Guid GetServerGuid(Guid source);
     }
 }

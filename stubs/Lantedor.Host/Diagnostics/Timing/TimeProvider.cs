@@ -12,5 +12,8 @@ namespace Lantedor.Diagnostics.Timing
         public virtual DateTime UtcNow => DateTime.UtcNow;
 
         public virtual Task Delay(TimeSpan delay, CancellationToken token) => Task.Delay(delay, token);
+
+        /// <summary>A new, stopped timer.</summary>
+        public virtual ITimer GetNewTimer() => new SystemTimer();
     }
 }

@@ -9,5 +9,8 @@ namespace Lantedor.Sentinel.Resources
         public static string GetString(int resourceId) => resourceId.ToString(CultureInfo.InvariantCulture);
 
         public static string GetString(int resourceId, CultureInfo culture) => GetString(resourceId);
+
+        /// <summary>The text of a named resource: its name here.</summary>
+        public static string GetString(TokenId tokenId) => tokenId.ToString();
     }
 }
