@@ -8,6 +8,7 @@ using Lantedor.Media.Rendering.Outputs;
 using Lantedor.Sdk.Media.Extension.Common;
 using Lantedor.Sdk.Media.Extension.Contract;
 using Lantedor.Sdk.Media.Extension.Engines;
+using Lantedor.Sentinel.Common.Config.Enumerations;
 using Lantedor.Sdk.Media.Extension.Video;
 using Lantedor.Sdk.Media.Video;
 using Xunit;
@@ -104,7 +105,7 @@ namespace Lantedor.Sdk.Media.Extension.Tests
             Assert.Null(engine.SnapShot(false));
             Assert.Equal(new[] { "Pause" }, extension.Calls);
 
-            var output = (IVideoOutput)factory.CreateMediaOutput(engine, configuration, Lantedor.Media.Core.StreamingType.Video);
+            var output = (IVideoOutput)factory.CreateMediaOutput(engine, configuration, StreamingType.Video);
             var sizes = new List<string>();
             output.DimensionRefresh += (s, e) => sizes.Add($"{e.Width}x{e.Height}");
             extension.RaiseDimensions(640, 480);

@@ -1,11 +1,19 @@
-// Stand-in for the host platform's kinds of video streams a unit offers, named by Guid. The Guids are this stand-in's
-// own (made from the names), not the platform's.
+// Stand-in for the host platform's streaming types, named by Guid: the media types (video, audio in and out, and their
+// families) and the kinds of video streams a unit offers. The Guids are this stand-in's own, not the platform's.
 using System;
 
 namespace Lantedor.Sentinel.Common.Config.Enumerations
 {
     public static class StreamingType
     {
+        public static readonly Guid Video = new Guid("5ab0c5a4-6b09-4e8c-9d1a-3f8f0d8e0001");
+        public static readonly Guid AudioIn = new Guid("5ab0c5a4-6b09-4e8c-9d1a-3f8f0d8e0002");
+        public static readonly Guid AudioOut = new Guid("5ab0c5a4-6b09-4e8c-9d1a-3f8f0d8e0003");
+
+        public static bool IsVideo(Guid mediaType) => mediaType == Video;
+
+        public static bool IsAudio(Guid mediaType) => mediaType == AudioIn || mediaType == AudioOut;
+
         public static readonly Guid Live = new Guid("831da48a-1d46-557d-9b96-c02e7fa6d6f3");
         public static readonly Guid Archiving = new Guid("f487ced0-d37f-5a4f-991a-fa9824e63528");
         public static readonly Guid Export = new Guid("d21fd57a-6153-5917-8626-52e68ffeda51");
