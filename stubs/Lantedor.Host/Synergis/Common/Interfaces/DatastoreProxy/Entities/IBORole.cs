@@ -1,9 +1,18 @@
 // Stand-in for the host platform's role entity.
+using System;
+using System.Collections.Generic;
+
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public interface IBORole : IBOEntity
     {
         /// <summary>The role's own configuration, as XML text.</summary>
         string SpecificXml { get; set; }
+
+        /// <summary>The role's agents (one per server it runs on).</summary>
+        IList<Guid> Agents { get; }
+
+        /// <summary>The servers the role runs on, by server Guid, with their failover order.</summary>
+        IDictionary<Guid, RoleServerInfo> RoleServers { get; }
     }
 }
