@@ -12,7 +12,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.AccessControl.Domain.Interfaces;
 using Lantedor.AccessControl.Interfaces;
-using Microsoft.Practices.Unity.Utility;
+using Unity;
 using Lantedor.AccessControl.Common;
 using Lantedor.AccessControl.Extensions.Interfaces;
 using Lantedor.AccessControl.Extensions;

@@ -858,7 +858,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
             IRequest CreateManagedAccounts(AccountGroupPatch managedAccounts, SyncContext sync)
             {
                 return new RequestWithXmlBody(DateTime.UtcNow,
-                    Method.POST,
+                    Method.Post,
                     sync.MapUri(@"/Authentication/User/Sync?"),
                     RequestSettings.Default,
                     Lantedor.FSharp.Mappers.XmlMapper.XmlMapper<AccountGroupPatch>.StaticFormat("ManagedAccounts",
