@@ -9,5 +9,6 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Protocol
         Post,
         Put,
         Delete,
+        Patch,
     }
 }

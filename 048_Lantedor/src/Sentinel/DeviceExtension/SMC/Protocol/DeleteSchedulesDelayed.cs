@@ -1,0 +1,13 @@
+using System;
+
+namespace Lantedor.Sentinel.DeviceExtension.SMC.Protocol
+{
+    /// <summary>
+    /// Marks every Schedules entry of the unit for deletion at the end of the synchronisation session; what the session sends again is kept.
+    /// </summary>
+    public static class DeleteSchedulesDelayed
+    {
+        public static IRequest Create(SyncContext sync)
+            => new Request(DateTime.UtcNow, Method.Delete, sync.MapUri("/Schedules/Sync?delayed=true&"), RequestSettings.Default);
+    }
+}
