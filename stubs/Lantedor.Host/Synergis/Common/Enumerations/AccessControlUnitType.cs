@@ -8,5 +8,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         Unknown = 0,
         HIDVertXController,
         HIDEdgeEvoController,
+        Mercury,
+        Personality,
     }
 }
