@@ -23,7 +23,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
     /// </summary>
     public class IoZoneScannerFactoryImpl : IIoZoneScannerFactory
     {
-        Domain.Interfaces.IAccessControlDataModelWithRepositories DataModel { get; }
+        IAccessControlDataModelWithRepositories DataModel { get; }
 
         IBOAccessControlUnit BoUnit { get; }
 
@@ -54,7 +54,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
             return System.Threading.Tasks.Task.FromResult<IIoZoneScanner>(new IoZoneScanner(Proxy, BoUnit, SyncDataSource));
         }
 
-        public IoZoneScannerFactoryImpl(Domain.Interfaces.IAccessControlDataModelWithRepositories DataModel, Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit BoUnit, Diagnostics.Logging.ILogger Logger, Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy Proxy, ICustomFieldToSynchronizePolicy customFieldToSyncPolicy, SynchronizationDataSource SyncDataSource)
+        public IoZoneScannerFactoryImpl(IAccessControlDataModelWithRepositories DataModel, Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit BoUnit, Diagnostics.Logging.ILogger Logger, Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy Proxy, ICustomFieldToSynchronizePolicy customFieldToSyncPolicy, SynchronizationDataSource SyncDataSource)
         {
             this.DataModel = DataModel;
             this.BoUnit = BoUnit;
@@ -72,7 +72,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
     public class AccessRuleScannerFactoryImpl : IAccessRuleScannerFactory
     {
 
-        Domain.Interfaces.IAccessControlDataModelWithRepositories DataModel { get; }
+        IAccessControlDataModelWithRepositories DataModel { get; }
         IDatastoreProxy Proxy { get; }
         public Lantedor.Diagnostics.Logging.ILogger Logger { get; }
 
@@ -108,7 +108,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
             return System.Threading.Tasks.Task.FromResult<IAccessRuleScanner>(result);
         }
 
-        public AccessRuleScannerFactoryImpl(Domain.Interfaces.IAccessControlDataModelWithRepositories DataModel, IDatastoreProxy Proxy, Guid unitGuid, Lantedor.Diagnostics.Logging.ILogger Logger, Lantedor.AccessControl.Extensions.Talrorix.ICustomFieldToSynchronizePolicy CustomFieldsToSync)
+        public AccessRuleScannerFactoryImpl(IAccessControlDataModelWithRepositories DataModel, IDatastoreProxy Proxy, Guid unitGuid, Lantedor.Diagnostics.Logging.ILogger Logger, Lantedor.AccessControl.Extensions.Talrorix.ICustomFieldToSynchronizePolicy CustomFieldsToSync)
         {
             Unit = unitGuid;
             this.DataModel = DataModel;
@@ -125,7 +125,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
     public class AreaScannerFactoryImpl : IAreaScannerFactory
     {
 
-        private Domain.Interfaces.IAccessControlDataModelWithRepositories AccessControlDataModel { get; }
+        private IAccessControlDataModelWithRepositories AccessControlDataModel { get; }
         IDatastoreProxy Proxy { get; }
         Diagnostics.Logging.ILogger Logger { get; }
 
@@ -151,7 +151,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
             return System.Threading.Tasks.Task.FromResult(scanner);
         }
 
-        public AreaScannerFactoryImpl(Domain.Interfaces.IAccessControlDataModelWithRepositories AccessControlDataModel, IDatastoreProxy Proxy, Diagnostics.Logging.ILogger Logger, Lantedor.AccessControl.Extensions.Talrorix.ICustomFieldToSynchronizePolicy CustomFieldsToSync)
+        public AreaScannerFactoryImpl(IAccessControlDataModelWithRepositories AccessControlDataModel, IDatastoreProxy Proxy, Diagnostics.Logging.ILogger Logger, Lantedor.AccessControl.Extensions.Talrorix.ICustomFieldToSynchronizePolicy CustomFieldsToSync)
         {
             this.AccessControlDataModel = AccessControlDataModel;
             this.Proxy = Proxy;
@@ -167,7 +167,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
     /// </summary>
     public class ScheduleScannerFactoryImpl : IScheduleScannerFactory
     {
-        private Domain.Interfaces.IAccessControlDataModelWithRepositories AccessControlDataModel { get; }
+        private IAccessControlDataModelWithRepositories AccessControlDataModel { get; }
 
         IDatastoreProxy Proxy { get; }
 
@@ -175,7 +175,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
 
         Lantedor.AccessControl.Extensions.Talrorix.ICustomFieldToSynchronizePolicy CustomFieldsToSync { get; }
         
-        public ScheduleScannerFactoryImpl(Domain.Interfaces.IAccessControlDataModelWithRepositories AccessControlDataModel, IDatastoreProxy Proxy, Diagnostics.Logging.ILogger Logger, Lantedor.AccessControl.Extensions.Talrorix.ICustomFieldToSynchronizePolicy CustomFieldsToSync)
+        public ScheduleScannerFactoryImpl(IAccessControlDataModelWithRepositories AccessControlDataModel, IDatastoreProxy Proxy, Diagnostics.Logging.ILogger Logger, Lantedor.AccessControl.Extensions.Talrorix.ICustomFieldToSynchronizePolicy CustomFieldsToSync)
         {
             this.AccessControlDataModel = AccessControlDataModel;
             this.Proxy = Proxy;
@@ -265,12 +265,12 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
     public class TopologyLinkScannerFactoryImpl : ITopologyLinkScannerFactory
     {
 
-        Domain.Interfaces.IAccessControlDataModelWithRepositories AccessControlDataModel { get; }
+        IAccessControlDataModelWithRepositories AccessControlDataModel { get; }
 
         IDatastoreProxy Proxy { get; }
         
 
-        public TopologyLinkScannerFactoryImpl(Domain.Interfaces.IAccessControlDataModelWithRepositories AccessControlDataModel, IDatastoreProxy proxy)
+        public TopologyLinkScannerFactoryImpl(IAccessControlDataModelWithRepositories AccessControlDataModel, IDatastoreProxy proxy)
         {
             this.AccessControlDataModel = AccessControlDataModel;
             Proxy = proxy;
@@ -334,7 +334,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
     /// </summary>
     public class DevicePropertiesScannerFactoryImpl : IDevicePropertiesScannerFactory
     {
-        Domain.Interfaces.IAccessControlDataModelWithRepositories DataModel { get; }
+        IAccessControlDataModelWithRepositories DataModel { get; }
 
         IDatastoreProxy Proxy { get; }
 
@@ -401,7 +401,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
                 as MercuryOutputSpecificXml;
         }
 
-        public DevicePropertiesScannerFactoryImpl(Domain.Interfaces.IAccessControlDataModelWithRepositories DataModel, IDatastoreProxy Proxy, IBOAccessControlUnit BoUnit, IDeviceExtensionDescriptor Descriptor, SynchronizationDataSource SyncDataSource)
+        public DevicePropertiesScannerFactoryImpl(IAccessControlDataModelWithRepositories DataModel, IDatastoreProxy Proxy, IBOAccessControlUnit BoUnit, IDeviceExtensionDescriptor Descriptor, SynchronizationDataSource SyncDataSource)
         {
             this.DataModel = DataModel;
             this.Proxy = Proxy;

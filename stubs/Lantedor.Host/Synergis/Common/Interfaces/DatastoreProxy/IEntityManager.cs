@@ -25,5 +25,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Sends the queued changes to the directory.</summary>
         void SafeUpdateDS();
+
+        /// <summary>Raised when entities of the cache changed in the directory.</summary>
+        event EventHandler<EventArgs.EntityInvalidatedEventArgs> EntityInvalidated;
     }
 }
