@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
-using Lantedor.Sentinel.DeviceExtension.DeviceExtensionBase;
+using static Lantedor.Sentinel.DeviceExtension.DeviceExtensionBase;
 
 namespace Lantedor.Sentinel.DeviceExtension.SMC
 {

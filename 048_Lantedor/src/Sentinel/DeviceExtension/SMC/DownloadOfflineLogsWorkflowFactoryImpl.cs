@@ -1,6 +1,6 @@
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
-using Lantedor.Sentinel.DeviceExtension.SMC.Workflows.OfflineLogs;
+using static Lantedor.Sentinel.DeviceExtension.SMC.Workflows.OfflineLogs;
 using System;
 
 namespace Lantedor.Sentinel.DeviceExtension.SMC

@@ -4,7 +4,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
     using System.Threading;
 
     using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
-    using Lantedor.Sentinel.DeviceExtension.SMC.Workflows.EstablishConnection;
+    using static Lantedor.Sentinel.DeviceExtension.SMC.Workflows.EstablishConnection;
 
     /// <summary>
     ///     Creates <see cref="EstablishConnectionWorkflowImplementation"/> instances.

@@ -12,6 +12,7 @@ using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension.SMC.Communication;
 using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
 using Lantedor.Sentinel.DeviceExtension.Talrorix;
+using IRequestSender = Lantedor.Sentinel.DeviceExtension.SMC.Communication.IRequestSender;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Threading.Tasks;
 using Unity;

@@ -8,7 +8,7 @@ using Lantedor.AccessControl.Extensions.Talrorix;
 using Lantedor.AccessControl.Extensions.Talrorix.Configuration;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
-using Lantedor.Sentinel.DeviceExtension.DeviceExtensionBase;
+using static Lantedor.Sentinel.DeviceExtension.DeviceExtensionBase;
 using Lantedor.Sentinel.DeviceExtension.SMC.Manager.Interfaces;
 using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;
 using Lantedor.Sentinel.DeviceExtension.SMC.Synchronization;

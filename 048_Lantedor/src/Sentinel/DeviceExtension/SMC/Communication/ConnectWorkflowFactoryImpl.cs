@@ -9,7 +9,7 @@ using Lantedor.AccessControl.Extensions.Talrorix.OfflineSynchronization;
 using Lantedor.AccessControl.Tools;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
-using Lantedor.Sentinel.DeviceExtension.SMC.Workflows.EstablishConnection;
+using static Lantedor.Sentinel.DeviceExtension.SMC.Workflows.EstablishConnection;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 

@@ -28,7 +28,7 @@ using Lantedor.Sentinel.DeviceExtension.SMC.Workflows.Synchronization.Stages;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Extension;
-using Lantedor.VoidDelegate;
+using static Lantedor.VoidDelegate;
 using Microsoft.FSharp.Core;
 using SMC.Protocol.HealthReport;
 using HardwareModel = Lantedor.Sentinel.DeviceExtension.SMC.Protocol.SMCDevicesModel;

@@ -12,7 +12,7 @@ using Lantedor.Sentinel.DeviceExtension.SMC.Communication;
 using Lantedor.Sentinel.DeviceExtension.SMC.Connection.Connected;
 using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;
 using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
-using Lantedor.Sentinel.DeviceExtension.SMC.Workflows.EstablishConnection;
+using static Lantedor.Sentinel.DeviceExtension.SMC.Workflows.EstablishConnection;
 using Lantedor.Sentinel.DeviceExtension.SMC.Exceptions;
 
 using SMC.Protocol.HealthReport;
