@@ -15,5 +15,8 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Protocol
 
         public static IRequest UnlockPostpone(Guid doorGuid)
             => new Request(DateTime.UtcNow, Method.Post, $"/Doors/{doorGuid}/Emergency/UnlockPostpone", RequestSettings.LowLatency);
+
+        public static IRequest Reset(Guid doorGuid)
+            => new Request(DateTime.UtcNow, Method.Post, $"/Doors/{doorGuid}/Emergency/Reset", RequestSettings.LowLatency);
     }
 }
