@@ -45,7 +45,16 @@ namespace Lantedor.Sentinel.DeviceExtension.Tests
             IOfflineSynchronizationInfo info, CancellationToken cancellationToken)
             => Workflow != null ? Workflow() : base.TryGetSynchronizationWorkflow(Id, proxy, info, cancellationToken);
 
-        private class DataModel : Lantedor.AccessControl.Extensions.Interfaces.IAccessControlDataModel { }
+        private class DataModel : Lantedor.AccessControl.Extensions.Interfaces.IAccessControlDataModel
+        {
+            public bool IsLicensed(Lantedor.Synergis.Common.Enumerations.ExtensionLicenseItemType item, out int count)
+            {
+                count = 0;
+                return false;
+            }
+
+            public event Action<Lantedor.AccessControl.Core.Interfaces.EntityUpdatesGroupedBatch> Updates { add { } remove { } }
+        }
 
         public override IUnitConnectionInfo ConnectionInfo => null;
         public override IDeviceExtensionDescriptor DeviceExtensionDescriptor => m_descriptor;
