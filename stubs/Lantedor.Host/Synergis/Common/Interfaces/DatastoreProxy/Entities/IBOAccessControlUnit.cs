@@ -16,6 +16,10 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         AccessControlUnitType AccessControlUnitType { get; }
         OfflineSynchronizationMode OfflineSyncMode { get; }
         string SpecificExtensionXml { get; set; }
+
+        /// <summary>The account the role logs on to the unit with.</summary>
+        string Username { get; }
+        System.Security.SecureString Password { get; }
         IEnumerable<Guid> GetUnitAccessPoints();
         void SetZoneLinkingMappings(IList<IZoneLinkingMapping> mappings);
     }
