@@ -20,6 +20,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         /// <summary>The account the role logs on to the unit with.</summary>
         string Username { get; }
         System.Security.SecureString Password { get; }
+
+        /// <summary>Whether the unit is online.</summary>
+        bool Running { get; }
         IEnumerable<Guid> GetUnitAccessPoints();
         void SetZoneLinkingMappings(IList<IZoneLinkingMapping> mappings);
     }

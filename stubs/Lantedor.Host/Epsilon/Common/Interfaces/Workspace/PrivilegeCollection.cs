@@ -1,0 +1,35 @@
+// Stand-in for the host platform's privileges of the logged-on user.
+using System;
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Epsilon.Common.Interfaces.Workspace
+{
+    public class PrivilegeCollection
+    {
+        private readonly HashSet<Privilege> m_granted = new HashSet<Privilege>();
+        private readonly HashSet<Tuple<Guid, Privilege>> m_grantedOnEntity = new HashSet<Tuple<Guid, Privilege>>();
+
+        public void Grant(Privilege privilege)
+        {
+            m_granted.Add(privilege);
+        }
+
+        /// <summary>Grants the privilege on one entity only.</summary>
+        public void Grant(Guid entity, Privilege privilege)
+        {
+            m_grantedOnEntity.Add(Tuple.Create(entity, privilege));
+        }
+
+        public bool HasPrivilege(Privilege privilege)
+        {
+            return m_granted.Contains(privilege);
+        }
+
+        /// <summary>Whether the user holds the privilege on that entity (granted everywhere or on it).</summary>
+        public bool HasPrivilege(Guid entity, Privilege privilege)
+        {
+            return m_granted.Contains(privilege) || m_grantedOnEntity.Contains(Tuple.Create(entity, privilege));
+        }
+    }
+}
