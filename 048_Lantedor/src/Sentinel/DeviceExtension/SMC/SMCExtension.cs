@@ -448,7 +448,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
             BatchFailed.Invoke(idBatch, reason);
         }
 
-        public override Task<bool> ApplySettingsAsync(IUnitConnectionInfo connectionInfo, string strXmlData)
+        public override Task<bool> ApplySettingsAsync(IUnitConnectionInfo connectionInfo, string strXmlData, CancellationToken cancellationToken)
         {
             // The XML, username and password are applied to a clone, and the descriptor is
             // published only at the end through CompareExchange, so readers never see a
@@ -659,7 +659,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
             );
         }
 
-        public override async Task<ExtensionHardwareInventory> GetHardwareInventoryAsync()
+        public override async Task<ExtensionHardwareInventory> GetHardwareInventoryAsync(CancellationToken cancellationToken)
         {
             var hardwareInquiryResult = await RequestSender.SendRequestAndGetResponseAsync<Protocol.SMCDevicesModel>(Protocol.HardwareInquiry.Create());
             var interfacesResult = await RequestSender.SendRequestAndGetResponseAsync<Protocol.SMCInterface[]>(Protocol.InterfaceInquiry.Create());

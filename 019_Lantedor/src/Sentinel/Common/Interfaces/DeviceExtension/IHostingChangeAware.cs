@@ -1,10 +1,12 @@
-// Told by the host when the units a role hosts change.
+// Told by the host when a role gains or loses the ownership of a unit.
 using System;
 
 namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
 {
     public interface IHostingChangeAware
     {
-        void OnHostingChanged(Guid unit, bool hosted);
+        void OnOwnershipGained(IUnitConnectionInfo connectionInfo, IDeviceExtensionDescriptor descriptor);
+
+        void OnOwnershipLost(IUnitConnectionInfo connectionInfo, IDeviceExtensionDescriptor descriptor);
     }
 }
