@@ -2,9 +2,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Communication
 {
     using System.Threading.Tasks;
 
-    using Lantedor.Sentinel.DeviceExtension.SMC.Protocol.SetPasswordRequest;
 
-    using LoginRequest = Lantedor.Sentinel.DeviceExtension.SMC.Protocol.LoginRequest;
 
     /// <summary>
     ///     Represents light <see cref="IRequestSender"/>.
