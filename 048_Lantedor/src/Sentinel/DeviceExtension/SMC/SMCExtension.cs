@@ -12,9 +12,12 @@ using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension.SMC.Communication;
 using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
 using Lantedor.Sentinel.DeviceExtension.Talrorix;
+using IRequestSender = Lantedor.Sentinel.DeviceExtension.SMC.Communication.IRequestSender;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Threading.Tasks;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
+using Unity.Injection;
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
@@ -445,7 +448,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
             BatchFailed.Invoke(idBatch, reason);
         }
 
-        public override Task<bool> ApplySettingsAsync(IUnitConnectionInfo connectionInfo, string strXmlData)
+        public override Task<bool> ApplySettingsAsync(IUnitConnectionInfo connectionInfo, string strXmlData, CancellationToken cancellationToken)
         {
             // The XML, username and password are applied to a clone, and the descriptor is
             // published only at the end through CompareExchange, so readers never see a
@@ -656,7 +659,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
             );
         }
 
-        public override async Task<ExtensionHardwareInventory> GetHardwareInventoryAsync()
+        public override async Task<ExtensionHardwareInventory> GetHardwareInventoryAsync(CancellationToken cancellationToken)
         {
             var hardwareInquiryResult = await RequestSender.SendRequestAndGetResponseAsync<Protocol.SMCDevicesModel>(Protocol.HardwareInquiry.Create());
             var interfacesResult = await RequestSender.SendRequestAndGetResponseAsync<Protocol.SMCInterface[]>(Protocol.InterfaceInquiry.Create());

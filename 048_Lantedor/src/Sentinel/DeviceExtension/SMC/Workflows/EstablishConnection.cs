@@ -28,7 +28,7 @@ using Lantedor.Sentinel.DeviceExtension.SMC.Workflows.Synchronization.Stages;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Extension;
-using Lantedor.VoidDelegate;
+using static Lantedor.VoidDelegate;
 using Microsoft.FSharp.Core;
 using SMC.Protocol.HealthReport;
 using HardwareModel = Lantedor.Sentinel.DeviceExtension.SMC.Protocol.SMCDevicesModel;
@@ -858,7 +858,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
             IRequest CreateManagedAccounts(AccountGroupPatch managedAccounts, SyncContext sync)
             {
                 return new RequestWithXmlBody(DateTime.UtcNow,
-                    Method.POST,
+                    Method.Post,
                     sync.MapUri(@"/Authentication/User/Sync?"),
                     RequestSettings.Default,
                     Lantedor.FSharp.Mappers.XmlMapper.XmlMapper<AccountGroupPatch>.StaticFormat("ManagedAccounts",
