@@ -7,6 +7,7 @@ namespace TelroTo.Business.Model
         /// </summary>
         None = 0,
         Disconnected = 1,
-        Connected = 2
+        Connected = 2,
+        Online = 3
     }
 }

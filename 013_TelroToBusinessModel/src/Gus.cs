@@ -26,7 +26,7 @@ namespace TelroTo.Business.Model
         /// <summary>
         /// The service's state as last reported; it is not stored with the list.
         /// </summary>
-        public UpdateServiceState State { get; set; }
+        public SignalR.GusState State { get; set; }
 
         public List<Product> Products { get; set; } = new List<Product>();
 

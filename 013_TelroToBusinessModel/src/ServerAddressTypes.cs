@@ -8,6 +8,7 @@ namespace TelroTo.Business.Model
         None,
         HostName,
         IpAddress,
-        Custom
+        Custom,
+        LocalIPAddress
     }
 }

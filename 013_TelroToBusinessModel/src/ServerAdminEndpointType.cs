@@ -7,6 +7,9 @@ namespace TelroTo.Business.Model
     {
         None,
         Legacy,
-        Rest
+        Rest,
+        Rest_V1,
+        Rest_V2,
+        UNKNOWN
     }
 }

@@ -7,6 +7,10 @@ namespace TelroTo.Business.Model
     {
         None,
         Master,
-        Webpage
+        Webpage,
+        ImmediateUpdate,
+        LegacyMaster,
+        LegacySlave,
+        Web
     }
 }

@@ -7,7 +7,7 @@ namespace TelroTo.Business.Model
     /// <summary>
     /// Model that represents a slave GUS
     /// </summary>
-    public class Slave : Gus
+    public class Slave : Gus, IIdentifiable<string, Slave>
     {
         /// <summary>
         /// GUS constructor
@@ -33,5 +33,20 @@ namespace TelroTo.Business.Model
         /// Gets or sets the connection status.
         /// </summary>
         public ConnectionStatus ConnectionStatus { get; set; }
+
+        public string GetId()
+        {
+            return Id;
+        }
+
+        public bool IdEquals(string id)
+        {
+            return string.Equals(Id, id, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public bool IdEquals(Slave other)
+        {
+            return other != null && IdEquals(other.Id);
+        }
     }
 }

@@ -8,6 +8,14 @@ namespace TelroTo.Business.Model
         None,
         Pending,
         Approved,
-        Rejected
+        Rejected,
+        ApprovedSlave,
+        Enrolled,
+        Enrolling,
+        NotEnrolled,
+        PendingApproval,
+        RejectedSlave,
+        SearchingForMasterGus,
+        Unknown
     }
 }

@@ -7,6 +7,8 @@ namespace TelroTo.Business.Model
     {
         None,
         Waiting,
-        Completed
+        Completed,
+        RecruitCompleted,
+        RecruitNotStarted
     }
 }

@@ -9,6 +9,11 @@ namespace TelroTo.Business.Model
         NotVerified,
         MachineIsNotMain,
         FailedToVerifySystem,
-        FailedToRetrieveToken
+        FailedToRetrieveToken,
+        ConnectivityFailed,
+        NotLinkedToCloudAccount,
+        SubscribedToCloud,
+        Success,
+        Undetermined
     }
 }

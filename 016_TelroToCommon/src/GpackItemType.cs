@@ -121,6 +121,9 @@ namespace TelroTo.Common
         Sam = 112,
         SecurityCenterPatch = 113,
         SecurityCenterServicePack = 114,
-        Update = 115
+        Update = 115,
+        ProductArchive = 116,
+        ThinClient = 117,
+        TierClient = 118
     }
 }

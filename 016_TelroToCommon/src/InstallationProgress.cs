@@ -32,6 +32,10 @@ namespace TelroTo.Common
         PendingReboot = 23,
         ReadyForInstallation = 24,
         RebootNeeded = 25,
-        Succeeded = 26
+        Succeeded = 26,
+        None = 27,
+        Reboot = 28,
+        RestartRequiredToContinue = 29,
+        Successful = 30
     }
 }

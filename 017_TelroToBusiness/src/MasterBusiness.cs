@@ -1,3 +1,4 @@
+using TelroTo.Common.Scc.InstalledFeatures;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +12,8 @@ using TelroTo.Business.Helpers;
 using TelroTo.Business.Interfaces;
 using TelroTo.Business.Managers;
 using TelroTo.Business.Model;
+using TelroTo.Business.Model.Items;
+using TelroTo.Business.Model.Installation;
 using TelroTo.Business.Model.Authentication.UpdateService;
 using TelroTo.Business.Model.Callbacks;
 using TelroTo.Business.Model.Exceptions;

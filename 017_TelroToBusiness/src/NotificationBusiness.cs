@@ -129,7 +129,7 @@ namespace TelroTo.Business
             {
                 // A machine with a null State also passes this check, because the null-conditional
                 // result is not equal to Idle.
-                if (gus.State?.UpdateState != UpdateState.Idle)
+                if (gus.State?.UpdateState != UpdateServiceState.Idle)
                 {
                     var updateNotifications = GetUpdateNotifications(gus.Name, lastOnlineCheck, gus.Id, gus.Updates);
                     notifications.AddRange(updateNotifications);

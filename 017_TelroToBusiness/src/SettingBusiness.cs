@@ -7,6 +7,7 @@ namespace TelroTo.Business
     using TelroTo.Business.Exceptions;
     using TelroTo.Business.Interfaces;
     using TelroTo.Business.Model;
+    using TelroTo.Business.Model.Installation;
     using TelroTo.Business.Model.Items;
     using TelroTo.Business.Model.MasterMessages;
     using TelroTo.Business.Model.ServiceOptions;
@@ -278,6 +279,33 @@ namespace TelroTo.Business
             }
 
             SetGusPassword(newPassword);
+        }
+
+        /// <summary>
+        /// Sets the password of the update service's web portal after checking the password
+        /// policy: at least GUS_PASSWORD_MINIMUM_LENGTH characters, printable ASCII without
+        /// spaces only, and not the current password. Only the PBKDF2 hash is stored.
+        /// </summary>
+        public void SetGusPassword(string password)
+        {
+            password = password ?? string.Empty;
+
+            if (password.Length < GlobalConstants.GUS_PASSWORD_MINIMUM_LENGTH)
+            {
+                throw new PasswordPolicyException(PasswordPolicies.PasswordMinimumLength, "The Lantedor Update Service password is too short.");
+            }
+
+            if (password.Any(c => c < '!' || c > '~'))
+            {
+                throw new PasswordPolicyException(PasswordPolicies.ValidCharactersOnly, "The Lantedor Update Service password contains characters that are not allowed.");
+            }
+
+            if (IsPasswordValid(password))
+            {
+                throw new PasswordPolicyException(PasswordPolicies.DifferentPassword, "The new Lantedor Update Service password must differ from the current one.");
+            }
+
+            _updaterServiceParameters.SaveGusPassword(Protection.CreateNonDecryptableHash(password));
         }
 
         public void ChangeGusServiceUser(GusServiceUserChange gusServiceUserChange, Dictionary<int, string> errors)
@@ -1093,7 +1121,7 @@ namespace TelroTo.Business
                 return null;
             }
 
-            return new ServiceUser { Username = _updaterServiceParameters.GusServiceUserCredentials.Username };
+            return new ServiceUser { User = _updaterServiceParameters.GusServiceUserCredentials.Username };
         }
 
         public ServiceUser SaveServiceUser(NewServiceUser serviceUser)

@@ -7,6 +7,8 @@ using TelroTo.Business.Factories;
 using TelroTo.Business.Helpers;
 using TelroTo.Business.Interfaces;
 using TelroTo.Business.Model;
+using TelroTo.Business.Model.SignalR;
+using TelroTo.Business.Model.Items;
 using TelroTo.Business.Model.Alerts;
 using TelroTo.Business.Model.Callbacks;
 using TelroTo.Business.Model.Exceptions;
@@ -635,7 +637,7 @@ namespace TelroTo.Business
         {
             try
             {
-                return NetworkHelper.GetFullyQualifiedDomainName();
+                return TelroTo.Common.Helpers.NetworkHelper.GetFullyQualifiedDomainName();
             }
             catch (Exception ex)
             {

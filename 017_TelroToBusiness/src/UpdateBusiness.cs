@@ -8,15 +8,12 @@ namespace TelroTo.Business
     using Managers;
     using Model;
     using Model.Alerts;
-    using Model.Dictionaries;
     using Model.ProductModels;
     using Model.Products;
-    using Model.SystemIdInformation;
     using Model.Updates;
     using Comparers;
     using Common;
     using Common.Constants;
-    using Common.Enumerations;
     using Common.Exceptions;
     using Common.Exceptions.Faults;
     using Common.Extensions;

@@ -3,7 +3,6 @@ using System;
 using TelroTo.Common.Helpers;
 using TelroTo.Business.Model;
 using TelroTo.OnlineServiceProxy;
-using TelroTo.Common.Models.Online;
 using TelroTo.Common.Resources;
 using TelroTo.Business.Exceptions;
 using TelroTo.OnlineServiceProxy.Models.Online.Exceptions;

@@ -9,6 +9,7 @@ namespace TelroTo.Business.Model.Alerts
         Error,
         Warning,
         Success,
-        Information
+        Information,
+        Critical
     }
 }

@@ -8,6 +8,9 @@ namespace TelroTo.Business.Model.Notifications
         None,
         Optional,
         Recommended,
-        Critical
+        Critical,
+        High,
+        Low,
+        Medium
     }
 }

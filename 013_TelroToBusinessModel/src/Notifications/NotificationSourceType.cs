@@ -6,6 +6,7 @@ namespace TelroTo.Business.Model.Notifications
     public enum NotificationSourceType
     {
         None,
-        LorleTro
+        LorleTro,
+        Machine
     }
 }

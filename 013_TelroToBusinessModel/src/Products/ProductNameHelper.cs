@@ -60,5 +60,22 @@ namespace TelroTo.Business.Model.Products
             // Fallback label for every unrecognised id.
             return CommonResources.STE_LABEL_PRODUCT_NAME_LANTEDOR_UNSUPPORTED;
         }
+
+        /// <summary>
+        /// The regular expression that matches the display name of the product's uninstall entry.
+        /// A product without a known display name throws ArgumentOutOfRangeException.
+        /// </summary>
+        public static string GetDisplayNameRegex(Guid productId)
+        {
+            if (productId == ProductIds.LorleTro) return GlobalConstants.UPDATER_SERVICE_DISPLAY_NAME_REGEX;
+            if (productId == ProductIds.LantedorSelfUpdater) return GlobalConstants.SELF_UPDATER_DISPLAY_NAME_REGEX;
+            if (productId == ProductIds.SystemAvailabilityMonitor) return GlobalConstants.SAM_DISPLAY_NAME_REGEX;
+            if (productId == ProductIds.SecurityCenter) return GlobalConstants.LANTEDOR_SECURITY_CENTER_DISPLAY_NAME_REGEX;
+            if (productId == ProductIds.SecurityCenterSdk) return GlobalConstants.LANTEDOR_SECURITY_CENTER_SDK_DISPLAY_NAME_REGEX;
+            if (productId == ProductIds.SecurityCenterMobile) return GlobalConstants.LANTEDOR_MOBILE_SERVER_DISPLAY_NAME_REGEX;
+            if (productId == ProductIds.Patroller) return GlobalConstants.PATROLLER_DISPLAY_NAME_REGEX;
+            if (productId == ProductIds.StreamvaultControlPanel) return GlobalConstants.STREAMVAULT_CONTROL_PANEL_DISPLAY_NAME_REGEX;
+            throw new ArgumentOutOfRangeException(nameof(productId), productId, "No display name is known for this product.");
+        }
     }
 }

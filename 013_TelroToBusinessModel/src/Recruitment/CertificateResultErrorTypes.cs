@@ -7,6 +7,9 @@ namespace TelroTo.Business.Model.Recruitment
     {
         Unknown,
         SlaveNotResponding,
-        NoCertificateFound
+        NoCertificateFound,
+        CertificateError,
+        MachineError,
+        Timeout
     }
 }

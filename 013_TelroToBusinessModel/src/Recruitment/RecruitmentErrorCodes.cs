@@ -15,5 +15,10 @@ namespace TelroTo.Business.Model.Recruitment
         /// New codes should take the next number, 1008.
         /// </summary>
         RecruitmentRequestFailedInvalidDomainCredentials = 1007,
+        AlreadyEnrolled = 1008,
+        CommunicationError = 1009,
+        MasterAddressNotPresentInRequest = 1010,
+        MasterCertificateNotPresentInRequest = 1011,
+        UnableToRecruit = 1012
     }
 }

@@ -7,6 +7,7 @@ namespace TelroTo.Business.Model.SecurityCenterRest
     {
         None,
         Basic,
-        WebToken
+        WebToken,
+        Token_v2
     }
 }

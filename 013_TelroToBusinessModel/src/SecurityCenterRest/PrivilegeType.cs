@@ -6,6 +6,8 @@ namespace TelroTo.Business.Model.SecurityCenterRest
     public enum PrivilegeType
     {
         LorleTroViewNotifications,
-        LorleTroAccessWebPage
+        LorleTroAccessWebPage,
+        View_Plugin,
+        View_SystemAdmin
     }
 }

@@ -11,6 +11,8 @@ namespace TelroTo.Business.Model.SignalR
         None = 0,
         Untrusted = 1,
         Trusted = 2,
-        Broken = 3
+        Broken = 3,
+        UntrustedConnection = 4,
+        WaitingConnection = 5
     }
 }

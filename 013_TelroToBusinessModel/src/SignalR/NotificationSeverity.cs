@@ -11,6 +11,9 @@ namespace TelroTo.Business.Model.SignalR
         None = 0,
         Information = 1,
         Warning = 2,
-        Error = 3
+        Error = 3,
+        High = 4,
+        Low = 5,
+        Medium = 6
     }
 }

@@ -14,5 +14,7 @@ namespace TelroTo.Business.Model.Updates
         /// Perform SQL server 2008r2 upgrade.
         /// </summary>
         SqlUpgrade = 1 << 1,
+        SupportCompatibilityWithEad = 2,
+        UpgradeEmbeddedSqlDatabase = 3
     }
 }

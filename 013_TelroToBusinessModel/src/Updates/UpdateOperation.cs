@@ -23,6 +23,7 @@ namespace TelroTo.Business.Model.Updates
         /// <summary>
         /// The update operation is installing.
         /// </summary>
-        Install
+        Install,
+        Installation
     }
 }

@@ -25,6 +25,7 @@ namespace TelroTo.Business.Model.Updates
         /// <summary>
         /// The update operation has terminated with major (blocking) error. Example: Update did not complete.
         /// </summary>
-        Failure
+        Failure,
+        RebootRequired
     }
 }

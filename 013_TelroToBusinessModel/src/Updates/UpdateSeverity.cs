@@ -24,6 +24,8 @@ namespace TelroTo.Business.Model.Updates
         /// <summary>
         /// Critical update to install. Has major enhancements and is a very important update for proper functioning.
         /// </summary>
-        Critical
+        Critical,
+        Important = 1,
+        Low = 2
     }
 }

@@ -5,7 +5,7 @@ namespace TelroTo.Business.Model.Updates
     /// </summary>
     public class UpdateState
     {
-        public UpdateState(UpdateOperation operation, UpdateStatus status, UpdateResult result, double? progressPercentage)
+        public UpdateState(UpdateOperation operation, UpdateStatus status, UpdateResult result, double? progressPercentage = null)
         {
             Operation = operation;
             Status = status;

@@ -24,6 +24,9 @@ namespace TelroTo.Business.Model.Updates
         /// <summary>
         /// The operation has been completed and concluded.
         /// </summary>
-        Done
+        Done,
+        Completed,
+        InProgress,
+        Preparing
     }
 }

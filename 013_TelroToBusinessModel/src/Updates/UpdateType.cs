@@ -47,6 +47,10 @@ namespace TelroTo.Business.Model.Updates
         /// Same as Security Center SDK.
         /// </summary>
         SecurityCenterSdk = 400000,
+        /// <summary>
+        /// The Security Center suite; shares 300000 with SecurityCenterSr (see above).
+        /// </summary>
+        SecurityCenter = 300000,
 
         /// <summary>
         /// Same as Security Center Mobile Server.
@@ -81,6 +85,23 @@ namespace TelroTo.Business.Model.Updates
         /// <summary>
         /// Same as Streamvault Control Panel
         /// </summary>
-        StreamvaultControlPanel = 1100000
+        StreamvaultControlPanel = 1100000,
+        CompatibilityPack = 1100001,
+        ControlPanel = 1100002,
+        Grapevine = 1100003,
+        Gsu = 1100004,
+        Gus = 1100005,
+        LorleTroManager = 1100006,
+        Miscellaneous = 1100007,
+        MobileServer = 1100008,
+        Sam = 1100009,
+        SecureTool = 1100010,
+        SecurityCenterPatch = 1100011,
+        SecurityCenterServicePack = 1100012,
+        SystemAvailabilityMonitorAgent = 1100013,
+        UpdateServiceFullBinaries = 1100014,
+        UpdateServiceInstaller = 1100015,
+        UpdaterService = 1100016,
+        WindowsUpdate = 1100017
     }
 }

@@ -63,5 +63,26 @@ namespace TelroTo.Common.Constants
         /// type is first used.
         /// </summary>
         public static Guid ClearId = new Guid(ClearIdProductId);
+
+        // The products below are named by the update business (automatic updates) but their ids
+        // are not in this tree. These stand-in ids are name-based UUIDs (RFC 4122 v5 of
+        // "TelroTo.ProductIds.<Name>"): they match no product the online service knows.
+        public const string OsSupportPortfolioProductId = "62D57AE8-9C20-5CEB-8D4B-21B4508F80FE";
+        public static Guid OsSupportPortfolio = new Guid(OsSupportPortfolioProductId);
+
+        public const string ControlPanelProductId = "3DDC721D-A86A-58F8-9C09-5B7D22C612B0";
+        public static Guid ControlPanel = new Guid(ControlPanelProductId);
+
+        public const string OOBEProductId = "DED74CC9-63D2-565B-BCD9-D989E6C5C185";
+        public static Guid OOBE = new Guid(OOBEProductId);
+
+        public const string SmartUploadProductId = "04786F4F-878B-540C-9C04-9D561E7184AD";
+        public static Guid SmartUpload = new Guid(SmartUploadProductId);
+
+        public const string LicenseManagerProductId = "56A197BF-672C-591C-974D-CC6E8EE9DF68";
+        public static Guid LicenseManager = new Guid(LicenseManagerProductId);
+
+        public const string StreamvaultClientInstallerProductId = "216898DB-B0E3-5C2A-8A99-A28783E77049";
+        public static Guid StreamvaultClientInstaller = new Guid(StreamvaultClientInstallerProductId);
     }
 }

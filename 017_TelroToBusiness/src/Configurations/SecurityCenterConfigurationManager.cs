@@ -1,5 +1,6 @@
 namespace TelroTo.Business.Configurations
 {
+    using TelroTo.Common.Scc.InstalledFeatures;
     using System;
     using System.Collections.Generic;
     using System.IO;

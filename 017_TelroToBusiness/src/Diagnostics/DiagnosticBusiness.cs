@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using TelroTo.Business.Helpers;
-using TelroTo.Business.Service;
 using TelroTo.Common.Diagnostics;
 using TelroTo.Common.Extensions;
 using TelroTo.Common.Helpers;
@@ -262,6 +261,23 @@ namespace TelroTo.Business.Diagnostics
                     _diagnosticManager.SetDiagnostic(diagnosticEntry);
                 }
             }
+        }
+
+        /// <summary>
+        /// With an endpoint down, whether the system report authentication works cannot be told:
+        /// its entry, when there is one, is marked Inconclusive.
+        /// </summary>
+        private void SetInconclusiveSystemReportAuthenticationDiagnostic()
+        {
+            var authenticationEntry = _diagnosticManager.GetDiagnosticsByCodes(new List<DiagnosticCode> { DiagnosticCode.SystemReportAuthentication }).FirstOrDefault();
+
+            if (authenticationEntry == null || authenticationEntry.Type == DiagnosticType.Inconclusive)
+            {
+                return;
+            }
+
+            authenticationEntry.Type = DiagnosticType.Inconclusive;
+            _diagnosticManager.SetDiagnostic(authenticationEntry);
         }
 
         private void SetSystemReportEndpointDiagnostic(DiagnosticType diagnosticType)

@@ -1,4 +1,5 @@
 using TelroTo.Business.Model;
+using TelroTo.Business.Model.Installation;
 using TelroTo.Common;
 using System;
 

@@ -1,8 +1,9 @@
+using Lantedor.Security.Cryptography;
 using TelroTo.Common.Helpers;
 using TelroTo.Common.Logging;
 using TelroTo.Common.Resources;
-using Lantedor.Security.Cryptography;
 using System;
+using Lantedor.Security.Cryptography;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

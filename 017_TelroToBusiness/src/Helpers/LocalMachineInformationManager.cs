@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Force.DeepCloner;
 using TelroTo.Business.Model;
+using TelroTo.Business.Model.Installation;
 using TelroTo.Common.Logging;
 using TelroTo.Common.Helpers;
 using LocalMachineInformationV1 = TelroTo.Business.Model.Serialization.LocalMachineInformation.V1.LocalMachineInformation;

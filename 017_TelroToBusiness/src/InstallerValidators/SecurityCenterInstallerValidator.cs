@@ -1,3 +1,4 @@
+using TelroTo.Common.Scc.InstalledFeatures;
 using TelroTo.Business.Helpers;
 using TelroTo.Business.Model;
 using TelroTo.Business.Model.AsyncResults;

@@ -324,7 +324,7 @@ namespace TelroTo.Business.Installers
                     finalValidations.Validations.AddRange(this.ValidateInstallation().Validations);
                 }
 
-                if (finalValidations.HasErrors())
+                if (finalValidations.HasErrors)
                 {
                     this.Logger.TraceInformation(String.Format(CommonResources.STE_LOG_VALIDATION_FOR_ITEM, this.Item.Name));
                     this.Item.AddDetail(null, "Installation:Validation of installation failed.", GusErrorCode.InstallationValidationFailed);

@@ -10,6 +10,7 @@ using TelroTo.Business.Model.AsyncResults;
 using TelroTo.Business.Model.Events;
 using TelroTo.Business.Model.Helpers;
 using TelroTo.Business.Model.Items;
+using TelroTo.Business.Model.Products;
 using TelroTo.Business.Model.Updates;
 using TelroTo.Common;
 using TelroTo.Common.Exceptions;
@@ -157,7 +158,7 @@ namespace TelroTo.Business.Installers
             {
                 return installationState;
             }
-            return validationResult.HasErrors() ? InstallationProgress.Error : installationState;
+            return validationResult.HasErrors ? InstallationProgress.Error : installationState;
         }
 
 

@@ -12,7 +12,7 @@ namespace TelroTo.Business.Installers
     using TelroTo.Common.Helpers;
     using TelroTo.Common.Logging;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     /// <summary>
     /// Installs Patroller from a zip or a self-extracting package into a shared extraction folder,

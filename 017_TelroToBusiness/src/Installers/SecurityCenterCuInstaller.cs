@@ -1,5 +1,6 @@
 namespace TelroTo.Business.Installers
 {
+    using TelroTo.Common.Scc.InstalledFeatures;
     using System;
     using System.Collections.Generic;
     using System.IO;
@@ -138,7 +139,7 @@ namespace TelroTo.Business.Installers
                 // Adds a failure detail to the item and rethrows, so the caller still sees the
                 // extraction failure.
                 Logger.TraceError(ex, CommonResources.STE_LOG_FAILED_EXTRACT_INSTALLER, Item.Name);
-                Item.AddDetail(CommonResources.STE_FAILED_EXTRACT_INSTALLER, error: GusErrorCode.EXTRACTION_FAILED);
+                Item.AddDetail(CommonResources.STE_FAILED_EXTRACT_INSTALLER, errorCode: GusErrorCode.EXTRACTION_FAILED);
                 throw;
             }
         }

@@ -1,3 +1,4 @@
+using TelroTo.Common.Scc.InstalledFeatures;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,3 +1,4 @@
+using TelroTo.Common.Scc.InstalledFeatures;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -281,7 +282,7 @@ namespace TelroTo.Business.Installers
             List<SecurityCenterInstallationType> scInstalledFeatures = GetInstallerFeatures(featureNames);
             List<string> installerOptions = GetInstallerOptions(scInstalledFeatures);
             Item.AddDetail(
-                detail: "Installation:Installing features: " + string.Join(",", scInstalledFeatures));
+                detailedMessage: "Installation:Installing features: " + string.Join(",", scInstalledFeatures));
             return string.Format(SecurityCenterArguments, string.Join(" ", installerOptions),
                 InstallationLogFilePath, DebugLogFilePath);
         }

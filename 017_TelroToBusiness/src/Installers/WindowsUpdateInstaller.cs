@@ -9,6 +9,8 @@ namespace TelroTo.Business.Installers
     using Common;
     using Common.Resources;
     using TelroTo.Business.Helpers;
+    using TelroTo.Business.Model;
+    using TelroTo.Common.Helpers;
     using TelroTo.Business.Model.AsyncResults;
     using TelroTo.Business.Model.Helpers;
     using TelroTo.Business.Model.Items;
@@ -129,7 +131,7 @@ namespace TelroTo.Business.Installers
                 // added.
                 Item.Validations ??= new InstallationValidations();
                 Item.Validations.Validations.Add(new InstallationValidationResult(CommonResources.STE_FAILURE_INSTALLATION_FAILED_UNABLE_TO_RETRIEVE_NEW_VERSION,
-                    type: InstallationValidationResult.MessageType.Warning));
+                    messageType: InstallationValidationResult.MessageType.Warning));
                 return false;
             }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TelroTo.Business.Model;
-using TelroTo.Business.Model.Maintenance;
 // ReSharper disable UnusedMemberInSuper.Global
 
 namespace TelroTo.Business.Interfaces

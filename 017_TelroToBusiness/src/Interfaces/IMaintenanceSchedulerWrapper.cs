@@ -1,5 +1,5 @@
 using System;
-using TelroTo.Business.Model.Maintenance;
+using TelroTo.Business.Model;
 // ReSharper disable UnusedMemberInSuper.Global
 
 namespace TelroTo.Business.Interfaces

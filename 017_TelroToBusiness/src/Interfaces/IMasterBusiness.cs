@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using TelroTo.Business.Events;
 using TelroTo.Business.Model;
+using TelroTo.Business.Model.Items;
+using TelroTo.Business.Model.Installation;
 using TelroTo.Business.Model.Authentication.UpdateService;
 using TelroTo.Business.Model.Callbacks;
 using TelroTo.Business.Model.Recruitment;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using TelroTo.Business.Model;
+using TelroTo.Business.Model.Installation;
 using TelroTo.Business.Model.Items;
 using TelroTo.Business.Model.MasterMessages;
 using TelroTo.Common;

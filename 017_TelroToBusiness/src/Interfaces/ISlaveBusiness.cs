@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using TelroTo.Business.Model;
+using TelroTo.Business.Model.SignalR;
+using TelroTo.Business.Model.Items;
 using TelroTo.Business.Model.Alerts;
 using TelroTo.Business.Model.Callbacks;
 using TelroTo.Business.Model.Products;

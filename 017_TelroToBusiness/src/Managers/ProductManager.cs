@@ -4,6 +4,7 @@ using TelroTo.Common.Helpers;
 using TelroTo.Common.Logging;
 using TelroTo.Common.Xml.Serializers;
 using System;
+using Product = TelroTo.Business.Model.Products.Product;
 
 namespace TelroTo.Business.Managers
 {

@@ -44,7 +44,7 @@ namespace TelroTo.Business.Managers
         {
             // Two endpoints that sanitize to the same name would share one pin file and one .cer
             // file.
-            var fileNameSafeEndpoint = PathHelper.SanitizeFileName(pinnedCertificate.Endpoint);
+            var fileNameSafeEndpoint = PathHelper.SanitizeFileName(pinnedCertificate.Endpoint, '_');
             var fileName = $"{fileNameSafeEndpoint}.pin.{FileExtension}";
 
             return Path.Combine(FolderPath, fileName);
@@ -52,7 +52,7 @@ namespace TelroTo.Business.Managers
 
         protected override string GetCertificateFilePath(ServerPinnedCertificate pinnedCertificate)
         {
-            var fileNameSafeEndpoint = PathHelper.SanitizeFileName(pinnedCertificate.Endpoint);
+            var fileNameSafeEndpoint = PathHelper.SanitizeFileName(pinnedCertificate.Endpoint, '_');
             var fileName = $"{fileNameSafeEndpoint}.cer";
 
             return Path.Combine(FolderPath, fileName);

@@ -4,6 +4,7 @@ using TelroTo.Common.Helpers;
 using TelroTo.Common.Logging;
 using TelroTo.Common.Xml.Serializers;
 using System;
+using Server = TelroTo.Business.Model.Server;
 
 namespace TelroTo.Business.Managers
 {

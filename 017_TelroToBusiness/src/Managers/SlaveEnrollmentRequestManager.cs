@@ -3,6 +3,7 @@ using TelroTo.Business.Model.Serialization.SlaveEnrollmentRequestList.V1;
 using TelroTo.Common.Helpers;
 using TelroTo.Common.Logging;
 using TelroTo.Common.Xml.Serializers;
+using SlaveEnrollmentRequest = TelroTo.Business.Model.SlaveEnrollmentRequest;
 
 namespace TelroTo.Business.Managers
 {

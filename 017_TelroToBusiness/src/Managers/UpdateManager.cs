@@ -3,6 +3,7 @@ using TelroTo.Business.Model.Updates;
 using TelroTo.Common.Helpers;
 using TelroTo.Common.Logging;
 using TelroTo.Common.Xml.Serializers;
+using Update = TelroTo.Business.Model.Updates.Update;
 
 namespace TelroTo.Business.Managers
 {

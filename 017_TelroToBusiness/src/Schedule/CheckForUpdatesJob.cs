@@ -1,4 +1,5 @@
 using Quartz;
+using System.Threading.Tasks;
 
 namespace TelroTo.Business.Schedule
 {
@@ -18,9 +19,10 @@ namespace TelroTo.Business.Schedule
         public const string QUARTZ_TRIGGER_NAME_ONE_TIME = "CheckForUpdatesTrigger_Once";
         #region IJob Implementation
 
-        public void Execute(IJobExecutionContext context)
+        public Task Execute(IJobExecutionContext context)
         {
             MaintenanceScheduler.Instance.InvokeCheckForUpdatesNeeded();
+            return Task.CompletedTask;
         }
 
         #endregion

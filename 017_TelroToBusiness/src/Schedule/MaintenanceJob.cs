@@ -1,4 +1,5 @@
 using Quartz;
+using System.Threading.Tasks;
 using System;
 using System.Linq;
 
@@ -16,7 +17,7 @@ namespace TelroTo.Business.Schedule
         public const string QUARTZ_JOB_NAME_DELAYED = "MaintenanceJob_Delayed";
         public const string QUARTZ_TRIGGER_NAME_DELAYED = "MaintenanceTrigger_Delayed";
 
-        public void Execute(IJobExecutionContext context)
+        public Task Execute(IJobExecutionContext context)
         {
             // Only the regular job defers to a pending delayed job; the delayed job itself always
             // raises the notification.
@@ -27,8 +28,8 @@ namespace TelroTo.Business.Schedule
             {
                 // The delayed job may sit in any group, so it is looked up by name across all
                 // groups.
-                JobKey keyToFind = context.Scheduler.GetJobKeys(Quartz.Impl.Matchers.GroupMatcher<JobKey>.AnyGroup()).FirstOrDefault(x => x.Name.Equals(QUARTZ_JOB_NAME_DELAYED));
-                if (keyToFind != null && context.Scheduler.CheckExists(keyToFind))
+                JobKey keyToFind = context.Scheduler.GetJobKeys(Quartz.Impl.Matchers.GroupMatcher<JobKey>.AnyGroup()).GetAwaiter().GetResult().FirstOrDefault(x => x.Name.Equals(QUARTZ_JOB_NAME_DELAYED));
+                if (keyToFind != null && context.Scheduler.CheckExists(keyToFind).GetAwaiter().GetResult())
                 {
                     delayedJobIsStillScheduled = true;
                 }
@@ -38,9 +39,10 @@ namespace TelroTo.Business.Schedule
             {
                 // Missed firings replayed after a restart carry their own scheduled time, so that
                 // time is passed on rather than the current time.
-                DateTime fireTime = context.FireTimeUtc != null ? context.FireTimeUtc.Value.UtcDateTime : DateTime.UtcNow;
+                DateTime fireTime = context.FireTimeUtc.UtcDateTime;
                 MaintenanceScheduler.Instance.InvokeMaintenanceRequested(fireTime);
             }
+            return Task.CompletedTask;
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Quartz;
+using System.Linq;
+using System.Threading.Tasks;
 using System.IO;
 using Quartz.Impl;
 using Quartz.Impl.Matchers;
@@ -317,7 +319,7 @@ namespace TelroTo.Business.Schedule
 
             ITrigger trigger = CreateWeeklyTrigger(job, triggerName, schedule);
 
-            DateTimeOffset nextExecutionDateOffset = _quartzScheduler.ScheduleJob(job, trigger);
+            DateTimeOffset nextExecutionDateOffset = _quartzScheduler.ScheduleJob(job, trigger).GetAwaiter().GetResult();
 
             _logger.TraceInformation(string.Format(CommonResources.STE_LOG_ADDED_SCHEDULE, nextExecutionDateOffset.ToLocalTime(), jobType));
 
@@ -336,7 +338,7 @@ namespace TelroTo.Business.Schedule
 
             ITrigger trigger = CreateOneTimeTrigger(jobDateTimeUtc, job, triggerName);
 
-            DateTimeOffset nextExecutionDateOffset = _quartzScheduler.ScheduleJob(job, trigger);
+            DateTimeOffset nextExecutionDateOffset = _quartzScheduler.ScheduleJob(job, trigger).GetAwaiter().GetResult();
             string nextExecutionLocalTime = nextExecutionDateOffset.ToLocalTime().ToString();
 
             _logger.TraceInformation(string.Format(CommonResources.STE_LOG_ADDED_SCHEDULE, nextExecutionLocalTime, jobType));
@@ -419,7 +421,7 @@ namespace TelroTo.Business.Schedule
             if (_quartzScheduler == null || _quartzScheduler != null && _quartzScheduler.IsShutdown)
             {
                 ISchedulerFactory schedFact = new StdSchedulerFactory();
-                _quartzScheduler = schedFact.GetScheduler();
+                _quartzScheduler = schedFact.GetScheduler().GetAwaiter().GetResult();
             }
         }
 
@@ -428,12 +430,12 @@ namespace TelroTo.Business.Schedule
             TriggerKey triggerKey = _jobDetails[jobType].TriggerKey;
             JobKey jobKey = _jobDetails[jobType].JobKey;
 
-            IJobDetail jobDetail = _quartzScheduler.GetJobDetail(jobKey);
+            IJobDetail jobDetail = _quartzScheduler.GetJobDetail(jobKey).GetAwaiter().GetResult();
             ITrigger newTrigger = CreateWeeklyTrigger(jobDetail, triggerName, schedule);
 
             // Returns null when the new trigger will never fire, and then NextExecutionUtc is
             // cleared.
-            DateTimeOffset? nextExecutionDateOffset = _quartzScheduler.RescheduleJob(triggerKey, newTrigger);
+            DateTimeOffset? nextExecutionDateOffset = _quartzScheduler.RescheduleJob(triggerKey, newTrigger).GetAwaiter().GetResult();
 
             _logger.TraceInformation(string.Format(CommonResources.STE_LOG_MODIFIED_SCHEDULE, nextExecutionDateOffset?.ToLocalTime().ToString() ?? "NoValue", jobType));
 
@@ -447,10 +449,10 @@ namespace TelroTo.Business.Schedule
             TriggerKey triggerKey = _jobDetails[jobType].TriggerKey;
             JobKey jobKey = _jobDetails[jobType].JobKey;
 
-            IJobDetail jobDetail = _quartzScheduler.GetJobDetail(jobKey);
+            IJobDetail jobDetail = _quartzScheduler.GetJobDetail(jobKey).GetAwaiter().GetResult();
             ITrigger newTrigger = CreateOneTimeTrigger(jobDateTimeUtc, jobDetail, triggerName);
 
-            DateTimeOffset? nextExecutionDateOffset = _quartzScheduler.RescheduleJob(triggerKey, newTrigger);
+            DateTimeOffset? nextExecutionDateOffset = _quartzScheduler.RescheduleJob(triggerKey, newTrigger).GetAwaiter().GetResult();
             string nextExecutionLocalTime = nextExecutionDateOffset?.ToLocalTime().ToString() ?? "No values";
 
             _logger.TraceInformation(string.Format(CommonResources.STE_LOG_ADDED_SCHEDULE, nextExecutionLocalTime, jobType));
@@ -535,7 +537,7 @@ namespace TelroTo.Business.Schedule
 
         private void ResetJobDetails()
         {
-            var allScheduledJobs = _quartzScheduler.GetJobKeys(GroupMatcher<JobKey>.AnyGroup());
+            var allScheduledJobs = _quartzScheduler.GetJobKeys(GroupMatcher<JobKey>.AnyGroup()).GetAwaiter().GetResult();
             var jobDetails = new Dictionary<JobType, JobDetail>();
 
             foreach (var schedule in _jobDetails)
@@ -613,13 +615,13 @@ namespace TelroTo.Business.Schedule
 
             if (!_quartzScheduler.IsShutdown && !_quartzScheduler.IsStarted)
             {
-                _quartzScheduler.Start();
+                _quartzScheduler.Start().GetAwaiter().GetResult();
             }
         }
 
         private void StopScheduler()
         {
-            _quartzScheduler?.Shutdown();
+            _quartzScheduler?.Shutdown().GetAwaiter().GetResult();
         }
 
         #endregion quartz scheduler methods

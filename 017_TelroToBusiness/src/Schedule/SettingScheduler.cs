@@ -3,6 +3,7 @@ using TelroTo.Business.Events;
 using TelroTo.Common.Logging;
 using TelroTo.Common.Resources;
 using Quartz;
+using System.Threading.Tasks;
 using Quartz.Impl;
 
 namespace TelroTo.Business.Schedule
@@ -26,7 +27,7 @@ namespace TelroTo.Business.Schedule
             public const string QuartzJobName = "MoveLogsFolderJob";
             public const string QuartzTriggerName = "MoveLogsFolderTrigger";
 
-            public void Execute(IJobExecutionContext context)
+            public Task Execute(IJobExecutionContext context)
             {
                 var dataMap = context.JobDetail.JobDataMap;
                 // The keys must match the strings passed to UsingJobData when the job is
@@ -34,6 +35,7 @@ namespace TelroTo.Business.Schedule
                 var oldLogsPath = dataMap.GetString(OldLogsPath);
                 var newLogsPath = dataMap.GetString(NewLogsPath);
                 Instance.InvokeMoveLogsFolderRequested(new MoveLogsFolderEventArgs { NewLogsFolder = newLogsPath, OldLogsFolder = oldLogsPath });
+                return Task.CompletedTask;
             }
         }
 
@@ -47,9 +49,10 @@ namespace TelroTo.Business.Schedule
             public const string QuartzTriggerName = "RestartWebApiTrigger";
             #region IJob Members
 
-            public void Execute(IJobExecutionContext context)
+            public Task Execute(IJobExecutionContext context)
             {
                 Instance.InvokeRestartWebApiRequested(new EventArgs());
+                return Task.CompletedTask;
             }
             #endregion
         }
@@ -140,7 +143,7 @@ namespace TelroTo.Business.Schedule
                                         .StartAt(DateTime.UtcNow.AddMinutes(MoveLogsFolderMinutesDelay))
                                         .Build();
 
-            _quartzScheduler.ScheduleJob(job, trigger);
+            _quartzScheduler.ScheduleJob(job, trigger).GetAwaiter().GetResult();
 
             StartScheduler();
 
@@ -171,7 +174,7 @@ namespace TelroTo.Business.Schedule
                                         .StartAt(DateTime.UtcNow.AddSeconds(RestartWebApiSecondsDelay))
                                         .Build();
 
-            _quartzScheduler.ScheduleJob(job, trigger);
+            _quartzScheduler.ScheduleJob(job, trigger).GetAwaiter().GetResult();
 
             StartScheduler();
 
@@ -211,7 +214,7 @@ namespace TelroTo.Business.Schedule
             if (_quartzScheduler == null || _quartzScheduler != null && _quartzScheduler.IsShutdown)
             {
                 ISchedulerFactory schedFact = new StdSchedulerFactory();
-                _quartzScheduler = schedFact.GetScheduler();
+                _quartzScheduler = schedFact.GetScheduler().GetAwaiter().GetResult();
             }
         }
 
@@ -220,13 +223,13 @@ namespace TelroTo.Business.Schedule
             // Start is called only once; a second Start on a running scheduler is skipped.
             if (!_quartzScheduler.IsShutdown && !_quartzScheduler.IsStarted)
             {
-                _quartzScheduler.Start();
+                _quartzScheduler.Start().GetAwaiter().GetResult();
             }
         }
 
         private void StopScheduler()
         {
-            _quartzScheduler?.Shutdown();
+            _quartzScheduler?.Shutdown().GetAwaiter().GetResult();
         }
         #endregion
     }

@@ -18,7 +18,8 @@ namespace TelroTo.Business.Signing
         /// GS01 file format
         /// </summary>
         [SerializedValue("GS01")]
-        Gs01 = 1
+        Gs01 = 1,
+        Unknown = 2
     }
 
     /// <summary>

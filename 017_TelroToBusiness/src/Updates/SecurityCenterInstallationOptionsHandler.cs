@@ -98,7 +98,7 @@ namespace TelroTo.Business.Updates
 
                         // A null version is handed on when the main server's slave is not selected
                         // or has no Security Center update.
-                        var exportUpdate = mainSecurityCenterSlave?.Updates?.FirstOrDefault(x => x.Type == ProductTypeIds.SecurityCenter);
+                        var exportUpdate = mainSecurityCenterSlave?.Updates?.FirstOrDefault(x => x.Type == UpdateType.SecurityCenter);
 
                         if (_productBusiness.IsCollectionPolicyOptionSupported(exportUpdate?.Version))
                         {
@@ -144,7 +144,7 @@ namespace TelroTo.Business.Updates
                     // is enough to show the option.
                     var anyCompatible = slavesThatNeedSqlExpressUpgrade.SelectMany(x => x.Updates).Distinct().Any(x =>
                     {
-                        return x.Type == ProductTypeIds.SecurityCenter && _productBusiness.IsSqlUpgradeOptionSupported(x.Version);
+                        return x.Type == UpdateType.SecurityCenter && _productBusiness.IsSqlUpgradeOptionSupported(x.Version);
                     });
 
                     if (anyCompatible)

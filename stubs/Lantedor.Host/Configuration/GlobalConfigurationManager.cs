@@ -21,6 +21,10 @@ namespace Lantedor.Configuration
         public SectionContainer<T> GetSectionContainer<T>(string fileName) where T : class, new()
             => (SectionContainer<T>)m_containers.GetOrAdd(fileName + "|" + typeof(T).FullName, _ => new SectionContainer<T>(fileName, CreateWithDefaults<T>()));
 
+        /// <summary>Replaces the section named <paramref name="fileName"/>; its container raises Changed.</summary>
+        public void SetConfigurationSection<T>(string fileName, T section) where T : class, new()
+            => GetSectionContainer<T>(fileName).Update(section);
+
         internal static T CreateWithDefaults<T>() where T : class, new()
         {
             var section = new T();

@@ -24,6 +24,8 @@ namespace TelroTo.Business.Model.SignalR.Legacy
         /// <summary>
         /// Critical update to install. Has major enhancements and is a very important update for proper functioning.
         /// </summary>
-        Critical = 3
+        Critical = 3,
+        Important = 4,
+        Low = 5
     }
 }

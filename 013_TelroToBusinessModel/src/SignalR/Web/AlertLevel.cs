@@ -22,6 +22,7 @@ namespace TelroTo.Business.Model.SignalR.Web
         Warning,
 
         [EnumMember]
-        Success
+        Success,
+        Critical
     }
 }

@@ -18,6 +18,7 @@ namespace TelroTo.Business.Model.SignalR.Web
         /// <summary>
         /// The connection is active.
         /// </summary>
-        Connected
+        Connected,
+        Online
     }
 }

@@ -113,6 +113,18 @@ namespace TelroTo.Business.Model.SignalR.Web
         /// Streamvault
         /// </summary>
         [EnumMember]
-        Streamvault = 16
+        Streamvault = 16,
+        Gus = 17,
+        Gsu = 18,
+        Sam = 19,
+        GMobile = 20,
+        GWeb = 21,
+        Update = 22,
+        Windows = 23,
+        StreamvaultControlPanel = 24,
+        Miscellaneous = 25,
+        Unknown = 26,
+        SecurityCenterPatch = 27,
+        SecurityCenterServicePack = 28
     }
 }

@@ -22,6 +22,9 @@ namespace TelroTo.Business.Model.SignalR.Web
         Warning,
 
         [EnumMember]
-        Error
+        Error,
+        High,
+        Low,
+        Medium
     }
 }

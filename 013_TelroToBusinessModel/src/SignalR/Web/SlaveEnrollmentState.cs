@@ -22,6 +22,14 @@ namespace TelroTo.Business.Model.SignalR.Web
         Approved = 2,
 
         [EnumMember]
-        Rejected = 3
+        Rejected = 3,
+        ApprovedSlave = 4,
+        Enrolled = 5,
+        Enrolling = 6,
+        NotEnrolled = 7,
+        PendingApproval = 8,
+        RejectedSlave = 9,
+        SearchingForMasterGus = 10,
+        Unknown = 11
     }
 }

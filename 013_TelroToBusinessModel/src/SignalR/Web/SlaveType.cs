@@ -25,6 +25,7 @@ namespace TelroTo.Business.Model.SignalR.Web
         /// License type server.
         /// </summary>
         [EnumMember]
-        Server
+        Server,
+        Miscellaneous
     }
 }

@@ -32,6 +32,7 @@ namespace TelroTo.Business.Model.SignalR.Web
         /// The update operation is installing.
         /// </summary>
         [EnumMember]
-        Install
+        Install,
+        Installation
     }
 }

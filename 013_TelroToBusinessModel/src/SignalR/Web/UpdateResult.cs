@@ -32,6 +32,7 @@ namespace TelroTo.Business.Model.SignalR.Web
         /// The update operation has terminated with major (blocking) error. Example: Update did not complete.
         /// </summary>
         [EnumMember]
-        Failure
+        Failure,
+        RebootRequired
     }
 }

@@ -31,6 +31,8 @@ namespace TelroTo.Business.Model.SignalR.Web
         /// Critical update to install. Has major enhancements and is a very important update for proper functioning.
         /// </summary>
         [EnumMember]
-        Critical = 3
+        Critical = 3,
+        Important = 4,
+        Low = 5
     }
 }

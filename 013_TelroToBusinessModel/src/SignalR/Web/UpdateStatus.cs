@@ -31,6 +31,9 @@ namespace TelroTo.Business.Model.SignalR.Web
         /// The operation has been completed and concluded.
         /// </summary>
         [EnumMember]
-        Done
+        Done,
+        Completed,
+        InProgress,
+        Preparing
     }
 }

@@ -11,6 +11,7 @@ namespace TelroTo.Business.SignalR.Factories {
     using TelroTo.Common.Constants;
     using TelroTo.Common.Extensions;
     using TelroTo.Common.Logging;
+    using CollectionPolicy = TelroTo.Business.Model.SignalR.Master.CollectionPolicy;
 
     public class UpdateMessageFactory: IUpdateMessageFactory {
         private readonly ILoggerHelper _logger;

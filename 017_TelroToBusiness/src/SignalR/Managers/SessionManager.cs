@@ -259,6 +259,27 @@ namespace TelroTo.Business.SignalR.Managers {
             });
         }
 
+        /// <summary>
+        /// A session is authenticated when its client certificate is pinned and active, and the
+        /// machine it claims to be is an approved slave enrolled with that same certificate.
+        /// </summary>
+        private bool Authenticate(Session session) {
+            if (session?.ClientCertificate == null || string.IsNullOrWhiteSpace(session.GusId)) {
+                return false;
+            }
+
+            string thumbprint = TelroTo.Common.Extensions.CertificateExtensions.GetCertificateThumbprintSha256(session.ClientCertificate);
+            ClientPinnedCertificate pinnedCertificate = _clientCertificateManager.GetSingle(thumbprint);
+            if (pinnedCertificate == null || !pinnedCertificate.Active) {
+                return false;
+            }
+
+            Slave slave = _slaveManager.GetSingle(session.GusId);
+            return slave != null
+                   && slave.EnrollmentState == SlaveEnrollmentState.Approved
+                   && string.Equals(slave.ThumbprintSha256, thumbprint, StringComparison.OrdinalIgnoreCase);
+        }
+
         private Session GetSessionOrDefault(string gusId) {
             Session foundSession = null;
             ConcurrentQueue<Session> concurrentQueue;

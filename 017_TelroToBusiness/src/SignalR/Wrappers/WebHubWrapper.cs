@@ -20,6 +20,8 @@ using TelroTo.Business.Model.SignalR.Web;
 using NotificationSeverity = TelroTo.Business.Model.SignalR.NotificationSeverity;
 using Slave = TelroTo.Business.Model.SignalR.Web.Slave;
 using SystemVerificationResult = TelroTo.Business.Model.SignalR.Web.SystemVerificationResult;
+using GpackItemType = TelroTo.Business.Model.SignalR.Web.GpackItemType;
+using SlaveType = TelroTo.Business.Model.SignalR.Web.SlaveType;
 
 namespace TelroTo.Business.SignalR.Wrappers
 {
@@ -72,9 +74,9 @@ namespace TelroTo.Business.SignalR.Wrappers
             OnConnectedEvent?.Invoke(this, context);
         }
 
-        public void SendGusState(Model.GusState gusState)
+        public void SendGusState(Model.SignalR.GusState gusState)
         {
-            var callbackState = _mappingHelper.Map<Model.GusState, Model.SignalR.Web.GusState>(gusState);
+            var callbackState = _mappingHelper.Map<Model.SignalR.GusState, Model.SignalR.Web.GusState>(gusState);
             WebHub.Clients.All.gusState(callbackState);
         }
 
@@ -166,7 +168,7 @@ namespace TelroTo.Business.SignalR.Wrappers
 
             // Updates are attached only while the server's update service is available. Otherwise
             // the products are sent with their Updates left unset.
-            if (slave.State != null && slave.State.UpdateState != UpdateServiceState.NotAvailable)
+            if (slave.State != null && slave.State.UpdateState != Common.UpdateServiceState.NotAvailable)
             {
                 products = GetSlaveProductsAndUpdates(products, updates);
             }
