@@ -3,6 +3,7 @@
 //        verified ("SecurityCenterSystemIdVerified") when the id is listed in verified-systems.txt
 //   POST api/v1/Updates        -> updates.json (the update list, as the folder holds it)
 //   POST api/v1/Gpacks         -> the entries of gpacks.json whose GpackId was asked for
+//   GET  api/v1/ProductReleases -> product-releases.json
 //   GET  api/v1/Status         -> 200
 //   GET  files/<name>          -> the file files/<name>
 // Anything else answers 404. The JWT is unsigned: the update service only reads it.
@@ -68,6 +69,10 @@ namespace OnlineUpdateService
                 var ids = JObject.Parse(body)["Ids"]?.Values<int>().ToList() ?? new System.Collections.Generic.List<int>();
                 var gpacks = JArray.Parse(ReadOr("gpacks.json", "[]"));
                 Write(context.Response, 200, new JArray(gpacks.Where(g => ids.Contains((int)g["GpackId"]))).ToString(Formatting.None));
+            }
+            else if (path.Equals("api/v1/ProductReleases", StringComparison.OrdinalIgnoreCase))
+            {
+                Write(context.Response, 200, ReadOr("product-releases.json", "[]"));
             }
             else if (path.Equals("api/v1/Status", StringComparison.OrdinalIgnoreCase))
             {

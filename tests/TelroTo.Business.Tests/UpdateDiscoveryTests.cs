@@ -43,7 +43,7 @@ namespace TelroTo.Business.Tests
             Directory.Delete(_folder, true);
         }
 
-        private UpdateWebServiceFactory Factory(string systemId)
+        internal UpdateWebServiceFactory Factory(string systemId)
         {
             var parameters = new Fake<IUpdaterServiceParameters>().On("GetCollectionPolicy", _ => CollectionPolicy.On);
             var scInfo = new Fake<ISecurityCenterSystemInfoManager>()
@@ -73,6 +73,24 @@ namespace TelroTo.Business.Tests
             Assert.True(factory.GetSystemVerificationResult().IsSystemVerified);
             Assert.Equal(SystemVerificationErrorCodes.Success, factory.GetSystemVerificationResult().ErrorCode);
             Assert.Equal(1, changed);
+        }
+
+        [Fact]
+        public void Product_releases_are_refreshed_from_the_service_and_found_by_product_and_version()
+        {
+            var productId = Guid.NewGuid();
+            File.WriteAllText(Path.Combine(_folder, "product-releases.json"),
+                "[{\"ProductId\":\"" + productId + "\",\"Version\":\"5.10.1.0\",\"Name\":\"SC 5.10 SR1\"}]");
+            var products = new Fake<TelroTo.Business.Repositories.IProductRepository>();
+            var business = new ProductBusiness(TestSupport.Logs, products.Object,
+                new TelroTo.Business.Repositories.ProductReleaseRepository(TestSupport.Logs, new TelroTo.Business.Managers.ProductReleaseManager(), Factory("SYS-1")));
+
+            business.RefreshProductReleases();
+
+            Assert.Equal("SC 5.10 SR1", business.GetProductRelease(productId, new Version(5, 10, 1, 0)).Name);
+            Assert.Null(business.GetProductRelease(productId, new Version(5, 10)));
+            Assert.True(business.IsSqlUpgradeOptionSupported(new Version(5, 10)));
+            Assert.False(business.IsSqlUpgradeOptionSupported(new Version(5, 9)));
         }
 
         [Fact]
