@@ -1,8 +1,8 @@
-// Stand-in for the host platform's AES text encryptor (the platform's own key is not here). Text is encrypted with
-// AES-256-CBC under the key given, a fresh IV in front of the cipher text, all base64. Default takes its key
-// (base64, 32 bytes) from the LANTEDOR_AES_KEY environment variable, else a key made once per process.
+// Stand-in for the host platform's AES helper (Lantedor.Security.Cryptography.AesEncryptor): AES-CBC over base64
+// text with a given vector and key. The platform's built-in default key is not known here: Default takes its key
+// (base64, 32 bytes) and vector (base64, 16 bytes) from the LANTEDOR_AES_KEY and LANTEDOR_AES_VECTOR environment
+// variables, else ones made once per process, so its text reads back only in the process that wrote it.
 using System;
-using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -10,63 +10,49 @@ namespace Lantedor.Security.Cryptography
 {
     public class AesEncryptor
     {
-        private static readonly Lazy<AesEncryptor> s_default = new Lazy<AesEncryptor>(() => new AesEncryptor(DefaultKey()));
+        private static readonly Lazy<AesEncryptor> s_default = new Lazy<AesEncryptor>(
+            () => new AesEncryptor(DefaultBytes("LANTEDOR_AES_VECTOR", 16), DefaultBytes("LANTEDOR_AES_KEY", 32)));
+        private readonly byte[] m_vector;
         private readonly byte[] m_key;
 
-        public AesEncryptor(byte[] key)
+        public AesEncryptor(byte[] vector, byte[] key)
         {
-            Guard.ArgumentNotNull(key, nameof(key));
-            m_key = (byte[])key.Clone();
+            m_vector = vector;
+            m_key = key;
         }
 
         public static AesEncryptor Default => s_default.Value;
 
-        public string Encrypt(string plainText)
-        {
-            using (var aes = Aes.Create())
-            {
-                aes.Key = m_key;
-                aes.GenerateIV();
-                using (var output = new MemoryStream())
-                {
-                    output.Write(aes.IV, 0, aes.IV.Length);
-                    using (var crypto = new CryptoStream(output, aes.CreateEncryptor(), CryptoStreamMode.Write))
-                    {
-                        var bytes = Encoding.UTF8.GetBytes(plainText);
-                        crypto.Write(bytes, 0, bytes.Length);
-                    }
-                    return Convert.ToBase64String(output.ToArray());
-                }
-            }
-        }
-
         public string Decrypt(string cipherText)
         {
-            var data = Convert.FromBase64String(cipherText);
+            var cipher = Convert.FromBase64String(cipherText);
             using (var aes = Aes.Create())
+            using (var decryptor = aes.CreateDecryptor(m_key, m_vector))
             {
-                aes.Key = m_key;
-                var iv = new byte[aes.BlockSize / 8];
-                Array.Copy(data, iv, iv.Length);
-                aes.IV = iv;
-                using (var input = new MemoryStream(data, iv.Length, data.Length - iv.Length))
-                using (var crypto = new CryptoStream(input, aes.CreateDecryptor(), CryptoStreamMode.Read))
-                using (var reader = new StreamReader(crypto, Encoding.UTF8))
-                {
-                    return reader.ReadToEnd();
-                }
+                var plain = decryptor.TransformFinalBlock(cipher, 0, cipher.Length);
+                return Encoding.UTF8.GetString(plain);
             }
         }
 
-        private static byte[] DefaultKey()
+        public string Encrypt(string plainText)
         {
-            var configured = Environment.GetEnvironmentVariable("LANTEDOR_AES_KEY");
+            var plain = Encoding.UTF8.GetBytes(plainText);
+            using (var aes = Aes.Create())
+            using (var encryptor = aes.CreateEncryptor(m_key, m_vector))
+            {
+                return Convert.ToBase64String(encryptor.TransformFinalBlock(plain, 0, plain.Length));
+            }
+        }
+
+        private static byte[] DefaultBytes(string variable, int length)
+        {
+            var configured = Environment.GetEnvironmentVariable(variable);
             if (!string.IsNullOrEmpty(configured))
                 return Convert.FromBase64String(configured);
-            var key = new byte[32];
+            var bytes = new byte[length];
             using (var random = RandomNumberGenerator.Create())
-                random.GetBytes(key);
-            return key;
+                random.GetBytes(bytes);
+            return bytes;
         }
     }
 }
