@@ -1,0 +1,277 @@
+using Lantedor.Diagnostics.Logging;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Threading;
+using TelroTo.Common.Constants;
+using TelroTo.Common.Helpers;
+using TelroTo.Common.RequestHandlers;
+using TelroTo.Core.Models;
+using TelroTo.Web.Proxy;
+using Unity;
+using WebModels = TelroTo.Web.Proxy.Models;
+
+namespace TelroTo.WebApi
+{
+    /// <summary>
+    /// Hosts the update service's HTTP API on the framework's HttpListener: plain HTTP on
+    /// GlobalConstants.REST_DEFAULT_PORT_HTTP and HTTPS on REST_DEFAULT_PORT_HTTPS, on every
+    /// address of this machine. Requests reach the engine through the proxy client.
+    /// </summary>
+    public class WebApiHost : IDisposable
+    {
+        /// <summary>The authentication scheme under which installers send the service password.</summary>
+        public const string SC_AUTHENTICATION_SCHEME = "ScAuthentication";
+
+        private const string ApiPrefix = "/api/";
+
+        private readonly IUnityContainer _container;
+        private readonly IMappingHelper _mappingHelper;
+        private readonly WebProxyClient _proxyClient;
+        private readonly IMediator _mediator;
+        private readonly IEnumerable<string> _prefixes;
+        private readonly ILogger _logger;
+        private readonly List<HttpListener> _listeners = new List<HttpListener>();
+        private readonly Dictionary<string, Action<HttpListenerContext>> _routes;
+
+        public WebApiHost(IUnityContainer container, IMappingHelper mappingHelper, WebProxyClient proxyClient, IMediator mediator)
+            : this(container, mappingHelper, proxyClient, mediator, new[]
+            {
+                $"http://+:{GlobalConstants.REST_DEFAULT_PORT_HTTP}/",
+                $"https://+:{GlobalConstants.REST_DEFAULT_PORT_HTTPS}/"
+            })
+        {
+        }
+
+        internal WebApiHost(IUnityContainer container, IMappingHelper mappingHelper, WebProxyClient proxyClient, IMediator mediator, IEnumerable<string> prefixes)
+        {
+            _container = container;
+            _mappingHelper = mappingHelper;
+            _proxyClient = proxyClient;
+            _mediator = mediator;
+            _prefixes = prefixes;
+            _logger = GlobalLogManager.CreateInstanceLogger(this, "WebApiHost") ?? GlobalLogManager.NullLogger;
+
+            _routes = new Dictionary<string, Action<HttpListenerContext>>(StringComparer.OrdinalIgnoreCase)
+            {
+                ["POST api/v1/Settings/SoftwareInstallationComleted"] = SoftwareInstallationCompleted,
+                ["GET " + GlobalConstants.REST_API_ROUTE_PROXY_HAS_INTERNET] = c => WriteJson(c, _proxyClient.HasInternet()),
+                ["GET " + GlobalConstants.REST_API_ROUTE_PROXY_IS_LOCAL] = c => WriteJson(c, _proxyClient.IsLocalMachineOnly()),
+                ["GET " + GlobalConstants.REST_API_ROUTE_PROXY_HAS_DISK_SPACE] = c => WriteJson(c, _proxyClient.HasDiskSpace(c.Request.QueryString["fileUrl"])),
+                ["GET " + GlobalConstants.REST_API_ROUTE_PROXY_GET_DOWNLOAD_TOKEN] = c => WriteJson(c, _proxyClient.GetLegacyDownloadToken()),
+                ["GET " + GlobalConstants.REST_API_ROUTE_PROXY_GET_MASTER_PARAMETERS] = c => WriteJson(c, _proxyClient.GetMasterGusParameters()),
+                ["GET " + GlobalConstants.REST_API_ROUTE_PROXY_GET_CURRENT_DOWNLOAD_INFO] = c =>
+                    WriteJson(c, _mappingHelper.Map<DownloadDetail, Models.CurrentDownloadInformation>(_proxyClient.GetCurrentDownloadInformation())),
+            };
+        }
+
+        /// <summary>
+        /// Starts listening. A prefix that cannot be bound (HTTPS without a certificate bound to
+        /// its port, a port in use) is logged and left out; the others still serve.
+        /// </summary>
+        public void StartHost()
+        {
+            foreach (var prefix in _prefixes)
+            {
+                var listener = new HttpListener();
+                listener.Prefixes.Add(prefix);
+                try
+                {
+                    listener.Start();
+                }
+                catch (Exception ex)
+                {
+                    _logger.TraceError(ex, $"The web API cannot listen on {prefix}");
+                    listener.Close();
+                    continue;
+                }
+
+                _listeners.Add(listener);
+                new Thread(() => Listen(listener)) { IsBackground = true, Name = "WebApiHost " + prefix }.Start();
+                _logger.TraceInformation($"The web API listens on {prefix}");
+            }
+
+            if (_listeners.Count == 0)
+            {
+                throw new InvalidOperationException("The web API host could not listen on any of its addresses.");
+            }
+        }
+
+        private void Listen(HttpListener listener)
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    // The listener was stopped.
+                    return;
+                }
+
+                ThreadPool.QueueUserWorkItem(_ => Handle(context));
+            }
+        }
+
+        private void Handle(HttpListenerContext context)
+        {
+            try
+            {
+                var path = context.Request.Url.AbsolutePath;
+                if (!path.StartsWith(ApiPrefix, StringComparison.OrdinalIgnoreCase))
+                {
+                    context.Response.StatusCode = (int)HttpStatusCode.NotFound;
+                }
+                else if (context.Request.HttpMethod == "GET" && path.StartsWith(ApiPrefix + GlobalConstants.SHARED_GPACK_FOLDER_NAME + "/", StringComparison.OrdinalIgnoreCase))
+                {
+                    GetSharedGpack(context, Uri.UnescapeDataString(path.Substring((ApiPrefix + GlobalConstants.SHARED_GPACK_FOLDER_NAME + "/").Length)));
+                }
+                else if (_routes.TryGetValue(context.Request.HttpMethod + " " + path.Substring(1).TrimEnd('/'), out var route))
+                {
+                    route(context);
+                }
+                else
+                {
+                    context.Response.StatusCode = (int)HttpStatusCode.NotFound;
+                }
+            }
+            catch (Exception ex)
+            {
+                _logger.TraceError(ex, $"The web API failed on {context.Request.HttpMethod} {context.Request.Url}");
+                TrySetStatus(context, HttpStatusCode.InternalServerError);
+            }
+            finally
+            {
+                try
+                {
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                    // The client has gone.
+                }
+            }
+        }
+
+        /// <summary>
+        /// An installer tells the service that an installation finished. It must carry the
+        /// service password as "Authorization: ScAuthentication &lt;password&gt;"; any other is
+        /// refused with 401 and the engine is not told.
+        /// </summary>
+        private void SoftwareInstallationCompleted(HttpListenerContext context)
+        {
+            if (!IsScAuthenticated(context.Request))
+            {
+                _logger.TraceWarning("Refused an installation notice: the ScAuthentication password is missing or wrong");
+                context.Response.StatusCode = (int)HttpStatusCode.Unauthorized;
+                context.Response.AddHeader("WWW-Authenticate", SC_AUTHENTICATION_SCHEME);
+                return;
+            }
+
+            var arguments = ReadJson<WebModels.SoftwareInstallationArguments>(context.Request);
+            if (arguments == null)
+            {
+                context.Response.StatusCode = (int)HttpStatusCode.BadRequest;
+                return;
+            }
+
+            _proxyClient.SoftwareInstallationCompleted(arguments);
+            context.Response.StatusCode = (int)HttpStatusCode.OK;
+        }
+
+        private bool IsScAuthenticated(HttpListenerRequest request)
+        {
+            var header = request.Headers["Authorization"];
+            if (string.IsNullOrEmpty(header) || !AuthenticationHeaderValue.TryParse(header, out var authorization))
+            {
+                return false;
+            }
+
+            return string.Equals(authorization.Scheme, SC_AUTHENTICATION_SCHEME, StringComparison.OrdinalIgnoreCase)
+                && !string.IsNullOrEmpty(authorization.Parameter)
+                && _proxyClient.ValidateCurrentPassword(authorization.Parameter);
+        }
+
+        /// <summary>
+        /// A peer downloads a gpack this service shares. Only a file directly in the shared folder
+        /// is served.
+        /// </summary>
+        private void GetSharedGpack(HttpListenerContext context, string fileName)
+        {
+            var folder = _proxyClient.GetSharedGpacksFolder();
+            if (string.IsNullOrEmpty(fileName) || fileName != Path.GetFileName(fileName) || !File.Exists(Path.Combine(folder, fileName)))
+            {
+                context.Response.StatusCode = (int)HttpStatusCode.NotFound;
+                return;
+            }
+
+            using (var file = File.OpenRead(Path.Combine(folder, fileName)))
+            {
+                context.Response.StatusCode = (int)HttpStatusCode.OK;
+                context.Response.ContentType = "application/octet-stream";
+                context.Response.ContentLength64 = file.Length;
+                file.CopyTo(context.Response.OutputStream);
+            }
+        }
+
+        private static T ReadJson<T>(HttpListenerRequest request) where T : class
+        {
+            using (var reader = new StreamReader(request.InputStream, request.ContentEncoding ?? Encoding.UTF8))
+            {
+                try
+                {
+                    return JsonConvert.DeserializeObject<T>(reader.ReadToEnd());
+                }
+                catch (JsonException)
+                {
+                    return null;
+                }
+            }
+        }
+
+        private static void WriteJson(HttpListenerContext context, object value)
+        {
+            var body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(value));
+            context.Response.StatusCode = (int)HttpStatusCode.OK;
+            context.Response.ContentType = "application/json; charset=utf-8";
+            context.Response.ContentLength64 = body.Length;
+            context.Response.OutputStream.Write(body, 0, body.Length);
+        }
+
+        private static void TrySetStatus(HttpListenerContext context, HttpStatusCode status)
+        {
+            try
+            {
+                context.Response.StatusCode = (int)status;
+            }
+            catch (Exception)
+            {
+                // Headers were already sent.
+            }
+        }
+
+        public void Dispose()
+        {
+            foreach (var listener in _listeners)
+            {
+                try
+                {
+                    listener.Stop();
+                    listener.Close();
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+            }
+
+            _listeners.Clear();
+        }
+    }
+}
