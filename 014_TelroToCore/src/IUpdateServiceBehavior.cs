@@ -24,6 +24,7 @@ using UpdateModel = TelroTo.Business.Model.Updates.Update;
 using DownloadRequestModel = TelroTo.Business.Model.DownloadRequests.DownloadRequest;
 using AppDownloadRequestModel = TelroTo.Business.Model.DownloadRequests.AppDownloadRequest;
 using ProxyDownloadRequestModel = TelroTo.Business.Model.DownloadRequests.ProxyDownloadRequest;
+using ServiceUser = TelroTo.Business.Model.MasterMessages.ServiceUser;
 
 namespace TelroTo.Core
 {

@@ -18,6 +18,7 @@ using TelroTo.Business.Model.Items;
 using TelroTo.Business.Model.Products;
 using TelroTo.Business.Model.ProductModels;
 using TelroTo.Business.Model.Updates;
+using TelroTo.Core.Models;
 using TelroTo.Common;
 using TelroTo.Common.Exceptions;
 using TelroTo.Common.Exceptions.Faults;
@@ -30,7 +31,7 @@ using TelroTo.Common.Resources;
 using TelroTo.Modules.Download.Business.Models;
 using TelroTo.Modules.Download.Exceptions;
 using TelroTo.Modules.Download.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 using DownloadRequest = TelroTo.Modules.Download.Business.Models.DownloadRequest;
 using ProxyDownloadRequest = TelroTo.Modules.Download.Business.Models.ProxyDownloadRequest;
 

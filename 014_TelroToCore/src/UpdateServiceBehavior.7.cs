@@ -7,6 +7,7 @@ using TelroTo.Business.Model.Certificates;
 using TelroTo.Business.Model.Initialization;
 using TelroTo.Business.Model.Products;
 using TelroTo.Business.Model.Updates;
+using TelroTo.Business.Model.SignalR;
 using TelroTo.Common;
 using TelroTo.Common.RequestHandlers;
 
