@@ -40,7 +40,9 @@ using TelroTo.OnlineServiceProxy.Models;
 using TelroTo.Web.Proxy;
 using TelroTo.WebApi;
 using Microsoft.AspNet.SignalR.Hubs;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 using System.Diagnostics.CodeAnalysis;
 using System.Reflection;
 
@@ -154,7 +156,7 @@ namespace LorleTro
             container.RegisterType<IPeerFinder, PeerFinder>(new ContainerControlledLifetimeManager());
             // This has no lifetime manager, so it is transient and every resolve returns a new
             // NetworkHelper.
-            container.RegisterType<INetworkHelper, NetworkHelper>();
+            container.RegisterType<INetworkHelper, global::TelroTo.Business.Helpers.NetworkHelper>();
 
             container.RegisterType<IWaitHelper, WaitHelper>(new ContainerControlledLifetimeManager());
             container.RegisterType<IUriHelper, UriHelper>(new ContainerControlledLifetimeManager());
