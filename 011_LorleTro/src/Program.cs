@@ -38,8 +38,8 @@ namespace LorleTro
             // Catch unhandled exceptions and log them
             AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
 
-            // Any other count of arguments, including one argument that is not a console flag,
-            // ends the program without starting anything.
+            // One argument that is not a console flag ends the program without starting anything;
+            // any other count of arguments runs the Windows service.
             if (args.Length == 1)
             {
                 // The comparison ignores case, so "-C" and "-Console" also select console mode.

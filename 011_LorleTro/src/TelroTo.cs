@@ -68,13 +68,13 @@ namespace LorleTro
         {
             try
             {
-                // The update engine is disposed before the web host, so no request reaches an
+                // The web host is disposed before the update engine, so no request reaches an
                 // engine that is being torn down.
-                _updateServiceBehavior?.Dispose();
-                _updateServiceBehavior = null;
-
                 _webApiHost?.Dispose();
                 _webApiHost = null;
+
+                _updateServiceBehavior?.Dispose();
+                _updateServiceBehavior = null;
 
                 _logger.TraceInformation(CommonResources.STE_LOG_APP_CLOSING);
             }
