@@ -18,9 +18,11 @@ using WebModels = TelroTo.Web.Proxy.Models;
 namespace TelroTo.WebApi
 {
     /// <summary>
-    /// Hosts the update service's HTTP API on the framework's HttpListener: plain HTTP on
-    /// GlobalConstants.REST_DEFAULT_PORT_HTTP and HTTPS on REST_DEFAULT_PORT_HTTPS, on every
-    /// address of this machine. Requests reach the engine through the proxy client.
+    /// Hosts the update service's HTTP API on the framework's HttpListener: plain HTTP on the Web
+    /// API port (GlobalConstants.GetWebApiPort, the WebApiPort setting) and HTTPS on the port
+    /// after it (GetHttpsWebApiPort), on every address of this machine; with WebApiPort 4594 these
+    /// are the REST ports 4594/4595 that installers and peers call. Requests reach the engine
+    /// through the proxy client.
     /// </summary>
     public class WebApiHost : IDisposable
     {
@@ -41,8 +43,8 @@ namespace TelroTo.WebApi
         public WebApiHost(IUnityContainer container, IMappingHelper mappingHelper, WebProxyClient proxyClient, IMediator mediator)
             : this(container, mappingHelper, proxyClient, mediator, new[]
             {
-                $"http://+:{GlobalConstants.REST_DEFAULT_PORT_HTTP}/",
-                $"https://+:{GlobalConstants.REST_DEFAULT_PORT_HTTPS}/"
+                $"http://+:{GlobalConstants.GetWebApiPort()}/",
+                $"https://+:{GlobalConstants.GetHttpsWebApiPort()}/"
             })
         {
         }
