@@ -3,9 +3,8 @@ using System.Configuration;
 namespace TelroTo.Business.Model
 {
     /// <summary>
-    /// The addresses of the online services the update service talks to, and the first waits
-    /// before its background check and enrolment, read by Load() from the program's appSettings
-    /// (keys named as the properties). A key that is absent leaves its property null.
+    /// The service's addresses and first waits, from the appSettings of its configuration file
+    /// (keys named as the properties). Unset keys leave the value as it was.
     /// </summary>
     public class ApplicationParameters : IApplicationParameters
     {
@@ -16,20 +15,20 @@ namespace TelroTo.Business.Model
         public int? FirstCheckWaitTime { get; set; }
         public int? FirstEnrollWaitTime { get; set; }
 
-        public ApplicationParameters()
-        {
-            Load();
-        }
-
         public void Load()
         {
             var settings = ConfigurationManager.AppSettings;
-            AuthenticateServiceUrl = settings[nameof(AuthenticateServiceUrl)];
-            UpdaterServiceBaseUrl = settings[nameof(UpdaterServiceBaseUrl)];
-            SystemReportServiceUrl = settings[nameof(SystemReportServiceUrl)];
-            DownloadCenterUrl = settings[nameof(DownloadCenterUrl)];
-            FirstCheckWaitTime = int.TryParse(settings[nameof(FirstCheckWaitTime)], out var firstCheck) ? firstCheck : (int?)null;
-            FirstEnrollWaitTime = int.TryParse(settings[nameof(FirstEnrollWaitTime)], out var firstEnroll) ? firstEnroll : (int?)null;
+            AuthenticateServiceUrl = settings[nameof(AuthenticateServiceUrl)] ?? AuthenticateServiceUrl;
+            UpdaterServiceBaseUrl = settings[nameof(UpdaterServiceBaseUrl)] ?? UpdaterServiceBaseUrl;
+            SystemReportServiceUrl = settings[nameof(SystemReportServiceUrl)] ?? SystemReportServiceUrl;
+            DownloadCenterUrl = settings[nameof(DownloadCenterUrl)] ?? DownloadCenterUrl;
+            FirstCheckWaitTime = ReadInt(settings[nameof(FirstCheckWaitTime)]) ?? FirstCheckWaitTime;
+            FirstEnrollWaitTime = ReadInt(settings[nameof(FirstEnrollWaitTime)]) ?? FirstEnrollWaitTime;
+        }
+
+        private static int? ReadInt(string text)
+        {
+            return int.TryParse(text, out var value) ? value : (int?)null;
         }
     }
 }

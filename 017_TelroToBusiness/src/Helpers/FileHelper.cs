@@ -6,25 +6,25 @@ namespace TelroTo.Business.Helpers
     /// <summary>Free disk space checks on the drive that holds a path.</summary>
     public class FileHelper : IFileHelper
     {
-        /// <summary>The least free space a drive keeps for the service to call its space valid (1 GB).</summary>
-        private const long MinimumFreeSpace = 1024L * 1024 * 1024;
+        /// <summary>The least free space (1 GiB) a drive must keep for the update service to work.</summary>
+        public const long MinimumFreeDiskSpaceBytes = 1L << 30;
 
-        /// <summary>True when the drive of the location has room for the file.</summary>
+        /// <summary>True when the drive holding <paramref name="location"/> has at least <paramref name="fileSize"/> bytes free.</summary>
         public bool HasAvailableSpace(long fileSize, string location)
         {
-            return GetDrive(location).AvailableFreeSpace > fileSize;
+            return GetAvailableFreeSpace(location) >= fileSize;
         }
 
         /// <summary>
-        /// False when the drive cannot be read; otherwise hasAvailableDiskSpace tells whether it
-        /// keeps at least the minimum free space.
+        /// False when the drive of <paramref name="path"/> cannot be read; otherwise true, with
+        /// <paramref name="hasAvailableDiskSpace"/> telling whether it keeps MinimumFreeDiskSpaceBytes free.
         /// </summary>
         public bool TryValidateAvailableDiskSpace(string path, out bool hasAvailableDiskSpace)
         {
             hasAvailableDiskSpace = false;
             try
             {
-                hasAvailableDiskSpace = GetDrive(path).AvailableFreeSpace >= MinimumFreeSpace;
+                hasAvailableDiskSpace = GetAvailableFreeSpace(path) >= MinimumFreeDiskSpaceBytes;
                 return true;
             }
             catch (Exception)
@@ -33,9 +33,11 @@ namespace TelroTo.Business.Helpers
             }
         }
 
-        private static DriveInfo GetDrive(string path)
+        private static long GetAvailableFreeSpace(string path)
         {
-            return new DriveInfo(Path.GetPathRoot(Path.GetFullPath(path)));
+            if (string.IsNullOrWhiteSpace(path)) throw new ArgumentNullException(nameof(path));
+            var root = Path.GetPathRoot(Path.GetFullPath(path));
+            return new DriveInfo(root).AvailableFreeSpace;
         }
     }
 }

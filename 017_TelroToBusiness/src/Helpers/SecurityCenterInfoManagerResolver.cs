@@ -3,14 +3,12 @@ using Unity;
 namespace TelroTo.Business.Helpers
 {
     /// <summary>
-    /// Hands out the Security Center system information manager from the container, building it
-    /// once and disposing it with the resolver.
+    /// Gives a Security Center information manager from the container on each call, so callers
+    /// registered before it (singletons) always get the current registration.
     /// </summary>
     public class SecurityCenterInfoManagerResolver : ISecurityCenterInfoManagerResolver
     {
-        private readonly IUnityContainer _container;
-        private ISecurityCenterSystemInfoManager _manager;
-        private readonly object _lock = new object();
+        private IUnityContainer _container;
 
         public SecurityCenterInfoManagerResolver(IUnityContainer container)
         {
@@ -19,19 +17,12 @@ namespace TelroTo.Business.Helpers
 
         public ISecurityCenterSystemInfoManager Create()
         {
-            lock (_lock)
-            {
-                return _manager ?? (_manager = _container.Resolve<ISecurityCenterSystemInfoManager>());
-            }
+            return _container?.Resolve<ISecurityCenterSystemInfoManager>();
         }
 
         public void Dispose()
         {
-            lock (_lock)
-            {
-                _manager?.Dispose();
-                _manager = null;
-            }
+            _container = null;
         }
     }
 }

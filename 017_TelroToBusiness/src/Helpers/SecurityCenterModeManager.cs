@@ -1,39 +1,44 @@
 using System;
+using Microsoft.Win32;
 using TelroTo.Business.Model;
+using TelroTo.Common;
+using TelroTo.Common.Constants;
+using TelroTo.Common.Helpers;
 
 namespace TelroTo.Business.Helpers
 {
     /// <summary>
-    /// Keeps the saved Security Center mode (standard, compact...) in line with the installed
-    /// Security Center, and tells when it changed.
+    /// Works out how Security Center is installed here (Compact when its registry key "Compact" is
+    /// "1", Standard when another Security Center is installed, None otherwise), stores the mode in
+    /// the updater parameters and raises SecurityCenterModeChanged when it changed.
     /// </summary>
     public class SecurityCenterModeManager : ISecurityCenterModeManager
     {
-        private readonly ISecurityCenterInfoManagerResolver _securityCenterInfoManagerResolver;
-        private readonly IUpdaterServiceParameters _updaterServiceParameters;
+        private const string CompactKeyPath = @"Software\Wow6432Node\Lantedor\Security Center";
+        private const string CompactValueName = "Compact";
 
-        public SecurityCenterModeManager(ISecurityCenterInfoManagerResolver securityCenterInfoManagerResolver, IUpdaterServiceParameters updaterServiceParameters)
-        {
-            _securityCenterInfoManagerResolver = securityCenterInfoManagerResolver;
-            _updaterServiceParameters = updaterServiceParameters;
-        }
+        private readonly IUpdaterServiceParameters _updaterServiceParameters;
+        private readonly IRegistryManager _registryManager;
+        private readonly ISecurityCenterInfoManagerResolver _securityCenterInfoManagerResolver;
 
         public event EventHandler SecurityCenterModeChanged;
 
-        /// <summary>
-        /// Reads the installed Security Center's mode (first re-reading its information when
-        /// asked to), saves it when it differs from the saved one and then raises
-        /// SecurityCenterModeChanged.
-        /// </summary>
+        public SecurityCenterModeManager(IUpdaterServiceParameters updaterServiceParameters, IRegistryManager registryManager,
+            ISecurityCenterInfoManagerResolver securityCenterInfoManagerResolver)
+        {
+            _updaterServiceParameters = updaterServiceParameters;
+            _registryManager = registryManager;
+            _securityCenterInfoManagerResolver = securityCenterInfoManagerResolver;
+        }
+
         public void SetSecurityCenterMode(bool refreshSecurityCenterVersion = false)
         {
-            var manager = _securityCenterInfoManagerResolver.Create();
             if (refreshSecurityCenterVersion)
             {
-                manager.RefreshSecurityCenterInformation();
+                _securityCenterInfoManagerResolver?.Create()?.RefreshSecurityCenterInformation();
             }
 
-            var mode = manager.GetSecurityCenterInformation()?.SecurityCenterMode ?? default;
+            var mode = GetSecurityCenterMode();
             if (mode == _updaterServiceParameters.CurrentSecurityCenterMode)
             {
                 return;
@@ -41,6 +46,32 @@ namespace TelroTo.Business.Helpers
 
             _updaterServiceParameters.SaveSecurityCenterMode(mode);
             SecurityCenterModeChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        private SecurityCenterMode GetSecurityCenterMode()
+        {
+            if (IsCompact())
+            {
+                return SecurityCenterMode.Compact;
+            }
+
+            var securityCenter = _registryManager.GetLatestProductNameByProductNameRegex(GlobalConstants.LANTEDOR_SECURITY_CENTER_DISPLAY_NAME_REGEX);
+            return string.IsNullOrWhiteSpace(securityCenter) ? SecurityCenterMode.None : SecurityCenterMode.Standard;
+        }
+
+        private static bool IsCompact()
+        {
+            try
+            {
+                using (var key = Registry.LocalMachine.OpenSubKey(CompactKeyPath))
+                {
+                    return string.Equals(key?.GetValue(CompactValueName)?.ToString(), "1", StringComparison.Ordinal);
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
     }
 }

@@ -1,14 +1,11 @@
 using System;
-using System.Security.Cryptography;
-using System.Text;
 using TelroTo.Common.Helpers;
 
 namespace TelroTo.Business.Helpers
 {
     /// <summary>
-    /// The identifier of this machine's update service: a hash of the machine's security
-    /// identifier, hardware serial number and network adapters, so it stays the same across
-    /// restarts and changes when the service moves to another machine.
+    /// The id of this update service among its peers: the machine's Windows security identifier,
+    /// or, where the machine has none, its name. It stays the same across restarts.
     /// </summary>
     public class UniqueIdentifierManager : IUniqueIdentifierManager
     {
@@ -21,31 +18,17 @@ namespace TelroTo.Business.Helpers
 
         public string GetUniqueIdentifier()
         {
-            var machine = string.Join("|",
-                TryGet(() => _computerManager.GetWindowsSecurityIdentifier()?.Value),
-                TryGet(_computerManager.GetHardwareSerialNumber),
-                TryGet(_computerManager.GetMacAddresses));
-
-            using (var sha = SHA256.Create())
-            {
-                var hash = sha.ComputeHash(Encoding.UTF8.GetBytes(machine));
-                var guidBytes = new byte[16];
-                Array.Copy(hash, guidBytes, 16);
-                return new Guid(guidBytes).ToString();
-            }
-        }
-
-        private static string TryGet(Func<string> read)
-        {
+            string sid = null;
             try
             {
-                return read() ?? string.Empty;
+                sid = _computerManager?.GetWindowsSecurityIdentifier()?.Value;
             }
             catch (Exception)
             {
-                // Windows-only facilities (WMI, the machine SID) give nothing elsewhere.
-                return string.Empty;
+                // No SID on this machine: the name is used.
             }
+
+            return string.IsNullOrWhiteSpace(sid) ? Environment.MachineName : sid;
         }
     }
 }

@@ -3,21 +3,24 @@ using TelroTo.Common.Constants;
 
 namespace TelroTo.Business.Helpers
 {
-    /// <summary>
-    /// Builds the address of another update service from its host name: its REST API over HTTPS
-    /// on the REST port.
-    /// </summary>
+    /// <summary>The HTTPS address of the update service on a host (REST_DEFAULT_PORT_HTTPS), or null for a blank or invalid host.</summary>
     public class UriHelper : IUriHelper
     {
-        /// <summary>Null for a blank host name or one that forms no valid URI.</summary>
         public Uri GetUriOrDefault(string hostname)
         {
-            if (string.IsNullOrWhiteSpace(hostname))
+            if (string.IsNullOrWhiteSpace(hostname) || Uri.CheckHostName(hostname.Trim()) == UriHostNameType.Unknown)
             {
                 return null;
             }
 
-            return Uri.TryCreate($"{Uri.UriSchemeHttps}://{hostname.Trim()}:{GlobalConstants.REST_DEFAULT_PORT_HTTPS}/", UriKind.Absolute, out var uri) ? uri : null;
+            try
+            {
+                return new UriBuilder(Uri.UriSchemeHttps, hostname.Trim(), GlobalConstants.REST_DEFAULT_PORT_HTTPS).Uri;
+            }
+            catch (UriFormatException)
+            {
+                return null;
+            }
         }
     }
 }

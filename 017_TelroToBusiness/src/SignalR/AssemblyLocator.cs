@@ -1,13 +1,10 @@
-using Microsoft.AspNet.SignalR.Hubs;
 using System.Collections.Generic;
 using System.Reflection;
+using Microsoft.AspNet.SignalR.Hubs;
 
-namespace TelroTo.Business.Helpers
+namespace TelroTo.Business.SignalR
 {
-    /// <summary>
-    /// Tells SignalR where the update service's hubs are: this assembly (LegacyHub, WebHub,
-    /// MasterHub).
-    /// </summary>
+    /// <summary>Tells the SignalR host to look for hubs (Master, Web, SignalrHub) in this assembly only.</summary>
     public class AssemblyLocator : IAssemblyLocator
     {
         public IList<Assembly> GetAssemblies()
