@@ -14,7 +14,7 @@ namespace TelroTo.Modules.RecommendedFirmware.AutoMapper
             // System.Version and string convert both ways; a null version maps to null.
             CreateMap<System.Version, string>().ConstructUsing(version => version == null ? null : version.ToString());
             // A string that does not parse as a version maps to null rather than throwing.
-            CreateMap<string, System.Version>().ConstructUsing(s => System.Version.TryParse(s, out var version) ? version : null);
+            CreateMap<string, System.Version>().ConstructUsing((s, context) => System.Version.TryParse(s, out var version) ? version : null);
             MapProxyToBusiness();
             MapBusinessToProxy();
         }
@@ -31,7 +31,8 @@ namespace TelroTo.Modules.RecommendedFirmware.AutoMapper
 
             CreateMap<Core.Proxies.SecurityCenterProxy.Models.ModelFirmware, Business.Models.ModelFirmware>();
             
-            CreateMap<Core.Proxies.SecurityCenterProxy.Models.EntityType, EntityType>();
+            // The two enums share names, not values, so the type is carried over by its name.
+            CreateMap<Core.Proxies.SecurityCenterProxy.Models.EntityType, EntityType>().ConvertUsing((src, dest) => System.Enum.TryParse(src.ToString(), out EntityType type) ? type : EntityType.None);
 
             // Units carry Model, and the business models call it ModelName.
             CreateMap<Unit, ModelFirmware>()
@@ -43,9 +44,9 @@ namespace TelroTo.Modules.RecommendedFirmware.AutoMapper
             // Driver fields come from the optional Config; a missing Config gives nulls, which the
             // comparer treats as empty.
             CreateMap<VideoUnit, ModelFirmware>()
-                .ForMember(dst => dst.DriverName, opt => opt.ResolveUsing(src => src.Config?.DriverName))
-                .ForMember(dst => dst.DriverGuid, opt => opt.ResolveUsing(src => src.Config?.DriverGuid))
-                .ForMember(dst => dst.HostedDriverGuid, opt => opt.ResolveUsing(src => src.Config?.HostedDriverGuid))
+                .ForMember(dst => dst.DriverName, opt => opt.MapFrom((src, _) => src.Config?.DriverName))
+                .ForMember(dst => dst.DriverGuid, opt => opt.MapFrom((src, _) => src.Config?.DriverGuid))
+                .ForMember(dst => dst.HostedDriverGuid, opt => opt.MapFrom((src, _) => src.Config?.HostedDriverGuid))
                 .IncludeBase<Unit, ModelFirmware>();
         }
 

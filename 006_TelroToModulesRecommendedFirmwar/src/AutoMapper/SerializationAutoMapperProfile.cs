@@ -10,7 +10,7 @@ namespace TelroTo.Modules.RecommendedFirmware.AutoMapper
             // Same Version and string conversions as the proxy profile; a string that does not
             // parse maps to null.
             CreateMap<System.Version, string>().ConstructUsing(version => version == null ? null : version.ToString());
-            CreateMap<string, System.Version>().ConstructUsing(s => System.Version.TryParse(s, out var version) ? version : null);
+            CreateMap<string, System.Version>().ConstructUsing((s, context) => System.Version.TryParse(s, out var version) ? version : null);
 
             ConfigureSettingsV1();
         }
@@ -20,7 +20,7 @@ namespace TelroTo.Modules.RecommendedFirmware.AutoMapper
             // Builds new settings from their defaults and overwrites only the values that are
             // stored.
             CreateMap<Managers.Models.Settings.Serialization.V1.RecommendedFirmwareSettings, RecommendedFirmwareSettings>()
-                .ConvertUsing(src =>
+                .ConvertUsing((src, dest) =>
                               {
                                   var settings = new RecommendedFirmwareSettings();
 

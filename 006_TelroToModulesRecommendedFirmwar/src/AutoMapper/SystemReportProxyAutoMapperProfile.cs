@@ -16,7 +16,7 @@ namespace TelroTo.Modules.RecommendedFirmware.AutoMapper
             CreateMap<Version, string>().ConstructUsing(version => version == null ? null : version.ToString());
             // A string that does not parse, including null or empty, becomes a null Version rather
             // than throwing. For example, "1.2.3" maps to 1.2.3, while "abc" maps to null.
-            CreateMap<string, Version>().ConstructUsing(s =>
+            CreateMap<string, Version>().ConstructUsing((s, context) =>
             {
                 Version value;
                 if (!Version.TryParse(s, out value))
@@ -35,7 +35,7 @@ namespace TelroTo.Modules.RecommendedFirmware.AutoMapper
             // order of the result is camera, access control, plate recognition, then I/O. Each
             // source list must be non-null, since Select is called on it directly.
             CreateMap<RecommendedFirmwareReport, Business.Models.RecommendedFirmwareReport>()
-                .ForMember(dst => dst.RecommendedFirmwares, opt => opt.ResolveUsing(src =>
+                .ForMember(dst => dst.RecommendedFirmwares, opt => opt.MapFrom((src, _) =>
                 {
                     var recommendedFirmwares = new List<Business.Models.RecommendedFirmware>();
                     recommendedFirmwares.AddRange(src.VideoRecommendedFirmwares.Select(x =>
@@ -67,7 +67,7 @@ namespace TelroTo.Modules.RecommendedFirmware.AutoMapper
                     }));
                     return recommendedFirmwares;
                 }))
-                .ForMember(dst => dst.RecommendedPlatforms, opt => opt.ResolveUsing(src =>
+                .ForMember(dst => dst.RecommendedPlatforms, opt => opt.MapFrom((src, _) =>
                 {
                     var recommendedPlatforms = new List<Business.Models.RecommendedPlatform>();
                     recommendedPlatforms.AddRange(src.VideoRecommendedPlatforms.Select(x =>
@@ -109,13 +109,13 @@ namespace TelroTo.Modules.RecommendedFirmware.AutoMapper
             // modules have a firmware list but no platform list here, so Platform_IO platforms are
             // not sent.
             CreateMap<Business.Models.FirmwareReport, Core.Proxies.SystemReportProxy.Models.FirmwareReport>()
-                .ForMember(dst => dst.VideoModelFirmwares, opt => opt.ResolveUsing(src => src == null ? null : src.ModelFirmwares?.Where(x => x.EntityType == EntityType.Platform_Camera).ToList()))
-                .ForMember(dst => dst.AccessControlModelFirmwares, opt => opt.ResolveUsing(src => src == null ? null : src.ModelFirmwares?.Where(x => x.EntityType == EntityType.Platform_AccessControlUnit).ToList()))
-                .ForMember(dst => dst.LPRModelFirmwares, opt => opt.ResolveUsing(src => src == null ? null : src.ModelFirmwares?.Where(x => x.EntityType == EntityType.Platform_LPR).ToList()))
-                .ForMember(dst => dst.InterfaceModuleModelFirmwares, opt => opt.ResolveUsing(src => src == null ? null : src.ModelFirmwares?.Where(x => x.EntityType == EntityType.Platform_IO).ToList()))
-                .ForMember(dst => dst.VideoModelPlatforms, opt => opt.ResolveUsing(src => src == null ? null : src.ModelPlatforms?.Where(x => x.EntityType == EntityType.Platform_Camera).ToList()))
-                .ForMember(dst => dst.AccessControlModelPlatforms, opt => opt.ResolveUsing(src => src == null ? null : src.ModelPlatforms?.Where(x => x.EntityType == EntityType.Platform_AccessControlUnit).ToList()))
-                .ForMember(dst => dst.LPRModelPlatforms, opt => opt.ResolveUsing(src => src == null ? null : src.ModelPlatforms?.Where(x => x.EntityType == EntityType.Platform_LPR).ToList()));
+                .ForMember(dst => dst.VideoModelFirmwares, opt => opt.MapFrom((src, _) => src == null ? null : src.ModelFirmwares?.Where(x => x.EntityType == EntityType.Platform_Camera).ToList()))
+                .ForMember(dst => dst.AccessControlModelFirmwares, opt => opt.MapFrom((src, _) => src == null ? null : src.ModelFirmwares?.Where(x => x.EntityType == EntityType.Platform_AccessControlUnit).ToList()))
+                .ForMember(dst => dst.LPRModelFirmwares, opt => opt.MapFrom((src, _) => src == null ? null : src.ModelFirmwares?.Where(x => x.EntityType == EntityType.Platform_LPR).ToList()))
+                .ForMember(dst => dst.InterfaceModuleModelFirmwares, opt => opt.MapFrom((src, _) => src == null ? null : src.ModelFirmwares?.Where(x => x.EntityType == EntityType.Platform_IO).ToList()))
+                .ForMember(dst => dst.VideoModelPlatforms, opt => opt.MapFrom((src, _) => src == null ? null : src.ModelPlatforms?.Where(x => x.EntityType == EntityType.Platform_Camera).ToList()))
+                .ForMember(dst => dst.AccessControlModelPlatforms, opt => opt.MapFrom((src, _) => src == null ? null : src.ModelPlatforms?.Where(x => x.EntityType == EntityType.Platform_AccessControlUnit).ToList()))
+                .ForMember(dst => dst.LPRModelPlatforms, opt => opt.MapFrom((src, _) => src == null ? null : src.ModelPlatforms?.Where(x => x.EntityType == EntityType.Platform_LPR).ToList()));
 
             CreateMap<Business.Models.ModelFirmware, Core.Proxies.SystemReportProxy.Models.ModelFirmware>();
             CreateMap<Business.Models.ModelPlatform, Core.Proxies.SystemReportProxy.Models.ModelPlatform>();
