@@ -44,7 +44,14 @@ namespace TelroTo.Modules.Core.Tests
                 Assert.Equal("CoreModule", module.Name);
                 module.Initialize();
                 Assert.Equal(ModuleState.Initialized, module.State);
-                Assert.Contains(container.Registrations, r => r.RegisteredType.FullName == "TelroTo.Modules.Core.Services.ISystemInformationService");
+                // The modules and the engine resolve the Core services by the types they were compiled against.
+                Assert.IsType<Diagnostics.DiagnosticService>(container.Resolve<Services.IDiagnosticService>());
+                Assert.All(new[]
+                {
+                    typeof(Services.IApplicationService), typeof(Services.ISystemInformationService), typeof(Services.IMachineInformationService),
+                    typeof(Services.ILantedorSoftwareService), typeof(Services.IAuthenticationService), typeof(Services.ISecurityCenterHubManager),
+                    typeof(Facades.IUpdaterServiceFacade), typeof(Factories.IGusWebServiceFactory), typeof(Factories.IDownloadCenterServiceFactory)
+                }, type => Assert.NotNull(container.Resolve(type)));
             }
             finally
             {
