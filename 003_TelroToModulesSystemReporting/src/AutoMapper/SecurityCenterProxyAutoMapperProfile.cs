@@ -20,7 +20,7 @@ namespace TelroTo.Modules.SystemReporting.AutoMapper
             CreateMap<Version, String>().ConstructUsing(version => version == null ? null : version.ToString());
             // A string that Version.TryParse rejects, including null or "1.2.x", maps to null
             // rather than failing the whole map; "10.4.1" gives a Version with those three parts.
-            CreateMap<String, Version>().ConstructUsing(s => Version.TryParse(s, out Version v) ? v : null);
+            CreateMap<String, Version>().ConstructUsing((s, context) => Version.TryParse(s, out Version v) ? v : null);
 
             MapProxyToBusiness();
         }
@@ -118,14 +118,14 @@ namespace TelroTo.Modules.SystemReporting.AutoMapper
             // ExtraInfo is stored as a JSON string, so any object shape passes through without a
             // matching business type; a null ExtraInfo serializes to the text "null".
             CreateMap<DirectoryDatabaseStatus, Business.Models.DatabaseDetails>()
-                .ForMember(dst => dst.ExtraInfo, opt => opt.ResolveUsing(src => JsonConvert.SerializeObject(src.ExtraInfo)));
+                .ForMember(dst => dst.ExtraInfo, opt => opt.MapFrom((src, _) => JsonConvert.SerializeObject(src.ExtraInfo)));
 
             // Roles carry a type id, not a type. An id missing from RoleTypeByRoleId becomes None
             // without a lookup exception. A known id goes through the static Mapper, so that
             // mapper's configuration must also hold the RoleType-to-RoleType map below, or this
             // resolver fails.
             CreateMap<Role, Business.Models.Role>()
-                .ForMember(x => x.Type, opt => opt.ResolveUsing((src, dest) => RoleTypeIds.RoleTypeByRoleId.ContainsKey(src.RoleTypeId) ? Mapper.Map<Business.Models.RoleType>(RoleTypeIds.RoleTypeByRoleId[src.RoleTypeId]) : Business.Models.RoleType.None));
+                .ForMember(x => x.Type, opt => opt.MapFrom((src, dest) => RoleTypeIds.RoleTypeByRoleId.ContainsKey(src.RoleTypeId) ? Mapper.Map<Business.Models.RoleType>(RoleTypeIds.RoleTypeByRoleId[src.RoleTypeId]) : Business.Models.RoleType.None));
 
             CreateMap<Agent, TelroTo.Modules.SystemReporting.Business.Models.Agent>()
                 .ForMember(dst => dst.IdHash, opt => opt.Ignore())

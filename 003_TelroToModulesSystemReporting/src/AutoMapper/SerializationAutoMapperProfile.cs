@@ -31,7 +31,7 @@ namespace TelroTo.Modules.SystemReporting.AutoMapper
             // Same null and unparseable handling as the proxy profile, so Version members
             // round-trip identically in both profiles.
             CreateMap<Version, String>().ConstructUsing(version => version == null ? null : version.ToString());
-            CreateMap<String, Version>().ConstructUsing(s => Version.TryParse(s, out Version v) ? v : null);
+            CreateMap<String, Version>().ConstructUsing((s, context) => Version.TryParse(s, out Version v) ? v : null);
 
             ConfigureSystemReportingSettingsV1();
             CreateMap<Product, ProductV1>();
@@ -42,7 +42,7 @@ namespace TelroTo.Modules.SystemReporting.AutoMapper
             // The V1 values are nullable so that a missing stored value keeps the default set by
             // the runtime constructor instead of overwriting it with zero. No check is made that
             // the minimum is below the maximum.
-            CreateMap<MachineReportSettingsV1, MachineReportSettings>().ConvertUsing(src =>
+            CreateMap<MachineReportSettingsV1, MachineReportSettings>().ConvertUsing((src, dest) =>
             {
                 var ret = new MachineReportSettings();
 
@@ -61,7 +61,7 @@ namespace TelroTo.Modules.SystemReporting.AutoMapper
 
             // Same rule as the machine settings, plus the two throttler values; each absent value
             // keeps its constructor default on its own.
-            CreateMap<InventoryReportSettingsV1, InventoryReportSettings>().ConvertUsing(src =>
+            CreateMap<InventoryReportSettingsV1, InventoryReportSettings>().ConvertUsing((src, dest) =>
             {
                 var ret = new InventoryReportSettings();
 
@@ -89,7 +89,7 @@ namespace TelroTo.Modules.SystemReporting.AutoMapper
             });
 
             // Same per-value fallback to constructor defaults as the inventory settings.
-            CreateMap<ArchiverStatsReportSettingsV1, ArchiverStatsReportSettings>().ConvertUsing(src =>
+            CreateMap<ArchiverStatsReportSettingsV1, ArchiverStatsReportSettings>().ConvertUsing((src, dest) =>
             {
                 var ret = new ArchiverStatsReportSettings();
 
@@ -116,7 +116,7 @@ namespace TelroTo.Modules.SystemReporting.AutoMapper
                 return ret;
             });
             // Only the two schedule timeouts are carried over; absent ones keep their defaults.
-            CreateMap<DiagnosticReportSettingsV1, DiagnosticReportSettings>().ConvertUsing(src =>
+            CreateMap<DiagnosticReportSettingsV1, DiagnosticReportSettings>().ConvertUsing((src, dest) =>
             {
                 var ret = new DiagnosticReportSettings();
 

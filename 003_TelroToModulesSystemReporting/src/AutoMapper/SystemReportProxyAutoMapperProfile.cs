@@ -18,7 +18,7 @@ namespace TelroTo.Modules.SystemReporting.AutoMapper
             // A null Version maps to a null string, so an absent version stays absent in the
             // report instead of throwing.
             CreateMap<Version, string>().ConstructUsing(
-                (Version version) =>
+                (Version version, ResolutionContext context) =>
                 {
                     if (version == null)
                     {
@@ -30,7 +30,7 @@ namespace TelroTo.Modules.SystemReporting.AutoMapper
             );
 
             CreateMap<string, Version>().ConstructUsing(
-                (string s) =>
+                (string s, ResolutionContext context) =>
                 {
                     if (!Version.TryParse(s, out Version version))
                     {
@@ -59,7 +59,7 @@ namespace TelroTo.Modules.SystemReporting.AutoMapper
             CreateMap<B.Models.Camera, P.SystemReportProxy.Models.Camera>();
             // Type is ignored as a source member so configuration validation does not flag it as
             // unmapped on the proxy Role.
-            CreateMap<B.Models.Role, P.SystemReportProxy.Models.Role>().ForSourceMember(x => x.Type, opt => opt.Ignore());
+            CreateMap<B.Models.Role, P.SystemReportProxy.Models.Role>().ForSourceMember(x => x.Type, opt => opt.DoNotValidate());
             // IncludeBase reuses the Role map, including the ignored Type, so an Archiver keeps
             // the shared Role members and settings.
             CreateMap<B.Models.Archiver, P.SystemReportProxy.Models.Archiver>().IncludeBase<B.Models.Role, P.SystemReportProxy.Models.Role>();
@@ -68,8 +68,8 @@ namespace TelroTo.Modules.SystemReporting.AutoMapper
             // The proxy groups the version under SystemInfo, so the flat SecurityCenterVersion is
             // wrapped in a new SystemInfo here.
             CreateMap<B.Models.InventoryReport, P.SystemReportProxy.Models.InventoryReport>()
-                .ForMember(dst => dst.SystemInfo, opt => opt.ResolveUsing(
-                    (B.Models.InventoryReport src) =>
+                .ForMember(dst => dst.SystemInfo, opt => opt.MapFrom(
+                    (B.Models.InventoryReport src, P.SystemReportProxy.Models.InventoryReport dst) =>
                     {
                         return new P.SystemReportProxy.Models.SystemInfo()
                         {
@@ -91,8 +91,8 @@ namespace TelroTo.Modules.SystemReporting.AutoMapper
             // passes without sending them.
             CreateMap<Core.Models.Hardware.NetworkAdapter, P.SystemReportProxy.Models.Hardware.NetworkAdapter>()
                 .ForMember(dst => dst.CurrentSpeed, opt => opt.MapFrom(src => src.CurrentSpeed))
-                .ForSourceMember(src => src.IsPhysicalAdapter, opt => opt.Ignore())
-                .ForSourceMember(src => src.Id, opt => opt.Ignore());
+                .ForSourceMember(src => src.IsPhysicalAdapter, opt => opt.DoNotValidate())
+                .ForSourceMember(src => src.Id, opt => opt.DoNotValidate());
             CreateMap<Core.Models.Hardware.VideoController, P.SystemReportProxy.Models.Hardware.VideoController>()
                 .ForMember(dst => dst.Name, opt => opt.MapFrom(src => src.Name));
 

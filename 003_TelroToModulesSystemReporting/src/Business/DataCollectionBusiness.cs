@@ -19,6 +19,7 @@ namespace TelroTo.Modules.SystemReporting.Business
     using FileUploadState = TelroTo.Modules.SystemReporting.Business.Models.FileUploadState;
     using FileUpload = TelroTo.Modules.SystemReporting.Business.Models.FileUpload;
     using FileUploadRequest = TelroTo.Modules.SystemReporting.Business.Models.FileUploadRequest;
+    using Product = TelroTo.Modules.SystemReporting.Models.Product;
 
     /// <summary>
     /// Collects the manifest files of each installed product, uploads those that changed, and

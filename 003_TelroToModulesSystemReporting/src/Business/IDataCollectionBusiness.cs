@@ -6,7 +6,6 @@ using TelroTo.Modules.Core.Proxies.DownloadCenterProxy;
 using TelroTo.Modules.Core.Proxies.SystemReportProxy;
 using TelroTo.Modules.Core.Proxies.SystemReportProxy.Models;
 using TelroTo.Modules.SystemReporting.Business.Models;
-using TelroTo.Modules.SystemReporting.Extensions;
 using TelroTo.Modules.SystemReporting.Managers;
 using TelroTo.Modules.SystemReporting.Models;
 using TelroTo.Modules.SystemReporting.Repositories;

@@ -1,7 +1,6 @@
 using System;
 using AutoMapper;
 using TelroTo.Common;
-using TelroTo.Common.Cryptography;
 using TelroTo.Common.Diagnostics;
 using TelroTo.Common.Exceptions;
 using TelroTo.Common.Logging;
@@ -12,12 +11,7 @@ using TelroTo.Modules.Core.Proxies.GusWebServiceProxy;
 using TelroTo.Modules.Core.Proxies.GusWebServiceProxy.Models;
 using TelroTo.Modules.SystemReporting.Business.Models;
 using TelroTo.Modules.SystemReporting.Managers;
-using TelroTo.Modules.SystemReporting.Proxies;
-using TelroTo.Modules.SystemReporting.Proxies.Model;
-using TelroTo.Modules.SystemReporting.Proxies.Model.Device;
-using TelroTo.Modules.SystemReporting.Proxies.Model.Role;
 using TelroTo.Modules.SystemReporting.Repositories;
-using TelroTo.Modules.SystemReporting.Settings;
 
 namespace TelroTo.Modules.SystemReporting.Business
 {

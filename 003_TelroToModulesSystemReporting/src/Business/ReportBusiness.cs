@@ -18,6 +18,7 @@ using System.Net.Http;
 using System.Security;
 using System.Security.Authentication;
 using System.Web;
+using ServerAdmin = TelroTo.Modules.Core.Proxies.SecurityCenterProxy.Models.ServerAdmin;
 
 namespace TelroTo.Modules.SystemReporting.Business
 {

@@ -3,7 +3,6 @@ using System.Web;
 using System.Xml.Serialization;
 using TelroTo.Common;
 using TelroTo.Common.Logging;
-using TelroTo.Modules.SystemReporting.Settings;
 
 namespace TelroTo.Modules.SystemReporting.Managers
 {

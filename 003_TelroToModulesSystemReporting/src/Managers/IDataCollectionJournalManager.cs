@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using TelroTo.Common;
 using TelroTo.Common.Logging;
 using TelroTo.Modules.SystemReporting.Models;
-using TelroTo.Modules.SystemReporting.Settings;
 
 namespace TelroTo.Modules.SystemReporting.Managers
 {

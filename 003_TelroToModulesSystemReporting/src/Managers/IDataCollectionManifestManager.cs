@@ -1,6 +1,4 @@
-using TelroTo.Common.Cryptography;
 using TelroTo.Common.Logging;
-using TelroTo.Modules.SystemReporting.Exceptions;
 
 namespace TelroTo.Modules.SystemReporting.Managers
 {

@@ -4,7 +4,6 @@ using AutoMapper;
 using TelroTo.Common.Logging;
 using TelroTo.Modules.Core.Extensions;
 using TelroTo.Modules.Core.PackageInstaller;
-using TelroTo.Modules.SystemReporting.Extensions;
 using TelroTo.Modules.SystemReporting.Managers;
 using TelroTo.Modules.SystemReporting.Models;
 
