@@ -37,12 +37,6 @@ using TelroTo.Modules.Core.PrivilegeManager;
 using TelroTo.Modules.Core.PropertyGridValues;
 using TelroTo.Modules.Download;
 using TelroTo.Modules.RecommendedFirmware;
-using TelroTo.Modules.RecommendedFirmware.Model;
-using TelroTo.Modules.SystemReporting.Browser;
-using TelroTo.Modules.SystemReporting.Messages.Feature;
-using TelroTo.Modules.SystemReporting.Messages.License;
-using TelroTo.Modules.SystemReporting.Model;
-using TelroTo.Modules.SystemReporting.Sc;
 using Unity;
 
 namespace TelroTo.Core

@@ -36,7 +36,6 @@ using TelroTo.Modules.Download.Enums;
 using TelroTo.Modules.Download.Exceptions;
 using TelroTo.Modules.Download.Helpers;
 using TelroTo.Modules.Download.Model;
-using TelroTo.Modules.RecommendedFirmware.Helpers;
 using TelroTo.Modules.SystemReporting;
 using Unity;
 using System;
