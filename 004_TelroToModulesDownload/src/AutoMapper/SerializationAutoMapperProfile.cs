@@ -20,7 +20,7 @@ namespace TelroTo.Modules.Download.AutoMapper
             CreateMap<Version, string>().ConstructUsing(version => version == null ? (string)null : version.ToString());
             // An empty or unparseable stored string becomes a null Version instead of failing the
             // whole load. For example, "1.2.3" parses and "abc" gives null.
-            CreateMap<string, Version>().ConstructUsing(s =>
+            CreateMap<string, Version>().ConstructUsing((s, context) =>
                 {
                     Version version;
                     return Version.TryParse(s, out version) ? version : null;
@@ -47,7 +47,7 @@ namespace TelroTo.Modules.Download.AutoMapper
             // Download.Type. Every entry that remains is mapped by the static mapper, so V1-to-V2
             // request maps must exist there.
             CreateMap<Managers.Models.DownloadRequest.Serialization.V1.DownloadRequestList, Managers.Models.DownloadRequest.Serialization.V2.DownloadRequestList>()
-                .ForMember(dst => dst.Items, opt => opt.ResolveUsing(src => src.Items.Where(x => x.Download != null && !blackListedGpackTypes.Contains(x.Download.Type)).Select(Mapper.Map<Managers.Models.DownloadRequest.Serialization.V1.DownloadRequest, Managers.Models.DownloadRequest.Serialization.V2.DownloadRequest>).ToList()));
+                .ForMember(dst => dst.Items, opt => opt.MapFrom((src, _) => src.Items.Where(x => x.Download != null && !blackListedGpackTypes.Contains(x.Download.Type)).Select(Mapper.Map<Managers.Models.DownloadRequest.Serialization.V1.DownloadRequest, Managers.Models.DownloadRequest.Serialization.V2.DownloadRequest>).ToList()));
 
             // Download requests
             CreateMap<Managers.Models.DownloadRequest.Serialization.V1.DownloadRequest, Managers.Models.DownloadRequest.Serialization.V2.DownloadRequest>();
@@ -113,7 +113,7 @@ namespace TelroTo.Modules.Download.AutoMapper
 
             // Database model
             CreateMap<Managers.Models.Download.Serialization.V1.DownloadList, Managers.Models.Download.Serialization.V2.DownloadList>()
-                .ForMember(dst => dst.Items, opt => opt.ResolveUsing(src => src.Items.Where(x => !blackListedGpackTypes.Contains(x.Type)).Select(Mapper.Map<Managers.Models.Download.Serialization.V1.Download, Managers.Models.Download.Serialization.V2.Download>).ToList()));
+                .ForMember(dst => dst.Items, opt => opt.MapFrom((src, _) => src.Items.Where(x => !blackListedGpackTypes.Contains(x.Type)).Select(Mapper.Map<Managers.Models.Download.Serialization.V1.Download, Managers.Models.Download.Serialization.V2.Download>).ToList()));
 
             // Download
             CreateMap<Managers.Models.Download.Serialization.V1.Download, Managers.Models.Download.Serialization.V2.Download>();
@@ -138,7 +138,7 @@ namespace TelroTo.Modules.Download.AutoMapper
         {
             // Creates one way mapping from V1 to business object because business model is never sent back to clients.
             CreateMap<DownloadModuleCleanupSettings, Business.Models.DownloadModuleCleanupSettings>()
-                .ConvertUsing(src =>
+                .ConvertUsing((src, destination) =>
                     {
                         // The business object starts with its own defaults. Each setting is copied
                         // only when the stored value is present, so a missing value keeps the
@@ -157,7 +157,7 @@ namespace TelroTo.Modules.Download.AutoMapper
                         return dst;
                     });
             CreateMap<DownloadCacheCleanupSettings, Business.Models.DownloadCacheCleanupSettings>()
-                .ConvertUsing(src =>
+                .ConvertUsing((src, destination) =>
                     {
                         // Same rule as the module settings: absent values leave the business
                         // defaults unchanged.
@@ -197,7 +197,7 @@ namespace TelroTo.Modules.Download.AutoMapper
             // Turns the single status from the online service into the internal pair of status and
             // result. Progress is passed through unchanged.
             CreateMap<DownloadState, Business.Models.DownloadState>()
-                .ConvertUsing(src =>
+                .ConvertUsing((src, destination) =>
                     {
                         // A status not matched below gives None for both status and result, so new
                         // service states are not treated as finished.

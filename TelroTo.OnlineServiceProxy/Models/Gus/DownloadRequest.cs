@@ -25,7 +25,10 @@ namespace TelroTo.OnlineServiceProxy.Models.Gus
         None,
         Wait,
         Doing,
-        Done
+        Done,
+        // The peer update services also answer a finished download by its outcome.
+        Success,
+        Failure
     }
 
     public enum DownloadResult

@@ -9,7 +9,7 @@ namespace TelroTo.Modules.Download.Business.Models
         public DownloadResult Result { get; }
         public double? ProgressPercentage { get; }
 
-        public DownloadState(DownloadStatus status, DownloadResult result, double? progressPercentage)
+        public DownloadState(DownloadStatus status, DownloadResult result, double? progressPercentage = null)
         {
             Status = status;
             Result = result;

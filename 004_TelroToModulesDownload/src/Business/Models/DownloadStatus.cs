@@ -7,6 +7,8 @@ namespace TelroTo.Modules.Download.Business.Models
     {
         None,
         Wait,
+        // Read by the business for a request that is queued and not yet started; the same state as Wait.
+        Preparing = Wait,
         Doing,
         Done
     }

@@ -9,6 +9,7 @@ using TelroTo.Common.Models;
 using TelroTo.Modules.Download.Business.Models;
 using TelroTo.Modules.Download.Exceptions;
 using TelroTo.OnlineServiceProxy;
+using OnlineServiceException = TelroTo.OnlineServiceProxy.OnlineServiceException;
 
 namespace TelroTo.Modules.Download.Proxies.Gus
 {
