@@ -18,8 +18,6 @@ namespace TelroTo.Modules.SystemReporting.Managers
 
         public DataCollectionManifestManager()
         {
-            // Loaded once at construction; a missing resource fails construction.
-            LoadCertificate();
         }
 
         public void ValidateSignature(string signedFilePath)
@@ -29,6 +27,13 @@ namespace TelroTo.Modules.SystemReporting.Managers
             if (!FileExistsAndIsXml(signedFilePath))
             {
                 throw new System.ArgumentException(nameof(signedFilePath));
+            }
+
+            // Loaded once, at the first check; a missing resource fails every check, so no manifest
+            // is trusted without the certificate, while the module's other services still start.
+            if (Certificate == null)
+            {
+                LoadCertificate();
             }
 
             var xmlDoc = new XmlDocument();
