@@ -49,7 +49,8 @@ namespace TelroTo.Modules.Download.Tests
 
         private ServiceHost Host(bool internet) => new ServiceHost(new JObject(),
             parameters: p => p.DownloadSettings = new DownloadSettings { DownloadPath = _downloadFolder },
-            internet: new InternetCheckerSetting(null) { InternetDisabled = !internet, Urls = { _prefix + "ping" }, Timeout = TimeSpan.FromSeconds(2) });
+            internet: new InternetCheckerSetting(null) { InternetDisabled = !internet, Urls = { _prefix + "ping" }, Timeout = TimeSpan.FromSeconds(2) },
+            servers: false);
 
         private DownloadRequest Request(int id) => new DownloadRequest
         {
@@ -92,6 +93,38 @@ namespace TelroTo.Modules.Download.Tests
                 Assert.Equal(DownloadResult.Failure, stored.State.Result);
                 Assert.Contains(DownloadErrorCode.MissingProxyAndInternetConnection, stored.ErrorCodes);
                 Assert.Empty(_requested.Where(p => p.StartsWith("/gpacks/")));
+            }
+        }
+
+        [Fact]
+        public void An_unfinished_proxy_request_is_resumed_when_the_module_loads()
+        {
+            using (var first = Host(internet: true))
+            {
+                // A peer's request that was being downloaded when the service stopped.
+                var pending = new ProxyDownloadRequest { Download = Request(106).Download, GusRouteIds = new[] { "peer-1" } };
+                pending.State = new DownloadState(DownloadStatus.Doing, DownloadResult.None);
+                first.Container.Resolve<IDownloadRequestRepository>().AddOrReplaceExistingDownloadRequest(pending);
+                // The request list reaches its file a few seconds later (the manager throttles its saves).
+                var listFile = Path.Combine(TelroTo.Common.Constants.GlobalConstants.CacheFolderPath, "DownloadRequestList.xml");
+                var saving = System.Diagnostics.Stopwatch.StartNew();
+                while (!(File.Exists(listFile) && File.ReadAllText(listFile).Contains(pending.Id.ToString())) && saving.Elapsed < TimeSpan.FromSeconds(30))
+                {
+                    System.Threading.Thread.Sleep(200);
+                }
+
+                using (var second = Host(internet: true))
+                {
+                    var service = second.Container.Resolve<IDownloadService>();
+                    var watch = System.Diagnostics.Stopwatch.StartNew();
+                    while (service.GetDownloadRequest(pending.Id)?.State.Status != DownloadStatus.Done && watch.Elapsed < TimeSpan.FromSeconds(30))
+                    {
+                        System.Threading.Thread.Sleep(200);
+                    }
+
+                    Assert.Contains("/gpacks/106.gpack", _requested);
+                    Assert.Equal(DownloadStatus.Done, service.GetDownloadRequest(pending.Id).State.Status);
+                }
             }
         }
 

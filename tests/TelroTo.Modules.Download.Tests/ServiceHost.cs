@@ -33,7 +33,7 @@ namespace TelroTo.Modules.Download.Tests
         private static readonly string[] CacheFiles = { "DownloadList.xml", "DownloadRequestList.xml" };
         private readonly Dictionary<string, string> _savedCache = new Dictionary<string, string>();
 
-        public ServiceHost(JObject directory, bool isMaster = true, Action<IUnityContainer> afterCore = null, Action<UpdaterServiceParameters> parameters = null, InternetCheckerSetting internet = null)
+        public ServiceHost(JObject directory, bool isMaster = true, Action<IUnityContainer> afterCore = null, Action<UpdaterServiceParameters> parameters = null, InternetCheckerSetting internet = null, bool servers = true)
         {
             // The download lists live in the service's cache folder; the test keeps what it finds there.
             foreach (var file in CacheFiles)
@@ -44,10 +44,13 @@ namespace TelroTo.Modules.Download.Tests
             // The stand-ins listen where the service's settings (appSettings TelroTo.Core.*, by default this
             // machine) point the Core module's proxies.
             var settings = new CoreSettingsProvider();
-            Platform = new PlatformServerStandIn(settings.SecurityCenterAddress.AbsoluteUri, directory);
-            Platform.Start();
-            Reports = new ReportServiceStandIn(settings.SystemReportServiceAddress.AbsoluteUri, Path.Combine(Path.GetTempPath(), "DownloadTests", Guid.NewGuid().ToString("N")));
-            Reports.Start();
+            if (servers)
+            {
+                Platform = new PlatformServerStandIn(settings.SecurityCenterAddress.AbsoluteUri, directory);
+                Platform.Start();
+                Reports = new ReportServiceStandIn(settings.SystemReportServiceAddress.AbsoluteUri, Path.Combine(Path.GetTempPath(), "DownloadTests", Guid.NewGuid().ToString("N")));
+                Reports.Start();
+            }
             _savedConfiguration = File.Exists(_configurationPath) ? File.ReadAllText(_configurationPath) : null;
 
             Container = new UnityContainer();
@@ -109,8 +112,8 @@ namespace TelroTo.Modules.Download.Tests
             }
             // The hub manager polls the directory until it is disposed.
             Container.Resolve<ISecurityCenterHubManager>().Dispose();
-            Platform.Dispose();
-            Reports.Dispose();
+            Platform?.Dispose();
+            Reports?.Dispose();
             foreach (var saved in _savedCache)
             {
                 if (saved.Value != null)
