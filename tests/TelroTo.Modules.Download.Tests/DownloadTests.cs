@@ -47,7 +47,7 @@ namespace TelroTo.Modules.Download.Tests
             });
         }
 
-        private ServiceHost Host(bool internet) => new ServiceHost(new JObject(),
+        private ServiceHost Host(bool internet, bool freshCache = true) => new ServiceHost(new JObject(), freshCache: freshCache,
             parameters: p => p.DownloadSettings = new DownloadSettings { DownloadPath = _downloadFolder },
             internet: new InternetCheckerSetting(null) { InternetDisabled = !internet, Urls = { _prefix + "ping" }, Timeout = TimeSpan.FromSeconds(2) },
             servers: false);
@@ -113,7 +113,7 @@ namespace TelroTo.Modules.Download.Tests
                     System.Threading.Thread.Sleep(200);
                 }
 
-                using (var second = Host(internet: true))
+                using (var second = Host(internet: true, freshCache: false))
                 {
                     var service = second.Container.Resolve<IDownloadService>();
                     var watch = System.Diagnostics.Stopwatch.StartNew();

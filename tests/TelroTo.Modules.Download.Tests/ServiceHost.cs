@@ -33,13 +33,16 @@ namespace TelroTo.Modules.Download.Tests
         private static readonly string[] CacheFiles = { "DownloadList.xml", "DownloadRequestList.xml" };
         private readonly Dictionary<string, string> _savedCache = new Dictionary<string, string>();
 
-        public ServiceHost(JObject directory, bool isMaster = true, Action<IUnityContainer> afterCore = null, Action<UpdaterServiceParameters> parameters = null, InternetCheckerSetting internet = null, bool servers = true)
+        public ServiceHost(JObject directory, bool isMaster = true, Action<IUnityContainer> afterCore = null, Action<UpdaterServiceParameters> parameters = null, InternetCheckerSetting internet = null, bool servers = true, bool freshCache = true)
         {
             // The download lists live in the service's cache folder; the test keeps what it finds there.
             foreach (var file in CacheFiles)
             {
                 var path = Path.Combine(GlobalConstants.CacheFolderPath, file);
                 _savedCache[path] = File.Exists(path) ? File.ReadAllText(path) : null;
+                // Each host starts from empty lists unless it is to find what an earlier host left.
+                if (freshCache)
+                    File.Delete(path);
             }
             // The stand-ins listen where the service's settings (appSettings TelroTo.Core.*, by default this
             // machine) point the Core module's proxies.
