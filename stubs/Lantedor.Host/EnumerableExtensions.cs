@@ -16,5 +16,8 @@ namespace Lantedor
 
         /// <summary>The items' text joined with the separator.</summary>
         public static string StringJoin<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
+
+        /// <summary>True when the sequence is null or has no item.</summary>
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> items) => items == null || !items.Any();
     }
 }

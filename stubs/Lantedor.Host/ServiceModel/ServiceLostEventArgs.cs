@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.ServiceModel
 {
-    public class ServiceLostEventArgs : EventArgs
+    public class ServiceLostEventArgs : System.EventArgs
     {
         public ServiceLostEventArgs(string reason) { Reason = reason; }
         public string Reason { get; }

@@ -1,4 +1,4 @@
-// Stand-in for the host platform's utilities (Lantedor.Utils.Utilities): where this process's binaries are.
+// Stand-in for the host platform's utilities (Lantedor.Utils.Utilities): where this process's binaries are; times for logs.
 using System;
 using System.IO;
 using System.Reflection;
@@ -15,5 +15,8 @@ namespace Lantedor.Utils
                 ? Path.GetDirectoryName(entry.Location)
                 : AppDomain.CurrentDomain.BaseDirectory;
         }
+
+        /// <summary>The time as logs write it.</summary>
+        public static string ToLogTime(DateTime time) => time.ToLogTime();
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Media.Events
 {
-    public class RendererChangeEventArgs : EventArgs
+    public class RendererChangeEventArgs : System.EventArgs
     {
         public RendererChangeEventArgs(string renderer)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Media.Export
 {
-    public class ExportEndedEventArgs : EventArgs
+    public class ExportEndedEventArgs : System.EventArgs
     {
         public ExportEndedEventArgs(ExportResult result)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Media.Export
 {
-    public class ExportStartedEventArgs : EventArgs
+    public class ExportStartedEventArgs : System.EventArgs
     {
         public ExportStartedEventArgs(string filePath)
         {

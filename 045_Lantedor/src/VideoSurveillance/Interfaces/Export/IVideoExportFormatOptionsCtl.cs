@@ -1,7 +1,6 @@
 using System;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Synergis.Common.Interfaces.Export;
-using Lantedor.Workspace.Options;
 
 namespace Lantedor.VideoSurveillance.Interfaces.Export
 {

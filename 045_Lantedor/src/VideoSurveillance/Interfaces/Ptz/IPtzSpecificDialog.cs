@@ -1,4 +1,3 @@
-using Lantedor.Workspace.Options;
 
 namespace Lantedor.VideoSurveillance.Interfaces.Ptz
 {

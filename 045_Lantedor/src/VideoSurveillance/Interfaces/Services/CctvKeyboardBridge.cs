@@ -1,6 +1,5 @@
 using System;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.Interfaces.CctvKeyboard;
 using Lantedor.Synergis.Common.Interfaces.Joystick;
 
 namespace Lantedor.VideoSurveillance.Interfaces.Services

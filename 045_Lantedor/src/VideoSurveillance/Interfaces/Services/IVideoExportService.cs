@@ -3,18 +3,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Media.Imaging;
 using Lantedor.Platform.Interfaces.Video;
-using Lantedor.Securos.Interfaces.StreamNaming;
 using Lantedor.Synergis.Common.Interfaces.ArchiveTransfer;
-using Lantedor.Synergis.Common.Interfaces.Contents;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Export;
-using Lantedor.Synergis.Common.Interfaces.VideoBridge;
 using Lantedor.Synergis.Routables.Actions;
 using Lantedor.VideoSurveillance.Common;
 using Lantedor.VideoSurveillance.Interfaces.Export;
-using Lantedor.VideoSurveillance.Routables;
 using Lantedor.Workspace;
-using Lantedor.Workspace.Options;
 using Lantedor.Workspace.Services;
 
 namespace Lantedor.VideoSurveillance.Interfaces.Services

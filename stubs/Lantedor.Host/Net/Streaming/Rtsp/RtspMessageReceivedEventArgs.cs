@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Net.Streaming.Rtsp
 {
-    public class RtspMessageReceivedEventArgs : EventArgs
+    public class RtspMessageReceivedEventArgs : System.EventArgs
     {
         public RtspMessageReceivedEventArgs(RtspMessage message)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sdk.Media.Video
 {
-    public class AverageKeyFramesIntervalRefreshedEventArgs : EventArgs
+    public class AverageKeyFramesIntervalRefreshedEventArgs : System.EventArgs
     {
         public AverageKeyFramesIntervalRefreshedEventArgs(TimeSpan interval)
         {

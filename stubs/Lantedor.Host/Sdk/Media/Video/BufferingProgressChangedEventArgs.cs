@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sdk.Media.Video
 {
-    public class BufferingProgressChangedEventArgs : EventArgs
+    public class BufferingProgressChangedEventArgs : System.EventArgs
     {
         public BufferingProgressChangedEventArgs(int percent)
         {

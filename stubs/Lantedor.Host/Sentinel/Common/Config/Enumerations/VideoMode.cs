@@ -1,0 +1,9 @@
+// Stand-in for the host platform's Lantedor.Sentinel.Common.Config.Enumerations.VideoMode (not in this tree).
+using System;
+
+namespace Lantedor.Sentinel.Common.Config.Enumerations
+{
+    public class VideoMode
+    {
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the host platform's camera entity (Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOCamera).
+using System.Collections.Generic;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public interface IBOCamera : IBOEntity
+    {
+        /// <summary>The users holding the camera's PTZ lock, one per (local or remote) system.</summary>
+        IList<LockingUserInfo> LockingUserMultilevelInfo { get; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.Export.IDependencyPropertyContainer (not in this tree).
+using System;
+
+namespace Lantedor.Synergis.Common.Interfaces.Export
+{
+    public interface IDependencyPropertyContainer
+    {
+    }
+}

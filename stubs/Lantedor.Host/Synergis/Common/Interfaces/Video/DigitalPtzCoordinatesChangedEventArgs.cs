@@ -1,0 +1,9 @@
+// Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.Video.DigitalPtzCoordinatesChangedEventArgs (not in this tree).
+using System;
+
+namespace Lantedor.Synergis.Common.Interfaces.Video
+{
+    public class DigitalPtzCoordinatesChangedEventArgs : System.EventArgs
+    {
+    }
+}
