@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor
 {
-    public class EventArgs<T> : System.EventArgs
+    public class EventArgs<T> : EventArgs
     {
         public EventArgs(T data) { Data = data; }
         public T Data { get; }

@@ -7,7 +7,7 @@ namespace Lantedor.EventHandlerExtentions
     {
         /// <summary>Raises the event if anyone listens.</summary>
         public static void Raise<TEventArgs>(this EventHandler<TEventArgs> handler, object sender, TEventArgs e)
-            where TEventArgs : System.EventArgs
+            where TEventArgs : EventArgs
         {
             handler?.Invoke(sender, e);
         }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Lantedor.Sdk
 {
-    public class EntitiesInvalidatedEventArgs : System.EventArgs
+    public class EntitiesInvalidatedEventArgs : EventArgs
     {
         public EntitiesInvalidatedEventArgs(IEnumerable<EntityUpdateInfo> entities) => Entities = new List<EntityUpdateInfo>(entities);
 

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sdk
 {
-    public class LogonStatusChangedEventArgs : System.EventArgs
+    public class LogonStatusChangedEventArgs : EventArgs
     {
         public LogonStatusChangedEventArgs(string serverName, ConnectionStateCode status)
         {

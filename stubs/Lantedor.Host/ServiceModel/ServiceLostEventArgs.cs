@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.ServiceModel
 {
-    public class ServiceLostEventArgs : System.EventArgs
+    public class ServiceLostEventArgs : EventArgs
     {
         public ServiceLostEventArgs(string reason) { Reason = reason; }
         public string Reason { get; }

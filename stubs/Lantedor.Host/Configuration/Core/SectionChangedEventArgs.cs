@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Configuration.Core
 {
-    public class SectionChangedEventArgs<T> : System.EventArgs
+    public class SectionChangedEventArgs<T> : EventArgs
     {
         public SectionChangedEventArgs(T oldSection, T newSection) { OldSection = oldSection; NewSection = newSection; }
         public T OldSection { get; }

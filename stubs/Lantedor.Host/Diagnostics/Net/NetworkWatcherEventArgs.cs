@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Diagnostics.Net
 {
-    public class NetworkWatcherEventArgs : System.EventArgs
+    public class NetworkWatcherEventArgs : EventArgs
     {
         public NetworkWatcherEventArgs(int received, int sent)
         {

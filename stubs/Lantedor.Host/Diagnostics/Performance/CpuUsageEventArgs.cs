@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Diagnostics.Performance
 {
-    public class CpuUsageEventArgs : System.EventArgs
+    public class CpuUsageEventArgs : EventArgs
     {
         public CpuUsageEventArgs(double usage)
         {

@@ -4,7 +4,7 @@ using Lantedor.VideoSurveillance.Common.Definitions;
 
 namespace Lantedor.Media.Events
 {
-    public class FrameReceivedEventArgs : System.EventArgs
+    public class FrameReceivedEventArgs : EventArgs
     {
         public FrameReceivedEventArgs(DateTime timestamp, bool isKeyFrame, int generation, FrameKind kind)
         {

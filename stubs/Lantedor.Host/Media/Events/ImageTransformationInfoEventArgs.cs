@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Media.Events
 {
-    public class ImageTransformationInfoEventArgs : System.EventArgs
+    public class ImageTransformationInfoEventArgs : EventArgs
     {
     }
 }

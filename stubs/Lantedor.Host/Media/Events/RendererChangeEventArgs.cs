@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Media.Events
 {
-    public class RendererChangeEventArgs : System.EventArgs
+    public class RendererChangeEventArgs : EventArgs
     {
         public RendererChangeEventArgs(string renderer)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Media.Events
 {
-    public class VideoDimensionRefreshedEventArgs : System.EventArgs
+    public class VideoDimensionRefreshedEventArgs : EventArgs
     {
         public VideoDimensionRefreshedEventArgs(int width, int height)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Media.Export
 {
-    public class ExportEndedEventArgs : System.EventArgs
+    public class ExportEndedEventArgs : EventArgs
     {
         public ExportEndedEventArgs(ExportResult result)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Media.Export
 {
-    public class ExportStatisticsEventArgs : System.EventArgs
+    public class ExportStatisticsEventArgs : EventArgs
     {
         public ExportStatisticsEventArgs(double progressPercent, long bitRate)
         {

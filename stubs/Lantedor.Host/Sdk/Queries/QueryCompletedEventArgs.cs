@@ -4,7 +4,7 @@ using System.Data;
 
 namespace Lantedor.Sdk.Queries
 {
-    public class QueryCompletedEventArgs : System.EventArgs
+    public class QueryCompletedEventArgs : EventArgs
     {
         public QueryCompletedEventArgs(bool success, DataTable data)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Video.IO
 {
-    public class ProgressUpdateEventArgs : System.EventArgs
+    public class ProgressUpdateEventArgs : EventArgs
     {
         public ProgressUpdateEventArgs(int progress)
         {

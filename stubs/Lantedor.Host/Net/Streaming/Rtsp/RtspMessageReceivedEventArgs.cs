@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Net.Streaming.Rtsp
 {
-    public class RtspMessageReceivedEventArgs : System.EventArgs
+    public class RtspMessageReceivedEventArgs : EventArgs
     {
         public RtspMessageReceivedEventArgs(RtspMessage message)
         {

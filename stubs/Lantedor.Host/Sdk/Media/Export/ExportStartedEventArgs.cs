@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sdk.Media.Export
 {
-    public class ExportStartedEventArgs : System.EventArgs
+    public class ExportStartedEventArgs : EventArgs
     {
         public ExportStartedEventArgs(string completeExportFilePath)
         {

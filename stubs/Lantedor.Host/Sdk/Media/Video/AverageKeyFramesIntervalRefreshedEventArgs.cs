@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sdk.Media.Video
 {
-    public class AverageKeyFramesIntervalRefreshedEventArgs : System.EventArgs
+    public class AverageKeyFramesIntervalRefreshedEventArgs : EventArgs
     {
         public AverageKeyFramesIntervalRefreshedEventArgs(TimeSpan interval)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sdk.Media.Video
 {
-    public class BitRateRefreshedEventArgs : System.EventArgs
+    public class BitRateRefreshedEventArgs : EventArgs
     {
         public BitRateRefreshedEventArgs(long bitsPerSecond)
         {

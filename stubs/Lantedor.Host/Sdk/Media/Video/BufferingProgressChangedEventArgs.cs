@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sdk.Media.Video
 {
-    public class BufferingProgressChangedEventArgs : System.EventArgs
+    public class BufferingProgressChangedEventArgs : EventArgs
     {
         public BufferingProgressChangedEventArgs(int percent)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sdk.Media.Video
 {
-    public class ErrorEventArgs : System.EventArgs
+    public class ErrorEventArgs : EventArgs
     {
         public ErrorEventArgs(Exception exception)
         {

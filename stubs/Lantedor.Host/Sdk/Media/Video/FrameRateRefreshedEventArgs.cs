@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sdk.Media.Video
 {
-    public class FrameRateRefreshedEventArgs : System.EventArgs
+    public class FrameRateRefreshedEventArgs : EventArgs
     {
         public FrameRateRefreshedEventArgs(double framesPerSecond)
         {

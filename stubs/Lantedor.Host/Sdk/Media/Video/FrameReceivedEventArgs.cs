@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sdk.Media.Video
 {
-    public class FrameReceivedEventArgs : System.EventArgs
+    public class FrameReceivedEventArgs : EventArgs
     {
         public FrameReceivedEventArgs(DateTime timestamp, bool isKeyFrame)
         {

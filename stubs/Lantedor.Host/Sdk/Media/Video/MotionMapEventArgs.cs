@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sdk.Media.Video
 {
-    public class MotionMapEventArgs : System.EventArgs
+    public class MotionMapEventArgs : EventArgs
     {
         public MotionMapEventArgs(DateTime timestamp, int motionLevel)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sdk.Media.Video
 {
-    public class PlayModeChangedEventArgs : System.EventArgs
+    public class PlayModeChangedEventArgs : EventArgs
     {
         public PlayModeChangedEventArgs(bool isLive, double playSpeed)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sdk.Media.Video
 {
-    public class PlayerStateChangeEventArgs : System.EventArgs
+    public class PlayerStateChangeEventArgs : EventArgs
     {
         public PlayerStateChangeEventArgs(PlayerState state)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sdk.Media.Video
 {
-    public class RtpPacketsLostRefreshedEventArgs : System.EventArgs
+    public class RtpPacketsLostRefreshedEventArgs : EventArgs
     {
         public RtpPacketsLostRefreshedEventArgs(long packetsLost)
         {
