@@ -1,5 +1,5 @@
 // Stand-in for the host platform's disposable base class: Dispose runs once, calls OnDispose, then disposes the
-// members registered with AddDisposableMember (last registered first).
+// members and actions registered with AddDisposableMember / AddDisposeAction (last registered first).
 using System;
 using System.Collections.Generic;
 
@@ -28,6 +28,27 @@ namespace Lantedor
         {
             m_members.Push(member);
             return member;
+        }
+
+        /// <summary>Registers <paramref name="action"/> to run when this object is disposed (with the members, last registered first).</summary>
+        protected void AddDisposeAction(Action action)
+        {
+            m_members.Push(new DisposeAction(action));
+        }
+
+        private sealed class DisposeAction : IDisposable
+        {
+            private readonly Action m_action;
+
+            public DisposeAction(Action action)
+            {
+                m_action = action;
+            }
+
+            public void Dispose()
+            {
+                m_action();
+            }
         }
 
         protected virtual void OnDispose()

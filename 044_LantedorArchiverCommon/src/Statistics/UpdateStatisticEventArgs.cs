@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Lantedor.Archiver.Common.Statistics 
 {
-    public class UpdateStatisticEventArgs : EventArgs 
+    public class UpdateStatisticEventArgs : System.EventArgs 
     {
         public List<IStatistic> Statistics {get; private set;}
 

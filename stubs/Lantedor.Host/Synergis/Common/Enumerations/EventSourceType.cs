@@ -1,0 +1,7 @@
+// Stand-in for the host platform's kind of health event source (the role, server or application raising health events).
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    public enum EventSourceType
+    {
+    }
+}
