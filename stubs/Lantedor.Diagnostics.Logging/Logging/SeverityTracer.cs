@@ -26,6 +26,12 @@ namespace Lantedor.Diagnostics.Logging
         public void TraceMethod(string message, [CallerMemberName] string method = null)
             => Trace(new TraceEntry(method + ": " + message));
 
+        public void TraceMethod(TraceEntry entry, [CallerMemberName] string method = null)
+        {
+            entry.Message = method + ": " + entry.Message;
+            Trace(entry);
+        }
+
         public void TraceMethod(Exception exception, string message, [CallerMemberName] string method = null)
             => Trace(new TraceEntry(method + ": " + message) { Exception = exception });
     }

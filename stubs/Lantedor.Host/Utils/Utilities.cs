@@ -1,4 +1,4 @@
-// Stand-in for the host platform's utilities (Lantedor.Utils.Utilities): where this process's binaries are.
+// Stand-in for the host platform's utilities (Lantedor.Utils.Utilities): where this process's binaries are, log times.
 using System;
 using System.IO;
 using System.Reflection;
@@ -7,6 +7,10 @@ namespace Lantedor.Utils
 {
     public static class Utilities
     {
+        /// <summary>The time as written in logs, with or without its milliseconds.</summary>
+        public static string ToLogTime(DateTime time, bool withMilliseconds)
+            => time.ToString(withMilliseconds ? "yyyy-MM-dd HH:mm:ss.fff" : "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+
         /// <summary>The folder of the program that started this process (its entry assembly), else the domain's base folder.</summary>
         public static string GetCurrentProcessBinariesPath()
         {
