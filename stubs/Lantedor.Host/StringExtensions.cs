@@ -9,6 +9,10 @@ namespace Lantedor
         public static string Format(this string format, params object[] args)
             => string.Format(CultureInfo.CurrentCulture, format, args);
 
+        /// <summary>Whether <paramref name="value"/> occurs in this text under <paramref name="comparison"/> (the .NET Core overload).</summary>
+        public static bool Contains(this string text, string value, System.StringComparison comparison)
+            => text.IndexOf(value, comparison) >= 0;
+
         /// <summary>string.IsNullOrEmpty as an extension.</summary>
         public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);
     }

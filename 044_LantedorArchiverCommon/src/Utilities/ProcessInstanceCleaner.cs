@@ -26,7 +26,7 @@ namespace Lantedor.Archiver.Common.Utilities
         /// <summary>
         /// Internal logger
         /// </summary>
-        private ILogger Logger { get; }
+        private IInstanceLogger Logger { get; }
 
         /// <summary>
         /// Constructor

@@ -1,11 +1,26 @@
 // Stand-in for the host platform's crash-dump manager (Lantedor.Diagnostics.Dump.MemoryDumpManager).
-// No dump writer exists here: a "dump" is the exception's text written to the standard error stream.
+// No dump writer exists here: a crash "dump" is the exception's text written to the standard error stream; a
+// manual dump of a process is a text file naming the process, in the temporary folder.
 using System;
+using System.Diagnostics;
+using System.IO;
 
 namespace Lantedor.Diagnostics.Dump
 {
-    public static class MemoryDumpManager
+    public class MemoryDumpManager
     {
+        public static MemoryDumpManager DefaultManager { get; } = new MemoryDumpManager();
+
+        /// <summary>Writes a dump of <paramref name="process"/> and tells where it went.</summary>
+        public ManualDumpResult CreateManualDump(Process process, string reason)
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "Dumps");
+            Directory.CreateDirectory(folder);
+            var file = Path.Combine(folder, $"{process.ProcessName}_{process.Id}_{DateTime.Now:yyyyMMdd_HHmmss}.txt");
+            File.WriteAllText(file, $"Process {process.ProcessName} PID {process.Id}{Environment.NewLine}{reason}");
+            return new ManualDumpResult(file);
+        }
+
         public static bool IsInitialized { get; private set; }
 
         /// <summary>Installs the default dump-on-crash behaviour for this process.</summary>
