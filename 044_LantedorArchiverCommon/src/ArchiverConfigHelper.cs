@@ -130,7 +130,7 @@ namespace Lantedor.Archiver.Common
             while (boServerPorts.Contains(specificXmlConfig.RtspPortUnitControl)) specificXmlConfig.RtspPortUnitControl++;
             while (boServerPorts.Contains(specificXmlConfig.TelnetPort)) specificXmlConfig.TelnetPort++;
 
-            var portRange = PortAllocator.FindFirstAvailablePortRange(boServerPorts);
+            var portRange = PortAllocator.FindFirstAvailablePortRange(boServerPorts, specificXmlConfig.DeviceEndPort - specificXmlConfig.DeviceStartPort + 1, specificXmlConfig.DeviceStartPort);
 
             if (portRange == null)
             {

@@ -7,5 +7,14 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         /// <summary>The server the agent runs on.</summary>
         Guid ServerId { get; }
+
+        new string Name { get; set; }
+
+        /// <summary>The agent's own configuration, as XML.</summary>
+        string SpecificConfigXml { get; set; }
+
+        void SetDatabaseConfiguration(Lantedor.Synergis.Common.XmlBusinessObjects.Role.IDatabaseConfiguration configuration);
+
+        void SetServer(Guid serverId, string serverName);
     }
 }

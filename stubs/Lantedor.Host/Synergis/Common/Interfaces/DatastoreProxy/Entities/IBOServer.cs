@@ -1,0 +1,19 @@
+// Stand-in for the host platform's server entity: its drives, its default database server and the ports
+// configured on it.
+using System;
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Interfaces.Services;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public interface IBOServer : IBOEntity
+    {
+        string DefaultDatabaseServer { get; }
+
+        IAsyncResult BeginGetDrives(AsyncCallback callback, object state);
+
+        IEnumerable<DriveItemInfo> EndGetDrives(IAsyncResult result);
+
+        List<ushort> GetListOfConfiguredPorts();
+    }
+}
