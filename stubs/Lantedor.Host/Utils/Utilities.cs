@@ -7,6 +7,10 @@ namespace Lantedor.Utils
 {
     public static class Utilities
     {
+        /// <summary>The time as written in logs, with or without its milliseconds.</summary>
+        public static string ToLogTime(DateTime time, bool withMilliseconds)
+            => time.ToString(withMilliseconds ? "yyyy-MM-dd HH:mm:ss.fff" : "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+
         /// <summary>The folder of the program that started this process (its entry assembly), else the domain's base folder.</summary>
         public static string GetCurrentProcessBinariesPath()
         {
