@@ -1,9 +1,0 @@
-// Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.Video.StreamUsage (not in this tree).
-using System;
-
-namespace Lantedor.Synergis.Common.Interfaces.Video
-{
-    public enum StreamUsage
-    {
-    }
-}
