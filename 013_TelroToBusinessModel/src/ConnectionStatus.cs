@@ -10,6 +10,10 @@ namespace TelroTo.Business.Model
         Trusted = 2,
         Broken = 3,
         UntrustedConnection = 4,
-        WaitingConnection = 5
+        WaitingConnection = 5,
+        Unknown = 6,
+        ConnectedCertificate = 7,
+        ConnectedToken = 8,
+        ConnectedInsecure = 9
     }
 }

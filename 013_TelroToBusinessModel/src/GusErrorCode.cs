@@ -139,6 +139,10 @@ namespace TelroTo.Business.Model
         SciExceptionAfterInstallation = 4000223,
         ServerConfigurationFailedValidation = 4000224,
         TimeOutOccurredWhileInstalling = 4000225,
-        UnhandledExceptionOccurredWhileInstalling = 4000226
+        UnhandledExceptionOccurredWhileInstalling = 4000226,
+        CouldNotCompleteInstallationAfterDownload = 4000227,
+        Download_AlreadyDownloaded = 4000228,
+        Download_DiskSpaceMissing = 4000229,
+        Download_GpackSignatureNotValid = 4000230
     }
 }

@@ -11,6 +11,7 @@ namespace TelroTo.Business.Model
         ImmediateUpdate,
         LegacyMaster,
         LegacySlave,
-        Web
+        Web,
+        TelroTo
     }
 }

@@ -16,6 +16,7 @@ namespace TelroTo.Business.Model
         PendingApproval,
         RejectedSlave,
         SearchingForMasterGus,
-        Unknown
+        Unknown,
+        Refused
     }
 }

@@ -440,7 +440,7 @@ namespace TelroTo.Core
 
             // Concat is deferred, and both tasks below enumerate it separately, so each task
             // rebuilds the combined sequence.
-            var alerts = diagnostics.Concat(compatibilities);
+            var alerts = diagnostics.Concat<Alert>(compatibilities);
 
             // Both sends are fire-and-forget; an exception in either task goes unobserved and does
             // not reach this caller.

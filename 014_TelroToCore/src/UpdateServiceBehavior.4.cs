@@ -24,6 +24,7 @@ using TelroTo.Modules.Download.Business.Models;
 using TelroTo.Modules.Download.Services;
 using TelroTo.Modules.RecommendedFirmware.Services;
 using TelroTo.Modules.SystemReporting.Services;
+using Constants = TelroTo.Common.Constants;
 
 namespace TelroTo.Core
 {

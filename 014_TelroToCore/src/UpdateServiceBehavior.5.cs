@@ -17,6 +17,7 @@ using TelroTo.Business.Model.Initialization;
 using TelroTo.Business.Model.Items;
 using TelroTo.Business.Model.MasterMessages;
 using TelroTo.Business.Model.Notifications;
+using NotificationSeverity = TelroTo.Business.Model.SignalR.NotificationSeverity;
 using TelroTo.Business.Model.Products;
 using TelroTo.Business.Model.Recruitment;
 using TelroTo.Business.Model.ServiceOptions;
@@ -693,7 +694,7 @@ namespace TelroTo.Core
                 InvokeDownloadOnlyCompleted();
                 ServiceState = UpdateServiceState.Idle;
                 _updateRequestManager.UpdateMultiple(x => x.State.Status == UpdateRequestStatus.Downloading,
-                    request => request.State.Status = UpdateRequestStatus.Downloaded);
+                    request => request.State = new UpdateRequestState(UpdateRequestStatus.Downloaded));
             }
 
             // When install is true, the service state is not reset here; InstallItems takes over

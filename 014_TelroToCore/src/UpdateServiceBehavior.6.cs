@@ -780,7 +780,7 @@ namespace TelroTo.Core
                     switch (erroCode)
                     {
                         case DownloadErrorCode.GpackAlreadyDownloaded:
-                            gpackItem.AddDetail(message: Resources.STE_ALREADY_DOWNLOADED_MESSAGE, errorCode: GusErrorCode.Download_AlreadyDownloaded);
+                            gpackItem.AddDetail(userFriendlyMessage: Resources.STE_ALREADY_DOWNLOADED_MESSAGE, errorCode: GusErrorCode.Download_AlreadyDownloaded);
                             break;
                         case DownloadErrorCode.InsufficientDiskSpace:
                             gpackItem.AddDetail(Resources.STE_MISSING_DISK_SPACE_FOR_DOWNLOAD, errorCode: GusErrorCode.Download_DiskSpaceMissing);

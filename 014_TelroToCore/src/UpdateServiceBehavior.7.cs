@@ -85,8 +85,8 @@ namespace TelroTo.Core
         private void CancelFailedUpdateRequest()
         {
             var failedUpdateRequests = _updateRequestManager.UpdateMultiple(
-                predicate: x => x.State.Status == UpdateRequestStatus.Failed,
-                updateFunction: request => request.State = new UpdateRequestState(UpdateRequestStatus.Cancelled));
+                selector: x => x.State.Status == UpdateRequestStatus.Failed,
+                updateDelegate: request => request.State = new UpdateRequestState(UpdateRequestStatus.Cancelled));
 
             // The result is checked for null as well as empty before anything is logged.
             if (failedUpdateRequests != null && failedUpdateRequests.Any())

@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using AutoMapper;
@@ -411,6 +412,51 @@ namespace TelroTo.Core
 
         private void MasterSignalRProxyOnConnectedEvent(object sender, EventArgs args)
         {
+        }
+
+        /// <summary>
+        /// Executes a message the master update service sent to this slave. Update lists are
+        /// answered with the slave's updates, update requests start the downloads or installations
+        /// they name, enrollment states are saved and result requests are answered through their
+        /// callback. A failure is logged; it does not reach the proxy.
+        /// </summary>
+        private void MasterSignalRProxyOnExecuteMessageEvent(object sender, ExecuteMessageEventArgs args)
+        {
+            var message = args?.Message;
+            if (message == null)
+                return;
+
+            try
+            {
+                switch (message)
+                {
+                    case Business.Model.SignalR.Master.GetUpdatesMessage getUpdatesMessage:
+                        var updates = CheckForUpdate(true, getUpdatesMessage.SelectedUpdateIds);
+                        SendUpdatesToMaster(updates);
+                        break;
+                    case Business.Model.SignalR.Master.UpdateMessage updateMessage:
+                        var installIds = updateMessage.Updates.OfType<Business.Model.SignalR.Master.InstallUpdate>().Select(x => x.Id).ToArray();
+                        var downloadIds = updateMessage.Updates.OfType<Business.Model.SignalR.Master.DownloadUpdate>().Select(x => x.Id).ToArray();
+                        if (installIds.Any())
+                            StartUpdateInstallations(installIds);
+                        else if (downloadIds.Any())
+                            StartUpdateDownloads(downloadIds);
+                        break;
+                    case Business.Model.SignalR.Master.SetEnrollmentStateMessage enrollmentStateMessage:
+                        _slaveBusiness.SetSlaveEnrollmentState((SlaveEnrollmentState)Enum.Parse(typeof(SlaveEnrollmentState), enrollmentStateMessage.EnrollmentState.ToString()));
+                        break;
+                    case Business.Model.SignalR.Master.GetUpdateResultsMessage updateResultsMessage:
+                        _slaveBusiness.SendUpdateResults(new Business.Model.Callbacks.AsyncCallback<Business.Model.Items.InstallationRequests>(updateResultsMessage.CallbackId, GetLatestInstallationResults()));
+                        break;
+                    default:
+                        _logger.TraceWarning($"Message from Main GUS not handled. (Type={message.GetType().Name}, Id={message.Id}, RequestId={message.RequestId})");
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                _logger.TraceError(ex, $"Unable to execute the message from Main GUS. (Type={message.GetType().Name}, RequestId={message.RequestId})");
+            }
         }
     }
 }

@@ -181,6 +181,21 @@ namespace TelroTo.Business
             RefreshDiagnostics();
         }
 
+        public void SetIsScGusIntegrationDisabled(bool? isScGusIntegrationDisabled)
+        {
+            if (isScGusIntegrationDisabled.HasValue) SetIsScGusIntegrationDisabled(isScGusIntegrationDisabled.Value);
+        }
+
+        public void SetUseMainAsProxy(bool? useMainAsProxy)
+        {
+            if (useMainAsProxy.HasValue) SetUseMainAsProxy(useMainAsProxy.Value);
+        }
+
+        public void ChangeServerAdminPort(int? port, bool directoryModified, Dictionary<int, string> errors)
+        {
+            if (port.HasValue) ChangeServerAdminPort(port.Value, directoryModified, errors);
+        }
+
         public void SetIsScGusIntegrationDisabled(bool isScGusIntegrationDisabled)
         {
             if (_gusTypeManager.GetGusType() != GusType.Main) return;

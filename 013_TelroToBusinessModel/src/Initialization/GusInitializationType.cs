@@ -20,6 +20,9 @@ namespace TelroTo.Business.Model.Initialization
         /// <summary>
         /// Represents that the current machine has been initialized as a standalone machine.
         /// </summary>
-        Standalone
+        Standalone,
+        PasswordFromSc,
+        NewPasswordFromMaster,
+        NewPassword
     }
 }

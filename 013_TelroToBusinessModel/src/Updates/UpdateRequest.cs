@@ -26,6 +26,10 @@ namespace TelroTo.Business.Model.Updates
 
         public Guid Id { get; set; } = Guid.NewGuid();
         public List<Operation> Operations { get; set; } = new List<Operation>();
+        /// <summary>
+        /// The download requests started for this request's download operations, in start order.
+        /// </summary>
+        public List<RequestDetails> DownloadRequests { get; set; } = new List<RequestDetails>();
 
         public UpdateRequestState State { get; set; } = new UpdateRequestState(UpdateRequestStatus.None);
         /// <summary>

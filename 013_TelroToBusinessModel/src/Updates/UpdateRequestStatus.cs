@@ -32,5 +32,10 @@ namespace TelroTo.Business.Model.Updates
         Failed = 4,
 
         Cancelled = 5,
+        Approved = 6,
+        Installed = 7,
+        InProgress = Doing,
+        Downloading = 9,
+        Downloaded = 10
     }
 }

@@ -102,6 +102,21 @@ namespace TelroTo.Business.Model.Updates
         UpdateServiceFullBinaries = 1100014,
         UpdateServiceInstaller = 1100015,
         UpdaterService = 1100016,
-        WindowsUpdate = 1100017
+        WindowsUpdate = 1100017,
+        TelroTo = 1100018,
+        LantedorClearanceSelf = 1100019,
+        ProductUpdateInformation = 1100020,
+        ProductUpdateInformationHistory = 1100021,
+        RecommendedFirmwares = 1100022,
+        SystemReporting = 1100023,
+        BetaProgram = 1100024,
+        SelectedModels = 1100025,
+        FullUpdate = 1100026,
+        LanguagePack = 1100027,
+        AuthenticationConfiguration = 1100028,
+        Alerts = 1100029,
+        MasterConfiguration = 1100030,
+        CustomPublicApiEndPoints = 1100031,
+        SlaveUpdates = 1100032
     }
 }

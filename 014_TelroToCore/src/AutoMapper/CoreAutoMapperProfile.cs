@@ -19,9 +19,9 @@ namespace TelroTo.Core.AutoMapper
         public CoreAutoMapperProfile()
         {
             // A null Version maps to a null string.
-            CreateMap<Version, string>().ConstructUsing(version => version?.ToString());
+            CreateMap<Version, string>().ConstructUsing((version, context) => version?.ToString());
             // Strings that do not parse as a Version map to null rather than throwing.
-            CreateMap<string, Version>().ConstructUsing(s => Version.TryParse(s, out var result) ? result : null);
+            CreateMap<string, Version>().ConstructUsing((s, context) => Version.TryParse(s, out var result) ? result : null);
             MapBusinessToModule();
             MapModuleToBusiness();
         }

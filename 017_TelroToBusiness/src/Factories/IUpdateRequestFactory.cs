@@ -15,5 +15,11 @@ namespace TelroTo.Business.Factories
         /// <param name="install">If set to <c>true</c>, the update request will be to install updates.</param>
         /// <returns></returns>
         UpdateRequest GetUpdateRequest(IEnumerable<Update> updates, bool install);
+
+        /// <summary>
+        /// Gets an update request that only downloads the updates.
+        /// </summary>
+        /// <param name="updates">The updates.</param>
+        UpdateRequest GetUpdateRequest(IEnumerable<Update> updates);
     }
 }

@@ -52,5 +52,13 @@ namespace TelroTo.Business.Factories
 
             return request;
         }
+
+        /// <summary>
+        /// Returns an update request that downloads the updates without installing them.
+        /// </summary>
+        public UpdateRequest GetUpdateRequest(IEnumerable<Update> updates)
+        {
+            return GetUpdateRequest(updates, false);
+        }
     }
 }

@@ -92,7 +92,7 @@ namespace TelroTo.Business.Helpers
             }
         }
 
-        public static LogSettings GetLogSettings(bool? overwriteLogSettings)
+        public static LogSettings GetLogSettings(bool? overwriteLogSettings = null)
         {
             try
             {

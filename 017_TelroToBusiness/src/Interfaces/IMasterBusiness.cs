@@ -39,6 +39,8 @@ namespace TelroTo.Business.Interfaces
         /// same request.
         /// </summary>
         void ChangeServerAdminPort(int serverAdminPort, bool directoryModified, Dictionary<int, string> errors);
+        /// <summary>A null port leaves the saved port unchanged.</summary>
+        void ChangeServerAdminPort(int? serverAdminPort, bool directoryModified, Dictionary<int, string> errors);
         void TrySetMasterAsPeer();
         void TryFixMasterPeer(LocalMachineInformation oldLocalMachineInformation);
         /// <summary>
@@ -67,6 +69,8 @@ namespace TelroTo.Business.Interfaces
         IEnumerable<SlaveTransition> GetWorkstationsTransitionOrDefault();
         bool IsPreviouslyEnrolledOrDefault(string gusId);
         void SetIsScGusIntegrationDisabled(bool isScGusIntegrationDisabled);
+        /// <summary>A null value leaves the saved setting unchanged.</summary>
+        void SetIsScGusIntegrationDisabled(bool? isScGusIntegrationDisabled);
         string GetGusMachineName();
         void Recruit(RecruitmentRequest recruitmentRequest);
         /// <summary>
@@ -74,6 +78,8 @@ namespace TelroTo.Business.Interfaces
         /// </summary>
         Task<IEnumerable<CertificateResult>> GetCertificates(CertificatesRequest certificatesRequest);
         void SetUseMainAsProxy(bool useMainAsProxy);
+        /// <summary>A null value leaves the saved setting unchanged.</summary>
+        void SetUseMainAsProxy(bool? useMainAsProxy);
         /// <summary>
         /// With no custom addresses, defaults are used.
         /// </summary>

@@ -14,6 +14,10 @@ namespace TelroTo.Modules.Download.Business.Models
 
         MissingProxyAndInternetConnection,
 
-        InvalidDownloadSignaure
+        InvalidDownloadSignaure,
+        GpackAlreadyDownloaded = AlreadyDownloaded,
+        InsufficientDiskSpace = MissingDiskSpace,
+        OnlineDownloadFailed = MissingProxyAndInternetConnection,
+        CouldNotVerifySignature = InvalidDownloadSignaure
     }
 }

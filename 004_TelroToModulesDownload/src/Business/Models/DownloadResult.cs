@@ -9,5 +9,6 @@ namespace TelroTo.Modules.Download.Business.Models
         Success,
         Warning,
         Failure,
+        Failed = Failure
     }
 }

@@ -10,6 +10,10 @@ namespace TelroTo.Modules.Download.Business.Models
         // Read by the business for a request that is queued and not yet started; the same state as Wait.
         Preparing = Wait,
         Doing,
-        Done
+        Done,
+        InProgress = Doing,
+        Downloading = Doing,
+        Completed = Done,
+        Finished = Done
     }
 }
