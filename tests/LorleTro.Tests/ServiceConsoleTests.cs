@@ -1,0 +1,68 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace LorleTro.Tests
+{
+    public class ServiceConsoleTests
+    {
+        /// <summary>
+        /// TelroToMain reads F12 through Console.KeyAvailable/ReadKey, which under Mono see keys
+        /// only on a terminal (with a redirected stdin KeyAvailable stays false). The program
+        /// runs under `script`, which gives it a terminal and passes our input to it; F12 is the
+        /// xterm sequence ESC [24~.
+        /// </summary>
+        [Fact]
+        public void Console_run_starts_the_service_and_its_web_host_ignores_other_keys_and_stops_on_F12()
+        {
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LorleTro.exe");
+            var start = new ProcessStartInfo("script", $"-qfec \"mono '{exe}' -console\" /dev/null")
+            {
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+            };
+            start.EnvironmentVariables["TERM"] = "xterm";
+            var output = new StringBuilder();
+            var running = new ManualResetEventSlim();
+            using (var process = Process.Start(start))
+            {
+                process.OutputDataReceived += (s, e) =>
+                {
+                    lock (output) output.AppendLine(e.Data);
+                    if (e.Data != null && e.Data.Contains("Service running, press F12 to exit")) running.Set();
+                };
+                process.BeginOutputReadLine();
+                try
+                {
+                    Assert.True(running.Wait(TimeSpan.FromSeconds(90)), "no \"Service running\": " + output);
+
+                    using (var client = new HttpClient())
+                    {
+                        var answer = client.GetAsync("http://localhost:4594/api/v1/Proxy/IsLocal").Result;
+                        Assert.Equal(HttpStatusCode.OK, answer.StatusCode);
+                    }
+
+                    process.StandardInput.Write("x");
+                    process.StandardInput.Flush();
+                    Assert.False(process.WaitForExit(2000), "a key other than F12 stopped the service");
+
+                    process.StandardInput.Write("\u001b[24~");
+                    process.StandardInput.Flush();
+                    Assert.True(process.WaitForExit(60000), "F12 did not stop the service: " + output);
+                    Assert.Equal(0, process.ExitCode);
+                }
+                finally
+                {
+                    if (!process.HasExited) process.Kill();
+                }
+            }
+        }
+    }
+}
