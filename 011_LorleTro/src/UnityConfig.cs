@@ -106,6 +106,7 @@ namespace LorleTro
             container.RegisterType<IMasterGusParametersSerializer, MasterGusParametersSerializer>(new ContainerControlledLifetimeManager());
             container.RegisterType<IUpdaterServiceParameters, UpdaterServiceParameters>(new ContainerControlledLifetimeManager());
             container.RegisterType<IUpdaterServiceParametersSerializer, UpdaterServiceParametersSerializer>(new ContainerControlledLifetimeManager());
+            container.RegisterType<global::TelroTo.Business.Model.Helpers.IInternetCheckerSettingSerializer, global::TelroTo.Business.Model.Helpers.InternetCheckerSettingSerializer>(new ContainerControlledLifetimeManager());
 
             // Add the typed XML manager
             container.RegisterType<IXmlManager, XmlManager>(new ContainerControlledLifetimeManager());
@@ -225,7 +226,7 @@ namespace LorleTro
             container.RegisterType<IDiagnosticAlertBusiness, DiagnosticAlertBusiness>(new ContainerControlledLifetimeManager());
 
             // File Signing Manager
-            container.RegisterType<IFileSigningManager, FileSigningManager>(new ContainerControlledLifetimeManager(), new InjectionFactory(c =>
+            container.RegisterType<IFileSigningManager>(new ContainerControlledLifetimeManager(), new InjectionFactory(c =>
             {
                 // The certificate is an embedded resource, so this name has to match the
                 // assembly's default namespace, the folder and the file name exactly. If the file
