@@ -181,6 +181,19 @@ namespace LorleTro
             container.RegisterType<MasterSecurityCenterSystemInfoManager>(new ContainerControlledLifetimeManager());
             container.RegisterType<SecurityCenterSystemInfoManager>(new ContainerControlledLifetimeManager());
             container.RegisterType<SlaveSecurityCenterSystemInfoManager>(new ContainerControlledLifetimeManager());
+            // The resolver asks for the interface on each call; the GUS type picks the typed manager.
+            container.RegisterType<ISecurityCenterSystemInfoManager>(new InjectionFactory(c =>
+            {
+                switch (c.Resolve<IGusTypeManager>().GetGusType())
+                {
+                    case global::TelroTo.Common.GusType.Master:
+                        return c.Resolve<MasterSecurityCenterSystemInfoManager>();
+                    case global::TelroTo.Common.GusType.Slave:
+                        return c.Resolve<SlaveSecurityCenterSystemInfoManager>();
+                    default:
+                        return c.Resolve<SecurityCenterSystemInfoManager>();
+                }
+            }));
 
             // Add the configuration folder manager
             container.RegisterType<IMobileConfigurationFolderManager, MobileConfigurationFolderManager>(new ContainerControlledLifetimeManager());
