@@ -77,6 +77,11 @@ namespace LorleTro
                 _updateServiceBehavior = null;
 
                 _logger.TraceInformation(CommonResources.STE_LOG_APP_CLOSING);
+
+                // The container disposes its singletons (the entity managers save their values),
+                // so nothing is left to a finalizer running after the console has closed.
+                _container?.Dispose();
+                _container = null;
             }
             catch
             {

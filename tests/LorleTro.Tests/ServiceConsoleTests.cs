@@ -31,6 +31,8 @@ namespace LorleTro.Tests
             start.EnvironmentVariables["TERM"] = "xterm";
             var output = new StringBuilder();
             var running = new ManualResetEventSlim();
+            // The output grows on the reader thread, so it is read under the same lock.
+            Func<string> text = () => { lock (output) return output.ToString(); };
             using (var process = Process.Start(start))
             {
                 process.OutputDataReceived += (s, e) =>
@@ -41,7 +43,7 @@ namespace LorleTro.Tests
                 process.BeginOutputReadLine();
                 try
                 {
-                    Assert.True(running.Wait(TimeSpan.FromSeconds(90)), "no \"Service running\": " + output);
+                    Assert.True(running.Wait(TimeSpan.FromSeconds(90)), "no \"Service running\": " + text());
 
                     using (var client = new HttpClient())
                     {
@@ -55,7 +57,7 @@ namespace LorleTro.Tests
 
                     process.StandardInput.Write("\u001b[24~");
                     process.StandardInput.Flush();
-                    Assert.True(process.WaitForExit(60000), "F12 did not stop the service: " + output);
+                    Assert.True(process.WaitForExit(60000), "F12 did not stop the service: " + text());
                     Assert.Equal(0, process.ExitCode);
                 }
                 finally
