@@ -53,5 +53,13 @@ namespace LorleTro.Tests
             var refused = Assert.Throws<AuthenticationException>(() => _engine.Authenticate("admin", "not-the-password"));
             Assert.Equal(AuthenticationErrorCode.InvalidCredentials, refused.AuthenticationErrorCode);
         }
+
+        [Fact]
+        public void Check_for_update_without_the_update_service_fails_and_leaves_the_engine_idle()
+        {
+            // App.config points the update web service at localhost:4591, where nothing listens here.
+            Assert.ThrowsAny<Exception>(() => _engine.CheckForUpdate(false));
+            Assert.Equal(UpdateServiceState.Idle, _engine.GetUpdateServiceState());
+        }
     }
 }
