@@ -106,6 +106,7 @@ namespace LorleTro
             container.RegisterType<IMasterGusParametersSerializer, MasterGusParametersSerializer>(new ContainerControlledLifetimeManager());
             container.RegisterType<IUpdaterServiceParameters, UpdaterServiceParameters>(new ContainerControlledLifetimeManager());
             container.RegisterType<IUpdaterServiceParametersSerializer, UpdaterServiceParametersSerializer>(new ContainerControlledLifetimeManager());
+            container.RegisterType<global::TelroTo.Business.Model.Helpers.IInternetCheckerSettingSerializer, global::TelroTo.Business.Model.Helpers.InternetCheckerSettingSerializer>(new ContainerControlledLifetimeManager());
 
             // Add the typed XML manager
             container.RegisterType<IXmlManager, XmlManager>(new ContainerControlledLifetimeManager());
@@ -180,6 +181,19 @@ namespace LorleTro
             container.RegisterType<MasterSecurityCenterSystemInfoManager>(new ContainerControlledLifetimeManager());
             container.RegisterType<SecurityCenterSystemInfoManager>(new ContainerControlledLifetimeManager());
             container.RegisterType<SlaveSecurityCenterSystemInfoManager>(new ContainerControlledLifetimeManager());
+            // The resolver asks for the interface on each call; the GUS type picks the typed manager.
+            container.RegisterType<ISecurityCenterSystemInfoManager>(new InjectionFactory(c =>
+            {
+                switch (c.Resolve<IGusTypeManager>().GetGusType())
+                {
+                    case global::TelroTo.Common.GusType.Master:
+                        return c.Resolve<MasterSecurityCenterSystemInfoManager>();
+                    case global::TelroTo.Common.GusType.Slave:
+                        return c.Resolve<SlaveSecurityCenterSystemInfoManager>();
+                    default:
+                        return c.Resolve<SecurityCenterSystemInfoManager>();
+                }
+            }));
 
             // Add the configuration folder manager
             container.RegisterType<IMobileConfigurationFolderManager, MobileConfigurationFolderManager>(new ContainerControlledLifetimeManager());
@@ -225,7 +239,7 @@ namespace LorleTro
             container.RegisterType<IDiagnosticAlertBusiness, DiagnosticAlertBusiness>(new ContainerControlledLifetimeManager());
 
             // File Signing Manager
-            container.RegisterType<IFileSigningManager, FileSigningManager>(new ContainerControlledLifetimeManager(), new InjectionFactory(c =>
+            container.RegisterType<IFileSigningManager>(new ContainerControlledLifetimeManager(), new InjectionFactory(c =>
             {
                 // The certificate is an embedded resource, so this name has to match the
                 // assembly's default namespace, the folder and the file name exactly. If the file
