@@ -38,7 +38,7 @@ namespace TelroTo.Business.Model.Serialization.UpdateServiceParameters.V2
             IsOfflineModeSupported = GetValue("IsOfflineModeSupported", bool.Parse, false);
             IsTestUnit = GetValue("IsTestUnit", bool.Parse, false);
             LastOnlineCheck = GetValue<DateTime?>("LastOnlineCheck", v => DateTime.Parse(v), null);
-            Password = GetValue("Password", v => v, null);
+            Password = GetValue("Password", v => v, TelroTo.Common.Constants.GlobalConstants.GUS_DEFAULT_BLANK_PASSWORD_HASHED);
             UniqueIdentifier = GetValue("UniqueIdentifier", v => v, null);
             DisableLicenseRefresh = GetValue("DisableLicenseRefresh", bool.Parse, false);
             CurrentSecurityCenterMode = GetValue("CurrentSecurityCenterMode", v => (SecurityCenterMode)Enum.Parse(typeof(SecurityCenterMode), v), SecurityCenterMode.None);
