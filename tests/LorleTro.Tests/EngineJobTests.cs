@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using TelroTo.Business.Model;
+using TelroTo.Business.Model.DownloadRequests;
 using TelroTo.Common;
+using TelroTo.Common.Exceptions;
 using TelroTo.Core;
 using TelroTo.Modules.Core.Authentication.Exceptions;
 using TelroTo.Modules.Core.Models;
@@ -59,6 +63,42 @@ namespace LorleTro.Tests
         {
             // App.config points the update web service at localhost:4591, where nothing listens here.
             Assert.ThrowsAny<Exception>(() => _engine.CheckForUpdate(false));
+            Assert.Equal(UpdateServiceState.Idle, _engine.GetUpdateServiceState());
+        }
+
+        [Fact]
+        public void Saved_settings_are_read_back_and_applied_to_the_background_check()
+        {
+            var settings = _engine.GetSettings();
+            var original = settings.EnableAutomaticUpdates;
+            try
+            {
+                settings.EnableAutomaticUpdates = !original;
+                Assert.Equal(!original, _engine.SaveSettings(settings).EnableAutomaticUpdates);
+                Assert.Equal(original, _engine.IsBackgroundCheckDisabled());
+            }
+            finally
+            {
+                settings.EnableAutomaticUpdates = original;
+                _engine.SaveSettings(settings);
+            }
+        }
+
+        [Fact]
+        public void A_service_that_is_not_the_master_refuses_slave_enrolment()
+        {
+            Assert.NotEqual(GusType.Master, _engine.GetGusType());
+            var refused = Assert.Throws<ValidationException>(() =>
+                _engine.EnrollSlave(new SlaveEnrollmentRequest { GusId = "slave", Name = "slave" }));
+            Assert.Equal((int)SlaveEnrollmentValidationErrorType.MachineIsNotMaster, refused.ErrorCode);
+        }
+
+        [Fact]
+        public void Queueing_a_download_of_an_unknown_gpack_is_refused()
+        {
+            Assert.Throws<ArgumentNullException>(() => _engine.QueueDownloadRequest(new AppDownloadRequest()));
+            Assert.Throws<KeyNotFoundException>(() =>
+                _engine.QueueDownloadRequest(new AppDownloadRequest { AppId = Guid.NewGuid(), Download = new Download { Id = -4711 } }));
             Assert.Equal(UpdateServiceState.Idle, _engine.GetUpdateServiceState());
         }
     }
