@@ -101,5 +101,23 @@ namespace LorleTro.Tests
                 _engine.QueueDownloadRequest(new AppDownloadRequest { AppId = Guid.NewGuid(), Download = new Download { Id = -4711 } }));
             Assert.Equal(UpdateServiceState.Idle, _engine.GetUpdateServiceState());
         }
+
+        [Fact]
+        public void Raising_products_pushes_them_to_the_clients()
+        {
+            var pushed = 0;
+            EventHandler onSend = (s, e) => pushed++;
+            _engine.SendProducts += onSend;
+            try
+            {
+                _engine.RaiseProducts();
+            }
+            finally
+            {
+                _engine.SendProducts -= onSend;
+            }
+
+            Assert.Equal(1, pushed);
+        }
     }
 }
