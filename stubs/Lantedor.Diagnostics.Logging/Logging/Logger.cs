@@ -47,7 +47,7 @@ namespace Lantedor.Diagnostics.Logging
         }
 
         private void Trace(LogSeverity severity, Exception exception, string message, object[] args)
-            => Trace(severity, new TraceEntry(message ?? exception?.Message, args) { Exception = exception });
+            => Trace(severity, new TraceEntry(exception, message, args));
 
         public void TraceDebug(string message, params object[] args) => Trace(LogSeverity.Debug, new TraceEntry(message, args));
         public void TraceDebug(Exception exception, string message = null, params object[] args) => Trace(LogSeverity.Debug, exception, message, args);

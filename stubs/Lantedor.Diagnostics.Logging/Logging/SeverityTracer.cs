@@ -19,7 +19,7 @@ namespace Lantedor.Diagnostics.Logging
         public void Trace(string message, params object[] args) => Trace(new TraceEntry(message, args));
 
         public void Trace(Exception exception, string message = null, params object[] args)
-            => Trace(new TraceEntry(message ?? exception?.Message, args) { Exception = exception });
+            => Trace(new TraceEntry(exception, message, args));
 
         public void Trace(TraceEntry entry) => m_logger.Trace(m_severity, entry);
 
