@@ -109,6 +109,7 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IAuditTrailsManager AuditTrailsManager => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IActivityTrailsManager ActivityTrailsManager => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows.IWFCertificate WFCertificate => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IReportManager ReportManager => null;
             public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.RoutableReceivedEventArgs> RoutableReceived { add { } remove { } }
             public System.Drawing.Image GetPicture(Guid fileId) => Files.TryGetValue(fileId, out var image) ? image : null;
         }

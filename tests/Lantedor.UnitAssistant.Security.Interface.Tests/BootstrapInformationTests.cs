@@ -71,6 +71,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public IAuditTrailsManager AuditTrailsManager => null;
             public IActivityTrailsManager ActivityTrailsManager => null;
             public IWFCertificate WFCertificate => null;
+            public IReportManager ReportManager => null;
             public event EventHandler<RoutableReceivedEventArgs> RoutableReceived { add { } remove { } }
 
             public Task<EntityQueryResult> EntityQueryAsync(CustomEntityPageQuery query)

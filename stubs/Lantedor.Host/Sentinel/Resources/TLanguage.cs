@@ -12,5 +12,8 @@ namespace Lantedor.Sentinel.Resources
 
         /// <summary>The text of a named resource: its name here.</summary>
         public static string GetString(TokenId tokenId) => tokenId.ToString();
+
+        /// <summary>The culture the texts are shown in: the thread's UI culture.</summary>
+        public static CultureInfo CurrentCulture => CultureInfo.CurrentUICulture;
     }
 }

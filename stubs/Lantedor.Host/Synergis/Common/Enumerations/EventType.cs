@@ -25,5 +25,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         System_Incomplete_Synchronization,
         TamperDetected,
         AcFailureChange,
+        MotionPercentagesOptimized,
     }
 }

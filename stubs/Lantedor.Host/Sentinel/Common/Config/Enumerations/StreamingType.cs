@@ -1,6 +1,8 @@
 // Stand-in for the host platform's streaming types, named by Guid: the media types (video, audio in and out, and their
 // families) and the kinds of video streams a unit offers. The Guids are this stand-in's own, not the platform's.
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace Lantedor.Sentinel.Common.Config.Enumerations
 {
@@ -21,5 +23,18 @@ namespace Lantedor.Sentinel.Common.Config.Enumerations
         public static readonly Guid LowRes = new Guid("1dec96fb-caf4-5960-9467-d9881aeffd5a");
         public static readonly Guid Remote = new Guid("a3ace14e-4d5b-5872-a740-5fc5b45fa7e2");
         public static readonly Guid EdgePlayback = new Guid("13a085e3-4846-5b7a-82d7-8014b1237583");
+
+        /// <summary>The media types grouped by family: video; audio (in, out).</summary>
+        public static ReadOnlyCollection<ReadOnlyCollection<Guid>> AllKnownStreamingTypes { get; } = new List<ReadOnlyCollection<Guid>>
+        {
+            new List<Guid> { Video }.AsReadOnly(),
+            new List<Guid> { AudioIn, AudioOut }.AsReadOnly()
+        }.AsReadOnly();
+
+        // The resource ids of the media types' names are this stand-in's own.
+        private static readonly Dictionary<Guid, int> s_nameResourceIds = new Dictionary<Guid, int> { { Video, 1 }, { AudioIn, 2 }, { AudioOut, 3 } };
+
+        /// <summary>The resource id of a media type's name; 0 for a type without one.</summary>
+        public static int GetStreamingTypeResourceId(Guid streamingType) => s_nameResourceIds.TryGetValue(streamingType, out var id) ? id : 0;
     }
 }

@@ -3,5 +3,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.ReportQuery
 {
     public interface IReportQueryResults
     {
+        /// <summary>The result of each role that answered.</summary>
+        System.Collections.Generic.IList<IReportQueryResult> Results { get; }
     }
 }

@@ -17,6 +17,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         IAuditTrailsManager AuditTrailsManager { get; }
         IActivityTrailsManager ActivityTrailsManager { get; }
         IWFCertificate WFCertificate { get; }
+        IReportManager ReportManager { get; }
 
         /// <summary>Raised for each routable (action, event) that reaches this proxy.</summary>
         event EventHandler<RoutableReceivedEventArgs> RoutableReceived;

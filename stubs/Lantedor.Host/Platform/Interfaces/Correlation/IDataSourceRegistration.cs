@@ -1,0 +1,15 @@
+// Stand-in for the host platform's registration of a correlation data source: what it offers to the correlation engine.
+using System;
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Interfaces.Correlation;
+
+namespace Lantedor.Platform.Interfaces.Correlation
+{
+    public interface IDataSourceRegistration
+    {
+        Guid DataType { get; }
+        string DataTypeName { get; }
+        IList<CorrelationSupportedSearchParameter> SupportedSearchParameters { get; }
+        IList<CorrelationReportColumn> ReportColumns { get; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the host platform's report manager: runs a report query on the roles it targets.
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
+{
+    public interface IReportManager
+    {
+        Task<IReportQueryResults> QueryAsync(IReportQuery query, TimeSpan timeout, CancellationToken cancellation);
+    }
+}
