@@ -17,16 +17,11 @@ namespace Lantedor.Platform.Correlation
 {
     public abstract class CorrelationDataSource
     {
+        /// <summary>The stand-in keeps no cache: both values are taken and not used.</summary>
         protected CorrelationDataSource(bool usesCache, int cacheTimeoutMs)
         {
-            UsesCache = usesCache;
-            CacheTimeoutMs = cacheTimeoutMs;
             Logger = GlobalLogManager.CreateInstanceLogger(this);
         }
-
-        public bool UsesCache { get; }
-
-        public int CacheTimeoutMs { get; }
 
         protected IInstanceLogger Logger { get; }
 
