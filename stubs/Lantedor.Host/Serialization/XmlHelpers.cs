@@ -27,5 +27,21 @@ namespace Lantedor.Serialization
             using (var reader = new StringReader(xml))
                 return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
         }
+
+        /// <summary>The object read from its XML; a new empty object when the text is empty or is not such XML.</summary>
+        public static T SafeDeserialize<T>(string xml) where T : new()
+        {
+            if (string.IsNullOrEmpty(xml))
+                return new T();
+            try
+            {
+                using (var reader = new StringReader(xml))
+                    return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+            }
+            catch (InvalidOperationException)
+            {
+                return new T();
+            }
+        }
     }
 }

@@ -21,9 +21,9 @@ namespace Lantedor.Platform.Audit
 
         public Guid PropertyId { get; }
 
-        public string OldValue { get; }
+        public string OldValue { get; set; }
 
-        public string NewValue { get; }
+        public string NewValue { get; set; }
 
         /// <summary>Extra value a formatter stores with the entry.</summary>
         public string ValueEx { get; set; }

@@ -14,5 +14,12 @@ namespace Lantedor.Sentinel.Resources
         public static Image GetImage(MediumImage image) => null;
 
         public static Image GetImage(LargeImage image) => null;
+
+        public static ImageSource GetImageSource(SmallImage image) => null;
+
+        public static ImageSource GetImageSource(LargeImage image) => null;
+
+        /// <summary>The pack URI of an image: the product's images are not in this tree, so none.</summary>
+        public static string GetImageUriString(SmallImage image) => null;
     }
 }

@@ -13,6 +13,10 @@ namespace Lantedor.Synergis.Common.Config
             public static string MachineApplicationData { get; } =
                 Environment.GetEnvironmentVariable("LANTEDOR_MACHINE_APPLICATION_DATA")
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Lantedor");
+
+            /// <summary>Whether this is a cloud (SaaS) installation: the LANTEDOR_SAAS_INSTALLATION environment variable is "true".</summary>
+            public static bool IsSaasInstallation { get; } =
+                string.Equals(Environment.GetEnvironmentVariable("LANTEDOR_SAAS_INSTALLATION"), "true", StringComparison.OrdinalIgnoreCase);
         }
     }
 }

@@ -14,5 +14,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         public MediumImage MediumImage { get; set; }
 
         public LargeImage LargeImage { get; set; }
+
+        /// <summary>Whether the member is shown to the user.</summary>
+        public bool Visible { get; set; } = true;
     }
 }

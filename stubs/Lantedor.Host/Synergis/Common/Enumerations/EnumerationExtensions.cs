@@ -9,5 +9,14 @@ namespace Lantedor.Synergis.Common.Enumerations
         /// <summary>The member's attribute, or null when the member has none.</summary>
         public static EnumerationAttribute GetEnumerationAttribute(this Enum value)
             => value.GetType().GetField(value.ToString())?.GetCustomAttribute<EnumerationAttribute>();
+
+        /// <summary>The member's attribute of that type, or null when the member has none.</summary>
+        public static T GetAttributeOfType<T>(this Enum value) where T : Attribute
+            => value.GetType().GetField(value.ToString())?.GetCustomAttribute<T>();
+
+        /// <summary>The member's parent enumeration attribute, or null when the member has none.</summary>
+        public static ParentEnumerationAttribute GetParentEnumerationAttribute(this Enum value)
+            => value.GetAttributeOfType<ParentEnumerationAttribute>();
     }
 }
+

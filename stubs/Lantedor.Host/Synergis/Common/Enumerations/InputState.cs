@@ -18,5 +18,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         Alarm,
         Clear,
         Engaged,
+        None,
+        Overridden,
+        Offline,
     }
 }

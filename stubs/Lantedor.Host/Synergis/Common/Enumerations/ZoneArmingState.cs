@@ -8,5 +8,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         Unknown = 0,
         Armed,
         Disarmed,
+        NotSupported,
     }
 }

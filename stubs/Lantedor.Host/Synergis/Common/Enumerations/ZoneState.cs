@@ -9,5 +9,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         Normal,
         Alarm,
         Trouble,
+        None,
+        Bypassed,
     }
 }

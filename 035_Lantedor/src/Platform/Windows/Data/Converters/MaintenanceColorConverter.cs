@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Media;
 using Lantedor.Platform.Common.Core;
+using Lantedor.Synergis.Windows.Data;
 using Lantedor.Synergis.Windows.Data.Converters;
 
 namespace Lantedor.Platform.Windows.Data.Converters

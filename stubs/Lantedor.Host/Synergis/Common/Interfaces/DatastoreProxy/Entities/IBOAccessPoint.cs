@@ -24,5 +24,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         Guid GetParentAPG();
         bool GetAllParents(ref List<Guid> parents, bool recursive);
         IEnumerable<IBOAccessPointRule> ReferringRules(IAccessControlDataModel dataModel);
+
+        Lantedor.Synergis.Common.Config.Enumerations.DeviceState DeviceState { get; }
     }
 }

@@ -14,5 +14,10 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         IList<Guid> AccessPoint { get; }
         DeviceReaderMode ReaderMode { get; }
         Guid CardKeypadCoverage { get; }
+
+        bool IsInput { get; }
+        bool IsOutput { get; }
+        InputState InputState { get; }
+        OutputState OutputState { get; }
     }
 }

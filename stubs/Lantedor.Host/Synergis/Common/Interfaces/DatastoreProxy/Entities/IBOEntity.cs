@@ -21,5 +21,10 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The event-to-actions of the entity (and, when asked, those it inherits); false when there are none.</summary>
         bool GetEvent2Action(bool includeInherited, out Collection<IActionEventInfo> infos);
+
+        RunningState RunningState { get; }
+
+        /// <summary>The entity's logical id, when it has one.</summary>
+        int? LogicalID { get; }
     }
 }

@@ -13,5 +13,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         int ZoneNormalEvent { get; }
         int ZoneActiveEvent { get; }
         int ZoneTroubleEvent { get; }
+
+        ZoneState ZoneState { get; }
+        ZoneArmingState ArmingState { get; }
     }
 }

@@ -1,0 +1,12 @@
+// Stand-in for the host platform's state of an access point's device.
+
+namespace Lantedor.Synergis.Common.Config.Enumerations
+{
+    public enum DeviceState
+    {
+        None = 0,
+        Normal,
+        Active,
+        Trouble,
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the host platform's intrusion area business object.
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public interface IBOIntrusionArea : IBOEntity
+    {
+        ArmingState ArmingState { get; }
+    
+        IntrusionAreaAlarmState AlarmState { get; }
+    }
+}

@@ -1,0 +1,32 @@
+// Stand-in for the host platform's time zone helpers (over System.TimeZoneInfo).
+using System;
+
+namespace Lantedor.TimeZone
+{
+    public static class TimeZoneUtil
+    {
+        /// <summary>The UTC time in that zone; in the machine's zone when none is given.</summary>
+        public static DateTime ToLocalTime(DateTime universalTime, TimeZoneInfo timeZone)
+        {
+            var utc = DateTime.SpecifyKind(universalTime, DateTimeKind.Utc);
+            return timeZone == null ? utc.ToLocalTime() : TimeZoneInfo.ConvertTimeFromUtc(utc, timeZone);
+        }
+    
+        /// <summary>The zone of that id, or null when the machine does not know it.</summary>
+        public static TimeZoneInfo TryFindSystemTimeZoneById(string id)
+        {
+            try
+            {
+                return string.IsNullOrEmpty(id) ? null : TimeZoneInfo.FindSystemTimeZoneById(id);
+            }
+            catch (TimeZoneNotFoundException)
+            {
+                return null;
+            }
+            catch (InvalidTimeZoneException)
+            {
+                return null;
+            }
+        }
+    }
+}
