@@ -40,5 +40,8 @@ namespace Lantedor.Sentinel.Resources
             }
             return bitsPerSecond.ToString("0.##", CultureInfo.CurrentCulture) + " " + units[unit];
         }
+
+        /// <summary>The text of a named id: its name here.</summary>
+        public static string GetString(StringId stringId) => stringId.ToString();
     }
 }

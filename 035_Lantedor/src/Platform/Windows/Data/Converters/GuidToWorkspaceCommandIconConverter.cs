@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Lantedor.Sentinel.Windows.Automation;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Workspace.Commands;

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Reflection;
 using System.Windows.Data;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Windows.Data.Attributes;
 
 namespace Lantedor.Synergis.Windows.Data.Converters
 {

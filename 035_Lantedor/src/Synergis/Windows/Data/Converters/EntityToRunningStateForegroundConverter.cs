@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Windows.Media;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Windows.Data.Attributes;
 
 namespace Lantedor.Synergis.Windows.Data.Converters
 {

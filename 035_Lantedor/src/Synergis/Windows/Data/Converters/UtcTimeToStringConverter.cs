@@ -12,7 +12,6 @@ using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Windows.Data.Fields;
 using Lantedor.TimeZone;
 using Lantedor.Workspace;
-using Lantedor.Workspace.BusinessObjects;
 using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 /// <summary>

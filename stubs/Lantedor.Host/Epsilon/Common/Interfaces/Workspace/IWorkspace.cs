@@ -7,5 +7,12 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
     {
         IDatastoreProxy Proxy { get; }
         PrivilegeCollection Privileges { get; }
+
+        Lantedor.Synergis.Common.Enumerations.ApplicationType ApplicationType { get; }
+
+        /// <summary>The services registered with the workspace.</summary>
+        Lantedor.Workspace.Services.ServiceCollection Services { get; }
+
+        Lantedor.Workspace.Commands.ICommandManager CommandManager { get; }
     }
 }

@@ -20,5 +20,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Raised for each routable (action, event) that reaches this proxy.</summary>
         event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
+
+        IVisitorManager VisitorManager { get; }
     }
 }

@@ -8,5 +8,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     {
         /// <summary>The cached picture of that id, or null.</summary>
         Image GetPicture(Guid fileId);
+
+        /// <summary>The cached file of that id, or null.</summary>
+        CachedFile GetFile(Guid fileId);
     }
 }

@@ -1,0 +1,27 @@
+// Stand-in for the host platform's action helpers. The product's action type ids are not here: the id of an action type holds its number in its first field, any other id is a custom action type.
+using System;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Routables.Actions;
+
+namespace Lantedor.Platform.Common.Core.Actions
+{
+    public static class ActionExtensions
+    {
+        /// <summary>The action type an id stands for: the type whose number the id holds, else Custom.</summary>
+        public static ActionType ConvertToActionType(this Guid actionTypeId)
+        {
+            byte[] bytes = actionTypeId.ToByteArray();
+            int number = BitConverter.ToInt32(bytes, 0);
+            for (int i = 4; i < bytes.Length; i++)
+            {
+                if (bytes[i] != 0)
+                    return ActionType.Custom;
+            }
+            return Enum.IsDefined(typeof(ActionType), number) ? (ActionType)number : ActionType.Custom;
+        }
+    
+        /// <summary>The name of the action: the name of its type (and of its custom type, for a custom action).</summary>
+        public static string GetActionName(this RoutableAction action)
+            => action is CustomAction custom ? action.ActionType + " " + custom.CustomActionType : action.ActionType.ToString();
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the host workspace's command manager (the commands registered, by id).
+using System;
+using System.Collections.Generic;
+
+namespace Lantedor.Workspace.Commands
+{
+    public interface ICommandManager
+    {
+        IDictionary<Guid, IWorkspaceCommand> Commands { get; }
+    }
+}
