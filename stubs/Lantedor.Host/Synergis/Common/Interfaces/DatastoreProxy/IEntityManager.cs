@@ -42,5 +42,13 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Sends the queued changes to the directory; false when the directory refused them.</summary>
         bool SafeUpdateDS();
+
+        /// <summary>The logged-on user.</summary>
+        IBOUser CurrentUser { get; }
+
+        /// <summary>Starts sending the changes to the directory.</summary>
+        IAsyncResult BeginUpdateDS(AsyncCallback callback, object state);
+
+        void EndUpdateDS(IAsyncResult asyncResult);
     }
 }

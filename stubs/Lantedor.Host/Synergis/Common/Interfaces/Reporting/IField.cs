@@ -1,0 +1,18 @@
+// Stand-in for the host platform's report field contract (a column of a report or grid).
+using System;
+
+namespace Lantedor.Synergis.Common.Interfaces.Reporting
+{
+    public interface IField
+    {
+        string Name { get; }
+    
+        string Title { get; }
+    
+        Type Type { get; }
+    
+        bool IsVisible { get; set; }
+    
+        double Width { get; set; }
+    }
+}
