@@ -13,5 +13,7 @@ namespace Lantedor.Network
         public static BitRate operator +(BitRate left, BitRate right) => new BitRate(left.BitsPerSecond + right.BitsPerSecond);
 
         public override string ToString() => BitsPerSecond + " bps";
+
+        public static BitRate FromBytesPerSecond(double bytesPerSecond) => new BitRate(bytesPerSecond * 8);
     }
 }

@@ -21,5 +21,8 @@ namespace Lantedor.Sentinel.Resources
 
         /// <summary>The pack URI of an image: the product's images are not in this tree, so none.</summary>
         public static string GetImageUriString(SmallImage image) => null;
+
+        /// <summary>The image of any image id (small, medium or large): none here.</summary>
+        public static ImageSource GetImageSource(Enum image) => null;
     }
 }

@@ -6,5 +6,6 @@ namespace Lantedor.Sentinel.Resources
     public enum Images
     {
         SmallImage = 0,
+        LargeImage,
     }
 }

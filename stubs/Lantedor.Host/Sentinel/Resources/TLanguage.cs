@@ -6,7 +6,7 @@ namespace Lantedor.Sentinel.Resources
 {
     public class TLanguage
     {
-        public static string GetString(int resourceId) => resourceId.ToString(CultureInfo.InvariantCulture);
+        public static string GetString(int stringID) => stringID.ToString(CultureInfo.InvariantCulture);
 
         public static string GetString(int resourceId, CultureInfo culture) => GetString(resourceId);
 
@@ -43,5 +43,32 @@ namespace Lantedor.Sentinel.Resources
 
         /// <summary>The text of a named id: its name here.</summary>
         public static string GetString(StringId stringId) => stringId.ToString();
+
+        /// <summary>The culture of the user interface.</summary>
+        public static CultureInfo CurrentCulture => CultureInfo.CurrentUICulture;
+
+        /// <summary>
+        /// A duration as its parts ("1d 2h 3m 4s"): only the units asked for, at most maxUnits of them, the
+        /// zero parts left out unless all are zero. The unit letters are not the product's texts.
+        /// </summary>
+        public static string FormatTimeSpan(System.TimeSpan timeSpan, bool includeDays, bool includeHours, bool includeMinutes, bool includeSeconds, int maxUnits, bool abbreviated)
+        {
+            var parts = new System.Collections.Generic.List<string>();
+            double remaining = System.Math.Abs(timeSpan.TotalSeconds);
+            void Take(bool include, double unitSeconds, string unit)
+            {
+                if (!include || parts.Count >= maxUnits)
+                    return;
+                long count = (long)System.Math.Floor(remaining / unitSeconds);
+                remaining -= count * unitSeconds;
+                if (count > 0)
+                    parts.Add(count.ToString(CultureInfo.CurrentCulture) + (abbreviated ? unit : " " + unit));
+            }
+            Take(includeDays, 86400, "d");
+            Take(includeHours, 3600, "h");
+            Take(includeMinutes, 60, "m");
+            Take(includeSeconds, 1, "s");
+            return parts.Count == 0 ? "0" : (timeSpan < System.TimeSpan.Zero ? "-" : string.Empty) + string.Join(" ", parts);
+        }
     }
 }

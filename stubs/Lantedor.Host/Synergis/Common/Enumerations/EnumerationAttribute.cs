@@ -17,5 +17,8 @@ namespace Lantedor.Synergis.Common.Enumerations
 
         /// <summary>Whether the member is shown to the user.</summary>
         public bool Visible { get; set; } = true;
+
+        /// <summary>The order of the member in lists (lower first).</summary>
+        public int Priority { get; set; }
     }
 }

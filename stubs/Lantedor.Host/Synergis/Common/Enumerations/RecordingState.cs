@@ -5,6 +5,18 @@ namespace Lantedor.Synergis.Common.Enumerations
     public enum RecordingState
     {
         Off,
-        On
+        On,
+        AboutToStop,
+        Automatic,
+        AutomaticManualOverride,
+        FullRecording,
+        InternalRecording,
+        ManualOverride,
+        NoConnectionToSource,
+        NotRecording,
+        RecordOnActivity,
+        RecordOnMotion,
+        Recording,
+        TriggerRecordingWithId,
     }
 }

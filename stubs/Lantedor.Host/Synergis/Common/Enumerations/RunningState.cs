@@ -7,5 +7,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         Online,
         Warning,
         NotRunning,
+        ConfigurationWarning,
     }
 }

@@ -5,6 +5,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using Lantedor.Sentinel.Common.Enumerations;
+using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 
 /// <summary>
 /// Represents the volume to image converter.

@@ -63,7 +63,7 @@ namespace Lantedor.Synergis.Windows.Data.Fields
                             {
                                 // A resource that is not a ResourceDictionary is ignored and not
                                 // recorded, so a later call tries it again.
-                                ResourceDictionary res = Application.LoadComponent(uri) as ResourceDictionary;
+                                ResourceDictionary res = System.Windows.Application.LoadComponent(uri) as ResourceDictionary;
                                 if (res != null)
                                 {
                                     s_loadedResources.Add(uri);

@@ -3,7 +3,8 @@ using System;
 
 namespace Lantedor.Sentinel.Common.Config.Enumerations
 {
-    public class VideoMode
+    public enum VideoMode
     {
+        Live,
     }
 }

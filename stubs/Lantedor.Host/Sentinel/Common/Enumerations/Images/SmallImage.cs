@@ -4,5 +4,15 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
     public enum SmallImage
     {
         None = 0,
+        Unknown,
+        RedChecked,
+        VolumeMuted,
+        VolumeLow,
+        VolumeMedium,
+        VolumeHigh,
+        VolumeMutedOptional,
+        VolumeLowOptional,
+        VolumeMediumOptional,
+        VolumeHighOptional,
     }
 }

@@ -10,5 +10,9 @@ namespace Lantedor.Sentinel.Common.Interfaces.CustomFields
         Boolean,
         Bool = Boolean,
         DateTime,
+        Int,
+        Link,
+        Regex,
+        Image,
     }
 }

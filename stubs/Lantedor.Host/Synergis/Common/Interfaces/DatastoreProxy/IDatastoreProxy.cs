@@ -22,5 +22,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
 
         IVisitorManager VisitorManager { get; }
+
+        ILogin Login { get; }
     }
 }

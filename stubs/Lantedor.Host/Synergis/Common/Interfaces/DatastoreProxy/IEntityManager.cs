@@ -50,5 +50,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         IAsyncResult BeginUpdateDS(AsyncCallback callback, object state);
 
         void EndUpdateDS(IAsyncResult asyncResult);
+
+        /// <summary>The entity of that logical id (of that type), or null.</summary>
+        T GetEntity<T>(int logicalId, EntityType type, bool fromCache) where T : class, IBOEntity;
+
+        /// <summary>The entity of that logical id, or null.</summary>
+        T GetEntity<T>(int logicalId, bool fromCache) where T : class, IBOEntity;
     }
 }

@@ -24,5 +24,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
         string ConvertDateTimeToLocalString(DateTime utcTime, Guid entityGuid, DateTimeType dateTimeType);
     
         string ConvertDateTimeToLocalString(DateTime utcTime, TimeZoneInfo timeZone, DateTimeType dateTimeType);
+
+        /// <summary>Whether times of devices are shown in the zone of the device.</summary>
+        bool UseDeviceTimezones { get; }
     }
 }

@@ -7,5 +7,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         /// <summary>The users holding the camera's PTZ lock, one per (local or remote) system.</summary>
         IList<LockingUserInfo> LockingUserMultilevelInfo { get; }
+
+        bool IsGhostCamera { get; }
+
+        bool IsWearableCamera { get; }
     }
 }

@@ -12,5 +12,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool UseExtendedGrantTime { get; }
         IList<Guid> Credentials { get; }
         bool GetAllRelatedAccessPointRules(ref List<Guid> rules);
+
+        string FirstName { get; }
+
+        string LastName { get; }
     }
 }

@@ -14,5 +14,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The servers the role runs on, by server Guid, with their failover order.</summary>
         IDictionary<Guid, RoleServerInfo> RoleServers { get; }
+
+        Guid RoleType { get; }
+
+        Guid RoleSubType { get; }
     }
 }

@@ -7,5 +7,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         /// <summary>The Guid of the system's unit assistant role.</summary>
         Guid UnitAssistantId { get; }
+
+        /// <summary>The descriptor of that custom entity type, or null.</summary>
+        CustomEntityTypeDescriptor GetCustomEntityTypeDescriptor(Guid? customEntityType);
     }
 }

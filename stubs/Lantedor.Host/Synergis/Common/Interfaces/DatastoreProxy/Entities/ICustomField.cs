@@ -10,5 +10,10 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         Guid Guid { get; }
         string FieldName { get; }
         EntityType EntityType { get; }
+
+        Lantedor.Sentinel.Common.Interfaces.CustomFields.CustomFieldType ValueType { get; }
+
+        /// <summary>The .NET type of the field's values.</summary>
+        Type Type { get; }
     }
 }

@@ -1,0 +1,16 @@
+// Stand-in for the host platform's entity pictures. The product's images are not in this tree: no image; an entity has no maintenance colour of its own (orange, the default).
+using System;
+using System.Windows.Media;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+
+namespace Lantedor.Platform.Common.Core
+{
+    public static class EntityImage
+    {
+        public static ImageSource GetSmallImage(IDatastoreProxy proxy, Guid entityGuid, bool showStatus) => null;
+    
+        public static ImageSource GetLargeImage(IDatastoreProxy proxy, Guid entityGuid, bool showStatus) => null;
+    
+        public static Color GetMaintenanceColor(IDatastoreProxy proxy, Guid entityGuid) => Colors.Orange;
+    }
+}
