@@ -55,6 +55,8 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public bool GetEvent2Action(bool includeInherited, out Collection<IActionEventInfo> infos) { infos = null; return false; }
             public Guid? CustomEntityType => CustomEntityBootstrapInformation.CustomEntityType;
             public string XmlInfo { get; set; }
+            public RunningState RunningState => RunningState.Online;
+            public int? LogicalID => null;
         }
 
         private sealed class Proxy : IDatastoreProxy, IEntityManager
@@ -86,6 +88,13 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public void QueueAndWaitUpdateWorkItem(VoidDelegate method) => method();
             public void UpdateDS() { }
             public bool SafeUpdateDS() => true;
+            public IVisitorManager VisitorManager => null;
+            public ILogin Login => null;
+            public IBOUser CurrentUser => null;
+            public IAsyncResult BeginUpdateDS(AsyncCallback callback, object state) => throw new NotSupportedException();
+            public void EndUpdateDS(IAsyncResult asyncResult) { }
+            public T GetEntity<T>(int logicalId, EntityType type, bool fromCache) where T : class, IBOEntity => null;
+            public T GetEntity<T>(int logicalId, bool fromCache) where T : class, IBOEntity => null;
         }
     }
 }
