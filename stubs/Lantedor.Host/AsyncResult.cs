@@ -10,21 +10,21 @@ namespace Lantedor
         private readonly ManualResetEvent m_done = new ManualResetEvent(false);
         private T m_result;
         private Exception m_exception;
-    
+
         public AsyncResult(AsyncCallback callback, object state)
         {
             m_callback = callback;
             AsyncState = state;
         }
-    
+
         public object AsyncState { get; }
-    
+
         public WaitHandle AsyncWaitHandle => m_done;
-    
+
         public bool CompletedSynchronously => false;
-    
+
         public bool IsCompleted { get; private set; }
-    
+
         /// <summary>The result; rethrows the failure the operation completed with.</summary>
         public T Result
         {
@@ -36,19 +36,19 @@ namespace Lantedor
                 return m_result;
             }
         }
-    
+
         public void Complete(T result)
         {
             m_result = result;
             SetCompleted();
         }
-    
+
         public void Complete(Exception exception)
         {
             m_exception = exception;
             SetCompleted();
         }
-    
+
         private void SetCompleted()
         {
             IsCompleted = true;

@@ -6,7 +6,7 @@ namespace Lantedor.Serialization
     public interface ICompatibilityXmlSerializable
     {
         XmlElement[] CompatibilityElements { get; set; }
-    
+
         XmlAttribute[] CompatibilityAttributes { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace Lantedor.TimeZone
             var utc = DateTime.SpecifyKind(universalTime, DateTimeKind.Utc);
             return timeZone == null ? utc.ToLocalTime() : TimeZoneInfo.ConvertTimeFromUtc(utc, timeZone);
         }
-    
+
         /// <summary>The zone of that id, or null when the machine does not know it.</summary>
         public static TimeZoneInfo TryFindSystemTimeZoneById(string id)
         {

@@ -6,9 +6,9 @@ namespace Lantedor.Platform.Interfaces
     public interface IStateColor
     {
         int State { get; }
-    
+
         Color Color { get; }
-    
+
         bool Visible { get; }
     }
 }

@@ -6,9 +6,9 @@ namespace Lantedor.Platform.Interfaces
     public class StateColor : IStateColor
     {
         public int State { get; set; }
-    
+
         public Color Color { get; set; }
-    
+
         public bool Visible { get; set; }
     }
 }

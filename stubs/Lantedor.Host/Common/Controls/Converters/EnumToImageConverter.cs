@@ -14,7 +14,7 @@ namespace Lantedor.Common.Controls.Converters
             var attribute = (value as Enum)?.GetEnumerationAttribute();
             return attribute == null ? null : ImageProvider.GetImageSource(attribute.SmallImage);
         }
-    
+
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotSupportedException();

@@ -8,9 +8,9 @@ namespace Lantedor.Platform.Common.Core
     public static class EntityImage
     {
         public static ImageSource GetSmallImage(IDatastoreProxy proxy, Guid entityGuid, bool showStatus) => null;
-    
+
         public static ImageSource GetLargeImage(IDatastoreProxy proxy, Guid entityGuid, bool showStatus) => null;
-    
+
         public static Color GetMaintenanceColor(IDatastoreProxy proxy, Guid entityGuid) => Colors.Orange;
     }
 }

@@ -6,7 +6,7 @@ namespace Lantedor.Platform.Interfaces.Correlation
     public interface IDataSourceRegistration
     {
         Guid DataType { get; }
-    
+
         string DataTypeName { get; }
     }
 }

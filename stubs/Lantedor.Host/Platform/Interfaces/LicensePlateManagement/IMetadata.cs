@@ -6,7 +6,7 @@ namespace Lantedor.Platform.Interfaces.LicensePlateManagement
     public interface IMetadata
     {
         string FieldName { get; }
-    
+
         CustomFieldType ValueType { get; }
     }
 }

@@ -8,7 +8,7 @@ namespace Lantedor.Sentinel.Common.Config
         {
             Name = name;
         }
-    
+
         /// <summary>The text id of the feature's name.</summary>
         public int Name { get; }
     }

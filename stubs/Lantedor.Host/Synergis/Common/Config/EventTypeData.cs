@@ -10,15 +10,15 @@ namespace Lantedor.Synergis.Common.Config
             : this(eventType, 0)
         {
         }
-    
+
         public EventTypeData(EventType eventType, int subType)
         {
             EventType = eventType;
             SubType = subType;
         }
-    
+
         public EventType EventType { get; }
-    
+
         public int SubType { get; }
 
         /// <summary>The kind of event data (0 for a standard event).</summary>

@@ -13,13 +13,13 @@ namespace Lantedor.Synergis.Common.Enumerations
             G = (byte)(argb >> 8);
             B = (byte)argb;
         }
-    
+
         public byte A { get; }
-    
+
         public byte R { get; }
-    
+
         public byte G { get; }
-    
+
         public byte B { get; }
     }
 }

@@ -8,7 +8,7 @@ namespace Lantedor.Synergis.Common.Enumerations
     {
         /// <summary>The value of the parent member.</summary>
         public int Id { get; set; }
-    
+
         /// <summary>The parent enum.</summary>
         public Type Type { get; set; }
     }

@@ -5,10 +5,10 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
     public abstract class ApplicationConfigurationBase
     {
         private static ApplicationConfigurationBase s_current;
-    
+
         /// <summary>The configuration of the running application, or null when none was set.</summary>
         public static ApplicationConfigurationBase GetCurrentConfiguration() => s_current;
-    
+
         /// <summary>Makes this the configuration of the running application.</summary>
         public static void SetCurrentConfiguration(ApplicationConfigurationBase configuration) => s_current = configuration;
     }

@@ -8,7 +8,7 @@ namespace Lantedor.Synergis.Routables.Actions
     {
         /// <summary>A new action of that kind, with no recipient.</summary>
         public static RoutableAction Build(ActionType actionType) => new RoutableAction { ActionType = actionType };
-    
+
         /// <summary>A new custom action of that custom type.</summary>
         public static RoutableAction BuildCustomAction(Guid customActionType) => new CustomAction { ActionType = ActionType.Custom, CustomActionType = customActionType };
     }

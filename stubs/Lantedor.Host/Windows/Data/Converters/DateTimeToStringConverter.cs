@@ -9,7 +9,7 @@ namespace Lantedor.Windows.Data.Converters
     {
         /// <summary>Whether DateTime.MinValue and MaxValue are shown rather than left empty.</summary>
         public bool ShowUnsetValue { get; set; }
-    
+
         public virtual object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             if (!(value is DateTime time))
@@ -18,12 +18,12 @@ namespace Lantedor.Windows.Data.Converters
                 return null;
             return FormatDateTime(time, parameter as string, string.Empty, false);
         }
-    
+
         public virtual object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotSupportedException();
         }
-    
+
         /// <summary>The time in the given format (the culture's general format when none), followed by the zone abbreviation when it is shown.</summary>
         protected string FormatDateTime(DateTime dateTime, string format, string timeZoneAbbreviation, bool isTimeZoneDisplayed)
         {

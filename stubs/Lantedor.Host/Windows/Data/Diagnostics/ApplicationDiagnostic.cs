@@ -7,7 +7,7 @@ namespace Lantedor.Windows.Data.Diagnostics
     public static class ApplicationDiagnostic
     {
         private static readonly ILogger s_logger = GlobalLogManager.GetClassLogger(typeof(ApplicationDiagnostic));
-    
+
         public static void Trace(string message, Exception exception)
         {
             s_logger.TraceError(exception, message);

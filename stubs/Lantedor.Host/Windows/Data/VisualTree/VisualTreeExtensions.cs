@@ -18,7 +18,7 @@ namespace Lantedor.Windows.Data.VisualTree
             }
             return null;
         }
-    
+
         private static DependencyObject GetParent(DependencyObject element)
         {
             return element is Visual || element is System.Windows.Media.Media3D.Visual3D

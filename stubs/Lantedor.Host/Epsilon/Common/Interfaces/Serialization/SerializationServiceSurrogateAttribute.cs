@@ -10,7 +10,7 @@ namespace Lantedor.Epsilon.Common.Interfaces.Serialization
         {
             Type = type;
         }
-    
+
         public Type Type { get; }
     }
 }

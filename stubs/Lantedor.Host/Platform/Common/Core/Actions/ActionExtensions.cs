@@ -19,7 +19,7 @@ namespace Lantedor.Platform.Common.Core.Actions
             }
             return Enum.IsDefined(typeof(ActionType), number) ? (ActionType)number : ActionType.Custom;
         }
-    
+
         /// <summary>The name of the action: the name of its type (and of its custom type, for a custom action).</summary>
         public static string GetActionName(this RoutableAction action)
             => action is CustomAction custom ? action.ActionType + " " + custom.CustomActionType : action.ActionType.ToString();

@@ -13,7 +13,7 @@ namespace Lantedor.Platform.Common.Core.Converters
         {
             return ConvertEnumToText(value, true);
         }
-    
+
         /// <summary>The member's text; empty for a None member when None is not to be shown.</summary>
         public static string ConvertEnumToText(Enum value, bool showNone)
         {
@@ -24,12 +24,12 @@ namespace Lantedor.Platform.Common.Core.Converters
             var attribute = value.GetEnumerationAttribute();
             return attribute != null ? TLanguage.GetString(attribute.ResourceId) : value.ToString();
         }
-    
+
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             return ConvertEnumToText(value as Enum);
         }
-    
+
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotSupportedException();

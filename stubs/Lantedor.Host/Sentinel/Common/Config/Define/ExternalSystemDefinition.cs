@@ -5,7 +5,7 @@ namespace Lantedor.Sentinel.Common.Config.Define
     public class ExternalSystemDefinition
     {
         public int NameResourceID { get; set; }
-    
+
         /// <summary>Whether the name is a trademark (read from the trademark table).</summary>
         public bool TrademarkResource { get; set; }
     }

@@ -8,10 +8,10 @@ namespace Lantedor.Sentinel.Common.Config.Define
     {
         public static EntityTypeDefinition GetEntityDefinition(EntityType entityType)
             => new EntityTypeDefinition { NameResourceID = entityType.GetEnumerationAttribute()?.ResourceId ?? (int)entityType };
-    
+
         public static ExternalSystemDefinition GetApplicationDefinition(ApplicationType applicationType)
             => new ExternalSystemDefinition { NameResourceID = (int)applicationType };
-    
+
         /// <summary>The definition of a role type: no role type is known here, so none is a trademark and the name id is 0.</summary>
         public static ExternalSystemDefinition GetExternalSystemDefinition(Guid roleType)
             => new ExternalSystemDefinition();

@@ -11,34 +11,34 @@ namespace Lantedor.Sentinel.Common.Interfaces.Pages
         {
             Logger = GlobalLogManager.GetClassLogger(GetType());
         }
-    
+
         /// <summary>The workspace of the page.</summary>
         public IWorkspace Workspace { get; set; }
-    
+
         /// <summary>Whether the layout changed since it was saved.</summary>
         public bool IsDirty { get; set; }
-    
+
         public bool IsDisposed { get; private set; }
-    
+
         protected ILogger Logger { get; }
-    
+
         /// <summary>Restores the layout from its saved data.</summary>
         protected virtual void ApplySerializationData(PageLayoutBaseSerializationData data)
         {
         }
-    
+
         /// <summary>Writes the layout to the data that is saved.</summary>
         protected virtual void FillSerializationData(PageLayoutBaseSerializationData data)
         {
         }
-    
+
         public void Dispose()
         {
             Dispose(true);
             IsDisposed = true;
             GC.SuppressFinalize(this);
         }
-    
+
         protected virtual void Dispose(bool disposing)
         {
         }

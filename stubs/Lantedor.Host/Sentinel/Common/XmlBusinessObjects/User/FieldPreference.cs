@@ -7,7 +7,7 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.User
     public class FieldPreference
     {
         public string FieldName { get; set; }
-    
+
         public bool IsVisible { get; set; }
     }
 }

@@ -9,13 +9,13 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.User
     public class TaskFieldsPreference
     {
         public Guid Task { get; set; }
-    
+
         public List<FieldPreference> FieldsPreference { get; set; } = new List<FieldPreference>();
-    
+
         public List<FieldPreference> SecondaryFieldsPreference { get; set; } = new List<FieldPreference>();
-    
+
         public SortDescriptionCollection FieldsSorting { get; set; } = new SortDescriptionCollection();
-    
+
         public SortDescriptionCollection SecondaryFieldsSorting { get; set; } = new SortDescriptionCollection();
     }
 }

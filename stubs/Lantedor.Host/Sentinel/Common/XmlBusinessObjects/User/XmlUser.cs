@@ -11,7 +11,7 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.User
     public class XmlUser
     {
         public List<TaskFieldsPreference> TasksFieldsPreference { get; set; } = new List<TaskFieldsPreference>();
-    
+
         /// <summary>The user data read from the entity's XML; empty data when there is none.</summary>
         public static XmlUser Deserialize(string xml)
         {
@@ -31,7 +31,7 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.User
             }
             return user;
         }
-    
+
         public string Serialize()
         {
             return new XElement("User", TasksFieldsPreference.Select(t => new XElement("TaskFieldsPreference",
@@ -41,11 +41,11 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.User
                 WriteSorting("Sorting", t.FieldsSorting),
                 WriteSorting("SecondarySorting", t.SecondaryFieldsSorting)))).ToString(SaveOptions.DisableFormatting);
         }
-    
+
         private static List<FieldPreference> ReadFields(XElement element)
             => element == null ? new List<FieldPreference>() : element.Elements("Field")
                 .Select(f => new FieldPreference { FieldName = (string)f.Attribute("Name"), IsVisible = (bool)f.Attribute("Visible") }).ToList();
-    
+
         private static SortDescriptionCollection ReadSorting(XElement element)
         {
             var sorting = new SortDescriptionCollection();
@@ -56,10 +56,10 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.User
             }
             return sorting;
         }
-    
+
         private static XElement WriteFields(string name, IEnumerable<FieldPreference> fields)
             => new XElement(name, (fields ?? Enumerable.Empty<FieldPreference>()).Select(f => new XElement("Field", new XAttribute("Name", f.FieldName), new XAttribute("Visible", f.IsVisible))));
-    
+
         private static XElement WriteSorting(string name, SortDescriptionCollection sorting)
             => new XElement(name, (sorting ?? new SortDescriptionCollection()).Select(s => new XElement("Sort", new XAttribute("Property", s.PropertyName), new XAttribute("Direction", s.Direction))));
     }

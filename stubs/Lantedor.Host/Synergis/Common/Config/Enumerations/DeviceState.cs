@@ -5,8 +5,5 @@ namespace Lantedor.Synergis.Common.Config.Enumerations
     public enum DeviceState
     {
         None = 0,
-        Normal,
-        Active,
-        Trouble,
     }
 }

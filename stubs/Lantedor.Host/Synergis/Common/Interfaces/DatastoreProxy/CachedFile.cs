@@ -10,9 +10,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
             FileId = fileId;
             FileContents = fileContents;
         }
-    
+
         public Guid FileId { get; }
-    
+
         public byte[] FileContents { get; }
     }
 }

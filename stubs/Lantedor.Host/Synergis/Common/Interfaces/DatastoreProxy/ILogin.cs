@@ -7,9 +7,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     {
         /// <summary>The directory the proxy is connected to.</summary>
         string ActualDirectoryEndpoint { get; }
-    
+
         int DirectoryPort { get; }
-    
+
         ILoginCredential UserCredentials { get; }
     }
 }

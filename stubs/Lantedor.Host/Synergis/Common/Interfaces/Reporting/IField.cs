@@ -6,13 +6,9 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
     public interface IField
     {
         string Name { get; }
-    
-        string Title { get; }
-    
-        Type Type { get; }
-    
+
         bool IsVisible { get; set; }
-    
+
         double Width { get; set; }
     }
 }

@@ -5,8 +5,5 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
 {
     public interface IFieldCollection : IEnumerable<IField>
     {
-        int Count { get; }
-    
-        IField this[string fieldName] { get; }
     }
 }

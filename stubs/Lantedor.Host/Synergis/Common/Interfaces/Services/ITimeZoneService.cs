@@ -7,22 +7,22 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
     {
         /// <summary>The time zone the user works in.</summary>
         TimeZoneInfo TimeZone { get; }
-    
+
         /// <summary>Whether times are shown with their time zone.</summary>
         bool IsTimeZoneDisplayed { get; }
-    
+
         TimeZoneInfo GetTimeZone(Guid entityGuid);
-    
+
         DateTime ConvertTimeToLocal(DateTime utcTime, Guid entityGuid);
-    
+
         DateTime ConvertTimeToLocal(DateTime utcTime, TimeZoneInfo timeZone);
-    
+
         DateTime ConvertTimeToUTC(DateTime localTime, Guid entityGuid);
-    
+
         DateTime ConvertTimeToUTC(DateTime localTime, TimeZoneInfo timeZone);
-    
+
         string ConvertDateTimeToLocalString(DateTime utcTime, Guid entityGuid, DateTimeType dateTimeType);
-    
+
         string ConvertDateTimeToLocalString(DateTime utcTime, TimeZoneInfo timeZone, DateTimeType dateTimeType);
 
         /// <summary>Whether times of devices are shown in the zone of the device.</summary>

@@ -5,11 +5,11 @@ namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
     public class YearValidityRange
     {
         public int FirstMonth { get; set; }
-    
+
         public int FirstDay { get; set; }
-    
+
         public int LastMonth { get; set; }
-    
+
         public int LastDay { get; set; }
     }
 }

@@ -11,11 +11,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
             Id = id;
             Name = name;
         }
-    
+
         public Guid Id { get; }
-    
+
         public string Name { get; }
-    
+
         /// <summary>The name of the type in that culture: the one name it has here.</summary>
         public string GetTypeName(CultureInfo culture) => Name;
     }

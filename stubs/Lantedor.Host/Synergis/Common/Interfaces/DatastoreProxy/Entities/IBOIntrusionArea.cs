@@ -6,7 +6,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     public interface IBOIntrusionArea : IBOEntity
     {
         ArmingState ArmingState { get; }
-    
+
         IntrusionAreaAlarmState AlarmState { get; }
     }
 }

@@ -6,12 +6,12 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     public interface IBOUser : IBOEntity
     {
         string FirstName { get; }
-    
+
         string LastName { get; }
-    
+
         /// <summary>The user's own XML data (preferences).</summary>
         string XmlData { get; set; }
-    
+
         bool IsGranted(Privilege privilege);
     }
 }

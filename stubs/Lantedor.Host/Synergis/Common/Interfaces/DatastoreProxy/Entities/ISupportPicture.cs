@@ -8,9 +8,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         /// <summary>The id of the picture in the file cache.</summary>
         Guid Picture { get; }
-    
+
         ImageSource GetPicture();
-    
+
         ImageSource GetThumbnail();
     }
 }

@@ -10,7 +10,7 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Auditing.Formatters
         public class EventTypeAudit
         {
             public EventType Type { get; set; }
-    
+
             public int SubType { get; set; }
         }
     }
