@@ -4,16 +4,71 @@ using System.Globalization;
 
 namespace Lantedor.Sentinel.Resources
 {
-    public static class TLanguage
+    public class TLanguage
     {
-        public static string GetString(int resourceId) => resourceId.ToString(CultureInfo.InvariantCulture);
+        public static string GetString(int stringID) => stringID.ToString(CultureInfo.InvariantCulture);
 
         public static string GetString(int resourceId, CultureInfo culture) => GetString(resourceId);
 
         /// <summary>The text of a named resource: its name here.</summary>
         public static string GetString(TokenId tokenId) => tokenId.ToString();
 
-        /// <summary>The culture the texts are shown in: the thread's UI culture.</summary>
+        /// <summary>The text of an id from this language module: its number here.</summary>
+        public string GetStringBase(int resourceId) => GetString(resourceId);
+
+        /// <summary>The abbreviation of the zone at that time: the initials of its standard or daylight name.</summary>
+        public static string GetTimeZoneAbbreviation(System.TimeZoneInfo timeZone, System.DateTime dateTime)
+        {
+            if (timeZone == null)
+                return string.Empty;
+            string name = timeZone.IsDaylightSavingTime(dateTime) ? timeZone.DaylightName : timeZone.StandardName;
+            var initials = new System.Text.StringBuilder();
+            foreach (string word in (name ?? string.Empty).Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries))
+                initials.Append(char.ToUpperInvariant(word[0]));
+            return initials.ToString();
+        }
+
+        /// <summary>A bit rate with the largest decimal unit that keeps it at 1 or more (bps, kbps, Mbps, Gbps).</summary>
+        public static string FormatBitRate(double bitsPerSecond)
+        {
+            string[] units = { "bps", "kbps", "Mbps", "Gbps" };
+            int unit = 0;
+            while (unit < units.Length - 1 && System.Math.Abs(bitsPerSecond) >= 1000)
+            {
+                bitsPerSecond /= 1000;
+                unit++;
+            }
+            return bitsPerSecond.ToString("0.##", CultureInfo.CurrentCulture) + " " + units[unit];
+        }
+
+        /// <summary>The text of a named id: its name here.</summary>
+        public static string GetString(StringId stringId) => stringId.ToString();
+
+        /// <summary>The culture of the user interface.</summary>
         public static CultureInfo CurrentCulture => CultureInfo.CurrentUICulture;
+
+        /// <summary>
+        /// A duration as its parts ("1d 2h 3m 4s"): only the units asked for, at most maxUnits of them, the
+        /// zero parts left out unless all are zero. The unit letters are not the product's texts.
+        /// </summary>
+        public static string FormatTimeSpan(System.TimeSpan timeSpan, bool includeDays, bool includeHours, bool includeMinutes, bool includeSeconds, int maxUnits, bool abbreviated)
+        {
+            var parts = new System.Collections.Generic.List<string>();
+            double remaining = System.Math.Abs(timeSpan.TotalSeconds);
+            void Take(bool include, double unitSeconds, string unit)
+            {
+                if (!include || parts.Count >= maxUnits)
+                    return;
+                long count = (long)System.Math.Floor(remaining / unitSeconds);
+                remaining -= count * unitSeconds;
+                if (count > 0)
+                    parts.Add(count.ToString(CultureInfo.CurrentCulture) + (abbreviated ? unit : " " + unit));
+            }
+            Take(includeDays, 86400, "d");
+            Take(includeHours, 3600, "h");
+            Take(includeMinutes, 60, "m");
+            Take(includeSeconds, 1, "s");
+            return parts.Count == 0 ? "0" : (timeSpan < System.TimeSpan.Zero ? "-" : string.Empty) + string.Join(" ", parts);
+        }
     }
 }

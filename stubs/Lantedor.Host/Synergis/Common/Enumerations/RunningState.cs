@@ -5,6 +5,8 @@ namespace Lantedor.Synergis.Common.Enumerations
     {
         Offline,
         Online,
-        Warning
+        Warning,
+        NotRunning,
+        ConfigurationWarning,
     }
 }

@@ -21,5 +21,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Raised for each routable (action, event) that reaches this proxy.</summary>
         event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
+
+        IVisitorManager VisitorManager { get; }
+
+        ILogin Login { get; }
     }
 }

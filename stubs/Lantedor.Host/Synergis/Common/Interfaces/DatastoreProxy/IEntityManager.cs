@@ -42,5 +42,19 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Sends the queued changes to the directory; false when the directory refused them.</summary>
         bool SafeUpdateDS();
+
+        /// <summary>The logged-on user.</summary>
+        IBOUser CurrentUser { get; }
+
+        /// <summary>Starts sending the changes to the directory.</summary>
+        IAsyncResult BeginUpdateDS(AsyncCallback callback, object state);
+
+        void EndUpdateDS(IAsyncResult asyncResult);
+
+        /// <summary>The entity of that logical id (of that type), or null.</summary>
+        T GetEntity<T>(int logicalId, EntityType type, bool fromCache) where T : class, IBOEntity;
+
+        /// <summary>The entity of that logical id, or null.</summary>
+        T GetEntity<T>(int logicalId, bool fromCache) where T : class, IBOEntity;
     }
 }

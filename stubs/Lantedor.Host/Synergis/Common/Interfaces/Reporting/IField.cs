@@ -1,0 +1,14 @@
+// Stand-in for the host platform's report field contract (a column of a report or grid).
+using System;
+
+namespace Lantedor.Synergis.Common.Interfaces.Reporting
+{
+    public interface IField
+    {
+        string Name { get; }
+
+        bool IsVisible { get; set; }
+
+        double Width { get; set; }
+    }
+}
