@@ -26,5 +26,23 @@ namespace Lantedor
                 Marshal.ZeroFreeGlobalAllocUnicode(text);
             }
         }
+
+        /// <summary>A read-only secure string holding <paramref name="text"/>.</summary>
+        public static SecureString ToSecureString(this string text)
+        {
+            var secure = new SecureString();
+            foreach (char c in text)
+            {
+                secure.AppendChar(c);
+            }
+            secure.MakeReadOnly();
+            return secure;
+        }
+
+        /// <summary>The UTF-16 bytes of the secure string, zeroed when the result is disposed.</summary>
+        public static ClearedBytes ToUnicodeBytes(this SecureString secureString)
+        {
+            return new ClearedBytes(System.Text.Encoding.Unicode.GetBytes(secureString.ToUnsecureString() ?? string.Empty));
+        }
     }
 }

@@ -6,6 +6,9 @@ namespace Lantedor.Diagnostics
 {
     public static class EventLogService
     {
+        /// <summary>Whether entries go to the Application log when the product's own log can't be written.</summary>
+        public static bool FallbackOnApplication { get; set; }
+
         public static void WriteWarningEntry(string message) => Trace.TraceWarning(message);
     }
 }

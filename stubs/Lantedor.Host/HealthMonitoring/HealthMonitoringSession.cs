@@ -27,6 +27,22 @@ namespace Lantedor.HealthMonitoring
         /// <summary>The source whose policy was last applied, or Guid.Empty.</summary>
         public Guid PolicySource { get; private set; }
 
+        /// <summary>The process's own session (an empty session id until an agent names one).</summary>
+        public static HealthMonitoringSession SingleInstance { get; } = new HealthMonitoringSession(Guid.Empty);
+
+        /// <summary>Whether the session was closed.</summary>
+        public bool IsClosed { get; private set; }
+
+        /// <summary>Closes the session: its providers are unregistered.</summary>
+        public void Close()
+        {
+            lock (m_providers)
+            {
+                m_providers.Clear();
+            }
+            IsClosed = true;
+        }
+
         public static HealthMonitoringSession Open(Guid sessionId)
         {
             return new HealthMonitoringSession(sessionId);

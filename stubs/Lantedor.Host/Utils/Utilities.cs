@@ -22,5 +22,13 @@ namespace Lantedor.Utils
 
         /// <summary>The time as logs write it.</summary>
         public static string ToLogTime(DateTime time) => time.ToLogTime();
+
+        /// <summary>Renders the visual at 96 dpi into a writeable bitmap of that size.</summary>
+        public static System.Windows.Media.Imaging.WriteableBitmap RenderWriteableBitmap(System.Windows.Media.Visual visual, System.Windows.Size size)
+        {
+            var target = new System.Windows.Media.Imaging.RenderTargetBitmap((int)size.Width, (int)size.Height, 96, 96, System.Windows.Media.PixelFormats.Pbgra32);
+            target.Render(visual);
+            return new System.Windows.Media.Imaging.WriteableBitmap(target);
+        }
     }
 }

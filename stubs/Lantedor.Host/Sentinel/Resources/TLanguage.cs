@@ -12,5 +12,12 @@ namespace Lantedor.Sentinel.Resources
 
         /// <summary>The text of a named resource: its name here.</summary>
         public static string GetString(TokenId tokenId) => tokenId.ToString();
+
+        /// <summary>The language of the texts: the overridden one, else the system's.</summary>
+        public static CultureInfo CurrentCulture => Lantedor.Resources.TBaseResource.OverriddenLanguage ?? CultureInfo.CurrentUICulture;
+
+        public static string GetString(Tkey key) => key.ToString();
+
+        public static string GetString(StringId id) => id.ToString();
     }
 }

@@ -2,7 +2,12 @@
 // folder is the LANTEDOR_MACHINE_APPLICATION_DATA environment variable when set, else "Lantedor" in the common
 // application data folder.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using Lantedor.Synergis.Common.Config.Configurations;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Config
 {
@@ -13,6 +18,55 @@ namespace Lantedor.Synergis.Common.Config
             public static string MachineApplicationData { get; } =
                 Environment.GetEnvironmentVariable("LANTEDOR_MACHINE_APPLICATION_DATA")
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Lantedor");
+
+            /// <summary>The user's local data folder of the product.</summary>
+            public static string LocalApplicationData { get; } =
+                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Lantedor");
+
+            /// <summary>The data folder shared by every product of the family on the machine.</summary>
+            public static string GlobalMachineApplicationData { get; } = Path.Combine(MachineApplicationData, "Global");
+
+            /// <summary>The products installed on the machine (none until the host adds them).</summary>
+            public static List<ProductXml> InstalledProducts { get; } = new List<ProductXml>();
+
+            /// <summary>The release version of the running product: its entry assembly's major.minor.</summary>
+            public static string ProductVersion
+            {
+                get
+                {
+                    var version = (Assembly.GetEntryAssembly() ?? typeof(Product).Assembly).GetName().Version;
+                    return version.Major + "." + version.Minor;
+                }
+            }
+
+            /// <summary>The installed product whose folder is the running program's, or null.</summary>
+            public static ProductXml GetCurrentInstalledProduct()
+            {
+                string baseDirectory = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory).TrimEnd(Path.DirectorySeparatorChar);
+                return InstalledProducts.FirstOrDefault(p => p.InstallLocation != null
+                    && string.Equals(Path.GetFullPath(p.InstallLocation).TrimEnd(Path.DirectorySeparatorChar), baseDirectory, StringComparison.OrdinalIgnoreCase));
+            }
+
+            /// <summary>The installed product of that application with the highest streaming version not above <paramref name="streamingVersion"/>, or null.</summary>
+            public static ProductXml GetInstalledProduct(ApplicationType applicationType, int streamingVersion)
+            {
+                return InstalledProducts
+                    .Where(p => p.Applications.Contains(applicationType) && p.StreamingVersion <= streamingVersion)
+                    .OrderByDescending(p => p.StreamingVersion)
+                    .FirstOrDefault();
+            }
+
+            /// <summary>The product version of a streaming version ("Unknown" when no installed product has it).</summary>
+            public static string GetStringVersionOfStreamingVersion(int streamingVersion)
+            {
+                return InstalledProducts.FirstOrDefault(p => p.StreamingVersion == streamingVersion)?.Version ?? "Unknown";
+            }
+
+            /// <summary>A product's streaming version (the protocol version its applications speak).</summary>
+            public enum StreamingVersion
+            {
+                Unknown = 0
+            }
         }
     }
 }

@@ -2,7 +2,7 @@ namespace Lantedor.Synergis.Windows.Data.Application
 {
     using System.Collections.Generic;
     using Lantedor.Synergis.Common.Config.Configurations;
-    using Lantedor.Synergis.Common.Config.Define;
+    using static Lantedor.Synergis.Common.Config.Define;
     using Lantedor.Windows.Data.Application;
     using Lantedor.Sentinel.Resources;
     using Lantedor.Synergis.Windows.Data.FeatureManager;

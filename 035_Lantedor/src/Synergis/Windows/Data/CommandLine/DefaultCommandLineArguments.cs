@@ -22,6 +22,8 @@ using Define = Lantedor.Sentinel.Common.Config.Define.GlobalDefinitions;
 
 namespace Lantedor.Synergis.Windows.Data.CommandLine
 {
+    using Application = System.Windows.Forms.Application;
+
     /// <summary>Default command line arguments for the client startup methods.</summary>
     public sealed class DefaultCommandLineArguments : Lantedor.Windows.Data.CommandLine.DefaultCommandLineArguments
     {

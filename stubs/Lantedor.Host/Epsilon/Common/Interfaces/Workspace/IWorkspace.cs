@@ -1,11 +1,17 @@
 // Stand-in for the host platform's Epsilon workspace contract (the workspace as plug-ins see it).
+using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
-    public interface IWorkspace
+    public interface IWorkspace : Lantedor.Workspace.IWorkspace
     {
         IDatastoreProxy Proxy { get; }
         PrivilegeCollection Privileges { get; }
+
+        ApplicationType ApplicationType { get; }
+
+        /// <summary>Whether the workspace spreads over every monitor (full screen on each).</summary>
+        bool IsMultipleMonitor { get; set; }
     }
 }

@@ -13,5 +13,12 @@ namespace Lantedor.Sentinel.Common.Config.Define
         /// <summary>Files of the plug-in folder matching <paramref name="pattern"/>.</summary>
         public static IEnumerable<string> RetrievePluginAssemblies(string pattern)
             => Directory.Exists(PluginFolder) ? Directory.GetFiles(PluginFolder, pattern) : new string[0];
+
+        /// <summary>The product's legacy command line key. The real constant is not in this tree and none is made up:
+        /// it has no value, so the legacy decryption path fails.</summary>
+        public static string CryptoKey => null;
+
+        /// <summary>The product's legacy command line vector; no value, like <see cref="CryptoKey"/>.</summary>
+        public static string CryptoVector => null;
     }
 }

@@ -20,5 +20,12 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Raised for each routable (action, event) that reaches this proxy.</summary>
         event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
+
+        /// <summary>Whether the proxy is logged on to its directory.</summary>
+        bool IsLoggedOn { get; }
+
+        event EventHandler<LoggedOnEventArgs> LoggedOn;
+
+        event EventHandler<LoggedOffEventArgs> LoggedOff;
     }
 }

@@ -1,0 +1,39 @@
+// Stand-in for the host platform's kinds of client and service applications.
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    public enum ApplicationType
+    {
+        Unknown,
+        Unspecified,
+        Unsupported,
+        SecurityDesk,
+        Config,
+        ConfigTool,
+        ConfigCmd,
+        ConfigurationTool,
+        OnlineConfigurationTool,
+        Sentinel,
+        SaasSecurityDesk,
+        SaasConfigurationTool,
+        SaasWorkspace,
+        SaaSClassic,
+        EdgeConfigurator,
+        EdgeConfiguratorService,
+        EdgeConfiguratorServiceConfig,
+        EmbeddedWorkspace,
+        ExternalWorkspace,
+        InteractiveClient,
+        AdministratorAndInteractive,
+        SynergisCompact,
+        SynergisCompactInteractive,
+        SecurityDeskHtmlHost,
+        WebClient,
+        Ufa,
+        SLC,
+        Plan_G,
+        ControlMonitor,
+        ControlConfig,
+        ControlClient,
+        Command
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for the host platform's configuration of a client application: animation and presentation settings
+// with their default values.
+namespace Lantedor.Synergis.Configuration.ApplicationSettings
+{
+    public abstract class UiApplicationConfigurationBase : ApplicationConfigurationBase
+    {
+        public AnimationsSettings Animations { get; } = new AnimationsSettings();
+
+        public PresentationSettings Presentation { get; } = new PresentationSettings();
+
+        public class AnimationsSettings
+        {
+            /// <summary>The frame rate of animations; null for WPF's default.</summary>
+            public int? DesiredFrameRate { get; set; }
+        }
+
+        public class PresentationSettings
+        {
+            public bool DisableHardwareAcceleration { get; set; }
+
+            public bool EnableAutomationPeers { get; set; }
+        }
+    }
+}

@@ -1,0 +1,51 @@
+// Stand-in for the host platform's WPF toolkit message box (Lantedor.Windows.Controls.EmoMessageBox): shown through
+// the framework's MessageBox, the details appended to the message.
+using System.Globalization;
+using System.Windows;
+using System.Windows.Documents;
+
+namespace Lantedor.Windows.Controls
+{
+    public static class EmoMessageBox
+    {
+        public static CultureInfo CurrentCulture { get; private set; } = CultureInfo.CurrentUICulture;
+
+        public static void SetCurrentCulture(CultureInfo culture)
+        {
+            CurrentCulture = culture;
+        }
+
+        public static EmoMessageBoxResult Show(string message, string details, string title, EmoMessageBoxImage image)
+            => Show(message, details, title, string.Empty, image, EmoMessageBoxInput.OK);
+
+        public static EmoMessageBoxResult Show(string message, string details, string title, string subTitle, EmoMessageBoxImage image, EmoMessageBoxInput input)
+            => ShowCore(null, Join(message, subTitle, details), title, image, input);
+
+        public static EmoMessageBoxResult Show(string message, FlowDocument details, string title, string subTitle, EmoMessageBoxImage image, EmoMessageBoxInput input, Window owner)
+        {
+            string text = details == null ? null : new TextRange(details.ContentStart, details.ContentEnd).Text;
+            return ShowCore(owner, Join(message, subTitle, text), title, image, input);
+        }
+
+        private static string Join(params string[] parts)
+        {
+            return string.Join("\n\n", System.Array.FindAll(parts, p => !string.IsNullOrEmpty(p)));
+        }
+
+        private static EmoMessageBoxResult ShowCore(Window owner, string text, string title, EmoMessageBoxImage image, EmoMessageBoxInput input)
+        {
+            var buttons = input == EmoMessageBoxInput.YesNo ? MessageBoxButton.YesNo : MessageBoxButton.OK;
+            var icon = image == EmoMessageBoxImage.Error ? MessageBoxImage.Error
+                : image == EmoMessageBoxImage.Warning ? MessageBoxImage.Warning
+                : image == EmoMessageBoxImage.Information ? MessageBoxImage.Information : MessageBoxImage.None;
+            var result = owner != null ? MessageBox.Show(owner, text, title, buttons, icon) : MessageBox.Show(text, title, buttons, icon);
+            switch (result)
+            {
+                case MessageBoxResult.OK: return new EmoMessageBoxResult(EmoMessageBoxInput.OK);
+                case MessageBoxResult.Yes: return new EmoMessageBoxResult(EmoMessageBoxInput.Yes);
+                case MessageBoxResult.No: return new EmoMessageBoxResult(EmoMessageBoxInput.No);
+                default: return new EmoMessageBoxResult(EmoMessageBoxInput.None);
+            }
+        }
+    }
+}
