@@ -33,5 +33,12 @@ namespace Lantedor.Synergis.Common.Enumerations
         WeeklySchedule,
         Zone,
         CustomEntity,
+        Application,
+        Cameo9000,
+        Monitor,
+        Network,
+        Partition,
+        Route,
+        User
     }
 }

@@ -5,6 +5,7 @@ namespace Lantedor.Synergis.Common.Enumerations
     {
         Offline,
         Online,
-        Warning
+        Warning,
+        Running
     }
 }

@@ -34,5 +34,12 @@ namespace Lantedor.Synergis.Common.Enumerations
         User = 1L << 24,
         Mandated = 1L << 25,
         AllEntities = -1L,
+        ExtraStrings = 1L << 26,
+        Integrity = 1L << 27,
+        KeepInvalidFlagArgs = 1L << 28,
+        License = 1L << 29,
+        LoggedUser = 1L << 30,
+        LogicalId = 1L << 31,
+        Monitors = 1L << 32
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the host platform's datastore proxy (the role's gateway to the directory's entities).
 using System;
+using Lantedor.FeatureManagement;
+using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 
@@ -27,5 +29,29 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         event EventHandler<LoggedOnEventArgs> LoggedOn;
 
         event EventHandler<LoggedOffEventArgs> LoggedOff;
+
+        /// <summary>Raised when the logon is accepted, before LoggedOn.</summary>
+        event EventHandler<LoggedOnEventArgs> BeforeLoggedOn;
+
+        ILoginManager Login { get; }
+
+        ISecurityManager SecurityManager { get; }
+
+        ISecurityTokenManager SecurityTokenManager { get; }
+
+        FeatureFlagManager FeatureFlagManager { get; }
+
+        /// <summary>The application the proxy was created for.</summary>
+        ApplicationType ApplicationType { get; }
+
+        Guid CurrentUserGuid { get; }
+
+        bool IsAdministrator { get; }
+
+        /// <summary>Whether entity names are hidden from the user.</summary>
+        bool ObfuscateEntityNames { get; }
+
+        /// <summary>Whether the directory runs an older version than the client.</summary>
+        bool IsInBackwardCompatibilityMode { get; }
     }
 }

@@ -1,5 +1,10 @@
 // Stand-in for the host platform's system configuration entity (the directory's system-wide settings).
 using System;
+using System.Collections.Generic;
+using Lantedor.Platform.Interfaces.License;
+using Lantedor.Sentinel.Common.Interfaces.License;
+using Lantedor.Synergis.Common.Config;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
@@ -7,5 +12,24 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         /// <summary>The Guid of the system's unit assistant role.</summary>
         Guid UnitAssistantId { get; }
+
+        /// <summary>The system's licence, or null before it is loaded.</summary>
+        ITLicenseInfo License { get; }
+
+        /// <summary>How many of that licence item the system uses.</summary>
+        int GetLicenseItemUsage(LicenseItem item);
+
+        /// <summary>How many of that licence item the licence allows.</summary>
+        int GetLicenseItemMaxUsage(LicenseItem item);
+
+        /// <summary>The text of the first element of that kind, or null.</summary>
+        string GetSystemConfigElement(SystemConfigurationType type);
+
+        IList<SystemConfigElement> GetSystemConfigElements(SystemConfigurationType type);
+
+        void AddOrUpdateSystemConfigElement(SystemConfigurationType type, Guid id, Guid owner, string data, int version);
+
+        /// <summary>The network new entities join; it identifies the system.</summary>
+        Guid DefaultNetwork { get; }
     }
 }

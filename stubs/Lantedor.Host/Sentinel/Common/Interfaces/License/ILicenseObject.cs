@@ -1,0 +1,9 @@
+// Stand-in for the host platform's licence document: its entries by item.
+namespace Lantedor.Sentinel.Common.Interfaces.License
+{
+    public interface ILicenseObject
+    {
+        /// <summary>The entry of that item, or null when the licence has none.</summary>
+        T GetEntry<T>(LicenseItem item) where T : class;
+    }
+}

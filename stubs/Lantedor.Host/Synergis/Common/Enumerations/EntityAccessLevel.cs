@@ -1,0 +1,9 @@
+// Stand-in for the host platform's access levels of a user on an entity.
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    public enum EntityAccessLevel
+    {
+        View,
+        EditConfiguration
+    }
+}

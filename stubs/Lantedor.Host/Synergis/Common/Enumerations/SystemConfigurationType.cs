@@ -1,0 +1,12 @@
+// Stand-in for the host platform's kinds of elements stored in the system configuration.
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    public enum SystemConfigurationType
+    {
+        AdvancedSecuritySettings,
+        Automation,
+        Features,
+        InitialConfiguration,
+        SecurityCenterSaas
+    }
+}

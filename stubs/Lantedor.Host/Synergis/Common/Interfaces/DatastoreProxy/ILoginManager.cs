@@ -1,0 +1,17 @@
+// Stand-in for the host platform's logon state of a datastore proxy (the directory and credentials it logged on with).
+using Lantedor.Platform.Interfaces.Security;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
+{
+    public interface ILoginManager
+    {
+        bool IsLoggedOn { get; }
+
+        /// <summary>The endpoint of the directory the user first logged on to.</summary>
+        string OriginalDirectoryEndpoint { get; }
+
+        ILoginCredential UserCredentials { get; }
+
+        ILoginCredential SupervisorCredentials { get; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the host platform's access checks of the logged-on user.
+using System;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
+{
+    public interface ISecurityManager
+    {
+        /// <summary>Whether the logged-on user has that access level on the entity.</summary>
+        bool AreAccessLevelsOnLoggedOnUserSufficient(EntityAccessLevel accessLevel, Guid entity);
+
+        /// <summary>Whether the logged-on user may send that action to the entity.</summary>
+        bool AreAccessLevelsOnLoggedOnUserSufficient(Guid entity, ActionType action);
+    }
+}
