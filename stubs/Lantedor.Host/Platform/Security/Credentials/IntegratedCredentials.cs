@@ -13,5 +13,7 @@ namespace Lantedor.Platform.Security.Credentials
         public static IntegratedCredentials Current { get; } = new IntegratedCredentials();
 
         public string Username => Environment.UserName;
+
+        public string TryGetUsername() => Username;
     }
 }

@@ -42,5 +42,7 @@ namespace Lantedor.Platform.Security.Credentials
                 username = username.Substring(0, at);
             }
         }
+
+        public string TryGetUsername() => Username;
     }
 }

@@ -12,6 +12,6 @@ namespace Lantedor.Platform.Security.Credentials
 
         public string Token { get; }
 
-        public string Username => string.Empty;
+        public string TryGetUsername() => null;
     }
 }

@@ -10,5 +10,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         TriggerOutput,
         Buzzer,
         BuzzerActiveIndefinitely,
+        AlarmManagerAllow,
+        Nothing
     }
 }

@@ -3,6 +3,8 @@ namespace Lantedor.Synergis.Common.Enumerations
 {
     public enum KnownActivityTypes
     {
-        UpdateUnitCertificate
+        UpdateUnitCertificate,
+        NetworkLoaded,
+        NetworkSaved
     }
 }

@@ -20,7 +20,7 @@ using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;
-using Lantedor.Synergis.Common.Config.Define;
+using static Lantedor.Synergis.Common.Config.Define;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.AccessConnector;

@@ -13,5 +13,7 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 
         /// <summary>Whether the workspace spreads over every monitor (full screen on each).</summary>
         bool IsMultipleMonitor { get; set; }
+
+        Lantedor.Workspace.Commands.ICommandManager CommandManager { get; }
     }
 }

@@ -4,6 +4,7 @@ using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Synergis.Common.Interfaces.Status;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -42,5 +43,20 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Sends the queued changes to the directory; false when the directory refused them.</summary>
         bool SafeUpdateDS();
+
+        EntityGuidResult ExecuteEntityQuery(EntityPageQuery query);
+
+        EntityGuidResult ExecuteEntityQuery(EntityTypeQuery query);
+
+        /// <summary>Creates an entity of that type, name and Guid.</summary>
+        T CreateEntity<T>(EntityType type, bool local, string name, Guid entity) where T : class, IBOEntity;
+
+        void RemoveEntity(Guid entity);
+
+        /// <summary>Writes the pending changes; false with the error when the directory refuses them.</summary>
+        bool UpdateDS(out SystemError systemError);
+
+        /// <summary>Drops the pending changes.</summary>
+        void Rollback();
     }
 }

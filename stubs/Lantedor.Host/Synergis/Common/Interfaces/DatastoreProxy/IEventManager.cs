@@ -1,10 +1,16 @@
 // Stand-in for the host platform's event manager: sends actions to their recipients.
 using Lantedor.Synergis.Routables.Actions;
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Interfaces.AccessConnector;
+using Lantedor.Synergis.Common.Interfaces.AccessConnector.Parameters;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
     public interface IEventManager
     {
         void SendAction(RoutableAction action);
+
+        /// <summary>The description of text <paramref name="messageId"/> with those parameters.</summary>
+        IDescriptionHelper BuildDescriptionHelper(List<Parameter> parameters, int messageId);
     }
 }

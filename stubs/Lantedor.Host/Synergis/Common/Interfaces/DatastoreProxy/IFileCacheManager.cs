@@ -8,5 +8,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     {
         /// <summary>The cached picture of that id, or null.</summary>
         Image GetPicture(Guid fileId);
+
+        /// <summary>The cached copy of that file (downloaded when needed), or null when the directory has none.</summary>
+        FileCacheInfo GetFile(Guid fileId);
     }
 }

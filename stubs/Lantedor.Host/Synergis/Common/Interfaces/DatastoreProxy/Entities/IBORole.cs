@@ -14,5 +14,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The servers the role runs on, by server Guid, with their failover order.</summary>
         IDictionary<Guid, RoleServerInfo> RoleServers { get; }
+
+        /// <summary>The id of the role's type (see RoleGuids).</summary>
+        Guid RoleType { get; }
+
+        /// <summary>The root area the role's entities are placed under.</summary>
+        Guid AssociatedRootArea { get; }
     }
 }

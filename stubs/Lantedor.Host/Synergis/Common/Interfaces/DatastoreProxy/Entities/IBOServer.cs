@@ -15,5 +15,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         IEnumerable<DriveItemInfo> EndGetDrives(IAsyncResult result);
 
         List<ushort> GetListOfConfiguredPorts();
+
+        /// <summary>The networks the server belongs to.</summary>
+        IList<Guid> ParentNetworks { get; }
     }
 }

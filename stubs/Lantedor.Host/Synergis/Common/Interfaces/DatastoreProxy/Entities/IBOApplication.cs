@@ -1,0 +1,21 @@
+// Stand-in for the host platform's application entity (a running client: machine, user, monitors, version).
+using System;
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public interface IBOApplication : IBOEntity
+    {
+        string MachineName { get; }
+
+        /// <summary>The user logged on in the application (empty when none).</summary>
+        Guid LoggedUser { get; }
+
+        IList<Guid> Monitors { get; }
+
+        string ApplicationVersion { get; }
+
+        ApplicationType AppType { get; }
+    }
+}

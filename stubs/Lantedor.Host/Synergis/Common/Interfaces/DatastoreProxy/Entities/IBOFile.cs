@@ -1,0 +1,11 @@
+// Stand-in for the host platform's file entity (a file kept in the directory's file cache).
+using System;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public interface IBOFile : IBOEntity
+    {
+        /// <summary>The id of the file in the file cache.</summary>
+        Guid CacheGuid { get; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the host workspace's command manager (the commands registered, by id).
+using System;
+using System.Collections.Generic;
+
+namespace Lantedor.Workspace.Commands
+{
+    public interface ICommandManager
+    {
+        IDictionary<Guid, IWorkspaceCommand> Commands { get; }
+
+        /// <summary>Executes the registered command of that id.</summary>
+        void ExecuteCommand(Guid commandId);
+    }
+}
