@@ -11,6 +11,8 @@ namespace Lantedor.Sentinel.Resources
         public static ImageSource GetImageSource(Images image) => null;
 
         public static ImageSource GetImageSource(SplashScreenImage image) => null;
+
+        public static ImageSource GetImageSource(SmallImage image) => null;
         public static Image GetImage(SmallImage image) => null;
 
         public static Image GetImage(MediumImage image) => null;

@@ -11,6 +11,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         Buzzer,
         BuzzerActiveIndefinitely,
         AlarmManagerAllow,
-        Nothing
+        Nothing,
+        CustomAction
     }
 }

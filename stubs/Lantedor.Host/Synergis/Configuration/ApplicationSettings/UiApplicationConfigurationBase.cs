@@ -19,6 +19,14 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
             public bool DisableHardwareAcceleration { get; set; }
 
             public bool EnableAutomationPeers { get; set; }
+
+            public bool UseKeyboardInputSite { get; set; }
+
+            /// <summary>Whether web pages fill their whole tile.</summary>
+            public bool WebBrowserFullTile { get; set; }
+
+            /// <summary>The web browser engine by name ("ie", "chrome", "edge"...); null for the default.</summary>
+            public string WebBrowserType { get; set; }
         }
     }
 }

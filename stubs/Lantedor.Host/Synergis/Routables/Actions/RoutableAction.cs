@@ -1,5 +1,8 @@
 // Stand-in for the host platform's action sent to an entity (the recipient) when an event happens.
 using System;
+using System.ComponentModel;
+using System.Reflection;
+using System.Xml;
 using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Routables.Actions
@@ -11,5 +14,37 @@ namespace Lantedor.Synergis.Routables.Actions
         public Guid Schedule { get; set; }
         public SourceEvent SourceEvent { get; set; }
         public override string ToString() => ActionType + " -> " + Recipient;
+
+        /// <summary>The action's settable text, number, Guid and enum properties as XML (one element a property).</summary>
+        public string SerializeToXml()
+        {
+            var document = new XmlDocument();
+            var root = document.CreateElement(GetType().Name);
+            document.AppendChild(root);
+            foreach (var property in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (!property.CanWrite || !IsSimple(property.PropertyType))
+                    continue;
+                var element = document.CreateElement(property.Name);
+                element.InnerText = TypeDescriptor.GetConverter(property.PropertyType).ConvertToInvariantString(property.GetValue(this)) ?? string.Empty;
+                root.AppendChild(element);
+            }
+            return document.OuterXml;
+        }
+
+        /// <summary>Sets the action's properties from XML written by <see cref="SerializeToXml"/>.</summary>
+        public void DeserializePayload(XmlDocument document)
+        {
+            foreach (XmlNode node in document.DocumentElement.ChildNodes)
+            {
+                var property = GetType().GetProperty(node.Name, BindingFlags.Public | BindingFlags.Instance);
+                if (property == null || !property.CanWrite || !IsSimple(property.PropertyType))
+                    continue;
+                property.SetValue(this, TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString(node.InnerText));
+            }
+        }
+
+        private static bool IsSimple(Type type)
+            => type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(Guid) || type == typeof(DateTime) || type == typeof(TimeSpan);
     }
 }

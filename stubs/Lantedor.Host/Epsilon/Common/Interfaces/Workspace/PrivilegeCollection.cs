@@ -31,5 +31,32 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         {
             return m_granted.Contains(privilege) || m_grantedOnEntity.Contains(Tuple.Create(entity, privilege));
         }
+
+        private readonly HashSet<ActionType> m_grantedActions = new HashSet<ActionType>();
+        private readonly HashSet<Tuple<Guid, ActionType>> m_grantedActionsOnEntity = new HashSet<Tuple<Guid, ActionType>>();
+
+        /// <summary>Allows the user to send that action.</summary>
+        public void Grant(ActionType action)
+        {
+            m_grantedActions.Add(action);
+        }
+
+        /// <summary>Allows the user to send that action to one entity only.</summary>
+        public void Grant(Guid entity, ActionType action)
+        {
+            m_grantedActionsOnEntity.Add(Tuple.Create(entity, action));
+        }
+
+        /// <summary>Whether the user may send that action.</summary>
+        public bool HasPrivilege(ActionType action)
+        {
+            return m_grantedActions.Contains(action);
+        }
+
+        /// <summary>Whether the user may send that action to that entity (granted everywhere or on it).</summary>
+        public bool HasPrivilege(Guid entity, ActionType action)
+        {
+            return m_grantedActions.Contains(action) || m_grantedActionsOnEntity.Contains(Tuple.Create(entity, action));
+        }
     }
 }

@@ -58,5 +58,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Drops the pending changes.</summary>
         void Rollback();
+
+        EntityQueryResult ExecuteEntityQuery(ApplicationPageQuery query);
+
+        T GetEntity<T>(Guid entity, EntityType type) where T : class, IBOEntity;
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the host platform's datastore proxy: the cache of files the directory holds.
 using System;
 using System.Drawing;
+using Lantedor.Synergis.Common.Interfaces.FileChache;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {

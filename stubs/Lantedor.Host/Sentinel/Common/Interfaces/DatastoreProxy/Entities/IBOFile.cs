@@ -1,7 +1,8 @@
 // Stand-in for the host platform's file entity (a file kept in the directory's file cache).
 using System;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 
-namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+namespace Lantedor.Sentinel.Common.Interfaces.DatastoreProxy.Entities
 {
     public interface IBOFile : IBOEntity
     {

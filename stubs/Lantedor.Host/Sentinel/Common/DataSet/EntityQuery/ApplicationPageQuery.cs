@@ -1,0 +1,18 @@
+// Stand-in for the host platform's query of the running applications of some types.
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
+{
+    public class ApplicationPageQuery
+    {
+        public ApplicationPageQuery(IEnumerable<ApplicationType> applicationTypes)
+        {
+            ApplicationTypes = new List<ApplicationType>(applicationTypes);
+        }
+
+        public List<ApplicationType> ApplicationTypes { get; }
+
+        public ValidFlags ValidFlag { get; set; }
+    }
+}
