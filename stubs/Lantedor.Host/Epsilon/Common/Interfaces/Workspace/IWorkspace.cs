@@ -15,5 +15,12 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         bool IsMultipleMonitor { get; set; }
 
         Lantedor.Workspace.Commands.ICommandManager CommandManager { get; }
+
+        Lantedor.Workspace.Options.OptionsCollection Options { get; }
+
+        /// <summary>Whether the workspace is connected to a directory.</summary>
+        bool IsConnected { get; }
+
+        event System.EventHandler Disconnected;
     }
 }

@@ -1,0 +1,16 @@
+// Stand-in for the host platform's units of a distance.
+namespace Lantedor
+{
+    public enum DistanceUnit
+    {
+        Meters,
+        Kilometers,
+        Feet,
+        StatuteMiles,
+        EuropeanFoot,
+        Yard,
+        Millimeter,
+        Inch,
+        Pixels
+    }
+}
