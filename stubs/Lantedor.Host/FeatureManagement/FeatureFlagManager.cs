@@ -26,5 +26,11 @@ namespace Lantedor.FeatureManagement
                 m_flags[key] = value;
             }
         }
+
+        /// <summary>The value of the attribute's flag; false when the directory has no value for it.</summary>
+        public bool IsFeatureEnabled(AssociatedFeatureFlagAttribute attribute)
+        {
+            return GetFeatureFlagData(attribute.FeatureFlagKey)?.Value ?? false;
+        }
     }
 }

@@ -27,5 +27,16 @@ namespace Lantedor.Serialization
             using (var reader = new StringReader(xml))
                 return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
         }
+
+        /// <summary>The object as indented XML with its declaration.</summary>
+        public static string Serialize(object o)
+        {
+            var serializer = new System.Xml.Serialization.XmlSerializer(o.GetType());
+            using (var writer = new System.IO.StringWriter(System.Globalization.CultureInfo.InvariantCulture))
+            {
+                serializer.Serialize(writer, o);
+                return writer.ToString();
+            }
+        }
     }
 }

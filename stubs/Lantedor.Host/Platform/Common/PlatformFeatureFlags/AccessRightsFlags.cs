@@ -6,6 +6,8 @@ namespace Lantedor.Platform.Common.PlatformFeatureFlags
 {
     public class AccessRightsFlags : FeatureFlagCategory
     {
+        public static AccessRightsFlags Instance { get; } = new AccessRightsFlags();
+
         [FeatureFlag("WorkstationBasedAccessRightsEnabled")]
         public bool WorkstationBasedAccessRightsEnabled => GetValue(nameof(WorkstationBasedAccessRightsEnabled));
     }

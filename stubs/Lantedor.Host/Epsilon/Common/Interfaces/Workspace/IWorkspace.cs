@@ -21,6 +21,6 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         /// <summary>Whether the workspace is connected to a directory.</summary>
         bool IsConnected { get; }
 
-        event System.EventHandler Disconnected;
+        event System.EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOffEventArgs> Disconnected;
     }
 }

@@ -1,0 +1,18 @@
+// Stand-in for the host platform's dispatcher helpers (Lantedor.Threading).
+using System;
+using System.Windows.Threading;
+
+namespace Lantedor.Threading
+{
+    public static class DispatcherExtensions
+    {
+        /// <summary>Queues the action on the dispatcher unless it is shutting down; false when it was not queued.</summary>
+        public static bool SafeBeginInvoke(this Dispatcher dispatcher, Action action)
+        {
+            if (dispatcher == null || dispatcher.HasShutdownStarted || dispatcher.HasShutdownFinished)
+                return false;
+            dispatcher.BeginInvoke(action);
+            return true;
+        }
+    }
+}
