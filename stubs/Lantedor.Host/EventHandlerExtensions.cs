@@ -28,5 +28,8 @@ namespace Lantedor
                 }
             }
         }
+
+        /// <summary>Raises the event if anyone listens.</summary>
+        public static void Raise(this EventHandler handler, object sender, EventArgs args) => handler?.Invoke(sender, args);
     }
 }
