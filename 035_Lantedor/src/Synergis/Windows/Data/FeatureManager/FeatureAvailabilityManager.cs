@@ -34,6 +34,7 @@ namespace Lantedor.Synergis.Windows.Data.FeatureManager
     using System.Xml;
     using System.Xml.Serialization;
     using Condition = Lantedor.Sentinel.Common.Interfaces.Conditions.Condition;
+    using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
     /// <summary>
     /// Process-wide singleton. All access to the feature table goes through s_featuresLock, which

@@ -1,0 +1,17 @@
+// Stand-in for the host platform's licence plate management feature flags. No flag service runs here: each flag
+// reads as its declared default (off).
+using Lantedor.FeatureManagement;
+
+namespace Lantedor.Platform.Common
+{
+    public static class LicensePlateManagementFeatureFlags
+    {
+        public class MatcherRole : FeatureFlagCategory
+        {
+            public static MatcherRole Instance { get; } = new MatcherRole();
+
+            [FeatureFlag("IsMatcherRoleEnabled")]
+            public bool IsMatcherRoleEnabled => GetValue(nameof(IsMatcherRoleEnabled));
+        }
+    }
+}
