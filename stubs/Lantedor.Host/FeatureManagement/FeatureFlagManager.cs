@@ -1,10 +1,11 @@
 // Stand-in for the host platform's feature flag manager of a directory connection. No flag service runs here:
 // a category reads its flags' declared defaults, and a flag named by key is known only once set.
 using System.Collections.Generic;
+using Lantedor.Platform.Interfaces.DatastoreProxy.Workflows;
 
 namespace Lantedor.FeatureManagement
 {
-    public class FeatureFlagManager
+    public class FeatureFlagManager : IWFFeatureFlag
     {
         private readonly Dictionary<string, bool?> m_flags = new Dictionary<string, bool?>();
 

@@ -1,6 +1,6 @@
 // Stand-in for the host platform's datastore proxy (the role's gateway to the directory's entities).
 using System;
-using Lantedor.FeatureManagement;
+using Lantedor.Platform.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
@@ -39,7 +39,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         ISecurityTokenManager SecurityTokenManager { get; }
 
-        FeatureFlagManager FeatureFlagManager { get; }
+        IWFFeatureFlag FeatureFlagManager { get; }
 
         /// <summary>The application the proxy was created for.</summary>
         ApplicationType ApplicationType { get; }
