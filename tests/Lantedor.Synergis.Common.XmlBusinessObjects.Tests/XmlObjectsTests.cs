@@ -111,6 +111,20 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows.IWFCertificate WFCertificate => null;
             public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.RoutableReceivedEventArgs> RoutableReceived { add { } remove { } }
             public System.Drawing.Image GetPicture(Guid fileId) => Files.TryGetValue(fileId, out var image) ? image : null;
+            public Lantedor.Synergis.Common.Interfaces.FileChache.FileCacheInfo GetFile(Guid fileId) => null;
+            public bool IsLoggedOn => false;
+            public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOnEventArgs> LoggedOn { add { } remove { } }
+            public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOffEventArgs> LoggedOff { add { } remove { } }
+            public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOnEventArgs> BeforeLoggedOn { add { } remove { } }
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ILoginManager Login => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ISecurityManager SecurityManager => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ISecurityTokenManager SecurityTokenManager => null;
+            public Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.IWFFeatureFlag FeatureFlagManager => null;
+            public Lantedor.Synergis.Common.Enumerations.ApplicationType ApplicationType => Lantedor.Synergis.Common.Enumerations.ApplicationType.Unknown;
+            public Guid CurrentUserGuid => Guid.Empty;
+            public bool IsAdministrator => false;
+            public bool ObfuscateEntityNames => false;
+            public bool IsInBackwardCompatibilityMode => false;
         }
 
         [Fact]

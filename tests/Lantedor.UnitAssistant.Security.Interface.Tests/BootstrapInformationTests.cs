@@ -48,13 +48,24 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
         private sealed class CustomEntity : IBOCustomEntity
         {
             public Guid EntityGuid { get; } = Guid.NewGuid();
-            public string Name => CustomEntityBootstrapInformation.CustomEntityName;
+            public string Name { get; set; } = CustomEntityBootstrapInformation.CustomEntityName;
             public EntityType Type => EntityType.CustomEntity;
             public bool Running => true;
             public IList<Guid> Children { get; } = new List<Guid>();
             public bool GetEvent2Action(bool includeInherited, out Collection<IActionEventInfo> infos) { infos = null; return false; }
             public Guid? CustomEntityType => CustomEntityBootstrapInformation.CustomEntityType;
             public string XmlInfo { get; set; }
+            public string Description { get; set; }
+            public Guid CustomIcon { get; set; }
+            public int? LogicalID { get; set; }
+            public bool IsFederated => false;
+            public int? OriginalVersion => null;
+            public string OriginalDirectory => null;
+            public EntityOwners Owners => null;
+            public IList<Guid> HierarchicalParents { get; } = new List<Guid>();
+            public bool HasState(States state) => false;
+            public bool AddChild(Guid child) { if (Children.Contains(child)) return false; Children.Add(child); return true; }
+            public bool RemoveChild(Guid child) => Children.Remove(child);
         }
 
         private sealed class Proxy : IDatastoreProxy, IEntityManager
@@ -86,6 +97,27 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public void QueueAndWaitUpdateWorkItem(VoidDelegate method) => method();
             public void UpdateDS() { }
             public bool SafeUpdateDS() => true;
+            public bool IsLoggedOn => false;
+            public event EventHandler<LoggedOnEventArgs> LoggedOn { add { } remove { } }
+            public event EventHandler<LoggedOffEventArgs> LoggedOff { add { } remove { } }
+            public event EventHandler<LoggedOnEventArgs> BeforeLoggedOn { add { } remove { } }
+            public ILoginManager Login => null;
+            public ISecurityManager SecurityManager => null;
+            public ISecurityTokenManager SecurityTokenManager => null;
+            public Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.IWFFeatureFlag FeatureFlagManager => null;
+            public Lantedor.Synergis.Common.Enumerations.ApplicationType ApplicationType => Lantedor.Synergis.Common.Enumerations.ApplicationType.Unknown;
+            public Guid CurrentUserGuid => Guid.Empty;
+            public bool IsAdministrator => false;
+            public bool ObfuscateEntityNames => false;
+            public bool IsInBackwardCompatibilityMode => false;
+            public EntityGuidResult ExecuteEntityQuery(EntityPageQuery query) => new EntityGuidResult(new Guid[0]);
+            public EntityGuidResult ExecuteEntityQuery(EntityTypeQuery query) => new EntityGuidResult(new Guid[0]);
+            public EntityQueryResult ExecuteEntityQuery(ApplicationPageQuery query) => new EntityQueryResult(true, new Guid[0]);
+            public T CreateEntity<T>(EntityType type, bool local, string name, Guid entity) where T : class, IBOEntity => null;
+            public void RemoveEntity(Guid entity) { }
+            public bool UpdateDS(out Lantedor.Synergis.Common.Interfaces.Status.SystemError systemError) { systemError = null; return true; }
+            public void Rollback() { }
+            public T GetEntity<T>(Guid entity, EntityType type) where T : class, IBOEntity => GetEntity<T>(entity);
         }
     }
 }
