@@ -62,6 +62,8 @@ namespace Lantedor.Archiver.Common.Tests
             }
 
             public IReportManager ReportManager => this;
+            public IVisitorManager VisitorManager => null;
+            public ILogin Login => null;
             public Guid ApplicationGuid => Guid.Empty;
             public IEntityManager EntityManager => null;
             public IFileCacheManager FileCacheManager => null;

@@ -48,7 +48,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
         private sealed class CustomEntity : IBOCustomEntity
         {
             public Guid EntityGuid { get; } = Guid.NewGuid();
-            public string Name => CustomEntityBootstrapInformation.CustomEntityName;
+            public string Name { get; set; } = CustomEntityBootstrapInformation.CustomEntityName;
             public EntityType Type => EntityType.CustomEntity;
             public bool Running => true;
             public IList<Guid> Children { get; } = new List<Guid>();
@@ -57,6 +57,17 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public string XmlInfo { get; set; }
             public RunningState RunningState => RunningState.Online;
             public int? LogicalID => null;
+            public string Description { get; set; }
+            public Guid CustomIcon { get; set; }
+            public int? LogicalID { get; set; }
+            public bool IsFederated => false;
+            public int? OriginalVersion => null;
+            public string OriginalDirectory => null;
+            public EntityOwners Owners => null;
+            public IList<Guid> HierarchicalParents { get; } = new List<Guid>();
+            public bool HasState(States state) => false;
+            public bool AddChild(Guid child) { if (Children.Contains(child)) return false; Children.Add(child); return true; }
+            public bool RemoveChild(Guid child) => Children.Remove(child);
         }
 
         private sealed class Proxy : IDatastoreProxy, IEntityManager
@@ -96,6 +107,27 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public void EndUpdateDS(IAsyncResult asyncResult) { }
             public T GetEntity<T>(int logicalId, EntityType type, bool fromCache) where T : class, IBOEntity => null;
             public T GetEntity<T>(int logicalId, bool fromCache) where T : class, IBOEntity => null;
+            public bool IsLoggedOn => false;
+            public event EventHandler<LoggedOnEventArgs> LoggedOn { add { } remove { } }
+            public event EventHandler<LoggedOffEventArgs> LoggedOff { add { } remove { } }
+            public event EventHandler<LoggedOnEventArgs> BeforeLoggedOn { add { } remove { } }
+            public ILoginManager Login => null;
+            public ISecurityManager SecurityManager => null;
+            public ISecurityTokenManager SecurityTokenManager => null;
+            public Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.IWFFeatureFlag FeatureFlagManager => null;
+            public Lantedor.Synergis.Common.Enumerations.ApplicationType ApplicationType => Lantedor.Synergis.Common.Enumerations.ApplicationType.Unknown;
+            public Guid CurrentUserGuid => Guid.Empty;
+            public bool IsAdministrator => false;
+            public bool ObfuscateEntityNames => false;
+            public bool IsInBackwardCompatibilityMode => false;
+            public EntityGuidResult ExecuteEntityQuery(EntityPageQuery query) => new EntityGuidResult(new Guid[0]);
+            public EntityGuidResult ExecuteEntityQuery(EntityTypeQuery query) => new EntityGuidResult(new Guid[0]);
+            public EntityQueryResult ExecuteEntityQuery(ApplicationPageQuery query) => new EntityQueryResult(true, new Guid[0]);
+            public T CreateEntity<T>(EntityType type, bool local, string name, Guid entity) where T : class, IBOEntity => null;
+            public void RemoveEntity(Guid entity) { }
+            public bool UpdateDS(out Lantedor.Synergis.Common.Interfaces.Status.SystemError systemError) { systemError = null; return true; }
+            public void Rollback() { }
+            public T GetEntity<T>(Guid entity, EntityType type) where T : class, IBOEntity => GetEntity<T>(entity);
         }
     }
 }

@@ -43,5 +43,16 @@ namespace Lantedor.Serialization
                 return new T();
             }
         }
+
+        /// <summary>The object as indented XML with its declaration.</summary>
+        public static string Serialize(object o)
+        {
+            var serializer = new System.Xml.Serialization.XmlSerializer(o.GetType());
+            using (var writer = new System.IO.StringWriter(System.Globalization.CultureInfo.InvariantCulture))
+            {
+                serializer.Serialize(writer, o);
+                return writer.ToString();
+            }
+        }
     }
 }

@@ -1,11 +1,24 @@
-// Stand-in for the host platform's dispatcher thread pool: only its image helpers.
+// Stand-in for the host platform's dispatcher thread pool: runs work on pool threads, and its image helpers.
 using System.IO;
+using System.Threading.Tasks;
 using System.Windows.Media.Imaging;
 
 namespace Lantedor.Threading
 {
-    public static class DispatcherThreadPool
+    public sealed class DispatcherThreadPool
     {
+        private DispatcherThreadPool()
+        {
+        }
+
+        public static DispatcherThreadPool Default { get; } = new DispatcherThreadPool();
+
+        /// <summary>Starts the task on the pool.</summary>
+        public void Run(Task task)
+        {
+            task.Start(TaskScheduler.Default);
+        }
+
         public static class Images
         {
             /// <summary>The bitmap encoded as PNG (as JPEG when not lossless).</summary>

@@ -23,5 +23,10 @@ namespace Lantedor.Sentinel.Resources
         StopRecording,
         UnknownStatus,
         YearValidityRangeFullYearPolicy,
+        Copyright,
+        Patent,
+        PatentLink,
+        SecurityCenterCompact,
+        TagVersion
     }
 }

@@ -44,9 +44,6 @@ namespace Lantedor.Sentinel.Resources
         /// <summary>The text of a named id: its name here.</summary>
         public static string GetString(StringId stringId) => stringId.ToString();
 
-        /// <summary>The culture of the user interface.</summary>
-        public static CultureInfo CurrentCulture => CultureInfo.CurrentUICulture;
-
         /// <summary>
         /// A duration as its parts ("1d 2h 3m 4s"): only the units asked for, at most maxUnits of them, the
         /// zero parts left out unless all are zero. The unit letters are not the product's texts.
@@ -70,5 +67,10 @@ namespace Lantedor.Sentinel.Resources
             Take(includeSeconds, 1, "s");
             return parts.Count == 0 ? "0" : (timeSpan < System.TimeSpan.Zero ? "-" : string.Empty) + string.Join(" ", parts);
         }
+        /// <summary>The language of the texts: the overridden one, else the system's.</summary>
+        public static CultureInfo CurrentCulture => Lantedor.Resources.TBaseResource.OverriddenLanguage ?? CultureInfo.CurrentUICulture;
+
+        public static string GetString(Tkey key) => key.ToString();
+
     }
 }

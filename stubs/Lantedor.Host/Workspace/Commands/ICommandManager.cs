@@ -7,5 +7,8 @@ namespace Lantedor.Workspace.Commands
     public interface ICommandManager
     {
         IDictionary<Guid, IWorkspaceCommand> Commands { get; }
+
+        /// <summary>Executes the registered command of that id.</summary>
+        void ExecuteCommand(Guid commandId);
     }
 }

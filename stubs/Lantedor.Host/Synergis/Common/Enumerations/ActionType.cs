@@ -11,5 +11,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         Buzzer,
         BuzzerActiveIndefinitely,
         Custom,
+        AlarmManagerAllow,
+        Nothing,
+        CustomAction
     }
 }

@@ -60,5 +60,10 @@ namespace Lantedor.Synergis.Common.Enumerations
         TilePlugin,
         Unknown,
         User,
+        Cameo9000,
+        Monitor,
+        Network,
+        Partition,
+        Route,
     }
 }

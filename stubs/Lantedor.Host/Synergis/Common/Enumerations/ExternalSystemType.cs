@@ -6,5 +6,7 @@ namespace Lantedor.Synergis.Common.Enumerations
     {
         None = 0,
         GenericExternalSystem,
+        Partition,
+        Omnicast
     }
 }

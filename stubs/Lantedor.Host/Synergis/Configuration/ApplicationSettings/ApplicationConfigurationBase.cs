@@ -1,15 +1,17 @@
-// Stand-in for the host platform's configuration of the running application. This tree sets none: the current configuration is the one an application set, else none.
-
+// Stand-in for the host platform's application configuration (Lantedor.Synergis.Configuration.ApplicationSettings):
+// the configuration the running application set, built from its default values.
 namespace Lantedor.Synergis.Configuration.ApplicationSettings
 {
     public abstract class ApplicationConfigurationBase
     {
         private static ApplicationConfigurationBase s_current;
 
-        /// <summary>The configuration of the running application, or null when none was set.</summary>
+        /// <summary>The running application's configuration, or null when it set none.</summary>
         public static ApplicationConfigurationBase GetCurrentConfiguration() => s_current;
 
-        /// <summary>Makes this the configuration of the running application.</summary>
-        public static void SetCurrentConfiguration(ApplicationConfigurationBase configuration) => s_current = configuration;
+        public static void SetCurrentConfiguration(ApplicationConfigurationBase configuration)
+        {
+            s_current = configuration;
+        }
     }
 }

@@ -1,9 +1,32 @@
-// Stand-in for the host platform's configuration of a client application with a user interface.
-
+// Stand-in for the host platform's configuration of a client application: animation and presentation settings
+// with their default values.
 namespace Lantedor.Synergis.Configuration.ApplicationSettings
 {
     public abstract class UiApplicationConfigurationBase : ApplicationConfigurationBase
     {
-        public PresentationSettings Presentation { get; set; }
+        public AnimationsSettings Animations { get; } = new AnimationsSettings();
+
+        public PresentationSettings Presentation { get; } = new PresentationSettings();
+
+        public class AnimationsSettings
+        {
+            /// <summary>The frame rate of animations; null for WPF's default.</summary>
+            public int? DesiredFrameRate { get; set; }
+        }
+
+        public class PresentationSettings
+        {
+            public bool DisableHardwareAcceleration { get; set; }
+
+            public bool EnableAutomationPeers { get; set; }
+
+            public bool UseKeyboardInputSite { get; set; }
+
+            /// <summary>Whether web pages fill their whole tile.</summary>
+            public bool WebBrowserFullTile { get; set; }
+
+            /// <summary>The web browser engine by name ("ie", "chrome", "edge"...); null for the default.</summary>
+            public string WebBrowserType { get; set; }
+        }
     }
 }

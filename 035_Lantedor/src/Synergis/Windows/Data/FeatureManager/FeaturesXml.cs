@@ -1,21 +1,17 @@
-using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
 namespace Lantedor.Synergis.Windows.Data.FeatureManager
 {
     /// <summary>
-    /// The XML form of the feature availability list, as it is kept in the system configuration and in
-    /// the feature-availability audit entries.
+    /// The stored list of features and their availability (FeaturesAvailability.xml, or the Features element of the
+    /// system configuration).
     /// </summary>
-    [Serializable]
     [XmlRoot("Features")]
-    public sealed class FeaturesXml
+    public class FeaturesXml
     {
-        /// <summary>
-        /// Gets or sets the features.
-        /// </summary>
+        /// <summary>Gets the features, one Feature element each.</summary>
         [XmlElement("Feature")]
-        public List<FeatureItem> Features { get; set; } = new List<FeatureItem>();
+        public List<FeatureItem> Features { get; } = new List<FeatureItem>();
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for the host platform's Epsilon workspace contract (the workspace as plug-ins see it).
+using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
-    public interface IWorkspace
+    public interface IWorkspace : Lantedor.Workspace.IWorkspace
     {
         IDatastoreProxy Proxy { get; }
         PrivilegeCollection Privileges { get; }
@@ -14,5 +15,15 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         Lantedor.Workspace.Services.ServiceCollection Services { get; }
 
         Lantedor.Workspace.Commands.ICommandManager CommandManager { get; }
+
+        /// <summary>Whether the workspace spreads over every monitor (full screen on each).</summary>
+        bool IsMultipleMonitor { get; set; }
+
+        Lantedor.Workspace.Options.OptionsCollection Options { get; }
+
+        /// <summary>Whether the workspace is connected to a directory.</summary>
+        bool IsConnected { get; }
+
+        event System.EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOffEventArgs> Disconnected;
     }
 }

@@ -4,6 +4,7 @@ using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Synergis.Common.Interfaces.Status;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -56,5 +57,23 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>The entity of that logical id, or null.</summary>
         T GetEntity<T>(int logicalId, bool fromCache) where T : class, IBOEntity;
+        EntityGuidResult ExecuteEntityQuery(EntityPageQuery query);
+
+        EntityGuidResult ExecuteEntityQuery(EntityTypeQuery query);
+
+        /// <summary>Creates an entity of that type, name and Guid.</summary>
+        T CreateEntity<T>(EntityType type, bool local, string name, Guid entity) where T : class, IBOEntity;
+
+        void RemoveEntity(Guid entity);
+
+        /// <summary>Writes the pending changes; false with the error when the directory refuses them.</summary>
+        bool UpdateDS(out SystemError systemError);
+
+        /// <summary>Drops the pending changes.</summary>
+        void Rollback();
+
+        EntityQueryResult ExecuteEntityQuery(ApplicationPageQuery query);
+
+        T GetEntity<T>(Guid entity, EntityType type) where T : class, IBOEntity;
     }
 }

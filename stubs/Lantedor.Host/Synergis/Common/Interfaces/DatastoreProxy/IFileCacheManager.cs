@@ -1,6 +1,7 @@
 // Stand-in for the host platform's datastore proxy: the cache of files the directory holds.
 using System;
 using System.Drawing;
+using Lantedor.Synergis.Common.Interfaces.FileChache;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -9,7 +10,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// <summary>The cached picture of that id, or null.</summary>
         Image GetPicture(Guid fileId);
 
-        /// <summary>The cached file of that id, or null.</summary>
-        CachedFile GetFile(Guid fileId);
+        /// <summary>The cached copy of that file (downloaded when needed), or null when the directory has none.</summary>
+        FileCacheInfo GetFile(Guid fileId);
     }
 }

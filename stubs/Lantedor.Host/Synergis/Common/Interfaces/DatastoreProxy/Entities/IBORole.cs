@@ -18,5 +18,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         Guid RoleType { get; }
 
         Guid RoleSubType { get; }
+        /// <summary>The id of the role's type (see RoleGuids).</summary>
+
+        /// <summary>The root area the role's entities are placed under.</summary>
+        Guid AssociatedRootArea { get; }
     }
 }

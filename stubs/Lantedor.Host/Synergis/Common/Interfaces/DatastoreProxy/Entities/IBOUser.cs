@@ -13,5 +13,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         string XmlData { get; set; }
 
         bool IsGranted(Privilege privilege);
+        /// <summary>Whether the user is logged on somewhere (Running).</summary>
+        RunningState RunningState { get; }
     }
 }
