@@ -15,5 +15,12 @@ namespace Lantedor
             name = name.Substring(0, name.IndexOf('`'));
             return name + "<" + string.Join(", ", type.GetGenericArguments().Select(GetFriendlyTypeFullName)) + ">";
         }
+
+        /// <summary>The type's first attribute of type T (declared on it, or inherited when asked), or false.</summary>
+        public static bool TryGetFirstAttribute<T>(this Type type, out T attribute, bool inherit = false) where T : Attribute
+        {
+            attribute = type.GetCustomAttributes(typeof(T), inherit).OfType<T>().FirstOrDefault();
+            return attribute != null;
+        }
     }
 }

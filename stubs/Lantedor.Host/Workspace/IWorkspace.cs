@@ -1,7 +1,16 @@
 // Stand-in for the host workspace application (Lantedor.Workspace.IWorkspace), as controls are handed it.
+using System;
+using Lantedor.Workspace.Services;
+
 namespace Lantedor.Workspace
 {
     public interface IWorkspace
     {
+        /// <summary>The workspace's services, looked up by their interface.</summary>
+        ServiceCollection Services { get; }
+
+        bool IsInitialized { get; }
+
+        event EventHandler<InitializedEventArgs> Initialized;
     }
 }

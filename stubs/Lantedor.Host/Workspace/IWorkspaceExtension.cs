@@ -5,5 +5,6 @@ namespace Lantedor.Workspace
 {
     public interface IWorkspaceExtension
     {
+        void Initialize(IWorkspace workspace);
     }
 }

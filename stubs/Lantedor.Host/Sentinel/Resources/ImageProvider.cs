@@ -9,6 +9,10 @@ namespace Lantedor.Sentinel.Resources
     public static class ImageProvider
     {
         public static ImageSource GetImageSource(Images image) => null;
+
+        public static ImageSource GetImageSource(SmallImage image) => null;
+
+        public static ImageSource GetImageSource(LargeImage image) => null;
         public static Image GetImage(SmallImage image) => null;
 
         public static Image GetImage(MediumImage image) => null;

@@ -33,5 +33,9 @@ namespace Lantedor.Synergis.Common.Enumerations
         WeeklySchedule,
         Zone,
         CustomEntity,
+        CustomEntityInstance,
+        Partition,
+        UserTask,
+        User,
     }
 }

@@ -15,7 +15,7 @@ namespace Lantedor.Synergis.Windows.Data.Modules
         /// <summary>
         /// Gets the workspace that the loader is initialized for.
         /// </summary>
-        protected Epsilon.Workspace.IWorkspace Workspace { get; private set; }
+        protected Epsilon.Common.Interfaces.Workspace.IWorkspace Workspace { get; private set; }
 
         /// <summary>
         /// Constructor.
@@ -24,7 +24,7 @@ namespace Lantedor.Synergis.Windows.Data.Modules
         protected InstanceLoader(IWorkspace workspace) : base(workspace)
         {
             // The cast throws InvalidCastException unless the workspace is an Epsilon workspace.
-            Workspace = (Epsilon.Workspace.IWorkspace)workspace;
+            Workspace = (Epsilon.Common.Interfaces.Workspace.IWorkspace)workspace;
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Lantedor.Synergis.Windows.Data.Modules
         /// <summary>
         /// Gets the workspace that the loader is initialized for.
         /// </summary>
-        protected Epsilon.Workspace.IWorkspace Workspace { get; private set; }
+        protected Epsilon.Common.Interfaces.Workspace.IWorkspace Workspace { get; private set; }
 
         private IConfigurationService m_configService;
 
@@ -55,7 +55,7 @@ namespace Lantedor.Synergis.Windows.Data.Modules
         protected Loader(IWorkspace workspace) : base(workspace)
         {
             // The workspace must be an Epsilon workspace, or this cast throws during construction.
-            Workspace = (Epsilon.Workspace.IWorkspace)workspace;
+            Workspace = (Epsilon.Common.Interfaces.Workspace.IWorkspace)workspace;
         }
     }
 }

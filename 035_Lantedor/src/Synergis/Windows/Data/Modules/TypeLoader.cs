@@ -17,7 +17,7 @@ namespace Lantedor.Synergis.Windows.Data.Modules
         /// <summary>
         /// Gets the workspace that the loader is initialized for.
         /// </summary>
-        protected Epsilon.Workspace.IWorkspace Workspace { get; private set; }
+        protected Epsilon.Common.Interfaces.Workspace.IWorkspace Workspace { get; private set; }
 
         /// <summary>
         /// Constructor.
@@ -27,7 +27,7 @@ namespace Lantedor.Synergis.Windows.Data.Modules
         {
             // The workspace must be an Epsilon workspace, or the cast throws. Derived loaders read
             // services through this property.
-            Workspace = (Epsilon.Workspace.IWorkspace)workspace;
+            Workspace = (Epsilon.Common.Interfaces.Workspace.IWorkspace)workspace;
         }
     }
 }

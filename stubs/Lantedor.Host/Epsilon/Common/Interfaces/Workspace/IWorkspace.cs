@@ -1,11 +1,30 @@
 // Stand-in for the host platform's Epsilon workspace contract (the workspace as plug-ins see it).
+using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Workspace.Modules;
+using Lantedor.Workspace.Monitors;
+using Lantedor.Workspace.SharedComponents;
+using Lantedor.Workspace.Tasks;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
-    public interface IWorkspace
+    public interface IWorkspace : Lantedor.Workspace.IWorkspace
     {
         IDatastoreProxy Proxy { get; }
         PrivilegeCollection Privileges { get; }
+
+        ApplicationType ApplicationType { get; }
+
+        /// <summary>Whether the workspace is connected to a directory.</summary>
+        bool IsConnected { get; }
+
+        ModuleCollection Modules { get; }
+
+        /// <summary>The root of the task tree (home page tasks and their categories).</summary>
+        ITaskExtension TaskExtensions { get; }
+
+        MonitorCollection Monitors { get; }
+
+        SharedComponentCollection SharedComponents { get; }
     }
 }

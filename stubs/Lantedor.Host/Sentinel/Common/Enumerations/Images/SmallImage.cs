@@ -4,5 +4,8 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
     public enum SmallImage
     {
         None = 0,
+        Unknown,
+        Ok,
+        Task_Database_16x16,
     }
 }

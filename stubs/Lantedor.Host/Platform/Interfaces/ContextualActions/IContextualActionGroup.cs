@@ -1,0 +1,10 @@
+// Stand-in for the host platform's group of contextual actions.
+using System;
+using Lantedor.Workspace;
+
+namespace Lantedor.Platform.Interfaces.ContextualActions
+{
+    public interface IContextualActionGroup : IWorkspaceExtension
+    {
+    }
+}

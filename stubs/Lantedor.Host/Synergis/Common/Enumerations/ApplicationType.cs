@@ -1,0 +1,39 @@
+// Stand-in for the host platform's Lantedor.Synergis.Common.Enumerations.ApplicationType (the client applications).
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    public enum ApplicationType
+    {
+        Unknown,
+        Unspecified,
+        Unsupported,
+        AdministratorAndInteractive,
+        Command,
+        Config,
+        ConfigCmd,
+        ConfigTool,
+        ConfigurationTool,
+        ControlClient,
+        ControlConfig,
+        ControlMonitor,
+        EdgeConfigurator,
+        EdgeConfiguratorService,
+        EdgeConfiguratorServiceConfig,
+        EmbeddedWorkspace,
+        ExternalWorkspace,
+        InteractiveClient,
+        OnlineConfigurationTool,
+        Plan,
+        SLC,
+        SaaSClassic,
+        SaasConfigurationTool,
+        SaasSecurityDesk,
+        SaasWorkspace,
+        SecurityDesk,
+        SecurityDeskHtmlHost,
+        Sentinel,
+        SynergisCompact,
+        SynergisCompactInteractive,
+        Ufa,
+        WebClient
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.Pages.ConfigurationPageAttribute (the entity types, roles, sub-tasks and custom items a configuration task shows).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Synergis.Common.Interfaces.Pages
+{
+    [AttributeUsage(AttributeTargets.Class, Inherited = true)]
+    public class ConfigurationPageAttribute : Attribute
+    {
+        public ConfigurationPageAttribute(params EntityType[] supportedEntityTypes)
+        {
+            SupportedEntityTypes = (supportedEntityTypes ?? new EntityType[0]).ToList();
+            SubTasks = SupportedEntityTypes.Cast<object>().ToList();
+        }
+
+        public IList<EntityType> SupportedEntityTypes { get; }
+
+        public IList<ExternalSystemType> SupportedRoleTypes { get; set; } = new List<ExternalSystemType>();
+
+        public IList<Guid> SupportedRoleSubTypes { get; set; } = new List<Guid>();
+
+        public IList<TaskCustomItem> SupportedCustomItems { get; set; } = new List<TaskCustomItem>();
+
+        /// <summary>The sub-tasks (entity types and other enum values) of the task.</summary>
+        public IList<object> SubTasks { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the host workspace's tile content builder service.
+using System;
+using Lantedor.Synergis.Common.Interfaces.Contents;
+using Lantedor.Workspace.Services;
+
+namespace Lantedor.Synergis.Common.Interfaces.Services
+{
+    public interface ITileContentBuilderService : IService
+    {
+        void Register(IContentBuilderExtension builder);
+
+        void Unregister(IContentBuilderExtension builder);
+    }
+}

@@ -1,0 +1,59 @@
+// Stand-in for the host workspace application object: it keeps the services, modules, tasks, monitors and shared components that plug-ins register.
+using System;
+using Lantedor.Epsilon.Common.Interfaces.Workspace;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Workspace.Modules;
+using Lantedor.Workspace.Monitors;
+using Lantedor.Workspace.Services;
+using Lantedor.Workspace.SharedComponents;
+using Lantedor.Workspace.Tasks;
+
+namespace Lantedor.Workspace
+{
+    public class HostWorkspace : Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace, IApplicationAware
+    {
+        private readonly TaskExtensionRoot m_taskExtensions = new TaskExtensionRoot();
+
+        public HostWorkspace(ApplicationType applicationType, IDatastoreProxy proxy = null)
+        {
+            ApplicationType = applicationType;
+            Proxy = proxy;
+            m_taskExtensions.Initialize(this);
+        }
+
+        public ServiceCollection Services { get; } = new ServiceCollection();
+
+        public bool IsInitialized { get; private set; }
+
+        public event EventHandler<InitializedEventArgs> Initialized;
+
+        public IDatastoreProxy Proxy { get; set; }
+
+        public PrivilegeCollection Privileges { get; } = new PrivilegeCollection();
+
+        public ApplicationType ApplicationType { get; }
+
+        public bool IsConnected { get; set; }
+
+        public ModuleCollection Modules { get; } = new ModuleCollection();
+
+        public ITaskExtension TaskExtensions => m_taskExtensions;
+
+        public MonitorCollection Monitors { get; } = new MonitorCollection();
+
+        public SharedComponentCollection SharedComponents { get; } = new SharedComponentCollection();
+
+        /// <summary>Ends the workspace's start: marks it initialized and raises Initialized once.</summary>
+        public void Initialize()
+        {
+            if (IsInitialized)
+            {
+                return;
+            }
+            IsInitialized = true;
+            Initialized?.Invoke(this, new InitializedEventArgs());
+        }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the host workspace's Lantedor.Workspace.Monitors.IMonitor (one monitor, i.e. window, of the workspace).
+using System;
+using Lantedor.Workspace.SharedComponents;
+
+namespace Lantedor.Workspace.Monitors
+{
+    public interface IMonitor
+    {
+        Guid UniqueId { get; }
+
+        SharedComponentCollection SharedComponents { get; }
+    }
+}

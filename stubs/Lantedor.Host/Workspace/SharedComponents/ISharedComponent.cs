@@ -1,0 +1,9 @@
+// Stand-in for the host workspace's Lantedor.Workspace.SharedComponents.ISharedComponent (a component shared by a workspace or a view).
+using System;
+
+namespace Lantedor.Workspace.SharedComponents
+{
+    public interface ISharedComponent : IDisposable
+    {
+    }
+}
