@@ -6,5 +6,24 @@ namespace Lantedor.Synergis.Common.Interfaces.Pages
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class MovedPageAttribute : Attribute
     {
+        /// <summary>The sub-task (an enum value) is deleted from the task.</summary>
+        public MovedPageAttribute(object item)
+        {
+            Item = item;
+        }
+
+        /// <summary>The sub-task (an enum value) has moved to the task of that GUID.</summary>
+        public MovedPageAttribute(object item, string movedToTask)
+        {
+            Item = item;
+            MovedToTask = string.IsNullOrEmpty(movedToTask) ? Guid.Empty : new Guid(movedToTask);
+        }
+
+        public object Item { get; }
+
+        /// <summary>The task the sub-task moved to; empty when it was deleted.</summary>
+        public Guid MovedToTask { get; }
+
+        public bool IsDeleted => MovedToTask == Guid.Empty;
     }
 }

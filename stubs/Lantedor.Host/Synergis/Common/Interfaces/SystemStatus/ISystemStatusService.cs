@@ -1,11 +1,9 @@
+// Stand-in for the host workspace's system status service (holds the system status provider types of the modules).
 using System;
 using Lantedor.Workspace.Services;
 
-namespace Lantedor.Synergis.Windows.Data.SystemStatus
+namespace Lantedor.Synergis.Common.Interfaces.SystemStatus
 {
-    /// <summary>
-    /// The workspace service that holds the system status providers (types) of the loaded modules.
-    /// </summary>
     public interface ISystemStatusService : IService
     {
         void RegisterProvider(Type providerType);

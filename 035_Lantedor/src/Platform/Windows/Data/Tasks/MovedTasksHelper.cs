@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Lantedor.Synergis.Common.Interfaces.Pages;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
+
+namespace Lantedor.Platform.Windows.Data.Tasks
+{
+    /// <summary>
+    /// Reads the MovedPage attributes of a task: which of its sub-tasks moved to another task and which were
+    /// deleted.
+    /// </summary>
+    public static class MovedTasksHelper
+    {
+        /// <summary>
+        /// Splits the attributes into moved and deleted sub-tasks. A sub-task moved to a task the workspace does
+        /// not offer is kept where it was (neither list). Returns whether any sub-task moved or was deleted.
+        /// </summary>
+        public static bool ExtractMovedAttributes(IWorkspace workspace, IList<MovedPageAttribute> attributes, out IList<MovedPageAttribute> movedItems, out IList<MovedPageAttribute> deletedItems)
+        {
+            movedItems = new List<MovedPageAttribute>();
+            deletedItems = new List<MovedPageAttribute>();
+            if (attributes == null)
+            {
+                return false;
+            }
+            foreach (var attribute in attributes)
+            {
+                if (attribute.IsDeleted)
+                {
+                    deletedItems.Add(attribute);
+                }
+                else if (workspace?.TaskExtensions?.GetChild(attribute.MovedToTask) != null)
+                {
+                    movedItems.Add(attribute);
+                }
+            }
+            return movedItems.Count > 0 || deletedItems.Count > 0;
+        }
+
+        /// <summary>Whether the sub-task is among the deleted ones.</summary>
+        public static bool IsDeleted(Enum item, IList<MovedPageAttribute> deletedItems)
+        {
+            return deletedItems != null && deletedItems.Any(a => Equals(a.Item, item));
+        }
+    }
+}

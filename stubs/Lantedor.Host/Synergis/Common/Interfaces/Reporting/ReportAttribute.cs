@@ -1,0 +1,54 @@
+// Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.Reporting.ReportAttribute (a report's id, texts, icons and help topic).
+using System;
+using Lantedor.Sentinel.Common.Enumerations.Images;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Synergis.Common.Interfaces.Reporting
+{
+    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
+    public class ReportAttribute : Attribute
+    {
+        /// <param name="id">The report's GUID (its task sub-type).</param>
+        /// <param name="titleId">The text id of its name.</param>
+        /// <param name="category">The GUID of its category in the task tree.</param>
+        /// <param name="iconId">Its small icon.</param>
+        /// <param name="thumbnailId">Its large icon.</param>
+        /// <param name="relativeHelpFileOffset">Its place in the help file.</param>
+        /// <param name="helpTopicID">Its help topic.</param>
+        /// <param name="technology">Its product family.</param>
+        public ReportAttribute(string id, int titleId, string category, SmallImage iconId, LargeImage thumbnailId, int relativeHelpFileOffset, int helpTopicID, TechnologyType technology)
+        {
+            Guid = new Guid(id);
+            TitleId = titleId;
+            Category = string.IsNullOrEmpty(category) ? Guid.Empty : new Guid(category);
+            IconId = iconId;
+            ThumbnailId = thumbnailId;
+            RelativeHelpFileOffset = relativeHelpFileOffset;
+            HelpTopicID = helpTopicID;
+            Technology = technology;
+        }
+
+        public Guid Guid { get; }
+
+        public int TitleId { get; }
+
+        public int DescriptionId { get; set; }
+
+        public Guid Category { get; }
+
+        public SmallImage IconId { get; }
+
+        public LargeImage ThumbnailId { get; }
+
+        public int Order { get; set; }
+
+        public int RelativeHelpFileOffset { get; }
+
+        public int HelpTopicID { get; }
+
+        public TechnologyType Technology { get; }
+
+        /// <summary>Whether the report can run in a configuration tool connected to a remote server.</summary>
+        public bool RemotelyAvailable { get; set; } = true;
+    }
+}

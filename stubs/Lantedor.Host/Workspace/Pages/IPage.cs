@@ -1,0 +1,9 @@
+// Stand-in for the host workspace's Lantedor.Workspace.Pages.IPage (a page open in a monitor).
+using System;
+
+namespace Lantedor.Workspace.Pages
+{
+    public interface IPage
+    {
+    }
+}
