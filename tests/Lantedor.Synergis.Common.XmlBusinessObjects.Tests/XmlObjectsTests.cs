@@ -110,6 +110,12 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IActivityTrailsManager ActivityTrailsManager => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows.IWFCertificate WFCertificate => null;
             public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.RoutableReceivedEventArgs> RoutableReceived { add { } remove { } }
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ILoginManager Login => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ISecurityManager SecurityManager => null;
+            public Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.IWFFeatureFlag FeatureFlagManager => null;
+            public bool IsAdministrator => false;
+            public Guid CurrentUserGuid => Guid.Empty;
+            public bool IsInBackwardCompatibilityMode => false;
             public System.Drawing.Image GetPicture(Guid fileId) => Files.TryGetValue(fileId, out var image) ? image : null;
         }
 

@@ -72,6 +72,12 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public IActivityTrailsManager ActivityTrailsManager => null;
             public IWFCertificate WFCertificate => null;
             public event EventHandler<RoutableReceivedEventArgs> RoutableReceived { add { } remove { } }
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ILoginManager Login => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ISecurityManager SecurityManager => null;
+            public Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.IWFFeatureFlag FeatureFlagManager => null;
+            public bool IsAdministrator => false;
+            public Guid CurrentUserGuid => Guid.Empty;
+            public bool IsInBackwardCompatibilityMode => false;
 
             public Task<EntityQueryResult> EntityQueryAsync(CustomEntityPageQuery query)
                 => Task.FromResult(new EntityQueryResult(true, query.CustomTypes.Contains(m_entity.CustomEntityType.Value) ? new[] { m_entity.EntityGuid } : new Guid[0]));

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using Lantedor.Diagnostics.Logging;
+using Lantedor.Workspace.Interfaces.Modules;
 
 namespace Lantedor.Workspace.Modules
 {

@@ -2,6 +2,7 @@
 using System;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Platform.Interfaces.DatastoreProxy.Workflows;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -20,5 +21,22 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Raised for each routable (action, event) that reaches this proxy.</summary>
         event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
+
+        /// <summary>The logon state of the proxy.</summary>
+        ILoginManager Login { get; }
+
+        /// <summary>The access levels of the logged-on user.</summary>
+        ISecurityManager SecurityManager { get; }
+
+        /// <summary>The directory's feature flags.</summary>
+        IWFFeatureFlag FeatureFlagManager { get; }
+
+        /// <summary>Whether the logged-on user is an administrator.</summary>
+        bool IsAdministrator { get; }
+
+        Guid CurrentUserGuid { get; }
+
+        /// <summary>Whether the directory runs an older version than this client.</summary>
+        bool IsInBackwardCompatibilityMode { get; }
     }
 }

@@ -1,8 +1,8 @@
-// Stand-in for the host workspace's Lantedor.Workspace.Modules.ILoader: one loader of a module's extension types.
+// Stand-in for the host workspace's Lantedor.Workspace.Interfaces.Modules.ILoader: one loader of a module's extension types.
 using System;
 using System.Collections.Generic;
 
-namespace Lantedor.Workspace.Modules
+namespace Lantedor.Workspace.Interfaces.Modules
 {
     public interface ILoader
     {
