@@ -5,5 +5,6 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
     public interface IEntityContent
     {
+        Guid EntityGuid { get; }
     }
 }

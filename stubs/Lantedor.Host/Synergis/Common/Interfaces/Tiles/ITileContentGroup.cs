@@ -1,9 +1,14 @@
 // Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.Tiles.ITileContentGroup (not in this tree).
 using System;
+using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
     public interface ITileContentGroup
     {
+        /// <summary>The content shown now.</summary>
+        ITileContent Current { get; }
+
+        IList<ITileContent> Contents { get; }
     }
 }

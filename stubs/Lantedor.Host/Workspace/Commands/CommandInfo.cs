@@ -1,0 +1,22 @@
+// Stand-in for the host workspace's Lantedor.Workspace.Commands.CommandInfo (base of the workspace's commands).
+using System;
+
+namespace Lantedor.Workspace.Commands
+{
+    public abstract class CommandInfo : ICommandInfo
+    {
+        protected CommandInfo(IWorkspace workspace)
+        {
+            Workspace = workspace;
+        }
+
+        public IWorkspace Workspace { get; }
+
+        /// <summary>The command's id: the GUID of its class.</summary>
+        public virtual Guid Id => GetType().GUID;
+
+        public virtual bool IsVisible => true;
+
+        public virtual bool IsInputGestureTypeSupported(CommandGesturesType gestureType) => true;
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for the host workspace's Lantedor.Workspace.Commands.EvaluateCommandEventArgs (asks whether a command is available).
+using System;
+
+namespace Lantedor.Workspace.Commands
+{
+    public class EvaluateCommandEventArgs : EventArgs
+    {
+        public EvaluateCommandEventArgs(object parameter)
+        {
+            Parameter = parameter;
+        }
+
+        public object Parameter { get; }
+
+        /// <summary>Whether the command can run now.</summary>
+        public bool IsEnabled { get; set; }
+
+        /// <summary>Set by the handler that answered, so no other handler is asked.</summary>
+        public bool Handled { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the host workspace's Lantedor.Workspace.Commands.ExecuteCommandEventArgs (runs a command).
+using System;
+
+namespace Lantedor.Workspace.Commands
+{
+    public class ExecuteCommandEventArgs : EventArgs
+    {
+        public ExecuteCommandEventArgs(object parameter)
+        {
+            Parameter = parameter;
+        }
+
+        public object Parameter { get; }
+
+        /// <summary>Set by the handler that ran the command, so no other handler runs it.</summary>
+        public bool Handled { get; set; }
+    }
+}
