@@ -92,6 +92,11 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public void QueueAndWaitUpdateWorkItem(VoidDelegate method) => method();
             public void UpdateDS() { }
             public bool SafeUpdateDS() => true;
+            public IBOUser CurrentUser => null;
+            public bool RemoveEntity(Guid entity) => false;
+            public T CreateEntity<T>(EntityType type) where T : class, IBOEntity => null;
+            public Task<EntityQueryResult> EntityQueryAsync(EntityTypeQuery query) => Task.FromResult(new EntityQueryResult(true, new Guid[0]));
+            public Task<EntityQueryResult> EntityQueryAsync(EntityGuidQuery query) => Task.FromResult(new EntityQueryResult(true, new Guid[0]));
         }
     }
 }

@@ -37,5 +37,16 @@ namespace Lantedor.Synergis.Common.Enumerations
         Partition,
         UserTask,
         User,
+        Unknown,
+        Entity,
+        Output,
+        UnlockSchedule,
+        LockSchedule,
+        Group,
+        ElevatorGroup,
+        Alarm,
+        ArchiverUnit,
+        AccessManagerUnit,
+        Role,
     }
 }

@@ -33,6 +33,9 @@ namespace Lantedor.Synergis.Common.Enumerations
         RunningState = 1L << 23,
         User = 1L << 24,
         Mandated = 1L << 25,
+        ParentGuid = 1L << 26,
+        NotDeleted = 1L << 27,
+        IsDeleted = 1L << 28,
         AllEntities = -1L,
     }
 }

@@ -14,9 +14,10 @@ using Lantedor.Windows.Controls.CustomWindow;
 using Lantedor.Windows.Controls.Wizards;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Services;
-using Platform.Interfaces.UI.Pages;
+using Lantedor.Platform.Interfaces.UI.Pages;
 using System;
 using System.Collections.Generic;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 
 namespace Lantedor.Synergis.Windows.Data.Interfaces

@@ -11,6 +11,7 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.Notifications;
 using NotificationMessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
+using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 
 namespace Lantedor.Synergis.Windows.Data.Notifications
 {

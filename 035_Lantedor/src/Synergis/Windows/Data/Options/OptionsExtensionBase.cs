@@ -146,7 +146,7 @@ namespace Lantedor.Synergis.Windows.Data.Options
         {
             // The proxy is only available from an Epsilon workspace. With any other workspace,
             // Proxy stays null and user persistence and the license lookup are skipped.
-            if (workspace is Epsilon.Workspace.IWorkspace epsilonWorkspace)
+            if (workspace is Epsilon.Common.Interfaces.Workspace.IWorkspace epsilonWorkspace)
             {
                 Proxy = epsilonWorkspace.Proxy;
                 SubscribeProxy();

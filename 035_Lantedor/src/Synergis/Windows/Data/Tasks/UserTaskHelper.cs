@@ -11,6 +11,7 @@ namespace Lantedor.Synergis.Windows.Data.Tasks
     using Epsilon.Common.Interfaces.Workspace;
 
     using Lantedor.Sentinel.Common.DataSet.EntityQuery;
+    using Lantedor.Sentinel.Common.Interfaces.Pages;
     using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
     using Lantedor.Sentinel.Common.XmlBusinessObjects.User;
     using Lantedor.Synergis.Common;

@@ -8,6 +8,9 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
     public class EntityGuidQuery
     {
         public EntityGuidQuery(EntityQueryType type) { QueryType = type; }
+
+        /// <summary>A query to view entities.</summary>
+        public EntityGuidQuery() : this(EntityQueryType.View) { }
         public EntityQueryType QueryType { get; }
         public List<Tuple<Guid, EntityType, ValidFlags>> QueryData { get; } = new List<Tuple<Guid, EntityType, ValidFlags>>();
         public void AddQuery(Guid entity, EntityType type, ValidFlags flags) => QueryData.Add(Tuple.Create(entity, type, flags));

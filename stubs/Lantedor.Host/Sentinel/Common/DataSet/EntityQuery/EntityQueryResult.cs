@@ -14,7 +14,7 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 
         public bool Successful { get; }
 
-        public IReadOnlyList<Guid> Results { get; }
+        public List<Guid> Results { get; }
 
         public int ResultCount => Results.Count;
     }

@@ -4,5 +4,9 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
     public enum LargeImage
     {
         None = 0,
+        Error,
+        Alert,
+        Info,
+        SmartMessage,
     }
 }

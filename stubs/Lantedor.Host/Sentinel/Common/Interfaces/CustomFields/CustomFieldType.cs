@@ -10,5 +10,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.CustomFields
         Boolean,
         Bool = Boolean,
         DateTime,
+        Entity,
+        File,
     }
 }

@@ -42,5 +42,19 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Sends the queued changes to the directory; false when the directory refused them.</summary>
         bool SafeUpdateDS();
+        /// <summary>The logged-on user.</summary>
+        IBOUser CurrentUser { get; }
+
+        /// <summary>Deletes the entity; false when it could not be deleted.</summary>
+        bool RemoveEntity(Guid entity);
+
+        /// <summary>A new entity of that type, or null when it cannot be created.</summary>
+        T CreateEntity<T>(EntityType type) where T : class, IBOEntity;
+
+        /// <summary>Runs a query of every entity of some types; the result lists the Guids found.</summary>
+        System.Threading.Tasks.Task<EntityQueryResult> EntityQueryAsync(EntityTypeQuery query);
+
+        /// <summary>Runs a query of entities by Guid; the result lists the Guids found.</summary>
+        System.Threading.Tasks.Task<EntityQueryResult> EntityQueryAsync(EntityGuidQuery query);
     }
 }

@@ -7,5 +7,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     {
         /// <summary>Whether the logged-on user has at least that access level on entities of that type.</summary>
         bool AreAccessLevelsOnLoggedOnUserSufficient(EntityAccessLevel accessLevel, EntityType entityType);
+
+        /// <summary>Whether the logged-on user holds the privilege.</summary>
+        bool HasPrivilege(Privilege privilege);
     }
 }

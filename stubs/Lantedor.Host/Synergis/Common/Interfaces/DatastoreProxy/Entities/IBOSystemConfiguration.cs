@@ -7,5 +7,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         /// <summary>The Guid of the system's unit assistant role.</summary>
         Guid UnitAssistantId { get; }
+
+        /// <summary>The system's licence.</summary>
+        Lantedor.Synergis.Common.Licenses.ILicense License { get; }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomField
 // (a custom field defined in the directory for one entity type).
 using System;
+using Lantedor.Sentinel.Common.Interfaces.CustomFields;
 using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
@@ -10,5 +11,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         Guid Guid { get; }
         string FieldName { get; }
         EntityType EntityType { get; }
+        CustomFieldType ValueType { get; }
     }
 }

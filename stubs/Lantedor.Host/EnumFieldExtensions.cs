@@ -1,12 +1,12 @@
-// Stand-in for the host platform's enum helpers (Lantedor.Extensions).
+// Stand-in for the host platform's enum helpers (Lantedor).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
-namespace Lantedor.Extensions
+namespace Lantedor
 {
-    public static class EnumExtensions
+    public static class EnumFieldExtensions
     {
         /// <summary>The attributes of type T on the enum member's field (empty when it has none).</summary>
         public static T[] GetFieldAttributes<T>(this Enum value) where T : Attribute

@@ -1,0 +1,29 @@
+// Stand-in for the host platform's Lantedor.Sentinel.Common.XmlBusinessObjects.User.UserTask (a private task kept in the user's layouts).
+using System;
+using System.Xml.Serialization;
+using Lantedor.Synergis.Common.Interfaces;
+
+namespace Lantedor.Sentinel.Common.XmlBusinessObjects.User
+{
+    [Serializable]
+    public class UserTask : IUserTask
+    {
+        public Guid Guid { get; set; }
+
+        public string Name { get; set; }
+
+        public string Path { get; set; }
+
+        public Guid TaskType { get; set; }
+
+        public Guid TaskSubType { get; set; }
+
+        public string Context { get; set; }
+
+        /// <summary>A new private task with a new id, at the root.</summary>
+        public static UserTask Create(string name, Guid type, Guid subType, string context)
+        {
+            return new UserTask { Guid = Guid.NewGuid(), Name = name, Path = string.Empty, TaskType = type, TaskSubType = subType, Context = context };
+        }
+    }
+}

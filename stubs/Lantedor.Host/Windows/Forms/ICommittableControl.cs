@@ -1,0 +1,8 @@
+// Stand-in for the host toolkit's Lantedor.Windows.Forms.ICommittableControl (a control whose changes are committed or rolled back).
+
+namespace Lantedor.Windows.Forms
+{
+    public interface ICommittableControl
+    {
+    }
+}
