@@ -15,19 +15,19 @@ namespace Lantedor.Configuration
         public static GlobalConfigurationManager Instance { get; } = new GlobalConfigurationManager();
 
         /// <summary>The section of type T from the configuration file named <paramref name="fileName"/>.</summary>
-        public static T GetConfigurationSection<T>(string fileName) where T : class, new()
+        public static T GetConfigurationSection<T>(string fileName) where T : class
             => Instance.GetSectionContainer<T>(fileName).Section;
 
-        public SectionContainer<T> GetSectionContainer<T>(string fileName) where T : class, new()
+        public SectionContainer<T> GetSectionContainer<T>(string fileName) where T : class
             => (SectionContainer<T>)m_containers.GetOrAdd(fileName + "|" + typeof(T).FullName, _ => new SectionContainer<T>(fileName, CreateWithDefaults<T>()));
 
         /// <summary>Replaces the section named <paramref name="fileName"/>; its container raises Changed.</summary>
-        public void SetConfigurationSection<T>(string fileName, T section) where T : class, new()
+        public void SetConfigurationSection<T>(string fileName, T section) where T : class
             => GetSectionContainer<T>(fileName).Update(section);
 
-        internal static T CreateWithDefaults<T>() where T : class, new()
+        internal static T CreateWithDefaults<T>() where T : class
         {
-            var section = new T();
+            var section = (T)Activator.CreateInstance(typeof(T), true);
             foreach (var property in typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
                 var attribute = property.GetCustomAttribute<ConfigurationPropertyAttribute>();

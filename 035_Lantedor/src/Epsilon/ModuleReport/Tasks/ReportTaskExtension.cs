@@ -1,7 +1,6 @@
 using Lantedor.Epsilon.Common;
 using Lantedor.Epsilon.Common.Interfaces;
 using Lantedor.Epsilon.Common.Interfaces.Reporting;
-using Lantedor.Epsilon.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Reporting;
 using Lantedor.Synergis.Windows.Data.FeatureManager;

@@ -14,5 +14,24 @@ namespace Lantedor.Synergis.Common.Config
                 Environment.GetEnvironmentVariable("LANTEDOR_MACHINE_APPLICATION_DATA")
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Lantedor");
         }
+
+        /// <summary>
+        /// The role types' ids. The host's ids are not in this tree: each is a name-based GUID (MD5 of the role
+        /// type's name), so it stays the same from run to run and differs between roles.
+        /// </summary>
+        public static class RoleGuids
+        {
+            public static Guid Archiver { get; } = FromName("Archiver");
+
+            public static Guid AccessManager { get; } = FromName("AccessManager");
+
+            private static Guid FromName(string name)
+            {
+                using (var md5 = System.Security.Cryptography.MD5.Create())
+                {
+                    return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(name)));
+                }
+            }
+        }
     }
 }

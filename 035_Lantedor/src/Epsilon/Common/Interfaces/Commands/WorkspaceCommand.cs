@@ -1,5 +1,4 @@
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Epsilon.Resources;
 using Lantedor.FeatureManagement;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Resources;
@@ -11,7 +10,6 @@ using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Synergis.Windows.Data.Application;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
-using Lantedor.Synergis.Windows.Data.Misc;
 using Lantedor.Utils;
 using Lantedor.Windows.Data;
 using Lantedor.Workspace;

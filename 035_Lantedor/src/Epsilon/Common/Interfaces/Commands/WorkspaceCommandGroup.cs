@@ -1,4 +1,3 @@
-using Lantedor.Sentinel.Common.Interfaces.Config;
 using Lantedor.Workspace.Commands;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Commands

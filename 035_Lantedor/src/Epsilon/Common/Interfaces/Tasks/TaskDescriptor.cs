@@ -1,4 +1,3 @@
-using Lantedor.Epsilon.Common.Tasks.Enumerations;
 using Lantedor.FeatureManagement;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Resources;

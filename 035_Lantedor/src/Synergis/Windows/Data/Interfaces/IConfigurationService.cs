@@ -8,7 +8,6 @@ using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.CopyConfig;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Pages;
-using Lantedor.Synergis.Common.Interfaces.Presence;
 using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Windows.Controls.CustomWindow;
 using Lantedor.Windows.Controls.Wizards;

@@ -1,7 +1,6 @@
 using Lantedor.Platform.Windows.Data.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Licenses;
-using Lantedor.Synergis.Common.Services;
 using Lantedor.Windows.Forms;
 using Lantedor.Workspace;
 using System;

@@ -8,8 +8,6 @@ using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.FeatureManagement;
 using System.Linq;
-using Lantedor.Synergis.Common.Config.Models.Hid.Privileges;
-using Lantedor.Synergis.Common.Specifications.Privileges;
 
 namespace Lantedor.Synergis.Windows.Data.Pages
 {

@@ -1,4 +1,3 @@
-using Lantedor.Sentinel.Common.Enumerations.Hash;
 using System;
 
 namespace Lantedor.Synergis.Windows.Data.Remoting

@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Heartbeat.Interfaces.MessageContracts;
 using Lantedor.Sentinel.Common.Enumerations.Images;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Windows.Data.Converters;

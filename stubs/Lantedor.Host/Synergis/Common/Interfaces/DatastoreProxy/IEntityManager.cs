@@ -1,6 +1,8 @@
 // Stand-in for the host platform's datastore entity manager.
 using System;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
@@ -56,5 +58,13 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Runs a query of entities by Guid; the result lists the Guids found.</summary>
         System.Threading.Tasks.Task<EntityQueryResult> EntityQueryAsync(EntityGuidQuery query);
+        /// <summary>Runs a query of entities by Guid and waits for it.</summary>
+        void EntityQuery(EntityGuidQuery query);
+
+        /// <summary>The entities of the given types among the included entities and their descendants, less the excluded ones (and, when asked, less the entities synchronized from another system).</summary>
+        List<Guid> ExpandHierarchy(IList<Guid> inclusion, IList<Guid> exclusion, bool excludeSynchronizedEntities, IEntityTypeCollectionData entityTypes);
+
+        /// <summary>The entities of the given types among the included entities and their descendants, less the excluded ones.</summary>
+        List<Guid> ExpandHierarchy(IList<Guid> inclusion, IList<Guid> exclusion, IEntityTypeCollectionData entityTypes);
     }
 }

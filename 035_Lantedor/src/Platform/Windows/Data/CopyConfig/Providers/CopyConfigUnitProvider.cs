@@ -16,6 +16,11 @@ namespace Lantedor.Platform.Windows.Data.CopyConfig.Providers
     [CopyConfigProvider(EntityType.ArchiverUnit, EntityType.AccessManagerUnit)]
     public class CopyConfigUnitProvider : CopyConfigMultipleDestinationProvider
     {
+        public CopyConfigUnitProvider()
+            : base(new EntityTypeCollectionData(EntityType.ArchiverUnit, EntityType.AccessManagerUnit))
+        {
+        }
+
         /// <summary>
         /// The destination types that this provider allows to paste to.
         /// </summary>

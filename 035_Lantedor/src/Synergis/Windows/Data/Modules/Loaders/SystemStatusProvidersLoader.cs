@@ -1,7 +1,6 @@
 using System;
 using Lantedor.Platform.Interfaces.SystemStatus.Providers;
 using Lantedor.Synergis.Common.Interfaces.SystemStatus;
-using Lantedor.Synergis.Windows.Data.SystemStatus;
 using Lantedor.Workspace;
 
 namespace Lantedor.Synergis.Windows.Data.Modules.Loaders
