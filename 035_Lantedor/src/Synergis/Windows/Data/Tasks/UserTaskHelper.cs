@@ -1,11 +1,12 @@
 namespace Lantedor.Synergis.Windows.Data.Tasks
 {
+    extern alias DirectoryProxy;
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
 
-    using Directory.Proxy.Helpers;
+    using DirectoryProxy::Lantedor.Directory.Proxy.Helpers;
 
     using Epsilon.Common.Interfaces.Serialization;
     using Epsilon.Common.Interfaces.Workspace;

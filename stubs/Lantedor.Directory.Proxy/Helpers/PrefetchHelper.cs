@@ -1,0 +1,23 @@
+// Stand-in for the host platform's Lantedor.Directory.Proxy.Helpers.PrefetchHelper (loads entities into the proxy's cache in one query).
+using System;
+using System.Collections.Generic;
+using Lantedor.Sentinel.Common.DataSet.EntityQuery;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+
+namespace Lantedor.Directory.Proxy.Helpers
+{
+    public static class PrefetchHelper
+    {
+        /// <summary>Queries the entities (of any type) with the given fields, so they are in the proxy's cache.</summary>
+        public static void PrefetchEntitiesStandard(IDatastoreProxy proxy, IEnumerable<Guid> entities, ValidFlags flags)
+        {
+            var query = new EntityGuidQuery();
+            foreach (var entity in entities)
+            {
+                query.AddQuery(entity, EntityType.Unknown, flags);
+            }
+            proxy.EntityManager.EntityQuery(query);
+        }
+    }
+}
