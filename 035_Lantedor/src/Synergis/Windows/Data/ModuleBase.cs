@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Text;
 using System.Collections.Concurrent;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Extensions_Synergis_Windows_Data;
 using Lantedor.FeatureManagement;
 using Lantedor.Platform.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Platform.Windows.Data.Modules;
