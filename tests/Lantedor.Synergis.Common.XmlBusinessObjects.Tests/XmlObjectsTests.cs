@@ -111,6 +111,12 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows.IWFCertificate WFCertificate => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IReportManager ReportManager => null;
             public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.RoutableReceivedEventArgs> RoutableReceived { add { } remove { } }
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ILoginManager Login => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ISecurityManager SecurityManager => null;
+            public Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.IWFFeatureFlag FeatureFlagManager => null;
+            public bool IsAdministrator => false;
+            public Guid CurrentUserGuid => Guid.Empty;
+            public bool IsInBackwardCompatibilityMode => false;
             public System.Drawing.Image GetPicture(Guid fileId) => Files.TryGetValue(fileId, out var image) ? image : null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.CachedFile GetFile(Guid fileId) => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IVisitorManager VisitorManager => null;

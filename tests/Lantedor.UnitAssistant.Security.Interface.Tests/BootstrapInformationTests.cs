@@ -86,6 +86,12 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public IWFCertificate WFCertificate => null;
             public IReportManager ReportManager => null;
             public event EventHandler<RoutableReceivedEventArgs> RoutableReceived { add { } remove { } }
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ILoginManager Login => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ISecurityManager SecurityManager => null;
+            public Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.IWFFeatureFlag FeatureFlagManager => null;
+            public bool IsAdministrator => false;
+            public Guid CurrentUserGuid => Guid.Empty;
+            public bool IsInBackwardCompatibilityMode => false;
 
             public Task<EntityQueryResult> EntityQueryAsync(CustomEntityPageQuery query)
                 => Task.FromResult(new EntityQueryResult(true, query.CustomTypes.Contains(m_entity.CustomEntityType.Value) ? new[] { m_entity.EntityGuid } : new Guid[0]));
@@ -100,6 +106,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public void QueueAndWaitUpdateWorkItem(VoidDelegate method) => method();
             public void UpdateDS() { }
             public bool SafeUpdateDS() => true;
+<<<<<<< HEAD
             public IVisitorManager VisitorManager => null;
             public ILogin Login => null;
             public IBOUser CurrentUser => null;
@@ -128,6 +135,16 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public bool UpdateDS(out Lantedor.Synergis.Common.Interfaces.Status.SystemError systemError) { systemError = null; return true; }
             public void Rollback() { }
             public T GetEntity<T>(Guid entity, EntityType type) where T : class, IBOEntity => GetEntity<T>(entity);
+=======
+            public IBOUser CurrentUser => null;
+            public bool RemoveEntity(Guid entity) => false;
+            public T CreateEntity<T>(EntityType type) where T : class, IBOEntity => null;
+            public Task<EntityQueryResult> EntityQueryAsync(EntityTypeQuery query) => Task.FromResult(new EntityQueryResult(true, new Guid[0]));
+            public Task<EntityQueryResult> EntityQueryAsync(EntityGuidQuery query) => Task.FromResult(new EntityQueryResult(true, new Guid[0]));
+            public void EntityQuery(EntityGuidQuery query) { }
+            public System.Collections.Generic.List<Guid> ExpandHierarchy(System.Collections.Generic.IList<Guid> inclusion, System.Collections.Generic.IList<Guid> exclusion, bool excludeSynchronizedEntities, Lantedor.Synergis.Common.Config.IEntityTypeCollectionData entityTypes) => new System.Collections.Generic.List<Guid>();
+            public System.Collections.Generic.List<Guid> ExpandHierarchy(System.Collections.Generic.IList<Guid> inclusion, System.Collections.Generic.IList<Guid> exclusion, Lantedor.Synergis.Common.Config.IEntityTypeCollectionData entityTypes) => new System.Collections.Generic.List<Guid>();
+>>>>>>> f035-modules
         }
     }
 }

@@ -1,17 +1,22 @@
-// Stand-in for the host platform's carrier of a (compressed when stored) text: here the text itself.
+// Stand-in for the host platform's Lantedor.Serialization.CompressedStringContainer (a string kept compressed in an entity). The text is kept as is here.
+using System;
+
 namespace Lantedor.Serialization
 {
-    public class CompressedStringContainer
+    [Serializable]
+    public sealed class CompressedStringContainer
     {
-        public CompressedStringContainer(string text)
+        public CompressedStringContainer(string value)
         {
-            Text = text;
+            Value = value;
         }
 
-        public string Text { get; }
+        public string Value { get; }
 
-        public static implicit operator string(CompressedStringContainer container) => container?.Text;
+        public static explicit operator CompressedStringContainer(string value) => new CompressedStringContainer(value);
 
-        public override string ToString() => Text;
+        public static implicit operator string(CompressedStringContainer container) => container?.Value;
+
+        public override string ToString() => Value;
     }
 }

@@ -1,10 +1,12 @@
-// Stand-in for the host workspace's command contract (a command of the workspace's menus and toolbars).
+// Stand-in for the host workspace's Lantedor.Workspace.Commands.IWorkspaceCommand (a command plug-ins evaluate and execute).
 using System.Windows.Media;
 
 namespace Lantedor.Workspace.Commands
 {
-    public interface IWorkspaceCommand
+    public interface IWorkspaceCommand : ICommandInfo
     {
         ImageSource Icon { get; }
+
+        void Execute(ExecuteCommandEventArgs args);
     }
 }

@@ -12,6 +12,9 @@ namespace Lantedor.Platform.Interfaces.License
         /// <summary>The licence's option for that item, or null when the licence has none.</summary>
         LicenseOption GetLicenseOption(LicenseItem item);
 
+        /// <summary>The licence option of that id, or null when the licence does not have it.</summary>
+        Lantedor.Synergis.Common.Licenses.LicenseOption GetLicenseOption(string licenseIdentifier);
+
         bool AdvancedAutomation { get; }
 
         bool AutoVuFeaturesEnabled { get; }

@@ -71,5 +71,24 @@ namespace Lantedor.Synergis.Common.Config
                 Unknown = 0
             }
         }
+
+        /// <summary>
+        /// The role types' ids. The host's ids are not in this tree: each is a name-based GUID (MD5 of the role
+        /// type's name), so it stays the same from run to run and differs between roles.
+        /// </summary>
+        public static class RoleGuids
+        {
+            public static Guid Archiver { get; } = FromName("Archiver");
+
+            public static Guid AccessManager { get; } = FromName("AccessManager");
+
+            private static Guid FromName(string name)
+            {
+                using (var md5 = System.Security.Cryptography.MD5.Create())
+                {
+                    return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(name)));
+                }
+            }
+        }
     }
 }

@@ -65,5 +65,15 @@ namespace Lantedor.Synergis.Common.Enumerations
         Network,
         Partition,
         Route,
+        CustomEntityInstance,
+        UserTask,
+        Entity,
+        Output,
+        UnlockSchedule,
+        LockSchedule,
+        Group,
+        ElevatorGroup,
+        ArchiverUnit,
+        AccessManagerUnit,
     }
 }

@@ -45,6 +45,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         UpdateVideoUnitCertificate,
         ViewCharts,
         ViewDashboards,
-        ViewVisitors
+        ViewVisitors,
+        ChangeWorkspace,
     }
 }

@@ -8,15 +8,15 @@ using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.CopyConfig;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Pages;
-using Lantedor.Synergis.Common.Interfaces.Presence;
 using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Windows.Controls.CustomWindow;
 using Lantedor.Windows.Controls.Wizards;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Services;
-using Platform.Interfaces.UI.Pages;
+using Lantedor.Platform.Interfaces.UI.Pages;
 using System;
 using System.Collections.Generic;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 
 namespace Lantedor.Synergis.Windows.Data.Interfaces

@@ -1,16 +1,18 @@
 namespace Lantedor.Synergis.Windows.Data.Tasks
 {
+    extern alias DirectoryProxy;
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
 
-    using Directory.Proxy.Helpers;
+    using DirectoryProxy::Lantedor.Directory.Proxy.Helpers;
 
     using Epsilon.Common.Interfaces.Serialization;
     using Epsilon.Common.Interfaces.Workspace;
 
     using Lantedor.Sentinel.Common.DataSet.EntityQuery;
+    using Lantedor.Sentinel.Common.Interfaces.Pages;
     using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
     using Lantedor.Sentinel.Common.XmlBusinessObjects.User;
     using Lantedor.Synergis.Common;

@@ -1,6 +1,10 @@
 // Stand-in for the host platform's Epsilon workspace contract (the workspace as plug-ins see it).
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Workspace.Modules;
+using Lantedor.Workspace.Monitors;
+using Lantedor.Workspace.SharedComponents;
+using Lantedor.Workspace.Tasks;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
@@ -25,5 +29,13 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         bool IsConnected { get; }
 
         event System.EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOffEventArgs> Disconnected;
+        ModuleCollection Modules { get; }
+
+        /// <summary>The root of the task tree (home page tasks and their categories).</summary>
+        ITaskExtension TaskExtensions { get; }
+
+        MonitorCollection Monitors { get; }
+
+        SharedComponentCollection SharedComponents { get; }
     }
 }

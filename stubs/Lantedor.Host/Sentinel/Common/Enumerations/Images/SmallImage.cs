@@ -14,5 +14,7 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         VolumeLowOptional,
         VolumeMediumOptional,
         VolumeHighOptional,
+        Ok,
+        Task_Database_16x16,
     }
 }

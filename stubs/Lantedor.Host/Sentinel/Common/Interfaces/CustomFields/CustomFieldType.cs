@@ -14,5 +14,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.CustomFields
         Link,
         Regex,
         Image,
+        Entity,
+        File,
     }
 }

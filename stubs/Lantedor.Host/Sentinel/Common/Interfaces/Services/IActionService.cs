@@ -1,10 +1,25 @@
-// Stand-in for the host workspace's action service (sends actions for the user).
+// Stand-in for the host workspace's action service (action handlers and action editors; sends actions for the user).
+using System;
 using Lantedor.Synergis.Routables.Actions;
+using Lantedor.Workspace;
+using Lantedor.Workspace.Services;
 
 namespace Lantedor.Sentinel.Common.Interfaces.Services
 {
-    public interface IActionService
+    public interface IActionService : IService
     {
+        void RegisterActionHandler(IActionHandler handler);
+
+        void UnregisterActionHandler(IActionHandler handler);
+
+        void RegisterActionConfigCtl(Type control);
+
+        void UnregisterActionConfigCtl(Type control);
+
+        void RegisterConditionalTriggerCtl(Type control);
+
+        void UnregisterConditionalTriggerCtl(Type control);
+
         bool CanExecute(RoutableAction action);
 
         /// <summary>Sends the action and shows the message as a notification.</summary>

@@ -4,6 +4,7 @@ using Lantedor.Platform.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Platform.Interfaces.DatastoreProxy.Workflows;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -55,6 +56,15 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         bool ObfuscateEntityNames { get; }
 
         /// <summary>Whether the directory runs an older version than the client.</summary>
+        /// <summary>The logon state of the proxy.</summary>
+
+        /// <summary>The access levels of the logged-on user.</summary>
+
+        /// <summary>The directory's feature flags.</summary>
+
+        /// <summary>Whether the logged-on user is an administrator.</summary>
+
+        /// <summary>Whether the directory runs an older version than this client.</summary>
         bool IsInBackwardCompatibilityMode { get; }
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for the host platform's datastore entity manager.
 using System;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
@@ -64,7 +66,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// <summary>Creates an entity of that type, name and Guid.</summary>
         T CreateEntity<T>(EntityType type, bool local, string name, Guid entity) where T : class, IBOEntity;
 
-        void RemoveEntity(Guid entity);
 
         /// <summary>Writes the pending changes; false with the error when the directory refuses them.</summary>
         bool UpdateDS(out SystemError systemError);
@@ -75,5 +76,25 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         EntityQueryResult ExecuteEntityQuery(ApplicationPageQuery query);
 
         T GetEntity<T>(Guid entity, EntityType type) where T : class, IBOEntity;
+
+        /// <summary>Deletes the entity; false when it could not be deleted.</summary>
+        bool RemoveEntity(Guid entity);
+
+        /// <summary>A new entity of that type, or null when it cannot be created.</summary>
+        T CreateEntity<T>(EntityType type) where T : class, IBOEntity;
+
+        /// <summary>Runs a query of every entity of some types; the result lists the Guids found.</summary>
+        System.Threading.Tasks.Task<EntityQueryResult> EntityQueryAsync(EntityTypeQuery query);
+
+        /// <summary>Runs a query of entities by Guid; the result lists the Guids found.</summary>
+        System.Threading.Tasks.Task<EntityQueryResult> EntityQueryAsync(EntityGuidQuery query);
+        /// <summary>Runs a query of entities by Guid and waits for it.</summary>
+        void EntityQuery(EntityGuidQuery query);
+
+        /// <summary>The entities of the given types among the included entities and their descendants, less the excluded ones (and, when asked, less the entities synchronized from another system).</summary>
+        List<Guid> ExpandHierarchy(IList<Guid> inclusion, IList<Guid> exclusion, bool excludeSynchronizedEntities, IEntityTypeCollectionData entityTypes);
+
+        /// <summary>The entities of the given types among the included entities and their descendants, less the excluded ones.</summary>
+        List<Guid> ExpandHierarchy(IList<Guid> inclusion, IList<Guid> exclusion, IEntityTypeCollectionData entityTypes);
     }
 }

@@ -11,5 +11,10 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Whether the logged-on user may send that action to the entity.</summary>
         bool AreAccessLevelsOnLoggedOnUserSufficient(Guid entity, ActionType action);
+        /// <summary>Whether the logged-on user has at least that access level on entities of that type.</summary>
+        bool AreAccessLevelsOnLoggedOnUserSufficient(EntityAccessLevel accessLevel, EntityType entityType);
+
+        /// <summary>Whether the logged-on user holds the privilege.</summary>
+        bool HasPrivilege(Privilege privilege);
     }
 }

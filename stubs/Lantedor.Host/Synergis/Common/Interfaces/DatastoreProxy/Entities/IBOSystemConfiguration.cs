@@ -33,5 +33,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The network new entities join; it identifies the system.</summary>
         Guid DefaultNetwork { get; }
+        /// <summary>The system's licence.</summary>
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the host platform's user business object.
 using Lantedor.Synergis.Common.Enumerations;
+using System;
+using Lantedor.Serialization;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
@@ -15,5 +17,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool IsGranted(Privilege privilege);
         /// <summary>Whether the user is logged on somewhere (Running).</summary>
         RunningState RunningState { get; }
+        /// <summary>The user's options kept as XML.</summary>
+
+        /// <summary>The user's layouts and private tasks.</summary>
+        CompressedStringContainer XmlLayouts { get; set; }
+
+        Guid LastSelectedPartition { get; set; }
     }
 }

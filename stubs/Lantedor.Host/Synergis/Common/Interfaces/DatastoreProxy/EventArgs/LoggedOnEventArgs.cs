@@ -1,4 +1,6 @@
-// Stand-in for the host platform's notice that the datastore proxy logged on to its directory.
+// Stand-in for the host platform's LoggedOnEventArgs (the proxy logged on).
+using System;
+
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
 {
     public class LoggedOnEventArgs : System.EventArgs
