@@ -25,5 +25,11 @@ namespace Lantedor.Synergis.Common.Enumerations
         System_Incomplete_Synchronization,
         TamperDetected,
         AcFailureChange,
+        ActionTriggerCameraLiveCamera,
+        ActionTriggerCameraPlayback,
+        CustomEvent,
+        DoorAlarm,
+        NA,
+        Unknown,
     }
 }

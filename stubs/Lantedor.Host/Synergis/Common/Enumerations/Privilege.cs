@@ -9,5 +9,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         AddAccessControlUnits,
         DeleteAccessControlUnits,
         ModifyVideoUnits,
+        EditPartitionMemberships,
     }
 }

@@ -6,8 +6,6 @@ using System.Text;
 namespace Lantedor.Platform.Windows.Data.Rules
 {
     using Lantedor.Automation.Grammar;
-    using Lantedor.Directory.Common;
-    using Lantedor.Directory.Proxy;
     using Lantedor.Platform.Common.Core;
     using Lantedor.Platform.Interfaces.Rules;
     using Lantedor.Synergis.Common.Config;

@@ -6,7 +6,6 @@ using Lantedor.Automation.Grammar.Models.Rules.Conditions;
 using Lantedor.Automation.Grammar.Models.Rules.Enums;
 using Lantedor.Automation.Grammar.Models.Rules.Transitions;
 using Lantedor.Collections.Generic;
-using Lantedor.Platform.Interfaces.DataModel;
 using Lantedor.Platform.Interfaces.Rules;
 
 namespace Lantedor.Platform.Windows.Data.Rules

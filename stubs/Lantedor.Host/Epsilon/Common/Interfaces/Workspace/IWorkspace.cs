@@ -1,5 +1,6 @@
 // Stand-in for the host platform's Epsilon workspace contract (the workspace as plug-ins see it).
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Workspace.Services;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
@@ -7,5 +8,6 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
     {
         IDatastoreProxy Proxy { get; }
         PrivilegeCollection Privileges { get; }
+        ServiceCollection Services { get; }
     }
 }

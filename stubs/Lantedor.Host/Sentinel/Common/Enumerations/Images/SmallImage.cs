@@ -4,5 +4,18 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
     public enum SmallImage
     {
         None = 0,
+        CustomAction,
+        CustomEvent,
+        DataStructureGuid,
+        DataStructureString,
+        EventCustom,
+        Information,
+        MapLocation,
+        PropertyGroupByZone,
+        SecEventSourcesTopLevel,
+        Unknown,
+        rtrFeedbackDoorForced,
+        rtrSmallCameraArchiveOut,
+        rtrSmallHardwareActionCut,
     }
 }

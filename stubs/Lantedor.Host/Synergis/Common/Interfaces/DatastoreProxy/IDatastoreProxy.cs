@@ -2,6 +2,7 @@
 using System;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Platform.Interfaces.Correlation;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -20,5 +21,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Raised for each routable (action, event) that reaches this proxy.</summary>
         event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
+        ICorrelationManager CorrelationManager { get; }
     }
 }

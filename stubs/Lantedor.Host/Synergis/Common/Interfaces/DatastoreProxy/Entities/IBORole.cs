@@ -14,5 +14,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The servers the role runs on, by server Guid, with their failover order.</summary>
         IDictionary<Guid, RoleServerInfo> RoleServers { get; }
+        EntityOwners Owners { get; }
     }
 }

@@ -1,0 +1,10 @@
+// Stand-in for the host's action plan entity.
+using Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public interface IBOActionPlan : IBOEntity
+    {
+        void AddOwner(EntityOwnershipInfo owner);
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the host's ownership entry of an entity (owner, kind of system, owning application).
+using System;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
+{
+    public class EntityOwnershipInfo
+    {
+        public EntityOwnershipInfo(Guid owner, ExternalSystemType systemType, Guid application)
+        {
+            Owner = owner;
+            SystemType = systemType;
+            Application = application;
+        }
+
+        public Guid Owner { get; }
+        public ExternalSystemType SystemType { get; }
+        public Guid Application { get; }
+    }
+}

@@ -1,0 +1,64 @@
+// Stand-in for the host's event catalogue. It knows the built-in event types of the EventType stand-in: each is
+// visible, named by the text id 10000 + its number, and its source entity types come from the table below (events
+// not listed have no source). Custom events (positive numbers no built-in type has) are sourced by any entity.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Lantedor.Sentinel.Common.Enumerations.Images;
+using Lantedor.Synergis.Common.Config;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Synergis.Routables.Events
+{
+    public static class EventBuilder
+    {
+        private static readonly Dictionary<EventType, EntityType[]> s_sources = new Dictionary<EventType, EntityType[]>
+        {
+            { EventType.AccessGranted, new[] { EntityType.Door, EntityType.Area, EntityType.Elevator, EntityType.Cardholder } },
+            { EventType.AccessDenied, new[] { EntityType.Door, EntityType.Area, EntityType.Elevator, EntityType.Cardholder } },
+            { EventType.DoorForced, new[] { EntityType.Door } },
+            { EventType.DoorHeld, new[] { EntityType.Door } },
+            { EventType.DoorHeldOpen, new[] { EntityType.Door } },
+            { EventType.DoorAlarm, new[] { EntityType.Door } },
+            { EventType.Entry, new[] { EntityType.Area } },
+            { EventType.TamperDetected, new[] { EntityType.Unit, EntityType.Device } },
+            { EventType.ActionTriggerCameraLiveCamera, new[] { EntityType.Camera } },
+            { EventType.ActionTriggerCameraPlayback, new[] { EntityType.Camera } },
+        };
+
+        /// <summary>An event of the type (a VehicleCheckInEvent for Entry), or null for a type that is not a built-in event.</summary>
+        public static Event Build(EventTypeData eventTypeData, bool isMention)
+        {
+            var type = eventTypeData.EventType;
+            if (type == EventType.NA || type == EventType.Unknown)
+            {
+                return null;
+            }
+
+            return type == EventType.Entry ? new VehicleCheckInEvent(type) : new Event(type);
+        }
+
+        public static bool IsVisible(EventTypeData eventTypeData) => eventTypeData.EventType != EventType.NA && eventTypeData.EventType != EventType.Unknown;
+
+        public static int GetSubtypeName(EventTypeData eventTypeData) => 10000 + eventTypeData.Type;
+
+        public static SmallImage GetIcon(EventTypeData eventTypeData) => eventTypeData.EventType == EventType.Custom ? SmallImage.EventCustom : SmallImage.None;
+
+        /// <summary>The source entity types of the event (empty when it has none).</summary>
+        public static IEnumerable<EntityType> GetSourceEntityTypes(EventTypeData eventTypeData) => GetSourceEntityTypes(eventTypeData.EventType);
+
+        public static IEntityTypeCollection GetSourceEntityTypes(EventType eventType)
+        {
+            return new EntityTypeCollectionData(s_sources.TryGetValue(eventType, out var types) ? types : new EntityType[0]);
+        }
+
+        /// <summary>Adds the entity types that can be the event's recipients (its sources); no role subtypes.</summary>
+        public static void GetEventEntityTypes(EventTypeData eventTypeData, ref EntityTypeCollectionData recipients, ref List<Guid> roleSubTypes)
+        {
+            recipients.AddRange(GetSourceEntityTypes(eventTypeData.EventType));
+        }
+
+        /// <summary>The built-in event types that an entity of the type can source.</summary>
+        internal static IEnumerable<EventType> GetEventsOf(EntityType entityType) => s_sources.Where(p => p.Value.Contains(entityType)).Select(p => p.Key);
+    }
+}
