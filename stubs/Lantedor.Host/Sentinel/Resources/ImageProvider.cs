@@ -14,5 +14,6 @@ namespace Lantedor.Sentinel.Resources
         public static Image GetImage(MediumImage image) => null;
 
         public static Image GetImage(LargeImage image) => null;
+        public static ImageSource GetImageSource(SmallImage image) => null;
     }
 }

@@ -12,5 +12,7 @@ namespace Lantedor.Sentinel.Resources
 
         /// <summary>The text of a named resource: its name here.</summary>
         public static string GetString(TokenId tokenId) => tokenId.ToString();
+        /// <summary>A text key is answered with its name.</summary>
+        public static string GetString(Tkey key) => key.ToString();
     }
 }

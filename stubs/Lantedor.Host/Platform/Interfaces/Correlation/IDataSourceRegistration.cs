@@ -14,5 +14,7 @@ namespace Lantedor.Platform.Interfaces.Correlation
         bool SupportsSpatialSearch { get; }
         IEnumerable<CorrelationSupportedSearchParameter> SupportedSearchParameters { get; }
         IEnumerable<ReportColumn> ReportColumns { get; }
+        /// <summary>True when records of the source arrive as events (they can trigger actions).</summary>
+        bool IsEventDriven { get; }
     }
 }

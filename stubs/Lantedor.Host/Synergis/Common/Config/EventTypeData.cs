@@ -1,4 +1,4 @@
-// Stand-in for the host's event type key: the event's number and its extension number. As a Guid, the number
+// Stand-in for the host's event type key: the event's number (negative for custom events) and its extension number. As a Guid, the number
 // sits in bytes 12 to 15 and the extension in bytes 8 to 11 (the rest is zero).
 using System;
 using Lantedor.Synergis.Common.Enumerations;
@@ -23,8 +23,8 @@ namespace Lantedor.Synergis.Common.Config
 
         public int Ext { get; }
 
-        /// <summary>The built-in event type; Custom for a positive number no built-in type has, NA for other numbers.</summary>
-        public EventType EventType => Enum.IsDefined(typeof(EventType), Type) ? (EventType)Type : (Type > 0 ? EventType.Custom : EventType.NA);
+        /// <summary>The built-in event type; Custom for a negative number (custom events), NA for a number no built-in type has.</summary>
+        public EventType EventType => Type < 0 ? EventType.Custom : (Enum.IsDefined(typeof(EventType), Type) ? (EventType)Type : EventType.NA);
 
         public Guid ToGuid()
         {

@@ -6,8 +6,6 @@ using Lantedor.Sentinel.Common.Enumerations.Images;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Routables.Events.System;
-using Lantedor.Synergis.Windows.Automation;
 using Lantedor.Synergis.Windows.Data.Events;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 

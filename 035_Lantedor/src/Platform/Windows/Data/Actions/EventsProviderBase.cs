@@ -16,7 +16,6 @@ using Lantedor.Synergis.Routables.Events;
 using Lantedor.Synergis.Windows.Data.Enums;
 using Lantedor.Synergis.Windows.Data.Events;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
-using Lantedor.Windows.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;

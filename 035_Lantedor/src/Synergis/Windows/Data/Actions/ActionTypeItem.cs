@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 using Lantedor.Sentinel.Common.Enumerations;
-using Lantedor.Sentinel.Common.Extensions;
 using Lantedor.Sentinel.Common.Interfaces.Services;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;

@@ -2,7 +2,6 @@ using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.XmlBusinessObjects.AccessControl;
-using Lantedor.Windows.Data;
 using System;
 
 namespace Lantedor.Synergis.Windows.Data.EntityRelations

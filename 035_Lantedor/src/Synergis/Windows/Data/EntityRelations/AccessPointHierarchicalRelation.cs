@@ -3,7 +3,6 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.XmlBusinessObjects.AccessControl;
 using Lantedor.Synergis.Common.XmlBusinessObjects.VideoSurveillance;
-using Lantedor.Windows.Data;
 using System.Collections.Generic;
 using System.Linq;
 

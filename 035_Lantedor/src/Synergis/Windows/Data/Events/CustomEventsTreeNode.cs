@@ -3,16 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Lantedor.Synergis.Common;
-using Lantedor.Synergis.Common.Events.Custom;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.Enumerations;
-using Lantedor.Sentinel.Common.Enumerations.Custom;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Sentinel.Common.Config;
+using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 
 namespace Lantedor.Synergis.Windows.Data.Events
 {

@@ -18,6 +18,7 @@ namespace Lantedor.Synergis.Windows.Data.Events
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
     using Lantedor.Synergis.Routables.Events;
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 
     #endregion 
 

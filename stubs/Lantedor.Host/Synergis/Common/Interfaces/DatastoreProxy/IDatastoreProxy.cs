@@ -3,6 +3,7 @@ using System;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Platform.Interfaces.Correlation;
+using Lantedor.Synergis.Common.Interfaces.Security;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -22,5 +23,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// <summary>Raised for each routable (action, event) that reaches this proxy.</summary>
         event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
         ICorrelationManager CorrelationManager { get; }
+        bool IsAdministrator { get; }
+        ISecurityManager SecurityManager { get; }
     }
 }

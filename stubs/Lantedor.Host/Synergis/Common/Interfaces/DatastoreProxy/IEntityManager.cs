@@ -42,5 +42,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Sends the queued changes to the directory; false when the directory refused them.</summary>
         bool SafeUpdateDS();
+        /// <summary>The logged-on user.</summary>
+        IBOUser CurrentUser { get; }
     }
 }

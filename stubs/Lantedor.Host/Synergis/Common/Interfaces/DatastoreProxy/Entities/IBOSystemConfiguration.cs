@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Config;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
@@ -15,5 +16,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         ICustomEvent GetCustomEvent(int eventId);
         /// <summary>The XML of a configuration element of the system (null when it has none).</summary>
         string GetSystemConfigElement(SystemConfigurationType type, Guid configuration);
+        /// <summary>The event types the system knows.</summary>
+        IList<EventTypeData> Events { get; }
     }
 }

@@ -1,0 +1,11 @@
+// Stand-in for the host's security manager of the datastore proxy (what the logged-on user may see).
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Synergis.Common.Interfaces.Security
+{
+    public interface ISecurityManager
+    {
+        bool AreAccessLevelsOnLoggedOnUserSufficient(EntityAccessLevel accessLevel, EntityType entityType);
+        bool IsEventDisplayed(EventType eventType);
+    }
+}
