@@ -14,5 +14,11 @@ namespace Lantedor.Synergis.Common.Config
                 Environment.GetEnvironmentVariable("LANTEDOR_MACHINE_APPLICATION_DATA")
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Lantedor");
         }
+
+        /// <summary>The global entity type lists (those of Lantedor.Sentinel.Common.Config.Define.GlobalTypes).</summary>
+        public static class GlobalTypes
+        {
+            public static System.Collections.ObjectModel.ReadOnlyCollection<Lantedor.Synergis.Common.Enumerations.EntityType> SupportActionsEntityTypes => Lantedor.Sentinel.Common.Config.Define.GlobalTypes.SupportActionsEntityTypes;
+        }
     }
 }

@@ -303,7 +303,7 @@ namespace Lantedor.Platform.Windows.Data.Rules
                 return false;
             }
 
-            switch (Type.GetTypeCode(value.GetType()))
+            switch (System.Type.GetTypeCode(value.GetType()))
             {
                 case TypeCode.Byte:
                 case TypeCode.SByte:

@@ -10,5 +10,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The entity's own data, as text.</summary>
         string XmlInfo { get; set; }
+        /// <summary>The descriptor of the entity's type; null when it is not loaded.</summary>
+        CustomEntityTypeDescriptor TypeDescriptor { get; }
     }
 }

@@ -18,5 +18,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         string GetSystemConfigElement(SystemConfigurationType type, Guid configuration);
         /// <summary>The event types the system knows.</summary>
         IList<EventTypeData> Events { get; }
+        /// <summary>The custom entity types registered (null when none are loaded).</summary>
+        IList<CustomEntityTypeDescriptor> ListCustomEntityTypeDescriptors();
     }
 }

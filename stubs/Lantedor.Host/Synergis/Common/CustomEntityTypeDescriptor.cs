@@ -1,0 +1,30 @@
+// Stand-in for the host's description of a custom entity type (registered by a plug-in).
+using System;
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Config;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Synergis.Common
+{
+    public class CustomEntityTypeDescriptor
+    {
+        /// <summary>The descriptor of a custom entity whose type is not loaded: no capability, no children.</summary>
+        public static CustomEntityTypeDescriptor Default { get; } = new CustomEntityTypeDescriptor(Guid.Empty, CustomEntityTypeCapabilities.None);
+
+        public CustomEntityTypeDescriptor(Guid type, CustomEntityTypeCapabilities capabilities)
+        {
+            Type = type;
+            Capabilities = capabilities;
+        }
+
+        public Guid Type { get; }
+        public CustomEntityTypeCapabilities Capabilities { get; }
+        public IList<EventTypeData> SupportedEvents { get; } = new List<EventTypeData>();
+        public IList<EntityType> ChildEntityTypesSupported { get; } = new List<EntityType>();
+
+        /// <summary>The custom entity types that can be children (as IBOCustomEntity.CustomEntityType gives them).</summary>
+        public IList<Guid?> ChildCustomEntityTypesSupported { get; } = new List<Guid?>();
+
+        public bool HasCapability(CustomEntityTypeCapabilities capability) => (Capabilities & capability) == capability;
+    }
+}
