@@ -5,5 +5,10 @@ namespace Lantedor.Synergis.Common.Enumerations
     {
         None = 0,
         ReadPropertyGroup0,
+        View,
+        Use,
+        Edition,
+        Manage,
+        Administrate,
     }
 }

@@ -5,5 +5,6 @@ namespace Lantedor.Synergis.Common.Enumerations
     {
         None = 0,
         Software,
+        VideoMagix,
     }
 }

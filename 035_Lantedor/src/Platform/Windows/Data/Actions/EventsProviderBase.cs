@@ -6,7 +6,6 @@ using Lantedor.Sentinel.Common.Config;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.DataSet.Event2ActionQuery;
 using Lantedor.Sentinel.DSProxy.Helpers;
-using Lantedor.Sentinel.Routables.Common;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Mapping.Interface.DataModel;
+using Lantedor.Platform.Common.Extensions;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.Interfaces.Privileges;
 using Lantedor.Sentinel.DSProxy;

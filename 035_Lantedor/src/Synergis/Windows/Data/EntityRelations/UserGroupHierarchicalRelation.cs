@@ -1,6 +1,5 @@
 using System;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Platform.Windows.Data.EntityRelations;
 using Lantedor.Sentinel.DSProxy.Helpers;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;

@@ -9,5 +9,7 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         IDatastoreProxy Proxy { get; }
         PrivilegeCollection Privileges { get; }
         ServiceCollection Services { get; }
+        /// <summary>The monitor (window) the user works in.</summary>
+        IMonitor ActiveMonitor { get; }
     }
 }

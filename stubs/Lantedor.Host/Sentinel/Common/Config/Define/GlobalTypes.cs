@@ -17,5 +17,22 @@ namespace Lantedor.Sentinel.Common.Config.Define
 
         public static EntityDefinition GetEntityDefinition(EntityType entityType) =>
             new EntityDefinition(entityType, 30000 + (int)entityType, entityType != EntityType.None && entityType != EntityType.Unknown && entityType != EntityType.All);
+
+        /// <summary>The entity types that live in the area hierarchy.</summary>
+        public static ReadOnlyCollection<EntityType> HierarchichalEntityTypes { get; } = new List<EntityType>
+        {
+            EntityType.Area, EntityType.Camera, EntityType.Door, EntityType.Elevator, EntityType.Zone, EntityType.IntrusionArea,
+            EntityType.LprUnit, EntityType.Patroller, EntityType.CashRegister, EntityType.Sequence, EntityType.AccessPoint,
+        }.AsReadOnly();
+
+        /// <summary>The hierarchical types and the other types the system configuration can hold.</summary>
+        public static ReadOnlyCollection<EntityType> AllHierarchichalEntityTypes { get; } = new List<EntityType>(HierarchichalEntityTypes)
+        {
+            EntityType.Partition, EntityType.Cardholder, EntityType.CardholderGroup, EntityType.Credential, EntityType.User,
+            EntityType.UserGroup, EntityType.Network, EntityType.Unit, EntityType.Device, EntityType.CustomEntity,
+        }.AsReadOnly();
+
+        /// <summary>The role types whose children follow the role into a partition (none in the stand-in).</summary>
+        public static ReadOnlyCollection<System.Guid> RolesWithPartitionRelatedChildren { get; } = new List<System.Guid>().AsReadOnly();
     }
 }

@@ -11,5 +11,7 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
         public EntityQueryType QueryType { get; }
         public List<Tuple<Guid, EntityType, ValidFlags>> QueryData { get; } = new List<Tuple<Guid, EntityType, ValidFlags>>();
         public void AddQuery(Guid entity, EntityType type, ValidFlags flags) => QueryData.Add(Tuple.Create(entity, type, flags));
+        /// <summary>A query for viewing.</summary>
+        public EntityGuidQuery() : this(EntityQueryType.View) { }
     }
 }

@@ -24,5 +24,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         Guid GetParentAPG();
         bool GetAllParents(ref List<Guid> parents, bool recursive);
         IEnumerable<IBOAccessPointRule> ReferringRules(IAccessControlDataModel dataModel);
+        int SubType { get; }
+        void AddCamera(Guid camera);
+        void RemoveCamera(Guid camera);
     }
 }

@@ -13,5 +13,31 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         IList<Guid> PerimeterDoors { get; }
         IList<Guid> IncludedAreas { get; }
         IBehavior GetBehavior(BehaviorType type);
+        bool IsFederatedDirectory { get; }
+        Guid AccessPointIn { get; }
+        Guid AccessPointOut { get; }
+        Guid AccessPointCaptive { get; }
+        void AddAccessPoint(Guid entity);
+        void RemoveAccessPoint(Guid entity);
+        void AddArea(Guid entity);
+        void RemoveArea(Guid entity);
+        void AddCamera(Guid entity);
+        void RemoveCamera(Guid entity);
+        void AddCashRegister(Guid entity);
+        void RemoveCashRegister(Guid entity);
+        void AddDoor(Guid entity);
+        void RemoveDoor(Guid entity);
+        void AddElevator(Guid entity);
+        void RemoveElevator(Guid entity);
+        void AddIntrusionArea(Guid entity);
+        void RemoveIntrusionArea(Guid entity);
+        void AddLprUnit(Guid entity);
+        void RemoveLprUnit(Guid entity);
+        void AddPatroller(Guid entity);
+        void RemovePatroller(Guid entity);
+        void AddSequence(Guid entity);
+        void RemoveSequence(Guid entity);
+        void AddZone(Guid entity);
+        void RemoveZone(Guid entity);
     }
 }

@@ -12,5 +12,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool UseExtendedGrantTime { get; }
         IList<Guid> Credentials { get; }
         bool GetAllRelatedAccessPointRules(ref List<Guid> rules);
+        void AddCredential(Guid credential);
+        void RemoveCredential(Guid credential);
     }
 }

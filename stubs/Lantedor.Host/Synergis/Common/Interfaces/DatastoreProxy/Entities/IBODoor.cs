@@ -22,5 +22,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         List<Guid> UnlockingExceptionsCoverages { get; }
         IBehavior GetBehavior(BehaviorType type);
         void FetchDoorSides(out IBOAccessPoint sideA, out IBOAccessPoint sideB);
+        void AddCamera(Guid camera);
+        void RemoveCamera(Guid camera);
     }
 }

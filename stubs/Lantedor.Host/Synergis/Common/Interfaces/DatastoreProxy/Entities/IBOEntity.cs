@@ -21,5 +21,26 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The event-to-actions of the entity (and, when asked, those it inherits); false when there are none.</summary>
         bool GetEvent2Action(bool includeInherited, out Collection<IActionEventInfo> infos);
+        /// <summary>True when the entity is kept in step with an external system (read-only memberships).</summary>
+        bool Synchronised { get; }
+        /// <summary>True for an entity shared by a federation.</summary>
+        bool Shared { get; }
+        bool IsFederated { get; }
+        bool IsOwnedByPlugin { get; }
+        /// <summary>True until the entity is first stored in the directory.</summary>
+        bool NewlyCreated { get; }
+        /// <summary>The partitions the entity is a member of.</summary>
+        IList<Guid> Partitions { get; }
+        EntityOwners Owners { get; }
+        IList<Guid> HierarchicalChildren { get; }
+        IList<Guid> HierarchicalParents { get; }
+        /// <summary>Adds a member; false when it was one already.</summary>
+        bool AddChild(Guid child);
+        /// <summary>Removes a member; false when it was none.</summary>
+        bool RemoveChild(Guid child);
+        void AddHierarchicalChildren(Guid child);
+        void RemoveHierarchicalChildren(Guid child);
+        /// <summary>Adds the entity's parents (all ancestors when recursive) to the list; false when it has none.</summary>
+        bool GetAllParents(ref List<Guid> parents, bool recursive);
     }
 }

@@ -8,12 +8,15 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         /// <summary>The role's own configuration, as XML text.</summary>
         string SpecificXml { get; set; }
-
         /// <summary>The role's agents (one per server it runs on).</summary>
         IList<Guid> Agents { get; }
 
         /// <summary>The servers the role runs on, by server Guid, with their failover order.</summary>
         IDictionary<Guid, RoleServerInfo> RoleServers { get; }
-        EntityOwners Owners { get; }
+        /// <summary>The role's type (a role type Guid).</summary>
+        Guid RoleType { get; }
+        Guid AssociatedRootArea { get; }
+        /// <summary>Adds the role's children (all descendants when recursive) to the collection.</summary>
+        void GetAllChildren(ICollection<Guid> children, bool recursive);
     }
 }

@@ -1,0 +1,11 @@
+// Stand-in for the host's licence-plate reader unit entity.
+using System;
+using System.Collections.Generic;
+
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public interface IBOLprUnit : IBOEntity
+    {
+        IList<Guid> Devices { get; }
+    }
+}
