@@ -111,6 +111,9 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows.IWFCertificate WFCertificate => null;
             public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.RoutableReceivedEventArgs> RoutableReceived { add { } remove { } }
             public System.Drawing.Image GetPicture(Guid fileId) => Files.TryGetValue(fileId, out var image) ? image : null;
+            public Lantedor.Platform.Interfaces.Correlation.ICorrelationManager CorrelationManager => null;
+            public bool IsAdministrator => false;
+            public Lantedor.Synergis.Common.Interfaces.Security.ISecurityManager SecurityManager => null;
         }
 
         [Fact]

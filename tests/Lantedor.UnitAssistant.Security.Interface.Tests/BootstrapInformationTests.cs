@@ -55,6 +55,21 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public bool GetEvent2Action(bool includeInherited, out Collection<IActionEventInfo> infos) { infos = null; return false; }
             public Guid? CustomEntityType => CustomEntityBootstrapInformation.CustomEntityType;
             public string XmlInfo { get; set; }
+            public Lantedor.Synergis.Common.CustomEntityTypeDescriptor TypeDescriptor => null;
+            public bool Synchronised => false;
+            public bool Shared => false;
+            public bool IsFederated => false;
+            public bool IsOwnedByPlugin => false;
+            public bool NewlyCreated => false;
+            public IList<Guid> Partitions { get; } = new List<Guid>();
+            public EntityOwners Owners => null;
+            public IList<Guid> HierarchicalChildren { get; } = new List<Guid>();
+            public IList<Guid> HierarchicalParents { get; } = new List<Guid>();
+            public bool AddChild(Guid child) => false;
+            public bool RemoveChild(Guid child) => false;
+            public void AddHierarchicalChildren(Guid child) { }
+            public void RemoveHierarchicalChildren(Guid child) { }
+            public bool GetAllParents(ref List<Guid> parents, bool recursive) => false;
         }
 
         private sealed class Proxy : IDatastoreProxy, IEntityManager
@@ -86,6 +101,10 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public void QueueAndWaitUpdateWorkItem(VoidDelegate method) => method();
             public void UpdateDS() { }
             public bool SafeUpdateDS() => true;
+            public Lantedor.Platform.Interfaces.Correlation.ICorrelationManager CorrelationManager => null;
+            public bool IsAdministrator => false;
+            public Lantedor.Synergis.Common.Interfaces.Security.ISecurityManager SecurityManager => null;
+            public IBOUser CurrentUser => null;
         }
     }
 }

@@ -4,7 +4,6 @@ using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -45,8 +44,5 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         bool SafeUpdateDS();
         /// <summary>The logged-on user.</summary>
         IBOUser CurrentUser { get; }
-        void ExecuteEntityQuery(EntityTypeQuery query);
-        /// <summary>The entities below the given ones (of the given types), the already-known ones excepted.</summary>
-        List<Guid> ExpandHierarchy(IList<Guid> entities, List<Guid> known, EntityType[] types);
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for the host platform's datastore proxy: the cache of files the directory holds.
 using System;
 using System.Drawing;
-using Lantedor.Synergis.Common.Interfaces.FileChache;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -9,7 +8,5 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     {
         /// <summary>The cached picture of that id, or null.</summary>
         Image GetPicture(Guid fileId);
-        /// <summary>The cached file of that Guid, or null.</summary>
-        FileCacheInfo GetFile(Guid fileId);
     }
 }

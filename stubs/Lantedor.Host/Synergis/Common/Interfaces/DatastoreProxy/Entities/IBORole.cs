@@ -8,6 +8,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         /// <summary>The role's own configuration, as XML text.</summary>
         string SpecificXml { get; set; }
+
         /// <summary>The role's agents (one per server it runs on).</summary>
         IList<Guid> Agents { get; }
 
