@@ -407,7 +407,8 @@ namespace Lantedor.Automation.Grammar
             private FieldName ParseField()
             {
                 bool bracketed = Accept("[");
-                var name = ExpectName();
+                // In brackets any word is a field name, keywords included ("[Count]").
+                var name = bracketed && Current.Kind == Kind.Name ? Next().Text : ExpectName();
                 IDictionary<string, string> format = new Dictionary<string, string>();
                 if (Accept("{"))
                 {
