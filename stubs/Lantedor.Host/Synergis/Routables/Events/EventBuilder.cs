@@ -1,6 +1,6 @@
 // Stand-in for the host's event catalogue. It knows the built-in event types of the EventType stand-in: each is
 // visible, named by the text id 10000 + its number, and its source entity types come from the table below (events
-// not listed have no source). Custom events (positive numbers no built-in type has) are sourced by any entity.
+// not listed have no source). Custom events (negative numbers) are not built; their source comes from the system configuration.
 using System;
 using System.Collections.Generic;
 using System.Linq;
