@@ -9,5 +9,19 @@ namespace Lantedor
         /// <summary>Appends the formatted text, then a line break.</summary>
         public static StringBuilder AppendLine(this StringBuilder builder, string format, params object[] args)
             => builder.AppendFormat(CultureInfo.CurrentCulture, format, args).AppendLine();
+
+        /// <summary>Removes the text from the end of the builder as many times as it ends with it.</summary>
+        public static StringBuilder TrimRight(this StringBuilder builder, string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return builder;
+            }
+            while (builder.Length >= text.Length && builder.ToString(builder.Length - text.Length, text.Length) == text)
+            {
+                builder.Length -= text.Length;
+            }
+            return builder;
+        }
     }
 }

@@ -118,6 +118,7 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public Guid CurrentUserGuid => Guid.Empty;
             public bool IsInBackwardCompatibilityMode => false;
             public System.Drawing.Image GetPicture(Guid fileId) => Files.TryGetValue(fileId, out var image) ? image : null;
+<<<<<<< HEAD
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.CachedFile GetFile(Guid fileId) => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IVisitorManager VisitorManager => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ILogin Login => null;
@@ -135,6 +136,11 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public bool IsAdministrator => false;
             public bool ObfuscateEntityNames => false;
             public bool IsInBackwardCompatibilityMode => false;
+=======
+            public Lantedor.Platform.Interfaces.Correlation.ICorrelationManager CorrelationManager => null;
+            public bool IsAdministrator => false;
+            public Lantedor.Synergis.Common.Interfaces.Security.ISecurityManager SecurityManager => null;
+>>>>>>> f035-rules
         }
 
         [Fact]

@@ -55,6 +55,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public bool GetEvent2Action(bool includeInherited, out Collection<IActionEventInfo> infos) { infos = null; return false; }
             public Guid? CustomEntityType => CustomEntityBootstrapInformation.CustomEntityType;
             public string XmlInfo { get; set; }
+<<<<<<< HEAD
             public RunningState RunningState => RunningState.Online;
             public int? LogicalID => null;
             public string Description { get; set; }
@@ -68,6 +69,23 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public bool HasState(States state) => false;
             public bool AddChild(Guid child) { if (Children.Contains(child)) return false; Children.Add(child); return true; }
             public bool RemoveChild(Guid child) => Children.Remove(child);
+=======
+            public Lantedor.Synergis.Common.CustomEntityTypeDescriptor TypeDescriptor => null;
+            public bool Synchronised => false;
+            public bool Shared => false;
+            public bool IsFederated => false;
+            public bool IsOwnedByPlugin => false;
+            public bool NewlyCreated => false;
+            public IList<Guid> Partitions { get; } = new List<Guid>();
+            public EntityOwners Owners => null;
+            public IList<Guid> HierarchicalChildren { get; } = new List<Guid>();
+            public IList<Guid> HierarchicalParents { get; } = new List<Guid>();
+            public bool AddChild(Guid child) => false;
+            public bool RemoveChild(Guid child) => false;
+            public void AddHierarchicalChildren(Guid child) { }
+            public void RemoveHierarchicalChildren(Guid child) { }
+            public bool GetAllParents(ref List<Guid> parents, bool recursive) => false;
+>>>>>>> f035-rules
         }
 
         private sealed class Proxy : IDatastoreProxy, IEntityManager
@@ -107,6 +125,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public void UpdateDS() { }
             public bool SafeUpdateDS() => true;
 <<<<<<< HEAD
+<<<<<<< HEAD
             public IVisitorManager VisitorManager => null;
             public ILogin Login => null;
             public IBOUser CurrentUser => null;
@@ -145,6 +164,12 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public System.Collections.Generic.List<Guid> ExpandHierarchy(System.Collections.Generic.IList<Guid> inclusion, System.Collections.Generic.IList<Guid> exclusion, bool excludeSynchronizedEntities, Lantedor.Synergis.Common.Config.IEntityTypeCollectionData entityTypes) => new System.Collections.Generic.List<Guid>();
             public System.Collections.Generic.List<Guid> ExpandHierarchy(System.Collections.Generic.IList<Guid> inclusion, System.Collections.Generic.IList<Guid> exclusion, Lantedor.Synergis.Common.Config.IEntityTypeCollectionData entityTypes) => new System.Collections.Generic.List<Guid>();
 >>>>>>> f035-modules
+=======
+            public Lantedor.Platform.Interfaces.Correlation.ICorrelationManager CorrelationManager => null;
+            public bool IsAdministrator => false;
+            public Lantedor.Synergis.Common.Interfaces.Security.ISecurityManager SecurityManager => null;
+            public IBOUser CurrentUser => null;
+>>>>>>> f035-rules
         }
     }
 }

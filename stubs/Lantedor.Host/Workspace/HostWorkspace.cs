@@ -43,6 +43,9 @@ namespace Lantedor.Workspace
 
         public MonitorCollection Monitors { get; } = new MonitorCollection();
 
+        /// <summary>The monitor with the focus: the first one.</summary>
+        public IMonitor ActiveMonitor => System.Linq.Enumerable.FirstOrDefault(Monitors);
+
         public SharedComponentCollection SharedComponents { get; } = new SharedComponentCollection();
 
         public Lantedor.Workspace.Commands.ICommandManager CommandManager { get; } = new Lantedor.Workspace.Commands.CommandManager();

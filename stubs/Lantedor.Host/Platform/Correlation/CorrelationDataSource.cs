@@ -75,6 +75,14 @@ namespace Lantedor.Platform.Correlation
             public string DataTypeName { get; }
             public IList<CorrelationSupportedSearchParameter> SupportedSearchParameters { get; }
             public IList<CorrelationReportColumn> ReportColumns { get; }
+
+            /// <summary>The product's images are not in this tree: none.</summary>
+            public System.Windows.Media.ImageSource Icon => null;
+
+            /// <summary>The data sources here answer queries; none searches by place or pushes events.</summary>
+            public bool SupportsSpatialSearch => false;
+
+            public bool IsEventDriven => false;
         }
 
         /// <summary>How correlation values are written.</summary>

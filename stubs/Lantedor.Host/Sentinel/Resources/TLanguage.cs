@@ -72,5 +72,6 @@ namespace Lantedor.Sentinel.Resources
 
         public static string GetString(Tkey key) => key.ToString();
 
+        /// <summary>A text key is answered with its name.</summary>
     }
 }

@@ -19,6 +19,7 @@ namespace Lantedor.Sentinel.Resources
         NUMERIC_ERROR,
         EMAIL_ERROR,
         SplashScreen_Cancel_ControlBox_Tooltip,
-        SplashScreen_Minimize_ControlBox_Tooltip
+        SplashScreen_Minimize_ControlBox_Tooltip,
+        Misc_Unknown,
     }
 }

@@ -9,5 +9,10 @@ namespace Lantedor.Workspace.Monitors
         Guid UniqueId { get; }
 
         SharedComponentCollection SharedComponents { get; }
+
+        System.Windows.Window Window { get; }
+
+        /// <summary>The page shown on the monitor.</summary>
+        object ActivePage { get; }
     }
 }

@@ -3,6 +3,7 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Synergis.Routables.Events;
 
 namespace Lantedor.Sentinel.DSProxy.Helpers
 {
@@ -10,7 +11,7 @@ namespace Lantedor.Sentinel.DSProxy.Helpers
     {
         public static void ExtractEventDescription(IDatastoreProxy proxy, EventType eventType, int subType, int type, out string name, out string description)
         {
-            name = TLanguage.GetString(EventBuilder.GetSubtypeName(new EventTypeData(eventType, subType)));
+            name = TLanguage.GetString(EventBuilder.GetSubtypeName(new EventTypeData((int)eventType, subType)));
             description = name;
         }
     }

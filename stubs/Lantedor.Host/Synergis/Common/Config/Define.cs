@@ -90,5 +90,11 @@ namespace Lantedor.Synergis.Common.Config
                 }
             }
         }
+
+        /// <summary>The global entity type lists (those of Lantedor.Sentinel.Common.Config.Define.GlobalTypes).</summary>
+        public static class GlobalTypes
+        {
+            public static System.Collections.ObjectModel.ReadOnlyCollection<Lantedor.Synergis.Common.Enumerations.EntityType> SupportActionsEntityTypes => Lantedor.Sentinel.Common.Config.Define.GlobalTypes.SupportActionsEntityTypes;
+        }
     }
 }

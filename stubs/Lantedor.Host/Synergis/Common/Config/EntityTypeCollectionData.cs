@@ -1,65 +1,116 @@
-// Stand-in for the host platform's Lantedor.Synergis.Common.Config.EntityTypeCollectionData.
+// Stand-in for the host's set of entity types: each type once, in the order added, with its subtypes and the role
+// subtypes.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Config
 {
-    public class EntityTypeCollectionData : List<EntityType>, IEntityTypeCollectionData
+    public class EntityTypeCollectionData : IEntityTypeCollection
     {
-        private readonly Dictionary<EntityType, List<byte>> m_subTypes = new Dictionary<EntityType, List<byte>>();
+        private readonly List<EntityType> _types = new List<EntityType>();
+        private readonly Dictionary<EntityType, List<byte>> _subTypes = new Dictionary<EntityType, List<byte>>();
+        private readonly List<Guid> _roleSubTypes = new List<Guid>();
 
         public EntityTypeCollectionData()
         {
         }
 
-        public EntityTypeCollectionData(params EntityType[] entityTypes) : base(entityTypes ?? new EntityType[0])
+        public EntityTypeCollectionData(IEnumerable<EntityType> types)
         {
+            AddRange(types);
         }
 
-        public EntityTypeCollectionData(IEnumerable<EntityType> entityTypes) : base(entityTypes)
+        public EntityTypeCollectionData(IDictionary<EntityType, List<byte>> typesWithSubTypes)
         {
+            foreach (var pair in typesWithSubTypes)
+            {
+                Add(pair.Key, pair.Value?.ToArray() ?? new byte[0]);
+            }
         }
 
-        /// <summary>The role types (role sub-types) the collection is narrowed to.</summary>
-        public List<Guid> RoleTypes { get; } = new List<Guid>();
+        /// <summary>A copy of another set, subtypes included.</summary>
+        public EntityTypeCollectionData(IEntityTypeCollectionData other)
+        {
+            foreach (var type in other)
+            {
+                Add(type, other.GetSubTypes(type).ToArray());
+            }
+            AddRoleSubType(other.RoleSubTypes);
+        }
 
-        /// <summary>The sub-types an entity type is narrowed to (none: every sub-type).</summary>
-        public IList<byte> GetSubTypes(EntityType entityType) => m_subTypes.TryGetValue(entityType, out var subTypes) ? subTypes : new List<byte>();
+        public int Count => _types.Count;
 
-        /// <summary>Adds the entity type narrowed to one sub-type.</summary>
-        public void Add(EntityType entityType, byte subType) => Add(entityType, new[] { subType });
+        public IList<Guid> RoleSubTypes => _roleSubTypes;
 
-        /// <summary>Adds the entity type narrowed to some sub-types (none: every sub-type).</summary>
+        public bool Contains(EntityType entityType) => _types.Contains(entityType);
+
+        public IList<byte> GetSubTypes(EntityType entityType) => _subTypes.TryGetValue(entityType, out var list) ? list : new List<byte>();
+
+        public void Add(EntityType entityType)
+        {
+            if (!_types.Contains(entityType))
+            {
+                _types.Add(entityType);
+            }
+        }
+
         public void Add(EntityType entityType, byte[] subTypes)
         {
-            if (!Contains(entityType))
+            Add(entityType);
+            if (subTypes != null && subTypes.Length > 0)
             {
-                Add(entityType);
+                if (!_subTypes.TryGetValue(entityType, out var list))
+                {
+                    _subTypes[entityType] = list = new List<byte>();
+                }
+                list.AddRange(subTypes.Where(s => !list.Contains(s)));
             }
-            if (!m_subTypes.TryGetValue(entityType, out var list))
-            {
-                m_subTypes[entityType] = list = new List<byte>();
-            }
-            list.AddRange(subTypes ?? new byte[0]);
         }
 
-        /// <summary>Adds the entity type narrowed to one role type.</summary>
+        public void AddRange(IEnumerable<EntityType> types)
+        {
+            foreach (var type in types)
+            {
+                Add(type);
+            }
+            if (types is IEntityTypeCollectionData data)
+            {
+                foreach (var type in data)
+                {
+                    Add(type, data.GetSubTypes(type).ToArray());
+                }
+                AddRoleSubType(data.RoleSubTypes);
+            }
+        }
+
+        public void AddRoleSubType(IEnumerable<Guid> roleSubTypes)
+        {
+            _roleSubTypes.AddRange(roleSubTypes.Where(r => !_roleSubTypes.Contains(r)).ToList());
+        }
+
         public void Add(EntityType entityType, Guid roleSubType)
         {
-            if (!Contains(entityType))
-            {
-                Add(entityType);
-            }
+            Add(entityType);
             AddRoleSubType(roleSubType);
         }
 
         public void AddRoleSubType(Guid roleSubType)
         {
-            if (!RoleTypes.Contains(roleSubType))
-            {
-                RoleTypes.Add(roleSubType);
-            }
+            AddRoleSubType(new[] { roleSubType });
         }
+
+        public void Clear()
+        {
+            _types.Clear();
+            _subTypes.Clear();
+            _roleSubTypes.Clear();
+        }
+
+        public IEnumerator<EntityType> GetEnumerator() => _types.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

@@ -1,44 +1,51 @@
-// Stand-in for the host platform's event type (an event type and its custom subtype).
+// Stand-in for the host's event type key: the event's number (negative for custom events) and its extension number. As a Guid, the number
+// sits in bytes 12 to 15 and the extension in bytes 8 to 11 (the rest is zero).
 using System;
 using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Config
 {
-    public class EventTypeData
+    public sealed class EventTypeData : IEquatable<EventTypeData>
     {
+        public EventTypeData(int type, int ext = 0)
+        {
+            Type = type;
+            Ext = ext;
+        }
+
         public EventTypeData(EventType eventType)
-            : this(eventType, 0)
+            : this((int)eventType)
         {
         }
 
-        public EventTypeData(EventType eventType, int subType)
-        {
-            EventType = eventType;
-            SubType = subType;
-        }
+        /// <summary>The event number (a built-in EventType or a custom event's id).</summary>
+        public int Type { get; }
 
-        public EventType EventType { get; }
+        public int Ext { get; }
 
-        public int SubType { get; }
+        /// <summary>The built-in event type; Custom for a negative number (custom events), NA for a number no built-in type has.</summary>
+        public EventType EventType => Type < 0 ? EventType.Custom : (Enum.IsDefined(typeof(EventType), Type) ? (EventType)Type : EventType.NA);
 
-        /// <summary>The kind of event data (0 for a standard event).</summary>
-        public int Type { get; private set; }
-
-        /// <summary>The event type an id stands for: the id holds the event type, the subtype and the kind, in that order, in its first three 4-byte fields.</summary>
-        public static EventTypeData FromGuid(Guid id)
-        {
-            byte[] bytes = id.ToByteArray();
-            return new EventTypeData((EventType)BitConverter.ToInt32(bytes, 0), BitConverter.ToInt32(bytes, 4)) { Type = BitConverter.ToInt32(bytes, 8) };
-        }
-
-        /// <summary>The id of the event type (see <see cref="FromGuid"/>).</summary>
         public Guid ToGuid()
         {
             var bytes = new byte[16];
-            BitConverter.GetBytes((int)EventType).CopyTo(bytes, 0);
-            BitConverter.GetBytes(SubType).CopyTo(bytes, 4);
-            BitConverter.GetBytes(Type).CopyTo(bytes, 8);
+            BitConverter.GetBytes(Ext).CopyTo(bytes, 8);
+            BitConverter.GetBytes(Type).CopyTo(bytes, 12);
             return new Guid(bytes);
         }
+
+        public static EventTypeData FromGuid(Guid guid)
+        {
+            var bytes = guid.ToByteArray();
+            return new EventTypeData(BitConverter.ToInt32(bytes, 12), BitConverter.ToInt32(bytes, 8));
+        }
+
+        public bool Equals(EventTypeData other) => other != null && other.Type == Type && other.Ext == Ext;
+
+        public override bool Equals(object obj) => Equals(obj as EventTypeData);
+
+        public override int GetHashCode() => (Type * 397) ^ Ext;
+
+        public override string ToString() => Ext == 0 ? Type.ToString() : $"{Type}.{Ext}";
     }
 }

@@ -1,21 +1,20 @@
-// Stand-in for the host platform's Lantedor.Synergis.Common.Config.IEntityTypeCollectionData (a list of entity types carried by attributes and descriptors).
+// Stand-in for the host's read view of a set of entity types (with their subtypes).
 using System;
 using System.Collections.Generic;
 using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Config
 {
-    public interface IEntityTypeCollectionData : IEntityTypeCollection
+    public interface IEntityTypeCollectionData : IEnumerable<EntityType>
     {
-        /// <summary>The role types (role sub-types) the collection is narrowed to.</summary>
-        List<Guid> RoleTypes { get; }
+        int Count { get; }
 
-        /// <summary>Adds the entity type narrowed to some sub-types (none: every sub-type).</summary>
-        void Add(EntityType entityType, byte[] subTypes);
+        bool Contains(EntityType entityType);
 
-        /// <summary>Adds the entity type narrowed to one role type.</summary>
-        void Add(EntityType entityType, Guid roleSubType);
+        /// <summary>The subtypes kept for an entity type (empty when any subtype goes).</summary>
+        IList<byte> GetSubTypes(EntityType entityType);
 
-        void AddRoleSubType(Guid roleSubType);
+        /// <summary>The role subtypes (role type Guids) kept.</summary>
+        IList<Guid> RoleSubTypes { get; }
     }
 }

@@ -9,6 +9,11 @@ namespace Lantedor.Synergis.Common.Enumerations
         None,
         Modify,
         Add,
-        Delete
+        Delete,
+        ReadPropertyGroup0,
+        Use,
+        Edition,
+        Manage,
+        Administrate,
     }
 }

@@ -26,5 +26,11 @@ namespace Lantedor.Synergis.Common.Enumerations
         TamperDetected,
         AcFailureChange,
         MotionPercentagesOptimized,
+        ActionTriggerCameraLiveCamera,
+        ActionTriggerCameraPlayback,
+        CustomEvent,
+        DoorAlarm,
+        NA,
+        Unknown,
     }
 }

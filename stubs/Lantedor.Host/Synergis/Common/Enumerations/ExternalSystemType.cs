@@ -7,6 +7,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         None = 0,
         GenericExternalSystem,
         Partition,
-        Omnicast
+        Omnicast,
+        Software,
+        VideoMagix,
     }
 }

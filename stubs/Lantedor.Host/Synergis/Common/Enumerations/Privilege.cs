@@ -47,5 +47,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         ViewDashboards,
         ViewVisitors,
         ChangeWorkspace,
+        EditPartitionMemberships,
     }
 }

@@ -7,6 +7,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         Automation,
         Features,
         InitialConfiguration,
-        SecurityCenterSaas
+        SecurityCenterSaas,
+        None = 0,
     }
 }

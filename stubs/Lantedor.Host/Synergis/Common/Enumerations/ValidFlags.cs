@@ -43,6 +43,20 @@ namespace Lantedor.Synergis.Common.Enumerations
         License = 1L << 29,
         LoggedUser = 1L << 30,
         LogicalId = 1L << 31,
-        Monitors = 1L << 32
+        Monitors = 1L << 32,
+        AreaInGatewayIn = 1L << 26,
+        AreaProperties = 1L << 27,
+        Articles = 1L << 28,
+        AssociatedRole = 1L << 29,
+        AssociatedRootArea = 1L << 30,
+        Children = 1L << 31,
+        EntityTypeBusinessObject = 1L << 32,
+        HierarchicalParents = 1L << 33,
+        IncludeCustomFields = 1L << 34,
+        NamesOnly = 1L << 35,
+        Parents = 1L << 36,
+        RoleProperties = 1L << 37,
+        Type = 1L << 38,
+        ValidFlagsOnly = 1L << 39,
     }
 }

@@ -5,6 +5,7 @@ using Lantedor.Workspace.Modules;
 using Lantedor.Workspace.Monitors;
 using Lantedor.Workspace.SharedComponents;
 using Lantedor.Workspace.Tasks;
+using Lantedor.Workspace.Services;
 
 namespace Lantedor.Epsilon.Common.Interfaces.Workspace
 {
@@ -37,5 +38,7 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         MonitorCollection Monitors { get; }
 
         SharedComponentCollection SharedComponents { get; }
+        /// <summary>The monitor (window) the user works in.</summary>
+        IMonitor ActiveMonitor { get; }
     }
 }

@@ -16,5 +16,17 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         VolumeHighOptional,
         Ok,
         Task_Database_16x16,
+        CustomAction,
+        CustomEvent,
+        DataStructureGuid,
+        DataStructureString,
+        EventCustom,
+        Information,
+        MapLocation,
+        PropertyGroupByZone,
+        SecEventSourcesTopLevel,
+        rtrFeedbackDoorForced,
+        rtrSmallCameraArchiveOut,
+        rtrSmallHardwareActionCut,
     }
 }

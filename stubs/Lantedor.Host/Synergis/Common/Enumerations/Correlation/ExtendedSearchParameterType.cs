@@ -6,6 +6,23 @@ namespace Lantedor.Synergis.Common.Enumerations.Correlation
         String,
         Integer,
         Category,
-        EntityCollection
+        EntityCollection,
+        Unknown = 0,
+        Boolean,
+        Byte,
+        Short,
+        Long,
+        Double,
+        RadiusM,
+        RegionOption,
+        TimeRangeOption,
+
+        Bool = Boolean,
+        BoolOption = Boolean,
+        IntOption = Integer,
+        StringOption = String,
+        Entity = EntityCollection,
+        Radius = RadiusM,
+        CategoryOption = Category,
     }
 }

@@ -5,6 +5,8 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Platform.Interfaces.DatastoreProxy.Workflows;
+using Lantedor.Platform.Interfaces.Correlation;
+using Lantedor.Synergis.Common.Interfaces.Security;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -66,5 +68,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Whether the directory runs an older version than this client.</summary>
         bool IsInBackwardCompatibilityMode { get; }
+        ICorrelationManager CorrelationManager { get; }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the host platform's owners of an entity (the role that masters it, and that role's kind of system).
+// Stand-in for the host's owners of an entity: the role that masters it (and that role's kind of system) and the
+// application that masters it.
 using System;
 using Lantedor.Synergis.Common.Enumerations;
 
@@ -6,15 +7,15 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public class EntityOwners
     {
-        public EntityOwners(Guid masterRole, ExternalSystemType masterRoleType)
+        public EntityOwners(Guid masterRole, ExternalSystemType masterRoleType, Guid masterApplication)
         {
             MasterRole = masterRole;
             MasterRoleType = masterRoleType;
+            MasterApplication = masterApplication;
         }
 
-        /// <summary>The role that masters the entity (empty for a local entity).</summary>
         public Guid MasterRole { get; }
-
         public ExternalSystemType MasterRoleType { get; }
+        public Guid MasterApplication { get; }
     }
 }

@@ -26,5 +26,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         IEnumerable<IBOAccessPointRule> ReferringRules(IAccessControlDataModel dataModel);
 
         Lantedor.Synergis.Common.Config.Enumerations.DeviceState DeviceState { get; }
+        int SubType { get; }
+        void AddCamera(Guid camera);
+        void RemoveCamera(Guid camera);
     }
 }

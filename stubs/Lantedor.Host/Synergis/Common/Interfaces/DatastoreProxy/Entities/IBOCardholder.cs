@@ -16,5 +16,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         string FirstName { get; }
 
         string LastName { get; }
+        void AddCredential(Guid credential);
+        void RemoveCredential(Guid credential);
     }
 }

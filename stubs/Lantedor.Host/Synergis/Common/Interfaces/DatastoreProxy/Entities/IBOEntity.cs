@@ -53,5 +53,21 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>Removes a child; false when it was not one.</summary>
         bool RemoveChild(Guid child);
+        /// <summary>True when the entity is kept in step with an external system (read-only memberships).</summary>
+        bool Synchronised { get; }
+        /// <summary>True for an entity shared by a federation.</summary>
+        bool Shared { get; }
+        bool IsOwnedByPlugin { get; }
+        /// <summary>True until the entity is first stored in the directory.</summary>
+        bool NewlyCreated { get; }
+        /// <summary>The partitions the entity is a member of.</summary>
+        IList<Guid> Partitions { get; }
+        IList<Guid> HierarchicalChildren { get; }
+        /// <summary>Adds a member; false when it was one already.</summary>
+        /// <summary>Removes a member; false when it was none.</summary>
+        void AddHierarchicalChildren(Guid child);
+        void RemoveHierarchicalChildren(Guid child);
+        /// <summary>Adds the entity's parents (all ancestors when recursive) to the list; false when it has none.</summary>
+        bool GetAllParents(ref List<Guid> parents, bool recursive);
     }
 }

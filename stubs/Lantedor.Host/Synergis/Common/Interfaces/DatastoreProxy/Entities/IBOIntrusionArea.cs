@@ -1,5 +1,7 @@
 // Stand-in for the host platform's intrusion area business object.
 using Lantedor.Synergis.Common.Enumerations;
+using System;
+using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
@@ -8,5 +10,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         ArmingState ArmingState { get; }
 
         IntrusionAreaAlarmState AlarmState { get; }
+        IList<Guid> Cameras { get; set; }
     }
 }

@@ -30,5 +30,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>Removes a sub-network; false when it was not one.</summary>
         bool RemoveSubNetwork(Guid network);
+        IList<Guid> Servers { get; }
+        void AddServer(Guid server);
+        void RemoveServer(Guid server);
     }
 }

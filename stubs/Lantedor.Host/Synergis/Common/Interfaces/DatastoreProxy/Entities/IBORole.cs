@@ -22,5 +22,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The root area the role's entities are placed under.</summary>
         Guid AssociatedRootArea { get; }
+        /// <summary>The role's type (a role type Guid).</summary>
+        /// <summary>Adds the role's children (all descendants when recursive) to the collection.</summary>
+        void GetAllChildren(ICollection<Guid> children, bool recursive);
     }
 }

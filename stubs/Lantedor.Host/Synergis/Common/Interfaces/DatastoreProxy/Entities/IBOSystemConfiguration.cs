@@ -34,5 +34,15 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         /// <summary>The network new entities join; it identifies the system.</summary>
         Guid DefaultNetwork { get; }
         /// <summary>The system's licence.</summary>
+        /// <summary>The custom events the system defines.</summary>
+        IList<ICustomEvent> CustomEvents { get; }
+        /// <summary>The custom event of that id, or null.</summary>
+        ICustomEvent GetCustomEvent(int eventId);
+        /// <summary>The XML of a configuration element of the system (null when it has none).</summary>
+        string GetSystemConfigElement(SystemConfigurationType type, Guid configuration);
+        /// <summary>The event types the system knows.</summary>
+        IList<EventTypeData> Events { get; }
+        /// <summary>The custom entity types registered (null when none are loaded).</summary>
+        IList<CustomEntityTypeDescriptor> ListCustomEntityTypeDescriptors();
     }
 }
