@@ -62,8 +62,21 @@ namespace Lantedor.Archiver.Common.Tests
             }
 
             public IReportManager ReportManager => this;
+            public ILoginManager Login => null;
+            public ISecurityManager SecurityManager => null;
+            public ISecurityTokenManager SecurityTokenManager => null;
+            public Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.IWFFeatureFlag FeatureFlagManager => null;
+            public Lantedor.Platform.Interfaces.Correlation.ICorrelationManager CorrelationManager => null;
+            public ApplicationType ApplicationType => ApplicationType.Unknown;
+            public Guid CurrentUserGuid => Guid.Empty;
+            public bool IsAdministrator => false;
+            public bool ObfuscateEntityNames => false;
+            public bool IsInBackwardCompatibilityMode => false;
+            public bool IsLoggedOn => false;
+            public event EventHandler<LoggedOnEventArgs> LoggedOn { add { } remove { } }
+            public event EventHandler<LoggedOffEventArgs> LoggedOff { add { } remove { } }
+            public event EventHandler<LoggedOnEventArgs> BeforeLoggedOn { add { } remove { } }
             public IVisitorManager VisitorManager => null;
-            public ILogin Login => null;
             public Guid ApplicationGuid => Guid.Empty;
             public IEntityManager EntityManager => null;
             public IFileCacheManager FileCacheManager => null;

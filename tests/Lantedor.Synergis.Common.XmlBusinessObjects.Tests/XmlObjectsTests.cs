@@ -118,29 +118,16 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public Guid CurrentUserGuid => Guid.Empty;
             public bool IsInBackwardCompatibilityMode => false;
             public System.Drawing.Image GetPicture(Guid fileId) => Files.TryGetValue(fileId, out var image) ? image : null;
-<<<<<<< HEAD
-            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.CachedFile GetFile(Guid fileId) => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IVisitorManager VisitorManager => null;
-            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ILogin Login => null;
             public Lantedor.Synergis.Common.Interfaces.FileChache.FileCacheInfo GetFile(Guid fileId) => null;
             public bool IsLoggedOn => false;
             public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOnEventArgs> LoggedOn { add { } remove { } }
             public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOffEventArgs> LoggedOff { add { } remove { } }
             public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOnEventArgs> BeforeLoggedOn { add { } remove { } }
-            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ILoginManager Login => null;
-            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ISecurityManager SecurityManager => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ISecurityTokenManager SecurityTokenManager => null;
-            public Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.IWFFeatureFlag FeatureFlagManager => null;
             public Lantedor.Synergis.Common.Enumerations.ApplicationType ApplicationType => Lantedor.Synergis.Common.Enumerations.ApplicationType.Unknown;
-            public Guid CurrentUserGuid => Guid.Empty;
-            public bool IsAdministrator => false;
             public bool ObfuscateEntityNames => false;
-            public bool IsInBackwardCompatibilityMode => false;
-=======
             public Lantedor.Platform.Interfaces.Correlation.ICorrelationManager CorrelationManager => null;
-            public bool IsAdministrator => false;
-            public Lantedor.Synergis.Common.Interfaces.Security.ISecurityManager SecurityManager => null;
->>>>>>> f035-rules
         }
 
         [Fact]

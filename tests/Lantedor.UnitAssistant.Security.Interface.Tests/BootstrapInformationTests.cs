@@ -51,13 +51,11 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public string Name { get; set; } = CustomEntityBootstrapInformation.CustomEntityName;
             public EntityType Type => EntityType.CustomEntity;
             public bool Running => true;
-            public IList<Guid> Children { get; } = new List<Guid>();
+            public List<Guid> Children { get; } = new List<Guid>();
             public bool GetEvent2Action(bool includeInherited, out Collection<IActionEventInfo> infos) { infos = null; return false; }
             public Guid? CustomEntityType => CustomEntityBootstrapInformation.CustomEntityType;
             public string XmlInfo { get; set; }
-<<<<<<< HEAD
             public RunningState RunningState => RunningState.Online;
-            public int? LogicalID => null;
             public string Description { get; set; }
             public Guid CustomIcon { get; set; }
             public int? LogicalID { get; set; }
@@ -69,23 +67,16 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public bool HasState(States state) => false;
             public bool AddChild(Guid child) { if (Children.Contains(child)) return false; Children.Add(child); return true; }
             public bool RemoveChild(Guid child) => Children.Remove(child);
-=======
             public Lantedor.Synergis.Common.CustomEntityTypeDescriptor TypeDescriptor => null;
             public bool Synchronised => false;
             public bool Shared => false;
-            public bool IsFederated => false;
             public bool IsOwnedByPlugin => false;
             public bool NewlyCreated => false;
             public IList<Guid> Partitions { get; } = new List<Guid>();
-            public EntityOwners Owners => null;
             public IList<Guid> HierarchicalChildren { get; } = new List<Guid>();
-            public IList<Guid> HierarchicalParents { get; } = new List<Guid>();
-            public bool AddChild(Guid child) => false;
-            public bool RemoveChild(Guid child) => false;
             public void AddHierarchicalChildren(Guid child) { }
             public void RemoveHierarchicalChildren(Guid child) { }
             public bool GetAllParents(ref List<Guid> parents, bool recursive) => false;
->>>>>>> f035-rules
         }
 
         private sealed class Proxy : IDatastoreProxy, IEntityManager
@@ -124,10 +115,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public void QueueAndWaitUpdateWorkItem(VoidDelegate method) => method();
             public void UpdateDS() { }
             public bool SafeUpdateDS() => true;
-<<<<<<< HEAD
-<<<<<<< HEAD
             public IVisitorManager VisitorManager => null;
-            public ILogin Login => null;
             public IBOUser CurrentUser => null;
             public IAsyncResult BeginUpdateDS(AsyncCallback callback, object state) => throw new NotSupportedException();
             public void EndUpdateDS(IAsyncResult asyncResult) { }
@@ -137,39 +125,25 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public event EventHandler<LoggedOnEventArgs> LoggedOn { add { } remove { } }
             public event EventHandler<LoggedOffEventArgs> LoggedOff { add { } remove { } }
             public event EventHandler<LoggedOnEventArgs> BeforeLoggedOn { add { } remove { } }
-            public ILoginManager Login => null;
-            public ISecurityManager SecurityManager => null;
             public ISecurityTokenManager SecurityTokenManager => null;
-            public Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.IWFFeatureFlag FeatureFlagManager => null;
             public Lantedor.Synergis.Common.Enumerations.ApplicationType ApplicationType => Lantedor.Synergis.Common.Enumerations.ApplicationType.Unknown;
-            public Guid CurrentUserGuid => Guid.Empty;
-            public bool IsAdministrator => false;
             public bool ObfuscateEntityNames => false;
-            public bool IsInBackwardCompatibilityMode => false;
             public EntityGuidResult ExecuteEntityQuery(EntityPageQuery query) => new EntityGuidResult(new Guid[0]);
             public EntityGuidResult ExecuteEntityQuery(EntityTypeQuery query) => new EntityGuidResult(new Guid[0]);
             public EntityQueryResult ExecuteEntityQuery(ApplicationPageQuery query) => new EntityQueryResult(true, new Guid[0]);
             public T CreateEntity<T>(EntityType type, bool local, string name, Guid entity) where T : class, IBOEntity => null;
-            public void RemoveEntity(Guid entity) { }
+            
             public bool UpdateDS(out Lantedor.Synergis.Common.Interfaces.Status.SystemError systemError) { systemError = null; return true; }
             public void Rollback() { }
-            public T GetEntity<T>(Guid entity, EntityType type) where T : class, IBOEntity => GetEntity<T>(entity);
-=======
-            public IBOUser CurrentUser => null;
             public bool RemoveEntity(Guid entity) => false;
+            public T GetEntity<T>(Guid entity, EntityType type) where T : class, IBOEntity => GetEntity<T>(entity);
             public T CreateEntity<T>(EntityType type) where T : class, IBOEntity => null;
             public Task<EntityQueryResult> EntityQueryAsync(EntityTypeQuery query) => Task.FromResult(new EntityQueryResult(true, new Guid[0]));
             public Task<EntityQueryResult> EntityQueryAsync(EntityGuidQuery query) => Task.FromResult(new EntityQueryResult(true, new Guid[0]));
             public void EntityQuery(EntityGuidQuery query) { }
             public System.Collections.Generic.List<Guid> ExpandHierarchy(System.Collections.Generic.IList<Guid> inclusion, System.Collections.Generic.IList<Guid> exclusion, bool excludeSynchronizedEntities, Lantedor.Synergis.Common.Config.IEntityTypeCollectionData entityTypes) => new System.Collections.Generic.List<Guid>();
             public System.Collections.Generic.List<Guid> ExpandHierarchy(System.Collections.Generic.IList<Guid> inclusion, System.Collections.Generic.IList<Guid> exclusion, Lantedor.Synergis.Common.Config.IEntityTypeCollectionData entityTypes) => new System.Collections.Generic.List<Guid>();
->>>>>>> f035-modules
-=======
             public Lantedor.Platform.Interfaces.Correlation.ICorrelationManager CorrelationManager => null;
-            public bool IsAdministrator => false;
-            public Lantedor.Synergis.Common.Interfaces.Security.ISecurityManager SecurityManager => null;
-            public IBOUser CurrentUser => null;
->>>>>>> f035-rules
         }
     }
 }

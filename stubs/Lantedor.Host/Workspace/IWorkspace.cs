@@ -11,6 +11,9 @@ namespace Lantedor.Workspace
 
         bool IsInitialized { get; }
 
+        /// <summary>The monitor (window) the user works in.</summary>
+        Lantedor.Workspace.Monitors.IMonitor ActiveMonitor { get; }
+
         event EventHandler<InitializedEventArgs> Initialized;
     }
 }

@@ -6,5 +6,8 @@ namespace Lantedor.Sentinel.Resources
     public static class TTrademark
     {
         public static string GetString(int stringID) => stringID.ToString(CultureInfo.InvariantCulture);
+
+        /// <summary>The text of a named id: its name here.</summary>
+        public static string GetString(StringId stringId) => stringId.ToString();
     }
 }

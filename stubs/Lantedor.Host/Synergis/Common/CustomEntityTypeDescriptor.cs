@@ -17,7 +17,19 @@ namespace Lantedor.Synergis.Common
             Capabilities = capabilities;
         }
 
+        /// <summary>A type known by its name only (no capability, no children).</summary>
+        public CustomEntityTypeDescriptor(Guid type, string name)
+            : this(type, CustomEntityTypeCapabilities.None)
+        {
+            Name = name;
+        }
+
         public Guid Type { get; }
+        public Guid Id => Type;
+        public string Name { get; }
+
+        /// <summary>The name of the type in that culture: the one name it has here.</summary>
+        public string GetTypeName(System.Globalization.CultureInfo culture) => Name;
         public CustomEntityTypeCapabilities Capabilities { get; }
         public IList<EventTypeData> SupportedEvents { get; } = new List<EventTypeData>();
         public IList<EntityType> ChildEntityTypesSupported { get; } = new List<EntityType>();

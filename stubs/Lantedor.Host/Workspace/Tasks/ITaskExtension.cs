@@ -21,5 +21,11 @@ namespace Lantedor.Workspace.Tasks
 
         /// <summary>The node of that id in this subtree, or null.</summary>
         ITaskExtension GetChild(Guid id);
+
+        /// <summary>Whether the task can be opened now.</summary>
+        bool CanExecute { get; }
+
+        /// <summary>Opens the task under that name; false when it did not open.</summary>
+        bool Execute(string name);
     }
 }

@@ -14,6 +14,11 @@ namespace Lantedor.Workspace.Tasks
 
         public Guid Category => Guid.Empty;
 
+        /// <summary>The root is the tree of tasks, no task itself: it never opens.</summary>
+        public bool CanExecute => false;
+
+        public bool Execute(string name) => false;
+
         public IList<ITaskExtension> Children => m_children.AsReadOnly();
 
         public void Initialize(IWorkspace workspace)

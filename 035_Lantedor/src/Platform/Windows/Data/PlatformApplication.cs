@@ -16,7 +16,6 @@ namespace Lantedor.Platform.Windows.Data
 	using System.Xml;
 	using System.Xml.Serialization;
 	using Lantedor.Automation.Grammar;
-	using Lantedor.Config;
 	using Lantedor.Diagnostics;
 	using Lantedor.Diagnostics.Logging;
 	using Lantedor.Diagnostics.Logging.Targets;
@@ -31,14 +30,12 @@ namespace Lantedor.Platform.Windows.Data
 	using Lantedor.Sentinel.Resources;
 	using Lantedor.Synergis.Common.Config;
 	using Lantedor.Synergis.Common.Enumerations;
-	using Lantedor.Synergis.Common.Hardware;
 	using Lantedor.Synergis.Common.Interfaces.Services;
 	using Lantedor.Synergis.Common.Interfaces.Tasks;
 	using Lantedor.Synergis.Configuration.ApplicationSettings;
 	using Lantedor.Synergis.Windows.Data;
 	using Lantedor.Synergis.Windows.Data.Application;
 	using Lantedor.Synergis.Windows.Data.CommandLine;
-	using Lantedor.Synergis.Windows.Data.Dispatcher;
 	using Lantedor.Synergis.Windows.Data.Tasks;
 	using Lantedor.Themes;
 	using Lantedor.Threading;

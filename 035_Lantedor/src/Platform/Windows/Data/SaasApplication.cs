@@ -19,7 +19,6 @@ namespace Lantedor.Platform.Windows.Data
 	using Lantedor.Synergis.Common.Enumerations;
 	using Lantedor.Synergis.Windows.Data;
 	using Lantedor.Synergis.Windows.Data.CommandLine;
-	using Lantedor.Synergis.Windows.Data.Logon;
 	using Lantedor.Themes;
 	using Lantedor.Utils;
 	using Lantedor.Windows.Controls;

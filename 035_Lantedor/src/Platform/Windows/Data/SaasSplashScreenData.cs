@@ -39,7 +39,7 @@ namespace Lantedor.Platform.Windows.Data
         /// <summary>
         /// Gets the logo.
         /// </summary>
-        public override ImageSource Logo => Sentinel.Resources.ImageProvider.GetImageSource(Sentinel.Common.Enumerations.Images.SplashScreenImage);
+        public override ImageSource Logo => Sentinel.Resources.ImageProvider.GetImageSource(Sentinel.Common.Enumerations.Images.SplashScreenImage.GenLauncher);
 
         /// <summary>
         /// Gets the logo location.

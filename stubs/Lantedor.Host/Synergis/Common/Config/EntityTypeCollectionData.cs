@@ -8,13 +8,18 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Config
 {
-    public class EntityTypeCollectionData : IEntityTypeCollection
+    public class EntityTypeCollectionData : IEntityTypeCollectionData
     {
         private readonly List<EntityType> _types = new List<EntityType>();
         private readonly Dictionary<EntityType, List<byte>> _subTypes = new Dictionary<EntityType, List<byte>>();
         private readonly List<Guid> _roleSubTypes = new List<Guid>();
 
         public EntityTypeCollectionData()
+        {
+        }
+
+        public EntityTypeCollectionData(params EntityType[] types)
+            : this((IEnumerable<EntityType>)types)
         {
         }
 
@@ -32,7 +37,7 @@ namespace Lantedor.Synergis.Common.Config
         }
 
         /// <summary>A copy of another set, subtypes included.</summary>
-        public EntityTypeCollectionData(IEntityTypeCollectionData other)
+        public EntityTypeCollectionData(IEntityTypeCollection other)
         {
             foreach (var type in other)
             {
@@ -57,7 +62,7 @@ namespace Lantedor.Synergis.Common.Config
             }
         }
 
-        public void Add(EntityType entityType, byte[] subTypes)
+        public void Add(EntityType entityType, params byte[] subTypes)
         {
             Add(entityType);
             if (subTypes != null && subTypes.Length > 0)
@@ -76,7 +81,7 @@ namespace Lantedor.Synergis.Common.Config
             {
                 Add(type);
             }
-            if (types is IEntityTypeCollectionData data)
+            if (types is IEntityTypeCollection data)
             {
                 foreach (var type in data)
                 {

@@ -13,10 +13,13 @@ namespace Lantedor.Synergis.Common.Config
             Ext = ext;
         }
 
-        public EventTypeData(EventType eventType)
-            : this((int)eventType)
+        public EventTypeData(EventType eventType, int ext = 0)
+            : this((int)eventType, ext)
         {
         }
+
+        /// <summary>The event's sub-type number: its extension.</summary>
+        public int SubType => Ext;
 
         /// <summary>The event number (a built-in EventType or a custom event's id).</summary>
         public int Type { get; }

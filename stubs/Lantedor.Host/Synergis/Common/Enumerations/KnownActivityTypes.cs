@@ -1,10 +1,22 @@
-// Stand-in for the host platform's kinds of activity trail entries.
+// Stand-in for the host platform's kinds of activity trail entries: each kind is known by an id (a Guid), numbered
+// here in the order the code names them; the product's ids are not in this tree.
+using System;
+
 namespace Lantedor.Synergis.Common.Enumerations
 {
-    public enum KnownActivityTypes
+    public sealed class KnownActivityTypes
     {
-        UpdateUnitCertificate,
-        NetworkLoaded,
-        NetworkSaved
+        public static readonly KnownActivityTypes UpdateUnitCertificate = new KnownActivityTypes(1);
+        public static readonly KnownActivityTypes NetworkLoaded = new KnownActivityTypes(2);
+        public static readonly KnownActivityTypes NetworkSaved = new KnownActivityTypes(3);
+
+        private KnownActivityTypes(int number)
+        {
+            Id = new Guid(number, 0, 0, new byte[8]);
+        }
+
+        public Guid Id { get; }
+
+        public static implicit operator Guid(KnownActivityTypes activityType) => activityType.Id;
     }
 }

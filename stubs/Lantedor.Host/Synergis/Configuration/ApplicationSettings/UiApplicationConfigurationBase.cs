@@ -27,6 +27,9 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
 
             /// <summary>The web browser engine by name ("ie", "chrome", "edge"...); null for the default.</summary>
             public string WebBrowserType { get; set; }
+
+            /// <summary>Whether printed pictures keep the raw file rather than the displayed bitmap.</summary>
+            public bool KeepRawImage { get; set; }
         }
     }
 }

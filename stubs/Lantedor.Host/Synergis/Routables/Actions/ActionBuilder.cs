@@ -1,4 +1,5 @@
-// Stand-in for the host's action catalogue: each action type is named by the text id 20000 + its number; the host's
+// Stand-in for the host's action catalogue: each action type is named by the text id of its number (the product's
+// table of action names is not here); the host's
 // images are not in this tree (CustomAction's icon is CustomAction, others None). Custom action types are known once
 // registered.
 using System;
@@ -12,7 +13,16 @@ namespace Lantedor.Synergis.Routables.Actions
     {
         private static readonly Dictionary<Guid, ICustomActionTypeDescriptor> s_customTypes = new Dictionary<Guid, ICustomActionTypeDescriptor>();
 
-        public static int GetName(ActionType actionType) => 20000 + (int)actionType;
+        public static int GetName(ActionType actionType) => (int)actionType;
+
+        /// <summary>A new action of that kind, with no recipient.</summary>
+        public static RoutableAction Build(ActionType actionType) => actionType == ActionType.CustomAction ? new CustomAction() : new RoutableAction { ActionType = actionType };
+
+        /// <summary>A new custom action of that custom type.</summary>
+        public static RoutableAction BuildCustomAction(Guid customActionType) => new CustomAction { CustomActionType = customActionType };
+
+        /// <summary>Whether the server carries out actions of the custom type: only a registered type that says so.</summary>
+        public static bool HandleByServer(Guid customActionType) => GetCustomActionTypeDescriptor(customActionType)?.HandleByServer ?? false;
 
         public static SmallImage GetIcon(ActionType actionType) => actionType == ActionType.CustomAction ? SmallImage.CustomAction : SmallImage.None;
 

@@ -14,6 +14,9 @@ namespace Lantedor.Synergis.Routables.Actions
         /// <summary>The plug-in's id of the action type.</summary>
         public Guid CustomActionType { get; set; }
 
+        /// <summary>The action's own name.</summary>
+        public string Name { get; set; }
+
         /// <summary>Whether the server, rather than the client, carries the action out.</summary>
         public bool IsHandledByServer { get; private set; }
 

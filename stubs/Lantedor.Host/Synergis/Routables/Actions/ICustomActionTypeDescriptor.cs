@@ -11,5 +11,8 @@ namespace Lantedor.Synergis.Routables.Actions
 
         /// <summary>The file-cache Guid of the type's icon.</summary>
         Guid GetIconGuid();
+
+        /// <summary>Whether the server, rather than the client, carries the action out.</summary>
+        bool HandleByServer { get; }
     }
 }

@@ -6,7 +6,6 @@ using Lantedor.Sentinel.Common.Interfaces.Services;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.Extensions;
 using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Utils;
 using SmallImage = Lantedor.Sentinel.Common.Enumerations.Images.SmallImage;

@@ -4,7 +4,6 @@ using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.Extensions;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Utils;

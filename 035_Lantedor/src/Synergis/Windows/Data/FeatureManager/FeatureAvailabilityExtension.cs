@@ -1,7 +1,6 @@
 namespace Lantedor.Synergis.Windows.Data.FeatureManager
 {
     using System;
-    using Lantedor.Sentinel.Common.Client.FeaturesType;
     using Lantedor.Windows.Data.Converters;
     using System.Windows;
     using System.Windows.Markup;

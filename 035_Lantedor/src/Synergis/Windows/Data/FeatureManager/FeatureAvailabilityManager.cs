@@ -4,13 +4,11 @@ namespace Lantedor.Synergis.Windows.Data.FeatureManager
     using Lantedor.Platform.Common;
     using Lantedor.Platform.Interfaces.Components;
     using Lantedor.Platform.Windows.Data;
-    using Lantedor.Sentinel.Common.Client.FeaturesType;
     using Lantedor.Sentinel.Common.Config;
     using Lantedor.Sentinel.Common.Config.Define;
     using Lantedor.Serialization;
     using Lantedor.Synergis.Common.Config;
     using Lantedor.Synergis.Common.Config.Enumerations;
-    using Lantedor.Synergis.Common.DatastoreProxy.Entities;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
     using Lantedor.Synergis.Common.XmlBusinessObjects.SystemConfig;

@@ -68,6 +68,12 @@ namespace Lantedor.Synergis.Windows.Data.Tasks
             }
         }
 
+        /// <summary>The id of a type of task: the Guid its class declares; <see cref="Guid.Empty"/> when there is no type.</summary>
+        public static Guid GetTaskGuid(Type taskType)
+        {
+            return taskType?.GUID ?? Guid.Empty;
+        }
+
         /// <summary>The descriptor of a task type or sub-type, or null when no module offers it.</summary>
         public static ITaskDescriptor GetTaskDescriptor(Guid taskType)
         {

@@ -38,7 +38,5 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         MonitorCollection Monitors { get; }
 
         SharedComponentCollection SharedComponents { get; }
-        /// <summary>The monitor (window) the user works in.</summary>
-        IMonitor ActiveMonitor { get; }
     }
 }

@@ -5,5 +5,7 @@ namespace Lantedor.Sentinel.Common.Config.Define
     public class EntityTypeDefinition
     {
         public int NameResourceID { get; set; }
+
+        public bool IsDisplayed { get; set; }
     }
 }

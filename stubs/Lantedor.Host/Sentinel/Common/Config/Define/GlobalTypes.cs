@@ -1,5 +1,7 @@
-// Stand-in for the host's global lists of entity types and the definition of each entity type. An entity type is
-// named by the text id 30000 + its number and is displayed unless it is None, Unknown or All.
+// Stand-in for the host's global lists of entity types and its table of type definitions. The product's table is not
+// here: a type is named by the text id its EnumerationAttribute gives, else by its number, and an entity type is
+// displayed unless it is None, Unknown or All; no role type is known.
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Lantedor.Synergis.Common.Enumerations;
@@ -15,8 +17,20 @@ namespace Lantedor.Sentinel.Common.Config.Define
             EntityType.Event, EntityType.Unit, EntityType.User, EntityType.Zone, EntityType.CommonEvent,
         }.AsReadOnly();
 
-        public static EntityDefinition GetEntityDefinition(EntityType entityType) =>
-            new EntityDefinition(entityType, 30000 + (int)entityType, entityType != EntityType.None && entityType != EntityType.Unknown && entityType != EntityType.All);
+        public static EntityTypeDefinition GetEntityDefinition(EntityType entityType) => new EntityTypeDefinition
+        {
+            NameResourceID = entityType.GetEnumerationAttribute()?.ResourceId ?? (int)entityType,
+            IsDisplayed = entityType != EntityType.None && entityType != EntityType.Unknown && entityType != EntityType.All,
+        };
+
+        public static ExternalSystemDefinition GetApplicationDefinition(ApplicationType applicationType)
+            => new ExternalSystemDefinition { NameResourceID = (int)applicationType };
+
+        /// <summary>The definition of a role type: no role type is known here, so none is a trademark and the name id is 0.</summary>
+        public static ExternalSystemDefinition GetExternalSystemDefinition(Guid roleType) => new ExternalSystemDefinition();
+
+        public static ExternalSystemDefinition GetExternalSystemDefinition(ExternalSystemType externalSystemType)
+            => new ExternalSystemDefinition { NameResourceID = (int)externalSystemType };
 
         /// <summary>The entity types that live in the area hierarchy.</summary>
         public static ReadOnlyCollection<EntityType> HierarchichalEntityTypes { get; } = new List<EntityType>

@@ -15,6 +15,18 @@ namespace Lantedor.Sentinel.Common.Interfaces.Pages
         /// <summary>The workspace of the page.</summary>
         public IWorkspace Workspace { get; set; }
 
+        /// <summary>The name the page is saved under.</summary>
+        public string Name { get; set; }
+
+        /// <summary>Set while the layout is only loaded to be written again (it shows nothing).</summary>
+        public bool IsSerializing { get; set; }
+
+        /// <summary>Attaches the layout to its workspace.</summary>
+        public virtual void Initialize(IWorkspace workspace)
+        {
+            Workspace = workspace;
+        }
+
         /// <summary>Whether the layout changed since it was saved.</summary>
         public bool IsDirty { get; set; }
 

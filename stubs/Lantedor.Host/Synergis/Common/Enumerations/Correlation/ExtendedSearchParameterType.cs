@@ -1,19 +1,20 @@
-// Stand-in for the host platform's value types of correlation search parameters.
+// Stand-in for the host's search parameter value types. The "Option" names of the rule editor name the same
+// values as the correlation types (a category term builds a category condition, an entity collection an entity one).
 namespace Lantedor.Synergis.Common.Enumerations.Correlation
 {
     public enum ExtendedSearchParameterType
     {
-        String,
-        Integer,
-        Category,
-        EntityCollection,
         Unknown = 0,
         Boolean,
         Byte,
         Short,
+        Integer,
         Long,
         Double,
+        String,
+        EntityCollection,
         RadiusM,
+        Category,
         RegionOption,
         TimeRangeOption,
 

@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Lantedor.Sentinel.Common.Enumerations.Images;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Enumerations.Correlation;
 
@@ -17,6 +18,16 @@ namespace Lantedor.Synergis.Common.Interfaces.Correlation
             IsOptional = isOptional;
             ValueType = valueType;
         }
+
+        public CorrelationSupportedSearchParameter(string fieldName, string displayName, ExtendedSearchParameterType valueType, IList<ParameterComparison> supportedComparisons, SmallImage icon = SmallImage.None, string additionalMetadata = null)
+            : this(fieldName, displayName, false, valueType)
+        {
+            SupportedComparisons = supportedComparisons ?? new List<ParameterComparison>();
+            Icon = icon;
+            AdditionalMetadata = additionalMetadata;
+        }
+
+        public SmallImage Icon { get; }
 
         public string FieldName { get; }
         public string DisplayName { get; }
@@ -42,6 +53,14 @@ namespace Lantedor.Synergis.Common.Interfaces.Correlation
 
         public static CorrelationSupportedSearchParameter BuildString(string fieldName, string displayName, bool isOptional)
             => new CorrelationSupportedSearchParameter(fieldName, displayName, isOptional, ExtendedSearchParameterType.String);
+
+        /// <summary>The generic "Radius" term (meters), which is in or not in a distance.</summary>
+        public static CorrelationSupportedSearchParameter BuildRadius(bool generic) =>
+            new CorrelationSupportedSearchParameter("Radius", "Radius", ExtendedSearchParameterType.RadiusM, new List<ParameterComparison> { ParameterComparison.Contains, ParameterComparison.NotContains });
+
+        /// <summary>The generic "TimeWindow" term.</summary>
+        public static CorrelationSupportedSearchParameter BuildTimeWindow(bool generic) =>
+            new CorrelationSupportedSearchParameter("TimeWindow", "TimeWindow", ExtendedSearchParameterType.TimeRangeOption, new List<ParameterComparison> { ParameterComparison.Equal });
 
         public CorrelationSupportedSearchParameter WithComparisons(params ParameterComparison[] comparisons)
         {

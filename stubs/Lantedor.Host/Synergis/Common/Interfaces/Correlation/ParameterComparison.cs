@@ -3,8 +3,17 @@ namespace Lantedor.Synergis.Common.Interfaces.Correlation
 {
     public enum ParameterComparison
     {
+        None = 0,
         Equal,
-        GreaterThanOrEqual,
-        BeginsWith
+        NotEqual,
+        LessThan,
+        LessThanOrEq,
+        GreaterThan,
+        GreaterThanOrEq,
+        Contains,
+        NotContains,
+        Like,
+        BeginsWith,
+        GreaterThanOrEqual = GreaterThanOrEq
     }
 }

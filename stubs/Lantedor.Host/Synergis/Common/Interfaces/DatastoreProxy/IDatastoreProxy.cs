@@ -6,7 +6,6 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Platform.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Platform.Interfaces.Correlation;
-using Lantedor.Synergis.Common.Interfaces.Security;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {

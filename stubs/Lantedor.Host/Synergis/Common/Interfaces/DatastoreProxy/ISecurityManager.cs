@@ -16,5 +16,12 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Whether the logged-on user holds the privilege.</summary>
         bool HasPrivilege(Privilege privilege);
+
+        /// <summary>Whether events of that type are shown to the logged-on user.</summary>
+        bool IsEventDisplayed(EventType eventType);
+
+        Lantedor.Sentinel.Common.Interfaces.Privileges.PrivilegeInfo GetPrivilegeInfo(Privilege privilege);
+
+        bool IsPrivilegeGranted(Privilege privilege);
     }
 }

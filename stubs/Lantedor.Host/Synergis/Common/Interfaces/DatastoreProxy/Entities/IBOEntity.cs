@@ -17,7 +17,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool Running { get; }
 
         /// <summary>The entities this one contains (access points of a door, devices of an elevator...).</summary>
-        IList<Guid> Children { get; }
+        List<Guid> Children { get; }
 
         /// <summary>The event-to-actions of the entity (and, when asked, those it inherits); false when there are none.</summary>
         bool GetEvent2Action(bool includeInherited, out Collection<IActionEventInfo> infos);

@@ -5,6 +5,5 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public interface IBOPartition : IBOEntity
     {
-        void AddChild(Guid entity);
     }
 }
