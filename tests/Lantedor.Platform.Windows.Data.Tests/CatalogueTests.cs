@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using Lantedor.Platform.Windows.Data.Actions;
+using Lantedor.Synergis.Common.Config;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Workspace;
+using Xunit;
+
+namespace Lantedor.Platform.Windows.Data.Tests.Reporting
+{
+    /// <summary>A test fake of a host interface: properties keep what is set; any other call is answered by the given function (default value when it gives null).</summary>
+    internal sealed class Fake<T> : RealProxy where T : class
+    {
+        private readonly Func<string, object[], object> m_answer;
+        private readonly Dictionary<string, object> m_properties = new Dictionary<string, object>();
+
+        private Fake(Func<string, object[], object> answer) : base(typeof(T)) => m_answer = answer;
+
+        public static T Of(Func<string, object[], object> answer = null) => (T)new Fake<T>(answer ?? ((n, a) => null)).GetTransparentProxy();
+
+        public override IMessage Invoke(IMessage msg)
+        {
+            var call = (IMethodCallMessage)msg;
+            var name = call.MethodName;
+            object result;
+            if (name.StartsWith("set_"))
+            {
+                m_properties[name.Substring(4)] = call.InArgs[0];
+                result = null;
+            }
+            else if (!name.StartsWith("get_") || !m_properties.TryGetValue(name.Substring(4), out result))
+            {
+                result = m_answer(name, call.InArgs);
+            }
+            var returnType = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
+            if (result == null && returnType.IsValueType && returnType != typeof(void))
+                result = Activator.CreateInstance(returnType);
+            return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+        }
+    }
+
+    public class CatalogueTests
+    {
+        /// <summary>
+        /// The events an action's browser lists: custom events whose entity type is in the domain; hidden events (by the
+        /// security manager or the catalogue) and events no entity type of the domain sources are left out. Built-in events
+        /// that pass every check go on to FeatureAvailabilityManager, whose type initializer needs WPF: not run here.
+        /// </summary>
+        [Fact]
+        public void AllEventsProviderListsTheDomainsEventsAndLeavesHiddenOnesOut()
+        {
+            ICustomEvent Custom(int id, EntityType type) => Fake<ICustomEvent>.Of((n, a) => n == "get_EventID" ? (object)id : n == "get_SupportedEntityType" ? (object)type : null);
+            var customs = new[] { Custom(-5, EntityType.Door), Custom(-6, EntityType.Device) };
+            var events = new List<EventTypeData>
+            {
+                new EventTypeData(-5),                     // custom event of a door: listed
+                new EventTypeData(-6),                     // custom event of a device, no action domain type
+                new EventTypeData(EventType.DoorHeld),     // the security manager hides it
+                new EventTypeData(EventType.NA),           // not visible in the catalogue
+                new EventTypeData(EventType.StatusChange), // no entity type of the domain sources it
+            };
+            var config = Fake<IBOSystemConfiguration>.Of((n, a) => n == "get_Events" ? events : n == "GetCustomEvent" ? (object)Array.Find(customs, c => c.EventID == (int)a[0]) : null);
+            var user = Fake<IBOUser>.Of();
+            var manager = Fake<IEntityManager>.Of((n, a) => n == "get_CurrentUser" ? user : n == "GetEntity" || n == "get_SystemConfiguration" ? (object)config : null);
+            var security = Fake<ISecurityManager>.Of((n, a) => n == "IsEventDisplayed" ? (object)((EventType)a[0] != EventType.DoorHeld) : null);
+            var proxy = Fake<IDatastoreProxy>.Of((n, a) => n == "get_EntityManager" ? manager : n == "get_SecurityManager" ? (object)security : null);
+
+            var provider = new AllEventsProvider(new HostWorkspace(ApplicationType.SecurityDesk, proxy));
+
+            Assert.True(provider.ContainsEventType(new EventTypeData(-5)));
+            Assert.False(provider.ContainsEventType(new EventTypeData(-6)));
+            Assert.False(provider.ContainsEventType(new EventTypeData(EventType.DoorHeld)));
+            Assert.False(provider.ContainsEventType(new EventTypeData(EventType.NA)));
+            Assert.False(provider.ContainsEventType(new EventTypeData(EventType.StatusChange)));
+        }
+    }
+}
