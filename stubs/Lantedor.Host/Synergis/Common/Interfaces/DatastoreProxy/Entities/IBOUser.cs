@@ -5,7 +5,7 @@ using Lantedor.Serialization;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public interface IBOUser : IBOEntity
+    public interface IBOUser : IBOPrivilegedEntity
     {
         string FirstName { get; }
 
