@@ -7,6 +7,8 @@ using Lantedor.AccessControl.Extensions.Talrorix;
 using Lantedor.AccessControl.Extensions.Talrorix.Configuration;
 using Lantedor.AccessControl.Resources;
 using Lantedor.AccessControl.Tools;
+using Lantedor.AccessControl.Utils;
+using Lantedor.Platform.Common.Define;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension.SMC.Communication;

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.AccessControl.Domain.Interfaces;
 using Lantedor.AccessControl.Extensions.Interfaces;
-using Lantedor.AccessControl.Extensions.Lantedor.SMC.StoresProvider;
 using Lantedor.AccessControl.Extensions.Talrorix;
 using Lantedor.AccessControl.Extensions.Talrorix.Configuration;
 using Lantedor.Diagnostics.Logging;

@@ -8,5 +8,8 @@ namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
         IUnitConnectionInfo GetConnectionInfo(ConnectionInfoOutOfDescriptor extraInfo);
 
         IDeviceExtensionDescriptor MergeDiscoveryInformation(IDeviceExtensionDescriptor fromDiscovery);
+
+        /// <summary>Asks the unit itself for its descriptor.</summary>
+        System.Threading.Tasks.Task<IDeviceExtensionDescriptor> GetDescriptorAsync(IUnitConnectionInfo connectionInfo);
     }
 }

@@ -2,6 +2,7 @@ namespace Lantedor.AccessControl.Extensions.SMC.UI
 {
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
     using Lantedor.Sentinel.DeviceExtension;
+    using Lantedor.Sentinel.DeviceExtension.SMC;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 
     /// <summary>
