@@ -19,5 +19,8 @@ namespace Lantedor
 
         public static bool Any<T>(IEnumerable<T> source, Func<T, bool> predicate)
             => Enumerable.Any(source, predicate);
+
+        public static IEnumerable<T> Cast<T>(System.Collections.IEnumerable source)
+            => Enumerable.Cast<T>(source);
     }
 }

@@ -39,5 +39,17 @@ namespace Lantedor
             if (value < minimum)
                 throw new ArgumentOutOfRangeException(name, value, $"The value must be at least {minimum}.");
         }
+
+        public static void ObjectIsInstanceOf<T>(object argument, string name)
+        {
+            if (!(argument is T))
+                throw new ArgumentException($"Expected an instance of {typeof(T).Name}, got {argument?.GetType().Name ?? "null"}.", name);
+        }
+
+        public static void NotEmptyGuid(Guid argument, string name)
+        {
+            if (argument == Guid.Empty)
+                throw new ArgumentException("The guid must not be empty.", name);
+        }
     }
 }

@@ -18,6 +18,12 @@ namespace Lantedor.Sentinel.DeviceExtension.Tests
         public byte ExtensionType => 42;
         public string ExtensionName => "Test";
         public string SerialNumber { get; set; } = "SN-1";
+        public byte ExtensionSubType { get; set; }
+        public string FirmwareVersion { get; set; }
+        public bool IsDHCP { get; set; }
+        public int DiscoveryPort { get; set; }
+        public bool MixedMode { get; set; }
+        public IDevice BuildDeviceFromXml(string xml, Type deviceType) => throw new NotSupportedException();
     }
 
     /// <summary>Collects what the extension hands to the host.</summary>

@@ -30,5 +30,16 @@ namespace Lantedor.Threading.Tasks
         }
 
         public static T GetResultOrRethrow<T>(Task<T> task) => task.GetAwaiter().GetResult();
+
+        public static async Task WithCancellation(Task task, CancellationToken ct)
+        {
+            var cancelled = new TaskCompletionSource<bool>();
+            using (ct.Register(() => cancelled.TrySetCanceled()))
+            {
+                if (await Task.WhenAny(task, cancelled.Task).ConfigureAwait(false) != task)
+                    throw new OperationCanceledException(ct);
+            }
+            await task.ConfigureAwait(false);
+        }
     }
 }

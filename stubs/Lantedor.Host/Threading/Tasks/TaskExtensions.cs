@@ -35,5 +35,8 @@ namespace Lantedor.Threading.Tasks
 
         /// <summary>Waits for the task and throws its own exception, not an AggregateException.</summary>
         public static void WaitOrRethrow(this Task task) => task.GetAwaiter().GetResult();
+
+        /// <summary>Lets the task run on; a failure is written to the trace.</summary>
+        public static void FireAndForget(this Task task) => TaskEx.FireAndForget(task);
     }
 }

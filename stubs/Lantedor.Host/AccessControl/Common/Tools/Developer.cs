@@ -21,5 +21,12 @@ namespace Lantedor.AccessControl.Common.Tools
             if (!condition)
                 RaiseAttention(message);
         }
+
+        /// <summary>Raises an attention, with its context, when <paramref name="condition"/> is false.</summary>
+        public static void RaiseAttentionWithContextIfNot(bool condition, object context, string message)
+        {
+            if (!condition)
+                RaiseAttentionWithContext(context, message);
+        }
     }
 }

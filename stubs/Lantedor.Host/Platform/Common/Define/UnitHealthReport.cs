@@ -10,7 +10,25 @@ namespace Lantedor.Platform.Common.Define
 
         public class VerificationResultItem
         {
-            public enum VerificationResult { Success, Warning, Error }
+            public enum VerificationResult { Success, Warning, Error, Passed = Success, PassedWithWarnings = Warning, Failed = Error }
+
+            public VerificationResultItem()
+            {
+            }
+
+            /// <summary>Description and details are text ids (int) or plain texts; parameters likewise.</summary>
+            public VerificationResultItem(VerificationResult result, object description, object details, object[] parameters)
+            {
+                Result = result;
+                Description = description;
+                Details = details;
+                Parameters = parameters;
+            }
+
+            public VerificationResult Result { get; set; }
+            public object Description { get; set; }
+            public object Details { get; set; }
+            public object[] Parameters { get; set; }
         }
     }
 }

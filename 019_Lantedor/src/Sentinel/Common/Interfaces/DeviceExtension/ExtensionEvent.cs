@@ -697,6 +697,22 @@ namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
         /// <summary>
         /// Indicates the interface in question tamper status has failed.
         /// </summary>
+        /// <summary>An interface module exceeds (State true) or no longer exceeds its double-degraded mode capacities.</summary>
+        [DataContract]
+        public class InterfaceDoubleDegradedCapacitiesExceededUpdated : ExtensionEvent
+        {
+            [DataMember]
+            public string InterfaceUniqueId { get; set; }
+
+            [DataMember]
+            public bool State { get; set; }
+
+            public override string ToString()
+            {
+                return $"{base.ToString()}, InterfaceUniqueId: {InterfaceUniqueId}, State: {State}";
+            }
+        }
+
         [DataContract]
         public class InterfaceTamperStatusUpdated : ExtensionEvent
         {

@@ -11,5 +11,21 @@ namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
         string ExtensionName { get; }
 
         string SerialNumber { get; }
+
+        /// <summary>Model variant within the extension type.</summary>
+        byte ExtensionSubType { get; set; }
+
+        string FirmwareVersion { get; set; }
+
+        bool IsDHCP { get; set; }
+
+        /// <summary>UDP port the unit answers discovery on.</summary>
+        int DiscoveryPort { get; set; }
+
+        /// <summary>Access decisions are taken by the host and the unit together.</summary>
+        bool MixedMode { get; set; }
+
+        /// <summary>Reads one of the unit's devices back from its XML.</summary>
+        IDevice BuildDeviceFromXml(string xml, Type deviceType);
     }
 }

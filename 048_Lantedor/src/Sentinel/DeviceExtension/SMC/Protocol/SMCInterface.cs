@@ -38,6 +38,15 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Protocol
 
         public bool BatteryFailing { get; set; }
 
+        /// <summary>Beyond its capacities while running double-degraded.</summary>
+        public bool DoubleDegradedCapacitiesExceeded { get; set; }
+
+        /// <summary>The module's own status text, when it reports one.</summary>
+        public string Status { get; set; }
+
+        /// <summary>The unit is still synchronising the module.</summary>
+        public bool Syncing { get; set; }
+
         public override string ToString() => $"{Manufacturer} {Type} at {Pointer}";
     }
 }

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Lantedor.Sentinel.DeviceExtension.SMC.Protocol
+{
+    /// <summary>Adds, changes or removes the given I/O zones.</summary>
+    public static class PatchIoZoneConfiguration
+    {
+        public static IRequest Create<T>(IEnumerable<T> zones, SyncContext sync)
+            => new RequestWithXmlBody(DateTime.UtcNow, Method.Patch, sync.MapUri("/IoZones/Sync?"), RequestSettings.Default, ProtocolXml.List("IoZones", zones));
+    }
+}
