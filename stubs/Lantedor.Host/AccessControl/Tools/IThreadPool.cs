@@ -7,5 +7,7 @@ namespace Lantedor.AccessControl.Tools
     public interface IThreadPool
     {
         void QueueWorkItem(Func<Task> work);
+
+        void QueueWorkItem(Action work);
     }
 }

@@ -7,6 +7,33 @@ namespace Lantedor.AccessControl.Utils
 {
     public static class Helpers
     {
+        /// <summary>The broadcast address of each IPv4 network this machine is on (limited broadcast when none).</summary>
+        public static System.Collections.Generic.List<System.Net.IPAddress> GetAllBroadcasts()
+        {
+            var result = new System.Collections.Generic.List<System.Net.IPAddress>();
+            foreach (var nic in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces())
+            {
+                if (nic.OperationalStatus != System.Net.NetworkInformation.OperationalStatus.Up)
+                    continue;
+                foreach (var unicast in nic.GetIPProperties().UnicastAddresses)
+                {
+                    if (unicast.Address.AddressFamily != System.Net.Sockets.AddressFamily.InterNetwork || unicast.IPv4Mask == null)
+                        continue;
+                    var address = unicast.Address.GetAddressBytes();
+                    var mask = unicast.IPv4Mask.GetAddressBytes();
+                    var broadcast = new byte[4];
+                    for (var i = 0; i < 4; i++)
+                        broadcast[i] = (byte)(address[i] | ~mask[i]);
+                    var ip = new System.Net.IPAddress(broadcast);
+                    if (!result.Contains(ip))
+                        result.Add(ip);
+                }
+            }
+            if (result.Count == 0)
+                result.Add(System.Net.IPAddress.Broadcast);
+            return result;
+        }
+
         public static async Task<T> WithTimeout<T>(Task<T> task, TimeSpan timeout, string what)
         {
             await WithTimeout((Task)task, timeout, CancellationToken.None, what).ConfigureAwait(false);

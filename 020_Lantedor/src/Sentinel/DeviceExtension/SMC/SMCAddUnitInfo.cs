@@ -13,6 +13,20 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
     {
         private const int HARDCODED_PORT = 443;
 
+        public SMCAddUnitInfo()
+        {
+        }
+
+        /// <summary>A unit at <paramref name="ip"/>, reached on port 443, of extension type 8 (SMC).</summary>
+        public SMCAddUnitInfo(System.Net.IPAddress ip, string sUsername, string sPassword, string requestBase, bool bypassWebProxy)
+            : base(ip.ToString(), HARDCODED_PORT, 8)
+        {
+            Username = sUsername;
+            Password = sPassword;
+            RequestBase = requestBase;
+            BypassWebProxy = bypassWebProxy;
+        }
+
 		[DataMember]
         public string Password {get; set;}
 

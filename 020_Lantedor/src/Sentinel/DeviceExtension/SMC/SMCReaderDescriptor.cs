@@ -174,6 +174,17 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
             return readerDescriptor;
         }
 
+        /// <summary>Access decisions at this reader are taken by the host and the unit together (mixed mode).</summary>
+        public bool HandleAccessDecisionsAsMixedMode { get; set; }
+
+        /// <summary>As the two-argument form, the reader's decisions handled in mixed mode or not.</summary>
+        public static SMCReaderDescriptor CreateFromReaderModel(string smcSerialNumber, SMCReaderModel readerModel, bool handleAsMixedMode)
+        {
+            var readerDescriptor = CreateFromReaderModel(smcSerialNumber, readerModel);
+            readerDescriptor.HandleAccessDecisionsAsMixedMode = handleAsMixedMode;
+            return readerDescriptor;
+        }
+
         public string Serialize()
         {
             return XmlHelpers.SerializeToCompactXml(this, false);

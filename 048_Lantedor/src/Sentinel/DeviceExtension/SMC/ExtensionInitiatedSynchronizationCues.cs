@@ -169,7 +169,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
                                                              .Where(x => x != null && x.IntrusionUnit != Guid.Empty)
                                                              .Select(x => this.Proxy.EntityManager.GetEntity<IBOIntrusionUnit>(x.IntrusionUnit));
 
-                        if (affectedIctServers.Any(x => x?.ExtensionId == Define.IntrusionExtensionGuids.ExtensionTypeICT))
+                        if (affectedIctServers.Any(x => x?.ExtensionId == Common.Config.Define.IntrusionExtensionGuids.ExtensionTypeICT))
                         {
                             offlineSyncType = AddToRequestOfflineSync("ICT Intrusion area change detected", OfflineSynchronizationOperationType.ChangeIntrusionAreaTable | OfflineSynchronizationOperationType.ChangeScheduleTable | OfflineSynchronizationOperationType.DoorTable, offlineSyncType);
                         }

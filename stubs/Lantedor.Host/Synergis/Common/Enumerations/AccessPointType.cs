@@ -12,5 +12,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         Rex,
         ElevatorFloor,
         EntrySensor,
+        Reader,
+        IntrusionPanelArea,
+        IntrusionPanelRelay,
     }
 }

@@ -7,5 +7,8 @@ namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
     {
         public string Username { get; set; }
         public string Password { get; set; }
+
+        /// <summary>The address the host knows the unit at, when the descriptor has none.</summary>
+        public System.Net.IPAddress IPAddress { get; set; }
     }
 }

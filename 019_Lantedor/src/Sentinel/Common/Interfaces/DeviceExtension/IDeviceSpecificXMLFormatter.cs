@@ -6,5 +6,8 @@ namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
     public interface IDeviceSpecificXMLFormatter
     {
         IDevice BuildDeviceFromXml(string xml, Type deviceType);
+
+        /// <summary>The descriptor as the XML kept in the unit entity.</summary>
+        string XmlData { get; set; }
     }
 }

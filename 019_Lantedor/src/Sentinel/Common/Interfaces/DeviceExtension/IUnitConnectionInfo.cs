@@ -5,5 +5,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
 {
     public interface IUnitConnectionInfo
     {
+        /// <summary>What identifies the unit among those of the role (its address, as a rule).</summary>
+        string UniqueID { get; }
     }
 }

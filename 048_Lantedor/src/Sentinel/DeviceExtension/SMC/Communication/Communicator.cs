@@ -419,7 +419,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Communication
         public void PinCertificate(string clientCertificatePubKey)
         {
             m_configuration = m_configuration.With(
-                clientCertificatePubKey: clientCertificatePubKey
+                RestrictedClientCertificatePublicKey: clientCertificatePubKey
             );
         }
 

@@ -14,16 +14,18 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Communication
     {
         private static readonly ILogger s_logger = GlobalLogManager.GetClassLogger(typeof(RequestSenderExtensions));
 
-        /// <summary>Sends the request and completes once it was answered or failed; a failure is traced, not thrown.</summary>
-        public static async Task SendRequestIgnoringError(this IRequestSender sender, IRequest request)
+        /// <summary>Sends the request; true once it was answered, false when it failed (the failure is traced, not thrown).</summary>
+        public static async Task<bool> SendRequestIgnoringError(this IRequestSender sender, IRequest request)
         {
             try
             {
                 await sender.SendRequestAndWaitAsync(request, CancellationToken.None).ConfigureAwait(false);
+                return true;
             }
             catch (Exception ex)
             {
                 s_logger.Info?.Trace(ex, "Ignored the failure of {0}", request);
+                return false;
             }
         }
 

@@ -1,6 +1,6 @@
 using System;
 
-namespace Lantedor.Sentinel.DeviceExtension.SMC.Protocol
+namespace Lantedor.Sentinel.DeviceExtension.SMC.Protocol.Requests
 {
     /// <summary>
     /// Reads the version of the security roll-up installed on the unit.

@@ -7,7 +7,8 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Protocol
     /// <summary>Adds, changes or removes the given I/O zones.</summary>
     public static class PatchIoZoneConfiguration
     {
-        public static IRequest Create<T>(IEnumerable<T> zones, SyncContext sync)
-            => new RequestWithXmlBody(DateTime.UtcNow, Method.Patch, sync.MapUri("/IoZones/Sync?"), RequestSettings.Default, ProtocolXml.List("IoZones", zones));
+        public static IRequest Create(Lantedor.Sentinel.DeviceExtension.SMC.Documents.IoZonePatch patch, SyncContext sync)
+            => new RequestWithXmlBody(DateTime.UtcNow, Method.Patch, sync.MapUri("/IoZones/Sync?"), RequestSettings.Default,
+                ProtocolXml.Element("IoZones", patch, 0).ToString(System.Xml.Linq.SaveOptions.DisableFormatting));
     }
 }

@@ -9,8 +9,10 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Protocol
     public sealed class RequestSettings
     {
         public RequestSettings(string poolName, int priority, Timeout timeout, int retryAttempts, TimeSpan dontRetryAfter,
-            TimeSpan requestStreamTimeout, TimeSpan? connectionRecyclingTimeout, TimeSpan? customTimeout, TimeSpan? timeoutBeforeFailure)
+            TimeSpan requestStreamTimeout, TimeSpan? connectionRecyclingTimeout, TimeSpan? customTimeout, TimeSpan? timeoutBeforeFailure,
+            bool tryEvenIfDisposed = false)
         {
+            TryEvenIfDisposed = tryEvenIfDisposed;
             PoolName = poolName;
             Priority = priority;
             Timeout = timeout;
@@ -49,6 +51,9 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Protocol
         public TimeSpan? ConnectionRecyclingTimeout { get; }
         public TimeSpan? CustomTimeout { get; }
         public TimeSpan? TimeoutBeforeFailure { get; }
+
+        /// <summary>The request is still sent once the communicator is being disposed (e.g. the hang-up of the event session).</summary>
+        public bool TryEvenIfDisposed { get; }
 
         /// <summary>A copy with the given values changed. <paramref name="totalBudget"/> bounds the time spent on retries.</summary>
         public RequestSettings With(string poolName = null, int? priority = null, Timeout timeout = null, int? retryAttempts = null,

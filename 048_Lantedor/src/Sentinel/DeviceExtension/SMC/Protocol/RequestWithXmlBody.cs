@@ -18,6 +18,11 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Protocol
             Body = new StringBody(XmlContentType, xml);
         }
 
+        public RequestWithXmlBody(DateTime creationTime, Method method, string uri, RequestSettings settings, System.Xml.Linq.XElement xml)
+            : this(creationTime, method, uri, settings, xml.ToString(System.Xml.Linq.SaveOptions.DisableFormatting))
+        {
+        }
+
         public Method Method { get; }
         public string Uri { get; }
         public DateTime CreationTime { get; }

@@ -44,6 +44,9 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Protocol
         /// <summary>The module's own status text, when it reports one.</summary>
         public string Status { get; set; }
 
+        /// <summary>The module answers the unit.</summary>
+        public bool IsOnline { get; set; }
+
         /// <summary>The unit is still synchronising the module.</summary>
         public bool Syncing { get; set; }
 

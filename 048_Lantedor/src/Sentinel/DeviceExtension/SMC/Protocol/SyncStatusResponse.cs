@@ -7,5 +7,11 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Protocol
     public class SyncStatusResponse
     {
         public bool InProgress { get; set; }
+
+        /// <summary>The session was applied without error.</summary>
+        public bool Success { get; set; }
+
+        /// <summary>What went wrong, as the unit words it (empty when nothing).</summary>
+        public string Errors { get; set; } = string.Empty;
     }
 }

@@ -158,6 +158,12 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
         /// <summary>
         /// Finalizes synchronization process.
         /// </summary>
-        Finalization
+        Finalization,
+
+        /// <summary>A stage not known to the history (the default stage).</summary>
+        Unknown = None,
+
+        /// <summary>The stores stage under the name the workflow checks it by.</summary>
+        SyncStores = Stores,
     }
 }

@@ -8,6 +8,23 @@ namespace Lantedor.Synergis.Routables.Actions.Unit
     [DataContract]
     public abstract class AddUnitInfo
     {
+        protected AddUnitInfo()
+        {
+        }
+
+        /// <summary>A unit at <paramref name="address"/>:<paramref name="port"/> of the given extension type.</summary>
+        protected AddUnitInfo(string address, int port, byte extensionType)
+        {
+            UnitEndpoint = new System.Net.IPEndPoint(System.Net.IPAddress.Parse(address), port);
+            ExtensionType = extensionType;
+        }
+
+        [DataMember]
+        public System.Net.IPEndPoint UnitEndpoint { get; set; }
+
+        [DataMember]
+        public byte ExtensionType { get; set; }
+
         /// <summary>The privilege a user needs to add such a unit.</summary>
         public abstract Privilege RequiredPrivilege { get; }
     }

@@ -25,5 +25,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool Running { get; }
         IEnumerable<Guid> GetUnitAccessPoints();
         void SetZoneLinkingMappings(IList<IZoneLinkingMapping> mappings);
+
+        /// <summary>The time zone the unit runs in.</summary>
+        TimeZoneInfo TimeZone { get; }
     }
 }

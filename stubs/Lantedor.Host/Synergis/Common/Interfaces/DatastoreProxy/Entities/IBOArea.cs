@@ -13,5 +13,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         IList<Guid> PerimeterDoors { get; }
         IList<Guid> IncludedAreas { get; }
         IBehavior GetBehavior(BehaviorType type);
+
+        /// <summary>The intrusion area the area stands for (Guid.Empty when none).</summary>
+        Guid IntrusionArea { get; }
     }
 }

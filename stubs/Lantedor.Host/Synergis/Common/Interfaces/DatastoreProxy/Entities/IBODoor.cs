@@ -22,5 +22,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         List<Guid> UnlockingExceptionsCoverages { get; }
         IBehavior GetBehavior(BehaviorType type);
         void FetchDoorSides(out IBOAccessPoint sideA, out IBOAccessPoint sideB);
+
+        /// <summary>The unit that controls the door (its main unit).</summary>
+        Guid MainUnit { get; }
+
+        /// <summary>Every unit that controls part of the door.</summary>
+        IList<Guid> Units { get; }
     }
 }

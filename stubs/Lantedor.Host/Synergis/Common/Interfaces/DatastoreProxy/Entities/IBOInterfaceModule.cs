@@ -29,5 +29,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The module's model-specific configuration, deserialized from its XML.</summary>
         object SpecificXmlObject { get; }
+
+        /// <summary>The id the unit gives the module (its pointer).</summary>
+        string UniqueId { get; }
     }
 }

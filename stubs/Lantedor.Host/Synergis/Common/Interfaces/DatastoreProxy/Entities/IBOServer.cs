@@ -15,5 +15,10 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         IEnumerable<DriveItemInfo> EndGetDrives(IAsyncResult result);
 
         List<ushort> GetListOfConfiguredPorts();
+
+        /// <summary>The roles the server runs.</summary>
+        IList<Guid> Roles { get; }
+
+        IList<NetworkInterfaceInfo> NetworkInterfaces { get; }
     }
 }

@@ -10,5 +10,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         Guid Guid { get; }
         string FieldName { get; }
         EntityType EntityType { get; }
+
+        Lantedor.Sentinel.Common.Interfaces.CustomFields.CustomFieldType ValueType { get; }
     }
 }

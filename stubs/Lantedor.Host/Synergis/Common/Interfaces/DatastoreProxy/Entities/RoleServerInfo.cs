@@ -7,5 +7,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>0 for the primary server, then 1, 2… for the standbys.</summary>
         public int Order { get; }
+
+        /// <summary>MAC address of the network card the role binds to on that server (empty: any).</summary>
+        public string NetworkBinding { get; set; } = string.Empty;
     }
 }

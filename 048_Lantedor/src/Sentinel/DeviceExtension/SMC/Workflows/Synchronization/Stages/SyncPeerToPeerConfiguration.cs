@@ -10,7 +10,6 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows.Synchronization.Stages
   using Lantedor.Sentinel.DeviceExtension.SMC.Documents.Security.ManagedAccounts;
   using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;
   using Lantedor.Sentinel.DeviceExtension.SMC.Utils;
-  using Skip = Lantedor.Sentinel.DeviceExtension.SMC.Workflows.Synchronization.Stages.Skip;
 
   using System;
   using System.Diagnostics.CodeAnalysis;
