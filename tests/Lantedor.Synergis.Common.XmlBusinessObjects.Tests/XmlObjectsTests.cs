@@ -102,6 +102,7 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public readonly System.Collections.Generic.Dictionary<Guid, System.Drawing.Image> Files = new System.Collections.Generic.Dictionary<Guid, System.Drawing.Image>();
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IFileCacheManager FileCacheManager => this;
             public Guid ApplicationGuid => Guid.Empty;
+            public bool IsAdministrator => false;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager EntityManager => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IAlarmManager AlarmManager => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IRequestManager RequestManager => null;

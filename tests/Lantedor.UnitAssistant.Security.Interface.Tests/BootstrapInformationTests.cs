@@ -63,6 +63,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public Proxy(CustomEntity entity) { m_entity = entity; }
 
             public Guid ApplicationGuid => Guid.Empty;
+            public bool IsAdministrator => false;
             public IEntityManager EntityManager => this;
             public IFileCacheManager FileCacheManager => null;
             public IAlarmManager AlarmManager => null;
@@ -81,6 +82,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public event EventHandler<EntityInvalidatedEventArgs> EntityInvalidated { add { } remove { } }
             public void ExecuteEntityQuery(EntityGuidQuery query) { }
             public bool EntityExist(Guid entity, bool fromCache) => entity == m_entity.EntityGuid;
+            public System.Collections.Generic.IEnumerable<Guid> GetEntityList(EntityType type) => new Guid[0];
             public IBOSystemConfiguration SystemConfiguration => null;
             public void QueueUpdateWorkItem(VoidDelegate method) => method();
             public void QueueAndWaitUpdateWorkItem(VoidDelegate method) => method();

@@ -915,7 +915,7 @@ namespace Lantedor.Sentinel.DeviceExtension.Talrorix
         /// There's a couple of custom fields that are always either send by the unit or the driver but requiring them all the time but not receiving them is not comfortable as it would
         /// rely on the driver/fw to get everything right. We'd rather add it manually. This helper does just that.
         /// </summary>
-        public static IEnumerable<CustomFieldDefinition> FixDescriptorCustomFieldsBecauseOfMissingInfoFromUnit(IEnumerable<CustomFieldDefinition> customFieldsToSync)
+        public static IEnumerable<CustomFieldDefinition> FixDescriptorCustomFieldsBecauseOfMissingInfoFromUnit(this IEnumerable<CustomFieldDefinition> customFieldsToSync)
         {
             // Only the definitions missing from customFieldsToSync go in here. A field the unit
             // already reported keeps its own type and settings and is never duplicated by this

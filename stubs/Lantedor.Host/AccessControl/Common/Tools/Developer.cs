@@ -22,6 +22,13 @@ namespace Lantedor.AccessControl.Common.Tools
                 RaiseAttention(message);
         }
 
+        /// <summary>Raises an attention with the formatted message when <paramref name="condition"/> is false.</summary>
+        public static void RaiseAttentionIfNot(bool condition, string format, params object[] args)
+        {
+            if (!condition)
+                RaiseAttention(string.Format(format, args));
+        }
+
         /// <summary>Raises an attention, with its context, when <paramref name="condition"/> is false.</summary>
         public static void RaiseAttentionWithContextIfNot(bool condition, object context, string message)
         {

@@ -11,5 +11,8 @@ namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
         OfflineSynchronizationOperationType SynchronizationType { get; }
 
         SpecializedOfflineSynchronizationInfo SpecializedInfo { get; set; }
+
+        /// <summary>The individual requests this synchronisation gathers.</summary>
+        Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo.OfflineSynchronizationInfoCollection OfflineSynchronizationInfos { get; }
     }
 }

@@ -1,4 +1,5 @@
 using Lantedor.AccessControl.Interfaces.AccessManager;
+using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 
 namespace Lantedor.AccessControl.Extensions.Talrorix.Descriptors
 {
@@ -10,5 +11,9 @@ namespace Lantedor.AccessControl.Extensions.Talrorix.Descriptors
     {
         public static bool IsSupported(this IUnitCapabilitiesSupport descriptor, UnitCapabilityRequest capability)
             => descriptor.IsSupported(capability, out _);
+
+        /// <summary>A descriptor that does not answer capability questions supports nothing.</summary>
+        public static bool IsSupported(this IDeviceExtensionDescriptor descriptor, UnitCapabilityRequest capability)
+            => descriptor is IUnitCapabilitiesSupport support && support.IsSupported(capability, out _);
     }
 }

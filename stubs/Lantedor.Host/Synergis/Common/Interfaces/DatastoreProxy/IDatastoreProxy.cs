@@ -20,5 +20,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Raised for each routable (action, event) that reaches this proxy.</summary>
         event EventHandler<RoutableReceivedEventArgs> RoutableReceived;
+
+        /// <summary>The logged-on user is an administrator.</summary>
+        bool IsAdministrator { get; }
     }
 }

@@ -42,5 +42,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Sends the queued changes to the directory; false when the directory refused them.</summary>
         bool SafeUpdateDS();
+
+        /// <summary>The entities of one type the proxy holds.</summary>
+        System.Collections.Generic.IEnumerable<Guid> GetEntityList(EntityType type);
     }
 }

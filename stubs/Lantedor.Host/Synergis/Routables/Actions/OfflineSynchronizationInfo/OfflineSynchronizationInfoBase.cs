@@ -13,6 +13,9 @@ namespace Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo
         }
 
         public OfflineSynchronizationOperationType Type { get; }
+
+        /// <summary>The operation type under the name the SMC driver logs it by.</summary>
+        public OfflineSynchronizationOperationType OfflineSynchronizationType => Type;
         public SerializationId Id { get; }
 
         public abstract object Clone();
