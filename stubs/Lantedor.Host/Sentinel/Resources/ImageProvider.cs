@@ -10,6 +10,7 @@ namespace Lantedor.Sentinel.Resources
     {
         public static ImageSource GetImageSource(Images image) => null;
         public static Image GetImage(SmallImage image) => null;
+        public static ImageSource GetImageSource(Lantedor.AccessControl.Resources.Images.SmallImage image) => null;
 
         public static Image GetImage(MediumImage image) => null;
 

@@ -72,7 +72,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.UI
         {
             get
             {
-                return Resources.ImageProvider.GetImageSource(Images.SmallImage.GearBig);
+                return Lantedor.Sentinel.Resources.ImageProvider.GetImageSource(Lantedor.AccessControl.Resources.Images.SmallImage.GearBig);
             }
         }
 

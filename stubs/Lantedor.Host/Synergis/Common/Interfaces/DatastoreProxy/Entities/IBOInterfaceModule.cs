@@ -32,5 +32,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The id the unit gives the module (its pointer).</summary>
         string UniqueId { get; }
+
+        /// <summary>The module's name on its bus (its physical name).</summary>
+        string PhysicalName { get; }
     }
 }

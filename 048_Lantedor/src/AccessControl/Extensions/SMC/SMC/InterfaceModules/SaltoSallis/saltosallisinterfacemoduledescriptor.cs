@@ -21,7 +21,7 @@ namespace Lantedor.AccessControl.Extensions.SMC.SMC.InterfaceModules.SaltoSallis
         /// </summary>
         public SaltoSallisInterfaceModuleDescriptor()
         {
-            Icon = ImageProvider.GetImageSource(Images.SmallImage.AccessControlGeneral);
+            Icon = ImageProvider.GetImageSource(Lantedor.AccessControl.Resources.Images.SmallImage.AccessControlGeneral);
         }
 
         #region IInterfaceModuleDescriptor members
