@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+
+namespace Lantedor.AccessControl.Extensions.Talrorix.OfflineSynchronization
+{
+    /// <summary>
+    /// Asks the scanner it wraps on the proxy's update thread (directory entities are read there), the whole
+    /// answer at once, unless the synchronisation was cancelled.
+    /// </summary>
+    public sealed class CardholderAndCardholderGroupScannerProxyDelegated : ICardholderAndCardholderGroupScanner
+    {
+        private readonly IDatastoreProxy m_proxy;
+        private readonly ICardholderAndCardholderGroupScanner m_inner;
+        private readonly CancellationToken m_cancellationToken;
+
+        public CardholderAndCardholderGroupScannerProxyDelegated(IDatastoreProxy proxy, ICardholderAndCardholderGroupScanner inner, CancellationToken cancellationToken)
+        {
+            m_proxy = proxy;
+            m_inner = inner;
+            m_cancellationToken = cancellationToken;
+        }
+
+        public IEnumerable<CardholderGroup> GetCardholderGroups() => Run(() => m_inner.GetCardholderGroups().ToList());
+        public IEnumerable<Cardholder> GetCardholders() => Run(() => m_inner.GetCardholders().ToList());
+        public IEnumerable<CardholderGroup> GetSpecificCardholderGroups(IEnumerable<Guid> extraGroupsToScan) => Run(() => m_inner.GetSpecificCardholderGroups(extraGroupsToScan).ToList());
+        public IEnumerable<Guid> GetAntipassbackFreebies() => Run(() => m_inner.GetAntipassbackFreebies().ToList());
+
+        private T Run<T>(Func<T> scan)
+        {
+            m_cancellationToken.ThrowIfCancellationRequested();
+            T result = default(T);
+            m_proxy.EntityManager.QueueAndWaitUpdateWorkItem(() => result = scan());
+            return result;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+
+namespace Lantedor.AccessControl.Extensions.Talrorix.OfflineSynchronization
+{
+    /// <summary>
+    /// Asks the scanner it wraps on the proxy's update thread (directory entities are read there), the whole
+    /// answer at once, unless the synchronisation was cancelled.
+    /// </summary>
+    public sealed class VisitorDelegationScannerProxyDelegated : IVisitorDelegationScanner
+    {
+        private readonly IDatastoreProxy m_proxy;
+        private readonly IVisitorDelegationScanner m_inner;
+        private readonly CancellationToken m_cancellationToken;
+
+        public VisitorDelegationScannerProxyDelegated(IDatastoreProxy proxy, IVisitorDelegationScanner inner, CancellationToken cancellationToken)
+        {
+            m_proxy = proxy;
+            m_inner = inner;
+            m_cancellationToken = cancellationToken;
+        }
+
+        public IEnumerable<VisitorDelegation> GetVisitorDelegations() => Run(() => m_inner.GetVisitorDelegations().ToList());
+
+        private T Run<T>(Func<T> scan)
+        {
+            m_cancellationToken.ThrowIfCancellationRequested();
+            T result = default(T);
+            m_proxy.EntityManager.QueueAndWaitUpdateWorkItem(() => result = scan());
+            return result;
+        }
+    }
+}
