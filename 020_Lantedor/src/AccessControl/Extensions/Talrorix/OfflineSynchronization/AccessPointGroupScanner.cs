@@ -27,6 +27,17 @@ namespace Lantedor.AccessControl.Extensions.Talrorix.OfflineSynchronization
 
         private IBOAccessControlUnit Unit => m_proxy.EntityManager.GetEntity<IBOAccessControlUnit>(m_unitGuid);
 
+        /// <summary>Loads the unit's doors, elevators and access points into the proxy before they are scanned.</summary>
+        public System.Threading.Tasks.Task Prefetch()
+            => System.Threading.Tasks.Task.Run(() => m_proxy.EntityManager.QueueAndWaitUpdateWorkItem(() =>
+            {
+                var unit = Unit;
+                if (unit == null)
+                    return;
+                foreach (var g in unit.Doors.Concat(unit.Elevators).Concat(unit.GetUnitAccessPoints()))
+                    m_proxy.EntityManager.EntityExist(g, false);
+            }));
+
         public IEnumerable<Door> GetDoors()
             => ProxyEntities.Get<IBODoor>(m_proxy, Unit?.Doors).Select(d => new Door(d.EntityGuid, d.Name)).ToList();
 
