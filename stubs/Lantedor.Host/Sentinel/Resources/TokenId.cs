@@ -10,6 +10,18 @@ namespace Lantedor.Sentinel.Resources
         CamWarning_unsent_file_to_be_deleted,
         CamWarning_affected_agents,
         CamWarning_deleted_file_found_disk_full,
-        CamWarning_affected_agents_disk_full
+        CamWarning_affected_agents_disk_full,
+        SMC_InterfaceModules_AllMRIPFAddressMustBeUnique,
+        SMC_InterfaceModules_Cannot50AndPIMxon485Bus,
+        SMC_InterfaceModules_CannotAdd8PIMxOnSamePort,
+        SMC_InterfaceModules_CannotHaveMoreThan2MSACS,
+        SMC_InterfaceModules_CannotOverlapOnSamePort,
+        SMC_InterfaceModules_CannotUseSameChannelID,
+        SMC_InterfaceModules_DownstreamDoorsCannotBeSame,
+        SMC_InterfaceModules_MSACSAddressWrongOrderOnThisChannel,
+        SMC_InterfaceModules_NotSameAddressOnSamePort,
+        SMC_InterfaceModules_RouterAddressNotSame,
+        Common_OK,
+        Common_NA,
     }
 }

@@ -12,5 +12,8 @@ namespace Lantedor.AccessControl.Interfaces.UnitDiscovery
         AccessControlInterfaceType InterfaceType { get; set; }
         IInterfaceModuleConfiguration ParentInterfaceModule { get; set; }
         InterfaceModuleSpecificXmlBase SpecificXml { get; set; }
+
+        /// <summary>The interface module entity this configuration is for (Guid.Empty when not created yet).</summary>
+        Guid EntityGuid { get; }
     }
 }

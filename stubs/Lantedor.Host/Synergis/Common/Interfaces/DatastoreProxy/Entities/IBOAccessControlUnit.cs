@@ -28,5 +28,10 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The time zone the unit runs in.</summary>
         TimeZoneInfo TimeZone { get; }
+
+        /// <summary>The unit's interface modules.</summary>
+        IEnumerable<Guid> InterfaceModules { get; }
+
+        System.Net.IPAddress IPAddress { get; }
     }
 }

@@ -4,6 +4,7 @@ namespace Lantedor.AccessControl.Extensions.SMC.SMC.InterfaceModules.Mercury
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Globalization;
+    using System.Linq;
     using Lantedor.AccessControl.Common.Enumerations;
     using Lantedor.Sentinel.Common.Config.Enumerations;
     using Lantedor.Synergis.Common.Config.Enumerations;

@@ -1,0 +1,7 @@
+// Stand-in for the host platform's settings of a EP1501 with expansion controller.
+namespace Lantedor.Synergis.Common.XmlBusinessObjects.InterfaceModule
+{
+    public class MercuryEP1501WithExpansionXml : MercuryBusBaseXml
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host platform's settings of a Mercury lock interface (wireless lock gateway): the lock's number.
+namespace Lantedor.Synergis.Common.XmlBusinessObjects.InterfaceModule
+{
+    public class MercuryLockInterfaceXml : MercuryInterfaceXml
+    {
+        public int DoorLockNumber { get; set; } = -1;
+    }
+}
