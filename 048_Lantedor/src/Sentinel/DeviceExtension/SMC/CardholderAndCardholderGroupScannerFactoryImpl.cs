@@ -1,9 +1,6 @@
 using Lantedor.AccessControl.Extensions.Talrorix;
 using Lantedor.AccessControl.Extensions.Talrorix.OfflineSynchronization;
-using Lantedor.AccessControl.Interfaces.DataModelXml.Descriptors;
-using Lantedor.AccessControl.Routables.DataModel;
 using Lantedor.Diagnostics.Logging;
-using Lantedor.Domain.DataModel.Identities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using System;
 using System.Collections.Generic;
@@ -16,7 +13,6 @@ using Unity;
 using Lantedor.AccessControl.Common;
 using Lantedor.AccessControl.Extensions.Interfaces;
 using Lantedor.AccessControl.Extensions;
-using Lantedor.AccessControl.Extensions.Interfaces.DataModelXml;
 
 namespace Lantedor.Sentinel.DeviceExtension.SMC
 {

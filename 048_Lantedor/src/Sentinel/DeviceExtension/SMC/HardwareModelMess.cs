@@ -1,4 +1,3 @@
-using Lantedor.AccessControl.Common.Collections;
 using Lantedor.AccessControl.Common.Tools;
 using Lantedor.AccessControl.Extensions.Talrorix;
 using Lantedor.AccessControl.Interfaces.Devices;

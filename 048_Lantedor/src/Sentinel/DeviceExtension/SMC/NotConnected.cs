@@ -1,7 +1,6 @@
 using Lantedor.AccessControl.Extensions.Talrorix.Configuration;
 using Lantedor.Sentinel.DeviceExtension.SMC.Communication;
 using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
-using SMC.Common;
 using SMC.Protocol.HealthReport;
 using System;
 using System.Collections.Immutable;

@@ -1,12 +1,10 @@
 using Lantedor.AccessControl.Extensions.Talrorix.Configuration;
 using Lantedor.AccessControl.Extensions.Talrorix.OfflineSynchronization;
-using Lantedor.Sentinel.DeviceExtension.Talrorix.Configuration;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using System.Threading.Tasks;
-using Lantedor.AccessControl.Base.Interfaces;
 using Lantedor.AccessControl.Domain.Interfaces;
 using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
 using Lantedor.AccessControl.Common;

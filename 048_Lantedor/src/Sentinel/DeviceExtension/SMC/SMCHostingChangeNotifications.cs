@@ -1,14 +1,10 @@
 using Lantedor.AccessControl.Extensions.Talrorix.Configuration;
-using Lantedor.AccessControl.Extensions.Talrorix.CredentialProcessing;
-using Lantedor.AccessControl.Extensions.Talrorix.Indexing;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
-using Lantedor.Sentinel.DeviceExtension.SMC.Workflows.GuardsSynchronizer;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Sentinel.DeviceExtension.SMC.Stores;
 using SMC.Protocol;
-using Lantedor.Sentinel.DeviceExtension.SMC.Scanners;
 using CcrWorkflow.Ccr;
 using Unity;
 using Unity.Lifetime;

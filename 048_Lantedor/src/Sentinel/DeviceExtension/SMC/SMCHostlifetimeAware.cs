@@ -1,13 +1,9 @@
 using CcrWorkflow.Ccr;
 using Lantedor.AccessControl.Extensions.Talrorix.Configuration;
-using Lantedor.AccessControl.Extensions.Talrorix.CredentialProcessing;
-using Lantedor.AccessControl.Extensions.Talrorix.Indexing;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
-using Lantedor.Sentinel.DeviceExtension.SMC.Scanners;
 using Lantedor.Sentinel.DeviceExtension.SMC.Stores;
 using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
-using Lantedor.Sentinel.DeviceExtension.SMC.Workflows.GuardsSynchronizer;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using Unity;

@@ -1,7 +1,6 @@
 namespace Lantedor.Sentinel.DeviceExtension.SMC
 {
     using System;
-    using Lantedor.Common;
     using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
     using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
     using Lantedor.AccessControl.Interfaces;

@@ -4,8 +4,6 @@ using Lantedor.AccessControl.Extensions.Talrorix.OfflineSynchronization;
 using Lantedor.AccessControl.Utils;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
-using Lantedor.Sentinel.DeviceExtension.SMC.InterfaceModules.Mercury;
-using Lantedor.Sentinel.DeviceExtension.SMC.InterfaceModules.Mercury.DeviceConfig;
 using Lantedor.Sentinel.DeviceExtension.SMC.Manager.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

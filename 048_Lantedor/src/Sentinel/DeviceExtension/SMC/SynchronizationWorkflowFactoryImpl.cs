@@ -10,9 +10,7 @@ using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using static Lantedor.Sentinel.DeviceExtension.DeviceExtensionBase;
 using Lantedor.Sentinel.DeviceExtension.SMC.Manager.Interfaces;
 using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;
-using Lantedor.Sentinel.DeviceExtension.SMC.Synchronization;
 using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
-using Lantedor.Sentinel.DeviceExtension.Talrorix.Synchronization;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 

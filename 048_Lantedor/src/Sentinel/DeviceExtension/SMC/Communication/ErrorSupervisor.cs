@@ -7,7 +7,6 @@ using Lantedor.AccessControl;
 using Lantedor.AccessControl.Utils;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;
-using Lantedor.Threading.Tasks.Extra;
 
 namespace Lantedor.Sentinel.DeviceExtension.SMC.Communication
 {

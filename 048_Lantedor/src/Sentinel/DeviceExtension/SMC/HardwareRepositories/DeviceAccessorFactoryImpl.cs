@@ -10,7 +10,6 @@ using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;
 using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
 using Lantedor.Utils;
 using Microsoft.FSharp.Core;
-using MasterController.API;
 using Lantedor.AccessControl.Interfaces.Devices;
 
 namespace Lantedor.Sentinel.DeviceExtension.SMC.HardwareRepositories

@@ -27,7 +27,6 @@ using Lantedor.Sentinel.DeviceExtension.SMC.Services;
 using Lantedor.Sentinel.DeviceExtension.SMC.Workflows.Synchronization.Stages;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.Extension;
 using static Lantedor.VoidDelegate;
 using Microsoft.FSharp.Core;
 using SMC.Protocol.HealthReport;

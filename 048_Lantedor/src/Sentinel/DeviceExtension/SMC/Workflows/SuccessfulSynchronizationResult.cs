@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
-using Lantedor.Synergis.Platform.Common.Interfaces;
 
 namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
 {

@@ -11,7 +11,6 @@ using Lantedor.AccessControl.Domain.Entities;
 using Lantedor.AccessControl.Extensions.Talrorix;
 using Lantedor.AccessControl.Extensions.Talrorix.Configuration;
 using Lantedor.AccessControl.Extensions.Talrorix.OfflineSynchronization;
-using Lantedor.AccessControl.Extensions.Talrorix.OnBoard;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;
@@ -26,9 +25,7 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
-using SMC.Common;
 using static Lantedor.Sentinel.DeviceExtension.DeviceExtensionBase;
-using Lantedor.Sentinel.DeviceExtension.SMC.Workflows.Synchronization.IntermediateModel;
 using Lantedor.AccessControl.BusinessObjects;
 using Lantedor.AccessControl.Extensions.Talrorix.Descriptors;
 using Lantedor.AccessControl.Extensions.Interfaces;
@@ -37,7 +34,7 @@ using Stages = Lantedor.Sentinel.DeviceExtension.SMC.Workflows.Synchronization.S
 
 namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
 {
-    internal class SynchronizationWorkflow : IOfflineSynchronizationWorkflow
+    internal partial class SynchronizationWorkflow : IOfflineSynchronizationWorkflow
     {
         public class StageTracker
         {

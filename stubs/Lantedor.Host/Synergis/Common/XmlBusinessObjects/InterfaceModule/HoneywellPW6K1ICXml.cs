@@ -1,7 +1,9 @@
-// Stand-in for the host platform's settings of a Honeywell PW6K1IC controller.
+// Stand-in for the host platform's settings of a Honeywell PW6K1IC controller: the baud rates of its ports.
 namespace Lantedor.Synergis.Common.XmlBusinessObjects.InterfaceModule
 {
     public class HoneywellPW6K1ICXml : MercuryBusBaseXml
     {
+        public uint Port2BaudRate { get; set; }
+        public uint Port3BaudRate { get; set; }
     }
 }

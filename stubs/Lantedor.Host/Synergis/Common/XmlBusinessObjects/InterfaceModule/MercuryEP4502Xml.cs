@@ -1,7 +1,9 @@
-// Stand-in for the host platform's settings of a EP4502 controller.
+// Stand-in for the host platform's settings of a EP4502 controller: the baud rates of its ports.
 namespace Lantedor.Synergis.Common.XmlBusinessObjects.InterfaceModule
 {
     public class MercuryEP4502Xml : MercuryBusBaseXml
     {
+        public uint PortTB2BaudRate { get; set; }
+        public uint PortTB3BaudRate { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host platform's settings of a module on a Mercury controller: its address on its port (-1 when it has none).
+// Stand-in for the host platform's settings of a module on a Mercury controller: its port and address on it (-1 when none), its power input and the doors it serves.
 using Lantedor.AccessControl.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.XmlBusinessObjects.InterfaceModule
@@ -7,6 +7,13 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.InterfaceModule
     {
         public int Address { get; set; } = -1;
 
-        public MercuryPort Port { get; set; }
+        /// <summary>The port number on the controller (see MercuryInterfaceHelper).</summary>
+        public int Port { get; set; }
+
+        public PowerInputMeaning PowerInputMeaning { get; set; }
+
+        public int DoorNumberLowRange { get; set; }
+
+        public int DoorLockCount { get; set; }
     }
 }

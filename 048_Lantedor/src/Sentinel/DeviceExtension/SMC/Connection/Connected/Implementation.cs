@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using Lantedor.AccessControl.Utils;
-using Lantedor.Diagnostics.Exceptions;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Threading.Tasks;
 using Lantedor.Sentinel.DeviceExtension.SMC.Communication;
@@ -13,7 +12,6 @@ using Lantedor.Sentinel.DeviceExtension.SMC.Connection.Connected;
 using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;
 using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
 using static Lantedor.Sentinel.DeviceExtension.SMC.Workflows.EstablishConnection;
-using Lantedor.Sentinel.DeviceExtension.SMC.Exceptions;
 
 using SMC.Protocol.HealthReport;
 

@@ -7,7 +7,6 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows.Synchronization
 
     using Lantedor.Sentinel.DeviceExtension.SMC.Communication;
     using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;
-    using Lantedor.Synergis.Common.Entities.Utilities;
 
     /// <summary>
     /// One step of a synchronization. Id tells which SynchronizationStage this step covers.

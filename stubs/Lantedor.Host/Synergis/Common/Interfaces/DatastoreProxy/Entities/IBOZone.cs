@@ -13,5 +13,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         int ZoneNormalEvent { get; }
         int ZoneActiveEvent { get; }
         int ZoneTroubleEvent { get; }
+
+        /// <summary>The zone is an I/O zone (its inputs drive its outputs on the unit).</summary>
+        bool IsIoZone { get; }
     }
 }

@@ -2,7 +2,6 @@ using System.Linq.Expressions;
 using System.Windows;
 using Lantedor.AccessControl.Common.Enumerations;
 using Lantedor.Sentinel.Common.Config.Enumerations;
-using Lantedor.Utils.Extensions.Reflection;
 
 namespace Lantedor.AccessControl.Extensions.SMC.SMC.InterfaceModules.Mercury
 {

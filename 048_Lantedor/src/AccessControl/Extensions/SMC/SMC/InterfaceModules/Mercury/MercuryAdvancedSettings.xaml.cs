@@ -10,7 +10,6 @@ using Lantedor.Sentinel.DeviceExtension;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Utils.Extensions.Reflection;
 
 namespace Lantedor.AccessControl.Extensions.SMC.SMC.InterfaceModules.Mercury
 {

@@ -7,8 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Lantedor.AccessControl.Common.Enumerations;
-using Lantedor.AccessControl.Common.Helpers;
-using Lantedor.AccessControl.Interfaces.Routable;
 using Lantedor.AccessControl.Interfaces.UnitDiscovery;
 using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
@@ -29,7 +27,6 @@ using Lantedor.Platform.Common.Core.Converters;
 using EmoMessageBox = Lantedor.Windows.Controls.EmoMessageBox;
 using EmoMessageBoxImage = Lantedor.Windows.Controls.EmoMessageBoxImage;
 
-using Extension = Lantedor.Synergis.Common.Enumerations.Extension;
 
 namespace Lantedor.AccessControl.Extensions.SMC.SMC.InterfaceModules.Mercury
 {

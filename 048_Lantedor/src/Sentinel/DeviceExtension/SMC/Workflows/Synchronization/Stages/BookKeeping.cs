@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.AccessControl.Common;
-using Lantedor.Sentinel.Common.Interfaces.Enumerations;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Sentinel.DeviceExtension.SMC.Communication;
 using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;

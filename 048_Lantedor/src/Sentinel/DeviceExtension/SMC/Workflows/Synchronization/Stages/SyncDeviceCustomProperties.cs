@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension.SMC.Communication;
-using Lantedor.Sentinel.DeviceExtension.SMC.InterfaceModules.Mercury.DeviceConfig;
 using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.AccessControl.Extensions.Talrorix.OfflineSynchronization;

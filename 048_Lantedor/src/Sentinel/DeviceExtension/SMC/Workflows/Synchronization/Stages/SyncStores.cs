@@ -1,13 +1,10 @@
 using CcrWorkflow;
-using Lantedor.AccessControl.Credentials;
-using Lantedor.AccessControl.Extensions.SMC.Stores;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.DeviceExtension.SMC.Communication;
 using Lantedor.Sentinel.DeviceExtension.SMC.Connection;
 using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;
 using Lantedor.Sentinel.DeviceExtension.SMC.Stores;
 using Lantedor.Sentinel.DeviceExtension.SMC.Utils;
-using Lantedor.Sentinel.DeviceExtension.SMC.Workflows.Constants;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Synergis.Common.Enumerations;
 using System;

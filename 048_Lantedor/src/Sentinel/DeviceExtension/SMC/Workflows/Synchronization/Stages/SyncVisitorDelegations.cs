@@ -6,7 +6,6 @@ using Lantedor.AccessControl.Extensions.Talrorix.OfflineSynchronization;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.Common.Interfaces.CustomFields;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
-using Lantedor.Sentinel.Common.Interfaces.DeviceExtension.Services.OfflineSynchronization;
 using Lantedor.Sentinel.DeviceExtension.SMC.Communication;
 using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;
 using Lantedor.Sentinel.DeviceExtension.SMC.Utils;
