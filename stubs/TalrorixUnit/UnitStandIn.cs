@@ -1,10 +1,13 @@
-// Stand-in for Talrorix units, the devices StandaloneTalrorixUpgrade pushes firmware to. Each port on 127.0.0.1 is one
-// unit: POST /login answers an ".AUTHENTICATION" cookie; POST /Update/set with that cookie and a multipart body takes
-// the "File-Upload" part and stores it as <output folder>/unit-<port>/<file name>. Anything else is refused.
+// Stand-in for Talrorix units, the devices StandaloneTalrorixUpgrade pushes firmware to and the SMC driver manages. Each
+// port on 127.0.0.1 is one unit: POST /login (or /Login) answers an ".AUTHENTICATION" cookie (a form with username and
+// password must match the unit's account); POST /Update/set with that cookie and a multipart body takes the
+// "File-Upload" part and stores it as <output folder>/unit-<port>/<file name>; the SMC requests are answered by
+// SmcProtocol. Anything else is refused.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -20,13 +23,23 @@ namespace TalrorixUnit
         private readonly ConcurrentDictionary<string, int> m_sessions = new ConcurrentDictionary<string, int>();
         private readonly string m_outputFolder;
         private readonly Task m_serving;
+        private readonly ConcurrentDictionary<int, SmcProtocol> m_smc = new ConcurrentDictionary<int, SmcProtocol>();
 
         public UnitStandIn(string outputFolder, IEnumerable<int> ports)
+            : this(outputFolder, ports, "admin", "talrorix", "10.2.0.0")
+        {
+        }
+
+        /// <summary>Units whose account is <paramref name="username"/>/<paramref name="password"/>, running firmware <paramref name="firmwareVersion"/>.</summary>
+        public UnitStandIn(string outputFolder, IEnumerable<int> ports, string username, string password, string firmwareVersion)
         {
             m_outputFolder = outputFolder;
+            Username = username;
+            Password = password;
             foreach (int port in ports)
             {
                 m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                m_smc[port] = new SmcProtocol(port, firmwareVersion);
             }
             m_listener.Start();
             m_serving = Task.Run(Serve);
@@ -34,6 +47,13 @@ namespace TalrorixUnit
 
         /// <summary>Told of each thing a unit does.</summary>
         public event Action<string> Log;
+
+        public string Username { get; }
+
+        public string Password { get; }
+
+        /// <summary>The SMC side of the unit on that port.</summary>
+        public SmcProtocol Smc(int port) => m_smc[port];
 
         /// <summary>Where the unit of that port stores what it receives.</summary>
         public string UnitFolder(int port) => Path.Combine(m_outputFolder, "unit-" + port);
@@ -69,8 +89,21 @@ namespace TalrorixUnit
             int port = request.Url.Port;
             try
             {
-                if (request.HttpMethod == "POST" && request.Url.AbsolutePath == "/login")
+                if (request.HttpMethod == "POST" && string.Equals(request.Url.AbsolutePath, "/login", StringComparison.OrdinalIgnoreCase))
                 {
+                    string form;
+                    using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                        form = reader.ReadToEnd();
+                    if (form.Length > 0)
+                    {
+                        var fields = System.Web.HttpUtility.ParseQueryString(form);
+                        if (fields["username"] != Username || fields["password"] != Password)
+                        {
+                            Reply(context, 200, "Wrong username or password");
+                            Log?.Invoke($"unit {port}: login refused for {fields["username"]}");
+                            return;
+                        }
+                    }
                     string token = Guid.NewGuid().ToString("N");
                     m_sessions[token] = port;
                     context.Response.Headers.Add(HttpResponseHeader.SetCookie, AuthenticationCookie + "=" + token + "; Path=/");
@@ -104,8 +137,30 @@ namespace TalrorixUnit
                     Directory.CreateDirectory(folder);
                     string path = Path.Combine(folder, Path.GetFileName(fileName));
                     File.WriteAllBytes(path, contents);
-                    Reply(context, 200, "Update received");
+                    if ((request.AcceptTypes ?? new string[0]).Any(a => a.StartsWith("application/xml", StringComparison.Ordinal)))
+                        ReplyXml(context, 200, "<FirmwareUpgrade><IsSuccess>true</IsSuccess><Result>Installed</Result></FirmwareUpgrade>");
+                    else
+                        Reply(context, 200, "Update received");
                     Log?.Invoke($"unit {port}: received {fileName} ({contents.Length} bytes), nobackup={request.QueryString["nobackup"]}, stored in {path}");
+                }
+                else if (m_smc.TryGetValue(port, out var smc))
+                {
+                    Cookie cookie = request.Cookies[AuthenticationCookie];
+                    if (cookie == null || !m_sessions.TryGetValue(cookie.Value, out int sessionPort) || sessionPort != port)
+                    {
+                        Reply(context, 401, "Not logged in");
+                        return;
+                    }
+                    var query = request.QueryString.AllKeys.Where(k => k != null).ToDictionary(k => k, k => request.QueryString[k]);
+                    if (smc.TryAnswer(request.HttpMethod, request.Url.AbsolutePath, query, out int status, out string xml))
+                    {
+                        ReplyXml(context, status, xml);
+                        Log?.Invoke($"unit {port}: {request.HttpMethod} {request.Url.PathAndQuery}");
+                    }
+                    else
+                    {
+                        Reply(context, 404, "Not found");
+                    }
                 }
                 else
                 {
@@ -163,6 +218,16 @@ namespace TalrorixUnit
                 partStart = nextDelimiter + 2;
             }
             return false;
+        }
+
+        private static void ReplyXml(HttpListenerContext context, int status, string xml)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(xml);
+            context.Response.StatusCode = status;
+            context.Response.ContentType = "application/xml; protocol=2.0";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
         }
 
         private static void Reply(HttpListenerContext context, int status, string text)
