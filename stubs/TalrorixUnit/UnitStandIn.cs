@@ -143,6 +143,13 @@ namespace TalrorixUnit
                         Reply(context, 200, "Update received");
                     Log?.Invoke($"unit {port}: received {fileName} ({contents.Length} bytes), nobackup={request.QueryString["nobackup"]}, stored in {path}");
                 }
+                else if (request.HttpMethod == "GET" && request.Url.AbsolutePath == "/Controller/Serial"
+                         && !(request.AcceptTypes ?? new string[0]).Any(t => t.StartsWith("application/xml", StringComparison.Ordinal))
+                         && m_smc.TryGetValue(port, out var unit))
+                {
+                    // The serial number is public: a host asks it before enrolling the unit.
+                    Reply(context, 200, unit.Serial);
+                }
                 else if (m_smc.TryGetValue(port, out var smc))
                 {
                     Cookie cookie = request.Cookies[AuthenticationCookie];
