@@ -1,5 +1,5 @@
 // Stand-in for Talrorix units: runs UnitStandIn on the given ports of 127.0.0.1 until it is stopped (Ctrl+C or kill),
-// or for the given number of seconds.
+// or for the given number of seconds; with --discovery the first unit answers SMC discovery datagrams on that UDP port.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,9 +13,14 @@ namespace TalrorixUnit
         {
             var ports = new List<int>();
             int seconds = -1;
+            int discoveryPort = 0;
             for (int i = 1; i < args.Length; i++)
             {
-                if (args[i] == "--seconds" && i + 1 < args.Length)
+                if (args[i] == "--discovery" && i + 1 < args.Length)
+                {
+                    discoveryPort = int.Parse(args[++i], CultureInfo.InvariantCulture);
+                }
+                else if (args[i] == "--seconds" && i + 1 < args.Length)
                 {
                     seconds = int.Parse(args[++i], CultureInfo.InvariantCulture);
                 }
@@ -26,11 +31,11 @@ namespace TalrorixUnit
             }
             if (args.Length < 2 || ports.Count == 0)
             {
-                Console.Error.WriteLine("Usage: TalrorixUnit <output folder> <port> [<port> ...] [--seconds N]");
+                Console.Error.WriteLine("Usage: TalrorixUnit <output folder> <port> [<port> ...] [--discovery <udp port>] [--seconds N]");
                 return 2;
             }
 
-            using (var units = new UnitStandIn(args[0], ports))
+            using (var units = new UnitStandIn(args[0], ports, "admin", "talrorix", "10.2.0.0", discoveryPort))
             using (var stop = new ManualResetEventSlim())
             {
                 units.Log += line => Console.WriteLine(line);

@@ -32,6 +32,12 @@ namespace TalrorixUnit
 
         /// <summary>Units whose account is <paramref name="username"/>/<paramref name="password"/>, running firmware <paramref name="firmwareVersion"/>.</summary>
         public UnitStandIn(string outputFolder, IEnumerable<int> ports, string username, string password, string firmwareVersion)
+            : this(outputFolder, ports, username, password, firmwareVersion, 0)
+        {
+        }
+
+        /// <summary>As above; the first unit also answers discovery datagrams on UDP port <paramref name="discoveryPort"/> of 127.0.0.1 (none when 0).</summary>
+        public UnitStandIn(string outputFolder, IEnumerable<int> ports, string username, string password, string firmwareVersion, int discoveryPort)
         {
             m_outputFolder = outputFolder;
             Username = username;
@@ -43,6 +49,36 @@ namespace TalrorixUnit
             }
             m_listener.Start();
             m_serving = Task.Run(Serve);
+            if (discoveryPort != 0)
+            {
+                m_discovery = new System.Net.Sockets.UdpClient(new IPEndPoint(IPAddress.Loopback, discoveryPort));
+                Task.Run(AnswerDiscovery);
+            }
+        }
+
+        private System.Net.Sockets.UdpClient m_discovery;
+
+        /// <summary>Answers each "SMC_DISCOVERY_MAGIC_IDENTIFIER" datagram with the first unit's discovery answer.</summary>
+        private async Task AnswerDiscovery()
+        {
+            while (true)
+            {
+                System.Net.Sockets.UdpReceiveResult received;
+                try
+                {
+                    received = await m_discovery.ReceiveAsync().ConfigureAwait(false);
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                if (Encoding.UTF8.GetString(received.Buffer) != "SMC_DISCOVERY_MAGIC_IDENTIFIER")
+                    continue;
+                var unit = m_smc.Values.OrderBy(u => u.Port).First();
+                var answer = unit.DiscoveryAnswer("http://127.0.0.1:" + unit.Port);
+                await m_discovery.SendAsync(answer, answer.Length, received.RemoteEndPoint).ConfigureAwait(false);
+                Log?.Invoke($"unit {unit.Port}: answered discovery from {received.RemoteEndPoint}");
+            }
         }
 
         /// <summary>Told of each thing a unit does.</summary>
@@ -249,6 +285,7 @@ namespace TalrorixUnit
 
         public void Dispose()
         {
+            m_discovery?.Close();
             m_listener.Stop();
             m_listener.Close();
         }

@@ -23,11 +23,16 @@ namespace Lantedor.AccessControl.Extensions.SMC.Tests
         public void Dispose() => m_unit.Dispose();
 
         [Fact]
-        public void Discovery_answer_gives_the_units_address_serial_and_version()
+        public async Task Discovery_datagram_is_answered_with_the_units_address_serial_and_version()
         {
-            var answer = m_unit.Smc.DiscoveryAnswer(m_unit.RequestBase);
+            System.Net.Sockets.UdpReceiveResult answer;
+            using (var udp = new System.Net.Sockets.UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                await udp.SendAsync(DiscoveryPacket.Instance, DiscoveryPacket.Instance.Length, new IPEndPoint(IPAddress.Loopback, m_unit.DiscoveryPort));
+                answer = await udp.ReceiveAsync();
+            }
 
-            var found = DiscoveryPacket.TryGetResponse(answer, new IPEndPoint(IPAddress.Loopback, 2000));
+            var found = DiscoveryPacket.TryGetResponse(answer.Buffer, answer.RemoteEndPoint);
 
             Assert.Equal(new IPEndPoint(IPAddress.Loopback, m_unit.Port), found.EndPoint);
             Assert.Equal(m_unit.Smc.Serial, found.Serial);

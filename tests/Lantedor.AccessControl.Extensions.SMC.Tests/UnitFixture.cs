@@ -19,13 +19,17 @@ namespace Lantedor.AccessControl.Extensions.SMC.Tests
             probe.Start();
             Port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
+            var udpProbe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            DiscoveryPort = ((IPEndPoint)udpProbe.Client.LocalEndPoint).Port;
+            udpProbe.Close();
             Folder = Path.Combine(Path.GetTempPath(), "smc-tests-" + Guid.NewGuid().ToString("N"));
-            Unit = new UnitStandIn(Folder, new[] { Port }, "operator", "s3cret", "10.2.0.0");
+            Unit = new UnitStandIn(Folder, new[] { Port }, "operator", "s3cret", "10.2.0.0", DiscoveryPort);
             Logger = GlobalLogManager.GetClassLogger(typeof(UnitFixture));
             Supervisor = new ErrorSupervisor("tests", null, new Disconnections(), Logger);
         }
 
         public int Port { get; }
+        public int DiscoveryPort { get; }
         public string Folder { get; }
         public UnitStandIn Unit { get; }
         public SmcProtocol Smc => Unit.Smc(Port);
