@@ -22,5 +22,7 @@ namespace Lantedor
 
         public static IEnumerable<T> Distinct<T>(IEnumerable<T> source)
             => Enumerable.Distinct(source);
+        public static IEnumerable<T> Cast<T>(System.Collections.IEnumerable source)
+            => Enumerable.Cast<T>(source);
     }
 }

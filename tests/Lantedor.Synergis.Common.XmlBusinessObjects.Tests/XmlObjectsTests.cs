@@ -102,6 +102,7 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public readonly System.Collections.Generic.Dictionary<Guid, System.Drawing.Image> Files = new System.Collections.Generic.Dictionary<Guid, System.Drawing.Image>();
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IFileCacheManager FileCacheManager => this;
             public Guid ApplicationGuid => Guid.Empty;
+            public bool IsAdministrator => false;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager EntityManager => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IAlarmManager AlarmManager => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IRequestManager RequestManager => null;
@@ -114,7 +115,6 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ILoginManager Login => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ISecurityManager SecurityManager => null;
             public Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.IWFFeatureFlag FeatureFlagManager => null;
-            public bool IsAdministrator => false;
             public Guid CurrentUserGuid => Guid.Empty;
             public bool IsInBackwardCompatibilityMode => false;
             public System.Drawing.Image GetPicture(Guid fileId) => Files.TryGetValue(fileId, out var image) ? image : null;

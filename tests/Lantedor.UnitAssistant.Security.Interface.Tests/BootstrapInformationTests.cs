@@ -85,6 +85,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public Proxy(CustomEntity entity) { m_entity = entity; }
 
             public Guid ApplicationGuid => Guid.Empty;
+            public bool IsAdministrator => false;
             public IEntityManager EntityManager => this;
             public IFileCacheManager FileCacheManager => null;
             public IAlarmManager AlarmManager => null;
@@ -98,7 +99,6 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ILoginManager Login => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ISecurityManager SecurityManager => null;
             public Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.IWFFeatureFlag FeatureFlagManager => null;
-            public bool IsAdministrator => false;
             public Guid CurrentUserGuid => Guid.Empty;
             public bool IsInBackwardCompatibilityMode => false;
 
@@ -110,6 +110,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public event EventHandler<EntityInvalidatedEventArgs> EntityInvalidated { add { } remove { } }
             public void ExecuteEntityQuery(EntityGuidQuery query) { }
             public bool EntityExist(Guid entity, bool fromCache) => entity == m_entity.EntityGuid;
+            public System.Collections.Generic.IEnumerable<Guid> GetEntityList(EntityType type) => new Guid[0];
             public IBOSystemConfiguration SystemConfiguration => null;
             public void QueueUpdateWorkItem(VoidDelegate method) => method();
             public void QueueAndWaitUpdateWorkItem(VoidDelegate method) => method();

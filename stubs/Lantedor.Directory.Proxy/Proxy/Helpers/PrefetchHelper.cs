@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Queries;
 
 namespace Lantedor.Directory.Proxy.Helpers
 {
@@ -18,6 +19,18 @@ namespace Lantedor.Directory.Proxy.Helpers
                 query.AddQuery(entity, EntityType.Unknown, flags);
             }
             proxy.EntityManager.EntityQuery(query);
+        }
+
+        /// <summary>How many of the entities the proxy has.</summary>
+        public static int PrefetchEntitiesStandard(IDatastoreProxy proxy, IEnumerable<Guid> entities, EntityType type, ValidFlags flags, SortingOption sorting)
+        {
+            var found = 0;
+            foreach (var entity in entities)
+            {
+                if (proxy.EntityManager.EntityExist(entity, false))
+                    found++;
+            }
+            return found;
         }
     }
 }

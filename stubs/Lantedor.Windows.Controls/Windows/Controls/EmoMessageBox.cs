@@ -35,9 +35,7 @@ namespace Lantedor.Windows.Controls
         private static EmoMessageBoxResult ShowCore(Window owner, string text, string title, EmoMessageBoxImage image, EmoMessageBoxInput input)
         {
             var buttons = input == EmoMessageBoxInput.YesNo ? MessageBoxButton.YesNo : MessageBoxButton.OK;
-            var icon = image == EmoMessageBoxImage.Error ? MessageBoxImage.Error
-                : image == EmoMessageBoxImage.Warning ? MessageBoxImage.Warning
-                : image == EmoMessageBoxImage.Information ? MessageBoxImage.Information : MessageBoxImage.None;
+            var icon = Icon(image);
             var result = owner != null ? MessageBox.Show(owner, text, title, buttons, icon) : MessageBox.Show(text, title, buttons, icon);
             switch (result)
             {
@@ -47,5 +45,16 @@ namespace Lantedor.Windows.Controls
                 default: return new EmoMessageBoxResult(EmoMessageBoxInput.None);
             }
         }
+        private static MessageBoxImage Icon(EmoMessageBoxImage image)
+        {
+            return image == EmoMessageBoxImage.Error ? MessageBoxImage.Error
+                : image == EmoMessageBoxImage.Warning ? MessageBoxImage.Warning
+                : image == EmoMessageBoxImage.Information ? MessageBoxImage.Information
+                : image == EmoMessageBoxImage.Question ? MessageBoxImage.Question : MessageBoxImage.None;
+        }
+
+        /// <summary>As the four-argument form, over the given owner window (none when null).</summary>
+        public static EmoMessageBoxResult Show(string message, string details, string title, EmoMessageBoxImage image, Window owner)
+            => ShowCore(owner, Join(message, details), title, image, EmoMessageBoxInput.OK);
     }
 }

@@ -7,6 +7,7 @@ namespace Lantedor.Windows.Controls
         Information,
         Warning,
         Error,
-        ERROR = Error
+        ERROR = Error,
+        Question,
     }
 }

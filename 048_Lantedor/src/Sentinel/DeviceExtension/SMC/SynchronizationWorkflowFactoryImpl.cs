@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.AccessControl.Domain.Interfaces;
 using Lantedor.AccessControl.Extensions.Interfaces;
-using Lantedor.AccessControl.Extensions.Lantedor.SMC.StoresProvider;
 using Lantedor.AccessControl.Extensions.Talrorix;
 using Lantedor.AccessControl.Extensions.Talrorix.Configuration;
 using Lantedor.Diagnostics.Logging;
@@ -11,9 +10,7 @@ using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using static Lantedor.Sentinel.DeviceExtension.DeviceExtensionBase;
 using Lantedor.Sentinel.DeviceExtension.SMC.Manager.Interfaces;
 using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;
-using Lantedor.Sentinel.DeviceExtension.SMC.Synchronization;
 using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
-using Lantedor.Sentinel.DeviceExtension.Talrorix.Synchronization;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 

@@ -21,5 +21,19 @@ namespace Lantedor.AccessControl.Common.Tools
             if (!condition)
                 RaiseAttention(message);
         }
+
+        /// <summary>Raises an attention with the formatted message when <paramref name="condition"/> is false.</summary>
+        public static void RaiseAttentionIfNot(bool condition, string format, params object[] args)
+        {
+            if (!condition)
+                RaiseAttention(string.Format(format, args));
+        }
+
+        /// <summary>Raises an attention, with its context, when <paramref name="condition"/> is false.</summary>
+        public static void RaiseAttentionWithContextIfNot(bool condition, object context, string message)
+        {
+            if (!condition)
+                RaiseAttentionWithContext(context, message);
+        }
     }
 }

@@ -66,5 +66,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
             }
             return result;
         }
+        /// <summary>A lookup that may query the directory when the entity is not cached; the stand-in proxy holds every entity, so it is a plain lookup.</summary>
+        public static T GetEntity<T>(this IEntityManager entityManager, Guid entity, bool queryIfNotInCache) where T : class, IBOEntity
+            => entityManager.GetEntity<T>(entity);
     }
 }

@@ -68,5 +68,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// <summary>Whether the directory runs an older version than this client.</summary>
         bool IsInBackwardCompatibilityMode { get; }
         ICorrelationManager CorrelationManager { get; }
+        /// <summary>The logged-on user is an administrator.</summary>
     }
 }

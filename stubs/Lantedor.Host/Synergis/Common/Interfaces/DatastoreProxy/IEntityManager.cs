@@ -96,5 +96,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>The entities of the given types among the included entities and their descendants, less the excluded ones.</summary>
         List<Guid> ExpandHierarchy(IList<Guid> inclusion, IList<Guid> exclusion, IEntityTypeCollectionData entityTypes);
+        /// <summary>The entities of one type the proxy holds.</summary>
+        System.Collections.Generic.IEnumerable<Guid> GetEntityList(EntityType type);
     }
 }

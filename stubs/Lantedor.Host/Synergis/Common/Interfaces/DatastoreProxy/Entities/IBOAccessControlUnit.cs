@@ -25,5 +25,13 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool Running { get; }
         IEnumerable<Guid> GetUnitAccessPoints();
         void SetZoneLinkingMappings(IList<IZoneLinkingMapping> mappings);
+
+        /// <summary>The time zone the unit runs in.</summary>
+        TimeZoneInfo TimeZone { get; }
+
+        /// <summary>The unit's interface modules.</summary>
+        IEnumerable<Guid> InterfaceModules { get; }
+
+        System.Net.IPAddress IPAddress { get; }
     }
 }

@@ -39,5 +39,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         void RemoveSequence(Guid entity);
         void AddZone(Guid entity);
         void RemoveZone(Guid entity);
+
+        /// <summary>The intrusion area the area stands for (Guid.Empty when none).</summary>
+        Guid IntrusionArea { get; }
     }
 }

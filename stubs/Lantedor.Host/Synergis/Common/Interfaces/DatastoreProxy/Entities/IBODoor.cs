@@ -24,5 +24,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         void FetchDoorSides(out IBOAccessPoint sideA, out IBOAccessPoint sideB);
         void AddCamera(Guid camera);
         void RemoveCamera(Guid camera);
+
+        /// <summary>The unit that controls the door (its main unit).</summary>
+        Guid MainUnit { get; }
+
+        /// <summary>Every unit that controls part of the door.</summary>
+        IList<Guid> Units { get; }
     }
 }

@@ -29,5 +29,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The module's model-specific configuration, deserialized from its XML.</summary>
         object SpecificXmlObject { get; }
+
+        /// <summary>The id the unit gives the module (its pointer).</summary>
+        string UniqueId { get; }
+
+        /// <summary>The module's name on its bus (its physical name).</summary>
+        string PhysicalName { get; }
     }
 }

@@ -11,5 +11,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         IntrusionAreaAlarmState AlarmState { get; }
         IList<Guid> Cameras { get; set; }
+        /// <summary>The intrusion unit (panel) the area belongs to.</summary>
+        Guid IntrusionUnit { get; }
     }
 }

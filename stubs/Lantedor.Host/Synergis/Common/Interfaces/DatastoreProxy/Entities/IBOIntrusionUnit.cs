@@ -8,5 +8,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         IList<Guid> IntrusionAreas { get; }
         IList<Guid> Devices { get; }
+        /// <summary>The intrusion extension that drives the panel.</summary>
+        Guid ExtensionId { get; }
     }
 }

@@ -18,5 +18,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The networks the server belongs to.</summary>
         IList<Guid> ParentNetworks { get; }
+        /// <summary>The roles the server runs.</summary>
+        IList<Guid> Roles { get; }
+
+        IList<NetworkInterfaceInfo> NetworkInterfaces { get; }
     }
 }

@@ -16,5 +16,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         ZoneState ZoneState { get; }
         ZoneArmingState ArmingState { get; }
+        /// <summary>The zone is an I/O zone (its inputs drive its outputs on the unit).</summary>
+        bool IsIoZone { get; }
     }
 }
