@@ -184,17 +184,25 @@ namespace Lantedor.AccessControl.MobileCredential.Common.Tests
         {
             using (var client = Client(requestLimit: 1, requestWindow: TimeSpan.FromSeconds(3)))
             {
+                var watch = Stopwatch.StartNew();
+                var answered = new System.Collections.Generic.List<Tuple<TimeSpan, string>>();
+                m_cloud.Log += line => { lock (answered) answered.Add(Tuple.Create(watch.Elapsed, line)); };
                 await client.AuthenticateClient(None);
                 m_cloud.ThrottleNext(1);
-                var watch = Stopwatch.StartNew();
 
                 await client.GetCustomerInfo(None);   // 403, retried after 5 s
-                int afterThrottle = m_cloud.ApiRequests;
-                await client.GetAllPartNumbers(None); // over 1 request in 3 seconds: rejected by the client, retried after 5 s
+                // 1 request in 3 seconds: the limiter's window may renew between two of the three requests (the retry
+                // and these), not twice, so one of these is rejected by the client and retried after 5 s.
+                await client.GetAllPartNumbers(None);
+                await client.GetAllPartNumbers(None);
 
-                Assert.Equal(2, afterThrottle);
-                Assert.Equal(3, m_cloud.ApiRequests);
-                Assert.True(watch.Elapsed >= TimeSpan.FromSeconds(9.5), watch.Elapsed.ToString());
+                var api = answered.Where(a => !a.Item2.Contains("/token")).ToList();
+                Assert.Equal(new[] { "/customer/1000 -> 403", "/customer/1000 -> 200", "/customer/1000/part-number -> 200", "/customer/1000/part-number -> 200" },
+                    api.Select(a => a.Item2.Substring(a.Item2.IndexOf("/customer/"))));
+                // The cloud answered a request before the client waited: one that waited arrives at least 5 s after it.
+                var gaps = api.Skip(1).Select((a, i) => a.Item1 - api[i].Item1).ToList();
+                Assert.True(gaps[0] >= TimeSpan.FromSeconds(4.9), gaps[0] + " after the 403");
+                Assert.True(gaps.Skip(1).Max() >= TimeSpan.FromSeconds(4.9), string.Join(", ", gaps) + " between the requests");
             }
         }
     }

@@ -107,10 +107,11 @@ public class BatcherTests
     {
         var batches = new List<List<int>>();
         var first = new ManualResetEventSlim();
-        var batcher = new BatcherWithInvocation<int>(batch => { lock (batches) batches.Add(batch); first.Set(); }, TimeSpan.FromMilliseconds(300));
+        // The interval outlasts the test (disposing ends the wait), so 2 and 3 are queued before the next batch.
+        var batcher = new BatcherWithInvocation<int>(batch => { lock (batches) batches.Add(batch); first.Set(); }, TimeSpan.FromSeconds(30));
 
         batcher.AddToBatch(1);
-        Assert.True(first.Wait(5000));
+        Assert.True(first.Wait(30000));
         batcher.AddToBatch(2);
         batcher.AddToBatch(3);
         batcher.FlushAndDispose();

@@ -9,18 +9,29 @@ using Lantedor.Media.Common.Hardware;
 using Lantedor.Media.Video.Decoding;
 using Xunit;
 
-public class BenchmarkRunnerTests
+internal static class MachineData
 {
-    private static readonly string s_machineData = Path.Combine(Path.GetTempPath(), "Lantedor.Media.Video.Decoding.Tests." + Guid.NewGuid().ToString("N"));
+    public static readonly string Folder = Path.Combine(Path.GetTempPath(), "Lantedor.Media.Video.Decoding.Tests." + Guid.NewGuid().ToString("N"));
 
-    static BenchmarkRunnerTests()
+    static MachineData()
     {
         // The benchmark's results and frames live in the product's machine data folder; point it at a temporary one
-        // before the benchmark's types read it.
-        Directory.CreateDirectory(s_machineData);
-        Environment.SetEnvironmentVariable("LANTEDOR_MACHINE_APPLICATION_DATA", s_machineData);
-        AppDomain.CurrentDomain.DomainUnload += (sender, e) => Directory.Delete(s_machineData, true);
+        // before the benchmark's types read it. Each test class that reaches those types starts here (the classes
+        // run in parallel, in any order).
+        Directory.CreateDirectory(Folder);
+        Environment.SetEnvironmentVariable("LANTEDOR_MACHINE_APPLICATION_DATA", Folder);
+        AppDomain.CurrentDomain.DomainUnload += (sender, e) => Directory.Delete(Folder, true);
     }
+
+    /// <summary>Runs the static constructor, if it has not run yet.</summary>
+    public static void Ensure() { }
+}
+
+public class BenchmarkRunnerTests
+{
+    private static readonly string s_machineData = MachineData.Folder;
+
+    public BenchmarkRunnerTests() => MachineData.Ensure();
 
     private static BenchmarkRunner CreateRunner(HardwareConfiguration configuration, IReadOnlyList<NvidiaDeviceInfo> nvidia, Func<string, IEnumerable<EncodedFrame>> getEncodedFrames)
         => new BenchmarkRunner(new BenchmarkSpecification(configuration, nvidia), null,
@@ -68,6 +79,8 @@ public class BenchmarkRunnerTests
 
 public class FileSystemStorageTests
 {
+    public FileSystemStorageTests() => MachineData.Ensure();
+
     [Fact]
     public void EncodedFrames_AreReadInNumericOrder()
     {

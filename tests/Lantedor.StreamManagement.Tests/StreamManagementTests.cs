@@ -24,10 +24,10 @@ public class InterProcessIntAllocatorTests : IDisposable
         return m_mapNames.Last();
     }
 
-    // Off Windows each map is a file in /dev/shm (or the temp folder).
+    // Off Windows each map is a file in /dev/shm (or the temp folder); the allocator's static MiscRange makes one too.
     public void Dispose()
     {
-        foreach (var name in m_mapNames)
+        foreach (var name in m_mapNames.Append("com.lantedor.SeaOtters.test_allocator"))
             foreach (var folder in new[] { "/dev/shm", Path.GetTempPath() })
                 File.Delete(Path.Combine(folder, name));
     }

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.Threading;
 using TelroTo.Common.Helpers;
 using Xunit;
@@ -6,29 +9,38 @@ namespace TelroTo.Common.Tests
 {
     public class TimingTests
     {
-        /// <summary>Waits, up to five seconds on a busy machine, for the condition.</summary>
+        /// <summary>Waits, up to 30 seconds on a busy machine, for the condition.</summary>
         private static bool WaitFor(System.Func<bool> condition)
         {
-            var end = System.DateTime.UtcNow.AddSeconds(5);
+            var end = System.DateTime.UtcNow.AddSeconds(30);
             while (!condition() && System.DateTime.UtcNow < end)
                 Thread.Sleep(20);
             return condition();
         }
 
+        private static int Count(List<TimeSpan> runs)
+        {
+            lock (runs)
+                return runs.Count;
+        }
+
         [Fact]
         public void Debouncer_runs_once_after_a_burst_of_triggers()
         {
-            var runs = 0;
-            using (var debouncer = new DebouncerFactory().GetDebouncer(false, () => Interlocked.Increment(ref runs), 200))
+            var watch = Stopwatch.StartNew();
+            var runs = new List<TimeSpan>();
+            using (var debouncer = new DebouncerFactory().GetDebouncer(false, () => { lock (runs) runs.Add(watch.Elapsed); }, 500))
             {
                 debouncer.Trigger();
                 debouncer.Trigger();
+                var lastTrigger = watch.Elapsed;
                 debouncer.Trigger();
-                Assert.Equal(0, runs);
 
-                Assert.True(WaitFor(() => runs > 0));
-                Thread.Sleep(300);
-                Assert.Equal(1, runs);
+                Assert.True(WaitFor(() => Count(runs) > 0));
+                Thread.Sleep(600);
+                Assert.Equal(1, Count(runs));
+                // It ran the timeout after the last trigger, not before.
+                Assert.True(runs[0] - lastTrigger >= TimeSpan.FromMilliseconds(490), (runs[0] - lastTrigger).ToString());
             }
         }
 
@@ -59,20 +71,21 @@ namespace TelroTo.Common.Tests
         [Fact]
         public void Throttler_runs_at_once_then_at_most_once_per_window()
         {
-            var runs = 0;
-            using (var throttler = new Throttler(false, () => Interlocked.Increment(ref runs), 400))
+            var watch = Stopwatch.StartNew();
+            var runs = new List<TimeSpan>();
+            using (var throttler = new Throttler(false, () => { lock (runs) runs.Add(watch.Elapsed); }, 400))
             {
                 throttler.Trigger();
-                Assert.True(WaitFor(() => runs == 1));
+                Assert.True(WaitFor(() => Count(runs) == 1));
 
                 throttler.Trigger();
                 throttler.Trigger();
-                Thread.Sleep(100);
-                Assert.Equal(1, runs);
 
-                Assert.True(WaitFor(() => runs == 2));
+                Assert.True(WaitFor(() => Count(runs) == 2));
                 Thread.Sleep(200);
-                Assert.Equal(2, runs);
+                Assert.Equal(2, Count(runs));
+                // The two triggers in the window ran once, when the window from the first run had passed.
+                Assert.True(runs[1] - runs[0] >= TimeSpan.FromMilliseconds(390), (runs[1] - runs[0]).ToString());
             }
         }
     }

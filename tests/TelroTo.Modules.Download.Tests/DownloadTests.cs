@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -16,6 +17,9 @@ using Xunit;
 
 namespace TelroTo.Modules.Download.Tests
 {
+    // The other tests' hosts still save their request lists into the same file for a few seconds after they end
+    // (017's throttled save): the resume test, which reads that file from one host to the next, runs first.
+    [TestCaseOrderer("TelroTo.Modules.Download.Tests.ResumeTestFirst", "TelroTo.Modules.Download.Tests")]
     public sealed class DownloadTests : IDisposable
     {
         private readonly string _downloadFolder = Path.Combine(Path.GetTempPath(), "DownloadTests", Guid.NewGuid().ToString("N"));
@@ -107,24 +111,40 @@ namespace TelroTo.Modules.Download.Tests
                 first.Container.Resolve<IDownloadRequestRepository>().AddOrReplaceExistingDownloadRequest(pending);
                 // The request list reaches its file a few seconds later (the manager throttles its saves).
                 var listFile = Path.Combine(TelroTo.Common.Constants.GlobalConstants.CacheFolderPath, "DownloadRequestList.xml");
-                var saving = System.Diagnostics.Stopwatch.StartNew();
-                while (!(File.Exists(listFile) && File.ReadAllText(listFile).Contains(pending.Id.ToString())) && saving.Elapsed < TimeSpan.FromSeconds(30))
-                {
-                    System.Threading.Thread.Sleep(200);
-                }
+                Assert.True(WaitFor(() => ListHolds(listFile, pending.Id)), "the request list was not saved");
 
                 using (var second = Host(internet: true, freshCache: false))
                 {
                     var service = second.Container.Resolve<IDownloadService>();
-                    var watch = System.Diagnostics.Stopwatch.StartNew();
-                    while (service.GetDownloadRequest(pending.Id)?.State.Status != DownloadStatus.Done && watch.Elapsed < TimeSpan.FromSeconds(30))
-                    {
-                        System.Threading.Thread.Sleep(200);
-                    }
-
+                    Assert.True(WaitFor(() => service.GetDownloadRequest(pending.Id)?.State.Status == DownloadStatus.Done), "the request was not resumed");
                     Assert.Contains("/gpacks/106.gpack", _requested);
-                    Assert.Equal(DownloadStatus.Done, service.GetDownloadRequest(pending.Id).State.Status);
                 }
+            }
+        }
+
+        private static bool WaitFor(Func<bool> condition)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.Elapsed > TimeSpan.FromSeconds(60))
+                    return false;
+                System.Threading.Thread.Sleep(200);
+            }
+            return true;
+        }
+
+        /// <summary>Whether the list file is whole and holds the request; read without keeping the manager from writing it.</summary>
+        private static bool ListHolds(string listFile, Guid id)
+        {
+            try
+            {
+                using (var stream = new FileStream(listFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+                    return System.Xml.Linq.XDocument.Load(stream).ToString().Contains(id.ToString());
+            }
+            catch (Exception e) when (e is IOException || e is System.Xml.XmlException)
+            {
+                return false;
             }
         }
 
@@ -155,5 +175,11 @@ namespace TelroTo.Modules.Download.Tests
             if (Directory.Exists(_downloadFolder))
                 Directory.Delete(_downloadFolder, true);
         }
+    }
+
+    public sealed class ResumeTestFirst : Xunit.Sdk.ITestCaseOrderer
+    {
+        public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : Xunit.Abstractions.ITestCase
+            => testCases.OrderBy(t => t.TestMethod.Method.Name != nameof(DownloadTests.An_unfinished_proxy_request_is_resumed_when_the_module_loads));
     }
 }

@@ -55,6 +55,9 @@ namespace TelroTo.Modules.Download.Tests
                 Reports.Start();
             }
             _savedConfiguration = File.Exists(_configurationPath) ? File.ReadAllText(_configurationPath) : null;
+            // A module configuration another test assembly left (one disabling the download module) does not count.
+            if (freshCache)
+                File.Delete(_configurationPath);
 
             Container = new UnityContainer();
             Container.RegisterType<ILogHelperFactory, LogHelperFactory>(new ContainerControlledLifetimeManager());
