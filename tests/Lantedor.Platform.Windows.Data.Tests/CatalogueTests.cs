@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using Lantedor.Platform.Windows.Data.Actions;
@@ -47,8 +48,7 @@ namespace Lantedor.Platform.Windows.Data.Tests.Reporting
     {
         /// <summary>
         /// The events an action's browser lists: custom events whose entity type is in the domain; hidden events (by the
-        /// security manager or the catalogue) and events no entity type of the domain sources are left out. Built-in events
-        /// that pass every check go on to FeatureAvailabilityManager, whose type initializer needs WPF: not run here.
+        /// security manager or the catalogue) and events no entity type of the domain sources are left out.
         /// </summary>
         [Fact]
         public void AllEventsProviderListsTheDomainsEventsAndLeavesHiddenOnesOut()
@@ -76,6 +76,25 @@ namespace Lantedor.Platform.Windows.Data.Tests.Reporting
             Assert.False(provider.ContainsEventType(new EventTypeData(EventType.DoorHeld)));
             Assert.False(provider.ContainsEventType(new EventTypeData(EventType.NA)));
             Assert.False(provider.ContainsEventType(new EventTypeData(EventType.StatusChange)));
+        }
+
+        /// <summary>The event browser filtered on doors lists, by name, the built-in events a door sources and the door's custom events.</summary>
+        [Fact]
+        public void TheEventsADoorCanSourceAreListedByName()
+        {
+            var bell = Fake<ICustomEvent>.Of((n, a) => n == "get_EventID" ? -5 : n == "get_EventName" ? "Bell" : n == "get_SupportedEntityType" ? (object)EntityType.Door : null);
+            var events = new List<EventTypeData> { new EventTypeData(EventType.Entry), new EventTypeData(EventType.DoorForced), new EventTypeData(-5), new EventTypeData(EventType.AccessGranted) };
+            var config = Fake<IBOSystemConfiguration>.Of((n, a) => n == "get_Events" ? events : n == "GetCustomEvent" ? (object)bell : null);
+            var user = Fake<IBOUser>.Of();
+            var manager = Fake<IEntityManager>.Of((n, a) => n == "get_CurrentUser" ? user : n == "GetEntity" || n == "get_SystemConfiguration" ? (object)config : null);
+            var proxy = Fake<IDatastoreProxy>.Of((n, a) => n == "get_EntityManager" ? manager : n == "get_SecurityManager" ? (object)Fake<ISecurityManager>.Of((m, b) => true) : null);
+
+            var items = new AllEventsProvider(new HostWorkspace(ApplicationType.SecurityDesk, proxy)).GetEventTypeItems(EntityType.Door);
+
+            // Built-in events are named by their text id (the event type's number here): AccessGranted 1, DoorForced 6.
+            Assert.Equal(new[] { "1", "6", "Bell" }, items.Select(i => i.Name));
+            Assert.Equal(new[] { (int)EventType.AccessGranted, (int)EventType.DoorForced, -5 }, items.Select(i => i.EventId));
+            Assert.Same(bell, items[2].CustomEvent);
         }
     }
 }

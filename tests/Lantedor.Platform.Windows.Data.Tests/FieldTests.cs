@@ -1,6 +1,10 @@
 using System.ComponentModel;
 using System.Linq;
 using Lantedor.Epsilon.Common.Interfaces.Serialization;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Synergis.Windows.Data.Fields;
 using Lantedor.Sentinel.Common.Interfaces.Pages;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Windows.Data.Layouts;
@@ -10,8 +14,9 @@ namespace Lantedor.Platform.Windows.Data.Tests.Reporting
 {
     /// <summary>
     /// Report fields: the layout of a report page restores and writes back its columns (shown, order, widths, sorting).
-    /// Field, FieldCollection and CustomFieldField hold WPF templates (PresentationFramework), which Mono lacks, and
-    /// FieldLayout.InitializeFields (the user's preferences in his XmlData) tests for SharedField, a Field: not run here.
+    /// Field runs against the PresentationFramework stand-in. FieldCollection does not: its type initializer calls
+    /// DependencyPropertyDescriptor.FromProperty, which Mono's WindowsBase leaves unimplemented, so neither it nor
+    /// FieldLayout.InitializeFields (which fills one) runs here.
     /// </summary>
     public class FieldTests
     {
@@ -83,6 +88,30 @@ namespace Lantedor.Platform.Windows.Data.Tests.Reporting
 
             Assert.Equal(new[] { "B", "D" }, visible);
             Assert.Equal(new[] { 50.0, 50.0 }, shown.Select(c => c.Width));
+        }
+
+        [Fact]
+        public void AReportsEntityColumnNamesItsEntityTypeAndBack()
+        {
+            Assert.Equal(EntityType.Cardholder, Field.GetEntityTypeFromField(Field.GetFieldFromEntityType(EntityType.Cardholder)));
+            Assert.Equal("AccessPointGroupGuid", Field.GetFieldFromEntityType(EntityType.Area)); // group-like types share one column
+            Assert.Equal(EntityType.Credential, Field.GetEntityTypeFromField("CredentialGuid2"));
+            Assert.Equal(EntityType.Unknown, Field.GetEntityTypeFromField(Field.GetFieldFromEntityType(EntityType.Sequence)));
+            Assert.Null(Field.GetFieldFromEntityType(EntityType.Door));
+        }
+
+        [Fact]
+        public void TheCredentialCodeColumnIsShownOnlyToAUserGrantedAdvancedCredentialInformation()
+        {
+            var proxy = Fake<IDatastoreProxy>.Of();
+            var granted = Fake<IBOUser>.Of((n, a) => n == "IsGranted" ? (object)((Privilege)a[0] == Privilege.ViewAdvancedCredentialInformation) : null);
+            var code = new Field("CredentialCode", typeof(string), true);
+
+            Assert.True(Field.VerifyPrivilegesToView(proxy, granted, code));
+            Assert.False(Field.VerifyPrivilegesToView(proxy, Fake<IBOUser>.Of(), code));
+            Assert.False(Field.VerifyPrivilegesToView(null, granted, code));
+            Assert.True(Field.VerifyPrivilegesToView(proxy, null, new Field("Name", typeof(string), true)));
+            Assert.False(new Field("Picture", typeof(byte[]), false) { IsVisible = true }.IsVisible); // not displayable: never shown
         }
     }
 }
