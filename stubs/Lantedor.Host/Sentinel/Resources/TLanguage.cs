@@ -73,5 +73,13 @@ namespace Lantedor.Sentinel.Resources
         public static string GetString(Tkey key) => key.ToString();
 
         /// <summary>A text key is answered with its name.</summary>
+
+        // Named texts that XAML reads through {x:Static TLanguage.K…}: each is answered with its name.
+        public static string KCancel => nameof(KCancel);
+        public static string KDescription => nameof(KDescription);
+        public static string KOK => nameof(KOK);
+        public static string KRole => nameof(KRole);
+        public static string KServer => nameof(KServer);
+        public static string KUrl => nameof(KUrl);
     }
 }

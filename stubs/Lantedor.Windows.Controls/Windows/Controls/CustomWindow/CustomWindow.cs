@@ -3,6 +3,16 @@ namespace Lantedor.Windows.Controls.CustomWindow
 {
     public class CustomWindow : System.Windows.Window, System.IDisposable
     {
+        public static readonly System.Windows.DependencyProperty TitleBarVisibilityProperty = System.Windows.DependencyProperty.Register(
+            nameof(TitleBarVisibility), typeof(System.Windows.Visibility), typeof(CustomWindow), new System.Windows.PropertyMetadata(System.Windows.Visibility.Visible));
+
+        /// <summary>Whether the window's own title bar shows.</summary>
+        public System.Windows.Visibility TitleBarVisibility
+        {
+            get => (System.Windows.Visibility)GetValue(TitleBarVisibilityProperty);
+            set => SetValue(TitleBarVisibilityProperty, value);
+        }
+
         /// <summary>Dialogs are used in using blocks; the window is closed if still open.</summary>
         public void Dispose()
         {
