@@ -3,5 +3,12 @@ namespace Lantedor.Windows.Controls
 {
     public class DraggableItemsControl : System.Windows.Controls.ItemsControl
     {
+        /// <summary>The type of the items that may be dragged from here.</summary>
+        public System.Type DragItemType { get; private set; }
+
+        public void Initialize(System.Type dragItemType)
+        {
+            DragItemType = dragItemType;
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Lantedor.Windows.Controls.NumericUpDown (host platform's numeric up/down box, assembly Lantedor.Windows.Controls).
+// Stand-in for Lantedor.Windows.Controls.NumericUpDown (host platform's numeric up/down box, assembly Lantedor.Windows.Controls): Value stays between Minimum and Maximum.
 using System.Windows;
 using System.Windows.Controls;
 
@@ -17,6 +17,26 @@ namespace Lantedor.Windows.Controls
 
         public static readonly RoutedEvent ValueChangedEvent = EventManager.RegisterRoutedEvent(nameof(ValueChanged), RoutingStrategy.Bubble,
             typeof(RoutedPropertyChangedEventHandler<decimal>), typeof(NumericUpDown));
+
+        public static readonly RoutedEvent PreviewValueChangedEvent = EventManager.RegisterRoutedEvent(nameof(PreviewValueChanged), RoutingStrategy.Bubble,
+            typeof(System.EventHandler<RoutedPreviewValueChangedEventArgs<decimal>>), typeof(NumericUpDown));
+
+        public static readonly RoutedEvent ManualValueEditStateChangedEvent = EventManager.RegisterRoutedEvent(nameof(ManualValueEditStateChanged), RoutingStrategy.Bubble,
+            typeof(RoutedPropertyChangedEventHandler<bool>), typeof(NumericUpDown));
+
+        /// <summary>Raised before a step changes the value; a handler that sets Handled keeps the value.</summary>
+        public event System.EventHandler<RoutedPreviewValueChangedEventArgs<decimal>> PreviewValueChanged
+        {
+            add => AddHandler(PreviewValueChangedEvent, value);
+            remove => RemoveHandler(PreviewValueChangedEvent, value);
+        }
+
+        /// <summary>Raised when the user starts or ends typing a value.</summary>
+        public event RoutedPropertyChangedEventHandler<bool> ManualValueEditStateChanged
+        {
+            add => AddHandler(ManualValueEditStateChangedEvent, value);
+            remove => RemoveHandler(ManualValueEditStateChangedEvent, value);
+        }
 
         public decimal Minimum
         {
@@ -41,6 +61,29 @@ namespace Lantedor.Windows.Controls
         {
             add => AddHandler(ValueChangedEvent, value);
             remove => RemoveHandler(ValueChangedEvent, value);
+        }
+
+        /// <summary>The Up and Down keys step the value by one, unless a PreviewValueChanged handler takes the change.</summary>
+        protected override void OnKeyDown(System.Windows.Input.KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.Key == System.Windows.Input.Key.Up)
+                Step(1m, true);
+            else if (e.Key == System.Windows.Input.Key.Down)
+                Step(-1m, false);
+            else
+                return;
+            e.Handled = true;
+        }
+
+        private void Step(decimal delta, bool isIncrement)
+        {
+            decimal oldValue = Value;
+            decimal newValue = (decimal)CoerceValue(this, oldValue + delta);
+            var args = new RoutedPreviewValueChangedEventArgs<decimal>(oldValue, newValue, isIncrement, PreviewValueChangedEvent);
+            RaiseEvent(args);
+            if (!args.Handled)
+                Value = newValue;
         }
 
         private static void OnRangeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) => d.CoerceValue(ValueProperty);

@@ -15,6 +15,23 @@ namespace Lantedor.Windows.Controls
         public static readonly RoutedEvent ItemsReorderedEvent = EventManager.RegisterRoutedEvent(nameof(ItemsReordered), RoutingStrategy.Bubble,
             typeof(RoutedEventHandler), typeof(ReorderableListBox));
 
+        /// <summary>The item being dragged, while a drag is on.</summary>
+        public object DragItem { get; protected set; }
+
+        /// <summary>The index the dragged item had, or -1.</summary>
+        public int DragOriginalItemIndex { get; protected set; } = -1;
+
+        /// <summary>The index the dragged item is dropped at, or -1.</summary>
+        public int DragTargetItemIndex { get; protected set; } = -1;
+
+        /// <summary>The type of the items that may be dropped here.</summary>
+        public System.Type DragItemType { get; private set; }
+
+        public void Initialize(System.Type dragItemType)
+        {
+            DragItemType = dragItemType;
+        }
+
         public event RoutedEventHandler ItemInserted
         {
             add => AddHandler(ItemInsertedEvent, value);
