@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 
 using Lantedor.Platform.Common.Core.CustomFields;
 using Lantedor.Sentinel.Common.Interfaces.CustomFields;
-using Lantedor.Sentinel.Common.XmlBusinessObjects.CustomField.XmlCustomField;
+using Lantedor.Sentinel.Common.XmlBusinessObjects.CustomField;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 
 namespace Lantedor.Platform.Windows.Controls.Filters

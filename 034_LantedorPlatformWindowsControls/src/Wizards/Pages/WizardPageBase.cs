@@ -4,6 +4,7 @@ namespace Lantedor.Platform.Windows.Controls.Wizards.Pages
     using Lantedor.Workspace.Commands;
     using Lantedor.Epsilon.Common.Interfaces.Commands;
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
+    using Lantedor.Windows.Controls.Wizards;
 
     /// <summary>
     /// A base class for all wizard pages.

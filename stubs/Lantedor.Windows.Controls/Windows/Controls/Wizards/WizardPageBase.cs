@@ -37,5 +37,18 @@ namespace Lantedor.Windows.Controls.Wizards
         protected virtual void Dispose(bool disposing)
         {
         }
+
+        protected readonly WizardStateMachine m_wsm;
+
+        public WizardPageBase()
+        {
+        }
+
+        public WizardPageBase(WizardStateMachine wizardStateMachine, GetPageDelegate previousDelegate, GetPageDelegate nextDelegate)
+        {
+            m_wsm = wizardStateMachine;
+        }
+
+        public WizardStateMachine StateMachine => m_wsm;
     }
 }

@@ -16,5 +16,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.CustomFields
         Image,
         Entity,
         File,
+        Decimal,
+        Date,
     }
 }
