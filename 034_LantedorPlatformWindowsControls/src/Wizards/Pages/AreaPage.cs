@@ -12,7 +12,7 @@ using Lantedor.Synergis.Common.Types;
 using Lantedor.Synergis.Management.DataModel;
 using Lantedor.Synergis.Management.DataModel.BusinessObjects;
 using Lantedor.Synergis.Persistent.DataModel.BusinessObjects;
-using Lantedor.Synergis.Windows.Controls.Wizards;
+using Lantedor.Windows.Controls.Wizards;
 using Lantedor.Synergis.Windows.Data;
 
 namespace Lantedor.Platform.Windows.Controls.Wizards.Pages

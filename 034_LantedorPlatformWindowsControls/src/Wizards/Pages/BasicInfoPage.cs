@@ -22,7 +22,7 @@ using Lantedor.Synergis.Common.Utils;
 using Lantedor.Synergis.Configuration;
 using Lantedor.Synergis.Management.DataModel;
 using Lantedor.Synergis.Persistent.DataModel.BusinessObjects;
-using Lantedor.Synergis.Windows.Controls.Wizards;
+using Lantedor.Windows.Controls.Wizards;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Extensions.DatastoreProxy.Entities;

@@ -4,7 +4,7 @@ using System.Windows;
 using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Synergis.Windows.Controls;
 using Lantedor.Synergis.Windows.Controls.Localization;
-using Lantedor.Synergis.Windows.Controls.Wizards;
+using Lantedor.Windows.Controls.Wizards;
 using AtomicOutcome = Lantedor.Synergis.Common.AddEntityOutcome.AtomicOutcome;
 using Lantedor.Sentinel.Resources;
 

@@ -8,7 +8,7 @@ using Lantedor.Sentinel.Services.Client.Enumeration;
 using Lantedor.Sentinel.Services.Client.Helpers;
 using Lantedor.Synergis.Windows.Controls;
 using Lantedor.Synergis.Windows.Controls.Localization;
-using Lantedor.Synergis.Windows.Controls.Wizards;
+using Lantedor.Windows.Controls.Wizards;
 using AtomicOutcome = Lantedor.Synergis.Common.AddEntityOutcome.AtomicOutcome;
 using Lantedor.Sentinel.Resources;
 using System.Windows.Media;

@@ -1,8 +1,7 @@
-// Stand-in for the host's Lantedor.Synergis.Common.Config.EntityTypeData: an entity type, with the custom type it stands for when there is one.
+// Stand-in for the host's Lantedor.Synergis.Common.Enumerations.EntityTypeData: an entity type, with the custom type it stands for when there is one.
 using System;
-using Lantedor.Synergis.Common.Enumerations;
 
-namespace Lantedor.Synergis.Common.Config
+namespace Lantedor.Synergis.Common.Enumerations
 {
     public class EntityTypeData : IEquatable<EntityTypeData>
     {

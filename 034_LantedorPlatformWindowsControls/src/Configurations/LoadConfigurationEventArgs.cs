@@ -1,0 +1,18 @@
+namespace Lantedor.Platform.Windows.Controls.Configurations
+{
+    using System;
+
+    /// <summary>
+    /// Asks the panes of a configuration page to load the configuration of an entity.
+    /// </summary>
+    public class LoadConfigurationEventArgs : EventArgs
+    {
+        public LoadConfigurationEventArgs(Guid entity)
+        {
+            Entity = entity;
+        }
+
+        /// <summary>Gets the entity whose configuration is loaded.</summary>
+        public Guid Entity { get; }
+    }
+}
