@@ -12,7 +12,7 @@ namespace Lantedor.Platform.Windows.Controls.CustomFields
     using System.Windows;
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
     using Lantedor.Platform.Common.Core.TypedFields;
-    using Lantedor.Platform.Windows.Controls.Filters.CustomFieldFilter;
+    using static Lantedor.Platform.Windows.Controls.Filters.CustomFieldFilter;
     using Lantedor.Sentinel.Common.Interfaces.CustomFields;
     using Lantedor.Sentinel.Resources;
     using Lantedor.Synergis.Common.Enumerations;

@@ -37,5 +37,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         SynergisCompact,
         SynergisCompactInteractive,
         SecurityDeskHtmlHost,
+        Main,
+        MinimalMain,
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Windows.Controls.Wizards
 {
-    public abstract class WizardStateMachine : IWizardStateMachine
+    public abstract class WizardStateMachine : IWizardStateMachine, IDisposable
     {
         public object InputState { get; set; }
 
@@ -23,6 +23,16 @@ namespace Lantedor.Windows.Controls.Wizards
         }
 
         public void StateChanged(Guid pageIdentifier)
+        {
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
         {
         }
     }

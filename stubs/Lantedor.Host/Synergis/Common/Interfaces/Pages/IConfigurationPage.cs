@@ -7,5 +7,13 @@ namespace Lantedor.Synergis.Common.Interfaces.Pages
     public interface IConfigurationPage
     {
         bool IsEntitySupported(IBOEntity entity);
+
+        object CurrentTabPage { get; set; }
+
+        System.Collections.IList CustomItems { get; }
+
+        System.Collections.IList NavigationBarItems { get; }
+
+        System.Collections.IEnumerable SelectedItems { get; set; }
     }
 }
