@@ -1,4 +1,4 @@
-using Platform.Interfaces.UI.Pages;
+using Lantedor.Platform.Interfaces.UI.Pages;
 using System.Windows.Controls;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations

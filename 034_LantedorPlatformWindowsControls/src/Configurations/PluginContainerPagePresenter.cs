@@ -8,7 +8,7 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Windows.Data.Interfaces;
-using Platform.Interfaces.UI.Pages;
+using Lantedor.Platform.Interfaces.UI.Pages;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations
 {

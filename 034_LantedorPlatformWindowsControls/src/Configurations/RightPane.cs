@@ -31,7 +31,7 @@ using Lantedor.Synergis.Windows.Data.Configuration;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Synergis.Windows.Data.Interfaces;
 using Lantedor.Windows.Controls;
-using Platform.Interfaces.UI.Pages;
+using Lantedor.Platform.Interfaces.UI.Pages;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations;
 

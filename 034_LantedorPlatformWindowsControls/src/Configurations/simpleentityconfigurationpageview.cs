@@ -113,7 +113,7 @@ using Lantedor.Windows.Forms;
 using Lantedor.Windows.Forms.CommonControls;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Commands;
-using Platform.Interfaces.UI.Pages;
+using Lantedor.Platform.Interfaces.UI.Pages;
 using System;
 using System.Collections;
 using System.Collections.Generic;
