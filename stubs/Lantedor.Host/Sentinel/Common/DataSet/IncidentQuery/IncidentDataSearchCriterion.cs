@@ -1,5 +1,6 @@
 // Stand-in for the host platform's Lantedor.Sentinel.Common.DataSet.IncidentQuery.IncidentDataSearchCriterion (one text condition of an incident search).
 using System.Runtime.Serialization;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Sentinel.Common.DataSet.IncidentQuery
 {
