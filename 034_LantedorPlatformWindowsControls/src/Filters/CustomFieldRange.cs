@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Serialization;
+using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Platform.Common.Core;
 using Lantedor.Platform.Common.Xml.Serialization;
 using Lantedor.Sentinel.Common.Interfaces.CustomFields;

@@ -1,6 +1,7 @@
 using Lantedor.Sentinel.Resources;
 using System;
 using System.Linq;
+using Lantedor.Synergis.Windows.Data.Converters;
 using System.Text;
 using System.Windows.Controls;
 using Lantedor.Platform.BusinessObjects;

@@ -6,6 +6,7 @@ using Lantedor.Platform.Common;
 using Lantedor.Macros;
 using Lantedor.Platform.Windows.Controls.Analytics.BusinessRules.Actions;
 using Lantedor.Platform.Windows.Data;
+using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Sentinel.Common.ClientProxy.Main;
 using Lantedor.Sentinel.Common.Interfaces.CustomFields;
 using Lantedor.Sentinel.Common.Primitives.CustomFields;
