@@ -108,6 +108,8 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public T GetEntity<T>(Guid entity, ValidFlags flags) where T : class, IBOEntity => GetEntity<T>(entity);
             public T GetEntity<T>(Guid entity, EntityType type, ValidFlags flags) where T : class, IBOEntity => GetEntity<T>(entity);
             public event EventHandler<EntityInvalidatedEventArgs> EntityInvalidated { add { } remove { } }
+            public event EventHandler<EntityAddedEventArgs> EntityAdded { add { } remove { } }
+            public event EventHandler<EntityRemovedEventArgs> EntityRemoved { add { } remove { } }
             public void ExecuteEntityQuery(EntityGuidQuery query) { }
             public bool EntityExist(Guid entity, bool fromCache) => entity == m_entity.EntityGuid;
             public IBOSystemConfiguration SystemConfiguration => null;

@@ -27,5 +27,8 @@ namespace Lantedor.Workspace.Services
         {
             m_items.RemoveAll(i => i.Value == itemType);
         }
+
+        /// <summary>The item type registered last for an entity type (null when none is).</summary>
+        public Type GetItemType(EntityType entityType) => m_items.LastOrDefault(i => i.Key == entityType).Value;
     }
 }

@@ -58,5 +58,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         RoleProperties = 1L << 37,
         Type = 1L << 38,
         ValidFlagsOnly = 1L << 39,
+        Icon = 1L << 40,
+        Config = 1L << 41,
     }
 }

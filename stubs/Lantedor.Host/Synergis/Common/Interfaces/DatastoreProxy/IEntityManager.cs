@@ -29,6 +29,10 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// <summary>Raised when entities changed in the directory (or locally).</summary>
         event EventHandler<EntityInvalidatedEventArgs> EntityInvalidated;
 
+        event EventHandler<EntityAddedEventArgs> EntityAdded;
+
+        event EventHandler<EntityRemovedEventArgs> EntityRemoved;
+
         bool EntityExist(Guid entity, bool fromCache);
 
         /// <summary>The system's own configuration entity (holds the system-wide event-to-actions).</summary>

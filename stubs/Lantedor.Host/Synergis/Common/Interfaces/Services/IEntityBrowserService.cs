@@ -10,5 +10,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
         void RegisterItem(EntityType entityType, Type itemType);
 
         void UnregisterItem(Type itemType);
+
+        /// <summary>The item type registered for an entity type (null when none is).</summary>
+        Type GetItemType(EntityType entityType);
     }
 }
