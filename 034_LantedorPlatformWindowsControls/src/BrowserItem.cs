@@ -24,15 +24,9 @@ namespace Lantedor.Platform.Windows.Controls
     /// and its check, expansion and display state. Subclasses named by <c>EntityBrowserItem</c> attributes refine how
     /// an entity type expands and is named.
     /// </summary>
-    public class BrowserItem : DependencyObject, IEntityBrowserItem, IDisposable
+    public class BrowserItem : EntityItem, IEntityBrowserItem, IDisposable
     {
         #region Dependency properties
-
-        public static readonly DependencyProperty NameProperty =
-            DependencyProperty.Register(nameof(Name), typeof(string), typeof(BrowserItem), new PropertyMetadata(string.Empty));
-
-        public static readonly DependencyProperty IconProperty =
-            DependencyProperty.Register(nameof(Icon), typeof(ImageSource), typeof(BrowserItem), new PropertyMetadata(null));
 
         public static readonly DependencyProperty ToolTipTextProperty =
             DependencyProperty.Register(nameof(ToolTipText), typeof(string), typeof(BrowserItem), new PropertyMetadata(null));
@@ -80,8 +74,6 @@ namespace Lantedor.Platform.Windows.Controls
         public static readonly BrowserItem Empty = new BrowserItem();
 
         protected readonly IWorkspace m_workspace;
-        protected readonly IDatastoreProxy m_proxy;
-        protected IBOEntity m_boEntity;
 
         /// <summary>
         /// Shows the busy state only when an expansion lasts longer than a moment.
@@ -94,6 +86,7 @@ namespace Lantedor.Platform.Windows.Controls
         private bool m_isLoaded;
         private bool m_isDisposed;
         private int? m_logicalId;
+        private readonly EntityType m_type;
 
         #endregion
 
@@ -104,19 +97,17 @@ namespace Lantedor.Platform.Windows.Controls
         }
 
         public BrowserItem(IWorkspace workspace, IEntityBrowserPresenter presenter, IBOEntity entity)
+            : base(workspace?.Proxy, entity)
         {
             m_workspace = workspace;
-            m_proxy = workspace?.Proxy;
             Presenter = presenter as EntityBrowserPresenter;
-            m_boEntity = entity;
 
             m_isExpandingTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(300) };
             m_isExpandingTimer.Tick += OnIsExpandingTimerTick;
 
             if (entity != null)
             {
-                Guid = entity.EntityGuid;
-                Type = entity.Type;
+                m_type = entity.Type;
                 m_logicalId = entity.LogicalID;
                 IsActive = entity.RunningState != RunningState.NotRunning;
                 Name = RetrieveName();
@@ -134,11 +125,7 @@ namespace Lantedor.Platform.Windows.Controls
 
         public EntityBrowserPresenter Presenter { get; }
 
-        public IBOEntity Entity => m_boEntity;
-
-        public virtual Guid Guid { get; }
-
-        public virtual EntityType Type { get; }
+        public virtual EntityType Type => m_type;
 
         public BrowserItem Parent { get; set; }
 
@@ -167,18 +154,6 @@ namespace Lantedor.Platform.Windows.Controls
 
                 return m_visibleChildren;
             }
-        }
-
-        public string Name
-        {
-            get { return (string)GetValue(NameProperty); }
-            set { SetValue(NameProperty, value); }
-        }
-
-        public ImageSource Icon
-        {
-            get { return (ImageSource)GetValue(IconProperty); }
-            set { SetValue(IconProperty, value); }
         }
 
         public string ToolTipText
@@ -315,9 +290,9 @@ namespace Lantedor.Platform.Windows.Controls
         protected virtual string UniqueIdentifier => (Name ?? string.Empty) + " " + Guid;
 
         /// <summary>
-        /// The sort key of the item, read by the browser's comparers.
+        /// Items sort by their <see cref="UniqueIdentifier"/>, which lets some types come first.
         /// </summary>
-        public string SortKey => UniqueIdentifier;
+        public override string SortName => UniqueIdentifier;
 
         #endregion
 
@@ -361,6 +336,20 @@ namespace Lantedor.Platform.Windows.Controls
             {
                 Presenter?.RemoveMember(item, isHidden: false, updateParentCheck: false);
             }
+        }
+
+        /// <summary>
+        /// The ancestors of the item, from its parent up to the root.
+        /// </summary>
+        public IList<BrowserItem> GetParents()
+        {
+            var parents = new List<BrowserItem>();
+            for (var parent = Parent; parent != null; parent = parent.Parent)
+            {
+                parents.Add(parent);
+            }
+
+            return parents;
         }
 
         public bool TryGetChild(Guid guid, out BrowserItem child)
@@ -495,7 +484,7 @@ namespace Lantedor.Platform.Windows.Controls
         /// <summary>
         /// Reads name, icon and tooltip from the entity again.
         /// </summary>
-        public virtual void Update()
+        public override void Update()
         {
             if (m_boEntity == null)
             {
@@ -525,8 +514,6 @@ namespace Lantedor.Platform.Windows.Controls
                 OnInvalidated(flags);
             }
         }
-
-        public override string ToString() => Name;
 
         public void Dispose()
         {

@@ -202,6 +202,14 @@ namespace Lantedor.Platform.Windows.Controls
             return item != null && !item.IsEmpty && item.Entity != null;
         }
 
+        /// <summary>
+        /// Whether the item is shown unchecked because of its parent (it has none, or it is not checked).
+        /// </summary>
+        public virtual bool IsUncheckedByParent(BrowserItem item)
+        {
+            return item.Parent == null || !item.Parent.IsChecked;
+        }
+
         public virtual bool CanAddItem(BrowserItem item)
         {
             return item != null && (ExcludedEntities == null || !ExcludedEntities.Contains(item.Guid));

@@ -1,0 +1,19 @@
+// Stand-in for the host platform's warning of a report filter (its title, its text and how it is shown).
+namespace Lantedor.Synergis.Common.Interfaces.Reporting
+{
+    public class Warning
+    {
+        public Warning(string title, string message, WarningMode mode = WarningMode.Warning)
+        {
+            Title = title;
+            Message = message;
+            Mode = mode;
+        }
+
+        public string Title { get; }
+
+        public string Message { get; }
+
+        public WarningMode Mode { get; }
+    }
+}
