@@ -65,6 +65,8 @@ namespace Lantedor.Platform.Windows.Controls
 
         #region Fields
 
+        private static readonly TimeSpan FirstRefreshTimeout = TimeSpan.FromSeconds(30);
+
         private readonly TextBox m_searchBox = new TextBox();
         private readonly TreeView m_tree = new TreeView();
         private readonly List<BrowserItem> m_selectedItems = new List<BrowserItem>();
@@ -376,7 +378,40 @@ namespace Lantedor.Platform.Windows.Controls
             }
         }
 
-        public Task WaitForFirstRefresh() => m_firstRefresh.Task;
+        /// <summary>
+        /// Waits (keeping the dispatcher running) until the first refresh completed; false when it did not within
+        /// the query timeout.
+        /// </summary>
+        public bool WaitForFirstRefresh()
+        {
+            var task = m_firstRefresh.Task;
+            if (task.IsCompleted)
+            {
+                return true;
+            }
+
+            if (!Dispatcher.CheckAccess())
+            {
+                return task.Wait(FirstRefreshTimeout);
+            }
+
+            var frame = new System.Windows.Threading.DispatcherFrame();
+            var timer = new System.Windows.Threading.DispatcherTimer { Interval = FirstRefreshTimeout };
+            timer.Tick += (s, e) => frame.Continue = false;
+            task.ContinueWith(_ => frame.Continue = false, TaskScheduler.Default);
+            timer.Start();
+            System.Windows.Threading.Dispatcher.PushFrame(frame);
+            timer.Stop();
+            return task.IsCompleted;
+        }
+
+        /// <summary>
+        /// Clears the selected value.
+        /// </summary>
+        public void ClearValue()
+        {
+            ClearSelection(raise: true);
+        }
 
         /// <summary>
         /// Shows only the given entities.
