@@ -39,5 +39,12 @@ namespace Lantedor
             if (value < minimum)
                 throw new ArgumentOutOfRangeException(name, value, $"The value must be at least {minimum}.");
         }
+
+        /// <summary>Throws when the GUID is empty.</summary>
+        public static void NotEmptyGuid(Guid argument, string name)
+        {
+            if (argument == Guid.Empty)
+                throw new ArgumentException("The GUID must not be empty.", name);
+        }
     }
 }
