@@ -109,7 +109,6 @@ namespace Lantedor.Platform.Windows.Controls
             {
                 m_type = entity.Type;
                 m_logicalId = entity.LogicalID;
-                IsActive = entity.RunningState != RunningState.NotRunning;
                 Name = RetrieveName();
                 UpdateIcon();
             }

@@ -316,7 +316,7 @@ namespace Lantedor.Platform.Windows.Controls
                 m_presenter.ViewType = ViewType;
             }
 
-            m_tree.ItemsSource = m_presenter.View;
+            UpdateItemsSource();
         }
 
         /// <summary>
@@ -357,7 +357,7 @@ namespace Lantedor.Platform.Windows.Controls
             m_refreshCancellation = cts;
             try
             {
-                m_tree.ItemsSource = m_presenter.View;
+                UpdateItemsSource();
                 await m_presenter.RefreshAsync(true, selection, cts.Token);
                 Refreshed = true;
                 m_firstRefresh.TrySetResult(true);
@@ -553,13 +553,14 @@ namespace Lantedor.Platform.Windows.Controls
         protected override void OnPresenterQueryCompleted(object sender, EventArgs e)
         {
             base.OnPresenterQueryCompleted(sender, e);
+            UpdateItemsSource();
             QueryCompleted?.Invoke(this, EventArgs.Empty);
         }
 
         protected override void OnPresenterQueryLaunched(object sender, EventArgs e)
         {
             base.OnPresenterQueryLaunched(sender, e);
-            m_tree.ItemsSource = m_presenter.View;
+            UpdateItemsSource();
         }
 
         #endregion
@@ -656,7 +657,7 @@ namespace Lantedor.Platform.Windows.Controls
         /// </summary>
         private IEnumerable<BrowserItem> GetVisibleItems()
         {
-            if (!(m_presenter.View is System.Collections.IEnumerable roots))
+            if (!(m_tree.ItemsSource is System.Collections.IEnumerable roots))
             {
                 yield break;
             }
@@ -679,6 +680,26 @@ namespace Lantedor.Platform.Windows.Controls
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The tree shows the root items of the view (the view holds every loaded item, children included) that
+        /// pass the presenter's filter.
+        /// </summary>
+        private void UpdateItemsSource()
+        {
+            var items = m_presenter.Provider?.Items;
+            if (items == null)
+            {
+                m_tree.ItemsSource = null;
+                return;
+            }
+
+            var view = new ListCollectionView(items as System.Collections.IList ?? items.ToList())
+            {
+                Filter = o => o is BrowserItem item && item.Parent == null && m_presenter.FilterEntity(o),
+            };
+            m_tree.ItemsSource = view;
         }
 
         private static DataTemplate CreateItemTemplate()
@@ -807,7 +828,7 @@ namespace Lantedor.Platform.Windows.Controls
         private void OnPresenterProviderChanged(object sender, EventArgs e)
         {
             CanFilterOfflineEntities = m_presenter.CanFilterOfflineEntities;
-            m_tree.ItemsSource = m_presenter.View;
+            UpdateItemsSource();
             ClearSelection(raise: false);
             if (AutoUpdate && IsLoaded && m_presenter.IsInitialized)
             {
