@@ -70,6 +70,7 @@ namespace Lantedor.Platform.Windows.Controls
         private readonly TextBox m_searchBox = new TextBox();
         private readonly TreeView m_tree = new TreeView();
         private readonly List<BrowserItem> m_selectedItems = new List<BrowserItem>();
+        private Point? m_dragStart;
         private readonly TaskCompletionSource<bool> m_firstRefresh = new TaskCompletionSource<bool>();
         private CancellationTokenSource m_refreshCancellation;
         private bool m_isEmptyGuidAllowed;
@@ -112,6 +113,17 @@ namespace Lantedor.Platform.Windows.Controls
         /// </summary>
         public event EventHandler CloseRequested;
 
+        /// <summary>
+        /// Raised when dragged entities enter the tree; the handler tells the allowed effects.
+        /// </summary>
+        public event EventHandler<EntityDragEnterEventArgs> EntityDragEnter;
+
+        public event EventHandler<EntityDragOverEventArgs> EntityDragOver;
+
+        public event EventHandler EntityDragLeave;
+
+        public event EventHandler<EntityDroppedEventArgs> EntityDropped;
+
         #endregion
 
         public EntityBrowser()
@@ -125,6 +137,13 @@ namespace Lantedor.Platform.Windows.Controls
             m_tree.MouseDoubleClick += OnTreeMouseDoubleClick;
             m_tree.PreviewMouseLeftButtonUp += OnTreePreviewMouseLeftButtonUp;
             m_tree.KeyDown += OnTreeKeyDown;
+            m_tree.AllowDrop = true;
+            m_tree.PreviewMouseLeftButtonDown += OnTreePreviewMouseLeftButtonDown;
+            m_tree.PreviewMouseMove += OnTreePreviewMouseMove;
+            m_tree.DragEnter += OnTreeDragEnter;
+            m_tree.DragOver += OnTreeDragOver;
+            m_tree.DragLeave += OnTreeDragLeave;
+            m_tree.Drop += OnTreeDrop;
 
             var panel = new DockPanel { LastChildFill = true };
             panel.Children.Add(m_searchBox);
@@ -799,6 +818,93 @@ namespace Lantedor.Platform.Windows.Controls
                     CloseRequested?.Invoke(this, EventArgs.Empty);
                 }
 
+                e.Handled = true;
+            }
+        }
+
+        private void OnTreePreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            m_dragStart = e.GetPosition(m_tree);
+        }
+
+        /// <summary>
+        /// Dragging the selected items starts when the view supports it and the mouse moved far enough.
+        /// </summary>
+        private void OnTreePreviewMouseMove(object sender, MouseEventArgs e)
+        {
+            if (e.LeftButton != MouseButtonState.Pressed || m_dragStart == null || Provider?.SupportsDragDrop != true || m_selectedItems.Count == 0)
+            {
+                return;
+            }
+
+            var offset = e.GetPosition(m_tree) - m_dragStart.Value;
+            if (Math.Abs(offset.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(offset.Y) < SystemParameters.MinimumVerticalDragDistance)
+            {
+                return;
+            }
+
+            m_dragStart = null;
+            var data = new DataObject(typeof(List<BrowserItem>), m_selectedItems.ToList());
+            DragDrop.DoDragDrop(m_tree, data, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link);
+        }
+
+        private static List<BrowserItem> GetDraggedItems(DragEventArgs e)
+        {
+            return e.Data.GetData(typeof(List<BrowserItem>)) as List<BrowserItem>;
+        }
+
+        private static BrowserItem GetDropDestination(DragEventArgs e)
+        {
+            return (e.OriginalSource as FrameworkElement)?.DataContext as BrowserItem;
+        }
+
+        private void OnTreeDragEnter(object sender, DragEventArgs e)
+        {
+            var items = GetDraggedItems(e);
+            if (items == null)
+            {
+                e.Effects = DragDropEffects.None;
+            }
+            else
+            {
+                var args = new EntityDragEnterEventArgs(items, GetDropDestination(e), e.KeyStates);
+                EntityDragEnter?.Invoke(this, args);
+                e.Effects = args.Effects;
+            }
+
+            e.Handled = true;
+        }
+
+        private void OnTreeDragOver(object sender, DragEventArgs e)
+        {
+            var items = GetDraggedItems(e);
+            if (items == null)
+            {
+                e.Effects = DragDropEffects.None;
+            }
+            else
+            {
+                var args = new EntityDragOverEventArgs(items, GetDropDestination(e), e.KeyStates);
+                EntityDragOver?.Invoke(this, args);
+                e.Effects = args.Effects;
+            }
+
+            e.Handled = true;
+        }
+
+        private void OnTreeDragLeave(object sender, DragEventArgs e)
+        {
+            EntityDragLeave?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void OnTreeDrop(object sender, DragEventArgs e)
+        {
+            var items = GetDraggedItems(e);
+            if (items != null)
+            {
+                var args = new EntityDroppedEventArgs(items, GetDropDestination(e), e.KeyStates);
+                EntityDropped?.Invoke(this, args);
+                e.Effects = args.Effects;
                 e.Handled = true;
             }
         }
