@@ -39,6 +39,12 @@ namespace Lantedor.Platform.Windows.Controls
             public bool Handled { get; set; }
         }
 
+        /// <summary>
+        /// Asked before a drag starts with the dragged item(s): returns what is dragged (an item or a list of
+        /// items) or cancels the drag.
+        /// </summary>
+        public delegate object BeforeDragEventHandler(object source, out bool cancel);
+
         #region Dependency properties
 
         public static readonly DependencyProperty ViewTypeProperty =
@@ -117,6 +123,8 @@ namespace Lantedor.Platform.Windows.Controls
         /// Raised when dragged entities enter the tree; the handler tells the allowed effects.
         /// </summary>
         public event EventHandler<EntityDragEnterEventArgs> EntityDragEnter;
+
+        public event BeforeDragEventHandler BeforeDrag;
 
         public event EventHandler<EntityDragOverEventArgs> EntityDragOver;
 
@@ -844,7 +852,24 @@ namespace Lantedor.Platform.Windows.Controls
             }
 
             m_dragStart = null;
-            var data = new DataObject(typeof(List<BrowserItem>), m_selectedItems.ToList());
+            object payload = m_selectedItems.ToList();
+            var beforeDrag = BeforeDrag;
+            if (beforeDrag != null)
+            {
+                payload = beforeDrag(payload, out var cancel);
+                if (cancel)
+                {
+                    return;
+                }
+            }
+
+            var dragged = payload is BrowserItem single ? new List<BrowserItem> { single } : payload as List<BrowserItem>;
+            if (dragged == null || dragged.Count == 0)
+            {
+                return;
+            }
+
+            var data = new DataObject(typeof(List<BrowserItem>), dragged);
             DragDrop.DoDragDrop(m_tree, data, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link);
         }
 
