@@ -325,6 +325,11 @@ namespace Lantedor.Platform.Windows.Controls
         }
 
         /// <summary>
+        /// Whether the items may be renamed in place.
+        /// </summary>
+        public bool IsEditable { get; set; }
+
+        /// <summary>
         /// True when the user changed the selection since the last selection made by code.
         /// </summary>
         public bool IsUserSelectionChanged { get; private set; }
@@ -495,6 +500,62 @@ namespace Lantedor.Platform.Windows.Controls
                 m_searchBox.Focus();
                 Keyboard.Focus(m_searchBox);
             }
+        }
+
+        /// <summary>
+        /// Opens an editor of the name of the entity over its item (when the browser is editable); Enter renames
+        /// the entity, Escape or leaving the editor cancels.
+        /// </summary>
+        public void StartRenameEntity(Guid entity)
+        {
+            var provider = Provider;
+            if (!IsEditable || provider == null || !provider.TryGetValue(entity, out var items) || items.Count == 0)
+            {
+                return;
+            }
+
+            var item = items[0];
+            if (item.Entity == null || !(m_tree.ItemContainerGenerator.ContainerFromItem(item) is TreeViewItem container))
+            {
+                return;
+            }
+
+            var editor = new TextBox { Text = item.Name, MinWidth = Math.Max(100.0, container.ActualWidth) };
+            var popup = new System.Windows.Controls.Primitives.Popup
+            {
+                PlacementTarget = container,
+                Placement = System.Windows.Controls.Primitives.PlacementMode.Relative,
+                StaysOpen = false,
+                Child = editor,
+            };
+
+            m_presenter.IsInEditMode = true;
+            popup.Closed += (s, e) => m_presenter.IsInEditMode = false;
+            editor.KeyDown += (s, e) =>
+            {
+                if (e.Key == Key.Enter)
+                {
+                    var name = editor.Text?.Trim();
+                    if (!string.IsNullOrEmpty(name))
+                    {
+                        item.Entity.Name = name;
+                        item.Name = name;
+                    }
+
+                    popup.IsOpen = false;
+                    e.Handled = true;
+                }
+                else if (e.Key == Key.Escape)
+                {
+                    popup.IsOpen = false;
+                    e.Handled = true;
+                }
+            };
+
+            popup.IsOpen = true;
+            editor.SelectAll();
+            editor.Focus();
+            Keyboard.Focus(editor);
         }
 
         public void SelectEntity(Guid entity)
