@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -82,12 +83,21 @@ namespace Lantedor.Platform.Windows.Controls
         private bool m_isEmptyGuidAllowed;
         private bool m_isSearchAllowed = true;
         private bool m_isSelectingInternally;
+        private bool m_showPartitions;
 
         #endregion
 
         #region Events
 
         public event EventHandler SelectionChanged;
+
+        /// <summary>
+        /// Raised before the user's selection is taken; a handler may cancel it (e.g. while a page has pending
+        /// changes).
+        /// </summary>
+        public event CancelEventHandler PreviewSelectionChanged;
+
+        public event EventHandler ShowPartitionsChanged;
 
         public event EventHandler SelectionCleared;
 
@@ -279,7 +289,18 @@ namespace Lantedor.Platform.Windows.Controls
 
         public bool CanShowPartitions { get; set; }
 
-        public bool ShowPartitions { get; set; }
+        public bool ShowPartitions
+        {
+            get { return m_showPartitions; }
+            set
+            {
+                if (m_showPartitions != value)
+                {
+                    m_showPartitions = value;
+                    ShowPartitionsChanged?.Invoke(this, EventArgs.Empty);
+                }
+            }
+        }
 
         public bool IsInsideCombo { get; set; }
 
@@ -558,9 +579,52 @@ namespace Lantedor.Platform.Windows.Controls
             Keyboard.Focus(editor);
         }
 
-        public void SelectEntity(Guid entity)
+        /// <summary>
+        /// Selects the entity; false when its item is not loaded yet (it is then looked for and selected later).
+        /// </summary>
+        public bool SelectEntity(Guid entity)
         {
+            if (Provider != null && Provider.TryGetValue(entity, out var items) && items.Count > 0)
+            {
+                SelectItems(new[] { items[0] }, isUser: false);
+                return true;
+            }
+
             SelectEntity(new BrowserItemContext(entity));
+            return false;
+        }
+
+        /// <summary>
+        /// Queries the items again (fire and forget).
+        /// </summary>
+        public void Refresh()
+        {
+            TaskEx.FireAndForget(RefreshAsync());
+        }
+
+        /// <summary>
+        /// Queries the items again, then selects the entity.
+        /// </summary>
+        public void Refresh(Guid entityToSelect)
+        {
+            TaskEx.FireAndForget(RefreshAsync(new[] { new BrowserItemContext(entityToSelect) }));
+        }
+
+        public void ClearSelectedItems()
+        {
+            ClearSelection(raise: true);
+        }
+
+        /// <summary>
+        /// Scrolls the selected item into view.
+        /// </summary>
+        public void ScrollIntoView()
+        {
+            var item = m_selectedItems.FirstOrDefault();
+            if (item != null && m_tree.ItemContainerGenerator.ContainerFromItem(item) is TreeViewItem container)
+            {
+                container.BringIntoView();
+            }
         }
 
         public void SelectEntity(Guid entity, Guid specificPartition)
@@ -832,6 +896,15 @@ namespace Lantedor.Platform.Windows.Controls
             {
                 if (item.IsSelectable)
                 {
+                    var preview = new CancelEventArgs();
+                    PreviewSelectionChanged?.Invoke(this, preview);
+                    if (preview.Cancel)
+                    {
+                        // The tree goes back to the item selected before.
+                        SelectItems(m_selectedItems.ToList(), isUser: false);
+                        return;
+                    }
+
                     SelectItems(new[] { item }, isUser: true);
                 }
             }
