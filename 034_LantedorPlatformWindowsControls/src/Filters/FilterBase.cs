@@ -46,6 +46,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 
         private readonly ObservableCollection<Warning> m_warnings = new ObservableCollection<Warning>();
         private bool m_isDisposed;
+        private int m_setupCount;
 
         /// <summary>
         /// Raised when <see cref="Value"/> changed.
@@ -129,6 +130,11 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 
         protected bool IsDisposed => m_isDisposed;
 
+        /// <summary>
+        /// True between <see cref="BeginSetup"/> and <see cref="EndSetup"/>.
+        /// </summary>
+        protected bool IsInSetup => m_setupCount > 0;
+
         #endregion
 
         #region Public methods
@@ -140,8 +146,37 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         {
             Workspace = workspace;
             Proxy = workspace?.Proxy;
-            InitializeValue();
-            OnValueChanged();
+            if (!IsInSetup)
+            {
+                InitializeValue();
+                OnValueChanged();
+            }
+        }
+
+        /// <summary>
+        /// Starts a configuration of the filter (parameters, value...): the changes are not taken as user edits
+        /// until <see cref="EndSetup"/>.
+        /// </summary>
+        public void BeginSetup()
+        {
+            m_setupCount++;
+        }
+
+        /// <summary>
+        /// Ends the configuration: the filter shows its value and brings its state up to date once.
+        /// </summary>
+        public void EndSetup()
+        {
+            if (m_setupCount == 0)
+            {
+                return;
+            }
+
+            if (--m_setupCount == 0 && !m_isDisposed)
+            {
+                InitializeValue();
+                OnValueChanged();
+            }
         }
 
         /// <summary>
@@ -290,7 +325,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 
         private static void OnValuePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is FilterBase filter && !filter.m_isDisposed)
+            if (d is FilterBase filter && !filter.m_isDisposed && !filter.IsInSetup)
             {
                 filter.OnValueChanged();
             }
