@@ -119,6 +119,21 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 
         public ObservableCollection<Warning> Warnings => m_warnings;
 
+        /// <summary>
+        /// Whether the filter must be applied (it cannot be removed from its container).
+        /// </summary>
+        public bool IsMandatory { get; set; }
+
+        /// <summary>
+        /// Whether the container may show the filter collapsed.
+        /// </summary>
+        public bool IsCollapsable { get; set; }
+
+        /// <summary>
+        /// The id of the kind of filter its declaration gives (empty when it has none).
+        /// </summary>
+        public string FilterTypeId { get; set; }
+
         public IWorkspace Workspace { get; private set; }
 
         public IDatastoreProxy Proxy { get; private set; }
@@ -204,6 +219,15 @@ namespace Lantedor.Platform.Windows.Controls.Filters
             {
                 throw new ArgumentNullException(nameof(objParams));
             }
+        }
+
+        /// <summary>
+        /// Puts the filter back in the state it was saved in; false when it cannot (the base filter keeps no saved
+        /// state), and the caller then builds it again from its criteria.
+        /// </summary>
+        public virtual bool Revert()
+        {
+            return false;
         }
 
         /// <summary>
