@@ -86,7 +86,6 @@ namespace Lantedor.Platform.Windows.Controls
         private bool m_isLoaded;
         private bool m_isDisposed;
         private int? m_logicalId;
-        private readonly EntityType m_type;
 
         #endregion
 
@@ -107,7 +106,6 @@ namespace Lantedor.Platform.Windows.Controls
 
             if (entity != null)
             {
-                m_type = entity.Type;
                 m_logicalId = entity.LogicalID;
                 Name = RetrieveName();
                 UpdateIcon();
@@ -123,8 +121,6 @@ namespace Lantedor.Platform.Windows.Controls
         protected IDatastoreProxy Proxy => m_proxy;
 
         public EntityBrowserPresenter Presenter { get; }
-
-        public virtual EntityType Type => m_type;
 
         public BrowserItem Parent { get; set; }
 

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 using Lantedor.Platform.Common.Core;
+using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 
@@ -46,6 +47,11 @@ namespace Lantedor.Platform.Windows.Controls
         public virtual Guid Guid => m_guid;
 
         public IBOEntity Entity => m_boEntity;
+
+        /// <summary>
+        /// The type of the entity; <see cref="EntityType.Unknown"/> when the proxy does not know it.
+        /// </summary>
+        public virtual EntityType Type => m_boEntity?.Type ?? EntityType.Unknown;
 
         public string Name
         {
