@@ -14,5 +14,7 @@ namespace Lantedor.Workspace.Monitors
 
         /// <summary>The page shown on the monitor.</summary>
         object ActivePage { get; }
+
+        bool IsDefault { get; }
     }
 }
