@@ -2,9 +2,7 @@ namespace Lantedor.Platform.Windows.Controls.Tools
 {
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
-    using Lantedor.Sentinel.Common.Interfaces.Workspace;
     using Lantedor.Windows.Controls.SurfaceEditor;
-    using Lantedor.Windows.Forms.Resources;
     using System;
     using System.ComponentModel;
     using System.Windows;

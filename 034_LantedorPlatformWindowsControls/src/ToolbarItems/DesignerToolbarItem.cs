@@ -1,0 +1,12 @@
+namespace Lantedor.Platform.Windows.Controls.ToolbarItems
+{
+    using System.Windows.Controls;
+
+    /// <summary>
+    /// Base of the items shown in the toolbar of a <see cref="Designer"/> (see
+    /// <see cref="Designer.ToolbarItems"/>); each item supplies its own look through its default style.
+    /// </summary>
+    public class DesignerToolbarItem : Control
+    {
+    }
+}
