@@ -5,7 +5,7 @@ using System.Windows.Input;
 
 namespace Lantedor.Windows.Controls.SurfaceEditor.Tools
 {
-    public abstract class BaseSurfaceEditorTool
+    public class BaseSurfaceEditorTool
     {
         protected BaseSurfaceEditorTool(SurfaceEditor owner)
         {
@@ -15,7 +15,7 @@ namespace Lantedor.Windows.Controls.SurfaceEditor.Tools
         public SurfaceEditor Owner { get; }
 
         /// <summary>The type of element the tool creates.</summary>
-        public abstract Type ToolItemType { get; }
+        public virtual Type ToolItemType { get; set; }
 
         public virtual UIElement ElementBeingDragged { get; set; }
 

@@ -1,5 +1,4 @@
 // Stand-in for Lantedor.Windows.Controls.SurfaceEditor.Tools.PolygonSurfaceEditorTool (host platform's tool that draws polygons point by point on a surface editor, assembly Lantedor.Windows.Controls).
-using System;
 using System.Windows.Shapes;
 
 namespace Lantedor.Windows.Controls.SurfaceEditor.Tools
@@ -9,9 +8,8 @@ namespace Lantedor.Windows.Controls.SurfaceEditor.Tools
         public PolygonSurfaceEditorTool(SurfaceEditor owner)
             : base(owner)
         {
+            ToolItemType = typeof(Polygon);
         }
-
-        public override Type ToolItemType => typeof(Polygon);
 
         protected virtual void AddPointToPolygon(Polyline activePolygon)
         {

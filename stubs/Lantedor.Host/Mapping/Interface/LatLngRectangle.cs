@@ -1,0 +1,8 @@
+// Stand-in for the host platform's map engine library (Lantedor.Mapping.Interface): a latitude/longitude rectangle of the map.
+namespace Lantedor.Mapping.Interface
+{
+    public struct LatLngRectangle
+    {
+        public static readonly LatLngRectangle Empty = new LatLngRectangle();
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.ReportQueryResultReceivedEventArgs (not in this tree).
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
+{
+    public class ReportQueryResultReceivedEventArgs : System.EventArgs
+    {
+    }
+}
