@@ -1,0 +1,10 @@
+// Stand-in for the host platform's polygon (a region drawn on a map) contract (Lantedor.Platform.Interfaces.LicensePlateManagement).
+using System;
+
+namespace Lantedor.Platform.Interfaces.LicensePlateManagement
+{
+    public interface IPolygon
+    {
+        Guid UniqueId { get; set; }
+    }
+}

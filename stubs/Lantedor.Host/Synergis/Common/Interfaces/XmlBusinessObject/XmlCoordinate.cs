@@ -1,0 +1,20 @@
+// Stand-in for the host platform's serializable geographic coordinate (Lantedor.Synergis.Common.Interfaces.XmlBusinessObject).
+namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
+{
+    public class XmlCoordinate
+    {
+        public XmlCoordinate()
+        {
+        }
+
+        public XmlCoordinate(double longitude, double latitude)
+        {
+            Longitude = longitude;
+            Latitude = latitude;
+        }
+
+        public double Longitude { get; set; }
+
+        public double Latitude { get; set; }
+    }
+}
