@@ -1,8 +1,11 @@
-// Stand-in for the host platform's map engine library (Lantedor.Mapping.Interface): marks a map engine class with its kind and provider id.
 using System;
 
-namespace Lantedor.Mapping.Interface
+namespace Lantedor.Platform.Windows.Controls.Maps
 {
+    /// <summary>
+    /// Marks a map engine class with the kind of map it draws and the id of its provider;
+    /// <see cref="MappingHelper"/> reads it to create the engine of a kind or to find the kind of an engine.
+    /// </summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class MappingTypeAttribute : Attribute
     {
