@@ -1,5 +1,5 @@
-// Stand-in for the host platform's steps of a single sign-on test, in the order the test goes through them (Lantedor.Platform.Security.Authentication.Passive.TestSSOAuthStep).
-namespace Lantedor.Platform.Security.Authentication.Passive
+// Stand-in for the host platform's steps of a single sign-on test, in the order the test goes through them (Lantedor.Synergis.Common.Enumerations.TestSSOAuthStep).
+namespace Lantedor.Synergis.Common.Enumerations
 {
     public enum TestSSOAuthStep
     {
