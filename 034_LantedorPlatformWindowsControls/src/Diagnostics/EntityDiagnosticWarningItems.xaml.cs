@@ -7,7 +7,6 @@ namespace Lantedor.Platform.Windows.Controls.Diagnostics
     using System.Windows.Data;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Routables.Actions.Diagnostic;
-    using LifeCycle.EpsilonLifeCycleService;
 
     /// <summary>
     /// Interaction logic for EntityDiagnosticWarningItems.xaml

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Lantedor.Epsilon.Common.Interfaces.Features;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
 
 namespace Lantedor.Platform.Windows.Controls.FeatureAvailability

@@ -9,7 +9,6 @@ using Lantedor.Sentinel.Common.Config;
 using Lantedor.Sentinel.Common.Config.Features;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Synergis.Common.Config.Privileges;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Windows.Controls;
 

@@ -1,6 +1,4 @@
 using Lantedor.Data;
-using Lantedor.Platform.Windows.Controls.Resources;
-using Lantedor.Platform.Windows.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using System;

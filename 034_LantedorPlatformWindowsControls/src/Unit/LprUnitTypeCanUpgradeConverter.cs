@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Lantedor.Synergis.Common.DatastoreProxy.Entities;
 using Lantedor.Windows.Data.Converters;
 
 namespace Lantedor.Platform.Windows.Controls.Unit

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Lantedor.Synergis.Common.DatastoreProxy.Entities;
 using Lantedor.Windows.Data.Converters;
 using Lantedor.Sentinel.Resources;
 

@@ -16,7 +16,13 @@ namespace Lantedor.Windows.Controls.CustomWindow
         /// <summary>Dialogs are used in using blocks; the window is closed if still open.</summary>
         public void Dispose()
         {
-            if (IsLoaded)
+            Dispose(true);
+        }
+
+        /// <summary>Closes the window if still open; a derived dialog releases its own resources too.</summary>
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing && IsLoaded)
                 Close();
         }
     }
