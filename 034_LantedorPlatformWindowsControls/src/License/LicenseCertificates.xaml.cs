@@ -1,4 +1,3 @@
-using Lantedor.Platform.Windows.Controls.Helpers;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.License;

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Lantedor.Platform.Interfaces.License;
-using Lantedor.Platform.Windows.Controls.License.OptionsPages;
 using Lantedor.Sentinel.Common.Interfaces.License;
 using Lantedor.Sentinel.Resources;
 using Brushes = System.Windows.Media.Brushes;
