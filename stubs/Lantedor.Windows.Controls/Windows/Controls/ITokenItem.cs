@@ -8,5 +8,8 @@ namespace Lantedor.Windows.Controls
         string Name { get; }
         string FieldName { get; }
         ImageSource Icon { get; }
+
+        /// <summary>The group the token is listed under, or null.</summary>
+        TokenGroupItem Group { get; set; }
     }
 }

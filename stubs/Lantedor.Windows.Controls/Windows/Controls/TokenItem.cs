@@ -17,5 +17,7 @@ namespace Lantedor.Windows.Controls
         public ImageSource Icon { get; }
 
         public override string ToString() => Name;
+
+        public TokenGroupItem Group { get; set; }
     }
 }
