@@ -45,5 +45,20 @@ namespace Lantedor.Collections
                 }
             }
         }
+
+        public void Sort<TKey>(Func<T, TKey> keySelector, System.ComponentModel.ListSortDirection direction)
+        {
+            var sorted = (direction == System.ComponentModel.ListSortDirection.Ascending
+                ? this.OrderBy(keySelector)
+                : this.OrderByDescending(keySelector)).ToList();
+            for (var i = 0; i < sorted.Count; i++)
+            {
+                var oldIndex = IndexOf(sorted[i]);
+                if (oldIndex != i)
+                {
+                    Move(oldIndex, i);
+                }
+            }
+        }
     }
 }

@@ -13,5 +13,14 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
 
         /// <summary>The entities concerned.</summary>
         public IReadOnlyList<EventUpdateData> Updates { get; }
+
+        public EntityRemovedEventArgs(IEnumerable<EventUpdateData> updates, bool isLocalUpdate)
+            : this(updates)
+        {
+            IsLocalUpdate = isLocalUpdate;
+        }
+
+        /// <summary>Whether this client made the change.</summary>
+        public bool IsLocalUpdate { get; }
     }
 }
