@@ -23,5 +23,11 @@ namespace Lantedor.Workspace.Services
         {
             m_widgets.Remove(item);
         }
+
+        /// <summary>No module registers widget categories with this stand-in, so no category is known.</summary>
+        public Lantedor.Platform.Interfaces.IWidgetCategory GetWidgetCategory(Guid categoryId)
+        {
+            return null;
+        }
     }
 }

@@ -9,5 +9,7 @@ namespace Lantedor.Platform.Interfaces.Services
         void RegisterWidget(Type widgetType);
 
         void UnregisterWidget(Type widgetType);
+
+        Lantedor.Platform.Interfaces.IWidgetCategory GetWidgetCategory(Guid categoryId);
     }
 }

@@ -15,5 +15,9 @@ namespace Lantedor.Sentinel.Common.Config
         public override bool Equals(object obj) => obj is Time t && Equals(t);
         public override int GetHashCode() => (Hour * 60 + Minute) * 60 + Second;
         public override string ToString() => ToTimeSpan().ToString();
+
+        public static readonly Time MinValue = new Time(0, 0, 0);
+
+        public static readonly Time MaxValue = new Time(23, 59, 59);
     }
 }

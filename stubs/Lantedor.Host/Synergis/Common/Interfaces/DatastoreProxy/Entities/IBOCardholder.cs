@@ -18,5 +18,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         string LastName { get; }
         void AddCredential(Guid credential);
         void RemoveCredential(Guid credential);
+
+        ExpirationMode ExpirationMode { get; }
     }
 }

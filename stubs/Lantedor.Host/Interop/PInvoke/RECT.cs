@@ -1,0 +1,22 @@
+// Stand-in for the host platform's Win32 RECT interop structure.
+using System.Runtime.InteropServices;
+
+namespace Lantedor.Interop.PInvoke
+{
+    [StructLayout(LayoutKind.Sequential)]
+    public struct RECT
+    {
+        public int Left;
+        public int Top;
+        public int Right;
+        public int Bottom;
+
+        public RECT(int left, int top, int right, int bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+    }
+}

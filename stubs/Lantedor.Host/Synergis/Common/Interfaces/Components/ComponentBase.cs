@@ -1,0 +1,11 @@
+// Stand-in for the host platform's base of a workspace component (a plug-in part looked up by its component type).
+using System;
+
+namespace Lantedor.Synergis.Common.Interfaces.Components
+{
+    public abstract class ComponentBase
+    {
+        /// <summary>The component type the workspace files this component under.</summary>
+        public abstract Guid Type { get; }
+    }
+}
