@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+
+namespace Lantedor.Platform.Windows.Controls.Model
+{
+    /// <summary>
+    /// The entity a configuration view edits: its id, whether it is being added, and the
+    /// partitions it belongs to.
+    /// </summary>
+    public class EntityModel
+    {
+        /// <summary>The entity's id; <see cref="Guid.Empty"/> while it does not exist yet.</summary>
+        public Guid Entity { get; set; }
+
+        /// <summary>True while the entity is being added rather than modified.</summary>
+        public bool IsNew { get; set; }
+
+        /// <summary>The partitions the entity belongs to.</summary>
+        public List<Guid> Partitions { get; set; } = new List<Guid>();
+    }
+}
