@@ -1,0 +1,29 @@
+// Stand-in for the host platform's editable set of entity types (with their subtypes), as views and selectors keep it.
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Synergis.Common.Config
+{
+    public class EntityTypeCollection : EntityTypeCollectionData
+    {
+        public EntityTypeCollection()
+        {
+        }
+
+        public EntityTypeCollection(IEnumerable<EntityType> types)
+            : base(types)
+        {
+        }
+
+        public EntityTypeCollection(IEntityTypeCollection other)
+            : base(other)
+        {
+        }
+
+        /// <summary>Sets the subtypes of a type, adding the type if it is not in the set.</summary>
+        public byte[] this[EntityType entityType]
+        {
+            set => Add(entityType, value);
+        }
+    }
+}
