@@ -36,5 +36,29 @@ namespace Lantedor.Windows.Controls
         protected virtual void Dispose(bool disposing)
         {
         }
+
+        /// <summary>Places the popup's presenter on the owner's adorner layer; false when the owner has none.</summary>
+        protected virtual bool AddToAdornerLayer(UIElement decoratorOwner, Lantedor.Windows.Controls.WPF.AdornerContentPresenter adornerContentPresenter)
+        {
+            var layer = decoratorOwner == null ? null : System.Windows.Documents.AdornerLayer.GetAdornerLayer(decoratorOwner);
+            if (layer == null || adornerContentPresenter == null)
+            {
+                return false;
+            }
+            layer.Add(adornerContentPresenter);
+            return true;
+        }
+
+        /// <summary>Takes the popup's presenter off the owner's adorner layer; false when the owner has none.</summary>
+        protected virtual bool RemoveFromAdornerLayer(UIElement decoratorOwner, Lantedor.Windows.Controls.WPF.AdornerContentPresenter adornerContentPresenter)
+        {
+            var layer = decoratorOwner == null ? null : System.Windows.Documents.AdornerLayer.GetAdornerLayer(decoratorOwner);
+            if (layer == null || adornerContentPresenter == null)
+            {
+                return false;
+            }
+            layer.Remove(adornerContentPresenter);
+            return true;
+        }
     }
 }
