@@ -1,4 +1,4 @@
-// Stand-in for the host's Lantedor.Synergis.Common.Config.EntityTypeCollection: a set of entity types that code builds and edits.
+// Stand-in for the host platform's editable set of entity types (with their subtypes), as views and selectors keep it.
 using System.Collections.Generic;
 using Lantedor.Synergis.Common.Enumerations;
 
@@ -18,6 +18,12 @@ namespace Lantedor.Synergis.Common.Config
         public EntityTypeCollection(IEntityTypeCollection other)
             : base(other)
         {
+        }
+
+        /// <summary>Sets the subtypes of a type, adding the type if it is not in the set.</summary>
+        public byte[] this[EntityType entityType]
+        {
+            set => Add(entityType, value);
         }
     }
 }
