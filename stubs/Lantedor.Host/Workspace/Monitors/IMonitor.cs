@@ -16,5 +16,8 @@ namespace Lantedor.Workspace.Monitors
         object ActivePage { get; }
 
         bool IsDefault { get; }
+
+        /// <summary>Raised when the page shown on the monitor changes.</summary>
+        event EventHandler<ActivePageChangedEventArgs> ActivePageChanged;
     }
 }
