@@ -5,7 +5,7 @@ using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Synergis.Windows.Controls;
 using Lantedor.Synergis.Windows.Controls.Localization;
 using Lantedor.Windows.Controls.Wizards;
-using AtomicOutcome = Lantedor.Synergis.Common.AddEntityOutcome.AtomicOutcome;
+using AtomicOutcome = Lantedor.Platform.Windows.Controls.Wizards.AddEntityOutcome.AtomicOutcome;
 using Lantedor.Sentinel.Resources;
 
 
