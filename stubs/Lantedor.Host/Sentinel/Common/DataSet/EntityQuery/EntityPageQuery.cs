@@ -4,7 +4,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 {
-    public class EntityPageQuery
+    public class EntityPageQuery : Lantedor.Synergis.Common.Interfaces.Query.IQuery
     {
         public List<EntityType> EntityTypes { get; } = new List<EntityType>();
 
