@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Lantedor.Platform.Windows.Controls.Properties;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Windows.Controls;
 namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools
