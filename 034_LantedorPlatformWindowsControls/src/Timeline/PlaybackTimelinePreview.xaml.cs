@@ -1,5 +1,4 @@
 using Lantedor.Diagnostics;
-using Lantedor.Platform.Interfaces.Video.EventArgs;
 using Lantedor.Platform.Windows.Controls.Timeline.Events;
 using Lantedor.Synergis.Common.Interfaces.PlaybackTimeline;
 using Lantedor.Synergis.Common.Interfaces.Services;
