@@ -22,9 +22,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Sentinel.Common.Enumerations;
-using Lantedor.Synergis.Common.Interfaces.ProgressHandling;
-using Lantedor.Synergis.Common.Interfaces.RedirectionProxy.Datastore;
-using Lantedor.Synergis.Common.Interfaces.RedirectionProxy;
 using System.Collections.ObjectModel;
 
 namespace Lantedor.Platform.Windows.Controls.HomePage

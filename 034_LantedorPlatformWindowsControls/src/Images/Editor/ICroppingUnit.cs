@@ -7,7 +7,7 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor
     /// Converts crop sizes between displayed surface units and a real unit; sourceOverViewBoxDim is
     /// the source-to-view scale for one axis.
     /// </summary>
-    internal interface ICroppingUnit
+    public interface ICroppingUnit
     {
         #region Public properties
 
