@@ -5,5 +5,7 @@ namespace Lantedor.Workspace.SharedComponents
 {
     public interface ISharedComponent : IDisposable
     {
+        /// <summary>The component's name.</summary>
+        string Name { get; }
     }
 }

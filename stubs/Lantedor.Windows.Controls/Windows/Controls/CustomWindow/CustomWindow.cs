@@ -25,5 +25,15 @@ namespace Lantedor.Windows.Controls.CustomWindow
             if (disposing && IsLoaded)
                 Close();
         }
+
+        public CustomWindow()
+        {
+            Loaded += (sender, e) => OnLoaded();
+        }
+
+        /// <summary>Called once the window is loaded; a derived dialog adds its own behaviour.</summary>
+        protected virtual void OnLoaded()
+        {
+        }
     }
 }
