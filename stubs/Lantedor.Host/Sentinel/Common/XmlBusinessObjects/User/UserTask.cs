@@ -2,6 +2,7 @@
 using System;
 using System.Xml.Serialization;
 using Lantedor.Synergis.Common.Interfaces;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 
 namespace Lantedor.Sentinel.Common.XmlBusinessObjects.User
 {

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using Lantedor.Synergis.Common.Interfaces;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Workspace.Services;
 
 namespace Lantedor.Synergis.Common.Interfaces.Services

@@ -1,7 +1,7 @@
-// Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.IUserTask (a saved task: its type and serialized page).
+// Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IUserTask (a saved task: its type and serialized page).
 using System;
 
-namespace Lantedor.Synergis.Common.Interfaces
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public interface IUserTask
     {
