@@ -1,7 +1,7 @@
 using System;
 using System.IdentityModel.Tokens.Jwt;
 using System.IO;
-using Lantedor.Platform.Interfaces.License;
+using Lantedor.Sentinel.Common.Interfaces.License;
 using Lantedor.Platform.Windows.Data.Tests.Reporting;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;

@@ -1,4 +1,6 @@
 // Stand-in for the host platform's licence document: its entries by item.
+using Lantedor.Platform.Interfaces.License;
+
 namespace Lantedor.Sentinel.Common.Interfaces.License
 {
     public interface ILicenseObject

@@ -44,5 +44,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         IList<EventTypeData> Events { get; }
         /// <summary>The custom entity types registered (null when none are loaded).</summary>
         IList<CustomEntityTypeDescriptor> ListCustomEntityTypeDescriptors();
+        /// <summary>The application ids of the SDK certificates the system has.</summary>
+        ICollection<string> Certificates { get; }
+        /// <summary>How many connections use the SDK certificate of that application id (0 when none).</summary>
+        int GetCertificateUsage(string applicationId);
     }
 }

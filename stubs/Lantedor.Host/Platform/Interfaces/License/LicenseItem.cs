@@ -1,5 +1,5 @@
 // Stand-in for the host platform's licence items (members as the client names them).
-namespace Lantedor.Sentinel.Common.Interfaces.License
+namespace Lantedor.Platform.Interfaces.License
 {
     public enum LicenseItem
     {

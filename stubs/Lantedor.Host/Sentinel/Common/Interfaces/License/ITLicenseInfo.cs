@@ -1,8 +1,10 @@
 // Stand-in for the host platform's licence of a system (counts of licensed items and licensed options). Licence
 // stand-ins answer "not licensed": an implementation gives 0 and false unless a test grants an item.
-using Lantedor.Sentinel.Common.Interfaces.License;
+using System.Collections.Generic;
+using Lantedor.Platform.Interfaces.License;
+using Lantedor.Synergis.Common.Interfaces.SDKCertificate;
 
-namespace Lantedor.Platform.Interfaces.License
+namespace Lantedor.Sentinel.Common.Interfaces.License
 {
     public interface ITLicenseInfo
     {
@@ -114,5 +116,8 @@ namespace Lantedor.Platform.Interfaces.License
         int iNumReverseTunnelClient { get; }
 
         int iNumReverseTunnelServer { get; }
+
+        /// <summary>The SDK certificates the licence grants (empty when it grants none).</summary>
+        IEnumerable<SDKCertificateInfo> GetCertificates();
     }
 }
