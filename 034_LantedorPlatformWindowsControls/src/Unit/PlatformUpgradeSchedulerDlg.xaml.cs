@@ -5,7 +5,6 @@ using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.CopyConfig;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Windows.Controls;
-using Lantedor.Windows.Controls.WorkspaceUserControl.WorkspaceWindow;
 using System;
 using System.Collections;
 using System.Collections.Generic;

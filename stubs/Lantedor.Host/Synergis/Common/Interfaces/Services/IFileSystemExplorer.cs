@@ -13,5 +13,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
         Task<bool> CreateDirectoryAsync(string path);
 
         Task<IEnumerable<DriveItemInfo>> GetDrivesAsync();
+
+        /// <summary>The folders under that path, and its files too when <paramref name="includeFiles"/> is set.</summary>
+        Task<IEnumerable<FileSystemItemInfo>> GetFileSystemEntriesAsync(string path, bool includeDirectories, bool includeFiles);
     }
 }
