@@ -9,7 +9,6 @@ namespace Lantedor.Platform.Windows.Controls
     using Lantedor.Sentinel.Common.DataSet.EntityQuery;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-    using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.Enums;
 
     /// <summary>
     /// This class is the sub class of AccessRightBrowserItem

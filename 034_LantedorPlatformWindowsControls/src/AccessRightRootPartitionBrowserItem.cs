@@ -13,8 +13,6 @@ namespace Lantedor.Platform.Windows.Controls
     using Lantedor.Synergis.Common;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-    using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.Enums;
-    using Lantedor.Synergis.Common.Resources;
 
     /// <summary>
     /// This class is the sub class of AccessRightPartitionBrowserItem

@@ -16,7 +16,6 @@ using Lantedor.Collections.Generic;
 using Lantedor.Drawing;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.FeatureManagement;
-using Lantedor.LicensePlateManagement.Common.FeatureFlags;
 using Lantedor.Platform.Common;
 using Lantedor.Platform.Common.Core.Actions;
 using Lantedor.Sentinel.Common.Interfaces.Services;
@@ -28,6 +27,7 @@ using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Synergis.Windows.Data.Actions;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Workspace;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 /// <summary>
 /// Represents the control used to browse the available actions (grouped by type).

@@ -1,10 +1,8 @@
 namespace Lantedor.Platform.Windows.Controls
 {
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
-    using Lantedor.Platform.Interfaces.Actions;
     using Lantedor.Synergis.Common;
     using Lantedor.Synergis.Common.Config;
-    using Lantedor.Synergis.Common.Definitions.Actions;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces;
     using Lantedor.Synergis.Common.Interfaces.Actions;
@@ -12,7 +10,6 @@ namespace Lantedor.Platform.Windows.Controls
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
-    using Lantedor.Synergis.Intelligence.Interfaces;
     using Lantedor.Synergis.Routables.Actions;
     using Lantedor.Synergis.Routables.Events;
     using Lantedor.Synergis.Windows.Data.Actions;

@@ -7,25 +7,13 @@ using System.Windows.Controls;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Sentinel.DSProxy;
 using Lantedor.Sentinel.DSProxy.Helpers;
-using Lantedor.Synergis.BusinessObjects;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
 using Lantedor.Synergis.Configuration.ApplicationSettings;
-using Lantedor.Synergis.Enumerations;
-using Lantedor.Synergis.Windows.Controls.EntityBrowser;
-using Lantedor.Synergis.Windows.Controls.Monitors;
-using Lantedor.Synergis.Windows.Controls.WorkflowElements.Configuration;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Synergis.Windows.Data.EntityBrowser;
-using Lantedor.Workspace.Views.ActionManagement;
-using Lantedor.Workspace.Views.AlarmManagement;
-using Lantedor.Workspace.Views.AreaManagement;
-using Lantedor.Workspace.Views.IntrusionDetectionManagement;
-using Lantedor.Workspace.Views.LocationManagement;
-using Lantedor.Workspace.Views.ScheduleManagement;
-using Lantedor.Workspace.Views.VideoManagement.Cameras;
 
 
 namespace Lantedor.Platform.Windows.Controls

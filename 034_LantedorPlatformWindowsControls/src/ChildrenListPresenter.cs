@@ -9,7 +9,6 @@ using System.Windows.Threading;
 using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
-using Lantedor.Synergis.Common.DataSet.Entities;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

@@ -2,8 +2,6 @@ namespace Lantedor.Platform.Windows.Controls
 {
     using Lantedor.Synergis.Common.Config;
     using Lantedor.Synergis.Common.Enumerations;
-    using Lantedor.Synergis.Common.Events;
-    using Lantedor.Synergis.Common.Integration;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

@@ -1,7 +1,5 @@
 namespace Lantedor.Platform.Windows.Controls
 {
-    using Lantedor.AccessControl.Events;
-    using Lantedor.Directory.Proxy.BLL.BusinessObject;
     using Lantedor.Platform.Windows.Data.Actions;
     using Lantedor.Sentinel.Resources;
     using Lantedor.Synergis.Common;
@@ -9,7 +7,6 @@ namespace Lantedor.Platform.Windows.Controls
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-    using Lantedor.Synergis.Managers;
     using Lantedor.Synergis.Windows.Data.Events;
     using System;
     using System.Collections.Generic;

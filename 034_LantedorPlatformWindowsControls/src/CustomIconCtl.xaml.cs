@@ -13,7 +13,6 @@ using System.Windows.Controls.Primitives;
 using System.Collections.ObjectModel;
 using Lantedor.Drawing;
 using Lantedor.Sentinel.Common.Interfaces.DatastoreProxy;
-using Lantedor.Sentinel.Common.Interfaces.MapProxy;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;

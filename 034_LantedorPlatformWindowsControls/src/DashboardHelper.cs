@@ -2,10 +2,8 @@ namespace Lantedor.Platform.Windows.Controls
 {
     using Lantedor.Diagnostics.Logging;
     using Lantedor.Epsilon.Common.Interfaces.Serialization;
-    using Lantedor.Epsilon.Common.Interfaces.Services;
     using Lantedor.Epsilon.Common.Interfaces.Tasks;
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
-    using Lantedor.Platform.Windows.Controls.Dashboard.Widgets;
     using Lantedor.Sentinel.Common.Interfaces.Dashboard;
     using Lantedor.Sentinel.Common.Interfaces.Pages;
     using Lantedor.Synergis.Common;

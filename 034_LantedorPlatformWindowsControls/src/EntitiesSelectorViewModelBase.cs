@@ -1,12 +1,7 @@
-using Lantedor.Mapping.Properties;
 using Lantedor.Platform.Windows.Controls.Search;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
-using Lantedor.Sentinel.Common.DataSet.Helpers;
-using Lantedor.Sentinel.Common.Interfaces.EntityQuery;
-using Lantedor.Sentinel.DSProxy.Entities;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Sentinel.WPF.Utilities;
-using Lantedor.Synergis.Common.CoreTypes;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Windows.Data;

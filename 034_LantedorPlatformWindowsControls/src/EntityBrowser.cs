@@ -11,10 +11,6 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Windows.Data.ViewFactory;
-using Lantedor.Synergis.Windows.DataViewSelector;
-using Lantedor.Synergis.Windows.TreeView;
-using Lantedor.Platform.Windows.Controls.EntityBrowse;
 
 namespace Lantedor.Platform.Windows.Controls;
 

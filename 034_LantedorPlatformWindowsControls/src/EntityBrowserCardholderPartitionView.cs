@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Interfaces.Workspace;
 
 namespace Lantedor.Platform.Windows.Controls
 {

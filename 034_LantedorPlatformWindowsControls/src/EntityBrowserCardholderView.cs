@@ -7,7 +7,6 @@ using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Interfaces.Workspace;
 using Lantedor.Threading.Tasks;
 
 namespace Lantedor.Platform.Windows.Controls

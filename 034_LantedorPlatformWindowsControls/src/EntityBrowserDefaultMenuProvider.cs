@@ -1,17 +1,13 @@
-using Lantedor.Platform.Localisation;
 using Lantedor.Platform.Interfaces.Services;
 using Lantedor.Platform.Windows.Controls.ContextualActions;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;
-using Lantedor.Synergis.Common.Configuration;
-using Lantedor.Synergis.Common.DataAccess;
 using Lantedor.Synergis.Common.Interfaces.Contents;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Windows.Controls;
-using Lantedor.Synergis.Windows.Controls.Settings;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
 using System;
 using System.Collections;

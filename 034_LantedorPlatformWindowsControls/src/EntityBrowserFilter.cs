@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Lantedor.Sentinel.Windows.Data.EntityBrowser;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Utils;
 

@@ -1,13 +1,10 @@
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
-using Lantedor.Sentinel.Common.Query;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Synergis.Common;
-using Lantedor.Synergis.Common.Collection;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IdManagement;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Synergis.Windows.Data.FeatureManager;

@@ -14,7 +14,6 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
 using Lantedor.Synergis.Windows.Interfaces;
 using Lantedor.Synergis.Windows.Interfaces.EntityBrowser;
-using Lantedor.Synergis.Windows.Interfaces.Resources;
 using Lantedor.Threading.Tasks;
 using Image = Lantedor.Sentinel.Common.Config.Entities.Image;
 

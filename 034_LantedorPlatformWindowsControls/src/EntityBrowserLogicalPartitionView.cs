@@ -7,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Platform.Common.Core;
-using Lantedor.Platform.Windows.Data.Enumerations;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Synergis.Common.Config;

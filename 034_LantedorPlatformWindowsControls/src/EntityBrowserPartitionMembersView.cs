@@ -5,16 +5,12 @@ using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Epsilon.Common.Interfaces;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Epsilon.Common.Proxies;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
-using Lantedor.Sentinel.Common.Interfaces.DataProvider;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.Abstractions;
-using Lantedor.Synergis.QueryEngine.Entities.Query;
 
 namespace Lantedor.Platform.Windows.Controls
 {

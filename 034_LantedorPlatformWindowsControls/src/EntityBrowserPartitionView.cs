@@ -9,7 +9,6 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
-using Lantedor.Synergis.Common.Logging.Routable;
 using Lantedor.Synergis.Routables.Events;
 
 namespace Lantedor.Platform.Windows.Controls

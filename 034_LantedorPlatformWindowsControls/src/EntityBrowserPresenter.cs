@@ -15,13 +15,10 @@ using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Constraints;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Query;
 using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
 using Lantedor.Synergis.Windows.Data;
-using Lantedor.Synergis.Windows.Windows;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Threading.Tasks;
 

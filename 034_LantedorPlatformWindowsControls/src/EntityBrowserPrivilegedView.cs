@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Lantedor.Epsilon.Common.Mapping;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Synergis.Common.Enumerations;
 

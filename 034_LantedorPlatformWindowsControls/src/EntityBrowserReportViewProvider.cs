@@ -10,10 +10,7 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.Tasks;
 using Lantedor.Synergis.Windows.Data.Tasks;
-using Lantedor.Synergis.Windows.Interfaces.Resources;
-using Lantedor.Synergis.Windows.Interfaces.Tasks;
 using Lantedor.Synergis.Reporting;
-using Lantedor.Sentinel.Common.Config.Entities;
 
 namespace Lantedor.Platform.Windows.Controls
 {

@@ -1,4 +1,3 @@
-using Lantedor.Platform.Windows.Controls.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 

@@ -11,7 +11,6 @@ using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Common;
 using Lantedor.Platform.Common.Resources;
-using Lantedor.Platform.Common.Workspace;
 using Lantedor.Platform.EventFiltering;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;

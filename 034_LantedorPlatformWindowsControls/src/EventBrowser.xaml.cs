@@ -19,7 +19,6 @@ using Lantedor.Platform.Windows.Data.Events;
 using Lantedor.Sentinel.DSProxy.Helpers;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;
-using Lantedor.Synergis.Common.Collections;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Synergis.Windows.Data.Events;
 using Lantedor.Synergis.Windows.Data.Enums;

@@ -11,7 +11,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using Lantedor.Platform.Interfaces.Correlation;
-using Lantedor.Platform.Core;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Windows.Data.Fields;

@@ -5,13 +5,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Lantedor.Epsilon.Common.Interfaces.DatastoreProxy;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Windows.Controls;
 using Lantedor.Platform.Windows.Data;
 using Lantedor.Workspace;
-using Lantedor.Synergis.Common.Interfaces.DataStoreProxy.Login;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 
 namespace Lantedor.Platform.Windows.Controls

@@ -8,15 +8,7 @@ using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
-using Lantedor.Synergis.Common.Interfaces.NotificationFramework;
 using Lantedor.Synergis.Configuration.ApplicationSettings;
-using Lantedor.Synergis.Sentinel.Trees.OperationModules.InterfaceModules;
-using Lantedor.Synergis.Sentinel.Trees.OperationModules.InterfaceModules.VirtualZone;
-using Lantedor.Synergis.Windows.Controls.Commands;
-using Lantedor.Synergis.Windows.Controls.EntityBrowser;
-using Lantedor.Synergis.Windows.Controls.Hierarchical_Module_Management;
-using Lantedor.Synergis.Windows.Controls.Monitors;
-using Lantedor.Synergis.Windows.Controls.WorkflowElements.Configuration;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Synergis.Windows.Data.EntityBrowser;
 

@@ -7,12 +7,9 @@ using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.Enumerations.CommandValues;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Windows.Controls.WPFConverters;
-using Lantedor.Windows.Data.Entities.Custom.Formatter;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 
 namespace Lantedor.Platform.Windows.Controls

@@ -1,18 +1,14 @@
-using Lantedor.Epsilon.Common.Interfaces.Configuration;
-using Lantedor.Epsilon.Common.Interfaces.Views;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
-using Lantedor.Synergis.Common.Interfaces.DataStoreProxy.Login;
 using Lantedor.Windows.Controls;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows;
 using Lantedor.Platform.Windows.Controls.Overlay;
-using Lantedor.Windows.Controls.Menus;
 using Lantedor.Windows.Controls.WPF;
-using Lantedor.Windows.Controls.WPF.Infrastructure;
 using Lantedor.Workspace;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 using Lantedor.Sentinel.Resources;
 
 namespace Lantedor.Platform.Windows.Controls

@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Net.NetworkInformation;
 
-using Lantedor.IO.Extensions;
 
 namespace Lantedor.Platform.Windows.Controls
 {

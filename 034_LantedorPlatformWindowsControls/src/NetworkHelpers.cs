@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Net;
 
-using Lantedor.VideoSurveillance.BusinessObjects.Info;
 
 namespace Lantedor.Platform.Windows.Controls
 {

@@ -7,7 +7,6 @@ using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
-using Lantedor.Synergis.Windows.Controls.EntityBrowser;
 using Lantedor.Synergis.Windows.Data.EntityBrowser;
 
 #pragma warning disable 649

@@ -6,7 +6,6 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Maintenance.Interfaces.Searches;
 
 namespace Lantedor.Platform.Windows.Controls
 {

@@ -6,15 +6,8 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
 using Lantedor.Synergis.Windows.Controls;
-using Lantedor.Synergis.Windows.Controls.EntityBrowser;
-using Lantedor.Synergis.Windows.Controls.WorkflowElements.Configuration;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Synergis.Windows.Data.EntityBrowser;
-using Lantedor.Workspace.Views.AccessRuleManagement;
-using Lantedor.Workspace.Views.CardAndCredentialManagement;
-using Lantedor.Workspace.Views.GlobalCardholderManagement;
-using Lantedor.Workspace.Views.IdentityManagement;
-using Lantedor.Workspace.Views.VideoManagement.AlternateStreams;
 
 #pragma warning disable 649
 

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Media;
-using Lantedor.Primitives;
 using Lantedor.Sentinel.Common.XmlBusinessObjects.Coverage;
 
 namespace Lantedor.Platform.Windows.Controls

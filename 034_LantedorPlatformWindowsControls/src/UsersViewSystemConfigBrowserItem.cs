@@ -1,9 +1,6 @@
 namespace Lantedor.Platform.Windows.Controls
 {
-    using Lantedor.AccessControl.Systems.DatastoreProxy.BLL.BusinessObjects;
     using Lantedor.Collections.Generic;
-    using Lantedor.Directory.Proxy.BLL.BusinessObject;
-    using Lantedor.Directory.Proxy.BLL.BusinessObject.Assets;
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
     using Lantedor.Platform.Common;
     using Lantedor.Platform.Windows.Data;
@@ -11,13 +8,11 @@ namespace Lantedor.Platform.Windows.Controls
     using Lantedor.Sentinel.Common.DataSet.EntityQuery;
     using Lantedor.Sentinel.Common.Interfaces.DatastoreProxy;
     using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
-    using Lantedor.Sentinel.Managers;
     using Lantedor.Sentinel.Resources;
     using Lantedor.Synergis.Common;
     using Lantedor.Synergis.Common.Config;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-    using Lantedor.Synergis.Managers;
     using System;
     using System.Collections.Generic;
     using System.Security.Cryptography;

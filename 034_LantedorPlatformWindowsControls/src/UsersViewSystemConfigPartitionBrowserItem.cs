@@ -1,19 +1,15 @@
 namespace Lantedor.Platform.Windows.Controls
 {
-    using Lantedor.AccessControl.Systems.DatastoreProxy.BLL.BusinessObjects;
-    using Lantedor.Directory.Proxy.BLL.BusinessObject;
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
     using Lantedor.Sentinel.Common;
     using Lantedor.Sentinel.Common.DataSet.EntityQuery;
     using Lantedor.Sentinel.Common.Interfaces.DatastoreProxy;
     using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
-    using Lantedor.Sentinel.Managers;
     using Lantedor.Sentinel.Resources;
     using Lantedor.Synergis.Common;
     using Lantedor.Synergis.Common.Config;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-    using Lantedor.Synergis.Managers;
     using System;
     using System.Collections.Generic;
 

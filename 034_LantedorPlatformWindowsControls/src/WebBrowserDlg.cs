@@ -6,10 +6,8 @@ using System.Drawing;
 
 using Lantedor.Sentinel.Resources;
 using Lantedor.Sentinel.DSProxy;
-using Lantedor.Sentinel.DSProxy.RoutableEntities;
 using Lantedor.Sentinel.DSProxy.BO;
 using Lantedor.Sentinel.Common.Enumerations;
-using Lantedor.Security.Url;
 using Lantedor.Synergis.Common.Enumerations;
 using System.ComponentModel;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

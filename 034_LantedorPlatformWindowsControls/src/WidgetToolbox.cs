@@ -9,9 +9,7 @@ using System.Windows.Media;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Windows.Controls.Dashboard.DragDrop;
 using Lantedor.Sentinel.Common.Interfaces.Dashboard;
-using Lantedor.Sentinel.Common.Resources;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Windows.Controls.Framework;
 
 namespace Lantedor.Platform.Windows.Controls
 {

@@ -1,5 +1,3 @@
-using Lantedor.LicensePlateManagement.Common;
-using Lantedor.Platform.Resources.Shell;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Threading.Tasks;

@@ -12,7 +12,6 @@ using System.Windows.Input;
 using Lantedor.Collections;
 using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Platform.Interop.Internal.Epsilon.Plugins.SynergisModels;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Platform.Windows.Controls.Search.Providers;
 using Lantedor.Synergis.Common.Config;

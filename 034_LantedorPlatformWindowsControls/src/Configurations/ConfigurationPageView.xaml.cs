@@ -5,8 +5,6 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
   using System.Windows.Controls;
   using Lantedor.Epsilon.Common.Interfaces.Workspace;
   using Lantedor.Platform.Common.Enumerations;
-  using Lantedor.Platform.Common.SoftwareVersion;
-  using Lantedor.Platform.Themes;
   using Lantedor.Synergis.Common.Enumerations;
   using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
   using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

@@ -3,16 +3,12 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Platform.Resources.Provider.Source;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Synergis.Common.Interfaces.Providers;
 using Lantedor.Synergis.Common.Interfaces.Tasks;
 using Lantedor.Synergis.Windows.Data.Interfaces;
-using Lantedor.Windows.Controls.Configurations;
 using Lantedor.Windows.Forms;
-using Lantedor.Windows.Infra.ViewModels;
 using Lantedor.Workspace;
-using Lantedor.Platform.Interfaces.Configurations;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations
 {

@@ -1,8 +1,6 @@
-using Lantedor.Gui.Data.Properties;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.XmlBusinessObjects.SystemConfig;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Sentinel.Resources.Properties;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Pages;
@@ -13,7 +11,6 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
-using Lantedor.Platform.Resources.Provider.Source;
 using Lantedor.Platform.Windows.Data.Tasks;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations

@@ -27,7 +27,6 @@ using Lantedor.Synergis.Common.Interfaces.Pages;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Common.Interfaces.Tasks;
 using Lantedor.Synergis.Routables.Events;
-using Lantedor.Synergis.Windows.Data.Configuration;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Synergis.Windows.Data.Interfaces;
 using Lantedor.Windows.Controls;

@@ -7,7 +7,6 @@ using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Geometry;
 using Lantedor.Mapping;
 using Lantedor.Mapping.Interface;
-using Lantedor.Mapping.Interface.PluginEvents;
 using Lantedor.Mapping.Layers;
 using Lantedor.Platform.Windows.Controls.Maps;
 using Lantedor.Sentinel.Resources;

@@ -1,7 +1,4 @@
-using Lantedor.Epsilon.Common.Legacy;
 using Lantedor.Platform.BusinessObjects;
-using Lantedor.Platform.BusinessObjects.CustomFields;
-using Lantedor.Platform.Client;
 using Lantedor.Platform.Windows.Controls.CustomFields.Editor;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Sentinel.Resources;

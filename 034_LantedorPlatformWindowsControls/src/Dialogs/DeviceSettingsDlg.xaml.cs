@@ -4,7 +4,6 @@ using System.Windows;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Sentinel.DSProxy;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Sentinel.ToolBox.Registry.Devices.Toolbox;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Windows.Controls;
 

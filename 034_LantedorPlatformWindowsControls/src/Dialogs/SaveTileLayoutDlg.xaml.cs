@@ -1,11 +1,9 @@
 namespace Lantedor.Platform.Windows.Controls.Dialogs
 {
-    using Lantedor.Data.UserTypes.Linq;
     using Lantedor.Platform.Windows.Controls.Configurations;
     using Lantedor.Synergis.Common.Config;
     using Lantedor.Synergis.Common.Config.Define;
     using Lantedor.Synergis.Common.Enumerations;
-    using Lantedor.Synergis.Common.Extensions;
     using Lantedor.Synergis.Common.Interfaces.Services;
     using Lantedor.Synergis.Common.Interfaces.Tiles;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
@@ -25,7 +23,6 @@ namespace Lantedor.Platform.Windows.Controls.Dialogs
     using System.Windows.Input;
     using Lantedor;
     using Lantedor.Directory.Proxy.Helpers;
-    using Lantedor.Platform.ClientDevices;
     using Lantedor.Windows.Controls;
 
     public partial class SaveTileLayoutDlg : WorkspaceWindow

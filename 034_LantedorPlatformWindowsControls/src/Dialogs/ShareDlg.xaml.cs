@@ -17,10 +17,8 @@ using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Workspace;
-using Lantedor.Workspace.Components;
 using Lantedor.Workspace.Interfaces;
 using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
-using Lantedor.Dispatch.Common.ApplicationModel;
 
 namespace Lantedor.Platform.Windows.Controls.Dialogs
 {

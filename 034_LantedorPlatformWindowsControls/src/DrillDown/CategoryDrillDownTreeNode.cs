@@ -7,7 +7,6 @@ using Lantedor.Platform.Interfaces.DrillDown;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Sentinel.Common.Preload;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Sentinel.DSProxy;

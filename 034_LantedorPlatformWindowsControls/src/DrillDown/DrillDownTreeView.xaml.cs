@@ -11,20 +11,17 @@ namespace Lantedor.Platform.Windows.Controls.DrillDown
     using Lantedor.Platform.Interfaces.DrillDown;
     using Lantedor.Sentinel.Common.Config.Define;
     using Lantedor.Sentinel.Common.Enumerations;
-    using Lantedor.Sentinel.Common.Interfaces.Workspace;
     using Lantedor.Sentinel.Resources;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
     using Lantedor.Synergis.Routables.Events;
-    using Lantedor.Synergis.Windows.Controls.DrillDown;
     using Lantedor.Synergis.Windows.Data.Interfaces;
     using Lantedor.Sentinel.Common;
     using System.Collections.Generic;
     using Lantedor.Platform.Windows.Controls;
     using Lantedor.Synergis.Windows.Controls;
     using Lantedor.Platform.Interfaces;
-    using Lantedor.Directory.Proxy.Logic;
     using Lantedor.Platform.Windows.Controls;
     /// <summary>
     /// Interaction logic for DrillDownTreeView.xaml

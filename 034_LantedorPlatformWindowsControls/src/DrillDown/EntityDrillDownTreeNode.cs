@@ -2,17 +2,14 @@ namespace Lantedor.Platform.Windows.Controls.DrillDown
 {
     using Lantedor.Platform.Common.Core;
     using Lantedor.Sentinel.Common.Config.Define;
-    using Lantedor.Sentinel.Common.Config.Define.Attributes;
     using Lantedor.Sentinel.Common.Enumerations;
     using Lantedor.Sentinel.Resources;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
-    using Lantedor.Synergis.Windows.Controls.DrillDown;
     using Lantedor.Windows.Data.Comparers;
     using System;
     using System.Windows;
     using System.Windows.Controls;
-    using Lantedor.Windows.Media;
 
     /// <summary>
     /// Represents a drilldown node for entity

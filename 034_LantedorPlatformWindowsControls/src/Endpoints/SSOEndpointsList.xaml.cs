@@ -1,7 +1,6 @@
 using Lantedor.Collections.Generic;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Linq;
 using Lantedor.Platform.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Platform.Windows.Controls.Dialogs;
 using Lantedor.Platform.Windows.Controls.Endpoints.CustomEventArgs;
@@ -10,8 +9,6 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Sql;
-using Lantedor.Synergis.Platform.Common.Datastore.Definitions;
 using Lantedor.Themes;
 using Lantedor.Windows.Controls;
 using Microsoft.Win32;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using Lantedor.Platform.Common.Core.Actions;
 using Lantedor.Synergis.Windows.Data.Criterias;
-using Lantedor.Synergis.Windows.Data.Criterias.Actions;
 
 namespace Lantedor.Platform.Windows.Controls.Filters
 {

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using Lantedor.Collections;
 using Lantedor.Collections.Generic;
 using Lantedor.Platform.Windows.Data.Helpers;
-using Lantedor.Sentinel.Common.Enumerations.Extensions;
 using Lantedor.Sentinel.Common.Interfaces.Services;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;

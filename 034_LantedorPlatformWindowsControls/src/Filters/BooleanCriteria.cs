@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Lantedor.Platform.Common.Xml.Serialization;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Windows.Data.Criterias;

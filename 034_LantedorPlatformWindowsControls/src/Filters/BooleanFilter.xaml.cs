@@ -1,4 +1,3 @@
-using Lantedor.Platform.Windows.Object;
 using System;
 using System.Collections.Generic;
 using System.Windows;

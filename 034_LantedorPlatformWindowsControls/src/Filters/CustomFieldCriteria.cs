@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml.Serialization;
-using Lantedor.Platform.Common.Xml.Serialization;
 using Lantedor.Sentinel.Common.Interfaces.CustomFields;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Windows.Data.Criterias;

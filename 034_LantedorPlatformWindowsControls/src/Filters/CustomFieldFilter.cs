@@ -3,15 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Lantedor.DirectoryManagement.Common.Reporting.Criteria;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Mercury.BusinessObjects.AccessControl;
-using Lantedor.Mercury.BusinessObjects.Models;
-using Lantedor.Platform.BusinessObjects.CustomFields;
 using Lantedor.Platform.Common.Core.CustomFields;
-using Lantedor.Platform.Common.Criteria;
-using Lantedor.Platform.Common.Routables.Resources;
-using Lantedor.Platform.Common.Routables.VideoSurveillance.BusinessObjects;
 using Lantedor.Platform.Security;
 using Lantedor.Platform.Windows.Controls.CustomFields;
 using Lantedor.Sentinel.Resources;
@@ -19,20 +12,12 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
-using Lantedor.Synergis.Common.Interfaces.Workspace;
-using Lantedor.Synergis.Common.Interfaces.Generated.Entities;
 using Lantedor.Synergis.Common.Enumerations ;
-using Lantedor.Synergis.Common.Reporting.Criteria;
 using Lantedor.Synergis.Routables.Events;
-using Lantedor.Synergis.Routables.Resources;
-using Lantedor.Synergis.Routables.Resources.Entities;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
-using Lantedor.Platform.Display ;
 using Lantedor.Platform.Windows.Controls.TypedFields ;
 using Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems ;
-using Lantedor.Platform.ArmingCriteria;
 using Lantedor.Directory.Proxy.Helpers;
-using Lantedor.Cameras.Routables;
 
 
 namespace Lantedor.Platform.Windows.Controls.Filters

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Platform.Common.Core;
-using Lantedor.Platform.Common.Xml.Serialization;
 using Lantedor.Sentinel.Common.Interfaces.CustomFields;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Utils;

@@ -1,8 +1,6 @@
 using System.Xml.Serialization;
 
 using Lantedor.Sentinel.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Sentinel.Common.Interfaces.PluginSystem;
-using Lantedor.Sentinel.Windows.Data.Converters;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.Fields;
 using Lantedor.Synergis.Windows.Data.Criterias;

@@ -6,8 +6,6 @@ using System.Xml.Serialization;
 using Lantedor.Sentinel.Common;
 using Lantedor.Sentinel.Common.Config;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Synergis.Common.Base.Helpers;
-using Lantedor.Synergis.Common.ExtensionMethods;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Fields;

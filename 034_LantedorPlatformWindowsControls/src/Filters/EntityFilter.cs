@@ -1,6 +1,4 @@
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Platform.Windows.Controls.Permissions;
-using Lantedor.Platform.Windows.Controls.Reporting;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Config;
@@ -8,7 +6,6 @@ using Lantedor.Synergis.Common.Enumerations;
 using static Lantedor.Synergis.Common.Guids;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
-using Lantedor.Synergis.Common.Reporting;
 using Lantedor.Synergis.Configuration;
 using Lantedor.Synergis.Windows.Data;
 using System;

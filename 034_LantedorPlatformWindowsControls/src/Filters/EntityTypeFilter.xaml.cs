@@ -4,7 +4,6 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.ExtensionMethods;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Windows.Data;

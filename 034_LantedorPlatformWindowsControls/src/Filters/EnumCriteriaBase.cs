@@ -4,8 +4,6 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.Fields;
 using Lantedor.Synergis.Windows.Data.Criterias;
 using Lantedor.Sentinel.Common;
-using Lantedor.Synergis.Common.ExtensionMethods;
-using Lantedor.Synergis.Common.Base.Helpers;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Utils;

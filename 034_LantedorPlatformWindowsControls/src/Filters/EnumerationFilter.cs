@@ -15,7 +15,6 @@ using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Windows.Data.Enums;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
-using Lantedor.Windows.Data.Helpers;
 
 namespace Lantedor.Platform.Windows.Controls.Filters
 {

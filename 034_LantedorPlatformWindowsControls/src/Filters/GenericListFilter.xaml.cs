@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Platform.Windows.Controls.Resources;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 

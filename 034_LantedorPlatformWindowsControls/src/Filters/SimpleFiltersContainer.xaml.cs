@@ -8,10 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Markup;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Themes.Resources;
 using Lantedor.Windows.Controls;
-using Lantedor.Windows.Controls.Behaviors;
-using Lantedor.Windows.Data.Controls;
 
 namespace Lantedor.Platform.Windows.Controls.Filters
 {

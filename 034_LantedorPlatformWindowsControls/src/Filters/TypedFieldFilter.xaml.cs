@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Lantedor.Platform.Common.Language;
 using Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems;
 
 namespace Lantedor.Platform.Windows.Controls.Filters

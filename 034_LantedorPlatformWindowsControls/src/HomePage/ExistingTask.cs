@@ -1,15 +1,12 @@
 using Lantedor.Platform.Interfaces.Home;
 using Lantedor.Platform.Windows.Controls.HomePage.Sections.SavedTasks;
-using Lantedor.Platform.Windows.Threading;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Windows.Data.Tasks;
 using Lantedor.Threading.Tasks;
-using Lantedor.Windows.Controls.LoggedOnButtons;
 using Lantedor.Windows.Data.Comparers;
-using Lantedor.Windows.Forms.Input;
 using Lantedor.Workspace;
 using System;
 using System.Collections.Generic;

@@ -5,10 +5,8 @@ using Lantedor.Platform.Common;
 using Lantedor.Platform.Common.Core.Email;
 using Lantedor.Sentinel.Common.XmlBusinessObjects.ExternalSystem.Simulation.LantedorProtocol;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Sentinel.XmlBusinessObjects;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Workspace.Shell.Workspaces;
 
 namespace Lantedor.Platform.Windows.Controls.Incidents
 {

@@ -1,4 +1,3 @@
-using Lantedor.Epsilon.Common.Controls;
 using Lantedor.Epsilon.Common.Interfaces;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Windows.Controls;

@@ -11,7 +11,6 @@ using System.Windows.Media;
 
 using Lantedor.Platform.Configuration;
 using Lantedor.Platform.Interfaces.License;
-using Lantedor.RoleManagement;
 using Lantedor.Sentinel.Common.Interfaces.License;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

@@ -4,8 +4,6 @@ using Lantedor.Platform.Interfaces.License;
 using Lantedor.Sentinel.Common.Interfaces.License;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.QueryObject;
-using Lantedor.Synergis.Common.Interfaces.SynergisEntities.Services;
 using Lantedor.Synergis.Configuration;
 using Lantedor.Synergis.Configuration.ApplicationSettings;
 using System;

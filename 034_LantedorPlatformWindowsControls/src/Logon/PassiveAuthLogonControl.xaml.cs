@@ -17,7 +17,6 @@ using Lantedor.Platform.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Platform.Interfaces.Security;
 using Lantedor.Platform.Security.Authentication;
 using Lantedor.Platform.Security.Authentication.Passive;
-using Lantedor.Platform.Security.Utilities;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Config.Define;

@@ -16,7 +16,6 @@ using System.Net;
 using System.Threading.Tasks;
 using Lantedor.Platform.Common.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Platform.Resources;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Configuration.Settings.Sections;
 using Lantedor.Windows.Controls.Animations;

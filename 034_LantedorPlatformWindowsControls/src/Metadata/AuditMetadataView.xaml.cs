@@ -1,5 +1,3 @@
-using Lantedor.Platform.Windows.Controls.Maps.Sample;
-using Lantedor.Synergis.Common.Define;
 using Lantedor.Windows.Controls;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

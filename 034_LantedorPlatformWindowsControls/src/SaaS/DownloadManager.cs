@@ -1,7 +1,6 @@
 using Lantedor.Configuration;
 using Lantedor.Platform.Interfaces.Security;
 using Lantedor.Platform.Windows.Controls.Dialogs;
-using Lantedor.Platform.Windows.Data.Updates;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Configuration.Settings.Sections;
 using Lantedor.Windows.Controls;

@@ -1,6 +1,5 @@
 using Lantedor.Epsilon.Common.Interfaces.Monitors;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Epsilon.Windows.Framework;
 using Lantedor.Platform.Interfaces.License;
 using Lantedor.Sentinel.Common.Interfaces.License;
 using Lantedor.Sentinel.Resources;
@@ -13,7 +12,6 @@ using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
-using Lantedor.Synergis.Windows.Framework;
 using Lantedor.Windows.Controls;
 using Lantedor.Windows.Data.Converters;
 using System;

@@ -7,18 +7,13 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Media;
 using Lantedor.Diagnostics.Logging;
-using Lantedor.LicensePlateManagement.Common.FeatureFlags;
-using Lantedor.Platform.Common.Core.RecommendedFirmware;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Themes;
 using Lantedor.Windows.Controls;
-using Lantedor.Windows.Controls.Views;
-using Lantedor.Windows.Forms.Utils.Dialogs;
 using Lantedor.Workspace;
 using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
-using Lantedor.Platform.Common.Core.Services;
 
 namespace Lantedor.Platform.Windows.Controls.Unit
 {

@@ -7,6 +7,7 @@ using Lantedor.Platform.Windows.Controls.UnitExtensions.Model;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Workspace;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Platform.Windows.Controls.UnitExtensions
 {

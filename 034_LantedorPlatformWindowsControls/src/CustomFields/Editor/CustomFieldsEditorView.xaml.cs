@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 
 using Lantedor.Platform.Windows.Controls.CustomFields;
-using Lantedor.Sentinel.Proxy;
 
 using Lantedor.Sentinel.Resources;
 

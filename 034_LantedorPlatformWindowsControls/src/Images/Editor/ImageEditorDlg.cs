@@ -1,8 +1,5 @@
 using Lantedor.Platform.Common.Core.Actions;
 using Lantedor.Platform.Interfaces;
-using Lantedor.Platform.Resources.Provider;
-using Lantedor.Platform.Routables;
-using Lantedor.Platform.Routables.Actions.LogOut;
 using Lantedor.Platform.Windows.Controls.Images.Editor.Tools;
 using Lantedor.Platform.Windows.Controls.Model;
 using Lantedor.Sentinel.Resources;
@@ -11,7 +8,6 @@ using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.Components;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.AccessControl;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Routables.Actions.AuditTrail.ActivityTrailInfo;
 using Lantedor.Threading;

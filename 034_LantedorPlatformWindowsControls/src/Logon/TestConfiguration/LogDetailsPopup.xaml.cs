@@ -3,9 +3,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.LantedorConsoleClientLibrary.Interfaces;
-using Lantedor.Platform.Resources.Provider;
-using Lantedor.Platform.Resources.Provider.System;
 
 // ReSharper disable InconsistentNaming
 

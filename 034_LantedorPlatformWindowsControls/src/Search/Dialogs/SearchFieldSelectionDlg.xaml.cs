@@ -1,7 +1,6 @@
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Windows.Controls.Search;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Synergis.Common.Definition.Enums;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Windows.Data.Fields;
 using Lantedor.Workspace;

@@ -4,7 +4,6 @@ using System.Linq;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Common.Core.CustomFields;
 using Lantedor.Platform.Windows.Controls.Filters;
-using Lantedor.Platform.Windows.Controls.Search.Enumerations;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
@@ -13,7 +12,6 @@ using Lantedor.Platform.Windows.Controls.ConfigFilters;
 using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 
-using Lantedor.Platform.Resources.Provider;
 
 namespace Lantedor.Platform.Windows.Controls.Search.Filters
 {

@@ -11,7 +11,6 @@ using System.Windows.Data;
 using Lantedor.Drawing;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Common.Core.CustomFields;
-using Lantedor.Platform.Routables.Helper;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Platform.Windows.Controls.Search.Filters;
 using Lantedor.Sentinel.Common.Config.Define;
@@ -20,30 +19,17 @@ using Lantedor.Sentinel.Common.Interfaces.CustomFields;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Sentinel.DSProxy.Helpers;
 using Lantedor.Synergis.Common.Config;
-using Lantedor.Synergis.Common.Conversion;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.Helpers.CustomFields;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Common.Interfaces.Services;
-using Lantedor.Synergis.Common.Interfaces.Services.EntityBrowser;
 using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Synergis.Windows.Data.Fields;
 using Lantedor.Synergis.Windows.Data.Search;
-using Lantedor.Platform.Common.Helpers;
-using Lantedor.Sentinel.Common.DataSet.BulkQuery;
-using Lantedor.Sentinel.Common.DataSet.DataStoreManager;
-using Lantedor.Synergis.Common.Browsers;
-using Lantedor.Synergis.Common.Constants;
-using Lantedor.Synergis.Common.DataSet.EntityQuery.Detail;
-using Lantedor.Synergis.Common.DataSetFilterHelper;
-using Lantedor.Synergis.Common.Helpers;
 using Lantedor.Synergis.Common.Interfaces;
-using Lantedor.Synergis.Common.Interfaces.Datastore.EntityFilter;
 using Lantedor.Synergis.Common.Interfaces.Query;
-using Lantedor.Synergis.Common.Interfaces.Services.BOUserInfo;
 
 namespace Lantedor.Platform.Windows.Controls.Search.Providers
 {

@@ -9,6 +9,7 @@ namespace Lantedor.Platform.Windows.Controls.Timeline.Events
     using Lantedor.TimeZone;
     using Lantedor.Utils;
     using Lantedor.Workspace;
+    using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
     /// <summary>
     /// Interaction logic for BookmarkPopupCtl.xaml
     /// </summary>

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using Lantedor.Sentinel.Common.Interfaces.CustomFields;
-using Lantedor.Sentinel.Common.Utilities;
 using Lantedor.Sentinel.Common.XmlBusinessObjects.CustomField;
 using Lantedor.Sentinel.Resources;
 

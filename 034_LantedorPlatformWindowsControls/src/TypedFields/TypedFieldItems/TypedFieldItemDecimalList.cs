@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Windows;
 using Lantedor.Sentinel.Common.Interfaces.CustomFields;
-using Lantedor.Sentinel.Common.Utilities;
 using Lantedor.Sentinel.Common.XmlBusinessObjects.CustomField;
 using Lantedor.Sentinel.Resources;
 namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems

@@ -1,6 +1,5 @@
 using Lantedor.Drawing;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Platform.Resources;
 using Lantedor.Sentinel.Common.XmlBusinessObjects.CustomField;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

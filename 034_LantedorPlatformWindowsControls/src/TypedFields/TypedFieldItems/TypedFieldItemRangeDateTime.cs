@@ -3,15 +3,10 @@ using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Platform;
 using Lantedor.Platform.Common;
-using Lantedor.Macros;
-using Lantedor.Platform.Windows.Controls.Analytics.BusinessRules.Actions;
 using Lantedor.Platform.Windows.Data;
 using Lantedor.Synergis.Windows.Data.Converters;
-using Lantedor.Sentinel.Common.ClientProxy.Main;
 using Lantedor.Sentinel.Common.Interfaces.CustomFields;
-using Lantedor.Sentinel.Common.Primitives.CustomFields;
 using Lantedor.Utils;
-using Lantedor.Utils.Validation;
 
 namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
 {

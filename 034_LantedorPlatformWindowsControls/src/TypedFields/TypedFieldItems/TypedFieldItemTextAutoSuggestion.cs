@@ -6,8 +6,6 @@ using System.Windows;
 using System.Windows.Input;
 using Lantedor.Platform.Common.Core;
 using Lantedor.Collections.Generic;
-using Lantedor.Platform.Macros;
-using Lantedor.Windows.Controls.Documents;
 
 namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
 {

@@ -4,14 +4,9 @@ using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;
-using Lantedor.Synergis.Common.Collections;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Types;
-using Lantedor.Synergis.Management.DataModel;
-using Lantedor.Synergis.Management.DataModel.BusinessObjects;
-using Lantedor.Synergis.Persistent.DataModel.BusinessObjects;
 using Lantedor.Windows.Controls.Wizards;
 using Lantedor.Synergis.Windows.Data;
 

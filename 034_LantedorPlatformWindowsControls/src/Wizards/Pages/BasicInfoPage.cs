@@ -9,24 +9,14 @@ using System.Windows.Controls;
 using Lantedor.Directory.Proxy;
 using Lantedor.Directory.Proxy.Privileges;
 using Lantedor.Sentinel.Common.Config.Define;
-using Lantedor.Sentinel.Common.Controls.Wizard;
 using Lantedor.Synergis.Common;
-using Lantedor.Synergis.Common.Collections;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.Extensions;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Interfaces.Workspace;
-using Lantedor.Synergis.Common.Types;
-using Lantedor.Synergis.Common.Utils;
 using Lantedor.Synergis.Configuration;
-using Lantedor.Synergis.Management.DataModel;
-using Lantedor.Synergis.Persistent.DataModel.BusinessObjects;
 using Lantedor.Windows.Controls.Wizards;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Synergis.Common.Extensions.DatastoreProxy.Entities;
-using Lantedor.Synergis.Management.DataModel.Extensions.Partitions;
 
 namespace Lantedor.Platform.Windows.Controls.Wizards.Pages
 {

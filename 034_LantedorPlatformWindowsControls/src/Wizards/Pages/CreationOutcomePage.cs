@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Synergis.Windows.Controls;
-using Lantedor.Synergis.Windows.Controls.Localization;
 using Lantedor.Windows.Controls.Wizards;
 using AtomicOutcome = Lantedor.Platform.Windows.Controls.Wizards.AddEntityOutcome.AtomicOutcome;
 using Lantedor.Sentinel.Resources;

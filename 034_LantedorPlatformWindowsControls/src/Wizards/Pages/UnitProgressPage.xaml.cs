@@ -2,7 +2,6 @@ namespace Lantedor.Platform.Windows.Controls.Wizards.Pages
 {
     using Lantedor.Sentinel.Resources;
     using Lantedor.Synergis.Common;
-    using Lantedor.Synergis.Common.Define;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
     using Lantedor.Synergis.Routables.Actions;

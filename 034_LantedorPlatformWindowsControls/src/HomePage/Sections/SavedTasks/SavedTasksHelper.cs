@@ -16,6 +16,7 @@ using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Common.Interfaces.Tasks;
 using Lantedor.Windows.Data;
 using Lantedor.Workspace;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Platform.Windows.Controls.HomePage.Sections.SavedTasks
 {

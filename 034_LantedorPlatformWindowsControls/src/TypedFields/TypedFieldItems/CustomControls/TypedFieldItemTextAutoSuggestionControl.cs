@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Lantedor.Collections.Generic;
-using Lantedor.Platform.Macros;
 using Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems;
 
 namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems.CustomControls

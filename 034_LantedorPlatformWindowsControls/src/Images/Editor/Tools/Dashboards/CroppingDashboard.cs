@@ -10,7 +10,6 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools.Dashboards
     using System.Windows.Input;
     using System.Windows.Shapes;
     using System.Windows.Threading;
-    using Lantedor.Platform.Images;
     using Lantedor.Windows.Controls;
     using Lantedor.Windows.Controls.SurfaceEditor.Thumbs;
 
