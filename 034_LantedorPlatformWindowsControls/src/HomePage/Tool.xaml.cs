@@ -5,6 +5,7 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.Services;
+using Lantedor.Synergis.Windows.Data;
 using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Synergis.Windows.Data.Extensions;
 using Lantedor.Synergis.Windows.Data.Interfaces;

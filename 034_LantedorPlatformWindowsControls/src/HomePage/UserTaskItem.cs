@@ -13,6 +13,7 @@ using Lantedor.Synergis.Windows.Data.Tasks;
 using Lantedor.Threading.Tasks;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Tasks;
+using UserHomeItem = Lantedor.Platform.Windows.Controls.HomePage.Sections.SavedTasks.UserHomeItem;
 using IHomeService = Lantedor.Synergis.Common.Interfaces.Services.IHomeService;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 

@@ -23,7 +23,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
-using ActionUsage = Lantedor.Synergis.Common.Interfaces.Actions.ActionUsage;
+using ActionUsage = Lantedor.Synergis.Common.Enumerations.ActionUsage;
 using Visibility = System.Windows.Visibility;
 using CustomAction = Lantedor.Synergis.Routables.Actions.CustomAction;
 using HotAction = Lantedor.Sentinel.Common.XmlBusinessObjects.User.HotAction;

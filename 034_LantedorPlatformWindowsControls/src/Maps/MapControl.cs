@@ -19,6 +19,7 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Synergis.Common.Interfaces.Mapping;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Common.Interfaces.XmlBusinessObject;
 using Lantedor.Platform.Interfaces.LicensePlateManagement;

@@ -1,12 +1,16 @@
 using Lantedor.Epsilon.Common.Interfaces.Monitors;
+using Lantedor.Epsilon.Common.Interfaces.Pages;
 using Lantedor.Epsilon.Common.Interfaces.SharedComponents;
 using Lantedor.Geometry;
 using Lantedor.Mapping;
 using Lantedor.Mapping.Interface;
+using Lantedor.Mapping.Interface.Layers;
 using Lantedor.Mapping.Layers;
 using Lantedor.Platform.Interfaces.LicensePlateManagement;
+using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.Fields;
+using Lantedor.Synergis.Common.Interfaces.MappingEngine;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Lantedor.Threading.Tasks;
 using Lantedor.Workspace.SharedComponents;
@@ -23,7 +27,7 @@ using System.Windows.Media.Imaging;
 
 namespace Lantedor.Platform.Windows.Controls.Maps
 {
-    public class MappingEngineBase : SharedComponent, IMappingEngine
+    public abstract class MappingEngineBase : SharedComponent, IMappingEngine
     {
         #region Public Events
 

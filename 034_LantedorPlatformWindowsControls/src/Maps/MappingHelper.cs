@@ -17,7 +17,7 @@ namespace Lantedor.Platform.Windows.Controls.Maps
     using Lantedor.Reflection;
     using Lantedor.Sentinel.Resources;
     using Lantedor.Synergis.Common;
-    using Lantedor.Synergis.Common.Config.Define;
+    using static Lantedor.Synergis.Common.Config.Define;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;

@@ -19,6 +19,7 @@ using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Sentinel.Common.Interfaces.Video;
+using CameraBlockingRange = Lantedor.Synergis.Common.Interfaces.Video.CameraBlockingRange;
 
 namespace Lantedor.Platform.Windows.Controls.Timeline
 {

@@ -13,10 +13,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Workspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Platform.Windows.Controls.HomePage.Resources
 {
+    using Workspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
     /// <summary>
     /// Represents a home item tree view control. This class inherits from UserControl and provides additional features
     /// to manipulate and interact with home items in a tree view structure.

@@ -5,6 +5,7 @@ using Lantedor.Platform.Windows.Controls.Model;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces;
+using Lantedor.Synergis.Common.Interfaces.AccessConnector;
 using Lantedor.Synergis.Common.Interfaces.Components;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

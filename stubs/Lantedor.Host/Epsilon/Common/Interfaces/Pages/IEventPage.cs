@@ -1,0 +1,10 @@
+// Stand-in for the host platform's page that lists events (Lantedor.Epsilon.Common.Interfaces.Pages.IEventPage).
+namespace Lantedor.Epsilon.Common.Interfaces.Pages
+{
+    public interface IEventPage
+    {
+        bool IsActive { get; }
+
+        bool IsDisposed { get; }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the host platform's page that keeps a map's view (Lantedor.Epsilon.Common.Interfaces.Pages.IMappingPage).
+using Lantedor.Geometry;
+
+namespace Lantedor.Epsilon.Common.Interfaces.Pages
+{
+    public interface IMappingPage
+    {
+        Coordinate Center { get; set; }
+
+        double Zoom { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the host's configuration of one map provider (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.XmlMapProviderConfiguration).
+using System;
+
+namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
+{
+    public class XmlMapProviderConfiguration
+    {
+        public Guid ProviderId { get; set; }
+
+        public string Name { get; set; }
+
+        public string LicenseKey { get; set; }
+
+        public string Username { get; set; }
+
+        public string Password { get; set; }
+
+        public bool UseAuthentication { get; set; }
+    }
+}
