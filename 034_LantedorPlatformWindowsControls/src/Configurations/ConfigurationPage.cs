@@ -14,6 +14,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Lantedor.Epsilon.Common.Interfaces.Commands;
 using Lantedor.Epsilon.Common.Interfaces.Tasks;
+using Lantedor.Sentinel.Common.Interfaces.Pages;
 using Lantedor.IO;
 using Lantedor.Platform.Windows.Controls.Maps;
 using Lantedor.Platform.Windows.Data.Actions;

@@ -16,6 +16,7 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Synergis.Common.Interfaces.Status;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Synergis.Windows.Data.Interfaces;
 using Lantedor.Themes;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Lantedor.Archiver.Common;
 using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Sentinel.Common;
 using Lantedor.Sentinel.Common.DataSet;

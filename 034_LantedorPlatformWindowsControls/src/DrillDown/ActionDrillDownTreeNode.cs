@@ -10,6 +10,7 @@ using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Windows.Controls;
 using Lantedor.Sentinel.Common.Interfaces;
+using Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior;
 
 namespace Lantedor.Platform.Windows.Controls.DrillDown
 {

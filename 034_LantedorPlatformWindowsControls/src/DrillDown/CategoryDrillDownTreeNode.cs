@@ -64,7 +64,7 @@ namespace Lantedor.Platform.Windows.Controls.DrillDown
             Icon = icon;
         }
 
-        public CategoryDrillDownTreeNode(string sText, Images.SmallImage image, bool fCanInsertChildren)
+        public CategoryDrillDownTreeNode(string sText, Lantedor.Sentinel.Common.Enumerations.Images.SmallImage image, bool fCanInsertChildren)
             : this(sText, fCanInsertChildren)
         {
             m_eEntityType = EntityTypeData.None;

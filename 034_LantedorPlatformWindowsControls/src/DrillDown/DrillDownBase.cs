@@ -22,6 +22,7 @@ using Lantedor.Platform.Windows.Controls.Search;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.Common.Enumerations.Images;
 using Lantedor.Sentinel.Common.Interfaces;
+using Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Sentinel.DSProxy.BO;
 using Lantedor.Sentinel.DSProxy.Helpers;

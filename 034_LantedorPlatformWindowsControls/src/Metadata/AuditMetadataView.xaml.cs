@@ -1,3 +1,4 @@
+using Lantedor.Synergis.Common.Define;
 using Lantedor.Windows.Controls;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

@@ -30,6 +30,7 @@ using Lantedor.Synergis.Windows.Data.Fields;
 using Lantedor.Synergis.Windows.Data.Search;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.Query;
+using Lantedor.Sentinel.Windows.Data.DataRanges;
 
 namespace Lantedor.Platform.Windows.Controls.Search.Providers
 {

@@ -50,5 +50,8 @@ namespace Lantedor.Windows.Controls.Wizards
         }
 
         public WizardStateMachine StateMachine => m_wsm;
+
+        /// <summary>The validation error of the named property; a page with no rules of its own has none (null).</summary>
+        public virtual string this[string columnName] => null;
     }
 }

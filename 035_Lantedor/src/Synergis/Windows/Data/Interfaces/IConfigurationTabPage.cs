@@ -4,6 +4,7 @@ using Lantedor.Synergis.Common.Licenses;
 using Lantedor.Windows.Forms;
 using Lantedor.Workspace;
 using System;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Synergis.Windows.Data.Interfaces
 {

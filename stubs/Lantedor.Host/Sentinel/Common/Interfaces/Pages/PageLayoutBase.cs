@@ -5,7 +5,7 @@ using Lantedor.Epsilon.Common.Interfaces.Workspace;
 
 namespace Lantedor.Sentinel.Common.Interfaces.Pages
 {
-    public abstract class PageLayoutBase : IDisposable
+    public abstract class PageLayoutBase : System.Windows.DependencyObject, IDisposable
     {
         protected PageLayoutBase()
         {
@@ -52,6 +52,41 @@ namespace Lantedor.Sentinel.Common.Interfaces.Pages
         }
 
         protected virtual void Dispose(bool disposing)
+        {
+        }
+
+        /// <summary>Whether the user may rename the page.</summary>
+        public virtual bool IsRenamable => true;
+
+        /// <summary>Whether the page is saved with the workspace's layout.</summary>
+        public virtual bool IsSerializable => true;
+
+        /// <summary>Called once the page is attached; a page sets itself up here.</summary>
+        public virtual void Initialize()
+        {
+        }
+
+        /// <summary>Binds the page's commands to their handlers; the base page has none.</summary>
+        protected virtual void AddCommandHandlers()
+        {
+        }
+
+        /// <summary>Sets the page's default name and icon; the base page has none.</summary>
+        protected virtual void ApplyDefaultResources()
+        {
+        }
+
+        /// <summary>Builds the page's view; the base page has none (null).</summary>
+        protected virtual System.Windows.UIElement CreateView() => null;
+
+        /// <summary>Called before the page closes; false keeps it open.</summary>
+        protected virtual bool OnClosing() => true;
+
+        /// <summary>The name a proposed name becomes; the base page keeps it as given.</summary>
+        protected virtual string OnNameCoerceValue(string proposedName) => proposedName;
+
+        /// <summary>Called when the page becomes active or inactive.</summary>
+        protected virtual void OnIsActiveChanged()
         {
         }
     }
