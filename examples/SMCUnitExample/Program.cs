@@ -1,18 +1,17 @@
-// Example host of the SMC driver (048): does the access manager role's part. It takes the plug-in descriptor, lets the
-// plug-in register its services in the host container, asks the unit at the given address for its descriptor (serial),
-// then logs on to it with the driver's communicator and reads its firmware, opens the live-event session and polls it
-// once, and sets the unit's clock.
-//   mono SMCUnitExample.exe <request base, e.g. http://127.0.0.1:18100> <user> <password>
+// Example host of the SMC driver (048): does the access manager role's part for one unit. It loads the plug-in (its
+// services registered in the host container), makes the unit's descriptor from the unit's configuration file, creates
+// the SMCExtension through the container and connects it to the unit, starts its events, then runs the offline
+// synchronisation the extension asks for and prints what the extension reported.
+//   mono SMCUnitExample.exe <unit configuration file>
+// The file holds "key=value" lines: RequestBase (e.g. http://127.0.0.1:18100 or https://127.0.0.1:18443), Username,
+// Password and, optionally, PinnedCertificate (the unit's certificate, base64 of its raw data).
 using System;
-using System.Net;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
-using Lantedor.Sentinel.DeviceExtension.SMC;
-using Lantedor.Sentinel.DeviceExtension.SMC.Communication;
-using Lantedor.Sentinel.DeviceExtension.SMC.Protocol;
-using Unity;
+using Lantedor.Synergis.Common.Enumerations;
+using SMCUnitExample.Host;
 
 namespace SMCUnitExample
 {
@@ -20,15 +19,14 @@ namespace SMCUnitExample
     {
         private static int Main(string[] args)
         {
-            if (args.Length != 3)
+            if (args.Length != 1)
             {
-                Console.Error.WriteLine("Usage: SMCUnitExample <request base> <user> <password>");
+                Console.Error.WriteLine("Usage: SMCUnitExample <unit configuration file>");
                 return 2;
             }
             try
             {
-                RunAsync(args[0], args[1], args[2]).GetAwaiter().GetResult();
-                return 0;
+                return RunAsync(UnitConfiguration.Load(args[0])).GetAwaiter().GetResult();
             }
             catch (Exception ex)
             {
@@ -37,47 +35,37 @@ namespace SMCUnitExample
             }
         }
 
-        private static async Task RunAsync(string requestBase, string user, string password)
+        private static async Task<int> RunAsync(UnitConfiguration unit)
         {
-            IDeviceExtensionPluginDescriptor plugin = new SMCPluginDescriptor();
-            Console.WriteLine("Plug-in of extension type {0}: extension {1}", plugin.ExtensionType, plugin.GetTypeExtension(null).Name);
-
-            var container = new UnityContainer();
-            plugin.HostlifetimeNotifications.OnHostLoad(container);
-            Console.WriteLine("Host services registered: stores provider factory {0}", container.IsRegistered<IStoresProviderFactory>());
-
-            var descriptor = (SMCDescriptor)Activator.CreateInstance(plugin.ExtensionDescriptorType);
-            descriptor.RequestBase = requestBase;
-            var connection = descriptor.GetConnectionInfo(new ConnectionInfoOutOfDescriptor { Username = user, Password = password, IPAddress = IPAddress.Loopback });
-            var unit = (SMCDescriptor)await ((ICanAcquireDescriptorFromUnitConnectionInfo)descriptor).GetDescriptorAsync(connection);
-            Console.WriteLine("Unit {0} at {1}", unit.SerialNumber, connection.UniqueID);
-
-            var logger = GlobalLogManager.GetClassLogger(typeof(Program));
-            using (var supervisor = new ErrorSupervisor(requestBase, null, new Disconnections(), logger))
+            using (var host = new ExtensionHost(unit))
             {
-                var communicator = Communicator.Initialize(new CommunicationConfiguration(IPAddress.Any, requestBase, user, password, true, true, null, TimeSpan.Zero), supervisor);
-                await communicator.LoginAsync();
-                Console.WriteLine("Logged on");
-                Console.WriteLine("Firmware {0}", await communicator.SendRequestAndGetResponseAsync(GetVersion.Create(), CancellationToken.None));
+                Console.WriteLine("Plug-in of extension type {0}: extension {1} created", host.Plugin.ExtensionType, host.Extension.GetType().Name);
+                var syncRequested = new TaskCompletionSource<OfflineSynchronizationOperationType>();
+                host.Events.Received += e =>
+                {
+                    Console.WriteLine("  event {0}", e);
+                    if (e is ExtensionEvent.OfflineSynchronizationRequested request)
+                        syncRequested.TrySetResult(request.Type);
+                };
 
-                var session = await communicator.SendRequestAndGetResponseAsync(PollStartSession.Create(true, false), CancellationToken.None);
-                var events = await communicator.SendRequestAndGetResponseAsync(Poll.Create(session.LongPollUri, 1, logger, 0), CancellationToken.None);
-                Console.WriteLine("Event session {0}: {1} live event(s)", session.LongPollUri, events.Count);
-                foreach (var live in events)
-                    Console.WriteLine("  {0}", live);
+                var result = await host.ConnectAsync(CancellationToken.None);
+                foreach (var step in host.Progress.Steps)
+                    Console.WriteLine("  enrolment: {0}", step);
+                if (result is ExtensionConnectionResult.Error error)
+                {
+                    Console.WriteLine("Connection failed: {0}", error.Exception?.Message);
+                    return 1;
+                }
+                var descriptor = host.Extension.DeviceExtensionDescriptor;
+                Console.WriteLine("Connected to unit {0}, firmware {1}, at {2}", descriptor.SerialNumber, descriptor.FirmwareVersion, host.Extension.ConnectionInfo);
+                Console.WriteLine("Pinned certificate: {0}", string.IsNullOrEmpty(((Lantedor.Sentinel.DeviceExtension.SMC.SMCDescriptor)descriptor).CertificateID) ? "none" : "yes");
 
-                await communicator.SendRequestAndWaitAsync(SetTime.Create(DateTime.UtcNow), CancellationToken.None);
-                Console.WriteLine("Clock set");
-                await communicator.DisposeAsync();
-            }
-        }
-
-        private sealed class Disconnections : IDisconnector
-        {
-            public Task RaiseDisconnectedAsync(string details)
-            {
-                Console.WriteLine("Disconnected: " + details);
-                return Task.FromResult(0);
+                host.Extension.StartProcessingEvents();
+                var type = await Task.WhenAny(syncRequested.Task, Task.Delay(TimeSpan.FromSeconds(10))) == syncRequested.Task ? syncRequested.Task.Result : OfflineSynchronizationOperationType.All;
+                var unitEntity = host.EnrolUnit();
+                var sync = await host.SynchronizeAsync(unitEntity, type, CancellationToken.None);
+                Console.WriteLine("Offline synchronisation ({0}) done, expires {1:o}", type, sync.ExpirationUtc);
+                return 0;
             }
         }
     }

@@ -51,6 +51,7 @@ namespace TalrorixUnit
             m_serving = Task.Run(Serve);
             if (discoveryPort != 0)
             {
+                m_smc.Values.OrderBy(u => u.Port).First().DiscoveryPort = discoveryPort;
                 m_discovery = new System.Net.Sockets.UdpClient(new IPEndPoint(IPAddress.Loopback, discoveryPort));
                 Task.Run(AnswerDiscovery);
             }
@@ -195,7 +196,10 @@ namespace TalrorixUnit
                         return;
                     }
                     var query = request.QueryString.AllKeys.Where(k => k != null).ToDictionary(k => k, k => request.QueryString[k]);
-                    if (smc.TryAnswer(request.HttpMethod, request.Url.AbsolutePath, query, out int status, out string xml))
+                    string text;
+                    using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                        text = reader.ReadToEnd();
+                    if (smc.TryAnswer(request.HttpMethod, request.Url.AbsolutePath, query, text, out int status, out string xml))
                     {
                         ReplyXml(context, status, xml);
                         Log?.Invoke($"unit {port}: {request.HttpMethod} {request.Url.PathAndQuery}");
