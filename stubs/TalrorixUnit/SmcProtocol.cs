@@ -47,6 +47,9 @@ namespace TalrorixUnit
 
         public string FirmwareVersion { get; }
 
+        /// <summary>How many cardholders the unit's stores take.</summary>
+        public int MaximumCardholders => 50000;
+
         /// <summary>The platform the unit reports (a development machine: this stand-in).</summary>
         public string HardwarePlatform => "DevMachine";
 
@@ -165,6 +168,30 @@ namespace TalrorixUnit
                     m_syncs[finalized] = true;
                 else if ((m = Regex.Match(path, "^/([A-Za-z]+(?:/[A-Za-z]+)?)/Sync$")).Success && method != "GET" && SyncOf(query, out _))
                     m_sections[m.Groups[1].Value] = method == "DELETE" && query.TryGetValue("delayed", out var delayed) && delayed == "true" ? "deleted" : body;
+                else if (method == "GET" && path == "/Capacity/MaximumCardholders")
+                    xml = new XElement("MaximumCardholders", MaximumCardholders).ToString();
+                else if (method == "GET" && path == "/Capacity/CurrentCredentials")
+                    xml = new XElement("CurrentCredentials", 0).ToString();
+                else if (method == "GET" && (m = Regex.Match(path, "^/Stores/([0-9a-fA-F-]+)/(.+)$")).Success && string.Equals(m.Groups[1].Value, m_storesOwner, StringComparison.OrdinalIgnoreCase))
+                {
+                    // The stores hold no page until the host sends one: no credential bit count, no guard.
+                    if (m.Groups[2].Value == "Credentials/BitCounts")
+                        xml = new XElement("BitCounts").ToString();
+                    else if (m.Groups[2].Value == "CardholderParents/Guards")
+                        xml = new XElement("Guards", Enumerable.Repeat(0, int.Parse(query["capacity"], CultureInfo.InvariantCulture)).Select(g => new XElement("Guard", g))).ToString();
+                    else if (m.Groups[2].Value.EndsWith("/Guards", StringComparison.Ordinal))
+                        xml = new XElement("Guards").ToString();
+                    else
+                        return false;
+                }
+                else if ((method == "PUT" || method == "DELETE") && Regex.IsMatch(path, "^/Stores/[A-Za-z]+(/[0-9]+)?/Pages$") && m_storesOwner != null)
+                    m_sections[path.Substring(1)] = method == "DELETE" ? "deleted" : body;
+                else if (method == "POST" && path == "/Stores/CardholderParents/Commit" && m_storesOwner != null)
+                    m_sections["Stores/CardholderParents/Pages"] = "committed";
+                else if ((method == "PUT" || method == "PATCH") && ConfigurationPaths.Contains(path))
+                    m_sections[path.Substring(1)] = body;
+                else if (method == "POST" && RestartPaths.Contains(path) && SyncOf(query, out _))
+                    m_sections[path.Substring(1)] = "done";
                 else if (method == "PUT" && path == "/Controller/Time/Set")
                     m_clockUtc = DateTime.Parse(query["value"], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
                 else if (method == "POST" && (m = Regex.Match(path, "^/IoZones/([0-9a-fA-F-]+)/(Arm|Disarm)$")).Success)
@@ -194,6 +221,13 @@ namespace TalrorixUnit
             }
             return true;
         }
+
+        /// <summary>Settings the host sends outside the per-section synchronisation; kept as sent, under their path.</summary>
+        private static readonly HashSet<string> ConfigurationPaths = new HashSet<string>
+            { "/Interfaces/HostOwned", "/Devices/Properties", "/Devices/CustomProperties", "/Cardholders/Freebies", "/HostPeers" };
+
+        /// <summary>Restarts the host asks of the unit's logic after a synchronisation; marked "done" under their path.</summary>
+        private static readonly HashSet<string> RestartPaths = new HashSet<string> { "/Zones/Refresh", "/Logical/Restart", "/Schedules/Restart" };
 
         /// <summary>The sync session a request names (syncId), when the unit opened it; a request sent outside a session
         /// (no syncId) is taken as its own.</summary>

@@ -199,7 +199,8 @@ namespace TalrorixUnit
                     string text;
                     using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
                         text = reader.ReadToEnd();
-                    if (smc.TryAnswer(request.HttpMethod, request.Url.AbsolutePath, query, text, out int status, out string xml))
+                    // The driver names PATCH as "Patch" (its Method enum's name), which the unit takes as well.
+                    if (smc.TryAnswer(request.HttpMethod.ToUpperInvariant(), request.Url.AbsolutePath, query, text, out int status, out string xml))
                     {
                         ReplyXml(context, status, xml);
                         Log?.Invoke($"unit {port}: {request.HttpMethod} {request.Url.PathAndQuery}");

@@ -27,6 +27,7 @@ namespace SMCUnitExample.Host
             Container.RegisterInstance<IThreadPool>("ProxyInteractionThreadPool", pool);
             Container.RegisterInstance("RoleGuid", RoleGuid);
             Datastore = new HostDatastore(RoleGuid);
+            Datastore.Add(new HostRoleEntity(RoleGuid, "Access manager", Guid.NewGuid()));
 
             Descriptor = (SMCDescriptor)Activator.CreateInstance(Plugin.ExtensionDescriptorType);
             Descriptor.RequestBase = unit.RequestBase;

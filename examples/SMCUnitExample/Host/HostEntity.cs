@@ -1,0 +1,64 @@
+// An entity of the example host's directory: its Guid, name, type and running state, children and hierarchy, held in
+// memory; the unit and the role derive from it.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+
+namespace SMCUnitExample.Host
+{
+    public abstract class HostEntity : IBOEntity
+    {
+        protected HostEntity(EntityType type, string name, Guid entityGuid)
+        {
+            EntityGuid = entityGuid;
+            Type = type;
+            Name = name;
+        }
+
+        public EntityType Type { get; }
+        public Guid EntityGuid { get; }
+        public string Name { get; set; }
+        public bool Running => RunningState == RunningState.Running;
+        public RunningState RunningState { get; set; } = RunningState.Running;
+        public List<Guid> Children { get; } = new List<Guid>();
+        public string Description { get; set; } = string.Empty;
+        public Guid CustomIcon { get; set; }
+        public int? LogicalID { get; set; }
+        public bool IsFederated => false;
+        public int? OriginalVersion => null;
+        public string OriginalDirectory => null;
+        public EntityOwners Owners => null;
+        public IList<Guid> HierarchicalParents { get; } = new List<Guid>();
+        public bool Synchronised => false;
+        public bool Shared => false;
+        public bool IsOwnedByPlugin => false;
+        public bool NewlyCreated => false;
+        public IList<Guid> Partitions { get; } = new List<Guid>();
+        public IList<Guid> HierarchicalChildren { get; } = new List<Guid>();
+
+        public bool GetEvent2Action(bool includeInherited, out Collection<IActionEventInfo> infos)
+        {
+            infos = new Collection<IActionEventInfo>();
+            return false;
+        }
+        public bool HasState(States state) => false;
+        public bool AddChild(Guid child)
+        {
+            if (Children.Contains(child))
+                return false;
+            Children.Add(child);
+            return true;
+        }
+        public bool RemoveChild(Guid child) => Children.Remove(child);
+        public void AddHierarchicalChildren(Guid child) => HierarchicalChildren.Add(child);
+        public void RemoveHierarchicalChildren(Guid child) => HierarchicalChildren.Remove(child);
+        public bool GetAllParents(ref List<Guid> parents, bool recursive)
+        {
+            parents.AddRange(HierarchicalParents);
+            return HierarchicalParents.Count > 0;
+        }
+    }
+}
