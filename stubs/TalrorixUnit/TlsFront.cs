@@ -5,7 +5,6 @@ using System;
 using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
-using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 
@@ -28,16 +27,32 @@ namespace TalrorixUnit
         /// <summary>The certificate the unit presents.</summary>
         public X509Certificate2 Certificate { get; }
 
-        /// <summary>A self-signed certificate with its private key, for CN=<paramref name="commonName"/>, valid a year.</summary>
+        /// <summary>A self-signed certificate with its private key, for CN=<paramref name="commonName"/>, valid a year
+        /// (made with BouncyCastle: Mono has no CertificateRequest).</summary>
         public static X509Certificate2 SelfSigned(string commonName)
         {
-            using (var key = RSA.Create(2048))
+            var random = new Org.BouncyCastle.Security.SecureRandom();
+            var keys = new Org.BouncyCastle.Crypto.Generators.RsaKeyPairGenerator();
+            keys.Init(new Org.BouncyCastle.Crypto.KeyGenerationParameters(random, 2048));
+            var pair = keys.GenerateKeyPair();
+            var name = new Org.BouncyCastle.Asn1.X509.X509Name("CN=" + commonName);
+            var generator = new Org.BouncyCastle.X509.X509V3CertificateGenerator();
+            generator.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.ProbablePrime(64, random));
+            generator.SetIssuerDN(name);
+            generator.SetSubjectDN(name);
+            generator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+            generator.SetNotAfter(DateTime.UtcNow.AddYears(1));
+            generator.SetPublicKey(pair.Public);
+            var certificate = generator.Generate(new Org.BouncyCastle.Crypto.Operators.Asn1SignatureFactory("SHA256WITHRSA", pair.Private, random));
+
+            var store = new Org.BouncyCastle.Pkcs.Pkcs12StoreBuilder().Build();
+            var entry = new Org.BouncyCastle.Pkcs.X509CertificateEntry(certificate);
+            store.SetCertificateEntry(commonName, entry);
+            store.SetKeyEntry(commonName, new Org.BouncyCastle.Pkcs.AsymmetricKeyEntry(pair.Private), new[] { entry });
+            using (var pfx = new System.IO.MemoryStream())
             {
-                var request = new CertificateRequest("CN=" + commonName, key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-                using (var certificate = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1)))
-                {
-                    return new X509Certificate2(certificate.Export(X509ContentType.Pfx, "unit"), "unit", X509KeyStorageFlags.Exportable);
-                }
+                store.Save(pfx, "unit".ToCharArray(), random);
+                return new X509Certificate2(pfx.ToArray(), "unit", X509KeyStorageFlags.Exportable);
             }
         }
 
