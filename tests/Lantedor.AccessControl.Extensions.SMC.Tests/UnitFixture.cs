@@ -37,6 +37,20 @@ namespace Lantedor.AccessControl.Extensions.SMC.Tests
         public ErrorSupervisor Supervisor { get; }
         public string RequestBase => "http://127.0.0.1:" + Port;
 
+        /// <summary>The unit over HTTPS, once <see cref="ServeTls"/> started it.</summary>
+        public TlsFront Tls { get; private set; }
+
+        /// <summary>Serves the unit over HTTPS too (on a free port), with its own self-signed certificate; gives its request base.</summary>
+        public string ServeTls()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Tls = new TlsFront(port, Port, TlsFront.SelfSigned(Smc.Serial));
+            return "https://127.0.0.1:" + port;
+        }
+
         public Communicator Connect(string password = "s3cret")
             => Communicator.Initialize(new CommunicationConfiguration(IPAddress.Any, RequestBase, "operator", password, true, false, null, TimeSpan.Zero), Supervisor);
 
@@ -50,6 +64,7 @@ namespace Lantedor.AccessControl.Extensions.SMC.Tests
         public void Dispose()
         {
             Supervisor.Dispose();
+            Tls?.Dispose();
             Unit.Dispose();
         }
 

@@ -1,0 +1,88 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
+using Lantedor.Sentinel.DeviceExtension.SMC;
+using Lantedor.Synergis.Common.Enumerations;
+using SMCUnitExample.Host;
+using TalrorixUnit;
+using Xunit;
+
+namespace Lantedor.AccessControl.Extensions.SMC.Tests
+{
+    /// <summary>The extension as the role creates and drives it (the example host), against the unit stand-in.</summary>
+    public class ExtensionHostTests : IDisposable
+    {
+        private readonly UnitFixture m_unit = new UnitFixture();
+
+        public void Dispose() => m_unit.Dispose();
+
+        private ExtensionHost Host(string requestBase, string pinnedCertificate = null)
+            => new ExtensionHost(new UnitConfiguration { RequestBase = requestBase, Username = "operator", Password = "s3cret", PinnedCertificate = pinnedCertificate });
+
+        [Fact]
+        public async Task Extension_connects_to_the_unit_of_its_configuration_and_takes_over_its_stores()
+        {
+            using (var host = Host(m_unit.RequestBase))
+            {
+                var result = await host.ConnectAsync(CancellationToken.None);
+
+                Assert.IsType<ExtensionConnectionResult.Connected>(result);
+                Assert.Equal(m_unit.Smc.Serial, host.Extension.DeviceExtensionDescriptor.SerialNumber);
+                Assert.Equal(host.RoleGuid.ToString(), m_unit.Smc.StoresOwner);
+                host.Extension.StartProcessingEvents();
+                for (var i = 0; i < 100 && !host.Events.Events.Any(e => e is ExtensionEvent.OfflineSynchronizationRequested); i++)
+                    await Task.Delay(50);
+                Assert.Contains(host.Events.Events, e => e is ExtensionEvent.OfflineSynchronizationRequested r && r.Type == OfflineSynchronizationOperationType.All);
+            }
+        }
+
+        [Fact]
+        public async Task Offline_synchronisation_runs_its_stages_in_one_sync_session_and_finalizes_it()
+        {
+            using (var host = Host(m_unit.RequestBase))
+            {
+                await host.ConnectAsync(CancellationToken.None);
+
+                await host.SynchronizeAsync(host.EnrolUnit(), OfflineSynchronizationOperationType.All, CancellationToken.None);
+
+                Assert.Equal(true, Assert.Single(m_unit.Smc.Syncs).Value);
+                Assert.NotNull(m_unit.Smc.TimeZone);
+                Assert.Equal("deleted", m_unit.Smc.Section("Doors"));
+                Assert.Equal("committed", m_unit.Smc.Section("Stores/CardholderParents/Pages"));
+            }
+        }
+
+        [Fact]
+        public async Task First_https_connection_pins_the_units_certificate_and_a_connection_pinned_to_it_is_accepted()
+        {
+            var requestBase = m_unit.ServeTls();
+            string pinned;
+            using (var first = Host(requestBase))
+            {
+                Assert.IsType<ExtensionConnectionResult.Connected>(await first.ConnectAsync(CancellationToken.None));
+                pinned = ((SMCDescriptor)first.Extension.DeviceExtensionDescriptor).CertificateID;
+            }
+
+            using (var again = Host(requestBase, pinned))
+            {
+                Assert.Equal(Convert.ToBase64String(m_unit.Tls.Certificate.RawData), pinned);
+                Assert.IsType<ExtensionConnectionResult.Connected>(await again.ConnectAsync(CancellationToken.None));
+            }
+        }
+
+        [Fact]
+        public async Task A_unit_presenting_another_certificate_than_the_pinned_one_is_refused()
+        {
+            var requestBase = m_unit.ServeTls();
+            using (var host = Host(requestBase, Convert.ToBase64String(TlsFront.SelfSigned("another unit").RawData)))
+            {
+                var result = await host.ConnectAsync(CancellationToken.None);
+
+                Assert.IsType<ExtensionConnectionResult.Error>(result);
+                Assert.Null(m_unit.Smc.StoresOwner);
+            }
+        }
+    }
+}
