@@ -57,9 +57,10 @@ namespace SMCUnitExample.Host
         public event EventHandler<LoggedOffEventArgs> LoggedOff { add { } remove { } }
         public event EventHandler<LoggedOnEventArgs> BeforeLoggedOn { add { } remove { } }
 
-        public event EventHandler<EntityInvalidatedEventArgs> EntityInvalidated;
-        public event EventHandler<EntityAddedEventArgs> EntityAdded;
-        public event EventHandler<EntityRemovedEventArgs> EntityRemoved;
+        // The directory of this host changes only through Add and RemoveEntity, which tell no one.
+        public event EventHandler<EntityInvalidatedEventArgs> EntityInvalidated { add { } remove { } }
+        public event EventHandler<EntityAddedEventArgs> EntityAdded { add { } remove { } }
+        public event EventHandler<EntityRemovedEventArgs> EntityRemoved { add { } remove { } }
 
         public T GetEntity<T>(Guid entity) where T : class, IBOEntity => m_entities.TryGetValue(entity, out var e) ? e as T : null;
         public T GetEntity<T>(Guid entity, ValidFlags flags) where T : class, IBOEntity => GetEntity<T>(entity);
@@ -76,11 +77,14 @@ namespace SMCUnitExample.Host
 
         public void ExecuteEntityQuery(EntityGuidQuery query) { }
         public void EntityQuery(EntityGuidQuery query) { }
-        public Task<EntityQueryResult> EntityQueryAsync(EntityGuidQuery query) => Task.FromResult(new EntityQueryResult(true, m_entities.Keys.ToArray()));
-        public Task<EntityQueryResult> EntityQueryAsync(EntityTypeQuery query) => Task.FromResult(new EntityQueryResult(true, m_entities.Keys.ToArray()));
+        public Task<EntityQueryResult> EntityQueryAsync(EntityGuidQuery query)
+            => Task.FromResult(new EntityQueryResult(true, query.QueryData.Select(q => q.Item1).Where(m_entities.ContainsKey).ToArray()));
+        public Task<EntityQueryResult> EntityQueryAsync(EntityTypeQuery query) => Task.FromResult(new EntityQueryResult(true, OfTypes(query.QueryTypeData)));
         public Task<EntityQueryResult> EntityQueryAsync(CustomEntityPageQuery query) => Task.FromResult(new EntityQueryResult(true, new Guid[0]));
-        public EntityGuidResult ExecuteEntityQuery(EntityPageQuery query) => new EntityGuidResult(m_entities.Keys.ToArray());
-        public EntityGuidResult ExecuteEntityQuery(EntityTypeQuery query) => new EntityGuidResult(m_entities.Keys.ToArray());
+        public EntityGuidResult ExecuteEntityQuery(EntityPageQuery query) => new EntityGuidResult(OfTypes(query.EntityTypes));
+        public EntityGuidResult ExecuteEntityQuery(EntityTypeQuery query) => new EntityGuidResult(OfTypes(query.QueryTypeData));
+
+        private Guid[] OfTypes(ICollection<EntityType> types) => m_entities.Values.Where(e => types.Contains(e.Type)).Select(e => e.EntityGuid).ToArray();
         public EntityQueryResult ExecuteEntityQuery(ApplicationPageQuery query) => new EntityQueryResult(true, new Guid[0]);
 
         public List<Guid> ExpandHierarchy(IList<Guid> inclusion, IList<Guid> exclusion, bool excludeSynchronizedEntities, IEntityTypeCollectionData entityTypes)
