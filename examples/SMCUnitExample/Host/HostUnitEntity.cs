@@ -1,0 +1,43 @@
+// The enrolled unit as the example host's directory holds it: an access-control unit of the SMC extension type with
+// no doors, areas, zones or interface modules yet, in the time zone of this machine.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Net;
+using System.Security;
+using Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+
+namespace SMCUnitExample.Host
+{
+    public sealed class HostUnitEntity : HostEntity, IBOAccessControlUnit
+    {
+        public HostUnitEntity(string name, byte extensionType, string username, IPAddress address)
+            : base(EntityType.AccessControlUnit, name, Guid.NewGuid())
+        {
+            ExtensionType = extensionType;
+            Username = username;
+            IPAddress = address;
+        }
+
+        public IEnumerable<Guid> Devices => new Guid[0];
+        public IList<Guid> Doors { get; } = new List<Guid>();
+        public IList<Guid> Elevators { get; } = new List<Guid>();
+        public IList<Guid> Areas { get; } = new List<Guid>();
+        public IList<Guid> Zones { get; } = new List<Guid>();
+        public byte ExtensionType { get; }
+        public AccessControlUnitType AccessControlUnitType => AccessControlUnitType.Unknown;
+        public OfflineSynchronizationMode OfflineSyncMode => OfflineSynchronizationMode.Automatic;
+        public string SpecificExtensionXml { get; set; }
+        public string Username { get; }
+        public SecureString Password => new SecureString();
+        public TimeZoneInfo TimeZone => TimeZoneInfo.Local;
+        public IEnumerable<Guid> InterfaceModules => new Guid[0];
+        public IPAddress IPAddress { get; }
+        public IList<IZoneLinkingMapping> ZoneLinkingMappings { get; private set; } = new List<IZoneLinkingMapping>();
+
+        public IEnumerable<Guid> GetUnitAccessPoints() => new Guid[0];
+        public void SetZoneLinkingMappings(IList<IZoneLinkingMapping> mappings) => ZoneLinkingMappings = mappings;
+    }
+}
