@@ -67,5 +67,19 @@ namespace Lantedor.Platform.Windows.Data.Tests
             Assert.Equal("3 ?", DistanceConverter.Convert(new Distance(3, (DistanceUnit)99), true));
             Assert.Same(DependencyProperty.UnsetValue, converter.Convert(3.0, typeof(string), null, CultureInfo.InvariantCulture));
         }
+
+        [Fact]
+        public void APrivilegeConverterAnswersForTheWorkspacesUserTheParameterBeforeTheBoundValue()
+        {
+            var workspace = new HostWorkspace(ApplicationType.SecurityDesk, Fake<Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy>.Of());
+            workspace.Privileges.Grant(Privilege.RunConfigTool);
+            var converter = new HasPrivilegeToBooleanConverter();
+
+            Assert.Equal(false, converter.Convert(Privilege.RunConfigTool, typeof(bool), null, CultureInfo.InvariantCulture)); // no workspace yet
+            converter.Initialize(workspace);
+            Assert.Equal(true, converter.Convert(null, typeof(bool), "RunConfigTool", CultureInfo.InvariantCulture));
+            Assert.Equal(false, converter.Convert(Privilege.RunConfigTool, typeof(bool), Privilege.ActivityTrailsReport, CultureInfo.InvariantCulture));
+            Assert.Equal(false, converter.Convert("NoSuchPrivilege", typeof(bool), null, CultureInfo.InvariantCulture));
+        }
     }
 }

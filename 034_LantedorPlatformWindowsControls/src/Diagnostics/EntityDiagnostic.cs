@@ -17,6 +17,7 @@ namespace Lantedor.Platform.Windows.Controls.Diagnostics
     using Concurrency;
     using Lantedor.Data;
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
+    using Lantedor.RoleManagement;
     using Lantedor.Sentinel.Common.Config.Define;
     using Lantedor.Sentinel.Common.DataSet;
     using Lantedor.Sentinel.Common.DataSet.EntityQuery;

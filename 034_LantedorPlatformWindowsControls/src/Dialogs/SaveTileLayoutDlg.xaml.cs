@@ -2,7 +2,6 @@ namespace Lantedor.Platform.Windows.Controls.Dialogs
 {
     using Lantedor.Platform.Windows.Controls.Configurations;
     using Lantedor.Synergis.Common.Config;
-    using Lantedor.Synergis.Common.Config.Define;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.Services;
     using Lantedor.Synergis.Common.Interfaces.Tiles;

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Media;
+using Lantedor.Platform.Interfaces.License;
 using Lantedor.Sentinel.Common.Interfaces.License;
 
 namespace Lantedor.Platform.Windows.Controls.License

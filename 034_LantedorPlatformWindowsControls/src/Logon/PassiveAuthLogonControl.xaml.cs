@@ -19,7 +19,7 @@ using Lantedor.Platform.Security.Authentication;
 using Lantedor.Platform.Security.Authentication.Passive;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Synergis.Common.Config.Define;
+using static Lantedor.Synergis.Common.Config.Define;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Threading.Tasks;

@@ -18,6 +18,7 @@ using Lantedor.Platform.Common.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Configuration.Settings.Sections;
+using LicensingSection = Lantedor.Synergis.Configuration.Sections.LicensingSection;
 using Lantedor.Windows.Controls.Animations;
 
 namespace Lantedor.Platform.Windows.Controls.Logon

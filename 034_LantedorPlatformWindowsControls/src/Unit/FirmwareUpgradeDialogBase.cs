@@ -7,6 +7,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Media;
 using Lantedor.Diagnostics.Logging;
+using Lantedor.Platform.Common.Core.RecommendedFirmware;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Windows.Data.Converters;
@@ -14,6 +15,7 @@ using Lantedor.Themes;
 using Lantedor.Windows.Controls;
 using Lantedor.Workspace;
 using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
+using Lantedor.Platform.Common.Core.Services;
 
 namespace Lantedor.Platform.Windows.Controls.Unit
 {

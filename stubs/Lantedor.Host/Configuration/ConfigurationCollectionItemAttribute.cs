@@ -7,5 +7,8 @@ namespace Lantedor.Configuration
     public class ConfigurationCollectionItemAttribute : Attribute
     {
         public string Name { get; set; }
+
+        /// <summary>The type of the list's items.</summary>
+        public Type Type { get; set; }
     }
 }

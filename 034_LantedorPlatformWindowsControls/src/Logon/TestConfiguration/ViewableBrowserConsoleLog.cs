@@ -15,7 +15,7 @@ namespace Lantedor.Platform.Windows.Controls.Logon.TestConfiguration
         /// <param name="logSeverity">The <see cref="Lantedor.Diagnostics.Logging.Core.LogSeverity"/></param>
         /// <param name="message">The detailed message</param>
         /// <param name="uri">The uri</param>
-        public ViewableBrowserConsoleLog(Diagnostics.Logging.Core.LogSeverity logSeverity, String message, String uri)
+        public ViewableBrowserConsoleLog(Lantedor.Diagnostics.Logging.Core.LogSeverity logSeverity, String message, String uri)
         {
             // Both resource strings are fetched up front; the first stands in for a missing uri
             // and the second is always the short description.

@@ -1,0 +1,12 @@
+// Stand-in for the host platform's description of a role type (its id and whether the role type is deprecated).
+using System;
+
+namespace Lantedor.RoleManagement
+{
+    public class RoleDescriptor
+    {
+        public Guid RoleType { get; set; }
+
+        public bool Deprecated { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform's tile layout entity (a saved arrangement of tiles).
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public interface IBOTileLayout : IBOEntity
+    {
+    }
+}
