@@ -55,5 +55,19 @@ namespace Lantedor
             m_done.Set();
             m_callback?.Invoke(this);
         }
+
+        public AsyncResult()
+            : this(null, null)
+        {
+        }
+
+        /// <summary>Waits for the end of the operation and throws the failure it completed with; gives its result.</summary>
+        public T EndInvoke()
+        {
+            m_done.WaitOne();
+            if (m_exception != null)
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(m_exception).Throw();
+            return m_result;
+        }
     }
 }

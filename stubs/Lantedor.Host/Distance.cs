@@ -5,7 +5,7 @@ namespace Lantedor
 {
     public struct Distance : IEquatable<Distance>
     {
-        private Distance(double value, DistanceUnit units)
+        public Distance(double value, DistanceUnit units)
         {
             Value = value;
             Units = units;
@@ -30,5 +30,32 @@ namespace Lantedor
         public override int GetHashCode() => Value.GetHashCode() ^ (int)Units;
 
         public override string ToString() => Value + " " + Units;
+
+        /// <summary>No distance: zero metres.</summary>
+        public static readonly Distance Empty = new Distance(0, DistanceUnit.Meters);
+
+        /// <summary>The same distance in another unit (pixels and European feet have no fixed length: not supported).</summary>
+        public Distance ToUnitType(DistanceUnit units) => units == Units ? this : new Distance(Value * MetersPer(Units) / MetersPer(units), units);
+
+        private static double MetersPer(DistanceUnit units)
+        {
+            switch (units)
+            {
+                case DistanceUnit.Meters: return 1;
+                case DistanceUnit.Kilometers: return 1000;
+                case DistanceUnit.Feet: return 0.3048;
+                case DistanceUnit.StatuteMiles: return 1609.344;
+                case DistanceUnit.Yard: return 0.9144;
+                case DistanceUnit.Millimeter: return 0.001;
+                case DistanceUnit.Inch: return 0.0254;
+                default: throw new NotSupportedException("No fixed length for " + units);
+            }
+        }
+
+        /// <summary>Whether the first distance is the shorter (compared in metres).</summary>
+        public static bool operator <(Distance left, Distance right) => left.ToUnitType(DistanceUnit.Meters).Value < right.ToUnitType(DistanceUnit.Meters).Value;
+
+        /// <summary>Whether the first distance is the longer (compared in metres).</summary>
+        public static bool operator >(Distance left, Distance right) => left.ToUnitType(DistanceUnit.Meters).Value > right.ToUnitType(DistanceUnit.Meters).Value;
     }
 }

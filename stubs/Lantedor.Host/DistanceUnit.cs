@@ -11,6 +11,10 @@ namespace Lantedor
         Yard,
         Millimeter,
         Inch,
-        Pixels
+        Pixels,
+        Foot = Feet,
+        Kilometer = Kilometers,
+        Meter = Meters,
+        Mile = StatuteMiles,
     }
 }

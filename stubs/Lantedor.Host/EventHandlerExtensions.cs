@@ -31,5 +31,8 @@ namespace Lantedor
 
         /// <summary>Raises the event if anyone listens.</summary>
         public static void Raise(this EventHandler handler, object sender, EventArgs args) => handler?.Invoke(sender, args);
+
+        /// <summary>Raises the event with no data.</summary>
+        public static void Raise(this EventHandler handler, object sender) => handler?.Invoke(sender, EventArgs.Empty);
     }
 }

@@ -5,6 +5,7 @@ namespace Lantedor
     {
         System,
         Metric,
-        Imperial
+        Imperial,
+        US,
     }
 }

@@ -32,6 +32,35 @@ namespace Lantedor.Threading
                     return stream.ToArray();
                 }
             }
+
+            /// <summary>The WPF image as a GDI+ bitmap, passed through JPEG or PNG, on a pool thread.</summary>
+            public static Task<System.Drawing.Bitmap> ConvertBitmapImageToBitmapAsync(BitmapSource bitmapSource, bool useJpegEncoder)
+            {
+                return Task.Run(() =>
+                {
+                    using (var stream = new MemoryStream(ConvertBitmapSourceToByteArray(bitmapSource, !useJpegEncoder)))
+                    using (var decoded = new System.Drawing.Bitmap(stream))
+                        return new System.Drawing.Bitmap(decoded);
+                });
+            }
+
+            /// <summary>The GDI+ bitmap as a frozen WPF image, passed through JPEG or PNG, on a pool thread.</summary>
+            public static Task<BitmapSource> ConvertBitmapToBitmapImageAsync(System.Drawing.Bitmap bitmap, bool useJpegEncoder)
+            {
+                return Task.Run(() =>
+                {
+                    var stream = new MemoryStream();
+                    bitmap.Save(stream, useJpegEncoder ? System.Drawing.Imaging.ImageFormat.Jpeg : System.Drawing.Imaging.ImageFormat.Png);
+                    stream.Position = 0;
+                    var image = new BitmapImage();
+                    image.BeginInit();
+                    image.CacheOption = BitmapCacheOption.OnLoad;
+                    image.StreamSource = stream;
+                    image.EndInit();
+                    image.Freeze();
+                    return (BitmapSource)image;
+                });
+            }
         }
     }
 }

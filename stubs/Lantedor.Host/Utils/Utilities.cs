@@ -30,5 +30,39 @@ namespace Lantedor.Utils
             target.Render(visual);
             return new System.Windows.Media.Imaging.WriteableBitmap(target);
         }
+
+        /// <summary>The text without its accents (the combining marks of its decomposed form).</summary>
+        public static string RemoveDiacritics(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+            var result = new System.Text.StringBuilder(text.Length);
+            foreach (char c in text.Normalize(System.Text.NormalizationForm.FormD))
+            {
+                if (System.Globalization.CharUnicodeInfo.GetUnicodeCategory(c) != System.Globalization.UnicodeCategory.NonSpacingMark)
+                    result.Append(c);
+            }
+            return result.ToString().Normalize(System.Text.NormalizationForm.FormC);
+        }
+
+        /// <summary>Whether the text is a Guid.</summary>
+        public static bool IsGuid(string text) => Guid.TryParse(text, out _);
+
+        /// <summary>The bitmap as a frozen WPF image (through PNG, so transparency stays).</summary>
+        public static System.Windows.Media.Imaging.BitmapImage ConvertBitmapToBitmapImage(System.Drawing.Bitmap bitmap)
+        {
+            using (var stream = new MemoryStream())
+            {
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                stream.Position = 0;
+                var image = new System.Windows.Media.Imaging.BitmapImage();
+                image.BeginInit();
+                image.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
+                image.StreamSource = stream;
+                image.EndInit();
+                image.Freeze();
+                return image;
+            }
+        }
     }
 }

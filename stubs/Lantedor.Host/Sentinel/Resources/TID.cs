@@ -19,5 +19,21 @@ namespace Lantedor.Sentinel.Resources
             public static readonly TokenId OK = TokenId.Common_OK;
             public static readonly TokenId NA = TokenId.Common_NA;
         }
+        public static readonly TokenId ModeOff = TokenId.ModeOff;
+        public static readonly TokenId ModeOn = TokenId.ModeOn;
+        public static readonly TokenId NoMaintenanceReason = TokenId.NoMaintenanceReason;
+        public static readonly TokenId MaintenanceModeMessagePart1 = TokenId.MaintenanceModeMessagePart1;
+        public static readonly TokenId VideoUnit = TokenId.VideoUnit;
+        public static readonly TokenId NameLabel = TokenId.NameLabel;
+        public static readonly TokenId CancelButton = TokenId.CancelButton;
+        public static readonly TokenId ContextMenu_OpenInTileForm = TokenId.ContextMenu_OpenInTileForm;
+        public static readonly TokenId ContextMenu_Sorting = TokenId.ContextMenu_Sorting;
+        public static readonly TokenId ContextMenu_ByName = TokenId.ContextMenu_ByName;
+        public static readonly TokenId ContextMenu_ByType = TokenId.ContextMenu_ByType;
+        public static readonly TokenId ContextMenu_ShowOfflineEntities = TokenId.ContextMenu_ShowOfflineEntities;
+        public static readonly TokenId ContextMenu_Reload = TokenId.ContextMenu_Reload;
+        public static readonly TokenId AdvancedMenu_ConfigurationDummyTooltip = TokenId.AdvancedMenu_ConfigurationDummyTooltip;
+        public static readonly TokenId RecommendedFirmwareLabelNone = TokenId.RecommendedFirmwareLabelNone;
+        public static readonly TokenId MassConfigurationSelectedRowsLabel = TokenId.MassConfigurationSelectedRowsLabel;
     }
 }

@@ -81,5 +81,40 @@ namespace Lantedor.Sentinel.Resources
         public static string KRole => nameof(KRole);
         public static string KServer => nameof(KServer);
         public static string KUrl => nameof(KUrl);
+
+        /// <summary>The reading direction of the texts' language: right to left for the languages written so.</summary>
+        public static System.Windows.FlowDirection CultureFlowDirection => CurrentCulture.TextInfo.IsRightToLeft ? System.Windows.FlowDirection.RightToLeft : System.Windows.FlowDirection.LeftToRight;
+
+        /// <summary>A size in bytes with the largest binary unit that keeps it at 1 or more (B, KB, MB, GB, TB).</summary>
+        public static string FormatFileSize(long bytes)
+        {
+            string[] units = { "B", "KB", "MB", "GB", "TB" };
+            double size = bytes;
+            int unit = 0;
+            while (unit < units.Length - 1 && System.Math.Abs(size) >= 1024)
+            {
+                size /= 1024;
+                unit++;
+            }
+            return size.ToString(unit == 0 ? "0" : "0.##", CultureInfo.CurrentCulture) + " " + units[unit];
+        }
+
+        /// <summary>The English ordinal suffix of the number (1st, 2nd, 3rd, 4th, 11th, 12th, 13th, 21st...).</summary>
+        public static string GetOrdinalSpecifier(int number)
+        {
+            int n = System.Math.Abs(number);
+            if (n % 100 >= 11 && n % 100 <= 13)
+                return "th";
+            switch (n % 10)
+            {
+                case 1: return "st";
+                case 2: return "nd";
+                case 3: return "rd";
+                default: return "th";
+            }
+        }
+
+        /// <summary>A duration in all its units (days to seconds), at most maxUnits of them.</summary>
+        public static string FormatTimeSpan(System.TimeSpan timeSpan, int maxUnits, bool abbreviated) => FormatTimeSpan(timeSpan, true, true, true, true, maxUnits, abbreviated);
     }
 }

@@ -8,5 +8,7 @@ namespace Lantedor.Synergis.Common
     {
         None = 0,
         SupportIntegrationEvent = 1,
+        DeletableByUser = 1 << 1,
+        SupportedForReporting = 1 << 2,
     }
 }

@@ -38,5 +38,11 @@ namespace Lantedor.Synergis.Common
         public IList<Guid?> ChildCustomEntityTypesSupported { get; } = new List<Guid?>();
 
         public bool HasCapability(CustomEntityTypeCapabilities capability) => (Capabilities & capability) == capability;
+
+        /// <summary>The privilege each access level on entities of this type needs (as the plug-in registers them).</summary>
+        public IDictionary<EntityAccessLevel, Privilege> AccessPrivileges { get; } = new Dictionary<EntityAccessLevel, Privilege>();
+
+        /// <summary>The privilege that access level needs on this type; None when the type names none.</summary>
+        public Privilege GetAccessPrivilege(EntityAccessLevel level) => AccessPrivileges.TryGetValue(level, out Privilege privilege) ? privilege : Privilege.None;
     }
 }

@@ -13,5 +13,23 @@ namespace Lantedor.Synergis.Common
         public static readonly Guid AllCardholders = new Guid("00000000-0000-0000-0000-000000000005");
         public static readonly Guid RootPartition = new Guid("00000000-0000-0000-0000-00000000000b");
         public static readonly Guid SystemPartition = new Guid("00000000-0000-0000-0000-00000000000c");
+        public static readonly Guid UseSourceEntityRecipient = new Guid("00000000-0000-0000-0000-000000000020");
+        public static readonly Guid AlwaysSchedule = new Guid("00000000-0000-0000-0000-000000000021");
+        public static readonly Guid RoleModuleApplication = new Guid("00000000-0000-0000-0000-000000000022");
+        public static readonly Guid SCCompactRestrictedPartition = new Guid("00000000-0000-0000-0000-000000000023");
+        public static readonly Guid ActiveOutputBehavior = new Guid("00000000-0000-0000-0000-000000000024");
+        public static readonly Guid NormalOutputBehavior = new Guid("00000000-0000-0000-0000-000000000025");
+        public static readonly Guid LicenseCategory_SecurityCenter = new Guid("00000000-0000-0000-0000-000000000030");
+        public static readonly Guid LicenseCategory_Omnicast = new Guid("00000000-0000-0000-0000-000000000031");
+        public static readonly Guid LicenseCategory_Synergis = new Guid("00000000-0000-0000-0000-000000000032");
+        public static readonly Guid LicenseCategory_AutoVu = new Guid("00000000-0000-0000-0000-000000000033");
+        public static readonly Guid LicenseCategory_Mobile = new Guid("00000000-0000-0000-0000-000000000034");
+        public static readonly Guid LicenseCategory_PlanManager = new Guid("00000000-0000-0000-0000-000000000035");
+        /// <summary>The licence categories named above.</summary>
+        public static readonly System.Collections.Generic.IReadOnlyList<Guid> LicenseCategory_KnownCategories = new[] { LicenseCategory_SecurityCenter, LicenseCategory_Omnicast, LicenseCategory_Synergis, LicenseCategory_AutoVu, LicenseCategory_Mobile, LicenseCategory_PlanManager };
+        /// <summary>The built-in entities named above.</summary>
+        public static readonly System.Collections.Generic.IReadOnlyList<Guid> DefaultSystemGuids = new[] { SystemConfiguration, Administrator, Administrators, AllCardholders, RootPartition, SystemPartition, AlwaysSchedule, SCCompactRestrictedPartition, ActiveOutputBehavior, NormalOutputBehavior };
+        /// <summary>Whether the id is one of the built-in entities.</summary>
+        public static bool IsDefaultSystemGuid(Guid guid) => System.Linq.Enumerable.Contains(DefaultSystemGuids, guid);
     }
 }

@@ -41,5 +41,49 @@ namespace Lantedor.Threading.Tasks
             }
             await task.ConfigureAwait(false);
         }
+
+        /// <summary>A task already completed.</summary>
+        public static Task CompletedTask => Task.CompletedTask;
+
+        /// <summary>Completes when the handle is signalled; cancelled when <paramref name="ct"/> is.</summary>
+        public static Task WaitAsync(WaitHandle handle, CancellationToken ct)
+        {
+            var done = new TaskCompletionSource<bool>();
+            RegisteredWaitHandle registration = ThreadPool.RegisterWaitForSingleObject(handle, (state, timedOut) => done.TrySetResult(true), null, Timeout.Infinite, true);
+            CancellationTokenRegistration cancel = ct.Register(() => done.TrySetCanceled());
+            done.Task.ContinueWith(t =>
+            {
+                registration.Unregister(null);
+                cancel.Dispose();
+            }, TaskScheduler.Default);
+            return done.Task;
+        }
+
+        /// <summary>Awaiting it goes on on the dispatcher's thread (at once when already there).</summary>
+        public static DispatcherSwitch SwitchToThread(System.Windows.Threading.Dispatcher dispatcher) => new DispatcherSwitch(dispatcher);
+
+        /// <summary>The awaitable that SwitchToThread gives.</summary>
+        public struct DispatcherSwitch : System.Runtime.CompilerServices.INotifyCompletion
+        {
+            private readonly System.Windows.Threading.Dispatcher m_dispatcher;
+
+            public DispatcherSwitch(System.Windows.Threading.Dispatcher dispatcher)
+            {
+                m_dispatcher = dispatcher;
+            }
+
+            public DispatcherSwitch GetAwaiter() => this;
+
+            public bool IsCompleted => m_dispatcher == null || m_dispatcher.CheckAccess();
+
+            public void OnCompleted(Action continuation) => m_dispatcher.BeginInvoke(continuation);
+
+            public void GetResult()
+            {
+            }
+        }
+
+        /// <summary>Waits for the task and throws its own exception, not an AggregateException.</summary>
+        public static void WaitOrRethrow(Task task) => task.GetAwaiter().GetResult();
     }
 }

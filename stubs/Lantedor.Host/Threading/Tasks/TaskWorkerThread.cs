@@ -45,5 +45,11 @@ namespace Lantedor.Threading.Tasks
             if (Thread.CurrentThread != m_thread)
                 m_thread.Join();
         }
+
+        /// <summary>A background thread of normal priority, named after this class, whose queue has no practical bound.</summary>
+        public TaskWorkerThread()
+            : this(nameof(TaskWorkerThread), ThreadPriority.Normal, true, int.MaxValue)
+        {
+        }
     }
 }

@@ -10,5 +10,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         HIDEdgeEvoController,
         Mercury,
         Personality,
+        PowerNet,
     }
 }

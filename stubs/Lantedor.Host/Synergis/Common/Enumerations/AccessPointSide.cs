@@ -11,5 +11,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         Entry = 1,
         In = 1,
         Out = 2,
+        WebpageTimeAttendanceReport,
+        WebpageTimeAttendance,
     }
 }

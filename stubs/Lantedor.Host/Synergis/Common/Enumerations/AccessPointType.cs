@@ -15,5 +15,11 @@ namespace Lantedor.Synergis.Common.Enumerations
         Reader,
         IntrusionPanelArea,
         IntrusionPanelRelay,
+        Webpage,
+        DualMode,
+        APGInput,
+        Entry,
+        Unlock,
+        Lock,
     }
 }

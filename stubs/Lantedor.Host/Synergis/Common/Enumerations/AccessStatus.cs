@@ -10,5 +10,9 @@ namespace Lantedor.Synergis.Common.Enumerations
         Deactivated,
         Not_Associated,
         Clear205,
+        Granted,
+        Valid,
+        Active,
+        Disabled,
     }
 }

@@ -10,5 +10,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         Output,
         Reader,
         CardReader,
+        Camera,
     }
 }

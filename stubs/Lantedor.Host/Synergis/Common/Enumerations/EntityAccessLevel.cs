@@ -15,5 +15,18 @@ namespace Lantedor.Synergis.Common.Enumerations
         Edition,
         Manage,
         Administrate,
+        Edit,
+        Configure,
+        Master,
+        Open,
+        Move,
+        Display,
+        Remove,
+        Show,
+        Read,
+        Control,
+        Modification,
+        Own,
+        Assign,
     }
 }

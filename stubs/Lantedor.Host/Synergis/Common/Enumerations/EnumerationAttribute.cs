@@ -20,5 +20,8 @@ namespace Lantedor.Synergis.Common.Enumerations
 
         /// <summary>The order of the member in lists (lower first).</summary>
         public int Priority { get; set; }
+
+        /// <summary>The member's vector shape.</summary>
+        public Shape Shape { get; set; }
     }
 }

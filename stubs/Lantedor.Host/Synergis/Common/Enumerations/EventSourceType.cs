@@ -3,5 +3,6 @@ namespace Lantedor.Synergis.Common.Enumerations
 {
     public enum EventSourceType
     {
+        SecurityCenter,
     }
 }

@@ -32,5 +32,12 @@ namespace Lantedor.Synergis.Common.Enumerations
         DoorAlarm,
         NA,
         Unknown,
+        ScheduleStopped,
+        ScheduleEnded,
+        Manual,
+        ValueUpdate,
+        SecurityAudit,
+        CommunicationFailure,
+        OperatorMessage,
     }
 }

@@ -18,5 +18,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         public Guid Id { get; }
 
         public static implicit operator Guid(KnownActivityTypes activityType) => activityType.Id;
+
+        public static readonly KnownActivityTypes ImageExported = new KnownActivityTypes(4);
     }
 }

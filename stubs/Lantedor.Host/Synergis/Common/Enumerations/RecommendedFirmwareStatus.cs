@@ -9,5 +9,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         Supported,
         DeprecatedWarningIcon,
         Deprecated,
+        HardCodedInvalid,
+        RecommendationFound,
+        NoRecommendedFirmwareFound,
     }
 }

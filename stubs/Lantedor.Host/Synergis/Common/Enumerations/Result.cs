@@ -5,6 +5,9 @@ namespace Lantedor.Synergis.Common.Enumerations
     {
         Success,
         Warning,
-        Error
+        Error,
+        NotAvailable,
+        Fail,
+        Failure,
     }
 }

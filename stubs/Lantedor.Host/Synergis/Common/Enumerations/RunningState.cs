@@ -8,6 +8,10 @@ namespace Lantedor.Synergis.Common.Enumerations
         Warning,
         NotRunning,
         ConfigurationWarning,
-        Running
+        Running,
+        Created,
+        Connected,
+        Stopped,
+        Unknown,
     }
 }

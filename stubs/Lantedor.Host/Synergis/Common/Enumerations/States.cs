@@ -3,6 +3,21 @@ namespace Lantedor.Synergis.Common.Enumerations
 {
     public enum States
     {
-        RootArea
+        RootArea,
+        CardholderSynchronized,
+        Deleted,
+        FromExternalSystem,
+        Synchronized,
+        FederationArea,
+        sVisibleToAdmin,
+        Removed,
+        Non_Exportable,
+        Expired,
+        IsOffline,
+        CoreRelationshipLimitReached,
+        Shared,
+        BuiltIn,
+        Disabled,
+        ReplacedSomewhere,
     }
 }

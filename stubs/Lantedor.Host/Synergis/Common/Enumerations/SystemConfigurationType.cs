@@ -9,5 +9,10 @@ namespace Lantedor.Synergis.Common.Enumerations
         InitialConfiguration,
         SecurityCenterSaas,
         None = 0,
+        General = 5,
+        AdvancedSettings,
+        CustomIcons,
+        External_Systems_Map_Manager,
+        Updates,
     }
 }

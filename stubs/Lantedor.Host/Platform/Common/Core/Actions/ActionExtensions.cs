@@ -23,5 +23,8 @@ namespace Lantedor.Platform.Common.Core.Actions
         /// <summary>The name of the action: the name of its type (and of its custom type, for a custom action).</summary>
         public static string GetActionName(this RoutableAction action)
             => action is CustomAction custom ? action.ActionType + " " + custom.CustomActionType : action.ActionType.ToString();
+
+        /// <summary>The id of an action type: its number in the first field (the inverse of ConvertToActionType).</summary>
+        public static Guid ConvertToGuid(this ActionType actionType) => new Guid((int)actionType, 0, 0, new byte[8]);
     }
 }
