@@ -3,6 +3,7 @@ using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Synergis.Configuration.Settings.Sections;
 using Lantedor.TimeZone;
 using Lantedor.Utils;
+using Lantedor.Sentinel.Windows.Data.DataRanges;
 using Lantedor.Windows.Controls;
 using System;
 using System.Collections.Generic;

@@ -2,10 +2,10 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Synergis.Common.Enumerations;
-using Collections = System.Collections.ObjectModel;
 
 namespace Lantedor.Platform.Windows.Controls
 {
+    using Collections = System.Collections.ObjectModel;
     /// <summary>
     /// Represents a widget that sets a distance from user inputs.
     /// </summary>

@@ -15,7 +15,6 @@ using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
 using Lantedor.Synergis.Windows.Interfaces;
 using Lantedor.Synergis.Windows.Interfaces.EntityBrowser;
 using Lantedor.Threading.Tasks;
-using Image = Lantedor.Sentinel.Common.Config.Entities.Image;
 
 namespace Lantedor.Platform.Windows.Controls
 {

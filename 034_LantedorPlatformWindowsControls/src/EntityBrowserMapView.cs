@@ -10,7 +10,6 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
 using Lantedor.Synergis.Windows.Interfaces;
 using Lantedor.Synergis.Windows.Interfaces.EntityBrowser;
-using Image = Lantedor.Sentinel.Common.Config.Entities.Image;
 
 namespace Lantedor.Platform.Windows.Controls
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Lantedor.Platform.Windows.Controls.EntityBrowser.Fetcher;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Synergis.Common;

@@ -563,6 +563,14 @@ namespace Lantedor.Platform.Windows.Controls
         }
 
         /// <summary>
+        /// Lets a view drop entities from the raw result of an advanced search before they are prefetched (for
+        /// instance those the user may not see); keeps every result by default.
+        /// </summary>
+        public virtual void FilterAdvancedSearchResults(EntityQueryCompletedEventArgs e)
+        {
+        }
+
+        /// <summary>
         /// Whether the current page is loaded again by itself after a change.
         /// </summary>
         public virtual bool IsReloadPageAutomaticly => false;

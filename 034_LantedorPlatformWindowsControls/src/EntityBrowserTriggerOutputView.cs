@@ -14,8 +14,6 @@ using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Windows.Interfaces;
 using Lantedor.Synergis.Windows.Interfaces.EntityBrowser;
 using Lantedor.Threading.Tasks;
-using ContentSearchResult = Lantedor.Sentinel.Common.Interfaces.ReportQuery.ContentSearchResult;
-using Image = Lantedor.Sentinel.Common.Config.Entities.Image;
 
 namespace Lantedor.Platform.Windows.Controls
 {

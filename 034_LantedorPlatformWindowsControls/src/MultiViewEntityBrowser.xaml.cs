@@ -18,7 +18,6 @@ using Lantedor.Synergis.Windows.Controls;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Threading.Tasks;
 using Lantedor.Utils;
-using Entity = Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.Entity;
 
 namespace Lantedor.Platform.Windows.Controls
 {

@@ -18,7 +18,6 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using Annotations = Lantedor.Synergis.Common.Annotations.Annotations;
 using RoleGuids = Lantedor.Sentinel.Common.Config.Define.RoleGuids;
 namespace Lantedor.Platform.Windows.Controls
 {

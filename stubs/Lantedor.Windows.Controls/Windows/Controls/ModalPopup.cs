@@ -60,5 +60,10 @@ namespace Lantedor.Windows.Controls
             layer.Remove(adornerContentPresenter);
             return true;
         }
+
+        /// <summary>Where a derived popup sets itself up once it has its workspace.</summary>
+        protected virtual void Initialize()
+        {
+        }
     }
 }

@@ -9,5 +9,14 @@ namespace Lantedor.Windows.Forms.Controls
         {
             SkinManager = skinManager;
         }
+
+        [System.Flags]
+        public enum ButtonStyle
+        {
+            Standard16 = 1,
+            GlassUp = 2,
+            GlassDown = 4,
+            Centered = 8,
+        }
     }
 }

@@ -8,5 +8,8 @@ namespace Lantedor.Sentinel.Windows.Data.DataRanges
         GreaterThanOrEqualTo,
         LessThan,
         LessThanOrEqualTo,
+        Closed,
+        OpenClosed,
+        Unbounded,
     }
 }

@@ -1,0 +1,10 @@
+// Stand-in for the host platform's alarm entity (Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAlarm).
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public interface IBOAlarm : IBOEntity
+    {
+        string AlarmDisplayUrl { get; }
+
+        bool AlarmDisplayUrlIsEnabled { get; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the host platform's result of an entity query run through the datastore proxy (Lantedor.Synergis.Common.Interfaces.WFEntityQueryResult).
+using System;
+using System.Collections.Generic;
+using Lantedor.Sentinel.Common.DataSet.EntityQuery;
+
+namespace Lantedor.Synergis.Common.Interfaces
+{
+    public class WFEntityQueryResult : EntityQueryResult
+    {
+        public WFEntityQueryResult(bool successful, IEnumerable<Guid> results)
+            : base(successful, results)
+        {
+        }
+    }
+}
