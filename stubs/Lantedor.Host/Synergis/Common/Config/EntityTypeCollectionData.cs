@@ -59,6 +59,7 @@ namespace Lantedor.Synergis.Common.Config
             if (!_types.Contains(entityType))
             {
                 _types.Add(entityType);
+                CollectionChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -72,6 +73,7 @@ namespace Lantedor.Synergis.Common.Config
                     _subTypes[entityType] = list = new List<byte>();
                 }
                 list.AddRange(subTypes.Where(s => !list.Contains(s)));
+                CollectionChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -94,6 +96,7 @@ namespace Lantedor.Synergis.Common.Config
         public void AddRoleSubType(IEnumerable<Guid> roleSubTypes)
         {
             _roleSubTypes.AddRange(roleSubTypes.Where(r => !_roleSubTypes.Contains(r)).ToList());
+            CollectionChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public void Add(EntityType entityType, Guid roleSubType)
@@ -112,10 +115,112 @@ namespace Lantedor.Synergis.Common.Config
             _types.Clear();
             _subTypes.Clear();
             _roleSubTypes.Clear();
+            _subTypeGuids.Clear();
+            _customTypes.Clear();
+            CollectionChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public IEnumerator<EntityType> GetEnumerator() => _types.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        private readonly Dictionary<EntityType, List<Guid>> _subTypeGuids = new Dictionary<EntityType, List<Guid>>();
+        private readonly List<Guid> _customTypes = new List<Guid>();
+
+        public event EventHandler CollectionChanged;
+
+        /// <summary>The role types kept (the role subtypes).</summary>
+        public IList<Guid> RoleTypes => _roleSubTypes;
+
+        /// <summary>The custom entity types kept (Guid subtypes of the types other than roles).</summary>
+        public List<Guid> CustomTypes => _customTypes;
+
+        /// <summary>Adds the entity type narrowed to Guid subtypes (role types for a role, custom types otherwise).</summary>
+        public void Add(EntityType entityType, IEnumerable<Guid> subTypeGuids)
+        {
+        Add(entityType);
+        if (!_subTypeGuids.TryGetValue(entityType, out var list))
+        {
+        _subTypeGuids[entityType] = list = new List<Guid>();
+        }
+        foreach (var guid in subTypeGuids ?? Enumerable.Empty<Guid>())
+        {
+        if (!list.Contains(guid))
+        {
+        list.Add(guid);
+        }
+        if (entityType == EntityType.Role)
+        {
+        AddRoleSubType(guid);
+        }
+        else if (!_customTypes.Contains(guid))
+        {
+        _customTypes.Add(guid);
+        }
+        }
+        CollectionChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>The Guid subtypes kept for an entity type (the role types for a role).</summary>
+        public List<Guid> GetSubTypeGuids(EntityType entityType)
+        {
+        var result = _subTypeGuids.TryGetValue(entityType, out var list) ? new List<Guid>(list) : new List<Guid>();
+        if (entityType == EntityType.Role)
+        {
+        result.AddRange(_roleSubTypes.Where(r => !result.Contains(r)));
+        }
+        return result;
+        }
+
+        /// <summary>True when the type is kept with none of its subtypes narrowed.</summary>
+        public bool ContainsAll(EntityType entityType)
+        {
+        return Contains(entityType) && GetSubTypes(entityType).Count == 0 && GetSubTypeGuids(entityType).Count == 0;
+        }
+
+        public bool Remove(EntityType entityType)
+        {
+        bool removed = _types.Remove(entityType);
+        _subTypes.Remove(entityType);
+        _subTypeGuids.Remove(entityType);
+        if (removed)
+        {
+        CollectionChanged?.Invoke(this, EventArgs.Empty);
+        }
+        return removed;
+        }
+
+        public void RemoveRange(IEnumerable<EntityType> types)
+        {
+        foreach (var type in types.ToList())
+        {
+        Remove(type);
+        }
+        }
+
+        public void ClearRoleTypes()
+        {
+        _roleSubTypes.Clear();
+        _subTypeGuids.Remove(EntityType.Role);
+        CollectionChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void ClearCustomTypes()
+        {
+        foreach (var list in _subTypeGuids.Where(p => p.Key != EntityType.Role).Select(p => p.Value))
+        {
+        list.Clear();
+        }
+        _customTypes.Clear();
+        CollectionChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void ClearSubTypeGuids()
+        {
+        _subTypeGuids.Clear();
+        _roleSubTypes.Clear();
+        _customTypes.Clear();
+        CollectionChanged?.Invoke(this, EventArgs.Empty);
+        }
     }
 }

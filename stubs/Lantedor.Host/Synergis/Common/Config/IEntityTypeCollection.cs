@@ -28,5 +28,7 @@ namespace Lantedor.Synergis.Common.Config
         void AddRoleSubType(Guid roleSubType);
 
         void Clear();
+
+        bool Remove(EntityType entityType);
     }
 }

@@ -4,6 +4,9 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Xml;
 using Lantedor.Synergis.Common.Enumerations;
+using System.Collections.Generic;
+using System.Linq;
+using Lantedor.Sentinel.Common.Enumerations.Images;
 
 namespace Lantedor.Synergis.Routables.Actions
 {
@@ -46,5 +49,27 @@ namespace Lantedor.Synergis.Routables.Actions
 
         private static bool IsSimple(Type type)
             => type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(Guid) || type == typeof(DateTime) || type == typeof(TimeSpan);
+
+        public bool IsWildcardSupported { get; set; }
+
+        public SmallImage Icon { get; set; }
+
+        /// <summary>The string id of the action's name.</summary>
+        public int ActionName { get; set; }
+
+        public List<EntityType> RecipientEntityTypes { get; } = new List<EntityType>();
+
+        public bool HandleByServer { get; set; }
+
+        public bool HandledByClient { get; set; }
+
+        public Guid ExternalSystem { get; set; }
+
+        public List<Guid> DestinationApplications { get; } = new List<Guid>();
+
+        public DateTime Timestamp { get; set; }
+
+        /// <summary>The recipient, when there is one.</summary>
+        public List<Guid> AllRecipients => Recipient == Guid.Empty ? new List<Guid>() : new List<Guid> { Recipient };
     }
 }

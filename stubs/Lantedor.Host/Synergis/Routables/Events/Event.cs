@@ -1,5 +1,7 @@
 // Stand-in for the host's routable event: its type; subclasses declare the fields rules can filter on.
 using Lantedor.Synergis.Common.Enumerations;
+using System;
+using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Routables.Events
 {
@@ -14,5 +16,14 @@ namespace Lantedor.Synergis.Routables.Events
 
         /// <summary>True for an event that carries a location (rules can test its region).</summary>
         public virtual bool IsGeographic => false;
+
+        public Guid SourceApplication { get; set; }
+
+        public Guid SourceEntity { get; set; }
+
+        public DateTime Timestamp { get; set; }
+
+        /// <summary>The entity types that can raise the event.</summary>
+        public List<EntityType> SourceEntityTypes { get; } = new List<EntityType>();
     }
 }

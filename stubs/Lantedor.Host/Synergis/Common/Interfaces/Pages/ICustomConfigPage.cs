@@ -1,5 +1,6 @@
 // Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.Pages.ICustomConfigPage (a configuration page a plug-in adds to the configuration tool).
 using System;
+using System.Windows.Media;
 
 namespace Lantedor.Synergis.Common.Interfaces.Pages
 {
@@ -13,5 +14,33 @@ namespace Lantedor.Synergis.Common.Interfaces.Pages
 
         /// <summary>Whether the page is to be shown.</summary>
         bool IsVisible { get; }
+
+        event EventHandler Modified;
+
+        event EventHandler VisibilityChanged;
+
+        Type InstanceType { get; }
+
+        bool IsDirty { get; }
+
+        int Priority { get; }
+
+        ImageSource Image { get; }
+
+        Guid Category { get; }
+
+        Guid Entity { get; set; }
+
+        void Refresh();
+
+        void BeforeSave(bool beforeUnloading, out bool abort);
+
+        void Save();
+
+        void Activate();
+
+        void Deactivate();
+
+        void Dispose();
     }
 }

@@ -9,5 +9,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Status
         }
 
         public string ExceptionMessage { get; }
+
+        /// <summary>The string id of the error's text.</summary>
+        public int ResourceId { get; set; }
     }
 }

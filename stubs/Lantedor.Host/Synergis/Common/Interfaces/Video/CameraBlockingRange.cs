@@ -5,5 +5,10 @@ namespace Lantedor.Synergis.Common.Interfaces.Video
 {
     public class CameraBlockingRange
     {
+        public DateTime Start { get; set; }
+
+        public DateTime End { get; set; }
+
+        public int BlockLevel { get; set; }
     }
 }

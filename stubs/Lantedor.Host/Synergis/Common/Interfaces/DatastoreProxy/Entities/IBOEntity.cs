@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior;
 using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
@@ -69,5 +70,30 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         void RemoveHierarchicalChildren(Guid child);
         /// <summary>Adds the entity's parents (all ancestors when recursive) to the list; false when it has none.</summary>
         bool GetAllParents(ref List<Guid> parents, bool recursive);
+
+        EntityTypeData EntityTypeData { get; }
+        bool HiddenFromUI { get; }
+        bool IsReadOnly { get; }
+        bool Deleted { get; }
+        void BeginEdit();
+        void EndEdit();
+        bool IsDeletable { get; }
+        IList<Guid> Parents { get; }
+        EntityMaintenance Maintenance { get; }
+        string DebugDisplay { get; }
+        bool IsSynchronizedFromPlugin { get; }
+        List<Guid> InformationProviders { get; }
+        List<Guid> EventFilters { get; }
+        bool IsBeingEdited { get; }
+        bool IsImportedFromExternalSystem { get; }
+        bool GetAllHierarchicalParents(ref List<Guid> parents);
+        int SubType { get; }
+        bool LoggedOnUserHasPrivilege(Privilege privilege);
+        List<Guid> NetworkChildren { get; }
+        Guid NetworkParent { get; }
+        bool CanDiagnose { get; }
+        bool LoggedOnUserHasAccess(EntityAccessLevel accessLevel);
+        DateTime EffectiveCreationTime { get; }
+        void AddOwner(EntityOwnershipInfo owner);
     }
 }
