@@ -102,5 +102,18 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         List<Guid> ExpandHierarchy(IList<Guid> inclusion, IList<Guid> exclusion, IEntityTypeCollectionData entityTypes);
         /// <summary>The entities of one type the proxy holds.</summary>
         System.Collections.Generic.IEnumerable<Guid> GetEntityList(EntityType type);
+
+        /// <summary>The main directory server (null before it is known).</summary>
+        IBOServer MainServer { get; }
+        /// <summary>True while changes wait for UpdateDS.</summary>
+        bool HasChanges { get; }
+        event EventHandler<EntityQueryCompletedEventArgs> EntityQueryCompleted;
+        /// <summary>Starts a query; its result comes with EntityQueryCompleted under the id returned.</summary>
+        int BeginEntityQuery(EntityPageQuery query);
+        int BeginEntityQuery(EntityTypeQuery query);
+        IAsyncResult BeginEntityQuery(EntityGuidQuery query, AsyncCallback callback, object state);
+        void EndEntityQuery(IAsyncResult asyncResult);
+        /// <summary>True on the proxy's own thread.</summary>
+        bool IsProxyThread();
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the host platform's role entity.
 using System;
 using System.Collections.Generic;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
@@ -25,5 +26,16 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         /// <summary>The role's type (a role type Guid).</summary>
         /// <summary>Adds the role's children (all descendants when recursive) to the collection.</summary>
         void GetAllChildren(ICollection<Guid> children, bool recursive);
+
+        bool Disabled { get; }
+        /// <summary>The entities of that type the role owns (all descendants when recursive).</summary>
+        List<Guid> GetOwnershipEntities(EntityType entityType, bool recursive, bool includeInactive);
+        /// <summary>The role's own configuration read through the given deserializer.</summary>
+        T GetSpecificDeserializeXml<T>(Func<string, T> deserialize) where T : class;
+        bool IsBeingDeleted { get; set; }
+        bool ConvertOwnedEntitiesToLocalOnRoleDelete { get; set; }
+        /// <summary>The server the role runs on now (empty when none).</summary>
+        Guid CurrentServer { get; }
+        IList<Guid> GetPartitions();
     }
 }

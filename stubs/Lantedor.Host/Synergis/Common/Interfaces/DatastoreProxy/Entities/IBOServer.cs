@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using Lantedor.Synergis.Common.Interfaces.Services;
+using Lantedor.Data;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
@@ -22,5 +23,18 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         IList<Guid> Roles { get; }
 
         IList<NetworkInterfaceInfo> NetworkInterfaces { get; }
+
+        /// <summary>The servers that refer to this one.</summary>
+        HashSet<Guid> GetServerReferences();
+        /// <summary>The server's product version (null when not known).</summary>
+        Version ExactVersion { get; }
+        bool IsInBackwardCompatibilityMode { get; }
+        IAsyncResult BeginGetDatabases(string databaseServer, string user, string password, DatabaseTypes databaseType, AsyncCallback callback, object state);
+        IEnumerable<string> EndGetDatabases(IAsyncResult result);
+        IAsyncResult BeginGetDatabaseServers(bool localOnly, AsyncCallback callback, object state);
+        IEnumerable<string> EndGetDatabaseServers(IAsyncResult result);
+        IServerInformationService GetServerInformationService();
+        /// <summary>The server's time zone (null when not known).</summary>
+        TimeZoneInfo TimeZone { get; }
     }
 }

@@ -48,5 +48,16 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         ICollection<string> Certificates { get; }
         /// <summary>How many connections use the SDK certificate of that application id (0 when none).</summary>
         int GetCertificateUsage(string applicationId);
+
+        /// <summary>The partitions at the top of the partition tree.</summary>
+        List<Guid> RootPartitions { get; }
+        IEnumerable<string> GetIncidentCategories();
+        void UpdateIncidentCategories(IEnumerable<string> categories);
+        /// <summary>Whether the activity trail records that kind of activity.</summary>
+        bool IsEnabledAuditLog(Guid activityType);
+        /// <summary>The directory (failover list) role's Guid.</summary>
+        Guid FailOverDirectory { get; }
+        UpdaterServiceData UpdaterServiceData { get; }
+        int MaxImageFileSizeInKB { get; }
     }
 }

@@ -9,5 +9,20 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The Guid of the unit's last uploaded certificate in the directory.</summary>
         Guid CertificateId { get; }
+
+        bool SupportsPasswordChange { get; }
+
+        /// <summary>When the unit's password was last changed (null when never).</summary>
+        DateTime? LastPasswordChange { get; }
+
+        string Manufacturer { get; }
+
+        string Model { get; }
+
+        string FirmwareVersion { get; }
+
+        string PlatformVersion { get; }
+
+        string PhysicalAddress { get; }
     }
 }

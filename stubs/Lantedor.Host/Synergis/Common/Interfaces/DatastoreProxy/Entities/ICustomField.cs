@@ -16,5 +16,22 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The .NET type of the field's values.</summary>
         Type Type { get; }
+
+        /// <summary>The role that owns the field (empty for a local field).</summary>
+        Guid Owner { get; }
+
+        string GroupName { get; }
+
+        int GroupPriority { get; }
+
+        bool Mandatory { get; }
+
+        bool IsReadOnly { get; set; }
+
+        string DefaultValue { get; }
+
+        bool IsEncrypted { get; }
+
+        bool ShowInReports { get; }
     }
 }
