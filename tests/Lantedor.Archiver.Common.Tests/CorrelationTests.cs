@@ -87,6 +87,13 @@ namespace Lantedor.Archiver.Common.Tests
             public IActivityTrailsManager ActivityTrailsManager => null;
             public IWFCertificate WFCertificate => null;
             public event EventHandler<RoutableReceivedEventArgs> RoutableReceived { add { } remove { } }
+            public event EventHandler<LoggingOffEventArgs> LoggingOff { add { } remove { } }
+            public IList<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomField> GetRelatedCustomFields(EntityType entityType, bool includeInherited) => throw new NotImplementedException();
+            public string ApplicationName => null;
+            public event EventHandler<ReportQueryCompletedEventArgs> QueryCompleted { add { } remove { } }
+            public event EventHandler<ReportQueryResultReceivedEventArgs> QueryResultReceived { add { } remove { } }
+            public IAsyncResult BeginReportQuery(IReportQuery query) => throw new NotImplementedException();
+            public IReportQueryResults EndReportQuery(IAsyncResult asyncResult) => throw new NotImplementedException();
         }
 
         private static readonly Guid s_role = Guid.NewGuid(), s_cameraA = Guid.NewGuid(), s_cameraB = Guid.NewGuid();

@@ -57,6 +57,11 @@ namespace Lantedor.Platform.Windows.Data.Tests.Reporting
             public string Name { get; }
             public bool IsVisible { get; set; }
             public double Width { get; set; }
+            public System.Type Type => throw new System.NotImplementedException();
+            public bool IsDisplayable => throw new System.NotImplementedException();
+            public FieldSecurity Security => throw new System.NotImplementedException();
+            public string Title => throw new System.NotImplementedException();
+            public string SortFieldName => throw new System.NotImplementedException();
         }
 
         private static Column[] Columns() => new[] { new Column("A"), new Column("B"), new Column("C"), new Column("D") };

@@ -6,6 +6,8 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Platform.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Platform.Interfaces.Correlation;
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -69,5 +71,10 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         bool IsInBackwardCompatibilityMode { get; }
         ICorrelationManager CorrelationManager { get; }
         /// <summary>The logged-on user is an administrator.</summary>
+
+        event EventHandler<LoggingOffEventArgs> LoggingOff;
+        /// <summary>The custom fields of that entity type (with those of its base types when asked).</summary>
+        IList<ICustomField> GetRelatedCustomFields(EntityType entityType, bool includeInherited);
+        string ApplicationName { get; }
     }
 }

@@ -12,5 +12,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>The description of text <paramref name="messageId"/> with those parameters.</summary>
         IDescriptionHelper BuildDescriptionHelper(List<Parameter> parameters, int messageId);
+
+        /// <summary>Opens a transaction of routables sent together at its end; returns its id.</summary>
+        int BeginEventTransaction();
+        void AddAction(int transaction, RoutableAction action);
+        void AddRoutable(int transaction, RoutableAction routable);
+        void EndEventTransaction(int transaction);
     }
 }

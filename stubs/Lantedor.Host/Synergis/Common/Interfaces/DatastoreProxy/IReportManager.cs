@@ -3,11 +3,17 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
     public interface IReportManager
     {
         Task<IReportQueryResults> QueryAsync(IReportQuery query, TimeSpan timeout, CancellationToken cancellation);
+
+        event EventHandler<ReportQueryCompletedEventArgs> QueryCompleted;
+        event EventHandler<ReportQueryResultReceivedEventArgs> QueryResultReceived;
+        IAsyncResult BeginReportQuery(IReportQuery query);
+        IReportQueryResults EndReportQuery(IAsyncResult asyncResult);
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the host platform's access checks of the logged-on user.
 using System;
 using Lantedor.Synergis.Common.Enumerations;
+using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -23,5 +24,14 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         Lantedor.Sentinel.Common.Interfaces.Privileges.PrivilegeInfo GetPrivilegeInfo(Privilege privilege);
 
         bool IsPrivilegeGranted(Privilege privilege);
+
+        bool IsActionDisplayed(ActionType actionType);
+        bool IsEntityTypeDisplayed(EntityType entityType);
+        /// <summary>Whether the logged-on user has that access level on entities of that type.</summary>
+        bool HasAccess(EntityAccessLevel accessLevel, EntityType entityType);
+        /// <summary>The partitions on which the logged-on user has the privilege.</summary>
+        List<Guid> GetAllPartitions(Privilege privilege);
+        /// <summary>Those of the partitions on which the logged-on user has the privilege.</summary>
+        List<Guid> GetAcceptedPartitions(List<Guid> partitions, Privilege privilege);
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.Pages.MovedPageAttribute (a sub-task moved to another task, or deleted).
 using System;
+using Lantedor.Sentinel.Common.Enumerations.Images;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.Pages
 {
@@ -25,5 +27,15 @@ namespace Lantedor.Synergis.Common.Interfaces.Pages
         public Guid MovedToTask { get; }
 
         public bool IsDeleted => MovedToTask == Guid.Empty;
+
+        /// <summary>The entity type the page was moved for (null when the item is not one).</summary>
+        public EntityType? EntityType => Item is EntityType entityType ? entityType : (EntityType?)null;
+
+        public string Flag { get; set; }
+
+        public SmallImage Icon { get; set; }
+
+        /// <summary>The string id of the name of the page the item moved to.</summary>
+        public int DestinationResourceId { get; set; }
     }
 }

@@ -10,5 +10,11 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
         bool IsVisible { get; set; }
 
         double Width { get; set; }
+
+        Type Type { get; }
+        bool IsDisplayable { get; }
+        FieldSecurity Security { get; }
+        string Title { get; }
+        string SortFieldName { get; }
     }
 }

@@ -3,6 +3,7 @@ using System;
 using Lantedor.Epsilon.Common.Interfaces.Tasks;
 using Lantedor.Workspace.Pages;
 using Lantedor.Workspace.Services;
+using System.Threading.Tasks;
 
 namespace Lantedor.Synergis.Common.Interfaces.Services
 {
@@ -13,5 +14,17 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
         IPage CreateTask(Guid taskType, Guid taskSubType, string name);
 
         IPage CreateTask(Guid taskType, Guid taskSubType, string name, ISubTaskExtension subTask);
+
+        /// <summary>The id of the tile layout of that name under that parent (empty when none).</summary>
+        Guid GetTileLayoutFromName(string name, Guid parentId);
+
+        bool DeleteTask(Guid task);
+
+        bool RenameTask(Guid task, string name);
+
+        /// <summary>Whether the logged-on user may open tasks of that type.</summary>
+        bool HasPrivilege(Guid taskType);
+
+        Task OpenTaskAsync(Guid task);
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the host platform's camera entity (Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOCamera).
 using System.Collections.Generic;
+using System;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
@@ -11,5 +12,12 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool IsGhostCamera { get; }
 
         bool IsWearableCamera { get; }
+
+        /// <summary>The video encoder device of the camera.</summary>
+        Guid VideoEncoderDevice { get; }
+        int CameraSubType { get; }
+        /// <summary>The unit the camera belongs to.</summary>
+        Guid Unit { get; }
+        TimeZoneInfo TimeZone { get; }
     }
 }

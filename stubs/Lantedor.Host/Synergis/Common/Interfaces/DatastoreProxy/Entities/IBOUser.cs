@@ -2,6 +2,7 @@
 using Lantedor.Synergis.Common.Enumerations;
 using System;
 using Lantedor.Serialization;
+using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
@@ -23,5 +24,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         CompressedStringContainer XmlLayouts { get; set; }
 
         Guid LastSelectedPartition { get; set; }
+
+        string EmailAddress { get; }
+        bool IsAdministrator { get; }
+        /// <summary>The applications the user is logged on to.</summary>
+        IList<Guid> ApplicationLogged { get; }
+        TimeZoneInfo SelectedTimeZone { get; }
     }
 }
