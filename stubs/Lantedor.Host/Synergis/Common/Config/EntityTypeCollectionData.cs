@@ -138,89 +138,89 @@ namespace Lantedor.Synergis.Common.Config
         /// <summary>Adds the entity type narrowed to Guid subtypes (role types for a role, custom types otherwise).</summary>
         public void Add(EntityType entityType, IEnumerable<Guid> subTypeGuids)
         {
-        Add(entityType);
-        if (!_subTypeGuids.TryGetValue(entityType, out var list))
-        {
-        _subTypeGuids[entityType] = list = new List<Guid>();
-        }
-        foreach (var guid in subTypeGuids ?? Enumerable.Empty<Guid>())
-        {
-        if (!list.Contains(guid))
-        {
-        list.Add(guid);
-        }
-        if (entityType == EntityType.Role)
-        {
-        AddRoleSubType(guid);
-        }
-        else if (!_customTypes.Contains(guid))
-        {
-        _customTypes.Add(guid);
-        }
-        }
-        CollectionChanged?.Invoke(this, EventArgs.Empty);
+            Add(entityType);
+            if (!_subTypeGuids.TryGetValue(entityType, out var list))
+            {
+                _subTypeGuids[entityType] = list = new List<Guid>();
+            }
+            foreach (var guid in subTypeGuids ?? Enumerable.Empty<Guid>())
+            {
+                if (!list.Contains(guid))
+                {
+                    list.Add(guid);
+                }
+                if (entityType == EntityType.Role)
+                {
+                    AddRoleSubType(guid);
+                }
+                else if (!_customTypes.Contains(guid))
+                {
+                    _customTypes.Add(guid);
+                }
+            }
+            CollectionChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>The Guid subtypes kept for an entity type (the role types for a role).</summary>
         public List<Guid> GetSubTypeGuids(EntityType entityType)
         {
-        var result = _subTypeGuids.TryGetValue(entityType, out var list) ? new List<Guid>(list) : new List<Guid>();
-        if (entityType == EntityType.Role)
-        {
-        result.AddRange(_roleSubTypes.Where(r => !result.Contains(r)));
-        }
-        return result;
+            var result = _subTypeGuids.TryGetValue(entityType, out var list) ? new List<Guid>(list) : new List<Guid>();
+            if (entityType == EntityType.Role)
+            {
+                result.AddRange(_roleSubTypes.Where(r => !result.Contains(r)));
+            }
+            return result;
         }
 
         /// <summary>True when the type is kept with none of its subtypes narrowed.</summary>
         public bool ContainsAll(EntityType entityType)
         {
-        return Contains(entityType) && GetSubTypes(entityType).Count == 0 && GetSubTypeGuids(entityType).Count == 0;
+            return Contains(entityType) && GetSubTypes(entityType).Count == 0 && GetSubTypeGuids(entityType).Count == 0;
         }
 
         public bool Remove(EntityType entityType)
         {
-        bool removed = _types.Remove(entityType);
-        _subTypes.Remove(entityType);
-        _subTypeGuids.Remove(entityType);
-        if (removed)
-        {
-        CollectionChanged?.Invoke(this, EventArgs.Empty);
-        }
-        return removed;
+            bool removed = _types.Remove(entityType);
+            _subTypes.Remove(entityType);
+            _subTypeGuids.Remove(entityType);
+            if (removed)
+            {
+                CollectionChanged?.Invoke(this, EventArgs.Empty);
+            }
+            return removed;
         }
 
         public void RemoveRange(IEnumerable<EntityType> types)
         {
-        foreach (var type in types.ToList())
-        {
-        Remove(type);
-        }
+            foreach (var type in types.ToList())
+            {
+                Remove(type);
+            }
         }
 
         public void ClearRoleTypes()
         {
-        _roleSubTypes.Clear();
-        _subTypeGuids.Remove(EntityType.Role);
-        CollectionChanged?.Invoke(this, EventArgs.Empty);
+            _roleSubTypes.Clear();
+            _subTypeGuids.Remove(EntityType.Role);
+            CollectionChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public void ClearCustomTypes()
         {
-        foreach (var list in _subTypeGuids.Where(p => p.Key != EntityType.Role).Select(p => p.Value))
-        {
-        list.Clear();
-        }
-        _customTypes.Clear();
-        CollectionChanged?.Invoke(this, EventArgs.Empty);
+            foreach (var list in _subTypeGuids.Where(p => p.Key != EntityType.Role).Select(p => p.Value))
+            {
+                list.Clear();
+            }
+            _customTypes.Clear();
+            CollectionChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public void ClearSubTypeGuids()
         {
-        _subTypeGuids.Clear();
-        _roleSubTypes.Clear();
-        _customTypes.Clear();
-        CollectionChanged?.Invoke(this, EventArgs.Empty);
+            _subTypeGuids.Clear();
+            _roleSubTypes.Clear();
+            _customTypes.Clear();
+            CollectionChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -2,6 +2,8 @@
 // sits in bytes 12 to 15 and the extension in bytes 8 to 11 (the rest is zero).
 using System;
 using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Sentinel.Common.Enumerations.Images;
+using Lantedor.Synergis.Routables.Events;
 
 namespace Lantedor.Synergis.Common.Config
 {
@@ -50,5 +52,10 @@ namespace Lantedor.Synergis.Common.Config
         public override int GetHashCode() => (Type * 397) ^ Ext;
 
         public override string ToString() => Ext == 0 ? Type.ToString() : $"{Type}.{Ext}";
+
+        /// <summary>The string id of the event's name.</summary>
+        public int GetSubtypeName() => EventBuilder.GetSubtypeName(this);
+
+        public SmallImage GetIcon() => EventBuilder.GetIcon(this);
     }
 }

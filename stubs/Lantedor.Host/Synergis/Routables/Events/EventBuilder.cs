@@ -69,5 +69,15 @@ namespace Lantedor.Synergis.Routables.Events
 
         /// <summary>The built-in event types that an entity of the type can source.</summary>
         internal static IEnumerable<EventType> GetEventsOf(EntityType entityType) => s_sources.Where(p => p.Value.Contains(entityType)).Select(p => p.Key);
+
+        /// <summary>The string id of the event type's name.</summary>
+        public static int GetTypeName(EventType eventType) => (int)eventType;
+
+        /// <summary>The events of that type (none for a type that is not one).</summary>
+        public static IEnumerable<Event> BuildAllEvents(EventType eventType)
+        {
+            var anEvent = Build(new EventTypeData(eventType), false);
+            return anEvent == null ? Enumerable.Empty<Event>() : new[] { anEvent };
+        }
     }
 }

@@ -12,5 +12,9 @@ namespace Lantedor.Synergis.Routables.Events
 
         /// <summary>Which fields of the entity changed (a <c>ValidFlags</c> value).</summary>
         public long ValidFlag { get; set; }
+
+        public bool IsFlagSet(ValidFlags flag) => ((ValidFlags)ValidFlag & flag) == flag;
+
+        public bool IsAnyFlagSet(ValidFlags flags) => ((ValidFlags)ValidFlag & flags) != 0;
     }
 }

@@ -12,5 +12,13 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>The cached copy of that file (downloaded when needed), or null when the directory has none.</summary>
         FileCacheInfo GetFile(Guid fileId);
+
+        /// <summary>Stores the image (shrunk to an icon) as the custom icon of that id; false when it was not stored.</summary>
+        bool SetShrinkedCustomIcon(Guid owner, Image image, Guid customIcon, bool overwrite);
+
+        void RemoveFile(Guid fileId);
+
+        /// <summary>Stores the picture of a custom field of an entity (null clears it); returns the picture's file id.</summary>
+        Guid SetCustomFieldPicture(Guid customField, Guid entity, Image picture);
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the host platform's logon state of a datastore proxy (the directory and credentials it logged on with).
 using Lantedor.Platform.Interfaces.Security;
+using System;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -18,5 +19,15 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         string ActualDirectoryEndpoint { get; }
 
         int DirectoryPort { get; }
+
+        string ShortDirectoryName { get; }
+
+        /// <summary>The directory's name once resolved (the endpoint connected to).</summary>
+        string ResolvedDirectoryName { get; }
+
+        /// <summary>The server the client is connected to.</summary>
+        Guid DirectlyConnectedServerId { get; }
+
+        IDirectoryInfoConnection CreateDirectoryInfoConnection();
     }
 }

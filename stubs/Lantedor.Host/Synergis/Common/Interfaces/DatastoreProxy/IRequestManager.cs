@@ -7,5 +7,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     public interface IRequestManager
     {
         Task<TResponse> SendRequestAsync<TResponse>(Guid recipient, object request, TimeSpan timeout);
+
+        IAsyncResult BeginSendRequest<TRequest>(Guid recipient, TRequest request, AsyncCallback callback, object state);
+
+        TResponse EndSendRequest<TResponse>(IAsyncResult asyncResult);
     }
 }

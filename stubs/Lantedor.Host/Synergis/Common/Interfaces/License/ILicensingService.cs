@@ -15,5 +15,8 @@ namespace Lantedor.Synergis.Common.Interfaces.License
     
         /// <summary>Whether the licence file was stored.</summary>
         bool SetLicenseToDisk(string fileBinary);
+
+        /// <summary>Reads a technical support validation key.</summary>
+        void DecryptTechnicalSupportValidationKey(string key, out string systemId, out DateTime expiration, out bool isValid);
     }
 }

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 
 namespace Lantedor.Synergis.Common.Interfaces.Pages
 {
@@ -25,5 +26,16 @@ namespace Lantedor.Synergis.Common.Interfaces.Pages
 
         /// <summary>The sub-tasks (entity types and other enum values) of the task.</summary>
         public IList<object> SubTasks { get; set; }
+
+        /// <summary>The role categories of the task the page belongs to.</summary>
+        public string[] TaskRoleCategories { get; set; }
+
+        /// <summary>The full name of the feature flag the page depends on (null when none).</summary>
+        public string AssociatedFeatureFlagKey { get; set; }
+
+        public bool Supports(IBOEntity entity) => entity != null && SupportedEntityTypes.Contains(entity.Type);
+
+        /// <summary>True when the page depends on no feature flag; a flag is taken as off.</summary>
+        public bool IsEnabledFromAssociatedFeatureFlag() => string.IsNullOrEmpty(AssociatedFeatureFlagKey);
     }
 }

@@ -5,5 +5,13 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
 {
     public interface IFieldCollection : IEnumerable<IField>
     {
+        void Insert(int index, IField field);
+
+        void Remove(IField field);
+
+        void Clear();
+
+        /// <summary>Takes the order, visibility and width of the given fields.</summary>
+        void Synchronize(IList<IField> fields);
     }
 }

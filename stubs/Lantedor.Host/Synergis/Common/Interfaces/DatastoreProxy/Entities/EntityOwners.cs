@@ -2,6 +2,7 @@
 // application that masters it.
 using System;
 using Lantedor.Synergis.Common.Enumerations;
+using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
@@ -17,5 +18,13 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         public Guid MasterRole { get; }
         public ExternalSystemType MasterRoleType { get; }
         public Guid MasterApplication { get; }
+
+        /// <summary>The owning roles (the master role when there is one).</summary>
+        public List<Guid> Roles => MasterRole == Guid.Empty ? new List<Guid>() : new List<Guid> { MasterRole };
+
+        /// <summary>The owning applications (the master application when there is one).</summary>
+        public List<Guid> Applications => MasterApplication == Guid.Empty ? new List<Guid>() : new List<Guid> { MasterApplication };
+
+        public bool HasOwnerOfType(ExternalSystemType type) => MasterRole != Guid.Empty && MasterRoleType == type;
     }
 }

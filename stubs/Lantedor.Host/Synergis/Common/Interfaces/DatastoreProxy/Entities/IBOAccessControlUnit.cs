@@ -33,5 +33,13 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         IEnumerable<Guid> InterfaceModules { get; }
 
         System.Net.IPAddress IPAddress { get; }
+
+        string Manufacturer { get; }
+
+        string Model { get; }
+
+        string FirmwareVersion { get; }
+
+        string PlatformVersion { get; }
     }
 }

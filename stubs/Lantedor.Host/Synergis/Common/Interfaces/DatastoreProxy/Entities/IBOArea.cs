@@ -42,5 +42,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The intrusion area the area stands for (Guid.Empty when none).</summary>
         Guid IntrusionArea { get; }
+
+        /// <summary>The map linked to the area.</summary>
+        Guid Link { get; }
+
+        /// <summary>The area's parent in the federated system's hierarchy.</summary>
+        Guid FederationLogicalParent { get; }
     }
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
@@ -19,5 +20,13 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool IsOutput { get; }
         InputState InputState { get; }
         OutputState OutputState { get; }
+
+        /// <summary>The device's name preceded by those of its parents.</summary>
+        string GetDeviceFullName(IDatastoreProxy proxy);
+
+        /// <summary>The entities associated with the device (cameras...).</summary>
+        IList<Guid> DeviceAssociations { get; }
+
+        Guid InterfaceModule { get; }
     }
 }

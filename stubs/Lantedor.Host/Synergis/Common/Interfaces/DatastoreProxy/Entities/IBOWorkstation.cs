@@ -3,5 +3,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public interface IBOWorkstation : IBOEntity
     {
+        /// <summary>Hides the workstation from the entity browsers; false when it was hidden already.</summary>
+        bool HideEntity();
+
+        bool IsVisible { get; }
     }
 }
