@@ -76,5 +76,7 @@ namespace Lantedor.Synergis.Reporting
                 Technology = ReportAttribute.Technology;
             }
         }
+
+        public string Hierarchy => ReportAttribute?.Hierarchy;
     }
 }

@@ -24,5 +24,20 @@ namespace Lantedor.Workspace.Services
         {
             m_providers.Remove(providerType);
         }
+
+        /// <summary>A provider of the first registered kind that searches one of those entity types (null when none does).</summary>
+        public IEntitySearchProvider CreateEntitySearchProvider(IEntityTypeCollectionData entityTypes, IList<ApplicationType> applicationTypes, List<Guid> roleTypes, IList<ExternalSystemType> ownerTypes)
+        {
+            var providerType = m_providers.Where(p => entityTypes.Any(p.Value.Contains)).Select(p => p.Key).FirstOrDefault();
+            if (providerType == null || providerType.IsAbstract || !typeof(IEntitySearchProvider).IsAssignableFrom(providerType))
+            {
+                return null;
+            }
+            var provider = (IEntitySearchProvider)Activator.CreateInstance(providerType);
+            provider.EntityTypes = entityTypes;
+            provider.EntityTypes.AddRoleSubType(roleTypes);
+            provider.EntityOwnerTypes = ownerTypes;
+            return provider;
+        }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the host platform's event that triggers an action: its kind and the entity it comes from.
 using System;
 using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Routables.Events;
 
 namespace Lantedor.Synergis.Routables.Actions
 {
@@ -9,5 +10,8 @@ namespace Lantedor.Synergis.Routables.Actions
         public EventType Type { get; set; }
         public Guid SourceEntity { get; set; }
         public override string ToString() => Type + "@" + SourceEntity;
+
+        /// <summary>The string id of the event's name.</summary>
+        public int EventName => EventBuilder.GetTypeName(Type);
     }
 }

@@ -26,5 +26,7 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.User
         {
             return new UserTask { Guid = Guid.NewGuid(), Name = name, Path = string.Empty, TaskType = type, TaskSubType = subType, Context = context };
         }
+
+        public Guid Parent { get; set; }
     }
 }

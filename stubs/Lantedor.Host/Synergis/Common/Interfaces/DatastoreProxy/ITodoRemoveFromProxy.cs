@@ -7,5 +7,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     public interface ITodoRemoveFromProxy
     {
         event EventHandler<LoggedOnEventArgs> LoggedOn;
+
+        event EventHandler<LoggedOffEventArgs> LoggedOff;
     }
 }

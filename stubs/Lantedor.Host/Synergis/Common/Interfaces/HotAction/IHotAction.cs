@@ -1,5 +1,6 @@
 // Stand-in for the host platform's hot action contract (an action a user triggers from a shortcut).
 using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Routables.Actions;
 
 namespace Lantedor.Synergis.Common.Interfaces.HotAction
 {
@@ -12,5 +13,8 @@ namespace Lantedor.Synergis.Common.Interfaces.HotAction
         bool CanExecute();
 
         bool Execute();
+
+        RoutableAction ToAction();
+        void Update(string description, RoutableAction action);
     }
 }

@@ -28,5 +28,7 @@ namespace Lantedor.Synergis.Common.Interfaces.PlaybackTimeline
         void Merge(ITimelineEvent eventToMerge);
 
         void Reset();
+
+        void Dispose();
     }
 }

@@ -26,5 +26,8 @@ namespace Lantedor.Synergis.Common.Interfaces.PlaybackTimeline
         public AlignmentX AlignmentX { get; }
 
         public AlignmentY AlignmentY { get; }
+
+        /// <summary>True when the visual keeps its own size instead of the event's span.</summary>
+        public bool IsSpecificSize { get; set; }
     }
 }

@@ -5,5 +5,6 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
     public enum FieldSecurity
     {
         None = 0,
+        Read,
     }
 }

@@ -50,5 +50,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
 
         /// <summary>Whether the report can run in a configuration tool connected to a remote server.</summary>
         public bool RemotelyAvailable { get; set; } = true;
+
+        /// <summary>Where the report sits in the task menu (null at its root).</summary>
+        public string Hierarchy { get; set; }
     }
 }

@@ -14,5 +14,8 @@ namespace Lantedor.Synergis.Common.Interfaces.SDKCertificate
 
         /// <summary>The display name of that application.</summary>
         public string ApplicationName { get; }
+
+        /// <summary>How many connections the certificate admits (negative: no limit).</summary>
+        public int ConnectionCount { get; set; }
     }
 }

@@ -27,5 +27,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
 
         /// <summary>Whether times of devices are shown in the zone of the device.</summary>
         bool UseDeviceTimezones { get; }
+
+        event EventHandler Modified;
     }
 }

@@ -38,5 +38,10 @@ namespace Lantedor.Synergis.Common.Interfaces.Tasks
         IList<MovedPageAttribute> MovedPageAttributes { get; }
 
         void Initialize();
+
+        IList<ApplicationType> SupportedApplications { get; }
+
+        /// <summary>Where the task sits in the task menu (null at its root).</summary>
+        string Hierarchy { get; }
     }
 }

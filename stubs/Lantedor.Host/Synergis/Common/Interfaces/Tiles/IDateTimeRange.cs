@@ -5,5 +5,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
     public interface IDateTimeRange
     {
+        DateTime StartTime { get; }
+
+        DateTime EndTime { get; }
     }
 }

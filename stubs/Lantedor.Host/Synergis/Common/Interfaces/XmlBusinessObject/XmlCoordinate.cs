@@ -16,5 +16,11 @@ namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
         public double Longitude { get; set; }
 
         public double Latitude { get; set; }
+
+        /// <summary>The longitude, as the X of a point.</summary>
+        public double X => Longitude;
+
+        /// <summary>The latitude, as the Y of a point.</summary>
+        public double Y => Latitude;
     }
 }

@@ -15,5 +15,8 @@ namespace Lantedor.Synergis.Routables.Actions.Diagnostic
         public string Description { get; }
         public Result Result { get; }
         public string Details { get; }
+
+        /// <summary>The description followed by the details, when there are some.</summary>
+        public string Message => string.IsNullOrEmpty(Details) ? Description : Description + ": " + Details;
     }
 }

@@ -27,5 +27,12 @@ namespace Lantedor.Synergis.Routables.Actions.Unit
 
         /// <summary>The privilege a user needs to add such a unit.</summary>
         public abstract Privilege RequiredPrivilege { get; }
+
+        /// <summary>The kind of unit added.</summary>
+        [DataMember]
+        public byte UnitType { get; set; }
+
+        /// <summary>The unit's IP address as text (null without an endpoint).</summary>
+        public string Address => UnitEndpoint?.Address.ToString();
     }
 }

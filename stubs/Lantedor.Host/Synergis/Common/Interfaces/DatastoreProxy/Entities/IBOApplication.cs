@@ -17,5 +17,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         string ApplicationVersion { get; }
 
         ApplicationType AppType { get; }
+
+        /// <summary>The user last logged on in the application (empty when none).</summary>
+        Guid LastLoggedUser { get; }
     }
 }

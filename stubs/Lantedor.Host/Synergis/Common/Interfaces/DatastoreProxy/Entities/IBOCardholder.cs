@@ -20,5 +20,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         void RemoveCredential(Guid credential);
 
         ExpirationMode ExpirationMode { get; }
+
+        string EmailAddress { get; }
     }
 }

@@ -7,5 +7,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     public interface IBOCardholderGroup : IBOEntity
     {
         bool GetAllRelatedAccessPointRules(ref List<Guid> rules);
+
+        string EmailAddress { get; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the host platform's business object that can be linked to a map.
 using System;
+using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
@@ -7,5 +8,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         /// <summary>The map linked to the entity.</summary>
         Guid Map { get; }
+
+        IList<Guid> HierarchicalChildren { get; }
     }
 }

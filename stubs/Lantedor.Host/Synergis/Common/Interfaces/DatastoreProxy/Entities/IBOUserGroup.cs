@@ -5,5 +5,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         /// <summary>True when the group or one of its ancestors is synchronised with an external directory.</summary>
         bool HasSyncedParent();
+
+        string EmailAddress { get; }
     }
 }

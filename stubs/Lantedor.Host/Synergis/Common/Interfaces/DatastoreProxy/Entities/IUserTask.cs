@@ -18,5 +18,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The serialized page.</summary>
         string Context { get; set; }
+
+        /// <summary>The folder (task group) the task is in; empty at the root.</summary>
+        Guid Parent { get; }
     }
 }

@@ -3,5 +3,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
 {
     public class ReportQueryResultReceivedEventArgs : System.EventArgs
     {
+        public System.Data.DataSet Result { get; set; }
     }
 }
