@@ -13,5 +13,9 @@ namespace Lantedor.Synergis.Routables.Actions
 
         /// <summary>The string id of the event's name.</summary>
         public int EventName => EventBuilder.GetTypeName(Type);
+
+        /// <summary>The source of an action sent because of that event: its type and source entity.</summary>
+        public static implicit operator SourceEvent(Event anEvent)
+            => anEvent == null ? null : new SourceEvent { Type = anEvent.Type, SourceEntity = anEvent.SourceEntity };
     }
 }

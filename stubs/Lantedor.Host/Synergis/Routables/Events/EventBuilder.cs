@@ -79,5 +79,9 @@ namespace Lantedor.Synergis.Routables.Events
             var anEvent = Build(new EventTypeData(eventType), false);
             return anEvent == null ? Enumerable.Empty<Event>() : new[] { anEvent };
         }
+
+        public static SmallImage GetIcon(EventType eventType) => eventType == EventType.Custom ? SmallImage.EventCustom : SmallImage.None;
+
+        public static int GetName(EventTypeData eventTypeData) => GetName(eventTypeData.EventType);
     }
 }

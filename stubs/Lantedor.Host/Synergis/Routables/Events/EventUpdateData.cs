@@ -16,5 +16,21 @@ namespace Lantedor.Synergis.Routables.Events
         public bool IsFlagSet(ValidFlags flag) => ((ValidFlags)ValidFlag & flag) == flag;
 
         public bool IsAnyFlagSet(ValidFlags flags) => ((ValidFlags)ValidFlag & flags) != 0;
+
+        public EventUpdateData()
+        {
+        }
+
+        public EventUpdateData(Guid entityGuid, ValidFlags validFlag, EntityType entityType)
+        {
+            EntityGuid = entityGuid;
+            ValidFlag = (long)validFlag;
+            EntityType = entityType;
+        }
+
+        /// <summary>Updates are equal when they are about the same entity.</summary>
+        public override bool Equals(object obj) => obj is EventUpdateData other && other.EntityGuid == EntityGuid;
+
+        public override int GetHashCode() => EntityGuid.GetHashCode();
     }
 }

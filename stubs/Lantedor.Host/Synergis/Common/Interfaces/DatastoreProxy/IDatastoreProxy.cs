@@ -76,5 +76,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// <summary>The custom fields of that entity type (with those of its base types when asked).</summary>
         IList<ICustomField> GetRelatedCustomFields(EntityType entityType, bool includeInherited);
         string ApplicationName { get; }
+
+        ILicenseManager LicenseManager { get; }
+        IIncidentManager IncidentManager { get; }
     }
 }

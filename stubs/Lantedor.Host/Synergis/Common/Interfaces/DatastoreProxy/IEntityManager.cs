@@ -115,5 +115,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         void EndEntityQuery(IAsyncResult asyncResult);
         /// <summary>True on the proxy's own thread.</summary>
         bool IsProxyThread();
+
+        bool EntityExist(Guid entity);
     }
 }

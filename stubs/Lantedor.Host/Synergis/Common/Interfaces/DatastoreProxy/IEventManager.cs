@@ -18,5 +18,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         void AddAction(int transaction, RoutableAction action);
         void AddRoutable(int transaction, RoutableAction routable);
         void EndEventTransaction(int transaction);
+
+        IDescriptionHelper BuildDescriptionHelper(List<string> parameters, int messageId);
     }
 }

@@ -21,7 +21,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Pages
 
         Type InstanceType { get; }
 
-        bool IsDirty { get; }
+        bool IsDirty { get; set; }
 
         int Priority { get; }
 

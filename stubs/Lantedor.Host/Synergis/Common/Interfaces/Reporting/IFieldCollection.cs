@@ -13,5 +13,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
 
         /// <summary>Takes the order, visibility and width of the given fields.</summary>
         void Synchronize(IList<IField> fields);
+
+        int IndexOf(IField field);
     }
 }

@@ -1,14 +1,11 @@
 // Stand-in for the host platform's business object that can be linked to a map.
 using System;
-using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public interface IBOSupportMaps
+    public interface IBOSupportMaps : IBOEntity
     {
         /// <summary>The map linked to the entity.</summary>
         Guid Map { get; }
-
-        IList<Guid> HierarchicalChildren { get; }
     }
 }
