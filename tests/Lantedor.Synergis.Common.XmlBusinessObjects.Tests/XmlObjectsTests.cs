@@ -128,6 +128,14 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public Lantedor.Synergis.Common.Enumerations.ApplicationType ApplicationType => Lantedor.Synergis.Common.Enumerations.ApplicationType.Unknown;
             public bool ObfuscateEntityNames => false;
             public Lantedor.Platform.Interfaces.Correlation.ICorrelationManager CorrelationManager => null;
+            public string ApplicationName => throw new NotImplementedException();
+            public System.Collections.Generic.IList<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomField> GetRelatedCustomFields(Lantedor.Synergis.Common.Enumerations.EntityType entityType, bool includeInherited) => throw new NotImplementedException();
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IIncidentManager IncidentManager => throw new NotImplementedException();
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.ILicenseManager LicenseManager => throw new NotImplementedException();
+            public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggingOffEventArgs> LoggingOff { add { } remove { } }
+            public void RemoveFile(Guid fileId) => throw new NotImplementedException();
+            public Guid SetCustomFieldPicture(Guid customField, Guid entity, System.Drawing.Image picture) => throw new NotImplementedException();
+            public bool SetShrinkedCustomIcon(Guid owner, System.Drawing.Image image, Guid customIcon, bool overwrite) => throw new NotImplementedException();
         }
 
         [Fact]

@@ -77,6 +77,31 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public void AddHierarchicalChildren(Guid child) { }
             public void RemoveHierarchicalChildren(Guid child) { }
             public bool GetAllParents(ref List<Guid> parents, bool recursive) => false;
+            public bool HasCapabilities(Lantedor.Synergis.Common.CustomEntityTypeCapabilities capabilities) => throw new NotImplementedException();
+            public void AddOwner(Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.EntityOwnershipInfo owner) => throw new NotImplementedException();
+            public void BeginEdit() => throw new NotImplementedException();
+            public void EndEdit() => throw new NotImplementedException();
+            public bool CanDiagnose => throw new NotImplementedException();
+            public string DebugDisplay => throw new NotImplementedException();
+            public bool Deleted => throw new NotImplementedException();
+            public DateTime EffectiveCreationTime => throw new NotImplementedException();
+            public EntityTypeData EntityTypeData => throw new NotImplementedException();
+            public List<Guid> EventFilters => throw new NotImplementedException();
+            public bool GetAllHierarchicalParents(ref List<Guid> parents) => throw new NotImplementedException();
+            public bool HiddenFromUI => throw new NotImplementedException();
+            public List<Guid> InformationProviders => throw new NotImplementedException();
+            public bool IsBeingEdited => throw new NotImplementedException();
+            public bool IsDeletable => throw new NotImplementedException();
+            public bool IsImportedFromExternalSystem => throw new NotImplementedException();
+            public bool IsReadOnly => throw new NotImplementedException();
+            public bool IsSynchronizedFromPlugin => throw new NotImplementedException();
+            public bool LoggedOnUserHasAccess(EntityAccessLevel accessLevel) => throw new NotImplementedException();
+            public bool LoggedOnUserHasPrivilege(Privilege privilege) => throw new NotImplementedException();
+            public EntityMaintenance Maintenance => throw new NotImplementedException();
+            public List<Guid> NetworkChildren => throw new NotImplementedException();
+            public Guid NetworkParent => throw new NotImplementedException();
+            public IList<Guid> Parents => throw new NotImplementedException();
+            public int SubType => throw new NotImplementedException();
         }
 
         private sealed class Proxy : IDatastoreProxy, IEntityManager
@@ -147,6 +172,20 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public System.Collections.Generic.List<Guid> ExpandHierarchy(System.Collections.Generic.IList<Guid> inclusion, System.Collections.Generic.IList<Guid> exclusion, bool excludeSynchronizedEntities, Lantedor.Synergis.Common.Config.IEntityTypeCollectionData entityTypes) => new System.Collections.Generic.List<Guid>();
             public System.Collections.Generic.List<Guid> ExpandHierarchy(System.Collections.Generic.IList<Guid> inclusion, System.Collections.Generic.IList<Guid> exclusion, Lantedor.Synergis.Common.Config.IEntityTypeCollectionData entityTypes) => new System.Collections.Generic.List<Guid>();
             public Lantedor.Platform.Interfaces.Correlation.ICorrelationManager CorrelationManager => null;
+            public string ApplicationName => throw new NotImplementedException();
+            public IList<ICustomField> GetRelatedCustomFields(EntityType entityType, bool includeInherited) => throw new NotImplementedException();
+            public IIncidentManager IncidentManager => throw new NotImplementedException();
+            public ILicenseManager LicenseManager => throw new NotImplementedException();
+            public event EventHandler<LoggingOffEventArgs> LoggingOff { add { } remove { } }
+            public IAsyncResult BeginEntityQuery(EntityGuidQuery query, AsyncCallback callback, object state) => throw new NotImplementedException();
+            public int BeginEntityQuery(EntityPageQuery query) => throw new NotImplementedException();
+            public int BeginEntityQuery(EntityTypeQuery query) => throw new NotImplementedException();
+            public void EndEntityQuery(IAsyncResult asyncResult) => throw new NotImplementedException();
+            public bool EntityExist(Guid entity) => throw new NotImplementedException();
+            public event EventHandler<EntityQueryCompletedEventArgs> EntityQueryCompleted { add { } remove { } }
+            public bool HasChanges => throw new NotImplementedException();
+            public bool IsProxyThread() => throw new NotImplementedException();
+            public IBOServer MainServer => throw new NotImplementedException();
         }
     }
 }
