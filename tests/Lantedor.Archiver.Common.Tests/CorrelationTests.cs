@@ -90,6 +90,7 @@ namespace Lantedor.Archiver.Common.Tests
             public event EventHandler<LoggingOffEventArgs> LoggingOff { add { } remove { } }
             public IList<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomField> GetRelatedCustomFields(EntityType entityType, bool includeInherited) => throw new NotImplementedException();
             public string ApplicationName => null;
+            public IList<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomField> GetRelatedCustomFields(EntityTypeData entityTypeData, bool includeInherited) => throw new NotImplementedException();
             public ILicenseManager LicenseManager => null;
             public IIncidentManager IncidentManager => null;
             public event EventHandler<ReportQueryCompletedEventArgs> QueryCompleted { add { } remove { } }

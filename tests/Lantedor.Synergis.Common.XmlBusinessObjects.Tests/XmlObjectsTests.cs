@@ -136,6 +136,7 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public void RemoveFile(Guid fileId) => throw new NotImplementedException();
             public Guid SetCustomFieldPicture(Guid customField, Guid entity, System.Drawing.Image picture) => throw new NotImplementedException();
             public bool SetShrinkedCustomIcon(Guid owner, System.Drawing.Image image, Guid customIcon, bool overwrite) => throw new NotImplementedException();
+            public System.Collections.Generic.IList<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomField> GetRelatedCustomFields(Lantedor.Synergis.Common.Enumerations.EntityTypeData entityTypeData, bool includeInherited) => throw new NotImplementedException();
         }
 
         [Fact]

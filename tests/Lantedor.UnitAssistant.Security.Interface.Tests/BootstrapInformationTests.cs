@@ -186,6 +186,10 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public bool HasChanges => throw new NotImplementedException();
             public bool IsProxyThread() => throw new NotImplementedException();
             public IBOServer MainServer => throw new NotImplementedException();
+            public IList<ICustomField> GetRelatedCustomFields(EntityTypeData entityTypeData, bool includeInherited) => throw new NotImplementedException();
+            public void EntityQuery(EntityPageQuery query, ref List<Guid> results, ref Lantedor.Synergis.Common.Interfaces.Status.SystemError error, ref int total) => throw new NotImplementedException();
+            public bool SafeUpdateDS(out Lantedor.Synergis.Common.Interfaces.Status.SystemError systemError) => throw new NotImplementedException();
+            public Task<EntityQueryResult> EntityQueryAsync(EntityPageQuery query) => throw new NotImplementedException();
         }
     }
 }

@@ -222,5 +222,14 @@ namespace Lantedor.Synergis.Common.Config
             _customTypes.Clear();
             CollectionChanged?.Invoke(this, EventArgs.Empty);
         }
+
+        public bool Contains(EntityType entityType, Guid subTypeGuid)
+        {
+            var subTypeGuids = GetSubTypeGuids(entityType);
+            return Contains(entityType) && (subTypeGuids.Count == 0 || subTypeGuids.Contains(subTypeGuid));
+        }
+
+        public bool Contains(EntityTypeData entityTypeData)
+            => entityTypeData.CustomType == Guid.Empty ? Contains(entityTypeData.Type) : Contains(entityTypeData.Type, entityTypeData.CustomType);
     }
 }

@@ -30,5 +30,10 @@ namespace Lantedor.Synergis.Common.Config
         void ClearCustomTypes();
 
         void ClearSubTypeGuids();
+
+        /// <summary>Whether the type is kept with that Guid subtype (or with all its subtypes).</summary>
+        bool Contains(EntityType entityType, Guid subTypeGuid);
+
+        bool Contains(EntityTypeData entityTypeData);
     }
 }

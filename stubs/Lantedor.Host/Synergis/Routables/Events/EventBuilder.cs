@@ -83,5 +83,7 @@ namespace Lantedor.Synergis.Routables.Events
         public static SmallImage GetIcon(EventType eventType) => eventType == EventType.Custom ? SmallImage.EventCustom : SmallImage.None;
 
         public static int GetName(EventTypeData eventTypeData) => GetName(eventTypeData.EventType);
+
+        public static Event Build(EventType eventType, int subType, bool isMention) => Build(new EventTypeData(eventType, subType), isMention);
     }
 }

@@ -79,5 +79,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         ILicenseManager LicenseManager { get; }
         IIncidentManager IncidentManager { get; }
+
+        IList<ICustomField> GetRelatedCustomFields(EntityTypeData entityTypeData, bool includeInherited);
     }
 }

@@ -2,6 +2,7 @@
 using System;
 using Lantedor.Synergis.Common.Enumerations;
 using System.Collections.Generic;
+using Lantedor.Synergis.Routables.Actions;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -33,5 +34,12 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         List<Guid> GetAllPartitions(Privilege privilege);
         /// <summary>Those of the partitions on which the logged-on user has the privilege.</summary>
         List<Guid> GetAcceptedPartitions(List<Guid> partitions, Privilege privilege);
+
+        bool AreAccessLevelsOnLoggedOnUserSufficient(ActionType action);
+        bool AreAccessLevelsOnLoggedOnUserSufficient(RoutableAction action);
+        /// <summary>Whether the logged-on user has that access level on entities of that type in that partition.</summary>
+        bool AreAccessLevelsOnLoggedOnUserSufficient(EntityAccessLevel accessLevel, EntityType entityType, Guid partition);
+        /// <summary>Whether that user has the privilege.</summary>
+        bool IsPrivilegeGranted(Privilege privilege, Guid user);
     }
 }
