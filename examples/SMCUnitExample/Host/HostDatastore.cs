@@ -122,5 +122,23 @@ namespace SMCUnitExample.Host
         public bool RemoveEntity(Guid entity) => m_entities.TryRemove(entity, out _);
         public T CreateEntity<T>(EntityType type, bool local, string name, Guid entity) where T : class, IBOEntity => null;
         public T CreateEntity<T>(EntityType type) where T : class, IBOEntity => null;
+        string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy.ApplicationName => throw new System.NotSupportedException();
+        IAsyncResult Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.BeginEntityQuery(EntityGuidQuery query, AsyncCallback callback, object state) => throw new System.NotSupportedException();
+        int Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.BeginEntityQuery(EntityPageQuery query) => throw new System.NotSupportedException();
+        int Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.BeginEntityQuery(EntityTypeQuery query) => throw new System.NotSupportedException();
+        void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.EndEntityQuery(IAsyncResult asyncResult) => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.EntityExist(Guid entity) => throw new System.NotSupportedException();
+        void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.EntityQuery(EntityPageQuery query, ref List<Guid> results, ref SystemError error, ref int total) => throw new System.NotSupportedException();
+        System.Threading.Tasks.Task<EntityQueryResult> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.EntityQueryAsync(EntityPageQuery query) => throw new System.NotSupportedException();
+        event EventHandler<EntityQueryCompletedEventArgs> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.EntityQueryCompleted { add { } remove { } }
+        IList<ICustomField> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy.GetRelatedCustomFields(EntityType entityType, bool includeInherited) => throw new System.NotSupportedException();
+        IList<ICustomField> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy.GetRelatedCustomFields(EntityTypeData entityTypeData, bool includeInherited) => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.HasChanges => throw new System.NotSupportedException();
+        IIncidentManager Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy.IncidentManager => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.IsProxyThread() => throw new System.NotSupportedException();
+        ILicenseManager Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy.LicenseManager => throw new System.NotSupportedException();
+        event EventHandler<LoggingOffEventArgs> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy.LoggingOff { add { } remove { } }
+        IBOServer Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.MainServer => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.SafeUpdateDS(out SystemError systemError) => throw new System.NotSupportedException();
     }
 }

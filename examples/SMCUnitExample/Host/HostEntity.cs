@@ -60,5 +60,29 @@ namespace SMCUnitExample.Host
             parents.AddRange(HierarchicalParents);
             return HierarchicalParents.Count > 0;
         }
+        void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.AddOwner(Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.EntityOwnershipInfo owner) => throw new System.NotSupportedException();
+        void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.BeginEdit() => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.CanDiagnose => throw new System.NotSupportedException();
+        string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.DebugDisplay => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.Deleted => throw new System.NotSupportedException();
+        DateTime Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.EffectiveCreationTime => throw new System.NotSupportedException();
+        void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.EndEdit() => throw new System.NotSupportedException();
+        EntityTypeData Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.EntityTypeData => throw new System.NotSupportedException();
+        List<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.EventFilters => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.GetAllHierarchicalParents(ref List<Guid> parents) => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.HiddenFromUI => throw new System.NotSupportedException();
+        List<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.InformationProviders => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.IsBeingEdited => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.IsDeletable => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.IsImportedFromExternalSystem => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.IsReadOnly => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.IsSynchronizedFromPlugin => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.LoggedOnUserHasAccess(EntityAccessLevel accessLevel) => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.LoggedOnUserHasPrivilege(Privilege privilege) => throw new System.NotSupportedException();
+        EntityMaintenance Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.Maintenance => throw new System.NotSupportedException();
+        List<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.NetworkChildren => throw new System.NotSupportedException();
+        Guid Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.NetworkParent => throw new System.NotSupportedException();
+        IList<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.Parents => throw new System.NotSupportedException();
+        int Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.SubType => throw new System.NotSupportedException();
     }
 }

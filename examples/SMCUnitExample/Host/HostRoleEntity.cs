@@ -28,5 +28,12 @@ namespace SMCUnitExample.Host
             foreach (var child in Children)
                 children.Add(child);
         }
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.ConvertOwnedEntitiesToLocalOnRoleDelete { get => throw new System.NotSupportedException(); set => throw new System.NotSupportedException(); }
+        Guid Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.CurrentServer => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.Disabled => throw new System.NotSupportedException();
+        List<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.GetOwnershipEntities(EntityType entityType, bool recursive, bool includeInactive) => throw new System.NotSupportedException();
+        IList<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.GetPartitions() => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.IsBeingDeleted { get => throw new System.NotSupportedException(); set => throw new System.NotSupportedException(); }
+        T Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.GetSpecificDeserializeXml<T>(System.Func<string, T> deserialize) => throw new System.NotSupportedException();
     }
 }

@@ -39,5 +39,9 @@ namespace SMCUnitExample.Host
 
         public IEnumerable<Guid> GetUnitAccessPoints() => new Guid[0];
         public void SetZoneLinkingMappings(IList<IZoneLinkingMapping> mappings) => ZoneLinkingMappings = mappings;
+        string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit.FirmwareVersion => throw new System.NotSupportedException();
+        string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit.Manufacturer => throw new System.NotSupportedException();
+        string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit.Model => throw new System.NotSupportedException();
+        string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit.PlatformVersion => throw new System.NotSupportedException();
     }
 }

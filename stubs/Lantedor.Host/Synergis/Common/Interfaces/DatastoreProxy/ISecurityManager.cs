@@ -1,6 +1,8 @@
 // Stand-in for the host platform's access checks of the logged-on user.
 using System;
 using Lantedor.Synergis.Common.Enumerations;
+using System.Collections.Generic;
+using Lantedor.Synergis.Routables.Actions;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
@@ -23,5 +25,21 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         Lantedor.Sentinel.Common.Interfaces.Privileges.PrivilegeInfo GetPrivilegeInfo(Privilege privilege);
 
         bool IsPrivilegeGranted(Privilege privilege);
+
+        bool IsActionDisplayed(ActionType actionType);
+        bool IsEntityTypeDisplayed(EntityType entityType);
+        /// <summary>Whether the logged-on user has that access level on entities of that type.</summary>
+        bool HasAccess(EntityAccessLevel accessLevel, EntityType entityType);
+        /// <summary>The partitions on which the logged-on user has the privilege.</summary>
+        List<Guid> GetAllPartitions(Privilege privilege);
+        /// <summary>Those of the partitions on which the logged-on user has the privilege.</summary>
+        List<Guid> GetAcceptedPartitions(List<Guid> partitions, Privilege privilege);
+
+        bool AreAccessLevelsOnLoggedOnUserSufficient(ActionType action);
+        bool AreAccessLevelsOnLoggedOnUserSufficient(RoutableAction action);
+        /// <summary>Whether the logged-on user has that access level on entities of that type in that partition.</summary>
+        bool AreAccessLevelsOnLoggedOnUserSufficient(EntityAccessLevel accessLevel, EntityType entityType, Guid partition);
+        /// <summary>Whether that user has the privilege.</summary>
+        bool IsPrivilegeGranted(Privilege privilege, Guid user);
     }
 }

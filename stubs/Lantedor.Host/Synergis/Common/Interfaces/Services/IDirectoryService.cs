@@ -1,5 +1,7 @@
 // Stand-in for the host workspace's directory service: the logon to a directory.
 using Lantedor.Platform.Interfaces.Security;
+using System;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 
 namespace Lantedor.Synergis.Common.Interfaces.Services
 {
@@ -25,5 +27,14 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
 
         /// <summary>Stops the logon in progress.</summary>
         void CancelLogOn();
+        /// <summary>How many times a failed log-on is retried (-1: without end).</summary>
+        int RetryCount { get; set; }
+
+        void BeginLogOn(string userName, System.Security.SecureString password, string directory, bool useWindowsCredentials);
+
+
+
+
+        void ResumeFromIdleMode();
     }
 }

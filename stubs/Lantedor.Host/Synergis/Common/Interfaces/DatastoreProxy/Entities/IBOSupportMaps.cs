@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public interface IBOSupportMaps
+    public interface IBOSupportMaps : IBOEntity
     {
         /// <summary>The map linked to the entity.</summary>
         Guid Map { get; }
