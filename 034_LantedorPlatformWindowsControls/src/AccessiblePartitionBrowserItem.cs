@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Sentinel.DSProxy.Helpers;
+using Lantedor.Sentinel.DSProxy;
 
 namespace Lantedor.Platform.Windows.Controls
 {

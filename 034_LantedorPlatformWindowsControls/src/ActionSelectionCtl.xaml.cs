@@ -1,6 +1,7 @@
 namespace Lantedor.Platform.Windows.Controls
 {
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
+    using Lantedor.Platform.Interfaces.Actions;
     using Lantedor.Synergis.Common;
     using Lantedor.Synergis.Common.Config;
     using Lantedor.Synergis.Common.Enumerations;

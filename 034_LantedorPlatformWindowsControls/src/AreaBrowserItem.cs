@@ -14,6 +14,7 @@ using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
 using Lantedor.Synergis.Configuration.ApplicationSettings;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Synergis.Windows.Data.EntityBrowser;
+using Lantedor.Platform.Windows.Controls.DisplayHelper;
 
 
 namespace Lantedor.Platform.Windows.Controls

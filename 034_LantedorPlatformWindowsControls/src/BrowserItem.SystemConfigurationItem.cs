@@ -7,6 +7,7 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
+using Lantedor.Synergis.Configuration.ApplicationSettings.Reporting;
 using Lantedor.Synergis.Windows.Data.EntityBrowser;
 
 /// <summary>

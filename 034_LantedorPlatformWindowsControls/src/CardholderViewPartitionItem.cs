@@ -9,6 +9,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Sentinel.Common;
+using Lantedor.Platform.Common.Extensions;
 
 namespace Lantedor.Platform.Windows.Controls
 {

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using Lantedor.Platform.Common.Extensions;
 
 namespace Lantedor.Platform.Windows.Controls
 {

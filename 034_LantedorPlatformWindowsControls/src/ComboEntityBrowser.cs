@@ -26,6 +26,8 @@ namespace Lantedor.Platform.Windows.Controls
     using Lantedor.Platform.Windows.Controls;
     using Lantedor.Platform.Windows.Controls.Search.Providers;
     using Lantedor.Sentinel.Resources;
+    using Lantedor.Platform.Common.Core;
+    using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Events;
 
     /// <summary>
     /// Wraps a browser into a combo control which can then be used to select an entity

@@ -12,6 +12,7 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Platform.Common.Core.ExternalSystem;
+using Lantedor.Synergis.Common.Interfaces.Status;
 
 
 namespace Lantedor.Platform.Windows.Controls

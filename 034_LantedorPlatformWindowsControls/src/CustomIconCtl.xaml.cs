@@ -24,6 +24,7 @@ using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.VideoSurveillance.Common.Enumerations;
 using Lantedor.Windows.Controls;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
+using Lantedor.Synergis.Windows.Data;
 
 namespace Lantedor.Platform.Windows.Controls
 {

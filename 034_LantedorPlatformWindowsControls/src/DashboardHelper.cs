@@ -13,6 +13,7 @@ namespace Lantedor.Platform.Windows.Controls
     using System.Diagnostics.CodeAnalysis;
     using System.Windows;
     using System.Windows.Controls;
+    using Lantedor.Synergis.Common.Interfaces.Services;
 
     /// <summary>
     /// Class that helps the dashboard with task persistence.

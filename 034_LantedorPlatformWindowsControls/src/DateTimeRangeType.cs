@@ -23,6 +23,11 @@ namespace Lantedor.Platform.Windows.Controls
         /// <summary>
         /// The relative in future.
         /// </summary>
-        RelativeInFuture
+        RelativeInFuture,
+
+        /// <summary>
+        /// No range.
+        /// </summary>
+        None
     }
 }

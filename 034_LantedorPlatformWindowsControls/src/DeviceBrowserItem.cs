@@ -7,6 +7,7 @@ using Lantedor.Synergis.Common.Interfaces.EntityBrowser;
 using Lantedor.Synergis.Configuration.ApplicationSettings;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Synergis.Windows.Data.EntityBrowser;
+using Lantedor.Platform.Common.Core;
 
 namespace Lantedor.Platform.Windows.Controls
 {

@@ -17,6 +17,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using UiConfiguration = Lantedor.Synergis.Configuration.ApplicationSettings.UiApplicationConfigurationBase;
+using IContent = Lantedor.Platform.Interfaces.Video.IContent;
 
 namespace Lantedor.Platform.Windows.Controls
 {

@@ -18,6 +18,7 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Pages;
 using Lantedor.Synergis.Windows.Data.EntityRelations;
 using Lantedor.Windows.Controls;
+using Lantedor.Synergis.Common.Interfaces.Status;
 
 namespace Lantedor.Platform.Windows.Controls
 {

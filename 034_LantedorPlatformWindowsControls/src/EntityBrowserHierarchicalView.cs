@@ -25,6 +25,8 @@ using Lantedor.Platform.Windows.Data;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Threading.Tasks;
+using Lantedor.Platform.Common.Core;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Queries;
 
 namespace Lantedor.Platform.Windows.Controls
 {

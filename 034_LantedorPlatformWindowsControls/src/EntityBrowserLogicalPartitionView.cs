@@ -14,6 +14,7 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Windows.Data.EntityBrowser;
 using Lantedor.Threading.Tasks;
+using Extensions = Lantedor.Extensions.ObjectExtensions;
 
 /// <summary>
 /// Displays the the entire tree of Partitions

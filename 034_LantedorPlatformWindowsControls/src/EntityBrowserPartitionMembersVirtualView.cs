@@ -7,6 +7,8 @@ using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Sentinel.Common.Config.Define;
+using Lantedor.Extensions;
 
 namespace Lantedor.Platform.Windows.Controls
 {

@@ -10,6 +10,7 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Routables.Events;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Events;
 
 namespace Lantedor.Platform.Windows.Controls
 {

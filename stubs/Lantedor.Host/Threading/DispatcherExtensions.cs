@@ -14,5 +14,16 @@ namespace Lantedor.Threading
             dispatcher.BeginInvoke(action);
             return true;
         }
+
+        /// <summary>Runs the action on the dispatcher's thread and waits for it (at once when already there); nothing when it is shutting down.</summary>
+        public static void SafeInvoke(this Dispatcher dispatcher, Action action)
+        {
+            if (dispatcher == null || dispatcher.HasShutdownStarted || dispatcher.HasShutdownFinished)
+                return;
+            if (dispatcher.CheckAccess())
+                action();
+            else
+                dispatcher.Invoke(action);
+        }
     }
 }

@@ -18,5 +18,8 @@ namespace Lantedor.Interop.PInvoke
             Right = right;
             Bottom = bottom;
         }
+
+        /// <summary>The rectangle as position and size.</summary>
+        public System.Windows.Rect Rect => new System.Windows.Rect(Left, Top, Right - Left, Bottom - Top);
     }
 }

@@ -22,5 +22,8 @@ namespace Lantedor.Interop.PInvoke
 
         [DllImport("user32.dll", SetLastError = true)]
         public static extern bool DestroyWindow(IntPtr hWnd);
+
+        [DllImport("user32.dll", CharSet = CharSet.Auto)]
+        public static extern bool GetMonitorInfo(IntPtr hMonitor, [In, Out] MONITORINFO info);
     }
 }

@@ -23,5 +23,13 @@ namespace Lantedor.Windows.Controls
             var picker = (DateTimePicker)d;
             picker.ValueChanged?.Invoke(picker, EventArgs.Empty);
         }
+
+        /// <summary>Raised when the picker's popup is closed with its close button.</summary>
+        public event EventHandler CloseClicked;
+
+        /// <summary>The stand-in holds nothing to release.</summary>
+        public void Dispose()
+        {
+        }
     }
 }

@@ -11,5 +11,19 @@ namespace Lantedor.Synergis.Windows.Controls
         {
             ItemsSource = null;
         }
+
+        /// <summary>Whether selection is kept by the virtual items rather than by the realized containers.</summary>
+        public bool IsVirtualSelectionEnabled { get; set; }
+
+        /// <summary>How many items the collection fetches at a time.</summary>
+        public int PageSize { get; set; }
+
+        /// <summary>Brings the item at <paramref name="index"/> into view; nothing when the index is outside the list.</summary>
+        public void ScrollToIndex(int index)
+        {
+            if (index < 0 || index >= Items.Count)
+                return;
+            ScrollIntoView(Items[index]);
+        }
     }
 }

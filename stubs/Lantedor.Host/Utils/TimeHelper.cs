@@ -1,0 +1,27 @@
+// Stand-in for the host platform's relative-time arithmetic: moves a time by a number of calendar units.
+using System;
+using Lantedor.Platform;
+
+namespace Lantedor.Utils
+{
+    public static class TimeHelper
+    {
+        /// <summary><paramref name="time"/> moved back by <paramref name="quanta"/> units.</summary>
+        public static DateTime Substract(DateTime time, RelativeTimeUnit unit, int quanta) => Add(time, unit, -quanta);
+
+        /// <summary><paramref name="time"/> moved forward by <paramref name="quanta"/> units.</summary>
+        public static DateTime Add(DateTime time, RelativeTimeUnit unit, int quanta)
+        {
+            switch (unit)
+            {
+                case RelativeTimeUnit.Years: return time.AddYears(quanta);
+                case RelativeTimeUnit.Months: return time.AddMonths(quanta);
+                case RelativeTimeUnit.Weeks: return time.AddDays(7.0 * quanta);
+                case RelativeTimeUnit.Days: return time.AddDays(quanta);
+                case RelativeTimeUnit.Hours: return time.AddHours(quanta);
+                case RelativeTimeUnit.Minutes: return time.AddMinutes(quanta);
+                default: return time.AddSeconds(quanta);
+            }
+        }
+    }
+}
