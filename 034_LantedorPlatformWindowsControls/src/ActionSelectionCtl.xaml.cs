@@ -647,6 +647,22 @@ namespace Lantedor.Platform.Windows.Controls
                 conditionalEntityType);
         }
 
+        /// <summary>
+        /// Updates the source identities, keeping the current conditional entity type.
+        /// </summary>
+        public void UpdateSource(IEnumerable<SourceIdentity> sourceIdentities)
+        {
+            this.UpdateSource(sourceIdentities, this.ConditionalEntityType);
+        }
+
+        /// <summary>
+        /// Updates the source entity and event types, keeping the current conditional entity type.
+        /// </summary>
+        public void UpdateSource(EntityTypeData sourceEntityType, EventTypeData sourceEventType)
+        {
+            this.UpdateSource(sourceEntityType, sourceEventType, this.ConditionalEntityType);
+        }
+
         private void ValidateActionsList()
         {
             if (Workspace != null)

@@ -318,6 +318,14 @@ namespace Lantedor.Platform.Windows.Controls
         }
 
         /// <summary>
+        /// Whether a direct child of this item stands for the entity.
+        /// </summary>
+        public bool Contains(Guid entityGuid)
+        {
+            return m_children.Any(child => child.Guid == entityGuid);
+        }
+
+        /// <summary>
         /// Removes a child from this item and from the presenter.
         /// </summary>
         public virtual void RemoveChild(BrowserItem item)

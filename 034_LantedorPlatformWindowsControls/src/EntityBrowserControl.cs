@@ -54,6 +54,9 @@ namespace Lantedor.Platform.Windows.Controls
         public static readonly DependencyProperty IsCustomFilterEnabledProperty =
             DependencyProperty.Register(nameof(IsCustomFilterEnabled), typeof(bool), typeof(EntityBrowser), new PropertyMetadata(false));
 
+        public static readonly DependencyProperty ShowInTileOnDoubleClickProperty =
+            DependencyProperty.Register(nameof(ShowInTileOnDoubleClick), typeof(bool), typeof(EntityBrowser), new PropertyMetadata(true));
+
         public static readonly DependencyProperty AreOfflineEntitiesShownProperty =
             DependencyProperty.Register(nameof(AreOfflineEntitiesShown), typeof(bool), typeof(EntityBrowser), new PropertyMetadata(false, OnAreOfflineEntitiesShownPropertyChanged));
 
@@ -266,6 +269,15 @@ namespace Lantedor.Platform.Windows.Controls
         }
 
         /// <summary>
+        /// Whether a double-click on an entity shows it in a tile (the multi-view browser's default: true).
+        /// </summary>
+        public bool ShowInTileOnDoubleClick
+        {
+            get { return (bool)GetValue(ShowInTileOnDoubleClickProperty); }
+            set { SetValue(ShowInTileOnDoubleClickProperty, value); }
+        }
+
+        /// <summary>
         /// True while a text filter or a custom source restricts the items.
         /// </summary>
         public bool IsFiltered => m_presenter.IsFiltered;
@@ -403,7 +415,13 @@ namespace Lantedor.Platform.Windows.Controls
         /// <summary>
         /// Queries the items again and selects the given entities afterwards.
         /// </summary>
-        public async Task RefreshAsync(IEnumerable<BrowserItemContext> selection = null)
+        public Task RefreshAsync(IEnumerable<BrowserItemContext> selection = null) => RefreshAsync(selection, true);
+
+        /// <summary>
+        /// Queries the items again and selects the given entities afterwards; <paramref name="isUserAction"/> tells the
+        /// presenter whether the user asked for it.
+        /// </summary>
+        public async Task RefreshAsync(IEnumerable<BrowserItemContext> selection, bool isUserAction)
         {
             m_refreshCancellation?.Cancel();
             var cts = new CancellationTokenSource();
@@ -411,7 +429,7 @@ namespace Lantedor.Platform.Windows.Controls
             try
             {
                 UpdateItemsSource();
-                await m_presenter.RefreshAsync(true, selection, cts.Token);
+                await m_presenter.RefreshAsync(isUserAction, selection, cts.Token);
                 Refreshed = true;
                 m_firstRefresh.TrySetResult(true);
                 if (selection != null)
@@ -608,6 +626,14 @@ namespace Lantedor.Platform.Windows.Controls
         public void Refresh(Guid entityToSelect)
         {
             TaskEx.FireAndForget(RefreshAsync(new[] { new BrowserItemContext(entityToSelect) }));
+        }
+
+        /// <summary>
+        /// Queries the items again (fire and forget), then selects the given entities.
+        /// </summary>
+        public void Refresh(IEnumerable<BrowserItemContext> selection, bool isUserAction)
+        {
+            TaskEx.FireAndForget(RefreshAsync(selection, isUserAction));
         }
 
         public void ClearSelectedItems()
