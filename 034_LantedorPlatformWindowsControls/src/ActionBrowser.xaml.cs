@@ -29,6 +29,7 @@ using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Workspace;
 using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 using PlatformUIFeatureFlags = Lantedor.Platform.Common.PlatformUIFeatureFlags;
+using Lantedor.Utils;
 
 /// <summary>
 /// Represents the control used to browse the available actions (grouped by type).

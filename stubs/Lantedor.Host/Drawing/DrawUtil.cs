@@ -12,5 +12,15 @@ namespace Lantedor.Drawing
             double factor = Math.Min(maxSize.Width / size.Width, maxSize.Height / size.Height);
             return new Size(size.Width * factor, size.Height * factor);
         }
+
+        /// <summary>The image scaled, aspect ratio kept, to the largest size that fits in <paramref name="maxSize"/>.</summary>
+        public static System.Windows.Media.Imaging.BitmapSource SizeImageWithConstantAspectRatio(System.Windows.Media.Imaging.BitmapSource image, Size maxSize)
+        {
+            Size size = SizeRectWithConstantAspectRatio(new Size(image.Width, image.Height), maxSize);
+            var scaled = new System.Windows.Media.Imaging.TransformedBitmap(image,
+                new System.Windows.Media.ScaleTransform(size.Width / image.Width, size.Height / image.Height));
+            scaled.Freeze();
+            return scaled;
+        }
     }
 }

@@ -32,5 +32,16 @@ namespace Lantedor.Directory.Proxy.Helpers
             }
             return found;
         }
+
+        /// <summary>Queries the entities (of any type) with the given fields, so they are in the proxy's cache; completes with the query.</summary>
+        public static System.Threading.Tasks.Task PrefetchEntitiesStandardAsync(IDatastoreProxy proxy, IEnumerable<Guid> entities, ValidFlags flags)
+        {
+            var query = new EntityGuidQuery();
+            foreach (var entity in entities)
+            {
+                query.AddQuery(entity, EntityType.Unknown, flags);
+            }
+            return proxy.EntityManager.EntityQueryAsync(query);
+        }
     }
 }

@@ -8,6 +8,9 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
 
         public PresentationSettings Presentation { get; } = new PresentationSettings();
 
+        /// <summary>The running application's configuration when it is a client application's, else null.</summary>
+        public static new UiApplicationConfigurationBase GetCurrentConfiguration() => ApplicationConfigurationBase.GetCurrentConfiguration() as UiApplicationConfigurationBase;
+
         public class AnimationsSettings
         {
             /// <summary>The frame rate of animations; null for WPF's default.</summary>
@@ -30,6 +33,12 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
 
             /// <summary>Whether printed pictures keep the raw file rather than the displayed bitmap.</summary>
             public bool KeepRawImage { get; set; }
+
+            /// <summary>Whether the client is laid out for touch screens.</summary>
+            public bool UseTouchOptimization { get; set; }
+
+            /// <summary>How many root items a tree expands on its own (the trees' own default, 5).</summary>
+            public int MaxRootsToExpand { get; set; } = 5;
         }
     }
 }
