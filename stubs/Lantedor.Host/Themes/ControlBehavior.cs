@@ -19,5 +19,13 @@ namespace Lantedor.Themes
         public static IValueConverter GetValueConverterProperty(DependencyObject element) => (IValueConverter)element.GetValue(ValueConverterPropertyProperty);
 
         public static void SetValueConverterProperty(DependencyObject element, IValueConverter value) => element.SetValue(ValueConverterPropertyProperty, value);
+
+        /// <summary>Whether the control shows its value without letting it be changed.</summary>
+        public static readonly DependencyProperty IsReadOnlyProperty = DependencyProperty.RegisterAttached(
+            "IsReadOnly", typeof(bool), typeof(ControlBehavior), new PropertyMetadata(false));
+
+        public static bool GetIsReadOnly(DependencyObject element) => (bool)element.GetValue(IsReadOnlyProperty);
+
+        public static void SetIsReadOnly(DependencyObject element, bool value) => element.SetValue(IsReadOnlyProperty, value);
     }
 }

@@ -23,5 +23,20 @@ namespace Lantedor.Utils
                 default: return time.AddSeconds(quanta);
             }
         }
+
+        /// <summary>The length of one <paramref name="unit"/> in ticks (a month as 30 days, a year as 365).</summary>
+        public static long GetTickCountPerTimeUnit(RelativeTimeUnit unit)
+        {
+            switch (unit)
+            {
+                case RelativeTimeUnit.Years: return 365 * TimeSpan.TicksPerDay;
+                case RelativeTimeUnit.Months: return 30 * TimeSpan.TicksPerDay;
+                case RelativeTimeUnit.Weeks: return 7 * TimeSpan.TicksPerDay;
+                case RelativeTimeUnit.Days: return TimeSpan.TicksPerDay;
+                case RelativeTimeUnit.Hours: return TimeSpan.TicksPerHour;
+                case RelativeTimeUnit.Minutes: return TimeSpan.TicksPerMinute;
+                default: return TimeSpan.TicksPerSecond;
+            }
+        }
     }
 }

@@ -10,6 +10,8 @@ namespace Lantedor.Epsilon.Common.Interfaces.Tasks
     {
         public static readonly Guid Dashboard = Named("Dashboard");
 
+        public static readonly Guid HealthMonitoringDashboard = Named("HealthMonitoringDashboard");
+
         private static Guid Named(string name)
         {
             using (var md5 = MD5.Create())

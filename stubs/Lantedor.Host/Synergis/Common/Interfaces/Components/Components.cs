@@ -10,6 +10,10 @@ namespace Lantedor.Synergis.Common.Interfaces.Components
     {
         public static readonly Guid CustomActionBuilder = Named("CustomActionBuilder");
 
+        public static readonly Guid PinnableContentBuilder = Named("PinnableContentBuilder");
+
+        public static readonly Guid WidgetBuilder = Named("WidgetBuilder");
+
         private static Guid Named(string name)
         {
             using (var md5 = MD5.Create())
