@@ -1,6 +1,7 @@
 namespace Lantedor.Platform.Windows.Controls
 {
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
+    using Lantedor.Platform.Interfaces.Actions;
     using Lantedor.Synergis.Common;
     using Lantedor.Synergis.Common.Config;
     using Lantedor.Synergis.Common.Enumerations;
@@ -644,6 +645,22 @@ namespace Lantedor.Platform.Windows.Controls
                     new SourceIdentity(sourceEventType, new[] { sourceEntityType })
                 },
                 conditionalEntityType);
+        }
+
+        /// <summary>
+        /// Updates the source identities, keeping the current conditional entity type.
+        /// </summary>
+        public void UpdateSource(IEnumerable<SourceIdentity> sourceIdentities)
+        {
+            this.UpdateSource(sourceIdentities, this.ConditionalEntityType);
+        }
+
+        /// <summary>
+        /// Updates the source entity and event types, keeping the current conditional entity type.
+        /// </summary>
+        public void UpdateSource(EntityTypeData sourceEntityType, EventTypeData sourceEventType)
+        {
+            this.UpdateSource(sourceEntityType, sourceEventType, this.ConditionalEntityType);
         }
 
         private void ValidateActionsList()
