@@ -33,25 +33,46 @@ namespace Lantedor.Platform.Windows.Data.Tests
             public void Initialize(Lantedor.Workspace.IWorkspace workspace) { }
         }
 
-        public sealed class SampleWidget : IWidget { }
+        public abstract class WidgetDouble : IWidget
+        {
+            public bool IsResizableVertically => throw new NotImplementedException();
+            public bool IsResizableHorizontally => throw new NotImplementedException();
+            public System.Windows.Size WidgetSize { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+            public System.Windows.Size MinWidgetSize => throw new NotImplementedException();
+            public System.Windows.Size MaxWidgetSize => throw new NotImplementedException();
+            public System.Windows.Point Position { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+            public Guid Id => throw new NotImplementedException();
+            public bool IsPublic => throw new NotImplementedException();
+            public string WidgetName => throw new NotImplementedException();
+            public bool IsSelected { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+            public bool IsLoaded { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+            public bool IsRefreshable => throw new NotImplementedException();
+            public bool IsPrivilegeGranted => throw new NotImplementedException();
+            public string SpecificConfiguration { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+            public System.Windows.UIElement OptionsView => throw new NotImplementedException();
+            public int ZOrder { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+            public void Initialize(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace, Lantedor.Platform.Interfaces.Dashboard.IDashboardContext dashboardContext) => throw new NotImplementedException();
+        }
+
+        public sealed class SampleWidget : WidgetDouble { }
 
         [SupportedApplicationType(ApplicationType.ConfigTool)]
-        public sealed class ConfigToolWidget : IWidget { }
+        public sealed class ConfigToolWidget : WidgetDouble { }
 
         [SupportedApplicationType(ApplicationType.SecurityDesk)]
-        public sealed class SecurityDeskWidget : IWidget { }
+        public sealed class SecurityDeskWidget : WidgetDouble { }
 
         [AllowedMachines("NO-SUCH-MACHINE")]
-        public sealed class OtherMachineWidget : IWidget { }
+        public sealed class OtherMachineWidget : WidgetDouble { }
 
         [PrivilegeSecurity(Privilege.AllowAlarmManagement)]
-        public sealed class PrivilegedWidget : IWidget { }
+        public sealed class PrivilegedWidget : WidgetDouble { }
 
         [AccessReservedToAdmin]
-        public sealed class AdminWidget : IWidget { }
+        public sealed class AdminWidget : WidgetDouble { }
 
         [AccessReservedToAdmin, AllowOfflineExecution]
-        public sealed class OfflineAdminWidget : IWidget { }
+        public sealed class OfflineAdminWidget : WidgetDouble { }
 
         private static (HostWorkspace, WidgetService) Host()
         {

@@ -52,9 +52,27 @@ namespace Lantedor.Workspace
 
         public Lantedor.Workspace.Options.OptionsCollection Options { get; } = new Lantedor.Workspace.Options.OptionsCollection();
 
-        public bool IsMultipleMonitor { get; set; }
+        public bool IsMultipleMonitor
+        {
+            get => m_isMultipleMonitor;
+            set
+            {
+                if (m_isMultipleMonitor == value) return;
+                m_isMultipleMonitor = value;
+                IsMultipleMonitorPropertyChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        private bool m_isMultipleMonitor;
 
         public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOffEventArgs> Disconnected;
+
+        public ComponentCollection Components { get; } = new ComponentCollection();
+
+        /// <summary>The monitor marked default, else the first one.</summary>
+        public IMonitor DefaultMonitor => System.Linq.Enumerable.FirstOrDefault(Monitors, m => m.IsDefault) ?? ActiveMonitor;
+
+        public event EventHandler IsMultipleMonitorPropertyChanged;
 
         /// <summary>Ends the workspace's start: marks it initialized and raises Initialized once.</summary>
         public void Initialize()

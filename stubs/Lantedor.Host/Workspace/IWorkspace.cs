@@ -15,5 +15,15 @@ namespace Lantedor.Workspace
         Lantedor.Workspace.Monitors.IMonitor ActiveMonitor { get; }
 
         event EventHandler<InitializedEventArgs> Initialized;
+
+        Lantedor.Epsilon.Common.Interfaces.Workspace.PrivilegeCollection Privileges { get; }
+
+        /// <summary>Whether the workspace is connected to a directory.</summary>
+        bool IsConnected { get; }
+
+        Lantedor.Workspace.Options.OptionsCollection Options { get; }
+
+        /// <summary>The root of the task tree (home page tasks and their categories).</summary>
+        Lantedor.Workspace.Tasks.ITaskExtension TaskExtensions { get; }
     }
 }

@@ -4,5 +4,12 @@ namespace Lantedor.Windows.Forms
 {
     public interface ICommittableControl
     {
+        bool HasConfigurationChanged { get; }
+
+        bool CommitConfiguration();
+
+        bool CommitConfiguration(bool beforeUnloading);
+
+        bool RollbackConfiguration();
     }
 }

@@ -4,5 +4,10 @@ namespace Lantedor.Windows.Forms
 {
     public interface ITabPage
     {
+        System.Guid Identifier { get; }
+
+        bool IsActive { get; set; }
+
+        bool IsTabVisible { get; }
     }
 }

@@ -56,5 +56,34 @@ namespace Lantedor.Windows.Controls
         /// <summary>As the four-argument form, over the given owner window (none when null).</summary>
         public static EmoMessageBoxResult Show(string message, string details, string title, EmoMessageBoxImage image, Window owner)
             => ShowCore(owner, Join(message, details), title, image, EmoMessageBoxInput.OK);
+
+        /// <summary>Shows the exception's message, its details below.</summary>
+        public static void ShowException(System.Exception exception)
+            => ShowException(null, exception);
+
+        public static void ShowException(string title, System.Exception exception)
+        {
+            var details = BuildFlowDocumentFromException(exception, null);
+            Show(exception?.Message, details, title, string.Empty, EmoMessageBoxImage.Error, EmoMessageBoxInput.OK, null);
+        }
+
+        /// <summary>The exception (type, message, stack, inner exceptions) as a document, then the path of the log it was written to.</summary>
+        public static FlowDocument BuildFlowDocumentFromException(System.Exception exception, string logPath)
+        {
+            var document = new FlowDocument();
+            for (var e = exception; e != null; e = e.InnerException)
+            {
+                document.Blocks.Add(new Paragraph(new Run(e.GetType().FullName + ": " + e.Message)));
+                if (!string.IsNullOrEmpty(e.StackTrace))
+                {
+                    document.Blocks.Add(new Paragraph(new Run(e.StackTrace)));
+                }
+            }
+            if (!string.IsNullOrEmpty(logPath))
+            {
+                document.Blocks.Add(new Paragraph(new Run(logPath)));
+            }
+            return document;
+        }
     }
 }

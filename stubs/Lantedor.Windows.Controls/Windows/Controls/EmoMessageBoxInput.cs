@@ -7,6 +7,21 @@ namespace Lantedor.Windows.Controls
         OK,
         Yes,
         No,
-        YesNo
+        YesNo,
+        Button1,
+        Cancel,
+        Button2,
+        Ok,
+        PrimaryAction,
+        Option1,
+        YesNoCancel,
+        Middle,
+        Left,
+        Right,
+        DeleteCancel,
+        Delete,
+        ButtonsOkCancel,
+        ButtonOk,
+        ButtonCancel
     }
 }

@@ -8,5 +8,11 @@ namespace Lantedor.Platform.Interfaces.Home
         Guid Guid { get; }
 
         string Name { get; }
+
+        /// <summary>The guids of the tasks and folders in this folder.</summary>
+        System.Collections.Generic.List<Guid> Children { get; }
+
+        /// <summary>The guid of the folder this one is in.</summary>
+        Guid Parent { get; }
     }
 }

@@ -38,5 +38,13 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         MonitorCollection Monitors { get; }
 
         SharedComponentCollection SharedComponents { get; }
+
+        /// <summary>The components plug-ins registered, by kind.</summary>
+        Lantedor.Workspace.ComponentCollection Components { get; }
+
+        /// <summary>The default monitor (the main window's).</summary>
+        IMonitor DefaultMonitor { get; }
+
+        event System.EventHandler IsMultipleMonitorPropertyChanged;
     }
 }

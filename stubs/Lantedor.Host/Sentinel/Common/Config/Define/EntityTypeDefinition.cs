@@ -7,5 +7,15 @@ namespace Lantedor.Sentinel.Common.Config.Define
         public int NameResourceID { get; set; }
 
         public bool IsDisplayed { get; set; }
+
+        public int PluralNameUpperCaseResourceID { get; set; }
+
+        public int PluralNameLowerCaseResourceID { get; set; }
+
+        public bool IsSecurable { get; set; }
+
+        public bool IsNameEditable { get; set; }
+
+        public bool IsQueryable { get; set; }
     }
 }

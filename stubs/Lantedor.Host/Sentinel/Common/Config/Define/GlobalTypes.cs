@@ -21,6 +21,13 @@ namespace Lantedor.Sentinel.Common.Config.Define
         {
             NameResourceID = entityType.GetEnumerationAttribute()?.ResourceId ?? (int)entityType,
             IsDisplayed = entityType != EntityType.None && entityType != EntityType.Unknown && entityType != EntityType.All,
+            // No plural names are known here: the plural text ids are the type's name id.
+            PluralNameUpperCaseResourceID = entityType.GetEnumerationAttribute()?.ResourceId ?? (int)entityType,
+            PluralNameLowerCaseResourceID = entityType.GetEnumerationAttribute()?.ResourceId ?? (int)entityType,
+            // A real entity type (not None, Unknown or All) can be secured, renamed and queried.
+            IsSecurable = entityType != EntityType.None && entityType != EntityType.Unknown && entityType != EntityType.All,
+            IsNameEditable = entityType != EntityType.None && entityType != EntityType.Unknown && entityType != EntityType.All,
+            IsQueryable = entityType != EntityType.None && entityType != EntityType.Unknown && entityType != EntityType.All,
         };
 
         public static ExternalSystemDefinition GetApplicationDefinition(ApplicationType applicationType)
@@ -48,5 +55,31 @@ namespace Lantedor.Sentinel.Common.Config.Define
 
         /// <summary>The role types whose children follow the role into a partition (none in the stand-in).</summary>
         public static ReadOnlyCollection<System.Guid> RolesWithPartitionRelatedChildren { get; } = new List<System.Guid>().AsReadOnly();
+
+        public static bool IsAccessPointGroup(EntityType entityType) => entityType == EntityType.AccessPointGroup;
+
+        /// <summary>Whether entities of the type have a running state (roles, servers, units and the devices they drive).</summary>
+        public static bool DoesSupportRunning(EntityType entityType)
+        {
+            switch (entityType)
+            {
+                case EntityType.Role:
+                case EntityType.Server:
+                case EntityType.Application:
+                case EntityType.Unit:
+                case EntityType.AccessControlUnit:
+                case EntityType.IntrusionUnit:
+                case EntityType.LprUnit:
+                case EntityType.ArchiverUnit:
+                case EntityType.AccessManagerUnit:
+                case EntityType.CameraUnit:
+                case EntityType.Camera:
+                case EntityType.Patroller:
+                case EntityType.Workstation:
+                    return true;
+                default:
+                    return false;
+            }
+        }
     }
 }

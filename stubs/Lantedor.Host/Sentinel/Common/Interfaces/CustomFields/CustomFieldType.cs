@@ -18,5 +18,14 @@ namespace Lantedor.Sentinel.Common.Interfaces.CustomFields
         File,
         Decimal,
         Date,
+        BinaryData,
+        MultilineString,
+        Double,
+        Duration,
+        Text,
+        Time,
+        Password,
+        Picture,
+        Numeric,
     }
 }

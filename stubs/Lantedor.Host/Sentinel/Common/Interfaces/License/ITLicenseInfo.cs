@@ -119,5 +119,114 @@ namespace Lantedor.Sentinel.Common.Interfaces.License
 
         /// <summary>The SDK certificates the licence grants (empty when it grants none).</summary>
         IEnumerable<SDKCertificateInfo> GetCertificates();
+        int iAutoVuGeocoding { get; }
+
+        bool fXmlImportModule { get; }
+
+        int iNumAutoVuDataExporterEndpoints { get; }
+
+        int iNumAutoVuDataExporterJson2Endpoints { get; }
+
+        int iNumAutoVuExternalSystem { get; }
+
+        int iNumAutoVuFixedSharp { get; }
+
+        int NumberOfMobiles { get; }
+
+        int iNumOfWebClients { get; }
+
+        int iNumOfClient { get; }
+
+        bool ForensicSearch { get; }
+
+        int RtspStreams { get; }
+
+        bool ArchiverEncryption { get; }
+
+        int NumberOfCameraIntegrityMonitors { get; }
+
+        int NumberOfPrivacyProtectionStreams { get; }
+
+        int RestrictedCamerasCount { get; }
+
+        int EdgeAnalyticsCameras { get; }
+
+        int PanoramicCameras { get; }
+
+        int DVRInputs { get; }
+
+        int AuxiliaryArchivers { get; }
+
+        int CCTVKeyboards { get; }
+
+        int FailoverArchivers { get; }
+
+        string KiwiModule { get; }
+
+        string szSystemID { get; }
+
+        string szCompany { get; }
+
+        string szTechnicalSupport { get; }
+
+        string szPackageName { get; }
+
+        string szSmaNumber { get; }
+
+        string szSmaType { get; }
+
+        string AdditionalInformation { get; }
+
+        System.DateTime dateFinish { get; }
+
+        System.DateTime smaExpirationDate { get; }
+
+        string szPurchaseOrderContent { get; }
+
+        string szPurchaseOrderView { get; }
+
+        bool SecurityCenterCompact { get; }
+
+        bool fEmail { get; }
+
+        bool WebSDK { get; }
+
+        bool MediaSdk { get; }
+
+        bool PluginSdk { get; }
+
+        bool AssetManagement { get; }
+
+        int iNumOfFederation { get; }
+
+        int AdfsRolesCount { get; }
+
+        int Saml2RolesCount { get; }
+
+        int OpenIdRolesCount { get; }
+
+        int FailoverDirectories { get; }
+
+        int iNumOfInputs { get; }
+
+        int NumberOfMobileServers { get; }
+
+        int IngestionDataSourcesCount { get; }
+
+        int iNumOfCardholders { get; }
+
+        bool fAntipassback { get; }
+
+        bool fMaxOccupancy { get; }
+
+        bool fPeopleCounting { get; }
+
+        bool fUSBReader { get; }
+
+        bool SmartCardEncoding { get; }
+
+        int iNumOfController { get; }
+
+        int iNumOfMobileCredManager { get; }
     }
 }

@@ -54,5 +54,61 @@ namespace Lantedor.Sentinel.Common.Interfaces.Pages
         protected virtual void Dispose(bool disposing)
         {
         }
+
+        private readonly System.Collections.Generic.Dictionary<Guid, Tuple<Action<Lantedor.Workspace.Commands.IWorkspaceCommand, Lantedor.Workspace.Commands.EvaluateCommandEventArgs>, Action<Lantedor.Workspace.Commands.IWorkspaceCommand, Lantedor.Workspace.Commands.ExecuteCommandEventArgs>>> m_commandHandlers
+            = new System.Collections.Generic.Dictionary<Guid, Tuple<Action<Lantedor.Workspace.Commands.IWorkspaceCommand, Lantedor.Workspace.Commands.EvaluateCommandEventArgs>, Action<Lantedor.Workspace.Commands.IWorkspaceCommand, Lantedor.Workspace.Commands.ExecuteCommandEventArgs>>>();
+
+        private bool m_isActive;
+
+        public virtual bool IsRenamable => true;
+
+        public virtual bool IsSerializable => false;
+
+        /// <summary>Whether the page is the one shown; a change calls OnIsActiveChanged.</summary>
+        public bool IsActive
+        {
+            get => m_isActive;
+            set
+            {
+                if (m_isActive == value) return;
+                m_isActive = value;
+                OnIsActiveChanged();
+            }
+        }
+
+        /// <summary>Starts the page once its workspace is set: its command handlers are added.</summary>
+        public virtual void Initialize()
+        {
+            AddCommandHandlers();
+        }
+
+        protected virtual void OnIsActiveChanged()
+        {
+        }
+
+        /// <summary>Where a page adds its command handlers (AddCommandHandler).</summary>
+        protected virtual void AddCommandHandlers()
+        {
+        }
+
+        /// <summary>Handles the command of that id while the page is shown (a later handler replaces an earlier one).</summary>
+        protected void AddCommandHandler(Guid commandId, Action<Lantedor.Workspace.Commands.IWorkspaceCommand, Lantedor.Workspace.Commands.EvaluateCommandEventArgs> evaluate, Action<Lantedor.Workspace.Commands.IWorkspaceCommand, Lantedor.Workspace.Commands.ExecuteCommandEventArgs> execute)
+        {
+            m_commandHandlers[commandId] = Tuple.Create(evaluate, execute);
+        }
+
+        /// <summary>Sets the page's resources to their defaults.</summary>
+        protected virtual void ApplyDefaultResources()
+        {
+        }
+
+        /// <summary>The page's view (none by default).</summary>
+        protected virtual System.Windows.UIElement CreateView() => null;
+
+        /// <summary>True to keep the page open; by default nothing keeps it.</summary>
+        protected virtual bool OnClosing() => false;
+
+        /// <summary>The name the page takes when it is asked for that one.</summary>
+        protected virtual string OnNameCoerceValue(string proposedName) => proposedName;
     }
 }
