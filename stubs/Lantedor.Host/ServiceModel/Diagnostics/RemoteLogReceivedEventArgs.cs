@@ -5,5 +5,6 @@ namespace Lantedor.ServiceModel.Diagnostics
 {
     public class RemoteLogReceivedEventArgs : EventArgs
     {
+        public RemoteLogEntry LogEntry { get; set; }
     }
 }

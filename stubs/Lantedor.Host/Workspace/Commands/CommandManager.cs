@@ -16,5 +16,21 @@ namespace Lantedor.Workspace.Commands
                 command.Execute(new ExecuteCommandEventArgs(null));
             }
         }
+
+        public CommandContext Context { get; } = new CommandContext();
+
+        /// <summary>A registered, visible command can run; an unknown one cannot.</summary>
+        public EvaluateCommandEventArgs EvaluateCommand(Guid commandId, object parameter)
+        {
+            var args = new EvaluateCommandEventArgs(parameter);
+            args.CanExecute = Commands.TryGetValue(commandId, out IWorkspaceCommand command) && command.IsVisible;
+            args.IsEnabled = args.CanExecute;
+            return args;
+        }
+
+        /// <summary>Nothing is cached here: a command is evaluated each time it is asked.</summary>
+        public void InvalidateCommands(IEnumerable<Guid> commandIds)
+        {
+        }
     }
 }

@@ -6,6 +6,7 @@ namespace Lantedor.Workspace.Commands
     {
         DefaultScope,
         Tile,
-        Workspace
+        Workspace,
+        ReadOnly
     }
 }

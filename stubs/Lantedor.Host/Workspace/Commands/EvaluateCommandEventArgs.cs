@@ -17,5 +17,8 @@ namespace Lantedor.Workspace.Commands
 
         /// <summary>Set by the handler that answered, so no other handler is asked.</summary>
         public bool Handled { get; set; }
+
+        /// <summary>Whether the command can run now (as the handler answers).</summary>
+        public bool CanExecute { get; set; }
     }
 }

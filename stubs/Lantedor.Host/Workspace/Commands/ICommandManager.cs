@@ -10,5 +10,13 @@ namespace Lantedor.Workspace.Commands
 
         /// <summary>Executes the registered command of that id.</summary>
         void ExecuteCommand(Guid commandId);
+
+        CommandContext Context { get; }
+
+        /// <summary>Asks whether the registered command of that id can run with that parameter.</summary>
+        EvaluateCommandEventArgs EvaluateCommand(Guid commandId, object parameter);
+
+        /// <summary>Makes the commands of those ids be evaluated again.</summary>
+        void InvalidateCommands(IEnumerable<Guid> commandIds);
     }
 }

@@ -27,5 +27,19 @@ namespace Lantedor.Workspace.Tasks
 
         /// <summary>Opens the task under that name; false when it did not open.</summary>
         bool Execute(string name);
+
+        /// <summary>Whether the task can be shown and opened in this workspace.</summary>
+        bool IsValid { get; }
+
+        /// <summary>Whether the node only separates groups of tasks.</summary>
+        bool IsSeparator { get; }
+
+        bool HasChildren { get; }
+
+        /// <summary>Whether the node is a category of tasks (opens no task itself).</summary>
+        bool IsCategory { get; }
+
+        /// <summary>Every task of this subtree (categories and separators left out).</summary>
+        IEnumerable<ITaskExtension> GetAllTasks();
     }
 }

@@ -83,5 +83,30 @@ namespace Lantedor.Workspace.Tasks
         {
             m_children.Clear();
         }
+
+        /// <summary>The root is no task: it is never shown as one.</summary>
+        public bool IsValid => false;
+
+        public bool IsSeparator => false;
+
+        public bool HasChildren => m_children.Count > 0;
+
+        /// <summary>The root is the category of all tasks.</summary>
+        public bool IsCategory => true;
+
+        public IEnumerable<ITaskExtension> GetAllTasks()
+        {
+            foreach (var child in m_children)
+            {
+                if (!child.IsCategory && !child.IsSeparator)
+                {
+                    yield return child;
+                }
+                foreach (var task in child.GetAllTasks())
+                {
+                    yield return task;
+                }
+            }
+        }
     }
 }

@@ -141,5 +141,29 @@ namespace Lantedor.Synergis.Windows.Data.Tasks
         {
             return string.Format("{0} ({1})", Name, Id);
         }
+
+        /// <summary>A task is no separator unless a subclass says so.</summary>
+        public virtual bool IsSeparator => false;
+
+        public bool HasChildren => m_children.Count > 0;
+
+        /// <summary>A category opens no task type of its own.</summary>
+        public virtual bool IsCategory => TaskTypes == null || TaskTypes.Count == 0;
+
+        /// <summary>The tasks below this one (categories and separators left out), depth first.</summary>
+        public IEnumerable<ITaskExtension> GetAllTasks()
+        {
+            foreach (var child in m_children)
+            {
+                if (!child.IsCategory && !child.IsSeparator)
+                {
+                    yield return child;
+                }
+                foreach (var task in child.GetAllTasks())
+                {
+                    yield return task;
+                }
+            }
+        }
     }
 }

@@ -58,5 +58,36 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         {
             return m_grantedActions.Contains(action) || m_grantedActionsOnEntity.Contains(Tuple.Create(entity, action));
         }
+
+        /// <summary>Whether the user holds every one of those privileges.</summary>
+        public bool HasPrivileges(params Privilege[] privileges)
+        {
+            return Array.TrueForAll(privileges, m_granted.Contains);
+        }
+
+        /// <summary>The entities (partitions) the privilege was granted on one by one.</summary>
+        public void GetPartitionsWithPrivilege(Privilege privilege, out ICollection<Guid> partitions)
+        {
+            partitions = new List<Guid>();
+            foreach (var granted in m_grantedOnEntity)
+            {
+                if (granted.Item2 == privilege)
+                {
+                    partitions.Add(granted.Item1);
+                }
+            }
+        }
+
+        /// <summary>The privilege that gives that access level on entities of that type: the one named after both
+        /// (access level, then the type's plural, e.g. AddAccessControlUnits); None when there is no such privilege.</summary>
+        public bool GetAccessLevelOnEntityType(EntityAccessLevel accessLevel, EntityType entityType, out Privilege privilege)
+        {
+            if (Enum.TryParse(accessLevel.ToString() + entityType.ToString() + "s", out privilege))
+            {
+                return true;
+            }
+            privilege = Privilege.None;
+            return false;
+        }
     }
 }

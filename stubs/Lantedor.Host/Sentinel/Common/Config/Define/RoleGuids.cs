@@ -72,5 +72,28 @@ namespace Lantedor.Sentinel.Common.Config.Define
                 return new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes("RoleGuids." + name)));
             }
         }
+
+        public static readonly Guid DirectoryFailover = Named("DirectoryFailover");
+
+        public static readonly Guid UnitAssistant = Named("UnitAssistant");
+
+        public static readonly Guid SecurityCenterFederation = Named("SecurityCenterFederation");
+
+        /// <summary>The role type that connects to that kind of external system (the federation roles for Omnicast and
+        /// Partition, a named id for the others, empty for None).</summary>
+        public static Guid GetRoleType(ExternalSystemType externalSystemType)
+        {
+            switch (externalSystemType)
+            {
+                case ExternalSystemType.None:
+                    return Guid.Empty;
+                case ExternalSystemType.Omnicast:
+                    return OmnicastFederation;
+                case ExternalSystemType.Partition:
+                    return SecurityCenterFederation;
+                default:
+                    return Named(externalSystemType.ToString());
+            }
+        }
     }
 }
