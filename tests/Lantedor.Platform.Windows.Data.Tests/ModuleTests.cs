@@ -31,6 +31,9 @@ namespace Lantedor.Platform.Windows.Data.Tests
         public sealed class SampleContextualAction : IContextualAction
         {
             public void Initialize(Lantedor.Workspace.IWorkspace workspace) { }
+            public System.Windows.Controls.ContextMenu SplitMenu => throw new NotImplementedException();
+            public bool CanExecute(IContextualActionContext context) => throw new NotImplementedException();
+            public void Execute(IContextualActionContext context) => throw new NotImplementedException();
         }
 
         public abstract class WidgetDouble : IWidget

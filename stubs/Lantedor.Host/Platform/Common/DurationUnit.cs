@@ -8,6 +8,11 @@ namespace Lantedor.Platform.Common
         Hour,
         Day,
         Month,
-        Year
+        Year,
+        // The plural names 034 uses, for the same units.
+        Days = Day,
+        Hours = Hour,
+        Minutes = Minute,
+        Seconds = Second
     }
 }

@@ -97,5 +97,31 @@ namespace Lantedor.Platform.Common
         public static bool operator ==(GregorianDuration left, GregorianDuration right) => left.Equals(right);
 
         public static bool operator !=(GregorianDuration left, GregorianDuration right) => !left.Equals(right);
+
+        /// <summary>The count of units (same as Value).</summary>
+        public int Quantity => Value;
+
+        /// <summary>
+        /// The largest whole count of <paramref name="unit"/> that does not exceed this duration, with months of 30 days and
+        /// years of 365 days.
+        /// </summary>
+        public GregorianDuration GetApproximateEquivalentWithoutExceedingOriginal(DurationUnit unit)
+        {
+            long seconds = (long)Value * ApproximateSeconds(Unit);
+            return new GregorianDuration((int)(seconds / ApproximateSeconds(unit)), unit);
+        }
+
+        private static long ApproximateSeconds(DurationUnit unit)
+        {
+            switch (unit)
+            {
+                case DurationUnit.Year: return 365L * 86400;
+                case DurationUnit.Month: return 30L * 86400;
+                case DurationUnit.Day: return 86400;
+                case DurationUnit.Hour: return 3600;
+                case DurationUnit.Minute: return 60;
+                default: return 1;
+            }
+        }
     }
 }

@@ -83,6 +83,9 @@ namespace Lantedor.Platform.Correlation
             public bool SupportsSpatialSearch => false;
 
             public bool IsEventDriven => false;
+
+            /// <summary>A data source is on once it has registered.</summary>
+            public bool IsEnabled => true;
         }
 
         /// <summary>How correlation values are written.</summary>

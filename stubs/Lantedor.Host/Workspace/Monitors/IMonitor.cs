@@ -19,5 +19,11 @@ namespace Lantedor.Workspace.Monitors
 
         /// <summary>Raised when the page shown on the monitor changes.</summary>
         event EventHandler<ActivePageChangedEventArgs> ActivePageChanged;
+
+        /// <summary>The monitor's number as the user sees it.</summary>
+        int LogicalId { get; }
+
+        /// <summary>Raised when the monitor's window has been created.</summary>
+        event EventHandler WindowCreated;
     }
 }

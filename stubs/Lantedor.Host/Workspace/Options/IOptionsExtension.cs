@@ -5,5 +5,10 @@ namespace Lantedor.Workspace.Options
     {
         /// <summary>The value of the setting of that name, or null when the page has none.</summary>
         object this[string name] { get; }
+
+        /// <summary>Calls back when the setting of that name changes.</summary>
+        void RegisterPropertyChangedCallback(string name, System.Windows.PropertyChangedCallback callback);
+
+        void UnregisterPropertyChangedCallback(string name, System.Windows.PropertyChangedCallback callback);
     }
 }

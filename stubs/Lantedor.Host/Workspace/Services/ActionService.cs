@@ -73,5 +73,29 @@ namespace Lantedor.Workspace.Services
         {
             m_launchedActions.Add(action);
         }
+
+        /// <summary>One descriptor per action type a registered handler sends; no use is excluded (None lists nothing).</summary>
+        public IEnumerable<Lantedor.Sentinel.Common.Interfaces.Services.IActionTypeDescriptor> GetActionTypes(Lantedor.Synergis.Common.Enumerations.ActionUsage actionUsage)
+        {
+            var types = new List<Lantedor.Sentinel.Common.Interfaces.Services.IActionTypeDescriptor>();
+            if (actionUsage == Lantedor.Synergis.Common.Enumerations.ActionUsage.None)
+            {
+                return types;
+            }
+            foreach (var handler in m_actionHandlers)
+            {
+                if (!types.Exists(t => t.ActionType == handler.ActionType))
+                {
+                    types.Add(new ActionTypeDescriptor(handler.ActionType));
+                }
+            }
+            return types;
+        }
+
+        /// <summary>Keeps the action among the ones launched; there is no directory here to send it to.</summary>
+        public void LaunchAction(Lantedor.Synergis.Routables.Actions.RoutableAction action)
+        {
+            m_launchedActions.Add(action);
+        }
     }
 }

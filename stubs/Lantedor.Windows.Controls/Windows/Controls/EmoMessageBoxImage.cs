@@ -9,5 +9,8 @@ namespace Lantedor.Windows.Controls
         Error,
         ERROR = Error,
         Question,
+        Critical,
+        Confirmation,
+        Exclamation,
     }
 }

@@ -68,9 +68,9 @@ namespace Lantedor.Windows.Controls
         {
             base.OnKeyDown(e);
             if (e.Key == System.Windows.Input.Key.Up)
-                Step(1m, true);
+                Step(Increment, true);
             else if (e.Key == System.Windows.Input.Key.Down)
-                Step(-1m, false);
+                Step(-Increment, false);
             else
                 return;
             e.Handled = true;
@@ -104,5 +104,14 @@ namespace Lantedor.Windows.Controls
             var box = (NumericUpDown)d;
             box.RaiseEvent(new RoutedPropertyChangedEventArgs<decimal>((decimal)e.OldValue, (decimal)e.NewValue, ValueChangedEvent));
         }
+
+        /// <summary>The step of the Up and Down keys (1 by default).</summary>
+        public decimal Increment { get; set; } = 1m;
+
+        /// <summary>The number of decimals the value is shown with.</summary>
+        public int NumberDecimalDigits { get; set; }
+
+        /// <summary>The most characters the user can type.</summary>
+        public int MaxLength { get; set; }
     }
 }

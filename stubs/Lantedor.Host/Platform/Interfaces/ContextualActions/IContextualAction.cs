@@ -6,5 +6,11 @@ namespace Lantedor.Platform.Interfaces.ContextualActions
 {
     public interface IContextualAction : IWorkspaceExtension
     {
+        /// <summary>The menu shown beside the action's button, or null for a plain button.</summary>
+        System.Windows.Controls.ContextMenu SplitMenu { get; }
+
+        bool CanExecute(IContextualActionContext context);
+
+        void Execute(IContextualActionContext context);
     }
 }

@@ -6,5 +6,11 @@ namespace Lantedor.Platform.Interfaces.Correlation
     public interface ICorrelationManager
     {
         IList<IDataSourceRegistration> Registrations { get; }
+
+        /// <summary>Whether the user may see the data of that data type.</summary>
+        bool HasAccessToDataType(System.Guid dataType);
+
+        /// <summary>Raised when data sources are registered or unregistered.</summary>
+        event System.EventHandler RegistrationsChanged;
     }
 }

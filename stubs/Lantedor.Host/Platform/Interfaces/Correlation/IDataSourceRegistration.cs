@@ -18,5 +18,8 @@ namespace Lantedor.Platform.Interfaces.Correlation
         bool SupportsSpatialSearch { get; }
         /// <summary>True when records of the source arrive as events (they can trigger actions).</summary>
         bool IsEventDriven { get; }
+
+        /// <summary>Whether the data source is turned on.</summary>
+        bool IsEnabled { get; }
     }
 }

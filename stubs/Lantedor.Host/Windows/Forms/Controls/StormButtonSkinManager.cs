@@ -9,5 +9,15 @@ namespace Lantedor.Windows.Forms.Controls
         {
             SkinManager = skinManager;
         }
+
+        /// <summary>The look of a skinned button (combinable).</summary>
+        [System.Flags]
+        public enum ButtonStyle
+        {
+            Standard = 0,
+            GlassUp = 1,
+            GlassDown = 2,
+            Centered = 4
+        }
     }
 }

@@ -35,5 +35,67 @@ namespace Lantedor.Windows.Controls.SurfaceEditor
         {
             SelectedElementResized?.Invoke(this, e);
         }
+
+        /// <summary>Whether an element may be dragged on the surface (attached property, true by default).</summary>
+        public static readonly DependencyProperty CanBeDraggedProperty = DependencyProperty.RegisterAttached(
+            "CanBeDragged", typeof(bool), typeof(SurfaceEditor), new PropertyMetadata(true));
+
+        public static bool GetCanBeDragged(DependencyObject element)
+        {
+            return element != null && (bool)element.GetValue(CanBeDraggedProperty);
+        }
+
+        /// <summary>When true, the current selection is kept whatever element is clicked.</summary>
+        public bool? IsForcedSelection { get; set; }
+
+        /// <summary>Raised with the new element as sender when a tool has created it.</summary>
+        public event EventHandler Created;
+
+        /// <summary>Raised when a tool has changed an element.</summary>
+        public event EventHandler Modified;
+
+        public virtual void OnCreated(UIElement element)
+        {
+            Created?.Invoke(element, EventArgs.Empty);
+        }
+
+        public virtual void OnModified()
+        {
+            Modified?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>The child of this surface that holds the source (the source itself when it is a child), or null.</summary>
+        public UIElement FindCanvasChild(DependencyObject source)
+        {
+            while (source != null)
+            {
+                var element = source as UIElement;
+                if (element != null && Children.Contains(element))
+                {
+                    return element;
+                }
+                source = System.Windows.Media.VisualTreeHelper.GetParent(source) ?? LogicalTreeHelper.GetParent(source);
+            }
+            return null;
+        }
+
+        /// <summary>A name no child of the surface has yet: "Element" followed by the first free number.</summary>
+        public string AutoGenerateElementName()
+        {
+            var names = new System.Collections.Generic.HashSet<string>();
+            foreach (var child in Children)
+            {
+                if (child is FrameworkElement framework && !string.IsNullOrEmpty(framework.Name))
+                {
+                    names.Add(framework.Name);
+                }
+            }
+            int number = 1;
+            while (names.Contains("Element" + number))
+            {
+                number++;
+            }
+            return "Element" + number;
+        }
     }
 }

@@ -5,5 +5,11 @@ namespace Lantedor.Windows.Controls.WebBrowsers
 {
     public class ConsoleMessageEventArgs : EventArgs
     {
+        public Lantedor.Diagnostics.Logging.Core.LogSeverity Level { get; set; }
+
+        public string Message { get; set; }
+
+        /// <summary>The address of the page or script that wrote the message.</summary>
+        public string Source { get; set; }
     }
 }

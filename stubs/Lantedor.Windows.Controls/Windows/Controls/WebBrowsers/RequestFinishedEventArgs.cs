@@ -5,5 +5,8 @@ namespace Lantedor.Windows.Controls.WebBrowsers
 {
     public class RequestFinishedEventArgs : EventArgs
     {
+        public System.Net.Http.HttpRequestMessage Request { get; set; }
+
+        public System.Net.Http.HttpResponseMessage Response { get; set; }
     }
 }

@@ -18,6 +18,9 @@ namespace Lantedor.Synergis.Windows.Data.Tasks
 
         public object SubTask { get; }
 
+        /// <summary>Data the task keeps with the sub-task.</summary>
+        public object Tag { get; set; }
+
         /// <summary>The sub-task's text: the text of its enumeration attribute, else its name.</summary>
         public string Name
         {

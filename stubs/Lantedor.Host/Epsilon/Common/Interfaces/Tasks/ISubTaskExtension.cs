@@ -7,5 +7,8 @@ namespace Lantedor.Epsilon.Common.Interfaces.Tasks
     {
         /// <summary>The sub-task: an enum value (entity type or other sub-task item).</summary>
         object SubTask { get; }
+
+        /// <summary>Data the task keeps with the sub-task (e.g. the page's SubTask).</summary>
+        object Tag { get; set; }
     }
 }

@@ -24,5 +24,11 @@ namespace Lantedor.Sentinel.Common.Interfaces.Services
 
         /// <summary>Sends the action and shows the message as a notification.</summary>
         void LaunchActionWithNotification(RoutableAction action, string message);
+
+        /// <summary>The action types that can be chosen for that use.</summary>
+        System.Collections.Generic.IEnumerable<IActionTypeDescriptor> GetActionTypes(Lantedor.Synergis.Common.Enumerations.ActionUsage actionUsage);
+
+        /// <summary>Sends the action for the user.</summary>
+        void LaunchAction(RoutableAction action);
     }
 }

@@ -15,5 +15,17 @@ namespace Lantedor.Windows.Controls.SurfaceEditor.Thumbs
         public Rect OldSize { get; }
 
         public Rect NewSize { get; set; }
+
+        public ResizedEventArgs(Rect oldSize, Rect newSize, ResizeAxis axis, ChangeOrigin origin)
+            : this(oldSize, newSize)
+        {
+            Axis = axis;
+            Origin = origin;
+        }
+
+        public ResizeAxis Axis { get; }
+
+        /// <summary>What made the change (the mouse by default).</summary>
+        public ChangeOrigin Origin { get; }
     }
 }
