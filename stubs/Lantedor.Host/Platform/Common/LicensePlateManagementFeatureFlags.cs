@@ -13,5 +13,13 @@ namespace Lantedor.Platform.Common
             [FeatureFlag("IsMatcherRoleEnabled")]
             public bool IsMatcherRoleEnabled => GetValue(nameof(IsMatcherRoleEnabled));
         }
+
+        public class SharpBatchUpdater : FeatureFlagCategory
+        {
+            public static SharpBatchUpdater Instance { get; } = new SharpBatchUpdater();
+
+            [FeatureFlag("IsSharpBatchUpdaterEnabled")]
+            public bool IsSharpBatchUpdaterEnabled => GetValue(nameof(IsSharpBatchUpdaterEnabled));
+        }
     }
 }

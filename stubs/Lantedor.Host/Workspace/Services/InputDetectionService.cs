@@ -23,5 +23,14 @@ namespace Lantedor.Workspace.Services
         {
             m_listeners.Remove(item);
         }
+
+        /// <summary>Whether the user is idle (no input for a while).</summary>
+        public bool IsIdle { get; set; }
+
+        /// <summary>Ends the idle state.</summary>
+        public void ResumeFromIdle()
+        {
+            IsIdle = false;
+        }
     }
 }

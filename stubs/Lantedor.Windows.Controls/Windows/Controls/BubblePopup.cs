@@ -36,5 +36,8 @@ namespace Lantedor.Windows.Controls
         private BubblePosition m_desiredPosition;
 
         public bool IsTopmost { get; set; }
+
+        /// <summary>The brush the bubble's border is highlighted with.</summary>
+        public System.Windows.Media.Brush Highlight { get; set; }
     }
 }

@@ -10,5 +10,14 @@ namespace Lantedor.Windows.Controls
 
         /// <summary>The button the user chose (None when the box was closed).</summary>
         public EmoMessageBoxInput Input { get; }
+
+        /// <summary>Whether the box's check box was checked.</summary>
+        public bool IsCheckBoxChecked { get; set; }
+
+        /// <summary>An answer with no button chosen (None).</summary>
+        public EmoMessageBoxResult()
+            : this(EmoMessageBoxInput.None)
+        {
+        }
     }
 }

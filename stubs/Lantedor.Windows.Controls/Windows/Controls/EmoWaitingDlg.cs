@@ -5,7 +5,7 @@ using System.Windows;
 
 namespace Lantedor.Windows.Controls
 {
-    public class EmoWaitingDlg : Window
+    public class EmoWaitingDlg : Window, System.IDisposable
     {
         private bool _isWaiting = true;
 
@@ -31,5 +31,11 @@ namespace Lantedor.Windows.Controls
         }
 
         public bool? ShowDialogIfNeeded() => IsWaiting ? ShowDialog() : null;
+
+        /// <summary>Stops waiting (which closes the dialog if it is shown).</summary>
+        public void Dispose()
+        {
+            IsWaiting = false;
+        }
     }
 }

@@ -11,5 +11,8 @@ namespace Lantedor.Windows.Controls
 
         /// <summary>The group the token is listed under, or null.</summary>
         TokenGroupItem Group { get; set; }
+
+        /// <summary>The text the token is shown with.</summary>
+        string DisplayName { get; }
     }
 }

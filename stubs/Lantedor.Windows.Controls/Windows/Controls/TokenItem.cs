@@ -19,5 +19,8 @@ namespace Lantedor.Windows.Controls
         public override string ToString() => Name;
 
         public TokenGroupItem Group { get; set; }
+
+        /// <summary>A token is shown by its name.</summary>
+        public string DisplayName => Name;
     }
 }

@@ -12,5 +12,8 @@ namespace Lantedor.Platform.Common.Core
         public static ImageSource GetLargeImage(IDatastoreProxy proxy, Guid entityGuid, bool showStatus) => null;
 
         public static Color GetMaintenanceColor(IDatastoreProxy proxy, Guid entityGuid) => Colors.Orange;
+
+        /// <summary>The built-in icons an entity of that type can take. The product's images are not in this tree: none.</summary>
+        public static System.Collections.Generic.IEnumerable<Enum> GetCustomIcons(Lantedor.Synergis.Common.Enumerations.EntityType entityType) => new Enum[0];
     }
 }

@@ -8,5 +8,7 @@ namespace Lantedor.Platform.Interfaces.Home
         UserTask,
         UserFolder,
         Dashboard,
+        SubgroupTaskGroup,
+        BackButton,
     }
 }

@@ -4,5 +4,7 @@ namespace Lantedor.Platform.Interfaces.Home
 {
     public interface IHomeItem
     {
+        /// <summary>The group of the home page the item is listed under.</summary>
+        string HomeGroup { get; set; }
     }
 }

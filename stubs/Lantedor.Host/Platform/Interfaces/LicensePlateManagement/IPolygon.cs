@@ -6,5 +6,10 @@ namespace Lantedor.Platform.Interfaces.LicensePlateManagement
     public interface IPolygon
     {
         Guid UniqueId { get; set; }
+
+        /// <summary>The number of points of the polygon.</summary>
+        int Count { get; }
+
+        string Name { get; set; }
     }
 }

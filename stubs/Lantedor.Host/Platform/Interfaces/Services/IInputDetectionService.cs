@@ -10,5 +10,8 @@ namespace Lantedor.Platform.Interfaces.Services
         void RegisterInputListener(IInputListener listener);
 
         void UnregisterInputListener(IInputListener listener);
+
+        /// <summary>Ends the idle state, as if the user had just given input.</summary>
+        void ResumeFromIdle();
     }
 }

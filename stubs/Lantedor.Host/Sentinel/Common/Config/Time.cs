@@ -19,5 +19,8 @@ namespace Lantedor.Sentinel.Common.Config
         public static readonly Time MinValue = new Time(0, 0, 0);
 
         public static readonly Time MaxValue = new Time(23, 59, 59);
+
+        /// <summary>The time of day on the first day (DateTime.MinValue's date).</summary>
+        public DateTime ToDateTime() => DateTime.MinValue.Add(ToTimeSpan());
     }
 }

@@ -25,5 +25,17 @@ namespace Lantedor.Sentinel.DSProxy.Helpers
                 TargetedEntities = targetedEntities
             };
         }
+
+        /// <summary>A description of the action when its recipients cannot be named: its type, then its recipient's name
+        /// (the recipient's id when the proxy does not have the entity).</summary>
+        public static string GetActionDescription(IDatastoreProxy proxy, RoutableAction action)
+        {
+            if (action == null)
+            {
+                return string.Empty;
+            }
+            var recipient = proxy?.EntityManager.GetEntity<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity>(action.Recipient);
+            return action.ActionType + " " + (recipient?.Name ?? action.Recipient.ToString());
+        }
     }
 }

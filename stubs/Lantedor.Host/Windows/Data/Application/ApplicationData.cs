@@ -26,5 +26,8 @@ namespace Lantedor.Windows.Data.Application
         public virtual string ReleaseVersionPrefix => ReleaseVersion;
 
         public virtual string VersionString => ProductVersion;
+
+        /// <summary>The application's logo. The product's images are not in this tree: none.</summary>
+        public virtual System.Windows.Media.ImageSource Logo => null;
     }
 }

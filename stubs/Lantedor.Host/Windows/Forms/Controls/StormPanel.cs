@@ -4,5 +4,8 @@ namespace Lantedor.Windows.Forms.Controls
     public class StormPanel : System.Windows.Forms.Panel
     {
         public static SkinManager SkinManager { get; set; }
+
+        /// <summary>Whether the skin's texture is painted as the panel's background.</summary>
+        public bool PaintTexture { get; set; } = true;
     }
 }

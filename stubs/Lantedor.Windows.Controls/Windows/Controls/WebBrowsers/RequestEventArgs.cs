@@ -5,5 +5,6 @@ namespace Lantedor.Windows.Controls.WebBrowsers
 {
     public class RequestEventArgs : EventArgs
     {
+        public System.Net.Http.HttpRequestMessage Request { get; set; }
     }
 }

@@ -5,5 +5,7 @@ namespace Lantedor.Windows.Controls.WebBrowsers
 {
     public class UntrustedCertificateEventArgs : EventArgs
     {
+        /// <summary>The address whose certificate is not trusted.</summary>
+        public string Url { get; set; }
     }
 }

@@ -25,5 +25,10 @@ namespace Lantedor.Epsilon.Common.Interfaces.Monitors
         void Maximize();
 
         void Restore();
+
+        /// <summary>A picture of the window as it shows now.</summary>
+        System.Windows.Media.ImageSource GetScreenshot();
+
+        void Minimize();
     }
 }

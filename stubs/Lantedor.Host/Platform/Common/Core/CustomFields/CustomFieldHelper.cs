@@ -9,5 +9,39 @@ namespace Lantedor.Platform.Common.Core.CustomFields
         /// <summary>The column of a custom field in a report: unique across entity types, as "{entity type}_{field id}".</summary>
         public static string GetCustomFieldUniqueColumnName(ICustomField customField, EntityType entityType)
             => entityType + "_" + customField.Guid.ToString("N");
+
+        /// <summary>The custom field definition of that id, or null when the proxy has none.</summary>
+        public static ICustomField GetCustomField(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, System.Guid customFieldGuid)
+            => proxy?.EntityManager.GetEntity<IBOEntity>(customFieldGuid) as ICustomField;
+
+        /// <summary>The custom fields defined for that entity type.</summary>
+        public static System.Collections.Generic.IList<ICustomField> GetRelatedCustomFields(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, EntityType entityType)
+            => System.Linq.Enumerable.ToList(Lantedor.Synergis.Common.BusinessObjects.CustomFieldHelper.FindCustomFields(proxy, entityType));
+
+        /// <summary>The custom fields defined for that entity type (a field names its entity type only, not a custom type).</summary>
+        public static System.Collections.Generic.IList<ICustomField> GetRelatedCustomFields(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, EntityTypeData entityTypeData)
+            => GetRelatedCustomFields(proxy, entityTypeData.Type);
+
+        /// <summary>
+        /// The value as text: dates in the round-trip form, an entity by its name (its id when the proxy does not have it), other values in the invariant culture.
+        /// </summary>
+        public static string ConvertValueToString(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, object value, Lantedor.Sentinel.Common.Interfaces.CustomFields.CustomFieldType valueType)
+        {
+            switch (value)
+            {
+                case null:
+                    return null;
+                case System.DateTime date:
+                    return date.ToString("o", System.Globalization.CultureInfo.InvariantCulture);
+                case System.Guid guid when valueType == Lantedor.Sentinel.Common.Interfaces.CustomFields.CustomFieldType.Entity:
+                    return proxy?.EntityManager.GetEntity<IBOEntity>(guid)?.Name ?? guid.ToString();
+                case System.Guid guid:
+                    return guid.ToString();
+                case System.IFormattable formattable:
+                    return formattable.ToString(null, System.Globalization.CultureInfo.InvariantCulture);
+                default:
+                    return value.ToString();
+            }
+        }
     }
 }

@@ -3,5 +3,9 @@ namespace Lantedor.Platform.Security.Authentication.Passive
 {
     public class PassiveAuthSignInResult
     {
+        public AuthResult Result { get; set; }
+
+        /// <summary>The exception that ended the sign-in, or null.</summary>
+        public System.Exception CaughtException { get; set; }
     }
 }

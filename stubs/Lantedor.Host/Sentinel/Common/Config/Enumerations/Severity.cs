@@ -8,5 +8,6 @@ namespace Lantedor.Sentinel.Common.Config.Enumerations
         Warning,
         Error,
         Critical,
+        Debug,
     }
 }

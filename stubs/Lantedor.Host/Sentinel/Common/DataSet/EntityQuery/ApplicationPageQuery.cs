@@ -14,5 +14,8 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
         public List<ApplicationType> ApplicationTypes { get; }
 
         public ValidFlags ValidFlag { get; set; }
+
+        /// <summary>The application types asked for (the same list as ApplicationTypes).</summary>
+        public List<ApplicationType> AppTypes => ApplicationTypes;
     }
 }

@@ -12,5 +12,8 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
         }
 
         public List<Guid> Results { get; }
+
+        /// <summary>Whether the query ran: a result built from the Guids found is successful; a failed query sets false.</summary>
+        public bool Successful { get; set; } = true;
     }
 }

@@ -26,5 +26,8 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.User
         {
             return new UserTask { Guid = Guid.NewGuid(), Name = name, Path = string.Empty, TaskType = type, TaskSubType = subType, Context = context };
         }
+
+        /// <summary>The task's logical id, when it has one.</summary>
+        public int? LogicalId { get; set; }
     }
 }
