@@ -85,5 +85,9 @@ namespace Lantedor.Windows.Controls
             }
             return document;
         }
+
+        /// <summary>As the form with a document of details, the details given as text.</summary>
+        public static EmoMessageBoxResult Show(string message, string details, string title, string subTitle, EmoMessageBoxImage image, EmoMessageBoxInput input, Window owner)
+            => ShowCore(owner, Join(message, subTitle, details), title, image, input);
     }
 }

@@ -15,5 +15,8 @@ namespace Lantedor.Platform.Common.Core
 
         /// <summary>The built-in icons an entity of that type can take. The product's images are not in this tree: none.</summary>
         public static System.Collections.Generic.IEnumerable<Enum> GetCustomIcons(Lantedor.Synergis.Common.Enumerations.EntityType entityType) => new Enum[0];
+
+        /// <summary>As GetSmallImage with its status shown.</summary>
+        public static ImageSource GetSmallImage(IDatastoreProxy proxy, Guid entityGuid) => GetSmallImage(proxy, entityGuid, true);
     }
 }

@@ -4,7 +4,7 @@ using Lantedor.Workspace;
 
 namespace Lantedor.Platform.Interfaces.ContextualActions
 {
-    public interface IContextualAction : IWorkspaceExtension
+    public interface IContextualAction : IWorkspaceExtension, IContextualActionBase
     {
         /// <summary>The menu shown beside the action's button, or null for a plain button.</summary>
         System.Windows.Controls.ContextMenu SplitMenu { get; }

@@ -4,7 +4,7 @@ using Lantedor.Workspace;
 
 namespace Lantedor.Platform.Interfaces.ContextualActions
 {
-    public interface IContextualActionGroup : IWorkspaceExtension
+    public interface IContextualActionGroup : IWorkspaceExtension, IContextualActionBase
     {
     }
 }

@@ -4,7 +4,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 {
-    public class ApplicationPageQuery
+    public class ApplicationPageQuery : EntityPageQuery
     {
         public ApplicationPageQuery(IEnumerable<ApplicationType> applicationTypes)
         {

@@ -4,9 +4,9 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 {
-    public class EntityPageQuery : Lantedor.Synergis.Common.Interfaces.Query.IQuery
+    public class EntityPageQuery : Lantedor.Synergis.Common.Interfaces.Query.IQuery, Lantedor.Sentinel.Common.Interfaces.ReportQuery.IEntityQuery
     {
-        public List<EntityType> EntityTypes { get; } = new List<EntityType>();
+        public EntityTypeList EntityTypes { get; } = new EntityTypeList();
 
         public ValidFlags ValidFlag { get; set; }
 
@@ -32,7 +32,7 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 
         public int MaxResultsCount { get; set; }
 
-        public string LogicalId { get; set; }
+        public int LogicalId { get; set; }
 
         public List<System.Guid> CustomTypes { get; } = new List<System.Guid>();
 

@@ -1,0 +1,32 @@
+// Stand-in for the host platform's entity types of a query, each with the sub-types (e.g. role kinds) it is limited to.
+using System.Collections.Generic;
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
+{
+    public class EntityTypeList : List<EntityType>
+    {
+        /// <summary>The sub-types a type is limited to (no entry: all of its entities).</summary>
+        public Dictionary<EntityType, List<byte>> SubTypes { get; } = new Dictionary<EntityType, List<byte>>();
+
+        /// <summary>Asks for entities of that type of those sub-types (added to the sub-types already asked for it).</summary>
+        public void Add(EntityType entityType, byte[] subTypes)
+        {
+            if (!Contains(entityType))
+            {
+                Add(entityType);
+            }
+            if (subTypes != null && subTypes.Length > 0)
+            {
+                if (!SubTypes.TryGetValue(entityType, out var list))
+                {
+                    SubTypes[entityType] = list = new List<byte>();
+                }
+                foreach (var subType in subTypes)
+                {
+                    if (!list.Contains(subType)) list.Add(subType);
+                }
+            }
+        }
+    }
+}
