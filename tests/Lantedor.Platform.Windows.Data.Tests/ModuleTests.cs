@@ -34,6 +34,9 @@ namespace Lantedor.Platform.Windows.Data.Tests
             public System.Windows.Controls.ContextMenu SplitMenu => throw new NotImplementedException();
             public bool CanExecute(IContextualActionContext context) => throw new NotImplementedException();
             public void Execute(IContextualActionContext context) => throw new NotImplementedException();
+            public string Name => throw new NotImplementedException();
+            public System.Windows.Media.ImageSource Icon => throw new NotImplementedException();
+            public int Priority => throw new NotImplementedException();
         }
 
         public abstract class WidgetDouble : IWidget

@@ -3,5 +3,13 @@ namespace Lantedor.Platform.Interfaces.ContextualActions
 {
     public interface IContextualActionBase
     {
+        /// <summary>The text the action or group is shown with (menus bind to it).</summary>
+        string Name { get; }
+
+        /// <summary>The icon the action or group is shown with (menus bind to it).</summary>
+        System.Windows.Media.ImageSource Icon { get; }
+
+        /// <summary>The place among its siblings: lower comes first.</summary>
+        int Priority { get; }
     }
 }

@@ -6,5 +6,7 @@ namespace Lantedor.Platform.Interfaces.ContextualActions
 {
     public interface IContextualActionGroup : IWorkspaceExtension, IContextualActionBase
     {
+        /// <summary>The actions and groups of the group.</summary>
+        System.Collections.Generic.IEnumerable<IContextualActionBase> Actions { get; }
     }
 }

@@ -3,5 +3,13 @@ namespace Lantedor.Platform.Common.Core.Discovery
 {
     public class DirectoryService
     {
+        /// <summary>The host name the directory answered from.</summary>
+        public string HostName { get; set; }
+
+        /// <summary>The port it listens on; 0 when the discovery gave none.</summary>
+        public int Port { get; set; }
+
+        /// <summary>The directory as the user sees it: its host name, followed by ":port" when a port is known.</summary>
+        public string ToDisplay() => Port > 0 ? HostName + ":" + Port.ToString(System.Globalization.CultureInfo.InvariantCulture) : HostName;
     }
 }

@@ -7,5 +7,8 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior
     public interface IActionEventInfo
     {
         RoutableAction Action { get; }
+
+        /// <summary>The id of the event-to-action.</summary>
+        int ID { get; }
     }
 }
