@@ -126,5 +126,16 @@ namespace Lantedor.Mapping
         {
             InvalidateVisual();
         }
+
+        /// <summary>Whether the heading tool is active (the user picks a heading on the map).</summary>
+        public bool IsSettingHeading { get; set; }
+
+        /// <summary>Whether the dropped-pin tool is active.</summary>
+        public bool IsPinLayerActivated { get; set; }
+
+        /// <summary>Called when the editing overlay is shown or hidden.</summary>
+        protected virtual void OnOverlayVisibilityChange(bool isVisible)
+        {
+        }
     }
 }

@@ -34,14 +34,18 @@ namespace Lantedor.Windows.Controls
 
         private static EmoMessageBoxResult ShowCore(Window owner, string text, string title, EmoMessageBoxImage image, EmoMessageBoxInput input)
         {
-            var buttons = input == EmoMessageBoxInput.YesNo ? MessageBoxButton.YesNo : MessageBoxButton.OK;
+            var buttons = input == EmoMessageBoxInput.YesNo ? MessageBoxButton.YesNo
+                : input == EmoMessageBoxInput.YesNoCancel ? MessageBoxButton.YesNoCancel
+                : input == EmoMessageBoxInput.ButtonsOkCancel || input == EmoMessageBoxInput.DeleteCancel ? MessageBoxButton.OKCancel
+                : MessageBoxButton.OK;
             var icon = Icon(image);
             var result = owner != null ? MessageBox.Show(owner, text, title, buttons, icon) : MessageBox.Show(text, title, buttons, icon);
             switch (result)
             {
-                case MessageBoxResult.OK: return new EmoMessageBoxResult(EmoMessageBoxInput.OK);
+                case MessageBoxResult.OK: return new EmoMessageBoxResult(input == EmoMessageBoxInput.DeleteCancel ? EmoMessageBoxInput.Delete : EmoMessageBoxInput.OK);
                 case MessageBoxResult.Yes: return new EmoMessageBoxResult(EmoMessageBoxInput.Yes);
                 case MessageBoxResult.No: return new EmoMessageBoxResult(EmoMessageBoxInput.No);
+                case MessageBoxResult.Cancel: return new EmoMessageBoxResult(EmoMessageBoxInput.Cancel);
                 default: return new EmoMessageBoxResult(EmoMessageBoxInput.None);
             }
         }
@@ -89,5 +93,35 @@ namespace Lantedor.Windows.Controls
         /// <summary>As the form with a document of details, the details given as text.</summary>
         public static EmoMessageBoxResult Show(string message, string details, string title, string subTitle, EmoMessageBoxImage image, EmoMessageBoxInput input, Window owner)
             => ShowCore(owner, Join(message, subTitle, details), title, image, input);
+
+        /// <summary>As the six-argument form with an OK button.</summary>
+        public static EmoMessageBoxResult Show(string message, string details, string title, string subTitle, EmoMessageBoxImage image)
+            => Show(message, details, title, subTitle, image, EmoMessageBoxInput.OK);
+
+        /// <summary>A box with two labelled buttons (answers Yes for the left one, No for the right one).</summary>
+        public static EmoMessageBoxResult Show(string message, string details, string leftButton, string rightButton)
+            => ShowLabelled(message, details, EmoMessageBoxImage.None, leftButton, null, rightButton);
+
+        /// <summary>A box with three labelled buttons (answers Yes for the left one, Cancel for the middle one, No for the right one).</summary>
+        public static EmoMessageBoxResult Show(string message, string details, string leftButton, string middleButton, string rightButton)
+            => ShowLabelled(message, details, EmoMessageBoxImage.None, leftButton, middleButton, rightButton);
+
+        public static EmoMessageBoxResult Show(string message, string details, string leftButton, string middleButton, string rightButton, EmoMessageBoxImage image)
+            => ShowLabelled(message, details, image, leftButton, middleButton, rightButton);
+
+        /// <summary>As the form with three labelled buttons; the button set given is not used (the labels say which buttons show).</summary>
+        public static EmoMessageBoxResult Show(string message, string details, string leftButton, string middleButton, string rightButton, EmoMessageBoxImage image, EmoMessageBoxInput input)
+            => ShowLabelled(message, details, image, leftButton, middleButton, rightButton);
+
+        /// <summary>
+        /// The framework's box cannot label its buttons: the labels are listed under the message against the buttons that stand
+        /// for them (Yes for the left one, Cancel for the middle one, No for the right one).
+        /// </summary>
+        private static EmoMessageBoxResult ShowLabelled(string message, string details, EmoMessageBoxImage image, string leftButton, string middleButton, string rightButton)
+        {
+            bool hasMiddle = !string.IsNullOrEmpty(middleButton);
+            string labels = "Yes: " + leftButton + (hasMiddle ? "\nCancel: " + middleButton : string.Empty) + "\nNo: " + rightButton;
+            return ShowCore(null, Join(message, details, labels), null, image, hasMiddle ? EmoMessageBoxInput.YesNoCancel : EmoMessageBoxInput.YesNo);
+        }
     }
 }

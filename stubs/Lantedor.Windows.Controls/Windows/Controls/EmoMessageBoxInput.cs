@@ -8,20 +8,23 @@ namespace Lantedor.Windows.Controls
         Yes,
         No,
         YesNo,
-        Button1,
-        Cancel,
-        Button2,
-        Ok,
-        PrimaryAction,
-        Option1,
+        // The button sets a box can show.
         YesNoCancel,
-        Middle,
-        Left,
-        Right,
         DeleteCancel,
-        Delete,
         ButtonsOkCancel,
-        ButtonOk,
-        ButtonCancel
+        // The answers. A box with labelled buttons answers by place: its first (left) button is Yes, its last (right) one
+        // No, and the middle one of three Cancel; the other names below are those same answers.
+        Cancel,
+        Option1,
+        Ok = OK,
+        ButtonOk = OK,
+        ButtonCancel = Cancel,
+        Left = Yes,
+        Right = No,
+        Middle = Cancel,
+        Button1 = Yes,
+        Button2 = No,
+        PrimaryAction = Yes,
+        Delete = Yes
     }
 }

@@ -9,7 +9,7 @@ namespace Lantedor.Windows.Controls
         }
 
         /// <summary>The button the user chose (None when the box was closed).</summary>
-        public EmoMessageBoxInput Input { get; }
+        public EmoMessageBoxInput Input { get; set; }
 
         /// <summary>Whether the box's check box was checked.</summary>
         public bool IsCheckBoxChecked { get; set; }

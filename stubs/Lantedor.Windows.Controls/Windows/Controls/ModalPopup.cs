@@ -17,6 +17,7 @@ namespace Lantedor.Windows.Controls
         {
             OnClose();
             Visibility = Visibility.Collapsed;
+            Closed?.Invoke(this, EventArgs.Empty);
         }
 
         protected virtual void OnShow()
@@ -60,5 +61,20 @@ namespace Lantedor.Windows.Controls
             layer.Remove(adornerContentPresenter);
             return true;
         }
+
+        /// <summary>The workspace the popup shows in (set by Initialize).</summary>
+        protected Lantedor.Workspace.IWorkspace Workspace { get; private set; }
+
+        /// <summary>Attaches the popup to its workspace.</summary>
+        public void Initialize(Lantedor.Workspace.IWorkspace workspace)
+        {
+            Workspace = workspace;
+        }
+
+        /// <summary>The window the popup shows over.</summary>
+        public Window Owner { get; set; }
+
+        /// <summary>Raised once the popup has closed.</summary>
+        public event EventHandler Closed;
     }
 }

@@ -97,5 +97,27 @@ namespace Lantedor.Windows.Controls.SurfaceEditor
             }
             return "Element" + number;
         }
+
+        /// <summary>True while the code (not the user) changes the selection or the elements.</summary>
+        public bool InternalEdit { get; set; }
+
+        /// <summary>The smallest width or height an element may be given.</summary>
+        public double MinimumSideLength { get; set; } = 1;
+
+        /// <summary>Places and sizes the selected element to the box.</summary>
+        protected void AdjustSelectedElement(Rect box)
+        {
+            if (SelectedItem == null)
+            {
+                return;
+            }
+            SetLeft(SelectedItem, box.X);
+            SetTop(SelectedItem, box.Y);
+            if (SelectedItem is FrameworkElement element)
+            {
+                element.Width = Math.Max(MinimumSideLength, box.Width);
+                element.Height = Math.Max(MinimumSideLength, box.Height);
+            }
+        }
     }
 }

@@ -47,8 +47,26 @@ namespace Lantedor.Windows.Controls.Wizards
         public WizardPageBase(WizardStateMachine wizardStateMachine, GetPageDelegate previousDelegate, GetPageDelegate nextDelegate)
         {
             m_wsm = wizardStateMachine;
+            m_previousDelegate = previousDelegate;
+            m_nextDelegate = nextDelegate;
         }
 
         public WizardStateMachine StateMachine => m_wsm;
+
+        private readonly GetPageDelegate m_previousDelegate;
+
+        private readonly GetPageDelegate m_nextDelegate;
+
+        /// <summary>The page's id, which the state machine is told when the page's state changes.</summary>
+        public Guid Identifier { get; } = Guid.NewGuid();
+
+        /// <summary>Tells the state machine that the page's state (e.g. its validity) changed.</summary>
+        protected void RaiseStateChanged()
+        {
+            m_wsm?.StateChanged(Identifier);
+        }
+
+        /// <summary>The page before this one, or null when there is none.</summary>
+        protected IWizardPage GetPreviousPage() => m_previousDelegate?.Invoke();
     }
 }

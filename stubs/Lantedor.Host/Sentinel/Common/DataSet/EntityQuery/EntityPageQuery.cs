@@ -14,7 +14,7 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 
         public System.Guid ExternalSystem { get; set; }
 
-        public List<System.Guid> ExcludedGuids { get; } = new List<System.Guid>();
+        public List<System.Guid> ExcludedGuids { get; set; } = new List<System.Guid>();
 
         public StateFilter State { get; } = new StateFilter();
 

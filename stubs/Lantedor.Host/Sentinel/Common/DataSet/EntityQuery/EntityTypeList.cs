@@ -28,5 +28,17 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
                 }
             }
         }
+
+        /// <summary>Asks for all the entities of that type again (its sub-type limit is dropped).</summary>
+        public void ClearSubtypes(EntityType entityType)
+        {
+            SubTypes.Remove(entityType);
+        }
+
+        /// <summary>Whether the type is asked for with all its entities (no sub-type limit).</summary>
+        public bool ContainsAll(EntityType entityType)
+        {
+            return Contains(entityType) && !SubTypes.ContainsKey(entityType);
+        }
     }
 }

@@ -49,5 +49,8 @@ namespace Lantedor.Windows.Controls.SurfaceEditor.Tools
         public virtual void OnPreviewMouseUp(MouseButtonEventArgs e)
         {
         }
+
+        /// <summary>Where the mouse was when the current gesture (press, drag) started, in surface coordinates.</summary>
+        protected Point m_ptCursorOrigin;
     }
 }
