@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Lantedor.Synergis.Windows.Data.Tasks;
+using Xunit;
+
+namespace Lantedor.Platform.Windows.Data.Tests
+{
+    public class TaskExtensionTests
+    {
+        private sealed class SampleTask : TaskExtension
+        {
+            private readonly List<Guid> m_taskTypes;
+
+            public SampleTask(params Guid[] taskTypes)
+            {
+                Id = Guid.NewGuid();
+                m_taskTypes = taskTypes.ToList();
+            }
+
+            public override bool CanExecute => true;
+            public override bool IsValid => true;
+            public override List<Guid> TaskTypes => m_taskTypes;
+            public override bool Execute(string name) => true;
+        }
+
+        [Fact]
+        public void AllTasksOfATreeLeaveItsCategoriesOut()
+        {
+            var root = new SampleTask();
+            var category = new SampleTask();
+            var task = new SampleTask(Guid.NewGuid());
+            var nested = new SampleTask(Guid.NewGuid());
+            root.Add(category);
+            root.Add(task);
+            category.Add(nested);
+
+            Assert.True(category.IsCategory);
+            Assert.Equal(new[] { nested.Id, task.Id }, root.GetAllTasks().Select(t => t.Id));
+        }
+    }
+}
