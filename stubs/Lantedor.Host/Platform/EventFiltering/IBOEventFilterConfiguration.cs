@@ -28,5 +28,8 @@ namespace Lantedor.Platform.EventFiltering
 
         /// <summary>The event types the filter holds back.</summary>
         System.Collections.Generic.HashSet<Lantedor.Synergis.Common.Enumerations.EventType> FilteredEvents { get; set; }
+
+        /// <summary>When the filter is in force, as its activation type says (specific times, a duration or a schedule's coverage).</summary>
+        EventFilterActivationDefinition ActivationDefinition { get; set; }
     }
 }

@@ -3,5 +3,7 @@ namespace Lantedor.Windows.Controls
 {
     public class EmoComboBox : System.Windows.Controls.ComboBox
     {
+        /// <summary>Whether the drop-down may be drawn with a transparent background.</summary>
+        public bool SupportsTransparency { get; set; }
     }
 }

@@ -43,5 +43,12 @@ namespace Lantedor.Platform.Common.Core.CustomFields
                     return value.ToString();
             }
         }
+
+        /// <summary>
+        /// The custom fields of that entity type that user may see, when <paramref name="checkUserAccess"/> is set. No per-user
+        /// custom field security is kept here: every field of the type is visible to every user.
+        /// </summary>
+        public static System.Collections.Generic.IList<ICustomField> GetRelatedCustomFields(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, EntityType entityType, bool checkUserAccess, System.Guid userGuid)
+            => GetRelatedCustomFields(proxy, entityType);
     }
 }

@@ -52,5 +52,8 @@ namespace Lantedor.Windows.Controls.SurfaceEditor.Tools
 
         /// <summary>Where the mouse was when the current gesture (press, drag) started, in surface coordinates.</summary>
         protected Point m_ptCursorOrigin;
+
+        /// <summary>The state of the current drag.</summary>
+        protected PanningInfo m_panningInfo = new PanningInfo();
     }
 }
