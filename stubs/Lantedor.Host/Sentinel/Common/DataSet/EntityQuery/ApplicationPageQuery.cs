@@ -13,7 +13,8 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 
         public List<ApplicationType> ApplicationTypes { get; }
 
-        public ValidFlags ValidFlag { get; set; }
+        /// <summary>The same flags as the entity query's (one value, however the query is seen).</summary>
+        public new ValidFlags ValidFlag { get => base.ValidFlag; set => base.ValidFlag = value; }
 
         /// <summary>The application types asked for (the same list as ApplicationTypes).</summary>
         public List<ApplicationType> AppTypes => ApplicationTypes;
