@@ -7,6 +7,24 @@ namespace Lantedor.Windows.Controls
         OK,
         Yes,
         No,
-        YesNo
+        YesNo,
+        // The button sets a box can show.
+        YesNoCancel,
+        DeleteCancel,
+        ButtonsOkCancel,
+        // The answers. A box with labelled buttons answers by place: its first (left) button is Yes, its last (right) one
+        // No, and the middle one of three Cancel; the other names below are those same answers.
+        Cancel,
+        Option1,
+        Ok = OK,
+        ButtonOk = OK,
+        ButtonCancel = Cancel,
+        Left = Yes,
+        Right = No,
+        Middle = Cancel,
+        Button1 = Yes,
+        Button2 = No,
+        PrimaryAction = Yes,
+        Delete = Yes
     }
 }

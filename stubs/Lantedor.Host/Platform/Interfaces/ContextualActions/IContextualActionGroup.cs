@@ -4,7 +4,9 @@ using Lantedor.Workspace;
 
 namespace Lantedor.Platform.Interfaces.ContextualActions
 {
-    public interface IContextualActionGroup : IWorkspaceExtension
+    public interface IContextualActionGroup : IWorkspaceExtension, IContextualActionBase
     {
+        /// <summary>The actions and groups of the group.</summary>
+        System.Collections.Generic.IEnumerable<IContextualActionBase> Actions { get; }
     }
 }

@@ -55,39 +55,60 @@ namespace Lantedor.Sentinel.Common.Interfaces.Pages
         {
         }
 
-        /// <summary>Whether the user may rename the page.</summary>
+        private readonly System.Collections.Generic.Dictionary<Guid, Tuple<Action<Lantedor.Workspace.Commands.IWorkspaceCommand, Lantedor.Workspace.Commands.EvaluateCommandEventArgs>, Action<Lantedor.Workspace.Commands.IWorkspaceCommand, Lantedor.Workspace.Commands.ExecuteCommandEventArgs>>> m_commandHandlers
+            = new System.Collections.Generic.Dictionary<Guid, Tuple<Action<Lantedor.Workspace.Commands.IWorkspaceCommand, Lantedor.Workspace.Commands.EvaluateCommandEventArgs>, Action<Lantedor.Workspace.Commands.IWorkspaceCommand, Lantedor.Workspace.Commands.ExecuteCommandEventArgs>>>();
+
+        private bool m_isActive;
+
         public virtual bool IsRenamable => true;
 
-        /// <summary>Whether the page is saved with the workspace's layout.</summary>
-        public virtual bool IsSerializable => true;
+        public virtual bool IsSerializable => false;
 
-        /// <summary>Called once the page is attached; a page sets itself up here.</summary>
+        /// <summary>Whether the page is the one shown; a change calls OnIsActiveChanged.</summary>
+        public bool IsActive
+        {
+            get => m_isActive;
+            set
+            {
+                if (m_isActive == value) return;
+                m_isActive = value;
+                OnIsActiveChanged();
+            }
+        }
+
+        /// <summary>Starts the page once its workspace is set: its command handlers are added.</summary>
         public virtual void Initialize()
+        {
+            AddCommandHandlers();
+        }
+
+        protected virtual void OnIsActiveChanged()
         {
         }
 
-        /// <summary>Binds the page's commands to their handlers; the base page has none.</summary>
+        /// <summary>Where a page adds its command handlers (AddCommandHandler).</summary>
         protected virtual void AddCommandHandlers()
         {
         }
 
-        /// <summary>Sets the page's default name and icon; the base page has none.</summary>
+        /// <summary>Handles the command of that id while the page is shown (a later handler replaces an earlier one).</summary>
+        protected void AddCommandHandler(Guid commandId, Action<Lantedor.Workspace.Commands.IWorkspaceCommand, Lantedor.Workspace.Commands.EvaluateCommandEventArgs> evaluate, Action<Lantedor.Workspace.Commands.IWorkspaceCommand, Lantedor.Workspace.Commands.ExecuteCommandEventArgs> execute)
+        {
+            m_commandHandlers[commandId] = Tuple.Create(evaluate, execute);
+        }
+
+        /// <summary>Sets the page's resources to their defaults.</summary>
         protected virtual void ApplyDefaultResources()
         {
         }
 
-        /// <summary>Builds the page's view; the base page has none (null).</summary>
+        /// <summary>The page's view (none by default).</summary>
         protected virtual System.Windows.UIElement CreateView() => null;
 
-        /// <summary>Called before the page closes; false keeps it open.</summary>
-        protected virtual bool OnClosing() => true;
+        /// <summary>True to keep the page open; by default nothing keeps it.</summary>
+        protected virtual bool OnClosing() => false;
 
-        /// <summary>The name a proposed name becomes; the base page keeps it as given.</summary>
+        /// <summary>The name the page takes when it is asked for that one.</summary>
         protected virtual string OnNameCoerceValue(string proposedName) => proposedName;
-
-        /// <summary>Called when the page becomes active or inactive.</summary>
-        protected virtual void OnIsActiveChanged()
-        {
-        }
     }
 }

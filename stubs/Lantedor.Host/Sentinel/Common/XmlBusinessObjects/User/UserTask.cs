@@ -28,5 +28,8 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.User
         }
 
         public Guid Parent { get; set; }
+
+        /// <summary>The task's logical id, when it has one.</summary>
+        public int? LogicalId { get; set; }
     }
 }

@@ -49,5 +49,11 @@ namespace Lantedor.Windows.Controls.SurfaceEditor.Tools
         public virtual void OnPreviewMouseUp(MouseButtonEventArgs e)
         {
         }
+
+        /// <summary>Where the mouse was when the current gesture (press, drag) started, in surface coordinates.</summary>
+        protected Point m_ptCursorOrigin;
+
+        /// <summary>The state of the current drag.</summary>
+        protected PanningInfo m_panningInfo = new PanningInfo();
     }
 }
