@@ -2,10 +2,12 @@ using System.Linq;
 using System.Reflection;
 
 using Lantedor.Platform.Interfaces.License;
+using Lantedor.Sentinel.Common.DataObjects.License;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Common.Enumerations.Images;
 using Lantedor.Sentinel.Common.Interfaces.License;
 using Lantedor.Sentinel.Resources;
+using Lantedor.Sentinel.Resources.LanguageSources.TrademarkProvider;
 using Lantedor.Synergis.Common;
 
 namespace Lantedor.Platform.Windows.Controls.License

@@ -9,6 +9,7 @@ namespace Lantedor.Platform.Windows.Controls.License
     using Lantedor.Synergis.Common.Interfaces;
     using Lantedor.Synergis.Common.Interfaces.License;
     using Lantedor.Themes.Enumerations;
+    using Lantedor.Threading;
     using Lantedor.Threading.Tasks;
     using System;
     using System.Reflection;

@@ -7,6 +7,7 @@ using System.Reflection;
 
 namespace Lantedor.Platform.Windows.Controls.License
 {
+using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 
 	/// <summary>
 	/// Licence presenter for the Option Page

@@ -12,6 +12,7 @@ using Lantedor.Synergis.Common;
 
 namespace Lantedor.Platform.Windows.Controls.License
 {
+	using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 	/// <summary>
 	/// Members are excluded from renaming so XAML bindings and reflection can still find them by
 	/// name.

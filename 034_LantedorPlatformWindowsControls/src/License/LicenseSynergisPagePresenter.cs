@@ -11,6 +11,7 @@ using Lantedor.Synergis.Common;
 
 namespace Lantedor.Platform.Windows.Controls.License
 {
+	using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 	/// <summary>
 	/// Excluded from renaming so reflection and bindings can reach members by name.
 	/// </summary>

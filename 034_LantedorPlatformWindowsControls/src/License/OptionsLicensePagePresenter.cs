@@ -14,6 +14,7 @@ using Lantedor.Platform.Interfaces.License;
 using Lantedor.Sentinel.Common.Interfaces.License;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Threading;
 
 namespace Lantedor.Platform.Windows.Controls.License
 {

@@ -14,6 +14,7 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 
 namespace Lantedor.Platform.Windows.Controls.License
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// Interaction logic for SimpleLicenseView.xaml
     /// </summary>

@@ -9,6 +9,7 @@ using Lantedor.Windows.Data.Converters;
 
 namespace Lantedor.Platform.Windows.Controls.Logon
 {
+using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 
 	[ValueConversion(typeof(TestSSOAuthStep), typeof(Visibility))]
 	internal class AuthStateToImageVisibilityConverter : OneWayValueConverter

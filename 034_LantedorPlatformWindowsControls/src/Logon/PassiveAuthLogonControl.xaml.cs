@@ -22,6 +22,7 @@ using Lantedor.Sentinel.Resources;
 using static Lantedor.Synergis.Common.Config.Define;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Services;
+using Lantedor.Threading;
 using Lantedor.Threading.Tasks;
 using Lantedor.Windows.Controls.WebBrowsers;
 using Lantedor.Windows.Controls.WebBrowsers.Chrome;

@@ -3,6 +3,7 @@ using Lantedor.Platform.Interfaces.Security;
 using Lantedor.Platform.Windows.Controls.Dialogs;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Configuration.Settings.Sections;
+using Lantedor.Synergis.Configuration.Sections;
 using Lantedor.Windows.Controls;
 using System;
 using System.IO;
@@ -11,6 +12,7 @@ using System.Windows;
 
 namespace Lantedor.Platform.Windows.Controls.SaaS
 {
+    using Directory = System.IO.Directory;
     public static class DownloadManager
     {
         private const string Downloads = "Downloads";

@@ -24,6 +24,7 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.ServiceModel;
 using Lantedor.ServiceModel.Diagnostics;
 using Lantedor.ServiceModel.Diagnostics.Core;
+using Lantedor.ServiceModel.Security;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.Services;

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using Lantedor.Sentinel.Resources;
+using Lantedor.Platform.Windows.Controls.Tracing;
 
 namespace Lantedor.Platform.Windows.Controls.Logon.TestConfiguration
 {

@@ -32,5 +32,13 @@ namespace Lantedor.Concurrency.Tasks
         }
 
         public void Dispose() => m_source.TrySetCanceled();
+
+        /// <summary>Waits for the event to be set; cancelled when the token is cancelled first.</summary>
+        public async Task WaitAsync(CancellationToken cancellationToken)
+        {
+            var cancelled = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            using (cancellationToken.Register(() => cancelled.TrySetCanceled(cancellationToken)))
+                await await Task.WhenAny(m_source.Task, cancelled.Task).ConfigureAwait(false);
+        }
     }
 }

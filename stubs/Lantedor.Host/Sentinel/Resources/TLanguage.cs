@@ -116,5 +116,17 @@ namespace Lantedor.Sentinel.Resources
 
         /// <summary>A duration in all its units (days to seconds), at most maxUnits of them.</summary>
         public static string FormatTimeSpan(System.TimeSpan timeSpan, int maxUnits, bool abbreviated) => FormatTimeSpan(timeSpan, true, true, true, true, maxUnits, abbreviated);
+
+        /// <summary>The text of a named shell id: its name here.</summary>
+        public static string GetString(Language id) => id.ToString();
+
+        /// <summary>The text of a named licence-tool id: its name here.</summary>
+        public static string GetString(TLanguageString id) => id.ToString();
+
+        /// <summary>The text of a named licence-option id: its name here.</summary>
+        public static string GetString(TAC_LM id) => id.ToString();
+
+        /// <summary>The text of a named validation id: its name here.</summary>
+        public static string GetString(TLanguageId id) => id.ToString();
     }
 }

@@ -9,5 +9,11 @@ namespace Lantedor.Sentinel.Resources
 
         /// <summary>The text of a named id: its name here.</summary>
         public static string GetString(StringId stringId) => stringId.ToString();
+
+        /// <summary>The trademarked name of a named id: its name here.</summary>
+        public static string GetString(Trademark id) => id.ToString();
+
+        /// <summary>The trademarked AutoVu name of a named id: its name here.</summary>
+        public static string GetString(LanguageSources.TrademarkProvider.TrademarkList id) => id.ToString();
     }
 }
