@@ -4,9 +4,12 @@ using System.Windows.Input;
 using System.Windows.Navigation;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
+using Lantedor.Platform.Interfaces.External;
+using Lantedor.Platform.License;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.License;
 using Lantedor.Synergis.Common.Interfaces.Services;
+using Lantedor.Synergis.Windows.Controls.LantedorLicense;
 using Lantedor.Windows.Controls;
 using Wpf = System.Windows.Controls;
 

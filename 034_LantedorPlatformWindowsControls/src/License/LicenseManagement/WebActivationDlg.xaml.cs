@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using Lantedor.Platform.Interfaces.Role.DirectoryFailover;
 using Lantedor.Security.Cryptography;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Resources;
