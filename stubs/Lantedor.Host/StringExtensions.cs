@@ -15,5 +15,9 @@ namespace Lantedor
 
         /// <summary>string.IsNullOrEmpty as an extension.</summary>
         public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);
+
+        /// <summary>The text cut to at most maxLength characters (null stays null).</summary>
+        public static string Truncate(this string text, int maxLength)
+            => text == null || text.Length <= maxLength ? text : text.Substring(0, maxLength);
     }
 }

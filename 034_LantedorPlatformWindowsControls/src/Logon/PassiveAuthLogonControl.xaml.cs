@@ -50,6 +50,8 @@ public partial class PassiveAuthLogonControl: UserControl, IDisposable
         Connection,
         Error,
         SuccessfulTest,
+        Authenticated,
+        PostAuthError,
         Unknown
     }
 

@@ -55,5 +55,20 @@ namespace Lantedor.Network
                 default: return 0;
             }
         }
+
+        /// <summary>The host and port of "host", "host:port", "a.b.c.d:port" or "[v6]:port"; port 0 when none is given.</summary>
+        public static void SplitAddress(string address, out string host, out int port)
+        {
+            var endPoint = ParseEndpoint(address, 0);
+            host = endPoint.GetHostname();
+            port = endPoint.GetPort();
+        }
+
+        /// <summary>"host:port", with an IPv6 address in brackets.</summary>
+        public static string BuildStandardString(string host, int port)
+        {
+            bool isV6 = IPAddress.TryParse(host, out var address) && address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6;
+            return (isV6 ? "[" + host + "]" : host) + ":" + port.ToString(CultureInfo.InvariantCulture);
+        }
     }
 }

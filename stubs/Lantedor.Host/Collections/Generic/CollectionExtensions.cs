@@ -12,5 +12,17 @@ namespace Lantedor.Collections.Generic
                 collection.Add(item);
             }
         }
+
+        /// <summary>Removes each of the items from the collection; the number removed.</summary>
+        public static int RemoveAll<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            int removed = 0;
+            foreach (var item in new List<T>(items))
+            {
+                if (collection.Remove(item))
+                    removed++;
+            }
+            return removed;
+        }
     }
 }
