@@ -7,6 +7,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
+using Lantedor.Html;
 
 namespace Lantedor.Platform.Windows.Controls.EmailNotification
 {

@@ -15,5 +15,8 @@ namespace Lantedor.Diagnostics.Logging
 
         public static IInstanceLogger CreateInstanceLogger(object instance, string name = null)
             => new Logger(name ?? instance?.GetType().FullName, DefaultSeverity);
+
+        /// <summary>The process's log manager.</summary>
+        public static LogManager LogManager => LogManager.Instance;
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Windows;
 using Lantedor.Diagnostics.Logging.Core;
+using Lantedor.Diagnostics.Logging.Formatting;
 using Lantedor.Platform.Common.Enumerations;
 using LogSeverity = Lantedor.Platform.Common.Enumerations.LogSeverity;
 

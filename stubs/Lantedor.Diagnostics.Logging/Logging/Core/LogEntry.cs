@@ -38,5 +38,49 @@ namespace Lantedor.Diagnostics.Logging.Core
         public string Format { get; set; }
 
         public object[] FormatArguments { get; set; }
+
+        /// <summary>The arguments of the detailed format.</summary>
+        public object[] DetailedFormatArguments { get; set; }
+
+        public LogEntry()
+        {
+        }
+
+        /// <summary>A trace with all its parts; its message is the format filled with the arguments (the format as it is when they do not fit).</summary>
+        public LogEntry(string appDomainName, string loggerFullName, string loggerName, LogSeverity logSeverity, string format, object[] formatArguments,
+            string detailedFormat, object[] detailedFormatArguments, Exception exception, string context, DateTime timestamp, string hostName,
+            int threadId, string threadName, int indentation)
+        {
+            AppDomainName = appDomainName;
+            LoggerFullName = loggerFullName;
+            LoggerName = loggerName;
+            LogSeverity = logSeverity;
+            Format = format;
+            FormatArguments = formatArguments;
+            DetailedFormat = detailedFormat;
+            DetailedFormatArguments = detailedFormatArguments;
+            Exception = exception;
+            Context = context;
+            Timestamp = timestamp;
+            HostName = hostName;
+            ThreadId = threadId;
+            ThreadName = threadName;
+            Indentation = indentation;
+            Message = FormatMessage(format, formatArguments);
+        }
+
+        private static string FormatMessage(string format, object[] arguments)
+        {
+            if (format == null || arguments == null || arguments.Length == 0)
+                return format;
+            try
+            {
+                return string.Format(System.Globalization.CultureInfo.CurrentCulture, format, arguments);
+            }
+            catch (FormatException)
+            {
+                return format;
+            }
+        }
     }
 }
