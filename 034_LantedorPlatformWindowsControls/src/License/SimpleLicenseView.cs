@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Interfaces.License;
+using Lantedor.Sentinel.Common.Enumeration;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Common.Interfaces;
 using Lantedor.Sentinel.Common.Interfaces.License;
