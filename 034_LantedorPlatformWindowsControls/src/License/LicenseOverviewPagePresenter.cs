@@ -15,6 +15,7 @@ namespace Lantedor.Platform.Windows.Controls.License
     using System.Reflection;
     using System.Threading.Tasks;
     using System.Windows;
+    using PlatformFeatureFlags = Lantedor.Platform.Common.PlatformFeatureFlags;
 
     /// <summary>
     /// A License Overview page presenter.

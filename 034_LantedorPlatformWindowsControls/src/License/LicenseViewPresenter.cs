@@ -1,5 +1,6 @@
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Platform.Interfaces.License;
+using Lantedor.Sentinel.Common.License;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;

@@ -1,0 +1,13 @@
+// Stand-in for the host platform's licence manager. The maker's licence key is not in this tree: no licence can be
+// verified, so every licence is invalid (licence checks stay in force).
+using Lantedor.Sentinel.Common.Interfaces.License;
+using Lantedor.Synergis.Common.Interfaces.License;
+
+namespace Lantedor.Sentinel.Common.License
+{
+    public static class TLicenseMgr
+    {
+        /// <summary>Whether the licence's signature holds and it has not expired: never here, as no key verifies it.</summary>
+        public static LicenseValidationEnum IsValid(ILicenseObject license) => LicenseValidationEnum.Invalid;
+    }
+}
