@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
+using Lantedor.Platform.Security.Utilities;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Windows.Controls;
 using DialogResult = System.Windows.Forms.DialogResult;

@@ -20,6 +20,7 @@ using Lantedor.Platform.Interfaces.Security;
 using Lantedor.Platform.Interfaces.Services;
 using Lantedor.Platform.Security.Authentication.Passive;
 using Lantedor.Platform.Security.Claims;
+using Lantedor.Platform.Security.Utilities;
 using Lantedor.Sentinel.Resources;
 using Lantedor.ServiceModel;
 using Lantedor.ServiceModel.Diagnostics;
