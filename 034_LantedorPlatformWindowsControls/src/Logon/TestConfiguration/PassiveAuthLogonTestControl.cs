@@ -1,3 +1,4 @@
+using Lantedor.Diagnostics.Logging;
 using Lantedor.Diagnostics.Logging.Core;
 using Lantedor.Platform.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Platform.Interfaces.Security;
