@@ -17,6 +17,7 @@ using System.Windows.Controls;
 using DialogResult = System.Windows.Forms.DialogResult;
 using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
 using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
+using CustomLicenseEntry = Lantedor.Sentinel.Common.Interfaces.License.CustomLicenseEntry;
 
 namespace Lantedor.Platform.Windows.Controls.License
 {
