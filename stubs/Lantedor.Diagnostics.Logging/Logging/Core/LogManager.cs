@@ -8,5 +8,14 @@ namespace Lantedor.Diagnostics.Logging.Core
         public static LogManager Instance { get; } = new LogManager();
 
         public ILogger GetClassLogger(Type type) => GlobalLogManager.GetClassLogger(type);
+
+        private readonly System.Collections.Generic.Dictionary<string, StaticLogger> m_staticLoggers = new System.Collections.Generic.Dictionary<string, StaticLogger>();
+
+        /// <summary>The static logger of that name if one was created in this process; null otherwise.</summary>
+        public StaticLogger GetExistingStaticLogger(string name)
+        {
+            lock (m_staticLoggers)
+                return name != null && m_staticLoggers.TryGetValue(name, out var logger) ? logger : null;
+        }
     }
 }
