@@ -9,11 +9,13 @@ namespace Lantedor.Platform.Windows.Controls.License
     using Lantedor.Synergis.Common.Interfaces;
     using Lantedor.Synergis.Common.Interfaces.License;
     using Lantedor.Themes.Enumerations;
+    using Lantedor.Threading;
     using Lantedor.Threading.Tasks;
     using System;
     using System.Reflection;
     using System.Threading.Tasks;
     using System.Windows;
+    using PlatformFeatureFlags = Lantedor.Platform.Common.PlatformFeatureFlags;
 
     /// <summary>
     /// A License Overview page presenter.

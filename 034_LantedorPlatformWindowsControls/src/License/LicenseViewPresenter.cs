@@ -1,5 +1,6 @@
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Platform.Interfaces.License;
+using Lantedor.Sentinel.Common.License;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;
@@ -16,6 +17,7 @@ using System.Windows.Controls;
 using DialogResult = System.Windows.Forms.DialogResult;
 using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
 using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
+using CustomLicenseEntry = Lantedor.Sentinel.Common.Interfaces.License.CustomLicenseEntry;
 
 namespace Lantedor.Platform.Windows.Controls.License
 {

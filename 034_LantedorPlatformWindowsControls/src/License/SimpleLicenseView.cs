@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Interfaces.License;
+using Lantedor.Sentinel.Common.Enumeration;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Common.Interfaces;
 using Lantedor.Sentinel.Common.Interfaces.License;
@@ -14,6 +15,7 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 
 namespace Lantedor.Platform.Windows.Controls.License
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// Interaction logic for SimpleLicenseView.xaml
     /// </summary>

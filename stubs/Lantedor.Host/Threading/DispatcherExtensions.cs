@@ -25,5 +25,21 @@ namespace Lantedor.Threading
             else
                 dispatcher.Invoke(action);
         }
+
+        /// <summary>Queues the action on the dispatcher; the task ends when it has run (at once when the dispatcher is shutting down).</summary>
+        public static System.Threading.Tasks.Task SafeInvokeAsync(this Dispatcher dispatcher, Action action)
+        {
+            if (dispatcher == null || dispatcher.HasShutdownStarted || dispatcher.HasShutdownFinished)
+                return System.Threading.Tasks.Task.CompletedTask;
+            return dispatcher.InvokeAsync(action).Task;
+        }
+
+        /// <summary>Queues the asynchronous action on the dispatcher; the task ends when the action's task ends.</summary>
+        public static System.Threading.Tasks.Task SafeInvokeAsync(this Dispatcher dispatcher, Func<System.Threading.Tasks.Task> action)
+        {
+            if (dispatcher == null || dispatcher.HasShutdownStarted || dispatcher.HasShutdownFinished)
+                return System.Threading.Tasks.Task.CompletedTask;
+            return System.Threading.Tasks.TaskExtensions.Unwrap(dispatcher.InvokeAsync(action).Task);
+        }
     }
 }

@@ -4,6 +4,6 @@ namespace Lantedor.Platform.Security.Authentication.Passive
     public enum AuthResult
     {
         Success,
-        InvalidCredentials
+        InvalidCredentials,
     }
 }

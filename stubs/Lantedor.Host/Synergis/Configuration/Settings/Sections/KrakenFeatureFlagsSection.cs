@@ -4,5 +4,6 @@ namespace Lantedor.Synergis.Configuration.Settings.Sections
     public class KrakenFeatureFlagsSection
     {
         public bool EnableFutureDateReportFilter { get; set; }
+        public bool EnableDynamicUIForDynamicLicenses { get; set; }
     }
 }
