@@ -612,10 +612,10 @@ namespace Lantedor.Platform.Windows.Controls
         /// <summary>
         /// The name of a system entity; for a tooltip the description follows on a second line.
         /// </summary>
-        protected string RetrieveSystemName(bool forToolTip)
+        protected string RetrieveSystemName(bool generateRootTooltip)
         {
             var name = m_boEntity?.Name ?? string.Empty;
-            if (forToolTip && m_boEntity != null && !string.IsNullOrEmpty(m_boEntity.Description))
+            if (generateRootTooltip && m_boEntity != null && !string.IsNullOrEmpty(m_boEntity.Description))
             {
                 return name + Environment.NewLine + m_boEntity.Description;
             }

@@ -591,7 +591,7 @@ namespace Lantedor.Platform.Windows.Controls
             return Task.CompletedTask;
         }
 
-        protected IEntityTypeCollectionData FilterEntityTypes(IEntityTypeCollectionData entityTypes)
+        public IEntityTypeCollectionData FilterEntityTypes(IEntityTypeCollectionData entityTypes)
         {
             return FilterEntityTypes(Proxy, entityTypes);
         }

@@ -10,6 +10,7 @@ using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Events;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Threading.Tasks;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
+using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces;

@@ -1,3 +1,4 @@
+using Lantedor.RoleManagement;
 using Lantedor.Sentinel.Common.Config;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;

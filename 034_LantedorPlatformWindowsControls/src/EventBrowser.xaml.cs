@@ -14,6 +14,7 @@ using System.Windows.Threading;
 
 using Lantedor.Collections;
 using Lantedor.Collections.Generic;
+using Lantedor.Extensions;
 using Lantedor.Platform.Windows.Data.Actions;
 using Lantedor.Platform.Windows.Data.Events;
 using Lantedor.Sentinel.DSProxy.Helpers;

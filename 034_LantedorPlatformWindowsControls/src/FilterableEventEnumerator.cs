@@ -97,7 +97,7 @@ namespace Lantedor.Platform.Windows.Controls
             {
                 var auditNode = new EventTreeNode(EventType.SecurityAudit, null)
                 {
-                    Icon = ImageProvider.GetImageSource(Images.SmallImage.SecurityAudit),
+                    Icon = ImageProvider.GetImageSource(Lantedor.Sentinel.Common.Enumerations.Images.SmallImage.SecurityAudit),
                     Text = TLanguage.GetString(ResourceIds.ResourceID.SecurityAudit),
                 };
 

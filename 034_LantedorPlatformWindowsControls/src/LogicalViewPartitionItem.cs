@@ -6,6 +6,7 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Threading.Tasks;
 using System;
+using Lantedor.Platform.Common.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;

@@ -60,6 +60,21 @@ namespace Lantedor.Platform.Windows.Controls
         }
 
         /// <summary>
+        /// Shows a popup pinned on this window (recording it when it is not yet) and gives it the focus.
+        /// </summary>
+        public void ShowPinnedPopup(PinnablePopup popup)
+        {
+            if (popup == null)
+            {
+                return;
+            }
+
+            AddPinnedPopup(popup);
+            popup.Visibility = Visibility.Visible;
+            popup.Focus();
+        }
+
+        /// <summary>
         /// Forgets a popup pinned on this window.
         /// </summary>
         public void RemovePinnedPopup(PinnablePopup popup)

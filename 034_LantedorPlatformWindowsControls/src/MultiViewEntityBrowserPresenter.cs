@@ -5,7 +5,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using Lantedor.Collections.Generic;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
+using Lantedor.Extensions;
 using Lantedor.Sentinel.Common.Config;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;
@@ -809,7 +811,7 @@ namespace Lantedor.Platform.Windows.Controls
 			// relies on.
 			if (typeItems.Count > 1)
 			{
-				m_allItem = new EntityTypeItem(EntityType.None, TLanguage.GetString(11849), ImageProvider.GetImageSource(Images.SmallImage.All_Entities));
+				m_allItem = new EntityTypeItem(EntityType.None, TLanguage.GetString(11849), ImageProvider.GetImageSource(Lantedor.Sentinel.Common.Enumerations.Images.SmallImage.All_Entities));
 				typeItems.Insert(0, m_allItem);
 			}
 		}
@@ -849,7 +851,7 @@ namespace Lantedor.Platform.Windows.Controls
 				var headerText = (CardholdersEntityTypes.Contains(EntityType.CardholderGroup)
 					? TLanguage.GetString(10175)
 					: TLanguage.GetString(146));
-				m_cardholdersItem = new EntityTypeItem(EntityType.Cardholder, headerText, ImageProvider.GetImageSource(Images.SmallImage.Cardholder));
+				m_cardholdersItem = new EntityTypeItem(EntityType.Cardholder, headerText, ImageProvider.GetImageSource(Lantedor.Sentinel.Common.Enumerations.Images.SmallImage.Cardholder));
 				typeItems.Insert(0, m_cardholdersItem);
 			}
 		}
@@ -863,7 +865,7 @@ namespace Lantedor.Platform.Windows.Controls
 			if (HierarchicalEntityTypes.Count > 0)
 			{
 				m_logicalViewItem = new EntityTypeItem(EntityType.SecurityCenterServer, TLanguage.GetString(3483),
-					ImageProvider.GetImageSource(Images.SmallImage.Logical_View));
+					ImageProvider.GetImageSource(Lantedor.Sentinel.Common.Enumerations.Images.SmallImage.Logical_View));
 				typeItems.Insert(0, m_logicalViewItem);
 			}
 		}
@@ -876,7 +878,7 @@ namespace Lantedor.Platform.Windows.Controls
 		{
 			if (m_hasMaps)
 			{
-				m_mapsItem = new EntityTypeItem(EntityType.Map, TLanguage.GetString(12255), ImageProvider.GetImageSource(Images.SmallImage.MapsLogical));
+				m_mapsItem = new EntityTypeItem(EntityType.Map, TLanguage.GetString(12255), ImageProvider.GetImageSource(Lantedor.Sentinel.Common.Enumerations.Images.SmallImage.MapsLogical));
 				typeItems.Add(m_mapsItem);
 				OverrideProvider(EntityType.Map, typeof(EntityBrowserMapView));
 			}
@@ -897,7 +899,7 @@ namespace Lantedor.Platform.Windows.Controls
 			else if (RolesEntityTypes.Count > 1)
 			{
 				m_rolesItem = new EntityTypeItem(EntityType.Role, TLanguage.GetString(5615),
-					ImageProvider.GetImageSource(Images.SmallImage.Roles));
+					ImageProvider.GetImageSource(Lantedor.Sentinel.Common.Enumerations.Images.SmallImage.Roles));
 				typeItems.Add(m_rolesItem);
 			}
 		}
@@ -931,7 +933,7 @@ namespace Lantedor.Platform.Windows.Controls
 			}
 			else if (UsersEntityTypes.Count > 1)
 			{
-				m_usersItem = new EntityTypeItem(EntityType.User, TLanguage.GetString(89), ImageProvider.GetImageSource(Images.SmallImage.User));
+				m_usersItem = new EntityTypeItem(EntityType.User, TLanguage.GetString(89), ImageProvider.GetImageSource(Lantedor.Sentinel.Common.Enumerations.Images.SmallImage.User));
 				typeItems.Insert(0, m_usersItem);
 			}
 		}

@@ -16,8 +16,8 @@ namespace Lantedor.Platform.Windows.Controls
         /// <returns></returns>
         public static bool IsNetworkSettingsCombinationValid(IPAddress ipAddress, IPAddress subnetMask, IPAddress gateway)
         {
-            uint numericGatewayAddress = BitConverter.ToUInt32(gateway.GetAddressBytes().Reverse().ToArray(), 0);
-            uint numericIpAddress = BitConverter.ToUInt32(ipAddress.GetAddressBytes().Reverse().ToArray(), 0);
+            uint numericGatewayAddress = BitConverter.ToUInt32(Enumerable.Reverse(gateway.GetAddressBytes()).ToArray(), 0);
+            uint numericIpAddress = BitConverter.ToUInt32(Enumerable.Reverse(ipAddress.GetAddressBytes()).ToArray(), 0);
             uint cidr = CalculatePrefixLength(subnetMask);
 
             // Shifting all ones left by 32 minus the prefix builds the mask, e.g. a prefix of 24

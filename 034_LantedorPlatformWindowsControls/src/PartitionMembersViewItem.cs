@@ -12,6 +12,7 @@ using static Lantedor.Synergis.Common.Guids;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using System;
+using Lantedor.Platform.Common.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;

@@ -1,6 +1,7 @@
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Windows.Controls.Model;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
+using Lantedor.Sentinel.DSProxy;
 using Lantedor.Sentinel.DSProxy.Helpers;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Config;

@@ -4,6 +4,7 @@ using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Events;
 using Lantedor.Synergis.Routables.Events;
 
 namespace Lantedor.Platform.Windows.Controls

@@ -113,7 +113,7 @@ namespace Lantedor.Platform.Windows.Controls
 
                 // The flag is read only here, so an instance created before the flag changes keeps
                 // its original list.
-                if (!PlatformFeatureFlags.ScheduledTasksFlags.Instance.MonthlyAndYearlyScheduledTasks &&
+                if (!Platform.Common.PlatformFeatureFlags.ScheduledTasksFlags.Instance.MonthlyAndYearlyScheduledTasks &&
                     (e == EScheduleType.Monthly || e == EScheduleType.Yearly))
                 {
                     continue;

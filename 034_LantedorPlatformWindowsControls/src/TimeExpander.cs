@@ -208,22 +208,22 @@ namespace Lantedor.Platform.Windows.Controls
             Time from = new Time(m_start.ToTimeSpan().Add(new TimeSpan(0, startX, 0)));
             Time to = new Time(m_start.ToTimeSpan().Add(new TimeSpan(0, endX + 1, 0)));
 
-            Lantedor.Sentinel.Common.Config.Enumerations.CoverageDayOffset from_offset = Lantedor.Sentinel.Common.Config.Enumerations.CoverageDayOffset.Current;
+            Lantedor.Sentinel.Common.XmlBusinessObjects.Coverage.CoverageDayOffset from_offset = Lantedor.Sentinel.Common.XmlBusinessObjects.Coverage.CoverageDayOffset.Current;
 
             // m_day 0, 1 and 2 map to the previous, current and next day. Any other value keeps
             // Current. The same offset applies to both ends.
             switch (m_day)
             {
                 case 0:
-                    from_offset = Lantedor.Sentinel.Common.Config.Enumerations.CoverageDayOffset.Previous;
+                    from_offset = Lantedor.Sentinel.Common.XmlBusinessObjects.Coverage.CoverageDayOffset.Previous;
                     break;
 
                 case 1:
-                    from_offset = Lantedor.Sentinel.Common.Config.Enumerations.CoverageDayOffset.Current;
+                    from_offset = Lantedor.Sentinel.Common.XmlBusinessObjects.Coverage.CoverageDayOffset.Current;
                     break;
 
                 case 2:
-                    from_offset = Lantedor.Sentinel.Common.Config.Enumerations.CoverageDayOffset.Next;
+                    from_offset = Lantedor.Sentinel.Common.XmlBusinessObjects.Coverage.CoverageDayOffset.Next;
                     break;
             }
 

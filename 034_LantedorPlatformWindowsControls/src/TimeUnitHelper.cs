@@ -1,6 +1,7 @@
 namespace Lantedor.Platform.Windows.Controls
 {
     using Lantedor.Configuration;
+    using Lantedor.Platform.Windows.Controls.Dashboard.Configuration;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -2,6 +2,7 @@ namespace Lantedor.Platform.Windows.Controls
 {
     using Lantedor.Collections.Generic;
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
+    using Lantedor.Platform.Common.Extensions;
     using Lantedor.Sentinel.Common;
     using Lantedor.Sentinel.Common.DataSet.EntityQuery;
     using Lantedor.Sentinel.Common.Interfaces.ReportQuery;

@@ -2,6 +2,7 @@ namespace Lantedor.Platform.Windows.Controls
 {
     using Lantedor.Collections.Generic;
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
+    using Lantedor.Platform.Common.Extensions;
     using Lantedor.Platform.Common;
     using Lantedor.Platform.Windows.Data;
     using Lantedor.Sentinel.Common;

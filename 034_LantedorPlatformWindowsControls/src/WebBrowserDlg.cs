@@ -8,6 +8,7 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Sentinel.DSProxy;
 using Lantedor.Sentinel.DSProxy.BO;
 using Lantedor.Sentinel.Common.Enumerations;
+using Lantedor.Security.Url;
 using Lantedor.Synergis.Common.Enumerations;
 using System.ComponentModel;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

@@ -10,6 +10,8 @@ using System.Windows.Media.Animation;
 
 namespace Lantedor.Platform.Windows.Controls
 {
+    using ActionType = Lantedor.Platform.Windows.Controls.Dashboard.ActionType;
+
     /// <summary>
     /// Provides a WidgetContainer that can handle the behavior of an IWidget in a Dashboard.
     /// </summary>

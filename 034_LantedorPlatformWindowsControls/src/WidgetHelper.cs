@@ -12,6 +12,7 @@ using Lantedor.Platform.Interfaces.Dashboard;
 using Lantedor.Platform.Interfaces.Services;
 using Lantedor.Sentinel.Common.Interfaces.Dashboard;
 using Lantedor.Synergis.Common.Interfaces.Components;
+using Lantedor.Synergis.Common.XmlBusinessObjects.Widget;
 using Lantedor.Threading.Tasks;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Options;

@@ -1,4 +1,5 @@
 using System;
+using Lantedor.Platform.Common.Extensions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Collections.Generic;

@@ -71,3 +71,15 @@ namespace Lantedor
         }
     }
 }
+
+namespace Lantedor
+{
+    /// <summary>An IAsyncResult of an operation with no result (completed with null).</summary>
+    public class AsyncResult : AsyncResult<object>
+    {
+        public AsyncResult(AsyncCallback callback, object state)
+            : base(callback, state)
+        {
+        }
+    }
+}

@@ -17,5 +17,11 @@ namespace Lantedor.Platform.Windows.Controls.Model
 
         /// <summary>The partitions the entity belongs to.</summary>
         public List<Guid> Partitions { get; set; } = new List<Guid>();
+
+        /// <summary>The entity's type.</summary>
+        public Lantedor.Synergis.Common.Enumerations.EntityType EntityType { get; set; }
+
+        /// <summary>True when the entity comes from an external system (imported, not created here).</summary>
+        public bool IsImportedFromExternalSystem { get; set; }
     }
 }

@@ -48,5 +48,9 @@ namespace Lantedor.Configuration
                 return Enum.ToObject(type, value);
             return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
         }
+
+        /// <summary>The section of type T from the running program's own configuration file.</summary>
+        public T GetExeConfigurationSection<T>() where T : class
+            => GetSectionContainer<T>(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Section;
     }
 }

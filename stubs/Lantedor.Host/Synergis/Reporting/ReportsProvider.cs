@@ -51,5 +51,8 @@ namespace Lantedor.Synergis.Reporting
             var configurationType = GetReport(reportId)?.ReportConfigurationAttribute?.ReportConfigurationType;
             return configurationType == null ? null : Activator.CreateInstance(configurationType) as IReportConfiguration;
         }
+
+        /// <summary>The descriptor of a registered report as a task, or null.</summary>
+        public static ReportDescriptor GetTaskDescriptor(Guid reportId) => GetReport(reportId);
     }
 }

@@ -38,5 +38,21 @@ namespace Lantedor.Threading.Tasks
 
         /// <summary>Lets the task run on; a failure is written to the trace.</summary>
         public static void FireAndForget(this Task task) => TaskEx.FireAndForget(task);
+
+        /// <summary>Awaits the task without coming back to the caller's context.</summary>
+        public static System.Runtime.CompilerServices.ConfiguredTaskAwaitable NoCapture(this Task task) => task.ConfigureAwait(false);
+
+        /// <summary>Awaits the task without coming back to the caller's context.</summary>
+        public static System.Runtime.CompilerServices.ConfiguredTaskAwaitable<T> NoCapture<T>(this Task<T> task) => task.ConfigureAwait(false);
+
+        /// <summary>Runs <paramref name="continuation"/> after the task, on the caller's synchronization context when it has one.</summary>
+        public static Task ContinueWithCapture(this Task task, Action<Task> continuation)
+        {
+            TaskScheduler scheduler = SynchronizationContext.Current != null ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Current;
+            return task.ContinueWith(continuation, scheduler);
+        }
+
+        /// <summary>Awaiting it goes on on the dispatcher's thread (at once when already there).</summary>
+        public static TaskEx.DispatcherSwitch SwitchToThread(this System.Windows.Threading.Dispatcher dispatcher) => TaskEx.SwitchToThread(dispatcher);
     }
 }

@@ -4,7 +4,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 {
-    public class EntityPageQuery : Lantedor.Synergis.Common.Interfaces.Query.IQuery
+    public class EntityPageQuery : EntityQuery
     {
         public List<EntityType> EntityTypes { get; } = new List<EntityType>();
 

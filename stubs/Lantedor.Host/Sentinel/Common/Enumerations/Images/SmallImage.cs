@@ -82,5 +82,11 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         ActionOk,
         ActionError,
         ActionWarning,
+        SecurityAudit,
+        All_Entities,
+        Logical_View,
+        MapsLogical,
+        Roles,
+        User,
     }
 }

@@ -4,6 +4,7 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.Coverage
     public enum CoverageDayOffset
     {
         Previous,
+        Current,
         Next,
         Following,
     }
