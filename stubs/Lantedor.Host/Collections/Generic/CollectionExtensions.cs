@@ -50,5 +50,12 @@ namespace Lantedor.Collections.Generic
             }
             return removed;
         }
+
+        /// <summary>Lets a key/value pair be taken apart as (key, value).</summary>
+        public static void Deconstruct<TKey, TValue>(this KeyValuePair<TKey, TValue> pair, out TKey key, out TValue value)
+        {
+            key = pair.Key;
+            value = pair.Value;
+        }
     }
 }

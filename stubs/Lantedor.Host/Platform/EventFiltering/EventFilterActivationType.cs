@@ -5,6 +5,6 @@ namespace Lantedor.Platform.EventFiltering
     {
         Specific,
         Duration,
-        Schedule
+        Schedule,
     }
 }

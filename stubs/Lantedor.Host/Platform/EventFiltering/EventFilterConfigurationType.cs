@@ -3,6 +3,6 @@ namespace Lantedor.Platform.EventFiltering
 {
     public enum EventFilterConfigurationType
     {
-        Simple
+        Simple,
     }
 }

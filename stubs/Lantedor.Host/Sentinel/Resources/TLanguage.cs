@@ -128,5 +128,7 @@ namespace Lantedor.Sentinel.Resources
 
         /// <summary>The text of a named validation id: its name here.</summary>
         public static string GetString(TLanguageId id) => id.ToString();
+        /// <summary>The text of a named resource id: its name here.</summary>
+        public static string GetString(ResourceIds.ResourceID resourceId) => resourceId.ToString();
     }
 }

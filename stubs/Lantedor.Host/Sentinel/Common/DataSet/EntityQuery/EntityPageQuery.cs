@@ -4,7 +4,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 {
-    public class EntityPageQuery : Lantedor.Synergis.Common.Interfaces.Query.IQuery, Lantedor.Sentinel.Common.Interfaces.ReportQuery.IEntityQuery
+    public class EntityPageQuery : EntityQuery, Lantedor.Synergis.Common.Interfaces.Query.IQuery, Lantedor.Sentinel.Common.Interfaces.ReportQuery.IEntityQuery
     {
         public EntityTypeList EntityTypes { get; } = new EntityTypeList();
 

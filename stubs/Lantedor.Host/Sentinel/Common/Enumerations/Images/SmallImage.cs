@@ -119,5 +119,11 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         UsbReader,
         Visitor,
         WebClient,
+        SecurityAudit,
+        All_Entities,
+        Logical_View,
+        MapsLogical,
+        Roles,
+        User,
     }
 }
