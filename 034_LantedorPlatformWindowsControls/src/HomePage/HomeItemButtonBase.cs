@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using Lantedor.Platform.Interfaces.Home;
 using Lantedor.Workspace;
 
 namespace Lantedor.Platform.Windows.Controls.HomePage
@@ -15,6 +16,12 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
         /// Gets the workspace given to <see cref="Initialize"/>; null until then.
         /// </summary>
         public IWorkspace Workspace { get; private set; }
+
+        /// <summary>
+        /// Gets or sets the kind of the home item the button shows (a task, a folder, …); the
+        /// derived button sets it from its data context.
+        /// </summary>
+        public HomeItemType HomeItemType { get; set; }
 
         /// <summary>
         /// Binds the button to the workspace. Derived buttons call the base first, then initialize

@@ -26,6 +26,7 @@ using System.Collections.ObjectModel;
 
 namespace Lantedor.Platform.Windows.Controls.HomePage
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// Interaction logic for PrivateTasks.xaml
     /// </summary>

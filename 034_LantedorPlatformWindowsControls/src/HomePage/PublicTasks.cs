@@ -1,5 +1,6 @@
 namespace Lantedor.Platform.Windows.Controls.HomePage
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

@@ -35,6 +35,8 @@ using Lantedor.Synergis.Windows.Data.Cloud;
 
 namespace Lantedor.Platform.Windows.Controls.HomePage
 {
+    using Directory = System.IO.Directory;
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// SendFeedbackDlg에 대한 상호 작용 논리
     /// </summary>

@@ -10,6 +10,7 @@ using Lantedor.Windows.Controls;
 
 namespace Lantedor.Platform.Windows.Controls.HomePage
 {
+    using WorkspaceConverter = Lantedor.Synergis.Windows.Data.WorkspaceConverter;
     /// <summary>
     /// Interaction logic for ServerDiagnosticFeedbackDlg.xaml
     /// </summary>

@@ -24,6 +24,7 @@ using System.Windows.Data;
 using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Platform.Windows.Controls.HomePage{
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// Interaction logic for Tools.xaml
     /// </summary>

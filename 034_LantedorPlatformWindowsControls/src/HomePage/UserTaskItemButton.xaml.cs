@@ -12,6 +12,7 @@ using Lantedor.Windows.Controls;
 
 namespace Lantedor.Platform.Windows.Controls.HomePage
 {
+    using UserHomeItem = Lantedor.Platform.Windows.Controls.HomePage.Sections.SavedTasks.UserHomeItem;
 	public partial class UserTaskItemButton : HomeItemButtonBase
 	{
         #region Constants and variables

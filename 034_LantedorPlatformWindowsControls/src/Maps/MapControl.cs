@@ -30,6 +30,7 @@ using System.ComponentModel;
 
 namespace Lantedor.Platform.Windows.Controls.Maps
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// Map control that hosts a map engine, an editable region overlay and a legend.
     /// </summary>
@@ -878,7 +879,7 @@ namespace Lantedor.Platform.Windows.Controls.Maps
                     Coordinate BottomRight = value.BottomRight;
                     // The area is applied only when both corners are present and non-empty. An
                     // incomplete area on a loaded map is ignored.
-                    if ((topLeft != (Coordinate)null) && (BottomRight != (Coordinate)null) && !topLeft.Equals(Coordinate.Empty) && !BottomRight.Equals(Coordinate.Empty))
+                    if ((topLeft != (Coordinate?)null) && (BottomRight != (Coordinate?)null) && !topLeft.Equals(Coordinate.Empty) && !BottomRight.Equals(Coordinate.Empty))
                     {
                         engine.OptimizeMapView(new List<Coordinate> { topLeft, BottomRight });
                     }

@@ -22,6 +22,8 @@ using System.Windows.Threading;
 
 namespace Lantedor.Platform.Windows.Controls.Taskbar
 {
+    using WorkspaceConverter = Lantedor.Synergis.Windows.Data.WorkspaceConverter;
+    using Geometry = System.Windows.Media.Geometry;
     /// <summary>
     /// Represents the system buttons contained in the SC taskbar / admin toolbar
     /// </summary>

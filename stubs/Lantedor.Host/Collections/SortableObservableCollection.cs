@@ -60,5 +60,10 @@ namespace Lantedor.Collections
                 }
             }
         }
+
+        public void Sort<TKey>(Func<T, TKey> keySelector)
+        {
+            Sort(keySelector, Comparer<TKey>.Default);
+        }
     }
 }

@@ -13,5 +13,22 @@ namespace Lantedor.Geometry
 
         public double Latitude { get; }
         public double Longitude { get; }
+
+        /// <summary>A pixel taken as a coordinate with no projection: its Y as the latitude, its X as the longitude.</summary>
+        public Coordinate(System.Windows.Point pixel)
+            : this(pixel.Y, pixel.X)
+        {
+        }
+
+        /// <summary>True when the coordinate has no latitude or no longitude (as <see cref="Empty"/>).</summary>
+        public bool IsEmpty => double.IsNaN(Latitude) || double.IsNaN(Longitude);
+
+        public static bool operator ==(Coordinate left, Coordinate right) => left.Equals(right);
+
+        public static bool operator !=(Coordinate left, Coordinate right) => !left.Equals(right);
+
+        public override bool Equals(object obj) => obj is Coordinate other && Latitude.Equals(other.Latitude) && Longitude.Equals(other.Longitude);
+
+        public override int GetHashCode() => Latitude.GetHashCode() * 397 ^ Longitude.GetHashCode();
     }
 }

@@ -3,5 +3,6 @@ namespace Lantedor.Mapping.Interface
 {
     public interface IMapGeodecoder
     {
+        void Initialize(GeocodingOptions options);
     }
 }

@@ -4,5 +4,15 @@ namespace Lantedor.Mapping.Interface
     public struct LatLngRectangle
     {
         public static readonly LatLngRectangle Empty = new LatLngRectangle();
+
+        public LatLngRectangle(Lantedor.Geometry.Coordinate topLeft, Lantedor.Geometry.Coordinate bottomRight)
+        {
+            TopLeft = topLeft;
+            BottomRight = bottomRight;
+        }
+
+        public Lantedor.Geometry.Coordinate TopLeft { get; }
+
+        public Lantedor.Geometry.Coordinate BottomRight { get; }
     }
 }

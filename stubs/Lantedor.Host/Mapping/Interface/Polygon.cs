@@ -9,5 +9,7 @@ namespace Lantedor.Mapping.Interface
     public class Polygon : List<XmlCoordinate>, IPolygon
     {
         public Guid UniqueId { get; set; } = Guid.NewGuid();
+
+        public string Name { get; set; }
     }
 }

@@ -116,5 +116,11 @@ namespace Lantedor.Sentinel.Resources
 
         /// <summary>A duration in all its units (days to seconds), at most maxUnits of them.</summary>
         public static string FormatTimeSpan(System.TimeSpan timeSpan, int maxUnits, bool abbreviated) => FormatTimeSpan(timeSpan, true, true, true, true, maxUnits, abbreviated);
+
+        /// <summary>The text of a named id of the logon library: its name here.</summary>
+        public static string GetString(LogonStringID stringId) => stringId.ToString();
+
+        /// <summary>The text of a named id of the Sentinel library: its name here.</summary>
+        public static string GetString(SentinelStringId stringId) => stringId.ToString();
     }
 }

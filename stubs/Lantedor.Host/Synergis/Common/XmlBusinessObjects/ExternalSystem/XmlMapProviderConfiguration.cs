@@ -16,5 +16,11 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
         public string Password { get; set; }
 
         public bool UseAuthentication { get; set; }
+
+        public bool IsDefault { get; set; }
+
+        public string GeocodingUri { get; set; }
+
+        public XmlArcGISLicense ArcGISLicense { get; set; }
     }
 }

@@ -1,0 +1,8 @@
+// Stand-in for the host workspace's report page (Lantedor.Epsilon.Common.Interfaces.Pages.IReportPage).
+namespace Lantedor.Epsilon.Common.Interfaces.Pages
+{
+    public interface IReportPage
+    {
+        bool RequiresMappingEngine { get; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the host platform's text ids of the feedback texts (members as the code names them; the product's numbers are not in this tree).
+
+namespace Lantedor.Sentinel.Resources
+{
+    public enum Strings
+    {
+        AccessDenied,
+        AttachUploadSuccess,
+        AttchUploadError,
+        ErrorOccurred,
+        FeedbackSend,
+        FeedbackTitle,
+        OK,
+    }
+}
