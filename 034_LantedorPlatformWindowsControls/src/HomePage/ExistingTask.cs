@@ -1,5 +1,6 @@
 using Lantedor.Platform.Interfaces.Home;
 using Lantedor.Platform.Windows.Controls.HomePage.Sections.SavedTasks;
+using Lantedor.Threading;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;

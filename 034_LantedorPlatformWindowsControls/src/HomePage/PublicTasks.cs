@@ -275,7 +275,7 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
                 if (FolderBreadcrumbItems.Count == 0 || FolderBreadcrumbItems.All(i => i.FolderId != Guid.Empty))
                 {
                     //Not in subfolder
-                    FolderBreadcrumbItems.Add(new FolderBreadcrumbItem(Guid.Empty, TLanguage.GetString(Language.TaskPublicHeader)) { HasNext = false });
+                    FolderBreadcrumbItems.Add(new FolderBreadcrumbItem(Guid.Empty, TLanguage.GetString(Lantedor.Sentinel.Resources.Language.TaskPublicHeader)) { HasNext = false });
                 }
             }
             else
@@ -287,7 +287,7 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
                     //Look for that folder's parent to recreate the back item
                     if (folderToLoad == item.Guid)
                     {
-                        var backButton = new UserFolderItem(Workspace, TLanguage.GetString(Language.ButtonBack), item.Parent, this, ImageProvider.GetImageSource(Images.MediumImage.PreviousPage));
+                        var backButton = new UserFolderItem(Workspace, TLanguage.GetString(Lantedor.Sentinel.Resources.Language.ButtonBack), item.Parent, this, ImageProvider.GetImageSource(Images.MediumImage.PreviousPage));
                         backButton.HomeItemType = HomeItemType.BackButton;
                         Tasks.Add(backButton);
                         break;
@@ -617,7 +617,7 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
 
                 // AllTasks is registered, not just the visible Tasks, so the home service knows
                 // about every public item.
-                RegisterTasks(AllTasks.ToList(), TLanguage.GetString(Language.TaskPublicHeader), HomeGroupPriorities.PublicTasks);
+                RegisterTasks(AllTasks.ToList(), TLanguage.GetString(Lantedor.Sentinel.Resources.Language.TaskPublicHeader), HomeGroupPriorities.PublicTasks);
 
                 // Update the sort because new tasks have been added
                 if (HomeService != null)

@@ -1,3 +1,4 @@
+using Lantedor.Threading;
 using Lantedor.Epsilon.Common.Interfaces.Commands;
 using Lantedor.Platform.Common.PlatformFeatureFlags;
 using Lantedor.Sentinel.Common.Enumerations;

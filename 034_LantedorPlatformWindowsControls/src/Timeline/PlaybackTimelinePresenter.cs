@@ -14,6 +14,7 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.PlaybackTimeline;
 using Lantedor.Synergis.Common.Interfaces.Services;
+using Lantedor.Synergis.Decal.Interfaces.PlaybackTimeline;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Lantedor.Synergis.Common.Enumerations;

@@ -6,5 +6,6 @@ namespace Lantedor.Themes
         None,
         FadeIn,
         SlideIn,
+        Left,
     }
 }

@@ -23,5 +23,25 @@ namespace Lantedor.Themes
         {
             element.Visibility = Visibility.Collapsed;
         }
+
+        public static readonly DependencyProperty EntranceProperty =
+            DependencyProperty.RegisterAttached("Entrance", typeof(EntranceTransitionType), typeof(Transition), new PropertyMetadata(EntranceTransitionType.None));
+
+        public static readonly DependencyProperty ExitProperty =
+            DependencyProperty.RegisterAttached("Exit", typeof(ExitTransitionType), typeof(Transition), new PropertyMetadata(ExitTransitionType.None));
+
+        public static readonly DependencyProperty EntranceCompletedProperty =
+            DependencyProperty.RegisterAttached("EntranceCompleted", typeof(System.EventHandler), typeof(Transition), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty ExitCompletedProperty =
+            DependencyProperty.RegisterAttached("ExitCompleted", typeof(System.EventHandler), typeof(Transition), new PropertyMetadata(null));
+
+        public static void SetEntrance(UIElement element, EntranceTransitionType value) => element.SetValue(EntranceProperty, value);
+
+        public static void SetExit(UIElement element, ExitTransitionType value) => element.SetValue(ExitProperty, value);
+
+        public static void SetEntranceCompleted(UIElement element, System.EventHandler value) => element.SetValue(EntranceCompletedProperty, value);
+
+        public static void SetExitCompleted(UIElement element, System.EventHandler value) => element.SetValue(ExitCompletedProperty, value);
     }
 }

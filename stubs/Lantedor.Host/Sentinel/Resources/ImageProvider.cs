@@ -15,6 +15,7 @@ namespace Lantedor.Sentinel.Resources
         public static ImageSource GetImageSource(SmallImage image) => null;
 
         public static ImageSource GetImageSource(LargeImage image) => null;
+        public static ImageSource GetImageSource(Lantedor.Epsilon.OEImageId image) => null;
         public static Image GetImage(SmallImage image) => null;
         public static ImageSource GetImageSource(Lantedor.AccessControl.Resources.Images.SmallImage image) => null;
 

@@ -14,5 +14,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         CustomIcons,
         External_Systems_Map_Manager,
         Updates,
+        LicensePlateManagement,
     }
 }

@@ -7,6 +7,12 @@ namespace Lantedor.Synergis.Windows.Data.Tasks
     {
         None,
         Personal,
-        Public
+        Public,
+
+        /// <summary>The home page's name of <see cref="Personal"/>: the user's private tasks.</summary>
+        Private = Personal,
+
+        /// <summary>The name of <see cref="Personal"/> for the user's own settings (the sort of the private tasks).</summary>
+        User = Personal
     }
 }

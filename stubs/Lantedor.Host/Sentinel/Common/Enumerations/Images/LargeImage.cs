@@ -8,5 +8,14 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         Alert,
         Info,
         SmartMessage,
+        Folder,
+        Incidents,
+        LargeImage71,
+        MoveUnit,
+        PersonalView,
+        UserTaskPrivate,
+        UserTaskPublic,
+        svg_action_edit_Blue,
+        svg_action_viewIncident_Blue,
     }
 }

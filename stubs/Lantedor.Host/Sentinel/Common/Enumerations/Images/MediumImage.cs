@@ -4,5 +4,7 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
     public enum MediumImage
     {
         None = 0,
+        Back,
+        PreviousPage,
     }
 }

@@ -82,5 +82,12 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         ActionOk,
         ActionError,
         ActionWarning,
+        CameraIconNormal,
+        CameraPriorityIconNormal,
+        DoorNormal,
+        DoorOpen,
+        DoorOpenPriority,
+        DoorPriority,
+        TelecomMobilePhone,
     }
 }

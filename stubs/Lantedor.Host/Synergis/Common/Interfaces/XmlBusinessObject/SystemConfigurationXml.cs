@@ -1,0 +1,8 @@
+// Stand-in for the host platform's licence plate management settings of the system (Lantedor.Synergis.Common.Interfaces.XmlBusinessObject), as stored in the system configuration.
+namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
+{
+    public class SystemConfigurationXml
+    {
+        public MapEngineSettingsXml MapEngineSettings { get; set; } = new MapEngineSettingsXml();
+    }
+}
