@@ -19,6 +19,9 @@ namespace Lantedor.Platform.Windows.Controls
         /// <summary>The id of the workspace command.</summary>
         public Guid CommandId { get; set; }
 
+        /// <summary>The parameter the command is run with (null for none).</summary>
+        public object Parameter { get; set; }
+
         /// <summary>The text shown for the command.</summary>
         public string Header
         {
@@ -38,10 +41,10 @@ namespace Lantedor.Platform.Windows.Controls
             get { return FindCommand()?.IsVisible == true; }
         }
 
-        /// <summary>Runs the command; an unknown command does nothing.</summary>
+        /// <summary>Runs the command with <see cref="Parameter"/>; an unknown command does nothing.</summary>
         public void Execute()
         {
-            FindCommand()?.Execute(new ExecuteCommandEventArgs(null));
+            FindCommand()?.Execute(new ExecuteCommandEventArgs(Parameter));
         }
 
         private IWorkspaceCommand FindCommand()

@@ -10,5 +10,11 @@ namespace Lantedor.Drawing
         {
             return Color.FromArgb(1, 255, 255, 255);
         }
+
+        /// <summary>The colour of a packed 32-bit ARGB value (alpha in the high byte).</summary>
+        public static Color FromArgb(this int argb)
+        {
+            return Color.FromArgb((byte)(argb >> 24), (byte)(argb >> 16), (byte)(argb >> 8), (byte)argb);
+        }
     }
 }

@@ -8,6 +8,11 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
 
         public PresentationSettings Presentation { get; } = new PresentationSettings();
 
+        /// <summary>The running application's configuration when it is a client application's, else null.</summary>
+        public static new UiApplicationConfigurationBase GetCurrentConfiguration() => ApplicationConfigurationBase.GetCurrentConfiguration() as UiApplicationConfigurationBase;
+
+        public WorkspaceSettings Workspace { get; } = new WorkspaceSettings();
+
         public class AnimationsSettings
         {
             /// <summary>The frame rate of animations; null for WPF's default.</summary>
@@ -30,6 +35,27 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
 
             /// <summary>Whether printed pictures keep the raw file rather than the displayed bitmap.</summary>
             public bool KeepRawImage { get; set; }
+
+            /// <summary>Whether the client is laid out for touch screens.</summary>
+            public bool UseTouchOptimization { get; set; }
+
+            /// <summary>How many root items a tree expands on its own (the trees' own default, 5).</summary>
+            public int MaxRootsToExpand { get; set; } = 5;
+
+            /// <summary>How many entities a browser loads per page (the browsers' own fallback, 100, by default).</summary>
+            public int PageSize { get; set; } = 100;
+
+            /// <summary>How long the quick search waits after the last key before searching, in milliseconds (500 by default).</summary>
+            public int SearchTimer { get; set; } = 500;
+
+            /// <summary>Whether the timeline draws recording gaps in red rather than black.</summary>
+            public bool ShowTimelineGapsInRed { get; set; }
+        }
+
+        public class WorkspaceSettings
+        {
+            /// <summary>Whether shared components skip the tree walk when moved between layouts.</summary>
+            public bool FastLayoutSwitching { get; set; }
         }
     }
 }
