@@ -11,9 +11,5 @@ namespace Lantedor.Utils
         /// <summary>Rounds <paramref name="time"/> to what an SQL datetime column stores (1/300 s steps), keeping its kind.</summary>
         public static DateTime AdjustToSqlTime(this DateTime time)
             => DateTime.SpecifyKind(new System.Data.SqlTypes.SqlDateTime(time).Value, time.Kind);
-
-        /// <summary>The time of day in the culture's short time pattern.</summary>
-        public static string ToShortTimeStringEx(this DateTime time, CultureInfo culture)
-            => time.ToString((culture ?? CultureInfo.CurrentCulture).DateTimeFormat.ShortTimePattern, culture ?? CultureInfo.CurrentCulture);
     }
 }
