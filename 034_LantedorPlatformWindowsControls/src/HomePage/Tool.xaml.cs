@@ -1,3 +1,4 @@
+using Lantedor.Threading;
 using Lantedor.Epsilon.Common.Interfaces.Commands;
 using Lantedor.Platform.Common.PlatformFeatureFlags;
 using Lantedor.Sentinel.Common.Enumerations;
@@ -24,6 +25,7 @@ using System.Windows.Data;
 using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Platform.Windows.Controls.HomePage{
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// Interaction logic for Tools.xaml
     /// </summary>

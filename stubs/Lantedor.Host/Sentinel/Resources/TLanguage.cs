@@ -130,5 +130,11 @@ namespace Lantedor.Sentinel.Resources
         public static string GetString(TLanguageId id) => id.ToString();
         /// <summary>The text of a named resource id: its name here.</summary>
         public static string GetString(ResourceIds.ResourceID resourceId) => resourceId.ToString();
+
+        /// <summary>The text of a named id of the logon library: its name here.</summary>
+        public static string GetString(LogonStringID stringId) => stringId.ToString();
+
+        /// <summary>The text of a named id of the Sentinel library: its name here.</summary>
+        public static string GetString(SentinelStringId stringId) => stringId.ToString();
     }
 }

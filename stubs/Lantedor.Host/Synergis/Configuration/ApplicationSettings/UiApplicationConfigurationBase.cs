@@ -44,6 +44,13 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
 
             /// <summary>How many entities a browser loads per page (the browsers' own fallback, 100, by default).</summary>
             public int PageSize { get; set; } = 100;
+
+
+            /// <summary>How long the quick search waits after the last key before searching, in milliseconds (500 by default).</summary>
+            public int SearchTimer { get; set; } = 500;
+
+            /// <summary>Whether the timeline draws recording gaps in red rather than black.</summary>
+            public bool ShowTimelineGapsInRed { get; set; }
         }
 
         public class WorkspaceSettings

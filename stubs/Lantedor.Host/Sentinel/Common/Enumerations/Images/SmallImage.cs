@@ -125,5 +125,12 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         MapsLogical,
         Roles,
         User,
+        CameraIconNormal,
+        CameraPriorityIconNormal,
+        DoorNormal,
+        DoorOpen,
+        DoorOpenPriority,
+        DoorPriority,
+        TelecomMobilePhone,
     }
 }

@@ -14,6 +14,9 @@ namespace Lantedor.Synergis.Common.Interfaces.Components
 
         public static readonly Guid WidgetBuilder = Named("WidgetBuilder");
 
+
+        public static readonly Guid TimelineProviderBuilder = Named("TimelineProviderBuilder");
+
         private static Guid Named(string name)
         {
             using (var md5 = MD5.Create())
