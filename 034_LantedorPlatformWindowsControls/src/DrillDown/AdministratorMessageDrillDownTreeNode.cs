@@ -8,6 +8,7 @@ using Lantedor.Windows.Controls;
 
 namespace Lantedor.Platform.Windows.Controls.DrillDown
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// Represents an item in the drill down treeview
     /// </summary>

@@ -5,6 +5,7 @@ using Lantedor.Sentinel.Common.Enumerations;
 
 namespace Lantedor.Platform.Windows.Controls.DrillDown
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// Represents a loading node
     /// </summary>

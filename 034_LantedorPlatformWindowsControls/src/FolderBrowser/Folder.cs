@@ -12,6 +12,7 @@ using Lantedor.Windows.Controls;
 
 namespace Lantedor.Platform.Windows.Controls.FolderBrowser
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// A folder.
     /// </summary>

@@ -17,6 +17,8 @@ using Lantedor.Windows.Controls;
 
 namespace Lantedor.Platform.Windows.Controls.FolderBrowser
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
+    using Directory = System.IO.Directory;
     /// <summary>
     ///     Interaction logic for FolderBrowser.xaml
     /// </summary>

@@ -16,6 +16,7 @@ using Task = System.Threading.Tasks.Task;
 
 namespace Lantedor.Platform.Windows.Controls.RemoteBrowser
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// Folder node of the remote tree: children are fetched on demand when the folder still holds
     /// its dummy child, or again after FileType changes.

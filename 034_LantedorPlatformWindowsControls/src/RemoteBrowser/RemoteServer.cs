@@ -10,6 +10,7 @@ using Lantedor.Threading.Tasks;
 
 namespace Lantedor.Platform.Windows.Controls.RemoteBrowser
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// Root of the tree; its children are the server's drives, not folders.
     /// </summary>

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Data;
 using System.Windows.Media;
 using Lantedor.Platform.Common.Enumerations;
+using Lantedor.Platform.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Windows.Data.Converters;
 

@@ -34,6 +34,7 @@ using System.Windows.Threading;
 
 namespace Lantedor.Platform.Windows.Controls.Images.Editor
 {
+    using Directory = System.IO.Directory;
     public partial class ImageEditorDlg : CustomWindow
     {
         internal static readonly Guid DefaultActiveDashboardEquippedToolId = ToolExtensions.GetId(typeof(ImageTool));

@@ -4,6 +4,7 @@ using System.Linq;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Common.Core.CustomFields;
 using Lantedor.Platform.Windows.Controls.Filters;
+using Lantedor.Platform.Windows.Controls.Search.Enumerations;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
