@@ -33,6 +33,8 @@ namespace Lantedor.Platform.Windows.Controls.Diagnostics
     using Lantedor.Synergis.Routables.Events;
     using Lantedor.Synergis.Windows.Data;
     using Lantedor.Windows.Controls;
+    using Lantedor.Sentinel.Windows.Data.DataRanges;
+    using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Queries;
     public class EntityDiagnostic : DependencyObject
     {
         #region Dependency properties

@@ -11,6 +11,7 @@ using Lantedor.Platform.Common.Core.RecommendedFirmware;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Windows.Data.Converters;
+using Lantedor.Synergis.Windows.Data;
 using Lantedor.Themes;
 using Lantedor.Windows.Controls;
 using Lantedor.Workspace;
