@@ -11,6 +11,7 @@ using System.Windows.Threading;
 using Lantedor.Collections.Generic;
 using Lantedor.Platform.Windows.Controls.Maintenance;
 using Lantedor.Sentinel.DSProxy.Helpers;
+using Lantedor.Sentinel.DSProxy.Helpers.DomainEntity;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Sentinel.Windows.Data;
 using Lantedor.Synergis.Common;

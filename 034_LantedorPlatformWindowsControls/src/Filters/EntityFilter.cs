@@ -4,6 +4,8 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using static Lantedor.Synergis.Common.Guids;
+using Lantedor.Synergis.Common;
+using FeatureManager = Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Configuration;

@@ -15,6 +15,8 @@ using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Windows.Data.Enums;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
+using Lantedor.Windows.Data.Helpers;
+using FeatureAvailabilityExtensions = Lantedor.Synergis.Windows.Data.FeatureManager.EnumFeatureAvailabilityExtensions;
 
 namespace Lantedor.Platform.Windows.Controls.Filters
 {

@@ -6,6 +6,7 @@ using System.Xml.Serialization;
 using Lantedor.Sentinel.Common;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Synergis.Common.Base.Helpers;
 using Lantedor.Synergis.Windows.Data.Criterias;
 using Lantedor.Utils;
 

@@ -37,7 +37,7 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools
             return GetId(tool.GetType());
         }
 
-        internal static System.Guid GetId(System.Type toolType)
+        internal static System.Guid GetId(this System.Type toolType)
         {
             // Inherited attributes are ignored, so each concrete tool must carry its own ToolId.
             // The first match wins.

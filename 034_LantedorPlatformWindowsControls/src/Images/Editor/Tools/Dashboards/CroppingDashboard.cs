@@ -1,6 +1,7 @@
 namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools.Dashboards
 {
     using Lantedor.Synergis.Windows.Data.FeatureManager;
+    using FeatureManager = Lantedor.Synergis.Windows.Data.FeatureManager;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
