@@ -15,5 +15,8 @@ namespace Lantedor
 
         /// <summary>string.IsNullOrEmpty as an extension.</summary>
         public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);
+
+        /// <summary>Whether both texts are equal when case is ignored (ordinal comparison).</summary>
+        public static bool EqualsIgnoreCase(this string text, string other) => string.Equals(text, other, System.StringComparison.OrdinalIgnoreCase);
     }
 }

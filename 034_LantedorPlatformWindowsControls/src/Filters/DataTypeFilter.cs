@@ -1,6 +1,7 @@
 using Lantedor.Platform.Interfaces.Correlation;
 using Lantedor.Platform.Windows.Data;
 using Lantedor.Sentinel.Resources;
+using Lantedor.Threading;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,6 +1,7 @@
 #nullable disable
 using System;
 using System.Windows;
+using Lantedor.Threading;
 using System.Xml.Serialization;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;

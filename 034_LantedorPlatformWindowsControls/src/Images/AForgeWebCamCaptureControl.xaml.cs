@@ -1,6 +1,7 @@
 namespace Lantedor.Platform.Windows.Controls.Images
 {
 	using System.Windows;
+	using Lantedor.Threading;
 	using System.Windows.Controls;
 	using System.Windows.Media;
 	using System.Windows.Media.Imaging;

@@ -2,6 +2,7 @@ namespace Lantedor.Platform.Windows.Controls.Search
 {
     using Filters;
     using Lantedor.Platform.Windows.Controls.Filters;
+    using Lantedor.Threading;
     using Lantedor.Platform.Windows.Controls.Search.Dialogs;
     using Lantedor.Platform.Windows.Controls.Search.Fields;
     using Lantedor.Platform.Windows.Controls.Search.Providers;

@@ -14,5 +14,32 @@ namespace Lantedor.Threading
             dispatcher.BeginInvoke(action);
             return true;
         }
+
+        /// <summary>Runs the action on the dispatcher's thread and waits for it, unless the dispatcher is shutting down.</summary>
+        public static void SafeInvoke(this Dispatcher dispatcher, Action action)
+        {
+            if (dispatcher == null || dispatcher.HasShutdownStarted || dispatcher.HasShutdownFinished)
+                return;
+            if (dispatcher.CheckAccess())
+                action();
+            else
+                dispatcher.Invoke(action);
+        }
+
+        /// <summary>Queues the action on the dispatcher; the task ends when it has run (at once when the dispatcher is shutting down).</summary>
+        public static System.Threading.Tasks.Task SafeInvokeAsync(this Dispatcher dispatcher, Action action)
+        {
+            if (dispatcher == null || dispatcher.HasShutdownStarted || dispatcher.HasShutdownFinished)
+                return System.Threading.Tasks.Task.CompletedTask;
+            return dispatcher.InvokeAsync(action).Task;
+        }
+
+        /// <summary>Queues the asynchronous action on the dispatcher; the task ends when the action's task ends.</summary>
+        public static System.Threading.Tasks.Task SafeInvokeAsync(this Dispatcher dispatcher, Func<System.Threading.Tasks.Task> action)
+        {
+            if (dispatcher == null || dispatcher.HasShutdownStarted || dispatcher.HasShutdownFinished)
+                return System.Threading.Tasks.Task.CompletedTask;
+            return System.Threading.Tasks.TaskExtensions.Unwrap(dispatcher.InvokeAsync(action).Task);
+        }
     }
 }

@@ -82,5 +82,14 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         ActionOk,
         ActionError,
         ActionWarning,
+        CDROM,
+        Disk,
+        Folder,
+        ImageLightening,
+        MemoryStick,
+        NoChild,
+        NoEvent,
+        OpenFolder,
+        Server,
     }
 }
