@@ -44,5 +44,22 @@ namespace Lantedor
         {
             return new ClearedBytes(System.Text.Encoding.Unicode.GetBytes(secureString.ToUnsecureString() ?? string.Empty));
         }
+
+        /// <summary>Whether both secure strings hold the same characters (two nulls are equal, null and a value are not).</summary>
+        public static bool IsEqualTo(this SecureString secureString, SecureString other)
+        {
+            if (secureString == null || other == null)
+                return secureString == null && other == null;
+            using (var left = secureString.ToUnicodeBytes())
+            using (var right = other.ToUnicodeBytes())
+            {
+                if (left.Array.Length != right.Array.Length)
+                    return false;
+                int difference = 0;
+                for (int i = 0; i < left.Array.Length; i++)
+                    difference |= left.Array[i] ^ right.Array[i];
+                return difference == 0;
+            }
+        }
     }
 }

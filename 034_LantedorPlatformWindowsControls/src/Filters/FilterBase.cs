@@ -53,6 +53,11 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         /// </summary>
         public event EventHandler ValueChanged;
 
+        /// <summary>
+        /// Raised when the user asks, from the filter, to run the report with the current criteria.
+        /// </summary>
+        public event EventHandler LaunchReport;
+
         #region Properties
 
         /// <summary>
@@ -116,6 +121,16 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         /// The name of the query field the filter fills.
         /// </summary>
         public string FilterName { get; set; }
+
+        /// <summary>
+        /// True while the host applies the filter's parameters, so the changes are set up rather than made by the user.
+        /// </summary>
+        public bool SettingParameters { get; set; }
+
+        /// <summary>
+        /// The filter of the report this filter belongs to.
+        /// </summary>
+        public FilterBase ReportFilter { get; set; }
 
         public ObservableCollection<Warning> Warnings => m_warnings;
 
@@ -324,6 +339,14 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         /// <summary>
         /// Brings state, emptiness, warnings and summary up to date and tells the listeners.
         /// </summary>
+        /// <summary>
+        /// Raises <see cref="LaunchReport"/>.
+        /// </summary>
+        protected void OnLaunchReport()
+        {
+            LaunchReport?.Invoke(this, EventArgs.Empty);
+        }
+
         protected virtual void OnValueChanged()
         {
             ValidateState();

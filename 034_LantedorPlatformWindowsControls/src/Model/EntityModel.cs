@@ -17,5 +17,11 @@ namespace Lantedor.Platform.Windows.Controls.Model
 
         /// <summary>The partitions the entity belongs to.</summary>
         public List<Guid> Partitions { get; set; } = new List<Guid>();
+
+        /// <summary>True when entity pictures are stored as JPEG, which keeps no transparency.</summary>
+        public static bool SavePictureAsJpeg { get; set; }
+
+        /// <summary>True when an edited picture keeps the bytes of the original image rather than a re-encoded copy.</summary>
+        public static bool KeepRawImage { get; set; }
     }
 }

@@ -25,6 +25,9 @@ namespace Lantedor.Diagnostics.Logging
 
         public string DetailedMessage { get; set; }
 
+        /// <summary>The arguments the detailed message was formatted with.</summary>
+        public object[] DetailedMessageArguments { get; private set; } = new object[0];
+
         public object Payload { get; set; }
 
         public Exception Exception { get; set; }
@@ -32,6 +35,7 @@ namespace Lantedor.Diagnostics.Logging
         public TraceEntry SetDetailedMessage(string message, params object[] args)
         {
             DetailedMessage = Format(message, args);
+            DetailedMessageArguments = args ?? new object[0];
             return this;
         }
 

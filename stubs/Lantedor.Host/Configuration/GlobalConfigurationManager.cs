@@ -25,6 +25,10 @@ namespace Lantedor.Configuration
         public void SetConfigurationSection<T>(string fileName, T section) where T : class
             => GetSectionContainer<T>(fileName).Update(section);
 
+        /// <summary>The section of type T from the running program's own configuration file.</summary>
+        public T GetExeConfigurationSection<T>() where T : class
+            => GetSectionContainer<T>(System.IO.Path.GetFileName(Assembly.GetEntryAssembly()?.Location ?? AppDomain.CurrentDomain.FriendlyName) + ".config").Section;
+
         internal static T CreateWithDefaults<T>() where T : class
         {
             var section = (T)Activator.CreateInstance(typeof(T), true);

@@ -27,5 +27,22 @@ namespace Lantedor.Data
                     return false;
             return true;
         }
+
+        /// <summary>
+        /// Whether the SQL instance ("server\instance", "tcp:server,port") is on this machine: its host is "." , "(local)",
+        /// "localhost", a loopback address or the machine's name (<paramref name="machineName"/>, this machine's when null).
+        /// </summary>
+        public static bool IsServerProbablyLocal(string instance, string machineName)
+        {
+            if (string.IsNullOrWhiteSpace(instance))
+                return true;
+            var host = instance.Trim();
+            if (host.StartsWith("tcp:", StringComparison.OrdinalIgnoreCase))
+                host = host.Substring(4);
+            host = host.Split(',', '\\')[0].Trim();
+            var local = machineName ?? Environment.MachineName;
+            return host == "." || host.Equals("(local)", StringComparison.OrdinalIgnoreCase) || host.Equals("localhost", StringComparison.OrdinalIgnoreCase)
+                || host == "127.0.0.1" || host == "::1" || host.Equals(local, StringComparison.OrdinalIgnoreCase);
+        }
     }
 }

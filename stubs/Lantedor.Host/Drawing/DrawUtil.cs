@@ -12,5 +12,18 @@ namespace Lantedor.Drawing
             double factor = Math.Min(maxSize.Width / size.Width, maxSize.Height / size.Height);
             return new Size(size.Width * factor, size.Height * factor);
         }
+
+        /// <summary>A copy of the image scaled, with its aspect ratio kept, to the largest size that fits in <paramref name="maxSize"/>.</summary>
+        public static System.Drawing.Image SizeImageWithConstantAspectRatio(System.Drawing.Image image, System.Drawing.Size maxSize)
+        {
+            var size = SizeRectWithConstantAspectRatio(new Size(image.Width, image.Height), new Size(maxSize.Width, maxSize.Height));
+            var result = new System.Drawing.Bitmap(Math.Max(1, (int)Math.Round(size.Width)), Math.Max(1, (int)Math.Round(size.Height)));
+            using (var graphics = System.Drawing.Graphics.FromImage(result))
+            {
+                graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+                graphics.DrawImage(image, 0, 0, result.Width, result.Height);
+            }
+            return result;
+        }
     }
 }

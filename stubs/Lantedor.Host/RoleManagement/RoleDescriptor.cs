@@ -11,5 +11,8 @@ namespace Lantedor.RoleManagement
 
         /// <summary>The oldest server version that can run the role; null when any version can.</summary>
         public Version MinimumServerVersion { get; set; }
+
+        /// <summary>Whether the role runs on a server (and so is assigned to one); true unless set otherwise.</summary>
+        public bool CanExecute { get; set; } = true;
     }
 }

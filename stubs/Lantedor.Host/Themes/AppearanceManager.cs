@@ -21,5 +21,8 @@ namespace Lantedor.Themes
             Labels = new[] { passwordLowercase, passwordMinLength, passwordMinCharacters, passwordMaxCharacters, passwordSpecialCharacters,
                 passwordUppercase, placeholderDateTime, formattedMonthDay, numericError, emailError };
         }
+
+        /// <summary>What ends the label of a command that opens a dialog ("...").</summary>
+        public static string LabelEllipsisDelimiter => "...";
     }
 }

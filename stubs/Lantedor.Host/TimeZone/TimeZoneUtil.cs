@@ -28,5 +28,13 @@ namespace Lantedor.TimeZone
                 return null;
             }
         }
+
+        /// <summary>The time of that zone as UTC; from the machine's zone when none is given.</summary>
+        public static DateTime ToUniversalTime(DateTime time, TimeZoneInfo timeZone)
+        {
+            if (timeZone == null)
+                return time.ToUniversalTime();
+            return TimeZoneInfo.ConvertTimeToUtc(DateTime.SpecifyKind(time, DateTimeKind.Unspecified), timeZone);
+        }
     }
 }

@@ -43,9 +43,9 @@ namespace Lantedor.Platform.Windows.Controls.Search.Dialogs
                 if (value != null)
                 {
                     // Each item is cast to Field, so any IField that is not a Field throws here.
-                    foreach (Field field in value)
+                    foreach (Field @field in value)
                     {
-                        m_colFields.Add((Field)field.Clone());
+                        m_colFields.Add((Field)@field.Clone());
                     }
                 }
             }

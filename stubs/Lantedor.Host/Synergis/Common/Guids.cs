@@ -19,6 +19,8 @@ namespace Lantedor.Synergis.Common
         public static readonly Guid SCCompactRestrictedPartition = new Guid("00000000-0000-0000-0000-000000000023");
         public static readonly Guid ActiveOutputBehavior = new Guid("00000000-0000-0000-0000-000000000024");
         public static readonly Guid NormalOutputBehavior = new Guid("00000000-0000-0000-0000-000000000025");
+        /// <summary>The built-in group of all visitors.</summary>
+        public static readonly Guid Visitors = new Guid("00000000-0000-0000-0000-000000000026");
         public static readonly Guid LicenseCategory_SecurityCenter = new Guid("00000000-0000-0000-0000-000000000030");
         public static readonly Guid LicenseCategory_Omnicast = new Guid("00000000-0000-0000-0000-000000000031");
         public static readonly Guid LicenseCategory_Synergis = new Guid("00000000-0000-0000-0000-000000000032");
