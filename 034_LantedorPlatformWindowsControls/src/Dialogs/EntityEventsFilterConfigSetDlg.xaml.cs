@@ -5,6 +5,7 @@ using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Platform.EventFiltering;
 using Lantedor.Windows.Controls;
 using System;
 using System.ComponentModel;

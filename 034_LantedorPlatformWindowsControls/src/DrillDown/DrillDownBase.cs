@@ -26,6 +26,8 @@ using Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Sentinel.DSProxy.BO;
 using Lantedor.Sentinel.DSProxy.Helpers;
+using Lantedor.Sentinel.DSProxy;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Events;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Config;

@@ -1,0 +1,9 @@
+// Stand-in for the host's macro entity: its definition, as XML.
+namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
+{
+    public interface IBOMacro : IBOEntity
+    {
+        /// <summary>The macro's definition (code and execution context), as XML text.</summary>
+        string XmlInfo { get; }
+    }
+}
