@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Controls;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 
 namespace Lantedor.Platform.Windows.Controls.Dialogs
 {
@@ -16,6 +17,11 @@ namespace Lantedor.Platform.Windows.Controls.Dialogs
         /// The workspace the control was initialized with.
         /// </summary>
         public IWorkspace Workspace { get; private set; }
+
+        /// <summary>
+        /// The proxy of the workspace; null before the control is initialized.
+        /// </summary>
+        public IDatastoreProxy Proxy => Workspace?.Proxy;
 
         protected bool IsDisposed => m_isDisposed;
 
