@@ -19,5 +19,8 @@ namespace Lantedor
         /// <summary>The text cut to at most maxLength characters (null stays null).</summary>
         public static string Truncate(this string text, int maxLength)
             => text == null || text.Length <= maxLength ? text : text.Substring(0, maxLength);
+
+        /// <summary>Whether both texts are equal when case is ignored (ordinal comparison).</summary>
+        public static bool EqualsIgnoreCase(this string text, string other) => string.Equals(text, other, System.StringComparison.OrdinalIgnoreCase);
     }
 }

@@ -23,5 +23,11 @@ namespace Lantedor.Platform.Windows.Controls.Model
 
         /// <summary>True when the entity comes from an external system (imported, not created here).</summary>
         public bool IsImportedFromExternalSystem { get; set; }
+
+        /// <summary>True when entity pictures are stored as JPEG, which keeps no transparency.</summary>
+        public static bool SavePictureAsJpeg { get; set; }
+
+        /// <summary>True when an edited picture keeps the bytes of the original image rather than a re-encoded copy.</summary>
+        public static bool KeepRawImage { get; set; }
     }
 }

@@ -132,5 +132,14 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         DoorOpenPriority,
         DoorPriority,
         TelecomMobilePhone,
+        CDROM,
+        Disk,
+        Folder,
+        ImageLightening,
+        MemoryStick,
+        NoChild,
+        NoEvent,
+        OpenFolder,
+        Server,
     }
 }
