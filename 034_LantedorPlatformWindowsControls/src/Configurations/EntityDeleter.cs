@@ -6,9 +6,12 @@ using System.Windows.Threading;
 using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Common.Define;
+using Lantedor.Platform.Common.Exceptions;
+using Lantedor.RoleManagement;
 using Lantedor.Platform.Windows.Data.Helpers;
 using Lantedor.Sentinel.Common.Config;
 using Lantedor.Sentinel.Common.Config.Define;
+using Define = Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.DSProxy.BO;
 using Lantedor.Sentinel.DSProxy.Helpers;
@@ -29,6 +32,7 @@ using Lantedor.Synergis.Routables.Events;
 using Lantedor.Synergis.Windows.Data.EntityRelations;
 using Lantedor.VideoSurveillance.Common;
 using Lantedor.Windows.Controls;
+using Lantedor.Platform.Windows.Controls.DisplayHelper;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations
 {

@@ -12,6 +12,7 @@ using Lantedor.Platform.Interfaces.UI.Pages;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// A configuration tab that can embed another SDK plugin page.
     /// </summary>

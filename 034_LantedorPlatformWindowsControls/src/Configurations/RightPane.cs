@@ -31,6 +31,7 @@ using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Synergis.Windows.Data.Interfaces;
 using Lantedor.Windows.Controls;
 using Lantedor.Platform.Interfaces.UI.Pages;
+using Lantedor.Platform.Windows.Controls.DisplayHelper;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations;
 

@@ -17,6 +17,7 @@ using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.VideoSurveillance.Common;
 using Lantedor.Windows.Controls;
+using EntityGuidQuery = Lantedor.Sentinel.Common.DataSet.EntityQuery.EntityGuidQuery;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations
 {

@@ -44,6 +44,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
+using Lantedor.Platform.Windows.Controls.DisplayHelper;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations
 {

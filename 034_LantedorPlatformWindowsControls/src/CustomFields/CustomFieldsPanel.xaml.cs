@@ -20,6 +20,7 @@ namespace Lantedor.Platform.Windows.Controls.CustomFields
     using Lantedor.Sentinel.Common.Config.Define;
     using Lantedor.Synergis.Configuration.Settings.Sections;
     using Lantedor.Synergis.Windows.Data.Converters;
+    using WorkspaceConverter = Lantedor.Synergis.Windows.Data.WorkspaceConverter;
 
     /// <summary>
     /// Interaction logic for CustomFieldsPanel.xaml

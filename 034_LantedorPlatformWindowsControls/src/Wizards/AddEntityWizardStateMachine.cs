@@ -9,6 +9,7 @@ namespace Lantedor.Platform.Windows.Controls.Wizards
     using Lantedor.Sentinel.Common.XmlBusinessObjects.CustomField;
     using Lantedor.Sentinel.Resources;
     using Lantedor.Synergis.Common;
+    using Lantedor.Synergis.Common.Interfaces.Status;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
     using Lantedor.Synergis.Windows.Data.EntityRelations;

@@ -8,5 +8,8 @@ namespace Lantedor.RoleManagement
         public Guid RoleType { get; set; }
 
         public bool Deprecated { get; set; }
+
+        /// <summary>The oldest server version that can run the role; null when any version can.</summary>
+        public Version MinimumServerVersion { get; set; }
     }
 }

@@ -13,6 +13,7 @@ namespace Lantedor.Platform.Windows.Controls.CustomFields.Editor
     using Lantedor.Platform.Common.Enumerations;
     using Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems;
     using Lantedor.Sentinel.Common.XmlBusinessObjects.CustomField;
+    using Lantedor.Sentinel.Common.XmlBusinessObjects.ExternalSystem.ActiveDirectory;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

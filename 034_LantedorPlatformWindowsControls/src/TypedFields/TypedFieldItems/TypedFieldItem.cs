@@ -30,6 +30,12 @@ namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
         public static readonly DependencyProperty HasCurrentlyDefaultForbiddenValueProperty =
             DependencyProperty.Register(nameof(HasCurrentlyDefaultForbiddenValue), typeof(bool), typeof(TypedFieldItem), new PropertyMetadata(false));
 
+        public static readonly DependencyProperty GroupNameProperty =
+            DependencyProperty.Register(nameof(GroupName), typeof(string), typeof(TypedFieldItem), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty GroupPriorityProperty =
+            DependencyProperty.Register(nameof(GroupPriority), typeof(int), typeof(TypedFieldItem), new PropertyMetadata(0));
+
         #endregion
 
         private bool m_isConfigurationMode;
@@ -104,9 +110,23 @@ namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
         /// </summary>
         public Guid Owner { get; set; }
 
-        public string GroupName { get; set; }
+        /// <summary>
+        /// The group the field is listed under (a dependency property, so that views can group and sort by it).
+        /// </summary>
+        public string GroupName
+        {
+            get { return (string)GetValue(GroupNameProperty); }
+            set { SetValue(GroupNameProperty, value); }
+        }
 
-        public int GroupPriority { get; set; }
+        /// <summary>
+        /// The field's rank within its group.
+        /// </summary>
+        public int GroupPriority
+        {
+            get { return (int)GetValue(GroupPriorityProperty); }
+            set { SetValue(GroupPriorityProperty, value); }
+        }
 
         /// <summary>
         /// The entity whose value the item edits (empty in a filter).

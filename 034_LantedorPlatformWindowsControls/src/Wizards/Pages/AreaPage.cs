@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common;
+using Lantedor.Synergis.Common.Collections;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

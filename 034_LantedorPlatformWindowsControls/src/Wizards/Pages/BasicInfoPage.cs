@@ -10,6 +10,7 @@ using Lantedor.Directory.Proxy;
 using Lantedor.Directory.Proxy.Privileges;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Synergis.Common;
+using Lantedor.Synergis.Common.Collections;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

@@ -112,7 +112,7 @@ namespace Lantedor.Platform.Windows.Controls.Wizards.Pages
             // changes.
             if (oOutcome.Succeeded && m_wwsm.Proxy.EntityManager.HasChanges)
             {
-                if (m_wwsm.Proxy.EntityManager.UpdateDS(out Lantedor.Synergis.Common.SystemError oError))
+                if (m_wwsm.Proxy.EntityManager.UpdateDS(out Lantedor.Synergis.Common.Interfaces.Status.SystemError oError))
                 {
                     oOutcome.AtomicOutcomes.Add(new AtomicOutcome(true, 522));
                 }

@@ -32,5 +32,38 @@ namespace Lantedor.Directory.Proxy.Helpers
             }
             return found;
         }
+
+        /// <summary>Queries the entities of one type with the given fields, so they are in the proxy's cache.</summary>
+        public static void PrefetchEntitiesStandard(IDatastoreProxy proxy, IEnumerable<Guid> entities, EntityType type, ValidFlags flags)
+        {
+            var query = new EntityGuidQuery();
+            foreach (var entity in entities)
+            {
+                query.AddQuery(entity, type, flags);
+            }
+            proxy.EntityManager.EntityQuery(query);
+        }
+
+        /// <summary>Queries the entities, then, in a second query, what each relation adds for each of them (e.g. the
+        /// areas of a unit).</summary>
+        public static void PrefetchEntitiesWithRelation(IDatastoreProxy proxy, IEnumerable<Guid> entities, ValidFlags flags, EntityType type,
+            IList<Action<Guid, EntityGuidQuery>> relations)
+        {
+            var list = new List<Guid>(entities);
+            PrefetchEntitiesStandard(proxy, list, type, flags);
+
+            var related = new EntityGuidQuery();
+            foreach (var entity in list)
+            {
+                foreach (var relation in relations)
+                {
+                    relation(entity, related);
+                }
+            }
+            if (related.QueryData.Count > 0)
+            {
+                proxy.EntityManager.EntityQuery(related);
+            }
+        }
     }
 }

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Lantedor.Sentinel.Common.XmlBusinessObjects.SystemConfig;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.Pages;
 using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
@@ -42,6 +45,24 @@ namespace Lantedor.Platform.Windows.Data.Tasks
         public static bool IsDeleted(Enum item, IList<MovedPageAttribute> deletedItems)
         {
             return deletedItems != null && deletedItems.Any(a => Equals(a.Item, item));
+        }
+
+        /// <summary>
+        /// The system's advanced settings (read from the system configuration), or an empty list when none are saved.
+        /// </summary>
+        public static AdvancedSettings GetOrCreateAdvancedSettings(IDatastoreProxy proxy)
+        {
+            string xml = proxy.EntityManager.SystemConfiguration?.GetSystemConfigElement(SystemConfigurationType.AdvancedSettings);
+            return string.IsNullOrEmpty(xml) ? new AdvancedSettings() : AdvancedSettings.Deserialize(xml);
+        }
+
+        /// <summary>
+        /// The value of the named flag (name matched ignoring case); null when it is missing or not a boolean.
+        /// </summary>
+        public static bool? GetFlagValue(AdvancedSettings settings, string flag)
+        {
+            var setting = settings?.Settings.FirstOrDefault(x => StringComparer.InvariantCultureIgnoreCase.Equals(x.Name, flag));
+            return setting != null && bool.TryParse(setting.Value, out bool value) ? value : (bool?)null;
         }
     }
 }

@@ -8,5 +8,7 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         Alert,
         Info,
         SmartMessage,
+        Undefined,
+        Completed,
     }
 }

@@ -4,5 +4,6 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
     public enum MediumImage
     {
         None = 0,
+        Undefined,
     }
 }

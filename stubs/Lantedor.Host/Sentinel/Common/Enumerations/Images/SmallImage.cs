@@ -82,5 +82,6 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         ActionOk,
         ActionError,
         ActionWarning,
+        Plugin,
     }
 }
