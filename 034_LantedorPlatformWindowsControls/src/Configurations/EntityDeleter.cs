@@ -1086,17 +1086,17 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
                     }
                     case EntityType.Role:
                     {
-                        var entities = new List<IBOEntity>();
+                        var roles = new List<IBOEntity>();
 
                         foreach (IBOEntity item in entityToDelete.Value)
                         {
-                            entities.Add(item);
+                            roles.Add(item);
                             deletedEntities.Add(item.EntityGuid);
                         }
 
                         // Roles are not removed from the entity manager. They are deleted through
                         // DeleteExternalSystem actions, so they add nothing to HasChanges.
-                        DeleteEntities(entities, result.IsCheckBoxChecked);
+                        DeleteEntities(roles, result.IsCheckBoxChecked);
                         break;
                     }
                     case EntityType.WorkSpace:

@@ -18,6 +18,7 @@ using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Threading.Tasks;
 using Lantedor.Windows.Controls;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
+using Lantedor.Extensions;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations
 {

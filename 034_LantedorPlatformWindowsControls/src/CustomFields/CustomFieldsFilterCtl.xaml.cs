@@ -11,6 +11,7 @@ namespace Lantedor.Platform.Windows.Controls.CustomFields
     using System.Collections.ObjectModel;
     using System.Windows;
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
+    using Lantedor.Platform.Common.Core.TypedFields;
     using static Lantedor.Platform.Windows.Controls.Filters.CustomFieldFilter;
     using Lantedor.Sentinel.Common.Interfaces.CustomFields;
     using Lantedor.Sentinel.Resources;

@@ -10,6 +10,7 @@ namespace Lantedor.Platform.Windows.Controls.Wizards
     using Lantedor.Sentinel.Resources;
     using Lantedor.Synergis.Common;
     using Lantedor.Synergis.Common.Interfaces.Status;
+    using EntityOwnershipInfo = Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.EntityOwnershipInfo;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
     using Lantedor.Synergis.Windows.Data.EntityRelations;
@@ -21,6 +22,7 @@ namespace Lantedor.Platform.Windows.Controls.Wizards
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
+    using Lantedor.Extensions;
 
     /// <summary>
     /// State machine responsible of adding an entity.

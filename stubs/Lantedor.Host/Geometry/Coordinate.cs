@@ -13,5 +13,8 @@ namespace Lantedor.Geometry
 
         public double Latitude { get; }
         public double Longitude { get; }
+
+        /// <summary>True for <see cref="Empty"/>: a coordinate without a latitude or a longitude.</summary>
+        public bool IsEmpty => double.IsNaN(Latitude) || double.IsNaN(Longitude);
     }
 }

@@ -11,5 +11,8 @@ namespace Lantedor.RoleManagement
 
         /// <summary>The oldest server version that can run the role; null when any version can.</summary>
         public Version MinimumServerVersion { get; set; }
+
+        /// <summary>Whether a role of this type can still be run (a deprecated type cannot).</summary>
+        public bool CanExecute => !Deprecated;
     }
 }

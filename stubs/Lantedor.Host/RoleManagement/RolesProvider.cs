@@ -25,5 +25,17 @@ namespace Lantedor.RoleManagement
         {
             return Contains(roleType) || createIfMissing ? new RoleDescriptor { RoleType = roleType } : null;
         }
+
+        /// <summary>The declared role types of a task category: those whose name (in RoleGuids) starts with the
+        /// category's name, ignoring case.</summary>
+        public static IEnumerable<Guid> GetRolesForTaskCategory(string category)
+        {
+            return typeof(RoleGuids).GetFields(BindingFlags.Public | BindingFlags.Static)
+                .Where(info => info.FieldType == typeof(Guid)
+                               && !string.IsNullOrEmpty(category)
+                               && info.Name.StartsWith(category, StringComparison.OrdinalIgnoreCase))
+                .Select(info => (Guid)info.GetValue(null))
+                .ToList();
+        }
     }
 }

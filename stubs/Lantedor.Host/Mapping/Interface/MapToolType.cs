@@ -7,5 +7,6 @@ namespace Lantedor.Mapping.Interface
         PolygonSelection,
         HeadingSelection,
         DroppedPin,
+        Pan,
     }
 }
