@@ -29,5 +29,13 @@ namespace Lantedor.IO
         {
             Trace.TraceError(message);
         }
+
+        /// <summary>Writes the exception to a new log file in the temporary folder and returns that file's path.</summary>
+        public static string Write(string category, System.Exception exception)
+        {
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), category + "_" + System.DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".log");
+            System.IO.File.WriteAllText(path, category + ": " + exception);
+            return path;
+        }
     }
 }

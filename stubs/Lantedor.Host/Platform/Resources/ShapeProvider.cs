@@ -1,5 +1,6 @@
 // Stand-in for the host platform's vector shape provider (Lantedor.Platform.Resources.ShapeProvider). The shapes' paths
 // are not in this tree: every shape draws as an empty geometry.
+using System.Windows.Media;
 using Lantedor.Sentinel.Common.Enumerations.Images;
 
 namespace Lantedor.Platform.Resources

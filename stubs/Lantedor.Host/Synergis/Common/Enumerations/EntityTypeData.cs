@@ -27,5 +27,11 @@ namespace Lantedor.Synergis.Common.Enumerations
         public override bool Equals(object obj) => Equals(obj as EntityTypeData);
 
         public override int GetHashCode() => ((int)Type * 397) ^ CustomType.GetHashCode();
+
+        /// <summary>An entity type with an optional custom type (none when null).</summary>
+        public EntityTypeData(EntityType type, Guid? customType)
+            : this(type, customType ?? Guid.Empty)
+        {
+        }
     }
 }

@@ -1,10 +1,10 @@
-// Stand-in for the host workspace's diagnostic service (traces the client's errors for support).
-using System;
-
+// Stand-in for the host workspace's diagnostic service (traces of the client's diagnostics).
 namespace Lantedor.Synergis.Common.Interfaces.Services
 {
     public interface IDiagnosticService
     {
-        void Trace(string message, Exception exception);
+        void Trace(string message);
+
+        void Trace(string message, System.Exception exception);
     }
 }

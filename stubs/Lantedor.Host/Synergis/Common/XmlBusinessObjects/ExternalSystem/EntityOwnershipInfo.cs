@@ -16,5 +16,15 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
         public Guid Owner { get; }
         public ExternalSystemType SystemType { get; }
         public Guid Application { get; }
+
+        /// <summary>As the three-argument form, saying whether the ownership is in force.</summary>
+        public EntityOwnershipInfo(Guid owner, ExternalSystemType systemType, Guid application, bool isActive)
+            : this(owner, systemType, application)
+        {
+            IsActive = isActive;
+        }
+
+        /// <summary>Whether the ownership is in force (true unless said otherwise).</summary>
+        public bool IsActive { get; } = true;
     }
 }
