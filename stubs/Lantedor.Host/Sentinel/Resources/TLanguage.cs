@@ -116,5 +116,11 @@ namespace Lantedor.Sentinel.Resources
 
         /// <summary>A duration in all its units (days to seconds), at most maxUnits of them.</summary>
         public static string FormatTimeSpan(System.TimeSpan timeSpan, int maxUnits, bool abbreviated) => FormatTimeSpan(timeSpan, true, true, true, true, maxUnits, abbreviated);
+
+        /// <summary>The text of a named custom-field dialog id: its name here.</summary>
+        public static string GetString(TKeys key) => key.ToString();
+
+        /// <summary>The text of a named typed-field validation id: its name here.</summary>
+        public static string GetString(ResourcesID id) => id.ToString();
     }
 }

@@ -1,0 +1,9 @@
+// Stand-in for the host platform's named text ids of typed-field validation (members as the code names them).
+// TLanguage answers a named id with its name.
+namespace Lantedor.Sentinel.Resources
+{
+    public enum ResourcesID
+    {
+        NotValidNumericalValue,
+    }
+}
