@@ -136,5 +136,11 @@ namespace Lantedor.Sentinel.Resources
 
         /// <summary>The text of a named id of the Sentinel library: its name here.</summary>
         public static string GetString(SentinelStringId stringId) => stringId.ToString();
+
+        /// <summary>The text of a named custom-field dialog id: its name here.</summary>
+        public static string GetString(TKeys key) => key.ToString();
+
+        /// <summary>The text of a named typed-field validation id: its name here.</summary>
+        public static string GetString(ResourcesID id) => id.ToString();
     }
 }

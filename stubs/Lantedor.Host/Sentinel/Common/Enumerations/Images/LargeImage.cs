@@ -17,5 +17,7 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         UserTaskPublic,
         svg_action_edit_Blue,
         svg_action_viewIncident_Blue,
+        Undefined,
+        Completed,
     }
 }

@@ -6,5 +6,6 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         None = 0,
         Back,
         PreviousPage,
+        Undefined,
     }
 }

@@ -141,5 +141,6 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         NoEvent,
         OpenFolder,
         Server,
+        Plugin,
     }
 }
