@@ -13,6 +13,7 @@ using Lantedor.Synergis.Windows.Data.Interfaces;
 using Lantedor.Windows.Data.Converters;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Options;
+using Lantedor.Synergis.Common.Interfaces.Export;
 using System;
 using System.Collections;
 using System.Collections.Generic;

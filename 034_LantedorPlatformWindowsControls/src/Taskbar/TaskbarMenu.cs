@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Options;
+using Lantedor.Synergis.Common.Interfaces.Export;
 using IEpsilonWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Platform.Windows.Controls.Taskbar

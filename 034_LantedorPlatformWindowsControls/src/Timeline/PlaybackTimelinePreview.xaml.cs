@@ -474,7 +474,7 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
             //This layer is always above the sequences.
             m_layerEvents.Clear();
             // Clearing first keeps repeated arranges from stacking duplicate visuals.
-            foreach (var timelineEvent in m_presenter.Events)
+            foreach (ITimelineEvent timelineEvent in m_presenter.Events)
                 InsertEvent(timelineEvent);
         }
 

@@ -11,6 +11,7 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Routables.Actions.AuditTrail.ActivityTrailInfo;
+using Lantedor.Synergis.Common.Interfaces.AuditTrail;
 using Lantedor.Threading;
 using Lantedor.Windows.Controls;
 using Lantedor.Windows.Controls.CustomWindow;

@@ -5,5 +5,10 @@ namespace Lantedor.Windows.Controls
 {
     public class RatioViewboxContainer : ContentControl
     {
+        /// <summary>Whether the content is laid out against <see cref="MinimumSize"/> and scaled down to fit.</summary>
+        public bool IsActive { get; set; }
+
+        /// <summary>The smallest size the content is laid out at while active.</summary>
+        public System.Windows.Size MinimumSize { get; set; }
     }
 }

@@ -19,6 +19,7 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools
     using Lantedor.Windows.Data.Converters;
 
     using Lantedor.Platform.Windows.Controls.Images.Editor.Tools.Dashboards;
+    using SourceChangedEventArgs = Lantedor.Platform.Windows.Controls.Images.Editor.SourceChangedEventArgs;
 
     /// <summary>
     /// Provides cropping tools.

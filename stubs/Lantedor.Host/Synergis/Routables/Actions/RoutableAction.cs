@@ -57,7 +57,7 @@ namespace Lantedor.Synergis.Routables.Actions
         /// <summary>The string id of the action's name.</summary>
         public int ActionName { get; set; }
 
-        public List<EntityType> RecipientEntityTypes { get; } = new List<EntityType>();
+        public List<EntityType> RecipientEntityTypes { get; private set; } = new List<EntityType>();
 
         public bool HandleByServer { get; set; }
 
@@ -65,11 +65,20 @@ namespace Lantedor.Synergis.Routables.Actions
 
         public Guid ExternalSystem { get; set; }
 
-        public List<Guid> DestinationApplications { get; } = new List<Guid>();
+        public List<Guid> DestinationApplications { get; private set; } = new List<Guid>();
 
         public DateTime Timestamp { get; set; }
 
         /// <summary>The recipient, when there is one.</summary>
         public List<Guid> AllRecipients => Recipient == Guid.Empty ? new List<Guid>() : new List<Guid> { Recipient };
+
+        /// <summary>A copy of the action (of the same type) that shares none of its lists.</summary>
+        public RoutableAction Clone()
+        {
+            var clone = (RoutableAction)MemberwiseClone();
+            clone.RecipientEntityTypes = new List<EntityType>(RecipientEntityTypes);
+            clone.DestinationApplications = new List<Guid>(DestinationApplications);
+            return clone;
+        }
     }
 }

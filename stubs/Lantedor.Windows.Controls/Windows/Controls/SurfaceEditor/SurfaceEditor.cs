@@ -105,7 +105,7 @@ namespace Lantedor.Windows.Controls.SurfaceEditor
         public double MinimumSideLength { get; set; } = 1;
 
         /// <summary>Places and sizes the selected element to the box.</summary>
-        protected void AdjustSelectedElement(Rect box)
+        public void AdjustSelectedElement(Rect box)
         {
             if (SelectedItem == null)
             {
@@ -118,6 +118,141 @@ namespace Lantedor.Windows.Controls.SurfaceEditor
                 element.Width = Math.Max(MinimumSideLength, box.Width);
                 element.Height = Math.Max(MinimumSideLength, box.Height);
             }
+        }
+
+        private bool m_isEditable;
+
+        /// <summary>Whether the user may create and change elements; raises <see cref="IsEditableChanged"/> when it changes.</summary>
+        public bool IsEditable
+        {
+            get { return m_isEditable; }
+            set
+            {
+                if (m_isEditable != value)
+                {
+                    m_isEditable = value;
+                    IsEditableChanged?.Invoke(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        public event EventHandler IsEditableChanged;
+
+        public bool IsRotationEnabled { get; set; }
+
+        public bool IsMoveEnabled { get; set; }
+
+        public bool AllowDragOutOfView { get; set; }
+
+        /// <summary>The width over height ratio kept while resizing, or null when the ratio is free.</summary>
+        public double? LockedAspectRatio { get; private set; }
+
+        public void RespectAR(double aspectRatio)
+        {
+            LockedAspectRatio = aspectRatio;
+        }
+
+        public void IgnoreAR()
+        {
+            LockedAspectRatio = null;
+        }
+
+        /// <summary>Sizes the selected element; with a locked ratio the side off the axis follows the other.</summary>
+        public void AdjustSelectedElementSize(double width, double height, ResizeAxis axis)
+        {
+            if (LockedAspectRatio.HasValue && LockedAspectRatio.Value > 0 && !double.IsInfinity(LockedAspectRatio.Value))
+            {
+                if (axis == ResizeAxis.Vertical)
+                {
+                    width = height * LockedAspectRatio.Value;
+                }
+                else
+                {
+                    height = width / LockedAspectRatio.Value;
+                }
+            }
+            if (SelectedItem != null)
+            {
+                AdjustSelectedElement(new Rect(GetLeft(SelectedItem), GetTop(SelectedItem), width, height));
+            }
+        }
+
+        private readonly System.Collections.Generic.Dictionary<Guid, Tools.BaseSurfaceEditorTool> m_tools = new System.Collections.Generic.Dictionary<Guid, Tools.BaseSurfaceEditorTool>();
+
+        /// <summary>The tool used to create elements, or null.</summary>
+        public Tools.BaseSurfaceEditorTool ActiveTool { get; set; }
+
+        /// <summary>Makes the tool available under the id.</summary>
+        public void RegisterTool(Guid toolId, Tools.BaseSurfaceEditorTool tool)
+        {
+            m_tools[toolId] = tool;
+        }
+
+        /// <summary>The tool registered under the id, or null.</summary>
+        public Tools.BaseSurfaceEditorTool GetTool(Guid toolId)
+        {
+            Tools.BaseSurfaceEditorTool tool;
+            return m_tools.TryGetValue(toolId, out tool) ? tool : null;
+        }
+
+        /// <summary>Raised when the selected element is double-clicked.</summary>
+        public event System.Windows.Input.MouseButtonEventHandler SelectedElementMouseDoubleClick;
+
+        protected override void OnMouseDown(System.Windows.Input.MouseButtonEventArgs e)
+        {
+            base.OnMouseDown(e);
+            if (e.ClickCount == 2 && SelectedItem != null && FindCanvasChild(e.OriginalSource as DependencyObject) == SelectedItem)
+            {
+                SelectedElementMouseDoubleClick?.Invoke(SelectedItem, e);
+            }
+        }
+
+        public event EventHandler SelectionsCleared;
+
+        public event EventHandler SelectedItemsChanged;
+
+        /// <summary>Raised when a tool starts building a new element.</summary>
+        public event EventHandler BeginToolItemInitialization;
+
+        /// <summary>Unselects every element.</summary>
+        public void ClearSelections()
+        {
+            SelectedItem = null;
+            ActiveItem = null;
+            SelectionsCleared?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Show()
+        {
+            Visibility = Visibility.Visible;
+        }
+
+        public void Hide()
+        {
+            Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>The label given to the next element created; the active tool is told when it changes.</summary>
+        private string m_activeElementLabel;
+
+        public string ActiveElementLabel
+        {
+            get { return m_activeElementLabel; }
+            set
+            {
+                string old = m_activeElementLabel;
+                m_activeElementLabel = value;
+                ActiveTool?.OnActiveElementLabelChanged(old, value);
+            }
+        }
+
+        /// <summary>Removes the elements and tools of the surface.</summary>
+        public void Dispose()
+        {
+            ClearSelections();
+            Children.Clear();
+            m_tools.Clear();
+            ActiveTool = null;
         }
     }
 }

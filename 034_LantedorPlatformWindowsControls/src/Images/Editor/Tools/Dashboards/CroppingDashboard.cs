@@ -13,6 +13,7 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools.Dashboards
     using System.Windows.Threading;
     using Lantedor.Windows.Controls;
     using Lantedor.Windows.Controls.SurfaceEditor.Thumbs;
+    using SourceChangedEventArgs = Lantedor.Platform.Windows.Controls.Images.Editor.SourceChangedEventArgs;
 
     /// <summary>
     /// Cropping tool dashboard interaction logic

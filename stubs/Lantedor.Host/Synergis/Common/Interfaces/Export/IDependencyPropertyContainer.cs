@@ -5,5 +5,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Export
 {
     public interface IDependencyPropertyContainer
     {
+        /// <summary>The value of the property of that name.</summary>
+        object this[string name] { get; set; }
     }
 }

@@ -5,5 +5,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
     public interface ITileContent
     {
+        /// <summary>The value of the content's field of that name, or the type's default when it has none.</summary>
+        T GetValueOrDefault<T>(string name);
     }
 }

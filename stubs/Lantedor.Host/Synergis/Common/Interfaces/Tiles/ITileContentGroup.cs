@@ -10,5 +10,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
         ITileContent Current { get; }
 
         IList<ITileContent> Contents { get; }
+
+        /// <summary>The content shown instead of <see cref="Current"/> for now, or null.</summary>
+        ITileContent CurrentOverride { get; }
     }
 }

@@ -3,5 +3,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
     public interface ITileLayout
     {
+        /// <summary>Whether the layout shows its video fullscreen.</summary>
+        bool IsFullscreenVideo { get; set; }
     }
 }

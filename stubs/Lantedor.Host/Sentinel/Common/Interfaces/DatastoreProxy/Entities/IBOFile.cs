@@ -8,5 +8,8 @@ namespace Lantedor.Sentinel.Common.Interfaces.DatastoreProxy.Entities
     {
         /// <summary>The id of the file in the file cache.</summary>
         Guid CacheGuid { get; }
+
+        /// <summary>What the file is used for.</summary>
+        Lantedor.Synergis.Common.Enumerations.FileCacheCategories FileCategory { get; }
     }
 }
