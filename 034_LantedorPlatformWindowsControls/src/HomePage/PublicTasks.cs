@@ -196,7 +196,7 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
                                 // together, or the Owner bit; other flag changes to a listed task
                                 // are ignored.
                                 const ValidFlags vf = ValidFlags.LogicalID | ValidFlags.Deleted;
-                                if ((item.ValidFlag & vf) == vf || (item.ValidFlag & ValidFlags.Owner) == ValidFlags.Owner)
+                                if (((ValidFlags)item.ValidFlag & vf) == vf || ((ValidFlags)item.ValidFlag & ValidFlags.Owner) == ValidFlags.Owner)
                                 {
                                     m_debouncerRefreshTasks?.Trigger();
                                     // A single trigger is enough for this update; the break stops

@@ -65,7 +65,7 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
         public override Guid Type { get { return (Task == null) ? Guid.Empty : (Task.TaskSubType != Guid.Empty) ? Task.TaskSubType : Task.TaskType; } }
         public string TypeName { get; private set; }
 
-        public UserTaskItem(IWorkspace workspace, IPageService pageService, IUserTask task, ImageSource thumbnail, int? logicalId)
+        public UserTaskItem(IWorkspace workspace, IPageService pageService, IUserTask task, ImageSource thumbnail, int? logicalId = null)
         {
             Workspace = workspace;
             PageService = pageService;
@@ -91,7 +91,7 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
             // falls back to OrganizationalExtension and the hierarchy to empty.
             ITaskDescriptor taskTypeDescriptor = TaskProvider.GetTaskDescriptor(TaskType, TaskSubType);
             TypeName = (taskTypeDescriptor != null) ? taskTypeDescriptor.Name : "";
-            m_technology = (taskTypeDescriptor != null) ? taskTypeDescriptor.Technology : TechnologyType.OrganizationalExtension;
+            m_technology = (taskTypeDescriptor != null) ? (TechnologyType)taskTypeDescriptor.Technology : TechnologyType.OrganizationalExtension;
             m_hierarchy = taskTypeDescriptor != null && taskTypeDescriptor.Hierarchy != null ? taskTypeDescriptor.Hierarchy : string.Empty;
 
             // Looked up with Type, so it follows the subtype when one is set.

@@ -234,7 +234,7 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
         public override void Initialize(Lantedor.Workspace.IWorkspace workspace)
         {
             base.Initialize(workspace);
-            m_taskHelper = new UserTaskHelper(Workspace);
+            m_taskHelper = new UserTaskHelper(Workspace as Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace);
 
             UserHomeItem genericTaskItem = DataContext as UserHomeItem;
             if (genericTaskItem != null)

@@ -74,7 +74,7 @@ namespace Lantedor.Platform.Windows.Controls.Maps
             return poly;
         }
 
-        public static Polygon ToPolygon(this System.Windows.Shapes.Polygon shape, IMapEngine mapEngine, Guid? polygonGuid)
+        public static Polygon ToPolygon(this System.Windows.Shapes.Polygon shape, IMapEngine mapEngine, Guid? polygonGuid = null)
         {
             var poly = new Polygon();
 

@@ -137,5 +137,14 @@ namespace Lantedor.Mapping
         protected virtual void OnOverlayVisibilityChange(bool isVisible)
         {
         }
+
+        /// <summary>The tool the map is edited with.</summary>
+        public Guid MapToolId { get; set; }
+
+        /// <summary>Starts editing with the current <see cref="MapToolId"/>.</summary>
+        protected void OnMapStartEditing()
+        {
+            OnMapStartEditing(MapToolId);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using Lantedor.Collections;
+using Lantedor.Extensions;
 using Lantedor.Platform.Interfaces.Home;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;

@@ -9,7 +9,7 @@ using Lantedor.Geometry;
 
 namespace Lantedor.Mapping.Interface
 {
-    public interface IMapEngine
+    public interface IMapEngine : IDisposable
     {
         GeoReference GeoReference { get; set; }
 

@@ -1,7 +1,15 @@
 // Stand-in for the host platform's map library (Lantedor.Mapping.Layers.MapLayerManager): the manager of a map's layers.
 namespace Lantedor.Mapping.Layers
 {
-    public class MapLayerManager
+    public class MapLayerManager : LayerManager
     {
+        /// <summary>The area of the map shown, as last given to the layers.</summary>
+        public Lantedor.Mapping.Interface.LatLngRectangle ViewArea { get; private set; }
+
+        /// <summary>Tells the layers which area of the map is shown.</summary>
+        public void SetViewArea(Lantedor.Mapping.Interface.LatLngRectangle viewArea)
+        {
+            ViewArea = viewArea;
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace Lantedor.Sentinel.Resources
 
         public static ImageSource GetImageSource(SplashScreenImage image) => null;
 
-        public static ImageSource GetImageSource(SmallImage image) => null;
+        public static System.Windows.Media.Imaging.BitmapSource GetImageSource(SmallImage image) => null;
 
         public static ImageSource GetImageSource(LargeImage image) => null;
         public static ImageSource GetImageSource(Lantedor.Epsilon.OEImageId image) => null;

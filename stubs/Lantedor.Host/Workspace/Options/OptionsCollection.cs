@@ -17,5 +17,34 @@ namespace Lantedor.Workspace.Options
         {
             lock (m_pages) m_pages[name] = page;
         }
+
+        /// <summary>
+        /// The options as XML: one Page element a registered page (by name), holding the XML each kept store has for it;
+        /// an empty string when no page is registered.
+        /// </summary>
+        public string Export()
+        {
+            var root = new System.Xml.Linq.XElement("Options");
+            lock (m_pages)
+            {
+                foreach (var page in m_pages)
+                {
+                    var element = new System.Xml.Linq.XElement("Page", new System.Xml.Linq.XAttribute("Name", page.Key));
+                    if (page.Value is OptionsExtension extension)
+                    {
+                        foreach (PersistenceStoreType store in System.Enum.GetValues(typeof(PersistenceStoreType)))
+                        {
+                            string xml = extension.GetXmlData(store);
+                            if (xml != null)
+                            {
+                                element.Add(new System.Xml.Linq.XElement("Store", new System.Xml.Linq.XAttribute("Type", store.ToString()), xml));
+                            }
+                        }
+                    }
+                    root.Add(element);
+                }
+            }
+            return root.HasElements ? root.ToString() : string.Empty;
+        }
     }
 }

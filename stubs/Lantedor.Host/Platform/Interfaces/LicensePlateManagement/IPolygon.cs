@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Platform.Interfaces.LicensePlateManagement
 {
-    public interface IPolygon
+    public interface IPolygon : System.Collections.Generic.IEnumerable<Lantedor.Synergis.Common.Interfaces.XmlBusinessObject.XmlCoordinate>
     {
         Guid UniqueId { get; set; }
 

@@ -11,5 +11,9 @@ namespace Lantedor.Synergis.Common.Interfaces
             : base(successful, results)
         {
         }
+
+        /// <summary>The same Guids and outcome as a result of a query by type.</summary>
+        public static implicit operator WFEntityQueryResult(EntityGuidResult result)
+            => result == null ? null : new WFEntityQueryResult(result.Successful, result.Results);
     }
 }

@@ -214,12 +214,15 @@ namespace Lantedor.Windows.Controls.SurfaceEditor
         /// <summary>Raised when a tool starts building a new element.</summary>
         public event EventHandler BeginToolItemInitialization;
 
-        /// <summary>Unselects every element.</summary>
-        public void ClearSelections()
+        /// <summary>Unselects every element; raises <see cref="SelectionsCleared"/> when asked.</summary>
+        public void ClearSelections(bool raiseSelectionsCleared)
         {
             SelectedItem = null;
             ActiveItem = null;
-            SelectionsCleared?.Invoke(this, EventArgs.Empty);
+            if (raiseSelectionsCleared)
+            {
+                SelectionsCleared?.Invoke(this, EventArgs.Empty);
+            }
         }
 
         public void Show()
@@ -249,7 +252,7 @@ namespace Lantedor.Windows.Controls.SurfaceEditor
         /// <summary>Removes the elements and tools of the surface.</summary>
         public void Dispose()
         {
-            ClearSelections();
+            ClearSelections(false);
             Children.Clear();
             m_tools.Clear();
             ActiveTool = null;

@@ -86,5 +86,21 @@ namespace Lantedor.Synergis.Windows.Data.Tasks
                 return null;
             }
         }
+
+        /// <summary>
+        /// The descriptor of a task of that type and sub-type: the sub-type's when a module offers that sub-type,
+        /// otherwise the type's; null when neither is offered.
+        /// </summary>
+        public static ITaskDescriptor GetTaskDescriptor(Guid taskType, Guid taskSubType)
+        {
+            lock (s_lock)
+            {
+                if (taskSubType != Guid.Empty && s_subTypes.TryGetValue(taskSubType, out var subTypeDescriptor))
+                {
+                    return subTypeDescriptor;
+                }
+                return s_tasks.TryGetValue(taskType, out var descriptor) ? descriptor : null;
+            }
+        }
     }
 }

@@ -6,5 +6,11 @@ namespace Lantedor.Epsilon.Common.Interfaces.Pages
         bool IsActive { get; }
 
         bool IsDisposed { get; }
+
+        /// <summary>The event rows the page shows.</summary>
+        EventRowCollection Events { get; }
+
+        /// <summary>The event rows selected in the page.</summary>
+        EventRowCollection SelectedEvents { get; }
     }
 }

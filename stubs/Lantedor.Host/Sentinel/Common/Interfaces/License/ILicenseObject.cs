@@ -3,7 +3,7 @@ using Lantedor.Platform.Interfaces.License;
 
 namespace Lantedor.Sentinel.Common.Interfaces.License
 {
-    public interface ILicenseObject
+    public interface ILicenseObject : ILicense
     {
         /// <summary>The entry of that item, or null when the licence has none.</summary>
         T GetEntry<T>(LicenseItem item) where T : class;

@@ -14,6 +14,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
 
         string ErrorMessage { get; }
 
-        Exception Exception { get; }
+        /// <summary>The text of the exception that stopped the run, or null.</summary>
+        string Exception { get; }
     }
 }

@@ -22,5 +22,9 @@ namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
 
         /// <summary>The latitude, as the Y of a point.</summary>
         public double Y => Latitude;
+
+        /// <summary>The same place as a geometry coordinate.</summary>
+        public static implicit operator Lantedor.Geometry.Coordinate(XmlCoordinate coordinate)
+            => new Lantedor.Geometry.Coordinate(coordinate.Latitude, coordinate.Longitude);
     }
 }
