@@ -80,7 +80,7 @@ namespace Lantedor.Platform.Windows.Controls
             var dummy = new System.Collections.Generic.List<Guid>();
             SystemError error = null;
             int result = 0;
-            Proxy.EntityManager.EntityQuery(query, out dummy, out error, out result);
+            Proxy.EntityManager.EntityQuery(query, ref dummy, ref error, ref result);
 
             // Add +1 if the search matches the system name
             if (Filter != null && !string.IsNullOrEmpty(Filter.TextFilter))

@@ -1160,7 +1160,7 @@ namespace Lantedor.Platform.Windows.Controls
                     }
                     else if (entity.Type != EntityType.User && m_entityTypes[itemType] is IList<byte> subTypes && subTypes.Count > 0)
                     {
-                        result &= subTypes.Contains(entity.SubType);
+                        result &= subTypes.Contains((byte)entity.SubType);
                     }
                 }
 

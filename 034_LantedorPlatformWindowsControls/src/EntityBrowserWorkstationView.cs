@@ -23,8 +23,8 @@ namespace Lantedor.Platform.Windows.Controls
         /// </summary>
         public override IEntityTypeCollectionData DefaultEntityTypes => new EntityTypeCollectionData
         {
-            { EntityType.BOWorkstation, [] },
-            { EntityType.WorkstationConfiguration, [] }
+            { EntityType.BOWorkstation, new byte[0] },
+            { EntityType.WorkstationConfiguration, new byte[0] }
         };
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace Lantedor.Platform.Windows.Controls
             // can be built.
             data.AddRange(new EntityTypeCollectionData
             {
-                { EntityType.BOWorkstation, [] }
+                { EntityType.BOWorkstation, new byte[0] }
             });
 
             return data;

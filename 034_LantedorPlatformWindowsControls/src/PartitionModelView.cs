@@ -289,7 +289,7 @@ namespace Lantedor.Platform.Windows.Controls
             IList<Guid> allAllowedPartitions = new List<Guid>();
             // An empty privilege GUID yields an empty list, which the query then turns into a
             // filter on Guid.Empty.
-            if (Workspace != null && ModificationPrivilege != Guid.Empty)
+            if (Workspace != null && ModificationPrivilege != Privilege.None)
             {
                 Workspace.Privileges.GetPartitionsWithPrivilege(ModificationPrivilege, out var partitionGuidWithPrivilege);
 

@@ -408,7 +408,7 @@ namespace Lantedor.Platform.Windows.Controls
         {
             // An empty privilege leaves m_privilege unset, so neither the combo filtering in
             // LoadPartitions nor the acceptance check in SetPartition applies.
-            if (privilege != Guid.Empty)
+            if (privilege != Privilege.None)
                 m_privilege = privilege;
 
             // This must follow storing the privilege, because LoadPartitions reads m_privilege
@@ -455,7 +455,7 @@ namespace Lantedor.Platform.Windows.Controls
 
 
             Privilege privilege = m_privilege.GetValueOrDefault();
-            if (privilege != Guid.Empty)
+            if (privilege != Privilege.None)
             {
                 // A partition not accepted under the stored privilege is rejected before the combo
                 // is touched, leaving its current selection as it was.

@@ -57,6 +57,7 @@ namespace Lantedor.Platform.Windows.Data.Tests
             public string SpecificConfiguration { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
             public System.Windows.UIElement OptionsView => throw new NotImplementedException();
             public int ZOrder { get => throw new NotImplementedException(); set => throw new NotImplementedException(); }
+            public Guid WidgetTypeId => throw new NotImplementedException();
             public void Initialize(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace, Lantedor.Platform.Interfaces.Dashboard.IDashboardContext dashboardContext) => throw new NotImplementedException();
         }
 

@@ -72,8 +72,8 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public bool Shared => false;
             public bool IsOwnedByPlugin => false;
             public bool NewlyCreated => false;
-            public IList<Guid> Partitions { get; } = new List<Guid>();
-            public IList<Guid> HierarchicalChildren { get; } = new List<Guid>();
+            public List<Guid> Partitions { get; } = new List<Guid>();
+            public List<Guid> HierarchicalChildren { get; } = new List<Guid>();
             public void AddHierarchicalChildren(Guid child) { }
             public void RemoveHierarchicalChildren(Guid child) { }
             public bool GetAllParents(ref List<Guid> parents, bool recursive) => false;
@@ -162,7 +162,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public T CreateEntity<T>(EntityType type, bool local, string name, Guid entity) where T : class, IBOEntity => null;
             
             public bool UpdateDS(out Lantedor.Synergis.Common.Interfaces.Status.SystemError systemError) { systemError = null; return true; }
-            public void Rollback() { }
+            public bool Rollback() => true;
             public bool RemoveEntity(Guid entity) => false;
             public T GetEntity<T>(Guid entity, EntityType type) where T : class, IBOEntity => GetEntity<T>(entity);
             public T CreateEntity<T>(EntityType type) where T : class, IBOEntity => null;

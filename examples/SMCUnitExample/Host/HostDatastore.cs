@@ -118,7 +118,7 @@ namespace SMCUnitExample.Host
             return done;
         }
         public void EndUpdateDS(IAsyncResult asyncResult) { }
-        public void Rollback() { }
+        public bool Rollback() => true;
         public bool RemoveEntity(Guid entity) => m_entities.TryRemove(entity, out _);
         public T CreateEntity<T>(EntityType type, bool local, string name, Guid entity) where T : class, IBOEntity => null;
         public T CreateEntity<T>(EntityType type) where T : class, IBOEntity => null;

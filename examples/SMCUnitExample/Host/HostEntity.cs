@@ -36,8 +36,8 @@ namespace SMCUnitExample.Host
         public bool Shared => false;
         public bool IsOwnedByPlugin => false;
         public bool NewlyCreated => false;
-        public IList<Guid> Partitions { get; } = new List<Guid>();
-        public IList<Guid> HierarchicalChildren { get; } = new List<Guid>();
+        public List<Guid> Partitions { get; } = new List<Guid>();
+        public List<Guid> HierarchicalChildren { get; } = new List<Guid>();
 
         public bool GetEvent2Action(bool includeInherited, out Collection<IActionEventInfo> infos)
         {

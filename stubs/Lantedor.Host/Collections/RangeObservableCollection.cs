@@ -18,13 +18,16 @@ namespace Lantedor.Collections
             RaiseReset();
         }
 
-        public void Remove(IEnumerable<T> items)
+        /// <summary>Removes the items; true when at least one was there.</summary>
+        public bool Remove(IEnumerable<T> items)
         {
+            bool removed = false;
             foreach (var item in items.ToList())
             {
-                Items.Remove(item);
+                removed |= Items.Remove(item);
             }
             RaiseReset();
+            return removed;
         }
 
         private void RaiseReset()

@@ -21,5 +21,38 @@ namespace Lantedor.Sentinel.DSProxy
                     return true;
             }
         }
+
+        /// <summary>The entity loaded through the proxy; an empty id gives false.</summary>
+        public static bool SupportsSharedPartition(IDatastoreProxy proxy, System.Guid? entity)
+        {
+            var boEntity = entity.HasValue ? proxy?.EntityManager.GetEntity<IBOEntity>(entity.Value) : null;
+            return boEntity != null && SupportsSharedPartition(proxy, boEntity);
+        }
+
+        /// <summary>The child partitions of a partition that the user or workstation may reach (all of them without one).</summary>
+        public static System.Collections.Generic.List<System.Guid> GetChildPartitions(IDatastoreProxy proxy, IBOEntity partition, IBOPrivilegedEntity privilegedEntity)
+        {
+            var result = new System.Collections.Generic.List<System.Guid>();
+            if (!(partition is IBOPartition boPartition))
+            {
+                return result;
+            }
+            foreach (var child in boPartition.ChildPartitions)
+            {
+                var childPartition = proxy.EntityManager.GetEntity<IBOPartition>(child);
+                if (childPartition == null)
+                {
+                    continue;
+                }
+                if (privilegedEntity == null
+                    || (privilegedEntity.Type == EntityType.Workstation || privilegedEntity.Type == EntityType.BOWorkstation
+                        ? childPartition.GetPartitionInfoForWorkstation(privilegedEntity.EntityGuid)
+                        : childPartition.GetPartitionInfoForUser(privilegedEntity.EntityGuid)).HasAccess)
+                {
+                    result.Add(child);
+                }
+            }
+            return result;
+        }
     }
 }

@@ -8,5 +8,38 @@ namespace Lantedor.Platform.Common.Core
     {
         /// <summary>The name of the entity as shown to the user.</summary>
         public static string GetFullEntityName(IDatastoreProxy proxy, IBOEntity entity) => entity.Name;
+
+        /// <summary>The full name of a device as the device gives it.</summary>
+        public static string GetDeviceFullName(IDatastoreProxy proxy, IBODevice device) => device.GetDeviceFullName(proxy);
+
+        /// <summary>The custom entity types that can hold entities of the set's types (and, when recursive, hold those in turn).</summary>
+        public static System.Collections.Generic.HashSet<System.Guid> GetParentCustomEntityTypes(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace, Lantedor.Synergis.Common.Config.EntityTypeCollectionData entityTypes, bool recursive)
+        {
+            var result = new System.Collections.Generic.HashSet<System.Guid>();
+            var descriptors = workspace?.Proxy?.EntityManager.SystemConfiguration?.ListCustomEntityTypeDescriptors();
+            if (descriptors == null)
+            {
+                return result;
+            }
+            var children = new System.Collections.Generic.HashSet<System.Guid>(entityTypes.CustomTypes);
+            bool added;
+            do
+            {
+                added = false;
+                foreach (var descriptor in descriptors)
+                {
+                    if (!result.Contains(descriptor.Type)
+                        && (System.Linq.Enumerable.Any(descriptor.ChildEntityTypesSupported, t => t != Lantedor.Synergis.Common.Enumerations.EntityType.CustomEntity && entityTypes.Contains(t))
+                            || System.Linq.Enumerable.Any(descriptor.ChildCustomEntityTypesSupported, c => c.HasValue && children.Contains(c.Value))))
+                    {
+                        result.Add(descriptor.Type);
+                        children.Add(descriptor.Type);
+                        added = true;
+                    }
+                }
+            }
+            while (recursive && added);
+            return result;
+        }
     }
 }

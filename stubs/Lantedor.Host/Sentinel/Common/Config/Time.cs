@@ -6,8 +6,8 @@ namespace Lantedor.Sentinel.Common.Config
     public struct Time : IComparable<Time>, IEquatable<Time>
     {
         public Time(int hour, int minute, int second) { Hour = hour; Minute = minute; Second = second; }
-        public int Hour { get; }
-        public int Minute { get; }
+        public int Hour { get; set; }
+        public int Minute { get; set; }
         public int Second { get; }
         public TimeSpan ToTimeSpan() => new TimeSpan(Hour, Minute, Second);
         public int CompareTo(Time other) => ToTimeSpan().CompareTo(other.ToTimeSpan());
@@ -22,5 +22,8 @@ namespace Lantedor.Sentinel.Common.Config
 
         /// <summary>The time of day on the first day (DateTime.MinValue's date).</summary>
         public DateTime ToDateTime() => DateTime.MinValue.Add(ToTimeSpan());
+
+        /// <summary>The time of day of a span; whole days are dropped, so 24:00 gives 00:00.</summary>
+        public Time(TimeSpan timeOfDay) : this(timeOfDay.Hours, timeOfDay.Minutes, timeOfDay.Seconds) { }
     }
 }

@@ -95,6 +95,11 @@ namespace Lantedor.Synergis.Common.Config
         public static class GlobalTypes
         {
             public static System.Collections.ObjectModel.ReadOnlyCollection<Lantedor.Synergis.Common.Enumerations.EntityType> SupportActionsEntityTypes => Lantedor.Sentinel.Common.Config.Define.GlobalTypes.SupportActionsEntityTypes;
+
+            /// <summary>The entity types that live in the area hierarchy, as a set of types.</summary>
+            public static EntityTypeCollectionData HierarchichalEntityTypes { get; } = new EntityTypeCollectionData(Lantedor.Sentinel.Common.Config.Define.GlobalTypes.HierarchichalEntityTypes);
+
+            public static System.Collections.ObjectModel.ReadOnlyCollection<Lantedor.Synergis.Common.Enumerations.EntityType> AllHierarchichalEntityTypes => Lantedor.Sentinel.Common.Config.Define.GlobalTypes.AllHierarchichalEntityTypes;
         }
     }
 }

@@ -231,5 +231,21 @@ namespace Lantedor.Synergis.Common.Config
 
         public bool Contains(EntityTypeData entityTypeData)
             => entityTypeData.CustomType == Guid.Empty ? Contains(entityTypeData.Type) : Contains(entityTypeData.Type, entityTypeData.CustomType);
+
+        /// <summary>The subtypes kept for an entity type (empty when any subtype goes).</summary>
+        public IList<byte> this[EntityType entityType] => GetSubTypes(entityType);
+
+        /// <summary>The entity type at that place, in the order added.</summary>
+        public EntityType this[int index] => _types[index];
+
+        /// <summary>True when the other set is not empty and each of its types is kept here.</summary>
+        public bool Contains(IEntityTypeCollection other) => other != null && other.Count > 0 && other.All(Contains);
+
+        /// <summary>Whether the type is kept with that subtype (or with any subtype).</summary>
+        public bool Contains(EntityType entityType, byte subType)
+        {
+            var subTypes = GetSubTypes(entityType);
+            return Contains(entityType) && (subTypes.Count == 0 || subTypes.Contains(subType));
+        }
     }
 }

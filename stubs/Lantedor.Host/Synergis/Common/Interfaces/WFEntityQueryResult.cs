@@ -11,5 +11,19 @@ namespace Lantedor.Synergis.Common.Interfaces
             : base(successful, results)
         {
         }
+
+        /// <summary>Each entity found with its one-based place in the results.</summary>
+        public Dictionary<Guid, long> ReturnedEntitiesWithIndex
+        {
+            get
+            {
+                var result = new Dictionary<Guid, long>();
+                for (int i = 0; i < Results.Count; i++)
+                {
+                    result[Results[i]] = i + 1;
+                }
+                return result;
+            }
+        }
     }
 }

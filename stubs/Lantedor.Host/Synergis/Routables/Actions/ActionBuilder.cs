@@ -11,7 +11,7 @@ namespace Lantedor.Synergis.Routables.Actions
 {
     public static class ActionBuilder
     {
-        private static readonly Dictionary<Guid, ICustomActionTypeDescriptor> s_customTypes = new Dictionary<Guid, ICustomActionTypeDescriptor>();
+        private static readonly Dictionary<Guid, CustomActionTypeDescriptor> s_customTypes = new Dictionary<Guid, CustomActionTypeDescriptor>();
 
         public static int GetName(ActionType actionType) => (int)actionType;
 
@@ -26,7 +26,7 @@ namespace Lantedor.Synergis.Routables.Actions
 
         public static SmallImage GetIcon(ActionType actionType) => actionType == ActionType.CustomAction ? SmallImage.CustomAction : SmallImage.None;
 
-        public static void RegisterCustomActionType(ICustomActionTypeDescriptor descriptor)
+        public static void RegisterCustomActionType(CustomActionTypeDescriptor descriptor)
         {
             lock (s_customTypes)
             {
@@ -35,7 +35,7 @@ namespace Lantedor.Synergis.Routables.Actions
         }
 
         /// <summary>The registered descriptor of the custom action type, or null.</summary>
-        public static ICustomActionTypeDescriptor GetCustomActionTypeDescriptor(Guid customActionType)
+        public static CustomActionTypeDescriptor GetCustomActionTypeDescriptor(Guid customActionType)
         {
             lock (s_customTypes)
             {

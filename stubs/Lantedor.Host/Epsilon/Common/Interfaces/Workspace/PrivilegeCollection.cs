@@ -89,5 +89,19 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
             privilege = Privilege.None;
             return false;
         }
+
+        private readonly HashSet<Tuple<Guid, EntityAccessLevel>> m_accessOnEntity = new HashSet<Tuple<Guid, EntityAccessLevel>>();
+
+        /// <summary>Gives the user that access level on one entity.</summary>
+        public void Grant(Guid entity, EntityAccessLevel accessLevel)
+        {
+            m_accessOnEntity.Add(Tuple.Create(entity, accessLevel));
+        }
+
+        /// <summary>Whether the user was given that access level on that entity.</summary>
+        public bool HasPrivilege(Guid entity, EntityAccessLevel accessLevel)
+        {
+            return m_accessOnEntity.Contains(Tuple.Create(entity, accessLevel));
+        }
     }
 }

@@ -26,5 +26,8 @@ namespace Lantedor.Platform.Common.Core.Actions
 
         /// <summary>The id of an action type: its number in the first field (the inverse of ConvertToActionType).</summary>
         public static Guid ConvertToGuid(this ActionType actionType) => new Guid((int)actionType, 0, 0, new byte[8]);
+
+        /// <summary>Whether the id is a custom action type (an id that holds no action type number).</summary>
+        public static bool IsCustomAction(this Guid actionTypeId) => actionTypeId.ConvertToActionType() == ActionType.Custom;
     }
 }

@@ -15,5 +15,8 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
         public List<Tuple<Guid, EntityType, ValidFlags>> QueryData { get; } = new List<Tuple<Guid, EntityType, ValidFlags>>();
         public void AddQuery(Guid entity, EntityType type, ValidFlags flags) => QueryData.Add(Tuple.Create(entity, type, flags));
         /// <summary>A query for viewing.</summary>
+
+        /// <summary>Asks for that entity (as AddQuery does).</summary>
+        public void Add(Guid entity, EntityType type, ValidFlags flags) => AddQuery(entity, type, flags);
     }
 }

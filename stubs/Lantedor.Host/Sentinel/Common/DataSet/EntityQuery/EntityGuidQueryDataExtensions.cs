@@ -11,5 +11,11 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
         {
             queryData.Add(Tuple.Create(entity, data.EntityType, data.Flags));
         }
+
+        /// <summary>Whether that entity is already asked for.</summary>
+        public static bool ContainsKey(this List<Tuple<Guid, EntityType, ValidFlags>> queryData, Guid entity)
+        {
+            return queryData.Exists(data => data.Item1 == entity);
+        }
     }
 }

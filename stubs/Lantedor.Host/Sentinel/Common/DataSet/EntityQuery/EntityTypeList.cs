@@ -10,7 +10,7 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
         public Dictionary<EntityType, List<byte>> SubTypes { get; } = new Dictionary<EntityType, List<byte>>();
 
         /// <summary>Asks for entities of that type of those sub-types (added to the sub-types already asked for it).</summary>
-        public void Add(EntityType entityType, byte[] subTypes)
+        public void Add(EntityType entityType, params byte[] subTypes)
         {
             if (!Contains(entityType))
             {

@@ -38,5 +38,8 @@ namespace Lantedor.Sentinel.Common.Interfaces.Dashboard
         int ZOrder { get; set; }
 
         void Initialize(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace, Lantedor.Platform.Interfaces.Dashboard.IDashboardContext dashboardContext);
+
+        /// <summary>The id of the widget's kind (shared by every widget of that kind).</summary>
+        Guid WidgetTypeId { get; }
     }
 }

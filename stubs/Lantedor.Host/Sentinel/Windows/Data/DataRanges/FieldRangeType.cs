@@ -11,5 +11,6 @@ namespace Lantedor.Sentinel.Windows.Data.DataRanges
         Closed,
         OpenClosed,
         Unbounded,
+        Open,
     }
 }

@@ -75,7 +75,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         bool UpdateDS(out SystemError systemError);
 
         /// <summary>Drops the pending changes.</summary>
-        void Rollback();
+        bool Rollback();
 
         EntityQueryResult ExecuteEntityQuery(ApplicationPageQuery query);
 

@@ -12,9 +12,9 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
 {
     public interface IHomeService : IService
     {
-        List<IUserTask> PrivateTaskGroup { get; }
+        List<IFolderItem> PrivateTaskGroup { get; }
 
-        List<IUserTask> PublicTaskGroup { get; }
+        List<IFolderItem> PublicTaskGroup { get; }
 
         event EventHandler FolderModified;
 

@@ -12,5 +12,17 @@ namespace Lantedor.Synergis.Common.Interfaces.Status
 
         /// <summary>The string id of the error's text.</summary>
         public int ResourceId { get; set; }
+
+        /// <summary>An error with no message yet.</summary>
+        public SystemError()
+            : this(string.Empty)
+        {
+        }
+
+        /// <summary>The entity the error is about (empty when none).</summary>
+        public System.Guid GuidParam { get; set; }
+
+        /// <summary>The error's text: its string id's text when it has one, else the exception message.</summary>
+        public string GetResourceMessage() => ResourceId != 0 ? Lantedor.Sentinel.Resources.TLanguage.GetString(ResourceId) : ExceptionMessage;
     }
 }

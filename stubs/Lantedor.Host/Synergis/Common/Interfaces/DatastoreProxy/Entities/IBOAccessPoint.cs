@@ -9,7 +9,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     public interface IBOAccessPoint : IBOEntity
     {
         AccessPointType AccessPointType { get; }
-        AccessPointType ParentAccessPointType { get; }
+        EntityType ParentAccessPointType { get; }
         AccessPointSide AccessPointSide { get; }
         Guid Device { get; }
         Guid Door { get; }

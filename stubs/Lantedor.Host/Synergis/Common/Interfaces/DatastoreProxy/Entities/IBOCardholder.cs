@@ -10,7 +10,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         AccessStatus AccessStatus { get; }
         bool AntipassbackExemption { get; }
         bool UseExtendedGrantTime { get; }
-        IList<Guid> Credentials { get; }
+        List<Guid> Credentials { get; }
         bool GetAllRelatedAccessPointRules(ref List<Guid> rules);
 
         string FirstName { get; }

@@ -62,8 +62,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         /// <summary>True until the entity is first stored in the directory.</summary>
         bool NewlyCreated { get; }
         /// <summary>The partitions the entity is a member of.</summary>
-        IList<Guid> Partitions { get; }
-        IList<Guid> HierarchicalChildren { get; }
+        List<Guid> Partitions { get; }
+        List<Guid> HierarchicalChildren { get; }
         /// <summary>Adds a member; false when it was one already.</summary>
         /// <summary>Removes a member; false when it was none.</summary>
         void AddHierarchicalChildren(Guid child);

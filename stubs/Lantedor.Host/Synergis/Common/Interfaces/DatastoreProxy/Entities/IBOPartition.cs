@@ -12,5 +12,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>Whether the user has the privilege on the partition.</summary>
         PrivilegeInfo UserHasEntityPrivilege(Guid user, Privilege privilege);
+
+        /// <summary>Whether that user may reach the partition.</summary>
+        PartitionAccessInfo GetPartitionInfoForUser(Guid user);
+
+        /// <summary>Whether that workstation may reach the partition.</summary>
+        PartitionAccessInfo GetPartitionInfoForWorkstation(Guid workstation);
     }
 }

@@ -59,5 +59,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         Guid FailOverDirectory { get; }
         UpdaterServiceData UpdaterServiceData { get; }
         int MaxImageFileSizeInKB { get; }
+
+        /// <summary>The descriptor of that custom action type, or null when none is registered.</summary>
+        Lantedor.Synergis.Routables.Actions.CustomActionTypeDescriptor GetCustomActionTypeDescriptor(Guid customActionType);
     }
 }
