@@ -971,7 +971,7 @@ namespace Lantedor.Platform.Windows.Controls
         private void OnTypesComboSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (CanFilterEntityType)
-                m_presenter.ApplyTypeFilterAsync(m_typesCombo.SelectedItem as EntityTypeItem, userInteraction: !m_isUpdatingTypes).FireAndForget();
+                m_presenter.ApplyTypeFilterAsync(m_typesCombo.SelectedItem as EntityTypeItem, refresh: !m_isUpdatingTypes).FireAndForget();
         }
 
         /// <summary>

@@ -512,7 +512,7 @@ namespace Lantedor.Platform.Windows.Controls
 		/// <param name="defaultEntityType">The default entity type.</param>
 		/// <param name="preferAreaView">if set to <c>true</c> [prefer area view].</param>
 		/// <param name="includedCheckedEntities">The default entities.</param>
-		public EntityTypeItem GetInitialView(List<EntityTypeItem> typeItems, EntityType defaultEntityType, bool preferAreaView, List<Guid> includedCheckedEntities)
+		public EntityTypeItem GetInitialView(List<EntityTypeItem> typeItems, EntityType defaultEntityType, bool preferAreaView, List<Guid> includedCheckedEntities = null)
 		{
 			EntityTypeItem defaultItem = null;
 

@@ -11,5 +11,9 @@ namespace Lantedor.Utils
         /// <summary>Rounds <paramref name="time"/> to what an SQL datetime column stores (1/300 s steps), keeping its kind.</summary>
         public static DateTime AdjustToSqlTime(this DateTime time)
             => DateTime.SpecifyKind(new System.Data.SqlTypes.SqlDateTime(time).Value, time.Kind);
+
+        /// <summary>The UTC time as the wall clock of that time zone shows it.</summary>
+        public static DateTime ToLocalTime(this DateTime utcTime, TimeZoneInfo timeZone)
+            => TimeZoneInfo.ConvertTimeFromUtc(DateTime.SpecifyKind(utcTime, DateTimeKind.Utc), timeZone);
     }
 }

@@ -3,5 +3,18 @@ namespace Lantedor.Sentinel.DSProxy
 {
     public class TDSProxy
     {
+        private readonly Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy m_proxy;
+
+        /// <summary>The legacy proxy over the datastore proxy it forwards to.</summary>
+        public TDSProxy(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy)
+        {
+            m_proxy = proxy;
+        }
+
+        public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager EntityManager => m_proxy.EntityManager;
+
+        public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IAlarmManager AlarmManager => m_proxy.AlarmManager;
+
+        public System.Guid CurrentUserGuid => m_proxy.CurrentUserGuid;
     }
 }

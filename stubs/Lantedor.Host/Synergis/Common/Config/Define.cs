@@ -89,6 +89,9 @@ namespace Lantedor.Synergis.Common.Config
                     return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(name)));
                 }
             }
+
+            /// <summary>The kind of external system that role type connects to.</summary>
+            public static Lantedor.Synergis.Common.Enumerations.ExternalSystemType GetExternalSystemType(Guid roleType) => Lantedor.Sentinel.Common.Config.Define.RoleGuids.GetExternalSystemType(roleType);
         }
 
         /// <summary>The global entity type lists (those of Lantedor.Sentinel.Common.Config.Define.GlobalTypes).</summary>

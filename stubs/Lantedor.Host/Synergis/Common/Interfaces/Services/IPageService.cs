@@ -26,5 +26,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
         bool HasPrivilege(Guid taskType);
 
         Task OpenTaskAsync(Guid task);
+
+        /// <summary>Creates a task of that type, with no subtype and its default name.</summary>
+        IPage CreateTask(Guid taskType);
     }
 }

@@ -19,5 +19,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         /// <summary>The unit the camera belongs to.</summary>
         Guid Unit { get; }
         TimeZoneInfo TimeZone { get; }
+
+        /// <summary>Whether the camera reports that capability.</summary>
+        bool IsFeatureSupported(Lantedor.VideoSurveillance.Common.Enumerations.CameraFeatureCapabilties capability);
     }
 }
