@@ -89,12 +89,20 @@ namespace Lantedor.Synergis.Common.Config
                     return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(name)));
                 }
             }
+
+            /// <summary>The kind of external system that role type connects to.</summary>
+            public static Lantedor.Synergis.Common.Enumerations.ExternalSystemType GetExternalSystemType(Guid roleType) => Lantedor.Sentinel.Common.Config.Define.RoleGuids.GetExternalSystemType(roleType);
         }
 
         /// <summary>The global entity type lists (those of Lantedor.Sentinel.Common.Config.Define.GlobalTypes).</summary>
         public static class GlobalTypes
         {
             public static System.Collections.ObjectModel.ReadOnlyCollection<Lantedor.Synergis.Common.Enumerations.EntityType> SupportActionsEntityTypes => Lantedor.Sentinel.Common.Config.Define.GlobalTypes.SupportActionsEntityTypes;
+
+            /// <summary>The entity types that live in the area hierarchy, as a set of types.</summary>
+            public static EntityTypeCollectionData HierarchichalEntityTypes { get; } = new EntityTypeCollectionData(Lantedor.Sentinel.Common.Config.Define.GlobalTypes.HierarchichalEntityTypes);
+
+            public static System.Collections.ObjectModel.ReadOnlyCollection<Lantedor.Synergis.Common.Enumerations.EntityType> AllHierarchichalEntityTypes => Lantedor.Sentinel.Common.Config.Define.GlobalTypes.AllHierarchichalEntityTypes;
         }
     }
 }

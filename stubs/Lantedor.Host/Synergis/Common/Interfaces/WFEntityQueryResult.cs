@@ -12,8 +12,18 @@ namespace Lantedor.Synergis.Common.Interfaces
         {
         }
 
-        /// <summary>The same Guids and outcome as a result of a query by type.</summary>
-        public static implicit operator WFEntityQueryResult(EntityGuidResult result)
-            => result == null ? null : new WFEntityQueryResult(result.Successful, result.Results);
+        /// <summary>Each entity found with its one-based place in the results.</summary>
+        public Dictionary<Guid, long> ReturnedEntitiesWithIndex
+        {
+            get
+            {
+                var result = new Dictionary<Guid, long>();
+                for (int i = 0; i < Results.Count; i++)
+                {
+                    result[Results[i]] = i + 1;
+                }
+                return result;
+            }
+        }
     }
 }
