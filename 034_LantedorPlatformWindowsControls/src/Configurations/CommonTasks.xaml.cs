@@ -457,10 +457,10 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
             {
                 EventUpdateData eventUpdateData = e.Updates[index];
 
-                if ((eventUpdateData.ValidFlag & ValidFlags.Child) == ValidFlags.Child
+                if (((ValidFlags)eventUpdateData.ValidFlag & ValidFlags.Child) == ValidFlags.Child
                     || IsAlarmMaintenanceUpdate(eventUpdateData)
                     || IsDoorMaintenanceUpdate(eventUpdateData)
-                    || (eventUpdateData.EntityType == EntityType.OutputDevice && eventUpdateData.ValidFlag == ValidFlags.Name))
+                    || (eventUpdateData.EntityType == EntityType.OutputDevice && (ValidFlags)eventUpdateData.ValidFlag == ValidFlags.Name))
                 {
                     updateRequired = true;
                 }
@@ -620,13 +620,13 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
         private bool IsAlarmMaintenanceUpdate(EventUpdateData eventUpdateData)
         {
             return eventUpdateData.EntityType == EntityType.Alarm &&
-                   (eventUpdateData.ValidFlag & ValidFlags.MaintenanceMode) == ValidFlags.MaintenanceMode;
+                   ((ValidFlags)eventUpdateData.ValidFlag & ValidFlags.MaintenanceMode) == ValidFlags.MaintenanceMode;
         }
 
         private bool IsDoorMaintenanceUpdate(EventUpdateData eventUpdateData)
         {
             return eventUpdateData.EntityType == EntityType.Door &&
-                   (eventUpdateData.ValidFlag & ValidFlags.UnlockSchedule) == ValidFlags.UnlockSchedule;
+                   ((ValidFlags)eventUpdateData.ValidFlag & ValidFlags.UnlockSchedule) == ValidFlags.UnlockSchedule;
         }
 
         private void SubscribePage()

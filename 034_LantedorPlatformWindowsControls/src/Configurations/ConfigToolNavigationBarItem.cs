@@ -125,7 +125,7 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
         /// <summary>
         /// Sub task constructor
         /// </summary>
-        public ConfigToolNavigationBarItem(IEntityTypeCollection entityTypes, IEnumerable<Guid> roleTypes, Type defaultViewType, Type partitionViewType, SubTask subTask)
+        public ConfigToolNavigationBarItem(IEnumerable<EntityType> entityTypes, IEnumerable<Guid> roleTypes, Type defaultViewType, Type partitionViewType, SubTask subTask)
             : this()
         {
             // Roles are copied only by the constructors that take them; the others leave Roles

@@ -43,6 +43,7 @@ using Lantedor.VideoSurveillance.Interfaces.Controls;
 using Lantedor.Windows.Controls;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Commands;
+using Lantedor.Threading;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations
 {
@@ -1657,7 +1658,7 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
                 return null;
             }
 
-            return ImageProvider.GetImageSource(attribute.LargeImage);
+            return ImageProvider.GetImageSource(attribute.LargeImage) as BitmapImage;
         }
 
         protected string GetEntityTypeText(EntityType type)

@@ -25,6 +25,7 @@ using Lantedor.Windows.Forms;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations
 {
+    using ControlBehavior = Lantedor.Windows.Controls.ControlBehavior;
     /// <summary>
     /// Represents the bridge between the ViewModel and the View for a configuration sub-page.
     /// </summary>
@@ -1184,7 +1185,7 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
             // Only updates that share at least one monitored flag cause a refresh.
             if (update.ValidFlag.HasAtLeastOneFlag(MonitoredValidFlags))
             {
-                SetState(update.ValidFlag, isLocalUpdate);
+                SetState((ValidFlags)update.ValidFlag, isLocalUpdate);
             }
         }
 

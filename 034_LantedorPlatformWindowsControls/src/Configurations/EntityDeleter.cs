@@ -33,6 +33,8 @@ using Lantedor.Synergis.Windows.Data.EntityRelations;
 using Lantedor.VideoSurveillance.Common;
 using Lantedor.Windows.Controls;
 using Lantedor.Platform.Windows.Controls.DisplayHelper;
+using Lantedor.RoleManagement.Helpers;
+using Lantedor.VideoSurveillance.Common.XmlBusinessObjects;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations
 {
@@ -669,7 +671,7 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
                 var xmlAutomation = XmlAutomation.Deserialize(configXml);
                 if (xmlAutomation != null)
                 {
-                    defaultAutomationsManager = xmlAutomation.DefaultRoleId;
+                    defaultAutomationsManager = xmlAutomation.DefaultRoleId ?? Guid.Empty;
                 }
             }
 

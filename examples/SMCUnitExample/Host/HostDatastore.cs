@@ -117,8 +117,8 @@ namespace SMCUnitExample.Host
             callback?.Invoke(done);
             return done;
         }
-        public void EndUpdateDS(IAsyncResult asyncResult) { }
-        public void Rollback() { }
+        public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EntityUpdateResult EndUpdateDS(IAsyncResult asyncResult) => new Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EntityUpdateResult(null);
+        public bool Rollback() => true;
         public bool RemoveEntity(Guid entity) => m_entities.TryRemove(entity, out _);
         public T CreateEntity<T>(EntityType type, bool local, string name, Guid entity) where T : class, IBOEntity => null;
         public T CreateEntity<T>(EntityType type) where T : class, IBOEntity => null;

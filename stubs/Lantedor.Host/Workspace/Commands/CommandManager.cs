@@ -32,5 +32,12 @@ namespace Lantedor.Workspace.Commands
         public void InvalidateCommands(IEnumerable<Guid> commandIds)
         {
         }
+
+        /// <summary>Nothing is cached here: a command is evaluated each time it is asked.</summary>
+        public void InvalidateCommands(IEnumerable<Guid> commandIds, object parameter)
+        {
+        }
+
+        public IWorkspaceCommand this[Guid commandId] => Commands.TryGetValue(commandId, out IWorkspaceCommand command) ? command : null;
     }
 }

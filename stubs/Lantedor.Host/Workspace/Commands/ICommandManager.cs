@@ -18,5 +18,11 @@ namespace Lantedor.Workspace.Commands
 
         /// <summary>Makes the commands of those ids be evaluated again.</summary>
         void InvalidateCommands(IEnumerable<Guid> commandIds);
+
+        /// <summary>Makes the commands of those ids be evaluated again for that parameter.</summary>
+        void InvalidateCommands(IEnumerable<Guid> commandIds, object parameter);
+
+        /// <summary>The registered command of that id (null when none is).</summary>
+        IWorkspaceCommand this[Guid commandId] { get; }
     }
 }

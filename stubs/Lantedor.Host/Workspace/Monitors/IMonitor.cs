@@ -25,5 +25,8 @@ namespace Lantedor.Workspace.Monitors
 
         /// <summary>Raised when the monitor's window has been created.</summary>
         event EventHandler WindowCreated;
+
+        /// <summary>Whether the monitor's content changed since it was saved.</summary>
+        bool IsDirty { get; set; }
     }
 }

@@ -85,5 +85,8 @@ namespace Lantedor.Synergis.Routables.Events
         public static int GetName(EventTypeData eventTypeData) => GetName(eventTypeData.EventType);
 
         public static Event Build(EventType eventType, int subType, bool isMention) => Build(new EventTypeData(eventType, subType), isMention);
+
+        /// <summary>An event of the type with no subtype (see Build(EventTypeData, bool)).</summary>
+        public static Event Build(EventType eventType, bool isMention) => Build(new EventTypeData(eventType), isMention);
     }
 }

@@ -41,10 +41,17 @@ namespace Lantedor.Platform.Windows.Data.Tasks
             return movedItems.Count > 0 || deletedItems.Count > 0;
         }
 
+        /// <summary>Splits the MovedPage attributes declared on the task type (see the overload above).</summary>
+        public static bool ExtractMovedAttributes(IWorkspace workspace, Type taskType, out IList<MovedPageAttribute> movedItems, out IList<MovedPageAttribute> deletedItems)
+        {
+            var attributes = taskType?.GetCustomAttributes(typeof(MovedPageAttribute), true).Cast<MovedPageAttribute>().ToList();
+            return ExtractMovedAttributes(workspace, attributes, out movedItems, out deletedItems);
+        }
+
         /// <summary>Whether the sub-task is among the deleted ones.</summary>
         public static bool IsDeleted(Enum item, IList<MovedPageAttribute> deletedItems)
         {
-            return deletedItems != null && deletedItems.Any(a => Equals(a.Item, item));
+            return deletedItems != null && deletedItems.Any(a => Equals(a.Value, item));
         }
 
         /// <summary>

@@ -89,5 +89,39 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
             privilege = Privilege.None;
             return false;
         }
+
+        private readonly HashSet<Tuple<Guid, EntityAccessLevel>> m_accessLevels = new HashSet<Tuple<Guid, EntityAccessLevel>>();
+
+        /// <summary>Gives the user that access level on one entity.</summary>
+        public void Grant(Guid entity, EntityAccessLevel accessLevel)
+        {
+            m_accessLevels.Add(Tuple.Create(entity, accessLevel));
+        }
+
+        /// <summary>Whether the user has that access level on that entity.</summary>
+        public bool HasPrivilege(Guid entity, EntityAccessLevel accessLevel)
+        {
+            return m_accessLevels.Contains(Tuple.Create(entity, accessLevel));
+        }
+
+        /// <summary>Whether the user may see that entity: some access level or privilege was granted on it.</summary>
+        public bool HasPrivilege(Guid entity)
+        {
+            foreach (var level in m_accessLevels)
+            {
+                if (level.Item1 == entity)
+                {
+                    return true;
+                }
+            }
+            foreach (var granted in m_grantedOnEntity)
+            {
+                if (granted.Item1 == entity)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 }

@@ -81,5 +81,8 @@ namespace Lantedor.Sentinel.Common.Config.Define
                     return false;
             }
         }
+
+        /// <summary>The role types whose owned entities can be converted to local ones (none is known here).</summary>
+        public static ReadOnlyCollection<System.Guid> SupportConversionOfOwnedEntitiesToLocalRoleTypes { get; } = new List<System.Guid>().AsReadOnly();
     }
 }

@@ -58,7 +58,7 @@ namespace Lantedor.Sentinel.Common.Config.Define
         public static readonly Guid ZoneManager = Named("ZoneManager");
 
         /// <summary>The kind of external system a federation role type connects to (Partition for the federation roles).</summary>
-        public static ExternalSystemType GetExternalSystemType(Guid roleType)
+        public static ExternalSystemType GetExternalSystemType(this Guid roleType)
         {
             if (roleType == OmnicastFederation)
                 return ExternalSystemType.Omnicast;

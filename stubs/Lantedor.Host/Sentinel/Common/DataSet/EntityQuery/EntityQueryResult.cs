@@ -4,17 +4,13 @@ using System.Collections.Generic;
 
 namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 {
-    public class EntityQueryResult
+    public class EntityQueryResult : EntityGuidResult
     {
         public EntityQueryResult(bool successful, IEnumerable<Guid> results)
+            : base(results)
         {
             Successful = successful;
-            Results = new List<Guid>(results);
         }
-
-        public bool Successful { get; }
-
-        public List<Guid> Results { get; }
 
         public int ResultCount => Results.Count;
     }

@@ -25,7 +25,11 @@ namespace Lantedor.Sentinel.Common.Interfaces.Pages
         public virtual void Initialize(IWorkspace workspace)
         {
             Workspace = workspace;
+            IsInitialized = true;
         }
+
+        /// <summary>Whether the layout has been attached to its workspace.</summary>
+        public bool IsInitialized { get; private set; }
 
         /// <summary>Whether the layout changed since it was saved.</summary>
         public bool IsDirty { get; set; }

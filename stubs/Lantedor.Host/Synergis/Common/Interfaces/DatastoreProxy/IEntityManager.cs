@@ -56,7 +56,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// <summary>Starts sending the changes to the directory.</summary>
         IAsyncResult BeginUpdateDS(AsyncCallback callback, object state);
 
-        void EndUpdateDS(IAsyncResult asyncResult);
+        EntityUpdateResult EndUpdateDS(IAsyncResult asyncResult);
 
         /// <summary>The entity of that logical id (of that type), or null.</summary>
         T GetEntity<T>(int logicalId, EntityType type, bool fromCache) where T : class, IBOEntity;
@@ -75,7 +75,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         bool UpdateDS(out SystemError systemError);
 
         /// <summary>Drops the pending changes.</summary>
-        void Rollback();
+        /// <summary>True when the pending changes were dropped.</summary>
+        bool Rollback();
 
         EntityQueryResult ExecuteEntityQuery(ApplicationPageQuery query);
 

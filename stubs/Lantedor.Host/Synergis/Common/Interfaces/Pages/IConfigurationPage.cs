@@ -58,5 +58,13 @@ namespace Lantedor.Synergis.Common.Interfaces.Pages
         void DisplayEntity(Guid entity);
 
         bool HasMoved(Enum item, out MovedPageAttribute attr);
+
+        event EventHandler<DeleteCompletedEventArgs> DeleteCompleted;
+
+        event EventHandler<RefreshRequiredEventArgs> RefreshRequired;
+
+        event EventHandler<CurrentTabPageChangedEventArgs> CurrentTabPageChanged;
+
+        event EventHandler<LoadConfigurationEventArgs> LoadConfiguration;
     }
 }

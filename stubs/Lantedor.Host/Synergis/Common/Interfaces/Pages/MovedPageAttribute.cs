@@ -11,17 +11,21 @@ namespace Lantedor.Synergis.Common.Interfaces.Pages
         /// <summary>The sub-task (an enum value) is deleted from the task.</summary>
         public MovedPageAttribute(object item)
         {
-            Item = item;
+            Value = item;
         }
 
         /// <summary>The sub-task (an enum value) has moved to the task of that GUID.</summary>
         public MovedPageAttribute(object item, string movedToTask)
         {
-            Item = item;
+            Value = item;
             MovedToTask = string.IsNullOrEmpty(movedToTask) ? Guid.Empty : new Guid(movedToTask);
         }
 
-        public object Item { get; }
+        /// <summary>The sub-task as given (an enum value).</summary>
+        public object Value { get; }
+
+        /// <summary>The custom item the page was moved for (null when the item is not one).</summary>
+        public TaskCustomItem? Item => Value is TaskCustomItem customItem ? customItem : (TaskCustomItem?)null;
 
         /// <summary>The task the sub-task moved to; empty when it was deleted.</summary>
         public Guid MovedToTask { get; }
@@ -29,7 +33,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Pages
         public bool IsDeleted => MovedToTask == Guid.Empty;
 
         /// <summary>The entity type the page was moved for (null when the item is not one).</summary>
-        public EntityType? EntityType => Item is EntityType entityType ? entityType : (EntityType?)null;
+        public EntityType? EntityType => Value is EntityType entityType ? entityType : (EntityType?)null;
 
         public string Flag { get; set; }
 

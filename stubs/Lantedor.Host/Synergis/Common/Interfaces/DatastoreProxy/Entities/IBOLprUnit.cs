@@ -7,5 +7,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     public interface IBOLprUnit : IBOEntity
     {
         IList<Guid> Devices { get; }
+
+        Lantedor.Synergis.Common.Enumerations.LprUnitType LprUnitType { get; }
     }
 }

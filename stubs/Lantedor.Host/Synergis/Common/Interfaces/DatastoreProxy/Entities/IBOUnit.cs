@@ -24,5 +24,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         string PlatformVersion { get; }
 
         string PhysicalAddress { get; }
+
+        /// <summary>Where the unit's firmware upgrade stands (null when none was scheduled).</summary>
+        Lantedor.Platform.Common.Define.FirmwareUpgradeState FirmwareUpgradeState { get; set; }
     }
 }

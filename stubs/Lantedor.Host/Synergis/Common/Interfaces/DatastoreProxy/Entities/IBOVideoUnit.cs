@@ -8,5 +8,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         /// <summary>The ids of the unit's cameras.</summary>
         IList<Guid> Cameras { get; }
+
+        /// <summary>The ids of the unit's devices (cameras, inputs, outputs...).</summary>
+        IList<Guid> Devices { get; }
     }
 }

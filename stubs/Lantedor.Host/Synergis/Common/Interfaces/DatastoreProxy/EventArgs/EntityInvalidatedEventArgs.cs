@@ -14,7 +14,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
         }
 
         /// <summary>The changed entities and which of their fields changed.</summary>
-        public IReadOnlyList<EventUpdateData> Updates { get; }
+        public List<EventUpdateData> Updates { get; }
 
         /// <summary>The change was made by this process.</summary>
         public bool IsLocalUpdate { get; }

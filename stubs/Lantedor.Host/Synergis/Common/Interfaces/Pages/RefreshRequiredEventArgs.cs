@@ -1,4 +1,5 @@
-namespace Lantedor.Platform.Windows.Controls.Configurations
+// Stand-in for the host's configuration page event arguments (IConfigurationPage events).
+namespace Lantedor.Synergis.Common.Interfaces.Pages
 {
     using System;
 
