@@ -37,6 +37,7 @@ namespace Lantedor.Platform.Windows.Data.Tests
             public string Name => throw new NotImplementedException();
             public System.Windows.Media.ImageSource Icon => throw new NotImplementedException();
             public int Priority => throw new NotImplementedException();
+            public object Clone() => throw new NotImplementedException();
         }
 
         public abstract class WidgetDouble : IWidget

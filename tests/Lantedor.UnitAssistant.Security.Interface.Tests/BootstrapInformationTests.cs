@@ -47,6 +47,11 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
 
         private sealed class CustomEntity : IBOCustomEntity
         {
+            System.Guid Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomFieldEntity.CustomFieldProviderGuid => throw new System.NotSupportedException();
+            void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomFieldEntity.SetCustomFieldImageValue(System.Guid customFieldGuid, System.Guid imageGuid) => throw new System.NotSupportedException();
+            bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomFieldEntity.AreCustomFieldValuesPresent() => throw new System.NotSupportedException();
+            object Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomFieldEntity.GetCustomFieldValue(System.Guid customFieldGuid) => throw new System.NotSupportedException();
+            void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomFieldEntity.SetCustomFieldValue(System.Guid customFieldGuid, object value) => throw new System.NotSupportedException();
             public Guid EntityGuid { get; } = Guid.NewGuid();
             public string Name { get; set; } = CustomEntityBootstrapInformation.CustomEntityName;
             public EntityType Type => EntityType.CustomEntity;
@@ -146,7 +151,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public IVisitorManager VisitorManager => null;
             public IBOUser CurrentUser => null;
             public IAsyncResult BeginUpdateDS(AsyncCallback callback, object state) => throw new NotSupportedException();
-            public void EndUpdateDS(IAsyncResult asyncResult) { }
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EntityUpdateResult EndUpdateDS(IAsyncResult asyncResult) => throw new NotImplementedException();
             public T GetEntity<T>(int logicalId, EntityType type, bool fromCache) where T : class, IBOEntity => null;
             public T GetEntity<T>(int logicalId, bool fromCache) where T : class, IBOEntity => null;
             public bool IsLoggedOn => false;
@@ -162,7 +167,9 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public T CreateEntity<T>(EntityType type, bool local, string name, Guid entity) where T : class, IBOEntity => null;
             
             public bool UpdateDS(out Lantedor.Synergis.Common.Interfaces.Status.SystemError systemError) { systemError = null; return true; }
-            public void Rollback() { }
+            public bool Rollback() => throw new NotImplementedException();
+            public Task<Lantedor.Synergis.Common.Interfaces.Status.SystemError> DoUpdateAsync(Action update) => throw new NotImplementedException();
+            public T GetEntity<T>(Guid entity, bool toLoad) where T : class, IBOEntity => throw new NotImplementedException();
             public bool RemoveEntity(Guid entity) => false;
             public T GetEntity<T>(Guid entity, EntityType type) where T : class, IBOEntity => GetEntity<T>(entity);
             public T CreateEntity<T>(EntityType type) where T : class, IBOEntity => null;

@@ -12,6 +12,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using Lantedor.Platform.Windows.Data.Tasks;
+using Lantedor.Platform.Resources.Provider.Source;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations
 {

@@ -18,6 +18,7 @@ using Lantedor.Synergis.Routables.Events;
 using Lantedor.VideoSurveillance.Common;
 using Lantedor.Windows.Controls;
 using EntityGuidQuery = Lantedor.Sentinel.Common.DataSet.EntityQuery.EntityGuidQuery;
+using Lantedor.Archiver.Common;
 
 namespace Lantedor.Platform.Windows.Controls.Configurations
 {

@@ -240,7 +240,7 @@ namespace Lantedor.Platform.Windows.Controls.Wizards
             if (!Synergis.Windows.Data.FeatureManager.FeatureAvailabilityManager.Instance.IsAvailable(new[] { "9260e773-4d06-4778-99e6-a638b2e4e6e1" })
                 && !CanAddToPartition)
             {
-                Guid ownPrivilegeGuid;
+                Privilege ownPrivilegeGuid;
                 Workspace.Privileges.GetAccessLevelOnEntityType(EntityAccessLevel.Own, EntityTypeToCreate, out ownPrivilegeGuid);
 
                 ICollection<Guid> ownPartitions;

@@ -119,6 +119,8 @@ namespace SMCUnitExample.Host
         }
         public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EntityUpdateResult EndUpdateDS(IAsyncResult asyncResult) => new Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EntityUpdateResult(null);
         public bool Rollback() => true;
+        public System.Threading.Tasks.Task<Lantedor.Synergis.Common.Interfaces.Status.SystemError> DoUpdateAsync(Action update) => throw new System.NotSupportedException();
+        public T GetEntity<T>(Guid entity, bool toLoad) where T : class, IBOEntity => throw new System.NotSupportedException();
         public bool RemoveEntity(Guid entity) => m_entities.TryRemove(entity, out _);
         public T CreateEntity<T>(EntityType type, bool local, string name, Guid entity) where T : class, IBOEntity => null;
         public T CreateEntity<T>(EntityType type) where T : class, IBOEntity => null;

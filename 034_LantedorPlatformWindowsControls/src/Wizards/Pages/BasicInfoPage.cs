@@ -18,6 +18,7 @@ using Lantedor.Synergis.Configuration;
 using Lantedor.Windows.Controls.Wizards;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Sentinel.Resources;
+using Lantedor.Platform.Common.Core;
 
 namespace Lantedor.Platform.Windows.Controls.Wizards.Pages
 {
@@ -63,7 +64,7 @@ namespace Lantedor.Platform.Windows.Controls.Wizards.Pages
 
         /* Dummy constructor for design mode */
         public BasicInfoPage()
-            : this(null, EntityType.None, null, null)
+            : this(null, new EntityTypeData(EntityType.None), null, null)
         {
         }
 

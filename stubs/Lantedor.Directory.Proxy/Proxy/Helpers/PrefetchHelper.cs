@@ -77,5 +77,11 @@ namespace Lantedor.Directory.Proxy.Helpers
                 proxy.EntityManager.EntityQuery(related);
             }
         }
+
+        /// <summary>Queries the entities (of any type) with their basic fields, so they are in the proxy's cache.</summary>
+        public static void PrefetchEntitiesStandard(IDatastoreProxy proxy, IEnumerable<Guid> entities)
+        {
+            PrefetchEntitiesStandard(proxy, entities, ValidFlags.Basic);
+        }
     }
 }

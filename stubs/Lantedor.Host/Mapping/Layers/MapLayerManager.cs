@@ -3,5 +3,13 @@ namespace Lantedor.Mapping.Layers
 {
     public class MapLayerManager
     {
+        private readonly System.Collections.Generic.Dictionary<System.Guid, DropPinLayer> m_layers = new System.Collections.Generic.Dictionary<System.Guid, DropPinLayer>();
+
+        /// <summary>Adds the layer under that id and name (a layer of the same id is replaced).</summary>
+        public void AddLayer(DropPinLayer layer, System.Guid id, string displayName)
+        {
+            layer.DisplayName = displayName;
+            m_layers[id] = layer;
+        }
     }
 }

@@ -12,5 +12,8 @@ namespace Lantedor.Platform.Interfaces.ContextualActions
         bool CanExecute(IContextualActionContext context);
 
         void Execute(IContextualActionContext context);
+
+        /// <summary>A copy of the action, so state set on one menu entry does not touch the shared instance.</summary>
+        object Clone();
     }
 }

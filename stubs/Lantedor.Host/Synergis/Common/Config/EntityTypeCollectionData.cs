@@ -231,5 +231,15 @@ namespace Lantedor.Synergis.Common.Config
 
         public bool Contains(EntityTypeData entityTypeData)
             => entityTypeData.CustomType == Guid.Empty ? Contains(entityTypeData.Type) : Contains(entityTypeData.Type, entityTypeData.CustomType);
+
+        /// <summary>Adds the entity type and, for a custom entity type, its custom type.</summary>
+        public void Add(EntityTypeData entityType)
+        {
+            Add(entityType.Type);
+            if (entityType.CustomType != Guid.Empty && !_customTypes.Contains(entityType.CustomType))
+            {
+                _customTypes.Add(entityType.CustomType);
+            }
+        }
     }
 }

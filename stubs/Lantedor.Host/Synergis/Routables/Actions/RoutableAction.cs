@@ -71,5 +71,11 @@ namespace Lantedor.Synergis.Routables.Actions
 
         /// <summary>The recipient, when there is one.</summary>
         public List<Guid> AllRecipients => Recipient == Guid.Empty ? new List<Guid>() : new List<Guid> { Recipient };
+
+        /// <summary>The application that sent the action.</summary>
+        public Guid SourceApplication { get; set; }
+
+        /// <summary>The partitions the action's result goes into.</summary>
+        public Lantedor.Synergis.Common.PartitionSet Partitions { get; set; }
     }
 }

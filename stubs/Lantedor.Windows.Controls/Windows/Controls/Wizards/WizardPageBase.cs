@@ -10,7 +10,7 @@ namespace Lantedor.Windows.Controls.Wizards
 
         public virtual bool CanGoBack => true;
 
-        public virtual string StepTitle => string.Empty;
+        public virtual string StepTitle { get; set; } = string.Empty;
 
         public virtual void Initialize()
         {
@@ -71,5 +71,10 @@ namespace Lantedor.Windows.Controls.Wizards
 
         /// <summary>The page before this one, or null when there is none.</summary>
         protected IWizardPage GetPreviousPage() => m_previousDelegate?.Invoke();
+
+        private WizardStep m_step;
+
+        /// <summary>The step the wizard dialog lists for this page (made on first use).</summary>
+        public virtual IWizardStep Step => m_step ?? (m_step = new WizardStep(this, null));
     }
 }

@@ -90,24 +90,24 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
             return false;
         }
 
-        private readonly HashSet<Tuple<Guid, EntityAccessLevel>> m_accessLevels = new HashSet<Tuple<Guid, EntityAccessLevel>>();
+        private readonly HashSet<Tuple<Guid, EntityAccessLevel>> m_accessOnEntity = new HashSet<Tuple<Guid, EntityAccessLevel>>();
 
         /// <summary>Gives the user that access level on one entity.</summary>
         public void Grant(Guid entity, EntityAccessLevel accessLevel)
         {
-            m_accessLevels.Add(Tuple.Create(entity, accessLevel));
+            m_accessOnEntity.Add(Tuple.Create(entity, accessLevel));
         }
 
-        /// <summary>Whether the user has that access level on that entity.</summary>
+        /// <summary>Whether the user was given that access level on that entity.</summary>
         public bool HasPrivilege(Guid entity, EntityAccessLevel accessLevel)
         {
-            return m_accessLevels.Contains(Tuple.Create(entity, accessLevel));
+            return m_accessOnEntity.Contains(Tuple.Create(entity, accessLevel));
         }
 
         /// <summary>Whether the user may see that entity: some access level or privilege was granted on it.</summary>
         public bool HasPrivilege(Guid entity)
         {
-            foreach (var level in m_accessLevels)
+            foreach (var level in m_accessOnEntity)
             {
                 if (level.Item1 == entity)
                 {
@@ -122,6 +122,12 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
                 }
             }
             return false;
+        }
+
+        /// <summary>The privilege that gives that access level on entities of that type (see the EntityType overload).</summary>
+        public bool GetAccessLevelOnEntityType(EntityAccessLevel accessLevel, EntityTypeData entityType, out Privilege privilege)
+        {
+            return GetAccessLevelOnEntityType(accessLevel, entityType.Type, out privilege);
         }
     }
 }

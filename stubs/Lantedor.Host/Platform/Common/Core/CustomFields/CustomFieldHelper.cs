@@ -50,5 +50,24 @@ namespace Lantedor.Platform.Common.Core.CustomFields
         /// </summary>
         public static System.Collections.Generic.IList<ICustomField> GetRelatedCustomFields(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, EntityType entityType, bool checkUserAccess, System.Guid userGuid)
             => GetRelatedCustomFields(proxy, entityType);
+
+        /// <summary>The data type of the field: its built-in value type (no custom data types are kept here); null for no field.</summary>
+        public static Lantedor.Sentinel.Common.Interfaces.CustomFields.CustomFieldTypeDescriptor GetFieldTypeDescriptor(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, ICustomField customField)
+        {
+            return customField == null ? null : new Lantedor.Sentinel.Common.Interfaces.CustomFields.CustomFieldTypeDescriptor(customField.ValueType, true, new Lantedor.Sentinel.Common.Interfaces.CustomFields.CustomFieldTypeValue[0]);
+        }
+
+        /// <summary>Writes the value of the custom field on the entity.</summary>
+        public static void SetCustomFieldValue(System.Guid customFieldGuid, Lantedor.Sentinel.Common.Interfaces.CustomFields.CustomFieldType customFieldType, ICustomFieldEntity entity, object value)
+        {
+            entity.SetCustomFieldValue(customFieldGuid, value);
+        }
+
+        /// <summary>The value of the custom field on the entity; the values are held whole, so none is "light" (loaded on demand).</summary>
+        public static object GetCustomFieldValue(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, ICustomField customField, ICustomFieldEntity entity, out bool isLightCustomField)
+        {
+            isLightCustomField = false;
+            return entity.GetCustomFieldValue(customField.Guid);
+        }
     }
 }

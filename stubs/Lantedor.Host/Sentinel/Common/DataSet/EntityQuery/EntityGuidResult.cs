@@ -4,16 +4,11 @@ using System.Collections.Generic;
 
 namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 {
-    public class EntityGuidResult
+    public class EntityGuidResult : Lantedor.Synergis.Common.Interfaces.WFEntityQueryResult
     {
         public EntityGuidResult(IEnumerable<Guid> results)
+            : base(true, results)
         {
-            Results = new List<Guid>(results);
         }
-
-        public List<Guid> Results { get; }
-
-        /// <summary>Whether the query ran: a result built from the Guids found is successful; a failed query sets false.</summary>
-        public bool Successful { get; set; } = true;
     }
 }

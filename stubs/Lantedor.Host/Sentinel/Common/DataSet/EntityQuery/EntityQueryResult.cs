@@ -4,13 +4,17 @@ using System.Collections.Generic;
 
 namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 {
-    public class EntityQueryResult : EntityGuidResult
+    public class EntityQueryResult
     {
         public EntityQueryResult(bool successful, IEnumerable<Guid> results)
-            : base(results)
         {
             Successful = successful;
+            Results = new List<Guid>(results);
         }
+
+        public bool Successful { get; }
+
+        public List<Guid> Results { get; }
 
         public int ResultCount => Results.Count;
     }

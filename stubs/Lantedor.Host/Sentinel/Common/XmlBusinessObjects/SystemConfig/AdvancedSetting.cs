@@ -14,5 +14,15 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.SystemConfig
 
         [XmlAttribute("Value")]
         public string Value { get; set; }
+
+        public AdvancedSetting()
+        {
+        }
+
+        public AdvancedSetting(string name, string value)
+        {
+            Name = name;
+            Value = value;
+        }
     }
 }

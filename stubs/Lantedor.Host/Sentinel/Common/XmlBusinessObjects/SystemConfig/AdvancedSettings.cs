@@ -18,5 +18,15 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.SystemConfig
                 return (AdvancedSettings)new XmlSerializer(typeof(AdvancedSettings)).Deserialize(reader);
             }
         }
+
+        /// <summary>The settings as the XML Deserialize reads.</summary>
+        public string Serialize()
+        {
+            using (var writer = new StringWriter())
+            {
+                new XmlSerializer(typeof(AdvancedSettings)).Serialize(writer, this);
+                return writer.ToString();
+            }
+        }
     }
 }

@@ -75,7 +75,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         bool UpdateDS(out SystemError systemError);
 
         /// <summary>Drops the pending changes.</summary>
-        /// <summary>True when the pending changes were dropped.</summary>
         bool Rollback();
 
         EntityQueryResult ExecuteEntityQuery(ApplicationPageQuery query);
@@ -123,5 +122,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         void EntityQuery(EntityPageQuery query, ref List<Guid> results, ref SystemError error, ref int total);
         bool SafeUpdateDS(out SystemError systemError);
         System.Threading.Tasks.Task<EntityQueryResult> EntityQueryAsync(EntityPageQuery query);
+
+        /// <summary>Runs the changes on the update thread and writes them; the error, or null when they were saved.</summary>
+        System.Threading.Tasks.Task<Lantedor.Synergis.Common.Interfaces.Status.SystemError> DoUpdateAsync(Action update);
+
+        /// <summary>The entity, loaded from the directory when toLoad is set and it is not cached; null when unknown.</summary>
+        T GetEntity<T>(Guid entity, bool toLoad) where T : class, IBOEntity;
     }
 }

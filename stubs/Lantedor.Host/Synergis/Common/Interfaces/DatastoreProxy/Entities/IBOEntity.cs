@@ -8,7 +8,7 @@ using Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public interface IBOEntity
+    public interface IBOEntity : ICustomFieldEntity
     {
         Guid EntityGuid { get; }
         string Name { get; set; }

@@ -10,5 +10,13 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>Sets the picture (a file cache key) of the custom field.</summary>
         void SetCustomFieldImageValue(Guid customFieldGuid, Guid imageGuid);
+
+        /// <summary>Whether the entity holds values for its custom fields.</summary>
+        bool AreCustomFieldValuesPresent();
+
+        /// <summary>The value of the custom field, or null when it has none.</summary>
+        object GetCustomFieldValue(Guid customFieldGuid);
+
+        void SetCustomFieldValue(Guid customFieldGuid, object value);
     }
 }
