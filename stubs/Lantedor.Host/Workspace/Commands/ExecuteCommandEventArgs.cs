@@ -15,13 +15,11 @@ namespace Lantedor.Workspace.Commands
         /// <summary>Set by the handler that ran the command, so no other handler runs it.</summary>
         public bool Handled { get; set; }
 
+        /// <summary>The input (key or mouse) that started the command is not kept: no handler here reads it (and a field of a
+        /// WPF input type would stop the class loading under Mono).</summary>
         public ExecuteCommandEventArgs(object parameter, System.Windows.Input.InputEventArgs inputEventArgs)
             : this(parameter)
         {
-            InputEventArgs = inputEventArgs;
         }
-
-        /// <summary>The input (key or mouse) that started the command, if any.</summary>
-        public System.Windows.Input.InputEventArgs InputEventArgs { get; }
     }
 }
