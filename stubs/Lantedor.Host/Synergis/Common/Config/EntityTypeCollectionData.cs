@@ -247,5 +247,15 @@ namespace Lantedor.Synergis.Common.Config
             var subTypes = GetSubTypes(entityType);
             return Contains(entityType) && (subTypes.Count == 0 || subTypes.Contains(subType));
         }
+
+        /// <summary>Adds the entity type and, for a custom entity type, its custom type.</summary>
+        public void Add(EntityTypeData entityType)
+        {
+            Add(entityType.Type);
+            if (entityType.CustomType != Guid.Empty && !_customTypes.Contains(entityType.CustomType))
+            {
+                _customTypes.Add(entityType.CustomType);
+            }
+        }
     }
 }

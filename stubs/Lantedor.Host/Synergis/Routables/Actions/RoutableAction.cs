@@ -80,5 +80,11 @@ namespace Lantedor.Synergis.Routables.Actions
             clone.DestinationApplications = new List<Guid>(DestinationApplications);
             return clone;
         }
+
+        /// <summary>The application that sent the action.</summary>
+        public Guid SourceApplication { get; set; }
+
+        /// <summary>The partitions the action's result goes into.</summary>
+        public Lantedor.Synergis.Common.PartitionSet Partitions { get; set; }
     }
 }

@@ -103,5 +103,32 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         {
             return m_accessOnEntity.Contains(Tuple.Create(entity, accessLevel));
         }
+
+
+        /// <summary>Whether the user may see that entity: some access level or privilege was granted on it.</summary>
+        public bool HasPrivilege(Guid entity)
+        {
+            foreach (var level in m_accessOnEntity)
+            {
+                if (level.Item1 == entity)
+                {
+                    return true;
+                }
+            }
+            foreach (var granted in m_grantedOnEntity)
+            {
+                if (granted.Item1 == entity)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>The privilege that gives that access level on entities of that type (see the EntityType overload).</summary>
+        public bool GetAccessLevelOnEntityType(EntityAccessLevel accessLevel, EntityTypeData entityType, out Privilege privilege)
+        {
+            return GetAccessLevelOnEntityType(accessLevel, entityType.Type, out privilege);
+        }
     }
 }

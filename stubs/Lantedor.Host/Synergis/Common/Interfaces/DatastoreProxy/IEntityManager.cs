@@ -56,7 +56,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// <summary>Starts sending the changes to the directory.</summary>
         IAsyncResult BeginUpdateDS(AsyncCallback callback, object state);
 
-        void EndUpdateDS(IAsyncResult asyncResult);
+        EntityUpdateResult EndUpdateDS(IAsyncResult asyncResult);
 
         /// <summary>The entity of that logical id (of that type), or null.</summary>
         T GetEntity<T>(int logicalId, EntityType type, bool fromCache) where T : class, IBOEntity;
@@ -122,5 +122,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         void EntityQuery(EntityPageQuery query, ref List<Guid> results, ref SystemError error, ref int total);
         bool SafeUpdateDS(out SystemError systemError);
         System.Threading.Tasks.Task<EntityQueryResult> EntityQueryAsync(EntityPageQuery query);
+
+        /// <summary>Runs the changes on the update thread and writes them; the error, or null when they were saved.</summary>
+        System.Threading.Tasks.Task<Lantedor.Synergis.Common.Interfaces.Status.SystemError> DoUpdateAsync(Action update);
+
+        /// <summary>The entity, loaded from the directory when toLoad is set and it is not cached; null when unknown.</summary>
+        T GetEntity<T>(Guid entity, bool toLoad) where T : class, IBOEntity;
     }
 }

@@ -13,6 +13,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Status
         /// <summary>The string id of the error's text.</summary>
         public int ResourceId { get; set; }
 
+
+
         /// <summary>An error with no message yet.</summary>
         public SystemError()
             : this(string.Empty)
@@ -24,5 +26,14 @@ namespace Lantedor.Synergis.Common.Interfaces.Status
 
         /// <summary>The error's text: its string id's text when it has one, else the exception message.</summary>
         public string GetResourceMessage() => ResourceId != 0 ? Lantedor.Sentinel.Resources.TLanguage.GetString(ResourceId) : ExceptionMessage;
+
+
+        /// <summary>The entity whose update failed.</summary>
+        public System.Guid Guid { get; set; }
+
+        public Lantedor.Synergis.Common.Enumerations.ErrorType ErrorType { get; set; }
+
+        /// <summary>The arguments of the error's text, or null when it has none.</summary>
+        public object[] ResourceArguments { get; set; }
     }
 }
