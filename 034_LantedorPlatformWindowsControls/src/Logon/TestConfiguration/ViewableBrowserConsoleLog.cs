@@ -23,7 +23,7 @@ namespace Lantedor.Platform.Windows.Controls.Logon.TestConfiguration
             var unknownString = TLanguage.GetString(17316);
             var wormCameraString = TLanguage.GetString(17318);
 
-            LogSeverity = logSeverity;
+            LogSeverity = (Lantedor.Platform.Common.Enumerations.LogSeverity)logSeverity;
             DetailedMessage = message;
             // The second test covers the first, so a null, empty or whitespace-only uri all fall
             // back to the resource string.

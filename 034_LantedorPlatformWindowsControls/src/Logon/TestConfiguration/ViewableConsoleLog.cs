@@ -319,7 +319,7 @@ namespace Lantedor.Platform.Windows.Controls.Logon.TestConfiguration
                 ServiceDomain,
                 LoggerFullName,
                 LoggerName,
-                LogSeverity,
+                (Lantedor.Diagnostics.Logging.Core.LogSeverity)LogSeverity,
                 Format,
                 FormatArguments,
                 DetailedFormat,
@@ -370,7 +370,7 @@ namespace Lantedor.Platform.Windows.Controls.Logon.TestConfiguration
             JsonPayload = jsonPayload;
             LoggerFullName = loggerFullName;
             LoggerName = loggerName;
-            LogSeverity = logSeverity;
+            LogSeverity = (LogSeverity)logSeverity;
             ServiceDomain = serviceDomain;
             ThreadId = threadId;
             ThreadName = threadName;

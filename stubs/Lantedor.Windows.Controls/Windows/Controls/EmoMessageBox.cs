@@ -123,5 +123,16 @@ namespace Lantedor.Windows.Controls
             string labels = "Yes: " + leftButton + (hasMiddle ? "\nCancel: " + middleButton : string.Empty) + "\nNo: " + rightButton;
             return ShowCore(null, Join(message, details, labels), null, image, hasMiddle ? EmoMessageBoxInput.YesNoCancel : EmoMessageBoxInput.YesNo);
         }
+
+        /// <summary>As the four-argument form over the given owner window; the framework's box shows no custom icon.</summary>
+        public static EmoMessageBoxResult Show(string message, string details, string title, EmoMessageBoxImage image, Window owner, System.Windows.Media.ImageSource icon)
+            => Show(message, details, title, image, owner);
+
+        public static EmoMessageBoxResult Show(string message, FlowDocument details, string title, string subTitle, EmoMessageBoxImage image, EmoMessageBoxInput input)
+            => Show(message, details, title, subTitle, image, input, null);
+
+        /// <summary>As the form with three labelled buttons, the details given as a document.</summary>
+        public static EmoMessageBoxResult Show(string message, FlowDocument details, string leftButton, string middleButton, string rightButton, EmoMessageBoxImage image)
+            => ShowLabelled(message, details == null ? null : new TextRange(details.ContentStart, details.ContentEnd).Text, image, leftButton, middleButton, rightButton);
     }
 }

@@ -76,8 +76,8 @@ namespace Lantedor.Windows.Controls
             Workspace = workspace;
         }
 
-        /// <summary>The window the popup shows over.</summary>
-        public Window Owner { get; set; }
+        /// <summary>The element (a window or a control) the popup shows over.</summary>
+        public UIElement Owner { get; set; }
 
         /// <summary>Raised once the popup has closed.</summary>
         public event EventHandler Closed;

@@ -3,13 +3,15 @@ namespace Lantedor.Platform.Common.Enumerations
 {
     public enum LogSeverity
     {
-        Debug,
-        Information,
-        Warning,
-        Error,
-        Fatal,
-        Critical,
-        Trace,
-        Pii
+        // The values are those of Lantedor.Diagnostics.Logging.Core.LogSeverity, so a severity read from a log entry casts to
+        // the same name (that enum's Critical is its Fatal; this one's Critical has no counterpart there).
+        Debug = 1,
+        Information = 4,
+        Warning = 8,
+        Error = 16,
+        Fatal = 32,
+        Critical = 256,
+        Trace = 64,
+        Pii = 128
     }
 }

@@ -11,5 +11,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         IAsyncResult BeginSendRequest<TRequest>(Guid recipient, TRequest request, AsyncCallback callback, object state);
 
         TResponse EndSendRequest<TResponse>(IAsyncResult asyncResult);
+
+        /// <summary>As the form with a timeout, with the proxy's default timeout.</summary>
+        Task<TResponse> SendRequestAsync<TResponse>(Guid recipient, object request);
     }
 }

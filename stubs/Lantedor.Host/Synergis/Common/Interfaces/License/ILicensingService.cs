@@ -18,5 +18,8 @@ namespace Lantedor.Synergis.Common.Interfaces.License
 
         /// <summary>Reads a technical support validation key.</summary>
         void DecryptTechnicalSupportValidationKey(string key, out string systemId, out DateTime expiration, out bool isValid);
+
+        /// <summary>Whether a licence was read from the disk (false when none is there).</summary>
+        bool GetLicenseFromDisk(out Lantedor.Sentinel.Common.Interfaces.License.ITLicenseInfo licenseInfo);
     }
 }

@@ -14,5 +14,10 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
 
         bool StartApplication(string installLocation, ApplicationType applicationType, string directory, ILoginCredential userCredential,
             ILoginCredential supervisorCredential, string arguments, out Process process);
+
+        /// <summary>Whether an application of that type runs on this machine.</summary>
+        bool IsApplicationRunning(ApplicationType applicationType);
+
+        bool StartApplication(ApplicationType applicationType, string arguments);
     }
 }

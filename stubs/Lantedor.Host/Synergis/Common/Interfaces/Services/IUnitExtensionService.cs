@@ -7,5 +7,11 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
     {
         /// <summary>The icon of that manufacturer's extension, or null when none is installed.</summary>
         ImageSource GetIcon(string manufacturer);
+
+        /// <summary>The extensions installed.</summary>
+        System.Collections.Generic.IEnumerable<Lantedor.Synergis.Common.Interfaces.Unit.IUnitExtension> Extensions { get; }
+
+        /// <summary>The manufacturers whose extensions are installed.</summary>
+        System.Collections.Generic.IEnumerable<Lantedor.Synergis.Common.Interfaces.Unit.IUnitManufacturer> Manufacturers { get; }
     }
 }

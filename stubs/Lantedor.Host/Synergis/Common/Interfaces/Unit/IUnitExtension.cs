@@ -13,5 +13,11 @@ namespace Lantedor.Synergis.Common.Interfaces.Unit
         ImageSource Icon { get; }
     
         bool SupportsMultipleInstances { get; }
+
+        /// <summary>Whether the extension is offered to the user.</summary>
+        bool IsVisible { get; }
+
+        /// <summary>The kind of unit the extension is for.</summary>
+        Lantedor.Synergis.Common.Enumerations.UnitType Type { get; }
     }
 }

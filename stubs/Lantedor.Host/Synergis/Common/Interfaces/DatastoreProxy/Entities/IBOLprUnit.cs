@@ -7,5 +7,16 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     public interface IBOLprUnit : IBOEntity
     {
         IList<Guid> Devices { get; }
+
+        /// <summary>How the unit is reached (null when it has no connection settings).</summary>
+        Lantedor.LicensePlateManagement.Common.Net.Connectivity.ConnectionInfo ConnectionInfo { get; }
+
+        string PhysicalAddress { get; }
+
+        string FirmwareVersion { get; }
+
+        string Manufacturer { get; }
+
+        string Model { get; }
     }
 }
