@@ -327,7 +327,7 @@ namespace Lantedor.Platform.Windows.Controls.Dialogs
                     LayoutName = selectedEntityData.Name;
                     LogicalId = selectedEntityData.LogicalID;
                     IsNewLocation = false;
-                    SetPartitionEntities(selectedEntityData.Partitions);
+                    SetPartitionEntities(selectedEntityData.Partitions?.ToList());
 
                     // The first hierarchical parent of a layout is taken as its container; this
                     // assumes a layout always has one, because containerEntity is used without a

@@ -7,6 +7,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Media;
 using Lantedor.Diagnostics.Logging;
+using Lantedor.LicensePlateManagement.Common.FeatureFlags;
 using Lantedor.Platform.Common.Core.RecommendedFirmware;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;

@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Interactivity;
 using System.Threading;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
+using Lantedor.LicensePlateManagement.Common.FeatureFlags;
 using Lantedor.LicensePlateManagement.Common.Net.Connectivity;
 using Lantedor.Platform.Configuration;
 using Lantedor.Synergis.Common.Enumerations;

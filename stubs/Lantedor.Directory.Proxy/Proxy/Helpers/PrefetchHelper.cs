@@ -77,5 +77,9 @@ namespace Lantedor.Directory.Proxy.Helpers
                 proxy.EntityManager.EntityQuery(related);
             }
         }
+
+        /// <summary>As the form with fields, with the standard fields.</summary>
+        public static void PrefetchEntitiesStandard(IDatastoreProxy proxy, IEnumerable<Guid> entities)
+            => PrefetchEntitiesStandard(proxy, entities, ValidFlags.Standard);
     }
 }

@@ -23,5 +23,11 @@ namespace Lantedor.Workspace.Services
         {
             m_builders.Remove(item);
         }
+
+        /// <summary>The registered builders here offer no way to build: nothing is built (null).</summary>
+        public Lantedor.Synergis.Common.Interfaces.Tiles.ITileContentGroup Build(object input)
+        {
+            return null;
+        }
     }
 }

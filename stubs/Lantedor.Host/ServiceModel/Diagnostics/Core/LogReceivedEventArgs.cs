@@ -5,5 +5,12 @@ namespace Lantedor.ServiceModel.Diagnostics.Core
 {
     public class LogReceivedEventArgs : EventArgs
     {
+        public LogReceivedEventArgs(Lantedor.Diagnostics.Logging.Core.LogEntry logEntry)
+        {
+            LogEntry = logEntry;
+        }
+
+        /// <summary>The entry received.</summary>
+        public Lantedor.Diagnostics.Logging.Core.LogEntry LogEntry { get; }
     }
 }

@@ -68,8 +68,12 @@ namespace Lantedor.Synergis.Common.Config
             /// <summary>A product's streaming version (the protocol version its applications speak).</summary>
             public enum StreamingVersion
             {
-                Unknown = 0
+                Unknown = 0,
+                Version5_12
             }
+
+            /// <summary>The folder the running product is installed in (its installed product's, else the program's folder).</summary>
+            public static string InstallationFolder => GetCurrentInstalledProduct()?.InstallLocation ?? AppDomain.CurrentDomain.BaseDirectory;
         }
 
         /// <summary>

@@ -8,5 +8,8 @@ namespace Lantedor.Windows.Controls.WebBrowsers
         public System.Net.Http.HttpRequestMessage Request { get; set; }
 
         public System.Net.Http.HttpResponseMessage Response { get; set; }
+
+        /// <summary>The status of the response (0 when none was received).</summary>
+        public System.Net.HttpStatusCode ResponseStatus => Response == null ? 0 : Response.StatusCode;
     }
 }

@@ -26,5 +26,13 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
         bool HasPrivilege(Guid taskType);
 
         Task OpenTaskAsync(Guid task);
+
+        /// <summary>Whether the user may save that tile layout under that name, parent, partitions and logical id.</summary>
+        bool CanSaveTileLayout(Lantedor.Synergis.Common.Interfaces.Tiles.ITileLayout layout, string name, Guid parentId, System.Collections.Generic.IList<Guid> partitions, int logicalId);
+
+        /// <summary>Whether the tile layout was saved (a logical id of -1: none).</summary>
+        bool SaveTileLayout(Lantedor.Synergis.Common.Interfaces.Tiles.ITileLayout layout, string name, Guid parentId, System.Collections.Generic.IList<Guid> partitions, int logicalId, bool showProgress);
+
+        bool SaveTileLayout(Lantedor.Synergis.Common.Interfaces.Tiles.ITileLayoutContent layout, string name, Guid parentId, System.Collections.Generic.IList<Guid> partitions, int logicalId, bool showProgress);
     }
 }

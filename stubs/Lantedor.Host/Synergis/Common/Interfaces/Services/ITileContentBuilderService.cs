@@ -10,5 +10,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
         void Register(IContentBuilderExtension builder);
 
         void Unregister(IContentBuilderExtension builder);
+
+        /// <summary>The tile content built from that input (an entity, a layout...), or null when no builder handles it.</summary>
+        Lantedor.Synergis.Common.Interfaces.Tiles.ITileContentGroup Build(object input);
     }
 }

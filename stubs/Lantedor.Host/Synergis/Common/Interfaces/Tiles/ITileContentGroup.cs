@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
-    public interface ITileContentGroup
+    public interface ITileContentGroup : Lantedor.Platform.Interfaces.Video.IContent
     {
         /// <summary>The content shown now.</summary>
         ITileContent Current { get; }

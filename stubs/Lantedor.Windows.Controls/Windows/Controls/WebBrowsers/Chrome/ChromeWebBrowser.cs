@@ -45,5 +45,8 @@ namespace Lantedor.Windows.Controls.WebBrowsers.Chrome
             m_initialized.TrySetCanceled();
             Cookies.Clear();
         }
+
+        /// <summary>Runs a script in the page. The stand-in hosts no engine and so no page: the script is not run.</summary>
+        public System.Threading.Tasks.Task ExecuteScriptAsync(string script) => System.Threading.Tasks.Task.FromResult(script);
     }
 }

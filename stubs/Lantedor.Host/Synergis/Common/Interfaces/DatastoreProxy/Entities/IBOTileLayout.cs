@@ -3,5 +3,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public interface IBOTileLayout : IBOEntity
     {
+        /// <summary>Whether a shared layout may be changed by users other than its owner.</summary>
+        bool SharedOverride { get; }
     }
 }
