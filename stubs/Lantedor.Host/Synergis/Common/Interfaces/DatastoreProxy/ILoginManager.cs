@@ -29,5 +29,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         Guid DirectlyConnectedServerId { get; }
 
         IDirectoryInfoConnection CreateDirectoryInfoConnection();
+
+        /// <summary>Changes the logged-on user's password; the task fails when the directory refuses it.</summary>
+        System.Threading.Tasks.Task ChangeOwnPasswordAsync(System.Security.SecureString newPassword);
     }
 }

@@ -21,5 +21,11 @@ namespace Lantedor.Synergis.Common.Interfaces.License
 
         /// <summary>Whether a licence was read from the disk (false when none is there).</summary>
         bool GetLicenseFromDisk(out Lantedor.Sentinel.Common.Interfaces.License.ITLicenseInfo licenseInfo);
+
+        /// <summary>Starts asking the licence server for the system's maintenance agreement of that licence.</summary>
+        IAsyncResult BeginGetSystemSma(Lantedor.Sentinel.Common.Interfaces.License.ITLicenseInfo licenseInfo, AsyncCallback callback, object state);
+
+        /// <summary>The maintenance agreement received, or null.</summary>
+        ISma EndGetSystemSma(IAsyncResult result);
     }
 }

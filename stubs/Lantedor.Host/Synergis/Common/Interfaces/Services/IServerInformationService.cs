@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 
 namespace Lantedor.Synergis.Common.Interfaces.Services
 {
-    public interface IServerInformationService
+    public interface IServerInformationService : IFileSystemExplorer
     {
         Task<bool> IsSmtpServerConfigured();
     }
