@@ -231,5 +231,19 @@ namespace Lantedor.Synergis.Common.Config
 
         public bool Contains(EntityTypeData entityTypeData)
             => entityTypeData.CustomType == Guid.Empty ? Contains(entityTypeData.Type) : Contains(entityTypeData.Type, entityTypeData.CustomType);
+
+        /// <summary>The subtypes kept for an entity type; setting one keeps the type with exactly those subtypes (none: all).</summary>
+        public byte[] this[EntityType entityType]
+        {
+            get => GetSubTypes(entityType).ToArray();
+            set
+            {
+                _subTypes.Remove(entityType);
+                Add(entityType, value);
+            }
+        }
+
+        /// <summary>The entity type at that position, in the order added.</summary>
+        public EntityType this[int index] => _types[index];
     }
 }
