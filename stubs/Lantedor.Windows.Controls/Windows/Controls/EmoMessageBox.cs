@@ -135,5 +135,16 @@ namespace Lantedor.Windows.Controls
         /// <summary>A box whose details are a document, with one button (the framework's OK button stands for the labelled one).</summary>
         public static EmoMessageBoxResult Show(string text, FlowDocument details, string buttonText, EmoMessageBoxImage imageType)
             => Show(text, details, null, string.Empty, imageType, EmoMessageBoxInput.OK, null);
+
+        /// <summary>As the four-argument form over the given owner window; the framework's box shows no custom icon.</summary>
+        public static EmoMessageBoxResult Show(string message, string details, string title, EmoMessageBoxImage image, Window owner, System.Windows.Media.ImageSource icon)
+            => Show(message, details, title, image, owner);
+
+        public static EmoMessageBoxResult Show(string message, FlowDocument details, string title, string subTitle, EmoMessageBoxImage image, EmoMessageBoxInput input)
+            => Show(message, details, title, subTitle, image, input, null);
+
+        /// <summary>As the form with three labelled buttons, the details given as a document.</summary>
+        public static EmoMessageBoxResult Show(string message, FlowDocument details, string leftButton, string middleButton, string rightButton, EmoMessageBoxImage image)
+            => ShowLabelled(message, details == null ? null : new TextRange(details.ContentStart, details.ContentEnd).Text, image, leftButton, middleButton, rightButton);
     }
 }

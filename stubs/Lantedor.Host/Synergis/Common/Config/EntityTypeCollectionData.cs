@@ -232,10 +232,18 @@ namespace Lantedor.Synergis.Common.Config
         public bool Contains(EntityTypeData entityTypeData)
             => entityTypeData.CustomType == Guid.Empty ? Contains(entityTypeData.Type) : Contains(entityTypeData.Type, entityTypeData.CustomType);
 
-        /// <summary>The subtypes kept for an entity type (empty when any subtype goes).</summary>
-        public IList<byte> this[EntityType entityType] => GetSubTypes(entityType);
+        /// <summary>The subtypes kept for an entity type; setting one keeps the type with exactly those subtypes (none: all).</summary>
+        public IList<byte> this[EntityType entityType]
+        {
+            get => GetSubTypes(entityType);
+            set
+            {
+                _subTypes.Remove(entityType);
+                Add(entityType, value?.ToArray());
+            }
+        }
 
-        /// <summary>The entity type at that place, in the order added.</summary>
+        /// <summary>The entity type at that position, in the order added.</summary>
         public EntityType this[int index] => _types[index];
 
         /// <summary>True when the other set is not empty and each of its types is kept here.</summary>
