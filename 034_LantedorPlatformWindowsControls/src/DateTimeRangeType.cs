@@ -28,6 +28,12 @@ namespace Lantedor.Platform.Windows.Controls
         /// <summary>
         /// No range.
         /// </summary>
-        None
+        None,
+
+        /// <summary>The relative range in the past (the same as Relative).</summary>
+        RelativeInPast = Relative,
+
+        /// <summary>No time restriction (the same as Anytime).</summary>
+        All = Anytime
     }
 }

@@ -212,14 +212,14 @@ namespace Lantedor.Platform.Windows.Controls.DrillDown
       // reads refreshed entity data. Both filters must stay identical.
       foreach (EventUpdateData update in editedEntities)
       {
-        if ((update.ValidFlag & ValidFlags.PropertyData) != ValidFlags.None ||
-            (update.ValidFlag & ValidFlags.EntityName) != ValidFlags.None ||
-            (((update.ValidFlag & ValidFlags.ManagingState) != ValidFlags.None) &&
+        if (((ValidFlags)update.ValidFlag & ValidFlags.PropertyData) != ValidFlags.None ||
+            ((ValidFlags)update.ValidFlag & ValidFlags.EntityName) != ValidFlags.None ||
+            ((((ValidFlags)update.ValidFlag & ValidFlags.ManagingState) != ValidFlags.None) &&
             (update.EntityType == EntityType.Cardholder || update.EntityType == EntityType.Credential || update.EntityType == EntityType.LockScheduleGroup ||
              update.EntityType == EntityType.Action)) ||
-            (((update.ValidFlag & ValidFlags.State) != ValidFlags.None) &&
+            ((((ValidFlags)update.ValidFlag & ValidFlags.State) != ValidFlags.None) &&
              update.EntityType == EntityType.Cardholder) ||
-            (((update.ValidFlag & ValidFlags.RunningState) != ValidFlags.None) &&
+            ((((ValidFlags)update.ValidFlag & ValidFlags.RunningState) != ValidFlags.None) &&
              Define.GlobalTypes.DoesSupportRunning(update.EntityType)))
         {
           entityQuery.AddQuery(update.EntityGuid, update.EntityType, ValidFlags.PropertyData | ValidFlags.ManagingState);
@@ -233,14 +233,14 @@ namespace Lantedor.Platform.Windows.Controls.DrillDown
 
       foreach (EventUpdateData update in editedEntities)
       {
-        if ((update.ValidFlag & ValidFlags.PropertyData) != ValidFlags.None ||
-            (update.ValidFlag & ValidFlags.EntityName) != ValidFlags.None ||
-            (((update.ValidFlag & ValidFlags.ManagingState) != ValidFlags.None) &&
+        if (((ValidFlags)update.ValidFlag & ValidFlags.PropertyData) != ValidFlags.None ||
+            ((ValidFlags)update.ValidFlag & ValidFlags.EntityName) != ValidFlags.None ||
+            ((((ValidFlags)update.ValidFlag & ValidFlags.ManagingState) != ValidFlags.None) &&
             (update.EntityType == EntityType.Cardholder || update.EntityType == EntityType.Credential || update.EntityType == EntityType.LockScheduleGroup ||
              update.EntityType == EntityType.Action)) ||
-            (((update.ValidFlag & ValidFlags.State) != ValidFlags.None) &&
+            ((((ValidFlags)update.ValidFlag & ValidFlags.State) != ValidFlags.None) &&
              update.EntityType == EntityType.Cardholder) ||
-            (((update.ValidFlag & ValidFlags.RunningState) != ValidFlags.None) &&
+            ((((ValidFlags)update.ValidFlag & ValidFlags.RunningState) != ValidFlags.None) &&
              Define.GlobalTypes.DoesSupportRunning(update.EntityType)))
         {
           List<EntityDrillDownTreeNode> monitoredEntities;
@@ -288,13 +288,13 @@ namespace Lantedor.Platform.Windows.Controls.DrillDown
             {
               foreach (EntityDrillDownTreeNode entityNode in monitoredEntities)
               {
-                if ((update.ValidFlag & ValidFlags.EntityName) != ValidFlags.None)
+                if (((ValidFlags)update.ValidFlag & ValidFlags.EntityName) != ValidFlags.None)
                 {
                   entityNode.Text = entity.Name;
                   entityNode.Icon = EntityImage.GetSmallImage(Proxy, entity.EntityGuid, false);
                 }
 
-                if ((update.ValidFlag & ValidFlags.ManagingState) != ValidFlags.None)
+                if (((ValidFlags)update.ValidFlag & ValidFlags.ManagingState) != ValidFlags.None)
                 {
                   if (update.EntityType == EntityType.Cardholder)
                   {
@@ -314,7 +314,7 @@ namespace Lantedor.Platform.Windows.Controls.DrillDown
                   }
                 }
 
-                if ((update.ValidFlag & ValidFlags.RunningState) != ValidFlags.None &&
+                if (((ValidFlags)update.ValidFlag & ValidFlags.RunningState) != ValidFlags.None &&
                     Define.GlobalTypes.DoesSupportRunning(update.EntityType))
                 {
                   entityNode.SetEntityNodeState(entityNode.CategoryType, entity.Running);

@@ -51,5 +51,8 @@ namespace Lantedor.Threading.Tasks
             : this(nameof(TaskWorkerThread), ThreadPriority.Normal, true, int.MaxValue)
         {
         }
+
+        /// <summary>Runs the work on the worker thread; the task ends when it has run.</summary>
+        public Task ExecuteAsync(Action work) => ExecuteAsync(() => { work(); return true; });
     }
 }

@@ -36,6 +36,23 @@ namespace Lantedor.Synergis.Windows.Data.Converters
             }
         }
 
+        /// <summary>
+        /// Returns the localized string of a platform relative time unit, through the matching unit of this converter.
+        /// Months and years have no such unit and give an empty string.
+        /// </summary>
+        public static string Convert(Lantedor.Platform.RelativeTimeUnit timeUnit)
+        {
+            switch (timeUnit)
+            {
+                case Lantedor.Platform.RelativeTimeUnit.Weeks: return Convert(RelativeTimeUnit.Week);
+                case Lantedor.Platform.RelativeTimeUnit.Days: return Convert(RelativeTimeUnit.Day);
+                case Lantedor.Platform.RelativeTimeUnit.Hours: return Convert(RelativeTimeUnit.Hour);
+                case Lantedor.Platform.RelativeTimeUnit.Minutes: return Convert(RelativeTimeUnit.Minute);
+                case Lantedor.Platform.RelativeTimeUnit.Seconds: return Convert(RelativeTimeUnit.Second);
+                default: return string.Empty;
+            }
+        }
+
         #endregion
 
         #region IValueConverter Members

@@ -15,5 +15,8 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
         public List<Tuple<Guid, EntityType, ValidFlags>> QueryData { get; } = new List<Tuple<Guid, EntityType, ValidFlags>>();
         public void AddQuery(Guid entity, EntityType type, ValidFlags flags) => QueryData.Add(Tuple.Create(entity, type, flags));
         /// <summary>A query for viewing.</summary>
+
+        /// <summary>Queries the whole entity (every field).</summary>
+        public void AddQuery(Guid entity, EntityType type) => AddQuery(entity, type, ValidFlags.All);
     }
 }

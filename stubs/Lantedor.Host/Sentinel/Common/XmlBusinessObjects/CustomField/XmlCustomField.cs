@@ -7,7 +7,7 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.CustomField
 {
     public class XmlCustomField
     {
-        public struct ColumnKeyPair
+        public class ColumnKeyPair
         {
             public Guid CustomFieldGuid { get; set; }
 
@@ -58,6 +58,13 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.CustomField
                     }
                 }
             }
+
+            /// <summary>The value as a query condition: a range whose both bounds are the value, inclusive.</summary>
+            public CustomFieldRange<object> ToCustomFieldRange() => new CustomFieldRange<object>(CustomFieldGuid, CustomFieldType)
+            {
+                LowerBound = Value, LowerBoundOperator = FieldRangeType.GreaterThanOrEqual,
+                UpperBound = Value, UpperBoundOperator = FieldRangeType.LessThanOrEqual,
+            };
         }
     }
 }

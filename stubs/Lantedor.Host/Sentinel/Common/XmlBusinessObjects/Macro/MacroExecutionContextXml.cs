@@ -59,5 +59,33 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.Macro
             }
             return context;
         }
+
+        /// <summary>A copy of the context, with copies of its parameters.</summary>
+        public MacroExecutionContextXml Clone()
+        {
+            var copy = new MacroExecutionContextXml();
+            foreach (var parameter in ExecutionParameters)
+            {
+                copy.ExecutionParameters.Add(new MacroExecutionParameterXml { PropertyName = parameter.PropertyName, Type = parameter.Type, Value = parameter.Value });
+            }
+            return copy;
+        }
+
+        /// <summary>Takes the values of the other context's parameters that this context has (same property name and type).</summary>
+        public void LoadValueFrom(MacroExecutionContextXml other)
+        {
+            if (other == null)
+            {
+                return;
+            }
+            foreach (var parameter in ExecutionParameters)
+            {
+                var source = other.ExecutionParameters.Find(p => p.PropertyName == parameter.PropertyName && p.Type == parameter.Type);
+                if (source != null)
+                {
+                    parameter.Value = source.Value;
+                }
+            }
+        }
     }
 }

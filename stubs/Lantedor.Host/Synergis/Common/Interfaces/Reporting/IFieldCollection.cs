@@ -15,5 +15,13 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
         void Synchronize(IList<IField> fields);
 
         int IndexOf(IField field);
+
+        int Count { get; }
+
+        IField this[string fieldName] { get; }
+
+        IField this[int index] { get; }
+
+        bool Contains(string fieldName);
     }
 }
