@@ -135,7 +135,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public event EventHandler<EntityInvalidatedEventArgs> EntityInvalidated { add { } remove { } }
             public event EventHandler<EntityAddedEventArgs> EntityAdded { add { } remove { } }
             public event EventHandler<EntityRemovedEventArgs> EntityRemoved { add { } remove { } }
-            public void ExecuteEntityQuery(EntityGuidQuery query) { }
+            public EntityGuidResult ExecuteEntityQuery(EntityGuidQuery query) => new EntityGuidResult(new Guid[0]);
             public bool EntityExist(Guid entity, bool fromCache) => entity == m_entity.EntityGuid;
             public System.Collections.Generic.IEnumerable<Guid> GetEntityList(EntityType type) => new Guid[0];
             public IBOSystemConfiguration SystemConfiguration => null;

@@ -194,7 +194,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
             // nothing.
             if (IsApplied && !IsStateValid)
             {
-                Warnings.Add(new Warning(Title, TLanguage.GetString(Language.NoActionTypesSelected)));
+                Warnings.Add(new Warning(Title, TLanguage.GetString(Lantedor.Sentinel.Resources.Language.NoActionTypesSelected)));
             }
         }
 

@@ -75,7 +75,7 @@ namespace SMCUnitExample.Host
         public IBOSystemConfiguration SystemConfiguration => m_entities.Values.OfType<IBOSystemConfiguration>().FirstOrDefault();
         public IBOUser CurrentUser => null;
 
-        public void ExecuteEntityQuery(EntityGuidQuery query) { }
+        public EntityGuidResult ExecuteEntityQuery(EntityGuidQuery query) => new EntityGuidResult(query.QueryData.Select(q => q.Item1).Where(m_entities.ContainsKey));
         public void EntityQuery(EntityGuidQuery query) { }
         public Task<EntityQueryResult> EntityQueryAsync(EntityGuidQuery query)
             => Task.FromResult(new EntityQueryResult(true, query.QueryData.Select(q => q.Item1).Where(m_entities.ContainsKey).ToArray()));

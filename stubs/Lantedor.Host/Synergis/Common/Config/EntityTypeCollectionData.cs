@@ -231,5 +231,12 @@ namespace Lantedor.Synergis.Common.Config
 
         public bool Contains(EntityTypeData entityTypeData)
             => entityTypeData.CustomType == Guid.Empty ? Contains(entityTypeData.Type) : Contains(entityTypeData.Type, entityTypeData.CustomType);
+
+        /// <summary>The subtypes kept for the entity type (empty when any subtype goes); null when the type is not in the set.</summary>
+        public List<byte> this[EntityType entityType] => Contains(entityType) ? (_subTypes.TryGetValue(entityType, out var list) ? list : new List<byte>()) : null;
+
+        public bool IsReadOnly => false;
+
+        public void CopyTo(EntityType[] array, int arrayIndex) => _types.CopyTo(array, arrayIndex);
     }
 }

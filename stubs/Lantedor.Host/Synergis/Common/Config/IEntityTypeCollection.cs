@@ -5,7 +5,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Config
 {
-    public interface IEntityTypeCollection : IEnumerable<EntityType>
+    public interface IEntityTypeCollection : ICollection<EntityType>
     {
         int Count { get; }
 
@@ -30,5 +30,8 @@ namespace Lantedor.Synergis.Common.Config
         void Clear();
 
         bool Remove(EntityType entityType);
+
+        /// <summary>The subtypes kept for the entity type; null when the type is not in the set.</summary>
+        List<byte> this[EntityType entityType] { get; }
     }
 }

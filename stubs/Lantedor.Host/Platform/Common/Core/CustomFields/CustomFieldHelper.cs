@@ -50,5 +50,13 @@ namespace Lantedor.Platform.Common.Core.CustomFields
         /// </summary>
         public static System.Collections.Generic.IList<ICustomField> GetRelatedCustomFields(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, EntityType entityType, bool checkUserAccess, System.Guid userGuid)
             => GetRelatedCustomFields(proxy, entityType);
+
+        /// <summary>The column of a custom field in a report, for the entity type of that type data.</summary>
+        public static string GetCustomFieldUniqueColumnName(ICustomField customField, EntityTypeData entityTypeData)
+            => GetCustomFieldUniqueColumnName(customField, entityTypeData.Type);
+
+        /// <summary>The custom fields of the entity type of that type data that user may see (every field, as above).</summary>
+        public static System.Collections.Generic.IList<ICustomField> GetRelatedCustomFields(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, EntityTypeData entityTypeData, bool checkUserAccess, System.Guid userGuid)
+            => GetRelatedCustomFields(proxy, entityTypeData.Type, checkUserAccess, userGuid);
     }
 }

@@ -12,7 +12,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 {
     public interface IEntityManager
     {
-        void ExecuteEntityQuery(EntityGuidQuery query);
+        EntityGuidResult ExecuteEntityQuery(EntityGuidQuery query);
 
         /// <summary>The entity of that Guid when it is a T, else null.</summary>
         T GetEntity<T>(Guid entity) where T : class, IBOEntity;

@@ -5,5 +5,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Queries
     {
         SortedNone = 0,
         SortedByName,
+        SortByTimeOldestFirst,
     }
 }
