@@ -19,6 +19,7 @@ using Lantedor.Platform.Common.Core;
 using Lantedor.Platform.Interfaces.DrillDown;
 using Lantedor.Platform.Interfaces.Rules;
 using Lantedor.Platform.Windows.Controls.Search;
+using Lantedor.Sentinel.Common.DataSet.Automation;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.Common.Enumerations.Images;
 using Lantedor.Sentinel.Common.Interfaces;

@@ -16,6 +16,7 @@ using Lantedor.Synergis.Windows.Data.Criterias;
 
 namespace Lantedor.Platform.Windows.Controls.Filters
 {
+    using Define = Lantedor.Sentinel.Common.Config.Define;
     /// <summary>
     /// Represents a criteria applied on column of type Entity
     /// </summary>

@@ -8,5 +8,9 @@ namespace Lantedor.Directory.Proxy.Helpers
     public static class EntityTypeImageExtensions
     {
         public static ImageSource GetSmallImageSource(this EntityType entityType) => null;
+
+        /// <summary>The icon of the type data's entity type.</summary>
+        public static ImageSource GetSmallImageSource(this EntityTypeData entityTypeData, Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy)
+            => entityTypeData.Type.GetSmallImageSource();
     }
 }

@@ -77,5 +77,9 @@ namespace Lantedor.Directory.Proxy.Helpers
                 proxy.EntityManager.EntityQuery(related);
             }
         }
+
+        /// <summary>Queries the entities (of any type) whole, so they are in the proxy's cache.</summary>
+        public static void PrefetchEntitiesStandard(IDatastoreProxy proxy, IEnumerable<Guid> entities)
+            => PrefetchEntitiesStandard(proxy, entities, ValidFlags.All);
     }
 }

@@ -238,5 +238,8 @@ namespace Lantedor.Synergis.Common.Config
         public bool IsReadOnly => false;
 
         public void CopyTo(EntityType[] array, int arrayIndex) => _types.CopyTo(array, arrayIndex);
+
+        /// <summary>The entity type at that position, in the order added.</summary>
+        public EntityType this[int index] => _types[index];
     }
 }

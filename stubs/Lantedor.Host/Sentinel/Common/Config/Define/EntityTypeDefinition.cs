@@ -17,5 +17,8 @@ namespace Lantedor.Sentinel.Common.Config.Define
         public bool IsNameEditable { get; set; }
 
         public bool IsQueryable { get; set; }
+
+        /// <summary>Whether the user can navigate to an entity of that type (open it in its page).</summary>
+        public bool CanNavigateTo { get; set; }
     }
 }

@@ -28,6 +28,8 @@ namespace Lantedor.Sentinel.Common.Config.Define
             IsSecurable = entityType != EntityType.None && entityType != EntityType.Unknown && entityType != EntityType.All,
             IsNameEditable = entityType != EntityType.None && entityType != EntityType.Unknown && entityType != EntityType.All,
             IsQueryable = entityType != EntityType.None && entityType != EntityType.Unknown && entityType != EntityType.All,
+            // A real entity type can be navigated to.
+            CanNavigateTo = entityType != EntityType.None && entityType != EntityType.Unknown && entityType != EntityType.All,
         };
 
         public static ExternalSystemDefinition GetApplicationDefinition(ApplicationType applicationType)

@@ -20,5 +20,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         void EndEventTransaction(int transaction);
 
         IDescriptionHelper BuildDescriptionHelper(List<string> parameters, int messageId);
+
+        /// <summary>The automations started by the query's source entities.</summary>
+        System.Threading.Tasks.Task<Lantedor.Sentinel.Common.DataSet.Automation.AutomationQueryResult> QueryAutomationAsync(Lantedor.Sentinel.Common.DataSet.Automation.AutomationQuery query);
     }
 }
