@@ -241,5 +241,12 @@ namespace Lantedor.Synergis.Common.Config
 
         /// <summary>The entity type at that position, in the order added.</summary>
         public EntityType this[int index] => _types[index];
+
+        /// <summary>Whether the type is kept with that subtype (or with all its subtypes).</summary>
+        public bool Contains(EntityType entityType, byte subType)
+        {
+            var subTypes = GetSubTypes(entityType);
+            return Contains(entityType) && (subTypes.Count == 0 || subTypes.Contains(subType));
+        }
     }
 }

@@ -35,5 +35,8 @@ namespace Lantedor.Synergis.Common.Config
         bool Contains(EntityType entityType, Guid subTypeGuid);
 
         bool Contains(EntityTypeData entityTypeData);
+
+        /// <summary>Whether the type is kept with that subtype (or with all its subtypes).</summary>
+        bool Contains(EntityType entityType, byte subType);
     }
 }
