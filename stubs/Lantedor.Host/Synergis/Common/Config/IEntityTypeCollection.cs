@@ -5,7 +5,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Config
 {
-    public interface IEntityTypeCollection : IEnumerable<EntityType>
+    public interface IEntityTypeCollection : ICollection<EntityType>
     {
         int Count { get; }
 

@@ -18,5 +18,8 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 
         /// <summary>Asks for that entity (as AddQuery does).</summary>
         public void Add(Guid entity, EntityType type, ValidFlags flags) => AddQuery(entity, type, flags);
+
+        /// <summary>Queries the whole entity (every field).</summary>
+        public void AddQuery(Guid entity, EntityType type) => AddQuery(entity, type, ValidFlags.All);
     }
 }

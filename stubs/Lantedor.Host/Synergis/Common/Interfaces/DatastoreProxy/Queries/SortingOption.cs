@@ -6,5 +6,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Queries
         SortedNone = 0,
         SortedByName,
         NameAscending,
+
+        SortByTimeOldestFirst,
     }
 }
