@@ -33,6 +33,7 @@ namespace Lantedor.Platform.Windows.Controls.Diagnostics
     using Lantedor.Synergis.Routables.Events;
     using Lantedor.Synergis.Windows.Data;
     using Lantedor.Windows.Controls;
+    using Lantedor.Platform.Common.Core;
     using Lantedor.Sentinel.Windows.Data.DataRanges;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Queries;
     public class EntityDiagnostic : DependencyObject
@@ -663,7 +664,7 @@ namespace Lantedor.Platform.Windows.Controls.Diagnostics
 
             foreach (var resultReady in result.Results)
             {
-                AddResult(resultReady);
+                AddResult(new ReportQueryResultReceivedEventArgs { Result = resultReady.Result });
             }
 
             var response = new DiagnosticResponse();

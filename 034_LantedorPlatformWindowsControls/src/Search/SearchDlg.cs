@@ -16,6 +16,7 @@ namespace Lantedor.Platform.Windows.Controls.Search
     using Lantedor.Synergis.Common.Interfaces.Services;
     using Lantedor.Synergis.Windows.Data;
     using Lantedor.Windows.Controls;
+    using Lantedor.Platform.Common.Core;
     using System;
     using System.Collections.Generic;
     using System.Collections.Specialized;

@@ -54,5 +54,21 @@ namespace Lantedor.Sentinel.DSProxy
             }
             return result;
         }
+
+        /// <summary>The entities that belong to no partition or to at least one of the accessible partitions.</summary>
+        public static System.Collections.Generic.List<System.Guid> FilterAccessibleEntities(IDatastoreProxy proxy, IBOUser user, System.Collections.Generic.IEnumerable<System.Guid> entities, System.Collections.Generic.IEnumerable<System.Guid> accessiblePartitions)
+        {
+            var accessible = new System.Collections.Generic.HashSet<System.Guid>(accessiblePartitions ?? System.Linq.Enumerable.Empty<System.Guid>());
+            var result = new System.Collections.Generic.List<System.Guid>();
+            foreach (var guid in entities)
+            {
+                var partitions = proxy?.EntityManager.GetEntity<IBOEntity>(guid)?.Partitions;
+                if (partitions == null || partitions.Count == 0 || System.Linq.Enumerable.Any(partitions, accessible.Contains))
+                {
+                    result.Add(guid);
+                }
+            }
+            return result;
+        }
     }
 }

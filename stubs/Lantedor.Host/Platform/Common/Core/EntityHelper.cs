@@ -41,5 +41,9 @@ namespace Lantedor.Platform.Common.Core
             while (recursive && added);
             return result;
         }
+
+        /// <summary>The local time the entity's maintenance mode ends, empty when it has no end.</summary>
+        public static string GetEntityMaintenanceEndTime(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace, IBOEntity entity)
+            => entity?.Maintenance?.EndTime?.ToLocalTime().ToString(System.Globalization.CultureInfo.CurrentCulture) ?? string.Empty;
     }
 }

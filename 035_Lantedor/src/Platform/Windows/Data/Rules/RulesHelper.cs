@@ -106,7 +106,7 @@ namespace Lantedor.Platform.Windows.Data.Rules
         /// <param name="workspace">The workspace.</param>
         /// <param name="registration">The data source registration.</param>
         /// <returns>A collection of filters</returns>
-        public static IList<IFieldDescriptor> ExtractFilters(IWorkspace workspace, IDataSourceRegistration registration)
+        public static IList<IFieldDescriptor> ExtractFilters(this IWorkspace workspace, IDataSourceRegistration registration)
         {
             if (registration == null)
             {
@@ -124,7 +124,7 @@ namespace Lantedor.Platform.Windows.Data.Rules
         /// <param name="workspace"><see cref="IWorkspace" />.</param>
         /// <param name="eventTypeData"><see cref="EventTypeData"/></param>
         /// <returns>A collection of event filters.</returns>
-        public static IList<IFieldDescriptor> ExtractFilters(IWorkspace workspace, EventTypeData eventTypeData)
+        public static IList<IFieldDescriptor> ExtractFilters(this IWorkspace workspace, EventTypeData eventTypeData)
         {
             var filterDescriptors = new List<IFieldDescriptor>();
 

@@ -77,5 +77,9 @@ namespace Lantedor.Platform.Common.Core.CustomFields
         /// <summary>The custom fields of the entity type of that type data that user may see (every field, as above).</summary>
         public static System.Collections.Generic.IList<ICustomField> GetRelatedCustomFields(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, EntityTypeData entityTypeData, bool checkUserAccess, System.Guid userGuid)
             => GetRelatedCustomFields(proxy, entityTypeData.Type, checkUserAccess, userGuid);
+
+        /// <summary>The value of the custom field on the entity of that id (null when the proxy has no such entity); the two loading options of the host change nothing here.</summary>
+        public static object GetCustomFieldValue(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, ICustomField customField, System.Guid entityGuid, bool useCache, bool isLightCustomField)
+            => (proxy?.EntityManager.GetEntity<IBOEntity>(entityGuid) as ICustomFieldEntity)?.GetCustomFieldValue(customField.Guid);
     }
 }

@@ -14,5 +14,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Actions
         public RoutableAction Action { get; }
 
         public AutomationParameters AutomationParameters { get; }
+
+        /// <summary>A copy with a copy of the action; the automation parameters are shared.</summary>
+        public ParameterizedAction Clone() => new ParameterizedAction(Action?.Clone(), AutomationParameters);
     }
 }
