@@ -95,6 +95,12 @@ namespace Lantedor.Platform.Windows.Controls
             return EmoMessageBox.Show(message, details, title, subTitle, image, input);
         }
 
+        /// <summary>Shows the message and details with up to three buttons (empty text: no button).</summary>
+        public static EmoMessageBoxResult Show(string message, string details, string leftButton, string middleButton, string rightButton, EmoMessageBoxImage image, EmoMessageBoxInput input)
+        {
+            return EmoMessageBox.Show(message, details, leftButton, middleButton, rightButton, image, input);
+        }
+
         /// <summary>
         /// A box with a heading above the message and, when <paramref name="checkBoxVisible"/>, the check box's text
         /// after the details.

@@ -84,7 +84,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public bool GetAllParents(ref List<Guid> parents, bool recursive) => false;
             public bool HasCapabilities(Lantedor.Synergis.Common.CustomEntityTypeCapabilities capabilities) => throw new NotImplementedException();
             public void AddOwner(Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.EntityOwnershipInfo owner) => throw new NotImplementedException();
-            public void BeginEdit() => throw new NotImplementedException();
+            public bool BeginEdit() => throw new NotImplementedException();
             public void EndEdit() => throw new NotImplementedException();
             public bool CanDiagnose => throw new NotImplementedException();
             public string DebugDisplay => throw new NotImplementedException();
@@ -142,7 +142,8 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public event EventHandler<EntityRemovedEventArgs> EntityRemoved { add { } remove { } }
             public EntityGuidResult ExecuteEntityQuery(EntityGuidQuery query) => new EntityGuidResult(new Guid[0]);
             public bool EntityExist(Guid entity, bool fromCache) => entity == m_entity.EntityGuid;
-            public System.Collections.Generic.IEnumerable<Guid> GetEntityList(EntityType type) => new Guid[0];
+            public System.Collections.Generic.List<Guid> GetEntityList(EntityType type) => new System.Collections.Generic.List<Guid>();
+            public object SyncRoot => throw new NotSupportedException();
             public IBOSystemConfiguration SystemConfiguration => null;
             public void QueueUpdateWorkItem(VoidDelegate method) => method();
             public void QueueAndWaitUpdateWorkItem(VoidDelegate method) => method();

@@ -43,6 +43,7 @@ using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Synergis.Windows.Data.Interfaces;
 using Lantedor.Windows.Controls;
 using Define = Lantedor.Sentinel.Common.Config.Define;
+using PlatformUIFeatureFlags = Lantedor.Platform.Common.PlatformUIFeatureFlags;
 
 namespace Lantedor.Platform.Windows.Controls.DrillDown
 {

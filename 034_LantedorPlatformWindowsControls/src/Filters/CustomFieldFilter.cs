@@ -416,31 +416,31 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 
                         ItemsControl currentMenuItem = contextMenu;
 
-                        if (createEntityMenu && FeatureAvailabilityManager.Instance.IsAvailable(customField.Value.EntityType.Type))
+                        if (createEntityMenu && FeatureAvailabilityManager.Instance.IsAvailable(customField.Value.EntityType))
                         {
                             // Need to check if the entity already has a Menu flag in the cashMenu list.
-                            if (!entityMenuItems.ContainsKey(customField.Value.EntityType))
+                            if (!entityMenuItems.ContainsKey(new EntityTypeData(customField.Value.EntityType)))
                             {
-                                var nameEntity = customField.Value.EntityType.GetName(Proxy);
+                                var nameEntity = new EntityTypeData(customField.Value.EntityType).GetName(Proxy);
                                 // If the entity type has no name, no submenu is made and its
                                 // fields land in the current (root) level.
                                 if (!string.IsNullOrEmpty(nameEntity))
                                 {
                                     var menuItem = new MenuItem { Header = nameEntity };
-                                    entityMenuItems.Add(customField.Value.EntityType, menuItem);
+                                    entityMenuItems.Add(new EntityTypeData(customField.Value.EntityType), menuItem);
                                     currentMenuItem.Items.Add(menuItem);
                                     currentMenuItem = menuItem;
                                 }
                             }
                             else
                             {
-                                currentMenuItem = entityMenuItems[customField.Value.EntityType];
+                                currentMenuItem = entityMenuItems[new EntityTypeData(customField.Value.EntityType)];
                             }
                         }
 
                         if (!string.IsNullOrEmpty(groupName))
                         {
-                            if (FeatureAvailabilityManager.Instance.IsAvailable(customField.Value.EntityType.Type))
+                            if (FeatureAvailabilityManager.Instance.IsAvailable(customField.Value.EntityType))
                             {
                                 // Group submenus are keyed by name alone across all entity types,
                                 // so a group name reused under a second entity type keeps pointing
@@ -460,7 +460,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
                         }
 
 
-                        if (FeatureAvailabilityManager.Instance.IsAvailable(customField.Value.EntityType.Type))
+                        if (FeatureAvailabilityManager.Instance.IsAvailable(customField.Value.EntityType))
                         {
                             CFMenuItem menuItem = new CFMenuItem(customField.Value);
                             menuItem.Click += OnMenuItemAddCustomFieldClick;

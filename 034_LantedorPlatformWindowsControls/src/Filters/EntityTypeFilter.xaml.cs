@@ -7,6 +7,7 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Windows.Data;
+using Lantedor.Platform.Common.Core;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
 using System;
 using System.Collections;

@@ -83,7 +83,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
     protected override void RefreshValue()
     {
       base.RefreshValue();
-      this.Value = (object) this.NumericSearch;
+      this.Value = this.NumericSearch;
       this.ValidateState();
     }
 

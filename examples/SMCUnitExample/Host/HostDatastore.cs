@@ -71,7 +71,8 @@ namespace SMCUnitExample.Host
         public T GetEntity<T>(int logicalId, bool fromCache) where T : class, IBOEntity
             => m_entities.Values.FirstOrDefault(e => e.LogicalID == logicalId) as T;
         public bool EntityExist(Guid entity, bool fromCache) => m_entities.ContainsKey(entity);
-        public IEnumerable<Guid> GetEntityList(EntityType type) => m_entities.Values.Where(e => e.Type == type).Select(e => e.EntityGuid).ToList();
+        public List<Guid> GetEntityList(EntityType type) => m_entities.Values.Where(e => e.Type == type).Select(e => e.EntityGuid).ToList();
+        public object SyncRoot { get; } = new object();
         public IBOSystemConfiguration SystemConfiguration => m_entities.Values.OfType<IBOSystemConfiguration>().FirstOrDefault();
         public IBOUser CurrentUser => null;
 

@@ -61,7 +61,7 @@ namespace SMCUnitExample.Host
             return HierarchicalParents.Count > 0;
         }
         void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.AddOwner(Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.EntityOwnershipInfo owner) => throw new System.NotSupportedException();
-        void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.BeginEdit() => throw new System.NotSupportedException();
+        bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.BeginEdit() => throw new System.NotSupportedException();
         bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.CanDiagnose => throw new System.NotSupportedException();
         string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.DebugDisplay => throw new System.NotSupportedException();
         bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.Deleted => throw new System.NotSupportedException();

@@ -41,5 +41,12 @@ namespace Lantedor.Platform.Common.Core
             while (recursive && added);
             return result;
         }
+
+        /// <summary>The ids of the custom entity types the directory describes.</summary>
+        public static System.Collections.Generic.List<System.Guid> GetCustomTypes(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace)
+        {
+            var descriptors = workspace?.Proxy?.EntityManager.SystemConfiguration?.ListCustomEntityTypeDescriptors();
+            return descriptors == null ? new System.Collections.Generic.List<System.Guid>() : System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(descriptors, d => d.Type));
+        }
     }
 }

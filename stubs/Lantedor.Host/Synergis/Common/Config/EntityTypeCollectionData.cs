@@ -233,9 +233,9 @@ namespace Lantedor.Synergis.Common.Config
             => entityTypeData.CustomType == Guid.Empty ? Contains(entityTypeData.Type) : Contains(entityTypeData.Type, entityTypeData.CustomType);
 
         /// <summary>The subtypes kept for an entity type; setting one keeps the type with exactly those subtypes (none: all).</summary>
-        public IList<byte> this[EntityType entityType]
+        public List<byte> this[EntityType entityType]
         {
-            get => GetSubTypes(entityType);
+            get => (List<byte>)GetSubTypes(entityType);
             set
             {
                 _subTypes.Remove(entityType);

@@ -10,5 +10,8 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior
 
         /// <summary>The id of the event-to-action.</summary>
         int ID { get; }
+
+        /// <summary>The event that triggers the action.</summary>
+        IActionEventSource Source { get; }
     }
 }

@@ -101,7 +101,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// <summary>The entities of the given types among the included entities and their descendants, less the excluded ones.</summary>
         List<Guid> ExpandHierarchy(IList<Guid> inclusion, IList<Guid> exclusion, IEntityTypeCollectionData entityTypes);
         /// <summary>The entities of one type the proxy holds.</summary>
-        System.Collections.Generic.IEnumerable<Guid> GetEntityList(EntityType type);
+        List<Guid> GetEntityList(EntityType type);
 
         /// <summary>The main directory server (null before it is known).</summary>
         IBOServer MainServer { get; }
@@ -128,5 +128,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>The entity, loaded from the directory when toLoad is set and it is not cached; null when unknown.</summary>
         T GetEntity<T>(Guid entity, bool toLoad) where T : class, IBOEntity;
+
+        /// <summary>The object to lock while reading several entities as one consistent set.</summary>
+        object SyncRoot { get; }
     }
 }

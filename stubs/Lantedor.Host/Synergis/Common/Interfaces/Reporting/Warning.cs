@@ -15,5 +15,15 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
         public string Message { get; }
 
         public WarningMode Mode { get; }
+
+        /// <summary>A warning that, when <paramref name="restrictToPopup"/>, is shown only in the popup.</summary>
+        public Warning(string title, string message, bool restrictToPopup, WarningMode mode)
+            : this(title, message, mode)
+        {
+            RestrictToPopup = restrictToPopup;
+        }
+
+        /// <summary>Whether the warning is shown only in the popup.</summary>
+        public bool RestrictToPopup { get; }
     }
 }

@@ -75,7 +75,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool HiddenFromUI { get; }
         bool IsReadOnly { get; }
         bool Deleted { get; }
-        void BeginEdit();
+        bool BeginEdit();
         void EndEdit();
         bool IsDeletable { get; }
         IList<Guid> Parents { get; }
