@@ -321,6 +321,36 @@ public abstract class EntityBrowserBase : UserControl, IDisposable
     }
 
     /// <summary>
+    /// Gets the entities left out under checked parents (a read-only view of the presenter's collection).
+    /// </summary>
+    public ReadOnlyObservableCollection<Guid> ExcludedCheckedItems => new ReadOnlyObservableCollection<Guid>(m_presenter.ExcludedCheckedItems);
+
+    /// <summary>
+    /// Gets the number of entities the browser shows.
+    /// </summary>
+    public int EntityCount => m_presenter.ItemsCount;
+
+    /// <summary>
+    /// Gets whether checked items stand for their descendants too (the view is hierarchical), so a query must expand them.
+    /// </summary>
+    public bool RequiresExpansion => m_presenter.Provider?.IsHierarchical == true;
+
+    /// <summary>
+    /// Identifies the <see cref="IsDragAllowed"/> dependency property.
+    /// </summary>
+    public static readonly DependencyProperty IsDragAllowedProperty =
+        DependencyProperty.Register(nameof(IsDragAllowed), typeof(bool), typeof(EntityBrowserBase), new PropertyMetadata(false));
+
+    /// <summary>
+    /// Gets or sets whether entities can be dragged out of the browser.
+    /// </summary>
+    public bool IsDragAllowed
+    {
+        get { return (bool)GetValue(IsDragAllowedProperty); }
+        set { SetValue(IsDragAllowedProperty, value); }
+    }
+
+    /// <summary>
     /// Gets a value indicating whether there are any checked entities in the presenter.
     /// </summary>
     public bool HasCheckedItems

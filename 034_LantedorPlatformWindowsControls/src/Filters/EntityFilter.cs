@@ -14,6 +14,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using ApplicationSettings = Lantedor.Synergis.Configuration.ApplicationSettings;
 
 namespace Lantedor.Platform.Windows.Controls.Filters
 {
