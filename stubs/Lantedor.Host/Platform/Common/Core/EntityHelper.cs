@@ -45,5 +45,12 @@ namespace Lantedor.Platform.Common.Core
         /// <summary>The local time the entity's maintenance mode ends, empty when it has no end.</summary>
         public static string GetEntityMaintenanceEndTime(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace, IBOEntity entity)
             => entity?.Maintenance?.EndTime?.ToLocalTime().ToString(System.Globalization.CultureInfo.CurrentCulture) ?? string.Empty;
+
+        /// <summary>The ids of the custom entity types the directory describes.</summary>
+        public static System.Collections.Generic.List<System.Guid> GetCustomTypes(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace)
+        {
+            var descriptors = workspace?.Proxy?.EntityManager.SystemConfiguration?.ListCustomEntityTypeDescriptors();
+            return descriptors == null ? new System.Collections.Generic.List<System.Guid>() : System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(descriptors, d => d.Type));
+        }
     }
 }
