@@ -17,6 +17,7 @@ using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Workspace;
+using Lantedor.Workspace.Components;
 using Lantedor.Workspace.Interfaces;
 using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 

@@ -1,6 +1,7 @@
 using Lantedor.Configuration;
 using Lantedor.Platform.Interfaces.Security;
 using Lantedor.Platform.Windows.Controls.Dialogs;
+using Lantedor.Platform.Windows.Data.Updates;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Configuration.Settings.Sections;
 using Lantedor.Synergis.Configuration.Sections;
@@ -103,7 +104,7 @@ namespace Lantedor.Platform.Windows.Controls.SaaS
 
                 using var dlg = new DownloadProgressDlg();
                 dlg.ActionText = string.Format(TLanguage.GetString(18590), requiredVersion);
-                dlg.Logo = Sentinel.Resources.ImageProvider.GetImageSource(Sentinel.Common.Enumerations.Images.SplashScreenImage);
+                dlg.Logo = Sentinel.Resources.ImageProvider.GetImageSource(Sentinel.Common.Enumerations.Images.SplashScreenImage.GenLauncher);
                 success = await dlg.ShowDownloadAsync(downloadUrl, destinationFilePath, isModal, owner);
                 // The dialog is closed explicitly before the using declaration disposes it at the
                 // end of the block.

@@ -41,6 +41,7 @@ using PlatformLogSeverity = Lantedor.Platform.Common.Enumerations.LogSeverity;
 
 namespace Lantedor.Platform.Windows.Controls.Logon.TestConfiguration
 {
+    using Extensions = Lantedor.Sentinel.Common.Extensions;
     public partial class TestSSOConfigurationDlg : WorkspaceWindow, IDisposable
     {
         #region Dependency Properties

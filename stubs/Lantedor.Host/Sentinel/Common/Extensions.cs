@@ -13,5 +13,11 @@ namespace Lantedor.Sentinel.Common
             dictionary[key] = value;
             return value;
         }
+
+        /// <summary>The format filled with the arguments in the current culture.</summary>
+        public static string Format(string format, params object[] args)
+        {
+            return string.Format(System.Globalization.CultureInfo.CurrentCulture, format, args);
+        }
     }
 }

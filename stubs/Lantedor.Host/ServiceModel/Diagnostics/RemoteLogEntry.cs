@@ -1,13 +1,8 @@
 // Stand-in for the host platform's log entry received from a server's remote logger (Lantedor.ServiceModel.Diagnostics.RemoteLogEntry).
 namespace Lantedor.ServiceModel.Diagnostics
 {
-    public class RemoteLogEntry
+    /// <summary>A log entry as a server's remote logger sends it (message, logger name, context and the rest of the entry).</summary>
+    public class RemoteLogEntry : Lantedor.Diagnostics.Logging.Core.LogEntry
     {
-        public string Message { get; set; }
-
-        public string LoggerName { get; set; }
-
-        /// <summary>The context (tracing id) the entry was logged under.</summary>
-        public string Context { get; set; }
     }
 }

@@ -4,5 +4,6 @@ namespace Lantedor.Synergis.Routables
     public enum RoutableType
     {
         Event,
+        Action,
     }
 }

@@ -124,10 +124,6 @@ namespace Lantedor.Windows.Controls
             return ShowCore(null, Join(message, details, labels), null, image, hasMiddle ? EmoMessageBoxInput.YesNoCancel : EmoMessageBoxInput.YesNo);
         }
 
-        /// <summary>As the five-argument form with an owner; no button set given shows OK.</summary>
-        public static EmoMessageBoxResult Show(string message, string details, string title, EmoMessageBoxImage image, Window owner, EmoMessageBoxInput? input)
-            => ShowCore(owner, Join(message, details), title, image, input ?? EmoMessageBoxInput.OK);
-
         /// <summary>A box with one button (the framework's OK button stands for the labelled one).</summary>
         public static EmoMessageBoxResult Show(EmoMessageBoxImage imageType, string text, string title, string buttonText)
             => ShowCore(null, text, title, imageType, EmoMessageBoxInput.OK);

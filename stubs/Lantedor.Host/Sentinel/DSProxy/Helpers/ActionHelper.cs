@@ -37,5 +37,21 @@ namespace Lantedor.Sentinel.DSProxy.Helpers
             var recipient = proxy?.EntityManager.GetEntity<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity>(action.Recipient);
             return action.ActionType + " " + (recipient?.Name ?? action.Recipient.ToString());
         }
+
+        /// <summary>The action that shows the entities to the recipients (the first recipient is the action's recipient).</summary>
+        public static SecurityDeskAction CreateActionDisplayEntity(IDatastoreProxy proxy, IEnumerable<Guid> recipients, IEnumerable<Guid> entities,
+            bool forceDisplay, string message)
+        {
+            var recipientList = recipients?.ToList() ?? new List<Guid>();
+            return new SecurityDeskAction
+            {
+                ActionType = Lantedor.Synergis.Common.Enumerations.ActionType.DisplayEntity,
+                Recipient = recipientList.FirstOrDefault(),
+                Recipients = recipientList,
+                Entities = entities?.ToList() ?? new List<Guid>(),
+                ForceDisplay = forceDisplay,
+                Message = message
+            };
+        }
     }
 }

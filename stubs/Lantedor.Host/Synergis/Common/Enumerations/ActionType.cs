@@ -32,5 +32,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         GeneralCustomAction,
         Remove,
         UnitCreation,
+        DisplayEntity,
     }
 }

@@ -10,8 +10,10 @@ using Lantedor.Sentinel.Common.Enumerations.Images;
 
 namespace Lantedor.Synergis.Routables.Actions
 {
-    public class RoutableAction
+    public class RoutableAction : Routable
     {
+        public override RoutableType RoutableType => RoutableType.Action;
+
         public ActionType ActionType { get; set; }
         public Guid Recipient { get; set; }
         public Guid Schedule { get; set; }

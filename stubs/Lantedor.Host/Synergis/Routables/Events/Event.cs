@@ -5,8 +5,10 @@ using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Routables.Events
 {
-    public class Event
+    public class Event : Routable
     {
+        public override RoutableType RoutableType => RoutableType.Event;
+
         public Event(EventType type)
         {
             Type = type;

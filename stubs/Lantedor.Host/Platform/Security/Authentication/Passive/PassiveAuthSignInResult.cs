@@ -7,5 +7,8 @@ namespace Lantedor.Platform.Security.Authentication.Passive
 
         /// <summary>The exception that ended the sign-in, or null.</summary>
         public System.Exception CaughtException { get; set; }
+
+        /// <summary>The token the sign-in returned, or null when it failed.</summary>
+        public SerializedSecurityToken Token { get; set; }
     }
 }

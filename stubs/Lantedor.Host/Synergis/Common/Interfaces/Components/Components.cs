@@ -24,5 +24,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Components
                 return new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes("Components." + name)));
             }
         }
+
+        public static readonly Guid SearchProvider = Named("SearchProvider");
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the host platform's access control unit business object.
 using System;
 using System.Collections.Generic;
+using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities

@@ -3,8 +3,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
 {
     public class RoutableReceivedEventArgs : System.EventArgs
     {
-        public RoutableReceivedEventArgs(object routable) { Routable = routable; }
+        public RoutableReceivedEventArgs(Lantedor.Synergis.Routables.Routable routable) { Routable = routable; }
 
-        public object Routable { get; }
+        public Lantedor.Synergis.Routables.Routable Routable { get; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host platform's access control unit kinds.
 using System;
 
-namespace Lantedor.Synergis.Common.Enumerations
+namespace Lantedor.Synergis.Common.Config.Enumerations
 {
     public enum AccessControlUnitType
     {
@@ -11,5 +11,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         Mercury,
         Personality,
         PowerNet,
+        Controller,
     }
 }
