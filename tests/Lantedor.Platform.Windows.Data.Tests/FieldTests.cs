@@ -62,6 +62,7 @@ namespace Lantedor.Platform.Windows.Data.Tests.Reporting
             public FieldSecurity Security => throw new System.NotImplementedException();
             public string Title => throw new System.NotImplementedException();
             public string SortFieldName => throw new System.NotImplementedException();
+            public object Clone() => throw new System.NotSupportedException();
         }
 
         private static Column[] Columns() => new[] { new Column("A"), new Column("B"), new Column("C"), new Column("D") };

@@ -174,7 +174,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public T GetEntity<T>(Guid entity, EntityType type) where T : class, IBOEntity => GetEntity<T>(entity);
             public T CreateEntity<T>(EntityType type) where T : class, IBOEntity => null;
             public Task<EntityQueryResult> EntityQueryAsync(EntityTypeQuery query) => Task.FromResult(new EntityQueryResult(true, new Guid[0]));
-            public Task<EntityQueryResult> EntityQueryAsync(EntityGuidQuery query) => Task.FromResult(new EntityQueryResult(true, new Guid[0]));
+            public Task<Lantedor.Synergis.Common.Interfaces.WFEntityQueryResult> EntityQueryAsync(EntityGuidQuery query) => Task.FromResult(new Lantedor.Synergis.Common.Interfaces.WFEntityQueryResult(true, new Guid[0]));
             public void EntityQuery(EntityGuidQuery query) { }
             public System.Collections.Generic.List<Guid> ExpandHierarchy(System.Collections.Generic.IList<Guid> inclusion, System.Collections.Generic.IList<Guid> exclusion, bool excludeSynchronizedEntities, Lantedor.Synergis.Common.Config.IEntityTypeCollectionData entityTypes) => new System.Collections.Generic.List<Guid>();
             public System.Collections.Generic.List<Guid> ExpandHierarchy(System.Collections.Generic.IList<Guid> inclusion, System.Collections.Generic.IList<Guid> exclusion, Lantedor.Synergis.Common.Config.IEntityTypeCollectionData entityTypes) => new System.Collections.Generic.List<Guid>();

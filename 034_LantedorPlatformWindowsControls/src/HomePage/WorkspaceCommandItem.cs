@@ -47,6 +47,21 @@ namespace Lantedor.Platform.Windows.Controls
             FindCommand()?.Execute(new ExecuteCommandEventArgs(Parameter));
         }
 
+        public static readonly DependencyProperty IsEnabledProperty = DependencyProperty.Register("IsEnabled", typeof(bool), typeof(WorkspaceCommandItem), new PropertyMetadata(false));
+
+        /// <summary>The command's availability as last read by <see cref="Update"/> (bindable).</summary>
+        public bool IsEnabled
+        {
+            get { return (bool)GetValue(IsEnabledProperty); }
+            private set { SetValue(IsEnabledProperty, value); }
+        }
+
+        /// <summary>Reads the command's availability again into <see cref="IsEnabled"/>.</summary>
+        public void Update()
+        {
+            IsEnabled = IsAvailable;
+        }
+
         private IWorkspaceCommand FindCommand()
         {
             ICommandManager commandManager = (Workspace as Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace)?.CommandManager;

@@ -57,6 +57,7 @@ namespace Lantedor.Platform.Windows.Controls.Maps
 
         private readonly ObservableCollection<LegendItem> m_legends = new ObservableCollection<LegendItem>();
         private MappingType m_currentMappingType;
+        private readonly Dictionary<Guid, Lantedor.Platform.Interfaces.Maps.IMapObjectView> m_mapObjects = new Dictionary<Guid, Lantedor.Platform.Interfaces.Maps.IMapObjectView>();
         private bool m_isForwardingEvent;
         private Lantedor.Mapping.Interface.MapToolType m_mapTool;
         /// <summary>
@@ -496,6 +497,30 @@ namespace Lantedor.Platform.Windows.Controls.Maps
                         }
                     }
                 }
+            }
+        }
+
+        /// <summary>Puts the views on the map (a view of an id already shown replaces it).</summary>
+        public void Add(IEnumerable<Lantedor.Platform.Interfaces.Maps.IMapObjectView> views)
+        {
+            foreach (var view in views)
+            {
+                m_mapObjects[view.UniqueId] = view;
+            }
+        }
+
+        /// <summary>Takes the view off the map.</summary>
+        public void Remove(Lantedor.Platform.Interfaces.Maps.IMapObjectView view)
+        {
+            m_mapObjects.Remove(view.UniqueId);
+        }
+
+        /// <summary>Takes the object off the map when it is one of its views; other objects were never put on it.</summary>
+        public void Remove(Lantedor.Synergis.Common.Interfaces.Mapping.IMapObject mapObject)
+        {
+            if (mapObject is Lantedor.Platform.Interfaces.Maps.IMapObjectView view)
+            {
+                Remove(view);
             }
         }
 

@@ -77,8 +77,8 @@ namespace SMCUnitExample.Host
 
         public EntityGuidResult ExecuteEntityQuery(EntityGuidQuery query) => new EntityGuidResult(query.QueryData.Select(q => q.Item1).Where(m_entities.ContainsKey));
         public void EntityQuery(EntityGuidQuery query) { }
-        public Task<EntityQueryResult> EntityQueryAsync(EntityGuidQuery query)
-            => Task.FromResult(new EntityQueryResult(true, query.QueryData.Select(q => q.Item1).Where(m_entities.ContainsKey).ToArray()));
+        public Task<Lantedor.Synergis.Common.Interfaces.WFEntityQueryResult> EntityQueryAsync(EntityGuidQuery query)
+            => Task.FromResult(new Lantedor.Synergis.Common.Interfaces.WFEntityQueryResult(true, query.QueryData.Select(q => q.Item1).Where(m_entities.ContainsKey).ToArray()));
         public Task<EntityQueryResult> EntityQueryAsync(EntityTypeQuery query) => Task.FromResult(new EntityQueryResult(true, OfTypes(query.QueryTypeData)));
         public Task<EntityQueryResult> EntityQueryAsync(CustomEntityPageQuery query) => Task.FromResult(new EntityQueryResult(true, new Guid[0]));
         public EntityGuidResult ExecuteEntityQuery(EntityPageQuery query) => new EntityGuidResult(OfTypes(query.EntityTypes));

@@ -16,5 +16,8 @@ namespace Lantedor.Sentinel.DSProxy
         public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IAlarmManager AlarmManager => m_proxy.AlarmManager;
 
         public System.Guid CurrentUserGuid => m_proxy.CurrentUserGuid;
+
+        /// <summary>The legacy entity workflow over the same datastore proxy.</summary>
+        public TWFEntity WFEntity => new TWFEntity(m_proxy);
     }
 }

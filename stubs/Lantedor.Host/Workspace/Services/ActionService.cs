@@ -97,5 +97,8 @@ namespace Lantedor.Workspace.Services
         {
             m_launchedActions.Add(action);
         }
+    
+        /// <summary>No editor: the registered editor types name no action type here to match against.</summary>
+        public Lantedor.Synergis.Common.Interfaces.Actions.IActionConfigCtl CreateControl(Lantedor.Sentinel.Common.Interfaces.Services.IActionTypeDescriptor actionType, Lantedor.Synergis.Common.Enumerations.ActionUsage actionUsage) => null;
     }
 }

@@ -106,7 +106,7 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools
                     Lantedor.Sentinel.Resources.TLanguage.GetString(2322),
                     Lantedor.Windows.Controls.EmoMessageBoxImage.Information,
                     null,
-                    null);
+                    (System.Windows.Media.ImageSource)null);
 
                 // Collecting on both sides of the finalizer wait also reclaims objects released by
                 // finalizers.

@@ -3,5 +3,10 @@ namespace Lantedor.Platform.Interfaces.Maps
 {
     public interface IMapObjectView
     {
+        /// <summary>The id of the shown object.</summary>
+        System.Guid UniqueId { get; }
+
+        /// <summary>Where the view stands on the map.</summary>
+        Lantedor.Geometry.Coordinate Location { get; }
     }
 }

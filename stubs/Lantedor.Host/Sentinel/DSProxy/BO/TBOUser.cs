@@ -7,5 +7,8 @@ namespace Lantedor.Sentinel.DSProxy.BO
     {
         /// <summary>The options the user's searches start with.</summary>
         UserSearchOptions SearchOptions { get; }
+
+        /// <summary>The state of that privilege for the user.</summary>
+        Lantedor.Sentinel.Common.Interfaces.Privileges.PrivilegeInfo HasPrivilege(Lantedor.Synergis.Common.Enumerations.Privilege privilege);
     }
 }

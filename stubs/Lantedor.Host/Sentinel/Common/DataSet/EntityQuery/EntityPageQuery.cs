@@ -16,8 +16,6 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 
         public List<System.Guid> ExcludedGuids { get; set; } = new List<System.Guid>();
 
-        public StateFilter State { get; } = new StateFilter();
-
         public List<System.Guid> EntityGuids { get; } = new List<System.Guid>();
 
         public string Name { get; set; }

@@ -3,5 +3,7 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 {
     public abstract class EntityQuery : Lantedor.Synergis.Common.Interfaces.Query.IQuery
     {
+        /// <summary>The states the entities found must have on or off.</summary>
+        public StateFilter State { get; } = new StateFilter();
     }
 }

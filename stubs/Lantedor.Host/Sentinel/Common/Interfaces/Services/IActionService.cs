@@ -30,5 +30,8 @@ namespace Lantedor.Sentinel.Common.Interfaces.Services
 
         /// <summary>Sends the action for the user.</summary>
         void LaunchAction(RoutableAction action);
+    
+        /// <summary>Creates the editor of that action type for that use; null when the type has none.</summary>
+        Lantedor.Synergis.Common.Interfaces.Actions.IActionConfigCtl CreateControl(IActionTypeDescriptor actionType, Lantedor.Synergis.Common.Enumerations.ActionUsage actionUsage);
     }
 }

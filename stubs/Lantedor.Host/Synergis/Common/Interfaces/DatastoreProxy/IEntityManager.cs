@@ -91,7 +91,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         System.Threading.Tasks.Task<EntityQueryResult> EntityQueryAsync(EntityTypeQuery query);
 
         /// <summary>Runs a query of entities by Guid; the result lists the Guids found.</summary>
-        System.Threading.Tasks.Task<EntityQueryResult> EntityQueryAsync(EntityGuidQuery query);
+        System.Threading.Tasks.Task<WFEntityQueryResult> EntityQueryAsync(EntityGuidQuery query);
         /// <summary>Runs a query of entities by Guid and waits for it.</summary>
         void EntityQuery(EntityGuidQuery query);
 

@@ -16,5 +16,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
         FieldSecurity Security { get; }
         string Title { get; }
         string SortFieldName { get; }
+
+        /// <summary>A copy of the field.</summary>
+        object Clone();
     }
 }

@@ -69,5 +69,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
         void MoveUserTaskGroup(Guid folderId, Guid destinationId);
 
         Task MoveUserTaskAsync(Guid taskId, Guid destinationId, Guid currentTaskGroupLocation);
+
+        /// <summary>Saves whether the tasks of that scope are sorted by type (the scope enum is the data part's UserTaskScope, which this assembly cannot see).</summary>
+        void SaveSortByTasks<TScope>(bool isSortedByType, TScope scope) where TScope : struct, Enum;
     }
 }
