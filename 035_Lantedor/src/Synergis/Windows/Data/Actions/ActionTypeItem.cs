@@ -12,6 +12,7 @@ using SmallImage = Lantedor.Sentinel.Common.Enumerations.Images.SmallImage;
 
 namespace Lantedor.Synergis.Windows.Data.Actions
 {
+    using ActionType = Lantedor.Synergis.Common.Enumerations.ActionType;
 
     /// <summary>
     /// Action type item.

@@ -7,5 +7,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     {
         /// <summary>Triggers an alarm; <paramref name="duration"/> takes the alarm's duration.</summary>
         void BeginTriggerAlarm(Guid alarm, ref int duration);
+
+        /// <summary>Acknowledges that instance of the alarm; true when the directory took it.</summary>
+        bool AckAlarm(int instanceId, Guid alarm, Lantedor.Sentinel.Common.Enumerations.ActionType actionType);
     }
 }
