@@ -117,30 +117,7 @@ namespace Lantedor.Sentinel.Resources
         /// <summary>A duration in all its units (days to seconds), at most maxUnits of them.</summary>
         public static string FormatTimeSpan(System.TimeSpan timeSpan, int maxUnits, bool abbreviated) => FormatTimeSpan(timeSpan, true, true, true, true, maxUnits, abbreviated);
 
-        /// <summary>The text of a named shell id: its name here.</summary>
-        public static string GetString(Language id) => id.ToString();
-
-        /// <summary>The text of a named licence-tool id: its name here.</summary>
-        public static string GetString(TLanguageString id) => id.ToString();
-
-        /// <summary>The text of a named licence-option id: its name here.</summary>
-        public static string GetString(TAC_LM id) => id.ToString();
-
-        /// <summary>The text of a named validation id: its name here.</summary>
-        public static string GetString(TLanguageId id) => id.ToString();
-        /// <summary>The text of a named resource id: its name here.</summary>
-        public static string GetString(ResourceIds.ResourceID resourceId) => resourceId.ToString();
-
-        /// <summary>The text of a named id of the logon library: its name here.</summary>
-        public static string GetString(LogonStringID stringId) => stringId.ToString();
-
-        /// <summary>The text of a named id of the Sentinel library: its name here.</summary>
-        public static string GetString(SentinelStringId stringId) => stringId.ToString();
-
-        /// <summary>The text of a named custom-field dialog id: its name here.</summary>
-        public static string GetString(TKeys key) => key.ToString();
-
-        /// <summary>The text of a named typed-field validation id: its name here.</summary>
-        public static string GetString(ResourcesID id) => id.ToString();
+        /// <summary>The text of a named text id of another resource set (Language, TAC_LM, TKeys, LogonStringID, …): its name here.</summary>
+        public static string GetString(System.Enum id) => id.ToString();
     }
 }
