@@ -17,6 +17,7 @@ using Lantedor.Synergis.Windows.Data.Criterias;
 namespace Lantedor.Platform.Windows.Controls.Filters
 {
     using Define = Lantedor.Sentinel.Common.Config.Define;
+    using ApplicationSettings = Lantedor.Synergis.Configuration.ApplicationSettings;
     /// <summary>
     /// Represents a criteria applied on column of type Entity
     /// </summary>
@@ -98,7 +99,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
             // Entities are fetched in one batch first so the per-GUID lookups below find them
             // already loaded.
             PrefetchHelper.PrefetchEntitiesStandard(proxy, entities);
-            bool expandEntities = ApplicationSettings.Reporting.Settings?.ExpandEntitiesInSummary ?? true;
+            bool expandEntities = ApplicationSettings.Reporting.Settings.ExpandEntitiesInSummary ?? true;
             foreach (Guid value in entities)
             {
                 var entity = proxy.EntityManager.GetEntity<IBOEntity>(value);
@@ -215,7 +216,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
             if (IncludedEntities != null && (ExcludedEntities is null || ExcludedEntities.Count == 0))
             {
                 // A missing, zero or negative cutoff setting means the summary is never trimmed.
-                int? summaryLengthCutOff = ApplicationSettings.Reporting.Settings?.SummaryLengthCutOff > 0 ? ApplicationSettings.Reporting.Settings.SummaryLengthCutOff : null;
+                int? summaryLengthCutOff = ApplicationSettings.Reporting.Settings.SummaryLengthCutOff > 0 ? ApplicationSettings.Reporting.Settings.SummaryLengthCutOff : null;
                 CriteriaSummary? summary = BuildSummaryFromEntities(proxy, IncludedEntities, summaryLengthCutOff);
                 if (summary != null)
                 {

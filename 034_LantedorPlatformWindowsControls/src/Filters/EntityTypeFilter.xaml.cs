@@ -32,6 +32,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         private readonly ObservableCollection<EntityTypeDataFilterItem> m_items = new ObservableCollection<EntityTypeDataFilterItem>();
         private IEntityTypeCollectionData m_allSelectableTypes = new EntityTypeCollectionData();
         private bool m_reportFilter;
+        private bool m_selectAllByDefault;
         private ListCollectionView m_view;
 
         #endregion Fields
@@ -84,6 +85,19 @@ namespace Lantedor.Platform.Windows.Controls.Filters
             m_items.CollectionChanged += OnCollectionItems_CollectionChanged;
         }
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="EntityTypeFilter" /> class.
+        /// </summary>
+        /// <param name="selectAllByDefault">If set to true, every offered type starts ticked.</param>
+        /// <param name="supportsSearch">If set to true, a box narrows the offered types by name.</param>
+        /// <param name="shouldSortEntityTypesByName">If set to true, should sort entity types by name.</param>
+        public EntityTypeFilter(bool selectAllByDefault, bool supportsSearch, bool shouldSortEntityTypesByName = true)
+            : this(shouldSortEntityTypesByName, true)
+        {
+            m_selectAllByDefault = selectAllByDefault;
+            m_search.Visibility = supportsSearch ? Visibility.Visible : Visibility.Collapsed;
+        }
+
         #endregion Constructors
 
         #region Methods
@@ -107,6 +121,14 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         {
             base.OnValueChanged();
             UpdateSummary();
+        }
+
+        private void OnSearchTextChanged(object sender, TextChangedEventArgs e)
+        {
+            string text = m_search.Text;
+            m_view.Filter = string.IsNullOrEmpty(text)
+                ? null
+                : item => ((EntityTypeDataFilterItem)item).Name?.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0;
         }
 
         /// <summary>
@@ -259,6 +281,14 @@ namespace Lantedor.Platform.Windows.Controls.Filters
                     {
                         m_items.Add(typeFilter);
                     }
+                }
+            }
+
+            if (m_selectAllByDefault)
+            {
+                foreach (EntityTypeDataFilterItem item in m_items)
+                {
+                    item.IsChecked = true;
                 }
             }
         }

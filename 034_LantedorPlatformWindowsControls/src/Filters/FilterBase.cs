@@ -19,7 +19,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         #region Dependency properties
 
         public static readonly DependencyProperty ValueProperty =
-            DependencyProperty.Register(nameof(Value), typeof(Criteria), typeof(FilterBase), new PropertyMetadata(null, OnValuePropertyChanged));
+            DependencyProperty.Register(nameof(Value), typeof(object), typeof(FilterBase), new PropertyMetadata(null, OnValuePropertyChanged));
 
         public static readonly DependencyProperty IsAppliedProperty =
             DependencyProperty.Register(nameof(IsApplied), typeof(bool), typeof(FilterBase), new PropertyMetadata(false, OnIsAppliedPropertyChanged));
@@ -61,11 +61,11 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         #region Properties
 
         /// <summary>
-        /// The criteria the filter edits.
+        /// The criteria the filter edits (a filter may keep another value, as the entity-type filter keeps its type set).
         /// </summary>
-        public Criteria Value
+        public object Value
         {
-            get { return (Criteria)GetValue(ValueProperty); }
+            get { return GetValue(ValueProperty); }
             set { SetValue(ValueProperty, value); }
         }
 
@@ -326,7 +326,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
                 return;
             }
 
-            var summary = Value.GetSummary(Proxy);
+            var summary = (Value as Criteria)?.GetSummary(Proxy);
             Summary = summary?.ToString();
             ShortSummary = summary != null && summary.Values.Count > 0 ? summary.Values[0] : Summary;
         }

@@ -14,7 +14,7 @@ namespace Lantedor.Platform.Windows.Controls.Logon
     /// Base of the logon controls: keeps the directory, user name and last logon message, starts and cancels the
     /// logon through the workspace's directory service and follows its progress.
     /// </summary>
-    public abstract class LogonControlBase : UserControl, IDisposable
+    public class LogonControlBase : UserControl, IDisposable
     {
         public static readonly DependencyProperty LastEventProperty = DependencyProperty.Register(
             nameof(LastEvent), typeof(string), typeof(LogonControlBase), new PropertyMetadata(null));
@@ -70,12 +70,14 @@ namespace Lantedor.Platform.Windows.Controls.Logon
         public IWorkspace Workspace { get; private set; }
 
         /// <summary>The password typed by the user.</summary>
-        public abstract SecureString Password { get; }
+        public virtual SecureString Password => null;
 
         /// <summary>The bar shown while connecting, or null when the control shows its own progress.</summary>
-        protected abstract ProgressBar ProgressBar { get; }
+        protected virtual ProgressBar ProgressBar => null;
 
-        public abstract void SetStatusDetailsToVisible();
+        public virtual void SetStatusDetailsToVisible()
+        {
+        }
 
         /// <summary>Gives the control its workspace and follows the workspace's directory service.</summary>
         public void Initialize(IWorkspace workspace)
@@ -139,7 +141,9 @@ namespace Lantedor.Platform.Windows.Controls.Logon
         {
         }
 
-        protected abstract void SetFocus();
+        protected virtual void SetFocus()
+        {
+        }
 
         protected virtual void OnConnecting()
         {

@@ -104,7 +104,7 @@ namespace Lantedor.Platform.Windows.Controls.SaaS
 
                 using var dlg = new DownloadProgressDlg();
                 dlg.ActionText = string.Format(TLanguage.GetString(18590), requiredVersion);
-                dlg.Logo = Sentinel.Resources.ImageProvider.GetImageSource(Sentinel.Common.Enumerations.Images.SplashScreenImage);
+                dlg.Logo = Sentinel.Resources.ImageProvider.GetImageSource(Sentinel.Common.Enumerations.Images.SplashScreenImage.GenLauncher);
                 success = await dlg.ShowDownloadAsync(downloadUrl, destinationFilePath, isModal, owner);
                 // The dialog is closed explicitly before the using declaration disposes it at the
                 // end of the block.

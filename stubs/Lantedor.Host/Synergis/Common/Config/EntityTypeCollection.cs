@@ -19,11 +19,5 @@ namespace Lantedor.Synergis.Common.Config
             : base(other)
         {
         }
-
-        /// <summary>Sets the subtypes of a type, adding the type if it is not in the set.</summary>
-        public byte[] this[EntityType entityType]
-        {
-            set => Add(entityType, value);
-        }
     }
 }

@@ -52,7 +52,7 @@ namespace Lantedor.Synergis.Common.Config
 
         public bool Contains(EntityType entityType) => _types.Contains(entityType);
 
-        public IList<byte> GetSubTypes(EntityType entityType) => _subTypes.TryGetValue(entityType, out var list) ? list : new List<byte>();
+        public IList<byte> GetSubTypes(EntityType entityType) => _subTypes.TryGetValue(entityType, out var list) ? list : new SubTypeList();
 
         public void Add(EntityType entityType)
         {
@@ -70,7 +70,7 @@ namespace Lantedor.Synergis.Common.Config
             {
                 if (!_subTypes.TryGetValue(entityType, out var list))
                 {
-                    _subTypes[entityType] = list = new List<byte>();
+                    _subTypes[entityType] = list = new SubTypeList();
                 }
                 list.AddRange(subTypes.Where(s => !list.Contains(s)));
                 CollectionChanged?.Invoke(this, EventArgs.Empty);
@@ -233,9 +233,9 @@ namespace Lantedor.Synergis.Common.Config
             => entityTypeData.CustomType == Guid.Empty ? Contains(entityTypeData.Type) : Contains(entityTypeData.Type, entityTypeData.CustomType);
 
         /// <summary>The subtypes kept for an entity type; setting one keeps the type with exactly those subtypes (none: all).</summary>
-        public List<byte> this[EntityType entityType]
+        public SubTypeList this[EntityType entityType]
         {
-            get => (List<byte>)GetSubTypes(entityType);
+            get => (SubTypeList)GetSubTypes(entityType);
             set
             {
                 _subTypes.Remove(entityType);

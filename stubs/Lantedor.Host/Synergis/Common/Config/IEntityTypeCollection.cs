@@ -32,7 +32,7 @@ namespace Lantedor.Synergis.Common.Config
         bool Remove(EntityType entityType);
 
         /// <summary>The subtypes kept for an entity type (empty when any subtype goes).</summary>
-        List<byte> this[EntityType entityType] { get; }
+        SubTypeList this[EntityType entityType] { get; }
 
         /// <summary>The entity type at that place, in the order added.</summary>
         EntityType this[int index] { get; }

@@ -1,11 +1,14 @@
 // Stand-in for the host's configuration of one map provider (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.XmlMapProviderConfiguration).
 using System;
+using Lantedor.Platform.Windows.Controls.Maps;
 
 namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
 {
     public class XmlMapProviderConfiguration
     {
         public Guid ProviderId { get; set; }
+
+        public MappingType MappingType { get; set; }
 
         public string Name { get; set; }
 

@@ -6,5 +6,11 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings.Reporting
     {
         /// <summary>How many systems a report may cover before the user is warned.</summary>
         public static int MaxSystemsWarning { get; set; } = 100;
+
+        /// <summary>Whether a criteria summary names each entity; unset, it does.</summary>
+        public static bool? ExpandEntitiesInSummary { get; set; }
+
+        /// <summary>How long a criteria summary may grow before it is trimmed; unset or not positive, it is not.</summary>
+        public static int? SummaryLengthCutOff { get; set; }
     }
 }

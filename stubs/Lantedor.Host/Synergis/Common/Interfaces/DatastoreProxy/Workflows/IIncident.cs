@@ -9,8 +9,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows
 
         DateTime Timestamp { get; }
 
-        string Title { get; }
+        string Title { get; set; }
 
-        string Notes { get; }
+        string Notes { get; set; }
     }
 }

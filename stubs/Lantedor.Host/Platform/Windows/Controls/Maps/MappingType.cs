@@ -1,3 +1,5 @@
+// Stand-in for the host's kinds of map engine: map provider configurations and geocoders carry one, so it lives with
+// them in the host, under the namespace the client's map code names.
 namespace Lantedor.Platform.Windows.Controls.Maps
 {
     /// <summary>
