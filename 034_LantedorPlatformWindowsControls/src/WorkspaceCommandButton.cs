@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Workspace.Commands;
 
-namespace Lantedor.Platform.Windows.Controls.Configurations
+namespace Lantedor.Platform.Windows.Controls
 {
     /// <summary>
     /// A button that runs one command of the workspace (apply, undo...): it shows the command's icon, hides itself
