@@ -55,12 +55,12 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 
         #region IEquatable<DataTypeCriteria> implementation
         /// <summary>
-        /// Checks only that this set is contained in other's, so {A} equals {A, B} but not the
-        /// reverse.
+        /// Compares the lists as sets of the same size, whatever the order: {A, B} equals {B, A},
+        /// {A} does not equal {A, B}.
         /// </summary>
         public bool Equals(DataTypeCriteria other)
         {
-            if (other is not null && DataTypes.All(x => other.DataTypes.Contains(x)))
+            if (other is not null && DataTypes.Count == other.DataTypes.Count && DataTypes.All(x => other.DataTypes.Contains(x)))
             {
                 return true;
             }

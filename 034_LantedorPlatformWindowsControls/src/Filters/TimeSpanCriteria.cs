@@ -92,9 +92,8 @@ namespace Lantedor.Platform.Windows.Controls.Filters
                 return;
             }
 
-            // Below one day, a span of exactly 1 hour, minute or second fails these strict
-            // comparisons and moves to the next smaller unit. A span of 1 second or less leaves
-            // the defaults unchanged.
+            // Below one day, a span of exactly 1 hour or minute fails these strict comparisons and
+            // moves to the next smaller unit. A span under 1 second leaves the defaults unchanged.
             if (timeSpan.TotalHours > 1)
             {
                 Quanta = (int) (timeSpan.TotalHours);
@@ -109,7 +108,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
                 return;
             }
 
-            if (timeSpan.TotalSeconds > 1)
+            if (timeSpan.TotalSeconds >= 1)
             {
                 Quanta = (int) (timeSpan.TotalSeconds);
                 TimeUnit = RelativeTimeUnit.Seconds;
