@@ -1,4 +1,3 @@
-using Lantedor.Synergis.Windows.Data.Reporting;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -7,16 +6,10 @@ using System.Drawing.Printing;
 using System.Globalization;
 using System.Linq;
 using Lantedor.Drawing;
-using Lantedor.Sentinel.Shared.Report.AutoVu;
-using Lantedor.Windows.Controls.Report.ImageListView;
 using Lantedor.Platform.Interfaces.LicensePlateManagement;
 using Lantedor.Platform.Interfaces.Reporting;
 using Lantedor.Synergis.Reporting.RDL;
-using Lantedor.Synergis.Reporting.RdlExport.Factories.Content;
-using Lantedor.Synergis.Reporting.RdlExport.Factories.Filters;
 using Lantedor.Synergis.Common.Interfaces.Export;
-using Lantedor.Synergis.Common.Interfaces.Export.Content;
-using Lantedor.Synergis.Common.Interfaces.Export.Filters;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Routables.Actions;
 

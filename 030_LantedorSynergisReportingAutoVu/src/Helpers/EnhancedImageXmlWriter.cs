@@ -9,9 +9,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Helpers
     using System.IO;
     using System.Linq;
     using System.Xml;
-    using Lantedor.Matcher.Client;
     using Lantedor.Platform.Interfaces.Reporting;
-    using Lantedor.Platform.Reporting;
     using Lantedor.Synergis.Reporting;
     using Lantedor.Synergis.Reporting.RDL;
 

@@ -326,7 +326,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading
         [DebugMethod(DisplayName = "Print Lazy Loaded Image Range",
             Description =
                 "Displays details on the currently lazily loaded image range of the lpr reports possesing images that are currently opened.")]
-        [UserCommand("License Plate Management commands")]
+        [Lantedor.Platform.Interfaces.UserCommand("License Plate Management commands")]
         public string ClearCacheDebug()
         {
             return m_reportContext.GetType().FullName + System.Environment.NewLine + (CurrentRange == null ? "No image range currently loaded" : CurrentRange.ToString());

@@ -3,7 +3,6 @@ using Lantedor;
 using Lantedor.LicensePlateManagement.Common;
 using Lantedor.LicensePlateManagement.Common.Images;
 using Lantedor.LicensePlateManagement.Interfaces;
-using Lantedor.Reporting.UI;
 using Lantedor.Synergis.Common.Interfaces.AutoVu;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.Reporting;

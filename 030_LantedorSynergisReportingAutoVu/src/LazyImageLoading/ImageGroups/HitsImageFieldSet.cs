@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using Lantedor;
-using Lantedor.LicensePlateManagement.Contracts.AutoVu;
 using Lantedor.LicensePlateManagement.Contracts.Enumerations;
 using Lantedor.LicensePlateManagement.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.AutoVu;

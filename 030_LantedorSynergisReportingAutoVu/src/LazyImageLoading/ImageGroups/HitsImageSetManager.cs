@@ -2,7 +2,6 @@ using Lantedor;
 using Lantedor.LicensePlateManagement.Common.Images;
 using Lantedor.LicensePlateManagement.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
-using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.Exceptions;
 
 namespace Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.ImageGroups
 {

@@ -60,6 +60,12 @@ namespace System.Windows.Data
 
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
 
+        /// <summary>The number of items that pass the filter.</summary>
+        public int Count => Items.Count();
+
+        /// <summary>The item at this position among those that pass the filter.</summary>
+        public object GetItemAt(int index) => Items.ElementAt(index);
+
         private sealed class Deferral : IDisposable
         {
             private readonly ListCollectionView m_view;

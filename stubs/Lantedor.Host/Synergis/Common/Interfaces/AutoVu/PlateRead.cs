@@ -1,0 +1,31 @@
+// Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.AutoVu.PlateRead (one licence-plate read with its images as shown in a report).
+using System;
+using System.Windows.Media;
+
+namespace Lantedor.Synergis.Common.Interfaces.AutoVu
+{
+    public class PlateRead
+    {
+        public Guid Id { get; set; }
+
+        public DateTime Timestamp { get; set; }
+
+        /// <summary>The LPR camera that made the read.</summary>
+        public Guid DeviceId { get; set; }
+
+        /// <summary>The LPR unit (or patroller) of the camera.</summary>
+        public Guid UnitId { get; set; }
+
+        public ImageSource LprImage { get; set; }
+
+        public ImageSource ContextImage { get; set; }
+
+        public ImageSource OverviewOrTireImage { get; set; }
+
+        public ImageSource LprImageFull { get; set; }
+
+        public ImageSource ContextImageFull { get; set; }
+
+        public ImageSource OverviewOrTireImageFull { get; set; }
+    }
+}

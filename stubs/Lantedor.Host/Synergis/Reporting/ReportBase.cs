@@ -1,0 +1,91 @@
+// Stand-in for the host platform's Lantedor.Synergis.Reporting.ReportBase (a report of the report task: its fields, filter, query and result).
+using System;
+using Lantedor.Epsilon.Common.Interfaces.Workspace;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Synergis.Common.Interfaces.Query;
+using Lantedor.Synergis.Common.Interfaces.Reporting;
+
+namespace Lantedor.Synergis.Reporting
+{
+    public abstract class ReportBase : IReport, IDisposable
+    {
+        private ReportFilterBase m_filter;
+
+        public IWorkspace Workspace { get; private set; }
+
+        /// <summary>The report's filter, made on first use.</summary>
+        public ReportFilterBase Filter => m_filter ?? (m_filter = CreateReportFilter());
+
+        /// <summary>The result of the last run (null before the first).</summary>
+        public ReportResultBase Result { get; private set; }
+
+        /// <summary>Whether the run exports the whole report (not only the rows shown).</summary>
+        public bool IsExportFullReport { get; set; }
+
+        public event EventHandler Started;
+
+        public event EventHandler<ReportCompletedEventArg> Completed;
+
+        public virtual void Initialize(IWorkspace workspace)
+        {
+            Guard.ArgumentNotNull(workspace, nameof(workspace));
+            Workspace = workspace;
+            InsertDefaultFields();
+            InsertDefaultCommands();
+        }
+
+        /// <summary>Runs the report: a new result, the query made from the filter, then Started.</summary>
+        public virtual void Execute()
+        {
+            if (Result == null)
+            {
+                Result = CreateReportResult();
+                Result?.Initialize(this);
+            }
+            Query = CreateReportQuery();
+            Started?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>The query of the last run.</summary>
+        public IQuery Query { get; private set; }
+
+        protected void OnCompleted(bool success, bool cancelled) => OnCompleted(new ReportCompletedEventArg(success, cancelled));
+
+        protected virtual void OnCompleted(ReportCompletedEventArg e) => Completed?.Invoke(this, e);
+
+        public virtual bool RetrieveRequiredReason() => true;
+
+        protected abstract ReportFilterBase CreateReportFilter();
+
+        protected abstract IQuery CreateReportQuery();
+
+        protected abstract ReportResultBase CreateReportResult();
+
+        protected virtual void InsertDefaultFields()
+        {
+        }
+
+        protected virtual void InsertDefaultCommands()
+        {
+        }
+
+        /// <summary>Merges one answer of the query into the result.</summary>
+        protected virtual void MergeQueryResult(ReportQueryResultReceivedEventArgs e)
+        {
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Result?.Dispose();
+            }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the host platform's Lantedor.Synergis.Reporting.ReportCompletedEventArg (a report run ended).
+using System;
+
+namespace Lantedor.Synergis.Reporting
+{
+    public class ReportCompletedEventArg : EventArgs
+    {
+        public ReportCompletedEventArg(bool success, bool cancelled)
+        {
+            Success = success;
+            Cancelled = cancelled;
+        }
+
+        public bool Success { get; }
+
+        public bool Cancelled { get; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform's Lantedor.Synergis.Reporting.ReportFilterBase (the filters of a report, as set in its filter pane).
+namespace Lantedor.Synergis.Reporting
+{
+    public abstract class ReportFilterBase
+    {
+    }
+}
