@@ -1,3 +1,4 @@
+using Lantedor.Synergis.Common.Interfaces.Query;
 using System;
 using System.Xml.Serialization;
 using Lantedor.Epsilon.Common.Interfaces.Reporting;

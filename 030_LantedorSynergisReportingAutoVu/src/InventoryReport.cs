@@ -1,5 +1,6 @@
 #region
 
+using Lantedor.Synergis.Common.Interfaces.Query;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,3 +1,4 @@
+using Lantedor.Synergis.Common.Interfaces.Query;
 using System;
 using System.Linq;
 using Lantedor.LicensePlateManagement.Common;

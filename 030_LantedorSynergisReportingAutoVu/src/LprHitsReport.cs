@@ -1,3 +1,4 @@
+using Lantedor.Synergis.Common.Interfaces.Query;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,3 +1,4 @@
+using Lantedor.Synergis.Common.Interfaces.Query;
 using System;
 using Lantedor.LicensePlateManagement.Contracts.Enumerations;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery;

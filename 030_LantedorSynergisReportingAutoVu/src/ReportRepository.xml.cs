@@ -1,3 +1,4 @@
+using Lantedor.Synergis.Common.Interfaces.Query;
 using System;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery;

@@ -1,3 +1,4 @@
+using Lantedor.Synergis.Common.Interfaces.Query;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Synergis.Common.Config.Enumerations;

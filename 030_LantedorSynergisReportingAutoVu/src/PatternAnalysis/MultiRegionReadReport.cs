@@ -1,3 +1,4 @@
+using Lantedor.Synergis.Common.Interfaces.Query;
 using AutoVu;
 using AutoVu.Maps;
 using Lantedor.LicensePlateManagement.Common.Enumerations;

@@ -10,5 +10,8 @@ namespace Lantedor.Synergis.Reporting
 
         /// <summary>Whether the report runs without a connection to the directory.</summary>
         public virtual bool SupportsOffline => false;
+
+        /// <summary>Whether the report's rows can be deleted.</summary>
+        public virtual bool SupportsDelete => false;
     }
 }

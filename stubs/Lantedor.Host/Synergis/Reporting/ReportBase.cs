@@ -87,5 +87,47 @@ namespace Lantedor.Synergis.Reporting
                 Result?.Dispose();
             }
         }
+
+        /// <summary>The report's fields (its columns), by name.</summary>
+        public IFieldCollection Fields { get; } = new ReportFieldCollection();
+
+        public bool ContainsField(string fieldName) => Fields.Contains(fieldName);
+
+        /// <summary>A new field of that name (null when the report has none of that name).</summary>
+        public virtual IField CreateField(string fieldName) => null;
+
+        /// <summary>The report's field of that name, or null.</summary>
+        public virtual IField GetField(string fieldName) => Fields[fieldName];
+
+        /// <summary>What printing the report offers.</summary>
+        public virtual ReportPrintCapabilities PrintCapabilities => new ReportPrintCapabilities { HasFullResolutionImages = SupportsImages };
+
+        /// <summary>Whether the report shows images.</summary>
+        protected virtual bool SupportsImages => false;
+
+        public virtual bool CanShowStatisticsReport => false;
+
+        public virtual bool SupportMap => false;
+
+        public virtual bool SupportCharts => true;
+
+        private readonly System.Collections.Generic.List<ReportCommand> m_commands = new System.Collections.Generic.List<ReportCommand>();
+
+        /// <summary>The commands the report offers on its selected rows.</summary>
+        public System.Collections.Generic.IReadOnlyList<ReportCommand> Commands => m_commands;
+
+        protected void AddCommand(ReportCommand command)
+        {
+            Guard.ArgumentNotNull(command, nameof(command));
+            m_commands.Add(command);
+        }
+
+        protected virtual void OnCommandRemoveCanExecute(object sender, ReportCommandCanExecuteEventArgs e)
+        {
+        }
+
+        protected virtual void OnCommandRemoveExecuted(object sender, ReportCommandExecutedEventArgs e)
+        {
+        }
     }
 }

@@ -3,5 +3,7 @@ namespace Lantedor.Synergis.Reporting
 {
     public abstract class ReportFilterBase
     {
+        /// <summary>Sets the filter from a drill-down value; true when the filter took it.</summary>
+        public virtual bool SetDefaultFilter(object value) => false;
     }
 }

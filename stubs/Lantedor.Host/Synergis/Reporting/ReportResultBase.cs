@@ -75,7 +75,8 @@ namespace Lantedor.Synergis.Reporting
         }
 
         /// <summary>Adds the columns that go with a column of the result (names of the entities it holds); true when one was added.</summary>
-        protected virtual bool MergeAssociatedColumns(DataTable dataTable, DataColumn dataColumn) => false;
+        protected virtual bool MergeAssociatedColumns(DataTable dataTable, DataColumn dataColumn) =>
+            ReportMergingMethods.Merge(Report?.Workspace?.Proxy, Report, dataTable, dataColumn);
 
         protected virtual void RenameColumn(DataTable dataTable, DataColumn dataColumn)
         {
@@ -155,6 +156,11 @@ namespace Lantedor.Synergis.Reporting
             {
                 m_conversion?.Dispose();
             }
+        }
+
+        /// <summary>Called when every answer of the query is merged.</summary>
+        public virtual void PostProcess()
+        {
         }
 
         /// <summary>One row being converted for printing: its cells, each with the value printed.</summary>

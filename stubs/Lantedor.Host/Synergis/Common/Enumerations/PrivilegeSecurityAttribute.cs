@@ -14,5 +14,14 @@ namespace Lantedor.Synergis.Common.Enumerations
         }
 
         public IList<Privilege> RequiredPrivileges { get; }
+
+        /// <summary>Privileges named by their ids (plug-ins' own privileges), all of them needed.</summary>
+        public PrivilegeSecurityAttribute(params string[] privilegeIds)
+        {
+            RequiredPrivileges = new List<Privilege>();
+            PrivilegeIds = (privilegeIds ?? new string[0]).Select(id => new Guid(id)).ToList();
+        }
+
+        public IList<Guid> PrivilegeIds { get; } = new List<Guid>();
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the host platform's collection of report fields.
+using System;
 using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.Reporting
@@ -23,5 +24,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
         IField this[int index] { get; }
 
         bool Contains(string fieldName);
+
+        /// <summary>Raised when fields are added, removed, reordered or shown/hidden.</summary>
+        event EventHandler Modified;
     }
 }
