@@ -11,46 +11,20 @@ namespace Lantedor.Synergis.Reporting.AutoVu
     using Lantedor.Synergis.Common.Interfaces.Reporting;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-    using Lantedor.Synergis.Interfaces.Reporting;
-    using Lantedor.Synergis.Routables.Gui.Interfaces.Media.ObjectDetectionOverlay;
-    using Lantedor.Synergis.Routables.Gui.Interfaces.VideoAnalytics;
-    using Lantedor.Synergis.Routables.Gui.Interfaces.VideoPlayback;
-    using Lantedor.Synergis.Routables.Gui.Interfaces.VideoPlayback.Controls;
-    using Lantedor.Synergis.Routables.Gui.Interfaces.Workspace;
     using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.Factories;
-    using Lantedor.Synergis.Reporting.Commands;
-    using Lantedor.Synergis.Reporting.Templates;
-    using Lantedor.Synergis.Resources.Images;
-    using Lantedor.Synergis.Resources.Languages;
-    using Lantedor.Synergis.Service;
     using Lantedor.Synergis.Windows.Data.Converters;
     using Lantedor.Synergis.Windows.Data.Fields;
-    using Lantedor.Synergis.Windows.Messages;
-    using Lantedor.Synergis.Concurrency;
     using Lantedor.Sentinel.Resources;
     using Lantedor.Sentinel.Resources.Images;
     using Lantedor.Sentinel.Resources.Languages;
     using Lantedor.Sentinel.Common.Config;
-    using Lantedor.Sentinel.Common.Entities;
     using Lantedor.Sentinel.Common.Enumerations;
-    using Lantedor.Sentinel.Windows.ToolBoxes;
 
     using Lantedor.Sentinel.Common.DataSet;
-    using Lantedor.Sentinel.Windows.Common;
     using Lantedor.LicensePlateManagement.Common.Enumerations;
     using Lantedor.LicensePlateManagement.Common.FeatureFlags;
-    using Lantedor.LicensePlateManagement.Common.ReadsUnification.Enums;
-    using Lantedor.LicensePlateManagement.Routables.DncLoader;
-    using Lantedor.LicensePlateManagement.Routables.UI.Messages.Dashboard;
-    using Lantedor.LicensePlateManagement.Routables.UI.Messages.ViewManagement;
-    using Lantedor.LicensePlateManagement.Routables.UI.Models.Cameras;
-    using Lantedor.LicensePlateManagement.DataModel.ImageArrayProtection;
-    using Lantedor.LicensePlateManagement.Workspace.Interfaces;
     using Lantedor.LicensePlateManagement.Common;
-    using Lantedor.LicensePlateManagement.Common.ReadsUnification.Entities;
     using Lantedor.LicensePlateManagement.Interfaces;
-    using Lantedor.LicensePlateManagement.Routables.Messages;
-    using Lantedor.LicensePlateManagement.Routables.UI.Models.VehicleAnalytics;
 
     public abstract class AutoVuFederatedReadsMergeReport : AutoVuReport
     {

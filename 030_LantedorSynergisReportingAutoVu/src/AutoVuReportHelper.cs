@@ -9,13 +9,11 @@ using System.Xml.Linq;
 
 using Lantedor.Directory.Proxy.Helpers;
 
-using Lantedor.Epsilon.Common.BusinessObjects;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 
 using Lantedor.Geometry;
 
 using Lantedor.LicensePlateManagement.Common.Enumerations;
-using Lantedor.LicensePlateManagement.Common.Xml;
 using Lantedor.LicensePlateManagement.Contracts.Enumerations;
 
 using Lantedor.Mapping.Interface;

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using Lantedor.Epsilon.Common.Interfaces.Reporting;
-using Lantedor.LicensePlateManagement.BusinessObjects.Filtering;
 using Lantedor.LicensePlateManagement.DataSet;
-using Lantedor.LicensePlateManagement.DataSet.ReadingResults;
-using Lantedor.LicensePlateManagement.Login;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Sentinel.Common.DataSet;
 using Lantedor.Synergis.Common.Interfaces;

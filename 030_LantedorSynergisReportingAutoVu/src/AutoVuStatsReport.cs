@@ -1,14 +1,9 @@
 using Lantedor.Epsilon.Common.Interfaces.Reporting;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.LicensePlateManagement.BusinessObjects;
-using Lantedor.LicensePlateManagement.BusinessObjects.Filtering;
-using Lantedor.LicensePlateManagement.DataSet.ReadingResults;
-using Lantedor.LicensePlateManagement.DataSet.StatisticsResults;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
-using Lantedor.Synergis.Reporting.Filters.Display;
 using Lantedor.Synergis.Windows.Data.Fields;
 using Lantedor.Threading.Tasks;
 

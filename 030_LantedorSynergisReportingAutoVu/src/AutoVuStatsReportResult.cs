@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Data;
 using Lantedor.Epsilon.Common.Interfaces.Reporting;
-using Lantedor.Platform.Resources.Properties;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 
 namespace Lantedor.Synergis.Reporting.AutoVu

@@ -1,27 +1,13 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using AutoVu.Maps;
-using Lantedor.Epsilon.Common.Contracts;
-using Lantedor.Epsilon.Common.Interfaces.Documents;
 using Lantedor.Epsilon.Common.Interfaces.Reporting;
-using Lantedor.Epsilon.Common.Reporting;
-using Lantedor.LicensePlateManagement.Common.Extensions;
-using Lantedor.LicensePlateManagement.Services.ImageServiceContract.ErrorStatus;
-using Lantedor.LicensePlateManagement.Services.ImageServiceContract.ImageServiceResult;
-using Lantedor.LicensePlateManagement.Services.LPESService;
-using Lantedor.Matcher.API.V5.Common;
-using Lantedor.Platform.Maps.Extensions;
 using Lantedor.Sentinel.Common;
-using Lantedor.Sentinel.DataModel;
-using Lantedor.Sentinel.Osdp;
-using Lantedor.Sentinel.Windows.Controls.ServicesIntegration;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
-using Lantedor.Synergis.Common.Privileges;
 using Lantedor.Synergis.Reporting.AutoVu.Exporting;
 using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading;
 using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.Factories;
-using Lantedor.Synergis.Reporting.Display;
 using Lantedor.Threading.Tasks;
 
 namespace Lantedor.Synergis.Reporting.AutoVu

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using Lantedor.Epsilon.Common.Interfaces.Reporting;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery;
-using Lantedor.LicensePlateManagement.DataSet.StatisticsResults;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Sentinel.Common.DataSet;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
@@ -12,7 +11,6 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
-using Lantedor.Synergis.Reporting.Filters.Display;
 using Lantedor.Synergis.Windows.Data.Fields;
 
 

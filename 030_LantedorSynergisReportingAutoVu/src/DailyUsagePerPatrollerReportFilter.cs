@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using Lantedor.LicensePlateManagement.BusinessObjects.Filtering;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Synergis.Reporting.Filters;
 

@@ -5,7 +5,6 @@ namespace Lantedor.Synergis.Reporting.AutoVu
     using Lantedor.LicensePlateManagement.Resources.Images;
     using Lantedor.Platform.Windows.Controls.Filters;
     using Lantedor.Sentinel.Common.DataSet;
-    using Lantedor.Sentinel.Common.Diagnostics;
     using Lantedor.Sentinel.Common.Enumerations;
     using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
     using Lantedor.Sentinel.Resources;
@@ -14,11 +13,9 @@ namespace Lantedor.Synergis.Reporting.AutoVu
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
     using Lantedor.Synergis.Common.Interfaces.Reporting;
-    using Lantedor.Synergis.Common.Services.Exceptions;
     using Lantedor.Synergis.Reporting.AutoVu.Enumerations;
     using Lantedor.Synergis.Reporting.AutoVu.Filters;
     using Lantedor.Synergis.Reporting.Converters;
-    using Lantedor.Synergis.Reporting.DataConverters;
     using Lantedor.Synergis.Reporting.Filters;
     using Lantedor.Synergis.Windows.Data.Fields;
     using System;

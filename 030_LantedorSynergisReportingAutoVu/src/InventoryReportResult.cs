@@ -5,28 +5,19 @@ using System.Data;
 using System.Linq;
 using System.ComponentModel;
 using Lantedor.Epsilon.Common.Interfaces.Reporting;
-using Lantedor.LicensePlateManagement.BusinessObjects;
-using Lantedor.LicensePlateManagement.Resources.Images.Images;
 using Lantedor.LicensePlateManagement.DataSet;
 using Lantedor.Platform.Common;
 using Lantedor.Platform.Interfaces.LicensePlateManagement;
-using Lantedor.Platform.Routables;
 using Lantedor.Sentinel.Common.DataSet;
-using Lantedor.Sentinel.Common.Interfaces.AutoVu.EntityComparers;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Reporting.AutoVu.Exporting;
 using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.Factories;
-using Lantedor.Synergis.Reporting.Attributes;
 using Lantedor.Synergis.Windows.Data.Fields;
-using Reports.AutoVu.Exporting;
-using Reports.AutoVu.Properties;
 using Lantedor.Threading.Tasks;
-using Lantedor.LicensePlateManagement.Common.Enumerations.LicensePlates;
 using Lantedor.Synergis.Common.Interfaces.AutoVu;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Resources.Labels;
 
 namespace Lantedor.Synergis.Reporting.AutoVu
 {

@@ -15,7 +15,6 @@ using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
-using Lantedor.Synergis.Reporting.Attributes;
 using Lantedor.Synergis.Reporting.Filters;
 using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Synergis.Windows.Data.Fields;

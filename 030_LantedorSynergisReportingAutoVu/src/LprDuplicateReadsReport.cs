@@ -7,26 +7,20 @@ using Lantedor.LicensePlateManagement.Common.FeatureFlags;
 using Lantedor.LicensePlateManagement.DataSet;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters;
-using Lantedor.LicensePlateManagement.Reporting.Models;
 using Lantedor.LicensePlateManagement.Resources.Images;
 using Lantedor.Platform.Common.Core;
-using Lantedor.Platform.Common.Language;
 using Lantedor.Platform.Reporting.Filters;
-using Lantedor.Platform.Types.Maps;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Common.Enumerations.Images;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
-using Lantedor.Sentinel.Reporting.Controls.PatrollerUnits;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Reporting.AutoVu.Enumerations;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;
-using Lantedor.Synergis.Reporting.Config.Controls;
 using Lantedor.Synergis.Reporting.Filters;
-using Lantedor.Synergis.Resources;
 
 namespace Lantedor.Synergis.Reporting.AutoVu
 {

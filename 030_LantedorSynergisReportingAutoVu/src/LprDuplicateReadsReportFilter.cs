@@ -1,10 +1,7 @@
 using System.Xml.Serialization;
 using Lantedor.LicensePlateManagement.Common.Enumerations;
-using Lantedor.LicensePlateManagement.Common.MetaData.MetaDataObject;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters;
-using Lantedor.LicensePlateManagement.Reporting.Models;
 using Lantedor.Platform.Common.Core;
-using Lantedor.Platform.Maps.Filters;
 using Lantedor.Platform.Reporting.Filters;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;

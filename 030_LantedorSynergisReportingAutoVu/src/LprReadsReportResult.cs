@@ -4,15 +4,12 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Lantedor.Synergis.Common.Interfaces.AutoVu;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
-using Lantedor.Synergis.Datastore.Interfaces.Core;
 using Lantedor.Synergis.Windows.Data.Fields;
-using Lantedor.Synergis.Windows.Data.Reporting;
 using Lantedor.Sentinel.Common.DataSet;
 using Lantedor.Platform.Interfaces.LicensePlateManagement;
 using Lantedor.Platform.Interfaces.Reporting;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using IEntityLocation = Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IEntityLocation;
-using Lantedor.Synergis.Routables.Services.LicensePlateManagement;
 using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.Factories;
 
 namespace Lantedor.Synergis.Reporting.AutoVu

@@ -1,4 +1,3 @@
-using Lantedor.Platform.Maps.Filters;
 using Lantedor.Platform.Reporting.Filters;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Synergis.Common.Enumerations;

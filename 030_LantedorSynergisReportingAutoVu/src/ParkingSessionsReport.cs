@@ -10,7 +10,6 @@ namespace Lantedor.Synergis.Reporting.AutoVu
     using Lantedor.LicensePlateManagement.DataSet;
     using Lantedor.LicensePlateManagement.DataSet.ReportQuery;
     using Lantedor.Platform.Windows.Controls.Filters;
-    using Lantedor.Platform.Windows.Data.Filters.ValueObjectModels.TimeModels;
     using Lantedor.Synergis.Common.Config.Enumerations;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Sentinel.Common.DataSet;
@@ -26,12 +25,10 @@ namespace Lantedor.Synergis.Reporting.AutoVu
     using System.Data;
     using System.Linq;
     using Lantedor.Synergis.Reporting.Converters;
-    using Lantedor.Synergis.Reporting.Templates;
     using Lantedor.Synergis.Windows.Data.Fields;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
     using Lantedor.Synergis.Reporting.AutoVu.Filters;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-    using Lantedor.Platform.Reporting.SystemStatus.Converters;
 
     /// <summary>
     /// Represents the report to search for parking sessions.

@@ -1,8 +1,6 @@
 using System.Xml.Serialization;
 using Lantedor.Epsilon.Common.Interfaces.Tasks;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery;
-using Lantedor.Platform.Common.Interfaces.Information;
-using Lantedor.Platform.Common.Security;
 using Lantedor.Platform.Configuration;
 using Lantedor.Platform.Resources;
 using Lantedor.Platform.Windows.Controls;
@@ -12,7 +10,6 @@ using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Interfaces.MemberShip;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Reporting.AutoVu.Dialogs;
 using Lantedor.Synergis.Reporting.AutoVu.Helpers;

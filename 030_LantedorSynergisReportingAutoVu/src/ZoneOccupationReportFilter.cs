@@ -5,7 +5,6 @@ using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Reporting.Filters;
-using Lantedor.Synergis.Resources.FlexReports;
 using Lantedor.Sentinel.Resources;
 using EntityType = Lantedor.Synergis.Common.Enumerations.EntityType;
 

@@ -1,7 +1,5 @@
 using System;
 using System.Data;
-using Lantedor.LicensePlateManagement.Reporting;
-using Lantedor.Platform.InternalSdk.ExtensionMethods;
 using Lantedor.Sentinel.Common.DataSet.AutoVuDataSet;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 namespace Lantedor.Synergis.Reporting.AutoVu

@@ -12,7 +12,6 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;
 using Lantedor.Windows.Controls;
 using Lantedor.Windows.Data;
-using Lantedor.Platform.Maps.Filters;
 using Lantedor.Platform.Windows.Controls.Filters;
 
 namespace Lantedor.Synergis.Reporting.AutoVu.Dialogs

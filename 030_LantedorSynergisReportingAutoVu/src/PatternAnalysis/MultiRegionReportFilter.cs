@@ -1,4 +1,3 @@
-using Lantedor.Platform.Maps.Filters;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;
 using Lantedor.Synergis.Reporting.Filters;

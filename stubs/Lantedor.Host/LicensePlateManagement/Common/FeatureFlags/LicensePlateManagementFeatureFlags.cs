@@ -13,5 +13,53 @@ namespace Lantedor.LicensePlateManagement.Common.FeatureFlags
             [FeatureFlag("IsRecommendedFirmwareUpgradeEnabled")]
             public bool IsRecommendedFirmwareUpgradeEnabled => GetValue(nameof(IsRecommendedFirmwareUpgradeEnabled));
         }
+
+        public class EnhancedSearchReports : FeatureFlagCategory
+        {
+            public static EnhancedSearchReports Instance { get; } = new EnhancedSearchReports();
+
+            [FeatureFlag("IsEnhancedSearchReportsEnabled")]
+            public bool IsEnhancedSearchReportsEnabled => GetValue(nameof(IsEnhancedSearchReportsEnabled));
+        }
+
+        public class EnhancedSharpAnalyticsInReports : FeatureFlagCategory
+        {
+            public static EnhancedSharpAnalyticsInReports Instance { get; } = new EnhancedSharpAnalyticsInReports();
+
+            [FeatureFlag("EnhancedSharpAnalyticsInReportsEnabled")]
+            public bool EnhancedSharpAnalyticsInReportsEnabled => GetValue(nameof(EnhancedSharpAnalyticsInReportsEnabled));
+        }
+
+        public class RecurrenceDatesFilterInHitsReports : FeatureFlagCategory
+        {
+            public static RecurrenceDatesFilterInHitsReports Instance { get; } = new RecurrenceDatesFilterInHitsReports();
+
+            [FeatureFlag("RecurrenceDatesFilterInHitsReportsEnabled")]
+            public bool RecurrenceDatesFilterInHitsReportsEnabled => GetValue(nameof(RecurrenceDatesFilterInHitsReportsEnabled));
+        }
+
+        public class RecurrenceDatesFilterInReports : FeatureFlagCategory
+        {
+            public static RecurrenceDatesFilterInReports Instance { get; } = new RecurrenceDatesFilterInReports();
+
+            [FeatureFlag("RecurrenceDatesFilterInReportsEnabled")]
+            public bool RecurrenceDatesFilterInReportsEnabled => GetValue(nameof(RecurrenceDatesFilterInReportsEnabled));
+        }
+
+        public class ReadsHitsPolygonSearch : FeatureFlagCategory
+        {
+            public static ReadsHitsPolygonSearch Instance { get; } = new ReadsHitsPolygonSearch();
+
+            [FeatureFlag("IsPolygonSearchEnabled")]
+            public bool IsPolygonSearchEnabled => GetValue(nameof(IsPolygonSearchEnabled));
+        }
+
+        public class IncludeMapAndExportPartialLprReport : FeatureFlagCategory
+        {
+            public static IncludeMapAndExportPartialLprReport Instance { get; } = new IncludeMapAndExportPartialLprReport();
+
+            [FeatureFlag("IsIncludeMapAndExportPartialLprReportEnabled")]
+            public bool IsIncludeMapAndExportPartialLprReportEnabled => GetValue(nameof(IsIncludeMapAndExportPartialLprReportEnabled));
+        }
     }
 }

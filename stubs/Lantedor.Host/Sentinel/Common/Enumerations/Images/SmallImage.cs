@@ -142,5 +142,12 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         OpenFolder,
         Server,
         Plugin,
+        ZoneOccupationReport,
+        ReportsMenu,
+        MultiRegionHit,
+        Laptop,
+        ImgLprDuplicateReadsReport,
+        DailyUsageReport,
+        AutoVuStatsPerZoneSmall,
     }
 }
