@@ -18,6 +18,7 @@ using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Reporting.Filters;
 using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Synergis.Windows.Data.Fields;
+using LargeImage = Lantedor.LicensePlateManagement.Resources.Images.LargeImage;
 
 namespace Lantedor.Synergis.Reporting.AutoVu
 {

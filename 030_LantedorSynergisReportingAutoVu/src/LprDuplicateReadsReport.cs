@@ -21,6 +21,7 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Reporting.AutoVu.Enumerations;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;
 using Lantedor.Synergis.Reporting.Filters;
+using LargeImage = Lantedor.LicensePlateManagement.Resources.Images.LargeImage;
 
 namespace Lantedor.Synergis.Reporting.AutoVu
 {

@@ -53,5 +53,14 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
 
         /// <summary>Where the report sits in the task menu (null at its root).</summary>
         public string Hierarchy { get; set; }
+
+        /// <summary>A report whose large icon is one of the licence-plate plug-ins' own.</summary>
+        public ReportAttribute(string id, int titleId, string category, SmallImage iconId, Lantedor.LicensePlateManagement.Resources.Images.LargeImage thumbnailId, int relativeHelpFileOffset, int helpTopicID, TechnologyType technology)
+            : this(id, titleId, category, iconId, default(LargeImage), relativeHelpFileOffset, helpTopicID, technology)
+        {
+            LicensePlateThumbnailId = thumbnailId;
+        }
+
+        public Lantedor.LicensePlateManagement.Resources.Images.LargeImage? LicensePlateThumbnailId { get; }
     }
 }
