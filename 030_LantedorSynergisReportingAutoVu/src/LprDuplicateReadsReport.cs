@@ -16,6 +16,7 @@ using Lantedor.Sentinel.Common.Enumerations.Images;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Config.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Reporting.AutoVu.Enumerations;

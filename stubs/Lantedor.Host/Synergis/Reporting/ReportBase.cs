@@ -129,5 +129,14 @@ namespace Lantedor.Synergis.Reporting
         protected virtual void OnCommandRemoveExecuted(object sender, ReportCommandExecutedEventArgs e)
         {
         }
+
+        /// <summary>Stops the run under way.</summary>
+        public virtual void Cancel()
+        {
+            OnCompleted(false, true);
+        }
+
+        /// <summary>Whether an answer with this cookie belongs to the run under way.</summary>
+        protected virtual bool VerifyCookie(int cookie) => true;
     }
 }

@@ -62,5 +62,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         VersionUpgrade,
         ServerAdmin,
         All,
+        Desktop,
     }
 }

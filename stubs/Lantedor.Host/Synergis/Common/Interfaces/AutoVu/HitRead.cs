@@ -10,5 +10,7 @@ namespace Lantedor.Synergis.Common.Interfaces.AutoVu
         public DateTime Timestamp { get; set; }
 
         public PlateRead[] PlatesRead { get; set; }
+
+        public WatermarkState Watermark { get; set; }
     }
 }

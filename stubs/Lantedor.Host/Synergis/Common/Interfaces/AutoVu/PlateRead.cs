@@ -27,5 +27,7 @@ namespace Lantedor.Synergis.Common.Interfaces.AutoVu
         public ImageSource ContextImageFull { get; set; }
 
         public ImageSource OverviewOrTireImageFull { get; set; }
+
+        public WatermarkState Watermark { get; set; }
     }
 }
