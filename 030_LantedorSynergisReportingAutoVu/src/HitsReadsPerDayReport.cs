@@ -18,6 +18,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
     using Lantedor.Synergis.Reporting.Converters;
     using Lantedor.Synergis.Reporting.Filters;
     using Lantedor.Synergis.Windows.Data.Fields;
+    using Lantedor.Synergis.Common.Interfaces.Query;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

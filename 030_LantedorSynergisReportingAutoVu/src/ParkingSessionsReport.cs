@@ -1,5 +1,6 @@
 namespace Lantedor.Synergis.Reporting.AutoVu
 {
+    using Lantedor.Synergis.Common.Interfaces.Query;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using Lantedor.Windows.Controls;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Utils;
+using Lantedor.Platform;
 
 namespace Lantedor.Synergis.Reporting.AutoVu
 {
