@@ -27,6 +27,11 @@ namespace Lantedor.Sentinel.Resources
         Patent,
         PatentLink,
         SecurityCenterCompact,
-        TagVersion
+        TagVersion,
+        ReportFilterLotStructure,
+        Plate,
+        AutoVuAdvancedSearch,
+        LprInventoryDetails,
+        AutoVuReportCompareWithInventory,
     }
 }
