@@ -1,11 +1,11 @@
 #region
 
+using Lantedor.Synergis.Common.Interfaces.Query;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Xml.Serialization;
-using Lantedor.LicensePlateManagement.BusinessObjects;
 using Lantedor.LicensePlateManagement.Common;
 using Lantedor.LicensePlateManagement.Common.Enumerations;
 using Lantedor.LicensePlateManagement.DataSet;
@@ -13,40 +13,27 @@ using Lantedor.LicensePlateManagement.DataSet.ReportQuery;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters;
 using Lantedor.LicensePlateManagement.Interfaces;
 using Lantedor.LicensePlateManagement.Resources.Images;
-using Lantedor.LicensePlateManagement.Routables;
-using Lantedor.LicensePlateManagement.Routables.Actions;
 using Lantedor.Platform.Interfaces.LicensePlateManagement;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Sentinel.Common;
 using Lantedor.Sentinel.Common.DataSet;
 using Lantedor.Sentinel.Common.Enumerations;
-using Lantedor.Sentinel.Common.Enumerations.Reporting;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
-using Lantedor.Sentinel.Common.Reporting;
-using Lantedor.Sentinel.Plugins.LicensePlateManagement.Reporting.Filters;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Sentinel.Routables.Actions;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.Exceptions;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
-using Lantedor.Synergis.LicensePlateManagement.Reporting.Filters;
-using Lantedor.Synergis.Resources;
 using Lantedor.Synergis.Reporting.AutoVu.Converters;
 using Lantedor.Synergis.Reporting.AutoVu.Dialogs;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;
 using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.Factories;
 using Lantedor.Synergis.Reporting.Filters;
-using Lantedor.Synergis.Reporting.Templates;
 using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Synergis.Windows.Data.Fields;
-using Lantedor.Technology.Routables.Actions;
-using Lantedor.Technology.Routables.Predicates;
-using Lantedor.Platform.Interfaces.LicensePlateManagement.Enumerations;
 #endregion
 
 namespace Lantedor.Synergis.Reporting.AutoVu

@@ -1,3 +1,4 @@
+using Lantedor.Synergis.Common.Interfaces.Query;
 using System;
 using System.Data;
 using System.Linq;
@@ -14,10 +15,10 @@ using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
-using Lantedor.Synergis.Reporting.Attributes;
 using Lantedor.Synergis.Reporting.Filters;
 using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Synergis.Windows.Data.Fields;
+using LargeImage = Lantedor.LicensePlateManagement.Resources.Images.LargeImage;
 
 namespace Lantedor.Synergis.Reporting.AutoVu
 {

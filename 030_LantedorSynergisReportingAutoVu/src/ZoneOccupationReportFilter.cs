@@ -1,10 +1,10 @@
+using Lantedor.Synergis.Common.Interfaces.Query;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Reporting.Filters;
-using Lantedor.Synergis.Resources.FlexReports;
 using Lantedor.Sentinel.Resources;
 using EntityType = Lantedor.Synergis.Common.Enumerations.EntityType;
 

@@ -1,0 +1,9 @@
+// Stand-in for the host platform's Lantedor.Synergis.Reporting.ReportFilterBase (the filters of a report, as set in its filter pane).
+namespace Lantedor.Synergis.Reporting
+{
+    public abstract class ReportFilterBase
+    {
+        /// <summary>Sets the filter from a drill-down value; true when the filter took it.</summary>
+        public virtual bool SetDefaultFilter(object value) => false;
+    }
+}
