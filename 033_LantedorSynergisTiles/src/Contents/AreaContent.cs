@@ -4,7 +4,7 @@ using System.Windows;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 using Lantedor.Synergis.Common.Interfaces.Contents;
-using Lantedor.Synergis.Common.Interfaces.Contents.Content;
+using static Lantedor.Synergis.Common.Interfaces.Contents.Content;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Monitoring;

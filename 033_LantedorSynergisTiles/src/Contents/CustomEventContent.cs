@@ -2,7 +2,7 @@ using Lantedor.Epsilon.Common.Interfaces.Serialization;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Interfaces.Tiles;
 using Lantedor.Synergis.Common.Interfaces.Contents;
-using Lantedor.Synergis.Common.Interfaces.Contents.Content;
+using static Lantedor.Synergis.Common.Interfaces.Contents.Content;
 using Lantedor.Synergis.Common.Interfaces.Fields;
 using Lantedor.Synergis.Common.Interfaces.Serialization.DragDrop;
 using Lantedor.Synergis.Common.Interfaces.Tiles;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
-using Lantedor.Synergis.Common.Interfaces.Contents.Content;
+using static Lantedor.Synergis.Common.Interfaces.Contents.Content;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Platform.Common.Core;
 using Lantedor.Synergis.Common.Interfaces.Serialization.DragDrop;

@@ -8,7 +8,7 @@ using Lantedor.Epsilon.Common.Interfaces.Serialization;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Contents;
-using Lantedor.Synergis.Common.Interfaces.Contents.Content;
+using static Lantedor.Synergis.Common.Interfaces.Contents.Content;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Fields;
 using Lantedor.Synergis.Common.Interfaces.Remoting;

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.Windows;
 using Lantedor.Epsilon.Common.Interfaces.Serialization;
 using Lantedor.Synergis.Common.Interfaces.Contents;
-using Lantedor.Synergis.Common.Interfaces.Contents.Content;
+using static Lantedor.Synergis.Common.Interfaces.Contents.Content;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Lantedor.Workspace.Commands;

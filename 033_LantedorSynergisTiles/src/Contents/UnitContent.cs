@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 using Lantedor.Epsilon.Common.Interfaces.Serialization;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Synergis.Common.Interfaces.Contents;
-using Lantedor.Synergis.Common.Interfaces.Contents.Content;
+using static Lantedor.Synergis.Common.Interfaces.Contents.Content;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Fields;
 using Lantedor.Synergis.Common.Interfaces.Serialization.DragDrop;

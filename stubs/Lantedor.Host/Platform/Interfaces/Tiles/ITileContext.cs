@@ -1,0 +1,7 @@
+// Stand-in for the host platform's Lantedor.Platform.Interfaces.Tiles.ITileContext (context of one tile (its size and toolbar)).
+namespace Lantedor.Platform.Interfaces.Tiles
+{
+    public interface ITileContext
+    {
+    }
+}

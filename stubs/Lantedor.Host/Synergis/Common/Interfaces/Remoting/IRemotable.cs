@@ -1,0 +1,8 @@
+// Stand-in for the host platform's contract of a value whose changes are sent to remote copies.
+namespace Lantedor.Synergis.Common.Interfaces.Remoting
+{
+    public interface IRemotable
+    {
+        event System.EventHandler<ModifiedEventArgs> Modified;
+    }
+}

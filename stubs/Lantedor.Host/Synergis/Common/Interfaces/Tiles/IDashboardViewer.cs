@@ -1,0 +1,7 @@
+// Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.Tiles.IDashboardViewer (viewer of a dashboard).
+namespace Lantedor.Synergis.Common.Interfaces.Tiles
+{
+    public interface IDashboardViewer
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.Tiles.IMultiTileContent (content spread over several tiles).
+namespace Lantedor.Synergis.Common.Interfaces.Tiles
+{
+    public interface IMultiTileContent
+    {
+    }
+}
