@@ -9,8 +9,6 @@ using System.Windows.Data;
 
 using Lantedor.Epsilon.Common.Interfaces.Monitors;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Platform.Forms.Tabbed;
-using Lantedor.Sentinel.Plugin.Tiles.Dashboard.Viewers;
 using Lantedor.Sentinel.Resources;
 
 

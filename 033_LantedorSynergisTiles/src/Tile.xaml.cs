@@ -1156,7 +1156,7 @@ namespace Lantedor.Synergis.Tiles
       }
     }
 
-    private Threading.DispatcherTimer? m_timerAutoHideControls;
+    private System.Windows.Threading.DispatcherTimer m_timerAutoHideControls;
     private bool m_workspaceJustConnected;
 
     /// <summary>

@@ -26,7 +26,6 @@ using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Lantedor.Synergis.Common.Interfaces.Remoting;
 using Lantedor.Synergis.Configuration.ApplicationSettings;
 using Lantedor.Synergis.Tiles.Contents;
-using Lantedor.Synergis.Tiles.Properties;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Synergis.Windows.Data.Layouts;
 using Lantedor.Synergis.Windows.Data.Remoting;
@@ -37,7 +36,6 @@ using Lantedor.Windows.Controls;
 
 using Lantedor.Epsilon.Common.Interfaces.Commands;
 using Lantedor.Epsilon.Common.Interfaces.Monitors;
-using Lantedor.Epsilon.Common.Interfaces.Onvif;
 using Lantedor.Epsilon.Common.Interfaces.Pages;
 using Lantedor.Epsilon.Common.Interfaces.SharedComponents;
 
@@ -46,18 +44,14 @@ using Lantedor.Sentinel.Common.Interfaces;
 using Lantedor.Sentinel.Common.Interfaces.Pages;
 using Lantedor.Sentinel.Resources;
 
-using Lantedor.Windows.Extensions;
 
 using Lantedor.Workspace;
 using Lantedor.Workspace.Commands;
 using Lantedor.Workspace.Components;
-using Lantedor.Workspace.Extensions;
 using Lantedor.Workspace.Monitors;
 using Lantedor.Workspace.Pages;
 using Lantedor.Workspace.SharedComponents;
-using Lantedor.Workspace.Themes;
 
-using Lantedor.VideoSurveillance.Common.Crypto;
 using Lantedor.Workspace.Options;
 
 namespace Lantedor.Synergis.Tiles

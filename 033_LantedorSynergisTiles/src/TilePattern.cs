@@ -10,7 +10,7 @@ using System.Windows.Media.Imaging;
 using System.Xml.Serialization;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Synergis.Common.Config.Define;
+using static Lantedor.Synergis.Common.Config.Define;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Windows.Controls;

@@ -1,6 +1,5 @@
 namespace Lantedor.Synergis.Tiles
 {
-    using Lantedor.Interop.Threading;
     using Lantedor.Synergis.Common.Interfaces.Tiles;
     using Lantedor.Utils;
     using System;

@@ -9,7 +9,6 @@ using static Lantedor.Synergis.Common.Interfaces.Contents.Content;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Fields;
-using Lantedor.Synergis.Common.Interfaces.Monitoring;
 using Lantedor.Synergis.Common.Interfaces.Serialization.DragDrop;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Epsilon.Common.Interfaces.Serialization;

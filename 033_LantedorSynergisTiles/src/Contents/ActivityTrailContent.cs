@@ -2,6 +2,7 @@ using System;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Fields;
+using Lantedor.Synergis.Common.Interfaces.Contents;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
 
 namespace Lantedor.Synergis.Tiles.Contents

@@ -7,7 +7,6 @@ using Lantedor.Synergis.Common.Interfaces.Contents;
 using static Lantedor.Synergis.Common.Interfaces.Contents.Content;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Common.Interfaces.Monitoring;
 using Lantedor.Synergis.Common.Interfaces.Serialization.DragDrop;
 using Lantedor.Epsilon.Common.Interfaces.Serialization;
 using Lantedor.Synergis.Common.Interfaces.Fields;

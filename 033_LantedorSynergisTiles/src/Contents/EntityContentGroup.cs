@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using System.Windows.Media;
 using System.Xml.Serialization;
 
-using Lantedor.Epsilon.Common.Interfaces.Contents;
 using Lantedor.Epsilon.Common.Interfaces.Pages;
 using Lantedor.Epsilon.Common.Interfaces.Serialization;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Xml.Serialization;
 
-using Lantedor.Epsilon.Common.Interfaces.Contents;
 using Lantedor.Epsilon.Common.Interfaces.Pages;
 using Lantedor.Epsilon.Common.Interfaces.Serialization;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;

@@ -16,7 +16,8 @@ using Lantedor.Synergis.Windows.Data.Commands;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Commands;
 using Lantedor.Workspace.Options;
-using Lantedor.Workspace.Utilities.DebugParameter;
+using Lantedor.Synergis.Common.Interfaces.Fields;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Synergis.Tiles.Contents;
 

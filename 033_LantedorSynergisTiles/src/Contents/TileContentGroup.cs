@@ -26,7 +26,6 @@ using Lantedor.Synergis.Windows.Data;
 using Lantedor.Synergis.Windows.Data.Commands;
 using Lantedor.Synergis.Windows.Data.Remoting;
 using Lantedor.Synergis.Common.Config.Enumerations;
-using Lantedor.Epsilon.Common.Media;
 using Lantedor.Windows.Data;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Commands;

@@ -6,20 +6,14 @@ using System.Windows.Media;
 
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Synergis.Common.Interfaces.Contents;
-using Lantedor.Synergis.Common.Interfaces.DragDrop;
 using Lantedor.Synergis.Common.Interfaces.Serialization.DragDrop;
 using Lantedor.Synergis.Common.Interfaces.Services;
-using Lantedor.Synergis.Common.Interfaces.Services.Security;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
-using Lantedor.Synergis.Enumerations.Security;
 using Lantedor.Synergis.Tiles;
-using Lantedor.Sentinel.Common.Enumerations.Commands;
-using Lantedor.Sentinel.Common.Loggers;
-using Lantedor.Sentinel.Synergis.Adapters;
 using Lantedor.Workspace;
-using Lantedor.Workspace.Helpers;
 using Lantedor.Workspace.Pages;
 using Lantedor.Windows.Controls;
+using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Synergis.Tiles.Helpers
 {

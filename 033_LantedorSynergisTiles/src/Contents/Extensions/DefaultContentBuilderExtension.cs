@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Platform.Interfaces.DatastoreProxy.CustomEvents;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Synergis.Common;
@@ -12,7 +11,6 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Fields;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
-using Lantedor.Synergis.Reporting.Reports;
 using Lantedor.Synergis.Tiles.Contents.SubContentsBuilders;
 using Lantedor.VideoSurveillance.Common;
 

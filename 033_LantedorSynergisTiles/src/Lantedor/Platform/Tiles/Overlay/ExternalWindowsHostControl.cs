@@ -9,7 +9,6 @@ using System.Windows.Media;
 using Lantedor.Interop.PInvoke;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Lantedor.Synergis.Tiles;
-using Lantedor.VideoSurveillance.Interfaces.Tiles;
 using TileContext = Lantedor.Synergis.Tiles.TileContext;
 
 #endregion

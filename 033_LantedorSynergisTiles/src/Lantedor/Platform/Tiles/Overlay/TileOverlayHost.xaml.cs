@@ -6,21 +6,16 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Lantedor.Epsilon.Common.Interfaces.Commands;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Platform.Interfaces.Statemachines;
-using Lantedor.Platform.Interfaces.Strings;
 using Lantedor.Platform.Interfaces.Tiles;
-using Lantedor.Platform.Tiles.StateMachines;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.License;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
-using Lantedor.Synergis.Resources;
 using Lantedor.Synergis.Tiles;
 using Lantedor.Synergis.Tiles.Helpers;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
-using Lantedor.Text.StringCore;
 using Lantedor.Workspace.Commands;
 
 namespace Lantedor.Platform.Tiles.Overlay

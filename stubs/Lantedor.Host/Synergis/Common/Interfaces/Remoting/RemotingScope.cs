@@ -6,5 +6,6 @@ namespace Lantedor.Synergis.Common.Interfaces.Remoting
         None,
         Local,
         All,
+        Page,
     }
 }

@@ -1,0 +1,13 @@
+// Stand-in for the host platform's kinds of content a content builder makes.
+namespace Lantedor.Synergis.Common.Interfaces.Contents
+{
+    [System.Flags]
+    public enum ContentTypes
+    {
+        None = 0,
+        Tile = 1,
+        Entity = 2,
+        Synergis = 4,
+        All = Tile | Entity | Synergis,
+    }
+}
