@@ -19,6 +19,7 @@ using Lantedor.Epsilon.Common.Interfaces.Pages;
 using Lantedor.Workspace.Pages;
 using Lantedor.Workspace.Commands;
 using Lantedor.Workspace;
+using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 
 namespace Lantedor.Synergis.Tiles.Layouts
 {

@@ -39,5 +39,19 @@ namespace Lantedor.Windows.Controls
 
         /// <summary>The brush the bubble's border is highlighted with.</summary>
         public System.Windows.Media.Brush Highlight { get; set; }
+
+        public bool IsDisposed { get; private set; }
+
+        public void Dispose()
+        {
+            if (IsDisposed) return;
+            Dispose(true);
+            IsDisposed = true;
+            System.GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool isDisposing)
+        {
+        }
     }
 }

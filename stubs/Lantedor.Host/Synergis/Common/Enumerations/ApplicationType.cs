@@ -62,5 +62,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         VersionUpgrade,
         ServerAdmin,
         All,
+        Mobile,
+        MobileDashboardView,
+        MonitoringWorkspace,
     }
 }

@@ -19,5 +19,6 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         svg_action_viewIncident_Blue,
         Undefined,
         Completed,
+        CustomTask,
     }
 }

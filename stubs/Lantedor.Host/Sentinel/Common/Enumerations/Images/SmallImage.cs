@@ -142,5 +142,6 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         OpenFolder,
         Server,
         Plugin,
+        CustomTask,
     }
 }

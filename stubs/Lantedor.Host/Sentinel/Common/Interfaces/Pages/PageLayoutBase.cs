@@ -114,5 +114,57 @@ namespace Lantedor.Sentinel.Common.Interfaces.Pages
 
         /// <summary>The name the page takes when it is asked for that one.</summary>
         protected virtual string OnNameCoerceValue(string proposedName) => proposedName;
+
+        /// <summary>Whether the command is available: the handler added for its id answers, else nothing does.</summary>
+        public virtual void EvaluateCommand(Lantedor.Workspace.Commands.IWorkspaceCommand command, Lantedor.Workspace.Commands.EvaluateCommandEventArgs args)
+        {
+            if (command != null && m_commandHandlers.TryGetValue(command.Id, out var handler) && handler.Item1 != null)
+            {
+                handler.Item1(command, args);
+            }
+        }
+
+        /// <summary>Runs the command through the handler added for its id, if any.</summary>
+        public virtual void ExecuteCommand(Lantedor.Workspace.Commands.IWorkspaceCommand command, Lantedor.Workspace.Commands.ExecuteCommandEventArgs args)
+        {
+            if (command != null && m_commandHandlers.TryGetValue(command.Id, out var handler) && handler.Item2 != null)
+            {
+                handler.Item2(command, args);
+            }
+        }
+
+        /// <summary>The entity parts the page wants loaded before it is shown (none by default).</summary>
+        public virtual System.Collections.Generic.ICollection<Lantedor.Synergis.Common.Interfaces.Contents.PrefetchQueryData> Prefetch() => new System.Collections.Generic.List<Lantedor.Synergis.Common.Interfaces.Contents.PrefetchQueryData>();
+
+        /// <summary>A line saying what the page shows, for diagnostics.</summary>
+        public virtual string GetDebugSummary() => GetType().Name + (string.IsNullOrEmpty(Name) ? string.Empty : " " + Name);
+
+        /// <summary>Called when the page is shown on a monitor.</summary>
+        public virtual void OnActivated(Lantedor.Workspace.Monitors.IMonitor monitor)
+        {
+            IsActive = true;
+        }
+
+        /// <summary>Called when the page stops being shown on a monitor.</summary>
+        public virtual void OnDeactivated(Lantedor.Workspace.Monitors.IMonitor monitor)
+        {
+            IsActive = false;
+        }
+
+        /// <summary>The data the page is saved as (its layout data filled in).</summary>
+        public virtual object SerializeSurrogate()
+        {
+            var data = new PageLayoutBaseSerializationData();
+            FillSerializationData(data);
+            return data;
+        }
+
+        /// <summary>Restores the page from its saved data and returns it.</summary>
+        public virtual object DeserializeSurrogate(IWorkspace workspace, object obj)
+        {
+            if (workspace != null) Workspace = workspace;
+            if (obj is PageLayoutBaseSerializationData data) ApplySerializationData(data);
+            return this;
+        }
     }
 }

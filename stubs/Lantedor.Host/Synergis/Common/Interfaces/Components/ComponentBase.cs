@@ -7,5 +7,11 @@ namespace Lantedor.Synergis.Common.Interfaces.Components
     {
         /// <summary>The component type the workspace files this component under.</summary>
         public abstract Guid Type { get; }
+
+        /// <summary>The component's name (by default its type's).</summary>
+        public virtual string Name => GetType().Name;
+
+        /// <summary>The component's own id (by default its type's GUID).</summary>
+        public virtual Guid UniqueId => GetType().GUID;
     }
 }
