@@ -63,5 +63,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         ServerAdmin,
         All,
         Desktop,
+        Mobile,
+        MobileDashboardView,
+        MonitoringWorkspace,
     }
 }

@@ -149,5 +149,6 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         ImgLprDuplicateReadsReport,
         DailyUsageReport,
         AutoVuStatsPerZoneSmall,
+        CustomTask,
     }
 }
