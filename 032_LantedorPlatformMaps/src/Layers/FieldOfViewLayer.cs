@@ -78,7 +78,7 @@ namespace Lantedor.Platform.Maps.Layers
         /// Adds a MapObjectView.
         /// </summary>
         /// <param name="visual">The MapObjectView.</param>
-        public override void AddVisual(Visual visual)
+        public override void AddVisual(System.Windows.Media.Visual visual)
         {
             base.AddVisual(visual);
 
@@ -134,7 +134,7 @@ namespace Lantedor.Platform.Maps.Layers
             }
         }
 
-        public override void RemoveVisual(Visual item)
+        public override void RemoveVisual(System.Windows.Media.Visual item)
         {
             // Monitoring is told first, while the item is still a child; after the base removal
             // Contains would be false and the item would stay monitored.

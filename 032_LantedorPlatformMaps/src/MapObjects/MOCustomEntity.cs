@@ -8,9 +8,7 @@ namespace Lantedor.Platform.Maps.MapObjects
     using Lantedor.Platform.Interfaces.Maps;
     using Lantedor.Platform.Maps.Common;
     using Lantedor.Platform.Maps.Items;
-    using Lantedor.Synergis.Common.Dto.Common;
     using Lantedor.Synergis.Common.Enumerations;
-    using Platform.BusinessObjects.Serialization;
 
     /// <summary>
     /// Represents a map custom entity.

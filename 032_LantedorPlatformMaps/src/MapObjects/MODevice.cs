@@ -6,11 +6,9 @@ namespace Lantedor.Platform.Maps.MapObjects
     using System.Collections.Generic;
     using System.Xml.Serialization;
     using Lantedor.Drawing;
-    using Lantedor.Platform.BusinessObjects.Serialization;
     using Lantedor.Platform.Interfaces.Maps;
     using Lantedor.Platform.Maps.Common;
     using Lantedor.Platform.Maps.Items;
-    using Lantedor.Synergis.Common.Dto.Common;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;

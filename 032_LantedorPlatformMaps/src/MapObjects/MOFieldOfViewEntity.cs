@@ -3,7 +3,6 @@ namespace Lantedor.Platform.Maps.MapObjects
     using System;
     using System.Xml.Serialization;
     using System.Windows.Media;
-    using Lantedor.Platform.BusinessObjects.Serialization;
     using Lantedor.Platform.Interfaces.Maps;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 

@@ -2,7 +2,6 @@ namespace Lantedor.Platform.Maps.MapObjects
 {
     using System;
     using System.Xml.Serialization;
-    using Lantedor.Platform.BusinessObjects.Serialization;
     using Lantedor.Platform.Interfaces.Maps;
     using Lantedor.Platform.Maps.Common;
     using Lantedor.Platform.Maps.Items;

@@ -4,7 +4,6 @@ namespace Lantedor.Platform.Maps.MapObjects
     using System.Collections.Generic;
     using System.Xml.Serialization;
     using Lantedor.Epsilon.Common.Interfaces.Pages;
-    using Lantedor.Platform.BusinessObjects.Serialization;
     using Lantedor.Platform.Interfaces.Maps;
     using Lantedor.Platform.Maps.MapObjects;
     using Lantedor.Platform.Maps.Common;

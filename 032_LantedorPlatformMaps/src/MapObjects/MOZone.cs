@@ -7,7 +7,6 @@ namespace Lantedor.Platform.Maps.MapObjects
     using Lantedor.Platform.Maps.Common;
     using Lantedor.Platform.Maps.Items;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
-    using Lantedor.Platform.BusinessObjects.Serialization;
     using Lantedor.Synergis.Common.Config.Enumerations;
     using Lantedor.Synergis.Common.Enumerations;
 

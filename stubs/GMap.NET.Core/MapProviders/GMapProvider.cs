@@ -1,10 +1,25 @@
 // Stand-in for GMap.NET.MapProviders.GMapProvider: a map tile provider, known by its id.
 using System;
+using System.Collections.Generic;
 
 namespace GMap.NET.MapProviders
 {
     public abstract class GMapProvider
     {
         public abstract Guid Id { get; }
+
+        public abstract string Name { get; }
+
+        public abstract GMapProvider[] Overlays { get; }
+
+        public abstract PureProjection Projection { get; }
+
+        public abstract PureImage GetTileImage(GPoint pos, int zoom);
+
+        /// <summary>Headers added to each tile request; none by default.</summary>
+        protected virtual Dictionary<string, string> GetAdditionalWebRequestHeaders()
+        {
+            return new Dictionary<string, string>();
+        }
     }
 }

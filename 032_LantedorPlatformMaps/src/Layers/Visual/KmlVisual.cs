@@ -18,6 +18,7 @@ using IMapObjectView = Lantedor.Platform.Interfaces.Maps.IMapObjectView;
 
 namespace Lantedor.Platform.Maps.Layers.Visual
 {
+    using Visual = System.Windows.Media.Visual;
     /// <summary>
     /// Represents a map visual from a KML MapObject
     /// </summary>

@@ -10,6 +10,7 @@ using Lantedor.Platform.Interfaces.Maps;
 
 namespace Lantedor.Platform.Maps.Layers.Visual
 {
+    using Geometry = System.Windows.Media.Geometry;
     /// <summary>
     /// Represents a polyline visual from a KML MapObject
     /// A MapObject can only have one of line or polygon not null not both.

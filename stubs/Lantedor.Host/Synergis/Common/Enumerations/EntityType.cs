@@ -222,5 +222,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         AccessControlDevice,
         LicensePlateRecognitionUnit,
         CustomEntityType,
+        LPRUnit = LprUnit,
     }
 }

@@ -7,5 +7,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     {
         /// <summary>Whether the current user holds the privilege on at least one partition.</summary>
         bool IsPrivilegeGrantedAnywhereToCurrentUser(Privilege privilege);
+
+        /// <summary>A token carrying the user's global privileges, for requests to other servers.</summary>
+        Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.Claims.AccessTokenResult EnsureHasGlobalPrivileges();
     }
 }

@@ -1,0 +1,16 @@
+// Stand-in for GMap.NET.WindowsPresentation.GMapImageProxy (assembly GMap.NET.WindowsPresentation): turns tile bytes
+// into a tile image.
+using System.IO;
+
+namespace GMap.NET.WindowsPresentation
+{
+    public class GMapImageProxy
+    {
+        public static readonly GMapImageProxy Instance = new GMapImageProxy();
+
+        public PureImage FromArray(byte[] data)
+        {
+            return new GMapImage { Data = new MemoryStream(data, false) };
+        }
+    }
+}
