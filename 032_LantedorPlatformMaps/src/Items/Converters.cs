@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using Lantedor.Windows.Data;
 using Lantedor.Sentinel.Common.Enumerations;
-using Lantedor.Synergis.Common.Enumerations.Devices;
 using Doors = Lantedor.Synergis.Common.Enumerations.Doors;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Resources;

@@ -7,7 +7,6 @@ using Lantedor.Epsilon.Common.Interfaces.Pages;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Mapping.Interface;
 using Lantedor.Platform.Interfaces;
-using Lantedor.Platform.Interfaces.DeviceState;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Attributes;
 using Lantedor.Platform.Maps.Common;
@@ -21,14 +20,12 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Platform.Common.Core;
-using Lantedor.Synergis.Common.Enumerations.DeviceState;
 using Lantedor.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using Colors = System.Windows.Media.Colors;
 using GeometryColors = Lantedor.Geometry.Colors;
 using Brushes = System.Windows.Media.Brushes;
-using Lantedor.Epsilon.Common.Interfaces.Maps;
 
 namespace Lantedor.Platform.Maps.Items
 {

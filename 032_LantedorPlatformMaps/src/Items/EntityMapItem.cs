@@ -20,7 +20,6 @@ using Lantedor.Mapping.Interface;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Fields;
-using Lantedor.Synergis.Common.Interfaces.Servers;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Lantedor.Synergis.Routables.Events;

@@ -1,11 +1,7 @@
 using Lantedor.Mapping.Interface;
 using Lantedor.Mapping.Interface.Layers;
 using Lantedor.Mapping.Layers;
-using Lantedor.Platform.BusinessObjects.Enumerations;
-using Lantedor.Platform.BusinessObjects.Notifications;
-using Lantedor.Platform.BusinessObjects.Notifications.Edits;
 using Lantedor.Platform.Common.Core.CustomFields;
-using Lantedor.Platform.Common.Core.Entities.Icons;
 using Lantedor.Platform.Interfaces.Entities;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Controls;

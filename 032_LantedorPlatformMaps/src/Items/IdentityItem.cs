@@ -1,7 +1,6 @@
 namespace Lantedor.Platform.Maps.Items
 {
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
-    using Lantedor.Platform.Common.Modules;
     using Lantedor.Platform.Interfaces;
     using Lantedor.Platform.Interfaces.Maps;
     using Lantedor.Platform.Maps.Controls;
@@ -10,17 +9,13 @@ namespace Lantedor.Platform.Maps.Items
     using Lantedor.Platform.Maps.MapObjects;
     using Lantedor.Platform.Maps.ViewModels;
     using Lantedor.Platform.Resources.Provider;
-    using Lantedor.Platform.Routables.Data.Repository;
     using Lantedor.Platform.Windows.Data.StateColors;
-    using Lantedor.Platform.Windows.Data.StateColors.Config;
     using Lantedor.Sentinel.Common.Config.Enumerations;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
     using Lantedor.Synergis.Routables.Events;
-    using Lantedor.Synergis.Windows.Common;
     using Lantedor.Synergis.Windows.Data;
     using Lantedor.Threading.Tasks;
-    using Lantedor.Theming.Resource;
     using Lantedor.Utils;
     using Lantedor.Windows.Controls;
     using System;

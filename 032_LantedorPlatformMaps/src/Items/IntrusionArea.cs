@@ -10,7 +10,6 @@ using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Common.Core;
 using Lantedor.Platform.Interfaces;
-using Lantedor.Platform.Interfaces.DataManager;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Common;
 using Lantedor.Platform.Maps.Helpers;

@@ -7,7 +7,6 @@ using System.Windows.Shapes;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Geometry;
 using Lantedor.IntrusionDetection.Common;
-using Lantedor.IntrusionDetection.Common.Entities;
 using Lantedor.Platform.Common.Core;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Controls;
@@ -16,9 +15,7 @@ using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Routables.Actions.Intrusion.Common;
 using Lantedor.Synergis.Routables.Events;
-using Lantedor.Synergis.Resources;
 
 namespace Lantedor.Platform.Maps.Items
 {

@@ -14,7 +14,6 @@ using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Mapping;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
 using System;
 using System.Collections.Generic;

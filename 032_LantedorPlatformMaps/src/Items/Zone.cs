@@ -1,6 +1,4 @@
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Mapping.Interface.Model;
-using Lantedor.Net.Extensions;
 using Lantedor.Platform.Common.Core;
 using Lantedor.Platform.Interfaces;
 using Lantedor.Platform.Interfaces.Maps;

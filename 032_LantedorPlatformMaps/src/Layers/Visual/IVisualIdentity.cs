@@ -1,4 +1,3 @@
-using Lantedor.VideoSurveillance.Data;
 
 namespace Lantedor.Platform.Maps.Layers.Visual
 {

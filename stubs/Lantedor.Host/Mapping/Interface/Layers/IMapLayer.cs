@@ -8,5 +8,11 @@ namespace Lantedor.Mapping.Interface.Layers
         Guid Id { get; }
 
         string DisplayName { get; }
+
+        /// <summary>Where the layer stands among the map's layers.</summary>
+        int Priority { get; }
+
+        /// <summary>Hands the layer the engine that draws the map.</summary>
+        void Initialize(Lantedor.Mapping.Interface.IMapEngine mapEngine);
     }
 }

@@ -222,6 +222,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         AccessControlDevice,
         LicensePlateRecognitionUnit,
         CustomEntityType,
+        ActionPlan,
         LPRUnit = LprUnit,
     }
 }

@@ -18,5 +18,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         public int NameId { get; }
 
         public int ZIndex { get; }
+
+        /// <summary>Whether the layer stays shown whatever the user hides.</summary>
+        public bool IsAlwaysDisplayed { get; set; }
     }
 }

@@ -1,0 +1,94 @@
+// Stand-in for the host platform's map control library (Lantedor.Mapping.Controls.MapVisualsLayer): a map layer that holds
+// the visuals of map objects as its visual children.
+using System;
+using System.Windows;
+using System.Windows.Media;
+using Lantedor.Mapping.Interface;
+using Lantedor.Mapping.Interface.Layers;
+using Lantedor.Platform.Interfaces.Maps;
+
+namespace Lantedor.Mapping.Controls
+{
+    public class MapVisualsLayer : FrameworkElement, IMapLayer, IDisposable
+    {
+        private readonly VisualCollection m_visuals;
+
+        public MapVisualsLayer()
+        {
+            m_visuals = new VisualCollection(this);
+        }
+
+        public Guid Id { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public int Priority { get; set; }
+
+        public LayerVisibilityMode VisibilityMode { get; set; }
+
+        public bool IsAlwaysDisplayed { get; set; }
+
+        public bool IsDisplayed { get; set; } = true;
+
+        /// <summary>Whether the visuals are scaled with the zoom.</summary>
+        public virtual bool SupportsAutoScale => true;
+
+        /// <summary>The engine drawing the map; null until Initialize.</summary>
+        public IMapEngine MapEngine { get; private set; }
+
+        public virtual void Initialize(IMapEngine mapEngine)
+        {
+            MapEngine = mapEngine;
+        }
+
+        public virtual void AddVisual(Visual visual)
+        {
+            m_visuals.Add(visual);
+        }
+
+        public virtual void RemoveVisual(Visual visual)
+        {
+            m_visuals.Remove(visual);
+        }
+
+        /// <summary>Places the view's visual at that index among the layer's visuals (at the end when the index is past it).</summary>
+        public virtual void InsertChild(int index, IMapObjectView item)
+        {
+            if (item is Visual visual)
+            {
+                m_visuals.Insert(Math.Min(Math.Max(index, 0), m_visuals.Count), visual);
+            }
+        }
+
+        public virtual void Show()
+        {
+            Visibility = Visibility.Visible;
+        }
+
+        public virtual void Clear()
+        {
+            m_visuals.Clear();
+        }
+
+        protected override int VisualChildrenCount => m_visuals.Count;
+
+        protected override Visual GetVisualChild(int index)
+        {
+            return m_visuals[index];
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Clear();
+            }
+        }
+    }
+}
