@@ -14,6 +14,7 @@ using System.Windows.Shapes;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     /// <summary>
     /// Access control unit (ACU)
     /// </summary>

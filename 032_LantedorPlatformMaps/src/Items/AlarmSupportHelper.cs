@@ -16,6 +16,7 @@ using Lantedor.Workspace;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
     /// <summary>
     /// Static helpers for alarm items on a map. The trigger button in m_popupContent is shared by
     /// every alarm item, so only one trigger popup exists at a time.

@@ -14,6 +14,7 @@ using Lantedor.Synergis.Routables.Events;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 	[MapLayer("{2F0C2780-5310-4FC7-AB07-B326E4E499E0}", 10237, 2250)]
 	public class CustomEntity : EntityMapItem
 	{

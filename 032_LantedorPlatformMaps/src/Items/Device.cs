@@ -29,6 +29,7 @@ using Brushes = System.Windows.Media.Brushes;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     /// <summary>
     /// Represents a map item which represents a device.
     /// </summary>

@@ -29,6 +29,7 @@ using Lantedor.Workspace.Options;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     /// <summary>
     /// Represents an entity on a map
     /// </summary>

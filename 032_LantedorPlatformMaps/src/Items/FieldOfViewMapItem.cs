@@ -25,6 +25,7 @@ using System.Windows.Threading;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 	/// <summary>
 	/// Represents a map item with a field of view.
 	/// </summary>

@@ -22,6 +22,7 @@ using Lantedor.Synergis.Routables.Events;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     /// <summary>
     /// Holds a clickable icon on the map that represents a <see cref="IBOIntrusionArea"/>.
     /// </summary>

@@ -18,6 +18,7 @@ using System.Windows;
 using System.Windows.Input;
 
 namespace Lantedor.Platform.Maps.Items;
+using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 
 /// <summary>
 /// Represents a links item on a map.

@@ -20,6 +20,7 @@ using Lantedor.Synergis.Routables.Events;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     /// <summary>
     /// LPR Unit clickable item
     /// </summary>

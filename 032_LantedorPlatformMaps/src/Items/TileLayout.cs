@@ -19,6 +19,7 @@ using Lantedor.Synergis.Routables.Events;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 	[MapLayer("{3C080FC5-A7A4-4B25-A742-C86CF89057BD}", 13728, 2550)]
 	[FeatureAvailability("3b68e4de-4e4e-406f-9212-41f340717a6a")]
 	public class TileLayout : EntityMapItem

@@ -14,6 +14,7 @@ using Lantedor.Synergis.Routables.Events;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 	public class TilePlugin : EntityMapItem
 	{
 		public override IList<EntityType> SupportedEntityTypes => new List<EntityType>

@@ -17,6 +17,7 @@ using System.Windows.Media;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     /// <summary>
     /// Represents a zone on the map.
     /// </summary>

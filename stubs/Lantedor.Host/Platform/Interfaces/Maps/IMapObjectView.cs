@@ -8,5 +8,11 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>Where the view stands on the map.</summary>
         Lantedor.Geometry.Coordinate Location { get; }
+
+        double ActualWidth { get; }
+
+        double ActualHeight { get; }
+
+        System.Windows.Visibility Visibility { get; set; }
     }
 }

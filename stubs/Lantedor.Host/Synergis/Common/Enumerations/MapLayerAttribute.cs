@@ -6,18 +6,19 @@ namespace Lantedor.Synergis.Common.Enumerations
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
     public sealed class MapLayerAttribute : Attribute
     {
-        public MapLayerAttribute(string layerId, int nameId, int zIndex)
+        public MapLayerAttribute(string layerId, int priority, int zoomMin)
         {
             LayerId = new Guid(layerId);
-            NameId = nameId;
-            ZIndex = zIndex;
+            Priority = priority;
+            ZoomMin = zoomMin;
         }
 
         public Guid LayerId { get; }
 
-        public int NameId { get; }
+        public int Priority { get; }
 
-        public int ZIndex { get; }
+        /// <summary>The zoom from which the layer is shown.</summary>
+        public int ZoomMin { get; }
 
         /// <summary>Whether the layer stays shown whatever the user hides.</summary>
         public bool IsAlwaysDisplayed { get; set; }
