@@ -1,0 +1,10 @@
+// Stand-in for the host platform's service telling which doors are being unlocked (Lantedor.AccessControl.Interfaces.Services.IUnlockInProgressService).
+using System;
+
+namespace Lantedor.AccessControl.Interfaces.Services
+{
+    public interface IUnlockInProgressService
+    {
+        event EventHandler<UnlockInProgressServiceEventArgs> UpdateStatusOfDoorUnlockInProgressEvent;
+    }
+}

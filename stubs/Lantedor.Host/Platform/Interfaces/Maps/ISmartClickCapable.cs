@@ -1,0 +1,10 @@
+// Stand-in for the host platform's contract of a map item that turns toward a smart click (Lantedor.Platform.Interfaces.Maps.ISmartClickCapable).
+namespace Lantedor.Platform.Interfaces.Maps
+{
+    public interface ISmartClickCapable
+    {
+        SmartClickInformations GetSmartClickInformations();
+
+        void OnSmartClick(SmartClickPosition smartClickPosition);
+    }
+}
