@@ -20,7 +20,6 @@ using Lantedor.Mapping.Interface;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Fields;
-using Lantedor.Synergis.Common.Interfaces.Servers;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Lantedor.Synergis.Routables.Events;
@@ -30,6 +29,7 @@ using Lantedor.Workspace.Options;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     /// <summary>
     /// Represents an entity on a map
     /// </summary>

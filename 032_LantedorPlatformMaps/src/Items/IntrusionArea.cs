@@ -10,7 +10,6 @@ using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Common.Core;
 using Lantedor.Platform.Interfaces;
-using Lantedor.Platform.Interfaces.DataManager;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Common;
 using Lantedor.Platform.Maps.Helpers;
@@ -23,6 +22,7 @@ using Lantedor.Synergis.Routables.Events;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     /// <summary>
     /// Holds a clickable icon on the map that represents a <see cref="IBOIntrusionArea"/>.
     /// </summary>

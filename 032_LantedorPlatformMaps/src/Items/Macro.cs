@@ -14,7 +14,6 @@ using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.Mapping;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
 using System;
 using System.Collections.Generic;
@@ -25,6 +24,7 @@ using System.Windows.Shapes;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     /// <summary>
     /// The map item which represents a macro.
     /// </summary>

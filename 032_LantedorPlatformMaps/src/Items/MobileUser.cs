@@ -1,5 +1,3 @@
-using Lantedor.AccessControl.Interfaces.Events;
-using Lantedor.CCTV.Interfaces.Events;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Geometry;
 using Lantedor.Platform.Common;
@@ -8,15 +6,13 @@ using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Common;
 using Lantedor.Platform.Maps.Controls;
 using Lantedor.Platform.Maps.MapObjects;
-using Lantedor.Platform.Routables;
 using Lantedor.Platform.Windows.Data;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.Fields;
+using Lantedor.Synergis.Common.Interfaces.Fields;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.CustomEvent;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Threading;
 using System;
@@ -30,6 +26,7 @@ using System.Windows.Shapes;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     [Lantedor.Synergis.Common.Enumerations.MapLayer("{0CFD4CFF-06BA-4636-AD80-C90AA2E422C1}", 106, 2700)]
     [Lantedor.Synergis.Common.Config.Enumerations.FeatureAvailability(new string[]
     {

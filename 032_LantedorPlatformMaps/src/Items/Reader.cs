@@ -1,9 +1,7 @@
-using Lantedor.AccessControl.Interfaces.Events;
 using Lantedor.Epsilon.Common.Interfaces.Commands;
 using Lantedor.Epsilon.Common.Interfaces.Pages;
 using Lantedor.Geometry;
 using Lantedor.Mapping.Interface;
-using Lantedor.Net.Messages;
 using Lantedor.Platform;
 using Lantedor.Platform.Common;
 using Lantedor.Platform.Common.Core;
@@ -12,18 +10,14 @@ using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Common;
 using Lantedor.Platform.Maps.Controls;
 using Lantedor.Platform.Maps.MapObjects;
-using Lantedor.Platform.Routables;
-using Lantedor.Platform.Tiles;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Platform.Windows.Data.StateColors;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.Fields;
-using Lantedor.Synergis.Common.Fields.Flags.DoorSide;
+using Lantedor.Synergis.Common.Interfaces.Fields;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Synergis.CustomEvent;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Windows.Data;
@@ -40,6 +34,7 @@ using System.Windows.Shapes;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     [Lantedor.Synergis.Common.Enumerations.MapLayer("{4DA65FED-9207-4093-90ED-15FA75E9B305}", 572, 2850)]
     [Lantedor.Synergis.Common.Config.Enumerations.FeatureAvailability(new string[]
     {

@@ -1,6 +1,4 @@
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Mapping.Interface.Model;
-using Lantedor.Net.Extensions;
 using Lantedor.Platform.Common.Core;
 using Lantedor.Platform.Interfaces;
 using Lantedor.Platform.Interfaces.Maps;
@@ -19,6 +17,7 @@ using System.Windows.Media;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     /// <summary>
     /// Represents a zone on the map.
     /// </summary>

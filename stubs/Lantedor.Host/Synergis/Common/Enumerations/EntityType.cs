@@ -247,5 +247,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         DayOverride,
         AutomationRule,
         AutoVuZone,
+        ActionPlan,
     }
 }
