@@ -63,7 +63,7 @@ namespace Lantedor.Platform.Windows.Controls.Tools
         /// <summary>
         /// Gets the SurfaceEditor of the designer.
         /// </summary>
-        public SurfaceEditor SurfaceEditor { get; set; }
+        public Lantedor.Windows.Controls.SurfaceEditor.SurfaceEditor SurfaceEditor { get; set; }
 
         #endregion
 
@@ -173,7 +173,7 @@ namespace Lantedor.Platform.Windows.Controls.Tools
         /// <param name="workspace">The workspace.</param>
         /// <param name="designer">The designer.</param>
         /// <param name="surfaceEditor">The surface editor.</param>
-        public void Initialize(IWorkspace workspace, Designer designer, SurfaceEditor surfaceEditor)
+        public void Initialize(IWorkspace workspace, Designer designer, Lantedor.Windows.Controls.SurfaceEditor.SurfaceEditor surfaceEditor)
         {
             // Every property is assigned before the overridable Initialize is called.
             SurfaceEditor = surfaceEditor;
