@@ -15,7 +15,6 @@ using Lantedor.Platform.Maps.Editor.Widgets;
 using Lantedor.Platform.Resources;
 using Lantedor.Platform.Resources.Provider;
 using Lantedor.Platform.Windows.Controls;
-using Lantedor.Platform.Windows.Properties;
 using Lantedor.VideoSurveillance.Interfaces.Controls;
 using Lantedor.VideoSurveillance.Interfaces.Services;
 using Lantedor.Workspace;

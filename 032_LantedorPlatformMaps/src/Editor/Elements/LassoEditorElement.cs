@@ -7,6 +7,7 @@ using System.Windows.Shapes;
 
 namespace Lantedor.Platform.Maps.Editor.Elements
 {
+    using Geometry = System.Windows.Media.Geometry;
     /// <summary>
     /// Element to draw lasso.
     /// </summary>

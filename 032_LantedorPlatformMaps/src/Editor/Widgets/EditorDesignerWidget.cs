@@ -1,4 +1,3 @@
-using Lantedor.Epsilon.Common.Interfaces.Widgets;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using System;
 using System.Windows;
