@@ -1,7 +1,6 @@
 using GMap.NET.WindowsPresentation;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Drawing;
-using Lantedor.Platform.Maps.Configuration;
 using Lantedor.Platform.Maps.Tiles;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;

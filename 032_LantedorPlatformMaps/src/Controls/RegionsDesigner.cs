@@ -2,11 +2,9 @@ using Lantedor.Diagnostics;
 using Lantedor.Geometry;
 using Lantedor.Mapping.Interface;
 using Lantedor.Platform.Interfaces.LicensePlateManagement;
-using Lantedor.Platform.Maps.Configuration;
 using Lantedor.Platform.Maps.Helpers;
 using Lantedor.Platform.Maps.Kml;
 using Lantedor.Platform.Windows.Controls;
-using Lantedor.Platform.Windows.Controls.EntityBrowserMapView;
 using Lantedor.Platform.Windows.Controls.Maps;
 using Lantedor.Platform.Windows.Controls.ToolbarItems;
 using Lantedor.Platform.Windows.Controls.Tools;
@@ -33,6 +31,7 @@ using Wkt = Lantedor.Mapping.Wkt;
 
 namespace Lantedor.Platform.Maps.Controls
 {
+    using Designer = Lantedor.Platform.Windows.Controls.Designer;
     public partial class RegionsDesigner : Designer
     {
         #region Constructor

@@ -9,6 +9,7 @@ using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Windows.Data.Converters;
+using Lantedor.Synergis.Windows.Data;
 
 /// <summary>
 /// A menu item to open map view on a map object.

@@ -11,5 +11,12 @@ namespace Lantedor.Mapping.Interface
         public Guid UniqueId { get; set; } = Guid.NewGuid();
 
         public string Name { get; set; }
+
+        public int Capacity { get; set; }
+
+        public IPolygonCollection Owner { get; set; }
+
+        /// <summary>The key of the polygon in an audited list: its id.</summary>
+        string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IAuditableListItem.Key => UniqueId.ToString();
     }
 }

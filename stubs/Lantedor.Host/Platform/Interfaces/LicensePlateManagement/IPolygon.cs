@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Platform.Interfaces.LicensePlateManagement
 {
-    public interface IPolygon : System.Collections.Generic.IEnumerable<Lantedor.Synergis.Common.Interfaces.XmlBusinessObject.XmlCoordinate>
+    public interface IPolygon : System.Collections.Generic.IEnumerable<Lantedor.Synergis.Common.Interfaces.XmlBusinessObject.XmlCoordinate>, Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IAuditableListItem
     {
         Guid UniqueId { get; set; }
 
@@ -11,5 +11,11 @@ namespace Lantedor.Platform.Interfaces.LicensePlateManagement
         int Count { get; }
 
         string Name { get; set; }
+
+        /// <summary>How many vehicles the region holds.</summary>
+        int Capacity { get; set; }
+
+        /// <summary>The collection the polygon belongs to, or null.</summary>
+        IPolygonCollection Owner { get; set; }
     }
 }
