@@ -13,6 +13,7 @@ using Lantedor.Workspace;
 
 namespace Lantedor.Platform.Maps.Controls
 {
+    using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
     /// <summary>
     /// Base Entity class used
     /// </summary>

@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Input;
 using Lantedor.Collections;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Platform.Maps.Events;
 using Lantedor.Platform.Maps.Helpers;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Windows.Controls;

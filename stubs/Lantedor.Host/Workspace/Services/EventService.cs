@@ -23,5 +23,29 @@ namespace Lantedor.Workspace.Services
         {
             m_extenders.Remove(item);
         }
+
+        public event System.EventHandler<EventMonitoredEventArgs> EventMonitored;
+
+        public event System.EventHandler<EventReceivedEventArgs> EventReceived;
+
+        /// <summary>An event can be shown in a tile when it carries fields.</summary>
+        public bool CanBeDisplayedInTile(Lantedor.Synergis.Common.Interfaces.Fields.FieldsCollection fields)
+        {
+            return fields != null && fields.Count > 0;
+        }
+
+        /// <summary>Offers the event to the listeners; true when one of them asked to monitor it.</summary>
+        public bool OnEventMonitored(EventBox @event)
+        {
+            var args = new EventMonitoredEventArgs(@event);
+            EventMonitored?.Invoke(this, args);
+            return args.IsMonitored;
+        }
+
+        /// <summary>Hands the received events to the listeners.</summary>
+        public void OnEventReceived(IList<EventBox> events)
+        {
+            EventReceived?.Invoke(this, new EventReceivedEventArgs(events));
+        }
     }
 }

@@ -9,5 +9,12 @@ namespace Lantedor.Sentinel.Common.Interfaces.Services
         void RegisterEventExtender(IEventServiceExtender extender);
 
         void UnregisterEventExtender(IEventServiceExtender extender);
+
+        event EventHandler<EventMonitoredEventArgs> EventMonitored;
+
+        event EventHandler<EventReceivedEventArgs> EventReceived;
+
+        /// <summary>Whether an event with those fields can be shown in a tile.</summary>
+        bool CanBeDisplayedInTile(Lantedor.Synergis.Common.Interfaces.Fields.FieldsCollection fields);
     }
 }
