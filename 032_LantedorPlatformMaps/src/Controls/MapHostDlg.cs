@@ -1,5 +1,4 @@
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
-using Lantedor.Platform.Common.Core.System;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Items;
 using Lantedor.Platform.Windows.Controls;
@@ -15,6 +14,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 
 namespace Lantedor.Platform.Maps.Controls;
+using IWorkspace = Lantedor.Workspace.IWorkspace;
 
 /// <summary>
 /// Interaction logic for MapHostDlg.xaml

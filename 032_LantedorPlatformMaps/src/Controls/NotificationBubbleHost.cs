@@ -1,11 +1,9 @@
-using Lantedor.Epsilon.Common.Interfaces.Components;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Geometry;
 using Lantedor.Mapping.Interface;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Helpers;
 using Lantedor.Platform.Maps.Items;
-using Lantedor.Platform.Maps.Plugins;
 using Lantedor.Windows.Controls;
 using Lantedor.Synergis.Common.Interfaces.Components;
 using Lantedor.Synergis.Common.Interfaces.Fields;

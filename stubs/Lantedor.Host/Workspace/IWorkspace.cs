@@ -25,5 +25,8 @@ namespace Lantedor.Workspace
 
         /// <summary>The root of the task tree (home page tasks and their categories).</summary>
         Lantedor.Workspace.Tasks.ITaskExtension TaskExtensions { get; }
+
+        /// <summary>The proxy of the directory the workspace is connected to.</summary>
+        Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy Proxy { get; }
     }
 }

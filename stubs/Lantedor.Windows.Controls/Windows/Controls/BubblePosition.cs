@@ -6,5 +6,7 @@ namespace Lantedor.Windows.Controls
         Left,
         Right,
         BottomCenter,
+        Top,
+        Default,
     }
 }

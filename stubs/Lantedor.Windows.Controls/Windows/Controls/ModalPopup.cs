@@ -13,7 +13,7 @@ namespace Lantedor.Windows.Controls
             OnShow();
         }
 
-        public void Close()
+        public virtual void Close()
         {
             OnClose();
             Visibility = Visibility.Collapsed;

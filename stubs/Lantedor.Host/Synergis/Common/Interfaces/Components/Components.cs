@@ -26,5 +26,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Components
         }
 
         public static readonly Guid SearchProvider = Named("SearchProvider");
+
+        public static readonly Guid MapNotificationViewBuilder = Named("MapNotificationViewBuilder");
     }
 }
