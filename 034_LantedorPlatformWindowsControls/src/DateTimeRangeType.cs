@@ -34,6 +34,10 @@ namespace Lantedor.Platform.Windows.Controls
         RelativeInPast = Relative,
 
         /// <summary>No time restriction (the same as Anytime).</summary>
-        All = Anytime
+        All = Anytime,
+
+        Within = Relative,
+
+        AbsoluteDate = Absolute
     }
 }

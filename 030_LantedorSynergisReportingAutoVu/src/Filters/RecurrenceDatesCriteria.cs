@@ -9,6 +9,7 @@ using Lantedor.Platform.Common;
 using Lantedor.Platform.Common.DateAndTime;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Sentinel.Common.Config;
+using Lantedor.Sentinel.Windows.Data.DataRanges;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates;

@@ -6,6 +6,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
     using Lantedor;
     using Lantedor.Platform.Common.DateAndTime;
     using Lantedor.Sentinel.Common.Config;
+    using Lantedor.Sentinel.Windows.Data.DataRanges;
 
     /// <summary>
     /// Base class for recurrence pattern interval calculations.

@@ -13,6 +13,7 @@ namespace Lantedor.Platform.Common
         Days = Day,
         Hours = Hour,
         Minutes = Minute,
-        Seconds = Second
+        Seconds = Second,
+        Week = 6
     }
 }
