@@ -10,7 +10,7 @@ namespace Lantedor.Directory.Proxy.Helpers
 {
     public static class LicensePlateManagementHelper
     {
-        public static SystemConfigurationXml GetLicensePlateManagementSettings(IBOSystemConfiguration systemConfiguration)
+        public static SystemConfigurationXml GetLicensePlateManagementSettings(this IBOSystemConfiguration systemConfiguration)
         {
             string xml = systemConfiguration?.GetSystemConfigElement(SystemConfigurationType.LicensePlateManagement);
             if (string.IsNullOrEmpty(xml))

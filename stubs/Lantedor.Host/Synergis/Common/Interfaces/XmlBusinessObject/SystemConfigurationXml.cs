@@ -4,5 +4,7 @@ namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
     public class SystemConfigurationXml
     {
         public MapEngineSettingsXml MapEngineSettings { get; set; } = new MapEngineSettingsXml();
+
+        public LprReportSettingsXml ReportSettings { get; set; } = new LprReportSettingsXml();
     }
 }
