@@ -32,6 +32,8 @@ using Lantedor.Synergis.Windows.Controls.Filters;
 
 namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 {
+    using IMonitor = Lantedor.Workspace.Monitors.IMonitor;
+    using ISharedComponent = Lantedor.Workspace.SharedComponents.ISharedComponent;
     /// <summary>
     /// A filter that holds a collection of <see cref="RegionItem"/>.
     /// </summary>
