@@ -6,6 +6,8 @@ using Lantedor.Synergis.Common.Interfaces.XmlBusinessObject;
 
 namespace Lantedor.Platform.Windows.Controls.Maps
 {
+    using Polygon = Lantedor.Mapping.Interface.Polygon;
+
     /// <summary>
     /// Extension helpers for map overlays: finding an adorner on a drawn shape, and turning a
     /// rectangle or polygon drawn in screen pixels into a longitude/latitude polygon.
