@@ -10,5 +10,12 @@ namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
         public Guid UniqueId { get; set; } = Guid.NewGuid();
 
         public string Name { get; set; }
+
+        public int Capacity { get; set; }
+
+        public IPolygonCollection Owner { get; set; }
+
+        /// <summary>The polygon's key in an audited list: its unique id.</summary>
+        public string Key => UniqueId.ToString();
     }
 }
