@@ -60,6 +60,16 @@ namespace Lantedor.Mapping.Controls
             }
         }
 
+        public bool Contains(Visual visual)
+        {
+            return m_visuals.Contains(visual);
+        }
+
+        public bool Contains(IMapObjectView item)
+        {
+            return item is Visual visual && m_visuals.Contains(visual);
+        }
+
         public virtual void Show()
         {
             Visibility = Visibility.Visible;
