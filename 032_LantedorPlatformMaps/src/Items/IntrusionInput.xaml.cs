@@ -20,6 +20,7 @@ namespace Lantedor.Platform.Maps.Items
     using System.Windows.Media;
     using System.Windows.Media.Animation;
     using System.Windows.Shapes;
+    using IBOIntrusionInputDevice = Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOIntrusionInputDevice;
 
     /// <summary>
     /// An intrusion input device
