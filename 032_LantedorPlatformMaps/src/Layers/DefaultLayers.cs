@@ -1,4 +1,3 @@
-using Lantedor.Platform.Maps.Config;
 using Lantedor.Sentinel.Resources;
 
 namespace Lantedor.Platform.Maps.Layers
