@@ -6,5 +6,10 @@ namespace Lantedor.Synergis.Common.Enumerations
         Inactive,
         Active,
         Acknowledged,
+        Normal,
+        ActiveAck,
+        Idle,
+        Reentered,
+        Reminding,
     }
 }
