@@ -222,5 +222,9 @@ namespace Lantedor.Synergis.Common.Enumerations
         AccessControlDevice,
         LicensePlateRecognitionUnit,
         CustomEntityType,
+        HotZone,
+        HIDInnerBiometricFingerTemplate,
+        HIDInnerBiometricTemplate,
+        Foundation,
     }
 }

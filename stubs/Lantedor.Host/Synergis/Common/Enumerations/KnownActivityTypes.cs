@@ -20,5 +20,11 @@ namespace Lantedor.Synergis.Common.Enumerations
         public static implicit operator Guid(KnownActivityTypes activityType) => activityType.Id;
 
         public static readonly KnownActivityTypes ImageExported = new KnownActivityTypes(4);
+
+        public static readonly KnownActivityTypes FindDescriptor = new KnownActivityTypes(5);
+
+        public static readonly KnownActivityTypes SequencePaused = new KnownActivityTypes(6);
+
+        public static readonly KnownActivityTypes SequenceResumed = new KnownActivityTypes(7);
     }
 }

@@ -67,5 +67,12 @@ namespace Lantedor.Synergis.Common.Enumerations
         ModifyIncidents,
         AcknowledgeAlarms,
         SingleUserPrintAndExportReports,
+        ViewWebPages,
+        StartStopSequence,
+        EditTilePattern,
+        ChangeTilePattern,
+        RemovePrivacyProtection,
+        AllowPlaybackVideo,
+        CreateIncidents,
     }
 }

@@ -186,5 +186,16 @@ namespace Lantedor.Synergis.Common.Enumerations
         DefaultSchedule = 1L << 36,
         Translation = 1L << 37,
         Format = 1L << 38,
+        All2 = 1L << 39,
+        Custom = 1L << 40,
+        Site = 1L << 41,
+        Details = 1L << 42,
+        Links = 1L << 43,
+        Entity = 1L << 44,
+        ParentEntityAP = 1L << 45,
+        ParentEntityAPG = 1L << 46,
+        PrefetchData = 1L << 47,
+        Logical = 1L << 48,
+        Image = 1L << 49,
     }
 }

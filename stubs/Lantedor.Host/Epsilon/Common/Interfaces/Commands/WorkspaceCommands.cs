@@ -63,5 +63,111 @@ namespace Lantedor.Epsilon.Common.Interfaces.Commands
                 return new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes("WorkspaceCommands." + name)));
             }
         }
+
+        public static readonly Guid StartRecordingRecursive = Named("StartRecordingRecursive");
+
+        public static readonly Guid TogglePack = Named("TogglePack");
+
+        public static readonly Guid ToggleExpandTile = Named("ToggleExpandTile");
+
+        public static readonly Guid ModifyPattern = Named("ModifyPattern");
+
+        public static readonly Guid SynchronizeVideo = Named("SynchronizeVideo");
+
+        public static readonly Guid ClearAllTiles = Named("ClearAllTiles");
+
+        public static readonly Guid ClearTile = Named("ClearTile");
+
+        public static readonly Guid ToggleFullscreenTile = Named("ToggleFullscreenTile");
+
+        public static readonly Guid NavigateBackTile = Named("NavigateBackTile");
+
+        public static readonly Guid NavigateForwardTile = Named("NavigateForwardTile");
+
+        public static readonly Guid NavigateHomeTile = Named("NavigateHomeTile");
+
+        public static readonly Guid ReloadTile = Named("ReloadTile");
+
+        public static readonly Guid ToggleStartStopCyclingAll = Named("ToggleStartStopCyclingAll");
+
+        public static readonly Guid ToggleStartStopCycling = Named("ToggleStartStopCycling");
+
+        public static readonly Guid GotoPrevContentInCycle = Named("GotoPrevContentInCycle");
+
+        public static readonly Guid GotoPrevContentInCycleAll = Named("GotoPrevContentInCycleAll");
+
+        public static readonly Guid GotoNextContentInCycle = Named("GotoNextContentInCycle");
+
+        public static readonly Guid GotoNextContentInCycleAll = Named("GotoNextContentInCycleAll");
+
+        public static readonly Guid ToggleAlarmTracking = Named("ToggleAlarmTracking");
+
+        public static readonly Guid ToggleTracking = Named("ToggleTracking");
+
+        public static readonly Guid RecordIncident = Named("RecordIncident");
+
+        public static readonly Guid ShowCanvasAndReportPane = Named("ShowCanvasAndReportPane");
+
+        public static readonly Guid CyclePatternNext = Named("CyclePatternNext");
+
+        public static readonly Guid CyclePatternPrevious = Named("CyclePatternPrevious");
+
+        public static readonly Guid SelectTilePattern = Named("SelectTilePattern");
+
+        public static readonly Guid ForwardAll = Named("ForwardAll");
+
+        public static readonly Guid JumpBackwardAll = Named("JumpBackwardAll");
+
+        public static readonly Guid JumpForwardAll = Named("JumpForwardAll");
+
+        public static readonly Guid NextFrameAll = Named("NextFrameAll");
+
+        public static readonly Guid PlayPauseAll = Named("PlayPauseAll");
+
+        public static readonly Guid PreviousFrameAll = Named("PreviousFrameAll");
+
+        public static readonly Guid PuzzleMoi = Named("PuzzleMoi");
+
+        public static readonly Guid RewindAll = Named("RewindAll");
+
+        public static readonly Guid SaveSnapshotAll = Named("SaveSnapshotAll");
+
+        public static readonly Guid SelectNextTile = Named("SelectNextTile");
+
+        public static readonly Guid SelectPreviousTile = Named("SelectPreviousTile");
+
+        public static readonly Guid SelectTile = Named("SelectTile");
+
+        public static readonly Guid SetPlaybackSpeedAll = Named("SetPlaybackSpeedAll");
+
+        public static readonly Guid ShowOnlyCanvasPane = Named("ShowOnlyCanvasPane");
+
+        public static readonly Guid ShowOnlyReportPane = Named("ShowOnlyReportPane");
+
+        public static readonly Guid ShowOriginalStreams = Named("ShowOriginalStreams");
+
+        public static readonly Guid StartTalkAll = Named("StartTalkAll");
+
+        public static readonly Guid StopCycling = Named("StopCycling");
+
+        public static readonly Guid StopCyclingAll = Named("StopCyclingAll");
+
+        public static readonly Guid StopTalkAll = Named("StopTalkAll");
+
+        public static readonly Guid SwitchLiveVideoAll = Named("SwitchLiveVideoAll");
+
+        public static readonly Guid ToggleListenAll = Named("ToggleListenAll");
+
+        public static readonly Guid TogglePropertiesPane = Named("TogglePropertiesPane");
+
+        public static readonly Guid ToggleRecordingAll = Named("ToggleRecordingAll");
+
+        public static readonly Guid ToggleShowTilesOnly = Named("ToggleShowTilesOnly");
+
+        public static readonly Guid ToggleSlowMotionAll = Named("ToggleSlowMotionAll");
+
+        public static readonly Guid ToggleTalkAll = Named("ToggleTalkAll");
+
+        public static readonly Guid ToggleTailing = Named("ToggleTailing");
     }
 }

@@ -17,5 +17,11 @@ namespace Lantedor.Epsilon.Common.Interfaces.SharedComponents
                 return new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes("SharedComponents." + name)));
             }
         }
+
+        public static readonly Guid PatternPopup = Named("PatternPopup");
+
+        public static readonly Guid TileCanvas = Named("TileCanvas");
+
+        public static readonly Guid PropertiesPane = Named("PropertiesPane");
     }
 }

@@ -7,5 +7,11 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         Back,
         PreviousPage,
         Undefined,
+        NoImage,
+        Pause_m_iLight,
+        Pause48,
+        Rewind48,
+        PlayFaster48,
+        Play48,
     }
 }

@@ -26,5 +26,13 @@ namespace Lantedor.Synergis.Common.Interfaces.Components
         }
 
         public static readonly Guid SearchProvider = Named("SearchProvider");
+
+        public static readonly Guid ContentBuilder = Named("ContentBuilder");
+
+        public static readonly Guid TileWidgetBuilder = Named("TileWidgetBuilder");
+
+        public static readonly Guid TilePropertyBuilder = Named("TilePropertyBuilder");
+
+        public static readonly Guid TileViewBuilder = Named("TileViewBuilder");
     }
 }
