@@ -83,6 +83,9 @@ namespace Lantedor.Synergis.Tiles
 
         public bool IsRecordingIncident { get; set; }
 
+        /// <summary>Whether the tile shows the camera's original stream rather than a transcoded one.</summary>
+        public bool ShowOriginalStream { get; set; }
+
         /// <summary>The content the tile goes back to with the "home" command (the first content after a reset).</summary>
         public ITileContentGroup HomeContent { get; set; }
 
@@ -212,6 +215,7 @@ namespace Lantedor.Synergis.Tiles
                 IsStandalone = IsStandalone,
                 IsHistoryEnabled = IsHistoryEnabled,
                 ShouldExpand = ShouldExpand,
+                ShowOriginalStream = ShowOriginalStream,
                 HomeContent = HomeContent,
                 PreviousContent = PreviousContent,
                 PreviousEventContent = PreviousEventContent,
