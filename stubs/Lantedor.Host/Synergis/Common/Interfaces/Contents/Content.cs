@@ -56,10 +56,22 @@ namespace Lantedor.Synergis.Common.Interfaces.Contents
             set => SetValue(ImageSourceProperty, value);
         }
 
-        public int? LogicalId { get; set; }
+        public static readonly DependencyProperty LogicalIdProperty = DependencyProperty.Register("LogicalId", typeof(int?), typeof(Content));
+
+        public static readonly DependencyProperty AllPathsProperty = DependencyProperty.Register("AllPaths", typeof(IList<string>), typeof(Content));
+
+        public int? LogicalId
+        {
+            get => (int?)GetValue(LogicalIdProperty);
+            set => SetValue(LogicalIdProperty, value);
+        }
 
         /// <summary>Every path the content's entity is found at.</summary>
-        public IList<string> AllPaths { get; set; }
+        public IList<string> AllPaths
+        {
+            get => (IList<string>)GetValue(AllPathsProperty);
+            set => SetValue(AllPathsProperty, value);
+        }
 
         public IWorkspace Workspace { get; private set; }
 
@@ -245,5 +257,21 @@ namespace Lantedor.Synergis.Common.Interfaces.Contents
             [XmlAttribute("Title")]
             public string Title { get; set; }
         }
+
+        private readonly Guid m_uniqueId = Guid.NewGuid();
+
+        /// <summary>A command executed on the content (for its remote copies).</summary>
+        public event EventHandler<CommandExecutedEventArgs> CommandExecuted;
+
+        /// <summary>The content's own id (each instance has its own).</summary>
+        public Guid UniqueId => m_uniqueId;
+
+        /// <summary>Works the content's image out again.</summary>
+        public void UpdateImage() => DetermineImage();
+
+        /// <summary>Works the content's title out again.</summary>
+        public void UpdateTitle() => DetermineTitle();
+
+        protected virtual void OnCommandExecuted(object sender, CommandExecutedEventArgs e) => CommandExecuted?.Invoke(sender, e);
     }
 }

@@ -4,14 +4,50 @@ using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
-    public interface ITileContentGroup : Lantedor.Platform.Interfaces.Video.IContent
+    public interface ITileContentGroup : Lantedor.Platform.Interfaces.Video.IContent, Lantedor.Synergis.Common.Interfaces.Contents.IContent
     {
         /// <summary>The content shown now.</summary>
-        ITileContent Current { get; }
+        ITileContent Current { get; set; }
 
         IList<ITileContent> Contents { get; }
 
         /// <summary>The content shown instead of <see cref="Current"/> for now, or null.</summary>
         ITileContent CurrentOverride { get; }
+
+        event System.EventHandler CurrentChanged;
+
+        event System.EventHandler CurrentOverrideChanged;
+
+        event System.EventHandler<PrepareContentEventArgs> CanPrepareContents;
+
+        event System.EventHandler<PrepareContentEventArgs> PrepareContents;
+
+        event System.EventHandler PrepareContentsDone;
+
+        string FullPathTitle { get; }
+
+        System.Windows.Media.ImageSource ImageSource { get; }
+
+        int? LogicalId { get; }
+
+        bool IsOnlineContent { get; }
+
+        bool IsUnpacked { get; }
+
+        bool IsMemberOfUnpackedGroup { get; }
+
+        System.Collections.Generic.IList<ITileContent> PreparedContents { get; }
+
+        string GetDebugSummary();
+
+        System.Collections.Generic.ICollection<Lantedor.Synergis.Common.Interfaces.Contents.PrefetchQueryData> Prefetch();
+
+        bool CanPrepare(System.Collections.Generic.IList<ITileContent> tileContents);
+
+        void Prepare(System.Collections.Generic.IList<ITileContent> tileContents);
+
+        void PrepareDone();
+
+        void Merge(Lantedor.Synergis.Common.Interfaces.Contents.IContent content);
     }
 }
