@@ -240,7 +240,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         LprRuleGroup,
         LprCamera,
         LicensePlateModule,
-        LPRUnit,
         IntrusionRule,
         IndividualPlate,
         HotlistPermission,
@@ -248,5 +247,10 @@ namespace Lantedor.Synergis.Common.Enumerations
         AutomationRule,
         AutoVuZone,
         ActionPlan,
+        HotZone,
+        HIDInnerBiometricFingerTemplate,
+        HIDInnerBiometricTemplate,
+        Foundation,
+        LPRUnit = LprUnit,
     }
 }
