@@ -11,7 +11,6 @@ using System.Windows.Input;
 using Lantedor.Diagnostics.Logging;
 
 using Lantedor.Geometry;
-using Lantedor.Mapping.Interface.Events;
 
 using Lantedor.Platform.Maps.Helpers;
 using Lantedor.Platform.Maps.Interfaces;
@@ -19,7 +18,6 @@ using Lantedor.Platform.Maps.Items;
 using Lantedor.Platform.Maps.Layers;
 using Lantedor.Platform.Maps.Logic.SmartClick;
 using Lantedor.Platform.Maps.Monitoring;
-using Lantedor.Platform.Maps.ViewModels.Navigation;
 
 using Lantedor.Platform.Interfaces.Maps;
 
