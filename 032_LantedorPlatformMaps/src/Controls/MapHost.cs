@@ -27,6 +27,7 @@ using MapControl = Lantedor.Mapping.MapControl;
 
 namespace Lantedor.Platform.Maps.Controls
 {
+    using IWorkspace = Lantedor.Workspace.IWorkspace;
     /// <summary>
     /// Displays a map.
     /// </summary>

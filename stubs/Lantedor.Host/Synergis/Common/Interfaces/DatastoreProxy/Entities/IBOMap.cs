@@ -3,5 +3,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public interface IBOMap : IBOEntity
     {
+        /// <summary>The areas the map is a floor of, with its place among their floors.</summary>
+        System.Collections.Generic.Dictionary<System.Guid, MapFloorData> FloorInfo { get; }
     }
 }

@@ -1,0 +1,7 @@
+// Stand-in for the host platform's workspace service building map objects from data (Lantedor.Platform.Interfaces.Maps.IMapObjectBuilderService).
+namespace Lantedor.Platform.Interfaces.Maps
+{
+    public interface IMapObjectBuilderService
+    {
+    }
+}
