@@ -631,7 +631,7 @@ namespace Lantedor.Platform.Maps.Controls
         /// </summary>
         /// <param name="item">The item.</param>
         /// <param name="zoomOnItem">if set to <c>true</c> [zoom on item].</param>
-        public void SelectItem(Lantedor.Mapping.Interface.IMapObjectView item, bool zoomOnItem = true)
+        public void SelectItem(Lantedor.Platform.Interfaces.Maps.IMapObjectView item, bool zoomOnItem = true)
         {
             // Holding Ctrl or Shift, left or right, adds to the current selection instead of
             // replacing it.
@@ -645,7 +645,7 @@ namespace Lantedor.Platform.Maps.Controls
         /// Selects the items.
         /// </summary>
         /// <param name="items">The items.</param>
-        public void SelectItems(IList<Lantedor.Mapping.Interface.IMapObjectView> items)
+        public void SelectItems(IList<Lantedor.Platform.Interfaces.Maps.IMapObjectView> items)
         {
             SelectItems(items, false);
         }
@@ -676,9 +676,9 @@ namespace Lantedor.Platform.Maps.Controls
         /// <param name="item">The item.</param>
         /// <param name="keepCurrentSelection">if set to <c>true</c> [keep current selection].</param>
         /// <param name="zoomOnItem">if set to <c>true</c> [zoom on item].</param>
-        public void SelectItem(Lantedor.Mapping.Interface.IMapObjectView item, bool keepCurrentSelection, bool zoomOnItem = true)
+        public void SelectItem(Lantedor.Platform.Interfaces.Maps.IMapObjectView item, bool keepCurrentSelection, bool zoomOnItem = true)
         {
-            SelectItems(new List<Lantedor.Mapping.Interface.IMapObjectView> { item }, keepCurrentSelection, zoomOnItem);
+            SelectItems(new List<Lantedor.Platform.Interfaces.Maps.IMapObjectView> { item }, keepCurrentSelection, zoomOnItem);
         }
 
         /// <summary>
@@ -711,7 +711,7 @@ namespace Lantedor.Platform.Maps.Controls
         /// <param name="keepCurrentSelection">if set to <c>true</c> [keep current selection].</param>
         /// <param name="zoomOnItem">if set to <c>true</c> [zoom on item].</param>
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "I can't see a way to break it down further at the moment")]
-        public void SelectItems(IList<Lantedor.Mapping.Interface.IMapObjectView> items, bool keepCurrentSelection, bool zoomOnItem = true)
+        public void SelectItems(IList<Lantedor.Platform.Interfaces.Maps.IMapObjectView> items, bool keepCurrentSelection, bool zoomOnItem = true)
         {
             // Works on a copy so the caller's list is never changed. A null list throws here.
             var itemsToUpdate = items.ToList();
@@ -869,7 +869,7 @@ namespace Lantedor.Platform.Maps.Controls
         /// </summary>
         /// <param name="item">The item.</param>
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", Justification = "If a real map is given, we dont want this to crash the Business SDK, we leave MobileID handle this.")]
-        public void DisplayTile(Lantedor.Mapping.Interface.IMapObjectView item)
+        public void DisplayTile(Lantedor.Platform.Interfaces.Maps.IMapObjectView item)
         {
             DisplayTile(item, null, false);
         }

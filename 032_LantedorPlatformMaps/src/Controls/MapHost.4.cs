@@ -50,6 +50,7 @@ using Lantedor.Platform.Maps.Resources;
 using Lantedor.Platform.Monitoring;
 using Lantedor.Security;
 using Lantedor.Synergis.Common.Interfaces.Fields;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
@@ -70,7 +71,7 @@ namespace Lantedor.Platform.Maps.Controls
         /// </summary>
         /// <param name="item">the map object view to add a tile</param>
         /// <param name="content">the content of the tile</param>
-        public void DisplayTile(Lantedor.Mapping.Interface.IMapObjectView item, ITileContentGroup content, bool force = false)
+        public void DisplayTile(Lantedor.Platform.Interfaces.Maps.IMapObjectView item, ITileContentGroup content, bool force = false)
         {
             var view = item as IMapObjectView;
             if(view == null || content == null)
@@ -635,7 +636,7 @@ namespace Lantedor.Platform.Maps.Controls
         public void RemoveAllViews()
         {
             // The values are copied so the canvas removes a fixed list while m_views is cleared.
-            List<Lantedor.Mapping.Interface.IMapObjectView> copiedViews = new List<Lantedor.Mapping.Interface.IMapObjectView>(m_views.Values);
+            List<Lantedor.Platform.Interfaces.Maps.IMapObjectView> copiedViews = new List<Lantedor.Platform.Interfaces.Maps.IMapObjectView>(m_views.Values);
             m_geographicMapCanvas.Remove(copiedViews);
             m_views.Clear();
             m_blockingViews.Clear();

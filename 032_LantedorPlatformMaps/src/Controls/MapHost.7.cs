@@ -37,7 +37,6 @@ using Point = System.Windows.Point;
 using Lantedor.Platform.Common.PlatformUIFeatureFlags;
 using Lantedor.Platform.Maps.Items;
 using Lantedor.Platform.Maps.Common;
-using Rectangle = Lantedor.Geometry.Rectangle;
 
 namespace Lantedor.Platform.Maps.Controls
 {

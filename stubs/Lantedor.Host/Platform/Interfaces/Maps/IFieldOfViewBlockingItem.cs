@@ -1,0 +1,7 @@
+// Stand-in for the host platform's map item that blocks fields of view, such as a wall (Lantedor.Platform.Interfaces.Maps.IFieldOfViewBlockingItem).
+namespace Lantedor.Platform.Interfaces.Maps
+{
+    public interface IFieldOfViewBlockingItem
+    {
+    }
+}
