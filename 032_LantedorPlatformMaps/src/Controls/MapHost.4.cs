@@ -34,8 +34,6 @@ using Lantedor.Platform.Interfaces;
 using Lantedor.Threading;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Commands;
-using Map = Lantedor.Mapping.Interface.IMap;
-using MapCanvas = Lantedor.Mapping.Controls.MapCanvas;
 using MapLayerManager = Lantedor.Mapping.Layers.MapLayerManager;
 using MapVisualsLayer = Lantedor.Mapping.Controls.MapVisualsLayer;
 using KmlLayer = Lantedor.Platform.Maps.Layers.Visual.KmlLayer;
