@@ -16,78 +16,45 @@ using System.Windows.Media;
 using System.Resources;
 using System.Windows.Threading;
 using GMap.NET;
-using Lantedor.Framework;
-using Lantedor.Frequency;
 using Lantedor.Geometry;
-using Lantedor.Geometry.Convertors;
 using Lantedor.Mapping;
-using Lantedor.Mapping.Engine.GreatMaps;
 using Lantedor.Mapping.Interface;
-using Lantedor.Mapping.Interface.Desktop;
 using Lantedor.Mapping.Interface.Layers;
 using Lantedor.Mapping.Layers;
 using Lantedor.Platform.Audit;
 using Lantedor.Platform.BusinessObjects;
 using Lantedor.Platform.Configuration;
 using Lantedor.Platform.Common.Core;
-using Lantedor.Platform.DataModel;
 using Lantedor.Platform.Interfaces.Maps;
-using Lantedor.Platform.Maps.Configuration;
-using Lantedor.Platform.Maps.Elements;
-using Lantedor.Platform.Maps.Handlers;
 using Lantedor.Platform.Maps.Helpers;
 using Lantedor.Platform.Maps.Items;
 using Lantedor.Platform.Maps.Layers;
-using Lantedor.Platform.Maps.QueryRequests;
 using Lantedor.Platform.Maps.Tiles;
-using Lantedor.Platform.Maps.Tools;
-using Lantedor.Platform.Properties;
 using Lantedor.Platform.Interfaces;
-using Lantedor.Synergis.Common.Interfaces.Servers;
 using Lantedor.Threading;
 using Lantedor.Workspace;
 using Lantedor.Workspace.Commands;
-using Map = Lantedor.Mapping.Interface.IMap;
-using MapCanvas = Lantedor.Mapping.Controls.MapCanvas;
 using MapLayerManager = Lantedor.Mapping.Layers.MapLayerManager;
 using MapVisualsLayer = Lantedor.Mapping.Controls.MapVisualsLayer;
 using KmlLayer = Lantedor.Platform.Maps.Layers.Visual.KmlLayer;
 using IMapObjectView = Lantedor.Platform.Interfaces.Maps.IMapObjectView;
 using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 using System.IO.IsolatedStorage;
-using Lantedor.Framework.Configuration;
 using Microsoft.WindowsAzure.Storage;
 using System.Xml;
 using System.Xml.Serialization;
-using Lantedor.Mapping.Infrastructure;
-using Lantedor.Platform.DataModel.Tiles;
-using Lantedor.Platform.Interfaces.Bubbles;
-using Lantedor.Platform.Maps.Bubbles;
-using Lantedor.Platform.Maps.CustomMaps.Configuration;
 using Lantedor.Platform.Maps.Extensions;
-using Lantedor.Platform.Maps.Layers.Visual.Agent;
-using Lantedor.Platform.Maps.Menu;
-using Lantedor.Platform.Maps.Options.Controls;
 using Lantedor.Platform.Maps.Resources;
-using Lantedor.Platform.Maps.Services;
-using Lantedor.Platform.Maps.Tiles.Camera;
 using Lantedor.Platform.Monitoring;
-using Lantedor.Platform.Monitoring.Helpers;
-using Lantedor.Platform.Monitoring.Monitors;
-using Lantedor.Platform.Routables;
-using Lantedor.Platform.Workspace;
 using Lantedor.Security;
-using Lantedor.Security.Schema;
-using Lantedor.Synergis.Common.Interfaces.Roles;
 using Lantedor.Synergis.Common.Interfaces.Fields;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
-using Lantedor.Threading.Async;
 using Lantedor.Threading.Tasks;
 using Lantedor.Themes;
 using Lantedor.Windows.Controls;
-using Lantedor.Workspace.Evidences;
 using Rectangle = System.Windows.Shapes.Rectangle;
 
 namespace Lantedor.Platform.Maps.Controls
@@ -102,7 +69,7 @@ namespace Lantedor.Platform.Maps.Controls
         /// </summary>
         /// <param name="item">the map object view to add a tile</param>
         /// <param name="content">the content of the tile</param>
-        public void DisplayTile(Lantedor.Mapping.Interface.IMapObjectView item, ITileContentGroup content, bool force = false)
+        public void DisplayTile(Lantedor.Platform.Interfaces.Maps.IMapObjectView item, ITileContentGroup content, bool force = false)
         {
             var view = item as IMapObjectView;
             if(view == null || content == null)
@@ -667,7 +634,7 @@ namespace Lantedor.Platform.Maps.Controls
         public void RemoveAllViews()
         {
             // The values are copied so the canvas removes a fixed list while m_views is cleared.
-            List<Lantedor.Mapping.Interface.IMapObjectView> copiedViews = new List<Lantedor.Mapping.Interface.IMapObjectView>(m_views.Values);
+            List<Lantedor.Platform.Interfaces.Maps.IMapObjectView> copiedViews = new List<Lantedor.Platform.Interfaces.Maps.IMapObjectView>(m_views.Values);
             m_geographicMapCanvas.Remove(copiedViews);
             m_views.Clear();
             m_blockingViews.Clear();
