@@ -38,6 +38,14 @@ namespace Lantedor.Platform.Windows.Controls
 
         Within = Relative,
 
-        AbsoluteDate = Absolute
+        AbsoluteDate = Absolute,
+
+        Range = Absolute,
+
+        TimeFrame = Relative,
+
+        DateRange = Absolute,
+
+        RelativeDateAgo = Relative
     }
 }

@@ -42,7 +42,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
                 {
                     Trace.WriteLine(e.Message);
                     // Any failure shows the localized MPH text instead of a number.
-                    return Sentinel.Resources.TLanguage.GetString((int)Enumerations.StringId.MPH);
+                    return Sentinel.Resources.TLanguage.GetString((int)Sentinel.Resources.StringId.MPH);
                 }
             }
 

@@ -6,6 +6,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
     using System.Windows.Media.Imaging;
     using Lantedor.Sentinel.Common.Enumerations;
     using Lantedor.Sentinel.Resources;
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 
     /// <summary>
     /// Convert a bool property to a ImageSource depending on the value of the bool.

@@ -25,6 +25,8 @@ using Lantedor.Directory.Proxy.Helpers;
 
 namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 {
+    using DateTimeRangeType = Lantedor.Platform.Windows.Controls.DateTimeRangeType;
+    using LicensePlateManagementFeatureFlags = Lantedor.LicensePlateManagement.Common.FeatureFlags.LicensePlateManagementFeatureFlags;
     /// <summary>
     /// Filter class to search on metadata fields
     /// </summary>

@@ -1,4 +1,5 @@
 using Lantedor.Sentinel;
+using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.Fields;
 using Lantedor.Synergis.Reporting.AutoVu.Helpers;

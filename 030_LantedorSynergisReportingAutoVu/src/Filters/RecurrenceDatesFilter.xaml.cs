@@ -15,6 +15,7 @@ using Lantedor.Platform.Common.DateAndTime;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Sentinel.Common.Config;
+using Lantedor.Sentinel.Windows.Data.DataRanges;
 using Lantedor.Sentinel.Common.Interfaces.Reporting;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.Reporting;

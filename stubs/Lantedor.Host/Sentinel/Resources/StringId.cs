@@ -27,6 +27,7 @@ namespace Lantedor.Sentinel.Resources
         Patent,
         PatentLink,
         SecurityCenterCompact,
-        TagVersion
+        TagVersion,
+        MPH,
     }
 }

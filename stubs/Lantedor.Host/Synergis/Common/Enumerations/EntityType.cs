@@ -222,5 +222,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         AccessControlDevice,
         LicensePlateRecognitionUnit,
         CustomEntityType,
+        LprMlpiRule,
+        PatrollerLpr,
     }
 }

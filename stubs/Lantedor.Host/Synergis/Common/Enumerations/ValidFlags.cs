@@ -186,5 +186,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         DefaultSchedule = 1L << 36,
         Translation = 1L << 37,
         Format = 1L << 38,
+        RelationsData = 1L << 39,
+        DataChanged = 1L << 40,
     }
 }

@@ -142,5 +142,7 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         OpenFolder,
         Server,
         Plugin,
+        _385,
+        _489,
     }
 }

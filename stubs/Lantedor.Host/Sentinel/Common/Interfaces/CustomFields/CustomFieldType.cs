@@ -27,5 +27,6 @@ namespace Lantedor.Sentinel.Common.Interfaces.CustomFields
         Password,
         Picture,
         Numeric,
+        Signature,
     }
 }

@@ -6,5 +6,13 @@ namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
         public MapEngineSettingsXml MapEngineSettings { get; set; } = new MapEngineSettingsXml();
 
         public LprReportSettingsXml ReportSettings { get; set; } = new LprReportSettingsXml();
+
+        public AcceptReasonsSettingsXml AcceptReasonsSettings { get; set; } = new AcceptReasonsSettingsXml();
+
+        public HotlistSettingsXml HotlistSettings { get; set; } = new HotlistSettingsXml();
+
+        public PermitSettingsXml PermitSettings { get; set; } = new PermitSettingsXml();
+
+        public OvertimeSettingsXml OvertimeSettings { get; set; } = new OvertimeSettingsXml();
     }
 }

@@ -1,0 +1,10 @@
+// Stand-in for the host platform's permit part of the licence plate management settings (the reasons a user may give to reject such a hit).
+using System.Collections.Generic;
+
+namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
+{
+    public class PermitSettingsXml
+    {
+        public List<string> PermitRejectReasons { get; set; } = new List<string>();
+    }
+}
