@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Lantedor.LicensePlateManagement.Common;
-using Lantedor.LicensePlateManagement.Reporting;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Synergis.Reporting.AutoVu.Enumerations;
 using Control = System.Windows.Controls.Control;

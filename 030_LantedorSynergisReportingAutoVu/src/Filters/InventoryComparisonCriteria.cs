@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Lantedor.Synergis.Windows.Data.Criterias;
-using Lantedor.Synergis.Windows.Data.Searches;
 
 namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 {

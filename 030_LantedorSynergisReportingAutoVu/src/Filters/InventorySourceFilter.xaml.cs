@@ -6,7 +6,6 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
-    using Lantedor.Synergis.Reporting.Resources;
     using Lantedor.Platform.Windows.Controls;
     using Lantedor.Platform.Windows.Controls.Filters;
     using Lantedor.Sentinel.Resources;

@@ -2,8 +2,6 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 {
     #region Using directives.
 
-    using Lantedor.Platform.DataModel.DataHandling;
-    using Lantedor.Platform.DataModel.Informations;
     using Lantedor.Platform.Resources.Provider;
     using Lantedor.Platform.Windows.Controls.Filters;
     using Lantedor.Serialization;

@@ -15,12 +15,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Lantedor.LicensePlateManagement.Common.FeatureFlags;
-using Lantedor.Windows.Platform.Resources.Icons.Images;
 using Lantedor.Platform.Common;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
-using Lantedor.Synergis.Windows.Data.Searches.Criterias;
 using Lantedor.Synergis.Windows.Data.Criterias;
-using Lantedor.LicensePlateManagement.Common.Resources;
 using Lantedor.Directory.Proxy.Helpers;
 
 namespace Lantedor.Synergis.Reporting.AutoVu.Filters

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using Lantedor.Synergis.Windows.Data.Criterias;
-using Lantedor.Synergis.Windows.Data.Searches;
 
 namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 {

@@ -2,7 +2,6 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 {
     #region Using directives.
 
-    using Lantedor.Platform.DataModel.Informations;
     using Lantedor.Platform.Windows.Controls.Filters;
     using Lantedor.Synergis.Common.Config;
     using Lantedor.Synergis.Common.Enumerations;

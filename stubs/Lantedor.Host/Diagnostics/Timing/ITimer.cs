@@ -16,5 +16,8 @@ namespace Lantedor.Diagnostics.Timing
         void Start();
 
         void Stop();
+
+        /// <summary>Whether the timer runs (true starts it, false stops it).</summary>
+        bool Enabled { get; set; }
     }
 }

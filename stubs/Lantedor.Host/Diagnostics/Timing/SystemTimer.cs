@@ -22,5 +22,7 @@ namespace Lantedor.Diagnostics.Timing
         public void Stop() => m_timer.Stop();
 
         public void Dispose() => m_timer.Dispose();
+
+        public bool Enabled { get => m_timer.Enabled; set => m_timer.Enabled = value; }
     }
 }

@@ -25,5 +25,7 @@ namespace Lantedor.Synergis.Windows.Data.Converters
 
         /// <summary>Milliseconds.</summary>
         Millisecond,
+
+        Days = Day,
     }
 }
