@@ -4,7 +4,7 @@ using Lantedor.Sentinel;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Windows.Data.Criterias;
 using System.Xml.Serialization;
-using RelativeTimeUnit = Lantedor.Synergis.Windows.Data.Converters.RelativeTimeUnit;
+using RelativeTimeUnit = Lantedor.Platform.RelativeTimeUnit;
 
 namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 {

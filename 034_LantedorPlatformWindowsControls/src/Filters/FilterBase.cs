@@ -128,9 +128,26 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         public bool SettingParameters { get; set; }
 
         /// <summary>
-        /// The filter of the report this filter belongs to.
+        /// The filter of the report this filter belongs to; setting it attaches this filter to it (<see cref="OnAttached"/>).
         /// </summary>
-        public FilterBase ReportFilter { get; set; }
+        public FilterBase ReportFilter
+        {
+            get => m_reportFilter;
+            set
+            {
+                m_reportFilter = value;
+                OnAttached();
+            }
+        }
+
+        private FilterBase m_reportFilter;
+
+        /// <summary>
+        /// Called once the filter is attached to the filter of its report, so that it can listen to it.
+        /// </summary>
+        protected virtual void OnAttached()
+        {
+        }
 
         public ObservableCollection<Warning> Warnings => m_warnings;
 

@@ -5,14 +5,14 @@ namespace Lantedor.Workspace.Monitors
 {
     public class ActivePageChangedEventArgs : EventArgs
     {
-        public ActivePageChangedEventArgs(object oldPage, object newPage)
+        public ActivePageChangedEventArgs(Lantedor.Workspace.Pages.IPage oldPage, Lantedor.Workspace.Pages.IPage newPage)
         {
             OldPage = oldPage;
             NewPage = newPage;
         }
 
-        public object OldPage { get; }
+        public Lantedor.Workspace.Pages.IPage OldPage { get; }
 
-        public object NewPage { get; }
+        public Lantedor.Workspace.Pages.IPage NewPage { get; }
     }
 }

@@ -25,7 +25,5 @@ namespace Lantedor.Synergis.Windows.Data.Converters
 
         /// <summary>Milliseconds.</summary>
         Millisecond,
-
-        Days = Day,
     }
 }
