@@ -7,5 +7,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     public interface IBOLprMlpiRule : IBOEntity
     {
         IList<MlpiInventory> Inventories { get; }
+
+        IList<Lantedor.Platform.Interfaces.LicensePlateManagement.IMlpiLocation> Locations { get; }
     }
 }
