@@ -203,18 +203,18 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
                     if (!editSucceeded)
                     {
                         EnhancedCriteriaList = previousFilterValue;
-                        Lantedor.Windows.Controls.EmoMessageBox.Show(Resources.TLanguage.GetString(17280), string.Empty, Resources.TLanguage.GetString(25), string.Empty, Lantedor.Windows.Controls.EmoMessageBoxImage.Warning);
+                        Lantedor.Windows.Controls.EmoMessageBox.Show(Sentinel.Resources.TLanguage.GetString(17280), string.Empty, Sentinel.Resources.TLanguage.GetString(25), string.Empty, Lantedor.Windows.Controls.EmoMessageBoxImage.Warning);
                     }
                 }
                 else
                 {
-                    Lantedor.Windows.Controls.EmoMessageBox.Show(Resources.TLanguage.GetString(17281), string.Empty, Resources.TLanguage.GetString(25), string.Empty, Lantedor.Windows.Controls.EmoMessageBoxImage.Warning);
+                    Lantedor.Windows.Controls.EmoMessageBox.Show(Sentinel.Resources.TLanguage.GetString(17281), string.Empty, Sentinel.Resources.TLanguage.GetString(25), string.Empty, Lantedor.Windows.Controls.EmoMessageBoxImage.Warning);
                 }
             }
             catch
             {
                 EnhancedCriteriaList = previousFilterValue;
-                Lantedor.Windows.Controls.EmoMessageBox.Show(Resources.TLanguage.GetString(17281), string.Empty, Resources.TLanguage.GetString(25), string.Empty, Lantedor.Windows.Controls.EmoMessageBoxImage.Warning);
+                Lantedor.Windows.Controls.EmoMessageBox.Show(Sentinel.Resources.TLanguage.GetString(17281), string.Empty, Sentinel.Resources.TLanguage.GetString(25), string.Empty, Lantedor.Windows.Controls.EmoMessageBoxImage.Warning);
             }
         }
 
@@ -462,8 +462,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
             //Handle LocationFilter separately
             if (otherFilters.RemoveAll(x => x is LocationFilter) > 0)
             {
-                AddAvailableFilterType(new AvailableFilterType("377BFB86-A958-45E2-8E75-7C71363AD30F", Resources.TLanguage.GetString(17116), typeof(LocationFilter), FilterValueType.Default, false, true));
-                AddAvailableFilterType(new AvailableFilterType("511BD5BC-AD14-43EE-BD1B-EA9A50FD3FE9", Resources.TLanguage.GetString(4548), typeof(SingleRegionFieldFilter), FilterValueType.Default));
+                AddAvailableFilterType(new AvailableFilterType("377BFB86-A958-45E2-8E75-7C71363AD30F", Sentinel.Resources.TLanguage.GetString(17116), typeof(LocationFilter), FilterValueType.Default, false, true));
+                AddAvailableFilterType(new AvailableFilterType("511BD5BC-AD14-43EE-BD1B-EA9A50FD3FE9", Sentinel.Resources.TLanguage.GetString(4548), typeof(SingleRegionFieldFilter), FilterValueType.Default));
             }
 
             foreach (var filterBase in otherFilters)
@@ -561,7 +561,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
                     // An operator word is shown before every criterion except the first. IndexOf
                     // finds the first equal item, so a duplicate criterion would be treated as
                     // first.
-                    richTextBoxBlock.Inlines.Add(GetRichTextBoxText(enhancedCriterias.IndexOf(enhancedCriteria) > 0 ? Resources.TLanguage.GetString(enhancedCriteria.ExpressionType.GetEnumerationAttribute().ResourceId).ToUpper() + " " : "", Brushes.DodgerBlue));
+                    richTextBoxBlock.Inlines.Add(GetRichTextBoxText(enhancedCriterias.IndexOf(enhancedCriteria) > 0 ? Sentinel.Resources.TLanguage.GetString(enhancedCriteria.ExpressionType.GetEnumerationAttribute().ResourceId).ToUpper() + " " : "", Brushes.DodgerBlue));
                     // Parentheses are added only when there are two or more top-level criteria,
                     // for example "( A = x ) AND ( B = y )".
                     richTextBoxBlock.Inlines.Add(GetRichTextBoxText(enhancedCriterias.Count() > 1 ? "( " : "", Brushes.Lime));
@@ -577,7 +577,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 
                     foreach (var childFilter in enhancedCriteria.Children)
                     {
-                        richTextBoxBlock.Inlines.Add(GetRichTextBoxText(Resources.TLanguage.GetString(childFilter.ExpressionType.GetEnumerationAttribute().ResourceId).ToUpper() + " ", Brushes.DodgerBlue));
+                        richTextBoxBlock.Inlines.Add(GetRichTextBoxText(Sentinel.Resources.TLanguage.GetString(childFilter.ExpressionType.GetEnumerationAttribute().ResourceId).ToUpper() + " ", Brushes.DodgerBlue));
                         richTextBoxBlock.Inlines.Add(GetRichTextBoxText(m_availableFiltersNameType.First(x => x.Name == childFilter.Name).UserReadableName + " ", Brushes.Gray));
                         richTextBoxBlock.Inlines.Add(GetRichTextBoxText(childFilter.GetEnhancedSearchOperatorType() + " ", Brushes.White));
                         value = (childFilter.Criteria != null) ? childFilter.GetFilterCriteriaValue() : childFilter.FilterValue.Summary;
