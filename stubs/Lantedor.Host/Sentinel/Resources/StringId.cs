@@ -33,5 +33,6 @@ namespace Lantedor.Sentinel.Resources
         AutoVuAdvancedSearch,
         LprInventoryDetails,
         AutoVuReportCompareWithInventory,
+        MPH,
     }
 }

@@ -251,6 +251,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         HIDInnerBiometricFingerTemplate,
         HIDInnerBiometricTemplate,
         Foundation,
+        LprMlpiRule,
+        PatrollerLpr,
         LPRUnit = LprUnit,
     }
 }

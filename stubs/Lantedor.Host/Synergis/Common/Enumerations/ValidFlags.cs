@@ -197,5 +197,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         PrefetchData = 1L << 47,
         Logical = 1L << 48,
         Image = 1L << 49,
+        RelationsData = 1L << 50,
+        DataChanged = 1L << 51,
     }
 }

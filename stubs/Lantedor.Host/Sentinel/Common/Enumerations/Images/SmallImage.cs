@@ -181,5 +181,7 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         Image26,
         Image8,
         Image7,
+        _385,
+        _489,
     }
 }
