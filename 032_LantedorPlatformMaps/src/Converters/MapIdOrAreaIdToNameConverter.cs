@@ -6,6 +6,7 @@ using Lantedor.Synergis.Windows.Data.Converters;
 
 namespace Lantedor.Platform.Maps.Converters
 {
+    using WorkspaceConverter = Lantedor.Synergis.Windows.Data.WorkspaceConverter;
     /// <summary>
     /// Used to convert a Map guid or Area guid to its corresponding name.
     /// </summary>

@@ -26,6 +26,8 @@ using Point = System.Windows.Point;
 
 namespace Lantedor.Platform.Maps.Filters
 {
+    using ISharedComponent = Lantedor.Workspace.SharedComponents.ISharedComponent;
+    using IMonitor = Lantedor.Workspace.Monitors.IMonitor;
     /// <summary>
     /// This class is the base class for any map related filter.
     /// </summary>

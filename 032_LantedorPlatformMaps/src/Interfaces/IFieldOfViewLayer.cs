@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Lantedor.Platform.Maps.Items;
 using Lantedor.Synergis.Common;
-using Lantedor.Synergis.Common.Entities;
-using Lantedor.Synergis.Common.VideoMarkers;
 using Lantedor.VideoSurveillance.Common;
-using Lantedor.VideoSurveillance.Data;
 
 namespace Lantedor.Platform.Maps.Interfaces
 {

@@ -14,6 +14,7 @@ using SharpKml.Engine;
 
 namespace Lantedor.Platform.Maps.Kml
 {
+    using Geometry = SharpKml.Dom.Geometry;
     public sealed class KmlFileParser
     {
         public KmlFileParser()

@@ -17,6 +17,8 @@ using System.Windows.Media;
 
 namespace Lantedor.Platform.Maps.Kml
 {
+    using Kml = SharpKml.Dom.Kml;
+    using Point = System.Windows.Point;
     /// <summary>
     /// Import geofences from a KML file 
     /// </summary>

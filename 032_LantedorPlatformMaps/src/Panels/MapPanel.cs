@@ -10,6 +10,7 @@ using Lantedor.Workspace;
 
 namespace Lantedor.Platform.Maps.Panels
 {
+    using Geometry = System.Windows.Media.Geometry;
     /// <summary>
     ///     Abstract base class for top level panels for maps (such as <see cref="Viewer.Panels.OverviewPanel" />). In order
     ///     to be loaded by the MapViewer control, the panel must implement this class.

@@ -10,6 +10,7 @@ using Lantedor.Synergis.Routables.Actions.Diagnostic;
 
 namespace Lantedor.Platform.Maps.Storage
 {
+    using Directory = System.IO.Directory;
     /// <summary>
     /// Tiles map storage on HD folder
     /// </summary>
