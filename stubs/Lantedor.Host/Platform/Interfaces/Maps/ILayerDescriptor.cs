@@ -1,5 +1,4 @@
-// Stand-in for the host platform's description of a map layer a plug-in adds
-// (Lantedor.Platform.Interfaces.Maps.ILayerDescriptor): its id, name and priority, and the layer it makes.
+// Stand-in for the host platform's description of a map layer to create (Lantedor.Platform.Interfaces.Maps.ILayerDescriptor).
 using System;
 using Lantedor.Mapping.Interface.Layers;
 
@@ -10,8 +9,6 @@ namespace Lantedor.Platform.Interfaces.Maps
         Guid Id { get; }
 
         string Name { get; }
-
-        int Priority { get; }
 
         IMapLayer CreateLayer();
     }

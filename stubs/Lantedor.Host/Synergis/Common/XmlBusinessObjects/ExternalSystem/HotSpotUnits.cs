@@ -1,4 +1,4 @@
-// Stand-in for the host platform's saved map layer configuration (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem): the units of an icon hot spot (the code names both the singular and the plural spelling).
+// Stand-in for the host platform's units of a map icon's hot spot, as KML names them (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.HotSpotUnits).
 namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
 {
     public enum HotSpotUnits
@@ -7,6 +7,6 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
         Fraction,
         InsetPixels,
         Pixel = Pixels,
-        InsetPixel = InsetPixels
+        InsetPixel = InsetPixels,
     }
 }

@@ -1,11 +1,11 @@
-// Stand-in for the host platform's saved map layer configuration (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem): an icon of a KML layer or symbol, by address or embedded.
+// Stand-in for the host platform's saved map icon (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.XmlMapIcon).
 namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
 {
     public class XmlMapIcon
     {
-        public bool IsUri { get; set; } = true;
+        public bool IsUri { get; set; }
 
-        public string IconUri { get; set; } = string.Empty;
+        public string IconUri { get; set; }
 
         public byte[] IconEmbedded { get; set; }
 
@@ -17,6 +17,6 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
 
         public HotSpotUnits HotSpotYUnits { get; set; }
 
-        public double Scale { get; set; } = 1;
+        public double Scale { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host platform's saved map layer configuration (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem): a KML layer, its symbols, lines and polygons.
+// Stand-in for the host platform's saved map layer (KML or drawn), with its symbols, lines and polygons (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.XmlMapLayerConfiguration).
 using System;
 using System.Collections.Generic;
 

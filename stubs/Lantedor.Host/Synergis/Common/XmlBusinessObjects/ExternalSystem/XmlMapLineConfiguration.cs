@@ -1,4 +1,4 @@
-// Stand-in for the host platform's saved map layer configuration (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem): a line of a KML layer.
+// Stand-in for the host platform's saved map line (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.XmlMapLineConfiguration).
 using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem

@@ -1,4 +1,4 @@
-// Stand-in for the host platform's saved map layer configuration (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem): one point of a KML layer.
+// Stand-in for the host platform's saved map point (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.XmlMapPoint).
 namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
 {
     public class XmlMapPoint

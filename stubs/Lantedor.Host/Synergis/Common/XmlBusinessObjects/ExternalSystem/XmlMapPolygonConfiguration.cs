@@ -1,4 +1,4 @@
-// Stand-in for the host platform's saved map layer configuration (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem): a polygon of a KML layer, its outline and holes.
+// Stand-in for the host platform's saved map polygon, with its holes (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.XmlMapPolygonConfiguration).
 using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem

@@ -1,4 +1,4 @@
-// Stand-in for the host platform's saved map layer configuration (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem): a symbol (placemark point) of a KML layer.
+// Stand-in for the host platform's saved map symbol (Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem.XmlMapSymbolConfiguration).
 namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
 {
     public class XmlMapSymbolConfiguration
