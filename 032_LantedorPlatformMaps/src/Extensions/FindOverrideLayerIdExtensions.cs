@@ -4,7 +4,6 @@ using System.Linq;
 using Lantedor.Mapping.Interface;
 using Lantedor.Mapping.Interface.Layers;
 using Lantedor.Platform.Common.Core.CustomFields;
-using Lantedor.Platform.DataModel;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;

@@ -1,11 +1,9 @@
-using Lantedor.Epsilon.Common.Interfaces.Locale;
 using Lantedor.Epsilon.Common.Interfaces.Monitors;
 using Lantedor.Epsilon.Common.Interfaces.Pages;
 using Lantedor.Epsilon.Common.Interfaces.SharedComponents;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Geometry;
 using Lantedor.Mapping;
-using Lantedor.Mapping.Configuration;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.MapObjects;
 using Lantedor.Platform.Windows.Controls.Filters;
@@ -19,13 +17,13 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Lantedor.Mapping.Wkt;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
-using Lantedor.Synergis.Common.Interfaces.LogonProxy;
 using Lantedor.Synergis.Common.Interfaces.MappingEngine;
 using Lantedor.Synergis.Windows.Data.Criterias;
 using Point = System.Windows.Point;
 
 namespace Lantedor.Platform.Maps.Filters
 {
+    using IPage = Lantedor.Workspace.Pages.IPage;
     using ISharedComponent = Lantedor.Workspace.SharedComponents.ISharedComponent;
     using IMonitor = Lantedor.Workspace.Monitors.IMonitor;
     /// <summary>

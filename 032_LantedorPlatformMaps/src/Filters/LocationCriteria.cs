@@ -1,7 +1,6 @@
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Mapping.Wkt;
 using Lantedor.Mapping.Wkt.Serialization;
-using Lantedor.Platform.DataModel.Data;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;

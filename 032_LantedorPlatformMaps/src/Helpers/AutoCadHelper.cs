@@ -15,12 +15,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
-using Lantedor.VideoSurveillance.Interfaces.Connection.Alarms;
-using Lantedor.Platform.Maps.Editor.Designer.Tools.MapToolProperties;
-using Lantedor.Platform.Maps.Editor.Editor;
-using Lantedor.Platform.Maps.Editor.Editor.Tools;
-using Lantedor.Platform.Maps.Editor.ViewModels.AlarmObjects;
-using Lantedor.Synergis.Common.Interfaces.ReportData;
 
 namespace Lantedor.Platform.Maps.Helpers
 {

@@ -10,7 +10,6 @@ using Lantedor.Mapping.Interface.Utils;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Items;
 using Lantedor.Platform.Maps.MapObjects;
-using Lantedor.Platform.Maps.Utils;
 using Lantedor.Sentinel.Common.Interfaces.Pages;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
