@@ -10,7 +10,6 @@ using Lantedor.Mapping.Interface.Utils;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Items;
 using Lantedor.Platform.Maps.MapObjects;
-using Lantedor.Platform.Maps.Utils;
 using Lantedor.Sentinel.Common.Interfaces.Pages;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
@@ -21,6 +20,7 @@ using Microsoft.SqlServer.Types;
 
 namespace Lantedor.Platform.Maps.Logic.SmartClick
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     public static class SmartClickHandler
     {
         public static System.Collections.Generic.HashSet<Guid> OnSmartClick(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace, System.Collections.Generic.IEnumerable<IMapObjectView> mapObjects, SmartClickPosition clickPosition, IBOMap map, Lantedor.Mapping.Interface.IMapEngine mapEngine, IMapHost mapHost)

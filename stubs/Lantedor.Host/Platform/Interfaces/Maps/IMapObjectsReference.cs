@@ -8,5 +8,8 @@ namespace Lantedor.Platform.Interfaces.Maps
     {
         /// <summary>The ids of the map objects registered.</summary>
         HashSet<Guid> GetMapObjectIds();
+
+        /// <summary>The map objects that stay on the map whatever the view area.</summary>
+        IList<IMapObject> GetStaticMapObjects();
     }
 }
