@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Media;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.LicensePlateManagement.Common.Enumerations;
+using Lantedor.LicensePlateManagement.DataSet.ReportQuery;
 using Lantedor.Platform.Reporting;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Sentinel.Common.DataSet;

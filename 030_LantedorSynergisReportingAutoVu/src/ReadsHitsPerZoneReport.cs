@@ -31,7 +31,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
         Lantedor.LicensePlateManagement.Resources.Images.LargeImage.AutoVuStatsPerZone,
         3645,
         7056,
-        Lantedor.TechnologyType.AutoVu)]
+        Lantedor.Synergis.Common.Enumerations.TechnologyType.AutoVu)]
     [ReportPageLayout(PageLayout.Landscape)]
     [PrivilegeSecurity("{6214650b-ec4a-44ba-880d-b062516f71a2}")]
     [DrillDown(EntityType.AutoVuZone)]

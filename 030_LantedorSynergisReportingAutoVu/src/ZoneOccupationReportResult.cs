@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using Lantedor.Sentinel.Common.DataSet.AutoVuDataSet;
+using static Lantedor.Sentinel.Common.DataSet.AutoVuDataSet;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 namespace Lantedor.Synergis.Reporting.AutoVu
 {
