@@ -15,8 +15,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
     using Lantedor.Synergis.Windows.Data.Converters;
     using Lantedor.Synergis.Windows.Data.Fields;
     using Lantedor.Sentinel.Resources;
-    using Lantedor.Sentinel.Resources.Images;
-    using Lantedor.Sentinel.Resources.Languages;
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     using Lantedor.Sentinel.Common.Config;
     using Lantedor.Sentinel.Common.Enumerations;
 

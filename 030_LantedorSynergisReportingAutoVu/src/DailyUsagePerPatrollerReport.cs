@@ -8,6 +8,7 @@ using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Sentinel.Common.DataSet;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Sentinel.Resources;
+using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Reporting;

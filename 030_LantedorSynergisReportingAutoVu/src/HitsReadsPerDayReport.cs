@@ -8,6 +8,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
     using Lantedor.Sentinel.Common.Enumerations;
     using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
     using Lantedor.Sentinel.Resources;
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     using Lantedor.Synergis.Common.Collections;
     using Lantedor.Synergis.Common.Config.Enumerations;
     using Lantedor.Synergis.Common.Enumerations;
@@ -236,7 +237,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
             get; set;
         }
 
-        [ReportFilter(4239, false, typeof(EntityFilter), typeof(EntityBrowserFlatView), EntityType.HotlistPermission, EntityType.DayOverride, EntityType.ZonePermission, EntityType.PermanentPermission, EntityType.OverrideScheduleReason, default(WarningMode))]
+        [ReportFilter(4239, false, typeof(EntityFilter), typeof(Lantedor.Platform.Windows.Controls.EntityBrowserFlatView), EntityType.HotlistPermission, EntityType.DayOverride, EntityType.ZonePermission, EntityType.PermanentPermission, EntityType.OverrideScheduleReason, default(WarningMode))]
         [XmlElement(IsNullable = true)]
         public EntityCriteria LprRules
         {

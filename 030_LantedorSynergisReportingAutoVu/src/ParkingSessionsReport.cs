@@ -18,6 +18,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
     using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
     using Lantedor.Sentinel.Resources;
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     using Lantedor.Synergis.Common.Interfaces.Reporting;
     using Lantedor.Synergis.Windows;
     using Lantedor.Synergis.Windows.Data.Converters;

@@ -14,6 +14,7 @@ using Lantedor.Sentinel.Common.DataSet;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Sentinel.Resources;
+using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
@@ -42,7 +43,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.PatternAnalysis
     [PrivilegeSecurity(new string[] { "{569744F6-2197-41C6-A051-E847BA3E34FB}", "{90F53026-C65A-4622-9153-01BC813EFD7B}" })]
     [FeatureAvailability("64436af5-fefd-42f4-a618-9d6c8c564d99")]
     [ReportPageLayout(PageLayout.AnnotationReport)]
-    [Report("{5B60869B-0125-4911-9760-DE387647B712}", 10571, "{789E8929-5211-47bc-B834-2F27513D332C}", Images.SmallImage.RectangleSelect, Resources.Images.Images.LargeImage.RectangleSelect, 3688, 10572, TechnologyType.AutoVu)]
+    [Report("{5B60869B-0125-4911-9760-DE387647B712}", 10571, "{789E8929-5211-47bc-B834-2F27513D332C}", Images.SmallImage.RectangleSelect, Lantedor.Sentinel.Common.Enumerations.Images.LargeImage.RectangleSelect, 3688, 10572, TechnologyType.AutoVu)]
     public sealed class MultiRegionReadReport : AutoVuReport
     {
         #region Fields

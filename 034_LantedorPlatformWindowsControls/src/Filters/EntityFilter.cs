@@ -548,7 +548,13 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 			/// Default is the union of the first three flags (1 | 2 | 4 = 7) and includes neither
 			/// exclusion.
 			/// </summary>
-			Default = 7
+			Default = 7,
+			WithCustomEntity = 32,
+			ParentFirst = 64,
+			Leaves = 128,
+			DefaultOption = 256,
+			DisplayDefaultSelectionButtons = 512,
+			DisplayCameraUserGroup = 1024
 		}
 	}
 }

@@ -20,5 +20,8 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         Undefined,
         Completed,
         CustomTask,
+        ParkingSessions,
+        ParkingManagementReport,
+        RectangleSelect,
     }
 }

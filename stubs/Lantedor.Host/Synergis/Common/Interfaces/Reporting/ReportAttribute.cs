@@ -62,5 +62,11 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
         }
 
         public Lantedor.LicensePlateManagement.Resources.Images.LargeImage? LicensePlateThumbnailId { get; }
+
+        /// <summary>A report whose icons are given as image ids of the host's image kinds (small, large).</summary>
+        public ReportAttribute(string id, int titleId, string category, Lantedor.Sentinel.Resources.Images iconId, Lantedor.Sentinel.Resources.Images thumbnailId, int relativeHelpFileOffset, int helpTopicID, TechnologyType technology)
+            : this(id, titleId, category, default(SmallImage), default(LargeImage), relativeHelpFileOffset, helpTopicID, technology)
+        {
+        }
     }
 }

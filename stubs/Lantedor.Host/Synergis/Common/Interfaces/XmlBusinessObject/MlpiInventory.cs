@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
 {
-    public class MlpiInventory
+    public class MlpiInventory : Lantedor.Platform.Interfaces.LicensePlateManagement.IMlpiInventory
     {
         public short Id { get; set; }
 
@@ -16,5 +16,8 @@ namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
         public bool IsPartial { get; set; }
 
         public InventoryStatus InventoryStatus { get; set; }
+
+        /// <summary>The external system that took the inventory.</summary>
+        public Guid ExternalSystemId { get; set; }
     }
 }
