@@ -5,7 +5,6 @@ using Lantedor.Platform.Interfaces;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Common;
 using Lantedor.Platform.Maps.MapObjects;
-using Lantedor.Platform.Maps.Renderer;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.DSProxy.Helpers;
 using Lantedor.Sentinel.Resources;

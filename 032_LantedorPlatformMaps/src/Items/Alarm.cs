@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using Lantedor.Platform.Client;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Synergis.Common.Enumerations;
@@ -13,11 +12,8 @@ using Device = Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.Devic
 using Lantedor.Platform.Maps.Common;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Platform.Maps.Explorer.Cards.TitleItems;
 using Lantedor.Sentinel.Common.Enumerations;
-using Lantedor.Platform.Maps.RenderItems;
 using Lantedor.Platform.Common;
-using Lantedor.Platform.Maps.Explorer.Cards;
 using Lantedor.Workspace;
 using MapEntityAction = Lantedor.Platform.Common.Enumerations.MapEntityAction;
 

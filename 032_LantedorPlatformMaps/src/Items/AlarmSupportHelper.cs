@@ -11,7 +11,6 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
-using Lantedor.Synergis.Routables.Actions.Alarm;
 using Lantedor.Workspace;
 
 namespace Lantedor.Platform.Maps.Items

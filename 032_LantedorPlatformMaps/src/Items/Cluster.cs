@@ -1,13 +1,11 @@
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Mapping.Interface;
-using Lantedor.Platform.Interfaces.Configuration;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Common;
 using Lantedor.Platform.Maps.Helpers;
 using Lantedor.Platform.Maps.MapObjects;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.Events;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Fields;
 using Lantedor.Synergis.Configuration.ApplicationSettings;

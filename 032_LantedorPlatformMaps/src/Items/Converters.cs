@@ -8,7 +8,6 @@ using Lantedor.Sentinel.Common.Enumerations;
 using Doors = Lantedor.Synergis.Common.Enumerations.Doors;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Resources;
-using Lantedor.Platform.Maps.Explorer.Cards;
 using Lantedor.Windows.Data.Converters;
 
 namespace Lantedor.Platform.Maps.Items

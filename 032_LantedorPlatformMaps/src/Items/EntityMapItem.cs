@@ -11,7 +11,6 @@ using Lantedor.Platform.Common.Core;
 using Lantedor.Platform.Common.Enumerations;
 using Lantedor.Platform.Interfaces;
 using Lantedor.Platform.Interfaces.Maps;
-using Lantedor.Platform.Maps.Configuration;
 using Lantedor.Platform.Maps.Helpers;
 using Lantedor.Platform.Maps.MapObjects;
 using Lantedor.Platform.Windows.Data.StateColors;

@@ -7,7 +7,6 @@ namespace Lantedor.Platform.Maps.Items
     using Lantedor.Platform.Maps.Controls.Menu;
     using Lantedor.Platform.Maps.Helpers;
     using Lantedor.Platform.Maps.MapObjects;
-    using Lantedor.Platform.Maps.ViewModels;
     using Lantedor.Platform.Resources.Provider;
     using Lantedor.Platform.Windows.Data.StateColors;
     using Lantedor.Sentinel.Common.Config.Enumerations;

@@ -13,7 +13,6 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Fields;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Common.Core;
-using Lantedor.Platform.Maps.Properties;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Routables.Events;

@@ -6,12 +6,9 @@ using Lantedor.Platform.Common.Core;
 using Lantedor.Platform.Interfaces.Maps;
 using Proxy = Lantedor.Platform.Maps.DatastoreProxy.MapsDatastoreProxy;
 using Maps = Lantedor.Platform.Maps;
-using Lantedor.Platform.Maps.Explorer.Cards;
 using Lantedor.Platform.Maps.Helpers;
-using Lantedor.Platform.Maps.Classes;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using Lantedor.Platform.Maps.Engine.Renderers;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Platform.Maps.Common;
 using Lantedor.Synergis.Routables.Events;
@@ -20,10 +17,7 @@ using Lantedor.Platform.Maps.Dialogs;
 using Lantedor.Platform.Common;
 using Lantedor.Synergis.Common.Interfaces.Fields;
 using Lantedor.Platform.Maps.MapObjects;
-using Lantedor.Platform.Maps.Explorer.Cards.TitleItems;
 using Lantedor.Sentinel.Common.Enumerations;
-using Lantedor.Platform.Maps.RenderItems;
-using Lantedor.Platform.Maps.Configuration;
 using Lantedor.VideoSurveillance.Common;
 
 namespace Lantedor.Platform.Maps.Items

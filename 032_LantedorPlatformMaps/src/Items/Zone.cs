@@ -5,7 +5,6 @@ using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Maps.Common;
 using Lantedor.Platform.Maps.Helpers;
 using Lantedor.Platform.Maps.MapObjects;
-using Lantedor.Platform.Maps.Tools;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Routables.Events;

@@ -1,0 +1,219 @@
+namespace Lantedor.Platform.Maps.Items
+{
+    using Lantedor.Platform.Interfaces.Maps;
+    using Lantedor.Platform.Maps.MapObjects;
+    using Lantedor.Synergis.Common.Enumerations;
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Media;
+    using System.Windows.Shapes;
+    using ShapeStyle = Lantedor.Platform.Maps.Common.ShapeDefaultStyle;
+
+    /// <summary>
+    /// Base class of the map items drawn as a WPF shape (lines, rectangles, ellipses, polygons).
+    /// The shape is the item's own visual child, laid over its whole area; the item keeps the
+    /// shape's corners as coordinates (X = longitude, Y = latitude) in <see cref="Points"/>.
+    /// </summary>
+    public abstract class ShapeItem : LinksItem
+    {
+        private Shape m_shape;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ShapeItem"/> class.
+        /// </summary>
+        /// <param name="mapObject">The map object shown; null for a new shape.</param>
+        /// <param name="shape">The shape drawn.</param>
+        protected ShapeItem(MOShape mapObject, Shape shape)
+            : base(mapObject)
+        {
+            Shape = shape;
+            InitializeShape(mapObject);
+        }
+
+        /// <summary>Gets or sets the style given to shapes with no map object.</summary>
+        public static ShapeStyle ShapeDefaultStyle { get; set; } = new ShapeStyle();
+
+        /// <summary>Gets or sets the shape drawn.</summary>
+        public Shape Shape
+        {
+            get => m_shape;
+            protected set
+            {
+                if (ReferenceEquals(m_shape, value))
+                {
+                    return;
+                }
+
+                if (m_shape != null)
+                {
+                    RemoveVisualChild(m_shape);
+                }
+
+                m_shape = value;
+                if (m_shape != null)
+                {
+                    AddVisualChild(m_shape);
+                }
+
+                InvalidateMeasure();
+            }
+        }
+
+        /// <summary>Gets or sets the shape's points as coordinates (X = longitude, Y = latitude).</summary>
+        public List<Point> Points { get; set; } = new List<Point>();
+
+        /// <summary>Gets or sets whether the shape blocks the fields of view.</summary>
+        public bool BlockFieldOfView { get; set; }
+
+        /// <summary>Gets or sets whether the blocking takes the altitude into account.</summary>
+        public bool BlockFieldOfViewUsingAltitude { get; set; }
+
+        /// <summary>Gets or sets the altitude of the shape.</summary>
+        public double Altitude { get; set; }
+
+        /// <summary>
+        /// Gets the entity types a shape can stand for (it then takes their map type id).
+        /// </summary>
+        public override IList<EntityType> SupportedEntityTypes => new List<EntityType>
+        {
+            EntityType.Alarm,
+            EntityType.Area,
+            EntityType.IntrusionArea,
+            EntityType.ParkingZone,
+            EntityType.Zone
+        };
+
+        /// <inheritdoc />
+        protected override int VisualChildrenCount => base.VisualChildrenCount + (m_shape != null ? 1 : 0);
+
+        /// <summary>
+        /// Gets the shape's points as coordinates. With <paramref name="recalculate"/> they are
+        /// rebuilt as the four corners of the item's area (top-left first, clockwise).
+        /// </summary>
+        public virtual List<Point> GetPoints(bool recalculate = false)
+        {
+            if (recalculate)
+            {
+                var halfWidth = RelativeWidth / 2;
+                var halfHeight = RelativeHeight / 2;
+                return new List<Point>
+                {
+                    new Point(Longitude - halfWidth, Latitude + halfHeight),
+                    new Point(Longitude + halfWidth, Latitude + halfHeight),
+                    new Point(Longitude + halfWidth, Latitude - halfHeight),
+                    new Point(Longitude - halfWidth, Latitude - halfHeight)
+                };
+            }
+
+            return Points;
+        }
+
+        /// <inheritdoc />
+        protected override Visual GetVisualChild(int index)
+        {
+            var baseCount = base.VisualChildrenCount;
+            if (index == baseCount && m_shape != null)
+            {
+                return m_shape;
+            }
+
+            return base.GetVisualChild(index);
+        }
+
+        /// <summary>
+        /// Styles the shape from <paramref name="moShape"/> and takes its points; with no map
+        /// object the default style applies.
+        /// </summary>
+        protected virtual void InitializeShape(MOShape moShape)
+        {
+            if (moShape != null)
+            {
+                Points = moShape.Points?.ToList() ?? new List<Point>();
+                BlockFieldOfView = moShape.BlockFieldOfView;
+                BlockFieldOfViewUsingAltitude = moShape.BlockFieldOfViewUsingAltitude;
+                Altitude = moShape.Altitude;
+                if (m_shape != null)
+                {
+                    m_shape.Opacity = moShape.Opacity;
+                    m_shape.Fill ??= new SolidColorBrush(moShape.Background);
+                    m_shape.Stroke ??= new SolidColorBrush(moShape.BorderColor);
+                    if (m_shape.StrokeThickness == 1.0)
+                    {
+                        m_shape.StrokeThickness = moShape.BorderThickness.Left;
+                    }
+                }
+            }
+            else if (m_shape != null)
+            {
+                m_shape.Fill ??= ShapeDefaultStyle.Fill;
+                m_shape.Stroke ??= ShapeDefaultStyle.Stroke;
+                m_shape.StrokeThickness = ShapeDefaultStyle.StrokeThickness;
+                m_shape.Opacity = ShapeDefaultStyle.Opacity;
+            }
+        }
+
+        /// <summary>Called when the shape's points changed; the base does nothing.</summary>
+        protected virtual void OnPointsChanged()
+        {
+        }
+
+        /// <inheritdoc />
+        protected override void FillMapObject(IMapObject obj)
+        {
+            base.FillMapObject(obj);
+            FillMapObject(obj, GetPoints());
+        }
+
+        /// <summary>
+        /// Copies the points and the look of the shape into <paramref name="obj"/>.
+        /// </summary>
+        protected virtual void FillMapObject(IMapObject obj, List<Point> points)
+        {
+            if (obj is MOShape moShape)
+            {
+                moShape.Points = points?.ToList() ?? new List<Point>();
+                moShape.EntityId = EntityId;
+                moShape.BlockFieldOfView = BlockFieldOfView;
+                moShape.BlockFieldOfViewUsingAltitude = BlockFieldOfViewUsingAltitude;
+                moShape.Altitude = Altitude;
+                if (m_shape != null)
+                {
+                    moShape.Opacity = m_shape.Opacity;
+                    moShape.BorderThickness = new Thickness(m_shape.StrokeThickness);
+                    if (m_shape.Stroke is SolidColorBrush stroke)
+                    {
+                        moShape.BorderColor = stroke.Color;
+                    }
+
+                    if (m_shape.Fill is SolidColorBrush fill)
+                    {
+                        moShape.Background = fill.Color;
+                    }
+                }
+            }
+        }
+
+        /// <inheritdoc />
+        protected override Size MeasureOverride(Size constraint)
+        {
+            var size = base.MeasureOverride(constraint);
+            if (m_shape != null)
+            {
+                m_shape.Measure(constraint);
+                size = new Size(Math.Max(size.Width, m_shape.DesiredSize.Width), Math.Max(size.Height, m_shape.DesiredSize.Height));
+            }
+
+            return size;
+        }
+
+        /// <inheritdoc />
+        protected override Size ArrangeOverride(Size arrangeBounds)
+        {
+            var size = base.ArrangeOverride(arrangeBounds);
+            m_shape?.Arrange(new Rect(arrangeBounds));
+            return size;
+        }
+    }
+}
