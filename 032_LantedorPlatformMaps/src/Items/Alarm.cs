@@ -8,7 +8,6 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Fields;
 using Lantedor.Platform.Maps.MapObjects;
-using Device = Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.Device;
 using Lantedor.Platform.Maps.Common;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Sentinel.Resources;

@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using Lantedor.Windows.Data;
 using Lantedor.Sentinel.Common.Enumerations;
-using Doors = Lantedor.Synergis.Common.Enumerations.Doors;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Resources;
 using Lantedor.Windows.Data.Converters;

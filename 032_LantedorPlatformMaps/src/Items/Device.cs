@@ -21,7 +21,6 @@ using Lantedor.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using Colors = System.Windows.Media.Colors;
-using GeometryColors = Lantedor.Geometry.Colors;
 using Brushes = System.Windows.Media.Brushes;
 
 namespace Lantedor.Platform.Maps.Items
@@ -269,7 +268,7 @@ namespace Lantedor.Platform.Maps.Items
         /// </summary>
         /// <param name="workspace">The workspace.</param>
         /// <param name="mapInstance"></param>
-        public override void Initialize(IWorkspace workspace, Interfaces.Maps.IMapInstance mapInstance)
+        public override void Initialize(IWorkspace workspace, IMapInstance mapInstance)
         {
             base.Initialize(workspace, mapInstance);
 

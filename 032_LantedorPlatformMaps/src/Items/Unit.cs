@@ -4,7 +4,6 @@ using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform;
 using Lantedor.Platform.Common.Core;
 using Lantedor.Platform.Interfaces.Maps;
-using Proxy = Lantedor.Platform.Maps.DatastoreProxy.MapsDatastoreProxy;
 using Maps = Lantedor.Platform.Maps;
 using Lantedor.Platform.Maps.Helpers;
 using Lantedor.Synergis.Common.Enumerations;
