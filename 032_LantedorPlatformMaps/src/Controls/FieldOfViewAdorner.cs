@@ -18,7 +18,7 @@ namespace Lantedor.Platform.Maps.Controls
     /// distance (in metres, turned into pixels through the map engine). With field-of-view
     /// computing on, the shapes that block fields of view are cut out of the sector.
     /// </summary>
-    public class FieldOfViewAdorner : FrameworkElement, IMapObjectView, IFieldOfViewAdorner, IDisposable
+    public class FieldOfViewAdorner : FrameworkElement, IMapObjectView, IMapObjectViewChild, IFieldOfViewAdorner, IDisposable
     {
         /// <summary>Metres in one degree of latitude.</summary>
         private const double MetersPerDegreeOfLatitude = 111320.0;
@@ -130,6 +130,12 @@ namespace Lantedor.Platform.Maps.Controls
 
             m_geometry = BuildGeometry();
             InvalidateVisual();
+        }
+
+        /// <summary>Shows or hides the field of view.</summary>
+        public void UpdateFieldOfViewVisibility(bool visible)
+        {
+            Visibility = visible ? Visibility.Visible : Visibility.Collapsed;
         }
 
         /// <summary>Takes the entity change of the item; the sector is rebuilt.</summary>

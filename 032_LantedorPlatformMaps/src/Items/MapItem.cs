@@ -38,6 +38,9 @@ namespace Lantedor.Platform.Maps.Items
         public static readonly DependencyProperty ToolTipTextProperty =
             DependencyProperty.Register(nameof(ToolTipText), typeof(string), typeof(MapItem), new PropertyMetadata(string.Empty));
 
+        /// <summary>Set once the item's template has been applied.</summary>
+        protected bool m_templateApplied;
+
         private readonly bool m_signalReadyOnLoad;
         private Guid m_uniqueId;
         private double m_latitude;
@@ -247,6 +250,16 @@ namespace Lantedor.Platform.Maps.Items
             MapEngine = mapInstance?.MapEngine;
         }
 
+        /// <summary>Gets the id of the entity a map link (an entity URI) points to.</summary>
+        public static Guid ExtractEntityGuid(Uri link) => MOLink.ExtractEntityGuid(link);
+
+        /// <inheritdoc />
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            m_templateApplied = true;
+        }
+
         /// <summary>Marks the item ready when it was built to wait for the map.</summary>
         public void MapReady()
         {
@@ -366,7 +379,7 @@ namespace Lantedor.Platform.Maps.Items
         {
             var halfHeight = RelativeHeight * ratio / 2;
             var halfWidth = RelativeWidth * ratio / 2;
-            return new LatLngRectangle(Latitude + halfHeight, Longitude - halfWidth, halfWidth * 2, halfHeight * 2);
+            return new LatLngRectangle(new Coordinate(Latitude + halfHeight, Longitude - halfWidth), new Coordinate(Latitude - halfHeight, Longitude + halfWidth));
         }
 
         /// <summary>

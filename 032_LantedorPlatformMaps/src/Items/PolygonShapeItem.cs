@@ -17,6 +17,7 @@ using Lantedor.Windows.Controls.SurfaceEditor.Adorners;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using Polygon = System.Windows.Shapes.Polygon;
     /// <summary>
     /// This class represents polygon items in the map.
     /// </summary>
@@ -46,6 +47,12 @@ namespace Lantedor.Platform.Maps.Items
         public PolygonShapeItem()
             : base(null, new Polyline())
         {
+        }
+
+        public PolygonShapeItem(MOPolygon polygon)
+            : base(polygon, polygon.IsPolyline ? new Polyline() : new Polygon())
+        {
+            Text = polygon.Text;
         }
 
         /// <summary>

@@ -7,8 +7,10 @@ namespace Lantedor.Platform.Maps.Items
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows;
+    using System.Windows.Documents;
     using System.Windows.Media;
     using System.Windows.Shapes;
+    using Geometry = System.Windows.Media.Geometry;
     using ShapeStyle = Lantedor.Platform.Maps.Common.ShapeDefaultStyle;
 
     /// <summary>
@@ -19,6 +21,7 @@ namespace Lantedor.Platform.Maps.Items
     public abstract class ShapeItem : LinksItem
     {
         private Shape m_shape;
+        private Geometry m_cachedGeometry;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ShapeItem"/> class.
@@ -64,6 +67,9 @@ namespace Lantedor.Platform.Maps.Items
         /// <summary>Gets or sets the shape's points as coordinates (X = longitude, Y = latitude).</summary>
         public List<Point> Points { get; set; } = new List<Point>();
 
+        /// <summary>Gets whether the shape is an open line of points rather than a closed polygon.</summary>
+        public bool IsPolyline => m_shape is Polyline;
+
         /// <summary>Gets or sets whether the shape blocks the fields of view.</summary>
         public bool BlockFieldOfView { get; set; }
 
@@ -88,11 +94,14 @@ namespace Lantedor.Platform.Maps.Items
         /// <inheritdoc />
         protected override int VisualChildrenCount => base.VisualChildrenCount + (m_shape != null ? 1 : 0);
 
+        /// <summary>Gets the shape's points as coordinates, as kept.</summary>
+        public List<Point> GetPoints() => GetPoints(false);
+
         /// <summary>
         /// Gets the shape's points as coordinates. With <paramref name="recalculate"/> they are
         /// rebuilt as the four corners of the item's area (top-left first, clockwise).
         /// </summary>
-        public virtual List<Point> GetPoints(bool recalculate = false)
+        public virtual List<Point> GetPoints(bool recalculate)
         {
             if (recalculate)
             {
@@ -108,6 +117,46 @@ namespace Lantedor.Platform.Maps.Items
             }
 
             return Points;
+        }
+
+        /// <summary>
+        /// Gets the shape's outline in coordinates (X = longitude, Y = latitude), built from
+        /// <see cref="Points"/> and kept until <see cref="ClearCachedDbGeometry"/>.
+        /// </summary>
+        public Geometry GetCoordinateGeometry()
+        {
+            if (m_cachedGeometry == null)
+            {
+                var points = GetPoints();
+                if (points == null || points.Count < 2)
+                {
+                    return Geometry.Empty;
+                }
+
+                var figure = new PathFigure { StartPoint = points[0], IsClosed = !IsPolyline, IsFilled = !IsPolyline };
+                figure.Segments.Add(new PolyLineSegment(points.Skip(1), true));
+                var geometry = new PathGeometry(new[] { figure });
+                geometry.Freeze();
+                m_cachedGeometry = geometry;
+            }
+
+            return m_cachedGeometry;
+        }
+
+        /// <summary>Gets the adorner layer above the shape, or null while it is not shown.</summary>
+        protected AdornerLayer Layer => m_shape != null ? AdornerLayer.GetAdornerLayer(m_shape) : null;
+
+        /// <summary>Gets the first adorner of type <typeparamref name="T"/> on <paramref name="element"/>, or null.</summary>
+        protected T GetAdorner<T>(UIElement element)
+            where T : Adorner
+        {
+            return Layer?.GetAdorners(element)?.OfType<T>().FirstOrDefault();
+        }
+
+        /// <summary>Forgets the outline built by <see cref="GetCoordinateGeometry"/>, after the points changed.</summary>
+        protected void ClearCachedDbGeometry()
+        {
+            m_cachedGeometry = null;
         }
 
         /// <inheritdoc />

@@ -14,5 +14,11 @@ namespace Lantedor.Mapping.Interface
         public Lantedor.Geometry.Coordinate TopLeft { get; }
 
         public Lantedor.Geometry.Coordinate BottomRight { get; }
+
+        /// <summary>The rectangle between the latitudes <paramref name="top"/> and <paramref name="bottom"/> and the longitudes <paramref name="left"/> and <paramref name="right"/>.</summary>
+        public LatLngRectangle(double top, double left, double bottom, double right)
+            : this(new Lantedor.Geometry.Coordinate(top, left), new Lantedor.Geometry.Coordinate(bottom, right))
+        {
+        }
     }
 }

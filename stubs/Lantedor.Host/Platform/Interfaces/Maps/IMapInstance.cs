@@ -20,5 +20,11 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>Zooms the map so that the view fills it.</summary>
         void ZoomOnView(IMapObjectView view);
+
+        /// <summary>The id of the shown map.</summary>
+        System.Guid MapId { get; set; }
+
+        /// <summary>Removes the object and its view from the map.</summary>
+        void Remove(IMapObject mapObject);
     }
 }
