@@ -5,6 +5,7 @@ namespace Lantedor.Platform.Maps.Controls
     using Lantedor.Mapping.Interface;
     using Lantedor.Platform.Interfaces.Maps;
     using Lantedor.Platform.Maps.Items;
+    using Lantedor.Platform.Maps.Layers;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -88,8 +89,8 @@ namespace Lantedor.Platform.Maps.Controls
         /// <summary>Gets the geometry drawn, in map pixels.</summary>
         public Geometry FieldOfViewGeometry => m_geometry;
 
-        /// <summary>Gets the layer the adorner is drawn on.</summary>
-        public Guid GetLayerId() => OverrideLayerId != Guid.Empty ? OverrideLayerId : m_item.LayerId;
+        /// <summary>Gets the layer the adorner is drawn on: the override layer, or else the fields-of-view layer.</summary>
+        public Guid GetLayerId() => OverrideLayerId != Guid.Empty ? OverrideLayerId : DefaultMapLayers.FovId;
 
         /// <summary>Gives the adorner the engine that turns coordinates into pixels.</summary>
         public void SetMapEngine(IMapEngine mapEngine)

@@ -38,6 +38,9 @@ namespace Lantedor.Platform.Maps.Items
         public static readonly DependencyProperty ToolTipTextProperty =
             DependencyProperty.Register(nameof(ToolTipText), typeof(string), typeof(MapItem), new PropertyMetadata(string.Empty));
 
+        /// <summary>The name of the workspace options extension holding the map options.</summary>
+        protected const string MapOptionExtensionName = "Map";
+
         /// <summary>Set once the item's template has been applied.</summary>
         protected bool m_templateApplied;
 
