@@ -231,6 +231,12 @@ namespace Lantedor.Platform.Maps.Items
         /// <summary>Gets or sets whether the item's bubble is shown.</summary>
         public bool IsBubbleVisible { get; set; }
 
+        /// <summary>Gets or sets whether the item's bubble stays open when its tile is hidden.</summary>
+        public bool KeepBubbleOpen { get; set; }
+
+        /// <summary>Gets whether the item has content it can show.</summary>
+        protected bool HasContent => this is IContentSupport;
+
         /// <summary>Gets the ids of the map items related to this one.</summary>
         public virtual List<Guid> RelatedItemIds => new List<Guid>();
 
