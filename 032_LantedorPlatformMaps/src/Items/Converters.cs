@@ -5,10 +5,8 @@ using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using Lantedor.Windows.Data;
 using Lantedor.Sentinel.Common.Enumerations;
-using Doors = Lantedor.Synergis.Common.Enumerations.Doors;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Resources;
-using Lantedor.Platform.Maps.Explorer.Cards;
 using Lantedor.Windows.Data.Converters;
 
 namespace Lantedor.Platform.Maps.Items

@@ -8,12 +8,9 @@ using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Mapping.Interface;
 using Lantedor.Platform.Interfaces;
 using Lantedor.Platform.Interfaces.Maps;
-using Lantedor.Platform.Maps.Attributes;
 using Lantedor.Platform.Maps.Common;
-using Lantedor.Platform.Maps.Common.Movie;
 using Lantedor.Platform.Maps.Controls;
 using Lantedor.Platform.Maps.MapObjects;
-using Lantedor.Platform.Maps.Properties;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
@@ -24,7 +21,6 @@ using Lantedor.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using Colors = System.Windows.Media.Colors;
-using GeometryColors = Lantedor.Geometry.Colors;
 using Brushes = System.Windows.Media.Brushes;
 
 namespace Lantedor.Platform.Maps.Items
@@ -272,7 +268,7 @@ namespace Lantedor.Platform.Maps.Items
         /// </summary>
         /// <param name="workspace">The workspace.</param>
         /// <param name="mapInstance"></param>
-        public override void Initialize(IWorkspace workspace, Interfaces.Maps.IMapInstance mapInstance)
+        public override void Initialize(IWorkspace workspace, IMapInstance mapInstance)
         {
             base.Initialize(workspace, mapInstance);
 
