@@ -13,6 +13,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 
     using Lantedor.Directory.Proxy.Helpers;
     using Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters;
+    using ReportQueryFilters = Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters;
     using Lantedor.Platform.Maps.Filters;
     using Lantedor.Platform.Windows.Controls.Filters;
     using Lantedor.Sentinel.Resources;
@@ -24,6 +25,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
     using Lantedor.Synergis.Reporting.AutoVu.Enumerations;
     using Lantedor.Synergis.Reporting.AutoVu.Helpers;
     using Lantedor.Synergis.Windows.Data.Criterias;
+    using Lantedor.Threading;
 
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;

@@ -1,32 +1,20 @@
 namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 {
     #region Using directives.
-    using Lantedor.LicensePlateManagement.BusinessObjects;
     using Lantedor.LicensePlateManagement.Common;
     using Lantedor.LicensePlateManagement.Common.Enumerations;
-    using Lantedor.LicensePlateManagement.Interfaces.Constants;
     using Lantedor.Platform.Common.Core;
     using Lantedor.Platform.Configuration;
-    using Lantedor.Platform.DataModel;
-    using Lantedor.Platform.DataModel.DataHandling;
-    using Lantedor.Platform.DataModel.Informations;
     using Lantedor.Platform.Interfaces;
     using Lantedor.Platform.Maps.Filters;
     using Lantedor.Platform.Maps.ManagedObjects;
-    using Lantedor.Platform.Routables;
     using Lantedor.Platform.Windows.Controls.Filters;
     using Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems;
     using Lantedor.Platform.Windows.Data;
-    using Lantedor.Platform.Windows.Data.Filters;
-    using Lantedor.Platform.Windows.Themes.Styles;
-    using Lantedor.Platform.Windows.Themes.Styles.Icons;
     using Lantedor.Sentinel.Common.Interfaces.CustomFields;
-    using Lantedor.Sentinel.WorkspaceClient.Plugins;
     using Lantedor.Serialization;
     using Lantedor.Synergis.Common.Config;
     using Lantedor.Synergis.Common.Enumerations;
-    using Lantedor.Synergis.Common.Helpers;
-    using Lantedor.Synergis.Common.LicensePlateManagement;
     using Lantedor.Synergis.Reporting.AutoVu.Dialogs;
     using Lantedor.Synergis.Reporting.AutoVu.Enumerations;
     using Lantedor.Synergis.Windows.Data.Criterias;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using Lantedor.LicensePlateManagement.Resources.Images.Properties;
 using Lantedor.Platform.Interfaces.LicensePlateManagement;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Sentinel.Resources;

@@ -13,12 +13,10 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
     using Lantedor.Platform.Interfaces.LicensePlateManagement;
     using Lantedor.Platform.Windows.Controls.Filters;
-    using Lantedor.Synergis.BSocket.Contracts.DatabaseQueries.Tables;
     using Lantedor.Synergis.Common.Enumerations;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
     using Lantedor.Synergis.Common.Interfaces.XmlBusinessObject;
-    using Lantedor.Synergis.Reporting.Routables.Filters;
 
     /// <summary>
     /// Interaction logic for InventoryLocationFilter.xaml

@@ -16,13 +16,15 @@ using Lantedor.Platform.Windows.Controls;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Sentinel.Common.Config;
 using Lantedor.Sentinel.Windows.Data.DataRanges;
-using Lantedor.Sentinel.Common.Interfaces.Reporting;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Windows.Data.Criterias;
+using Lantedor.Threading;
 using Lantedor.Threading.Tasks;
 using Lantedor.TimeZone;
+using Lantedor.Utils;
 using Lantedor.Workspace.Pages;
+using IPage = Lantedor.Workspace.Pages.IPage;
 
 namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 {

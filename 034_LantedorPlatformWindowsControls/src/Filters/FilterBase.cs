@@ -130,7 +130,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         /// <summary>
         /// The filter of the report this filter belongs to; setting it attaches this filter to it (<see cref="OnAttached"/>).
         /// </summary>
-        public FilterBase ReportFilter
+        public object ReportFilter
         {
             get => m_reportFilter;
             set
@@ -140,7 +140,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
             }
         }
 
-        private FilterBase m_reportFilter;
+        private object m_reportFilter;
 
         /// <summary>
         /// Called once the filter is attached to the filter of its report, so that it can listen to it.

@@ -9,7 +9,7 @@ namespace Lantedor.FeatureManagement
         /// <summary>The value of the flag property <paramref name="flagName"/> of this category.</summary>
         protected bool GetValue(string flagName)
         {
-            var property = GetType().GetProperty(flagName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            var property = GetType().GetProperty(flagName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
             var attribute = property?.GetCustomAttribute<FeatureFlagAttribute>();
             return attribute != null && attribute.DefaultValue;
         }

@@ -54,5 +54,26 @@ namespace Lantedor.Serialization
                 return writer.ToString();
             }
         }
+
+        /// <summary>The object's XML without declaration, indentation or namespaces.</summary>
+        public static string SerializeToCompactXml(object o) => SerializeToCompactXml(o, false);
+
+        /// <summary>Reads the object from its XML; false (and the default) when the text is empty or is not such XML.</summary>
+        public static bool TryDeserialize<T>(string xml, out T value)
+        {
+            value = default(T);
+            if (string.IsNullOrEmpty(xml))
+                return false;
+            try
+            {
+                using (var reader = new StringReader(xml))
+                    value = (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+                return true;
+            }
+            catch (InvalidOperationException)
+            {
+                return false;
+            }
+        }
     }
 }

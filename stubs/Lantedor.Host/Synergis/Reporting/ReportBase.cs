@@ -14,7 +14,15 @@ namespace Lantedor.Synergis.Reporting
         public IWorkspace Workspace { get; private set; }
 
         /// <summary>The report's filter, made on first use.</summary>
-        public ReportFilterBase Filter => m_filter ?? (m_filter = CreateReportFilter());
+        public ReportFilterBase Filter
+        {
+            get
+            {
+                if (m_filter == null && (m_filter = CreateReportFilter()) != null)
+                    m_filter.Report = this;
+                return m_filter;
+            }
+        }
 
         /// <summary>The result of the last run (null before the first).</summary>
         public ReportResultBase Result { get; private set; }

@@ -5,5 +5,11 @@ namespace Lantedor.Synergis.Reporting
     {
         /// <summary>Sets the filter from a drill-down value; true when the filter took it.</summary>
         public virtual bool SetDefaultFilter(object value) => false;
+
+        /// <summary>The report the filter belongs to (set when the report makes its filter).</summary>
+        public ReportBase Report { get; internal set; }
+
+        /// <summary>Raised by the filter pane when the value of one of the report's filters changes.</summary>
+        public event System.EventHandler FilterValueChanged;
     }
 }

@@ -27,7 +27,7 @@ namespace Lantedor.LicensePlateManagement.Common.FeatureFlags
             public static EnhancedSharpAnalyticsInReports Instance { get; } = new EnhancedSharpAnalyticsInReports();
 
             [FeatureFlag("EnhancedSharpAnalyticsInReportsEnabled")]
-            public bool EnhancedSharpAnalyticsInReportsEnabled => GetValue(nameof(EnhancedSharpAnalyticsInReportsEnabled));
+            public static bool EnhancedSharpAnalyticsInReportsEnabled => Instance.GetValue(nameof(EnhancedSharpAnalyticsInReportsEnabled));
         }
 
         public class RecurrenceDatesFilterInHitsReports : FeatureFlagCategory

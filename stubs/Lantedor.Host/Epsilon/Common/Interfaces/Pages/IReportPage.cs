@@ -4,5 +4,8 @@ namespace Lantedor.Epsilon.Common.Interfaces.Pages
     public interface IReportPage
     {
         bool RequiresMappingEngine { get; }
+
+        /// <summary>The report the page shows.</summary>
+        Lantedor.Synergis.Reporting.ReportBase Report { get; }
     }
 }

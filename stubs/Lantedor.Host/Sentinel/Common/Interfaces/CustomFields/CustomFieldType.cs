@@ -28,5 +28,6 @@ namespace Lantedor.Sentinel.Common.Interfaces.CustomFields
         Picture,
         Numeric,
         Signature,
+        Number = Numeric,
     }
 }

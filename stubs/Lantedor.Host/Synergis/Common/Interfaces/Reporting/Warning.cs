@@ -25,5 +25,11 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
 
         /// <summary>Whether the warning is shown only in the popup.</summary>
         public bool RestrictToPopup { get; }
+
+        /// <summary>A warning that, when <paramref name="restrictToPopup"/>, is shown only in the popup.</summary>
+        public Warning(string title, string message, bool restrictToPopup)
+            : this(title, message, restrictToPopup, WarningMode.Warning)
+        {
+        }
     }
 }
