@@ -56,6 +56,7 @@ using Lantedor.Workspace.Options;
 
 namespace Lantedor.Synergis.Tiles
 {
+    using PrefetchQueryData = Lantedor.Synergis.Common.Interfaces.Contents.PrefetchQueryData;
     /// <summary>
     /// Represents a page that is based on a tile layout for User Interface purposes.
     /// </summary>

@@ -18,6 +18,7 @@ using Lantedor.Epsilon.Common.Interfaces.Commands;
 
 namespace Lantedor.Synergis.Tiles.Contents
 {
+    using PrefetchQueryData = Lantedor.Synergis.Common.Interfaces.Contents.PrefetchQueryData;
     /// <summary>
     /// Used to represent any entity of <see cref="IBOEntity"/>
     /// It can be a device, an user, a task etc.

@@ -20,6 +20,7 @@ using Lantedor.Synergis.Common.Interfaces.Tiles;
 
 namespace Lantedor.Synergis.Tiles.Contents
 {
+    using PrefetchQueryData = Lantedor.Synergis.Common.Interfaces.Contents.PrefetchQueryData;
     /// <summary>
     /// Base class for unit and group content. 
     /// It is used for content associated with an datastore entity (unit, aka AccessPoint or group, aka AccessPointGroup).

@@ -19,6 +19,7 @@ using Lantedor.Workspace.Commands;
 
 namespace Lantedor.Synergis.Tiles.Contents
 {
+    using PrefetchQueryData = Lantedor.Synergis.Common.Interfaces.Contents.PrefetchQueryData;
     /// <summary>
     /// The surrogate attribute ties this content to MapContentSerializationData. SerializeSurrogate
     /// produces that type and DeserializeSurrogate consumes it, so all three must name the same

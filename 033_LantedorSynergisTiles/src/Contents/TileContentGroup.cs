@@ -35,6 +35,7 @@ using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Synergis.Tiles.Contents
 {
+    using PrefetchQueryData = Lantedor.Synergis.Common.Interfaces.Contents.PrefetchQueryData;
     /// <summary>
     /// Represent the TileContent that contains other TileContents.
     /// </summary>

@@ -28,7 +28,7 @@ namespace Lantedor.Synergis.Tiles.Designer
             return System.Math.Abs(a - b) < c / 2.0;
         }
 
-        public static bool IsLargerOrEqualWithPrecision(double a, double b, bool isVertical)
+        public static bool IsLargerOrEqualWithPrecision(double a, double b, bool isVertical = false)
         {
             return a - b > 0.0 || EqualsWithPrecision(a, b, isVertical);
         }
@@ -37,17 +37,17 @@ namespace Lantedor.Synergis.Tiles.Designer
         /// This is strict: a must exceed b by at least half the epsilon. With epsilon e, a = b +
         /// e/4 counts as equal, not larger.
         /// </summary>
-        public static bool IsLargerThanWithPrecision(double a, double b, bool isVertical)
+        public static bool IsLargerThanWithPrecision(double a, double b, bool isVertical = false)
         {
             return a - b > 0.0 && !EqualsWithPrecision(a, b, isVertical);
         }
 
-        public static bool IsSmallerOrEqualWithPrecision(double a, double b, bool isVertical)
+        public static bool IsSmallerOrEqualWithPrecision(double a, double b, bool isVertical = false)
         {
             return a - b < 0.0 || EqualsWithPrecision(a, b, isVertical);
         }
 
-        public static bool IsSmallerThanWithPrecision(double a, double b, bool isVertical)
+        public static bool IsSmallerThanWithPrecision(double a, double b, bool isVertical = false)
         {
             return a - b < 0.0 && !EqualsWithPrecision(a, b, isVertical);
         }
