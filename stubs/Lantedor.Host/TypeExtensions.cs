@@ -22,5 +22,11 @@ namespace Lantedor
             attribute = type.GetCustomAttributes(typeof(T), inherit).OfType<T>().FirstOrDefault();
             return attribute != null;
         }
+    
+        /// <summary>Whether the type is, derives from or implements that type.</summary>
+        public static bool IsImplementationOf(this Type type, Type baseOrInterface)
+        {
+            return type != null && baseOrInterface != null && baseOrInterface.IsAssignableFrom(type);
+        }
     }
 }

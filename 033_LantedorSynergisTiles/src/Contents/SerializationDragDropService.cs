@@ -1,3 +1,4 @@
+using Lantedor.Utils;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,3 +1,4 @@
+using Lantedor.Platform.Common.Core;
 using System;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;

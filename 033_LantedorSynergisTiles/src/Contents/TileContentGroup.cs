@@ -1,3 +1,5 @@
+using Lantedor.Synergis.Common.Interfaces.Export;
+using Lantedor.Platform.Common.Core;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

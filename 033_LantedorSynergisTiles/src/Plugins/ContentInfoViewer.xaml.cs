@@ -1,3 +1,4 @@
+using Lantedor.Synergis.Common.Interfaces.Export;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;

@@ -21,5 +21,11 @@ namespace Lantedor.Interop.PInvoke
 
         /// <summary>The rectangle as position and size.</summary>
         public System.Windows.Rect Rect => new System.Windows.Rect(Left, Top, Right - Left, Bottom - Top);
+    
+        /// <summary>The left edge, as Win32 code names it.</summary>
+        public int left => Left;
+
+        /// <summary>The right edge, as Win32 code names it.</summary>
+        public int right => Right;
     }
 }

@@ -39,5 +39,21 @@ namespace Lantedor.Workspace.Commands
         }
 
         public IWorkspaceCommand this[Guid commandId] => Commands.TryGetValue(commandId, out IWorkspaceCommand command) ? command : null;
+    
+        /// <summary>Executes the registered command of that id with that parameter; an unknown id does nothing.</summary>
+        public void ExecuteCommand(Guid commandId, object parameter)
+        {
+            if (Commands.TryGetValue(commandId, out IWorkspaceCommand command))
+            {
+                command.Execute(new ExecuteCommandEventArgs(parameter));
+            }
+        }
+
+        /// <summary>Nothing is cached here: a command is evaluated each time it is asked.</summary>
+        public void InvalidateCommand(Guid commandId, object parameter = null)
+        {
+        }
+
+        public CommandMenuCollection Menus { get; } = new CommandMenuCollection();
     }
 }

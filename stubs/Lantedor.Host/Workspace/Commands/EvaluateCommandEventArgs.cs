@@ -20,5 +20,11 @@ namespace Lantedor.Workspace.Commands
 
         /// <summary>Whether the command can run now (as the handler answers).</summary>
         public bool CanExecute { get; set; }
+    
+        /// <summary>The name the command shows instead of its own (null: its own).</summary>
+        public string OverridenName { get; set; }
+
+        /// <summary>The icon the command shows instead of its own (null: its own).</summary>
+        public System.Windows.Media.ImageSource OverridenIcon { get; set; }
     }
 }

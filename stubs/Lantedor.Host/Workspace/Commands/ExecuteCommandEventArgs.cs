@@ -21,5 +21,8 @@ namespace Lantedor.Workspace.Commands
             : this(parameter)
         {
         }
+    
+        /// <summary>What the handler that ran the command answers.</summary>
+        public object Result { get; set; }
     }
 }

@@ -24,5 +24,14 @@ namespace Lantedor.Workspace.Commands
 
         /// <summary>The registered command of that id (null when none is).</summary>
         IWorkspaceCommand this[Guid commandId] { get; }
+    
+        /// <summary>Executes the registered command of that id with that parameter.</summary>
+        void ExecuteCommand(Guid commandId, object parameter);
+
+        /// <summary>Makes the command of that id be evaluated again (for that parameter).</summary>
+        void InvalidateCommand(Guid commandId, object parameter = null);
+
+        /// <summary>The command menus, by name.</summary>
+        CommandMenuCollection Menus { get; }
     }
 }

@@ -29,5 +29,41 @@ namespace Lantedor.Workspace.Services
         {
             return null;
         }
+    
+        /// <summary>As <see cref="Build(object)"/>: nothing is built (null).</summary>
+        public Lantedor.Synergis.Common.Interfaces.Tiles.ITileContentGroup Build(object input, ContentTypes contentTypes)
+        {
+            return null;
+        }
+
+        public IList<Lantedor.Synergis.Common.Interfaces.Tiles.ITileContent> BuildSubContents(System.Guid source, Lantedor.Synergis.Common.Interfaces.Fields.FieldsCollection fields)
+        {
+            return BuildSubContents(source, null, fields, out _);
+        }
+
+        /// <summary>Every registered builder is asked in turn; the first content one calls current is current.</summary>
+        public IList<Lantedor.Synergis.Common.Interfaces.Tiles.ITileContent> BuildSubContents(System.Guid source, Lantedor.Synergis.Common.Interfaces.Tiles.ITileContentGroup parent, Lantedor.Synergis.Common.Interfaces.Fields.FieldsCollection fields, out Lantedor.Synergis.Common.Interfaces.Tiles.ITileContent current)
+        {
+            current = null;
+            var contents = new List<Lantedor.Synergis.Common.Interfaces.Tiles.ITileContent>();
+            foreach (IContentBuilderExtension builder in m_builders)
+            {
+                IList<Lantedor.Synergis.Common.Interfaces.Tiles.ITileContent> built = builder.BuildSubContents(source, parent, fields, out Lantedor.Synergis.Common.Interfaces.Tiles.ITileContent builtCurrent);
+                if (built != null && built.Count > 0)
+                {
+                    contents.AddRange(built);
+                    if (current == null)
+                    {
+                        current = builtCurrent;
+                    }
+                }
+            }
+            return contents;
+        }
+
+        /// <summary>There is no datastore to load from here: nothing is loaded.</summary>
+        public void Prefetch(IEnumerable<System.Guid> entities, ContentTypes contentTypes = ContentTypes.None)
+        {
+        }
     }
 }

@@ -52,5 +52,50 @@ namespace Lantedor.Platform.Common.Core
             var descriptors = workspace?.Proxy?.EntityManager.SystemConfiguration?.ListCustomEntityTypeDescriptors();
             return descriptors == null ? new System.Collections.Generic.List<System.Guid>() : System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(descriptors, d => d.Type));
         }
+    
+        /// <summary>The name of the visual option that asks for full entity names.</summary>
+        public const string DisplayFullEntityNameKey = "DisplayFullEntityName";
+
+        /// <summary>
+        /// The paths of the entity's hierarchical parents: for each parent, its own parents' names
+        /// then its name, joined by "/" (the entity's own name is added when includeSelf).
+        /// </summary>
+        public static System.Threading.Tasks.Task<FullPathResult> DetermineFullPathTitleAsync(IDatastoreProxy proxy, System.Guid entityId, bool includeSelf)
+        {
+            return System.Threading.Tasks.Task.Run(() =>
+            {
+                var paths = new System.Collections.Generic.List<string>();
+                IBOEntity entity = proxy?.EntityManager.GetEntity<IBOEntity>(entityId);
+                if (entity != null)
+                {
+                    foreach (System.Guid parent in entity.HierarchicalParents ?? new System.Collections.Generic.List<System.Guid>())
+                    {
+                        string path = PathOf(proxy, parent, new System.Collections.Generic.HashSet<System.Guid> { entityId });
+                        paths.Add(includeSelf ? path + "/" + entity.Name : path);
+                    }
+                    if (paths.Count == 0 && includeSelf)
+                    {
+                        paths.Add(entity.Name);
+                    }
+                }
+                return new FullPathResult(paths.Count > 0 ? paths[0] : string.Empty, paths);
+            });
+        }
+
+        private static string PathOf(IDatastoreProxy proxy, System.Guid entityId, System.Collections.Generic.HashSet<System.Guid> seen)
+        {
+            IBOEntity entity = proxy.EntityManager.GetEntity<IBOEntity>(entityId);
+            if (entity == null || !seen.Add(entityId))
+            {
+                return string.Empty;
+            }
+            System.Collections.Generic.IList<System.Guid> parents = entity.HierarchicalParents;
+            if (parents == null || parents.Count == 0)
+            {
+                return entity.Name;
+            }
+            string parentPath = PathOf(proxy, parents[0], seen);
+            return string.IsNullOrEmpty(parentPath) ? entity.Name : parentPath + "/" + entity.Name;
+        }
     }
 }

@@ -273,5 +273,14 @@ namespace Lantedor.Synergis.Common.Interfaces.Contents
         public void UpdateTitle() => DetermineTitle();
 
         protected virtual void OnCommandExecuted(object sender, CommandExecutedEventArgs e) => CommandExecuted?.Invoke(sender, e);
+    
+        /// <summary>The fields the content was built from (the same collection as <see cref="Fields"/>).</summary>
+        protected FieldsCollection Data => m_fields;
+
+        /// <summary>Sets the field of that name to that value (added when missing, replaced otherwise).</summary>
+        protected void EnsureFieldValue(string fieldName, object value)
+        {
+            m_fields.Add(fieldName, value);
+        }
     }
 }

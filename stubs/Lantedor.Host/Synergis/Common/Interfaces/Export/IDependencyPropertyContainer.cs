@@ -7,5 +7,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Export
     {
         /// <summary>The value of the property of that name.</summary>
         object this[string name] { get; set; }
+    
+        /// <summary>The value of the property of that name.</summary>
+        object GetValue(string name);
     }
 }

@@ -13,5 +13,14 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
 
         /// <summary>The tile content built from that input (an entity, a layout...), or null when no builder handles it.</summary>
         Lantedor.Synergis.Common.Interfaces.Tiles.ITileContentGroup Build(object input);
+        /// <summary>The tile content built from that input by the builders of those kinds (None: any).</summary>
+        Lantedor.Synergis.Common.Interfaces.Tiles.ITileContentGroup Build(object input, ContentTypes contentTypes);
+
+        System.Collections.Generic.IList<Lantedor.Synergis.Common.Interfaces.Tiles.ITileContent> BuildSubContents(Guid source, Lantedor.Synergis.Common.Interfaces.Fields.FieldsCollection fields);
+
+        System.Collections.Generic.IList<Lantedor.Synergis.Common.Interfaces.Tiles.ITileContent> BuildSubContents(Guid source, Lantedor.Synergis.Common.Interfaces.Tiles.ITileContentGroup parent, Lantedor.Synergis.Common.Interfaces.Fields.FieldsCollection fields, out Lantedor.Synergis.Common.Interfaces.Tiles.ITileContent current);
+
+        /// <summary>Loads ahead what building those entities' contents will need.</summary>
+        void Prefetch(System.Collections.Generic.IEnumerable<Guid> entities, ContentTypes contentTypes = ContentTypes.None);
     }
 }

@@ -5,5 +5,10 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
     public interface IEventContent
     {
+        /// <summary>What tells the event apart from others (null: none, so never a duplicate).</summary>
+        object Key { get; }
+
+        /// <summary>The event's fields.</summary>
+        Lantedor.Synergis.Common.Interfaces.Fields.FieldsCollection Fields { get; }
     }
 }

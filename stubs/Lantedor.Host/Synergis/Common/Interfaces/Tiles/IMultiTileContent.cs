@@ -3,5 +3,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
     public interface IMultiTileContent
     {
+        /// <summary>The contents, one a tile.</summary>
+        System.Collections.Generic.IList<ITileContent> Contents { get; }
     }
 }

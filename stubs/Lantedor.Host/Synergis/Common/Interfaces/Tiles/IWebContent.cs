@@ -3,5 +3,18 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
     public interface IWebContent
     {
+        bool HasUrl { get; }
+
+        bool CanGoBackward { get; }
+
+        bool CanGoForward { get; }
+
+        void GoBackward();
+
+        void GoForward();
+
+        void Home();
+
+        void Refresh();
     }
 }
