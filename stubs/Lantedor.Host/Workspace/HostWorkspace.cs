@@ -43,8 +43,10 @@ namespace Lantedor.Workspace
 
         public MonitorCollection Monitors { get; } = new MonitorCollection();
 
-        /// <summary>The monitor with the focus: the first one.</summary>
-        public IMonitor ActiveMonitor => System.Linq.Enumerable.FirstOrDefault(Monitors);
+        /// <summary>The monitor with the focus: the one made active, else the first one.</summary>
+        public IMonitor ActiveMonitor { get => m_activeMonitor ?? System.Linq.Enumerable.FirstOrDefault(Monitors); set => m_activeMonitor = value; }
+
+        private IMonitor m_activeMonitor;
 
         public SharedComponentCollection SharedComponents { get; } = new SharedComponentCollection();
 
@@ -84,5 +86,10 @@ namespace Lantedor.Workspace
             IsInitialized = true;
             Initialized?.Invoke(this, new InitializedEventArgs());
         }
+    
+        /// <summary>Offline access is not offered by this stand-in: false.</summary>
+        public bool IsOfflineMode => false;
+
+        public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOnEventArgs> Connected;
     }
 }

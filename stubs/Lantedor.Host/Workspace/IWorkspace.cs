@@ -12,7 +12,7 @@ namespace Lantedor.Workspace
         bool IsInitialized { get; }
 
         /// <summary>The monitor (window) the user works in.</summary>
-        Lantedor.Workspace.Monitors.IMonitor ActiveMonitor { get; }
+        Lantedor.Workspace.Monitors.IMonitor ActiveMonitor { get; set; }
 
         event EventHandler<InitializedEventArgs> Initialized;
 
@@ -28,5 +28,17 @@ namespace Lantedor.Workspace
 
         /// <summary>The proxy of the directory the workspace is connected to.</summary>
         Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy Proxy { get; }
+    
+        /// <summary>The plug-in modules loaded.</summary>
+        Lantedor.Workspace.Modules.ModuleCollection Modules { get; }
+
+        /// <summary>The components plug-ins registered, by kind.</summary>
+        Lantedor.Workspace.ComponentCollection Components { get; }
+
+        /// <summary>Whether the workspace runs without its directory (offline access).</summary>
+        bool IsOfflineMode { get; }
+
+        /// <summary>Raised once the workspace has logged on to a directory.</summary>
+        event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOnEventArgs> Connected;
     }
 }

@@ -7,7 +7,7 @@ using Lantedor.Workspace.Interfaces.Modules;
 
 namespace Lantedor.Workspace.Modules
 {
-    public abstract class ModuleBase : IDisposable
+    public abstract class ModuleBase : IDisposable, IModule
     {
         private readonly List<ILoader> m_loaders = new List<ILoader>();
 

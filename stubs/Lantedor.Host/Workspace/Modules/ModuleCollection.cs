@@ -29,5 +29,8 @@ namespace Lantedor.Workspace.Modules
             IsLoaded = true;
             Loaded?.Invoke(this, EventArgs.Empty);
         }
+    
+        /// <summary>The modules, in the order they were added.</summary>
+        public IEnumerator<ModuleBase> GetEnumerator() => m_modules.GetEnumerator();
     }
 }

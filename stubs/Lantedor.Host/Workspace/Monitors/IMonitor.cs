@@ -13,7 +13,7 @@ namespace Lantedor.Workspace.Monitors
         System.Windows.Window Window { get; }
 
         /// <summary>The page shown on the monitor.</summary>
-        object ActivePage { get; }
+        object ActivePage { get; set; }
 
         bool IsDefault { get; }
 
@@ -28,5 +28,14 @@ namespace Lantedor.Workspace.Monitors
 
         /// <summary>Whether the monitor's content changed since it was saved.</summary>
         bool IsDirty { get; set; }
+    
+        /// <summary>The data context of the controls shown on the monitor.</summary>
+        Lantedor.Epsilon.Common.Interfaces.Monitors.IMonitorContext Context { get; }
+
+        /// <summary>The pages open on the monitor.</summary>
+        System.Collections.Generic.IList<object> Pages { get; }
+
+        /// <summary>Whether the monitor is loading its pages (a saved workspace being restored).</summary>
+        bool IsLoadingPages { get; }
     }
 }

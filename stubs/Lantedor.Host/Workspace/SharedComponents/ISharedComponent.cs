@@ -7,5 +7,10 @@ namespace Lantedor.Workspace.SharedComponents
     {
         /// <summary>The component's name.</summary>
         string Name { get; }
+    
+        /// <summary>The kind of component (one of the SharedComponents ids).</summary>
+        Guid Type { get; }
+
+        bool IsAvailable { get; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the host workspace's shared-component registry (of the workspace or of one monitor).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Lantedor.Workspace.SharedComponents
 {
@@ -21,5 +22,8 @@ namespace Lantedor.Workspace.SharedComponents
         {
             m_components.Remove(component);
         }
+    
+        /// <summary>The components of that kind.</summary>
+        public IEnumerable<ISharedComponent> this[System.Guid type] => m_components.Where(component => component.Type == type).ToList();
     }
 }

@@ -6,5 +6,14 @@ namespace Lantedor.Epsilon.Common.Interfaces.Monitors
     public interface IMonitorContext
     {
         IWorkspace Workspace { get; }
+    
+        /// <summary>The monitor the controls are shown on.</summary>
+        Lantedor.Workspace.Monitors.IMonitor Monitor { get; }
+
+        /// <summary>The page shown on the monitor.</summary>
+        object ActivePage { get; }
+
+        /// <summary>What the controls share, by name.</summary>
+        object this[string key] { get; set; }
     }
 }

@@ -30,5 +30,8 @@ namespace Lantedor.Epsilon.Common.Interfaces.Monitors
         System.Windows.Media.ImageSource GetScreenshot();
 
         void Minimize();
+    
+        /// <summary>Whether a video tile fills the window.</summary>
+        bool IsFullscreenVideo { get; set; }
     }
 }

@@ -6,5 +6,6 @@ namespace Lantedor.Sentinel.Common.Config.Enumerations
     public enum VideoMode
     {
         Live,
+        Playback,
     }
 }

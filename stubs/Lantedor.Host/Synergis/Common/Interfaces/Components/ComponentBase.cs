@@ -13,5 +13,10 @@ namespace Lantedor.Synergis.Common.Interfaces.Components
 
         /// <summary>The component's own id (by default its type's GUID).</summary>
         public virtual Guid UniqueId => GetType().GUID;
+    
+        /// <summary>A component holds nothing to release here.</summary>
+        public virtual void Dispose()
+        {
+        }
     }
 }

@@ -3,5 +3,11 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
     public interface IDashboardViewer
     {
+        /// <summary>The order among viewers (lower first).</summary>
+        int Priority { get; }
+
+        bool IsSupported(ITilePluginContext context);
+
+        IDashboardViewerView CreateView();
     }
 }

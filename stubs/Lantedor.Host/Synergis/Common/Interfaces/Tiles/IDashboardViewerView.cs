@@ -3,5 +3,6 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
     public interface IDashboardViewerView
     {
+        void Update(ITilePluginContext context);
     }
 }

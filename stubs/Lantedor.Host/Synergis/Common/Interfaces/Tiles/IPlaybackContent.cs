@@ -5,5 +5,10 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
     public interface IPlaybackContent
     {
+        /// <summary>The start of the span played back.</summary>
+        DateTime BeginTime { get; set; }
+
+        /// <summary>The end of the span played back.</summary>
+        DateTime EndTime { get; set; }
     }
 }
