@@ -27,5 +27,8 @@ namespace Lantedor.Synergis.Tiles
         public ITileContent Content => ContentGroup?.Current;
 
         public ITileContext TileContext { get; }
+
+        /// <summary>The context of no tile: no page, state, content or tile context (what a cleared plug-in is shown).</summary>
+        public static TilePluginContext Empty { get; } = new TilePluginContext(null, null, null, null);
     }
 }

@@ -35,10 +35,26 @@ namespace Lantedor.Platform.Windows.Controls
             }
         }
 
+        /// <summary>
+        /// Binds the button to the command <paramref name="commandId"/> of the workspace, and to
+        /// <paramref name="allCommandId"/> (the same command for every tile) run instead while Ctrl is held.
+        /// </summary>
+        public void Initialize(Guid commandId, Guid allCommandId, Lantedor.Workspace.IWorkspace workspace)
+        {
+            Initialize(workspace, commandId);
+            m_allCommandId = allCommandId;
+        }
+
+        /// <summary>What the command runs on (null: the command's own default).</summary>
+        public object Parameter { get; set; }
+
+        private Guid m_allCommandId;
+
         protected override void OnClick()
         {
             base.OnClick();
-            m_commandManager?.ExecuteCommand(m_commandId);
+            bool all = m_allCommandId != Guid.Empty && (System.Windows.Input.Keyboard.Modifiers & System.Windows.Input.ModifierKeys.Control) != 0;
+            m_commandManager?.ExecuteCommand(all ? m_allCommandId : m_commandId, Parameter);
         }
     }
 }

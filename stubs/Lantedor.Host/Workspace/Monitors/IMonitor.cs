@@ -13,7 +13,7 @@ namespace Lantedor.Workspace.Monitors
         System.Windows.Window Window { get; }
 
         /// <summary>The page shown on the monitor.</summary>
-        object ActivePage { get; set; }
+        Lantedor.Workspace.Pages.IPage ActivePage { get; set; }
 
         bool IsDefault { get; }
 

@@ -5,5 +5,7 @@ namespace Lantedor.Workspace.Pages
 {
     public interface IPage
     {
+        /// <summary>What the page shows.</summary>
+        System.Windows.UIElement View { get; }
     }
 }

@@ -8,5 +8,6 @@ namespace Lantedor.Windows.Controls
         BottomCenter,
         Top,
         Default,
+        BottomLeft,
     }
 }

@@ -25,6 +25,8 @@ namespace Lantedor.Windows.Controls
         Button1 = Yes,
         Button2 = No,
         PrimaryAction = Yes,
-        Delete = Yes
+        Delete = Yes,
+        /// <summary>The OK and Cancel buttons (the same set as ButtonsOkCancel).</summary>
+        OkCancel = ButtonsOkCancel,
     }
 }

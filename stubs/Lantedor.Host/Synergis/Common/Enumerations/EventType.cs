@@ -39,5 +39,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         SecurityAudit,
         CommunicationFailure,
         OperatorMessage,
+    
+        /// <summary>No event type (the data named none).</summary>
+        Null = None,
     }
 }

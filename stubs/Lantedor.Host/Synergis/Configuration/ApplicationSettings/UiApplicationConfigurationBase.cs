@@ -27,6 +27,12 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
 
             public bool UseKeyboardInputSite { get; set; }
 
+            /// <summary>Whether the main window is shown without its frame.</summary>
+            public bool BorderlessMode { get; set; }
+
+            /// <summary>Whether the dashboard opens expanded.</summary>
+            public bool ExpandDashboard { get; set; }
+
             /// <summary>Whether web pages fill their whole tile.</summary>
             public bool WebBrowserFullTile { get; set; }
 
@@ -57,6 +63,24 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
         {
             /// <summary>Whether shared components skip the tree walk when moved between layouts.</summary>
             public bool FastLayoutSwitching { get; set; }
+        }
+    
+        /// <summary>The tile settings of the application's configuration file.</summary>
+        public TilesSettings Tiles { get; } = new TilesSettings();
+
+        public class TilesSettings
+        {
+            /// <summary>Whether a tile whose content was swapped onto another is cleared.</summary>
+            public bool ClearSwappedTile { get; set; }
+
+            /// <summary>How long ahead (ms) a tile prepares its next content.</summary>
+            public int PreparationTime { get; set; }
+
+            /// <summary>Whether an entity about to replace a tile's content is prepared ahead.</summary>
+            public bool PrepareEntityReplacement { get; set; }
+
+            /// <summary>Whether the contents of a paused sequence are prepared too.</summary>
+            public bool PreparePausedSequenceContents { get; set; }
         }
     }
 }

@@ -102,5 +102,11 @@ namespace Lantedor.Synergis.Windows.Data.Tasks
                 return s_tasks.TryGetValue(taskType, out var descriptor) ? descriptor : null;
             }
         }
+    
+        /// <summary>The class of a task type or sub-type, or null when no module offers it.</summary>
+        public static Type GetTaskType(Guid taskType)
+        {
+            return GetTaskDescriptor(taskType)?.Type;
+        }
     }
 }

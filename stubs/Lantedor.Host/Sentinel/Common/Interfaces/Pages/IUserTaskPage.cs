@@ -7,5 +7,8 @@ namespace Lantedor.Sentinel.Common.Interfaces.Pages
     {
         /// <summary>The type of the task the page belongs to.</summary>
         Type TaskType { get; }
+    
+        /// <summary>The user task the page was opened from (Guid.Empty: none).</summary>
+        Guid UserTask { get; }
     }
 }

@@ -5,7 +5,7 @@ using Lantedor.Epsilon.Common.Interfaces.Workspace;
 
 namespace Lantedor.Sentinel.Common.Interfaces.Pages
 {
-    public abstract class PageLayoutBase : System.Windows.DependencyObject, IDisposable
+    public abstract class PageLayoutBase : System.Windows.DependencyObject, IDisposable, Lantedor.Workspace.Pages.IPage
     {
         protected PageLayoutBase()
         {
@@ -166,5 +166,27 @@ namespace Lantedor.Sentinel.Common.Interfaces.Pages
             if (obj is PageLayoutBaseSerializationData data) ApplySerializationData(data);
             return this;
         }
+    
+        /// <summary>Whether the page's selector pane is shown.</summary>
+        public bool IsSelectorPaneVisible { get; set; } = true;
+
+        /// <summary>The width of the page's selector pane.</summary>
+        public double SelectorPaneWidth { get; set; }
+
+        /// <summary>The monitor the page is shown on (its unique id).</summary>
+        public Guid MonitorId { get; set; }
+
+        /// <summary>Raised when a command ran on the page (for the remote copies of the page).</summary>
+        public event EventHandler<Lantedor.Synergis.Common.Interfaces.Remoting.CommandExecutedEventArgs> CommandExecuted;
+
+        /// <summary>Raised when the page changed (for the remote copies of the page).</summary>
+        public event EventHandler<Lantedor.Synergis.Common.Interfaces.Remoting.ModifiedEventArgs> Modified;
+
+        protected virtual void OnCommandExecuted(object sender, Lantedor.Synergis.Common.Interfaces.Remoting.CommandExecutedEventArgs e) => CommandExecuted?.Invoke(sender, e);
+
+        protected virtual void OnModified(object sender, Lantedor.Synergis.Common.Interfaces.Remoting.ModifiedEventArgs e) => Modified?.Invoke(sender, e);
+    
+        /// <summary>What the page shows (null until a view is made).</summary>
+        public System.Windows.UIElement View { get; protected set; }
     }
 }

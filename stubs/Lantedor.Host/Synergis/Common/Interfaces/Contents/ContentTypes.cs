@@ -9,5 +9,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Contents
         Entity = 2,
         Synergis = 4,
         All = Tile | Entity | Synergis,
+        /// <summary>Content built from data (fields of a report or an event).</summary>
+        Data = 8,
     }
 }

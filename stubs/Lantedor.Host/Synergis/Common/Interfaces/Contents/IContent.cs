@@ -3,7 +3,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Contents
 {
     public interface IContent : System.IDisposable, System.ICloneable
     {
-        string Title { get; }
+        string Title { get; set; }
 
         bool IsSerializable { get; }
 

@@ -15,5 +15,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Remoting
         public System.Windows.DependencyPropertyChangedEventArgs Change { get; }
 
         public RemotingScope Scope { get; }
+    
+        /// <summary>Where the change happened inside its source (a tile's number; -1 when not found).</summary>
+        public int Index { get; set; }
     }
 }

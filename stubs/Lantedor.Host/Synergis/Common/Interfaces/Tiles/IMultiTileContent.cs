@@ -5,5 +5,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
     {
         /// <summary>The contents, one a tile.</summary>
         System.Collections.Generic.IList<ITileContent> Contents { get; }
+    
+        /// <summary>The content of that tile (null when none).</summary>
+        Lantedor.Synergis.Common.Interfaces.Contents.IContent this[int tileId] { get; }
     }
 }

@@ -5,5 +5,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
     public interface ISourceContent
     {
+        /// <summary>Raised when the content the source points to changes.</summary>
+        event EventHandler SourceContentChanged;
     }
 }

@@ -24,17 +24,17 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
 
         event System.EventHandler PrepareContentsDone;
 
-        string FullPathTitle { get; }
+        string FullPathTitle { get; set; }
 
-        System.Windows.Media.ImageSource ImageSource { get; }
+        System.Windows.Media.ImageSource ImageSource { get; set; }
 
-        int? LogicalId { get; }
+        int? LogicalId { get; set; }
 
         bool IsOnlineContent { get; }
 
-        bool IsUnpacked { get; }
+        bool IsUnpacked { get; set; }
 
-        bool IsMemberOfUnpackedGroup { get; }
+        bool IsMemberOfUnpackedGroup { get; set; }
 
         System.Collections.Generic.IList<ITileContent> PreparedContents { get; }
 
@@ -49,5 +49,11 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
         void PrepareDone();
 
         void Merge(Lantedor.Synergis.Common.Interfaces.Contents.IContent content);
+    
+        /// <summary>A copy of the group; its contents are copied too when asked, else it starts empty.</summary>
+        ITileContentGroup Clone(bool cloneContents);
+    
+        /// <summary>Initializes the group with the workspace and fills it with those contents.</summary>
+        void Initialize(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace, System.Collections.Generic.IEnumerable<Lantedor.Synergis.Common.Interfaces.Contents.IContent> contents);
     }
 }

@@ -6,5 +6,10 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
         Both,
         Canvas,
         Report,
+        /// <summary>The canvas and the report pane side by side (the same view as Both).</summary>
+        Split = Both,
+
+        /// <summary>The canvas alone (the same view as Canvas).</summary>
+        CanvasOnly = Canvas,
     }
 }

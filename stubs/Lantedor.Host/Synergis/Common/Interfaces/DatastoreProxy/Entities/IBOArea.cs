@@ -48,5 +48,14 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The area's parent in the federated system's hierarchy.</summary>
         Guid FederationLogicalParent { get; }
+    
+        /// <summary>The area's members of that type (hierarchical children).</summary>
+        IList<Guid> GetHierarchicalChildren(EntityType type);
+
+        /// <summary>The cameras in the area.</summary>
+        IList<Guid> Cameras { get; }
+
+        /// <summary>The camera sequences in the area.</summary>
+        IList<Guid> Sequences { get; }
     }
 }
