@@ -852,7 +852,7 @@ namespace Lantedor.Synergis.Tiles
           ContentApplied(this, EventArgs.Empty);
         }
       };
-      Dispatcher.BeginInvoke(invoke, Threading.DispatcherPriority.Loaded, new object[] { });
+      Dispatcher.BeginInvoke(invoke, System.Windows.Threading.DispatcherPriority.Loaded, new object[] { });
     }
 
     private void BuildSupportedPlugins()
@@ -1137,7 +1137,7 @@ namespace Lantedor.Synergis.Tiles
       {
         // The timer is created once and restarted on each call. Controls therefore stay shown
         // until 5 seconds pass without mouse movement or wheel input over the tile.
-        m_timerAutoHideControls = new Threading.DispatcherTimer(TimeSpan.FromSeconds(AutoHideControlsDelay), Threading.DispatcherPriority.Background, OnTimerAutoHideControls, Dispatcher);
+        m_timerAutoHideControls = new System.Windows.Threading.DispatcherTimer(TimeSpan.FromSeconds(AutoHideControlsDelay), System.Windows.Threading.DispatcherPriority.Background, OnTimerAutoHideControls, Dispatcher);
       }
       else
       {

@@ -1,3 +1,4 @@
+using Lantedor.VideoSurveillance.Common.Crypto;
 using Lantedor.Synergis.Common.Interfaces.Export;
 using System;
 using System.Collections.Generic;

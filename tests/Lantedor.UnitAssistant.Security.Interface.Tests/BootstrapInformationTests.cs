@@ -152,6 +152,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public IVisitorManager VisitorManager => null;
             public IBOUser CurrentUser => null;
             public IAsyncResult BeginUpdateDS(AsyncCallback callback, object state) => throw new NotSupportedException();
+            public string GetDebugDisplayForEntity(Guid entity, bool includeDetails) => throw new NotSupportedException();
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EntityUpdateResult EndUpdateDS(IAsyncResult asyncResult) => throw new NotImplementedException();
             public T GetEntity<T>(int logicalId, EntityType type, bool fromCache) where T : class, IBOEntity => null;
             public T GetEntity<T>(int logicalId, bool fromCache) where T : class, IBOEntity => null;

@@ -18,6 +18,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 using IWorkspace = Lantedor.Workspace.IWorkspace;
+using static Lantedor.Threading.DispatcherExtensions;
 
 namespace Lantedor.Synergis.Tiles.Layouts
 {

@@ -143,5 +143,6 @@ namespace SMCUnitExample.Host
         event EventHandler<LoggingOffEventArgs> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy.LoggingOff { add { } remove { } }
         IBOServer Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.MainServer => throw new System.NotSupportedException();
         bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.SafeUpdateDS(out SystemError systemError) => throw new System.NotSupportedException();
+        string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.GetDebugDisplayForEntity(Guid entity, bool includeDetails) => throw new System.NotSupportedException();
     }
 }

@@ -24,5 +24,8 @@ namespace Lantedor.Themes
 
         /// <summary>What ends the label of a command that opens a dialog ("...").</summary>
         public static string LabelEllipsisDelimiter => "...";
+    
+        /// <summary>Whether the theme is light or dark.</summary>
+        public static Lantedor.Themes.Enumerations.ThemeLighting Lighting { get; set; } = Lantedor.Themes.Enumerations.ThemeLighting.Dark;
     }
 }

@@ -1,3 +1,5 @@
+using Lantedor.Synergis.Reporting.Reports;
+using Lantedor.Platform.Interfaces.DatastoreProxy.CustomEvents;
 using System;
 using System.Collections.Generic;
 using System.Linq;

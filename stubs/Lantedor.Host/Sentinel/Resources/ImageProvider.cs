@@ -51,5 +51,8 @@ namespace Lantedor.Sentinel.Resources
 
         /// <summary>The image an object names: itself when it is one, that of an image id, else none.</summary>
         public static ImageSource GetImageSource(object image) => image as ImageSource ?? (image is Enum id ? GetImageSource(id) : null);
+    
+        /// <summary>The cursor drawn from that image (none here: there is no cursor art).</summary>
+        public static System.Windows.Input.Cursor GetCursor(Lantedor.Sentinel.Common.Enumerations.Images.CursorImage image) => null;
     }
 }

@@ -105,5 +105,12 @@ namespace Lantedor.Workspace.Services
             }
             return item is IContextualActionGroup group && System.Linq.Enumerable.Any(group.Actions, a => IsAvailable(a, context));
         }
+    
+        /// <summary>As <see cref="BuildMenuItems(IContextualActionContext)"/>, for the actions whose priority lies between the bounds (inclusive).</summary>
+        public IList<System.Windows.Controls.MenuItem> BuildMenuItems(IContextualActionContext context, int minPriority, int maxPriority)
+        {
+            var items = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(GetActionItems(context?.Id ?? System.Guid.Empty), i => i.Priority >= minPriority && i.Priority <= maxPriority));
+            return BuildMenuItems(items, context);
+        }
     }
 }

@@ -53,5 +53,11 @@ namespace Lantedor.Windows.Controls
         protected virtual void Dispose(bool isDisposing)
         {
         }
+    
+        /// <summary>Whether the popup moves itself to stay on screen.</summary>
+        public bool IsAutoOffset { get; set; }
+
+        /// <summary>Whether the bubble's arrow towards its target is shown.</summary>
+        public bool IsArrowVisible { get; set; }
     }
 }

@@ -26,5 +26,8 @@ namespace Lantedor.Platform.Interfaces.Services
 
         /// <summary>The menu items of those actions and groups (a group as a sub-menu) for that context.</summary>
         System.Collections.Generic.IList<System.Windows.Controls.MenuItem> BuildMenuItems(System.Collections.Generic.IList<IContextualActionBase> items, IContextualActionContext context);
+    
+        /// <summary>The menu items of the actions of that context whose priority lies between the bounds (inclusive).</summary>
+        System.Collections.Generic.IList<System.Windows.Controls.MenuItem> BuildMenuItems(IContextualActionContext context, int minPriority, int maxPriority);
     }
 }

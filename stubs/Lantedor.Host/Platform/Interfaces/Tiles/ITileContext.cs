@@ -3,5 +3,9 @@ namespace Lantedor.Platform.Interfaces.Tiles
 {
     public interface ITileContext
     {
+        /// <summary>The height of the tile's toolbar.</summary>
+        double ToolbarHeight { get; }
+
+        event System.EventHandler ToolbarHeightChanged;
     }
 }

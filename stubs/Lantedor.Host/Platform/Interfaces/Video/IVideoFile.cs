@@ -15,6 +15,6 @@ namespace Lantedor.Platform.Interfaces.Video
         byte[] EncryptionArtifacts { get; }
 
         /// <summary>What decrypts the file once the user gave its password.</summary>
-        Lantedor.Sentinel.Common.Interfaces.PasswordCipherFactory Password { get; set; }
+        Lantedor.VideoSurveillance.Common.Crypto.PasswordCipherFactory Password { get; set; }
     }
 }

@@ -33,5 +33,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         Remove,
         UnitCreation,
         DisplayEntity,
+        /// <summary>Tells the application which tile is current (UpdateCurrentTileContextAction).</summary>
+        UpdateCurrentTileContext,
     }
 }

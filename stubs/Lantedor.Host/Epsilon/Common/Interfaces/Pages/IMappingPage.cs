@@ -8,5 +8,8 @@ namespace Lantedor.Epsilon.Common.Interfaces.Pages
         Coordinate Center { get; set; }
 
         double Zoom { get; set; }
+    
+        /// <summary>How the page's canvas is used.</summary>
+        Lantedor.Synergis.Common.Enumerations.CanvasMode CanvasMode { get; }
     }
 }

@@ -18,5 +18,11 @@ namespace Lantedor.Synergis.Common.Interfaces.Components
         public virtual void Dispose()
         {
         }
+    
+        /// <summary>Names the component's availability (bindings read <see cref="IsAvailable"/> by this name).</summary>
+        public static readonly System.Windows.DependencyProperty IsAvailableProperty = System.Windows.DependencyProperty.Register("IsAvailable", typeof(bool), typeof(ComponentBase), new System.Windows.PropertyMetadata(true));
+
+        /// <summary>Whether the component can be used now (a component is available unless it says otherwise).</summary>
+        public bool IsAvailable { get; protected set; } = true;
     }
 }

@@ -282,5 +282,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Contents
         {
             m_fields.Add(fieldName, value);
         }
+    
+        /// <summary>A content can be sent to a remote copy when it can be saved.</summary>
+        public virtual bool IsRemotable => IsSerializable;
     }
 }

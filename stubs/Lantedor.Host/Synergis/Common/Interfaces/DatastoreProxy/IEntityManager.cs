@@ -131,5 +131,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>The object to lock while reading several entities as one consistent set.</summary>
         object SyncRoot { get; }
+    
+        /// <summary>A line describing the entity for diagnostics (its name, type and id).</summary>
+        string GetDebugDisplayForEntity(Guid entity, bool includeDetails);
     }
 }

@@ -23,5 +23,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>The automations started by the query's source entities.</summary>
         System.Threading.Tasks.Task<Lantedor.Sentinel.Common.DataSet.Automation.AutomationQueryResult> QueryAutomationAsync(Lantedor.Sentinel.Common.DataSet.Automation.AutomationQuery query);
+    
+        /// <summary>The name shown as the source of an event raised by that entity.</summary>
+        string GetEventSourceName(System.Guid source);
     }
 }

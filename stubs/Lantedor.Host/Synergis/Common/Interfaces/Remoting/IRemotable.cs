@@ -4,5 +4,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Remoting
     public interface IRemotable
     {
         event System.EventHandler<ModifiedEventArgs> Modified;
+    
+        /// <summary>Whether the object can be sent to a remote copy.</summary>
+        bool IsRemotable { get; }
     }
 }

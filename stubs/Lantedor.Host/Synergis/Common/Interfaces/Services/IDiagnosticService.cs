@@ -6,5 +6,13 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
         void Trace(string message);
 
         void Trace(string message, System.Exception exception);
+    
+        /// <summary>Starts a nested scope of traces (until <see cref="ExitTraceScope"/>).</summary>
+        void EnterTraceScope(string name);
+
+        void ExitTraceScope();
+
+        /// <summary>Traces the message made from that format and arguments.</summary>
+        void TraceFormat(string format, params object[] args);
     }
 }

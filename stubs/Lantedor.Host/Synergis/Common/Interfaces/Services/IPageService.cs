@@ -37,5 +37,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
         bool SaveTileLayout(Lantedor.Synergis.Common.Interfaces.Tiles.ITileLayout layout, string name, Guid parentId, System.Collections.Generic.IList<Guid> partitions, int logicalId, bool showProgress);
 
         bool SaveTileLayout(Lantedor.Synergis.Common.Interfaces.Tiles.ITileLayoutContent layout, string name, Guid parentId, System.Collections.Generic.IList<Guid> partitions, int logicalId, bool showProgress);
+    
+        /// <summary>Tells the application which tile is current (what it shows, on which monitor).</summary>
+        void UpdateCurrentTileContext(Lantedor.Synergis.Routables.Actions.Application.UpdateCurrentTileContextAction action);
     }
 }

@@ -5,5 +5,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
     public interface ISequenceableContent
     {
+        /// <summary>Whether its sequence is running.</summary>
+        bool IsRunning { get; }
     }
 }

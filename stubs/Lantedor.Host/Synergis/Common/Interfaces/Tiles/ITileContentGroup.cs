@@ -55,5 +55,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
     
         /// <summary>Initializes the group with the workspace and fills it with those contents.</summary>
         void Initialize(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace, System.Collections.Generic.IEnumerable<Lantedor.Synergis.Common.Interfaces.Contents.IContent> contents);
+    
+        /// <summary>Adds those contents to the group.</summary>
+        void Merge(System.Collections.Generic.IEnumerable<Lantedor.Synergis.Common.Interfaces.Contents.IContent> contents);
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.Tiles.ITileViewer (viewer component shown in a tile).
 namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
-    public interface ITileViewer
+    public interface ITileViewer : ITilePlugin
     {
         /// <summary>The kind of component (the tile view builders' id).</summary>
         System.Guid Type { get; }

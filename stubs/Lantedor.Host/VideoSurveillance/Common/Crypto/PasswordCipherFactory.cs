@@ -2,7 +2,7 @@
 using System;
 using System.Security;
 
-namespace Lantedor.Sentinel.Common.Interfaces
+namespace Lantedor.VideoSurveillance.Common.Crypto
 {
     public class PasswordCipherFactory
     {

@@ -1,7 +1,7 @@
 // Stand-in for the host platform's error for a video file encrypted with a version of the scheme the client does not know.
 using System;
 
-namespace Lantedor.Sentinel.Common.Interfaces
+namespace Lantedor.VideoSurveillance.Common.Crypto
 {
     public class PasswordEncryptionVersionInvalid : Exception
     {

@@ -1,0 +1,50 @@
+// Stand-in for the host toolkit's context menu helpers.
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Lantedor.Windows.Controls
+{
+    public static class ContextMenuHelper
+    {
+        /// <summary>
+        /// Collapses the separators that separate nothing: those at the top or bottom of the visible items and those
+        /// following another visible separator. With <paramref name="recursive"/> the sub-menus are done too.
+        /// </summary>
+        public static void HideUselessSeparators(ItemsControl menu, bool recursive = false)
+        {
+            if (menu == null)
+            {
+                return;
+            }
+            var items = menu.Items.OfType<Control>().ToList();
+            Control previousVisible = null;
+            foreach (Control item in items)
+            {
+                if (item is Separator separator)
+                {
+                    separator.Visibility = Visibility.Visible;
+                    bool useless = previousVisible == null || previousVisible is Separator;
+                    if (useless)
+                    {
+                        separator.Visibility = Visibility.Collapsed;
+                        continue;
+                    }
+                }
+                else if (recursive && item is MenuItem subMenu)
+                {
+                    HideUselessSeparators(subMenu, true);
+                }
+                if (item.Visibility == Visibility.Visible)
+                {
+                    previousVisible = item;
+                }
+            }
+            // A separator left last among the visible items separates nothing either.
+            if (previousVisible is Separator last)
+            {
+                last.Visibility = Visibility.Collapsed;
+            }
+        }
+    }
+}
