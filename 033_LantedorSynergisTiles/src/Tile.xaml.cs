@@ -1,3 +1,4 @@
+using static Lantedor.Extensions.ObjectExtensions;
 using Lantedor.Diagnostics;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Epsilon.Common.Interfaces.Commands;

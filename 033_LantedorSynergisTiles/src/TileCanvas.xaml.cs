@@ -1134,7 +1134,7 @@ namespace Lantedor.Synergis.Tiles
         {
             // InvalidateRequerySuggested is always raised on the UI thread. From other threads it
             // is queued through the dispatcher.
-            Action actionUpdateCommands = CommandManager.InvalidateRequerySuggested;
+            Action actionUpdateCommands = System.Windows.Input.CommandManager.InvalidateRequerySuggested;
             if (Dispatcher.CheckAccess() == true)
             {
                 actionUpdateCommands();

@@ -821,7 +821,7 @@ namespace Lantedor.Synergis.Tiles
                 {
                     IVideoContent videoContent = state.Content?.Current as IVideoContent;
                     if (videoContent != null)
-                        available = (videoContent.Recording != RecordingStatus.NoRecording);
+                        available = (videoContent.Recording != RecordingState.NotRecording);
                 }
 
                 args.CanExecute = available;

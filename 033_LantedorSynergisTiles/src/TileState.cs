@@ -206,6 +206,15 @@ namespace Lantedor.Synergis.Tiles
         }
 
         /// <summary>A copy of the state: content, flags and history (the handlers are not copied).</summary>
+        /// <summary>
+        /// The selection the tile asks for, as the state accepts it: a state adds no rule of its
+        /// own, so the requested value is kept.
+        /// </summary>
+        public bool OnIsSelectedCoerceValue(bool baseValue)
+        {
+            return baseValue;
+        }
+
         public ITileState Clone()
         {
             var clone = new TileState

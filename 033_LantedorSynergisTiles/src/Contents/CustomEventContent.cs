@@ -20,7 +20,7 @@ namespace Lantedor.Synergis.Tiles.Contents
         {
         }
 
-        protected internal CustomEventContent(FieldsCollection fields, IEntityContentGroup sourceContent) :
+        protected internal CustomEventContent(FieldsCollection fields, IEntityContentGroup sourceContent = null) :
             base(fields, sourceContent)
         {
             // A missing CustomEventID field yields 0, which stays 0 after negation. A stored 5

@@ -85,7 +85,7 @@ namespace Lantedor.Synergis.Tiles.Contents
         /// Use for event with custom fields.
         /// </summary>
         /// <param name="fields">The event fields.</param>
-        protected internal EventContent(FieldsCollection fields, IEntityContentGroup sourceContent)
+        protected internal EventContent(FieldsCollection fields, IEntityContentGroup sourceContent = null)
             : base (fields, sourceContent)
         {
             // These read the same field keys that the other constructor writes, so both

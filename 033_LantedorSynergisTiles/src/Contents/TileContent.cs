@@ -6,6 +6,7 @@ using System.Windows;
 using Lantedor.Epsilon.Common.Interfaces.Serialization;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Sentinel.Common.Config.Define;
+using Define = Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Commands;
 using Lantedor.Synergis.Common.Interfaces.Contents;

@@ -62,5 +62,64 @@ namespace Lantedor.Threading
                 });
             }
         }
+    
+        /// <summary>The order queued work runs in: higher priorities first, then in the order queued.</summary>
+        public enum Priority
+        {
+            Background = 0,
+            Normal = 1,
+            High = 2,
+        }
+
+        private readonly System.Collections.Generic.List<System.Tuple<Task, object, Priority>> m_queue = new System.Collections.Generic.List<System.Tuple<Task, object, Priority>>();
+        private bool m_isDraining;
+
+        /// <summary>Queues a task (not started yet) for that owner; queued tasks run one at a time on a pool thread.</summary>
+        public void Enqueue(Task task, object owner, Priority priority)
+        {
+            if (task == null)
+            {
+                throw new System.ArgumentNullException(nameof(task));
+            }
+            lock (m_queue)
+            {
+                int index = m_queue.FindIndex(item => item.Item3 < priority);
+                m_queue.Insert(index < 0 ? m_queue.Count : index, System.Tuple.Create(task, owner, priority));
+                if (m_isDraining)
+                {
+                    return;
+                }
+                m_isDraining = true;
+            }
+            Task.Run(() => Drain());
+        }
+
+        /// <summary>Drops the queued tasks of that owner that have not started.</summary>
+        public void ClearPendingTasks(object owner)
+        {
+            lock (m_queue)
+            {
+                m_queue.RemoveAll(item => ReferenceEquals(item.Item2, owner));
+            }
+        }
+
+        private void Drain()
+        {
+            while (true)
+            {
+                Task next;
+                lock (m_queue)
+                {
+                    if (m_queue.Count == 0)
+                    {
+                        m_isDraining = false;
+                        return;
+                    }
+                    next = m_queue[0].Item1;
+                    m_queue.RemoveAt(0);
+                }
+                next.RunSynchronously(TaskScheduler.Default);
+            }
+        }
     }
 }

@@ -56,6 +56,22 @@ namespace Lantedor.Utils
             }
         }
 
+        /// <summary>Calls each live handler with that sender and the arguments; a handler that throws is traced and the others still run.</summary>
+        public void InvokeSafe(object sender, EventArgs args)
+        {
+            foreach (var entry in Live())
+            {
+                try
+                {
+                    entry.Method.Invoke(entry.Target?.Target, new object[] { sender, args });
+                }
+                catch (TargetInvocationException e)
+                {
+                    s_logger.TraceError(e.InnerException ?? e, "An event handler failed");
+                }
+            }
+        }
+
         private List<Entry> Live() => m_entries.Where(e => e.IsAlive).ToList();
 
         private sealed class Entry

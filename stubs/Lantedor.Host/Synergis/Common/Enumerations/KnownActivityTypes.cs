@@ -21,7 +21,25 @@ namespace Lantedor.Synergis.Common.Enumerations
 
         public static readonly KnownActivityTypes ImageExported = new KnownActivityTypes(4);
 
-        public static readonly KnownActivityTypes FindDescriptor = new KnownActivityTypes(5);
+        private static readonly System.Collections.Generic.Dictionary<Guid, ActivityTypeDescriptor> s_descriptors = new System.Collections.Generic.Dictionary<Guid, ActivityTypeDescriptor>();
+
+        /// <summary>Makes a kind of activity known (a kind registered again replaces the former descriptor).</summary>
+        public static void RegisterDescriptor(ActivityTypeDescriptor descriptor)
+        {
+            lock (s_descriptors)
+            {
+                s_descriptors[descriptor.Id] = descriptor;
+            }
+        }
+
+        /// <summary>The descriptor of that kind of activity, or null when it is not known.</summary>
+        public static ActivityTypeDescriptor FindDescriptor(Guid activityType)
+        {
+            lock (s_descriptors)
+            {
+                return s_descriptors.TryGetValue(activityType, out ActivityTypeDescriptor descriptor) ? descriptor : null;
+            }
+        }
 
         public static readonly KnownActivityTypes SequencePaused = new KnownActivityTypes(6);
 

@@ -5,7 +5,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 {
-    public class EntityGuidQuery
+    public class EntityGuidQuery : Lantedor.Sentinel.Common.Interfaces.ReportQuery.IEntityQuery
     {
         public EntityGuidQuery(EntityQueryType type) { QueryType = type; }
 
@@ -21,5 +21,11 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 
         /// <summary>Queries the whole entity (every field).</summary>
         public void AddQuery(Guid entity, EntityType type) => AddQuery(entity, type, ValidFlags.All);
+    
+        /// <summary>The custom information asked for each custom entity.</summary>
+        public List<Tuple<Guid, EntityType, CustomInformationValues>> CustomInformationQueryData { get; } = new List<Tuple<Guid, EntityType, CustomInformationValues>>();
+
+        /// <summary>Asks for that custom information of that entity.</summary>
+        public void AddQuery(Guid entity, EntityType type, CustomInformationValues values) => CustomInformationQueryData.Add(Tuple.Create(entity, type, values));
     }
 }

@@ -24,5 +24,14 @@ namespace Lantedor.Synergis.Common.Interfaces.Components
 
         /// <summary>Whether the component can be used now (a component is available unless it says otherwise).</summary>
         public bool IsAvailable { get; protected set; } = true;
+    
+        /// <summary>The workspace the component was initialized with.</summary>
+        public Lantedor.Workspace.IWorkspace Workspace { get; private set; }
+
+        /// <summary>Gives the component its workspace.</summary>
+        public virtual void Initialize(Lantedor.Workspace.IWorkspace workspace)
+        {
+            Workspace = workspace;
+        }
     }
 }

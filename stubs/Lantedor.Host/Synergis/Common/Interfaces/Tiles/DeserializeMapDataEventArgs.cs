@@ -3,11 +3,11 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
     public class DeserializeMapDataEventArgs : System.EventArgs
     {
-        public DeserializeMapDataEventArgs(string data)
+        public DeserializeMapDataEventArgs(byte[] data)
         {
             Data = data;
         }
 
-        public string Data { get; }
+        public byte[] Data { get; }
     }
 }

@@ -1,11 +1,9 @@
 // Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.Tiles.IMultiTileContent (content spread over several tiles).
 namespace Lantedor.Synergis.Common.Interfaces.Tiles
 {
-    public interface IMultiTileContent
+    public interface IMultiTileContent : ITileContentGroup
     {
-        /// <summary>The contents, one a tile.</summary>
-        System.Collections.Generic.IList<ITileContent> Contents { get; }
-    
+        
         /// <summary>The content of that tile (null when none).</summary>
         Lantedor.Synergis.Common.Interfaces.Contents.IContent this[int tileId] { get; }
     }

@@ -20,7 +20,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
         ITileContentGroup SelectedContent { get; }
 
         /// <summary>The group whose contents are unpacked over the canvas, or null.</summary>
-        ITileContentGroup UnpackedContentGroup { get; }
+        ITileContentGroup UnpackedContentGroup { get; set; }
 
         /// <summary>The layout shown while a group is unpacked, or null.</summary>
         ITileLayout UnpackedLayout { get; }
@@ -57,5 +57,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
         bool IsContentSupported(ITileContentGroup content);
 
         bool CanClearTile(ITileState tileState);
+    
+        /// <summary>Moves that content to that tile (its former tile is emptied).</summary>
+        void MoveContent(ITileContentGroup content, int tile);
     }
 }

@@ -46,5 +46,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
         void ReloadContent(ITileContentGroup content);
         void ResetHistory(ITileContentGroup content);
         void StopTileCycling();
+    
+        /// <summary>A copy of the state (its content and flags).</summary>
+        ITileState Clone();
     }
 }

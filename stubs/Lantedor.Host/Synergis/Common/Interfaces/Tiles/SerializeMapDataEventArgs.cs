@@ -4,6 +4,6 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
     public class SerializeMapDataEventArgs : System.EventArgs
     {
         /// <summary>The map's data, set by the handler.</summary>
-        public string Data { get; set; }
+        public byte[] Data { get; set; }
     }
 }
