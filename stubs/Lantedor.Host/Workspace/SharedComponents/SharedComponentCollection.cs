@@ -24,6 +24,6 @@ namespace Lantedor.Workspace.SharedComponents
         }
     
         /// <summary>The components of that kind.</summary>
-        public IEnumerable<ISharedComponent> this[System.Guid type] => m_components.Where(component => component.Type == type).ToList();
+        public System.Collections.ObjectModel.ReadOnlyCollection<ISharedComponent> this[System.Guid type] => m_components.Where(component => component.Type == type).ToList().AsReadOnly();
     }
 }
