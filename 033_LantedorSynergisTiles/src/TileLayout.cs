@@ -1,3 +1,5 @@
+using Lantedor.VideoSurveillance.Common.Crypto;
+using Lantedor.Synergis.Common.Interfaces.Export;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,6 +58,7 @@ using Lantedor.Workspace.Options;
 
 namespace Lantedor.Synergis.Tiles
 {
+    using PrefetchQueryData = Lantedor.Synergis.Common.Interfaces.Contents.PrefetchQueryData;
     /// <summary>
     /// Represents a page that is based on a tile layout for User Interface purposes.
     /// </summary>
@@ -818,7 +821,7 @@ namespace Lantedor.Synergis.Tiles
                 {
                     IVideoContent videoContent = state.Content?.Current as IVideoContent;
                     if (videoContent != null)
-                        available = (videoContent.Recording != RecordingStatus.NoRecording);
+                        available = (videoContent.Recording != RecordingState.NotRecording);
                 }
 
                 args.CanExecute = available;

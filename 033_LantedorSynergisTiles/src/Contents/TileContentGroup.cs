@@ -1,3 +1,5 @@
+using Lantedor.Synergis.Common.Interfaces.Export;
+using Lantedor.Platform.Common.Core;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -35,6 +37,7 @@ using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
 
 namespace Lantedor.Synergis.Tiles.Contents
 {
+    using PrefetchQueryData = Lantedor.Synergis.Common.Interfaces.Contents.PrefetchQueryData;
     /// <summary>
     /// Represent the TileContent that contains other TileContents.
     /// </summary>
