@@ -40,6 +40,11 @@ namespace Lantedor.Platform.Maps.Controls
         public MapControl MapControl { get; }
 
         /// <summary>
+        /// Gets the control that shows the map, by the name the map host reads it under.
+        /// </summary>
+        internal MapControl m_mapCtl => MapControl;
+
+        /// <summary>
         /// Gets the engine drawing the map, or null before one is loaded.
         /// </summary>
         public IMapEngine MapEngine => MapControl.MapEngine;

@@ -30,6 +30,7 @@ using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Lantedor.Threading.Tasks;
 using Lantedor.Windows.Controls;
+using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 
 namespace Lantedor.Platform.Maps.Controls
 {

@@ -37,6 +37,7 @@ using Point = System.Windows.Point;
 using Lantedor.Platform.Common.PlatformUIFeatureFlags;
 using Lantedor.Platform.Maps.Items;
 using Lantedor.Platform.Maps.Common;
+using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 
 namespace Lantedor.Platform.Maps.Controls
 {

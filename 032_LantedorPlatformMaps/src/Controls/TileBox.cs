@@ -205,7 +205,135 @@ namespace Lantedor.Platform.Maps.Controls
                 m_owner = owner;
             }
 
-            public ITileContentGroup Content => m_owner.ContentGroup;
+            private readonly System.Collections.Generic.List<ITileContentGroup> m_history = new System.Collections.Generic.List<ITileContentGroup>();
+            private bool m_isSelected;
+            private bool m_isExpanded;
+            private bool m_isTracking;
+            private bool m_isAlarmArmed;
+            private bool m_isContentCycling;
+
+            public event EventHandler ContentChanged;
+            public event EventHandler IsSelectedChanged;
+            public event EventHandler IsExpandedChanged;
+            public event EventHandler IsTrackingChanged;
+            public event EventHandler IsAlarmArmedChanged;
+            public event EventHandler IsTailingChanged { add { } remove { } }
+            public event EventHandler IsContentCyclingChanged;
+            public event EventHandler GotoNextContentInCycle;
+            public event EventHandler GotoPrevContentInCycle;
+            public event EventHandler<CoerceContentEventArgs> CoerceContent { add { } remove { } }
+            public event EventHandler<Lantedor.Synergis.Common.Interfaces.Remoting.CommandExecutedEventArgs> CommandExecuted { add { } remove { } }
+            public event EventHandler<Lantedor.Synergis.Common.Interfaces.Remoting.ModifiedEventArgs> Modified { add { } remove { } }
+
+            /// <summary>The content shown by the box; a new content is kept in the history.</summary>
+            public ITileContentGroup Content
+            {
+                get => m_owner.ContentGroup;
+                set
+                {
+                    if (ReferenceEquals(m_owner.ContentGroup, value))
+                    {
+                        return;
+                    }
+
+                    PreviousContent = m_owner.ContentGroup;
+                    m_owner.ContentGroup = value;
+                    if (value != null && IsHistoryEnabled)
+                    {
+                        m_history.Add(value);
+                    }
+
+                    Timestamp = DateTime.Now;
+                    ContentChanged?.Invoke(this, EventArgs.Empty);
+                }
+            }
+
+            public bool IsSelected { get => m_isSelected; set => Set(ref m_isSelected, value, IsSelectedChanged); }
+            public bool IsExpanded { get => m_isExpanded; set => Set(ref m_isExpanded, value, IsExpandedChanged); }
+            public bool IsTracking { get => m_isTracking; set => Set(ref m_isTracking, value, IsTrackingChanged); }
+            public bool IsAlarmArmed { get => m_isAlarmArmed; set => Set(ref m_isAlarmArmed, value, IsAlarmArmedChanged); }
+            public bool IsContentCycling { get => m_isContentCycling; set => Set(ref m_isContentCycling, value, IsContentCyclingChanged); }
+            public bool IsLocked { get => m_owner.IsPinned; set => m_owner.IsPinned = value; }
+            public bool IsStandalone { get; set; } = true;
+            public bool IsHistoryEnabled { get; set; } = true;
+            public bool ShouldExpand { get; set; }
+            public bool IsRecordingIncident { get; set; }
+            public bool ShowOriginalStream { get; set; }
+
+            /// <summary>A tile in a map bubble is not saved with a layout.</summary>
+            public bool IsSerializable => false;
+
+            public ITileContentGroup HomeContent { get; set; }
+            public ITileContentGroup PreviousContent { get; set; }
+            public ITileContentGroup PreviousEventContent { get; set; }
+            public System.Collections.ObjectModel.ReadOnlyCollection<ITileContentGroup> History => m_history.AsReadOnly();
+            public DateTime? Timestamp { get; private set; }
+
+            /// <summary>Brings the box to the user's attention: it gets the keyboard focus.</summary>
+            public void Blink()
+            {
+                m_owner.Focus();
+            }
+
+            public void ClearTileState()
+            {
+                StopTileCycling();
+                Content = null;
+                m_history.Clear();
+                PreviousContent = null;
+                PreviousEventContent = null;
+                Timestamp = null;
+            }
+
+            public void CompleteIncidentRecording()
+            {
+                IsRecordingIncident = false;
+            }
+
+            public void GotoNextContentInTileCycle()
+            {
+                GotoNextContentInCycle?.Invoke(this, EventArgs.Empty);
+            }
+
+            public void GotoPrevContentInTileCycle()
+            {
+                GotoPrevContentInCycle?.Invoke(this, EventArgs.Empty);
+            }
+
+            /// <summary>Shows that content again, even when it is the one shown.</summary>
+            public void ReloadContent(ITileContentGroup content)
+            {
+                m_owner.ContentGroup = null;
+                m_owner.ContentGroup = content;
+                Timestamp = DateTime.Now;
+                ContentChanged?.Invoke(this, EventArgs.Empty);
+            }
+
+            /// <summary>Starts the history again from that content.</summary>
+            public void ResetHistory(ITileContentGroup content)
+            {
+                m_history.Clear();
+                if (content != null)
+                {
+                    m_history.Add(content);
+                }
+            }
+
+            public void StopTileCycling()
+            {
+                IsContentCycling = false;
+            }
+
+            private void Set(ref bool field, bool value, EventHandler changed)
+            {
+                if (field == value)
+                {
+                    return;
+                }
+
+                field = value;
+                changed?.Invoke(this, EventArgs.Empty);
+            }
         }
     }
 }

@@ -9,6 +9,7 @@ using Lantedor.Platform.Maps.Editor.Designer;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Threading.Tasks;
 using Lantedor.Workspace;
+using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 
 namespace Lantedor.Platform.Maps.Designer.ToolbarItems
 {
