@@ -31,7 +31,141 @@ namespace Lantedor.Platform.Maps.Controls
         {
             MapControl = new MapControl { AutoLoadMapEngine = false };
             MapControl.SetLayersManager(m_layersManager);
-            Content = MapControl;
+            m_overlays = new Grid();
+            var root = new Grid();
+            root.Children.Add(MapControl);
+            root.Children.Add(m_overlays);
+            Content = root;
+        }
+
+        private readonly Grid m_overlays;
+        private LatLngRectangle m_viewArea;
+        private double m_zoomLevel;
+        private Thickness m_controlsMargin;
+
+        /// <summary>Raised when the map shown moves or is zoomed.</summary>
+        public event EventHandler ViewChanged;
+
+        /// <summary>Raised when the views selected on the map change.</summary>
+        public event EventHandler SelectionChanged;
+
+        /// <summary>Raised when the layers are cleared (the map is closed).</summary>
+        public event EventHandler LayersReset;
+
+        /// <summary>Raised when the layers of a map are loaded.</summary>
+        public event EventHandler LayersLoaded;
+
+        /// <summary>Raised when the map engine has been loaded.</summary>
+        public event EventHandler MapEngineLoaded;
+
+        /// <summary>Raised when the map objects must be queried again (see <see cref="RequestMapObjectsRefresh"/>).</summary>
+        public event EventHandler RefreshMapObjectsRequested;
+
+        /// <summary>Raised when <see cref="ControlsMargin"/> changes.</summary>
+        public event EventHandler ControlsMarginChanged;
+
+        /// <summary>
+        /// Gets the elements shown on top of the map.
+        /// </summary>
+        public UIElementCollection ExtraTopMapOverlayControls => m_overlays.Children;
+
+        /// <summary>
+        /// Gets or sets whether a drag on the map draws the area to zoom on.
+        /// </summary>
+        public bool IsAreaZoomMode { get; set; }
+
+        /// <summary>
+        /// Gets or sets the area shown; setting it centres the map on the middle of the area.
+        /// </summary>
+        public LatLngRectangle ViewArea
+        {
+            get => m_viewArea;
+            set
+            {
+                m_viewArea = value;
+                MapControl.SetCenter(new Lantedor.Geometry.Coordinate(
+                    (value.TopLeft.Latitude + value.BottomRight.Latitude) / 2,
+                    (value.TopLeft.Longitude + value.BottomRight.Longitude) / 2));
+                ViewChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the centre of the map; the area shown moves with it and keeps its size.
+        /// </summary>
+        public Lantedor.Geometry.Coordinate CenterPoint
+        {
+            get => new Lantedor.Geometry.Coordinate(
+                (m_viewArea.TopLeft.Latitude + m_viewArea.BottomRight.Latitude) / 2,
+                (m_viewArea.TopLeft.Longitude + m_viewArea.BottomRight.Longitude) / 2);
+            set
+            {
+                var center = CenterPoint;
+                var dLat = value.Latitude - center.Latitude;
+                var dLng = value.Longitude - center.Longitude;
+                m_viewArea = new LatLngRectangle(
+                    new Lantedor.Geometry.Coordinate(m_viewArea.TopLeft.Latitude + dLat, m_viewArea.TopLeft.Longitude + dLng),
+                    new Lantedor.Geometry.Coordinate(m_viewArea.BottomRight.Latitude + dLat, m_viewArea.BottomRight.Longitude + dLng));
+                MapControl.SetCenter(value);
+                ViewChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the zoom level of the map.
+        /// </summary>
+        public double ZoomLevel
+        {
+            get => m_zoomLevel;
+            set
+            {
+                m_zoomLevel = value;
+                MapControl.SetZoomLevel(value);
+                ViewChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the room the controls drawn over the map take on each side.
+        /// </summary>
+        public Thickness ControlsMargin
+        {
+            get => m_controlsMargin;
+            set
+            {
+                if (m_controlsMargin == value)
+                {
+                    return;
+                }
+
+                m_controlsMargin = value;
+                ControlsMarginChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Asks the owner of the canvas to query the map objects again.
+        /// </summary>
+        public void RequestMapObjectsRefresh()
+        {
+            RefreshMapObjectsRequested?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Tells the owner of the canvas that the selected views changed.
+        /// </summary>
+        public void NotifySelectionChanged()
+        {
+            SelectionChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Closes the map shown: the layers are reset.
+        /// </summary>
+        public void Close()
+        {
+            CurrentMap = null;
+            LayersReset?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -93,8 +227,10 @@ namespace Lantedor.Platform.Maps.Controls
             if (!MapControl.IsMapEngineLoaded)
             {
                 MapControl.LoadMapEngine(Guid.Empty);
+                MapEngineLoaded?.Invoke(this, EventArgs.Empty);
             }
             CurrentMap = map;
+            LayersLoaded?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
