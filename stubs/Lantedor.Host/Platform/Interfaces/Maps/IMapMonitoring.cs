@@ -3,5 +3,20 @@ namespace Lantedor.Platform.Interfaces.Maps
 {
     public interface IMapMonitoring
     {
+        /// <summary>The map host monitored; null while monitoring is off.</summary>
+        IMapHost Host { get; set; }
+
+        /// <summary>The alarms active on the entities of the map.</summary>
+        System.Collections.Generic.List<Lantedor.Epsilon.Common.Interfaces.Alarms.AlarmItem> ActiveAlarms { get; }
+
+        bool MonitorClusteredEntities { get; set; }
+
+        void Initialize(Lantedor.Workspace.IWorkspace workspace);
+
+        void UpdateAlarmsNotifications();
+
+        void ClearEntityMonitorFilter();
+
+        void UpdateEntityMonitorFilter();
     }
 }

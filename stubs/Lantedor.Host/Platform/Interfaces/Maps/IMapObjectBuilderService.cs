@@ -3,5 +3,7 @@ namespace Lantedor.Platform.Interfaces.Maps
 {
     public interface IMapObjectBuilderService
     {
+        /// <summary>Raised when map objects it built must be built again.</summary>
+        event System.EventHandler<InvalidatedEventArgs> Invalidated;
     }
 }
