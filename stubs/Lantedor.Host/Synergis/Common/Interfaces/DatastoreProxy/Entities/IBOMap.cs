@@ -5,5 +5,26 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         /// <summary>The areas the map is a floor of, with its place among their floors.</summary>
         System.Collections.Generic.Dictionary<System.Guid, MapFloorData> FloorInfo { get; }
+
+        /// <summary>Whether the map is a geographic map (and not an image).</summary>
+        bool GeoLocalized { get; }
+
+        /// <summary>The area the map belongs to.</summary>
+        System.Guid AssociatedArea { get; }
+
+        double ScaleFactor { get; set; }
+
+        /// <summary>The highest zoom level of the map.</summary>
+        int MaxZoom { get; }
+
+        /// <summary>The map provider of a geographic map; empty for an image map.</summary>
+        System.Guid ProviderId { get; }
+
+        bool LockZoom { get; }
+
+        bool LockDisplay { get; }
+
+        /// <summary>The layers shown on the map.</summary>
+        System.Collections.Generic.IList<Lantedor.Platform.Interfaces.Maps.IVisibleLayer> Layers { get; }
     }
 }
