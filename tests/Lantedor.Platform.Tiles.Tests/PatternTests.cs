@@ -102,5 +102,25 @@ namespace Lantedor.Platform.Tiles.Tests
             Assert.False(TilesPatternEditorPresenter.ApplyTilesToPattern(tiles, pattern));
             Assert.Equal((1, 1, 1), (pattern.Columns, pattern.Rows, pattern.Count));
         }
+
+        [Fact]
+        public void ASpanPastTheGridIsCutAtItsEdgeAndATileWithNoFreeCellIsLeftOut()
+        {
+            var pattern = new TilePattern { Columns = 2, Rows = 1, ColumnSpans = { 3, 1 }, RowSpans = { 1, 1 } };
+
+            var tile = Assert.Single(TilesPatternEditorPresenter.TilesFromPattern(pattern));
+            Assert.Equal((0.0, 1.0), (tile.PosX, tile.Width));
+        }
+
+        [Fact]
+        public void APatternSavedWithALayoutReadsBackTheSame()
+        {
+            var pattern = new TilePattern { Name = "L", Category = "Mine", Columns = 2, Rows = 2, ColumnSpans = { 1, 1, 2 }, RowSpans = { 2, 1, 1 } };
+
+            var read = TilePattern.Deserialize(pattern.Serialize());
+            Assert.Equal(pattern, read);
+            Assert.Equal(new[] { 1, 1, 2 }, read.ColumnSpans);
+            Assert.Equal(new[] { 2, 1, 1 }, read.RowSpans);
+        }
     }
 }
