@@ -398,7 +398,7 @@ public partial class MapHost : UserControl, IMapHost
     /// </summary>
     private void HideTileUpdateContent(IMapObjectView view)
     {
-        ((Lantedor.Mapping.Interface.IMapObjectView)view).IsSelected = false;
+        ((Lantedor.Platform.Maps.Layers.Visual.KmlVisual)view).IsSelected = false;
         if (m_currentlyMonitoring.ContainsKey(view.UniqueId))
         {
             m_currentlyMonitoring.TryRemove(view.UniqueId, out _);

@@ -324,6 +324,30 @@ namespace Lantedor.Platform.Maps.Controls
                 IsContentCycling = false;
             }
 
+            /// <summary>A copy of this state for the same box: flags, contents and history, without the subscribers.</summary>
+            public ITileState Clone()
+            {
+                var copy = new TileBoxState(m_owner)
+                {
+                    m_isSelected = m_isSelected,
+                    m_isExpanded = m_isExpanded,
+                    m_isTracking = m_isTracking,
+                    m_isAlarmArmed = m_isAlarmArmed,
+                    m_isContentCycling = m_isContentCycling,
+                    IsStandalone = IsStandalone,
+                    IsHistoryEnabled = IsHistoryEnabled,
+                    ShouldExpand = ShouldExpand,
+                    IsRecordingIncident = IsRecordingIncident,
+                    ShowOriginalStream = ShowOriginalStream,
+                    HomeContent = HomeContent,
+                    PreviousContent = PreviousContent,
+                    PreviousEventContent = PreviousEventContent,
+                    Timestamp = Timestamp
+                };
+                copy.m_history.AddRange(m_history);
+                return copy;
+            }
+
             private void Set(ref bool field, bool value, EventHandler changed)
             {
                 if (field == value)

@@ -22,7 +22,7 @@ namespace Lantedor.Platform.Maps.Layers.Visual
     /// <summary>
     /// Represents a map visual from a KML MapObject
     /// </summary>
-    public abstract class KmlVisual : DrawingVisual, IMapObjectView, Lantedor.Mapping.Interface.IMapObjectView
+    public abstract class KmlVisual : DrawingVisual, IMapObjectView
     {
         /// <summary>
         /// Set by either Initialize overload, so derived classes can render with only an engine.
