@@ -6,5 +6,8 @@ namespace Lantedor.Platform.Audit
         None,
         Add,
         Remove,
+        Added,
+        Removed,
+        Modified,
     }
 }

@@ -5,5 +5,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Video
 {
     public interface IPTZCapabilities
     {
+        /// <summary>Whether the camera supports the PTZ command.</summary>
+        bool IsSupportedCommand(Lantedor.Synergis.Common.Enumerations.PtzCommandType command);
     }
 }

@@ -22,5 +22,19 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>Whether the camera reports that capability.</summary>
         bool IsFeatureSupported(Lantedor.VideoSurveillance.Common.Enumerations.CameraFeatureCapabilties capability);
+
+        /// <summary>Whether the camera is a PTZ camera.</summary>
+        bool IsPtz { get; }
+
+        /// <summary>The PTZ commands the camera supports (null when it has none).</summary>
+        Lantedor.Synergis.Common.Interfaces.Video.IPTZCapabilities PTZCapabilities { get; }
+
+        Lantedor.Synergis.Common.Enumerations.RecordingState RecordingState { get; }
+
+        /// <summary>Whether the camera's motion threshold is exceeded now.</summary>
+        bool IsMotionThresholdExceeded { get; }
+
+        /// <summary>Moves the PTZ camera to a preset; false when the command fails.</summary>
+        bool GotoPreset(int presetNumber);
     }
 }

@@ -30,5 +30,17 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>Every unit that controls part of the door.</summary>
         IList<Guid> Units { get; }
+
+        /// <summary>The access point of the door's lock (null when the door has no lock).</summary>
+        IBOAccessPoint DoorLock { get; }
+
+        bool IsLocked { get; }
+
+        bool IsLockSensorUnsecured { get; }
+
+        bool DoorOpened { get; }
+
+        /// <summary>The door's custom icons: closed icon, then open icon.</summary>
+        List<Guid> CustomIcons { get; }
     }
 }
