@@ -31,6 +31,7 @@ namespace Lantedor.Platform.Maps.Controls
             DependencyProperty.Register(nameof(IsSelected), typeof(bool), typeof(FieldOfViewAdorner), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.AffectsRender));
 
         private readonly FieldOfViewMapItem m_item;
+        Lantedor.Platform.Interfaces.Maps.IMapObject Lantedor.Platform.Interfaces.Maps.IMapObjectView.MapObject => m_item.MapObject;
         private readonly IWorkspace m_workspace;
         private IMapEngine m_mapEngine;
         private Brush m_fovBrush;

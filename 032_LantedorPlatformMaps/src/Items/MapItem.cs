@@ -104,6 +104,7 @@ namespace Lantedor.Platform.Maps.Items
 
         /// <summary>Gets the map object the item shows (null until created or saved).</summary>
         public MapObject MapObject { get; private set; }
+        Lantedor.Platform.Interfaces.Maps.IMapObject Lantedor.Platform.Interfaces.Maps.IMapObjectView.MapObject => MapObject;
 
         /// <summary>Gets the unique id of the shown map object.</summary>
         public Guid UniqueId => MapObject?.Guid ?? m_uniqueId;

@@ -14,5 +14,11 @@ namespace Lantedor.Platform.Interfaces.Maps
         double ActualHeight { get; }
 
         System.Windows.Visibility Visibility { get; set; }
+
+        /// <summary>Whether the view is selected on the map.</summary>
+        bool IsSelected { get; set; }
+
+        /// <summary>The map object the view shows.</summary>
+        IMapObject MapObject { get; }
     }
 }
