@@ -32,6 +32,8 @@ namespace Lantedor.Platform.Maps.Controls
 
         private readonly FieldOfViewMapItem m_item;
         Lantedor.Platform.Interfaces.Maps.IMapObject Lantedor.Platform.Interfaces.Maps.IMapObjectView.MapObject => m_item.MapObject;
+        bool Lantedor.Platform.Interfaces.Maps.IMapObjectView.UseDefaultBounds => true;
+        Rect Lantedor.Platform.Interfaces.Maps.IMapObjectView.GetBounds() => m_geometry.Bounds;
         private readonly IWorkspace m_workspace;
         private IMapEngine m_mapEngine;
         private Brush m_fovBrush;

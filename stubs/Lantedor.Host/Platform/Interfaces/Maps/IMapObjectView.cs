@@ -20,5 +20,11 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>The map object the view shows.</summary>
         IMapObject MapObject { get; }
+
+        /// <summary>True when the view is measured at its real size, false when its bounds give its size.</summary>
+        bool UseDefaultBounds { get; }
+
+        /// <summary>The view's bounds on the map canvas, in pixels.</summary>
+        System.Windows.Rect GetBounds();
     }
 }
