@@ -14,5 +14,17 @@ namespace Lantedor.Platform.Interfaces.Maps
         double ActualHeight { get; }
 
         System.Windows.Visibility Visibility { get; set; }
+
+        /// <summary>Whether the view is selected on the map.</summary>
+        bool IsSelected { get; set; }
+
+        /// <summary>The map object the view shows.</summary>
+        IMapObject MapObject { get; }
+
+        /// <summary>True when the view is measured at its real size, false when its bounds give its size.</summary>
+        bool UseDefaultBounds { get; }
+
+        /// <summary>The view's bounds on the map canvas, in pixels.</summary>
+        System.Windows.Rect GetBounds();
     }
 }
