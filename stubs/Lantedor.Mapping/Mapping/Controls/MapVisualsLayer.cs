@@ -100,5 +100,9 @@ namespace Lantedor.Mapping.Controls
                 Clear();
             }
         }
+
+        /// <summary>The layer counts as shown while it is displayed.</summary>
+        Lantedor.Mapping.Interface.Layers.LayerVisibility Lantedor.Mapping.Interface.Layers.IMapLayer.Visibility =>
+            IsDisplayed ? Lantedor.Mapping.Interface.Layers.LayerVisibility.Visible : Lantedor.Mapping.Interface.Layers.LayerVisibility.Hidden;
     }
 }

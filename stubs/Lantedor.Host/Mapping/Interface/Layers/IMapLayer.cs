@@ -14,5 +14,8 @@ namespace Lantedor.Mapping.Interface.Layers
 
         /// <summary>Hands the layer the engine that draws the map.</summary>
         void Initialize(Lantedor.Mapping.Interface.IMapEngine mapEngine);
+
+        /// <summary>Whether the layer is currently shown.</summary>
+        LayerVisibility Visibility { get; }
     }
 }

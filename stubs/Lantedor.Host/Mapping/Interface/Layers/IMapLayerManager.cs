@@ -20,5 +20,11 @@ namespace Lantedor.Mapping.Interface.Layers
         void AddObject(IMapObjectView view, Guid layerId);
 
         void RemoveObject(IMapObjectView view, Guid layerId);
+
+        /// <summary>Raised when a layer is shown or hidden.</summary>
+        event EventHandler LayerIsDisplayedChanged;
+
+        /// <summary>Shows the layer of that id.</summary>
+        void ShowLayer(Guid layerId);
     }
 }

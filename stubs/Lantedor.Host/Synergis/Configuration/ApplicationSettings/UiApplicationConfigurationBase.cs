@@ -82,5 +82,53 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings
             /// <summary>Whether the contents of a paused sequence are prepared too.</summary>
             public bool PreparePausedSequenceContents { get; set; }
         }
+
+        /// <summary>The map settings of the application's configuration file (the maps' own defaults when absent).</summary>
+        public MapsSettings Maps { get; } = new MapsSettings();
+
+        public class MapsSettings
+        {
+            /// <summary>Entity auto-scaling as "minScale=minSize;maxScale=maxSize[;hideScale]"; null for none.</summary>
+            public string AutoScaleEntities { get; set; }
+
+            /// <summary>The map tile cache folder; null for the default one.</summary>
+            public string CacheFolder { get; set; }
+
+            /// <summary>Seconds before clustered items are clustered again (15 by default).</summary>
+            public double ClusterInvalidateDelay { get; set; } = 15;
+
+            /// <summary>Whether clusters show a badge with their count of active items.</summary>
+            public bool ClusterShowsActiveItemsBadge { get; set; }
+
+            /// <summary>Whether ArcGIS maps authenticate with web tokens (on by default).</summary>
+            public bool EnableArcgisTokenAuthentication { get; set; } = true;
+
+            /// <summary>Whether platform incidents are shown on maps.</summary>
+            public bool EnableIncidents { get; set; }
+
+            /// <summary>Whether maps monitor their entities' events and alarms (on by default).</summary>
+            public bool EnableMonitoring { get; set; } = true;
+
+            /// <summary>The zoom level below which a geographic map is drawn from local tiles (3 by default).</summary>
+            public int LocalZoomLevel { get; set; } = 3;
+
+            /// <summary>The largest KML/KMZ file imported, in KB; 0 for no limit.</summary>
+            public int MaxImportFileSizeKb { get; set; }
+
+            /// <summary>How many notifications a map shows at once (uncapped by default).</summary>
+            public int MaxNotifications { get; set; } = int.MaxValue;
+
+            /// <summary>The largest map image side in pixels; 0 for no limit.</summary>
+            public int MaximumImageSizeInPixel { get; set; }
+
+            /// <summary>Whether ArcGIS maps are rendered server side when they can be.</summary>
+            public bool PreferServerSide { get; set; }
+
+            /// <summary>Whether a map reopens on the view it was left at.</summary>
+            public bool PreserveView { get; set; }
+
+            /// <summary>How long a map tile request may take, in milliseconds (30000 by default).</summary>
+            public int TileRequestTimeout { get; set; } = 30000;
+        }
     }
 }

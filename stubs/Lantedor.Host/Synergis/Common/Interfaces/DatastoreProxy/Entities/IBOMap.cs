@@ -26,5 +26,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The layers shown on the map.</summary>
         System.Collections.Generic.IList<Lantedor.Platform.Interfaces.Maps.IVisibleLayer> Layers { get; }
+
+        /// <summary>The view the map opens on.</summary>
+        Lantedor.Platform.Interfaces.Maps.MapViewXml DefaultView { get; }
+
+        /// <summary>The geographic reference of an image map; null when it has none.</summary>
+        Lantedor.Geolocation.GeoReference GeoReference { get; }
     }
 }
