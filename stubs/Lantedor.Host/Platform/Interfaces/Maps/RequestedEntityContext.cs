@@ -20,5 +20,8 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>The map object already known for the entity, or null.</summary>
         public IMapObject MapObject { get; }
+
+        /// <summary>The requested entity (the same id as EntityId).</summary>
+        public Guid EntityGuid => EntityId;
     }
 }

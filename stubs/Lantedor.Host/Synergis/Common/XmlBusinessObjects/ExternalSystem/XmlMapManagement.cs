@@ -22,5 +22,8 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
                 return (XmlMapManagement)new XmlSerializer(typeof(XmlMapManagement)).Deserialize(reader);
             }
         }
+
+        /// <summary>The map (or area holding it) opened by default; empty when none is set.</summary>
+        public System.Guid DefaultMapId { get; set; }
     }
 }

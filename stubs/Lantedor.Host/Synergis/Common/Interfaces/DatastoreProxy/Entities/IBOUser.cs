@@ -30,5 +30,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         /// <summary>The applications the user is logged on to.</summary>
         IList<Guid> ApplicationLogged { get; }
         TimeZoneInfo SelectedTimeZone { get; }
+
+        /// <summary>The map (or area holding it) the user opens by default; empty when none is set.</summary>
+        System.Guid DefaultMapId { get; }
     }
 }
