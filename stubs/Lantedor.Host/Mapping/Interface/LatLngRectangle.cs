@@ -20,5 +20,19 @@ namespace Lantedor.Mapping.Interface
             : this(new Lantedor.Geometry.Coordinate(top, left), new Lantedor.Geometry.Coordinate(bottom, right))
         {
         }
+
+        /// <summary>The rectangle <paramref name="width"/> degrees of longitude wide and <paramref name="height"/> degrees of latitude high around <paramref name="center"/>.</summary>
+        public LatLngRectangle(Lantedor.Geometry.Coordinate center, double width, double height)
+            : this(center.Latitude + height / 2, center.Longitude - width / 2, center.Latitude - height / 2, center.Longitude + width / 2)
+        {
+        }
+
+        /// <summary>The point halfway between the corners.</summary>
+        public Lantedor.Geometry.Coordinate Center => new Lantedor.Geometry.Coordinate((TopLeft.Latitude + BottomRight.Latitude) / 2, (TopLeft.Longitude + BottomRight.Longitude) / 2);
+
+        /// <summary>Whether the point lies inside the rectangle, edges included.</summary>
+        public bool Contains(double latitude, double longitude)
+            => latitude <= System.Math.Max(TopLeft.Latitude, BottomRight.Latitude) && latitude >= System.Math.Min(TopLeft.Latitude, BottomRight.Latitude)
+               && longitude >= System.Math.Min(TopLeft.Longitude, BottomRight.Longitude) && longitude <= System.Math.Max(TopLeft.Longitude, BottomRight.Longitude);
     }
 }
