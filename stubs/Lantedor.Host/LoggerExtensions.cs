@@ -11,5 +11,7 @@ namespace Lantedor
         public static void TraceInformation(ILogger logger, string message, params object[] args) => logger?.TraceInformation(message, args);
 
         public static void TraceError(ILogger logger, Exception exception, string message, params object[] args) => logger?.TraceError(exception, message, args);
+
+        public static void TraceError(ILogger logger, string message, params object[] args) => logger?.TraceError(message, args);
     }
 }

@@ -1,5 +1,6 @@
 namespace Lantedor.Platform.Maps.Items
 {
+	using Lantedor.Synergis.Common.Enumerations;
 	/// <summary>
 	/// Map item for a camera entity; it shows recording and motion states and, for PTZ cameras,
 	/// turns map clicks into PTZ moves.

@@ -1,5 +1,6 @@
 namespace Lantedor.Platform.Maps.Items
 {
+	using Lantedor.Synergis.Common.Enumerations;
 	/// <summary>
 	/// Map item for a door entity; it shows open, lock, maintenance and pending-unlock states and
 	/// swaps icons depending on whether the door is open.

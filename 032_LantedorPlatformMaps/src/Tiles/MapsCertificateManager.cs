@@ -3,6 +3,7 @@ using Lantedor.Sentinel.Resources;
 using Lantedor.Serialization;
 using Lantedor.Synergis.Common.Config;
 using Lantedor.Net.Security;
+using Lantedor.Platform.Security.Trust;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.IO;
 using Lantedor.Windows.Controls;

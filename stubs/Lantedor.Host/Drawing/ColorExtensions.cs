@@ -16,5 +16,11 @@ namespace Lantedor.Drawing
         {
             return Color.FromArgb((byte)(argb >> 24), (byte)(argb >> 16), (byte)(argb >> 8), (byte)argb);
         }
+
+        /// <summary>The packed 32-bit ARGB value of a colour (alpha in the high byte).</summary>
+        public static int ToArgb(this Color color)
+        {
+            return (color.A << 24) | (color.R << 16) | (color.G << 8) | color.B;
+        }
     }
 }

@@ -20,5 +20,14 @@ namespace Lantedor.Mapping.Interface
             : this(new Lantedor.Geometry.Coordinate(top, left), new Lantedor.Geometry.Coordinate(bottom, right))
         {
         }
+
+        /// <summary>Two rectangles are equal when both corners are.</summary>
+        public static bool operator ==(LatLngRectangle left, LatLngRectangle right) => left.TopLeft.Equals(right.TopLeft) && left.BottomRight.Equals(right.BottomRight);
+
+        public static bool operator !=(LatLngRectangle left, LatLngRectangle right) => !(left == right);
+
+        public override bool Equals(object obj) => obj is LatLngRectangle other && this == other;
+
+        public override int GetHashCode() => TopLeft.GetHashCode() ^ BottomRight.GetHashCode();
     }
 }

@@ -56,5 +56,11 @@ namespace Lantedor.Platform.Audit
                 return (T)serializer.Deserialize(reader);
             }
         }
+
+        /// <summary>An entry whose values a formatter fills in afterwards (as text or in <see cref="ValueEx"/>).</summary>
+        public AuditData(Guid entityId, Guid propertyId)
+            : this(entityId, propertyId, null, null)
+        {
+        }
     }
 }

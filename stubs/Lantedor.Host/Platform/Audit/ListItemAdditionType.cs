@@ -9,5 +9,6 @@ namespace Lantedor.Platform.Audit
         Added,
         Removed,
         Modified,
+        Update,
     }
 }

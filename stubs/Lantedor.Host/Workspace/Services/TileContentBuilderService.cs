@@ -1,6 +1,7 @@
 // Stand-in for the host workspace's TileContentBuilderService: it keeps what the modules register.
 using System.Collections.Generic;
 using Lantedor.Synergis.Common.Interfaces.Contents;
+using Lantedor.Synergis.Common.Interfaces.Services;
 
 namespace Lantedor.Workspace.Services
 {

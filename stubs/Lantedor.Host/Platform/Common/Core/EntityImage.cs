@@ -18,5 +18,11 @@ namespace Lantedor.Platform.Common.Core
 
         /// <summary>As GetSmallImage with its status shown.</summary>
         public static ImageSource GetSmallImage(IDatastoreProxy proxy, Guid entityGuid) => GetSmallImage(proxy, entityGuid, true);
+
+        /// <summary>As GetLargeImage with its status shown.</summary>
+        public static ImageSource GetLargeImage(IDatastoreProxy proxy, Guid entityGuid) => GetLargeImage(proxy, entityGuid, true);
+
+        /// <summary>The large picture of an entity drawn with a custom icon. The product's images are not in this tree: no image.</summary>
+        public static ImageSource GetLargeImage(IDatastoreProxy proxy, Guid entityGuid, bool showStatus, bool showMaintenance, Guid customIconId) => null;
     }
 }

@@ -18,5 +18,8 @@ namespace Lantedor.Platform.Interfaces.Maps
         public double ScaleFactor { get; }
 
         public LatLngRectangle ViewArea { get; }
+
+        /// <summary>The name the user gave the saved view.</summary>
+        public string Name { get; set; }
     }
 }

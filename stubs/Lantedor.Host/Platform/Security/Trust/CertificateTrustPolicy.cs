@@ -4,6 +4,10 @@ namespace Lantedor.Platform.Security.Trust
     public enum CertificateTrustPolicy
     {
         /// <summary>A certificate is accepted only once pinned for its host.</summary>
-        Default
+        Default,
+        TrustAllCertificates,
+        AutomaticallyTrustOnChange,
+        DoNotTrustOnChange,
+        ManuallyTrustOnChange,
     }
 }

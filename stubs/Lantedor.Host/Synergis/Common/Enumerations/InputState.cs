@@ -21,5 +21,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         None,
         Overridden,
         Offline,
+        Reseting,
+        Paused,
     }
 }

@@ -8,5 +8,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         Off = 0,
         On = 1,
         None,
+        Unknown,
     }
 }

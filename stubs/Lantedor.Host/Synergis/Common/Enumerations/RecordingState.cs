@@ -18,5 +18,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         RecordOnMotion,
         Recording,
         TriggerRecordingWithId,
+        Unknown,
     }
 }

@@ -13,5 +13,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         Connected,
         Stopped,
         Unknown,
+        Reseting,
+        Paused,
     }
 }

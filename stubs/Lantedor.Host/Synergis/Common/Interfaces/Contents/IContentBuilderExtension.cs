@@ -1,6 +1,7 @@
 // Stand-in for the host platform's builder of tile contents.
 using System;
 using Lantedor.Workspace;
+using Lantedor.Synergis.Common.Interfaces.Services;
 
 namespace Lantedor.Synergis.Common.Interfaces.Contents
 {

@@ -26,5 +26,14 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The layers shown on the map.</summary>
         System.Collections.Generic.IList<Lantedor.Platform.Interfaces.Maps.IVisibleLayer> Layers { get; }
+
+        /// <summary>The version of the map's last upload to the map server (empty before any).</summary>
+        System.Guid Version { get; }
+
+        /// <summary>The host names of the map servers holding the map's tiles.</summary>
+        System.Collections.Generic.IList<string> ServerUris { get; }
+
+        /// <summary>The objects placed on the map.</summary>
+        System.Collections.Generic.IList<IMapObject> MapObjects { get; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the host platform's kinds of content a content builder makes.
-namespace Lantedor.Synergis.Common.Interfaces.Contents
+namespace Lantedor.Synergis.Common.Interfaces.Services
 {
     [System.Flags]
     public enum ContentTypes
@@ -11,5 +11,9 @@ namespace Lantedor.Synergis.Common.Interfaces.Contents
         All = Tile | Entity | Synergis,
         /// <summary>Content built from data (fields of a report or an event).</summary>
         Data = 8,
+        /// <summary>Content built from an alarm.</summary>
+        Alarm = 16,
+        /// <summary>The kinds a builder makes when none is asked for: all of them.</summary>
+        Default = All,
     }
 }

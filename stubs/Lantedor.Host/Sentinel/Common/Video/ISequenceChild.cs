@@ -1,9 +1,0 @@
-// Stand-in for the host platform's Lantedor.Sentinel.Common.Video.ISequenceChild (not in this tree).
-using System;
-
-namespace Lantedor.Sentinel.Common.Video
-{
-    public interface ISequenceChild
-    {
-    }
-}
