@@ -17,6 +17,7 @@ using System.Windows.Media;
 
 namespace Lantedor.Platform.Maps.Kml
 {
+    using Polygon = SharpKml.Dom.Polygon;
     using Kml = SharpKml.Dom.Kml;
     using Point = System.Windows.Point;
     /// <summary>

@@ -18,5 +18,11 @@ namespace Lantedor.Platform.Interfaces.Maps
         void ClearEntityMonitorFilter();
 
         void UpdateEntityMonitorFilter();
+
+        /// <summary>Raised when the set of active alarms changes.</summary>
+        event System.EventHandler ActiveAlarmsChanged;
+
+        /// <summary>The number of active alarms on the map (or entity) with that id.</summary>
+        int GetAlarmCount(System.Guid mapId);
     }
 }

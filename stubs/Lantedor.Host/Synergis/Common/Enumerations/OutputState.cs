@@ -9,5 +9,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         On = 1,
         None,
         Unknown,
+        Unlocked,
     }
 }

@@ -74,5 +74,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         RemovePrivacyProtection,
         AllowPlaybackVideo,
         CreateIncidents,
+        TriggerOutput,
     }
 }

@@ -10,6 +10,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         StopZoom,
         GoToPreset,
         SavePreset,
-        GoHome
+        GoHome,
+        GetCurrentPosition,
     }
 }

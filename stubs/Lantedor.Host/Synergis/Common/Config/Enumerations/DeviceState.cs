@@ -5,5 +5,6 @@ namespace Lantedor.Synergis.Common.Config.Enumerations
     public enum DeviceState
     {
         None = 0,
+        Lock,
     }
 }

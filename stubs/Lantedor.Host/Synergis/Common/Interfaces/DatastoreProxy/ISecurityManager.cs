@@ -41,5 +41,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         bool AreAccessLevelsOnLoggedOnUserSufficient(EntityAccessLevel accessLevel, EntityType entityType, Guid partition);
         /// <summary>Whether that user has the privilege.</summary>
         bool IsPrivilegeGranted(Privilege privilege, Guid user);
+        /// <summary>Whether that user has the privilege on that entity.</summary>
+        bool IsPrivilegeGranted(Privilege privilege, Guid user, Guid entity);
     }
 }

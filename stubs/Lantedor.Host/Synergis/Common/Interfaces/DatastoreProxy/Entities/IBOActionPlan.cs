@@ -6,5 +6,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     public interface IBOActionPlan : IBOEntity
     {
         void AddOwner(EntityOwnershipInfo owner);
+
+        /// <summary>What starts the action plan.</summary>
+        Lantedor.Synergis.Common.Enumerations.ActionPlanTriggerType TriggerType { get; }
     }
 }

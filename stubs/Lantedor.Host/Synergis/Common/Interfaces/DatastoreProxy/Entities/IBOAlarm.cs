@@ -6,5 +6,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         string AlarmDisplayUrl { get; }
 
         bool AlarmDisplayUrlIsEnabled { get; }
+
+        /// <summary>The colour the alarm is shown in.</summary>
+        System.Windows.Media.Color AlarmColor { get; }
     }
 }

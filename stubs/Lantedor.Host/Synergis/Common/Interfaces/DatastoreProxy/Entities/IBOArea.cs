@@ -57,5 +57,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The camera sequences in the area.</summary>
         IList<Guid> Sequences { get; }
+
+        /// <summary>The map of the area (empty when it has none).</summary>
+        System.Guid Map { get; }
     }
 }

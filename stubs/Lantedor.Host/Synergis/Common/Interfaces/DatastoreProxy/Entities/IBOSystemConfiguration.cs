@@ -62,5 +62,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The descriptor of that custom action type, or null when none is registered.</summary>
         Lantedor.Synergis.Routables.Actions.CustomActionTypeDescriptor GetCustomActionTypeDescriptor(Guid customActionType);
+
+        /// <summary>The map manager role of the system.</summary>
+        System.Guid MapManagerId { get; }
     }
 }

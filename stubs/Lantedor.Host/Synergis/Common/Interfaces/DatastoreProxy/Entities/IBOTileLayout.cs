@@ -5,5 +5,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         /// <summary>Whether a shared layout may be changed by users other than its owner.</summary>
         bool SharedOverride { get; }
+
+        /// <summary>The entities the layout's tiles show.</summary>
+        System.Collections.Generic.IList<System.Guid> Entities { get; }
     }
 }

@@ -30,5 +30,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         /// <summary>The applications the user is logged on to.</summary>
         IList<Guid> ApplicationLogged { get; }
         TimeZoneInfo SelectedTimeZone { get; }
+
+        /// <summary>The file holding the user's picture (empty when none).</summary>
+        System.Guid ThumbnailId { get; }
     }
 }
