@@ -225,7 +225,7 @@ namespace Lantedor.Platform.Maps.Layers
         /// Converts a Int32 value to a Color.
         /// </summary>
         /// <param name="argb">The ARGB value.</param>
-        public static Color ToColor(uint argb)
+        public static Color ToColor(int argb)
         {
             // Bytes are taken from the top down as alpha, red, green, blue; for example 0x80FF0000
             // gives alpha 128 and pure red.
