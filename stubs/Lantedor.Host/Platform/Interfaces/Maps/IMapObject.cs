@@ -11,7 +11,7 @@ namespace Lantedor.Platform.Interfaces.Maps
         System.Guid Guid { get; }
 
         /// <summary>The entity the object stands for, if any.</summary>
-        System.Guid? Link { get; }
+        System.Guid? Link { get; set; }
 
         /// <summary>The fields of the last event shown on the object.</summary>
         Lantedor.Synergis.Common.Interfaces.Fields.FieldsCollection Fields { get; set; }
@@ -33,5 +33,8 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>The drawing order of the object.</summary>
         int ZIndex { get; }
+
+        /// <summary>Reads the object back from the XML it was saved as on that map; false when the XML is not such data.</summary>
+        bool Deserialize(System.Guid mapId, string xml);
     }
 }
