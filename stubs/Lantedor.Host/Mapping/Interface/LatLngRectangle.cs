@@ -34,5 +34,14 @@ namespace Lantedor.Mapping.Interface
         public bool Contains(double latitude, double longitude)
             => latitude <= System.Math.Max(TopLeft.Latitude, BottomRight.Latitude) && latitude >= System.Math.Min(TopLeft.Latitude, BottomRight.Latitude)
                && longitude >= System.Math.Min(TopLeft.Longitude, BottomRight.Longitude) && longitude <= System.Math.Max(TopLeft.Longitude, BottomRight.Longitude);
+
+        /// <summary>Two rectangles are equal when both corners are.</summary>
+        public static bool operator ==(LatLngRectangle left, LatLngRectangle right) => left.TopLeft.Equals(right.TopLeft) && left.BottomRight.Equals(right.BottomRight);
+
+        public static bool operator !=(LatLngRectangle left, LatLngRectangle right) => !(left == right);
+
+        public override bool Equals(object obj) => obj is LatLngRectangle other && this == other;
+
+        public override int GetHashCode() => TopLeft.GetHashCode() ^ BottomRight.GetHashCode();
     }
 }

@@ -32,5 +32,14 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The geographic reference of an image map; null when it has none.</summary>
         Lantedor.Geolocation.GeoReference GeoReference { get; }
+
+        /// <summary>The version of the map's last upload to the map server (empty before any).</summary>
+        System.Guid Version { get; }
+
+        /// <summary>The host names of the map servers holding the map's tiles.</summary>
+        System.Collections.Generic.IList<string> ServerUris { get; }
+
+        /// <summary>The objects placed on the map.</summary>
+        System.Collections.Generic.IList<IMapObject> MapObjects { get; }
     }
 }

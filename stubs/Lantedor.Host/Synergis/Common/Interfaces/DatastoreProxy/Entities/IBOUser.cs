@@ -33,5 +33,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The map (or area holding it) the user opens by default; empty when none is set.</summary>
         System.Guid DefaultMapId { get; }
+
+        /// <summary>The file holding the user's picture (empty when none).</summary>
+        System.Guid ThumbnailId { get; }
     }
 }
