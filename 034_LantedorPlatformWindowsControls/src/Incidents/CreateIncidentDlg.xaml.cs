@@ -38,11 +38,6 @@ namespace Lantedor.Platform.Windows.Controls.Incidents
         /// </summary>
         public Coordinate? Location { get; set; }
 
-        /// <summary>
-        /// Gets the incident created or edited, once the dialog was accepted.
-        /// </summary>
-        public IIncident Incident => m_incident;
-
         #endregion
 
         #region Methods
