@@ -3,6 +3,7 @@ using Lantedor.LicensePlateManagement.Common.Enumerations;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters;
 using Lantedor.Platform.Common.Core;
 using Lantedor.Platform.Reporting.Filters;
+using Lantedor.Platform.Maps.Filters;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;
 using Lantedor.Synergis.Reporting.Filters;

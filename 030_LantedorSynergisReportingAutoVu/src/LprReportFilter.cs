@@ -1,4 +1,5 @@
 using Lantedor.Platform.Reporting.Filters;
+using Lantedor.Platform.Maps.Filters;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Reporting;

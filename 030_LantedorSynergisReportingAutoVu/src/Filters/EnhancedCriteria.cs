@@ -18,10 +18,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
     using Lantedor.Platform.Windows.Controls.Filters;
     using Lantedor.Sentinel.Resources;
     using Lantedor.Synergis.Common.Enumerations;
-    using Lantedor.Synergis.Common.Implementation.FilterNames;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
     using Lantedor.Synergis.Common.Interfaces.Fields;
-    using Lantedor.Synergis.Contracts.LPR.Filters;
     using Lantedor.Synergis.Reporting.AutoVu.Enumerations;
     using Lantedor.Synergis.Reporting.AutoVu.Helpers;
     using Lantedor.Synergis.Windows.Data.Criterias;

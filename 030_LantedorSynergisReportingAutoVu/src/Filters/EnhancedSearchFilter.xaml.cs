@@ -7,7 +7,6 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
     using Lantedor.Platform.Configuration;
     using Lantedor.Platform.Interfaces;
     using Lantedor.Platform.Maps.Filters;
-    using Lantedor.Platform.Maps.ManagedObjects;
     using Lantedor.Platform.Windows.Controls.Filters;
     using Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems;
     using Lantedor.Platform.Windows.Data;

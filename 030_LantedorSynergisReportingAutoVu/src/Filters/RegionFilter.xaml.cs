@@ -7,19 +7,16 @@ using System.Windows;
 using System.Windows.Input;
 
 using Lantedor.Geometry;
+using Lantedor.Mapping.Interface;
 using Lantedor.Mapping.Wkt;
 using Lantedor.Matcher;
-using Lantedor.Platform.Configuration.Provider;
-using Lantedor.Platform.Controls;
 using Lantedor.Platform.Windows.Controls.Maps;
 using Lantedor.Platform.Interfaces.LicensePlateManagement;
 using Lantedor.Platform.Maps.Helpers;
 using Lantedor.Platform.Windows.Controls.Filters;
-using Lantedor.Workspace.Hotspot;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Workspace.Monitors;
 using Lantedor.Workspace.Pages;
-using Lantedor.Synergis.Common.Definitions.MappingEngine;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.MappingEngine;
 using Lantedor.Synergis.Common.Interfaces.XmlBusinessObject;
@@ -28,11 +25,11 @@ using Lantedor.Epsilon.Common.Interfaces.Pages;
 using Lantedor.Epsilon.Common.Interfaces.SharedComponents;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.LicensePlateManagement.Common.FeatureFlags;
-using Lantedor.Synergis.Windows.Controls.Filters;
 
 namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 {
     using IMonitor = Lantedor.Workspace.Monitors.IMonitor;
+    using IPage = Lantedor.Workspace.Pages.IPage;
     using ISharedComponent = Lantedor.Workspace.SharedComponents.ISharedComponent;
     /// <summary>
     /// A filter that holds a collection of <see cref="RegionItem"/>.

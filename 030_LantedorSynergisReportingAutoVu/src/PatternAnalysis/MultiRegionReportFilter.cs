@@ -1,3 +1,4 @@
+using Lantedor.Platform.Maps.Filters;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;
 using Lantedor.Synergis.Reporting.Filters;
