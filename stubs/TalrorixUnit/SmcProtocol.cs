@@ -2,7 +2,7 @@
 // Every answer is computed from what the unit was sent or holds: its serial (SMC-<port>), its clock, armed I/O zones,
 // emergency doors, a live-event queue (answered by long polls) and offline log chunks (answered then deleted); for
 // the driver's connection: its platform, discovery port, devices on one onboard interface (their state as set), health
-// reports of its interfaces, the stores' owner; for synchronisation: numbered sync sessions and each section the host
+// reports of its interfaces, the stores' owner, the firmware it carries pushed to its interface module; for synchronisation: numbered sync sessions and each section the host
 // sent (the XML kept as sent, a delayed deletion marks the section deleted).
 using System;
 using System.Collections.Concurrent;
@@ -31,6 +31,8 @@ namespace TalrorixUnit
         private string m_storesOwner;
         private string m_timeZone;
         private string m_decisionTakingMode;
+        private byte[] m_package;
+        private readonly Dictionary<string, byte[]> m_interfaceFirmware = new Dictionary<string, byte[]>();
 
         /// <summary>The interface module every device of the unit hangs on.</summary>
         public const string OnboardInterface = "Interfaces/Onboard";
@@ -64,6 +66,12 @@ namespace TalrorixUnit
 
         /// <summary>The decision-taking mode the host last set.</summary>
         public string DecisionTakingMode { get { lock (m_lock) return m_decisionTakingMode; } }
+
+        /// <summary>The unit takes a firmware package (POST /Update/set): the firmware it carries from then on.</summary>
+        public void PackageReceived(byte[] package) { lock (m_lock) m_package = package; }
+
+        /// <summary>The firmware the unit last pushed to that interface module (POST /Update/Downstream), null when none.</summary>
+        public byte[] InterfaceFirmware(string pointer) { lock (m_lock) return m_interfaceFirmware.TryGetValue(pointer, out var f) ? f : null; }
 
         /// <summary>Sets an input of the unit active or not (what its next hardware inquiry reports).</summary>
         public void SetInput(string href, bool active) { lock (m_lock) m_inputsActive[href] = active; }
@@ -209,6 +217,13 @@ namespace TalrorixUnit
                     while (m_liveEvents.Count > 0)
                         events.Add(m_liveEvents.Dequeue());
                     xml = events.ToString();
+                }
+                else if (method == "POST" && path == "/Update/Downstream")
+                {
+                    // The unit pushes the firmware it carries to its interface modules; with none it has nothing to push.
+                    if (m_package != null)
+                        m_interfaceFirmware[OnboardInterface] = m_package;
+                    xml = new XElement("FirmwareUpgrade", new XElement("IsSuccess", m_package != null ? "true" : "false"), new XElement("Result", m_package != null ? "Installed" : "InvalidFile")).ToString();
                 }
                 else if (method == "POST" && path == "/OfflineLogs/New")
                     xml = new XElement("Chunk", m_offlineChunks.Count == 0 ? string.Empty : "/OfflineLogs/Chunks/0").ToString();

@@ -174,6 +174,8 @@ namespace TalrorixUnit
                     Directory.CreateDirectory(folder);
                     string path = Path.Combine(folder, Path.GetFileName(fileName));
                     File.WriteAllBytes(path, contents);
+                    if (m_smc.TryGetValue(port, out var received))
+                        received.PackageReceived(contents);
                     if ((request.AcceptTypes ?? new string[0]).Any(a => a.StartsWith("application/xml", StringComparison.Ordinal)))
                         ReplyXml(context, 200, "<FirmwareUpgrade><IsSuccess>true</IsSuccess><Result>Installed</Result></FirmwareUpgrade>");
                     else

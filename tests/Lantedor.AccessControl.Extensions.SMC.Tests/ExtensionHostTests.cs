@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Lantedor.Platform.Common.Define;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension.SMC;
 using Lantedor.Synergis.Common.Enumerations;
@@ -82,6 +84,39 @@ namespace Lantedor.AccessControl.Extensions.SMC.Tests
 
                 Assert.IsType<ExtensionConnectionResult.Error>(result);
                 Assert.Null(m_unit.Smc.StoresOwner);
+            }
+        }
+
+        [Fact]
+        public async Task Firmware_package_is_stored_on_the_unit_then_pushed_to_its_interface_module()
+        {
+            using (var host = Host(m_unit.RequestBase))
+            {
+                await host.ConnectAsync(CancellationToken.None);
+                var package = new byte[] { 0x53, 0x46, 0x56, 0x32, 1, 2, 3 };
+
+                Assert.True((await host.Extension.UpgradeFirmwareAsync(new MemoryStream(package), "SMC_10.3.0.0.bin", true)).Success);
+                Assert.Equal(package, File.ReadAllBytes(System.IO.Directory.GetFiles(m_unit.Unit.UnitFolder(m_unit.Port)).Single()));
+                Assert.True(((SMCDescriptor)host.Extension.DeviceExtensionDescriptor).InterfaceUpdateRequired);
+
+                Assert.True((await host.Extension.UpgradeFirmwareAsync(null, null, true)).Success);
+                Assert.Equal(package, m_unit.Smc.InterfaceFirmware(SmcProtocol.OnboardInterface));
+                Assert.False(((SMCDescriptor)host.Extension.DeviceExtensionDescriptor).InterfaceUpdateRequired);
+            }
+        }
+
+        [Fact]
+        public async Task A_unit_below_10_0_refuses_a_package_named_10_1_or_later_before_it_is_sent()
+        {
+            using (var old = new UnitFixture("9.5.0.0"))
+            using (var host = Host(old.RequestBase))
+            {
+                await host.ConnectAsync(CancellationToken.None);
+
+                var result = await host.Extension.UpgradeFirmwareAsync(new MemoryStream(new byte[] { 1 }), "SMC_10.1.0.0.bin", true);
+
+                Assert.Equal(UpgradeErrorDetails.ControllerSmcUnsupportedImage, result.ErrorMessage);
+                Assert.False(System.IO.Directory.Exists(old.Unit.UnitFolder(old.Port)));
             }
         }
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
@@ -117,18 +116,6 @@ namespace Lantedor.AccessControl.Extensions.SMC.Tests
             await communicator.SendRequestAndWaitAsync(EmergencyDoor.Reset(door), CancellationToken.None);
 
             Assert.Contains(door.ToString("D") + "/Reset", m_unit.Smc.DoorCommands);
-        }
-
-        [Fact]
-        public async Task Firmware_package_is_uploaded_and_installed()
-        {
-            var communicator = await m_unit.LoggedOnAsync();
-            var package = new byte[] { 0x53, 0x46, 0x56, 0x32, 1, 2, 3 };
-
-            var answer = await communicator.SendRequestAndGetResponseAsync(Upgrade.Create(new MemoryStream(package)), CancellationToken.None);
-
-            Assert.True(answer.IsSuccess);
-            Assert.Equal(package, File.ReadAllBytes(System.IO.Directory.GetFiles(m_unit.Unit.UnitFolder(m_unit.Port)).Single()));
         }
 
         private sealed class Processor : ISMCEventProcessor
