@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Lantedor.Platform;
 using Lantedor.Platform.Windows.Controls.Filters;
+using Lantedor.Platform.Windows.Data.Tests;
 using Lantedor.Sentinel.Windows.Data.DataRanges;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;

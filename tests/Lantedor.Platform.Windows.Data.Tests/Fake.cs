@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 
-namespace Lantedor.Platform.Windows.Controls.Tests
+namespace Lantedor.Platform.Windows.Data.Tests
 {
     /// <summary>A test fake of a host interface: properties keep what is set; any other call is answered by the given function (default value when it gives null).</summary>
     internal sealed class Fake<T> : RealProxy where T : class
