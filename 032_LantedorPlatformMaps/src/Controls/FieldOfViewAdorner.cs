@@ -254,5 +254,11 @@ namespace Lantedor.Platform.Maps.Controls
             var radians = degrees * Math.PI / 180.0;
             return new Point(center.X + radius * Math.Sin(radians), center.Y - radius * Math.Cos(radians));
         }
+
+        /// <summary>The adorner loads nothing itself: the field-of-view item it belongs to prefetches its entity.</summary>
+        public IEnumerable<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData> Prefetch() => Enumerable.Empty<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData>();
+
+        /// <summary>As <see cref="Prefetch"/>: the owning item loads what the adorner shows.</summary>
+        public IEnumerable<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData> PrefetchExtended(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy) => Enumerable.Empty<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData>();
     }
 }

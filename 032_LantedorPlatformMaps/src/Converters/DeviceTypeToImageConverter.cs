@@ -8,6 +8,7 @@ using System.Windows.Media.Imaging;
 
 namespace Lantedor.Platform.Maps.Converters
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// Returns the image for a given DeviceType, colored with the given state color.
     /// 

@@ -9,6 +9,7 @@ using Lantedor.Threading.Tasks;
 
 namespace Lantedor.Platform.Maps.Converters
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     using WorkspaceConverter = Lantedor.Synergis.Windows.Data.WorkspaceConverter;
     /// <summary>
     /// Used to convert a Map guid or Area guid to its corresponding image.

@@ -141,7 +141,7 @@ namespace Lantedor.Platform.Maps.Helpers
                 m_logger?.TraceDebug($"Failed to create map object of type {entityType.Type}");
             }
 
-            return mapObject;
+            return mapObject as Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IMapObject;
         }
 
         /// <summary>

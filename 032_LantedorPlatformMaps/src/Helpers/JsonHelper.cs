@@ -83,7 +83,7 @@ namespace Lantedor.Platform.Maps.Helpers
         public static bool IsMapServer(this string value)
         {
             // Comparison ignores case, so "MapServer" and "MAPSERVER" both match.
-            return Lantedor.Extensions.EqualsIgnoreCase(value, "mapserver");
+            return Lantedor.StringExtensions.EqualsIgnoreCase(value, "mapserver");
         }
 
         /// <summary>

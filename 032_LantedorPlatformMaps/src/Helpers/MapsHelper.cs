@@ -1,6 +1,7 @@
 using Lantedor.Configuration;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Directory.Proxy.Helpers;
+using Lantedor.Extensions;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Geometry;
 using Lantedor.Interop.PInvoke;
@@ -10,6 +11,7 @@ using Lantedor.Mapping.Interface.Layers;
 using Lantedor.Mapping.Interface.Utils;
 using Lantedor.Net;
 using Lantedor.Platform.Common;
+using Lantedor.Platform.Common.Extensions;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Platform.Interfaces.Services;
 using Lantedor.Platform.Maps.Common;
@@ -521,7 +523,7 @@ namespace Lantedor.Platform.Maps.Helpers
                 return menuItems;
             }
 
-            var engineId = mapInstance.MapEngine.GetMappingIdentifier();
+            var engineId = MappingHelper.GetMappingIdentifier(mapInstance.MapEngine);
             if (mapInstance is IMapHost host)
             {
                 // Menu items come only from hosts that implement IMapHost. Other map instances
@@ -696,7 +698,7 @@ namespace Lantedor.Platform.Maps.Helpers
         /// </summary>
         public static string GetAddress(IWorkspace workspace, double latitude, double longitude)
         {
-            var apiKey = workspace.GetMapProviderClientId(new Guid("{d7287da0-a7ff-405f-8166-b6baf26d066c}"));
+            var apiKey = MappingHelper.GetMapProviderClientId(workspace, new Guid("{d7287da0-a7ff-405f-8166-b6baf26d066c}"));
             if (string.IsNullOrEmpty(apiKey))
             {
                 return string.Empty;
@@ -1983,7 +1985,7 @@ namespace Lantedor.Platform.Maps.Helpers
                 list = list.Where(item => item.Owner == System.Guid.Empty).ToList();
             }
 
-            return list;
+            return list.Select(item => (SystemConfigData)item).ToList();
         }
 
         private static void ExecutePrefetch(IDatastoreProxy proxy, IEnumerable<LantedorPrefetch.PrefetchQueryData> prefetchs)

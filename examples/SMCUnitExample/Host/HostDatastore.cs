@@ -144,5 +144,6 @@ namespace SMCUnitExample.Host
         IBOServer Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.MainServer => throw new System.NotSupportedException();
         bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.SafeUpdateDS(out SystemError systemError) => throw new System.NotSupportedException();
         string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.GetDebugDisplayForEntity(Guid entity, bool includeDetails) => throw new System.NotSupportedException();
+        List<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.GetEntitiesUsingNames(List<string> names, EntityType entityType) => throw new System.NotSupportedException();
     }
 }

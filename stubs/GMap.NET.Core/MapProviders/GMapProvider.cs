@@ -21,5 +21,11 @@ namespace GMap.NET.MapProviders
         {
             return new Dictionary<string, string>();
         }
+
+        /// <summary>Time allowed to each tile request, in milliseconds.</summary>
+        public static int TimeoutMs { get; set; } = 5 * 1000;
+
+        /// <summary>How many times a failed tile request is tried again.</summary>
+        public static int MaxRetryCount { get; set; } = 1;
     }
 }

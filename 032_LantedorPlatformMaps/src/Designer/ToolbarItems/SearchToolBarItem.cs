@@ -125,7 +125,7 @@ namespace Lantedor.Platform.Maps.Designer.ToolbarItems
             try
             {
                 var featureFlags = (workspace as Epsilon.Common.Interfaces.Workspace.IWorkspace)?.Proxy?
-                    .FeatureFlagManager.GetCategory<Common.PlatformUIFeatureFlags.MapFlags>();
+                    .FeatureFlagManager.GetCategory<Lantedor.Platform.Common.PlatformUIFeatureFlags.MapFlags>();
 
                 var useSqlServerLocations = featureFlags?.MapDesignerSearch;
 

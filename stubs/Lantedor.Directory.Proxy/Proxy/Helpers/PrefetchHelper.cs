@@ -11,7 +11,7 @@ namespace Lantedor.Directory.Proxy.Helpers
     public static class PrefetchHelper
     {
         /// <summary>Queries the entities (of any type) with the given fields, so they are in the proxy's cache.</summary>
-        public static void PrefetchEntitiesStandard(IDatastoreProxy proxy, IEnumerable<Guid> entities, ValidFlags flags)
+        public static void PrefetchEntitiesStandard(this IDatastoreProxy proxy, IEnumerable<Guid> entities, ValidFlags flags)
         {
             var query = new EntityGuidQuery();
             foreach (var entity in entities)

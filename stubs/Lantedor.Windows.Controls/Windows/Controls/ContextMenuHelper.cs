@@ -46,5 +46,41 @@ namespace Lantedor.Windows.Controls
                 last.Visibility = Visibility.Collapsed;
             }
         }
+
+        /// <summary>
+        /// As <see cref="HideUselessSeparators(ItemsControl, bool)"/>, for a list of menu entries not yet in a menu.
+        /// </summary>
+        public static void HideUselessSeparators(System.Collections.IList items, bool recursive = false)
+        {
+            if (items == null)
+            {
+                return;
+            }
+            Control previousVisible = null;
+            foreach (Control item in items.OfType<Control>().ToList())
+            {
+                if (item is Separator separator)
+                {
+                    separator.Visibility = Visibility.Visible;
+                    if (previousVisible == null || previousVisible is Separator)
+                    {
+                        separator.Visibility = Visibility.Collapsed;
+                        continue;
+                    }
+                }
+                else if (recursive && item is MenuItem subMenu)
+                {
+                    HideUselessSeparators(subMenu, true);
+                }
+                if (item.Visibility == Visibility.Visible)
+                {
+                    previousVisible = item;
+                }
+            }
+            if (previousVisible is Separator last)
+            {
+                last.Visibility = Visibility.Collapsed;
+            }
+        }
     }
 }

@@ -3,5 +3,10 @@ namespace Lantedor.Platform.Interfaces.Maps
 {
     public interface IFieldOfViewBlockingItem
     {
+        System.Collections.Generic.List<System.Windows.Point> Points { get; }
+
+        bool CanRotate { get; }
+
+        double Rotation { get; }
     }
 }

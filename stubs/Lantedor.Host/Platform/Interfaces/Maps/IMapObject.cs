@@ -3,9 +3,9 @@ namespace Lantedor.Platform.Interfaces.Maps
 {
     public interface IMapObject
     {
-        double Latitude { get; }
+        double Latitude { get; set; }
 
-        double Longitude { get; }
+        double Longitude { get; set; }
 
         /// <summary>The unique id of the object.</summary>
         System.Guid Guid { get; }
@@ -20,10 +20,10 @@ namespace Lantedor.Platform.Interfaces.Maps
         int ClusteredActiveItems { get; }
 
         /// <summary>The width of the object in degrees of longitude.</summary>
-        double RelativeWidth { get; }
+        double RelativeWidth { get; set; }
 
         /// <summary>The height of the object in degrees of latitude.</summary>
-        double RelativeHeight { get; }
+        double RelativeHeight { get; set; }
 
         /// <summary>The rotation of the object in degrees.</summary>
         double Rotation { get; }
@@ -36,5 +36,32 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>Reads the object back from the XML it was saved as on that map; false when the XML is not such data.</summary>
         bool Deserialize(System.Guid mapId, string xml);
+
+        /// <summary>The id of the object's kind.</summary>
+        System.Guid Type { get; }
+
+        /// <summary>The layer the object is shown on.</summary>
+        System.Guid LayerId { get; }
+
+        /// <summary>The file the object shows, if any.</summary>
+        System.Guid? File { get; }
+
+        /// <summary>The object as saved on its map.</summary>
+        string Data { get; set; }
+
+        /// <summary>Gives the object its id and the map it is on.</summary>
+        void SetInitialParameters(System.Guid uniqueId, System.Guid? mapId);
+
+        /// <summary>Binds the object to its workspace and the provider that holds it.</summary>
+        void Initialize(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace, IMapObjectProvider owner);
+
+        /// <summary>Writes the object as XML for that map.</summary>
+        string Serialize(System.Guid mapId);
+
+        /// <summary>The entities to load before the object is shown.</summary>
+        System.Collections.Generic.IEnumerable<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData> Prefetch();
+
+        /// <summary>Called once the entities of <see cref="Prefetch"/> are loaded.</summary>
+        void OnPrefetchCompleted();
     }
 }

@@ -26,5 +26,11 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>The view's bounds on the map canvas, in pixels.</summary>
         System.Windows.Rect GetBounds();
+
+        /// <summary>The entities to load before the view is shown.</summary>
+        System.Collections.Generic.IEnumerable<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData> Prefetch();
+
+        /// <summary>The further entities the view shows (devices, parents), loaded after the first ones.</summary>
+        System.Collections.Generic.IEnumerable<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData> PrefetchExtended(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy);
     }
 }

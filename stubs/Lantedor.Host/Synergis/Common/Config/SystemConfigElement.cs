@@ -19,5 +19,8 @@ namespace Lantedor.Synergis.Common.Config
         public Guid Id { get; }
 
         public CompressedStringContainer Data { get; }
+
+        /// <summary>The entity the element belongs to; empty for the system's own elements.</summary>
+        public Guid Owner { get; set; }
     }
 }

@@ -66,5 +66,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         Mobile,
         MobileDashboardView,
         MonitoringWorkspace,
+        CardholderConfiguration,
+        VisitorDesk,
     }
 }

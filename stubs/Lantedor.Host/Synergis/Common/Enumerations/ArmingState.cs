@@ -10,5 +10,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         Arming = 4,
         PerimeterArmed = 6,
         MasterArmed = 7,
+        Disarmed,
     }
 }

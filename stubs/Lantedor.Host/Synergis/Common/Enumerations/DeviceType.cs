@@ -11,5 +11,9 @@ namespace Lantedor.Synergis.Common.Enumerations
         Reader,
         CardReader,
         Camera,
+        DigitalInput,
+        InputFunction,
+        OutputFunction,
+        DigitalOutput,
     }
 }

@@ -253,6 +253,11 @@ namespace Lantedor.Synergis.Common.Enumerations
         Foundation,
         LprMlpiRule,
         PatrollerLpr,
+        ArchivingSchedule,
+        MotionDetectionSchedule,
+        Unsupported,
+        KeypadZone,
+        Doors,
         LPRUnit = LprUnit,
     }
 }

@@ -33,5 +33,8 @@ namespace Lantedor.Synergis.Common.Enumerations
             : this(type, customType ?? Guid.Empty)
         {
         }
+
+        /// <summary>The subtype of the entity type (0 when the type has none).</summary>
+        public byte SubType { get; set; }
     }
 }

@@ -9,5 +9,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         Armed,
         Disarmed,
         NotSupported,
+        AllSecured,
+        Normal,
     }
 }

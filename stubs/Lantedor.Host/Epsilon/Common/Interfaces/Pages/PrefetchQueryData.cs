@@ -15,5 +15,8 @@ namespace Lantedor.Epsilon.Common.Interfaces.Pages
         public Guid EntityId { get; }
 
         public ValidFlags Flags { get; }
+
+        /// <summary>The entity to load (the same id as <see cref="EntityId"/>).</summary>
+        public Guid Guid => EntityId;
     }
 }

@@ -27,5 +27,8 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
 
         /// <summary>Asks for that custom information of that entity.</summary>
         public void AddQuery(Guid entity, EntityType type, CustomInformationValues values) => CustomInformationQueryData.Add(Tuple.Create(entity, type, values));
+
+        /// <summary>Asks for the entity that query data names, with its fields.</summary>
+        public void AddQuery(EntityGuidQueryData data) => AddQuery(data.Entity, data.EntityType, data.Flags);
     }
 }

@@ -18,5 +18,11 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
         public EntityType EntityType { get; }
 
         public ValidFlags Flags { get; }
+
+        /// <summary>An entity of that type, with all its fields (as <see cref="EntityGuidQuery.AddQuery(Guid, EntityType)"/> asks).</summary>
+        public EntityGuidQueryData(Guid entity, EntityType entityType)
+            : this(entity, entityType, ValidFlags.All)
+        {
+        }
     }
 }

@@ -17,5 +17,8 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
         public List<Guid> Results { get; }
 
         public int ResultCount => Results.Count;
+
+        /// <summary>Why the query failed (null when it did not).</summary>
+        public string Error { get; set; }
     }
 }

@@ -199,5 +199,7 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         Protected,
         StopSmall,
         Unprotected,
+        InputPin,
+        MapsNew,
     }
 }

@@ -134,5 +134,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     
         /// <summary>A line describing the entity for diagnostics (its name, type and id).</summary>
         string GetDebugDisplayForEntity(Guid entity, bool includeDetails);
+
+        /// <summary>The Guids of the entities of that type bearing one of those names.</summary>
+        List<Guid> GetEntitiesUsingNames(List<string> names, EntityType entityType);
     }
 }

@@ -25,5 +25,8 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
 
         /// <summary>The map (or area holding it) opened by default; empty when none is set.</summary>
         public System.Guid DefaultMapId { get; set; }
+
+        /// <summary>The map opened by default for the users of a role; empty when none is set.</summary>
+        public System.Guid DefaultRoleMapId { get; set; }
     }
 }

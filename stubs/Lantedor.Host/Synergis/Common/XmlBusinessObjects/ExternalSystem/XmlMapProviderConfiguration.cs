@@ -25,5 +25,8 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem
         public string GeocodingUri { get; set; }
 
         public XmlArcGISLicense ArcGISLicense { get; set; }
+
+        /// <summary>The map servers of the provider (Esri).</summary>
+        public System.Collections.Generic.List<XmlMapServer> MapServers { get; set; } = new System.Collections.Generic.List<XmlMapServer>();
     }
 }

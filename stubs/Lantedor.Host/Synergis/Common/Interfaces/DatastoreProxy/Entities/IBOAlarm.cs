@@ -9,5 +9,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The colour the alarm is shown in.</summary>
         System.Windows.Media.Color AlarmColor { get; }
+
+        /// <summary>The entities attached to the alarm (shown with it when it is raised).</summary>
+        System.Collections.Generic.IList<System.Guid> AttachedEntities { get; }
     }
 }

@@ -65,5 +65,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The map manager role of the system.</summary>
         System.Guid MapManagerId { get; }
+        /// <summary>The XML of a configuration element of the system given by its owner number (-1: the global element; null when it has none).</summary>
+        string GetSystemConfigElement(SystemConfigurationType type, int owner);
     }
 }

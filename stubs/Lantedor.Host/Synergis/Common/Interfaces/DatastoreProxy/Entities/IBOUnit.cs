@@ -27,5 +27,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>Where the unit's firmware upgrade stands (null when none was scheduled).</summary>
         Lantedor.Platform.Common.Define.FirmwareUpgradeState FirmwareUpgradeState { get; set; }
+
+        /// <summary>The devices (inputs, outputs, readers, cameras) of the unit.</summary>
+        System.Collections.Generic.IList<Guid> Devices { get; }
     }
 }
