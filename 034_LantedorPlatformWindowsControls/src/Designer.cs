@@ -22,6 +22,7 @@ namespace Lantedor.Platform.Windows.Controls
     /// visibility flag follows whether that pane has content. The designer disposes the tools and
     /// widgets it holds.
     /// </summary>
+    [System.Windows.Markup.ContentProperty("BrowserContent")]
     public class Designer : Control, IDisposable
     {
         public static readonly DependencyProperty IsBottomPaneVisibleProperty;

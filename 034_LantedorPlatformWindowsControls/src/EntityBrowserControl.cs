@@ -653,9 +653,14 @@ namespace Lantedor.Platform.Windows.Controls
             }
         }
 
-        public void SelectEntity(Guid entity, Guid specificPartition)
+        /// <summary>
+        /// Selects the entity within the given partition; false when its item is not loaded yet (it is then looked for and selected later).
+        /// </summary>
+        public bool SelectEntity(Guid entity, Guid specificPartition)
         {
+            bool loaded = Provider != null && Provider.TryGetValue(entity, out var items) && items.Count > 0;
             SelectEntity(new BrowserItemContext(entity, specificPartition, default(Guid)));
+            return loaded;
         }
 
         public void SelectEntity(BrowserItemContext context)

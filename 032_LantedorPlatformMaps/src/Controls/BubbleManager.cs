@@ -14,6 +14,7 @@ using Lantedor.Platform.Maps.Items;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Lantedor.Windows.Controls;
+using IMapNotificationView = Lantedor.Synergis.Common.Interfaces.Maps.IMapNotificationView;
 
 namespace Lantedor.Platform.Maps.Controls
 {

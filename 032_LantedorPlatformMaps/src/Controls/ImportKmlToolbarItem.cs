@@ -3,6 +3,7 @@ using Lantedor.Platform.Windows.Controls;
 using Lantedor.Platform.Windows.Controls.Tools;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;
+using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 using Lantedor.Synergis.Common.Interfaces.Mapping;
 using Lantedor.Windows.Controls.SurfaceEditor;
 

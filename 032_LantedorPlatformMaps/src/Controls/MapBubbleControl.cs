@@ -45,9 +45,9 @@ namespace Lantedor.Platform.Maps.Controls
         public bool IsAnimated { get; set; }
 
         /// <summary>Gets or sets what the bubble shows.</summary>
-        public object BubbleContent
+        public FrameworkElement BubbleContent
         {
-            get => Content;
+            get => Content as FrameworkElement;
             set => Content = value;
         }
 
@@ -210,6 +210,34 @@ namespace Lantedor.Platform.Maps.Controls
                 m_autoHideTimer.Tick -= OnAutoHideTimerTick;
                 m_autoHideTimer = null;
             }
+        }
+
+        /// <summary>Whether the user is resizing the bubble's tile.</summary>
+        public bool IsResizing { get; set; }
+
+        /// <summary>Whether the map item of the bubble was highlighted and needs its default look back.</summary>
+        public bool IsDirty { get; set; }
+
+        /// <summary>
+        /// Places the bubble again where it belongs and keeps it inside its canvas.
+        /// </summary>
+        public void CheckBounds()
+        {
+            UpdateBubbleBounds();
+            if (m_container == null)
+            {
+                return;
+            }
+            double left = Canvas.GetLeft(this);
+            double top = Canvas.GetTop(this);
+            if (double.IsNaN(left) || double.IsNaN(top))
+            {
+                return;
+            }
+            double maxLeft = Math.Max(0, m_container.ActualWidth - ActualWidth);
+            double maxTop = Math.Max(0, m_container.ActualHeight - ActualHeight);
+            Canvas.SetLeft(this, Math.Min(Math.Max(left, 0), maxLeft));
+            Canvas.SetTop(this, Math.Min(Math.Max(top, 0), maxTop));
         }
     }
 }

@@ -24,9 +24,11 @@ using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Microsoft.Win32;
+using Lantedor.Geolocation;
 
 namespace Lantedor.Platform.Maps.Controls
 {
+    using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 	/// <summary>
 	/// Interaction logic for MapDiagnosticCtl.xaml
 	/// </summary>

@@ -246,7 +246,7 @@ namespace Lantedor.Platform.Maps.Controls
                     coords = new Coordinate(mapObject.Latitude, mapObject.Longitude);
                 }
 
-                if (coords != (Coordinate)null)
+                if (!coords.IsEmpty)
                 {
                     mapHost.Center = coords;
                     actionTaken = true;

@@ -15,6 +15,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Lantedor.Threading;
+using Lantedor.Utils;
 
 using Brushes = System.Windows.Media.Brushes;
 using IMapEngine = Lantedor.Mapping.Interface.IMapEngine;

@@ -32,6 +32,7 @@ using IO = Lantedor.Platform.Interfaces;
 
 namespace Lantedor.Platform.Maps.Controls
 {
+    using IO = Lantedor.Platform.Interfaces;
     /// <summary>
     /// Interaction logic for MobileUserViewer.xaml
     /// </summary>

@@ -208,7 +208,7 @@ namespace Lantedor.Platform.Maps.Controls
             {
                 // Polygons anchor the bubble at the shape center. Other shapes use the tooltip
                 // position and let the bubble follow the shape itself.
-                Bubble.Position = (view is PolygonShapeItem) ? Windows.Controls.BubblePosition.ShapeCenter : Windows.Controls.BubblePosition.ToolTip;
+                Bubble.Position = (view is PolygonShapeItem) ? Lantedor.Windows.Controls.BubblePosition.ShapeCenter : Lantedor.Windows.Controls.BubblePosition.ToolTip;
                 Bubble.Attach(mapInstance, view);
             }
             else

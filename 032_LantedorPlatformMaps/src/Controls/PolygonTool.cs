@@ -2,6 +2,7 @@ using Lantedor.Platform.Maps.Resources;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;
+using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 using Lantedor.Synergis.Common.Interfaces.Mapping;
 using System;
 

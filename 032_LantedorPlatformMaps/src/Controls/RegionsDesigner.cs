@@ -32,6 +32,8 @@ using Wkt = Lantedor.Mapping.Wkt;
 namespace Lantedor.Platform.Maps.Controls
 {
     using Designer = Lantedor.Platform.Windows.Controls.Designer;
+    using KmlHelper = Lantedor.Platform.Maps.Helpers.KmlHelper;
+    using MapAreaBrowserItem = Lantedor.Platform.Windows.Controls.EntityBrowserMapView.MapAreaBrowserItem;
     public partial class RegionsDesigner : Designer
     {
         #region Constructor

@@ -359,5 +359,27 @@ namespace Lantedor.Platform.Maps.Controls
                 changed?.Invoke(this, EventArgs.Empty);
             }
         }
+
+        /// <summary>Gets the workspace the tile builds and shows its content in.</summary>
+        public Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace Workspace { get; private set; }
+
+        /// <summary>
+        /// Gives the tile the workspace it works in.
+        /// </summary>
+        public void Initialize(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace)
+        {
+            Workspace = workspace;
+        }
+
+        /// <summary>
+        /// Lets go of the content, the view and the workspace of the tile.
+        /// </summary>
+        public void Dispose()
+        {
+            ContentGroup = null;
+            View = null;
+            EntityId = Guid.Empty;
+            Workspace = null;
+        }
     }
 }

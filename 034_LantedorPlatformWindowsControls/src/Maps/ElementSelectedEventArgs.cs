@@ -14,5 +14,8 @@ namespace Lantedor.Platform.Windows.Controls.Maps
         {
             Id = id;
         }
+
+        /// <summary>The id of the newly selected shape (same as <see cref="Id"/>).</summary>
+        public Guid SelectedElementUniqueId => Id;
     }
 }

@@ -1195,5 +1195,8 @@ namespace Lantedor.Platform.Windows.Controls.Maps
                 Text = text;
             }
         }
+
+        /// <summary>The layer laid over the map that holds the surface on which regions are drawn.</summary>
+        public System.Windows.Controls.Panel Overlay => m_overlay?.Parent as System.Windows.Controls.Panel;
     }
 }

@@ -224,5 +224,17 @@ namespace Lantedor.Platform.Windows.Controls.Maps
         {
             ElementModified?.Invoke(this, new ElementModifiedEventArgs(id, element, polygon));
         }
+
+        /// <summary>The opacity the owner wants for the regions drawn on the surface.</summary>
+        public double ItemOpacity { get; set; } = 1.0;
+
+        /// <summary>The fill colour the owner wants for the regions drawn on the surface.</summary>
+        public System.Windows.Media.Color FillColor { get; set; }
+
+        /// <summary>The outline colour the owner wants for the regions drawn on the surface.</summary>
+        public System.Windows.Media.Color StrokeColor { get; set; }
+
+        /// <summary>The outline thickness the owner wants for the regions drawn on the surface.</summary>
+        public double StrokeThickness { get; set; }
     }
 }

@@ -21,5 +21,8 @@ namespace GMap.NET.MapProviders
         {
             return new Dictionary<string, string>();
         }
+
+        /// <summary>The proxy that turns tile bytes into images (set by <see cref="GMap.NET.WindowsPresentation.GMapImageProxy.Enable"/>).</summary>
+        public static GMap.NET.WindowsPresentation.GMapImageProxy TileImageProxy { get; set; }
     }
 }

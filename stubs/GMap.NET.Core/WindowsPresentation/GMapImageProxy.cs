@@ -12,5 +12,11 @@ namespace GMap.NET.WindowsPresentation
         {
             return new GMapImage { Data = new MemoryStream(data, false) };
         }
+
+        /// <summary>Makes this proxy the one GMap turns tile bytes into images with.</summary>
+        public static void Enable()
+        {
+            GMap.NET.MapProviders.GMapProvider.TileImageProxy = Instance;
+        }
     }
 }

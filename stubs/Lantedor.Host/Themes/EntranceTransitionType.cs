@@ -7,5 +7,6 @@ namespace Lantedor.Themes
         FadeIn,
         SlideIn,
         Left,
+        SlideLeftFade,
     }
 }

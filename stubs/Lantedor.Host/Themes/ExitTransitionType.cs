@@ -7,5 +7,6 @@ namespace Lantedor.Themes
         FadeOut,
         SlideOut,
         Left,
+        SlideLeftFade,
     }
 }

@@ -43,5 +43,11 @@ namespace Lantedor.Themes
         public static void SetEntranceCompleted(UIElement element, System.EventHandler value) => element.SetValue(EntranceCompletedProperty, value);
 
         public static void SetExitCompleted(UIElement element, System.EventHandler value) => element.SetValue(ExitCompletedProperty, value);
+
+        /// <summary>Whether the exit of the element is called off while the mouse is over it.</summary>
+        public static readonly DependencyProperty CancelExitOnMouseOverProperty =
+            DependencyProperty.RegisterAttached("CancelExitOnMouseOver", typeof(bool), typeof(Transition), new PropertyMetadata(false));
+
+        public static void SetCancelExitOnMouseOver(UIElement element, bool value) => element.SetValue(CancelExitOnMouseOverProperty, value);
     }
 }

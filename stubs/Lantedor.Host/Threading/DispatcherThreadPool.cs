@@ -121,5 +121,12 @@ namespace Lantedor.Threading
                 next.RunSynchronously(TaskScheduler.Default);
             }
         }
+
+        /// <summary>Starts the task on the pool and gives it back to be awaited.</summary>
+        public Task<T> RunAsync<T>(Task<T> task)
+        {
+            task.Start(TaskScheduler.Default);
+            return task;
+        }
     }
 }

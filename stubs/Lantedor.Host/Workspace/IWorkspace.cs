@@ -40,5 +40,8 @@ namespace Lantedor.Workspace
 
         /// <summary>Raised once the workspace has logged on to a directory.</summary>
         event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOnEventArgs> Connected;
+
+        /// <summary>The main monitor (window) of the workspace.</summary>
+        Lantedor.Workspace.Monitors.IMonitor DefaultMonitor { get; }
     }
 }

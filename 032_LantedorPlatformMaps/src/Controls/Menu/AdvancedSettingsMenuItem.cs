@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;
+using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 
 /// <summary>
 /// A layer menu item that supports Piano Glass appearance.

@@ -7,6 +7,7 @@ using Lantedor.Geometry;
 using Lantedor.Platform.Windows.Controls.Incidents;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;
+using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 
 /// <summary>
 /// A layer menu item that supports Piano Glass appearance.

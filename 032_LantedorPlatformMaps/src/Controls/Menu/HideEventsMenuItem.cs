@@ -7,6 +7,7 @@ using System.Windows.Media;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;
+using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 
 /// <summary>
 /// A menu item to hide the events on a map object.

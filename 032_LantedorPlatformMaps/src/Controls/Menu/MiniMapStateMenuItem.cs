@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using Lantedor.Platform.Interfaces.Maps;
 using Lantedor.Sentinel.Common.Enumerations;
 using Lantedor.Sentinel.Resources;
+using Images = Lantedor.Sentinel.Common.Enumerations.Images;
 
 /// <summary>
 /// A menu item allowing to customize the MiniMap.

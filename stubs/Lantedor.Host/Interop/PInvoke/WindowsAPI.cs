@@ -46,5 +46,8 @@ namespace Lantedor.Interop.PInvoke
 
         [DllImport("user32.dll")]
         public static extern bool ShowWindow(IntPtr hWnd, uint nCmdShow);
+
+        /// <summary>The number of monitors attached to this machine.</summary>
+        public static int GetMonitorCount() => System.Windows.Forms.Screen.AllScreens.Length;
     }
 }

@@ -43,5 +43,16 @@ namespace Lantedor.Mapping.Interface
         public override bool Equals(object obj) => obj is LatLngRectangle other && this == other;
 
         public override int GetHashCode() => TopLeft.GetHashCode() ^ BottomRight.GetHashCode();
+
+        /// <summary>The smallest rectangle that holds all the given points.</summary>
+        public LatLngRectangle(System.Collections.Generic.IEnumerable<Lantedor.Geometry.Coordinate> points)
+            : this(System.Linq.Enumerable.Max(points, p => p.Latitude), System.Linq.Enumerable.Min(points, p => p.Longitude),
+                   System.Linq.Enumerable.Min(points, p => p.Latitude), System.Linq.Enumerable.Max(points, p => p.Longitude))
+        {
+        }
+
+        /// <summary>The corners as "top,left,bottom,right" written with the given format provider.</summary>
+        public string ToString(System.IFormatProvider provider)
+            => string.Format(provider, "{0},{1},{2},{3}", TopLeft.Latitude, TopLeft.Longitude, BottomRight.Latitude, BottomRight.Longitude);
     }
 }

@@ -54,5 +54,8 @@ namespace Lantedor.Sentinel.Resources
     
         /// <summary>The cursor drawn from that image (none here: there is no cursor art).</summary>
         public static System.Windows.Input.Cursor GetCursor(Lantedor.Sentinel.Common.Enumerations.Images.CursorImage image) => null;
+    
+        /// <summary>A WPF image element showing that image (for menu icons).</summary>
+        public static System.Windows.Controls.Image GetImageWPF(SmallImage image) => new System.Windows.Controls.Image { Source = GetImageSource(image) };
     }
 }

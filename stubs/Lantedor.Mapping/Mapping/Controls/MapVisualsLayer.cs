@@ -104,5 +104,14 @@ namespace Lantedor.Mapping.Controls
         /// <summary>The layer counts as shown while it is displayed.</summary>
         Lantedor.Mapping.Interface.Layers.LayerVisibility Lantedor.Mapping.Interface.Layers.IMapLayer.Visibility =>
             IsDisplayed ? Lantedor.Mapping.Interface.Layers.LayerVisibility.Visible : Lantedor.Mapping.Interface.Layers.LayerVisibility.Hidden;
+
+        /// <summary>Whether the layer may be shown.</summary>
+        public bool IsDisplayable { get; set; } = true;
+
+        /// <summary>Whether the layer is drawn when the map is printed.</summary>
+        public bool IsPrintable { get; set; } = true;
+
+        /// <summary>The title of the layer shown to the user.</summary>
+        public string Title { get; set; }
     }
 }

@@ -9,5 +9,7 @@ namespace Lantedor.Windows.Controls
         Top,
         Default,
         BottomLeft,
+        ShapeCenter,
+        ToolTip,
     }
 }

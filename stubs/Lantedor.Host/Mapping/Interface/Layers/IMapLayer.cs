@@ -17,5 +17,17 @@ namespace Lantedor.Mapping.Interface.Layers
 
         /// <summary>Whether the layer is currently shown.</summary>
         LayerVisibility Visibility { get; }
+
+        /// <summary>Whether the layer may be shown.</summary>
+        bool IsDisplayable { get; }
+
+        /// <summary>Whether the layer is drawn when the map is printed.</summary>
+        bool IsPrintable { get; }
+
+        /// <summary>The title of the layer shown to the user.</summary>
+        string Title { get; }
+
+        /// <summary>How the layer's visibility is decided.</summary>
+        LayerVisibilityMode VisibilityMode { get; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host platform's map host (Lantedor.Platform.Interfaces.Maps.IMapHost).
 namespace Lantedor.Platform.Interfaces.Maps
 {
-    public interface IMapHost
+    public interface IMapHost : IMapInstance
     {
         /// <summary>The id of the map shown.</summary>
         System.Guid MapId { get; set; }
@@ -32,9 +32,9 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         void ZoomOnEntity(RequestedEntityContext context);
 
-        void FindAndZoomOnEntity(RequestedEntityContext context, bool changeMapAutomatically);
+        void FindAndZoomOnEntity(RequestedEntityContext context, bool changeMapAutomatically = true);
 
-        void FindAndSelectEntity(RequestedEntityContext context, bool changeMapAutomatically);
+        void FindAndSelectEntity(RequestedEntityContext context, bool changeMapAutomatically = true);
 
         void DisplayEntities(System.Collections.Generic.IList<System.Guid> entities, bool displayInNewTask = false);
 
@@ -59,5 +59,11 @@ namespace Lantedor.Platform.Interfaces.Maps
         bool HasAlarmTile(IMapObjectView view, System.Guid alarmGuid, int alarmInstanceId);
 
         void DetachAll();
+
+        /// <summary>Selects the map object of that id; <paramref name="center"/> also brings it into view.</summary>
+        void SelectItem(System.Guid itemId, bool selectEntity, bool center);
+
+        /// <summary>Opens the tile of the view with that content (<paramref name="force"/>: even when one is open).</summary>
+        void DisplayTile(IMapObjectView item, Lantedor.Synergis.Common.Interfaces.Tiles.ITileContentGroup content, bool force = false);
     }
 }

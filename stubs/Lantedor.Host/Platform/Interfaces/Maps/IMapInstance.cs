@@ -26,5 +26,8 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>Removes the object and its view from the map.</summary>
         void Remove(IMapObject mapObject);
+
+        /// <summary>The shown map.</summary>
+        Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOMap GetMap();
     }
 }

@@ -36,5 +36,14 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>Reads the object back from the XML it was saved as on that map; false when the XML is not such data.</summary>
         bool Deserialize(System.Guid mapId, string xml);
+
+        /// <summary>The object as saved on its map.</summary>
+        string Data { get; set; }
+
+        /// <summary>Whether the object may be grouped with others in a cluster.</summary>
+        bool IsClusterable { get; }
+
+        /// <summary>The map the object is on.</summary>
+        System.Guid? Map { get; }
     }
 }

@@ -3,5 +3,7 @@ namespace Lantedor.Platform.Interfaces.Maps
 {
     public interface IMapService
     {
+        /// <summary>The map objects and places matching the searched text of the context.</summary>
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<MapSearcherResult>> SearchAsync(MapSearcherContext context);
     }
 }

@@ -9,5 +9,8 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>Called before the tile closes; the view may cancel the close.</summary>
         void OnTileClosing(CancelEventArgs e);
+
+        /// <summary>Called once the tile has closed.</summary>
+        void OnTileClosed();
     }
 }

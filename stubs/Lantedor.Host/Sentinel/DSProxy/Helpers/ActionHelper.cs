@@ -53,5 +53,15 @@ namespace Lantedor.Sentinel.DSProxy.Helpers
                 Message = message
             };
         }
+
+        /// <summary>The action that sends the text message to the recipient (the message's length is not limited here, whatever <paramref name="longText"/> says).</summary>
+        public static RoutableAction CreateActionSendMessage(IDatastoreProxy proxy, Guid recipient, string message, bool longText)
+        {
+            return new SendMessageAction
+            {
+                Recipient = recipient,
+                Message = message
+            };
+        }
     }
 }

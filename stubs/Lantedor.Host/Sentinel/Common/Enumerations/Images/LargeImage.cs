@@ -23,5 +23,6 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         ParkingSessions,
         ParkingManagementReport,
         RectangleSelect,
+        Client,
     }
 }

@@ -199,5 +199,17 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         Protected,
         StopSmall,
         Unprotected,
+        Circle,
+        Polygon,
+        Map_Export,
+        Map_ImportKml,
+        Settings,
+        IncidentNew,
+        Event,
+        EventOffWhite,
+        Minimap,
+        SingleMonitor,
+        MultiMonitor,
+        Layers,
     }
 }

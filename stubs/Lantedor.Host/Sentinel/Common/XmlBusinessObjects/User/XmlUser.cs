@@ -62,5 +62,8 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.User
 
         private static XElement WriteSorting(string name, SortDescriptionCollection sorting)
             => new XElement(name, (sorting ?? new SortDescriptionCollection()).Select(s => new XElement("Sort", new XAttribute("Property", s.PropertyName), new XAttribute("Direction", s.Direction))));
+
+        /// <summary>The ids of the maps the user marked as favourites.</summary>
+        public List<Guid> FavoritesMaps { get; set; } = new List<Guid>();
     }
 }

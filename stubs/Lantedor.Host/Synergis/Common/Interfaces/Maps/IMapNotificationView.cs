@@ -20,5 +20,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Maps
 
         /// <summary>Releases what the view holds.</summary>
         void Cleanup();
+
+        /// <summary>Whether the notification shows an alarm.</summary>
+        bool IsAlarmNotification { get; }
     }
 }

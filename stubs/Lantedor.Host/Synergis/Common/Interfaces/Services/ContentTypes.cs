@@ -15,5 +15,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
         Alarm = 16,
         /// <summary>The kinds a builder makes when none is asked for: all of them.</summary>
         Default = All,
+        /// <summary>Content of an entity that already exists (dragged from where it is shown).</summary>
+        Existing = 32,
     }
 }

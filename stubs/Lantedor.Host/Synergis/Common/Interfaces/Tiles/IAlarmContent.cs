@@ -7,5 +7,11 @@ namespace Lantedor.Synergis.Common.Interfaces.Tiles
     {
         /// <summary>The state of the alarm instance.</summary>
         AlarmState State { get; }
+
+        /// <summary>The alarm entity.</summary>
+        System.Guid EntityGuid { get; }
+
+        /// <summary>The id of the alarm instance.</summary>
+        int InstanceID { get; }
     }
 }

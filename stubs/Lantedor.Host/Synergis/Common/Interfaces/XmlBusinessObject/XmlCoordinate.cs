@@ -26,5 +26,9 @@ namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
         /// <summary>The same place as a geometry coordinate.</summary>
         public static implicit operator Lantedor.Geometry.Coordinate(XmlCoordinate coordinate)
             => new Lantedor.Geometry.Coordinate(coordinate.Latitude, coordinate.Longitude);
+
+        /// <summary>The coordinate as text, "longitude;latitude" in the invariant culture (no ',' or '|', the separators of the lists that hold it).</summary>
+        public string Serialize()
+            => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0};{1}", Longitude, Latitude);
     }
 }

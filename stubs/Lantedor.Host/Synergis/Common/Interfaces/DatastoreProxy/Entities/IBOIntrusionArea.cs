@@ -13,5 +13,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         IList<Guid> Cameras { get; set; }
         /// <summary>The intrusion unit (panel) the area belongs to.</summary>
         Guid IntrusionUnit { get; }
+
+        /// <summary>The inputs of the area.</summary>
+        IList<Guid> Inputs { get; }
     }
 }

@@ -4,7 +4,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     public interface IBOMap : IBOEntity
     {
         /// <summary>The areas the map is a floor of, with its place among their floors.</summary>
-        System.Collections.Generic.Dictionary<System.Guid, MapFloorData> FloorInfo { get; }
+        System.Collections.Generic.Dictionary<System.Guid, MapFloorData> FloorInfo { get; set; }
 
         /// <summary>Whether the map is a geographic map (and not an image).</summary>
         bool GeoLocalized { get; }
@@ -41,5 +41,23 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The objects placed on the map.</summary>
         System.Collections.Generic.IList<IMapObject> MapObjects { get; }
+
+        /// <summary>The margins cropped off the map image.</summary>
+        System.Windows.Thickness Crop { get; }
+
+        /// <summary>Whether the map is being synchronized with its source.</summary>
+        bool IsSynchronizing { get; }
+
+        /// <summary>Whether the map is drawn from an image (and not from a geographic provider).</summary>
+        bool IsMapImage { get; }
+
+        /// <summary>The resolution of the map image, in dots per inch.</summary>
+        double DPI { get; }
+
+        /// <summary>Whether the layers with nothing on them are hidden.</summary>
+        bool HideEmptyLayers { get; }
+
+        /// <summary>The colour behind the map, as an ARGB value.</summary>
+        int BackgroundColor { get; }
     }
 }
