@@ -9,5 +9,12 @@ namespace Lantedor.Platform.Windows.Controls.ToolbarItems
     /// </summary>
     public class DesignerToolbarItem : ContentControl
     {
+        /// <summary>
+        /// Prepares the item before its owner attaches what it works on: builds its visual tree.
+        /// </summary>
+        public void Initialize()
+        {
+            ApplyTemplate();
+        }
     }
 }

@@ -27,5 +27,8 @@ namespace GMap.NET.MapProviders
 
         /// <summary>How many times a failed tile request is tried again.</summary>
         public static int MaxRetryCount { get; set; } = 1;
+
+        /// <summary>The proxy that turns tile bytes into images (set by <see cref="GMap.NET.WindowsPresentation.GMapImageProxy.Enable"/>).</summary>
+        public static GMap.NET.WindowsPresentation.GMapImageProxy TileImageProxy { get; set; }
     }
 }

@@ -26,5 +26,10 @@ namespace Lantedor.Geolocation
                 return false;
             }
         }
+
+
+        /// <summary>The tie points as "x,y=latitude,longitude" separated by ';', written with the given format provider.</summary>
+        public string ToString(System.IFormatProvider provider)
+            => string.Join(";", TiePoints.ConvertAll(p => string.Format(provider, "{0},{1}={2},{3}", p.Key.X, p.Key.Y, p.Value.Latitude, p.Value.Longitude)));
     }
 }

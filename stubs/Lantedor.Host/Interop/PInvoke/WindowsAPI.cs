@@ -49,5 +49,8 @@ namespace Lantedor.Interop.PInvoke
 
         [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
         public static extern IntPtr LoadLibrary(string lpFileName);
+
+        /// <summary>The number of monitors attached to this machine.</summary>
+        public static int GetMonitorCount() => System.Windows.Forms.Screen.AllScreens.Length;
     }
 }

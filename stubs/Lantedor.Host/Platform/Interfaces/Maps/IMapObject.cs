@@ -63,5 +63,11 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>Called once the entities of <see cref="Prefetch"/> are loaded.</summary>
         void OnPrefetchCompleted();
+
+        /// <summary>Whether the object may be grouped with others in a cluster.</summary>
+        bool IsClusterable { get; }
+
+        /// <summary>The map the object is on.</summary>
+        System.Guid? Map { get; }
     }
 }

@@ -258,6 +258,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         Unsupported,
         KeypadZone,
         Doors,
+        EasyGISMap,
         LPRUnit = LprUnit,
     }
 }

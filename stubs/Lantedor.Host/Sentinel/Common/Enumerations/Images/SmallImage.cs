@@ -201,5 +201,17 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         Unprotected,
         InputPin,
         MapsNew,
+        Circle,
+        Polygon,
+        Map_Export,
+        Map_ImportKml,
+        Settings,
+        IncidentNew,
+        Event,
+        EventOffWhite,
+        Minimap,
+        SingleMonitor,
+        MultiMonitor,
+        Layers,
     }
 }
