@@ -107,6 +107,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public Guid NetworkParent => throw new NotImplementedException();
             public IList<Guid> Parents => throw new NotImplementedException();
             public int SubType => throw new NotImplementedException();
+            public IList<Guid> LinkedMaps => throw new NotImplementedException();
         }
 
         private sealed class Proxy : IDatastoreProxy, IEntityManager
@@ -153,6 +154,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public IBOUser CurrentUser => null;
             public IAsyncResult BeginUpdateDS(AsyncCallback callback, object state) => throw new NotSupportedException();
             public string GetDebugDisplayForEntity(Guid entity, bool includeDetails) => throw new NotSupportedException();
+            public List<Guid> GetEntitiesUsingNames(List<string> names, Lantedor.Synergis.Common.Enumerations.EntityType entityType) => throw new NotSupportedException();
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EntityUpdateResult EndUpdateDS(IAsyncResult asyncResult) => throw new NotImplementedException();
             public T GetEntity<T>(int logicalId, EntityType type, bool fromCache) where T : class, IBOEntity => null;
             public T GetEntity<T>(int logicalId, bool fromCache) where T : class, IBOEntity => null;

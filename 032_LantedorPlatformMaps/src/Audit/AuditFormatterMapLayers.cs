@@ -22,8 +22,8 @@ namespace Lantedor.Platform.Maps.Audit
         public override IEnumerable<AuditData> GetAuditData(AuditDataStorage auditDataStorage, AuditAttribute auditAttribute)
         {
             // Both values must hold only LayerXml items, or Cast throws while the enumerator runs.
-            var oldLayers = auditDataStorage.OldValue.Cast<LayerXml>().ToList();
-            var newLayers = auditDataStorage.NewValue.Cast<LayerXml>().ToList();
+            var oldLayers = ((System.Collections.IEnumerable)auditDataStorage.OldValue).Cast<LayerXml>().ToList();
+            var newLayers = ((System.Collections.IEnumerable)auditDataStorage.NewValue).Cast<LayerXml>().ToList();
 
             List<string> addedItems = new List<string>();
             List<string> removedItems = new List<string>();

@@ -254,5 +254,17 @@ namespace Lantedor.Platform.Maps.Controls
             var radians = degrees * Math.PI / 180.0;
             return new Point(center.X + radius * Math.Sin(radians), center.Y - radius * Math.Cos(radians));
         }
+
+        /// <summary>Gets or sets whether the adorner is hidden in a cluster.</summary>
+        public bool IsClustered { get; set; }
+
+        /// <summary>Gets whether the adorner's item stands in the area of the map shown.</summary>
+        public bool InViewArea => m_item.InViewArea;
+
+        /// <summary>Shows the sector when its item is shown and not clustered, hides it otherwise.</summary>
+        public void ApplyVisibility()
+        {
+            UpdateFieldOfViewVisibility(!IsClustered && m_item.Visibility == Visibility.Visible);
+        }
     }
 }

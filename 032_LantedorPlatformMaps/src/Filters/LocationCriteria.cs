@@ -12,6 +12,7 @@ using System.Xml.Serialization;
 
 namespace Lantedor.Platform.Maps.Filters
 {
+    using Geometry = Lantedor.Mapping.Wkt.Geometry;
     /// <summary>
     /// Serializable criteria for the location filter.
     /// </summary>

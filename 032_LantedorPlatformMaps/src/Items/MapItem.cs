@@ -612,5 +612,11 @@ namespace Lantedor.Platform.Maps.Items
                 Ready?.Invoke(this, EventArgs.Empty);
             }
         }
+
+        /// <summary>Gets or sets whether the item is hidden in a cluster.</summary>
+        public bool IsClustered { get; set; }
+
+        /// <summary>Gets whether the item stands in the area of the map shown (false before it has a map engine).</summary>
+        public bool InViewArea => MapEngine?.GetViewArea(false)?.Contains(Latitude, Longitude) ?? false;
     }
 }

@@ -31,6 +31,8 @@ using Lantedor.Workspace.Options;
 using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 using IWorkspace = Lantedor.Workspace.IWorkspace;
 using EpsilonWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
+using IPage = Lantedor.Workspace.Pages.IPage;
+using IDependencyPropertyContainer = Lantedor.Synergis.Common.Interfaces.Export.IDependencyPropertyContainer;
 
 namespace Lantedor.Platform.Maps.Monitoring
 {
@@ -201,7 +203,7 @@ namespace Lantedor.Platform.Maps.Monitoring
                 // Refresh events for all current entities (all monitored entities).
                 foreach (var item in host.GetViews())
                 {
-                    if (item is MapItem mapItem && !sources.Contains(mapItem.EntityId))
+                    if (item is IdentityItem mapItem && !sources.Contains(mapItem.EntityId))
                     {
                         sources.Add(mapItem.EntityId);
                     }
@@ -816,7 +818,7 @@ namespace Lantedor.Platform.Maps.Monitoring
                     {
                         // Only the active page of each monitor is checked. A map page that is open
                         // but not active does not count.
-                        bool anyMapMonitor = ((IWorkspace)m_workspace).Monitors.Select(monitor => monitor.ActivePage).OfType<IMapPage>().Any();
+                        bool anyMapMonitor = ((EpsilonWorkspace)m_workspace).Monitors.Select(monitor => monitor.ActivePage).OfType<IMapPage>().Any();
                         
                         // center only if the client is alarm client or we have a map monitor.
                         if (anyMapMonitor || centerMapOnAlarmReceived)

@@ -55,7 +55,7 @@ namespace Lantedor.Platform.Maps.Tiles
         /// Removes the next highest priority item from the queue and returns it to the caller.
         /// </summary>
         /// <returns>The object with the highest priority.</returns>
-        public object Dequeue()
+        public T Dequeue()
         {
             lock (m_sync)
             {

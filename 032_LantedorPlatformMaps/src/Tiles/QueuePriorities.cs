@@ -8,5 +8,6 @@ namespace Lantedor.Platform.Maps.Tiles
         Expedite = 0,
         Standard = 1,
         Low = 2,
+        Normal = Standard,
     }
 }

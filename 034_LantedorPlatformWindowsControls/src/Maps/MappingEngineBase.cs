@@ -933,5 +933,10 @@ namespace Lantedor.Platform.Windows.Controls.Maps
         }
 
         #endregion
+
+        /// <summary>
+        /// Where the engine ranks among the mapping engines of a monitor; the highest is used.
+        /// </summary>
+        public abstract int Priority { get; }
     }
 }

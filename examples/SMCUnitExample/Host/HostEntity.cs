@@ -84,6 +84,7 @@ namespace SMCUnitExample.Host
         Guid Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.NetworkParent => throw new System.NotSupportedException();
         IList<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.Parents => throw new System.NotSupportedException();
         int Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.SubType => throw new System.NotSupportedException();
+        IList<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.LinkedMaps => throw new System.NotSupportedException();
         System.Guid Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomFieldEntity.CustomFieldProviderGuid => throw new System.NotSupportedException();
         void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomFieldEntity.SetCustomFieldImageValue(System.Guid customFieldGuid, System.Guid imageGuid) => throw new System.NotSupportedException();
         bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomFieldEntity.AreCustomFieldValuesPresent() => throw new System.NotSupportedException();

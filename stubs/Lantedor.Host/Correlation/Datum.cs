@@ -12,5 +12,9 @@ namespace Lantedor.Correlation
         public DateTime TimestampUtc { get; set; }
         public string SourceId { get; set; }
         public Dictionary<string, string> AdditionalParameters { get; set; }
+
+
+        /// <summary>The key the datum is known by (source role, data type and source id).</summary>
+        public DatumKey DatumKey => new DatumKey(this);
     }
 }

@@ -75,5 +75,9 @@ namespace Lantedor.Serialization
                 return false;
             }
         }
+
+
+        /// <summary>The object read from its XML; throws when the text is not such XML.</summary>
+        public static T Deserialize<T>(string xml) => Deserialize<T>(xml, false);
     }
 }

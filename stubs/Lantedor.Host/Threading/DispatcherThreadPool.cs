@@ -69,6 +69,8 @@ namespace Lantedor.Threading
             Background = 0,
             Normal = 1,
             High = 2,
+            LowPriority = -1,
+            Lowest = -2,
         }
 
         private readonly System.Collections.Generic.List<System.Tuple<Task, object, Priority>> m_queue = new System.Collections.Generic.List<System.Tuple<Task, object, Priority>>();
@@ -120,6 +122,12 @@ namespace Lantedor.Threading
                 }
                 next.RunSynchronously(TaskScheduler.Default);
             }
+        }
+
+        /// <summary>Runs the task on the pool in the order of its priority among the queued work of any owner.</summary>
+        public void Run(Task task, object owner, Priority priority)
+        {
+            Enqueue(task, owner, priority);
         }
     }
 }

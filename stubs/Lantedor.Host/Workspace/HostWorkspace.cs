@@ -91,5 +91,8 @@ namespace Lantedor.Workspace
         public bool IsOfflineMode => false;
 
         public event EventHandler<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.LoggedOnEventArgs> Connected;
+
+        /// <summary>A monitor with a window can show a page full screen.</summary>
+        public bool IsFullscreenSupported(IMonitor monitor) => monitor?.Window != null;
     }
 }

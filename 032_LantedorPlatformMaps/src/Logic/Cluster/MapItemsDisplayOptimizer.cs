@@ -14,6 +14,7 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
     using System.Threading;
     using System.Threading.Tasks;
     using System.Windows;
+    using IFallbackLayerSupport = Lantedor.Mapping.Interface.IFallbackLayerSupport;
 
     /// <summary>
     /// Handles the optimization of map item display, including clustering and visibility.

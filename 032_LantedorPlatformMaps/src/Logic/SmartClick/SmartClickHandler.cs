@@ -21,6 +21,7 @@ using Microsoft.SqlServer.Types;
 namespace Lantedor.Platform.Maps.Logic.SmartClick
 {
     using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
+    using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
     public static class SmartClickHandler
     {
         public static System.Collections.Generic.HashSet<Guid> OnSmartClick(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace, System.Collections.Generic.IEnumerable<IMapObjectView> mapObjects, SmartClickPosition clickPosition, IBOMap map, Lantedor.Mapping.Interface.IMapEngine mapEngine, IMapHost mapHost)

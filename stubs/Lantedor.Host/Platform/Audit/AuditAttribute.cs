@@ -21,5 +21,9 @@ namespace Lantedor.Platform.Audit
 
         /// <summary>The localized description of the audited property.</summary>
         public string GetPropertyDescription(CultureInfo culture = null) => TLanguage.GetString(ResourceId, culture);
+
+        /// <summary>The resource describing the property (the older name of <see cref="ResourceId"/>).</summary>
+        [Obsolete("Use ResourceId.")]
+        public int PropertyResourceId => ResourceId;
     }
 }

@@ -27,10 +27,27 @@ namespace Lantedor.Platform.Audit
         /// The names of the entities the entry is about. The host reads them from its directory, which is not here:
         /// the entity is named by its id.
         /// </summary>
-        protected virtual string GetNames(AuditData data, CultureInfo culture)
-            => data.EntityId.ToString();
+        protected virtual AuditEntityNames GetNames(AuditData data, CultureInfo culture)
+        {
+            SafeEntityName.TryDeserialize(data.ValueEx, out var target);
+            return new AuditEntityNames(CreateSafeEntityName(data.EntityId), target);
+        }
 
         protected string GetResourceString(int resourceId, CultureInfo culture)
             => TLanguage.GetString(resourceId, culture);
+
+        /// <summary>The directory entities are read from (none unless the host sets it).</summary>
+        public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager EntityManager { get; set; }
+
+        /// <summary>The entity of that id, null when it is unknown or there is no directory.</summary>
+        protected Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity GetEntity(Guid entityId)
+            => entityId == Guid.Empty ? null : EntityManager?.GetEntity<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity>(entityId);
+
+        /// <summary>The entity as an entry keeps it: its name from the directory, else its id.</summary>
+        protected SafeEntityName CreateSafeEntityName(Guid entityId)
+        {
+            var entity = GetEntity(entityId);
+            return new SafeEntityName(entityId, entity?.Name ?? entityId.ToString(), entity?.Type ?? Lantedor.Synergis.Common.Enumerations.EntityType.Unknown);
+        }
     }
 }

@@ -7,5 +7,11 @@ namespace Lantedor.Workspace.Pages
     {
         /// <summary>What the page shows.</summary>
         System.Windows.UIElement View { get; }
+
+        /// <summary>Whether the page is the one shown on its monitor.</summary>
+        bool IsActive { get; }
+
+        /// <summary>Whether the page has been closed.</summary>
+        bool IsClosed { get; }
     }
 }

@@ -28,5 +28,7 @@ namespace Lantedor.Windows.Controls
         Delete = Yes,
         /// <summary>The OK and Cancel buttons (the same set as ButtonsOkCancel).</summary>
         OkCancel = ButtonsOkCancel,
+        /// <summary>The first (left) button's answer.</summary>
+        First = Yes,
     }
 }

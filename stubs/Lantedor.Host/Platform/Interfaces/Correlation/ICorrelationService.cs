@@ -8,5 +8,9 @@ namespace Lantedor.Platform.Interfaces.Correlation
         event EventHandler<DatumsEventArgs> DatumsReceived;
 
         event EventHandler<DatumsEventArgs> DatumsUpdated;
+
+
+        /// <summary>The datums the service currently holds.</summary>
+        System.Collections.Generic.IList<IStatefulDatum> ActiveDatums { get; }
     }
 }

@@ -5,6 +5,10 @@ namespace Lantedor.Platform.Interfaces.Maps
 {
     public interface IAlarmSupport
     {
-        AlarmState AlarmState { get; }
+        AlarmState AlarmState { get; set; }
+
+
+        /// <summary>Takes the alarm's state off the item.</summary>
+        void DeactivateAlarm();
     }
 }

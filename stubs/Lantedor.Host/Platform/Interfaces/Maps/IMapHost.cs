@@ -32,7 +32,7 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         void ZoomOnEntity(RequestedEntityContext context);
 
-        void FindAndZoomOnEntity(RequestedEntityContext context, bool changeMapAutomatically);
+        void FindAndZoomOnEntity(RequestedEntityContext context, bool changeMapAutomatically = true);
 
         void FindAndSelectEntity(RequestedEntityContext context, bool changeMapAutomatically);
 

@@ -36,5 +36,8 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>Reads the object back from the XML it was saved as on that map; false when the XML is not such data.</summary>
         bool Deserialize(System.Guid mapId, string xml);
+
+        /// <summary>The cluster the object is grouped in (empty when it is shown alone).</summary>
+        System.Guid ClusterId { get; set; }
     }
 }

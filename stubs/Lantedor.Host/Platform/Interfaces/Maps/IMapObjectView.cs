@@ -26,5 +26,14 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>The view's bounds on the map canvas, in pixels.</summary>
         System.Windows.Rect GetBounds();
+
+        /// <summary>Whether the view is hidden in a cluster.</summary>
+        bool IsClustered { get; set; }
+
+        /// <summary>Whether the view stands in the area of the map shown.</summary>
+        bool InViewArea { get; }
+
+        /// <summary>Shows or hides the view as its state (cluster, layer, view area) asks.</summary>
+        void ApplyVisibility();
     }
 }

@@ -3,5 +3,7 @@ namespace Lantedor.Platform.Interfaces.Maps
 {
     public interface IMapService
     {
+        /// <summary>The map layers the workspace offers.</summary>
+        System.Collections.Generic.IEnumerable<ILayerDescriptor> GetLayers();
     }
 }

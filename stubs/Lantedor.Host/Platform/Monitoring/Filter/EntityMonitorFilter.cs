@@ -59,5 +59,23 @@ namespace Lantedor.Platform.Monitoring.Filter
                 m_entities.Clear();
             }
         }
+
+        /// <summary>Whether the entity is watched.</summary>
+        public bool Contains(Guid entity)
+        {
+            lock (m_entities)
+            {
+                return m_entities.Contains(entity);
+            }
+        }
+
+        /// <summary>Stops watching every entity.</summary>
+        public void Clear()
+        {
+            lock (m_entities)
+            {
+                m_entities.Clear();
+            }
+        }
     }
 }

@@ -27,5 +27,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         RouterService,
         GenericServer,
         NotSpecified,
+        Communicator,
     }
 }

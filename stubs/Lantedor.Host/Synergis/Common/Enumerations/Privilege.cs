@@ -75,5 +75,9 @@ namespace Lantedor.Synergis.Common.Enumerations
         AllowPlaybackVideo,
         CreateIncidents,
         TriggerOutput,
+        RunActionPlan,
+        TriggerAlarm,
+        ExecuteMacros,
+        BasicPtzOperations,
     }
 }

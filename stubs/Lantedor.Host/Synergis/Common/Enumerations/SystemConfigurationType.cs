@@ -15,5 +15,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         External_Systems_Map_Manager,
         Updates,
         LicensePlateManagement,
+        MapManagement,
     }
 }

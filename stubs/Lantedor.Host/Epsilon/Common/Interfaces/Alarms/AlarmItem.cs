@@ -23,5 +23,13 @@ namespace Lantedor.Epsilon.Common.Interfaces.Alarms
         {
             return new FieldsCollection();
         }
+
+
+        /// <summary>The priority of the alarm (1 is the highest).</summary>
+        public int Priority { get; set; }
+
+
+        /// <summary>When the alarm was triggered.</summary>
+        public DateTime TriggerTime { get; set; }
     }
 }

@@ -6,11 +6,11 @@ namespace Lantedor.Epsilon.Common.Interfaces.Alarms
 {
     public class AlarmReceivedEventArgs : EventArgs
     {
-        public AlarmReceivedEventArgs(IList<AlarmItem> alarms)
+        public AlarmReceivedEventArgs(List<AlarmItem> alarms)
         {
             Alarms = alarms;
         }
 
-        public IList<AlarmItem> Alarms { get; }
+        public List<AlarmItem> Alarms { get; }
     }
 }

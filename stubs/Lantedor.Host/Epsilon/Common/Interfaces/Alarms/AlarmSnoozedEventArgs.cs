@@ -6,11 +6,12 @@ namespace Lantedor.Epsilon.Common.Interfaces.Alarms
 {
     public class AlarmSnoozedEventArgs : EventArgs
     {
-        public AlarmSnoozedEventArgs(IList<AlarmItem> alarms)
+        public AlarmSnoozedEventArgs(List<int> alarms)
         {
             Alarms = alarms;
         }
 
-        public IList<AlarmItem> Alarms { get; }
+        /// <summary>The ids of the alarm instances snoozed.</summary>
+        public List<int> Alarms { get; }
     }
 }

@@ -11,5 +11,8 @@ namespace Lantedor.Epsilon.Common.Interfaces.Pages
     
         /// <summary>How the page's canvas is used.</summary>
         Lantedor.Synergis.Common.Enumerations.CanvasMode CanvasMode { get; }
+
+        /// <summary>Raised when <see cref="CanvasMode"/> changes.</summary>
+        event System.EventHandler CanvasModeChanged;
     }
 }

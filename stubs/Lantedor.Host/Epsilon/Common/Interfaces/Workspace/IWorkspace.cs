@@ -46,5 +46,8 @@ namespace Lantedor.Epsilon.Common.Interfaces.Workspace
         IMonitor DefaultMonitor { get; }
 
         event System.EventHandler IsMultipleMonitorPropertyChanged;
+
+        /// <summary>Whether the monitor can show a page full screen.</summary>
+        bool IsFullscreenSupported(Lantedor.Workspace.Monitors.IMonitor monitor);
     }
 }

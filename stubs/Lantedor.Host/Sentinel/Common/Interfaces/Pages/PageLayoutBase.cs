@@ -188,5 +188,8 @@ namespace Lantedor.Sentinel.Common.Interfaces.Pages
     
         /// <summary>What the page shows (null until a view is made).</summary>
         public System.Windows.UIElement View { get; protected set; }
+
+        /// <summary>Whether the page has been closed (a closed page is disposed).</summary>
+        public bool IsClosed => IsDisposed;
     }
 }

@@ -95,5 +95,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool LoggedOnUserHasAccess(EntityAccessLevel accessLevel);
         DateTime EffectiveCreationTime { get; }
         void AddOwner(EntityOwnershipInfo owner);
+
+        /// <summary>The maps the entity is placed on.</summary>
+        IList<Guid> LinkedMaps { get; }
     }
 }

@@ -36,5 +36,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         IServerInformationService GetServerInformationService();
         /// <summary>The server's time zone (null when not known).</summary>
         TimeZoneInfo TimeZone { get; }
+
+
+        /// <summary>The certificate the server presents (its id in the directory).</summary>
+        Guid ServerCertificate { get; }
     }
 }

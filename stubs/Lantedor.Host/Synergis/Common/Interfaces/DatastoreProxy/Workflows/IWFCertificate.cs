@@ -8,5 +8,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows
     public interface IWFCertificate
     {
         Task<X509Certificate2> GetX509CertificateAsync(Guid certificateId, bool withPrivateKey);
+
+
+        /// <summary>The certificate of that id, null when the directory has none.</summary>
+        X509Certificate2 GetCertificate(Guid certificateId, bool withPrivateKey);
     }
 }
