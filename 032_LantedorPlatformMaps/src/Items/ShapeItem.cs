@@ -264,5 +264,8 @@ namespace Lantedor.Platform.Maps.Items
             m_shape?.Arrange(new Rect(arrangeBounds));
             return size;
         }
+
+        /// <summary>Gets the rotation of the shape in degrees: its map object's.</summary>
+        public double Rotation => MapObject?.Rotation ?? 0;
     }
 }

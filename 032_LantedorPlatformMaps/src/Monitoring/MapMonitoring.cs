@@ -8,6 +8,7 @@ using Lantedor.Platform.Maps.Controls;
 using Lantedor.Platform.Maps.Items;
 using System.Windows.Threading;
 using Lantedor.Collections.Generic;
+using Lantedor.Extensions;
 using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Correlation;
 using Lantedor.Platform.Interfaces.Correlation;
