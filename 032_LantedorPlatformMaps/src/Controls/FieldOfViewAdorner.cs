@@ -260,5 +260,17 @@ namespace Lantedor.Platform.Maps.Controls
 
         /// <summary>As <see cref="Prefetch"/>: the owning item loads what the adorner shows.</summary>
         public IEnumerable<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData> PrefetchExtended(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy) => Enumerable.Empty<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData>();
+
+        /// <summary>Gets or sets whether the adorner is hidden in a cluster.</summary>
+        public bool IsClustered { get; set; }
+
+        /// <summary>Gets whether the adorner's item stands in the area of the map shown.</summary>
+        public bool InViewArea => m_item.InViewArea;
+
+        /// <summary>Shows the sector when its item is shown and not clustered, hides it otherwise.</summary>
+        public void ApplyVisibility()
+        {
+            UpdateFieldOfViewVisibility(!IsClustered && m_item.Visibility == Visibility.Visible);
+        }
     }
 }

@@ -69,5 +69,8 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>The map the object is on.</summary>
         System.Guid? Map { get; }
+
+        /// <summary>The cluster the object is grouped in (empty when it is shown alone).</summary>
+        System.Guid ClusterId { get; set; }
     }
 }

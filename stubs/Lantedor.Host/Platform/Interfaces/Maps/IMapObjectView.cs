@@ -32,5 +32,14 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>The further entities the view shows (devices, parents), loaded after the first ones.</summary>
         System.Collections.Generic.IEnumerable<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData> PrefetchExtended(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy);
+
+        /// <summary>Whether the view is hidden in a cluster.</summary>
+        bool IsClustered { get; set; }
+
+        /// <summary>Whether the view stands in the area of the map shown.</summary>
+        bool InViewArea { get; }
+
+        /// <summary>Shows or hides the view as its state (cluster, layer, view area) asks.</summary>
+        void ApplyVisibility();
     }
 }

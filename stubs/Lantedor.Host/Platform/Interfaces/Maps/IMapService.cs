@@ -5,5 +5,8 @@ namespace Lantedor.Platform.Interfaces.Maps
     {
         /// <summary>The map objects and places matching the searched text of the context.</summary>
         System.Threading.Tasks.Task<System.Collections.Generic.IList<MapSearcherResult>> SearchAsync(MapSearcherContext context);
+
+        /// <summary>The map layers the workspace offers.</summary>
+        System.Collections.Generic.IEnumerable<ILayerDescriptor> GetLayers();
     }
 }
