@@ -254,5 +254,45 @@ namespace Lantedor.Platform.Maps.Controls
             var radians = degrees * Math.PI / 180.0;
             return new Point(center.X + radius * Math.Sin(radians), center.Y - radius * Math.Cos(radians));
         }
+
+        /// <summary>Gets the id of the adorner on the map: the id of its item.</summary>
+        public Guid Id => UniqueId;
+
+        /// <summary>Gets or sets whether the adorner is hidden in a cluster.</summary>
+        public bool IsClustered { get; set; }
+
+        /// <summary>Gets the layer the adorner is drawn on.</summary>
+        public Guid LayerId => GetLayerId();
+
+        /// <summary>Gets the engine given by <see cref="SetMapEngine"/>.</summary>
+        public IMapEngine MapEngine => m_mapEngine;
+
+        /// <summary>Takes the engine of the map showing the adorner.</summary>
+        public void Initialize(IWorkspace workspace, IMapInstance mapInstance)
+        {
+            SetMapEngine(mapInstance?.MapEngine);
+        }
+
+        /// <summary>Rebuilds the sector.</summary>
+        public void Invalidate(MapObjectValidFlags flags, bool isLocalUpdate)
+        {
+            UpdateFieldOfView();
+        }
+
+        /// <summary>The adorner shows no event state: its item takes the update.</summary>
+        public void Update(Lantedor.Synergis.Routables.Events.EventUpdateData updateData)
+        {
+        }
+
+        /// <summary>The adorner shows no notification.</summary>
+        public void HideNotification()
+        {
+        }
+
+        /// <summary>The adorner loads nothing itself: the field-of-view item it belongs to prefetches its entity.</summary>
+        public IEnumerable<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData> Prefetch() => Enumerable.Empty<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData>();
+
+        /// <summary>As <see cref="Prefetch"/>: the owning item loads what the adorner shows.</summary>
+        public IEnumerable<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData> PrefetchExtended(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy) => Enumerable.Empty<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData>();
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
@@ -14,7 +15,7 @@ namespace Lantedor.Platform.Maps.Controls
     /// A canvas showing a geographic map: it hosts a <see cref="MapControl"/> whose engine draws the
     /// map and whose layers hold the views of the map objects.
     /// </summary>
-    public class GeographicMapCanvas : UserControl, IDisposable
+    public class GeographicMapCanvas : UserControl, IDisposable, Lantedor.Platform.Maps.Interfaces.ILayerSelection
     {
         /// <summary>
         /// The <see cref="IsScaleVisible"/> dependency property.
@@ -212,6 +213,7 @@ namespace Lantedor.Platform.Maps.Controls
         /// </summary>
         public void Initialize(IWorkspace workspace)
         {
+            m_workspace = workspace;
             MapControl.Initialize(workspace, false);
         }
 
@@ -248,6 +250,309 @@ namespace Lantedor.Platform.Maps.Controls
         {
             CurrentMap = null;
             MapControl.Dispose();
+        }
+
+        private IWorkspace m_workspace;
+        private double m_scaleFactor = double.NaN;
+        private readonly System.Collections.Generic.Dictionary<Guid, bool> m_savedLayersDisplay = new System.Collections.Generic.Dictionary<Guid, bool>();
+
+        /// <summary>Gets the views selected on the map.</summary>
+        public System.Collections.Generic.IList<IMapObjectView> SelectedItems { get; } = new System.Collections.Generic.List<IMapObjectView>();
+
+        /// <summary>Gets whether the mouse is over one of the controls drawn on top of the map.</summary>
+        public bool IsMouseOverControls => m_overlays.IsMouseOver;
+
+        /// <summary>Gets the mini map of the canvas; null while the canvas shows none.</summary>
+        public IMiniMap MiniMap { get; private set; }
+
+        /// <summary>Gets whether the mini map is shown.</summary>
+        public bool IsMiniMapEnabled => MiniMap?.IsVisible == true;
+
+        /// <summary>Gets the scale factor last given by <see cref="UpdateScaleFactorAndRefreshScaleIndicator"/>.</summary>
+        public double ScaleFactor => m_scaleFactor;
+
+        /// <summary>Gets whether the scale indicator may be shown (the scale of the map is known).</summary>
+        public bool IsScaleEnabled { get; private set; }
+
+        /// <summary>Gets the WMS provider configuration last given to <see cref="RecreateWmsProvider"/>.</summary>
+        public Lantedor.Mapping.Engine.GreatMaps.Providers.Wms.WmsProviderConfiguration WmsConfiguration { get; private set; }
+
+        /// <summary>Gets the credentials of the WMS provider last given to <see cref="RecreateWmsProvider"/>.</summary>
+        public System.Net.ICredentials WmsCredentials { get; private set; }
+
+        /// <inheritdoc />
+        public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy Proxy => m_workspace?.Proxy;
+
+        /// <inheritdoc />
+        public Guid MapId => CurrentMap?.EntityGuid ?? Guid.Empty;
+
+        /// <summary>The view shown now: its centre, scale and area.</summary>
+        public MapViewXml GetDefaultView()
+        {
+            return new MapViewXml(CenterPoint, m_scaleFactor, m_viewArea);
+        }
+
+        /// <summary>
+        /// Shows the saved view: a previous view comes back as it was; a default view is widened to
+        /// the shape of the canvas.
+        /// </summary>
+        public void ApplyDefaultView(MapViewXml defaultView, bool isPreviousView = false)
+        {
+            if (defaultView == null)
+            {
+                return;
+            }
+            if (!double.IsNaN(defaultView.ScaleFactor))
+            {
+                m_scaleFactor = defaultView.ScaleFactor;
+            }
+            ViewArea = isPreviousView ? defaultView.ViewArea : ComputeAdjustedViewArea(defaultView.ViewArea, false);
+        }
+
+        /// <summary>
+        /// The area to show so that <paramref name="viewArea"/> fits the canvas: the area is widened
+        /// in one direction to the canvas's proportions, and with <paramref name="excludeControlsMargin"/>
+        /// also by the room the controls take, so that the whole area stays clear of them.
+        /// </summary>
+        public LatLngRectangle ComputeAdjustedViewArea(LatLngRectangle viewArea, bool excludeControlsMargin)
+        {
+            var width = ActualWidth;
+            var height = ActualHeight;
+            var left = 0.0;
+            var top = 0.0;
+            if (excludeControlsMargin)
+            {
+                left = m_controlsMargin.Left;
+                top = m_controlsMargin.Top;
+                width -= m_controlsMargin.Left + m_controlsMargin.Right;
+                height -= m_controlsMargin.Top + m_controlsMargin.Bottom;
+            }
+            if (width <= 0 || height <= 0)
+            {
+                return viewArea;
+            }
+
+            var north = viewArea.TopLeft.Latitude;
+            var west = viewArea.TopLeft.Longitude;
+            var latSpan = north - viewArea.BottomRight.Latitude;
+            var lngSpan = viewArea.BottomRight.Longitude - west;
+            if (latSpan <= 0 || lngSpan <= 0)
+            {
+                return viewArea;
+            }
+
+            // Degrees per pixel of the part of the canvas the area goes in, the same both ways.
+            var degreesPerPixel = Math.Max(latSpan / height, lngSpan / width);
+            var centerLat = north - latSpan / 2;
+            var centerLng = west + lngSpan / 2;
+            var fullWidth = ActualWidth * degreesPerPixel;
+            var fullHeight = ActualHeight * degreesPerPixel;
+            // The area's centre sits at the centre of the clear part of the canvas.
+            var newWest = centerLng - (left + width / 2) * degreesPerPixel;
+            var newNorth = centerLat + (top + height / 2) * degreesPerPixel;
+            return new LatLngRectangle(
+                new Lantedor.Geometry.Coordinate(newNorth, newWest),
+                new Lantedor.Geometry.Coordinate(newNorth - fullHeight, newWest + fullWidth));
+        }
+
+        /// <summary>Zooms the map in by one level.</summary>
+        public void ZoomIn()
+        {
+            ZoomLevel = m_zoomLevel + 1;
+        }
+
+        /// <summary>Zooms the map out by one level.</summary>
+        public void ZoomOut()
+        {
+            ZoomLevel = m_zoomLevel - 1;
+        }
+
+        /// <summary>
+        /// Keys given by the owner of the canvas: plus and minus zoom, the arrows move the map by a
+        /// quarter of the area shown.
+        /// </summary>
+        public void OnExternalKeyDown(System.Windows.Input.KeyEventArgs e)
+        {
+            if (e == null || e.Handled)
+            {
+                return;
+            }
+            var latStep = (m_viewArea.TopLeft.Latitude - m_viewArea.BottomRight.Latitude) / 4;
+            var lngStep = (m_viewArea.BottomRight.Longitude - m_viewArea.TopLeft.Longitude) / 4;
+            var center = CenterPoint;
+            switch (e.Key)
+            {
+                case System.Windows.Input.Key.Add:
+                case System.Windows.Input.Key.OemPlus:
+                    ZoomIn();
+                    break;
+                case System.Windows.Input.Key.Subtract:
+                case System.Windows.Input.Key.OemMinus:
+                    ZoomOut();
+                    break;
+                case System.Windows.Input.Key.Left:
+                    CenterPoint = new Lantedor.Geometry.Coordinate(center.Latitude, center.Longitude - lngStep);
+                    break;
+                case System.Windows.Input.Key.Right:
+                    CenterPoint = new Lantedor.Geometry.Coordinate(center.Latitude, center.Longitude + lngStep);
+                    break;
+                case System.Windows.Input.Key.Up:
+                    CenterPoint = new Lantedor.Geometry.Coordinate(center.Latitude + latStep, center.Longitude);
+                    break;
+                case System.Windows.Input.Key.Down:
+                    CenterPoint = new Lantedor.Geometry.Coordinate(center.Latitude - latStep, center.Longitude);
+                    break;
+                default:
+                    return;
+            }
+            e.Handled = true;
+        }
+
+        /// <summary>Sets the room the controls drawn over the map take; a side given as NaN takes none.</summary>
+        public void SetControlsOffset(Thickness offset)
+        {
+            ControlsMargin = new Thickness(
+                double.IsNaN(offset.Left) ? 0 : offset.Left,
+                double.IsNaN(offset.Top) ? 0 : offset.Top,
+                double.IsNaN(offset.Right) ? 0 : offset.Right,
+                double.IsNaN(offset.Bottom) ? 0 : offset.Bottom);
+        }
+
+        /// <summary>Takes the scale factor of the map and whether its scale may be shown.</summary>
+        public void UpdateScaleFactorAndRefreshScaleIndicator(double scaleFactor, bool isScaleEnabled)
+        {
+            m_scaleFactor = scaleFactor;
+            IsScaleEnabled = isScaleEnabled;
+        }
+
+        /// <summary>Places the views at the pixels of their locations (only the shown ones when <paramref name="onlyVisibleViews"/>).</summary>
+        public void Reposition(System.Collections.Generic.IList<IMapObjectView> views, bool onlyVisibleViews)
+        {
+            var engine = MapEngine;
+            if (engine == null || views == null)
+            {
+                return;
+            }
+            foreach (var view in views)
+            {
+                if (onlyVisibleViews && view.Visibility != Visibility.Visible)
+                {
+                    continue;
+                }
+                var pixel = engine.CoordinateToPixel(view.Location);
+                if (pixel.HasValue && view is UIElement element)
+                {
+                    Canvas.SetLeft(element, pixel.Value.X - view.ActualWidth / 2);
+                    Canvas.SetTop(element, pixel.Value.Y - view.ActualHeight / 2);
+                }
+            }
+        }
+
+        /// <summary>Replaces the WMS provider: the engine is loaded again and the current map shown again.</summary>
+        public void RecreateWmsProvider(Lantedor.Mapping.Engine.GreatMaps.Providers.Wms.WmsProviderConfiguration config, System.Net.ICredentials credentials)
+        {
+            WmsConfiguration = config;
+            WmsCredentials = credentials;
+            MapControl.LoadMapEngine(Guid.Empty);
+            MapEngineLoaded?.Invoke(this, EventArgs.Empty);
+            if (CurrentMap != null)
+            {
+                Load(CurrentMap);
+            }
+        }
+
+        /// <summary>Shows the advanced settings of the current map; once applied, the map objects are queried again.</summary>
+        public void ShowAdvancedSettingsDialog()
+        {
+            var dialog = new AdvancedMapSettingsDlg();
+            dialog.Initialize(m_workspace, MapId);
+            dialog.Apply += (sender, e) => RequestMapObjectsRefresh();
+            dialog.ShowDialog();
+        }
+
+        /// <summary>Shows the layers of the map with a box each to show or hide them.</summary>
+        public void ShowSelectLayersDialog(MapHost mapHost)
+        {
+            var list = new StackPanel { Margin = new Thickness(8) };
+            foreach (var layer in m_layersManager.Layers.OfType<Lantedor.Mapping.Controls.MapVisualsLayer>())
+            {
+                var box = new CheckBox { Content = layer.DisplayName, IsChecked = layer.IsDisplayed, IsEnabled = !layer.IsAlwaysDisplayed };
+                box.Checked += (sender, e) => layer.IsDisplayed = true;
+                box.Unchecked += (sender, e) => layer.IsDisplayed = false;
+                list.Children.Add(box);
+            }
+            var window = new Window
+            {
+                Content = new ScrollViewer { Content = list },
+                SizeToContent = SizeToContent.WidthAndHeight,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner,
+                Owner = mapHost != null ? Window.GetWindow(mapHost) : null,
+            };
+            window.ShowDialog();
+        }
+
+        /// <summary>Keeps whether each layer is shown, as <see cref="RestoreLayersAsync"/> puts it back.</summary>
+        public System.Threading.Tasks.Task InitializeLayersAsync(System.Threading.CancellationToken token = default)
+        {
+            m_savedLayersDisplay.Clear();
+            foreach (var layer in m_layersManager.Layers.OfType<Lantedor.Mapping.Controls.MapVisualsLayer>())
+            {
+                token.ThrowIfCancellationRequested();
+                m_savedLayersDisplay[layer.Id] = layer.IsDisplayed;
+            }
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
+        /// <summary>Shows and hides the layers as they were when <see cref="InitializeLayersAsync"/> ran.</summary>
+        public System.Threading.Tasks.Task RestoreLayersAsync(System.Threading.CancellationToken token = default)
+        {
+            foreach (var layer in m_layersManager.Layers.OfType<Lantedor.Mapping.Controls.MapVisualsLayer>())
+            {
+                token.ThrowIfCancellationRequested();
+                if (m_savedLayersDisplay.TryGetValue(layer.Id, out var isDisplayed))
+                {
+                    layer.IsDisplayed = isDisplayed;
+                }
+            }
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Prints the map shown, or with <paramref name="exportView"/> saves it as a PNG picture in
+        /// <paramref name="fileName"/> (asked of the user when not given).
+        /// </summary>
+        public void ExportOrPrintView(Guid mapId, string fileName, bool exportView)
+        {
+            if (!exportView)
+            {
+                var printDialog = new PrintDialog();
+                if (printDialog.ShowDialog() == true)
+                {
+                    printDialog.PrintVisual(this, mapId.ToString());
+                }
+                return;
+            }
+
+            if (string.IsNullOrEmpty(fileName))
+            {
+                var saveDialog = new Microsoft.Win32.SaveFileDialog { FileName = mapId + ".png", DefaultExt = ".png", Filter = "PNG|*.png" };
+                if (saveDialog.ShowDialog() != true)
+                {
+                    return;
+                }
+                fileName = saveDialog.FileName;
+            }
+
+            var width = Math.Max(1, (int)Math.Ceiling(ActualWidth));
+            var height = Math.Max(1, (int)Math.Ceiling(ActualHeight));
+            var bitmap = new System.Windows.Media.Imaging.RenderTargetBitmap(width, height, 96, 96, System.Windows.Media.PixelFormats.Pbgra32);
+            bitmap.Render(this);
+            var encoder = new System.Windows.Media.Imaging.PngBitmapEncoder();
+            encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(bitmap));
+            using (var stream = System.IO.File.Create(fileName))
+            {
+                encoder.Save(stream);
+            }
         }
     }
 }

@@ -2,6 +2,7 @@
 
 using Lantedor.Directory.Proxy.Helpers;
 using Lantedor.Geometry;
+using Lantedor.Mapping.Controls;
 using Lantedor.Mapping.Interface;
 using Lantedor.Mapping.Interface.Layers;
 using Lantedor.Platform.Common.Core.CustomFields;

@@ -21,6 +21,7 @@ using Lantedor.Synergis.Common.Interfaces.Tiles;
 using Alarm = Lantedor.Platform.Maps.Items.Alarm;
 using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 using IMapObjectView = Lantedor.Platform.Interfaces.Maps.IMapObjectView;
+using IMapLayer = Lantedor.Mapping.Interface.Layers.IMapLayer;
 
 namespace Lantedor.Platform.Maps.Controls
 {

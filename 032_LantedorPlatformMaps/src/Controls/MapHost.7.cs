@@ -206,7 +206,7 @@ namespace Lantedor.Platform.Maps.Controls
 				{
 					foreach (Guid attachedEntity in list)
 					{
-						if (map.MapObjects.FirstOrDefault((IMapObject f) => f.Link.HasValue && f.Link == attachedEntity) != null)
+						if (map.MapObjects.FirstOrDefault((Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IMapObject f) => f.Link.HasValue && f.Link == attachedEntity) != null)
 						{
 							this.ZoomOnEntity(new RequestedEntityContext(attachedEntity, fields, null));
 							flag = true;

@@ -27,7 +27,7 @@ using MapControl = Lantedor.Mapping.MapControl;
 
 namespace Lantedor.Platform.Maps.Controls
 {
-    using IWorkspace = Lantedor.Workspace.IWorkspace;
+    using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
     /// <summary>
     /// Displays a map.
     /// </summary>

@@ -42,6 +42,8 @@ using System.Windows.Threading;
 using System.Xml;
 using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 using IMapObjectView = Lantedor.Platform.Interfaces.Maps.IMapObjectView;
+using IDependencyPropertyContainer = Lantedor.Synergis.Common.Interfaces.Export.IDependencyPropertyContainer;
+using WorkspaceConverter = Lantedor.Synergis.Windows.Data.WorkspaceConverter;
 
 /// <summary>
 /// Interaction logic for MapHost.xaml

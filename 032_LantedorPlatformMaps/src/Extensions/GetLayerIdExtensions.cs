@@ -20,5 +20,15 @@ namespace Lantedor.Platform.Maps.Extensions
             // otherwise the object's own LayerId is returned.
             return (mapObject is IOverrideLayerIdSupport overrideSupport && overrideSupport.OverrideLayerId != Guid.Empty) ? overrideSupport.OverrideLayerId : mapObject.LayerId;
         }
+
+        /// <summary>
+        /// Get the layer id of the map object view.
+        /// </summary>
+        /// <param name="view">IMapObjectView whose layer id is required.</param>
+        /// <returns>Returns the view's override layer id when it has one, else its own LayerId.</returns>
+        public static Guid GetLayerId(this IMapObjectView view)
+        {
+            return (view is IOverrideLayerIdSupport overrideSupport && overrideSupport.OverrideLayerId != Guid.Empty) ? overrideSupport.OverrideLayerId : view.LayerId;
+        }
     }
 }

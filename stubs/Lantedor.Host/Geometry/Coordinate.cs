@@ -11,8 +11,8 @@ namespace Lantedor.Geometry
             Longitude = longitude;
         }
 
-        public double Latitude { get; }
-        public double Longitude { get; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
 
         /// <summary>A pixel taken as a coordinate with no projection: its Y as the latitude, its X as the longitude.</summary>
         public Coordinate(System.Windows.Point pixel)

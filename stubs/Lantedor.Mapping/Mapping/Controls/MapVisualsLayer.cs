@@ -104,5 +104,14 @@ namespace Lantedor.Mapping.Controls
         /// <summary>The layer counts as shown while it is displayed.</summary>
         Lantedor.Mapping.Interface.Layers.LayerVisibility Lantedor.Mapping.Interface.Layers.IMapLayer.Visibility =>
             IsDisplayed ? Lantedor.Mapping.Interface.Layers.LayerVisibility.Visible : Lantedor.Mapping.Interface.Layers.LayerVisibility.Hidden;
+
+        /// <summary>The context of the map the layer is shown on; null until Update.</summary>
+        public IMapContext MapContext { get; private set; }
+
+        /// <summary>Takes the context of the map the layer is shown on.</summary>
+        public virtual void Update(IMapContext mapContext)
+        {
+            MapContext = mapContext;
+        }
     }
 }

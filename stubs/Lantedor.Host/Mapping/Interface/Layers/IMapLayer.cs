@@ -17,5 +17,8 @@ namespace Lantedor.Mapping.Interface.Layers
 
         /// <summary>Whether the layer is currently shown.</summary>
         LayerVisibility Visibility { get; }
+
+        /// <summary>Takes the context of the map the layer is shown on.</summary>
+        void Update(Lantedor.Platform.Interfaces.Maps.IMapContext mapContext);
     }
 }

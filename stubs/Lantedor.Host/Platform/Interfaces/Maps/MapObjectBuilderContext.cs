@@ -3,7 +3,7 @@
 using System;
 using Lantedor.Mapping.Interface;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
-using Lantedor.Workspace.Pages;
+using Lantedor.Epsilon.Common.Interfaces.Pages;
 
 namespace Lantedor.Platform.Interfaces.Maps
 {

@@ -17,7 +17,7 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         public double ScaleFactor { get; }
 
-        public LatLngRectangle ViewArea { get; }
+        public LatLngRectangle ViewArea { get; set; }
 
         /// <summary>The name the user gave the saved view.</summary>
         public string Name { get; set; }

@@ -81,5 +81,31 @@ namespace Lantedor.Platform.Common.Core.CustomFields
         /// <summary>The value of the custom field on the entity of that id (null when the proxy has no such entity); the two loading options of the host change nothing here.</summary>
         public static object GetCustomFieldValue(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, ICustomField customField, System.Guid entityGuid, bool useCache, bool isLightCustomField)
             => (proxy?.EntityManager.GetEntity<IBOEntity>(entityGuid) as ICustomFieldEntity)?.GetCustomFieldValue(customField.Guid);
+
+        /// <summary>
+        /// For each entity type among those entities (the entities the proxy does not have are skipped), the custom field of that
+        /// name defined for the type; null when the type has none.
+        /// </summary>
+        public static System.Collections.Generic.IDictionary<EntityType, ICustomField> GetCustomFieldsForEntities(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, System.Collections.Generic.IEnumerable<System.Guid> entityGuids, string fieldName)
+        {
+            var result = new System.Collections.Generic.Dictionary<EntityType, ICustomField>();
+            foreach (var entityGuid in entityGuids)
+            {
+                var entity = proxy?.EntityManager.GetEntity<IBOEntity>(entityGuid);
+                if (entity != null && !result.ContainsKey(entity.Type))
+                {
+                    result[entity.Type] = GetCustomField(proxy, entity.Type, fieldName);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>The custom field of that name defined for that entity type, or null.</summary>
+        public static ICustomField GetCustomField(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, EntityType entityType, string fieldName)
+            => proxy == null ? null : System.Linq.Enumerable.FirstOrDefault(Lantedor.Synergis.Common.BusinessObjects.CustomFieldHelper.FindCustomFields(proxy, entityType), f => f.FieldName == fieldName);
+
+        /// <summary>The value of the custom field on the entity of that id (null when the proxy has no such entity).</summary>
+        public static object GetCustomFieldValue(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, ICustomField customField, System.Guid entityGuid, bool useCache)
+            => GetCustomFieldValue(proxy, customField, entityGuid, useCache, false);
     }
 }

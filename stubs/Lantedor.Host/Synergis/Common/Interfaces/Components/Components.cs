@@ -36,5 +36,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Components
         public static readonly Guid TilePropertyBuilder = Named("TilePropertyBuilder");
 
         public static readonly Guid TileViewBuilder = Named("TileViewBuilder");
+
+        public static readonly Guid MapLayerBuilder = Named("MapLayerBuilder");
     }
 }

@@ -41,5 +41,14 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The objects placed on the map.</summary>
         System.Collections.Generic.IList<IMapObject> MapObjects { get; }
+
+        /// <summary>The walls of the map drawn from its CAD file (null when it has none).</summary>
+        Lantedor.Synergis.Common.XmlBusinessObjects.Map.XmlMapWallInfo WallInfo { get; }
+
+        /// <summary>The margins cropped off the map image.</summary>
+        System.Windows.Thickness Crop { get; }
+
+        /// <summary>The rotation of the map image, in degrees.</summary>
+        double Rotation { get; }
     }
 }

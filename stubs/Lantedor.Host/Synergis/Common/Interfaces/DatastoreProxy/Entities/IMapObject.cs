@@ -3,5 +3,20 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public interface IMapObject
     {
+        /// <summary>The id of the object's kind.</summary>
+        System.Guid Type { get; }
+
+        double Latitude { get; }
+
+        double Longitude { get; }
+
+        /// <summary>The entity the object stands for, if any.</summary>
+        System.Guid? Link { get; }
+
+        /// <summary>The file the object shows, if any.</summary>
+        System.Guid? File { get; }
+
+        /// <summary>The object as saved on its map.</summary>
+        string Data { get; }
     }
 }
