@@ -13,5 +13,7 @@ namespace Lantedor
         public static void TraceError(ILogger logger, Exception exception, string message, params object[] args) => logger?.TraceError(exception, message, args);
 
         public static void TraceError(ILogger logger, string message, params object[] args) => logger?.TraceError(message, args);
+
+        public static void TracePerformance(ILogger logger, string message, params object[] args) => logger?.TracePerformance(message, args);
     }
 }

@@ -554,5 +554,25 @@ namespace Lantedor.Platform.Maps.Controls
                 encoder.Save(stream);
             }
         }
+
+        /// <summary>Shows the map, zoomed so that the given places are all in view.</summary>
+        public void Load(IBOMap map, System.Collections.Generic.List<Lantedor.Geometry.Coordinate> coordinatesToShow)
+        {
+            Load(map);
+            if (coordinatesToShow != null && coordinatesToShow.Count > 0)
+            {
+                MapControl.OptimizeMapView(coordinatesToShow);
+            }
+        }
+
+        /// <summary>Takes the views of map objects off the map.</summary>
+        public void Remove(System.Collections.Generic.IList<IMapObjectView> views)
+        {
+            foreach (var view in views)
+            {
+                Remove(view);
+                SelectedItems.Remove(view);
+            }
+        }
     }
 }

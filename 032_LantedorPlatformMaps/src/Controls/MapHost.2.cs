@@ -28,6 +28,7 @@ using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Synergis.Common.Interfaces.Tiles;
+using Lantedor.Threading;
 using Lantedor.Threading.Tasks;
 using Lantedor.Windows.Controls;
 using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
@@ -763,7 +764,7 @@ namespace Lantedor.Platform.Maps.Controls
                 {
                     var mousePosition = Mouse.GetPosition(this);
 
-                    VisualTreeHelper.HitTest(layer, topKMl.HitTestFilter, (result) =>
+                    VisualTreeHelper.HitTest(topKMl, topKMl.HitTestFilter, (result) =>
                     {
                         // Record HitTest info
                         if (result.VisualHit is IVisualIdentity)

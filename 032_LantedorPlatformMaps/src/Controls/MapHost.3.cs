@@ -8,8 +8,10 @@ using System.Windows.Data;
 using System.Windows.Media;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Input;
+using System.Windows.Threading;
 using Lantedor.Diagnostics.Logging;
 
+using Lantedor.Extensions;
 using Lantedor.Geometry;
 
 using Lantedor.Platform.Maps.Helpers;

@@ -62,7 +62,7 @@ namespace Lantedor.Platform.Maps.Controls
                     var map = GetMap(m_mapId);
                     if (map != null)
                     {
-                        var mapObject = requestedObject ?? map.MapObjects.FirstOrDefault(f => f.Link == entityId);
+                        var mapObject = requestedObject ?? (Lantedor.Platform.Interfaces.Maps.IMapObject)map.MapObjects.FirstOrDefault(f => f.Link == entityId);
                         if (mapObject != null)
                         {
                             // RequestedEntity is kept so ZoomOnView can select and show content

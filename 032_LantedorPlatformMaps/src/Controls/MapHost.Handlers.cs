@@ -299,5 +299,57 @@ namespace Lantedor.Platform.Maps.Controls
         }
 
         #endregion
+
+        /// <summary>
+        /// Shows the tile of the view (see the three-argument overload); with
+        /// <paramref name="displayCorrectSide"/> the bubbles are placed again afterwards, so that
+        /// the new tile opens on the side of its item that stays inside the map.
+        /// </summary>
+        public void DisplayTile(IMapObjectView item, ITileContentGroup content, bool displayCorrectSide, bool force = false)
+        {
+            DisplayTile(item, content, force);
+            if (displayCorrectSide)
+            {
+                m_bubbleManager?.UpdateBubbleBounds();
+            }
+        }
+
+        /// <summary>
+        /// Loads the entities the new views show: first those each view needs to be drawn, then the
+        /// further ones (devices, parents) it shows once drawn. The views are invalidated once
+        /// their entities are loaded.
+        /// </summary>
+        private async System.Threading.Tasks.Task PrefetchViewsAsync(IList<IMapObjectView> views)
+        {
+            var proxy = m_proxy;
+            if (proxy == null || views == null || views.Count == 0)
+            {
+                return;
+            }
+
+            var first = views.SelectMany(v => v.Prefetch() ?? Enumerable.Empty<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData>()).ToList();
+            foreach (var group in first.GroupBy(q => q.Flags))
+            {
+                await PrefetchHelper.PrefetchEntitiesStandardAsync(proxy, group.Select(q => q.EntityId).Distinct().ToList(), group.Key);
+            }
+
+            var extended = views.SelectMany(v => v.PrefetchExtended(proxy) ?? Enumerable.Empty<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData>()).ToList();
+            foreach (var group in extended.GroupBy(q => q.Flags))
+            {
+                await PrefetchHelper.PrefetchEntitiesStandardAsync(proxy, group.Select(q => q.EntityId).Distinct().ToList(), group.Key);
+            }
+
+            if (m_disposed)
+            {
+                return;
+            }
+            Dispatcher.Invoke(() =>
+            {
+                foreach (var view in views)
+                {
+                    view.Invalidate(MapObjectValidFlags.All, true);
+                }
+            });
+        }
     }
 }

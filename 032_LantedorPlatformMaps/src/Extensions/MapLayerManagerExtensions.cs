@@ -70,5 +70,20 @@ namespace Lantedor.Platform.Maps.Extensions
             // present.
             return newLayers.Any();
         }
+
+        /// <summary>
+        /// Adds a plain visual (a drawn shape) to the layer of that id; only a layer holding visuals
+        /// takes it, so an unknown layer or another kind of layer leaves the visual off the map.
+        /// </summary>
+        /// <param name="layerManager">The layer manager.</param>
+        /// <param name="visual">The visual to add.</param>
+        /// <param name="layerId">The id of the layer.</param>
+        public static void AddObject(this IMapLayerManager layerManager, System.Windows.Media.Visual visual, System.Guid layerId)
+        {
+            if (layerManager.GetLayer(layerId) is MapVisualsLayer layer)
+            {
+                layer.AddVisual(visual);
+            }
+        }
     }
 }

@@ -264,5 +264,14 @@ namespace Lantedor.Platform.Maps.Items
             m_shape?.Arrange(new Rect(arrangeBounds));
             return size;
         }
+
+        /// <summary>Gets whether the shape stands for an alarm.</summary>
+        public bool IsAlarmShape => GetEntityType() == EntityType.Alarm;
+
+        /// <summary>Gets or sets the instance of the alarm currently raised on the shape's entity; -1 when none is.</summary>
+        public int CurrentlyAssociatedAlarmInstanceId { get; set; } = -1;
+
+        /// <summary>Gets whether an alarm is currently raised on the shape's entity.</summary>
+        public bool IsAssociatedToAnAlarm => CurrentlyAssociatedAlarmInstanceId >= 0;
     }
 }

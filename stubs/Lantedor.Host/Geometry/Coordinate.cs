@@ -30,5 +30,9 @@ namespace Lantedor.Geometry
         public override bool Equals(object obj) => obj is Coordinate other && Latitude.Equals(other.Latitude) && Longitude.Equals(other.Longitude);
 
         public override int GetHashCode() => Latitude.GetHashCode() * 397 ^ Longitude.GetHashCode();
+
+        /// <summary>The same place; no coordinate (null) or an unknown one gives <see cref="Empty"/>.</summary>
+        public static explicit operator Coordinate(System.Device.Location.GeoCoordinate coordinate)
+            => coordinate == null || coordinate.IsUnknown ? Empty : new Coordinate(coordinate.Latitude, coordinate.Longitude);
     }
 }

@@ -8,5 +8,8 @@ namespace Lantedor.Mapping.Interface
         void SetProvider(Guid providerId);
 
         void SetProvider(IMapProvider provider);
+
+        /// <summary>Raised with the time, in milliseconds, a tile request took when it was too slow.</summary>
+        event EventHandler<int> LatencyDetected;
     }
 }

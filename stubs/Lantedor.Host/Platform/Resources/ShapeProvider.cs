@@ -11,5 +11,11 @@ namespace Lantedor.Platform.Resources
         {
             return System.Windows.Media.Geometry.Empty;
         }
+
+        /// <summary>The shape drawn in a square of that size, filled with the brush.</summary>
+        public static ImageSource GetImageSource(Shape shape, double size, Brush brush)
+        {
+            return GetGeometry(shape).GetImageSource((int)size, brush);
+        }
     }
 }

@@ -33,5 +33,8 @@ namespace Lantedor.Synergis.Common
         public static readonly System.Collections.Generic.IReadOnlyList<Guid> DefaultSystemGuids = new[] { SystemConfiguration, Administrator, Administrators, AllCardholders, RootPartition, SystemPartition, AlwaysSchedule, SCCompactRestrictedPartition, ActiveOutputBehavior, NormalOutputBehavior };
         /// <summary>Whether the id is one of the built-in entities.</summary>
         public static bool IsDefaultSystemGuid(Guid guid) => System.Linq.Enumerable.Contains(DefaultSystemGuids, guid);
+
+        /// <summary>The built-in default map.</summary>
+        public static readonly Guid DefaultMapId = new Guid("00000000-0000-0000-0000-000000000036");
     }
 }

@@ -37,5 +37,8 @@ namespace Lantedor.Workspace.Monitors
 
         /// <summary>Whether the monitor is loading its pages (a saved workspace being restored).</summary>
         bool IsLoadingPages { get; }
+
+        /// <summary>Whether the monitor's window is the active one.</summary>
+        bool IsActive { get; }
     }
 }

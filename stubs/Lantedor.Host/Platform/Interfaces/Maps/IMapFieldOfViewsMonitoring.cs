@@ -10,5 +10,8 @@ namespace Lantedor.Platform.Interfaces.Maps
         void RemoveItem(IFieldOfViewAdorner item);
 
         void ClearItems();
+
+        /// <summary>Starts following the fields of view for that workspace.</summary>
+        void Initialize(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace);
     }
 }

@@ -36,5 +36,11 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>Reads the object back from the XML it was saved as on that map; false when the XML is not such data.</summary>
         bool Deserialize(System.Guid mapId, string xml);
+
+        /// <summary>A one-line description of the object for diagnostic logs.</summary>
+        string GetDebugSummary();
+
+        /// <summary>Whether the object may be grouped with others in a cluster.</summary>
+        bool IsClusterable { get; }
     }
 }

@@ -5,5 +5,8 @@ namespace Lantedor.Platform.Interfaces.Maps
     {
         /// <summary>Raised when map objects it built must be built again.</summary>
         event System.EventHandler<InvalidatedEventArgs> Invalidated;
+
+        /// <summary>The map objects built for the map, area and page of the context.</summary>
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<IMapObject>> QueryAsync(MapObjectBuilderContext context, System.Threading.CancellationToken cancellationToken);
     }
 }

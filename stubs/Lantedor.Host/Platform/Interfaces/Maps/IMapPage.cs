@@ -8,5 +8,8 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>Whether the page's map spans all monitors.</summary>
         bool IsMultiMonitor { get; set; }
+
+        /// <summary>How far, in pixels, the centre of the page's map is moved from the centre of the view.</summary>
+        System.Windows.Point CenterOffset { get; }
     }
 }

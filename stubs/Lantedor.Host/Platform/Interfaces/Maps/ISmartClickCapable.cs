@@ -6,5 +6,8 @@ namespace Lantedor.Platform.Interfaces.Maps
         SmartClickInformations GetSmartClickInformations();
 
         void OnSmartClick(SmartClickPosition smartClickPosition);
+
+        /// <summary>Turns the object (a PTZ camera) to the absolute position given.</summary>
+        void OnSmartClick(PtzValues ptzValues);
     }
 }

@@ -28,5 +28,8 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>Whether the change is for the given context; without a test every context is concerned.</summary>
         public bool IsSupported(MapObjectBuilderContext context) => m_isSupported?.Invoke(context) ?? true;
+
+        /// <summary>The changes of single objects: the object's id, what changed and whether the change was made here.</summary>
+        public IList<(Guid Id, MapObjectValidFlags Flags, bool IsLocalUpdate)> Updates { get; set; }
     }
 }

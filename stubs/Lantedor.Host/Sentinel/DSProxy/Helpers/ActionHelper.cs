@@ -53,5 +53,9 @@ namespace Lantedor.Sentinel.DSProxy.Helpers
                 Message = message
             };
         }
+
+        /// <summary>The action that shows the entities to the recipients, without forcing the display and with no message.</summary>
+        public static SecurityDeskAction CreateActionDisplayEntity(IDatastoreProxy proxy, IEnumerable<Guid> recipients, IEnumerable<Guid> entities)
+            => CreateActionDisplayEntity(proxy, recipients, entities, false, null);
     }
 }

@@ -90,5 +90,20 @@ namespace Lantedor.Synergis.Common.Interfaces.Fields
         {
             return this[name] is T value ? value : default(T);
         }
+
+        /// <summary>Removes the added value and the fields of that name (a column of the row stays); false when there was none.</summary>
+        public bool Remove(string name)
+        {
+            var removed = name != null && m_values.Remove(name);
+            for (int i = Count - 1; i >= 0; i--)
+            {
+                if (this[i]?.Name == name)
+                {
+                    RemoveAt(i);
+                    removed = true;
+                }
+            }
+            return removed;
+        }
     }
 }

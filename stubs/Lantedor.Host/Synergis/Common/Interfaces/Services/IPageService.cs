@@ -40,5 +40,11 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
     
         /// <summary>Tells the application which tile is current (what it shows, on which monitor).</summary>
         void UpdateCurrentTileContext(Lantedor.Synergis.Routables.Actions.Application.UpdateCurrentTileContextAction action);
+
+        /// <summary>Shows the entities in tiles of the monitor of that logical id.</summary>
+        void DisplayEntities(System.Collections.Generic.IList<Guid> entities, bool forceDisplay, int monitorId, bool displayInNewTask);
+
+        /// <summary>Shows the entities in tiles of the active monitor.</summary>
+        void DisplayEntities(System.Collections.Generic.IList<Guid> entities, bool forceDisplay, bool displayInNewTask);
     }
 }
