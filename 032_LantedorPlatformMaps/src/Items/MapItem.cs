@@ -448,7 +448,7 @@ namespace Lantedor.Platform.Maps.Items
         }
 
         /// <summary>Lets the map object report a change to its view.</summary>
-        internal void Invalidate(MapObjectValidFlags flags, bool isLocalUpdate) => OnInvalidated(flags, isLocalUpdate);
+        public void Invalidate(MapObjectValidFlags flags, bool isLocalUpdate) => OnInvalidated(flags, isLocalUpdate);
 
         /// <summary>Initializes the item's defaults, called by the constructor.</summary>
         protected virtual void Init()
@@ -618,5 +618,8 @@ namespace Lantedor.Platform.Maps.Items
 
         /// <summary>Gets whether the item stands in the area of the map shown (false before it has a map engine).</summary>
         public bool InViewArea => MapEngine?.GetViewArea(false)?.Contains(Latitude, Longitude) ?? false;
+
+        /// <summary>Gets the id of the item on the map: the id of its map object.</summary>
+        public Guid Id => UniqueId;
     }
 }

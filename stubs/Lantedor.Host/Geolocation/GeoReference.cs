@@ -27,7 +27,6 @@ namespace Lantedor.Geolocation
             }
         }
 
-
         /// <summary>The tie points as "x,y=latitude,longitude" separated by ';', written with the given format provider.</summary>
         public string ToString(System.IFormatProvider provider)
             => string.Join(";", TiePoints.ConvertAll(p => string.Format(provider, "{0},{1}={2},{3}", p.Key.X, p.Key.Y, p.Value.Latitude, p.Value.Longitude)));

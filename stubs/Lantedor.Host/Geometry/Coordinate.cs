@@ -11,8 +11,8 @@ namespace Lantedor.Geometry
             Longitude = longitude;
         }
 
-        public double Latitude { get; }
-        public double Longitude { get; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
 
         /// <summary>A pixel taken as a coordinate with no projection: its Y as the latitude, its X as the longitude.</summary>
         public Coordinate(System.Windows.Point pixel)
@@ -30,5 +30,9 @@ namespace Lantedor.Geometry
         public override bool Equals(object obj) => obj is Coordinate other && Latitude.Equals(other.Latitude) && Longitude.Equals(other.Longitude);
 
         public override int GetHashCode() => Latitude.GetHashCode() * 397 ^ Longitude.GetHashCode();
+
+        /// <summary>The same place; no coordinate (null) or an unknown one gives <see cref="Empty"/>.</summary>
+        public static explicit operator Coordinate(System.Device.Location.GeoCoordinate coordinate)
+            => coordinate == null || coordinate.IsUnknown ? Empty : new Coordinate(coordinate.Latitude, coordinate.Longitude);
     }
 }

@@ -113,5 +113,14 @@ namespace Lantedor.Mapping.Controls
 
         /// <summary>The title of the layer shown to the user.</summary>
         public string Title { get; set; }
+
+        /// <summary>The context of the map the layer is shown on; null until Update.</summary>
+        public IMapContext MapContext { get; private set; }
+
+        /// <summary>Takes the context of the map the layer is shown on.</summary>
+        public virtual void Update(IMapContext mapContext)
+        {
+            MapContext = mapContext;
+        }
     }
 }

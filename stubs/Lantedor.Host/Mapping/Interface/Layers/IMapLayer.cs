@@ -29,5 +29,8 @@ namespace Lantedor.Mapping.Interface.Layers
 
         /// <summary>How the layer's visibility is decided.</summary>
         LayerVisibilityMode VisibilityMode { get; }
+
+        /// <summary>Takes the context of the map the layer is shown on.</summary>
+        void Update(Lantedor.Platform.Interfaces.Maps.IMapContext mapContext);
     }
 }

@@ -72,5 +72,9 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>The cluster the object is grouped in (empty when it is shown alone).</summary>
         System.Guid ClusterId { get; set; }
+
+        /// <summary>A one-line description of the object for diagnostic logs.</summary>
+        string GetDebugSummary();
+
     }
 }

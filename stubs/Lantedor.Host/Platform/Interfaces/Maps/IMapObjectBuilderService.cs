@@ -12,5 +12,8 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>Builds the map objects the fields describe for the map and view of the context.</summary>
         System.Threading.Tasks.Task<System.Collections.Generic.IList<IMapObject>> BuildAsync(MapObjectBuilderContext context, Lantedor.Synergis.Common.Interfaces.Fields.FieldsCollection fields);
+
+        /// <summary>The map objects built for the map, area and page of the context.</summary>
+        System.Threading.Tasks.Task<System.Collections.Generic.IList<IMapObject>> QueryAsync(MapObjectBuilderContext context, System.Threading.CancellationToken cancellationToken);
     }
 }

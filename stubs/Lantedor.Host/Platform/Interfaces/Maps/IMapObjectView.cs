@@ -41,5 +41,26 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>Shows or hides the view as its state (cluster, layer, view area) asks.</summary>
         void ApplyVisibility();
+
+        /// <summary>The id of the view on the map.</summary>
+        System.Guid Id { get; }
+
+        /// <summary>The layer the view is drawn in.</summary>
+        System.Guid LayerId { get; }
+
+        /// <summary>The map engine the view is drawn by (null before it is initialized).</summary>
+        Lantedor.Mapping.Interface.IMapEngine MapEngine { get; }
+
+        /// <summary>Attaches the view to the workspace and to the map showing it.</summary>
+        void Initialize(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace, IMapInstance mapInstance);
+
+        /// <summary>Marks the parts of the view given by the flags as out of date.</summary>
+        void Invalidate(MapObjectValidFlags flags, bool isLocalUpdate);
+
+        /// <summary>Applies an event update to the view.</summary>
+        void Update(Lantedor.Synergis.Routables.Events.EventUpdateData updateData);
+
+        /// <summary>Hides the notification the view shows.</summary>
+        void HideNotification();
     }
 }
