@@ -23,5 +23,8 @@ namespace Lantedor
             }
             return builder;
         }
+
+        /// <summary>The texts joined with the separator.</summary>
+        public static string StringJoin(this System.Collections.Generic.IEnumerable<string> values, string separator) => string.Join(separator, values);
     }
 }

@@ -22,5 +22,46 @@ namespace Lantedor
 
         /// <summary>Whether both texts are equal when case is ignored (ordinal comparison).</summary>
         public static bool EqualsIgnoreCase(this string text, string other) => string.Equals(text, other, System.StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// The plate and its variants where up to <paramref name="maxSubstitutions"/> characters are replaced by another
+        /// character of the same similar-character group (the host's setting
+        /// <see cref="Lantedor.Synergis.Configuration.ApplicationSettings.Reporting.Settings.SimilarCharacterGroups"/>;
+        /// none by default, so only the plate itself), each between <paramref name="prefix"/> and <paramref name="suffix"/>.
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<string> BuildSubstitutedValues(this string plate, int maxSubstitutions, string prefix, string suffix)
+        {
+            string[] groups = Lantedor.Synergis.Configuration.ApplicationSettings.Reporting.Settings.SimilarCharacterGroups ?? new string[0];
+            var variants = new System.Collections.Generic.List<string> { plate };
+            var seen = new System.Collections.Generic.HashSet<string> { plate };
+            var current = new System.Collections.Generic.List<string> { plate };
+            for (int round = 0; round < maxSubstitutions && current.Count > 0; round++)
+            {
+                var next = new System.Collections.Generic.List<string>();
+                foreach (string text in current)
+                {
+                    for (int i = 0; i < text.Length; i++)
+                    {
+                        foreach (string group in groups)
+                        {
+                            if (group == null || group.IndexOf(text[i]) < 0)
+                                continue;
+                            foreach (char similar in group)
+                            {
+                                string variant = text.Substring(0, i) + similar + text.Substring(i + 1);
+                                if (similar != text[i] && seen.Add(variant))
+                                {
+                                    variants.Add(variant);
+                                    next.Add(variant);
+                                }
+                            }
+                        }
+                    }
+                }
+                current = next;
+            }
+            foreach (string variant in variants)
+                yield return prefix + variant + suffix;
+        }
     }
 }

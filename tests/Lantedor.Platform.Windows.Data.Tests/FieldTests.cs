@@ -63,6 +63,7 @@ namespace Lantedor.Platform.Windows.Data.Tests.Reporting
             public string Title => throw new System.NotImplementedException();
             public string SortFieldName => throw new System.NotImplementedException();
             public object Clone() => throw new System.NotSupportedException();
+            public bool IsPrintable => throw new System.NotSupportedException();
         }
 
         private static Column[] Columns() => new[] { new Column("A"), new Column("B"), new Column("C"), new Column("D") };

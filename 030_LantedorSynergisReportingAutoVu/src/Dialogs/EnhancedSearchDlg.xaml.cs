@@ -13,6 +13,7 @@ using Lantedor.Synergis.Reporting.AutoVu.Filters;
 using Lantedor.Windows.Controls;
 using Lantedor.Windows.Data;
 using Lantedor.Platform.Windows.Controls.Filters;
+using Lantedor.Platform.Maps.Filters;
 
 namespace Lantedor.Synergis.Reporting.AutoVu.Dialogs
 {

@@ -100,5 +100,13 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Dialogs
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
+
+        /// <summary>This row as a plain criterion whose children are copies of the other rows of its group, in order.</summary>
+        public EnhancedCriteria ConvertToEnhancedCriteria()
+        {
+            var criteria = new EnhancedCriteria(this);
+            criteria.Children = ObservableParentAndChildren.Skip(1).Select(row => new EnhancedCriteria(row)).ToList();
+            return criteria;
+        }
     }
 }

@@ -601,7 +601,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
                 PropertyInfo propertyInventory = typeof(InventoryReportFilter).GetProperty("Source");
                 if (propertyInventory != null)
                 {
-                    ReportFilterBase reportFilterBase = ReportFilter as ReportFilterBase;
+                    AutoVuReportFilter reportFilterBase = ReportFilter as AutoVuReportFilter;
 
                     if (reportFilterBase != null)
                     {

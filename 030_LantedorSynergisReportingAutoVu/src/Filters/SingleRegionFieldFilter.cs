@@ -13,6 +13,7 @@ using System.Windows.Media;
 
 namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 {
+    using Geometry = Lantedor.Mapping.Wkt.Geometry;
     /// <summary>
     /// Filters reads by one region chosen from the polygons passed to SetParameters; regions are
     /// labelled by their 1-based position.

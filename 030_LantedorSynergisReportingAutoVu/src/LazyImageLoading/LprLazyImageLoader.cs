@@ -12,10 +12,12 @@ using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.LicensePlateManagement.Common.Images;
 using Lantedor.LicensePlateManagement.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.AutoVu;
+using Lantedor.Synergis.Common.Interfaces.Export;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Reporting.AutoVu.Helpers;
 using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.ImageGroups;
 using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.LoadingRanges;
+using Lantedor.Threading;
 using Lantedor.Threading.Tasks;
 using Lantedor.Workspace.Options;
 

@@ -933,5 +933,8 @@ namespace Lantedor.Platform.Windows.Controls.Maps
         }
 
         #endregion
+
+        /// <summary>The rank of this engine among the monitor's engines (the highest is used).</summary>
+        public abstract int Priority { get; }
     }
 }

@@ -7,6 +7,9 @@ namespace Lantedor.Drawing
         Bmp,
         Gif,
         Jpeg,
-        Png
+        Png,
+        Bitmap = Bmp,
+        GIF = Gif,
+        Jpg = Jpeg,
     }
 }

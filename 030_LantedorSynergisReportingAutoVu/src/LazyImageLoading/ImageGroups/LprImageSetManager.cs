@@ -36,7 +36,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.ImageGroups
             {
                 // Field visibility is read again on each access, so the result follows the current
                 // column choices.
-                var visibleFields = m_reportFields.Where(field => field.IsVisible).Select(field => field.Name);
+                var visibleFields = m_reportFields.Where(@field => @field.IsVisible).Select(@field => @field.Name);
 
                 // A set counts as visible when any visible field names one of its image columns,
                 // compared ignoring case.

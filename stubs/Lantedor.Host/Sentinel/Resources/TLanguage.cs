@@ -119,5 +119,8 @@ namespace Lantedor.Sentinel.Resources
 
         /// <summary>The text of a named text id of another resource set (Language, TAC_LM, TKeys, LogonStringID, …): its name here.</summary>
         public static string GetString(System.Enum id) => id.ToString();
+
+        /// <summary>The text of a named id of the reporting texts: its name here.</summary>
+        public static string GetString(TLID stringId) => stringId.ToString();
     }
 }

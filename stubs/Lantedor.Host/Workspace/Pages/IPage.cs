@@ -7,5 +7,8 @@ namespace Lantedor.Workspace.Pages
     {
         /// <summary>What the page shows.</summary>
         System.Windows.UIElement View { get; }
+
+        /// <summary>Whether the page is the active page of its monitor.</summary>
+        bool IsActive { get; }
     }
 }

@@ -12,5 +12,11 @@ namespace Lantedor.Workspace.SharedComponents
         Guid Type { get; }
 
         bool IsAvailable { get; }
+
+        /// <summary>Whether the component is shown in a view at the moment.</summary>
+        bool IsInUse { get; }
+
+        /// <summary>Raised when <see cref="IsInUse"/> changes.</summary>
+        event EventHandler IsInUseChanged;
     }
 }

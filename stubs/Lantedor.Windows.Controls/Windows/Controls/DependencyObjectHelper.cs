@@ -73,5 +73,21 @@ namespace Lantedor.Windows.Controls
             }
             return LogicalTreeHelper.GetParent(element);
         }
+
+        /// <summary>Every descendant of type T in the visual tree, depth first in child order.</summary>
+        public static System.Collections.Generic.IEnumerable<T> FindVisualChildren<T>(this DependencyObject element) where T : DependencyObject
+        {
+            if (element == null || (!(element is Visual) && !(element is System.Windows.Media.Media3D.Visual3D)))
+                yield break;
+            int count = VisualTreeHelper.GetChildrenCount(element);
+            for (int i = 0; i < count; i++)
+            {
+                DependencyObject child = VisualTreeHelper.GetChild(element, i);
+                if (child is T found)
+                    yield return found;
+                foreach (T descendant in FindVisualChildren<T>(child))
+                    yield return descendant;
+            }
+        }
     }
 }

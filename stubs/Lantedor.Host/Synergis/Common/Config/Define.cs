@@ -74,6 +74,13 @@ namespace Lantedor.Synergis.Common.Config
 
             /// <summary>The folder the running product is installed in (its installed product's, else the program's folder).</summary>
             public static string InstallationFolder => GetCurrentInstalledProduct()?.InstallLocation ?? AppDomain.CurrentDomain.BaseDirectory;
+
+            /// <summary>The product version of a streaming version (that of the installed product that has it), or null when no installed product has it.</summary>
+            public static Version GetVersionOfStreamingVersion(int streamingVersion)
+            {
+                string version = InstalledProducts.FirstOrDefault(p => p.StreamingVersion == streamingVersion)?.Version;
+                return Version.TryParse(version, out Version result) ? result : null;
+            }
         }
 
         /// <summary>

@@ -8,5 +8,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         Hide,
         Functional,
         Design,
+        Edit,
     }
 }

@@ -10,6 +10,9 @@ namespace Lantedor.Epsilon.Common.Interfaces.Pages
         double Zoom { get; set; }
     
         /// <summary>How the page's canvas is used.</summary>
-        Lantedor.Synergis.Common.Enumerations.CanvasMode CanvasMode { get; }
+        Lantedor.Synergis.Common.Enumerations.CanvasMode CanvasMode { get; set; }
+
+        /// <summary>Raised when <see cref="CanvasMode"/> changes.</summary>
+        event System.EventHandler CanvasModeChanged;
     }
 }

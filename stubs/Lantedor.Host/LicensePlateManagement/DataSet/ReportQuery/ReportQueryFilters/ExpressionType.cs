@@ -4,5 +4,7 @@ namespace Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters
     public enum ExpressionType
     {
         AND,
+        Or,
+        Xor,
     }
 }

@@ -9,5 +9,6 @@ namespace Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters
         Mmr,
         PlateList,
         ExtraFields,
+        RegionQuery,
     }
 }

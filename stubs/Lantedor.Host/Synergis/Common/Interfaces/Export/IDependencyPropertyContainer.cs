@@ -10,5 +10,10 @@ namespace Lantedor.Synergis.Common.Interfaces.Export
     
         /// <summary>The value of the property of that name.</summary>
         object GetValue(string name);
+
+        /// <summary>Calls back when the property of that name changes.</summary>
+        void RegisterPropertyChangedCallback(string name, System.Windows.PropertyChangedCallback callback);
+
+        void UnregisterPropertyChangedCallback(string name, System.Windows.PropertyChangedCallback callback);
     }
 }

@@ -19,5 +19,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
 
         /// <summary>A copy of the field.</summary>
         object Clone();
+
+        /// <summary>Whether the field is printed with the report.</summary>
+        bool IsPrintable { get; }
     }
 }

@@ -12,5 +12,8 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings.Reporting
 
         /// <summary>How long a criteria summary may grow before it is trimmed; unset or not positive, it is not.</summary>
         public static int? SummaryLengthCutOff { get; set; }
+
+        /// <summary>Groups of characters a plate reader may take for one another (each string one group, e.g. "0OQ"); none unless set.</summary>
+        public static string[] SimilarCharacterGroups { get; set; } = new string[0];
     }
 }
