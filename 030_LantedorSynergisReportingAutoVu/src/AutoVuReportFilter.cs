@@ -7,7 +7,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
     /// Represents the base class for all AutoVu's filters.
     /// </summary>
     [XmlRoot]
-    public abstract class AutoVuReportFilter : ProxyReportFilter
+    public abstract partial class AutoVuReportFilter : ProxyReportFilter
     {
     }
 }

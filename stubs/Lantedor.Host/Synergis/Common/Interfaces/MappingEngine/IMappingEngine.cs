@@ -3,22 +3,46 @@ namespace Lantedor.Synergis.Common.Interfaces.MappingEngine
 {
     public interface IMappingEngine : Lantedor.Workspace.SharedComponents.ISharedComponent
     {
-        /// <summary>Whether the engine has been created (its map control made).</summary>
+        /// <summary>Raised once the map is loaded and shown.</summary>
+        event System.EventHandler<System.EventArgs> MapLoaded;
+
+        event System.EventHandler<Lantedor.Mapping.Interface.RegionsEventArgs> RegionAdded;
+
+        event System.EventHandler<Lantedor.Mapping.Interface.RegionsEventArgs> RegionRemoved;
+
+        event System.EventHandler<Lantedor.Mapping.Interface.RegionsEventArgs> RegionSelected;
+
+        /// <summary>Whether the component has been created (its view built).</summary>
         bool IsCreated { get; }
 
-        /// <summary>Whether a map is loaded in the engine.</summary>
+        /// <summary>Whether the map is loaded and visible.</summary>
         bool IsMapLoaded { get; }
 
-        /// <summary>The map host of the engine, null when it offers none.</summary>
-        Lantedor.Platform.Interfaces.Maps.IMapHost MapHost { get; }
+        /// <summary>Whether the map is editing its objects or regions.</summary>
+        bool IsEditing { get; set; }
 
-        /// <summary>Where the engine ranks among the engines of a monitor: the highest is used.</summary>
+        /// <summary>The rank of the engine among the monitor's engines; the highest is used.</summary>
         int Priority { get; }
 
-        /// <summary>Shows the regions drawn on the map.</summary>
+        /// <summary>The map host for fast actions, or null when the engine has none.</summary>
+        Lantedor.Platform.Interfaces.Maps.IMapHost MapHost { get; }
+
+        void AddRegion(System.Guid regionGuid, Lantedor.Platform.Interfaces.LicensePlateManagement.IPolygon polygon);
+
+        void RemoveRegion(System.Guid regionGuid);
+
+        void SelectRegion(System.Guid regionGuid);
+
+        void ClearSelectedRegions();
+
         void ShowRegions();
 
-        /// <summary>Raised when a map has been loaded.</summary>
-        event System.EventHandler<System.EventArgs> MapLoaded;
+        void HideRegions();
+
+        /// <summary>Fits the map to what it shows.</summary>
+        void OptimizeMap();
+
+        /// <summary>Fits the map to the coordinates.</summary>
+        void OptimizeMap(System.Collections.Generic.List<Lantedor.Geometry.Coordinate> coordinates);
     }
 }
