@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Workspace.Pages
 {
-    public interface IPage
+    public interface IPage : Lantedor.Epsilon.Common.Interfaces.Pages.IPage
     {
         /// <summary>What the page shows.</summary>
         System.Windows.UIElement View { get; }

@@ -30,6 +30,9 @@ namespace Lantedor.Mapping.Controls
 
         public bool IsDisplayed { get; set; } = true;
 
+        /// <summary>The panel of the map control the layer is drawn in (null while it is in none).</summary>
+        public System.Windows.Controls.Panel Panel => VisualTreeHelper.GetParent(this) as System.Windows.Controls.Panel;
+
         /// <summary>Whether the visuals are scaled with the zoom.</summary>
         public virtual bool SupportsAutoScale => true;
 

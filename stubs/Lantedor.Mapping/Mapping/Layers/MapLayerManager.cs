@@ -33,10 +33,21 @@ namespace Lantedor.Mapping.Layers
             AddLayer(layer, layer.Id, layer.DisplayName);
         }
 
+        /// <summary>The layer of that id as the map control draws it, or null.</summary>
+        public new Lantedor.Mapping.Controls.MapVisualsLayer GetLayer(System.Guid layerId)
+        {
+            return base.GetLayer(layerId) as Lantedor.Mapping.Controls.MapVisualsLayer;
+        }
+
         /// <summary>The layer of that id, else the fallback layer, else null.</summary>
-        public Lantedor.Mapping.Interface.Layers.IMapLayer TryGetLayer(System.Guid layerId, System.Guid fallbackLayerId)
+        public Lantedor.Mapping.Controls.MapVisualsLayer TryGetLayer(System.Guid layerId, System.Guid fallbackLayerId)
         {
             return GetLayer(layerId) ?? GetLayer(fallbackLayerId);
+        }
+
+        Lantedor.Mapping.Interface.Layers.IMapLayer Lantedor.Mapping.Interface.Layers.IMapLayerManager.TryGetLayer(System.Guid layerId, System.Guid fallbackLayerId)
+        {
+            return base.GetLayer(layerId) ?? base.GetLayer(fallbackLayerId);
         }
 
         /// <summary>Places the view on the layer of that id.</summary>
@@ -65,7 +76,7 @@ namespace Lantedor.Mapping.Layers
         /// <summary>Shows the layer of that id: the change is told through <see cref="LayerIsDisplayedChanged"/> when the layer was not shown.</summary>
         public void ShowLayer(System.Guid layerId)
         {
-            var layer = GetLayer(layerId);
+            var layer = base.GetLayer(layerId);
             if (layer != null && layer.Visibility != Lantedor.Mapping.Interface.Layers.LayerVisibility.Visible)
             {
                 LayerIsDisplayedChanged?.Invoke(this, System.EventArgs.Empty);
