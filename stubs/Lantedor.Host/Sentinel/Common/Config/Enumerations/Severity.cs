@@ -9,5 +9,6 @@ namespace Lantedor.Sentinel.Common.Config.Enumerations
         Error,
         Critical,
         Debug,
+        WARNING = Warning,
     }
 }

@@ -5,5 +5,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
     {
         None,
         TimeoutExpired,
+        NoError = None,
+        Timeout = TimeoutExpired,
+        PartialReport,
+        VersionSingleEntityLprDataHasNoRecords,
     }
 }
