@@ -35,5 +35,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         DisplayEntity,
         /// <summary>Tells the application which tile is current (UpdateCurrentTileContextAction).</summary>
         UpdateCurrentTileContext,
+        DeleteLprHit,
+        ProtectLprEvent,
+        UnprotectLprEvent,
     }
 }

@@ -75,5 +75,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         AllowPlaybackVideo,
         CreateIncidents,
         TriggerOutput,
+        ViewExportUnitPassword,
     }
 }
