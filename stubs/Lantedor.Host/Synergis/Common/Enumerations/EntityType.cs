@@ -253,6 +253,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         Foundation,
         LprMlpiRule,
         PatrollerLpr,
+        AreaNode,
         LPRUnit = LprUnit,
     }
 }
