@@ -46,7 +46,9 @@ namespace Lantedor.Synergis.Reporting
         /// <summary>A new view over the rows, e.g. after the table was replaced or merged.</summary>
         protected void InvalidateDataView()
         {
+            var sorting = m_dataView?.SortDescriptions.ToList();
             m_dataView = new ReportCollectionView(m_eventSync, Data.DefaultView);
+            sorting?.ForEach(m_dataView.SortDescriptions.Add);
         }
 
         /// <summary>Merges the rows of a query result into the table; true when rows were added.</summary>
@@ -69,7 +71,7 @@ namespace Lantedor.Synergis.Reporting
         {
             lock (m_eventSync)
             {
-                Data.Merge(dt);
+                Data.Merge(dt, PreserveChanges);
             }
             InvalidateDataView();
         }
@@ -200,5 +202,41 @@ namespace Lantedor.Synergis.Reporting
 
             public object ConvertedValue { get; set; }
         }
+
+        /// <summary>Whether rows are being merged by a derived result (set around its own merges).</summary>
+        protected bool m_isMergingRows;
+
+        /// <summary>Whether the result is still working on its rows (e.g. loading or converting them).</summary>
+        public bool IsProcessingData { get; protected set; }
+
+        /// <summary>The sorting of the rows shown.</summary>
+        public SortDescriptionCollection SortDescriptions => DataView.SortDescriptions;
+
+        /// <summary>The datastore proxy of the report's workspace (null before the result belongs to a report).</summary>
+        protected Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy Proxy => Report?.Workspace?.Proxy;
+
+        /// <summary>The column of that name, added to the table when it has none.</summary>
+        protected static DataColumn InsertColumn(DataTable dataTable, string columnName, Type type) =>
+            ReportMergingMethods.InsertColumn(dataTable, columnName, type);
+
+        /// <summary>Takes the rows out of the result.</summary>
+        public virtual void RemoveRows(IList<DataRow> rows)
+        {
+            if (rows == null || rows.Count == 0)
+            {
+                return;
+            }
+            lock (m_eventSync)
+            {
+                foreach (var row in rows.Where(r => r.Table == Data && r.RowState != DataRowState.Deleted && r.RowState != DataRowState.Detached).ToList())
+                {
+                    Data.Rows.Remove(row);
+                }
+            }
+            InvalidateDataView();
+        }
+
+        /// <summary>Whether merging a query result keeps the changes made to rows already in the result.</summary>
+        public bool PreserveChanges { get; set; }
     }
 }

@@ -259,6 +259,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         KeypadZone,
         Doors,
         EasyGISMap,
+        AreaNode,
         LPRUnit = LprUnit,
     }
 }

@@ -79,5 +79,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         TriggerAlarm,
         ExecuteMacros,
         BasicPtzOperations,
+        ViewExportUnitPassword,
     }
 }

@@ -137,5 +137,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>The Guids of the entities of that type bearing one of those names.</summary>
         List<Guid> GetEntitiesUsingNames(List<string> names, EntityType entityType);
+
+        /// <summary>The entities of the inclusion (areas and groups expanded to their members of those types) less those of the exclusion.</summary>
+        List<Guid> ExpandHierarchy(IList<Guid> inclusion, IList<Guid> exclusion, Lantedor.Synergis.Common.Config.IEntityTypeCollection entityTypes);
+
+        /// <summary>The software version of each of those entities (roles, servers) that reports one.</summary>
+        IEnumerable<(Guid EntityId, Version Version)> GetEntityVersion(IEnumerable<Guid> entityIds);
     }
 }

@@ -15,5 +15,11 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings.Reporting
 
         /// <summary>Groups of characters a plate reader may take for one another (each string one group, e.g. "0OQ"); none unless set.</summary>
         public static string[] SimilarCharacterGroups { get; set; } = new string[0];
+
+        /// <summary>How many rows are converted at a time for printing or export (0: all at once).</summary>
+        public static int ConversionBuffer { get; set; }
+
+        /// <summary>Whether reports show full-size images instead of thumbnails; unset, they do not.</summary>
+        public static bool FullSizeReportImages { get; set; }
     }
 }

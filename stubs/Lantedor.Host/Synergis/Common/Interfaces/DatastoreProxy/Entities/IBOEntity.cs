@@ -98,5 +98,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The maps the entity is placed on.</summary>
         IList<Guid> LinkedMaps { get; }
+
+        /// <summary>For a federated entity, the federation role it comes through (empty for a local entity).</summary>
+        Guid FederationLogicalParent { get; }
     }
 }

@@ -67,5 +67,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         System.Guid MapManagerId { get; }
         /// <summary>The XML of a configuration element of the system given by its owner number (-1: the global element; null when it has none).</summary>
         string GetSystemConfigElement(SystemConfigurationType type, int owner);
+
+        /// <summary>The custom field of that id, or null.</summary>
+        ICustomField GetCustomField(Guid customFieldGuid);
     }
 }
