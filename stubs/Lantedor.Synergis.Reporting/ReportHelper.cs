@@ -44,5 +44,13 @@ namespace Lantedor.Synergis.Reporting
             text.SetBinding(TextBlock.TextProperty, new Binding("[" + idColumnName + "]"));
             return new DataTemplate { VisualTree = text };
         }
+
+        /// <summary>A yes/no column of that name and title.</summary>
+        public static Lantedor.Synergis.Windows.Data.Fields.Field BuildBooleanField(string name, bool isDisplayable, int resourceId) =>
+            new Lantedor.Synergis.Windows.Data.Fields.Field(name, typeof(bool), isDisplayable, resourceId);
+
+        /// <summary>The column of a metadata linked to a custom field: the metadata's column, of the custom field's type.</summary>
+        public static Lantedor.Synergis.Windows.Data.Fields.Field BuildMetadataField(IWorkspace workspace, Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomField customField, Lantedor.Platform.Interfaces.LicensePlateManagement.IMetadata metadata) =>
+            new Lantedor.Synergis.Windows.Data.Fields.MetadataField(metadata, customField.Type ?? typeof(string));
     }
 }
