@@ -34,6 +34,7 @@ using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.Factories;
 using Lantedor.Synergis.Reporting.Filters;
 using Lantedor.Synergis.Routables.Actions;
 using Lantedor.Synergis.Windows.Data.Converters;
+using Lantedor.Synergis.Reporting.Templates;
 using Lantedor.Synergis.Windows.Data.Fields;
 #endregion
 

@@ -39,6 +39,7 @@ using Lantedor.Synergis.Reporting.AutoVu.Helpers;
 using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.Factories;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Synergis.Windows.Data.Converters;
+using Lantedor.Synergis.Reporting.Templates;
 using Lantedor.Synergis.Windows.Data.Fields;
 
 namespace Lantedor.Synergis.Reporting.AutoVu

@@ -27,6 +27,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
     using System.Data;
     using System.Linq;
     using Lantedor.Synergis.Reporting.Converters;
+    using Lantedor.Synergis.Reporting.Templates;
     using Lantedor.Synergis.Windows.Data.Fields;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
     using Lantedor.Synergis.Reporting.AutoVu.Filters;

@@ -24,6 +24,7 @@ using Lantedor.Synergis.Reporting.AutoVu.Filters;
 using Lantedor.Synergis.Reporting.AutoVu.Helpers;
 using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.Factories;
 using Lantedor.Synergis.Reporting.Converters;
+using Lantedor.Synergis.Reporting.Templates;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Sentinel.Common.Enumerations;

@@ -26,6 +26,7 @@ using Lantedor.Synergis.Common.Interfaces.XmlBusinessObject;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;
 using Lantedor.Synergis.Reporting.AutoVu.Helpers;
 using Lantedor.Synergis.Windows.Data.Converters;
+using Lantedor.Synergis.Reporting.Templates;
 using Lantedor.Synergis.Windows.Data.Fields;
 using HitsDataTable = Lantedor.Sentinel.Common.DataSet.AutoVuDataSet.HitsDataTable;
 using HitsRow = Lantedor.Sentinel.Common.DataSet.AutoVuDataSet.HitsRow;

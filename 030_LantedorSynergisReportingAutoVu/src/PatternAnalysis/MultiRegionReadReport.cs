@@ -27,6 +27,7 @@ using Lantedor.Synergis.Common.Interfaces.XmlBusinessObject;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;
 using Lantedor.Synergis.Reporting.AutoVu.Helpers;
 using Lantedor.Synergis.Reporting.Filters;
+using Lantedor.Synergis.Reporting.Templates;
 using Lantedor.Synergis.Windows.Data.Fields;
 using System;
 using System.Collections.Generic;

@@ -21,5 +21,13 @@ namespace Lantedor.Platform.Common
             [FeatureFlag("IsSharpBatchUpdaterEnabled")]
             public bool IsSharpBatchUpdaterEnabled => GetValue(nameof(IsSharpBatchUpdaterEnabled));
         }
+
+        public class IncludeMapAndExportPartialLprReport : FeatureFlagCategory
+        {
+            public static IncludeMapAndExportPartialLprReport Instance { get; } = new IncludeMapAndExportPartialLprReport();
+
+            [FeatureFlag("IsIncludeMapAndExportPartialLprReportEnabled")]
+            public bool IsIncludeMapAndExportPartialLprReportEnabled => GetValue(nameof(IsIncludeMapAndExportPartialLprReportEnabled));
+        }
     }
 }

@@ -85,5 +85,18 @@ namespace Lantedor.Threading.Tasks
 
         /// <summary>Waits for the task and throws its own exception, not an AggregateException.</summary>
         public static void WaitOrRethrow(Task task) => task.GetAwaiter().GetResult();
+
+        /// <summary>Waits for the task; its failure is logged, not thrown.</summary>
+        public static void WaitSilent(Task task)
+        {
+            try
+            {
+                task?.Wait();
+            }
+            catch (Exception ex)
+            {
+                s_logger.TraceError(ex, "Waited task failed");
+            }
+        }
     }
 }

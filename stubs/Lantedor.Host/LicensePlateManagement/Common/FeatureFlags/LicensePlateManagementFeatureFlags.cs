@@ -61,5 +61,13 @@ namespace Lantedor.LicensePlateManagement.Common.FeatureFlags
             [FeatureFlag("IsIncludeMapAndExportPartialLprReportEnabled")]
             public bool IsIncludeMapAndExportPartialLprReportEnabled => GetValue(nameof(IsIncludeMapAndExportPartialLprReportEnabled));
         }
+
+        public class LprUnitNotificationOfOfflineStatus : FeatureFlagCategory
+        {
+            public static LprUnitNotificationOfOfflineStatus Instance { get; } = new LprUnitNotificationOfOfflineStatus();
+
+            [FeatureFlag("IsLprUnitNotificationOfOfflineStatusEnabled")]
+            public bool IsLprUnitNotificationOfOfflineStatusEnabled => GetValue(nameof(IsLprUnitNotificationOfOfflineStatusEnabled));
+        }
     }
 }

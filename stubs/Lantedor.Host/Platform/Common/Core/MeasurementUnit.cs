@@ -21,5 +21,27 @@ namespace Lantedor.Platform.Common.Core
 
             return name + "/h";
         }
+
+        /// <summary>The distance in meters, from kilometers, miles, feet or meters (by the unit's name).</summary>
+        public static double ConvertToMeters(Enum unit, double distance)
+        {
+            string name = unit.ToString();
+            if (name.StartsWith("Kilometer", StringComparison.Ordinal))
+            {
+                return distance * 1000.0;
+            }
+
+            if (name.StartsWith("Mile", StringComparison.Ordinal))
+            {
+                return distance * 1609.344;
+            }
+
+            if (name.StartsWith("Feet", StringComparison.Ordinal) || name.StartsWith("Foot", StringComparison.Ordinal))
+            {
+                return distance * 0.3048;
+            }
+
+            return distance;
+        }
     }
 }

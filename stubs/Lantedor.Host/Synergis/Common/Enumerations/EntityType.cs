@@ -253,6 +253,9 @@ namespace Lantedor.Synergis.Common.Enumerations
         Foundation,
         LprMlpiRule,
         PatrollerLpr,
+        ALPR,
+        IrisRecognitionAutovuUnit,
+        MlpiRule,
         LPRUnit = LprUnit,
     }
 }

@@ -42,5 +42,7 @@ namespace Lantedor.Synergis.Common.Enumerations
     
         /// <summary>No event type (the data named none).</summary>
         Null = None,
+        LicensePlateReadFixed = OperatorMessage + 1,
+        PlateRead,
     }
 }

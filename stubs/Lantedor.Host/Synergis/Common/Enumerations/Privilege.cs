@@ -75,5 +75,9 @@ namespace Lantedor.Synergis.Common.Enumerations
         AllowPlaybackVideo,
         CreateIncidents,
         TriggerOutput,
+        ForceCloseParkingSessions,
+        ModifyDeleteInventoryReads,
+        RemoveResultsFromReport,
+        UpdateInlotViolations,
     }
 }

@@ -4,5 +4,10 @@ namespace Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters
     public enum ExpressionType
     {
         AND,
+        Equal,
+        EqualTo,
+        Exactly,
+        OR,
+        Valid,
     }
 }

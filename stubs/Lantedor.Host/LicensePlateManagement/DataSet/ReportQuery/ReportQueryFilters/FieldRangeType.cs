@@ -13,5 +13,18 @@ namespace Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters
         LessThan,
         GreaterThan,
         LessThanOrEqual,
+        And,
+        Equal,
+        Exactly,
+        GreaterThanOrEqual,
+        Inclusive,
+        IsEqual,
+        LeftPartial,
+        Or,
+        Partial,
+        PartialMatch,
+        Similar,
+        Single,
+        Starting,
     }
 }

@@ -8,5 +8,11 @@ namespace Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters
         ListName,
         AcceptReasons,
         Processed,
+        AcceptReason,
+        HitType,
+        IsPostMatched,
+        PostMatched,
+        RejectReason,
+        UserAction,
     }
 }

@@ -9,5 +9,7 @@ namespace Lantedor.Sentinel.Common.Config.Enumerations
         Error,
         Critical,
         Debug,
+        Success,
+        WARNING,
     }
 }

@@ -5,5 +5,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
     {
         None,
         TimeoutExpired,
+        NoError,
+        PartialReport,
+        Timeout,
     }
 }
