@@ -27,6 +27,7 @@ using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Synergis.Windows.Data.Fields;
 using Lantedor.Sentinel.Common.Interfaces.Services;
 using Field = Lantedor.Synergis.Windows.Data.Fields.Field;
+using SortingOption = Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Queries.SortingOption;
 using Lantedor.Synergis.Reporting.AutoVu.Dialogs;
 using Lantedor.Synergis.Reporting.AutoVu.Enumerations;
 using Lantedor.Windows.Controls;

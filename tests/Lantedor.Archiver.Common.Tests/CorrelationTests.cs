@@ -97,6 +97,8 @@ namespace Lantedor.Archiver.Common.Tests
             public event EventHandler<ReportQueryResultReceivedEventArgs> QueryResultReceived { add { } remove { } }
             public IAsyncResult BeginReportQuery(IReportQuery query) => throw new NotImplementedException();
             public IReportQueryResults EndReportQuery(IAsyncResult asyncResult) => throw new NotImplementedException();
+            public int BeginReportQuery(IReportQuery query, TimeSpan timeout) => throw new NotSupportedException();
+            public void CancelQuery(int messageId) => throw new NotSupportedException();
         }
 
         private static readonly Guid s_role = Guid.NewGuid(), s_cameraA = Guid.NewGuid(), s_cameraB = Guid.NewGuid();

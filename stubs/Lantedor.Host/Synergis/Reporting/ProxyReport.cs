@@ -8,5 +8,8 @@ namespace Lantedor.Synergis.Reporting
         {
             OnCompleted(true, false);
         }
+
+        /// <summary>The fields every proxy report offers (none in the stand-in beyond those the report builds): null for any other name.</summary>
+        public static Lantedor.Synergis.Common.Interfaces.Reporting.IField BuildField(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace, string fieldName) => null;
     }
 }

@@ -146,5 +146,96 @@ namespace Lantedor.Synergis.Reporting
 
         /// <summary>Whether an answer with this cookie belongs to the run under way.</summary>
         protected virtual bool VerifyCookie(int cookie) => true;
+
+        /// <summary>The datastore proxy of the workspace the report runs in (null before Initialize).</summary>
+        public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy Proxy => Workspace?.Proxy;
+
+        /// <summary>The query of the last run as a report query (null when the report's query is of another kind).</summary>
+        public Lantedor.Sentinel.Common.DataSet.ReportQuery.ReportQueryBase ReportQuery => Query as Lantedor.Sentinel.Common.DataSet.ReportQuery.ReportQueryBase;
+
+        /// <summary>The id the proxy gave the query under way (0: none).</summary>
+        public int Cookie { get; set; }
+
+        /// <summary>How long the proxy waits for the query's answers.</summary>
+        public TimeSpan Timeout { get; set; } = TimeSpan.FromMinutes(5);
+
+        /// <summary>The most rows the report shows (-1: no limit).</summary>
+        public int MaximumResultCount { get; set; } = -1;
+
+        /// <summary>The count of rows the query found in all (null until a count is received).</summary>
+        public int? TotalCount { get; set; }
+
+        /// <summary>Whether the run asks only for the count of rows, not the rows.</summary>
+        public bool IsReportCountOnly { get; set; }
+
+        /// <summary>The user whose rights the query runs under (empty: the logged-on user).</summary>
+        public Guid UserToImpersonate { get; set; }
+
+        /// <summary>Adds the report's field of that name (made by CreateField) at the end of its fields; nothing when the name is already there or has no field.</summary>
+        /// <param name="isVisible">Whether the column is shown by default.</param>
+        /// <param name="isImage">Whether the column holds an image (loaded on demand).</param>
+        protected IField InsertField(string fieldName, bool isVisible = false, bool isImage = false)
+        {
+            if (Fields.Contains(fieldName))
+            {
+                return Fields[fieldName];
+            }
+            var field = CreateField(fieldName);
+            if (field == null)
+            {
+                return null;
+            }
+            field.IsVisible = isVisible;
+            Fields.Add(field);
+            if (isImage)
+            {
+                m_imageFields.Add(field.Name);
+            }
+            return field;
+        }
+
+        private readonly System.Collections.Generic.HashSet<string> m_imageFields = new System.Collections.Generic.HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>Whether the field was inserted as an image column.</summary>
+        public bool IsImageField(string fieldName) => fieldName != null && m_imageFields.Contains(fieldName);
+
+        private readonly System.Collections.Generic.List<ReportQueryError> m_errors = new System.Collections.Generic.List<ReportQueryError>();
+
+        /// <summary>The errors gathered during the run, not yet raised.</summary>
+        public System.Collections.Generic.IReadOnlyList<ReportQueryError> Errors => m_errors;
+
+        /// <summary>Raised for each error the run reports to the user.</summary>
+        public event EventHandler<ReportQueryError> ErrorThrown;
+
+        protected void ClearErrors() => m_errors.Clear();
+
+        protected void AppendError(ReportQueryError error)
+        {
+            Guard.ArgumentNotNull(error, nameof(error));
+            m_errors.Add(error);
+        }
+
+        /// <summary>Raises the gathered errors, then forgets them.</summary>
+        protected void ThrowErrorsIfAny()
+        {
+            var errors = m_errors.ToArray();
+            m_errors.Clear();
+            foreach (var error in errors)
+            {
+                ThrowError(error);
+            }
+        }
+
+        protected void ThrowError(ReportQueryError error)
+        {
+            Guard.ArgumentNotNull(error, nameof(error));
+            ErrorThrown?.Invoke(this, error);
+        }
+
+        /// <summary>Called when the query did not answer in time: raises a timeout error.</summary>
+        protected virtual void OnTimeout()
+        {
+            ThrowError(new ReportQueryError(Lantedor.Sentinel.Common.Config.Enumerations.Severity.Warning, ReportError.Timeout, string.Empty, new System.Collections.Generic.List<SubReportQueryResult>()));
+        }
     }
 }

@@ -14,5 +14,11 @@ namespace Lantedor.Synergis.Reporting
         public bool Success { get; }
 
         public bool Cancelled { get; }
+
+        /// <summary>The run ended with the proxy's answer: a success when the query succeeded.</summary>
+        public ReportCompletedEventArg(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.ReportQueryCompletedEventArgs e)
+            : this(e != null && e.Successful, false)
+        {
+        }
     }
 }

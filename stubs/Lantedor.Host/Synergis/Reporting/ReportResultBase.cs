@@ -46,7 +46,9 @@ namespace Lantedor.Synergis.Reporting
         /// <summary>A new view over the rows, e.g. after the table was replaced or merged.</summary>
         protected void InvalidateDataView()
         {
+            var sorting = m_dataView?.SortDescriptions.ToList();
             m_dataView = new ReportCollectionView(m_eventSync, Data.DefaultView);
+            sorting?.ForEach(m_dataView.SortDescriptions.Add);
         }
 
         /// <summary>Merges the rows of a query result into the table; true when rows were added.</summary>
@@ -199,6 +201,39 @@ namespace Lantedor.Synergis.Reporting
             public object Value { get; }
 
             public object ConvertedValue { get; set; }
+        }
+
+        /// <summary>Whether rows are being merged by a derived result (set around its own merges).</summary>
+        protected bool m_isMergingRows;
+
+        /// <summary>Whether the result is still working on its rows (e.g. loading or converting them).</summary>
+        public bool IsProcessingData { get; protected set; }
+
+        /// <summary>The sorting of the rows shown.</summary>
+        public SortDescriptionCollection SortDescriptions => DataView.SortDescriptions;
+
+        /// <summary>The datastore proxy of the report's workspace (null before the result belongs to a report).</summary>
+        protected Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy Proxy => Report?.Workspace?.Proxy;
+
+        /// <summary>The column of that name, added to the table when it has none.</summary>
+        protected static DataColumn InsertColumn(DataTable dataTable, string columnName, Type type) =>
+            ReportMergingMethods.InsertColumn(dataTable, columnName, type);
+
+        /// <summary>Takes the rows out of the result.</summary>
+        public virtual void RemoveRows(IList<DataRow> rows)
+        {
+            if (rows == null || rows.Count == 0)
+            {
+                return;
+            }
+            lock (m_eventSync)
+            {
+                foreach (var row in rows.Where(r => r.Table == Data && r.RowState != DataRowState.Deleted && r.RowState != DataRowState.Detached).ToList())
+                {
+                    Data.Rows.Remove(row);
+                }
+            }
+            InvalidateDataView();
         }
     }
 }

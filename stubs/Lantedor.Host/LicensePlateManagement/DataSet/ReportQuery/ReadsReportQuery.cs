@@ -6,5 +6,8 @@ namespace Lantedor.LicensePlateManagement.DataSet.ReportQuery
         public ReadsReportQuery(bool useDeviceTimeZone) : base(useDeviceTimeZone)
         {
         }
+
+        /// <summary>Which images of the reads the query brings back.</summary>
+        public RetrieveImagesOptions RetrieveImagesOptions { get; set; }
     }
 }

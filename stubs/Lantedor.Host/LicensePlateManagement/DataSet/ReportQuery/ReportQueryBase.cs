@@ -6,7 +6,7 @@ using Lantedor.Synergis.Common.Interfaces.Query;
 
 namespace Lantedor.LicensePlateManagement.DataSet.ReportQuery
 {
-    public abstract class ReportQueryBase : IQuery
+    public abstract class ReportQueryBase : Lantedor.Sentinel.Common.DataSet.ReportQuery.ReportQueryBase, IQuery
     {
         private readonly Dictionary<Guid, EntityType> m_entities = new Dictionary<Guid, EntityType>();
 
@@ -14,12 +14,10 @@ namespace Lantedor.LicensePlateManagement.DataSet.ReportQuery
         protected ReportQueryBase(bool useDeviceTimeZone)
         {
             UseDeviceTimeZone = useDeviceTimeZone;
+            MaxResultsCount = -1;
         }
 
         public bool UseDeviceTimeZone { get; }
-
-        /// <summary>The most rows returned (-1: no limit).</summary>
-        public int MaxResultsCount { get; set; } = -1;
 
         /// <summary>The entities the query is limited to, with their types.</summary>
         public IReadOnlyDictionary<Guid, EntityType> Entities => m_entities;
@@ -39,5 +37,8 @@ namespace Lantedor.LicensePlateManagement.DataSet.ReportQuery
             ExpandedEntities = new List<Guid>(includedEntities ?? new List<Guid>());
             ExcludedEntities = new List<Guid>(excludedEntities ?? new List<Guid>());
         }
+
+        /// <summary>The filters of the query (conditions on the reads' and hits' fields).</summary>
+        public ReportQueryFilterManager FilterManager { get; } = new ReportQueryFilterManager();
     }
 }

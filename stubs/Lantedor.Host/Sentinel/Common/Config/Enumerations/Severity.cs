@@ -10,6 +10,6 @@ namespace Lantedor.Sentinel.Common.Config.Enumerations
         Critical,
         Debug,
         Success,
-        WARNING,
+        WARNING = Warning,
     }
 }

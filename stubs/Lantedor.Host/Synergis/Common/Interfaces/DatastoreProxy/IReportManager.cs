@@ -15,5 +15,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         event EventHandler<ReportQueryResultReceivedEventArgs> QueryResultReceived;
         IAsyncResult BeginReportQuery(IReportQuery query);
         IReportQueryResults EndReportQuery(IAsyncResult asyncResult);
+
+        /// <summary>Starts the query; its answers come through QueryResultReceived and QueryCompleted with the returned id as MessageId.</summary>
+        int BeginReportQuery(IReportQuery query, TimeSpan timeout);
+
+        /// <summary>Stops the query of that id.</summary>
+        void CancelQuery(int messageId);
     }
 }

@@ -27,5 +27,8 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
 
         /// <summary>Raised when fields are added, removed, reordered or shown/hidden.</summary>
         event EventHandler Modified;
+
+        /// <summary>Adds the field at the end.</summary>
+        void Add(IField field);
     }
 }

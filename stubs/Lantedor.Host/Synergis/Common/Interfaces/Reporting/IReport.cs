@@ -5,5 +5,7 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
 {
     public interface IReport
     {
+        /// <summary>The report's fields (its columns).</summary>
+        IFieldCollection Fields { get; }
     }
 }

@@ -5,8 +5,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
     {
         None,
         TimeoutExpired,
-        NoError,
+        NoError = None,
+        Timeout = TimeoutExpired,
         PartialReport,
-        Timeout,
+        VersionSingleEntityLprDataHasNoRecords,
     }
 }

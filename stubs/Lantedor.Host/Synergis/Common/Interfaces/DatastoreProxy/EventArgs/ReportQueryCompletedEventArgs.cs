@@ -27,5 +27,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
 
         /// <summary>The outcome on each server the query ran on.</summary>
         public IList<SubReportQueryResult> SubResults { get; } = new List<SubReportQueryResult>();
+
+        /// <summary>The id the proxy gave the query (the cookie BeginReportQuery returned).</summary>
+        public int MessageId { get; set; }
     }
 }

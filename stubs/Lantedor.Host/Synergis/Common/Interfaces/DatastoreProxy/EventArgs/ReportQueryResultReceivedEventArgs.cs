@@ -4,5 +4,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
     public class ReportQueryResultReceivedEventArgs : System.EventArgs
     {
         public System.Data.DataSet Result { get; set; }
+
+        /// <summary>The id the proxy gave the query (the cookie BeginReportQuery returned).</summary>
+        public int MessageId { get; set; }
     }
 }

@@ -8,5 +8,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Queries
         NameAscending,
 
         SortByTimeOldestFirst,
+        OldestFirst = SortByTimeOldestFirst,
+        NewestFirst,
     }
 }
