@@ -73,6 +73,10 @@ namespace Lantedor.Sentinel.Common.DataSet
                 Columns.Add("RejectReason", typeof(string));
                 Columns.Add("TimestampUtc", typeof(DateTime));
                 Columns.Add("UserActionType", typeof(int));
+                Columns.Add("ProcessedFlag", typeof(int));
+                Columns.Add("TimestampUtcImported", typeof(DateTime));
+                Columns.Add("TimestampImported", typeof(DateTime));
+                Columns.Add("ProtectionExpirationUtc", typeof(DateTime));
             }
 
             public HitsRow this[int index] => (HitsRow)Rows[index];
@@ -80,6 +84,29 @@ namespace Lantedor.Sentinel.Common.DataSet
             protected override Type GetRowType() => typeof(HitsRow);
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => new HitsRow(builder);
+
+            public DataColumn Read1UserIdColumn => Columns["Read1UserId"];
+
+            public DataColumn ProcessedFlagColumn => Columns["ProcessedFlag"];
+
+            public DataColumn TimestampUtcImportedColumn => Columns["TimestampUtcImported"];
+
+            public DataColumn TimestampUtcColumn => Columns["TimestampUtc"];
+
+            public DataColumn TimestampImportedColumn => Columns["TimestampImported"];
+
+            public DataColumn RejectReasonColumn => Columns["RejectReason"];
+
+            public DataColumn ProtectionExpirationUtcColumn => Columns["ProtectionExpirationUtc"];
+
+            public DataColumn LprRuleIdColumn => Columns["LprRuleId"];
+
+            public DataColumn HitTypeColumn => Columns["HitType"];
+
+            public DataColumn HitIdColumn => Columns["HitId"];
+
+            /// <summary>The columns, as a list taken now (columns may be renamed or added while it is walked).</summary>
+            public System.Collections.Generic.IList<DataColumn> GetColumnsEnumerator() => new System.Collections.Generic.List<DataColumn>(System.Linq.Enumerable.Cast<DataColumn>(Columns));
         }
 
         public class HitsRow : DataRow
@@ -615,6 +642,14 @@ namespace Lantedor.Sentinel.Common.DataSet
                 get => Table.Columns.Contains("PlateRead2") ? this["PlateRead2"] as PlateRead : null;
                 set => this["PlateRead2"] = value;
             }
+
+            public int ProcessedFlag
+            {
+                get => (int)this["ProcessedFlag"];
+                set => this["ProcessedFlag"] = value;
+            }
+
+            public bool IsProcessedFlagNull() => IsNull("ProcessedFlag");
         }
 
         /// <summary>Rows of the Reads query.</summary>
@@ -652,6 +687,10 @@ namespace Lantedor.Sentinel.Common.DataSet
                 Columns.Add("X", typeof(double));
                 Columns.Add("Y", typeof(double));
                 Columns.Add("ZoneId", typeof(Guid));
+                Columns.Add("TimestampUtcImported", typeof(DateTime));
+                Columns.Add("TimestampImported", typeof(DateTime));
+                Columns.Add("TimeSpanParked", typeof(TimeSpan));
+                Columns.Add("ProtectionExpirationUtc", typeof(DateTime));
             }
 
             public ReadsRow this[int index] => (ReadsRow)Rows[index];
@@ -659,6 +698,59 @@ namespace Lantedor.Sentinel.Common.DataSet
             protected override Type GetRowType() => typeof(ReadsRow);
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => new ReadsRow(builder);
+
+            public DataColumn ContextImageColumn => Columns["ContextImage"];
+
+            public DataColumn ContextThumbnailImageColumn => Columns["ContextThumbnailImage"];
+
+            public DataColumn LprImageColumn => Columns["LprImage"];
+
+            public DataColumn LprThumbnailImageColumn => Columns["LprThumbnailImage"];
+
+            public DataColumn OverviewOrTireImageColumn => Columns["OverviewOrTireImage"];
+
+            public DataColumn OverviewOrTireThumbnailImageColumn => Columns["OverviewOrTireThumbnailImage"];
+
+            public DataColumn ZoneIdColumn => Columns["ZoneId"];
+
+            public DataColumn StreetColumn => Columns["Street"];
+
+            public DataColumn PermitCategoryIdColumn => Columns["PermitCategoryId"];
+
+            public DataColumn LotIdColumn => Columns["LotId"];
+
+            public DataColumn XColumn => Columns["X"];
+
+            public DataColumn YColumn => Columns["Y"];
+
+            public DataColumn UserIdColumn => Columns["UserId"];
+
+            public DataColumn UnitIdColumn => Columns["UnitId"];
+
+            public DataColumn TimestampUtcImportedColumn => Columns["TimestampUtcImported"];
+
+            public DataColumn TimestampUtcColumn => Columns["TimestampUtc"];
+
+            public DataColumn TimestampImportedColumn => Columns["TimestampImported"];
+
+            public DataColumn TimeSpanParkedColumn => Columns["TimeSpanParked"];
+
+            public DataColumn ReadIdColumn => Columns["ReadId"];
+
+            public DataColumn ProtectionExpirationUtcColumn => Columns["ProtectionExpirationUtc"];
+
+            public DataColumn PlateStateColumn => Columns["PlateState"];
+
+            public DataColumn PlateColumn => Columns["Plate"];
+
+            public DataColumn PatrollerIdColumn => Columns["PatrollerId"];
+
+            public DataColumn IsManualReadColumn => Columns["IsManualRead"];
+
+            public DataColumn CivicNumberColumn => Columns["CivicNumber"];
+
+            /// <summary>The columns, as a list taken now (columns may be renamed or added while it is walked).</summary>
+            public System.Collections.Generic.IList<DataColumn> GetColumnsEnumerator() => new System.Collections.Generic.List<DataColumn>(System.Linq.Enumerable.Cast<DataColumn>(Columns));
         }
 
         public class ReadsRow : DataRow
@@ -926,6 +1018,18 @@ namespace Lantedor.Sentinel.Common.DataSet
             protected override Type GetRowType() => typeof(ReadsHitsStatsPerRuleRow);
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => new ReadsHitsStatsPerRuleRow(builder);
+
+            public DataColumn RuleIdColumn => Columns["RuleId"];
+
+            public DataColumn NbReadsColumn => Columns["NbReads"];
+
+            public DataColumn NbHitsColumn => Columns["NbHits"];
+
+            public DataColumn NbHitsEnforcedColumn => Columns["NbHitsEnforced"];
+
+            public DataColumn NbHitsNotEnforcedColumn => Columns["NbHitsNotEnforced"];
+
+            public DataColumn NbHitsRejectedColumn => Columns["NbHitsRejected"];
         }
 
         public class ReadsHitsStatsPerRuleRow : DataRow
@@ -1127,6 +1231,10 @@ namespace Lantedor.Sentinel.Common.DataSet
             public PatrollerPositionsDataTable()
             {
                 TableName = "PatrollerPositions";
+                Columns.Add("PatrollerId", typeof(Guid));
+                Columns.Add("TimestampUtc", typeof(DateTime));
+                Columns.Add("X", typeof(double));
+                Columns.Add("Y", typeof(double));
             }
 
             public PatrollerPositionsRow this[int index] => (PatrollerPositionsRow)Rows[index];
@@ -1134,6 +1242,17 @@ namespace Lantedor.Sentinel.Common.DataSet
             protected override Type GetRowType() => typeof(PatrollerPositionsRow);
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => new PatrollerPositionsRow(builder);
+
+            public DataColumn PatrollerIdColumn => Columns["PatrollerId"];
+
+            public DataColumn TimestampUtcColumn => Columns["TimestampUtc"];
+
+            public DataColumn XColumn => Columns["X"];
+
+            public DataColumn YColumn => Columns["Y"];
+
+            /// <summary>The columns, as a list taken now (columns may be renamed or added while it is walked).</summary>
+            public System.Collections.Generic.IList<DataColumn> GetColumnsEnumerator() => new System.Collections.Generic.List<DataColumn>(System.Linq.Enumerable.Cast<DataColumn>(Columns));
         }
 
         public class PatrollerPositionsRow : DataRow
@@ -1149,6 +1268,10 @@ namespace Lantedor.Sentinel.Common.DataSet
             public LoginRecorderPerPatrollerReportDataTable()
             {
                 TableName = "LoginRecorderPerPatrollerReport";
+                Columns.Add("UserId", typeof(Guid));
+                Columns.Add("Date", typeof(DateTime));
+                Columns.Add("Login", typeof(DateTime));
+                Columns.Add("Logout", typeof(DateTime));
             }
 
             public LoginRecorderPerPatrollerReportRow this[int index] => (LoginRecorderPerPatrollerReportRow)Rows[index];
@@ -1156,6 +1279,14 @@ namespace Lantedor.Sentinel.Common.DataSet
             protected override Type GetRowType() => typeof(LoginRecorderPerPatrollerReportRow);
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => new LoginRecorderPerPatrollerReportRow(builder);
+
+            public DataColumn UserIdColumn => Columns["UserId"];
+
+            public DataColumn DateColumn => Columns["Date"];
+
+            public DataColumn LoginColumn => Columns["Login"];
+
+            public DataColumn LogoutColumn => Columns["Logout"];
         }
 
         public class LoginRecorderPerPatrollerReportRow : DataRow
@@ -1164,5 +1295,95 @@ namespace Lantedor.Sentinel.Common.DataSet
             {
             }
         }
+
+        /// <summary>The count row of a query run for its count only (the count in the first column).</summary>
+        public class StatisticsDataTable : DataTable
+        {
+            public StatisticsDataTable()
+            {
+                TableName = "Statistics";
+                Columns.Add("Count", typeof(int));
+            }
+
+            public int Count => Rows.Count;
+        }
+
+        /// <summary>Rows of the zone occupation query.</summary>
+        public class ReportZoneOccupationDataTable : DataTable
+        {
+            public ReportZoneOccupationDataTable()
+            {
+                TableName = "ReportZoneOccupation";
+                Columns.Add("ZoneId", typeof(Guid));
+                Columns.Add("LotId", typeof(Guid));
+                Columns.Add("ReadsCount", typeof(int));
+                Columns.Add("FromDate", typeof(DateTime));
+                Columns.Add("ToDate", typeof(DateTime));
+                Columns.Add("Capacity", typeof(int));
+                Columns.Add("OccupationPercent", typeof(double));
+            }
+
+            public DataColumn ZoneIdColumn => Columns["ZoneId"];
+
+            public DataColumn LotIdColumn => Columns["LotId"];
+
+            public DataColumn ReadsCountColumn => Columns["ReadsCount"];
+
+            public DataColumn FromDateColumn => Columns["FromDate"];
+
+            public DataColumn ToDateColumn => Columns["ToDate"];
+
+            public DataColumn CapacityColumn => Columns["Capacity"];
+
+            public DataColumn OccupationPercentColumn => Columns["OccupationPercent"];
+
+            protected override Type GetRowType() => typeof(ReportZoneOccupationRow);
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => new ReportZoneOccupationRow(builder);
+        }
+
+        public class ReportZoneOccupationRow : DataRow
+        {
+            protected internal ReportZoneOccupationRow(DataRowBuilder builder) : base(builder)
+            {
+            }
+
+            public double OccupationPercent
+            {
+                get => (double)this["OccupationPercent"];
+                set => this["OccupationPercent"] = value;
+            }
+
+            public bool IsOccupationPercentNull() => IsNull("OccupationPercent");
+        }
+
+        /// <summary>Rows of the daily usage query (one per patroller and day).</summary>
+        public class ReportDailyUsageDataTable : DataTable
+        {
+            public ReportDailyUsageDataTable()
+            {
+                TableName = "ReportDailyUsage";
+            }
+        }
+
+        public ReadsDataTable Reads => Tables["Reads"] as ReadsDataTable;
+
+        public HitsDataTable Hits => Tables["Hits"] as HitsDataTable;
+
+        public StatisticsDataTable Statistics => Tables["Statistics"] as StatisticsDataTable;
+
+        public ReportZoneOccupationDataTable ReportZoneOccupation => Tables["ReportZoneOccupation"] as ReportZoneOccupationDataTable;
+
+        public ReportDailyUsageDataTable ReportDailyUsage => Tables["ReportDailyUsage"] as ReportDailyUsageDataTable;
+
+        public ReadsHitsStatsPerRuleDataTable ReadsHitsStatsPerRule => Tables["ReadsHitsStatsPerRule"] as ReadsHitsStatsPerRuleDataTable;
+
+        public ReadsHitsStatsPerDayDataTable ReadsHitsStatsPerDay => Tables["ReadsHitsStatsPerDay"] as ReadsHitsStatsPerDayDataTable;
+
+        public ParkingZoneActivitiesDataTable ParkingZoneActivities => Tables["ParkingZoneActivities"] as ParkingZoneActivitiesDataTable;
+
+        public ParkingSessionsDataTable ParkingSessions => Tables["ParkingSessions"] as ParkingSessionsDataTable;
+
+        public LoginRecorderPerPatrollerReportDataTable LoginRecorderPerPatrollerReport => Tables["LoginRecorderPerPatrollerReport"] as LoginRecorderPerPatrollerReportDataTable;
     }
 }
