@@ -1,5 +1,6 @@
 namespace Lantedor.Synergis.Reporting.AutoVu
 {
+    using static Lantedor.Synergis.Reporting.AutoVu.AutoVuReport;
     using Lantedor.LicensePlateManagement.DataSet.ReportQuery;
     using Lantedor.LicensePlateManagement.Interfaces;
     using Lantedor.LicensePlateManagement.Resources.Images;

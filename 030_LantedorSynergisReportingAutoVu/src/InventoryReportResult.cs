@@ -18,6 +18,7 @@ using Lantedor.Synergis.Windows.Data.Fields;
 using Lantedor.Threading.Tasks;
 using Lantedor.Synergis.Common.Interfaces.AutoVu;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Synergis.Reporting.AutoVu.Filters;
 
 namespace Lantedor.Synergis.Reporting.AutoVu
 {

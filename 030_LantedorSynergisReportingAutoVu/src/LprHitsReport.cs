@@ -21,6 +21,7 @@ using Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters;
 using Lantedor.LicensePlateManagement.Resources.Images;
 using Lantedor.Mapping;
 using Lantedor.Mapping.Interface.Layers;
+using Lantedor.Mapping.Controls;
 using Lantedor.Platform.Common;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Sentinel.Common.DataSet;

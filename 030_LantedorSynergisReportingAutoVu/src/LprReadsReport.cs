@@ -18,6 +18,7 @@ using Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters;
 using Lantedor.LicensePlateManagement.Resources.Images;
 using Lantedor.Platform.Common;
 using Lantedor.Platform.Reporting;
+using Lantedor.Mapping.Controls;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Platform.Windows.Controls.Maps;
 using Lantedor.Sentinel.Common.Config.Enumerations;

@@ -36,5 +36,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The file holding the user's picture (empty when none).</summary>
         System.Guid ThumbnailId { get; }
+
+        /// <summary>Whether the user's report queries use each device's time zone rather than the user's.</summary>
+        bool QueryUsingDeviceTimeZones { get; }
     }
 }

@@ -11,8 +11,23 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
             ErrorSeverity = errorSeverity;
         }
 
-        public ReportError Error { get; }
+        public ReportError Error { get; set; }
 
-        public Severity ErrorSeverity { get; }
+        public Severity ErrorSeverity { get; set; }
+
+        /// <summary>A result of the query on the server or role <paramref name="sourceId"/>, not yet received.</summary>
+        public SubReportQueryResult(System.Guid sourceId)
+        {
+            SourceId = sourceId;
+        }
+
+        /// <summary>The server or role the result comes from.</summary>
+        public System.Guid SourceId { get; }
+
+        public bool Successful { get; set; }
+
+        public bool HasReceivedResult { get; set; }
+
+        public string ErrorDetail { get; set; }
     }
 }
