@@ -1150,5 +1150,11 @@ namespace Lantedor.Synergis.Reporting.AutoVu
             EmoMessageBox.Show( TLanguage.GetString( 4706 ), string.Empty, TLanguage.GetString( 19 ), EmoMessageBoxImage.Information );
         }
         #endregion
+
+        /// <summary>The time range of a date-time filter, with relative ranges resolved now (null without a filter).</summary>
+        protected Lantedor.Sentinel.Windows.Data.DataRanges.DataRange<DateTime> FlattenTime( DateTimeCriteria criteria ) => DateTimeCriteria.FlattenTime( Proxy, criteria );
+
+        /// <summary>The range of whole days of a date filter, with relative ranges resolved now (null without a filter).</summary>
+        protected Lantedor.Sentinel.Windows.Data.DataRanges.DataRange<DateTime> FlattenDate( DateTimeCriteria criteria ) => DateTimeCriteria.FlattenDate( Proxy, criteria );
     }
 }

@@ -237,5 +237,21 @@ namespace Lantedor.Synergis.Reporting
         {
             ThrowError(new ReportQueryError(Lantedor.Sentinel.Common.Config.Enumerations.Severity.Warning, ReportError.Timeout, string.Empty, new System.Collections.Generic.List<SubReportQueryResult>()));
         }
+
+        /// <summary>Adds a field for each custom field of that entity type shown in reports (those the report can make a field of).</summary>
+        protected void AddCorrespondingCustomFields(Lantedor.Synergis.Common.Enumerations.EntityType entityType)
+        {
+            if (Proxy == null)
+            {
+                return;
+            }
+            foreach (var customField in Lantedor.Platform.Common.Core.CustomFields.CustomFieldHelper.GetRelatedCustomFields(Proxy, entityType))
+            {
+                if (customField.ShowInReports)
+                {
+                    InsertField(Lantedor.Platform.Common.Core.CustomFields.CustomFieldHelper.GetCustomFieldUniqueColumnName(customField, entityType));
+                }
+            }
+        }
     }
 }

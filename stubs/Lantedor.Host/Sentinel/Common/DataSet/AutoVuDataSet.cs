@@ -107,6 +107,38 @@ namespace Lantedor.Sentinel.Common.DataSet
 
             /// <summary>The columns, as a list taken now (columns may be renamed or added while it is walked).</summary>
             public System.Collections.Generic.IList<DataColumn> GetColumnsEnumerator() => new System.Collections.Generic.List<DataColumn>(System.Linq.Enumerable.Cast<DataColumn>(Columns));
+
+            public DataColumn Read1ContextImageColumn => Columns["Read1ContextImage"];
+
+            public DataColumn Read1ContextThumbnailImageColumn => Columns["Read1ContextThumbnailImage"];
+
+            public DataColumn Read1LprCameraDeviceIdColumn => Columns["Read1LprCameraDeviceId"];
+
+            public DataColumn Read1LprImageColumn => Columns["Read1LprImage"];
+
+            public DataColumn Read1LprThumbnailImageColumn => Columns["Read1LprThumbnailImage"];
+
+            public DataColumn Read1OverviewOrTireImageColumn => Columns["Read1OverviewOrTireImage"];
+
+            public DataColumn Read1OverviewOrTireThumbnailImageColumn => Columns["Read1OverviewOrTireThumbnailImage"];
+
+            public DataColumn Read1PatrollerIdColumn => Columns["Read1PatrollerId"];
+
+            public DataColumn Read1PlateColumn => Columns["Read1Plate"];
+
+            public DataColumn Read1PlateStateColumn => Columns["Read1PlateState"];
+
+            public DataColumn Read1TimestampUtcColumn => Columns["Read1TimestampUtc"];
+
+            public DataColumn Read1UnitIdColumn => Columns["Read1UnitId"];
+
+            public DataColumn Read1ZoneIdColumn => Columns["Read1ZoneId"];
+
+            public DataColumn Read2TimestampUtcColumn => Columns["Read2TimestampUtc"];
+
+            public int Count => Rows.Count;
+
+            public System.Collections.Generic.IEnumerator<HitsRow> GetEnumerator() => System.Linq.Enumerable.Cast<HitsRow>(Rows).GetEnumerator();
         }
 
         public class HitsRow : DataRow
@@ -751,6 +783,10 @@ namespace Lantedor.Sentinel.Common.DataSet
 
             /// <summary>The columns, as a list taken now (columns may be renamed or added while it is walked).</summary>
             public System.Collections.Generic.IList<DataColumn> GetColumnsEnumerator() => new System.Collections.Generic.List<DataColumn>(System.Linq.Enumerable.Cast<DataColumn>(Columns));
+
+            public int Count => Rows.Count;
+
+            public System.Collections.Generic.IEnumerator<ReadsRow> GetEnumerator() => System.Linq.Enumerable.Cast<ReadsRow>(Rows).GetEnumerator();
         }
 
         public class ReadsRow : DataRow

@@ -12,5 +12,25 @@ namespace Lantedor.Synergis.Common.Interfaces.AutoVu
         public PlateRead[] PlatesRead { get; set; }
 
         public WatermarkState Watermark { get; set; }
+
+        public Guid SourceId { get; set; }
+
+        public Guid LprRuleId { get; set; }
+
+        public string RejectReason { get; set; }
+
+        public Guid UserId { get; set; }
+
+        public string Category { get; set; }
+
+        public string State { get; set; }
+
+        public string AcceptReason { get; set; }
+
+        public string PermitId { get; set; }
+
+        public string MatchPlate { get; set; }
+
+        public string AttributesXml { get; set; }
     }
 }

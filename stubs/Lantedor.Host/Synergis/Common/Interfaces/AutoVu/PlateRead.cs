@@ -29,5 +29,41 @@ namespace Lantedor.Synergis.Common.Interfaces.AutoVu
         public ImageSource OverviewOrTireImageFull { get; set; }
 
         public WatermarkState Watermark { get; set; }
+
+        public Guid SourceId { get; set; }
+
+        public bool IsProtected { get; set; }
+
+        public bool IsHit { get; set; }
+
+        public Guid LotId { get; set; }
+
+        public Plate Plate { get; set; }
+
+        public Guid PatrollerId { get; set; }
+
+        public Guid PermitCategoryId { get; set; }
+
+        public Guid UserId { get; set; }
+
+        public bool ManualRead { get; set; }
+
+        public bool EditedRead { get; set; }
+
+        public Guid ZoneId { get; set; }
+
+        public Guid RuleId { get; set; }
+
+        public string AttributesXml { get; set; }
+
+        public int InventoryIndex { get; set; }
+
+        public Guid LinkedReadId { get; set; }
+
+        public Location Location { get; set; }
+
+        public string StreetFrom { get; set; }
+
+        public string StreetTo { get; set; }
     }
 }

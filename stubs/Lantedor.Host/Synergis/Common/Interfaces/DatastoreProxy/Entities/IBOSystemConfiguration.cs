@@ -65,5 +65,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The map manager role of the system.</summary>
         System.Guid MapManagerId { get; }
+
+        /// <summary>The custom field of that id, or null.</summary>
+        ICustomField GetCustomField(Guid customFieldGuid);
     }
 }
