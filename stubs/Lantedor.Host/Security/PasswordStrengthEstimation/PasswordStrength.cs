@@ -11,5 +11,6 @@ namespace Lantedor.Security.PasswordStrengthEstimation
         Medium,
         Strong,
         VeryStrong,
+        NotApplicableNone,
     }
 }

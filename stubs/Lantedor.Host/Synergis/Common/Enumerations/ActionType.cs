@@ -36,5 +36,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         /// <summary>Tells the application which tile is current (UpdateCurrentTileContextAction).</summary>
         UpdateCurrentTileContext,
         ModifyMlpiRead,
+        DeleteLprHit,
+        ProtectLprEvent,
+        UnprotectLprEvent,
     }
 }

@@ -79,5 +79,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         ModifyDeleteInventoryReads,
         RemoveResultsFromReport,
         UpdateInlotViolations,
+        ViewExportUnitPassword,
     }
 }

@@ -6,6 +6,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         VideoUnit,
         AccessControlUnit,
         IntrusionUnit,
-        LprUnit
+        LprUnit,
+        Lpr = LprUnit,
     }
 }

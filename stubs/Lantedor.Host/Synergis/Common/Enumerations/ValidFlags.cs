@@ -236,5 +236,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         SynergisUnit = 1L << 22,
         UI = 1L << 23,
         ValidityPeriod = 1L << 24,
+        AllNoJoin = All,
+        AllNoJoinButMembers = All,
     }
 }

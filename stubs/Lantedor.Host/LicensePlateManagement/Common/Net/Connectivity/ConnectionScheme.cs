@@ -5,5 +5,9 @@ namespace Lantedor.LicensePlateManagement.Common.Net.Connectivity
     {
         IP,
         Serial,
+        Plaintext,
+        Tls,
+        Starttls,
+        Ssh,
     }
 }

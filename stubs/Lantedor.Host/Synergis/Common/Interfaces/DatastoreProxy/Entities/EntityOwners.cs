@@ -26,5 +26,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         public List<Guid> Applications => MasterApplication == Guid.Empty ? new List<Guid>() : new List<Guid> { MasterApplication };
 
         public bool HasOwnerOfType(ExternalSystemType type) => MasterRole != Guid.Empty && MasterRoleType == type;
+
+        /// <summary>How many roles and applications own the entity.</summary>
+        public int Count => Roles.Count + Applications.Count;
     }
 }
