@@ -33,6 +33,9 @@ using Lantedor.Synergis.Reporting.AutoVu.Filters;
 using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.Factories;
 using Lantedor.Synergis.Reporting.Filters;
 using Lantedor.Synergis.Routables.Actions;
+using Lantedor.LicensePlateManagement.Routables.Actions;
+using Lantedor.Platform.Interfaces.LicensePlateManagement.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.XmlBusinessObject;
 using Lantedor.Synergis.Windows.Data.Converters;
 using Lantedor.Synergis.Reporting.Templates;
 using Lantedor.Synergis.Windows.Data.Fields;
@@ -150,7 +153,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                     field = ReportHelper.BuildBooleanField(IsManuallyRemoved, true, (int)StringId.ReportColumnIsManuallyRemoved);
                     break;
                 case InventoryIndex:
-                    field = new Field(InventoryIndex, typeof(int), showByDefault: false, nameId: (int)StringId.ReportColumnInventoryId);
+                    field = new Field(InventoryIndex, typeof(int), false, (int)StringId.ReportColumnInventoryId);
                     break;
             }
 
@@ -588,16 +591,16 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                                       TLanguage.GetString(StringId.ReportMlpiRemoveDialogTitle),
                                       TLanguage.GetString(StringId.CommandOK),
                                       TLanguage.GetString(StringId.ReportMlpiRemoveDialogAction),
-                                      Windows.Controls.EmoMessageBoxImage.Warning,
-                                      Windows.Controls.EmoMessageBoxInput.TwoWay);
+                                      global::Lantedor.Windows.Controls.EmoMessageBoxImage.Warning,
+                                      global::Lantedor.Windows.Controls.EmoMessageBoxInput.TwoWay);
 
                     // The Default choice only drops the rows from the displayed results. The
                     // Change choice removes the first read from the inventory itself.
-                    if (result.Input == Windows.Controls.EmoMessageBoxInput.Default)
+                    if (result.Input == global::Lantedor.Windows.Controls.EmoMessageBoxInput.Default)
                     {
                         Result.RemoveRows(e.SelectedRows);
                     }
-                    else if (result.Input == Windows.Controls.EmoMessageBoxInput.Change)
+                    else if (result.Input == global::Lantedor.Windows.Controls.EmoMessageBoxInput.Change)
                     {
                         RemoveRead(e.SelectedRows[0]);
                     }

@@ -90,6 +90,9 @@ namespace Lantedor.Synergis.Reporting.AutoVu
             EmoMessageBox.Show(TLanguage.GetString(4706), string.Empty, TLanguage.GetString(19), EmoMessageBoxImage.Information, null, null);
         }
 
+        /// <summary>The time range of a date-time filter, with relative ranges resolved now (null without a filter).</summary>
+        protected Lantedor.Sentinel.Windows.Data.DataRanges.DataRange<System.DateTime> FlattenTime(DateTimeCriteria criteria) => DateTimeCriteria.FlattenTime(Proxy, criteria);
+
         #endregion
     }
 }

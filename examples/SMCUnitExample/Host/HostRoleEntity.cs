@@ -35,5 +35,6 @@ namespace SMCUnitExample.Host
         IList<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.GetPartitions() => throw new System.NotSupportedException();
         bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.IsBeingDeleted { get => throw new System.NotSupportedException(); set => throw new System.NotSupportedException(); }
         T Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.GetSpecificDeserializeXml<T>(System.Func<string, T> deserialize) => throw new System.NotSupportedException();
+        void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.SendAction(Lantedor.Synergis.Routables.Actions.RoutableAction action) => throw new System.NotSupportedException();
     }
 }

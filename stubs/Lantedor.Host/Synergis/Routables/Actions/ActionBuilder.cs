@@ -16,7 +16,7 @@ namespace Lantedor.Synergis.Routables.Actions
         public static int GetName(ActionType actionType) => (int)actionType;
 
         /// <summary>A new action of that kind, with no recipient.</summary>
-        public static RoutableAction Build(ActionType actionType) => actionType == ActionType.CustomAction ? new CustomAction() : actionType == ActionType.UpdateCurrentTileContext ? new Application.UpdateCurrentTileContextAction { ActionType = actionType } : actionType == ActionType.DeleteLprHit ? new DeleteLprHitAction { ActionType = actionType } : actionType == ActionType.ProtectLprEvent ? new ProtectLprEventAction { ActionType = actionType } : actionType == ActionType.UnprotectLprEvent ? new UnprotectLprEventAction { ActionType = actionType } : new RoutableAction { ActionType = actionType };
+        public static RoutableAction Build(ActionType actionType) => actionType == ActionType.CustomAction ? new CustomAction() : actionType == ActionType.ModifyMlpiRead ? new Lantedor.LicensePlateManagement.Routables.Actions.ModifyMlpiReadAction { ActionType = actionType } : actionType == ActionType.UpdateCurrentTileContext ? new Application.UpdateCurrentTileContextAction { ActionType = actionType } : actionType == ActionType.DeleteLprHit ? new DeleteLprHitAction { ActionType = actionType } : actionType == ActionType.ProtectLprEvent ? new ProtectLprEventAction { ActionType = actionType } : actionType == ActionType.UnprotectLprEvent ? new UnprotectLprEventAction { ActionType = actionType } : new RoutableAction { ActionType = actionType };
 
         /// <summary>A new custom action of that custom type.</summary>
         public static RoutableAction BuildCustomAction(Guid customActionType) => new CustomAction { CustomActionType = customActionType };

@@ -37,5 +37,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         /// <summary>The server the role runs on now (empty when none).</summary>
         Guid CurrentServer { get; }
         IList<Guid> GetPartitions();
+        /// <summary>Sends the action to the role, which relays it to the action's recipient.</summary>
+        void SendAction(Lantedor.Synergis.Routables.Actions.RoutableAction action);
     }
 }
