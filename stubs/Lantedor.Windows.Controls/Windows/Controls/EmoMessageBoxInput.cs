@@ -28,5 +28,9 @@ namespace Lantedor.Windows.Controls
         Delete = Yes,
         /// <summary>The OK and Cancel buttons (the same set as ButtonsOkCancel).</summary>
         OkCancel = ButtonsOkCancel,
+        /// <summary>A box of two labelled buttons; it answers Default for the first, Change for the second.</summary>
+        TwoWay = YesNo,
+        Default = Yes,
+        Change = No,
     }
 }
