@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Threading;
 using Lantedor.Synergis.Configuration;
+using ApplicationSettings = Lantedor.Synergis.Configuration.ApplicationSettings;
 using Lantedor.Synergis.Reporting.AutoVu.Exporting;
 
 namespace Lantedor.Synergis.Reporting.AutoVu

@@ -15,6 +15,7 @@ using Lantedor.Geometry;
 
 using Lantedor.LicensePlateManagement.Common.Enumerations;
 using Lantedor.LicensePlateManagement.Contracts.Enumerations;
+using Lantedor.LicensePlateManagement.Common.Xml;
 
 using Lantedor.Mapping.Interface;
 

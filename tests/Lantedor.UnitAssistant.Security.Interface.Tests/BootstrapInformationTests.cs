@@ -47,6 +47,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
 
         private sealed class CustomEntity : IBOCustomEntity
         {
+            System.Guid Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity.FederationLogicalParent => throw new System.NotSupportedException();
             System.Guid Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomFieldEntity.CustomFieldProviderGuid => throw new System.NotSupportedException();
             void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomFieldEntity.SetCustomFieldImageValue(System.Guid customFieldGuid, System.Guid imageGuid) => throw new System.NotSupportedException();
             bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomFieldEntity.AreCustomFieldValuesPresent() => throw new System.NotSupportedException();
@@ -180,6 +181,8 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public void EntityQuery(EntityGuidQuery query) { }
             public System.Collections.Generic.List<Guid> ExpandHierarchy(System.Collections.Generic.IList<Guid> inclusion, System.Collections.Generic.IList<Guid> exclusion, bool excludeSynchronizedEntities, Lantedor.Synergis.Common.Config.IEntityTypeCollectionData entityTypes) => new System.Collections.Generic.List<Guid>();
             public System.Collections.Generic.List<Guid> ExpandHierarchy(System.Collections.Generic.IList<Guid> inclusion, System.Collections.Generic.IList<Guid> exclusion, Lantedor.Synergis.Common.Config.IEntityTypeCollectionData entityTypes) => new System.Collections.Generic.List<Guid>();
+            public System.Collections.Generic.List<Guid> ExpandHierarchy(System.Collections.Generic.IList<Guid> inclusion, System.Collections.Generic.IList<Guid> exclusion, Lantedor.Synergis.Common.Config.IEntityTypeCollection entityTypes) => throw new NotSupportedException();
+            public System.Collections.Generic.IEnumerable<(Guid EntityId, Version Version)> GetEntityVersion(System.Collections.Generic.IEnumerable<Guid> entityIds) => throw new NotSupportedException();
             public Lantedor.Platform.Interfaces.Correlation.ICorrelationManager CorrelationManager => null;
             public string ApplicationName => throw new NotImplementedException();
             public IList<ICustomField> GetRelatedCustomFields(EntityType entityType, bool includeInherited) => throw new NotImplementedException();

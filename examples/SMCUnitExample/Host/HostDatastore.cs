@@ -88,6 +88,10 @@ namespace SMCUnitExample.Host
         private Guid[] OfTypes(ICollection<EntityType> types) => m_entities.Values.Where(e => types.Contains(e.Type)).Select(e => e.EntityGuid).ToArray();
         public EntityQueryResult ExecuteEntityQuery(ApplicationPageQuery query) => new EntityQueryResult(true, new Guid[0]);
 
+        public List<Guid> ExpandHierarchy(IList<Guid> inclusion, IList<Guid> exclusion, IEntityTypeCollection entityTypes) => throw new NotSupportedException();
+
+        public IEnumerable<(Guid EntityId, Version Version)> GetEntityVersion(IEnumerable<Guid> entityIds) => throw new NotSupportedException();
+
         public List<Guid> ExpandHierarchy(IList<Guid> inclusion, IList<Guid> exclusion, bool excludeSynchronizedEntities, IEntityTypeCollectionData entityTypes)
             => ExpandHierarchy(inclusion, exclusion, entityTypes).Where(g => !excludeSynchronizedEntities || !m_entities[g].Synchronised).ToList();
 

@@ -21,6 +21,7 @@ namespace SMCUnitExample.Host
         public EntityType Type { get; }
         public Guid EntityGuid { get; }
         public string Name { get; set; }
+        public Guid FederationLogicalParent => throw new NotSupportedException();
         public bool Running => RunningState == RunningState.Running;
         public RunningState RunningState { get; set; } = RunningState.Running;
         public List<Guid> Children { get; } = new List<Guid>();

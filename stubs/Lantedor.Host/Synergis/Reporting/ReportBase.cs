@@ -253,5 +253,8 @@ namespace Lantedor.Synergis.Reporting
                 }
             }
         }
+
+        /// <summary>Why the user generates the report (asked when the system requires a reason).</summary>
+        public string GenerationReason { get; set; }
     }
 }

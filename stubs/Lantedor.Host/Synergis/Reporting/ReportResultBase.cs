@@ -71,7 +71,7 @@ namespace Lantedor.Synergis.Reporting
         {
             lock (m_eventSync)
             {
-                Data.Merge(dt);
+                Data.Merge(dt, PreserveChanges);
             }
             InvalidateDataView();
         }
@@ -235,5 +235,8 @@ namespace Lantedor.Synergis.Reporting
             }
             InvalidateDataView();
         }
+
+        /// <summary>Whether merging a query result keeps the changes made to rows already in the result.</summary>
+        public bool PreserveChanges { get; set; }
     }
 }

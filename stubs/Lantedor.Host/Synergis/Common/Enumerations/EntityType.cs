@@ -256,6 +256,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         ALPR,
         IrisRecognitionAutovuUnit,
         MlpiRule,
+        AreaNode,
         LPRUnit = LprUnit,
     }
 }

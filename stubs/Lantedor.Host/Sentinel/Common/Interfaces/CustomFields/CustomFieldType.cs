@@ -29,5 +29,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.CustomFields
         Numeric,
         Signature,
         Number = Numeric,
+        DateTimeUtc = Signature + 1,
+        DateUtc,
     }
 }

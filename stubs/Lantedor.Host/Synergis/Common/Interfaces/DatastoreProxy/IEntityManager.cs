@@ -134,5 +134,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
     
         /// <summary>A line describing the entity for diagnostics (its name, type and id).</summary>
         string GetDebugDisplayForEntity(Guid entity, bool includeDetails);
+
+        /// <summary>The entities of the inclusion (areas and groups expanded to their members of those types) less those of the exclusion.</summary>
+        List<Guid> ExpandHierarchy(IList<Guid> inclusion, IList<Guid> exclusion, Lantedor.Synergis.Common.Config.IEntityTypeCollection entityTypes);
+
+        /// <summary>The software version of each of those entities (roles, servers) that reports one.</summary>
+        IEnumerable<(Guid EntityId, Version Version)> GetEntityVersion(IEnumerable<Guid> entityIds);
     }
 }

@@ -6,5 +6,6 @@ namespace Lantedor.Synergis.Common.Interfaces.Reporting
     {
         None = 0,
         Read,
+        Contextual,
     }
 }

@@ -10,5 +10,7 @@ namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
         public Guid UniqueId { get; set; }
 
         public List<string> Tokens { get; set; } = new List<string>();
+
+        public string GetName() => string.Join(" ", Tokens);
     }
 }

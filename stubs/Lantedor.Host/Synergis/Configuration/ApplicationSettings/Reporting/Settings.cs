@@ -12,5 +12,11 @@ namespace Lantedor.Synergis.Configuration.ApplicationSettings.Reporting
 
         /// <summary>How long a criteria summary may grow before it is trimmed; unset or not positive, it is not.</summary>
         public static int? SummaryLengthCutOff { get; set; }
+
+        /// <summary>How many rows are converted at a time for printing or export (0: all at once).</summary>
+        public static int ConversionBuffer { get; set; }
+
+        /// <summary>Whether reports show full-size images instead of thumbnails; unset, they do not.</summary>
+        public static bool FullSizeReportImages { get; set; }
     }
 }

@@ -95,5 +95,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool LoggedOnUserHasAccess(EntityAccessLevel accessLevel);
         DateTime EffectiveCreationTime { get; }
         void AddOwner(EntityOwnershipInfo owner);
+
+        /// <summary>For a federated entity, the federation role it comes through (empty for a local entity).</summary>
+        Guid FederationLogicalParent { get; }
     }
 }

@@ -7,5 +7,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs
 
         /// <summary>The id the proxy gave the query (the cookie BeginReportQuery returned).</summary>
         public int MessageId { get; set; }
+
+        /// <summary>The role (server) the answer comes from.</summary>
+        public System.Guid QueryResultSource { get; set; }
     }
 }
