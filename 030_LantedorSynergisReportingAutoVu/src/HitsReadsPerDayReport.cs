@@ -2,6 +2,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
 {
     using static Lantedor.Synergis.Reporting.AutoVu.AutoVuReport;
     using Lantedor.LicensePlateManagement.DataSet.ReportQuery;
+    using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
     using Lantedor.LicensePlateManagement.Interfaces;
     using Lantedor.LicensePlateManagement.Resources.Images;
     using Lantedor.Platform.Windows.Controls.Filters;

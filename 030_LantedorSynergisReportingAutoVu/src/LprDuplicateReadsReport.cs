@@ -94,7 +94,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                 // The plate text may hold several plates joined by valid separators. Each part is
                 // trimmed and becomes its own value in the filter. A partial plate joins the
                 // values with Or, and a full plate with And.
-                var platesToSearch = (filter.Plate.GetApproximateStringPlate().SplitPlateListOnValidSeparators()).Select(p => p.Trim());
+                var platesToSearch = (PlateValidator.SplitPlateListOnValidSeparators(filter.Plate.GetApproximateStringPlate())).Select(p => p.Trim());
                 duplicateReadsQuery!.FilterManager.AddOrUpdateFilter(ReadFilter.LprPlate, new System.Collections.ObjectModel.Collection<string>(platesToSearch.ToList()), ExpressionType.EqualTo, filter.Plate.IsPartial ? FieldRangeType.Or : FieldRangeType.And);
             }
 

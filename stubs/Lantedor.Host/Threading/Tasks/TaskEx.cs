@@ -87,7 +87,7 @@ namespace Lantedor.Threading.Tasks
         public static void WaitOrRethrow(Task task) => task.GetAwaiter().GetResult();
 
         /// <summary>Waits for the task; its failure is logged, not thrown.</summary>
-        public static void WaitSilent(Task task)
+        public static void WaitSilent(this Task task)
         {
             try
             {

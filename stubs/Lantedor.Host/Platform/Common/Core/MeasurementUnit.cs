@@ -22,26 +22,19 @@ namespace Lantedor.Platform.Common.Core
             return name + "/h";
         }
 
-        /// <summary>The distance in meters, from kilometers, miles, feet or meters (by the unit's name).</summary>
-        public static double ConvertToMeters(Enum unit, double distance)
+        /// <summary>The distance in meters, from a distance in the unit numbered <paramref name="unitType"/>
+        /// (0 miles, 1 kilometers, as the reports' distance units are numbered).</summary>
+        public static double ConvertToMeters(int unitType, double distance)
         {
-            string name = unit.ToString();
-            if (name.StartsWith("Kilometer", StringComparison.Ordinal))
+            switch (unitType)
             {
-                return distance * 1000.0;
+                case 0:
+                    return distance * 1609.344;
+                case 1:
+                    return distance * 1000.0;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(unitType), unitType, "Unknown distance unit");
             }
-
-            if (name.StartsWith("Mile", StringComparison.Ordinal))
-            {
-                return distance * 1609.344;
-            }
-
-            if (name.StartsWith("Feet", StringComparison.Ordinal) || name.StartsWith("Foot", StringComparison.Ordinal))
-            {
-                return distance * 0.3048;
-            }
-
-            return distance;
         }
     }
 }

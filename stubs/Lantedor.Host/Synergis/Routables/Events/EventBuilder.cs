@@ -88,5 +88,8 @@ namespace Lantedor.Synergis.Routables.Events
 
         /// <summary>An event of the type with no subtype (see Build(EventTypeData, bool)).</summary>
         public static Event Build(EventType eventType, bool isMention) => Build(new EventTypeData(eventType), isMention);
+
+        /// <summary>The text id of the name of the event of that type and sub-type: the stand-in knows no sub-type names, so the type's.</summary>
+        public static int GetName(EventType eventType, int eventSubType) => GetName(eventType);
     }
 }

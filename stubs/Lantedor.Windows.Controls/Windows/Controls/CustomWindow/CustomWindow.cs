@@ -35,5 +35,12 @@ namespace Lantedor.Windows.Controls.CustomWindow
         protected virtual void OnLoaded()
         {
         }
+
+        /// <summary>Whether the window can be minimized; false leaves only the close button (WPF has no resize mode without minimize alone).</summary>
+        public bool CanMinimize
+        {
+            get => ResizeMode != System.Windows.ResizeMode.NoResize;
+            set => ResizeMode = value ? System.Windows.ResizeMode.CanResize : System.Windows.ResizeMode.NoResize;
+        }
     }
 }

@@ -7,5 +7,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         void AddCamera(Guid camera);
         void RemoveCamera(Guid camera);
+
+        /// <summary>The LPR units (cameras) that read the plates entering and leaving the zone.</summary>
+        System.Collections.Generic.IList<Guid> ParkingLprUnits { get; }
     }
 }
