@@ -39,5 +39,14 @@ namespace Lantedor.LicensePlateManagement.DataSet.ReportQuery
                 Filters.Add(filter);
             }
         }
+
+        /// <summary>Sets the condition on the place of the reads or hits: it replaces the one on that place when <paramref name="replaceExisting"/>, else it is added alongside.</summary>
+        public PositionReportQueryFilter AddOrUpdateFilter<T>(PositionFilter filter, T value, ExpressionType expressionType = default, FieldRangeType operatorType = default, bool replaceExisting = true, Guid id = default)
+        {
+            var existing = replaceExisting ? Filters.Find(f => f is PositionReportQueryFilter p && p.Name == filter) as PositionReportQueryFilter : null;
+            var result = existing ?? new PositionReportQueryFilter { Name = filter, Children = new List<IReportQueryFilter>() };
+            Set(result, value, expressionType, operatorType, id, existing == null);
+            return result;
+        }
     }
 }
