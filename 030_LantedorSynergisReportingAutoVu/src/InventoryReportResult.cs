@@ -6,6 +6,7 @@ using System.Linq;
 using System.ComponentModel;
 using Lantedor.Epsilon.Common.Interfaces.Reporting;
 using Lantedor.LicensePlateManagement.DataSet;
+using Lantedor.LicensePlateManagement.BusinessObjects;
 using Lantedor.Platform.Common;
 using Lantedor.Platform.Interfaces.LicensePlateManagement;
 using Lantedor.Sentinel.Common.DataSet;

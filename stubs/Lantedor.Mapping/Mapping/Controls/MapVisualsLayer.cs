@@ -104,5 +104,8 @@ namespace Lantedor.Mapping.Controls
         /// <summary>The layer counts as shown while it is displayed.</summary>
         Lantedor.Mapping.Interface.Layers.LayerVisibility Lantedor.Mapping.Interface.Layers.IMapLayer.Visibility =>
             IsDisplayed ? Lantedor.Mapping.Interface.Layers.LayerVisibility.Visible : Lantedor.Mapping.Interface.Layers.LayerVisibility.Hidden;
+
+        /// <summary>Whether the layer's visuals are drawn when the map is printed.</summary>
+        public bool IsPrintable { get; set; }
     }
 }

@@ -8,5 +8,8 @@ namespace Lantedor.Synergis.Common.Interfaces.XmlBusinessObject
         public List<Metadata> MetadataValues { get; set; } = new List<Metadata>();
 
         public bool RequireReason { get; set; }
+
+        /// <summary>Whether a reads report warns about the selected units that were offline in its time range.</summary>
+        public bool DisplayOfflineUnits { get; set; }
     }
 }
