@@ -11,5 +11,46 @@ namespace Lantedor.Synergis.Reporting
 
         /// <summary>The fields every proxy report offers (none in the stand-in beyond those the report builds): null for any other name.</summary>
         public static Lantedor.Synergis.Common.Interfaces.Reporting.IField BuildField(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace, string fieldName) => null;
+
+        private Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IReportManager m_reportManager;
+
+        /// <summary>Also listens to the proxy's report answers: those of this report's queries are merged, their end completes the run.</summary>
+        public override void Initialize(Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace)
+        {
+            base.Initialize(workspace);
+            m_reportManager = workspace.Proxy?.ReportManager;
+            if (m_reportManager != null)
+            {
+                m_reportManager.QueryResultReceived += OnProxyQueryResultReceived;
+                m_reportManager.QueryCompleted += OnProxyQueryCompleted;
+            }
+        }
+
+        private void OnProxyQueryResultReceived(object sender, Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.ReportQueryResultReceivedEventArgs e)
+        {
+            if (VerifyCookie(e.MessageId))
+            {
+                MergeQueryResult(e);
+            }
+        }
+
+        private void OnProxyQueryCompleted(object sender, Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs.ReportQueryCompletedEventArgs e)
+        {
+            if (VerifyCookie(e.MessageId))
+            {
+                OnProxyReportQueryCompleted(sender, e);
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && m_reportManager != null)
+            {
+                m_reportManager.QueryResultReceived -= OnProxyQueryResultReceived;
+                m_reportManager.QueryCompleted -= OnProxyQueryCompleted;
+                m_reportManager = null;
+            }
+            base.Dispose(disposing);
+        }
     }
 }

@@ -145,7 +145,7 @@ namespace Lantedor.Synergis.Reporting
         }
 
         /// <summary>Whether an answer with this cookie belongs to the run under way.</summary>
-        protected virtual bool VerifyCookie(int cookie) => true;
+        protected virtual bool VerifyCookie(int cookie) => cookie == Cookie;
 
         /// <summary>The datastore proxy of the workspace the report runs in (null before Initialize).</summary>
         public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy Proxy => Workspace?.Proxy;
