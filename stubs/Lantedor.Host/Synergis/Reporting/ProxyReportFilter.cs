@@ -3,7 +3,7 @@ namespace Lantedor.Synergis.Reporting
 {
     public abstract class ProxyReportFilter : ReportFilterBase
     {
-        /// <summary>The datastore proxy of the report the filter belongs to (null before it joins one).</summary>
-        public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy Proxy => Report?.Proxy;
+        /// <summary>The datastore proxy of the report's workspace (null before the filter belongs to a report).</summary>
+        protected Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy Proxy => Report?.Proxy;
     }
 }
