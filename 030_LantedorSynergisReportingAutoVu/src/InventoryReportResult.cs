@@ -6,6 +6,7 @@ using System.Linq;
 using System.ComponentModel;
 using Lantedor.Epsilon.Common.Interfaces.Reporting;
 using Lantedor.LicensePlateManagement.DataSet;
+using Lantedor.LicensePlateManagement.BusinessObjects;
 using Lantedor.Platform.Common;
 using Lantedor.Platform.Interfaces.LicensePlateManagement;
 using Lantedor.Sentinel.Common.DataSet;
@@ -18,6 +19,7 @@ using Lantedor.Synergis.Windows.Data.Fields;
 using Lantedor.Threading.Tasks;
 using Lantedor.Synergis.Common.Interfaces.AutoVu;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Synergis.Reporting.AutoVu.Filters;
 
 namespace Lantedor.Synergis.Reporting.AutoVu
 {

@@ -21,6 +21,7 @@ using Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters;
 using Lantedor.LicensePlateManagement.Resources.Images;
 using Lantedor.Mapping;
 using Lantedor.Mapping.Interface.Layers;
+using Lantedor.Mapping.Controls;
 using Lantedor.Platform.Common;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Sentinel.Common.DataSet;
@@ -39,6 +40,7 @@ using Lantedor.Synergis.Reporting.AutoVu.Helpers;
 using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.Factories;
 using Lantedor.Synergis.Windows.Data;
 using Lantedor.Synergis.Windows.Data.Converters;
+using Lantedor.Synergis.Reporting.Templates;
 using Lantedor.Synergis.Windows.Data.Fields;
 
 namespace Lantedor.Synergis.Reporting.AutoVu

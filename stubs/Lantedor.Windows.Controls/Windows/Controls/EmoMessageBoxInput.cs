@@ -30,5 +30,10 @@ namespace Lantedor.Windows.Controls
         OkCancel = ButtonsOkCancel,
         /// <summary>The first (left) button's answer.</summary>
         First = Yes,
+
+        /// <summary>A box of two labelled buttons; it answers Default for the first, Change for the second.</summary>
+        TwoWay = YesNo,
+        Default = Yes,
+        Change = No,
     }
 }

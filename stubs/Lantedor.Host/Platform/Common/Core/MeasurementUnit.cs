@@ -21,5 +21,20 @@ namespace Lantedor.Platform.Common.Core
 
             return name + "/h";
         }
+
+        /// <summary>The distance in meters, from a distance in the unit numbered <paramref name="unitType"/>
+        /// (0 miles, 1 kilometers, as the reports' distance units are numbered).</summary>
+        public static double ConvertToMeters(int unitType, double distance)
+        {
+            switch (unitType)
+            {
+                case 0:
+                    return distance * 1609.344;
+                case 1:
+                    return distance * 1000.0;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(unitType), unitType, "Unknown distance unit");
+            }
+        }
     }
 }

@@ -35,6 +35,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         DisplayEntity,
         /// <summary>Tells the application which tile is current (UpdateCurrentTileContextAction).</summary>
         UpdateCurrentTileContext,
+        ModifyMlpiRead,
         DeleteLprHit,
         ProtectLprEvent,
         UnprotectLprEvent,

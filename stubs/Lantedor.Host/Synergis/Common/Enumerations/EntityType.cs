@@ -259,6 +259,9 @@ namespace Lantedor.Synergis.Common.Enumerations
         KeypadZone,
         Doors,
         EasyGISMap,
+        ALPR,
+        IrisRecognitionAutovuUnit,
+        MlpiRule,
         AreaNode,
         LPRUnit = LprUnit,
     }

@@ -79,6 +79,10 @@ namespace Lantedor.Synergis.Common.Enumerations
         TriggerAlarm,
         ExecuteMacros,
         BasicPtzOperations,
+        ForceCloseParkingSessions,
+        ModifyDeleteInventoryReads,
+        RemoveResultsFromReport,
+        UpdateInlotViolations,
         ViewExportUnitPassword,
     }
 }

@@ -6,5 +6,10 @@ namespace Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters
         AND,
         Or,
         Xor,
+        Equal,
+        EqualTo,
+        Exactly,
+        OR,
+        Valid,
     }
 }
