@@ -81,6 +81,7 @@ namespace Lantedor.Archiver.Common.Tests
             public IEntityManager EntityManager => null;
             public IFileCacheManager FileCacheManager => null;
             public IAlarmManager AlarmManager => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IMacroManager MacroManager => throw new System.NotSupportedException();
             public IRequestManager RequestManager => null;
             public IEventManager EventManager => null;
             public IAuditTrailsManager AuditTrailsManager => null;

@@ -105,6 +105,7 @@ namespace Lantedor.Synergis.Common.XmlBusinessObjects.Tests
             public bool IsAdministrator => false;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager EntityManager => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IAlarmManager AlarmManager => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IMacroManager MacroManager => throw new System.NotSupportedException();
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IRequestManager RequestManager => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEventManager EventManager => null;
             public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IAuditTrailsManager AuditTrailsManager => null;

@@ -119,6 +119,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public IEntityManager EntityManager => this;
             public IFileCacheManager FileCacheManager => null;
             public IAlarmManager AlarmManager => null;
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IMacroManager MacroManager => throw new System.NotSupportedException();
             public IRequestManager RequestManager => null;
             public IEventManager EventManager => null;
             public IAuditTrailsManager AuditTrailsManager => null;

@@ -299,5 +299,20 @@ namespace Lantedor.Platform.Maps.Controls
         }
 
         #endregion
+
+        /// <summary>Shows the content in a bubble on the view; <paramref name="automaticHide"/> false keeps it open until closed.</summary>
+        public void DisplayContent(Lantedor.Platform.Interfaces.Maps.IMapObjectView view, System.Windows.FrameworkElement content, bool automaticHide)
+        {
+            DisplayContent(view, content, autoHide: automaticHide);
+        }
+
+        /// <summary>
+        /// Shows the entities on that monitor; <paramref name="clearTiles"/> forces them into the tiles in place of what
+        /// they show, <paramref name="newInstance"/> shows them in a new task.
+        /// </summary>
+        public void DisplayEntities(System.Collections.Generic.IList<System.Guid> entities, int? monitorId, bool clearTiles, bool newInstance = false)
+        {
+            DisplayEntities(entities, clearTiles, monitorId, newInstance);
+        }
     }
 }

@@ -15,6 +15,7 @@ using System.Windows.Media;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// Map item that shows a play button when selected; the button launches the item's configured
     /// hot actions.

@@ -23,6 +23,7 @@ using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// The layer guid here must stay equal to LayerId below.
     /// </summary>

@@ -18,6 +18,7 @@ using MapEntityAction = Lantedor.Platform.Common.Enumerations.MapEntityAction;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using EntityImage = Lantedor.Platform.Common.Core.EntityImage;
     using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
     /// <summary>
     /// This layer id must match the LayerId override below; the two are written separately.

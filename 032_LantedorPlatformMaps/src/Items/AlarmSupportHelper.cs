@@ -121,7 +121,7 @@ namespace Lantedor.Platform.Maps.Items
                 // The user matches a recipient either directly or through one of the user's parent
                 // entries. The recipient's User is compared against the user's guid and against
                 // the matching entry in Parents.
-                isRecipient = boAlarm.Recipients.Find(x => x.User == boUser.EntityGuid || x.User == (boUser.Parents.Find(y => y == x.User))) != null;
+                isRecipient = boAlarm.Recipients.Find(x => x.User == boUser.EntityGuid || x.User == (boUser.Parents.FirstOrDefault(y => y == x.User))) != null;
             }
 
             return isRecipient;

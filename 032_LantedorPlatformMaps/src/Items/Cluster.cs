@@ -1,3 +1,4 @@
+using Lantedor.Extensions;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Mapping.Interface;
 using Lantedor.Platform.Interfaces.Maps;

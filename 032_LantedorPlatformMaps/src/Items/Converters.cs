@@ -11,6 +11,7 @@ using Lantedor.Windows.Data.Converters;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     /// <summary>
     /// Returns the image of an alarm according to its state
     /// </summary>

@@ -85,7 +85,7 @@ namespace Lantedor.Platform.Maps.Items
 			{
 				// IdentityType reads m_customType, so it starts as the generic custom entity type
 				// and follows the entity's own custom type once the entity is found.
-				m_customType = entity.CustomEntityType;
+				m_customType = entity.CustomEntityType ?? Guid.Empty;
 				ImageSource image = EntityImage.GetLargeImage(Proxy, entityId);
 				Icon = image ?? EntityImage.GetSmallImage(Proxy, entityId);
 			}

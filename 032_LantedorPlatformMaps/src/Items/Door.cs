@@ -1,3 +1,4 @@
+using Lantedor.Threading;
 namespace Lantedor.Platform.Maps.Items
 {
 	using Lantedor.Synergis.Common.Enumerations;

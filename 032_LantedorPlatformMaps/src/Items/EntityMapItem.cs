@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
+using Lantedor.Extensions;
 using Lantedor.Epsilon.Common.Interfaces.Pages;
 using Lantedor.Platform.Common.Core;
 using Lantedor.Platform.Common.Enumerations;
@@ -28,6 +29,7 @@ using Lantedor.Workspace.Options;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using IWorkspace = Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace;
     using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     /// <summary>
     /// Represents an entity on a map

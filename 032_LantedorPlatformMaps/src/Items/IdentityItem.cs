@@ -1,5 +1,6 @@
 namespace Lantedor.Platform.Maps.Items
 {
+    using EntityHelper = Lantedor.Platform.Common.Core.EntityHelper;
     using Lantedor.Epsilon.Common.Interfaces.Workspace;
     using Lantedor.Platform.Interfaces;
     using Lantedor.Platform.Interfaces.Maps;

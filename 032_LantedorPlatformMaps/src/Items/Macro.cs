@@ -24,6 +24,7 @@ using System.Windows.Shapes;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     /// <summary>
     /// The map item which represents a macro.

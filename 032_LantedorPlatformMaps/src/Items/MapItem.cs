@@ -448,7 +448,7 @@ namespace Lantedor.Platform.Maps.Items
         }
 
         /// <summary>Lets the map object report a change to its view.</summary>
-        internal void Invalidate(MapObjectValidFlags flags, bool isLocalUpdate) => OnInvalidated(flags, isLocalUpdate);
+        public void Invalidate(MapObjectValidFlags flags, bool isLocalUpdate) => OnInvalidated(flags, isLocalUpdate);
 
         /// <summary>Initializes the item's defaults, called by the constructor.</summary>
         protected virtual void Init()
@@ -612,5 +612,11 @@ namespace Lantedor.Platform.Maps.Items
                 Ready?.Invoke(this, EventArgs.Empty);
             }
         }
+
+        /// <summary>Gets the id of the item on the map: the id of its map object.</summary>
+        public Guid Id => UniqueId;
+
+        /// <summary>Gets or sets whether the item is hidden in a cluster.</summary>
+        public bool IsClustered { get; set; }
     }
 }

@@ -26,6 +26,7 @@ using System.Windows.Shapes;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     [Lantedor.Synergis.Common.Enumerations.MapLayer("{0CFD4CFF-06BA-4636-AD80-C90AA2E422C1}", 106, 2700)]
     [Lantedor.Synergis.Common.Config.Enumerations.FeatureAvailability(new string[]

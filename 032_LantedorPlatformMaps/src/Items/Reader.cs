@@ -34,6 +34,7 @@ using System.Windows.Shapes;
 
 namespace Lantedor.Platform.Maps.Items
 {
+    using EntityTypeCollection = Lantedor.Synergis.Common.Config.EntityTypeCollection;
     using IMapObject = Lantedor.Platform.Interfaces.Maps.IMapObject;
     [Lantedor.Synergis.Common.Enumerations.MapLayer("{4DA65FED-9207-4093-90ED-15FA75E9B305}", 572, 2850)]
     [Lantedor.Synergis.Common.Config.Enumerations.FeatureAvailability(new string[]

@@ -16,6 +16,7 @@ using System.Windows;
 
 namespace Lantedor.Platform.Maps.Kml
 {
+    using Utilities = Lantedor.Utils.Utilities;
     /// <summary>
     /// Map object for an imported overlay marker. It is never saved and never clustered, and its
     /// shape comes only from the wrapped marker.

@@ -33,6 +33,11 @@ namespace Lantedor.Platform.Maps.MapObjects
         /// </summary>
         public DateTime LastUpdate { get; set; }
 
+        /// <summary>
+        /// The application the user reports the position from; like <see cref="LastUpdate"/>, it is not saved with the map.
+        /// </summary>
+        public Guid ApplicationId { get; set; }
+
         public override IMapObjectView CreateView()
         {
             return new MobileUser(this);

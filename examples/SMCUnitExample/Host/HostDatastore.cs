@@ -40,6 +40,7 @@ namespace SMCUnitExample.Host
         public ApplicationType ApplicationType => ApplicationType.Unknown;
         public IFileCacheManager FileCacheManager => null;
         public IAlarmManager AlarmManager => null;
+        public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IMacroManager MacroManager => throw new System.NotSupportedException();
         public IRequestManager RequestManager => null;
         public IEventManager EventManager => null;
         public IAuditTrailsManager AuditTrailsManager => null;

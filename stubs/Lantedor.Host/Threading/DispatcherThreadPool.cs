@@ -69,6 +69,7 @@ namespace Lantedor.Threading
             Background = 0,
             Normal = 1,
             High = 2,
+            LowPriority = -1,
         }
 
         private readonly System.Collections.Generic.List<System.Tuple<Task, object, Priority>> m_queue = new System.Collections.Generic.List<System.Tuple<Task, object, Priority>>();

@@ -64,5 +64,42 @@ namespace Lantedor.Utils
                 return image;
             }
         }
+
+        /// <summary>
+        /// Whether the segment (x1, y1)-(x2, y2) meets the rectangle with corners (rx1, ry1) and (rx2, ry2) (in any order):
+        /// an end inside, or a crossing of one of its sides (Liang-Barsky clipping).
+        /// </summary>
+        public static bool SegmentIntersectRectangle(double x1, double y1, double x2, double y2, double rx1, double ry1, double rx2, double ry2)
+        {
+            double left = Math.Min(rx1, rx2), right = Math.Max(rx1, rx2), bottom = Math.Min(ry1, ry2), top = Math.Max(ry1, ry2);
+            double dx = x2 - x1, dy = y2 - y1, t0 = 0, t1 = 1;
+            double[] p = { -dx, dx, -dy, dy };
+            double[] q = { x1 - left, right - x1, y1 - bottom, top - y1 };
+            for (int i = 0; i < 4; i++)
+            {
+                if (p[i] == 0)
+                {
+                    if (q[i] < 0)
+                    {
+                        return false;
+                    }
+                    continue;
+                }
+                double t = q[i] / p[i];
+                if (p[i] < 0)
+                {
+                    t0 = Math.Max(t0, t);
+                }
+                else
+                {
+                    t1 = Math.Min(t1, t);
+                }
+                if (t0 > t1)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
     }
 }

@@ -13,11 +13,11 @@ namespace SharpKml.Dom
 
         public Element Root { get; private set; }
 
-        public void ParseString(string xml, bool namespaces)
+        public void ParseString(string xml, bool addMissingIds)
         {
             m_nextId = 0;
             var document = XDocument.Parse(xml);
-            Root = ReadElement(document.Root, namespaces);
+            Root = ReadElement(document.Root, addMissingIds);
         }
 
         private Element ReadElement(XElement node, bool addMissingIds)

@@ -22,6 +22,7 @@ using Lantedor.Threading;
 
 namespace Lantedor.Platform.Maps.Layers.Visual
 {
+    using Images = Lantedor.Sentinel.Common.Enumerations.Images;
     using ExternalSystem = Lantedor.Synergis.Common.XmlBusinessObjects.ExternalSystem;
     /// <summary>
     /// Visual element to be used where 'MapSymbol' data-object will be needed to be rendered.

@@ -43,5 +43,14 @@ namespace Lantedor.Mapping.Interface
         public override bool Equals(object obj) => obj is LatLngRectangle other && this == other;
 
         public override int GetHashCode() => TopLeft.GetHashCode() ^ BottomRight.GetHashCode();
+
+        /// <summary>Whether the two rectangles overlap (touching edges count).</summary>
+        public bool IntersectWith(LatLngRectangle other)
+        {
+            return System.Math.Min(TopLeft.Latitude, BottomRight.Latitude) <= System.Math.Max(other.TopLeft.Latitude, other.BottomRight.Latitude)
+                && System.Math.Min(other.TopLeft.Latitude, other.BottomRight.Latitude) <= System.Math.Max(TopLeft.Latitude, BottomRight.Latitude)
+                && System.Math.Min(TopLeft.Longitude, BottomRight.Longitude) <= System.Math.Max(other.TopLeft.Longitude, other.BottomRight.Longitude)
+                && System.Math.Min(other.TopLeft.Longitude, other.BottomRight.Longitude) <= System.Math.Max(TopLeft.Longitude, BottomRight.Longitude);
+        }
     }
 }

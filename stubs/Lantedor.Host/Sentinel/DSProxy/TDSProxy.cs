@@ -19,5 +19,8 @@ namespace Lantedor.Sentinel.DSProxy
 
         /// <summary>The legacy entity workflow over the same datastore proxy.</summary>
         public TWFEntity WFEntity => new TWFEntity(m_proxy);
+
+        /// <summary>The macro runner of the proxy.</summary>
+        public TWFMacro WFMacro => new TWFMacro(m_proxy);
     }
 }

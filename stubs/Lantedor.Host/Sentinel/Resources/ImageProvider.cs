@@ -14,7 +14,7 @@ namespace Lantedor.Sentinel.Resources
 
         public static System.Windows.Media.Imaging.BitmapSource GetImageSource(SmallImage image) => null;
 
-        public static ImageSource GetImageSource(LargeImage image) => null;
+        public static System.Windows.Media.Imaging.BitmapSource GetImageSource(LargeImage image) => null;
         public static ImageSource GetImageSource(Lantedor.Epsilon.OEImageId image) => null;
         public static Image GetImage(SmallImage image) => null;
         public static ImageSource GetImageSource(Lantedor.AccessControl.Resources.Images.SmallImage image) => null;

@@ -44,5 +44,11 @@ namespace Lantedor.Synergis.Common
 
         /// <summary>The privilege that access level needs on this type; None when the type names none.</summary>
         public Privilege GetAccessPrivilege(EntityAccessLevel level) => AccessPrivileges.TryGetValue(level, out Privilege privilege) ? privilege : Privilege.None;
+
+        /// <summary>The map layer the plug-in registers for entities of this type (empty: none).</summary>
+        public Guid DefaultMapLayer { get; set; }
+
+        /// <summary>The map layer entities of this type are put on by default.</summary>
+        public Guid GetDefaultMapLayer() => DefaultMapLayer;
     }
 }

@@ -100,5 +100,14 @@ namespace Lantedor.Workspace.Services
     
         /// <summary>No editor: the registered editor types name no action type here to match against.</summary>
         public Lantedor.Synergis.Common.Interfaces.Actions.IActionConfigCtl CreateControl(Lantedor.Sentinel.Common.Interfaces.Services.IActionTypeDescriptor actionType, Lantedor.Synergis.Common.Enumerations.ActionUsage actionUsage) => null;
+
+        /// <summary>Sends the actions for the user, in order.</summary>
+        public void LaunchActions(System.Collections.Generic.IEnumerable<Lantedor.Synergis.Routables.Actions.RoutableAction> actions)
+        {
+            foreach (var action in actions)
+            {
+                LaunchAction(action);
+            }
+        }
     }
 }

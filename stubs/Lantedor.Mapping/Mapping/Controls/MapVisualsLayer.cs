@@ -104,5 +104,11 @@ namespace Lantedor.Mapping.Controls
         /// <summary>The layer counts as shown while it is displayed.</summary>
         Lantedor.Mapping.Interface.Layers.LayerVisibility Lantedor.Mapping.Interface.Layers.IMapLayer.Visibility =>
             IsDisplayed ? Lantedor.Mapping.Interface.Layers.LayerVisibility.Visible : Lantedor.Mapping.Interface.Layers.LayerVisibility.Hidden;
+
+        /// <summary>Whether the layer's visuals are scaled with the zoom.</summary>
+        public bool IsAutoScale { get; set; }
+
+        /// <summary>The visuals of the layer, in drawing order.</summary>
+        public VisualCollection Children => m_visuals;
     }
 }

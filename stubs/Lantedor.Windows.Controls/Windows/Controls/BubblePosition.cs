@@ -9,5 +9,6 @@ namespace Lantedor.Windows.Controls
         Top,
         Default,
         BottomLeft,
+        UpRight,
     }
 }

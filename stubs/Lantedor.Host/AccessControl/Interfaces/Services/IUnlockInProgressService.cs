@@ -6,5 +6,8 @@ namespace Lantedor.AccessControl.Interfaces.Services
     public interface IUnlockInProgressService
     {
         event EventHandler<UnlockInProgressServiceEventArgs> UpdateStatusOfDoorUnlockInProgressEvent;
+
+        /// <summary>Whether an unlock of that door is in progress.</summary>
+        bool DoorHasUnlockPending(Guid doorId);
     }
 }

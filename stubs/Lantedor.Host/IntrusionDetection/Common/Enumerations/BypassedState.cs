@@ -5,5 +5,6 @@ namespace Lantedor.IntrusionDetection.Common.Enumerations
     {
         Inactive,
         Active,
+        Bypass,
     }
 }

@@ -97,5 +97,16 @@ namespace Lantedor.Platform.Common.Core
             string parentPath = PathOf(proxy, parents[0], seen);
             return string.IsNullOrEmpty(parentPath) ? entity.Name : parentPath + "/" + entity.Name;
         }
+
+        /// <summary>The entity's name, followed on a second line by the end of its maintenance mode when it is in maintenance.</summary>
+        public static string GetEntityMaintenanceTooltip(IBOEntity entity, string entityName, Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace workspace)
+        {
+            if (entity?.Maintenance == null)
+            {
+                return entityName;
+            }
+            var endTime = GetEntityMaintenanceEndTime(workspace, entity);
+            return string.IsNullOrEmpty(endTime) ? entityName : entityName + System.Environment.NewLine + endTime;
+        }
     }
 }

@@ -26,5 +26,8 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>Removes the object and its view from the map.</summary>
         void Remove(IMapObject mapObject);
+
+        /// <summary>The place on the map under that pixel of the view.</summary>
+        Lantedor.Geometry.Coordinate PixelToCoordinate(System.Windows.Point pixel);
     }
 }

@@ -3,5 +3,8 @@ namespace Lantedor.Platform.Interfaces.Maps
 {
     public interface IMapService
     {
+
+        /// <summary>Watches the fields of view shown on the maps (null when none is watched).</summary>
+        IMapFieldOfViewsMonitoring FovMonitoring { get; }
     }
 }

@@ -53,5 +53,19 @@ namespace Lantedor.Sentinel.DSProxy.Helpers
                 Message = message
             };
         }
+
+        /// <summary>The action that runs the action plan (the plan is the action's recipient); null without a plan.</summary>
+        public static RoutableAction CreateActionExecuteActionPlan(IDatastoreProxy proxy, Guid actionPlanId)
+        {
+            if (actionPlanId == Guid.Empty)
+            {
+                return null;
+            }
+            return new RoutableAction
+            {
+                ActionType = Lantedor.Synergis.Common.Enumerations.ActionType.ExecuteActionPlan,
+                Recipient = actionPlanId
+            };
+        }
     }
 }

@@ -4,7 +4,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Config
 {
-    public class EntityTypeCollection : EntityTypeCollectionData
+    public class EntityTypeCollection : EntityTypeCollectionData, IList<EntityType>
     {
         public EntityTypeCollection()
         {
@@ -18,6 +18,17 @@ namespace Lantedor.Synergis.Common.Config
         public EntityTypeCollection(IEntityTypeCollection other)
             : base(other)
         {
+        }
+
+        /// <summary>The entity type at that position; setting one replaces the type kept there.</summary>
+        EntityType IList<EntityType>.this[int index]
+        {
+            get => this[index];
+            set
+            {
+                RemoveAt(index);
+                Insert(index, value);
+            }
         }
     }
 }

@@ -269,5 +269,21 @@ namespace Lantedor.Synergis.Common.Config
                 _customTypes.Add(entityType.CustomType);
             }
         }
+
+        /// <summary>The position of the entity type in the order added, or -1.</summary>
+        public int IndexOf(EntityType entityType) => _types.IndexOf(entityType);
+
+        /// <summary>Puts the entity type at that position (a type already kept stays where it is).</summary>
+        public void Insert(int index, EntityType entityType)
+        {
+            if (!_types.Contains(entityType))
+            {
+                _types.Insert(index, entityType);
+                CollectionChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>Removes the entity type at that position, with its subtypes.</summary>
+        public void RemoveAt(int index) => Remove(_types[index]);
     }
 }

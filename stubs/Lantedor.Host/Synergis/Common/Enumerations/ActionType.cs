@@ -35,5 +35,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         DisplayEntity,
         /// <summary>Tells the application which tile is current (UpdateCurrentTileContextAction).</summary>
         UpdateCurrentTileContext,
+        ExecuteActionPlan,
     }
 }

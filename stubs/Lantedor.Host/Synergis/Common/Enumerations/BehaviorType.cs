@@ -16,5 +16,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         REX,
         RequestToExit,
         SecuredAreaSystem,
+        UnlockForMaintenance,
     }
 }

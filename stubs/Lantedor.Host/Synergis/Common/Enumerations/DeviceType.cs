@@ -11,5 +11,11 @@ namespace Lantedor.Synergis.Common.Enumerations
         Reader,
         CardReader,
         Camera,
+        Invalid,
+        IntrusionSensor,
+        IntrusionRelay,
+        Door,
+        Elevator,
+        Relay,
     }
 }

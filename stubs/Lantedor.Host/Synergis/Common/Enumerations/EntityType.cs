@@ -253,6 +253,12 @@ namespace Lantedor.Synergis.Common.Enumerations
         Foundation,
         LprMlpiRule,
         PatrollerLpr,
+        PhysicalEntity,
+        DoorUnit,
+        HeavyWeightCamera,
+        UnitEntity,
+        IntrusionInputUnit,
+        LPRDevice,
         LPRUnit = LprUnit,
     }
 }

@@ -23,5 +23,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         Offline,
         Reseting,
         Paused,
+        NotUsed,
+        Transition,
+        Shunted,
     }
 }

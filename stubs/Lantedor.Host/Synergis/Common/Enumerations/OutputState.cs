@@ -10,5 +10,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         None,
         Unknown,
         Unlocked,
+        Locked,
     }
 }

@@ -75,5 +75,8 @@ namespace Lantedor.Synergis.Common.Enumerations
         AllowPlaybackVideo,
         CreateIncidents,
         TriggerOutput,
+        RunActionPlan,
+        TriggerAlarm,
+        ExecuteMacros,
     }
 }

@@ -19,5 +19,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         Recording,
         TriggerRecordingWithId,
         Unknown,
+        Started,
     }
 }

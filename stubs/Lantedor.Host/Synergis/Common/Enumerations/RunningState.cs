@@ -15,5 +15,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         Unknown,
         Reseting,
         Paused,
+        Error,
     }
 }

@@ -4,5 +4,6 @@ namespace Lantedor.VideoSurveillance.Common.Enumerations
     public enum CameraFeatureCapabilties
     {
         ConfigureCameraIcon,
+        PtzCapabilities,
     }
 }

@@ -169,5 +169,13 @@ namespace Lantedor.Epsilon.Common.Interfaces.Commands
         public static readonly Guid ToggleTalkAll = Named("ToggleTalkAll");
 
         public static readonly Guid ToggleTailing = Named("ToggleTailing");
+
+        public static readonly Guid ShuntDoorReaderOut = Named("ShuntDoorReaderOut");
+
+        public static readonly Guid RemoveShuntDoorReaderOut = Named("RemoveShuntDoorReaderOut");
+
+        public static readonly Guid ShuntDoorReaderIn = Named("ShuntDoorReaderIn");
+
+        public static readonly Guid RemoveShuntDoorReaderIn = Named("RemoveShuntDoorReaderIn");
     }
 }

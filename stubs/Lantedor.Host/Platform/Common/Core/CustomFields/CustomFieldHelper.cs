@@ -81,5 +81,9 @@ namespace Lantedor.Platform.Common.Core.CustomFields
         /// <summary>The value of the custom field on the entity of that id (null when the proxy has no such entity); the two loading options of the host change nothing here.</summary>
         public static object GetCustomFieldValue(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, ICustomField customField, System.Guid entityGuid, bool useCache, bool isLightCustomField)
             => (proxy?.EntityManager.GetEntity<IBOEntity>(entityGuid) as ICustomFieldEntity)?.GetCustomFieldValue(customField.Guid);
+
+        /// <summary>The custom field of that name defined for that entity type, or null when there is none.</summary>
+        public static ICustomField GetCustomField(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, EntityType entityType, string fieldName)
+            => proxy == null ? null : System.Linq.Enumerable.FirstOrDefault(GetRelatedCustomFields(proxy, entityType), f => f.FieldName == fieldName);
     }
 }

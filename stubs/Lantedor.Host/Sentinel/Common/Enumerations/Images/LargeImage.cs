@@ -23,5 +23,10 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         ParkingSessions,
         ParkingManagementReport,
         RectangleSelect,
+        AlarmActive_RedOnWhite,
+        AlarmInactive_TransparentBackground,
+        MobileUser,
+        DoorOpened,
+        DoorClosed,
     }
 }

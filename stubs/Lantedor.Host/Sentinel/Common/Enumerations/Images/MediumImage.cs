@@ -13,5 +13,8 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         Rewind48,
         PlayFaster48,
         Play48,
+        Synergis_Video,
+        Play,
+        TriggerAlarm,
     }
 }

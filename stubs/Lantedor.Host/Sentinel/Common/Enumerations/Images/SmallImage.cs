@@ -199,5 +199,6 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         Protected,
         StopSmall,
         Unprotected,
+        MapSymbol,
     }
 }

@@ -33,5 +33,8 @@ namespace Lantedor.Sentinel.Common.Interfaces.Services
     
         /// <summary>Creates the editor of that action type for that use; null when the type has none.</summary>
         Lantedor.Synergis.Common.Interfaces.Actions.IActionConfigCtl CreateControl(IActionTypeDescriptor actionType, Lantedor.Synergis.Common.Enumerations.ActionUsage actionUsage);
+
+        /// <summary>Sends the actions for the user, in order.</summary>
+        void LaunchActions(System.Collections.Generic.IEnumerable<RoutableAction> actions);
     }
 }

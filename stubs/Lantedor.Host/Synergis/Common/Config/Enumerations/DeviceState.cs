@@ -6,5 +6,6 @@ namespace Lantedor.Synergis.Common.Config.Enumerations
     {
         None = 0,
         Lock,
+        Momentary,
     }
 }

@@ -69,5 +69,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// <summary>A lookup that may query the directory when the entity is not cached; the stand-in proxy holds every entity, so it is a plain lookup.</summary>
         public static T GetEntity<T>(this IEntityManager entityManager, Guid entity, bool queryIfNotInCache) where T : class, IBOEntity
             => entityManager.GetEntity<T>(entity);
+
+        /// <summary>Creates an entity of that type and name under a new id.</summary>
+        public static T CreateEntity<T>(this IEntityManager manager, Lantedor.Synergis.Common.Enumerations.EntityType type, bool local, string name) where T : class, Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity
+            => manager.CreateEntity<T>(type, local, name, System.Guid.NewGuid());
     }
 }

@@ -18,6 +18,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
         /// <summary>The cache of files (pictures, sounds) the directory holds.</summary>
         IFileCacheManager FileCacheManager { get; }
         IAlarmManager AlarmManager { get; }
+
+        /// <summary>Runs macros.</summary>
+        IMacroManager MacroManager { get; }
         IRequestManager RequestManager { get; }
         IEventManager EventManager { get; }
         IAuditTrailsManager AuditTrailsManager { get; }

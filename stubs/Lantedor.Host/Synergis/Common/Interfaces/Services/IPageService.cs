@@ -40,5 +40,9 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
     
         /// <summary>Tells the application which tile is current (what it shows, on which monitor).</summary>
         void UpdateCurrentTileContext(Lantedor.Synergis.Routables.Actions.Application.UpdateCurrentTileContextAction action);
+
+        /// <summary>Shows the content in a tile (forced over what the tile shows when <paramref name="forceDisplay"/>),
+        /// in a new task when <paramref name="displayInNewTask"/>, on that monitor (0: the current one).</summary>
+        void DisplayContent(Lantedor.Synergis.Common.Interfaces.Tiles.ITileContentGroup content, bool forceDisplay, bool displayInNewTask = false, int monitorId = 0, bool allowRemoteMonitor = false);
     }
 }

@@ -9,5 +9,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>What starts the action plan.</summary>
         Lantedor.Synergis.Common.Enumerations.ActionPlanTriggerType TriggerType { get; }
+
+        /// <summary>The plan's definition (empty when the plan has none).</summary>
+        string ActionPlanDefinition { get; }
     }
 }

@@ -9,5 +9,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The colour the alarm is shown in.</summary>
         System.Windows.Media.Color AlarmColor { get; }
+
+        /// <summary>The users and groups that receive the alarm.</summary>
+        System.Collections.Generic.List<AlarmRecipient> Recipients { get; }
     }
 }

@@ -28,5 +28,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         IList<Guid> DeviceAssociations { get; }
 
         Guid InterfaceModule { get; }
+
+        /// <summary>Triggers the output with that output behavior.</summary>
+        void TriggerOutput(Guid outputBehaviorId);
     }
 }

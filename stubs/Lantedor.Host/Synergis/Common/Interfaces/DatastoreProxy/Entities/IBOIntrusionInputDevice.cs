@@ -18,5 +18,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The entities whose alarms this input triggers.</summary>
         List<Guid> AlarmSources { get; }
+
+        /// <summary>The icon of the input's type at that size.</summary>
+        System.Drawing.Image GetInputTypeImage(Lantedor.Sentinel.Common.Config.Enumerations.ImageSize size);
     }
 }

@@ -4,8 +4,11 @@ using System.Collections.Generic;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public interface IBOSupportDevices
+    public interface IBOSupportDevices : IBOEntity
     {
         IList<Guid> Devices { get; }
+
+        /// <summary>Whether the entity reports the states of its output devices.</summary>
+        bool SupportOutputDeviceStates { get; }
     }
 }

@@ -15,5 +15,11 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         string Context { get; }
 
         Guid ContextId { get; }
+
+        /// <summary>The plug-in's large icon as stored (null when it has none).</summary>
+        byte[] RawLargeImage { get; }
+
+        /// <summary>The plug-in's small icon as stored (null when it has none).</summary>
+        byte[] RawSmallImage { get; }
     }
 }
