@@ -28,6 +28,7 @@ namespace Lantedor.Platform.Tiles.Tests
             public IList<ITileContent> BuildSubContents(Guid source, FieldsCollection fields) => throw new NotSupportedException();
             public IList<ITileContent> BuildSubContents(Guid source, ITileContentGroup parent, FieldsCollection fields, out ITileContent current) => throw new NotSupportedException();
             public void Prefetch(IEnumerable<Guid> entities, ContentTypes contentTypes = ContentTypes.None) => throw new NotSupportedException();
+            public System.Windows.DataObject BuildDraggableObject(object input, System.Windows.DependencyObject dragSource, ContentTypes contentTypes) => throw new NotSupportedException();
             public void Initialize(IWorkspace workspace) { }
         }
 

@@ -66,5 +66,21 @@ namespace Lantedor.Workspace.Services
         public void Prefetch(IEnumerable<System.Guid> entities, ContentTypes contentTypes = ContentTypes.None)
         {
         }
+
+        /// <summary>The content built from the input as drag data (with the input itself when it is an id); null when nothing is built.</summary>
+        public System.Windows.DataObject BuildDraggableObject(object input, System.Windows.DependencyObject dragSource, ContentTypes contentTypes)
+        {
+            var content = Build(input, contentTypes);
+            if (content == null)
+            {
+                return null;
+            }
+            var dataObject = new System.Windows.DataObject(typeof(Lantedor.Synergis.Common.Interfaces.Tiles.ITileContentGroup), content);
+            if (input is System.Guid)
+            {
+                dataObject.SetData(typeof(System.Guid), input);
+            }
+            return dataObject;
+        }
     }
 }

@@ -29,5 +29,8 @@ namespace Lantedor.Platform.Interfaces.Maps
 
         /// <summary>The place on the map under that pixel of the view.</summary>
         Lantedor.Geometry.Coordinate PixelToCoordinate(System.Windows.Point pixel);
+
+        /// <summary>The layers of the shown map.</summary>
+        Lantedor.Mapping.Interface.Layers.IMapLayerManager LayerManager { get; }
     }
 }

@@ -22,5 +22,9 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
 
         /// <summary>Loads ahead what building those entities' contents will need.</summary>
         void Prefetch(System.Collections.Generic.IEnumerable<Guid> entities, ContentTypes contentTypes = ContentTypes.None);
+
+        /// <summary>The data a drag of that input from that source carries: the content built from it by the builders of
+        /// those kinds, or null when nothing is built.</summary>
+        System.Windows.DataObject BuildDraggableObject(object input, System.Windows.DependencyObject dragSource, ContentTypes contentTypes);
     }
 }
