@@ -54,5 +54,14 @@ namespace Lantedor.Mapping.Interface
         /// <summary>The corners as "top,left,bottom,right" written with the given format provider.</summary>
         public string ToString(System.IFormatProvider provider)
             => string.Format(provider, "{0},{1},{2},{3}", TopLeft.Latitude, TopLeft.Longitude, BottomRight.Latitude, BottomRight.Longitude);
+
+        /// <summary>Whether the two rectangles overlap (touching edges count).</summary>
+        public bool IntersectWith(LatLngRectangle other)
+        {
+            return System.Math.Min(TopLeft.Latitude, BottomRight.Latitude) <= System.Math.Max(other.TopLeft.Latitude, other.BottomRight.Latitude)
+                && System.Math.Min(other.TopLeft.Latitude, other.BottomRight.Latitude) <= System.Math.Max(TopLeft.Latitude, BottomRight.Latitude)
+                && System.Math.Min(TopLeft.Longitude, BottomRight.Longitude) <= System.Math.Max(other.TopLeft.Longitude, other.BottomRight.Longitude)
+                && System.Math.Min(other.TopLeft.Longitude, other.BottomRight.Longitude) <= System.Math.Max(TopLeft.Longitude, BottomRight.Longitude);
+        }
     }
 }

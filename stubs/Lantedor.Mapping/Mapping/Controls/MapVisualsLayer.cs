@@ -125,5 +125,11 @@ namespace Lantedor.Mapping.Controls
         {
             MapContext = mapContext;
         }
+
+        /// <summary>Whether the layer's visuals are scaled with the zoom.</summary>
+        public bool IsAutoScale { get; set; }
+
+        /// <summary>The visuals of the layer, in drawing order.</summary>
+        public VisualCollection Children => m_visuals;
     }
 }

@@ -11,5 +11,6 @@ namespace Lantedor.Windows.Controls
         BottomLeft,
         ShapeCenter,
         ToolTip,
+        UpRight,
     }
 }

@@ -67,5 +67,19 @@ namespace Lantedor.Sentinel.DSProxy.Helpers
         /// <summary>The action that shows the entities to the recipients, without forcing the display and with no message.</summary>
         public static SecurityDeskAction CreateActionDisplayEntity(IDatastoreProxy proxy, IEnumerable<Guid> recipients, IEnumerable<Guid> entities)
             => CreateActionDisplayEntity(proxy, recipients, entities, false, null);
+
+        /// <summary>The action that runs the action plan (the plan is the action's recipient); null without a plan.</summary>
+        public static RoutableAction CreateActionExecuteActionPlan(IDatastoreProxy proxy, Guid actionPlanId)
+        {
+            if (actionPlanId == Guid.Empty)
+            {
+                return null;
+            }
+            return new RoutableAction
+            {
+                ActionType = Lantedor.Synergis.Common.Enumerations.ActionType.ExecuteActionPlan,
+                Recipient = actionPlanId
+            };
+        }
     }
 }

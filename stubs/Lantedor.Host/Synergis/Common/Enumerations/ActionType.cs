@@ -39,5 +39,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         DeleteLprHit,
         ProtectLprEvent,
         UnprotectLprEvent,
+        ExecuteActionPlan,
     }
 }

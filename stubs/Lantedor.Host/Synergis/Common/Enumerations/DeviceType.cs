@@ -15,5 +15,11 @@ namespace Lantedor.Synergis.Common.Enumerations
         InputFunction,
         OutputFunction,
         DigitalOutput,
+        Invalid,
+        IntrusionSensor,
+        IntrusionRelay,
+        Door,
+        Elevator,
+        Relay,
     }
 }

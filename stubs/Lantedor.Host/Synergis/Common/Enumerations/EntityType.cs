@@ -263,6 +263,12 @@ namespace Lantedor.Synergis.Common.Enumerations
         IrisRecognitionAutovuUnit,
         MlpiRule,
         AreaNode,
+        PhysicalEntity,
+        DoorUnit,
+        HeavyWeightCamera,
+        UnitEntity,
+        IntrusionInputUnit,
+        LPRDevice,
         LPRUnit = LprUnit,
     }
 }

@@ -16,5 +16,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         Reseting,
         Paused,
         Active,
+        Error,
     }
 }

@@ -11,5 +11,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         NotSupported,
         AllSecured,
         Normal,
+        Mixed,
     }
 }

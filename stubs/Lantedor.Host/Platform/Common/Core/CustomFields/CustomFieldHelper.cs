@@ -107,5 +107,6 @@ namespace Lantedor.Platform.Common.Core.CustomFields
         /// <summary>The value of the custom field on the entity of that id (null when the proxy has no such entity).</summary>
         public static object GetCustomFieldValue(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, ICustomField customField, System.Guid entityGuid, bool useCache)
             => GetCustomFieldValue(proxy, customField, entityGuid, useCache, false);
+
     }
 }

@@ -24,5 +24,10 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         ParkingManagementReport,
         RectangleSelect,
         Client,
+        AlarmActive_RedOnWhite,
+        AlarmInactive_TransparentBackground,
+        MobileUser,
+        DoorOpened,
+        DoorClosed,
     }
 }

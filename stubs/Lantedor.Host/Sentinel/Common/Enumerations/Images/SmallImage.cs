@@ -213,5 +213,6 @@ namespace Lantedor.Sentinel.Common.Enumerations.Images
         SingleMonitor,
         MultiMonitor,
         Layers,
+        MapSymbol,
     }
 }

@@ -46,5 +46,9 @@ namespace Lantedor.Synergis.Common.Interfaces.Services
 
         /// <summary>Shows the entities in tiles of the active monitor.</summary>
         void DisplayEntities(System.Collections.Generic.IList<Guid> entities, bool forceDisplay, bool displayInNewTask);
+
+        /// <summary>Shows the content in a tile (forced over what the tile shows when <paramref name="forceDisplay"/>),
+        /// in a new task when <paramref name="displayInNewTask"/>, on that monitor (0: the current one).</summary>
+        void DisplayContent(Lantedor.Synergis.Common.Interfaces.Tiles.ITileContentGroup content, bool forceDisplay, bool displayInNewTask = false, int monitorId = 0, bool allowRemoteMonitor = false);
     }
 }

@@ -12,5 +12,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The entities attached to the alarm (shown with it when it is raised).</summary>
         System.Collections.Generic.IList<System.Guid> AttachedEntities { get; }
+
+        /// <summary>The users and groups that receive the alarm.</summary>
+        System.Collections.Generic.List<AlarmRecipient> Recipients { get; }
     }
 }
