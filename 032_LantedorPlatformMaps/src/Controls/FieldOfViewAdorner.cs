@@ -303,5 +303,21 @@ namespace Lantedor.Platform.Maps.Controls
         {
             UpdateFieldOfViewVisibility(!IsClustered && m_item.Visibility == Visibility.Visible);
         }
+
+        /// <summary>Turns the PTZ camera of the item towards the place clicked on the map (the click in map pixels).</summary>
+        public void MovePtzToPixelCoordinates(Point positionFromItem, SmartClickPosition clickPosition)
+        {
+            if (m_mapEngine != null && m_item.MapObject is Lantedor.Platform.Maps.MapObjects.MOFieldOfViewEntity fovEntity)
+            {
+                MovePtzToAbsoluteCoordinates(Lantedor.Platform.Maps.Logic.SmartClick.SmartClickHandler.ComputeNewAbsolutePosition(fovEntity, m_mapEngine.PixelToCoordinate(new Point(clickPosition.X, clickPosition.Y))));
+            }
+        }
+
+        /// <summary>Moves the PTZ camera of the item to that absolute position.</summary>
+        public void MovePtzToAbsoluteCoordinates(PtzValues ptzValues)
+        {
+            var camera = m_workspace?.Proxy?.EntityManager.GetEntity<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOCamera>(m_item.EntityId);
+            camera?.MoveToPosition(ptzValues.Pan, ptzValues.Tilt, ptzValues.Zoom);
+        }
     }
 }

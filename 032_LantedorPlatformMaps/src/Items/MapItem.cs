@@ -617,7 +617,7 @@ namespace Lantedor.Platform.Maps.Items
         public bool IsClustered { get; set; }
 
         /// <summary>Gets whether the item stands in the area of the map shown (false before it has a map engine).</summary>
-        public bool InViewArea => MapEngine?.GetViewArea(false)?.Contains(Latitude, Longitude) ?? false;
+        public bool InViewArea => MapEngine != null && MapEngine.GetViewArea(false).Contains(Latitude, Longitude);
 
         /// <summary>Gets the id of the item on the map: the id of its map object.</summary>
         public Guid Id => UniqueId;

@@ -18,7 +18,7 @@ namespace Lantedor.Platform.Maps.Items
     /// The shape is the item's own visual child, laid over its whole area; the item keeps the
     /// shape's corners as coordinates (X = longitude, Y = latitude) in <see cref="Points"/>.
     /// </summary>
-    public abstract class ShapeItem : LinksItem
+    public abstract class ShapeItem : LinksItem, IFieldOfViewBlockingItem
     {
         private Shape m_shape;
         private Geometry m_cachedGeometry;
@@ -153,10 +153,38 @@ namespace Lantedor.Platform.Maps.Items
             return Layer?.GetAdorners(element)?.OfType<T>().FirstOrDefault();
         }
 
-        /// <summary>Forgets the outline built by <see cref="GetCoordinateGeometry"/>, after the points changed.</summary>
+        /// <summary>Forgets the outlines built by <see cref="GetCoordinateGeometry"/> and <see cref="GetDbGeoMetry"/>, after the points changed.</summary>
         protected void ClearCachedDbGeometry()
         {
             m_cachedGeometry = null;
+            m_cachedDbGeometry = null;
+        }
+
+        private Microsoft.SqlServer.Types.SqlGeometry m_cachedDbGeometry;
+
+        /// <summary>
+        /// Gets the shape's outline in map pixels as a SQL geometry (null without a map engine or with fewer than two
+        /// points); with <paramref name="useCache"/> it is kept until <see cref="ClearCachedDbGeometry"/>.
+        /// </summary>
+        public Microsoft.SqlServer.Types.SqlGeometry GetDbGeoMetry(bool useCache)
+        {
+            if (useCache && m_cachedDbGeometry != null)
+            {
+                return m_cachedDbGeometry;
+            }
+
+            var points = GetPoints();
+            if (MapEngine == null || points == null || points.Count < 2)
+            {
+                return null;
+            }
+
+            var geometry = Lantedor.Platform.Maps.Helpers.MapsHelper.GetDbGeoMetry(MapEngine, this);
+            if (useCache)
+            {
+                m_cachedDbGeometry = geometry;
+            }
+            return geometry;
         }
 
         /// <inheritdoc />

@@ -438,7 +438,7 @@ namespace Lantedor.Platform.Maps.Logic.SmartClick
             return false;
         }
 
-        private static PtzValues ComputeNewAbsolutePosition(MOFieldOfViewEntity fovEntity, Coordinate location)
+        internal static PtzValues ComputeNewAbsolutePosition(MOFieldOfViewEntity fovEntity, Coordinate location)
         {
             // First lets compute the pan
             double brng = GeoTools.GetBearingInDegrees(fovEntity.Latitude, fovEntity.Longitude, location.Latitude, location.Longitude);

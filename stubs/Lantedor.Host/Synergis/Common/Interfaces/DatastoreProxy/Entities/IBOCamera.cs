@@ -36,5 +36,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>Moves the PTZ camera to a preset; false when the command fails.</summary>
         bool GotoPreset(int presetNumber);
+
+        /// <summary>Moves the PTZ camera to that absolute pan and tilt (degrees) and zoom; false when the command fails.</summary>
+        bool MoveToPosition(double pan, double tilt, double zoom);
     }
 }
