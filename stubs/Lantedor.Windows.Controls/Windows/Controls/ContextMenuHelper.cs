@@ -13,37 +13,9 @@ namespace Lantedor.Windows.Controls
         /// </summary>
         public static void HideUselessSeparators(ItemsControl menu, bool recursive = false)
         {
-            if (menu == null)
+            if (menu != null)
             {
-                return;
-            }
-            var items = menu.Items.OfType<Control>().ToList();
-            Control previousVisible = null;
-            foreach (Control item in items)
-            {
-                if (item is Separator separator)
-                {
-                    separator.Visibility = Visibility.Visible;
-                    bool useless = previousVisible == null || previousVisible is Separator;
-                    if (useless)
-                    {
-                        separator.Visibility = Visibility.Collapsed;
-                        continue;
-                    }
-                }
-                else if (recursive && item is MenuItem subMenu)
-                {
-                    HideUselessSeparators(subMenu, true);
-                }
-                if (item.Visibility == Visibility.Visible)
-                {
-                    previousVisible = item;
-                }
-            }
-            // A separator left last among the visible items separates nothing either.
-            if (previousVisible is Separator last)
-            {
-                last.Visibility = Visibility.Collapsed;
+                HideUselessSeparators(menu.Items, recursive);
             }
         }
 
