@@ -7,6 +7,7 @@ using Lantedor.Platform.Maps.Kml;
 using Lantedor.Platform.Maps.Layers;
 using Lantedor.Synergis.Common.Interfaces.XmlBusinessObject;
 using Xunit;
+using Polygon = Lantedor.Mapping.Interface.Polygon;
 
 namespace Lantedor.Platform.Maps.Tests
 {
@@ -37,6 +38,29 @@ namespace Lantedor.Platform.Maps.Tests
             var polygon = Assert.Single(polygons);
             Assert.Equal("Lot A", polygon.Name);
             Assert.Equal(new[] { (45.5, -73.5), (45.5, -73.4), (45.6, -73.4) }, polygon.MapPoints.Select(p => (p.Latitude, p.Longitude)));
+        }
+
+        [Fact]
+        public void APlacemarkBesideAFolderGetsTheDocumentLayerOnceWithItsStyle()
+        {
+            // A loose placemark before a folder: each comes once, in its own layer, its line style mapped to width and ARGB.
+            // (The folder has an icon: Mono's DependencyObject refuses the null icon of a layer without one.)
+            var path = Path.Combine(Path.GetTempPath(), "maps-kml-" + System.Guid.NewGuid() + ".kml");
+            File.WriteAllText(path, "<kml xmlns='http://www.opengis.net/kml/2.2'><Document><name>Site</name>"
+                + "<Style id='red'><IconStyle><Icon><href>pin.png</href></Icon></IconStyle><LineStyle><color>ff0000ff</color><width>3</width></LineStyle></Style>"
+                + "<Placemark><name>Fence</name><styleUrl>#red</styleUrl><LineString><coordinates>-73.5,45.5 -73.4,45.6</coordinates></LineString></Placemark>"
+                + "<Folder><name>Roads</name><styleUrl>#red</styleUrl><Placemark><name>Main</name><LineString><coordinates>-73.5,45.5 -73.5,45.6</coordinates></LineString></Placemark></Folder>"
+                + "</Document></kml>");
+            var parser = new KmlFileParser();
+            var lines = new List<(string Layer, MapLine Line)>();
+            parser.LineCreated += (s, e) => lines.Add((e.MapLayer.Name, e.MapSymbol));
+            Assert.True(parser.ParseAsync(path).GetAwaiter().GetResult());
+            File.Delete(path);
+
+            Assert.Equal(new[] { ("Roads", "Main"), ("Site", "Fence") }, lines.Select(l => (l.Layer, l.Line.Name)).OrderBy(l => l.Item1));
+            var fence = lines.Single(l => l.Layer == "Site").Line;
+            Assert.Equal(3, fence.Width);
+            Assert.Equal(unchecked((int)0xFFFF0000), fence.Color);
         }
     }
 }

@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using Lantedor.Platform.Maps.MapObjects;
+using Xunit;
+
+namespace Lantedor.Platform.Maps.Tests
+{
+    public class MapObjectTests
+    {
+        [Fact]
+        public void ALineSavedToXmlComesBackThroughItsMapObjectSerializer()
+        {
+            var line = new MOLine { Latitude = 45.5, Longitude = -73.6, Opacity = 0.5, Points = new List<Point> { new Point(1, 2), new Point(3, 4) } };
+            var xml = line.Serialize(Guid.Empty);
+            Assert.StartsWith("<Line>", xml);
+
+            var read = new MOLine();
+            Assert.True(read.Deserialize(Guid.Empty, xml));
+            Assert.Equal(line.Id, read.Id);
+            Assert.Equal((45.5, -73.6, 0.5), (read.Latitude, read.Longitude, read.Opacity));
+            Assert.Equal(line.Points, read.Points);
+            Assert.Equal(3, read.X2);
+        }
+    }
+}
