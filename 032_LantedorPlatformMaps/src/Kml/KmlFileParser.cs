@@ -287,9 +287,9 @@ namespace Lantedor.Platform.Maps.Kml
                     }
                 }
 
-                if (fts == null)
+                // The document's own placemarks (outside its folders) make its layer, whatever its last feature.
                 {
-                    var placemarks = kml.Flatten().OfType<Placemark>();
+                    var placemarks = doc.Features.OfType<Placemark>();
                     var enumerable = placemarks as IList<Placemark> ?? placemarks.ToList();
                     if (enumerable.Cast<Placemark>().Any(p => p.Parent is Document))
                     {
