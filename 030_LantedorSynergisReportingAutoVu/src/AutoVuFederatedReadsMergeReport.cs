@@ -12,6 +12,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
     using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
     using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.Factories;
+    using Lantedor.Synergis.Reporting.Templates;
     using Lantedor.Synergis.Windows.Data.Converters;
     using Lantedor.Synergis.Windows.Data.Fields;
     using Lantedor.Sentinel.Resources;

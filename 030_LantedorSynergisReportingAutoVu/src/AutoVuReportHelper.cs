@@ -47,6 +47,8 @@ using Lantedor.Synergis.Windows.Data.Fields;
 
 namespace Lantedor.Synergis.Reporting.AutoVu
 {
+    using HitType = Lantedor.LicensePlateManagement.Common.Enumerations.HitType;
+    using HitUserAction = Lantedor.LicensePlateManagement.Common.Enumerations.HitUserAction;
     /// <summary>
     /// Helper class for License Plate Manager reports.
     /// </summary>

@@ -45,6 +45,8 @@ using Lantedor.Synergis.Windows.Data.Fields;
 
 namespace Lantedor.Synergis.Reporting.AutoVu
 {
+    using HitType = Lantedor.LicensePlateManagement.Contracts.Enumerations.HitType;
+    using HitUserAction = Lantedor.LicensePlateManagement.Contracts.Enumerations.HitUserAction;
     /// <summary>
     /// Report that lists LPR hits.
     /// </summary>

@@ -13,6 +13,8 @@ using Lantedor.Synergis.Reporting.Filters;
 
 namespace Lantedor.Synergis.Reporting.AutoVu
 {
+    using HitType = Lantedor.Synergis.Reporting.AutoVu.Enumerations.HitType;
+    using HitUserAction = Lantedor.Synergis.Reporting.AutoVu.Enumerations.HitUserAction;
     /// <summary>
     /// Defines the filter for the AutoVu LPR hits report
     /// </summary>

@@ -1,5 +1,7 @@
 namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 {
+    using HitType = Lantedor.Synergis.Reporting.AutoVu.Enumerations.HitType;
+    using HitUserAction = Lantedor.Synergis.Reporting.AutoVu.Enumerations.HitUserAction;
     #region Using directives.
     using Lantedor.LicensePlateManagement.Common;
     using Lantedor.LicensePlateManagement.Common.Enumerations;

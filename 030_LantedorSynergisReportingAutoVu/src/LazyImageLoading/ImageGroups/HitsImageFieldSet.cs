@@ -7,6 +7,7 @@ using Lantedor.Synergis.Common.Interfaces.AutoVu;
 
 namespace Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.ImageGroups
 {
+    using HitType = Lantedor.LicensePlateManagement.Common.Enumerations.HitType;
     /// <summary>
     /// Handles the logistics of processing plate reads based on the hit reads.
     /// </summary>

@@ -44,5 +44,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         Null = None,
         LicensePlateReadFixed = OperatorMessage + 1,
         PlateRead,
+        PlateHit,
     }
 }

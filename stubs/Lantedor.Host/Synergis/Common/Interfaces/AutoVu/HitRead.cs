@@ -1,5 +1,6 @@
 // Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.AutoVu.HitRead (a hit and the plate reads that raised it).
 using System;
+using Lantedor.LicensePlateManagement.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.AutoVu
 {
@@ -32,5 +33,9 @@ namespace Lantedor.Synergis.Common.Interfaces.AutoVu
         public string MatchPlate { get; set; }
 
         public string AttributesXml { get; set; }
+
+        public HitType HitType { get; set; }
+
+        public HitUserAction ActionTaken { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the host platform's Lantedor.Synergis.Common.Interfaces.AutoVu.PlateRead (one licence-plate read with its images as shown in a report).
 using System;
 using System.Windows.Media;
+using Lantedor.LicensePlateManagement.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.AutoVu
 {
@@ -65,5 +66,8 @@ namespace Lantedor.Synergis.Common.Interfaces.AutoVu
         public string StreetFrom { get; set; }
 
         public string StreetTo { get; set; }
+
+        /// <summary>The kind of hit the read raised; none for a plain read.</summary>
+        public HitType? HitType { get; set; }
     }
 }
