@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using Lantedor.Camera.Interfaces;
 using Lantedor.Sentinel.Common.DataSet;
 using Lantedor.Synergis.Common.Interfaces.AutoVu;
 using Lantedor.Synergis.Common.Interfaces.Reporting;

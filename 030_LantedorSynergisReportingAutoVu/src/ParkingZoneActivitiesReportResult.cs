@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using Lantedor.Camera.Interfaces;
 using Lantedor.LicensePlateManagement.Resources.Images;
 using Lantedor.Sentinel.Common.DataSet;
 using Lantedor.Sentinel.Resources;

@@ -52,5 +52,23 @@ namespace Lantedor.Synergis.Reporting
             }
             base.Dispose(disposing);
         }
+    
+
+        /// <summary>The names of the AutoVu master columns the proxied reports show.</summary>
+        public const string EventTimestamp = ReportsConstants.EventTimestamp;
+
+        public const string LprPlate = ReportsConstants.LprPlate;
+
+        public const string LprPlateState = ReportsConstants.LprPlateState;
+
+        public const string LprPlateImage = ReportsConstants.LprPlateImage;
+
+        public const string LprContextImage = ReportsConstants.LprContextImage;
+
+        public const string LprRuleName = ReportsConstants.LprRuleName;
+
+        public const string IsManualEntry = ReportsConstants.IsManualEntry;
+
+        public const string PatrollerName = Lantedor.Sentinel.Common.DataSet.AutoVuDataSetMasterColumns.PatrollerName;
     }
 }

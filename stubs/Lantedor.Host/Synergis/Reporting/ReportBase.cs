@@ -256,5 +256,20 @@ namespace Lantedor.Synergis.Reporting
 
         /// <summary>Why the user generates the report (asked when the system requires a reason).</summary>
         public string GenerationReason { get; set; }
+
+        /// <summary>The mode the report's query runs in.</summary>
+        public Lantedor.Synergis.Common.Enumerations.ReportQueryMode QueryMode { get; set; }
+    
+
+        /// <summary>Adds a field the report made itself at the end of its fields; nothing when its name is already there.</summary>
+        protected IField InsertField(IField field)
+        {
+            if (field == null || Fields.Contains(field.Name))
+            {
+                return field == null ? null : Fields[field.Name];
+            }
+            Fields.Add(field);
+            return field;
+        }
     }
 }

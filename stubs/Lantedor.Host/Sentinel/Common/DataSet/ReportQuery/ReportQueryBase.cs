@@ -31,5 +31,8 @@ namespace Lantedor.Sentinel.Common.DataSet.ReportQuery
 
             public EntityType Type { get; }
         }
+
+        /// <summary>The mode the query runs in.</summary>
+        public Lantedor.Synergis.Common.Enumerations.ReportQueryMode QueryMode { get; set; }
     }
 }
