@@ -1198,5 +1198,50 @@ namespace Lantedor.Platform.Windows.Controls.Maps
 
         /// <summary>The layer laid over the map that holds the surface on which regions are drawn.</summary>
         public System.Windows.Controls.Panel Overlay => m_overlay?.Parent as System.Windows.Controls.Panel;
+    
+
+        private readonly List<IMapVisual> m_visuals = new List<IMapVisual>();
+
+        /// <summary>Takes every view and every visual off the map.</summary>
+        public void Clear()
+        {
+            m_mapObjects.Clear();
+            m_visuals.Clear();
+            InvalidateVisual();
+        }
+
+        /// <summary>Puts the visual on the map; it is drawn as a mark at its place from then on.</summary>
+        public void AddAndRenderVisual(IMapVisual visual)
+        {
+            if (visual == null)
+            {
+                throw new ArgumentNullException(nameof(visual));
+            }
+            m_visuals.Add(visual);
+            InvalidateVisual();
+        }
+
+        /// <summary>The map as shown now, with a mark drawn at the place of each visual that lies in the view.</summary>
+        public ImageSource DrawToImage()
+        {
+            var screenshot = GetScreenshot();
+            var drawing = new DrawingVisual();
+            using (var context = drawing.RenderOpen())
+            {
+                context.DrawImage(screenshot, new Rect(0, 0, screenshot.PixelWidth, screenshot.PixelHeight));
+                foreach (var visual in m_visuals)
+                {
+                    var pixel = MapEngine?.CoordinateToPixel(visual.Location);
+                    if (pixel.HasValue)
+                    {
+                        context.DrawEllipse(Brushes.Red, new Pen(Brushes.White, 1), pixel.Value, 5, 5);
+                    }
+                }
+            }
+            var image = new RenderTargetBitmap(screenshot.PixelWidth, screenshot.PixelHeight, 96d, 96d, PixelFormats.Pbgra32);
+            image.Render(drawing);
+            image.Freeze();
+            return image;
+        }
     }
 }

@@ -9,7 +9,7 @@ namespace AutoVu.Maps
     /// <summary>
     /// A plate read or hit drawn on the map of an AutoVu report, at the place where the plate was read.
     /// </summary>
-    public class LprMapVisual
+    public class LprMapVisual : Lantedor.Platform.Windows.Controls.Maps.IMapVisual
     {
         /// <summary>The id of the map layer that holds the reads of a reads report.</summary>
         public static readonly Guid ReadsLayerId = new Guid("{6F0C2B8E-3D4A-4E5B-9C1D-2A7E8F9B0C31}");
