@@ -1,6 +1,7 @@
 using Lantedor.Sentinel.Common.DataSet;
 using Lantedor.Synergis.Common.Interfaces.AutoVu;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Platform.Interfaces.LicensePlateManagement;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.Factories;
 using Lantedor.Synergis.Windows.Data.Fields;
