@@ -834,6 +834,12 @@ namespace Lantedor.Synergis.Reporting.AutoVu
         }
 
         /// <summary>
+        /// Merges the lpr address of a reads report run through that proxy (the address is built from the read's own
+        /// street and civic number, so the proxy is not asked).
+        /// </summary>
+        public static bool MergeLprAddress(IDatastoreProxy proxy, DataTable dt, DataColumn dcColumn) => MergeLprAddress(dt, dcColumn);
+
+        /// <summary>
         /// Merges the lpr hit id.
         /// </summary>
         /// <param name="dt">The dt.</param>
