@@ -115,7 +115,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Helpers
 
             //Table for summary fields
             footer.TableName = "FooterData";
-            var footSource = new RdlSource(footer);
+            var footSource = footerDataSource;
             foreach (IField footerField in footerFields)
             {
                 footSource.Fields.Add(new RdlField(footerField));

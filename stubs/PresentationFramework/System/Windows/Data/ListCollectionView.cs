@@ -10,7 +10,7 @@ using System.Linq;
 
 namespace System.Windows.Data
 {
-    public class ListCollectionView : ICollectionView
+    public class ListCollectionView : CollectionView, ICollectionView
     {
         private readonly IList m_list;
         private int m_position = -1;
@@ -61,10 +61,10 @@ namespace System.Windows.Data
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
 
         /// <summary>The number of items that pass the filter.</summary>
-        public int Count => Items.Count();
+        public override int Count => Items.Count();
 
         /// <summary>The item at this position among those that pass the filter.</summary>
-        public object GetItemAt(int index) => Items.ElementAt(index);
+        public override object GetItemAt(int index) => Items.ElementAt(index);
 
         private sealed class Deferral : IDisposable
         {
