@@ -192,7 +192,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                 if (filter.EnhancedCriterias == null || filter.EnhancedCriterias.All((x) => x.Name != "511BD5BC-AD14-43EE-BD1B-EA9A50FD3FE9" && x.Children.All((y) => y.Name != "511BD5BC-AD14-43EE-BD1B-EA9A50FD3FE9")))
                 {
                     //We only append the single 'RegionQuery' criteria if there's no regions specified in the enhanced search
-                    Helpers.LocationCriteriaExtensions.AppendLocationFilter(query.FilterManager.Filters, filter.Regions);
+                    LocationCriteriaExtensions.AppendLocationFilter(query.FilterManager.Filters, filter.Regions);
                 }
             }
 
