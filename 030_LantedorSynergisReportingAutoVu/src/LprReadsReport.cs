@@ -181,7 +181,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                 // combined with OR. A partial plate uses a similarity match instead of an exact
                 // one.
                 var plates = PlateValidator.SplitPlateListOnValidSeparators(filter.Plate.GetApproximateStringPlate()).Select(p => p.Trim());
-                query.FilterManager.AddOrUpdateFilter(ReadFilter.LprUnitName, new Collection<string>(plates.ToList()), ExpressionType.OR, filter.Plate.IsPartial ? FieldRangeType.Similar : FieldRangeType.Equal, false, Guid.Empty);
+                query.FilterManager.AddOrUpdateFilter(ReadFilter.LicensePlate, new Collection<string>(plates.ToList()), ExpressionType.OR, filter.Plate.IsPartial ? FieldRangeType.Similar : FieldRangeType.Equal, false, Guid.Empty);
             }
 
             if (filter.Regions != null && filter.Regions.Regions.Count > 0)
@@ -198,7 +198,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
 
             if (filter.ImportedEventTime != null)
             {
-                query.FilterManager.AddOrUpdateFilter(ReadFilter.Id, this.FlattenTime(filter.ImportedEventTime), ExpressionType.OR, FieldRangeType.Equal, false, Guid.Empty);
+                query.FilterManager.AddOrUpdateFilter(ReadFilter.ImportedEventTime, this.FlattenTime(filter.ImportedEventTime), ExpressionType.OR, FieldRangeType.Equal, false, Guid.Empty);
             }
 
             AddPromotedSearchFilterAnnotationFieldToQuery(filter, query);

@@ -12,6 +12,7 @@ using Lantedor.Synergis.Windows.Data.FeatureManager;
 using Lantedor.Synergis.Windows.Data.Modules.Loaders;
 using Lantedor.Workspace;
 using Xunit;
+using Lantedor.Platform.Windows.Data.Tests;
 
 namespace Lantedor.LicensePlateManagement.Reporting.Tests
 {
