@@ -153,7 +153,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                     field = ReportHelper.BuildBooleanField(IsManuallyRemoved, true, (int)StringId.ReportColumnIsManuallyRemoved);
                     break;
                 case InventoryIndex:
-                    field = new Field(InventoryIndex, typeof(int), false, (int)StringId.ReportColumnInventoryId);
+                    field = new Field(InventoryIndex, typeof(int), true, (int)StringId.ReportColumnInventoryId) { IsVisible = false };
                     break;
             }
 
