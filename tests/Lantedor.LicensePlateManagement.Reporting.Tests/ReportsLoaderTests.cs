@@ -14,6 +14,9 @@ using Lantedor.Workspace;
 using Xunit;
 using Lantedor.Platform.Windows.Data.Tests;
 
+// Mono's WindowsBase registers dependency properties in a dictionary that is not thread-safe: the classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Lantedor.LicensePlateManagement.Reporting.Tests
 {
     public class ReportsLoaderTests

@@ -9,6 +9,9 @@ using Lantedor.Synergis.Common.Interfaces.XmlBusinessObject;
 using Xunit;
 using Polygon = Lantedor.Mapping.Interface.Polygon;
 
+// Mono's WindowsBase registers dependency properties in a dictionary that is not thread-safe: the classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Lantedor.Platform.Maps.Tests
 {
     public class KmlTests

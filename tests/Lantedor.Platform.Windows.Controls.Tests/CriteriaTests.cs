@@ -14,6 +14,9 @@ using Lantedor.Synergis.Windows.Data.Criterias;
 using Xunit;
 using ReportingSettings = Lantedor.Synergis.Configuration.ApplicationSettings.Reporting.Settings;
 
+// Mono's WindowsBase registers dependency properties in a dictionary that is not thread-safe: the classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Lantedor.Platform.Windows.Controls.Tests
 {
     public enum Fruit

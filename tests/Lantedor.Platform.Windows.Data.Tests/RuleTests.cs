@@ -10,6 +10,9 @@ using Lantedor.Synergis.Common.Interfaces.Correlation;
 using Xunit;
 using ParamType = Lantedor.Synergis.Common.Enumerations.Correlation.ExtendedSearchParameterType;
 
+// Mono's WindowsBase registers dependency properties in a dictionary that is not thread-safe: the classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Lantedor.Platform.Windows.Data.Tests
 {
     public class RuleTests
