@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using Lantedor.Sentinel.Common.Interfaces.License;
@@ -47,6 +48,24 @@ namespace Lantedor.LicensePlateManagement.Reporting.Tests
                 Assert.Equal(report, ReportsProvider.GetReportType(Id(report)));
             foreach (var report in new[] { typeof(InventoryReport), typeof(ZoneOccupationReport), typeof(DailyUsagePerPatrollerReport), typeof(ParkingSessionsReport), typeof(ParkingZoneActivitiesReport) })
                 Assert.Null(ReportsProvider.GetReport(Id(report)));
+        }
+
+        [Fact]
+        public void TheInitializerRegistersTheMergeThatNamesTheReadsCameraDevices()
+        {
+            ReportInitializer.Load();
+            var camera = Guid.NewGuid();
+            var device = Fake<IBODevice>.Of((n, a) => n == "get_Name" ? "Lane 2" : null);
+            var manager = Fake<IEntityManager>.Of((n, a) => n == "GetEntity" && a[0] is Guid id && id == camera ? device : null);
+            var proxy = Fake<IDatastoreProxy>.Of((n, a) => n == "get_EntityManager" ? manager : null);
+            var table = new DataTable();
+            var column = table.Columns.Add("LprCameraDeviceId", typeof(Guid));
+            table.Rows.Add(camera);
+            table.Rows.Add(Guid.NewGuid());
+
+            Assert.True(ReportMergingMethods.Merge(proxy, null, table, column));
+            Assert.Equal("Lane 2", table.Rows[0]["LprCameraDeviceName"]);
+            Assert.Equal(DBNull.Value, table.Rows[1]["LprCameraDeviceName"]);
         }
     }
 }
