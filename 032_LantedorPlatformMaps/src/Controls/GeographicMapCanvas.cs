@@ -84,9 +84,7 @@ namespace Lantedor.Platform.Maps.Controls
             set
             {
                 m_viewArea = value;
-                MapControl.SetCenter(new Lantedor.Geometry.Coordinate(
-                    (value.TopLeft.Latitude + value.BottomRight.Latitude) / 2,
-                    (value.TopLeft.Longitude + value.BottomRight.Longitude) / 2));
+                MapControl.SetCenter(value.Center);
                 ViewChanged?.Invoke(this, EventArgs.Empty);
             }
         }
@@ -96,9 +94,7 @@ namespace Lantedor.Platform.Maps.Controls
         /// </summary>
         public Lantedor.Geometry.Coordinate CenterPoint
         {
-            get => new Lantedor.Geometry.Coordinate(
-                (m_viewArea.TopLeft.Latitude + m_viewArea.BottomRight.Latitude) / 2,
-                (m_viewArea.TopLeft.Longitude + m_viewArea.BottomRight.Longitude) / 2);
+            get => m_viewArea.Center;
             set
             {
                 var center = CenterPoint;
