@@ -75,17 +75,12 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
 
         private static MOCluster CreateCluster(List<IMapObject> items)
         {
-            var top = items.Max(item => item.Latitude);
-            var bottom = items.Min(item => item.Latitude);
-            var left = items.Min(item => item.Longitude);
-            var right = items.Max(item => item.Longitude);
-
             return new MOCluster
             {
                 Items = items,
                 Latitude = items.Average(item => item.Latitude),
                 Longitude = items.Average(item => item.Longitude),
-                ItemsBounding = new LatLngRectangle(top, left, bottom, right),
+                ItemsBounding = new LatLngRectangle(items.Select(item => new Coordinate(item.Latitude, item.Longitude))),
             };
         }
 
