@@ -1,10 +1,11 @@
-// Example host of the SMC driver (048): does the access manager role's part for one unit. It loads the plug-in (its
-// services registered in the host container), makes the unit's descriptor from the unit's configuration file, creates
-// the SMCExtension through the container and connects it to the unit, starts its events, then runs the offline
-// synchronisation the extension asks for and prints what the extension reported.
+// Example host of the SMC driver (048): does the access manager role's part for one unit. It finds the plug-in by
+// scanning its folder, loads it (its services registered in the host container), makes the unit's descriptor from the
+// unit's configuration file, creates the SMCExtension through the container and connects it to the unit, starts its
+// events, then runs the offline synchronisation the extension asks for and prints what the extension reported.
 //   mono SMCUnitExample.exe <unit configuration file>
-// The file holds "key=value" lines: RequestBase (e.g. http://127.0.0.1:18100 or https://127.0.0.1:18443), Username,
-// Password and, optionally, PinnedCertificate (the unit's certificate, base64 of its raw data).
+// The file holds "key=value" lines: RequestBase (e.g. http://127.0.0.1:18100 or https://127.0.0.1:18443) and, optionally,
+// Username and Password (the driver's default account without them) and PinnedCertificate (the unit's certificate,
+// base64 of its raw data).
 using System;
 using System.Linq;
 using System.Threading;

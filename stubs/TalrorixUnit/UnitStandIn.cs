@@ -131,15 +131,12 @@ namespace TalrorixUnit
                     string form;
                     using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
                         form = reader.ReadToEnd();
-                    if (form.Length > 0)
+                    var fields = System.Web.HttpUtility.ParseQueryString(form);
+                    if (fields["username"] != Username || fields["password"] != Password)
                     {
-                        var fields = System.Web.HttpUtility.ParseQueryString(form);
-                        if (fields["username"] != Username || fields["password"] != Password)
-                        {
-                            Reply(context, 200, "Wrong username or password");
-                            Log?.Invoke($"unit {port}: login refused for {fields["username"]}");
-                            return;
-                        }
+                        Reply(context, 200, "Wrong username or password");
+                        Log?.Invoke($"unit {port}: login refused for {fields["username"]}");
+                        return;
                     }
                     string token = Guid.NewGuid().ToString("N");
                     m_sessions[token] = port;

@@ -41,6 +41,27 @@ namespace Lantedor.AccessControl.Extensions.SMC.Tests
         }
 
         [Fact]
+        public void The_plugin_folder_scan_finds_the_smc_driver()
+        {
+            Assert.IsType<SMCDescriptor>(Lantedor.Sentinel.DeviceExtension.DeviceExtensionManager.Instance.GetUnitDescriptor(ExtensionHost.SmcExtensionType));
+            using (var host = Host(m_unit.RequestBase))
+                Assert.IsType<SMCPluginDescriptor>(host.Plugin);
+        }
+
+        [Fact]
+        public async Task A_configuration_without_account_lines_connects_with_the_drivers_default_account()
+        {
+            using (var unit = new UnitFixture(username: "admin", password: "talrorix"))
+            {
+                string file = unit.Folder + ".conf";
+                File.WriteAllText(file, "RequestBase=" + unit.RequestBase + "\n");
+                using (var host = new ExtensionHost(UnitConfiguration.Load(file)))
+                    Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public async Task Offline_synchronisation_runs_its_stages_in_one_sync_session_and_finalizes_it()
         {
             using (var host = Host(m_unit.RequestBase))

@@ -13,7 +13,7 @@ namespace Lantedor.AccessControl.Extensions.SMC.Tests
     /// <summary>A unit stand-in on a free port of this machine, and a communicator of the driver logged on to it.</summary>
     public sealed class UnitFixture : IDisposable
     {
-        public UnitFixture(string firmwareVersion = "10.2.0.0")
+        public UnitFixture(string firmwareVersion = "10.2.0.0", string username = "operator", string password = "s3cret")
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -23,7 +23,7 @@ namespace Lantedor.AccessControl.Extensions.SMC.Tests
             DiscoveryPort = ((IPEndPoint)udpProbe.Client.LocalEndPoint).Port;
             udpProbe.Close();
             Folder = Path.Combine(Path.GetTempPath(), "smc-tests-" + Guid.NewGuid().ToString("N"));
-            Unit = new UnitStandIn(Folder, new[] { Port }, "operator", "s3cret", firmwareVersion, DiscoveryPort);
+            Unit = new UnitStandIn(Folder, new[] { Port }, username, password, firmwareVersion, DiscoveryPort);
             Logger = GlobalLogManager.GetClassLogger(typeof(UnitFixture));
             Supervisor = new ErrorSupervisor("tests", null, new Disconnections(), Logger);
         }

@@ -46,9 +46,9 @@ namespace StandaloneTalrorixUpgrade.Tests
             {
                 var results = await Talrorix.Internals.parallelSendFirmware(new[]
                 {
-                    Tuple.Create("http://127.0.0.1:" + first, "admin", "pw"),
-                    Tuple.Create("http://127.0.0.1:" + dead, "admin", "pw"),
-                    Tuple.Create("http://127.0.0.1:" + second, "admin", "pw"),
+                    Tuple.Create("http://127.0.0.1:" + first, "admin", "talrorix"),
+                    Tuple.Create("http://127.0.0.1:" + dead, "admin", "talrorix"),
+                    Tuple.Create("http://127.0.0.1:" + second, "admin", "talrorix"),
                 }, firmware);
 
                 Assert.Equal(new[] { true, false, true }, results);
@@ -100,14 +100,18 @@ namespace StandaloneTalrorixUpgrade.Tests
             string unitsFile = Path.Combine(m_folder, "units.txt");
             File.WriteAllLines(unitsFile, new[] { "# test unit", "", "http://127.0.0.1:" + port + "/ admin pass word" });
 
+            Assert.Equal(Tuple.Create("http://127.0.0.1:" + port, "admin", "pass word"), Program.readUnits(unitsFile).Single());
             Assert.Equal(2, Program.Main(new[] { firmware }));
             Assert.Equal(2, Program.Main(new[] { Path.Combine(m_folder, "missing.bin"), unitsFile }));
             Assert.Equal(1, Program.Main(new[] { firmware, unitsFile }));
-            using (new UnitStandIn(Path.Combine(m_folder, "out"), new[] { port }))
+            using (var unit = new UnitStandIn(Path.Combine(m_folder, "out"), new[] { port }, "admin", "pass word", "10.2.0.0"))
             {
                 Assert.Equal(0, Program.Main(new[] { firmware, unitsFile }));
+                Directory.Delete(unit.UnitFolder(port), true);
+                File.WriteAllLines(unitsFile, new[] { "http://127.0.0.1:" + port + " admin wrong" });
+                Assert.Equal(1, Program.Main(new[] { firmware, unitsFile }));
+                Assert.False(Directory.Exists(unit.UnitFolder(port)));
             }
-            Assert.Equal(Tuple.Create("http://127.0.0.1:" + port, "admin", "pass word"), Program.readUnits(unitsFile).Single());
         }
     }
 }

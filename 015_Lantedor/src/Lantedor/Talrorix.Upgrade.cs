@@ -50,7 +50,8 @@ namespace Lantedor
                 {
                     var req = new CookieContainer();
 
-                    var s = new MemoryStream();
+                    // The account as the unit's login form takes it.
+                    var s = new MemoryStream(FileUploadContents.toUtf8("username=" + WebUtility.UrlEncode(username) + "&password=" + WebUtility.UrlEncode(password)));
 
                     var loginUri = new Uri(unit + "/login");
 
@@ -63,8 +64,9 @@ namespace Lantedor
 
                     var cookieAwareWebClient = new CookieAwareWebClient();
                     cookieAwareWebClient.cookies = req;
+                    cookieAwareWebClient.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
 
-                    var webResponse = cookieAwareWebClient.UploadData(loginUri, new byte[0]);
+                    var webResponse = cookieAwareWebClient.UploadData(loginUri, s.ToArray());
 
                     // First throws when the unit sets no ".AUTHENTICATION" cookie. That exception
                     // reaches fileUpload's catch and is reported as a failed unit.

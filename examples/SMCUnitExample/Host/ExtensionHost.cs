@@ -1,11 +1,17 @@
-// The access manager role's part for one SMC unit, as this example host plays it: it loads the plug-in (its services
-// registered in the host container), makes the unit's descriptor from the unit's configuration (address, account,
-// pinned certificate), creates the extension through the container as the role does and connects it.
+// The access manager role's part for one SMC unit, as this example host plays it: it finds the plug-in by scanning the
+// plug-in folder and loads it (its services registered in the host container), makes the unit's descriptor from the
+// unit's configuration (address, account, pinned certificate), creates the extension through the container as the role
+// does and connects it.
 using System;
+using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.AccessControl.Tools;
+using Lantedor.Diagnostics.Logging;
+using Lantedor.Reflection;
+using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension.SMC;
@@ -20,7 +26,7 @@ namespace SMCUnitExample.Host
     {
         public ExtensionHost(UnitConfiguration unit)
         {
-            Plugin = new SMCPluginDescriptor();
+            Plugin = FindPlugin(SmcExtensionType);
             Plugin.HostlifetimeNotifications.OnHostLoad(Container);
             var pool = new HostThreadPool();
             Container.RegisterInstance<IThreadPool>(pool);
@@ -31,8 +37,8 @@ namespace SMCUnitExample.Host
 
             Descriptor = (SMCDescriptor)Activator.CreateInstance(Plugin.ExtensionDescriptorType);
             Descriptor.RequestBase = unit.RequestBase;
-            Descriptor.Username = unit.Username;
-            Descriptor.Password = unit.Password;
+            Descriptor.Username = unit.Username ?? Descriptor.Username;
+            Descriptor.Password = unit.Password ?? Descriptor.Password;
             Descriptor.CertificateID = unit.PinnedCertificate;
 
             Extension = (SMCExtension)Container.Resolve(Plugin.GetTypeExtension(null),
@@ -43,6 +49,9 @@ namespace SMCUnitExample.Host
                 new ParameterOverride("creationSource", "SMCUnitExample"));
         }
 
+        /// <summary>The extension type of SMC units, as the role has it from the unit it enrols.</summary>
+        public const byte SmcExtensionType = 8;
+
         public IDeviceExtensionPluginDescriptor Plugin { get; }
         public IUnityContainer Container { get; } = new UnityContainer();
         public Guid RoleGuid { get; } = Guid.NewGuid();
@@ -52,6 +61,18 @@ namespace SMCUnitExample.Host
         public HostProgressReport Progress { get; } = new HostProgressReport();
         public SMCDescriptor Descriptor { get; }
         public SMCExtension Extension { get; }
+
+        /// <summary>
+        /// Finds the plug-in of an extension type as the role does: the plug-in folder's assemblies are scanned for the
+        /// descriptor they map, and the plug-in's entry is the one the same assembly maps.
+        /// </summary>
+        private static IDeviceExtensionPluginDescriptor FindPlugin(byte extensionType)
+        {
+            var known = new DiscoverDescriptorsFromFilesService(GlobalLogManager.GetClassLogger(typeof(ExtensionHost)), "Lantedor.AccessControl.Extensions.*.dll")
+                .TryGetPlugin(extensionType) ?? throw new InvalidOperationException("No plug-in of extension type " + extensionType + " in " + GlobalDefinitions.PluginFolder);
+            return (IDeviceExtensionPluginDescriptor)Activator.CreateInstance(known.SourceAssembly.GetCustomAttributes<AssemblyLevelMappingAttribute>()
+                .Single(m => m.Contract == typeof(IDeviceExtensionPluginDescriptor)).Implementation);
+        }
 
         /// <summary>Connects the extension to the unit its descriptor names, as an enrolment by the user.</summary>
         public Task<ExtensionConnectionResult> ConnectAsync(CancellationToken cancellationToken)

@@ -2,6 +2,10 @@ using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension.SMC.Workflows;
 using System;
 
+// The host's plug-in scan finds this driver by its descriptor, then takes this entry from the same assembly.
+[assembly: Lantedor.Reflection.AssemblyLevelMapping(typeof(IDeviceExtensionDescriptor), typeof(Lantedor.Sentinel.DeviceExtension.SMC.SMCDescriptor))]
+[assembly: Lantedor.Reflection.AssemblyLevelMapping(typeof(IDeviceExtensionPluginDescriptor), typeof(Lantedor.Sentinel.DeviceExtension.SMC.SMCPluginDescriptor))]
+
 namespace Lantedor.Sentinel.DeviceExtension.SMC
 {
     public sealed class SMCPluginDescriptor : IDeviceExtensionPluginDescriptor
