@@ -430,22 +430,22 @@ namespace TelroTo.Core
             {
                 switch (message)
                 {
-                    case Business.Model.SignalR.Master.GetUpdatesMessage getUpdatesMessage:
+                    case Business.Model.MasterMessages.GetUpdatesMessage getUpdatesMessage:
                         var updates = CheckForUpdate(true, getUpdatesMessage.SelectedUpdateIds);
                         SendUpdatesToMaster(updates);
                         break;
-                    case Business.Model.SignalR.Master.UpdateMessage updateMessage:
-                        var installIds = updateMessage.Updates.OfType<Business.Model.SignalR.Master.InstallUpdate>().Select(x => x.Id).ToArray();
-                        var downloadIds = updateMessage.Updates.OfType<Business.Model.SignalR.Master.DownloadUpdate>().Select(x => x.Id).ToArray();
+                    case Business.Model.MasterMessages.UpdateMessage updateMessage:
+                        var installIds = updateMessage.Updates.OfType<Business.Model.MasterMessages.InstallUpdate>().Select(x => x.Id).ToArray();
+                        var downloadIds = updateMessage.Updates.OfType<Business.Model.MasterMessages.DownloadUpdate>().Select(x => x.Id).ToArray();
                         if (installIds.Any())
                             StartUpdateInstallations(installIds);
                         else if (downloadIds.Any())
                             StartUpdateDownloads(downloadIds);
                         break;
-                    case Business.Model.SignalR.Master.SetEnrollmentStateMessage enrollmentStateMessage:
-                        _slaveBusiness.SetSlaveEnrollmentState((SlaveEnrollmentState)Enum.Parse(typeof(SlaveEnrollmentState), enrollmentStateMessage.EnrollmentState.ToString()));
+                    case Business.Model.MasterMessages.EnrollmentStateMessage enrollmentStateMessage:
+                        _slaveBusiness.SetSlaveEnrollmentState(enrollmentStateMessage.EnrollmentState);
                         break;
-                    case Business.Model.SignalR.Master.GetUpdateResultsMessage updateResultsMessage:
+                    case Business.Model.MasterMessages.GetUpdateResultsMessage updateResultsMessage:
                         _slaveBusiness.SendUpdateResults(new Business.Model.Callbacks.AsyncCallback<Business.Model.Items.InstallationRequests>(updateResultsMessage.CallbackId, GetLatestInstallationResults()));
                         break;
                     default:

@@ -1,4 +1,5 @@
 using Lantedor.Diagnostics.Logging;
+using Microsoft.AspNet.SignalR.Hubs;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -22,7 +23,8 @@ namespace TelroTo.WebApi
     /// API port (GlobalConstants.GetWebApiPort, the WebApiPort setting) and HTTPS on the port
     /// after it (GetHttpsWebApiPort), on every address of this machine; with WebApiPort 4594 these
     /// are the REST ports 4594/4595 that installers and peers call. Requests reach the engine
-    /// through the proxy client.
+    /// through the proxy client. The SignalR hubs (Master, Web, SignalrHub) answer under /signalr/,
+    /// created from the service's container.
     /// </summary>
     public class WebApiHost : IDisposable
     {
@@ -30,6 +32,7 @@ namespace TelroTo.WebApi
         public const string SC_AUTHENTICATION_SCHEME = "ScAuthentication";
 
         private const string ApiPrefix = "/api/";
+        private const string SignalRPrefix = "/signalr/";
 
         private readonly IUnityContainer _container;
         private readonly IMappingHelper _mappingHelper;
@@ -39,6 +42,7 @@ namespace TelroTo.WebApi
         private readonly ILogger _logger;
         private readonly List<HttpListener> _listeners = new List<HttpListener>();
         private readonly Dictionary<string, Action<HttpListenerContext>> _routes;
+        private HubDispatcher _hubDispatcher;
 
         public WebApiHost(IUnityContainer container, IMappingHelper mappingHelper, WebProxyClient proxyClient, IMediator mediator)
             : this(container, mappingHelper, proxyClient, mediator, new[]
@@ -77,6 +81,7 @@ namespace TelroTo.WebApi
         /// </summary>
         public void StartHost()
         {
+            _hubDispatcher = new HubDispatcher(_container.Resolve<IAssemblyLocator>().GetAssemblies(), type => _container.Resolve(type));
             foreach (var prefix in _prefixes)
             {
                 var listener = new HttpListener();
@@ -124,6 +129,21 @@ namespace TelroTo.WebApi
 
         private void Handle(HttpListenerContext context)
         {
+            if (context.Request.Url.AbsolutePath.StartsWith(SignalRPrefix, StringComparison.OrdinalIgnoreCase))
+            {
+                _hubDispatcher.ProcessRequest(context).ContinueWith(task =>
+                {
+                    if (task.IsFaulted)
+                    {
+                        _logger.TraceError(task.Exception.GetBaseException(), $"The SignalR hubs failed on {context.Request.Url}");
+                        TrySetStatus(context, HttpStatusCode.InternalServerError);
+                    }
+
+                    CloseResponse(context);
+                });
+                return;
+            }
+
             try
             {
                 var path = context.Request.Url.AbsolutePath;
@@ -151,14 +171,19 @@ namespace TelroTo.WebApi
             }
             finally
             {
-                try
-                {
-                    context.Response.Close();
-                }
-                catch (Exception)
-                {
-                    // The client has gone.
-                }
+                CloseResponse(context);
+            }
+        }
+
+        private static void CloseResponse(HttpListenerContext context)
+        {
+            try
+            {
+                context.Response.Close();
+            }
+            catch (Exception)
+            {
+                // The client has gone.
             }
         }
 
@@ -274,6 +299,7 @@ namespace TelroTo.WebApi
             }
 
             _listeners.Clear();
+            _hubDispatcher?.Dispose();
         }
     }
 }

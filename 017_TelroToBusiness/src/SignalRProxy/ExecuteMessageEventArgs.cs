@@ -1,5 +1,5 @@
 using System;
-using TelroTo.Business.Model.SignalR.Master;
+using TelroTo.Business.Model.MasterMessages;
 
 namespace TelroTo.Business.SignalRProxy
 {

@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.AspNet.SignalR.Client;
-using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using TelroTo.Business.Model.MasterMessages;
 using TelroTo.Business.Model.ServiceOptions;
-using TelroTo.Business.Model.SignalR.Master;
 using TelroTo.Common.Constants;
 using TelroTo.Common.Helpers;
 using TelroTo.Common.Logging;
@@ -11,9 +12,11 @@ using TelroTo.Common.Logging;
 namespace TelroTo.Business.SignalRProxy
 {
     /// <summary>
-    /// Connects to the master's "Master" hub at its address, identifying this slave by the "GusId"
-    /// header and its client certificate, and raises <see cref="ExecuteMessageEvent"/> for every
-    /// "execute" call the master makes. The connection is kept up: after a drop it is started again.
+    /// Connects to the "Master" hub of the master at its address (a host name, reached on the
+    /// service's HTTPS port), identifying this slave by the "GusId" header and its client
+    /// certificate, and raises <see cref="ExecuteMessageEvent"/> for every "execute" call the master
+    /// makes, read by its message Id into the receiving message types (an update by its ClassName).
+    /// The connection is kept up: after a drop it is started again.
     /// </summary>
     public class MasterSignalRProxy : IMasterSignalRProxy
     {
@@ -24,6 +27,14 @@ namespace TelroTo.Business.SignalRProxy
         private readonly IMappingHelper _mappingHelper;
         private readonly MasterSignalRProxyOptions _options;
         private readonly object _lock = new object();
+        private static readonly Dictionary<Guid, Type> MessageTypes = new Dictionary<Guid, Type>
+        {
+            { GlobalConstants.MASTER_GET_UPDATES_MESSAGE_ID, typeof(GetUpdatesMessage) },
+            { GlobalConstants.MASTER_UPDATE_MESSAGE_ID, typeof(UpdateMessage) },
+            { GlobalConstants.MASTER_SET_CONFIGURATION_MESSAGE_ID, typeof(SetConfigurationMessage) },
+            { GlobalConstants.MASTER_ENROLLMENT_STATE_MESSAGE_ID, typeof(EnrollmentStateMessage) },
+            { GlobalConstants.MASTER_GET_UPDATE_RESULTS_MESSAGE_ID, typeof(GetUpdateResultsMessage) }
+        };
         private HubConnection _connection;
         private bool _stopped;
 
@@ -48,8 +59,8 @@ namespace TelroTo.Business.SignalRProxy
                 {
                     { GlobalConstants.SIGNALR_MASTER_GUS_API_VERSION_QUERY_PARAMETER, GlobalConstants.INSTALLED_GUS_API_VERSION.ToString() }
                 };
-                _connection = new HubConnection(_options.MasterAddress, queryString);
-                _connection.JsonSerializer = JsonSerializer.Create(new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
+                var masterUri = new UriBuilder(Uri.UriSchemeHttps, _options.MasterAddress, GlobalConstants.REST_DEFAULT_PORT_HTTPS).Uri;
+                _connection = new HubConnection(masterUri.ToString(), queryString);
                 _connection.Headers.Add("GusId", _options.GusId ?? string.Empty);
                 if (_options.ClientCertificate != null)
                 {
@@ -57,7 +68,7 @@ namespace TelroTo.Business.SignalRProxy
                 }
 
                 var hub = _connection.CreateHubProxy(HubName);
-                hub.On<Message>(ExecuteMethod, message => ExecuteMessageEvent?.Invoke(this, new ExecuteMessageEventArgs(message)));
+                hub.On<JObject>(ExecuteMethod, OnExecute);
                 _connection.Closed += OnClosed;
                 Connect();
             }
@@ -76,6 +87,36 @@ namespace TelroTo.Business.SignalRProxy
                 _logger.TraceInformation($"Connected to Master %%(MasterAddress={_options.MasterAddress})%%");
                 OnConnected?.Invoke(this, EventArgs.Empty);
             });
+        }
+
+        private void OnExecute(JObject json)
+        {
+            Message message;
+            try
+            {
+                if (!MessageTypes.TryGetValue(json[nameof(Message.Id)]?.ToObject<Guid>() ?? Guid.Empty, out var type))
+                {
+                    _logger.TraceWarning($"Unknown message from Master %%(Id={json[nameof(Message.Id)]})%%");
+                    return;
+                }
+
+                // An update list holds several kinds of update; each says its kind by ClassName.
+                var updates = json[nameof(UpdateMessage.Updates)] as JArray;
+                json.Remove(nameof(UpdateMessage.Updates));
+                message = (Message)json.ToObject(type);
+                if (message is UpdateMessage updateMessage && updates != null)
+                {
+                    updateMessage.Updates = updates.Select(update => (Update)update.ToObject(
+                        typeof(Update).Assembly.GetType($"{typeof(Update).Namespace}.{update.Value<string>(nameof(Update.ClassName))}", true))).ToList();
+                }
+            }
+            catch (Exception exception)
+            {
+                _logger.TraceError(exception, $"Unreadable message from Master %%(Message={json})%%");
+                return;
+            }
+
+            ExecuteMessageEvent?.Invoke(this, new ExecuteMessageEventArgs(message));
         }
 
         private void OnClosed()

@@ -1,5 +1,6 @@
-// Stand-in for ASP.NET SignalR 2 (Microsoft.AspNet.SignalR.Core): there is no transport here; each
-// client call a hub context makes is handed to the Sent event, from which a host (or a test) delivers it.
+// Stand-in for ASP.NET SignalR 2 (Microsoft.AspNet.SignalR.Core): each client call a hub context (or a
+// hub's Clients) makes is handed to the Sent event, from which the host (Hubs.HubDispatcher) delivers it
+// to the connections of that hub.
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
@@ -23,6 +24,17 @@ namespace Microsoft.AspNet.SignalR.Infrastructure
         internal static string HubName(Type hubType)
             => hubType.GetCustomAttribute<HubNameAttribute>()?.HubName ?? hubType.Name;
 
+        /// <summary>The clients a hub of the given type sees while it serves the caller's connection.</summary>
+        internal object CallerClients(Type clientType, string hub, string callerId)
+        {
+            var create = clientType == typeof(object)
+                ? (Func<IList<string>, object>)(ids => new DynamicClient(this, hub, ids))
+                : ids => typeof(TypedClient<>).MakeGenericType(clientType)
+                    .GetMethod(nameof(TypedClient<object>.Create)).Invoke(null, new object[] { this, hub, ids });
+            return Activator.CreateInstance(typeof(Connections<>).MakeGenericType(clientType), hub,
+                (Func<IList<string>, object>)(ids => create(ids)), callerId);
+        }
+
         internal void Send(string hub, string method, object[] args, IList<string> connectionIds)
             => Sent?.Invoke(new HubInvocation { Hub = hub, Method = method, Args = args, ConnectionIds = connectionIds });
 
@@ -30,7 +42,7 @@ namespace Microsoft.AspNet.SignalR.Infrastructure
         {
             public HubContext(ConnectionManager manager, string hub)
             {
-                Clients = new Connections<object>(hub, ids => new DynamicClient(manager, hub, ids));
+                Clients = new Connections<object>(hub, ids => new DynamicClient(manager, hub, ids), null);
             }
 
             public IHubConnectionContext<dynamic> Clients { get; }
@@ -40,24 +52,30 @@ namespace Microsoft.AspNet.SignalR.Infrastructure
         {
             public HubContext(ConnectionManager manager, string hub)
             {
-                Clients = new Connections<TClient>(hub, ids => TypedClient<TClient>.Create(manager, hub, ids));
+                Clients = new Connections<TClient>(hub, ids => TypedClient<TClient>.Create(manager, hub, ids), null);
             }
 
             public IHubConnectionContext<TClient> Clients { get; }
         }
 
-        private sealed class Connections<TClient> : IHubConnectionContext<TClient>
+        private sealed class Connections<TClient> : IHubCallerConnectionContext<TClient>
         {
-            private readonly Func<IList<string>, TClient> _create;
+            private readonly Func<IList<string>, object> _create;
+            private readonly string _callerId;
 
-            public Connections(string hub, Func<IList<string>, TClient> create)
+            public Connections(string hub, Func<IList<string>, object> create, string callerId)
             {
                 _create = create;
+                _callerId = callerId;
             }
 
-            public TClient All => _create(null);
-            public TClient Client(string connectionId) => _create(new List<string> { connectionId });
-            public TClient Clients(IList<string> connectionIds) => _create(connectionIds.ToList());
+            public TClient Caller => Create(new List<string> { _callerId });
+
+            public TClient All => Create(null);
+            public TClient Client(string connectionId) => Create(new List<string> { connectionId });
+            public TClient Clients(IList<string> connectionIds) => Create(connectionIds.ToList());
+
+            private TClient Create(IList<string> connectionIds) => (TClient)_create(connectionIds);
         }
 
         private sealed class DynamicClient : DynamicObject
