@@ -9,11 +9,14 @@ using Moq;
 using SendRequestToGUS;
 using TelroTo.Business.Model;
 using TelroTo.Business.Model.Items;
+using TelroTo.Business.SignalR;
 using TelroTo.Common;
 using TelroTo.Common.Helpers;
 using TelroTo.Core;
 using TelroTo.Core.Models;
 using TelroTo.Web.Proxy;
+using Microsoft.AspNet.SignalR.Hubs;
+using Unity;
 using Xunit;
 
 namespace TelroTo.WebApi.Tests
@@ -44,7 +47,8 @@ namespace TelroTo.WebApi.Tests
             listener.Stop();
             _baseUri = $"http://127.0.0.1:{port}/";
             var mappingHelper = new MappingHelper();
-            _host = new WebApiHost(null, mappingHelper, new WebProxyClient(_engine.Object, mappingHelper), null, new[] { _baseUri });
+            var container = new UnityContainer().RegisterType<IAssemblyLocator, AssemblyLocator>();
+            _host = new WebApiHost(container, mappingHelper, new WebProxyClient(_engine.Object, mappingHelper), null, new[] { _baseUri });
             _host.StartHost();
         }
 
