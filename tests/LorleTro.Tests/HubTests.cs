@@ -38,24 +38,8 @@ namespace LorleTro.Tests
             // The master's certificate is self-signed: this client trusts it.
             ServicePointManager.ServerCertificateValidationCallback = (s, c, ch, e) => true;
 
-            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LorleTro.exe");
-            var start = new ProcessStartInfo("script", $"-qfec \"mono '{exe}' -console\" /dev/null")
-            {
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
-            };
-            start.EnvironmentVariables["TERM"] = "xterm";
-            start.EnvironmentVariables["XDG_CONFIG_HOME"] = folder;
             var running = new ManualResetEventSlim();
-            _process = Process.Start(start);
-            _process.OutputDataReceived += (s, e) =>
-            {
-                lock (_output) _output.AppendLine(e.Data);
-                if (e.Data != null && e.Data.Contains("Service running, press F12 to exit")) running.Set();
-            };
-            _process.BeginOutputReadLine();
+            _process = ServiceConsoleTests.StartConsole(_output, running, folder);
             if (!running.Wait(TimeSpan.FromSeconds(90)))
             {
                 Dispose();

@@ -11,14 +11,8 @@ namespace LorleTro.Tests
 {
     public class ServiceConsoleTests
     {
-        /// <summary>
-        /// TelroToMain reads F12 through Console.KeyAvailable/ReadKey, which under Mono see keys
-        /// only on a terminal (with a redirected stdin KeyAvailable stays false). The program
-        /// runs under `script`, which gives it a terminal and passes our input to it; F12 is the
-        /// xterm sequence ESC [24~.
-        /// </summary>
-        [Fact]
-        public void Console_run_starts_the_service_and_its_web_host_ignores_other_keys_and_stops_on_F12()
+        /// <summary>Starts LorleTro.exe -console under `script`, collecting its output; running is set once it runs.</summary>
+        internal static Process StartConsole(StringBuilder output, ManualResetEventSlim running, string configHome = null)
         {
             var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LorleTro.exe");
             var start = new ProcessStartInfo("script", $"-qfec \"mono '{exe}' -console\" /dev/null")
@@ -29,18 +23,32 @@ namespace LorleTro.Tests
                 WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
             };
             start.EnvironmentVariables["TERM"] = "xterm";
+            if (configHome != null) start.EnvironmentVariables["XDG_CONFIG_HOME"] = configHome;
+            var process = Process.Start(start);
+            process.OutputDataReceived += (s, e) =>
+            {
+                lock (output) output.AppendLine(e.Data);
+                if (e.Data != null && e.Data.Contains("Service running, press F12 to exit")) running.Set();
+            };
+            process.BeginOutputReadLine();
+            return process;
+        }
+
+        /// <summary>
+        /// TelroToMain reads F12 through Console.KeyAvailable/ReadKey, which under Mono see keys
+        /// only on a terminal (with a redirected stdin KeyAvailable stays false). The program
+        /// runs under `script`, which gives it a terminal and passes our input to it; F12 is the
+        /// xterm sequence ESC [24~.
+        /// </summary>
+        [Fact]
+        public void Console_run_starts_the_service_and_its_web_host_ignores_other_keys_and_stops_on_F12()
+        {
             var output = new StringBuilder();
             var running = new ManualResetEventSlim();
             // The output grows on the reader thread, so it is read under the same lock.
             Func<string> text = () => { lock (output) return output.ToString(); };
-            using (var process = Process.Start(start))
+            using (var process = StartConsole(output, running))
             {
-                process.OutputDataReceived += (s, e) =>
-                {
-                    lock (output) output.AppendLine(e.Data);
-                    if (e.Data != null && e.Data.Contains("Service running, press F12 to exit")) running.Set();
-                };
-                process.BeginOutputReadLine();
                 try
                 {
                     Assert.True(running.Wait(TimeSpan.FromSeconds(90)), "no \"Service running\": " + text());
