@@ -11,8 +11,9 @@ namespace DecodingBenchmark
     public static class FrameEncoder
     {
         /// <summary>
-        /// Feeds <paramref name="frameCount"/> pictures to the encoder and returns the encoded frames that came out.
-        /// An encoder with look-ahead (H.264 through x264) returns nothing for its first pictures.
+        /// Feeds pictures to the encoder until <paramref name="frameCount"/> encoded frames have come out (an error of
+        /// the encoder ends it with an exception). An encoder with look-ahead (H.264 through x264, more with more
+        /// cores) returns nothing for its first pictures, then one frame a picture.
         /// </summary>
         public static List<byte[]> Encode(EncodingType encoding, Resolution resolution, int frameCount)
         {
@@ -20,7 +21,7 @@ namespace DecodingBenchmark
             var dimension = VideoFrameDimension.FromResolution(resolution);
             using (var encoder = new AvCodecNativeEncoder(encoding, VideoFrameFormat.Yv12, dimension, new SharedBufferPool()))
             {
-                for (var i = 0; i < frameCount; i++)
+                for (var i = 0; packets.Count < frameCount; i++)
                     using (var frame = MakePicture(encoding, dimension.CroppedBufferResolution, i))
                     using (var buffer = encoder.EncodeVideo(frame))
                         if (buffer != null)

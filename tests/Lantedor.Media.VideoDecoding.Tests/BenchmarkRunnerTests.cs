@@ -47,7 +47,10 @@ public class BenchmarkRunnerTests
         // in for every H.264 resolution; there are no HEVC frames.
         var clipFolder = Path.Combine(s_machineData, "clip");
         Directory.CreateDirectory(clipFolder);
-        var frames = FrameEncoder.Encode(EncodingType.H264, new Resolution(320, 240), 70);
+        // The encoder holds back pictures (more with more cores) before the first frame comes out; the example's
+        // encoder gives the count asked for all the same.
+        var frames = FrameEncoder.Encode(EncodingType.H264, new Resolution(320, 240), 5);
+        Assert.Equal(5, frames.Count);
         for (var i = 0; i < frames.Count; i++)
             File.WriteAllBytes(Path.Combine(clipFolder, i.ToString()), frames[i]);
         var runner = CreateRunner(new HardwareConfiguration(false, true), new NvidiaDeviceInfo[0],
