@@ -46,7 +46,8 @@ namespace SMCUnitExample.Host
         public IAuditTrailsManager AuditTrailsManager => null;
         public IActivityTrailsManager ActivityTrailsManager => null;
         public IWFCertificate WFCertificate => null;
-        public IReportManager ReportManager => null;
+        /// <summary>The role's report queries, when its host answers them (the archiver example does).</summary>
+        public IReportManager ReportManager { get; set; }
         public IVisitorManager VisitorManager => null;
         public ILoginManager Login => null;
         public ISecurityManager SecurityManager => null;

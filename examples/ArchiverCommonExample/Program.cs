@@ -1,0 +1,112 @@
+// Example of 044 (Lantedor.Archiver.Common), doing the Archiver role's part: picks the default archiving drive, backup
+// folder and minimum free space of each drive from a file's drive list with ArchiverConfigHelper, then runs a
+// correlation query for one event type through the role's camera events data source; the role's report queries are
+// answered from the file's events.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Lantedor.Archiver.Common;
+using Lantedor.Archiver.Common.Correlation;
+using Lantedor.Correlation;
+using Lantedor.Sentinel.Common.Config.Enumerations;
+using Lantedor.Sentinel.Common.DataSet.Correlation;
+using Lantedor.Sentinel.Common.DataSet.ReportQuery;
+using Lantedor.Sentinel.Common.DataSet.VideoEventDataSet;
+using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
+using Lantedor.Synergis.Common.BusinessObjects;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.Correlation;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.VideoSurveillance.BusinessObjects;
+using SMCUnitExample.Host;
+
+internal static class Program
+{
+    /// <summary>The role's report queries: a camera event query gets the events of its cameras and event types.</summary>
+    private sealed class CameraEvents : IReportManager, IReportQueryResults, IReportQueryResult
+    {
+        public readonly VideoEventsDataTable Events = new VideoEventsDataTable();
+        private CameraEventQuery m_query;
+
+        public Task<IReportQueryResults> QueryAsync(IReportQuery query, TimeSpan timeout, CancellationToken cancellation)
+        {
+            m_query = (CameraEventQuery)query;
+            return Task.FromResult<IReportQueryResults>(this);
+        }
+
+        public IList<IReportQueryResult> Results => new IReportQueryResult[] { this };
+
+        public DataSet Result
+        {
+            get
+            {
+                var answer = new VideoEventsDataTable();
+                foreach (VideoEventsRow row in Events.Rows)
+                    if (m_query.QueryEntities.ContainsKey(row.CameraGuid) && m_query.Events.Contains((EventType)row.EventType))
+                        answer.ImportRow(row);
+                var set = new DataSet();
+                set.Tables.Add(answer);
+                return set;
+            }
+        }
+
+        public event EventHandler<ReportQueryCompletedEventArgs> QueryCompleted { add { } remove { } }
+        public event EventHandler<ReportQueryResultReceivedEventArgs> QueryResultReceived { add { } remove { } }
+        public IAsyncResult BeginReportQuery(IReportQuery query) => throw new NotSupportedException();
+        public IReportQueryResults EndReportQuery(IAsyncResult asyncResult) => throw new NotSupportedException();
+        public int BeginReportQuery(IReportQuery query, TimeSpan timeout) => throw new NotSupportedException();
+        public void CancelQuery(int messageId) => throw new NotSupportedException();
+    }
+
+    /// <summary>Usage: ArchiverCommonExample &lt;file&gt; [event type, as the data source offers it] (lines: drive, event; see archiver.txt).</summary>
+    private static async Task Main(string[] args)
+    {
+        var drives = new List<XmlDrive>();
+        var sizes = new Dictionary<XmlDrive, FileSize>();
+        var events = new CameraEvents();
+        foreach (var fields in File.ReadLines(args[0]).Where(l => l.Length > 0 && l[0] != '#').Select(l => l.Split(' ')))
+        {
+            if (fields[0] == "drive")
+            {
+                drives.Add(new XmlDrive(fields[1], XmlDrive.DefaultDiskDirectory, 0, fields[2] == "local", true));
+                sizes[drives.Last()] = FileSize.FromGigs(double.Parse(fields[3], CultureInfo.InvariantCulture));
+            }
+            else if (fields[0] == "event")
+            {
+                var row = events.Events.NewVideoEventsRow();
+                row.CameraGuid = Guid.Parse(fields[1]);
+                row.EventTime = DateTime.Parse(fields[2], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
+                row.EventType = (uint)(EventType)Enum.Parse(typeof(EventType), fields[3]);
+                row.MediaTypeGuid = StreamingType.Video;
+                row.Value = int.Parse(fields[4], CultureInfo.InvariantCulture);
+                events.Events.Rows.Add(row);
+            }
+        }
+
+        ArchiverConfigHelper.GetArchiverDefaultDrives(drives, out var archiving, out var backup);
+        Console.WriteLine($"archiving on {archiving?.FilePath}, backup in {backup}");
+        foreach (var drive in drives)
+            Console.WriteLine($"  {drive.FilePath} ({(drive.Local ? "local" : "network")}, {sizes[drive].TotalGigs} GB): keep {ArchiverConfigHelper.GetDefaultMinDiskSpace(sizes[drive]).TotalGigs} GB free");
+
+        var role = Guid.NewGuid();
+        var source = new EventsDataSource();
+        source.Initialize(new HostDatastore(role) { ReportManager = events }, role);
+        var offered = source.Registration.SupportedSearchParameters.Single(p => p.FieldName == EventsDataSource.Field_Query_EventTypes).AdditionalMetadata;
+        Console.WriteLine($"event types offered: {offered}");
+        var query = new CorrelationDataSourceQuery();
+        foreach (VideoEventsRow row in events.Events.Rows)
+            query.QueryEntities[row.CameraGuid] = EntityType.Camera;
+        query.AdditionalParameters.Add(new CorrelationSearchParameter { FieldName = EventsDataSource.Field_Query_EventTypes, Value = args.Length > 1 ? args[1] : offered.Split(',')[0] });
+        await source.QueryAsync(query, datums =>
+        {
+            foreach (var datum in datums)
+                Console.WriteLine($"{datum.TimestampUtc:s}Z {datum.AdditionalParameters["Title"]} on camera {datum.AdditionalParameters["CameraId"]}: {datum.AdditionalParameters["Description"]}");
+        }, CancellationToken.None);
+    }
+}
