@@ -4,7 +4,6 @@
 // answered from the file's events.
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -13,57 +12,17 @@ using System.Threading.Tasks;
 using Lantedor.Archiver.Common;
 using Lantedor.Archiver.Common.Correlation;
 using Lantedor.Correlation;
-using Lantedor.Sentinel.Common.Config.Enumerations;
 using Lantedor.Sentinel.Common.DataSet.Correlation;
-using Lantedor.Sentinel.Common.DataSet.ReportQuery;
 using Lantedor.Sentinel.Common.DataSet.VideoEventDataSet;
-using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Synergis.Common.BusinessObjects;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Correlation;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.VideoSurveillance.BusinessObjects;
+using ArchiverCommonExample;
 using SMCUnitExample.Host;
 
 internal static class Program
 {
-    /// <summary>The role's report queries: a camera event query gets the events of its cameras and event types.</summary>
-    private sealed class CameraEvents : IReportManager, IReportQueryResults, IReportQueryResult
-    {
-        public readonly VideoEventsDataTable Events = new VideoEventsDataTable();
-        private CameraEventQuery m_query;
-
-        public Task<IReportQueryResults> QueryAsync(IReportQuery query, TimeSpan timeout, CancellationToken cancellation)
-        {
-            m_query = (CameraEventQuery)query;
-            return Task.FromResult<IReportQueryResults>(this);
-        }
-
-        public IList<IReportQueryResult> Results => new IReportQueryResult[] { this };
-
-        public DataSet Result
-        {
-            get
-            {
-                var answer = new VideoEventsDataTable();
-                foreach (VideoEventsRow row in Events.Rows)
-                    if (m_query.QueryEntities.ContainsKey(row.CameraGuid) && m_query.Events.Contains((EventType)row.EventType))
-                        answer.ImportRow(row);
-                var set = new DataSet();
-                set.Tables.Add(answer);
-                return set;
-            }
-        }
-
-        public event EventHandler<ReportQueryCompletedEventArgs> QueryCompleted { add { } remove { } }
-        public event EventHandler<ReportQueryResultReceivedEventArgs> QueryResultReceived { add { } remove { } }
-        public IAsyncResult BeginReportQuery(IReportQuery query) => throw new NotSupportedException();
-        public IReportQueryResults EndReportQuery(IAsyncResult asyncResult) => throw new NotSupportedException();
-        public int BeginReportQuery(IReportQuery query, TimeSpan timeout) => throw new NotSupportedException();
-        public void CancelQuery(int messageId) => throw new NotSupportedException();
-    }
-
     /// <summary>Usage: ArchiverCommonExample &lt;file&gt; [event type, as the data source offers it] (lines: drive, event; see archiver.txt).</summary>
     private static async Task Main(string[] args)
     {
@@ -79,13 +38,8 @@ internal static class Program
             }
             else if (fields[0] == "event")
             {
-                var row = events.Events.NewVideoEventsRow();
-                row.CameraGuid = Guid.Parse(fields[1]);
-                row.EventTime = DateTime.Parse(fields[2], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
-                row.EventType = (uint)(EventType)Enum.Parse(typeof(EventType), fields[3]);
-                row.MediaTypeGuid = StreamingType.Video;
-                row.Value = int.Parse(fields[4], CultureInfo.InvariantCulture);
-                events.Events.Rows.Add(row);
+                events.Feed(Guid.Parse(fields[1]), DateTime.Parse(fields[2], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal),
+                    (EventType)Enum.Parse(typeof(EventType), fields[3]), int.Parse(fields[4], CultureInfo.InvariantCulture));
             }
         }
 

@@ -1,114 +1,28 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using ArchiverCommonExample;
 using Lantedor.Archiver.Common.Correlation;
 using Lantedor.Correlation;
-using Lantedor.Sentinel.Common.Config.Enumerations;
 using Lantedor.Sentinel.Common.DataSet.Correlation;
-using Lantedor.Sentinel.Common.DataSet.ReportQuery;
-using Lantedor.Sentinel.Common.DataSet.VideoEventDataSet;
-using Lantedor.Sentinel.Common.Interfaces.ReportQuery;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.Correlation;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
-using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
 using Xunit;
 
 namespace Lantedor.Archiver.Common.Tests
 {
     public class CorrelationTests
     {
-        /// <summary>The Archiver behind the proxy: answers a camera event query with the fed events of its cameras and event types.</summary>
-        private sealed class Archiver : IDatastoreProxy, IReportManager, IReportQueryResults, IReportQueryResult
-        {
-            public readonly VideoEventsDataTable Events = new VideoEventsDataTable();
-            public CameraEventQuery Query;
-
-            public void Feed(Guid camera, DateTime time, EventType type, int value)
-            {
-                var row = Events.NewVideoEventsRow();
-                row.CameraGuid = camera;
-                row.EventTime = time;
-                row.EventType = (uint)type;
-                row.MediaTypeGuid = StreamingType.Video;
-                row.Value = value;
-                Events.Rows.Add(row);
-            }
-
-            public Task<IReportQueryResults> QueryAsync(IReportQuery query, TimeSpan timeout, CancellationToken cancellation)
-            {
-                Query = (CameraEventQuery)query;
-                return Task.FromResult<IReportQueryResults>(this);
-            }
-
-            public IList<IReportQueryResult> Results => new IReportQueryResult[] { this };
-
-            public DataSet Result
-            {
-                get
-                {
-                    var answer = new VideoEventsDataTable();
-                    foreach (VideoEventsRow row in Events.Rows)
-                        if (Query.QueryEntities.ContainsKey(row.CameraGuid) && Query.Events.Contains((EventType)row.EventType))
-                            answer.ImportRow(row);
-                    var set = new DataSet();
-                    set.Tables.Add(answer);
-                    return set;
-                }
-            }
-
-            public IReportManager ReportManager => this;
-            public ILoginManager Login => null;
-            public ISecurityManager SecurityManager => null;
-            public ISecurityTokenManager SecurityTokenManager => null;
-            public Lantedor.Platform.Interfaces.DatastoreProxy.Workflows.IWFFeatureFlag FeatureFlagManager => null;
-            public Lantedor.Platform.Interfaces.Correlation.ICorrelationManager CorrelationManager => null;
-            public ApplicationType ApplicationType => ApplicationType.Unknown;
-            public Guid CurrentUserGuid => Guid.Empty;
-            public bool IsAdministrator => false;
-            public bool ObfuscateEntityNames => false;
-            public bool IsInBackwardCompatibilityMode => false;
-            public bool IsLoggedOn => false;
-            public event EventHandler<LoggedOnEventArgs> LoggedOn { add { } remove { } }
-            public event EventHandler<LoggedOffEventArgs> LoggedOff { add { } remove { } }
-            public event EventHandler<LoggedOnEventArgs> BeforeLoggedOn { add { } remove { } }
-            public IVisitorManager VisitorManager => null;
-            public Guid ApplicationGuid => Guid.Empty;
-            public IEntityManager EntityManager => null;
-            public IFileCacheManager FileCacheManager => null;
-            public IAlarmManager AlarmManager => null;
-            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IMacroManager MacroManager => throw new System.NotSupportedException();
-            public IRequestManager RequestManager => null;
-            public IEventManager EventManager => null;
-            public IAuditTrailsManager AuditTrailsManager => null;
-            public IActivityTrailsManager ActivityTrailsManager => null;
-            public IWFCertificate WFCertificate => null;
-            public event EventHandler<RoutableReceivedEventArgs> RoutableReceived { add { } remove { } }
-            public event EventHandler<LoggingOffEventArgs> LoggingOff { add { } remove { } }
-            public IList<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomField> GetRelatedCustomFields(EntityType entityType, bool includeInherited) => throw new NotImplementedException();
-            public string ApplicationName => null;
-            public IList<Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.ICustomField> GetRelatedCustomFields(EntityTypeData entityTypeData, bool includeInherited) => throw new NotImplementedException();
-            public ILicenseManager LicenseManager => null;
-            public IIncidentManager IncidentManager => null;
-            public event EventHandler<ReportQueryCompletedEventArgs> QueryCompleted { add { } remove { } }
-            public event EventHandler<ReportQueryResultReceivedEventArgs> QueryResultReceived { add { } remove { } }
-            public IAsyncResult BeginReportQuery(IReportQuery query) => throw new NotImplementedException();
-            public IReportQueryResults EndReportQuery(IAsyncResult asyncResult) => throw new NotImplementedException();
-            public int BeginReportQuery(IReportQuery query, TimeSpan timeout) => throw new NotSupportedException();
-            public void CancelQuery(int messageId) => throw new NotSupportedException();
-        }
-
         private static readonly Guid s_role = Guid.NewGuid(), s_cameraA = Guid.NewGuid(), s_cameraB = Guid.NewGuid();
 
-        private static (EventsDataSource, Archiver) Source()
+        /// <summary>The data source behind the example host's proxy, whose report manager answers with the fed events.</summary>
+        private static (EventsDataSource, CameraEvents) Source()
         {
-            var archiver = new Archiver();
+            var archiver = new CameraEvents();
             var source = new EventsDataSource();
-            source.Initialize(archiver, s_role);
+            source.Initialize(new SMCUnitExample.Host.HostDatastore(s_role) { ReportManager = archiver }, s_role);
             return (source, archiver);
         }
 
