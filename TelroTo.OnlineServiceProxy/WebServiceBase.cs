@@ -28,6 +28,13 @@ namespace TelroTo.OnlineServiceProxy
     {
         public const string ForwardedUrlHeader = "GUS-Forwarded-Url";
 
+        /// <summary>Answers name the kind of each abstract update they hold (see <see cref="UpdateKindBinder"/>).</summary>
+        private static readonly JsonSerializerSettings AnswerSettings = new JsonSerializerSettings
+        {
+            TypeNameHandling = TypeNameHandling.Auto,
+            SerializationBinder = new UpdateKindBinder()
+        };
+
         protected readonly ILoggerHelper Logger;
         protected readonly IMappingHelper MappingHelper;
         protected readonly ServiceOptions Options;
@@ -150,7 +157,7 @@ namespace TelroTo.OnlineServiceProxy
                     {
                         return (T)(object)text;
                     }
-                    return string.IsNullOrWhiteSpace(text) ? default(T) : JsonConvert.DeserializeObject<T>(text);
+                    return string.IsNullOrWhiteSpace(text) ? default(T) : JsonConvert.DeserializeObject<T>(text, AnswerSettings);
                 }
             }
         }

@@ -1,7 +1,9 @@
 // Stand-in for the vendor's online update service. It serves, from a folder it is given:
 //   POST api/v1/Authentication/Token, .../RefreshToken  -> a JWT for the asked system id ("sub"),
 //        verified ("SecurityCenterSystemIdVerified") when the id is listed in verified-systems.txt
-//   POST api/v1/Updates        -> updates.json (the update list, as the folder holds it)
+//   POST api/v1/Updates        -> updates.json: {"Updates":[…],"CompatibilityAlerts":[…]}, each update naming
+//        its kind in "$type" (GenericUpdate, LantedorUpdate, MicrosoftUpdate, WindowsUpdate), which the
+//        answer gives first in the update, where the update service reads it
 //   POST api/v1/Gpacks         -> the entries of gpacks.json whose GpackId was asked for
 //   GET  api/v1/ProductReleases -> product-releases.json
 //   GET  api/v1/Status         -> 200
@@ -62,7 +64,14 @@ namespace OnlineUpdateService
             }
             else if (path.Equals("api/v1/Updates", StringComparison.OrdinalIgnoreCase))
             {
-                Write(context.Response, 200, ReadOr("updates.json", "{\"Updates\":[],\"CompatibilityAlerts\":[]}"));
+                var answer = JObject.Parse(ReadOr("updates.json", "{\"Updates\":[],\"CompatibilityAlerts\":[]}"));
+                foreach (var update in (answer["Updates"] as JArray ?? new JArray()).OfType<JObject>())
+                {
+                    var kind = update.Property("$type");
+                    kind?.Remove();
+                    if (kind != null) update.AddFirst(kind);
+                }
+                Write(context.Response, 200, answer.ToString(Formatting.None));
             }
             else if (path.Equals("api/v1/Gpacks", StringComparison.OrdinalIgnoreCase))
             {

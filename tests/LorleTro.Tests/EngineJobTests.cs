@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using TelroTo.Business.Model;
 using TelroTo.Business.Model.DownloadRequests;
 using TelroTo.Common;
+using TelroTo.Common.Constants;
 using TelroTo.Common.Exceptions;
 using TelroTo.Core;
 using TelroTo.Modules.Core.Authentication.Exceptions;
@@ -37,10 +39,12 @@ namespace LorleTro.Tests
     public class EngineJobTests : IClassFixture<EngineFixture>
     {
         private readonly IUpdateServiceBehavior _engine;
+        private readonly IUnityContainer _container;
 
         public EngineJobTests(EngineFixture fixture)
         {
             _engine = fixture.Engine;
+            _container = fixture.Container;
         }
 
         [Fact]
@@ -49,6 +53,25 @@ namespace LorleTro.Tests
             Assert.Equal(UpdateServiceState.Idle, _engine.GetUpdateServiceState());
             Assert.NotNull(_engine.GetSettings());
             Assert.NotNull(_engine.GetGusState());
+        }
+
+        [Fact]
+        public void Initialisation_completes_master_detection_then_saves_the_internet_check_settings_and_the_identifier()
+        {
+            _engine.TrySetGusAsMaster();
+
+            Assert.True(File.Exists(Path.Combine(GlobalConstants.GetProgramDataFolderUpdaterService(), GlobalConstants.PROGRAM_DATA_INTERNET_CHECK_SETTINGS_FILE)));
+            Assert.False(string.IsNullOrEmpty(_container.Resolve<IUpdaterServiceParameters>().UniqueIdentifier));
+        }
+
+        [Fact]
+        public void Initialisation_gives_the_log_target_the_service_s_folder_and_the_machine_s_prefix()
+        {
+            var logSettings = _engine.GetLogSettings();
+
+            Assert.Equal(Environment.MachineName, logSettings.Prefix);
+            Assert.False(string.IsNullOrEmpty(logSettings.LogPath));
+            Assert.Equal(GlobalConstants.TELROTO_LOG_TARGETS_DEFAULT_RETENTION_DAYS, logSettings.RetentionPeriod);
         }
 
         [Fact]
