@@ -1,16 +1,15 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Reflection;
 using Lantedor.Sentinel.Common.Interfaces.License;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.Reporting;
 using Lantedor.Synergis.Reporting;
 using Lantedor.Synergis.Reporting.AutoVu;
 using Lantedor.Synergis.Windows.Data.FeatureManager;
-using Lantedor.Synergis.Windows.Data.Modules.Loaders;
 using Lantedor.Workspace;
 using Xunit;
 using Lantedor.Platform.Windows.Data.Tests;
@@ -23,27 +22,31 @@ namespace Lantedor.LicensePlateManagement.Reporting.Tests
     public class ReportsLoaderTests
     {
         [Fact]
-        public void TheReportsRegisterByTheirGuidOnlyWhereTheLicenceGrantsTheirFeature()
+        public void AtLogonTheModuleRegistersTheReportsWhoseFeatureTheLicenceGrants()
         {
-            // Logged on; the licence grants the AutoVu features but no patroller and no parking zone.
+            // An administrator; the licence grants the AutoVu features but no patroller and no parking zone.
+            var loggedOn = false;
+            EventHandler<LoggedOnEventArgs> logon = null;
             var license = Fake<ITLicenseInfo>.Of((n, a) => n == "get_AutoVuFeaturesEnabled" ? (object)true : null);
             var config = Fake<IBOSystemConfiguration>.Of((n, a) => n == "get_License" ? license : null);
             var manager = Fake<IEntityManager>.Of((n, a) => n == "get_SystemConfiguration" ? config : null);
-            var proxy = Fake<IDatastoreProxy>.Of((n, a) => n == "get_IsLoggedOn" ? (object)true : n == "get_EntityManager" ? manager : null);
+            var login = Fake<ILoginManager>.Of((n, a) => n == "get_IsLoggedOn" ? (object)loggedOn : null);
+            var proxy = Fake<IDatastoreProxy>.Of((n, a) =>
+            {
+                if (n == "add_LoggedOn") logon = (EventHandler<LoggedOnEventArgs>)a[0];
+                return n == "get_IsLoggedOn" || n == "get_IsAdministrator" ? (object)loggedOn : n == "get_Login" ? login : n == "get_EntityManager" ? manager : null;
+            });
             var workspace = new HostWorkspace(ApplicationType.SecurityDesk, proxy);
             FeatureAvailabilityManager.Instance.Initialize(workspace);
 
-            // As 035's module hands its assembly's report types to the loader. (Its own discovery walks every type of the
-            // assembly; under Mono those naming WPF controls do not load against the stand-ins.)
-            Type[] types;
-            try { types = typeof(LprReadsReport).Assembly.GetTypes(); }
-            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-            bool IsReport(Type t) { try { return !t.IsAbstract && typeof(IReport).IsAssignableFrom(t); } catch (TypeLoadException) { return false; } }
-            var reports = types.Where(IsReport).ToList();
-            Assert.Equal(13, reports.Count);
-            Assert.True(new ReportsLoader(workspace).Load(reports));
-
+            // The host's start: it finds 030's module beside it and loads it; the reports wait for the logon.
+            workspace.LoadPlugins();
+            Assert.Contains(workspace.Modules.Items, m => m is AutoVuReportingModule);
             Guid Id(Type report) => ((ReportAttribute)Attribute.GetCustomAttribute(report, typeof(ReportAttribute))).Guid;
+            Assert.Null(ReportsProvider.GetReport(Id(typeof(LprReadsReport))));
+
+            loggedOn = true;
+            logon(proxy, null);
             foreach (var report in new[] { typeof(LprReadsReport), typeof(LprHitsReport), typeof(HitsReadsPerDayReport), typeof(Lantedor.Synergis.Reporting.AutoVu.PatternAnalysis.MultiRegionReadReport) })
                 Assert.Equal(report, ReportsProvider.GetReportType(Id(report)));
             foreach (var report in new[] { typeof(InventoryReport), typeof(ZoneOccupationReport), typeof(DailyUsagePerPatrollerReport), typeof(ParkingSessionsReport), typeof(ParkingZoneActivitiesReport) })
@@ -51,9 +54,9 @@ namespace Lantedor.LicensePlateManagement.Reporting.Tests
         }
 
         [Fact]
-        public void TheInitializerRegistersTheMergeThatNamesTheReadsCameraDevices()
+        public void TheModuleRegistersTheMergeThatNamesTheReadsCameraDevices()
         {
-            ReportInitializer.Load();
+            new HostWorkspace(ApplicationType.SecurityDesk).LoadPlugins();
             var camera = Guid.NewGuid();
             var device = Fake<IBODevice>.Of((n, a) => n == "get_Name" ? "Lane 2" : null);
             var manager = Fake<IEntityManager>.Of((n, a) => n == "GetEntity" && a[0] is Guid id && id == camera ? device : null);

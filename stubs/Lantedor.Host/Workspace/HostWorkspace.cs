@@ -1,9 +1,15 @@
 // Stand-in for the host workspace application object: it keeps the services, modules, tasks, monitors and shared components that plug-ins register.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Lantedor.Diagnostics.Logging;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
+using Lantedor.Synergis.Common.Interfaces.Services;
 using Lantedor.Workspace.Modules;
 using Lantedor.Workspace.Monitors;
 using Lantedor.Workspace.Services;
@@ -14,6 +20,8 @@ namespace Lantedor.Workspace
 {
     public class HostWorkspace : Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace, IApplicationAware
     {
+        private static readonly ILogger s_logger = GlobalLogManager.GetClassLogger(typeof(HostWorkspace));
+
         private readonly TaskExtensionRoot m_taskExtensions = new TaskExtensionRoot();
 
         public HostWorkspace(ApplicationType applicationType, IDatastoreProxy proxy = null)
@@ -75,6 +83,86 @@ namespace Lantedor.Workspace
         public IMonitor DefaultMonitor => System.Linq.Enumerable.FirstOrDefault(Monitors, m => m.IsDefault) ?? ActiveMonitor;
 
         public event EventHandler IsMultipleMonitorPropertyChanged;
+
+        /// <summary>
+        /// The host's start: creates the general services and the modules that the plug-in assemblies of the application's
+        /// folder declare, initializes and loads the modules, then ends the start (<see cref="Initialize"/>). Each logon and
+        /// logoff of the proxy loads the modules again, so that what needs a logged-on user comes and goes with it.
+        /// </summary>
+        public void LoadPlugins()
+        {
+            var types = PluginTypes(AppDomain.CurrentDomain.BaseDirectory, t => t.IsDefined(typeof(GeneralServiceAttribute), false) || typeof(ModuleBase).IsAssignableFrom(t));
+            var services = types.Where(t => t.IsDefined(typeof(GeneralServiceAttribute), false)).ToList();
+            foreach (var type in services.OrderBy(t => t.GetCustomAttribute<GeneralServiceAttribute>().Order))
+            {
+                var service = Create(type);
+                if (service != null)
+                {
+                    Services.Register(service);
+                    (service as IWorkspaceExtension)?.Initialize(this);
+                }
+            }
+            foreach (var type in types.Except(services))
+            {
+                if (Create(type) is ModuleBase module)
+                {
+                    Modules.Add(module);
+                    module.Initialize(this);
+                }
+            }
+            Modules.Load();
+            if (Proxy != null)
+            {
+                Proxy.LoggedOn += (sender, e) => ReloadModules();
+                Proxy.LoggedOff += (sender, e) => ReloadModules();
+            }
+            Initialize();
+        }
+
+        private void ReloadModules()
+        {
+            foreach (var module in Modules)
+            {
+                module.Load();
+            }
+        }
+
+        /// <summary>The concrete classes of the folder's assemblies that match; an assembly or type that does not load is passed over.</summary>
+        private static IList<Type> PluginTypes(string folder, Func<Type, bool> match)
+        {
+            var types = new List<Type>();
+            foreach (var file in System.IO.Directory.GetFiles(folder, "*.dll"))
+            {
+                Type[] assemblyTypes;
+                try
+                {
+                    assemblyTypes = Assembly.Load(AssemblyName.GetAssemblyName(file)).GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    assemblyTypes = e.Types.Where(t => t != null).ToArray();
+                }
+                catch (Exception e) when (e is BadImageFormatException || e is FileLoadException || e is FileNotFoundException)
+                {
+                    continue;
+                }
+                types.AddRange(assemblyTypes.Where(t => ModuleBase.Matches(t, match)));
+            }
+            return types;
+        }
+
+        private static object Create(Type type)
+        {
+            try
+            {
+                return Activator.CreateInstance(type);
+            }
+            catch (Exception e)
+            {
+                s_logger.TraceError(e, "The workspace could not create {0}", type);
+                return null;
+            }
+        }
 
         /// <summary>Ends the workspace's start: marks it initialized and raises Initialized once.</summary>
         public void Initialize()

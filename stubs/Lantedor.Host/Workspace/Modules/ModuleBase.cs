@@ -85,7 +85,20 @@ namespace Lantedor.Workspace.Modules
             {
                 types = e.Types.Where(t => t != null).ToArray();
             }
-            return types.Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && interfaceType.IsAssignableFrom(t)).ToList();
+            return types.Where(t => Matches(t, interfaceType.IsAssignableFrom)).ToList();
+        }
+
+        /// <summary>Whether a class can be created and matches; a type whose signatures name types that do not load here does not.</summary>
+        internal static bool Matches(Type type, Func<Type, bool> match)
+        {
+            try
+            {
+                return type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters && match(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         protected virtual void OnWorkspaceInitialized(InitializedEventArgs e)
