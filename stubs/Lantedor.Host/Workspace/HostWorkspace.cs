@@ -91,7 +91,7 @@ namespace Lantedor.Workspace
         /// </summary>
         public void LoadPlugins()
         {
-            var types = PluginTypes(AppDomain.CurrentDomain.BaseDirectory, t => t.IsDefined(typeof(GeneralServiceAttribute), false) || typeof(ModuleBase).IsAssignableFrom(t));
+            var types = PluginTypes(AppDomain.CurrentDomain.BaseDirectory, t => t.IsDefined(typeof(GeneralServiceAttribute), false) || ModuleBase.Is(t, typeof(ModuleBase)));
             var services = types.Where(t => t.IsDefined(typeof(GeneralServiceAttribute), false)).ToList();
             foreach (var type in services.OrderBy(t => t.GetCustomAttribute<GeneralServiceAttribute>().Order))
             {

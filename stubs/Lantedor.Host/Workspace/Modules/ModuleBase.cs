@@ -85,20 +85,35 @@ namespace Lantedor.Workspace.Modules
             {
                 types = e.Types.Where(t => t != null).ToArray();
             }
-            return types.Where(t => Matches(t, interfaceType.IsAssignableFrom)).ToList();
+            return types.Where(t => Matches(t, c => Is(c, interfaceType) && interfaceType.IsAssignableFrom(c))).ToList();
         }
 
-        /// <summary>Whether a class can be created and matches; a type whose signatures name types that do not load here does not.</summary>
+        /// <summary>Whether a type can be created and matches; a type whose signatures name types that do not load here does not.</summary>
         internal static bool Matches(Type type, Func<Type, bool> match)
         {
             try
             {
-                return type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters && match(type);
+                return !type.IsInterface && !type.IsAbstract && !type.ContainsGenericParameters && match(type);
             }
             catch (TypeLoadException)
             {
                 return false;
             }
+        }
+
+        /// <summary>Whether a type derives from or implements the target, read from its base classes and interfaces: unlike
+        /// IsAssignableFrom and IsClass, this does not set the type up, which under Mono leaves a type that fails it broken
+        /// for the whole process.</summary>
+        internal static bool Is(Type type, Type target)
+        {
+            for (var t = type; t != null; t = t.BaseType)
+            {
+                if (t == target)
+                {
+                    return true;
+                }
+            }
+            return target.IsInterface && type.GetInterfaces().Contains(target);
         }
 
         protected virtual void OnWorkspaceInitialized(InitializedEventArgs e)

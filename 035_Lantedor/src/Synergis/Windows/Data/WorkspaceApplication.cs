@@ -24,12 +24,16 @@ namespace Lantedor.Synergis.Windows.Data
         protected WorkspaceApplication()
         {
             Logger = GlobalLogManager.GetClassLogger(GetType());
+
+            // The command line is read here, so that a derived application's Initialize finds it before it calls this one's.
+            Parameters = CreateCommandLineArguments();
+            ParseCommandLineParameters();
         }
 
         /// <summary>Gets the workspace the application hosts, once <see cref="Initialize"/> has created it.</summary>
         public Lantedor.Workspace.IWorkspace Workspace { get; private set; }
 
-        /// <summary>Gets the parsed command line arguments.</summary>
+        /// <summary>Gets the command line arguments, parsed when the application is created.</summary>
         public Lantedor.Windows.Data.CommandLine.DefaultCommandLineArguments Parameters { get; private set; }
 
         /// <summary>Gets a value indicating whether the application is shutting down.</summary>
@@ -42,15 +46,13 @@ namespace Lantedor.Synergis.Windows.Data
         protected virtual bool IsSingleInstance => false;
 
         /// <summary>
-        /// Initializes the application: command line, single instance, skin, splash screen, then the workspace.
+        /// Initializes the application: traces the command line, checks the single instance, then skin, splash screen and the workspace.
         /// </summary>
         public virtual void Initialize()
         {
             AppDomain.CurrentDomain.UnhandledException += (sender, e) => OnAppDomainUnhandledException(e);
             DispatcherUnhandledException += OnDispatcherUnhandledException;
 
-            Parameters = CreateCommandLineArguments();
-            ParseCommandLineParameters();
             TraceCommandLineParameters();
 
             if (IsSingleInstance && !VerifySingleInstance() && OnSingleInstanceCheckFailed())

@@ -1,5 +1,5 @@
 // Stand-in for WPF's System.Windows.Data.ListCollectionView (tests under Mono): the items of a list
-// that pass the filter, in list order; no sorting or grouping.
+// that pass the filter, sorted by the values of the properties its sort descriptions name; no grouping.
 using System.Collections;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -25,8 +25,8 @@ namespace System.Windows.Data
         public IEnumerable SourceCollection => m_list;
         public Predicate<object> Filter { get; set; }
         public bool CanFilter => true;
-        public SortDescriptionCollection SortDescriptions { get; } = new SortDescriptionCollection();
-        public bool CanSort => false;
+        public override SortDescriptionCollection SortDescriptions { get; } = new SortDescriptionCollection();
+        public bool CanSort => true;
         public bool CanGroup => false;
         public ObservableCollection<GroupDescription> GroupDescriptions { get; } = new ObservableCollection<GroupDescription>();
         public ReadOnlyObservableCollection<object> Groups => null;
@@ -36,11 +36,27 @@ namespace System.Windows.Data
         public bool IsCurrentAfterLast => m_position >= Items.Count();
         public bool IsCurrentBeforeFirst => m_position < 0;
 
-        private IEnumerable<object> Items => m_list.Cast<object>().Where(i => Filter == null || Filter(i));
+        private IEnumerable<object> Items
+        {
+            get
+            {
+                var items = m_list.Cast<object>().Where(i => Filter == null || Filter(i));
+                IOrderedEnumerable<object> sorted = null;
+                foreach (var sort in SortDescriptions)
+                {
+                    Func<object, object> key = i => i.GetType().GetProperty(sort.PropertyName)?.GetValue(i);
+                    var descending = sort.Direction == ListSortDirection.Descending;
+                    sorted = sorted == null
+                        ? (descending ? items.OrderByDescending(key, Comparer<object>.Default) : items.OrderBy(key, Comparer<object>.Default))
+                        : (descending ? sorted.ThenByDescending(key, Comparer<object>.Default) : sorted.ThenBy(key, Comparer<object>.Default));
+                }
+                return sorted ?? items;
+            }
+        }
 
         public bool Contains(object item) => Items.Contains(item);
 
-        public void Refresh() => CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        public override void Refresh() => CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
 
         public IDisposable DeferRefresh() => new Deferral(this);
 
