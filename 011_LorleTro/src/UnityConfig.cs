@@ -223,6 +223,9 @@ namespace LorleTro
             // Add the setting scheduler
             container.RegisterType<ISettingSchedulerWrapper, SettingSchedulerWrapper>(new ContainerControlledLifetimeManager());
 
+            // Add the maintenance scheduler
+            container.RegisterType<IMaintenanceSchedulerWrapper, MaintenanceSchedulerWrapper>(new ContainerControlledLifetimeManager());
+
             // Add the installation information serializer
             container.RegisterType<IInstallationInformationSerializer, InstallationInformationSerializer>(new ContainerControlledLifetimeManager());
 
@@ -407,6 +410,7 @@ namespace LorleTro
             container.RegisterType<IUpdateRepository, UpdateRepository>(new ContainerControlledLifetimeManager());
             container.RegisterType<INotificationBusiness, NotificationBusiness>(new ContainerControlledLifetimeManager());
             container.RegisterType<ISettingBusiness, SettingBusiness>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IMaintenanceBusiness, MaintenanceBusiness>(new ContainerControlledLifetimeManager());
             container.RegisterType<IMasterBusiness, MasterBusiness>(new ContainerControlledLifetimeManager());
             container.RegisterType<ISlaveBusiness, SlaveBusiness>(new ContainerControlledLifetimeManager());
 

@@ -39,6 +39,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using GpackItem = TelroTo.Business.Model.Items.GpackItem;
 using GpackType = TelroTo.Business.Model.Gpacks.GpackType;
 using JsonHelper = TelroTo.Common.Helpers.JsonHelper;
@@ -300,6 +301,12 @@ namespace TelroTo.Core
         private void StartTimers()
         {
             StartCoreCleanupTimer();
+
+            // The first check for updates and the first enrolment run once their settings' waits
+            // (seconds) have passed; the saved maintenance schedule is set up beside them.
+            Task.Delay(TimeSpan.FromSeconds(FirstCheckWaitTime)).ContinueWith(task => AutoOnlineCheck());
+            Task.Delay(TimeSpan.FromSeconds(FirstEnrollWaitTime)).ContinueWith(task => AutoEnroll());
+            _maintenanceBusiness.RefreshMaintenanceSchedule();
         }
 
         private void StartCoreCleanupTimer()

@@ -72,6 +72,7 @@ namespace TelroTo.Core
         private readonly IProductBusiness _productBusiness;
         private readonly IUpdateBusiness _updateBusiness;
         private readonly ISettingBusiness _settingBusiness;
+        private readonly IMaintenanceBusiness _maintenanceBusiness;
         private readonly IGpackItemsJanitor _gpackItemsJanitor;
         private readonly IRegistryManager _registryManager;
         private readonly IMasterGusParameters _masterGusParameters;
@@ -234,6 +235,12 @@ namespace TelroTo.Core
             _settingBusiness.WebApiRequiresReboot += OnWebApiRequiresReboot;
             _settingBusiness.RestartSystemFailed += OnSystemRestartFailed;
             _settingBusiness.LocalMachineInformationChanged += OnLocalMachineInformationChanged;
+
+            // The maintenance schedule asks for a check for updates before its window and for the
+            // background actions in it.
+            _maintenanceBusiness = _container.Resolve<IMaintenanceBusiness>();
+            _maintenanceBusiness.CheckForUpdatesRequested += (sender, args) => AutoOnlineCheck();
+            _maintenanceBusiness.MaintenanceRequested += (sender, args) => ExecuteBackgroundActions();
 
             _productBusiness.ProductChanged += OnProductChanged;
 

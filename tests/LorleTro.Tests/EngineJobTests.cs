@@ -33,6 +33,8 @@ namespace LorleTro.Tests
         public void Dispose()
         {
             (Engine as IDisposable)?.Dispose();
+            // As the service stops: the container's singletons go too (the maintenance scheduler's wrapper leaves the shared scheduler).
+            Container.Dispose();
         }
     }
 

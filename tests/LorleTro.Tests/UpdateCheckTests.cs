@@ -9,6 +9,7 @@ using OnlineUpdateService;
 using TelroTo.Business.Model;
 using TelroTo.Business.Model.DownloadRequests;
 using TelroTo.Business.Model.Updates;
+using TelroTo.Common;
 using TelroTo.Core;
 using Unity;
 using Xunit;
@@ -70,6 +71,40 @@ namespace LorleTro.Tests
                 download = id == null ? null : _engine.GetDownloadRequest(id.Value);
             }
             Assert.Equal(new[] { DownloadErrorCode.InvalidDownloadSignaure }, download.ErrorCodes);
+        }
+
+        [Fact]
+        public void A_saved_maintenance_window_has_its_check_for_updates_reach_the_online_update_service()
+        {
+            File.WriteAllText(Path.Combine(_folder, "updates.json"), "{\"Updates\":[{\"$type\":\"WindowsUpdate\",\"Id\":9003,\"Name\":\"kb\",\"Version\":\"10.0.2\",\"Type\":900000}]}");
+            // The settings of a Compact system whose window starts in 14 minutes: its check, a quarter of an hour
+            // before, is due, so the scheduler asks for it once, seconds after the engine set the schedule up.
+            var container = UnityConfig.GetConfiguredContainer();
+            var serviceParameters = container.Resolve<IUpdaterServiceParameters>();
+            var masterParameters = container.Resolve<IMasterGusParameters>();
+            serviceParameters.Load();
+            masterParameters.Load();
+            var mode = serviceParameters.CurrentSecurityCenterMode;
+            var window = DateTime.UtcNow.AddMinutes(14);
+            serviceParameters.SaveSecurityCenterMode(SecurityCenterMode.Compact);
+            masterParameters.SaveMaintenanceSchedule(new WeeklySchedule { ScheduleWeekDay = window.DayOfWeek, ScheduleHourUtc = window.Hour, ScheduleMinutesUtc = window.Minute });
+            try
+            {
+                var engine = container.Resolve<IUpdateServiceBehavior>();
+                engine.Initialize();
+                container.Resolve<IApplicationParameters>().AuthenticateServiceUrl = _address;
+                container.Resolve<IInternetCheckerSetting>().Urls = _internetCheck.Urls;
+                container.Resolve<IInternetCheckerSetting>().HostNames = _internetCheck.HostNames;
+
+                for (var i = 0; i < 600 && !engine.GetCachedUpdates().Any(u => u.Id == 9003); i++) Thread.Sleep(100);
+                Assert.Contains(engine.GetCachedUpdates(), u => u.Id == 9003);
+            }
+            finally
+            {
+                masterParameters.SaveMaintenanceSchedule(null);
+                serviceParameters.SaveSecurityCenterMode(mode);
+                container.Dispose();
+            }
         }
     }
 }
