@@ -8,6 +8,7 @@ namespace TelroTo.Business.Model
         None = 0,
         Disconnected = 1,
         Connected = 2,
-        Online = 3
+        // The slave is online while it is connected to the master hub.
+        Online = Connected
     }
 }

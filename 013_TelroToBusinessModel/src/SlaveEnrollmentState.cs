@@ -9,13 +9,15 @@ namespace TelroTo.Business.Model
         Pending,
         Approved,
         Rejected,
-        ApprovedSlave,
-        Enrolled,
-        Enrolling,
-        NotEnrolled,
-        PendingApproval,
-        RejectedSlave,
-        SearchingForMasterGus,
+        // The slave's names of the same states: the master answers an enrolment with Pending or
+        // Approved, the slave keeps it and reads it back as PendingApproval or ApprovedSlave.
+        ApprovedSlave = Approved,
+        Enrolled = Approved,
+        Enrolling = 6,
+        NotEnrolled = None,
+        PendingApproval = Pending,
+        RejectedSlave = Rejected,
+        SearchingForMasterGus = 10,
         Unknown,
         Refused
     }

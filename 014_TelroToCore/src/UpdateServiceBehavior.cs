@@ -417,8 +417,9 @@ namespace TelroTo.Core
         /// <summary>
         /// Executes a message the master update service sent to this slave. Update lists are
         /// answered with the slave's updates, update requests start the downloads or installations
-        /// they name, enrollment states are saved and result requests are answered through their
-        /// callback. A failure is logged; it does not reach the proxy.
+        /// they name, the master's configuration is applied, enrollment states are saved and result
+        /// requests are answered through their callback. A failure is logged; it does not reach the
+        /// proxy.
         /// </summary>
         private void MasterSignalRProxyOnExecuteMessageEvent(object sender, ExecuteMessageEventArgs args)
         {
@@ -441,6 +442,9 @@ namespace TelroTo.Core
                             StartUpdateInstallations(installIds);
                         else if (downloadIds.Any())
                             StartUpdateDownloads(downloadIds);
+                        break;
+                    case Business.Model.MasterMessages.SetConfigurationMessage setConfigurationMessage:
+                        _settingBusiness.SetSlaveConfiguration(setConfigurationMessage.MasterConfiguration);
                         break;
                     case Business.Model.MasterMessages.EnrollmentStateMessage enrollmentStateMessage:
                         _slaveBusiness.SetSlaveEnrollmentState(enrollmentStateMessage.EnrollmentState);

@@ -13,11 +13,12 @@ namespace TelroTo.Common
         MASTER = Master,
         Main = Master,
         MainGus = Master,
-        MainStandalone = 4,
+        // GusTypeManager names the master, an enrolled slave and a slave on its own by these names.
+        MainStandalone = Master,
         Nimbus = 5,
         None = 6,
         SlaveGus = Slave,
-        SlaveStandalone = 7,
-        SlaveWithMain = 8
+        SlaveStandalone = Standalone,
+        SlaveWithMain = Slave
     }
 }

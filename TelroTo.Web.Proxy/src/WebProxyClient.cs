@@ -79,6 +79,19 @@ namespace TelroTo.Web.Proxy
             return _updateServiceBehavior.GetMasterGusParameters();
         }
 
+        /// <summary>
+        /// A slave asks to enrol with this master; the answer is its enrolment state.
+        /// </summary>
+        public SlaveEnrollmentState EnrollSlave(SlaveEnrollmentRequest request)
+        {
+            return _updateServiceBehavior.EnrollSlave(request);
+        }
+
+        public bool ApproveSlave(string slaveId)
+        {
+            return _updateServiceBehavior.ApproveSlave(slaveId);
+        }
+
         public void DownloadGpackItemForPeer(GpackItemAndRegexWrapper item)
         {
             _updateServiceBehavior.DownloadGpackItemForPeer(item);

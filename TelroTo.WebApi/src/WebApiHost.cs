@@ -7,7 +7,9 @@ using System.IO;
 using System.Net;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
+using TelroTo.Business.Model;
 using TelroTo.Common.Constants;
 using TelroTo.Common.Helpers;
 using TelroTo.Common.RequestHandlers;
@@ -23,7 +25,8 @@ namespace TelroTo.WebApi
     /// API port (GlobalConstants.GetWebApiPort, the WebApiPort setting) and HTTPS on the port
     /// after it (GetHttpsWebApiPort), on every address of this machine; with WebApiPort 4594 these
     /// are the REST ports 4594/4595 that installers and peers call. Requests reach the engine
-    /// through the proxy client. The SignalR hubs (Master, Web, SignalrHub) answer under /signalr/,
+    /// through the proxy client: a slave enrols with its client certificate, and an operator
+    /// approves it with the service password. The SignalR hubs (Master, Web, SignalrHub) answer under /signalr/,
     /// created from the service's container.
     /// </summary>
     public class WebApiHost : IDisposable
@@ -33,6 +36,9 @@ namespace TelroTo.WebApi
 
         private const string ApiPrefix = "/api/";
         private const string SignalRPrefix = "/signalr/";
+
+        private static readonly Regex ApproveSlaveRoute = new Regex(
+            "^" + GlobalConstants.SLAVE_APPROVE_REST_API_ROUTE.Replace("{id}", "(?<id>[^/]+)") + "$", RegexOptions.IgnoreCase);
 
         private readonly IUnityContainer _container;
         private readonly IMappingHelper _mappingHelper;
@@ -65,6 +71,7 @@ namespace TelroTo.WebApi
             _routes = new Dictionary<string, Action<HttpListenerContext>>(StringComparer.OrdinalIgnoreCase)
             {
                 ["POST api/v1/Settings/SoftwareInstallationComleted"] = SoftwareInstallationCompleted,
+                ["POST " + GlobalConstants.SLAVE_ENROLL_REST_API_ROUTE] = EnrollSlave,
                 ["GET " + GlobalConstants.REST_API_ROUTE_PROXY_HAS_INTERNET] = c => WriteJson(c, _proxyClient.HasInternet()),
                 ["GET " + GlobalConstants.REST_API_ROUTE_PROXY_IS_LOCAL] = c => WriteJson(c, _proxyClient.IsLocalMachineOnly()),
                 ["GET " + GlobalConstants.REST_API_ROUTE_PROXY_HAS_DISK_SPACE] = c => WriteJson(c, _proxyClient.HasDiskSpace(c.Request.QueryString["fileUrl"])),
@@ -147,7 +154,12 @@ namespace TelroTo.WebApi
             try
             {
                 var path = context.Request.Url.AbsolutePath;
-                if (!path.StartsWith(ApiPrefix, StringComparison.OrdinalIgnoreCase))
+                var approve = ApproveSlaveRoute.Match(path.Substring(1).TrimEnd('/'));
+                if (approve.Success && context.Request.HttpMethod == "POST")
+                {
+                    ApproveSlave(context, Uri.UnescapeDataString(approve.Groups["id"].Value));
+                }
+                else if (!path.StartsWith(ApiPrefix, StringComparison.OrdinalIgnoreCase))
                 {
                     context.Response.StatusCode = (int)HttpStatusCode.NotFound;
                 }
@@ -194,11 +206,8 @@ namespace TelroTo.WebApi
         /// </summary>
         private void SoftwareInstallationCompleted(HttpListenerContext context)
         {
-            if (!IsScAuthenticated(context.Request))
+            if (!IsScAuthenticated(context, "an installation notice"))
             {
-                _logger.TraceWarning("Refused an installation notice: the ScAuthentication password is missing or wrong");
-                context.Response.StatusCode = (int)HttpStatusCode.Unauthorized;
-                context.Response.AddHeader("WWW-Authenticate", SC_AUTHENTICATION_SCHEME);
                 return;
             }
 
@@ -213,17 +222,55 @@ namespace TelroTo.WebApi
             context.Response.StatusCode = (int)HttpStatusCode.OK;
         }
 
-        private bool IsScAuthenticated(HttpListenerRequest request)
+        /// <summary>
+        /// True when the request carries the service password; otherwise it is answered 401.
+        /// </summary>
+        private bool IsScAuthenticated(HttpListenerContext context, string what)
         {
-            var header = request.Headers["Authorization"];
-            if (string.IsNullOrEmpty(header) || !AuthenticationHeaderValue.TryParse(header, out var authorization))
+            var header = context.Request.Headers["Authorization"];
+            if (!string.IsNullOrEmpty(header) && AuthenticationHeaderValue.TryParse(header, out var authorization)
+                && string.Equals(authorization.Scheme, SC_AUTHENTICATION_SCHEME, StringComparison.OrdinalIgnoreCase)
+                && !string.IsNullOrEmpty(authorization.Parameter)
+                && _proxyClient.ValidateCurrentPassword(authorization.Parameter))
             {
-                return false;
+                return true;
             }
 
-            return string.Equals(authorization.Scheme, SC_AUTHENTICATION_SCHEME, StringComparison.OrdinalIgnoreCase)
-                && !string.IsNullOrEmpty(authorization.Parameter)
-                && _proxyClient.ValidateCurrentPassword(authorization.Parameter);
+            _logger.TraceWarning($"Refused {what}: the ScAuthentication password is missing or wrong");
+            context.Response.StatusCode = (int)HttpStatusCode.Unauthorized;
+            context.Response.AddHeader("WWW-Authenticate", SC_AUTHENTICATION_SCHEME);
+            return false;
+        }
+
+        /// <summary>
+        /// A slave enrols: its name and ids come in the body, its certificate is the TLS client
+        /// certificate it presented, and a request from this machine is local. The answer is the
+        /// slave's enrolment state.
+        /// </summary>
+        private void EnrollSlave(HttpListenerContext context)
+        {
+            var request = ReadJson<SlaveEnrollmentRequest>(context.Request);
+            if (request == null)
+            {
+                context.Response.StatusCode = (int)HttpStatusCode.BadRequest;
+                return;
+            }
+
+            request.Certificate = context.Request.IsSecureConnection ? context.Request.GetClientCertificate() : null;
+            request.IsLocal = context.Request.IsLocal;
+            WriteJson(context, _proxyClient.EnrollSlave(request));
+        }
+
+        /// <summary>
+        /// An operator approves a pending slave; it takes the service password, as the
+        /// installation notice does.
+        /// </summary>
+        private void ApproveSlave(HttpListenerContext context, string slaveId)
+        {
+            if (IsScAuthenticated(context, "a slave approval"))
+            {
+                WriteJson(context, _proxyClient.ApproveSlave(slaveId));
+            }
         }
 
         /// <summary>

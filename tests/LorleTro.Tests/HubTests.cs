@@ -4,6 +4,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Net.Http;
+using TelroTo.Business;
+using TelroTo.Business.Factories;
+using SlaveEnrollmentRequest = TelroTo.Business.Model.SlaveEnrollmentRequest;
+using SlaveEnrollmentState = TelroTo.Business.Model.SlaveEnrollmentState;
+using TelroTo.OnlineServiceProxy.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
@@ -13,18 +19,23 @@ using TelroTo.Business.Helpers;
 using TelroTo.Business.Model.MasterMessages;
 using TelroTo.Business.Model.ServiceOptions;
 using TelroTo.Business.SignalRProxy;
+using TelroTo.Common.Constants;
+using TelroTo.Common.Helpers;
 using Unity;
 using Xunit;
 
 namespace LorleTro.Tests
 {
     /// <summary>
-    /// The update service started as a console program (the master), with a self-signed certificate
-    /// bound to its HTTPS port the way Mono's HttpListener reads it; the test process is the other
-    /// side: slaves (017's MasterSignalRProxy from LorleTro's container) and web and legacy clients.
+    /// The update service started as a console program (the master: its master parameters say so,
+    /// and its password is set), with a self-signed certificate bound to its HTTPS port the way
+    /// Mono's HttpListener reads it; the test process is the other side: slaves (017's
+    /// MasterSignalRProxy from LorleTro's container) and web and legacy clients.
     /// </summary>
     public class RunningServiceFixture : IDisposable
     {
+        public const string Password = "master-secret";
+
         private readonly Process _process;
         private readonly StringBuilder _output = new StringBuilder();
 
@@ -37,6 +48,10 @@ namespace LorleTro.Tests
             ClientCertificate = new X509Certificate2(Path.Combine(folder, "slave.pfx"), "secret");
             // The master's certificate is self-signed: this client trusts it.
             ServicePointManager.ServerCertificateValidationCallback = (s, c, ch, e) => true;
+            var data = GlobalConstants.GetProgramDataFolderUpdaterService();
+            File.WriteAllText(Path.Combine(data, GlobalConstants.PROGRAM_DATA_MASTER_PARAMETERS_FILE), "<MasterGusParameters><IsMaster>true</IsMaster></MasterGusParameters>");
+            File.WriteAllText(Path.Combine(data, GlobalConstants.PROGRAM_DATA_PARAMETERS_FILE),
+                $"<UpdaterServiceParameters><Password>{Protection.CreateNonDecryptableHash(Password)}</Password></UpdaterServiceParameters>");
 
             var running = new ManualResetEventSlim();
             _process = ServiceConsoleTests.StartConsole(_output, running, folder);
@@ -46,10 +61,12 @@ namespace LorleTro.Tests
                 throw new InvalidOperationException("no \"Service running\": " + Output);
             }
 
-            ProxyFactory = UnityConfig.GetConfiguredContainer().Resolve<IMasterSignalRProxyFactory>();
+            Container = UnityConfig.GetConfiguredContainer();
+            ProxyFactory = Container.Resolve<IMasterSignalRProxyFactory>();
         }
 
         public X509Certificate2 ClientCertificate { get; }
+        public IUnityContainer Container { get; }
         public IMasterSignalRProxyFactory ProxyFactory { get; }
         public string Output { get { lock (_output) return _output.ToString(); } }
 
@@ -70,6 +87,9 @@ namespace LorleTro.Tests
                 _process.StandardInput.Flush();
                 if (!_process.WaitForExit(60000)) _process.Kill();
             }
+
+            // The engine tests want a service that is not the master.
+            File.Delete(Path.Combine(GlobalConstants.GetProgramDataFolderUpdaterService(), GlobalConstants.PROGRAM_DATA_MASTER_PARAMETERS_FILE));
         }
     }
 
@@ -158,6 +178,33 @@ namespace LorleTro.Tests
 
                 var error = Assert.ThrowsAny<AggregateException>(() => webHub.Invoke("noSuchMethod").Wait(Wait));
                 Assert.Contains("noSuchMethod", error.GetBaseException().Message);
+            }
+        }
+
+        /// <summary>
+        /// A slave enrols through the master's enrolment route (017's master client, as the slave's
+        /// SlaveBusiness calls it), and an operator approves it through the approval route. Under
+        /// Mono the TLS client certificate does not reach the master's HttpListener, so the
+        /// master's engine refuses the enrolment as it refuses any slave without a certificate.
+        /// </summary>
+        [Fact]
+        public void The_master_hands_enrolment_and_password_checked_approval_to_its_engine()
+        {
+            var gusId = "slave-" + Guid.NewGuid();
+            var options = new MasterServiceOptions { BaseAddress = new Uri("https://localhost:4595/"), GusId = gusId, ClientCertificate = _service.ClientCertificate };
+            var validators = new List<ICertificateValidator> { _service.Container.Resolve<ICertificateValidatorFactory>().GetPinCertificateValidator(options) };
+            var master = _service.Container.Resolve<IMasterServiceFactory>().GetMasterService(options, validators);
+            Assert.ThrowsAny<Exception>(() => master.Enroll(new SlaveEnrollmentRequest { GusId = gusId, Name = "slave" }));
+            Assert.True(SpinWait.SpinUntil(() => _service.Output.IndexOf("Slave enrollement request must contain a valid client certificate", StringComparison.Ordinal) >= 0 || _service.Output.Contains("Client certificate is required"), Wait), _service.Output);
+
+            using (var client = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true }))
+            {
+                var approve = $"https://localhost:4595/Web/Enrollments/Slaves/{gusId}/Approve";
+                Assert.Equal(HttpStatusCode.Unauthorized, client.PostAsync(approve, null).Result.StatusCode);
+                client.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", "ScAuthentication " + RunningServiceFixture.Password);
+                // The engine knows no such slave.
+                Assert.Equal(HttpStatusCode.InternalServerError, client.PostAsync(approve, null).Result.StatusCode);
+                Assert.True(SpinWait.SpinUntil(() => _service.Output.Contains("machine was not found"), Wait), _service.Output);
             }
         }
     }

@@ -19,6 +19,6 @@ namespace TelroTo.Business.Model.SignalR.Web
         /// The connection is active.
         /// </summary>
         Connected,
-        Online
+        Online = Connected
     }
 }

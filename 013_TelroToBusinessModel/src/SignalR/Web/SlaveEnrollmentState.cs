@@ -23,12 +23,12 @@ namespace TelroTo.Business.Model.SignalR.Web
 
         [EnumMember]
         Rejected = 3,
-        ApprovedSlave = 4,
-        Enrolled = 5,
+        ApprovedSlave = Approved,
+        Enrolled = Approved,
         Enrolling = 6,
-        NotEnrolled = 7,
-        PendingApproval = 8,
-        RejectedSlave = 9,
+        NotEnrolled = None,
+        PendingApproval = Pending,
+        RejectedSlave = Rejected,
         SearchingForMasterGus = 10,
         Unknown = 11
     }
