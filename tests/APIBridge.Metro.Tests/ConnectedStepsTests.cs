@@ -142,6 +142,8 @@ namespace APIBridge.Metro.Tests
         public void UnconnectedDecodersListsOnlyTheMonitorsShowingNothing()
         {
             var vm = new UnconnectedDecodersViewModel();
+            // Built while connected, the view model starts a discovery of its own: a second one begun before it ends fills the same list at once.
+            Assert.True(SpinWait.SpinUntil(() => !vm.IsBusy && !string.IsNullOrEmpty(vm.LastRefreshTime), 15000));
             Run(vm.DiscoverUnitsCommand, () => !vm.IsBusy && !string.IsNullOrEmpty(vm.LastRefreshTime));
             vm.SelectedUnit = vm.AvailableUnits.First(u => u.VideoUnitGuid == TestDirectory.Decoder);
             Run(vm.RefreshCommand, () => !vm.IsBusy && vm.UnconnectedDecoders.Count > 0);
