@@ -23,5 +23,16 @@ public enum EdgeEvoModuleType
 
     EVM = 0x20,
 
-    EWM = 0x40
+    EWM = 0x40,
+    // Names the callers use; no file gives their values. Single bits after the existing ones, as the flags rule above asks.
+    Primary = 0x80,
+    Door = 0x100,
+    Input = 0x200,
+    Elevator = 0x400,
+    Reader = 0x800,
+    Wiegand = 0x1000,
+    Beeper = 0x2000,
+    EvoLocalIO = 0x4000,
+    Ism = 0x8000,
+    Oio = 0x10000,
 }

@@ -7,5 +7,9 @@ public enum MemoryType
 {
     ROM = 1,
     EEPROM = 2,
-    RAM = 3
+    RAM = 3,
+    // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
+    Volatile,
+    Flash,
+    Hardware,
 }

@@ -16,4 +16,17 @@ public enum Requests : int
     SaveIOLinker,
     ExecuteChangeover,
     QueryInputStatus,
+    // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
+    SynchronizationRequest,
+    FetchElevatorDataFromMemory,
+    DownloadSchedulesToInterface,
+    UpdateUserInfo,
+    VerifyInterface,
+    Version,
+    CardAndKeypad,
+    SystemSettings,
+    SystemQuery,
+    SetTimeMode,
+    ReadTemperature,
+    CommitDatabase,
 }

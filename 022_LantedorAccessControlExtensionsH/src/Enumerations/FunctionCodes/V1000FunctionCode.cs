@@ -8,5 +8,10 @@ public enum V1000FunctionCode
     Relay1 = 0,
     Relay2 = 1,
     DisableRelay1 = 12,
-    DisableRelay2 = 13
+    DisableRelay2 = 13,
+    // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
+    Relay0,
+    // Values given by the comments beside their caller (DeviceIdTranslation.ConvertOutputToDisableCode).
+    AUX_OUT_1_ON = 0,
+    AUX_OUT_2_ON = 1,
 }

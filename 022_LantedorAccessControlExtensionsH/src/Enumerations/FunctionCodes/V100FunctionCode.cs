@@ -51,4 +51,30 @@ public enum V100FunctionCode
     /// Disable Aux2Relay and clear its state
     /// </summary>
     DisableAux2Relay = 0xA3,
+    // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
+    DoorForced,
+    DoorHeldOpen,
+    Output1,
+    Output2,
+    ReaderPosition1LEDStatus,
+    ReaderPosition2LEDStatus,
+    HoldData1Code,
+    HoldData2Code,
+    ReaderDevice1BuzzerOff,
+    ReaderDevice2BuzzerOff,
+    Deny1AccessCode,
+    Deny2AccessCode,
+    OUTPUT0,
+    OUTPUT16,
+    OUTPUT1,
+    OUTPUT17,
+    DriveLock100,
+    AuxRelay101,
+    DriveLock110,
+    AuxRelay111,
+    // Values given by the comments beside their caller (DeviceIdTranslation.ConvertOutputToDisableCode).
+    V100_FWD_STRIKE_ON = 0,
+    V100_SIREN_ON = 1,
+    V100_FWD_STRIKE_ON2 = 16,
+    V100_SIREN_ON2 = 17,
 }

@@ -40,4 +40,20 @@ public enum V2000FunctionCode
     /// Disable Aux2Relay and clear its state
     /// </summary>
     DisableAux2Relay = 0xA3,
+    // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
+    Output1,
+    Output2,
+    OUTPUT0,
+    OUTPUT16,
+    OUTPUT1,
+    OUTPUT17,
+    DriveLock200,
+    AuxRelay201,
+    DriveLock210,
+    AuxRelay211,
+    // Values given by the comments beside their caller (DeviceIdTranslation.ConvertOutputToDisableCode).
+    V2000_FWD_STRIKE_ON = 0,
+    V2000_SIREN_ON = 1,
+    V2000_FWD_STRIKE_ON2 = 16,
+    V2000_SIREN_ON2 = 17,
 }

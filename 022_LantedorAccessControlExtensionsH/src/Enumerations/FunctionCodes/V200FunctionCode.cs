@@ -11,4 +11,12 @@ public enum V200FunctionCode
     // relays state are clear in V200
     DisableRelay1 = 96,
     DisableRelay2 = 97,
+    // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
+    OUTPUT0,
+    OUTPUT1,
+    Relay200,
+    Relay201,
+    // Values given by the comments beside their caller (DeviceIdTranslation.ConvertOutputToDisableCode).
+    AUXOUT_STRIKE = 0,
+    AUXOUT_SIREN = 1,
 }

@@ -24,6 +24,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.Interf
         /// <summary>
         /// Production mode
         /// </summary>
-        Running = 3
+        Running = 3,
+        // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
+        NotSet,
+        HiOServerMode,
     }
 }

@@ -12,5 +12,12 @@ public enum EdgeFunctionCodeBits
     DenyAccessReader1 = 8,
     Reader1RequestPin = 9,
     Door1HeldDoor = 10,
-    Door1ForcedDoor = 11
+    Door1ForcedDoor = 11,
+    // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
+    Output0,
+    Output1,
+    DriveLock,
+    AuxRelay,
+    SoundBuzzer,
+    LedControl,
 }

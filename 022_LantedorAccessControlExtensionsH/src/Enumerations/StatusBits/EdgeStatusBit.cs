@@ -28,4 +28,14 @@ public enum EdgeStatusBit
     /// Input Pass 2
     /// </summary>
     Door1_Forced = 25,
+    // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
+    S_OTHER_0_AlarmInput_A0_TERM_1,
+    S_OTHER_0_AlarmInput_B0_TERM_2,
+    S_OTHER_0_AlarmInput_C0_TERM_3,
+    S_D0,
+    S_REX0,
+    Inp1StsBit,
+    Inp2StsBit,
+    AcPower,
+    BatteryStatus,
 }

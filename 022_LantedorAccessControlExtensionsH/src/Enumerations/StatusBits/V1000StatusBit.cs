@@ -25,6 +25,15 @@ public enum V1000StatusBit
     ACFailure_Trouble = 0x0B,
     ACFailure = 0x0A,
     Battery_Trouble = 0x0D,
-    Battery = 0x0C
+    Battery = 0x0C,
     #endregion
+    // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
+    S_OTHER_0_AlarmInput_A0_TERM_S1,
+    S_OTHER_0_AlarmInput_B0_TERM_S2,
+    S_OTHER_0_AlarmInput_C0_TERM_S3,
+    S_I0_A_Standard_Input_P0_TERM_5,
+    S_I0_B_Standard_Input_P0_TERM_6,
+    PowerSupplySts,
+    BatteryStatus,
+    Input0,
 }

@@ -55,5 +55,21 @@ public enum V100StatusBit
     Battery_Trouble = 0x17,
     Battery = 0x16,
 
-    #endregion Misc
+    #endregion Misc,
+    // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
+    S_OTHER_0_AlarmInput_A0_TERM_4,
+    S_OTHER_0_AlarmInput_B0_TERM_5,
+    S_OTHER_0_AlarmInput_C0_TERM_6,
+    S_D0,
+    S_D1,
+    S_REX0,
+    S_REX1,
+    Inp1StsBit,
+    Inp2StsBit,
+    Inp3StsBit,
+    Inp4StsBit,
+    PowerSupplySts,
+    BatteryStatus,
+    DoorDIn,
+    DestDIn,
 }

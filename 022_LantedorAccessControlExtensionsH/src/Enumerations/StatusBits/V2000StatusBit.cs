@@ -36,6 +36,22 @@ public enum V2000StatusBit
     ACFailure_Trouble = 0x15,
     ACFailure = 0x14,
     Battery_Trouble = 0x17,
-    Battery = 0x16
+    Battery = 0x16,
     #endregion
+    // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
+    S_OTHER_0_AlarmInput_A0_TERM_S1,
+    S_OTHER_0_AlarmInput_B0_TERM_S2,
+    S_OTHER_0_AlarmInput_C0_TERM_S3,
+    S_D0,
+    S_D1,
+    S_REX0,
+    S_REX1,
+    Input0,
+    Input1,
+    Input2,
+    Input3,
+    PowerSupplySts,
+    BatteryStatus,
+    DoorDIn,
+    DestDIn,
 }
