@@ -13,7 +13,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
         string SerialNumber { get; }
 
         /// <summary>Model variant within the extension type.</summary>
-        byte ExtensionSubType { get; set; }
+        byte ExtensionSubType { get; }
 
         string FirmwareVersion { get; set; }
 
@@ -23,7 +23,7 @@ namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
         int DiscoveryPort { get; set; }
 
         /// <summary>Access decisions are taken by the host and the unit together.</summary>
-        bool MixedMode { get; set; }
+        bool MixedMode { get; }
 
         /// <summary>Reads one of the unit's devices back from its XML.</summary>
         IDevice BuildDeviceFromXml(string xml, Type deviceType);

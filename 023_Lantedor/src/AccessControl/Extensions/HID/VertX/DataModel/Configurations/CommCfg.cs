@@ -23,7 +23,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
         /// <summary>
         /// Saving this file marks commtask for restart, since that task reads it.
         /// </summary>
-        private static readonly GatewayTask[] s_usedByTasks = { GatewayTask.Commtask };
+        private static readonly GatewayTask[] s_usedByTasks = { GatewayTask.CommTask };
 
         #endregion Constants
 

@@ -16,7 +16,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
         /// <summary>
         /// Saving this file marks commtask for restart.
         /// </summary>
-        private static readonly GatewayTask[] s_usedByTasks = { GatewayTask.Commtask };
+        private static readonly GatewayTask[] s_usedByTasks = { GatewayTask.CommTask };
 
         #endregion Constants
 

@@ -102,7 +102,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
         {
             // Only Eeprom memory can be written; any other memory type throws before anything is
             // sent.
-            if (m_eMemoryType != MemoryType.Eeprom)
+            if (m_eMemoryType != MemoryType.EEPROM)
             {
                 throw new InvalidOperationException("Illegal attempt to write to a read-only memory type");
             }

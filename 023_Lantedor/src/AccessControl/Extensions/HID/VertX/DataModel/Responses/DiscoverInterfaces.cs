@@ -140,10 +140,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
         /// <summary>Assosciate the minimum required firmware that a HiO modules must have.</summary>
         private readonly Dictionary<EdgeEvoModuleType, Version> EdgeEvoModulesMinRev = new Dictionary<EdgeEvoModuleType, Version>
         {
-            { EdgeEvoModuleType.Edm, new Version(0, 5, 6) },
+            { EdgeEvoModuleType.EDM, new Version(0, 5, 6) },
             { EdgeEvoModuleType.Ism, new Version(0, 5, 5) },
             { EdgeEvoModuleType.Oio, new Version(0, 7, 9) },
-            { EdgeEvoModuleType.Elm, new Version(1, 0, 9) }
+            { EdgeEvoModuleType.ELM, new Version(1, 0, 9) }
         };
 
         #endregion
@@ -395,7 +395,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
                                 var hasElmGrp1 = false; // check for error that EDM Grp1 and ELM Grp1 cannot cohabit on interface 00
                                 // FirstOrDefault takes only the first match. A duplicate module of
                                 // the same type and group is ignored.
-                                var edmGrp1 = modules.FirstOrDefault(mod => mod.ModuleType == EdgeEvoModuleType.Edm && mod.Group == 1);
+                                var edmGrp1 = modules.FirstOrDefault(mod => mod.ModuleType == EdgeEvoModuleType.EDM && mod.Group == 1);
                                 if (edmGrp1 != null)
                                 {
                                     // The flag is set when EDM group 1 is present. It is read
@@ -408,7 +408,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
                                     });
                                 }
 
-                                var elmGrp1 = modules.FirstOrDefault(mod => mod.ModuleType == EdgeEvoModuleType.Elm && mod.Group == 1);
+                                var elmGrp1 = modules.FirstOrDefault(mod => mod.ModuleType == EdgeEvoModuleType.ELM && mod.Group == 1);
                                 if (elmGrp1 != null)
                                 {
                                     if (hasElmGrp1)
@@ -427,7 +427,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
                                 }
                                 break;
                             case 0x04:
-                                var elmGrp2 = modules.FirstOrDefault(mod => mod.ModuleType == EdgeEvoModuleType.Elm && mod.Group == 2);
+                                var elmGrp2 = modules.FirstOrDefault(mod => mod.ModuleType == EdgeEvoModuleType.ELM && mod.Group == 2);
                                 if (elmGrp2 != null)
                                 {
                                     board.EvoModulesInfo.Add(new Descriptor.EvoModuleInfo
@@ -444,7 +444,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
                         switch (board.InterfaceID)
                         {
                             case 0x01:
-                                var edmGrp2 = modules.FirstOrDefault(mod => mod.ModuleType == EdgeEvoModuleType.Edm && mod.Group == 2);
+                                var edmGrp2 = modules.FirstOrDefault(mod => mod.ModuleType == EdgeEvoModuleType.EDM && mod.Group == 2);
                                 if (edmGrp2 != null)
                                 {
                                     board.EvoModulesInfo.Add(new Descriptor.EvoModuleInfo
