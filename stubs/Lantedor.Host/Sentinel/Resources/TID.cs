@@ -14,6 +14,11 @@ namespace Lantedor.Sentinel.Resources
         public static readonly TokenId SMC_InterfaceModules_NotSameAddressOnSamePort = TokenId.SMC_InterfaceModules_NotSameAddressOnSamePort;
         public static readonly TokenId SMC_InterfaceModules_RouterAddressNotSame = TokenId.SMC_InterfaceModules_RouterAddressNotSame;
 
+        public static readonly TokenId HID_VertX_Err_Antipassback_AmbiguousInArea = TokenId.HID_VertX_Err_Antipassback_AmbiguousInArea;
+        public static readonly TokenId HID_VertX_Err_Antipassback_AmbiguousOutArea = TokenId.HID_VertX_Err_Antipassback_AmbiguousOutArea;
+        public static readonly TokenId HID_VertX_Err_Antipassback_AreaIDOurOfRange = TokenId.HID_VertX_Err_Antipassback_AreaIDOurOfRange;
+        public static readonly TokenId HID_VertX_Err_Antipassback_FewerOrManyAccessPoints = TokenId.HID_VertX_Err_Antipassback_FewerOrManyAccessPoints;
+
         public static class Common
         {
             public static readonly TokenId OK = TokenId.Common_OK;

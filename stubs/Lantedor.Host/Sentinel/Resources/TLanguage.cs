@@ -41,6 +41,17 @@ namespace Lantedor.Sentinel.Resources
             return bitsPerSecond.ToString("0.##", CultureInfo.CurrentCulture) + " " + units[unit];
         }
 
+        /// <summary>Named string ids of the VertX plug-in; the text of one is its name here.</summary>
+        public enum StringID
+        {
+            SIDCouldNotSaveConfigurationFile,
+            SIDFailedToCommitTaskRestarts,
+            SIDOfflineSyncScheduleIsNotCompatibleWithTheV10nFirmware,
+        }
+
+        /// <summary>The text of a named VertX string id: its name here.</summary>
+        public static string GetString(StringID stringId) => stringId.ToString();
+
         /// <summary>The text of a named id: its name here.</summary>
         public static string GetString(StringId stringId) => stringId.ToString();
 

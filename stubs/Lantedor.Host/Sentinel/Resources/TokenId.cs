@@ -39,5 +39,9 @@ namespace Lantedor.Sentinel.Resources
         AdvancedMenu_ConfigurationDummyTooltip,
         RecommendedFirmwareLabelNone,
         MassConfigurationSelectedRowsLabel,
+        HID_VertX_Err_Antipassback_AmbiguousInArea,
+        HID_VertX_Err_Antipassback_AmbiguousOutArea,
+        HID_VertX_Err_Antipassback_AreaIDOurOfRange,
+        HID_VertX_Err_Antipassback_FewerOrManyAccessPoints,
     }
 }

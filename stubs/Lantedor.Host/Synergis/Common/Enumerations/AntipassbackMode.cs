@@ -8,5 +8,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         None = 0,
         Soft,
         Hard,
+        Timed,
+        Global,
     }
 }

@@ -9,5 +9,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         Weekly,
         Ordinal,
         Specific,
+        DailyRepetition,
     }
 }

@@ -26,5 +26,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         NotUsed,
         Transition,
         Shunted,
+        Violated,
     }
 }

@@ -7,5 +7,7 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.Coverage
         Current,
         Next,
         Following,
+        SameDay,
+        NextDay,
     }
 }

@@ -1,0 +1,16 @@
+// No file of the tree holds these addresses apart from the few 022's EEPROMConstants gives: the
+// rest are the tree's own, laid out one after another in the order first listed, sized as read and
+// written, so no two settings share a byte. They are not a real unit's: the drivers talk to the unit stand-in only.
+namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors
+{
+    /// <summary>
+    /// Reader settings of the V100 board, one byte each; the second reader's block sits 6 bytes after the first (DeviceDescriptors).
+    /// </summary>
+    public enum HID_Vertx_V100_Settings_Address : ushort
+    {
+        Card_Reader_Config_Address = 287,
+        Card_Reader_I_m_Alive_Time_Address = 288,
+        Card_Reader_I_m_Alive_Enabled_Address = 289,
+        Card_Reader_I_m_Alive_Report_Enabled_Address = 290,
+    }
+}
