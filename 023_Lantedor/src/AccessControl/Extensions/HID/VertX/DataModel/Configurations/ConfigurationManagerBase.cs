@@ -2,6 +2,9 @@
 // what generating them needs (the unit's API, its driver, the datastore and the data model).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Builder;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.Interfaces;
@@ -21,7 +24,137 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
             Extension = extension;
             Proxy = proxy;
             DataModel = dataModel;
+            m_oExtension = extension;
+            m_vertxCardBuilder = cardBuilder;
+            FileLocationManager = new CfgFile(this);
+            AccessGroupConfig = new AccessGroups(this);
+            CommCfgConfig = new CommCfg(this);
+            CommHostsConfig = new CommHosts(this);
+            DoorGroupConfig = new DoorGroups(this);
+            ElevatorConfig = new Elevator(this);
+            ReadersConfig = new Readers(this);
+            ScheduleConfig = new Schedules(this);
+            InternalIdConfig = new InternalID(this);
+            m_oInterfaceBoards = new InterfaceBoards(this);
         }
+
+        protected readonly ExtensionBase m_oExtension;
+        protected readonly IVertXCardBuilder m_vertxCardBuilder;
+        protected FileCacheBase m_fileCache;
+        protected InterfaceBoards m_oInterfaceBoards;
+        protected DiscoverInterfaces m_oDiscoveredInterfaces;
+        protected BoardType m_eBoardType = BoardType.Unknown;
+        private InMemoryModel m_inMemoryStore;
+
+        /// <summary>Taken while the IO linker rules are changed, so two changes never interleave.</summary>
+        public readonly object IOLinkerModificationLock = new object();
+
+        /// <summary>The unit's MAC address (the unit's folders are named after it).</summary>
+        public string MacAddress { get; set; }
+
+        /// <summary>The MAC address without separators.</summary>
+        public string ShortMac => (MacAddress ?? string.Empty).Replace(":", string.Empty).Replace("-", string.Empty);
+
+        /// <summary>The unit's own working folder: its file cache, built card databases and persisted state.</summary>
+        public string TempFolder
+        {
+            get
+            {
+                string folder = Path.Combine(Path.GetTempPath(), "VertX", string.IsNullOrEmpty(ShortMac) ? "unknown" : ShortMac);
+                Directory.CreateDirectory(folder);
+                return folder;
+            }
+        }
+
+        public string PersistedTasksToRestartFilename => Path.Combine(TempFolder, "TasksToRestart.xml");
+
+        public string SyncInProgressFilename => Path.Combine(TempFolder, "SyncInProgress");
+
+        public FileCacheBase FileCache => m_fileCache;
+
+        /// <summary>Where each configuration file of the unit lives, as the unit's own list says.</summary>
+        public CfgFile FileLocationManager { get; }
+        public CfgFile CfgFileConfig => FileLocationManager;
+        public AccessGroups AccessGroupConfig { get; }
+        public CommCfg CommCfgConfig { get; }
+        public CommHosts CommHostsConfig { get; }
+        public DoorGroups DoorGroupConfig { get; }
+        public Elevator ElevatorConfig { get; }
+        public Readers ReadersConfig { get; }
+        public Schedules ScheduleConfig { get; }
+        public InternalID InternalIdConfig { get; }
+        public InterfaceBoards InterfaceBoardConfig => m_oInterfaceBoards;
+
+        /// <summary>The interface boards the last discovery found on the unit's bus.</summary>
+        public DiscoverInterfaces DiscoveredInterfaces
+        {
+            get => m_oDiscoveredInterfaces;
+            set => m_oDiscoveredInterfaces = value;
+        }
+
+        /// <summary>The kind of controller, as its gateway information said.</summary>
+        public BoardType ControllerType
+        {
+            get => m_eBoardType;
+            set => m_eBoardType = value;
+        }
+
+        /// <summary>The unit's firmware version as the unit reports it; empty until it is known.</summary>
+        public string FirmwareVersion { get; set; }
+
+        public Version GetFirmwareVersion() => Version.TryParse(FirmwareVersion, out Version version) ? version : null;
+
+        /// <summary>Set while door unlock schedules were changed and the IO linker must still take them.</summary>
+        public bool AutoUnlockFinalizationNeeded { get; set; }
+
+        /// <summary>The model of the unit's logical values, schedules and timers, kept between runs in the unit's folder.</summary>
+        public InMemoryModel InMemoryStore
+        {
+            get
+            {
+                if (m_inMemoryStore == null && Extension?.UnitGuid != null)
+                    m_inMemoryStore = InMemoryModel.Load(MacAddress, Proxy, Extension.UnitGuid.Value, FileLocationManager);
+                return m_inMemoryStore;
+            }
+        }
+
+        /// <summary>The local copy of a unit file, from the cache when it holds one; null when it can't be had.</summary>
+        public string GetFile(string remoteFolder, string fileName) => m_fileCache.GetCachedFile(remoteFolder, fileName);
+
+        /// <summary>The local copy of a unit file, fetched from the unit again; null when it can't be had.</summary>
+        public string GetFileBypassingCache(string remoteFolder, string fileName) => m_fileCache.FetchFile(remoteFolder, fileName);
+
+        /// <summary>As GetFileBypassingCache; with swallowIOErrors false, a local file error reaches the caller.</summary>
+        public async Task<string> GetFileBypassingCacheAsync(string remoteFolder, string fileName, CancellationToken token, bool swallowIOErrors = true)
+        {
+            try
+            {
+                return await m_fileCache.FetchFileAsync(remoteFolder, fileName, token).ConfigureAwait(false);
+            }
+            catch (IOException) when (swallowIOErrors)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>Writes a unit file when its content changed; uploaded says whether it was sent.</summary>
+        public bool SetFile(string remoteFolder, string fileName, string content, out bool uploaded) =>
+            m_fileCache.StoreFile(remoteFolder, fileName, content, false, out uploaded);
+
+        public Task<Tuple<bool, bool>> SetFileAsync(string remoteFolder, string fileName, string content, CancellationToken token) =>
+            m_fileCache.StoreFileAsync(remoteFolder, fileName, content, token);
+
+        public bool SetFileBypassingCache(string remoteFolder, string fileName, string content) =>
+            m_fileCache.StoreFile(remoteFolder, fileName, content, true, out _);
+
+        /// <summary>Forgets the cached files of the unit with that MAC address (this manager's unit).</summary>
+        public void ClearCache(string macAddress)
+        {
+            if (string.IsNullOrEmpty(MacAddress) || string.Equals(macAddress, MacAddress, StringComparison.OrdinalIgnoreCase))
+                m_fileCache?.Clear();
+        }
+
+        protected void FileCache_Trace(string message) => OnTrace(message);
 
         public IVertXCardBuilder CardBuilder { get; }
         public VertXApiBase VertXManager { get; }
