@@ -9,6 +9,7 @@ using Lantedor.AccessControl.Extensions.HID.VertX.Common.Builder;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.Interfaces;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses;
 using Lantedor.AccessControl.Extensions.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 
@@ -159,7 +160,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
         public IVertXCardBuilder CardBuilder { get; }
         public VertXApiBase VertXManager { get; }
         public ExtensionBase Extension { get; }
-        public IDatastoreProxy Proxy { get; }
+        public IDatastoreProxy Proxy { get; set; }
         public IAccessControlDataModel DataModel { get; }
 
         public abstract ExpansionType GetExpansionType();

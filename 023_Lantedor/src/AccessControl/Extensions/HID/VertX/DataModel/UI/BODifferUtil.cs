@@ -19,8 +19,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.UI
         /// <param name="subElementsName">The path of the tree (i.e. where should other trees of the same type be looked for in the business object)</param>
         /// <param name="subElementsType">The type of elements to clone. Must be a subclass of BODiffer.Element</param>
         /// <param name="subElementsMaxCount">The max possible occurrences found for the type under loop</param>
+        /// <param name="minOccurrences">The least occurrences the type under loop must be found</param>
         /// <returns>A List of Elements that are a complete copy of the passed type, but child of defined parent.</returns>
-        public static IEnumerable<BODiffer.Element> Generate(BODiffer.Element parent, XElement root, string subElementsName, System.Type subElementsType, int? subElementsMaxCount = null)
+        public static IEnumerable<BODiffer.Element> Generate(BODiffer.Element parent, XElement root, string subElementsName, System.Type subElementsType, int? subElementsMaxCount = null, int? minOccurrences = null)
         {
             // Throws before any XML is read, so a wrong type fails even when root has no matching
             // children.
@@ -42,6 +43,11 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.UI
                 {
                     throw new Exception(String.Format("{0} Element is seen {1} times", subElementsName, subElementsCount));
                 }
+            }
+
+            if (minOccurrences != null && elements.Count() < minOccurrences)
+            {
+                throw new Exception(String.Format("{0} Element is seen {1} times", subElementsName, elements.Count()));
             }
 
             // Each element is built through a constructor taking (parent, XElement); a type
