@@ -34,5 +34,12 @@ namespace Lantedor.Sentinel.DeviceExtension
                 formatter.XmlData = specificExtensionXml;
             return descriptor;
         }
+
+        /// <summary>An input, output or reader of that extension type read from its XML, or null when no driver has the type.</summary>
+        public IDevice GetInput(byte extensionType, string deviceXml) => GetUnitDescriptor(extensionType)?.BuildDeviceFromXml(deviceXml, typeof(IInput));
+
+        public IDevice GetOutput(byte extensionType, string deviceXml) => GetUnitDescriptor(extensionType)?.BuildDeviceFromXml(deviceXml, typeof(IOutput));
+
+        public IDevice GetReader(byte extensionType, string deviceXml) => GetUnitDescriptor(extensionType)?.BuildDeviceFromXml(deviceXml, typeof(IReader));
     }
 }

@@ -36,7 +36,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.UI
                 private set;
             }
 
-            public IEnumerable<Element> Children
+            public List<Element> Children
             {
                 get;
                 private set;
