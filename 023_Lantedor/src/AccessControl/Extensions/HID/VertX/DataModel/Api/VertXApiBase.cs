@@ -16,6 +16,7 @@ using Lantedor.AccessControl.Extensions.HID.VertX.Interfaces.FS;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Microsoft.Win32;
 using BoardType = Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.BoardType;
+using AccessGroup = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation.JitInsertionData.AccessGroup;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api
 {

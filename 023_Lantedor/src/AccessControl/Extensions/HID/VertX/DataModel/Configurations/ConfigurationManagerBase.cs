@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Builder;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.Interfaces;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses;
 using Lantedor.AccessControl.Extensions.Interfaces;
@@ -37,11 +38,16 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
             ScheduleConfig = new Schedules(this);
             InternalIdConfig = new InternalID(this);
             m_oInterfaceBoards = new InterfaceBoards(this);
+            IOLinkerConfig = new IOLinker(this);
+            OwnerAccessManager = new OwnerAccessManager(this);
+            NetConfig = new NetConfig(this);
+            KeyPadFileConfig = new KeyPadFile(this);
         }
 
         protected readonly ExtensionBase m_oExtension;
         protected readonly IVertXCardBuilder m_vertxCardBuilder;
         protected FileCacheBase m_fileCache;
+        protected DatabaseConfigBase m_oDataBase;
         protected InterfaceBoards m_oInterfaceBoards;
         protected DiscoverInterfaces m_oDiscoveredInterfaces;
         protected BoardType m_eBoardType = BoardType.Unknown;
@@ -85,6 +91,18 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
         public Schedules ScheduleConfig { get; }
         public InternalID InternalIdConfig { get; }
         public InterfaceBoards InterfaceBoardConfig => m_oInterfaceBoards;
+        public IOLinker IOLinkerConfig { get; }
+        public OwnerAccessManager OwnerAccessManager { get; }
+        public NetConfig NetConfig { get; }
+        public KeyPadFile KeyPadFileConfig { get; }
+
+        /// <summary>The unit's card database, built by each driver's own compiler.</summary>
+        public DatabaseConfigBase DatabaseConfig => m_oDataBase;
+
+        /// <summary>The access groups and credential ids the last synchronisation left, for just-in-time credential changes.</summary>
+        public JitInsertionData JitInsertionData { get; set; }
+
+        public ExpansionType ExpansionType => GetExpansionType();
 
         /// <summary>The interface boards the last discovery found on the unit's bus.</summary>
         public DiscoverInterfaces DiscoveredInterfaces
@@ -165,12 +183,19 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
 
         public abstract ExpansionType GetExpansionType();
 
-        public abstract void DiscoverHidInterfaces(HashSet<GatewayTask> tasksToBeRestarted);
+        /// <summary>Reconciles the unit's interface boards file with the boards found (by default: nothing to do).</summary>
+        public virtual void DiscoverHidInterfaces(HashSet<GatewayTask> tasksToBeRestarted)
+        {
+        }
 
         public abstract void OnTrace(string sMessage);
 
-        public abstract void OnSyncStart();
+        public virtual void OnSyncStart()
+        {
+        }
 
-        public abstract void OnSyncStop();
+        public virtual void OnSyncStop()
+        {
+        }
     }
 }

@@ -32,6 +32,18 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
         private const ushort s_doorBehaviorOptionCardInFreeOut = 0x0001;
         private string m_contents;
         BoardType[] DhoCapableBoards;
+
+        public DoorManager(IDatastoreProxy dsProxy, Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit boUnit,
+            TimerProvider timerProvider, ExtensionBase extension)
+        {
+            m_dsProxy = dsProxy;
+            m_boUnit = boUnit;
+            m_timerProvider = timerProvider;
+            m_extension = extension;
+            m_logger = EtwLog.LogManager.CreateInstanceLogger<VertXLogger>(this, VertXLogger.Log, extension.ConfigManager.VertXManager);
+            // The boards whose held-open rules the section below writes.
+            DhoCapableBoards = new[] { BoardType.IOModule, BoardType.IOModulePlus, BoardType.EdgeEvo };
+        }
         /// <summary>
         /// Loops through all of the ibodoors associated with this DoorManager and calculates each door's IOLinking rule string.
         /// </summary>
