@@ -6,6 +6,8 @@ namespace Lantedor.Sentinel.Common.Config
     public struct Date : IComparable<Date>, IEquatable<Date>
     {
         public Date(int year, int month, int day) { Year = year; Month = month; Day = day; }
+        /// <summary>The date of the time.</summary>
+        public Date(DateTime dateTime) : this(dateTime.Year, dateTime.Month, dateTime.Day) { }
         public int Year { get; }
         public int Month { get; }
         public int Day { get; }

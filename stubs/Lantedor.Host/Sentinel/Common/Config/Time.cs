@@ -6,6 +6,8 @@ namespace Lantedor.Sentinel.Common.Config
     public struct Time : IComparable<Time>, IEquatable<Time>
     {
         public Time(int hour, int minute, int second) { Hour = hour; Minute = minute; Second = second; }
+        /// <summary>The time of day of the time.</summary>
+        public Time(DateTime dateTime) : this(dateTime.Hour, dateTime.Minute, dateTime.Second) { }
         public int Hour { get; set; }
         public int Minute { get; set; }
         public int Second { get; }

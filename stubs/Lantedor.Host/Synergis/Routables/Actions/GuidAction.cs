@@ -5,6 +5,6 @@ namespace Lantedor.Synergis.Routables.Actions
 {
     public class GuidAction : RoutableAction
     {
-        public Guid Parameter { get; set; }
+        public Guid GuidPayload { get; set; }
     }
 }

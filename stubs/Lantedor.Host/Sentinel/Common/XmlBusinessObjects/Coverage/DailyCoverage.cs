@@ -3,13 +3,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lantedor.Sentinel.Common.Config;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Sentinel.Common.XmlBusinessObjects.Coverage
 {
     public class DailyCoverage : CoverageBase, ICloneable
     {
-        private const long DaySeconds = 24 * 3600;
-
         // Covered ranges in seconds of the day, [start, end), sorted and disjoint.
         private readonly List<KeyValuePair<long, long>> m_ranges = new List<KeyValuePair<long, long>>();
 
@@ -23,6 +22,13 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.Coverage
                 return coverage;
             }
         }
+
+        /// <summary>A coverage of nothing (a new instance each time).</summary>
+        public static DailyCoverage Empty => new DailyCoverage();
+
+        public override CoverageType CoverageType => CoverageType.Daily;
+
+        internal override IEnumerable<KeyValuePair<long, long>> RangesOf(DateTime day) => m_ranges.ToList();
 
         /// <summary>The covered ranges, in order.</summary>
         public IEnumerable<AtomicCoverage> Items => m_ranges.Select(r => new AtomicCoverage(ToTime(r.Key), ToTime(r.Value))).ToList();

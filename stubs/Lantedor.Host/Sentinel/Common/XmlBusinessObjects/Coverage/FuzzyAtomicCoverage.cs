@@ -14,6 +14,12 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.Coverage
             EndOffset = endOffset;
         }
 
+        /// <summary>A range within the same day.</summary>
+        public FuzzyAtomicCoverage(Time startTime, Time endTime)
+            : this(startTime, CoverageDayOffset.SameDay, endTime, CoverageDayOffset.SameDay)
+        {
+        }
+
         public Time StartTime { get; set; }
 
         public CoverageDayOffset StartOffset { get; set; }

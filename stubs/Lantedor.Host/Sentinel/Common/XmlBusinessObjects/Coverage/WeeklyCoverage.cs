@@ -2,12 +2,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Sentinel.Common.XmlBusinessObjects.Coverage
 {
     public class WeeklyCoverage : CoverageBase
     {
         private readonly Dictionary<DayOfWeek, DailyCoverage> m_days = new Dictionary<DayOfWeek, DailyCoverage>();
+
+        public override CoverageType CoverageType => CoverageType.Weekly;
+
+        internal override IEnumerable<KeyValuePair<long, long>> RangesOf(DateTime day)
+            => this[day.DayOfWeek]?.RangesOf(day) ?? Enumerable.Empty<KeyValuePair<long, long>>();
 
         /// <summary>The coverage of the day; null when nothing was set for it.</summary>
         public DailyCoverage this[DayOfWeek day]

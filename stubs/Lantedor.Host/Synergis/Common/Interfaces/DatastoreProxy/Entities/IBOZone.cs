@@ -18,5 +18,18 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         ZoneArmingState ArmingState { get; }
         /// <summary>The zone is an I/O zone (its inputs drive its outputs on the unit).</summary>
         bool IsIoZone { get; }
+
+        /// <summary>The zone is armed by an input (its arming input); else by its schedules.</summary>
+        bool OnInput { get; }
+        Guid ArmingInput { get; }
+        bool ArmingDelayOn { get; }
+        TimeSpan ArmingDelay { get; }
+        /// <summary>The output that sounds during the arming countdown, driven by OutputBehavior.</summary>
+        Guid CountDownSounder { get; }
+        Guid OutputBehavior { get; }
+        bool ArmedGracePeriodOn { get; }
+        TimeSpan ArmedGracePeriod { get; }
+        /// <summary>The inputs the zone's formula reads.</summary>
+        IList<Guid> Devices { get; }
     }
 }
