@@ -24,6 +24,7 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
+using Reader = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations.Readers.Reader;
 using AccessGroupComputation = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation;
 
 namespace Synchronization
@@ -489,6 +490,15 @@ namespace Synchronization
             DoDoorIoLinkerConfiguration(boUnit, oTimerProvider);
             DoDoorUnlockScheduleIoLinkerConfiguration(boUnit);
             DoReaderLedsConfiguration(boUnit);
+        }
+
+        private void DoZoneIoLinkerConfiguration(TimerProvider oTimerProvider)
+        {
+            var manager = new ZoneManager(m_oProxy, m_oSynchronizationInfo.UnitGuid, m_oConfigManager.ScheduleConfig,
+                oTimerProvider);
+            manager.Compute(update => m_oProxy.EntityManager.QueueUpdateWorkItem(update), m_oExtension, new HashSet<uint>(),
+                m_oExtension.VertxUniqueIdProvider);
+            m_oConfigManager.IOLinkerConfig.OverwriteZoneRules(manager.ToString());
         }
 
         private void DoDoorIoLinkerConfiguration(IBOAccessControlUnit boUnit, TimerProvider oTimerProvider)

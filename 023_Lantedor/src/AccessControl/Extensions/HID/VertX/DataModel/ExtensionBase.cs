@@ -76,7 +76,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
 
         /// <summary>Zone IO linking mappings by message id: as the unit has them, and as they are now.</summary>
         protected readonly Hashtable m_htOriginalZoneIOLinkingMappings = new Hashtable();
-        protected readonly Hashtable m_htZoneIOLinkingMappings = new Hashtable();
+        protected Hashtable m_htZoneIOLinkingMappings = new Hashtable();
 
         protected ConfigurationManagerBase m_oConfigManager;
         private VertXIOLinkingUniqueValueProvider m_vertxUniqueIdProvider;
@@ -105,7 +105,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         /// <summary>Set once the configuration manager's in-memory model of the unit has been built.</summary>
         public bool InMemoryRepresentationReady { get; set; }
 
-        public Hashtable ZoneIOLinkingMappings => m_htZoneIOLinkingMappings;
+        public Hashtable ZoneIOLinkingMappings { get => m_htZoneIOLinkingMappings; set => m_htZoneIOLinkingMappings = value; }
 
         /// <summary>Hands out the unit's IO linker logical ids and timers.</summary>
         public VertXIOLinkingUniqueValueProvider VertxUniqueIdProvider =>

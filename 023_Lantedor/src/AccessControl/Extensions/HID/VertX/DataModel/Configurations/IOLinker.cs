@@ -21,7 +21,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
     public sealed class IOLinker : ConfigurationFileBase
     {
         private const string SectionMarker = "#### ";
-        private const string Doors = "Doors", Sas = "Sas", Event2Action = "Event2Action", InputAlarms = "InputAlarms",
+        private const string Zones = "Zones", Doors = "Doors", Sas = "Sas", Event2Action = "Event2Action", InputAlarms = "InputAlarms",
             DoorUnlockSchedules = "DoorUnlockSchedules", ReaderLeds = "ReaderLeds", ElevatorUnlock = "ElevatorUnlock";
 
         private static readonly GatewayTask[] s_usedByTasks = { GatewayTask.IOLinker };
@@ -128,6 +128,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
 
         public void OverwriteSasRules(string rules) => SetSection(Sas, rules);
 
+        /// <summary>The zones' rules, as the zone manager computed them.</summary>
+        public void OverwriteZoneRules(string rules) => SetSection(Zones, rules);
+
         public void OverwriteEvent2ActionRules(Event2ActionIOLinkerRuleGenerator generator, HashSet<uint> usedTimers) =>
             SetSection(Event2Action, generator.Event2ActionRules);
 
@@ -204,7 +207,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
         public override string ToString()
         {
             var sb = new StringBuilder("# IO linker rules\n");
-            foreach (string name in new[] { Doors, Sas, Event2Action, InputAlarms, ReaderLeds, ElevatorUnlock })
+            foreach (string name in new[] { Zones, Doors, Sas, Event2Action, InputAlarms, ReaderLeds, ElevatorUnlock })
             {
                 if (m_sections.TryGetValue(name, out string rules) && rules.Length > 0)
                     sb.Append(SectionMarker).Append(name).Append('\n').Append(rules);

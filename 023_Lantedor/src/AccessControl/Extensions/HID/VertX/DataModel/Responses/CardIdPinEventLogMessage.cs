@@ -1,3 +1,4 @@
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension;
