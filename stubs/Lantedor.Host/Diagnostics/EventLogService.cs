@@ -10,5 +10,9 @@ namespace Lantedor.Diagnostics
         public static bool FallbackOnApplication { get; set; }
 
         public static void WriteWarningEntry(string message) => Trace.TraceWarning(message);
+
+        public static void WriteWarningEntryFormat(string format, params object[] args) => Trace.TraceWarning(format, args);
+
+        public static void WriteInformationEntryFormat(string format, params object[] args) => Trace.TraceInformation(format, args);
     }
 }

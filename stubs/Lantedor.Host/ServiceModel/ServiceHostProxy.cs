@@ -1,8 +1,47 @@
 // Stand-in for the host platform's client proxy of a server's service host (Lantedor.ServiceModel.ServiceHostProxy).
+// The process's own host (GlobalServiceHost) keeps its service domains and their services in-process.
+using System.Collections.Generic;
+
 namespace Lantedor.ServiceModel
 {
     public class ServiceHostProxy
     {
+        // Service domain -> location -> service.
+        private readonly Dictionary<string, Dictionary<string, object>> m_domains = new Dictionary<string, Dictionary<string, object>>();
+
+        internal bool HasServiceDomains { get { lock (m_domains) return m_domains.Count > 0; } }
+
+        /// <summary>
+        /// Creates the domain when missing and a TService at the location in it when none is there; gives the location's
+        /// service. False when the location holds a service of another contract.
+        /// </summary>
+        public bool CreateServiceIfNotExist<TService, TContract>(ServiceDomainCreationInfo creationInfo, string location, out TContract service)
+            where TService : TContract, new()
+        {
+            lock (m_domains)
+            {
+                if (!m_domains.TryGetValue(creationInfo.ServiceDomain, out var services))
+                    m_domains[creationInfo.ServiceDomain] = services = new Dictionary<string, object>();
+                if (!services.TryGetValue(location, out var existing))
+                    services[location] = existing = new TService();
+                service = existing is TContract contract ? contract : default(TContract);
+                return existing is TContract;
+            }
+        }
+
+        /// <summary>Drops the domain and its services; their proxies are told they are lost.</summary>
+        public void DestroyServiceDomain(string serviceDomain)
+        {
+            Dictionary<string, object> services;
+            lock (m_domains)
+            {
+                if (!m_domains.TryGetValue(serviceDomain, out services))
+                    return;
+                m_domains.Remove(serviceDomain);
+            }
+            foreach (var service in services.Values)
+                ServiceProxy.RaiseServiceLost(service, "The service domain " + serviceDomain + " was destroyed.");
+        }
         /// <summary>The location of the service host.</summary>
         public string Location { get; set; }
 

@@ -22,6 +22,9 @@ namespace Lantedor.ServiceModel
             return Task.CompletedTask;
         }
 
+        public static void SubscribeServiceLost<T>(T serviceProxy, EventHandler<ServiceLostEventArgs> handler)
+            => SubscribeServiceLostAsync(serviceProxy, handler);
+
         public static void UnsubscribeServiceLost<T>(T serviceProxy, EventHandler<ServiceLostEventArgs> handler)
         {
             if (s_handlers.TryGetValue(serviceProxy, out var handlers))

@@ -13,6 +13,7 @@ namespace Lantedor.AccessControl.Utils
             get => Volatile.Read(ref m_value) != 0;
             set => Volatile.Write(ref m_value, value ? 1 : 0);
         }
+        public void Set(bool value) => Value = value;
         /// <summary>Sets <paramref name="newValue"/> when the current value is <paramref name="expected"/>; true when it did.</summary>
         public bool CompareAndSwap(bool newValue, bool expected)
         {

@@ -21,6 +21,9 @@ namespace Lantedor.Synergis.Common
         public static readonly Guid NormalOutputBehavior = new Guid("00000000-0000-0000-0000-000000000025");
         /// <summary>The built-in group of all visitors.</summary>
         public static readonly Guid Visitors = new Guid("00000000-0000-0000-0000-000000000026");
+        /// <summary>The built-in access rules that open every door, and that lock them down.</summary>
+        public static readonly Guid AllOpenRule = new Guid("00000000-0000-0000-0000-000000000027");
+        public static readonly Guid LockdownRule = new Guid("00000000-0000-0000-0000-000000000028");
         public static readonly Guid LicenseCategory_SecurityCenter = new Guid("00000000-0000-0000-0000-000000000030");
         public static readonly Guid LicenseCategory_Omnicast = new Guid("00000000-0000-0000-0000-000000000031");
         public static readonly Guid LicenseCategory_Synergis = new Guid("00000000-0000-0000-0000-000000000032");

@@ -6,7 +6,7 @@ using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
-    public interface IBOAccessControlUnit : IBOEntity
+    public interface IBOAccessControlUnit : IBOEntity, ISupportTimeZone
     {
         IEnumerable<Guid> Devices { get; }
         IList<Guid> Doors { get; }
@@ -27,9 +27,6 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         IEnumerable<Guid> GetUnitAccessPoints();
         void SetZoneLinkingMappings(IList<IZoneLinkingMapping> mappings);
 
-        /// <summary>The time zone the unit runs in.</summary>
-        TimeZoneInfo TimeZone { get; }
-
         /// <summary>The unit's interface modules.</summary>
         IEnumerable<Guid> InterfaceModules { get; }
 
@@ -42,5 +39,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         string FirmwareVersion { get; }
 
         string PlatformVersion { get; }
+
+        /// <summary>The unit's zone I/O linking is being sent to it.</summary>
+        bool ZoneIOLinkInProgress { get; set; }
     }
 }

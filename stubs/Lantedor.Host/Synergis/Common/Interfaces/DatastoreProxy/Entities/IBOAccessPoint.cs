@@ -18,8 +18,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         Guid OutputAccessPoint { get; }
         IList<Guid> Parents { get; }
         IList<Guid> AccessPointRule { get; }
-        List<Guid> UnlockingCoverages { get; }
-        List<Guid> UnlockingExceptionsCoverages { get; }
+        List<Guid> UnlockingCoverages { get; set; }
+        List<Guid> UnlockingExceptionsCoverages { get; set; }
         int LogicalOrder { get; }
         Guid GetParentAPG();
         bool GetAllParents(ref List<Guid> parents, bool recursive);

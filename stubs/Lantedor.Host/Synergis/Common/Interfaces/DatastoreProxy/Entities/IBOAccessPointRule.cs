@@ -9,5 +9,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         Guid Schedule { get; }
         bool Positive { get; }
         IList<Guid> GetRelatedAccessPoints();
+
+        /// <summary>When a temporary rule starts and ends applying (UTC).</summary>
+        DateTime StartTime { get; }
+        DateTime EndTime { get; }
     }
 }

@@ -10,7 +10,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         AntipassbackMode AntipassbackMode { get; }
         bool AntipassbackStrict { get; }
         int AntipassbackTimeout { get; }
-        IList<Guid> PerimeterDoors { get; }
+        List<Guid> PerimeterDoors { get; }
         IList<Guid> IncludedAreas { get; }
         IBehavior GetBehavior(BehaviorType type);
         bool IsFederatedDirectory { get; }
@@ -60,5 +60,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The map of the area (empty when it has none).</summary>
         System.Guid Map { get; }
+
+        /// <summary>The area's doors keep their unlock schedules locked until a first person is let in.</summary>
+        bool FirstInRuleForUnlockSchedulesEnabled { get; }
     }
 }

@@ -12,7 +12,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         string XmlData { get; }
         DeviceType DeviceType { get; }
         Guid PhysicalParent { get; }
-        IList<Guid> AccessPoint { get; }
+        List<Guid> AccessPoint { get; }
         DeviceReaderMode ReaderMode { get; }
         Guid CardKeypadCoverage { get; }
 
@@ -31,5 +31,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>Triggers the output with that output behavior.</summary>
         void TriggerOutput(Guid outputBehaviorId);
+
+        /// <summary>How long a card-and-keypad reader waits for the PIN, in milliseconds.</summary>
+        int CardKeypadTimeout { get; }
+        Lantedor.Sentinel.Common.Config.Enumerations.DeviceReaderType ReaderType { get; }
     }
 }

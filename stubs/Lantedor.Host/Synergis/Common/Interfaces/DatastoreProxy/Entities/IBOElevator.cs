@@ -11,5 +11,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool IsFreeAccessOnNormalOutput { get; }
         List<Guid> UnlockingCoverages { get; }
         List<Guid> UnlockingExceptionsCoverages { get; }
+
+        /// <summary>The access point of the reader in the cabin (null when there is none).</summary>
+        IBOAccessPoint FetchCabinReader();
     }
 }

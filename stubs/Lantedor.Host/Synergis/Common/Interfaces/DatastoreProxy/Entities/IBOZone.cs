@@ -9,7 +9,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     {
         ZoneType ZoneType { get; }
         string ZoneFormula { get; }
-        IList<Guid> Schedules { get; }
+        List<Guid> Schedules { get; }
         int ZoneNormalEvent { get; }
         int ZoneActiveEvent { get; }
         int ZoneTroubleEvent { get; }

@@ -18,6 +18,7 @@ using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.FunctionCo
 using Lantedor.AccessControl.Interfaces.AccessManager;
 using Lantedor.Platform.Audit;
 using Lantedor.Security;
+using Lantedor.Security.Cryptography;
 using Lantedor.Security.PasswordStrengthEstimation;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.Config.Enumerations;
