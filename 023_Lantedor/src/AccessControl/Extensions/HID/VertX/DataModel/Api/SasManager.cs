@@ -1,4 +1,5 @@
 using System;
+using Lantedor.Sentinel.Common.XmlBusinessObjects.Behavior;
 using System.Collections.Generic;
 using System.Text;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;

@@ -1,4 +1,5 @@
 using System;
+using Lantedor.Sentinel.Common.XmlBusinessObjects.Behavior;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
