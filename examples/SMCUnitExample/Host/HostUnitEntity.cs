@@ -34,6 +34,7 @@ namespace SMCUnitExample.Host
         public string Username { get; }
         public SecureString Password => new SecureString();
         public TimeZoneInfo TimeZone => TimeZoneInfo.Local;
+        public bool ZoneIOLinkInProgress { get; set; }
         public IEnumerable<Guid> InterfaceModules => new Guid[0];
         public IPAddress IPAddress { get; }
         public IList<IZoneLinkingMapping> ZoneLinkingMappings { get; private set; } = new List<IZoneLinkingMapping>();
