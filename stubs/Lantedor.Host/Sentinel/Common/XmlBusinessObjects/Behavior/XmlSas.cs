@@ -1,25 +1,17 @@
 // Stand-in for the host platform's secured area system behaviour of an area, kept as XML: the inputs that override
 // the area and lock it down, and which of the two wins.
 using System;
-using System.IO;
-using System.Xml.Serialization;
 
 namespace Lantedor.Sentinel.Common.XmlBusinessObjects.Behavior
 {
     public class XmlSas
     {
-        private static readonly XmlSerializer s_serializer = new XmlSerializer(typeof(XmlSas));
-
         public Guid GuidOverride { get; set; }
 
         public Guid GuidLockDown { get; set; }
 
         public bool IsLockDownPriority { get; set; }
 
-        public static XmlSas Deserialize(string xml)
-        {
-            using (var reader = new StringReader(xml))
-                return (XmlSas)s_serializer.Deserialize(reader);
-        }
+        public static XmlSas Deserialize(string xml) => XmlText.Deserialize<XmlSas>(xml);
     }
 }

@@ -1,15 +1,11 @@
 // Stand-in for the host platform's output behaviour (how an output is driven: on or off state, pulse, periodic),
 // kept as XML; times in milliseconds, the duty cycle in percent.
 using System;
-using System.IO;
-using System.Xml.Serialization;
 
 namespace Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior
 {
     public class XmlOutputBehavior
     {
-        private static readonly XmlSerializer s_serializer = new XmlSerializer(typeof(XmlOutputBehavior));
-
         public enum EOutputBehaviorType
         {
             StateActive,
@@ -41,10 +37,6 @@ namespace Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior
         /// <summary>The part of a period the output is on, in percent.</summary>
         public int Duty { get; set; }
 
-        public static XmlOutputBehavior Deserialize(string xml)
-        {
-            using (var reader = new StringReader(xml))
-                return (XmlOutputBehavior)s_serializer.Deserialize(reader);
-        }
+        public static XmlOutputBehavior Deserialize(string xml) => XmlText.Deserialize<XmlOutputBehavior>(xml);
     }
 }
