@@ -1,27 +1,27 @@
 using Akka.Actor;
 using Akka.Configuration;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Actions;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Api;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Configurations;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Configurations.CommHosts;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Device_Configuration;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Eeprom;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Extension;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Extension.DeviceExtension.Descriptors;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Helpers;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Queries;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Responses;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.UI;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.VertXInfo;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Workflows;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.Common.Enumerations;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.Interfaces.FS;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.Secure.Api;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.Secure.Interop;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.Secure.Resources;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Actions;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations.CommHosts;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Queries;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.UI;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.VertXInfo;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Workflows;
+using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
+using Lantedor.AccessControl.Extensions.HID.VertX.Interfaces.FS;
+using Lantedor.AccessControl.Extensions.HID.VertX.Secure.Api;
+using Lantedor.AccessControl.Extensions.HID.VertX.Secure.Interop;
+using Lantedor.AccessControl.Extensions.HID.VertX.Secure.Resources;
 using Lantedor.AccessControl.Extensions.Helpers.Resources;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.Secure.Workflows;
+using Lantedor.AccessControl.Extensions.HID.VertX.Secure.Workflows;
 using Lantedor.AccessControl.Extensions.Interfaces;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Platform.Common.Define;
@@ -62,7 +62,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace Lantedor.AccessControl.Extensions.ELBETO.VertX.Secure
+namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
 {
     // Proxy class that wraps everything that's use to communicate with the gateway.
     public class Extension : ExtensionBase, ISupportLockdown
@@ -88,7 +88,7 @@ namespace Lantedor.AccessControl.Extensions.ELBETO.VertX.Secure
                 {
                     Crypto = new VertXSSLCrypto();
                 }
-                CommClient = Lantedor.AccessControl.Extensions.ELBETO.VertX.FS.CommunicationClients.CreateCommunicationClient(new Interfaces.FS.ConnectionParams(Crypto, address, port, clientCertificate, serverPublicKey));
+                CommClient = Lantedor.AccessControl.Extensions.HID.VertX.FS.CommunicationClients.CreateCommunicationClient(new Interfaces.FS.ConnectionParams(Crypto, address, port, clientCertificate, serverPublicKey));
                 Init();
                 m_extension.Logger.TraceDebug("GetCommunicationClient [{0}]: result {1}", m_extension.CurrentDescriptor.MacAddressShort, CommClient);
             }
@@ -527,7 +527,7 @@ namespace Lantedor.AccessControl.Extensions.ELBETO.VertX.Secure
         }
 
 
-        protected void OnAlarmReceived(Lantedor.AccessControl.Extensions.ELBETO.VertX.Interfaces.FS.Alarm alarm)
+        protected void OnAlarmReceived(Lantedor.AccessControl.Extensions.HID.VertX.Interfaces.FS.Alarm alarm)
         {
             try
             {
@@ -1121,7 +1121,7 @@ namespace Lantedor.AccessControl.Extensions.ELBETO.VertX.Secure
             }
 
 
-            AppliedDescriptor = (Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Extension.DeviceExtension.Descriptors.Descriptor)strippedDescriptor.Clone();
+            AppliedDescriptor = (Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors.Descriptor)strippedDescriptor.Clone();
 
             //Disconnect the communication client in a context unrelated to the configuration task
             if (fRestartEEPROM)

@@ -8,18 +8,18 @@ using System.Diagnostics;
 using System.Threading;
 using System.Runtime.CompilerServices;
 
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.Common;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.Common.Builder;
+using Lantedor.AccessControl.Extensions.HID.VertX.Common;
+using Lantedor.AccessControl.Extensions.HID.VertX.Common.Builder;
 using EtwLog;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.Common.Enumerations;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.Common.Enumerations.Interfaces;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Device_Configuration;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
+using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
+using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.Interfaces;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
 using System.Net;
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.AccessGroupComputation.JitInsertionData;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation.JitInsertionData;
 using ILogger = Lantedor.Diagnostics.Logging.ILogger;
 
-namespace Lantedor.AccessControl.Extensions.ELBETO.VertX.Interop
+namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
 {
 	public static class VertXApi
 	{
@@ -166,7 +166,7 @@ namespace Lantedor.AccessControl.Extensions.ELBETO.VertX.Interop
 
 			// This sleep blocks the calling thread for the configured delay before the change-over
 			// is sent.
-			Thread.Sleep(Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Device_Configuration.VertXConfiguration.Config.AccessDbOperationDelay); // Giving some time for device to prepare card database.
+			Thread.Sleep(Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration.VertXConfiguration.Config.AccessDbOperationDelay); // Giving some time for device to prepare card database.
 			return VertXConnectionManager.Instance.BeginSend(ident, macAddr, Format(52, numCardHolders.ToString()), 1052);
 
 		}

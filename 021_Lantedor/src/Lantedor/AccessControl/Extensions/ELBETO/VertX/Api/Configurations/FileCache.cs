@@ -1,9 +1,9 @@
-using Lantedor.AccessControl.Extensions.ELBETO.VertX.DataModel.Configurations;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
 using System;
 using System.Net;
-using ELBETOFileSystem.Interfaces;
+using Lantedor.AccessControl.Extensions.HID.VertX;
 
-namespace Lantedor.AccessControl.Extensions.ELBETO.VertX.Api.Configurations
+namespace Lantedor.AccessControl.Extensions.HID.VertX.Api.Configurations
 {
 	internal class FileCache : FileCacheBase
 	{
