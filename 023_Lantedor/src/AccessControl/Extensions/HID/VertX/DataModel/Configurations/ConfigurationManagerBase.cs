@@ -31,12 +31,21 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
 
         public abstract ExpansionType GetExpansionType();
 
-        public abstract void DiscoverHidInterfaces(HashSet<GatewayTask> tasksToBeRestarted);
+        /// <summary>Reconciles the interface boards the unit reports with its configuration; units that need none keep this.</summary>
+        public virtual void DiscoverHidInterfaces(HashSet<GatewayTask> tasksToBeRestarted)
+        {
+        }
 
         public abstract void OnTrace(string sMessage);
 
-        public abstract void OnSyncStart();
+        /// <summary>Called before a synchronisation talks to the unit.</summary>
+        public virtual void OnSyncStart()
+        {
+        }
 
-        public abstract void OnSyncStop();
+        /// <summary>Called once a synchronisation is over.</summary>
+        public virtual void OnSyncStop()
+        {
+        }
     }
 }
