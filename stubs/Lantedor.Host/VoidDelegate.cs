@@ -1,4 +1,4 @@
-// Stand-in for the host platform's callback delegates (Lantedor.VoidDelegate, Lantedor.VoidDelegate<T>, Lantedor.VoidDelegate<T1, T2>).
+// Stand-in for the host platform's callback delegates (Lantedor.VoidDelegate and its generic forms of one to three arguments).
 using System;
 
 namespace Lantedor
@@ -8,4 +8,6 @@ namespace Lantedor
     public delegate void VoidDelegate<in T>(T arg);
 
     public delegate void VoidDelegate<in T1, in T2>(T1 arg1, T2 arg2);
+
+    public delegate void VoidDelegate<in T1, in T2, in T3>(T1 arg1, T2 arg2, T3 arg3);
 }

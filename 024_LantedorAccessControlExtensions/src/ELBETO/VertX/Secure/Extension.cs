@@ -4,7 +4,7 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Actions;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations.CommHosts;
+using static Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations.CommHosts;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension;
@@ -20,18 +20,16 @@ using Lantedor.AccessControl.Extensions.HID.VertX.Interfaces.FS;
 using Lantedor.AccessControl.Extensions.HID.VertX.Secure.Api;
 using Lantedor.AccessControl.Extensions.HID.VertX.Secure.Interop;
 using Lantedor.AccessControl.Extensions.HID.VertX.Secure.Resources;
-using Lantedor.AccessControl.Extensions.Helpers.Resources;
 using Lantedor.AccessControl.Extensions.HID.VertX.Secure.Workflows;
 using Lantedor.AccessControl.Extensions.Interfaces;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Platform.Common.Define;
 using Lantedor.Platform.Resources;
-using Lantedor.Platform.Resources.Helpers;
 using Lantedor.Security;
 using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.Common.Interfaces.XmlBusinessObject;
-using Lantedor.Sentinel.Common.XmlBusinessObjects.Unit.XmlUnit;
+using static Lantedor.Sentinel.Common.XmlBusinessObjects.Unit.XmlUnit;
 using Lantedor.Sentinel.Credentials;
 using Lantedor.Sentinel.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension.VertX.Workflow;
@@ -61,6 +59,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
+using InputState = Lantedor.Synergis.Common.Enumerations.InputState;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
 {

@@ -15,7 +15,7 @@ using System.Reflection;
 using System.Security;
 using System.Text;
 using System.Text.RegularExpressions;
-using Extension = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.VertExtension;
+using Extension = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.ExtensionBase;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
@@ -1209,7 +1209,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
             return new PhysicalAddress(bytes);
         }
 
-        private List<AccessControl.Extensions.HID.VertX.DataModel.Extension.VertExtension> GetExtensions(string shortMac)
+        private List<AccessControl.Extensions.HID.VertX.DataModel.ExtensionBase> GetExtensions(string shortMac)
         {
             var bAllUnits = false;
             if (shortMac.StartsWith("*"))

@@ -8,7 +8,7 @@ using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.Interfaces
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.ExtensionBase;
+using static Lantedor.AccessControl.Extensions.HID.VertX.DataModel.ExtensionBase;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Workflows;
 using Lantedor.Diagnostics.Logging;

@@ -1,10 +1,7 @@
 using System.Text;
 using Lantedor.AccessControl.Extensions.HID.VertX.Api.Configurations;
-using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.Readers;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Entities.Cards;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Entities.Enrollments;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Workflows;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
 using Lantedor.Sentinel.Resources;
@@ -12,7 +9,6 @@ using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.AccessControl.Extensions.Interfaces;
 using Lantedor.Sentinel.DeviceExtension.VertX.Api;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Constant;
 
 namespace Lantedor.Sentinel.DeviceExtension.VertX.Workflow
 {

@@ -16,7 +16,7 @@ using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.Interfaces;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
 using System.Net;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation.JitInsertionData;
+using static Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation.JitInsertionData;
 using ILogger = Lantedor.Diagnostics.Logging.ILogger;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop

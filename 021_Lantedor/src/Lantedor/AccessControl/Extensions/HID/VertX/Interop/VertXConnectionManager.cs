@@ -10,10 +10,8 @@ using Lantedor.AccessControl.Extensions.HID.VertX.Common.Builder;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.XmlModel;
 using Lantedor.Sentinel.DeviceExtension.VertX;
 using Lantedor.Sentinel.DeviceExtension.VertX.Api.Configurations;
-using Monitor = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Performance.Monitor;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
 {

@@ -1,18 +1,15 @@
 using System.Collections.Generic;
 
-using Lantedor.AccessControl.Extensions.HID.VertX.Api.Controllers;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Builder;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.Interfaces;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Tables;
 using Lantedor.AccessControl.Extensions.Interfaces;
 
 using Lantedor.Sentinel.DeviceExtension.VertX;
 using Lantedor.Sentinel.DeviceExtension.VertX.Api;
 using Lantedor.Sentinel.DeviceExtension.VertX.Api.Configurations;
-using Lantedor.Sentinel.DeviceExtension.VertX.Api.Tables;
 
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
