@@ -36,7 +36,6 @@ using Lantedor.Sentinel.DeviceExtension.VertX.Api;
 using Lantedor.Sentinel.DeviceExtension.VertX.Api.Responses;
 using Lantedor.Sentinel.DeviceExtension.VertX.DataModel;
 using Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers;
-using Lantedor.Sentinel.DeviceExtension.VertX.Resources;
 using Lantedor.Sentinel.DeviceExtension.VertX.Workflow;
 using Lantedor.Sentinel.Resources;
 using Lantedor.Synergis.Common.Enumerations;

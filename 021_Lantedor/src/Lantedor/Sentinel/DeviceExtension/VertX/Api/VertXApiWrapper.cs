@@ -16,6 +16,7 @@ using Lantedor.AccessControl.Extensions.HID.VertX.Interfaces.FS;
 using Lantedor.AccessControl.Extensions.HID.VertX.Interop;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Descriptor = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors.Descriptor;
+using AccessGroup = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation.JitInsertionData.AccessGroup;
 
 namespace Lantedor.Sentinel.DeviceExtension.VertX.Api
 {
@@ -125,7 +126,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.Api
 
         private void OnUnitLost(object sender, Lantedor.EventArgs<string> e)
         {
-            if (m_isConnected && string.Equals(e.Value, MacAddress, StringComparison.OrdinalIgnoreCase))
+            if (m_isConnected && string.Equals(e.Data, MacAddress, StringComparison.OrdinalIgnoreCase))
             {
                 m_isConnected = false;
                 VertXCommandMessageManager.RemoveAllPendingMessagesFromUnit(MacAddress);
@@ -306,7 +307,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.Api
 
         public override int ExecuteChangeOverDb(int count, Action<TimeSpan> keepAlive)
         {
-            keepAlive?.Invoke(Timeout + TimeSpan.FromMilliseconds(VertXConfiguration.Config.AccessDbOperationDelay));
+            keepAlive?.Invoke(Timeout + VertXConfiguration.Config.AccessDbOperationDelay);
             return ResultOf(Call(c => VertXApi.AsyncExecuteChangeOverDB(c, m_cMacAddressShort, count)));
         }
 
@@ -333,10 +334,10 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.Api
             var response = Call(c => VertXApi.AsyncGetLocalA2DLimits(c, m_cMacAddressShort, eLocalA2DAddress)) as LocalA2DLimits;
             if (response == null || !response.IsValid)
                 return -1;
-            bHRUL = response.HighRangeUpperLimit;
-            bHRLL = response.HighRangeLowerLimit;
-            bLRUL = response.LowRangeUpperLimit;
-            bLRLL = response.LowRangeLowerLimit;
+            bHRUL = response.HRUL;
+            bHRLL = response.HRLL;
+            bLRUL = response.LRUL;
+            bLRLL = response.LRLL;
             return 0;
         }
 
@@ -371,7 +372,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.Api
         public override RestartTaskResult RestartTask(GatewayTask gatewayTask, out int errorCode)
         {
             errorCode = ResultOf(Call(c => VertXApi.RestartTaskAsync(c, m_cMacAddressShort, gatewayTask)));
-            return errorCode == 0 ? RestartTaskResult.Accepted : RestartTaskResult.Rejected;
+            return errorCode == 0 ? RestartTaskResult.Accepted : RestartTaskResult.CommandError;
         }
 
         public override int WriteEEPROMData(int nTarget, ushort nAddress, ushort nValue, bool lastWrite)

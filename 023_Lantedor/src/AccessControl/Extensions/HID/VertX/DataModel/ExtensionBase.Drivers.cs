@@ -28,6 +28,8 @@ using Lantedor.Sentinel.Common.Interfaces.XmlBusinessObject;
 using Lantedor.Threading;
 using Descriptor = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors.Descriptor;
 using InputState = Lantedor.Synergis.Common.Enumerations.InputState;
+using ZoneLinkingMapping = Lantedor.Sentinel.Common.XmlBusinessObjects.Unit.XmlUnit.ZoneLinkingMapping;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
 {
@@ -77,6 +79,107 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
 
         /// <summary>The descriptor whose settings were last sent to the unit.</summary>
         public Descriptor AppliedDescriptor { get; protected set; }
+
+        /// <summary>The port of the host commands of a VertX unit.</summary>
+        public const int CommandPort = 4050;
+
+        /// <summary>The datastore of the role.</summary>
+        public IDatastoreProxy Proxy { get; }
+
+        /// <summary>The unit's entity in the datastore.</summary>
+        public IBOAccessControlUnit ProxyUnit
+            => UnitGuid.HasValue ? Proxy?.EntityManager.GetEntity<IBOAccessControlUnit>(UnitGuid.Value) : null;
+
+        /// <summary>How the role reaches the unit.</summary>
+        public VertXExtensionConnectionInfo VertXConnectionInfo => m_oConnectionInfo;
+
+        public VertXExtensionConnectionInfo HIDConnectionInfo => m_oConnectionInfo;
+
+        public bool IsConnected => m_fIsConnected;
+
+        /// <summary>Set by a driver when it asks the role for an offline synchronisation it started itself.</summary>
+        public bool IsRequestedOfflineSync { get; set; }
+
+        /// <summary>The unit's board type, as its descriptor knows it.</summary>
+        public BoardType GetBoardType() => CurrentDescriptor?.BoardType ?? BoardType.Undefined;
+
+        /// <summary>The next synchronisation restarts the unit's IO linker.</summary>
+        public void SetForceIOLinkerRestart()
+        {
+            m_forceIOLinkerRestart = true;
+        }
+
+        protected void OnTrace(string message)
+        {
+            Logger.TraceDebug($"[{CurrentDescriptor?.MacAddressShort}] {message}");
+        }
+
+        /// <summary>The enrolment of the unit failed: the add-unit wizard shows why.</summary>
+        protected void OnCreationFailure(VertXManualEnrollmentErrors error)
+        {
+            OnTrace("Creation failure: " + error);
+            m_creationProgressReport?.RaiseCreationProgress(ManualUnitEnrollmentState.Failed, (int)error, 0, 0);
+        }
+
+        /// <summary>One more step of the unit's initialisation (or its start): the add-unit wizard shows the progress.</summary>
+        protected void OnInitializing(bool starting)
+        {
+            if (starting)
+                m_nInitializingStepCount = 0;
+            else
+                m_nInitializingStepCount++;
+            m_creationProgressReport?.RaiseCreationProgress(ManualUnitEnrollmentState.Initializing, 0, m_nInitializingStepCount, 0);
+        }
+
+        /// <summary>The driver starts contacting the unit.</summary>
+        protected void OnContacting()
+        {
+            m_creationProgressReport?.RaiseCreationProgress(ManualUnitEnrollmentState.Contacting, 0, 0, 0);
+        }
+
+        protected void RaiseExtensionDescriptorUpdated()
+        {
+            EventTarget.Enqueue(new ExtensionEvent.ExtensionDescriptorUpdated(DateTime.UtcNow, CurrentDescriptor));
+        }
+
+        protected void RaiseFirmwareUpgradeStarted(DateTime timestampUtc)
+        {
+            EventTarget.Enqueue(new ExtensionEvent.FirmwareUpgradeStarted { TimestampUtc = timestampUtc, Origin = CurrentDescriptor?.UniqueID });
+        }
+
+        protected void RaiseFirmwareUpgradeFailed(DateTime timestampUtc, string reason)
+        {
+            EventTarget.Enqueue(new ExtensionEvent.FirmwareUpgradeFailed { TimestampUtc = timestampUtc, Reason = reason });
+        }
+
+        protected void RaiseFirmwareUpgradeSucceeded(DateTime timestampUtc, string oldVersion, string newVersion)
+        {
+            EventTarget.Enqueue(new ExtensionEvent.FirmwareUpgradeSucceeded { TimestampUtc = timestampUtc, OldVersion = oldVersion, NewVersion = newVersion });
+        }
+
+        /// <summary>
+        /// What the driver must redo once the unit runs a firmware other than the one its descriptor last applied:
+        /// everything, after an upgrade; nothing otherwise.
+        /// </summary>
+        protected PostFirmwareUpgradeOperations PostFirmwareUpgradeOperationsRequired()
+        {
+            Version applied = AppliedDescriptor?.ParsedFirmwareVersion;
+            Version current = CurrentDescriptor?.ParsedFirmwareVersion;
+            bool upgraded = applied != null && current != null && applied != current;
+            return new PostFirmwareUpgradeOperations
+            {
+                ToggleUnsafeProtocols = upgraded,
+                InterfaceUpdate = upgraded,
+                InterfaceDiscovery = upgraded,
+            };
+        }
+
+        /// <summary>Forgets the zone states known of this unit's zones: the next events of the unit set them again.</summary>
+        protected void ResetZonesStates()
+        {
+            foreach (ZoneLinkingMapping mapping in m_htZoneIOLinkingMappings.Values.OfType<ZoneLinkingMapping>())
+                ZoneStates.Remove(mapping.ZoneGuid);
+        }
 
         public abstract TaskManagerBase VertXTaskManager { get; }
 
@@ -221,7 +324,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
                     DateTime start = DateTime.UtcNow;
                     var result = DoRun(keepAlive);
                     Parent.UpdateUnitStatistics(Info, start, result, Parent.UnitGuid.HasValue
-                        ? Parent.Proxy?.EntityManager?.GetEntity(Parent.UnitGuid.Value) as IBOAccessControlUnit : null);
+                        ? Parent.Proxy?.EntityManager?.GetEntity<IBOAccessControlUnit>(Parent.UnitGuid.Value) : null);
                     return result;
                 }, cancellationToken);
             }

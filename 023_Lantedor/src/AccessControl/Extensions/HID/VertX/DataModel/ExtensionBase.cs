@@ -56,6 +56,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
             IOutPortOfExtensionEvents eventTarget, string creationSource)
             : base(proxy, dataModel, descriptor, eventTarget, creationSource)
         {
+            Proxy = proxy;
+            CurrentDescriptor = descriptor;
+            AppliedDescriptor = descriptor;
         }
 
         /// <summary>The result of an offline synchronisation of a VertX unit.</summary>

@@ -9,7 +9,6 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Workflows;
-using Lantedor.AccessControl.Extensions.HID.VertX.Interfaces.FS.Interop;
 using Lantedor.Sentinel.Resources;
 
 namespace Lantedor.Sentinel.DeviceExtension.VertX.Api.Configurations

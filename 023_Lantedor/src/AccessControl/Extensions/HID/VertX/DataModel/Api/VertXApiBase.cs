@@ -16,6 +16,7 @@ using Lantedor.AccessControl.Extensions.HID.VertX.Interfaces.FS;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Microsoft.Win32;
 using BoardType = Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.BoardType;
+using AccessGroup = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation.JitInsertionData.AccessGroup;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api
 {
@@ -611,7 +612,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api
             CommandError,
             RestartEventTimeout,
             NotSupported,
-            ManualResetEventForTaskRestartWasDisposed
+            ManualResetEventForTaskRestartWasDisposed,
+            // The name the legacy driver's task manager compares with; no file gives its value.
+            Accepted,
         }
 
         #endregion
