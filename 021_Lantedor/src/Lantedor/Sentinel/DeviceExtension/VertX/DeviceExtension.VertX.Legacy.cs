@@ -59,7 +59,7 @@ using System.Net.NetworkInformation;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using InputState = Lantedor.Synergis.Common.Enumerations.InputState;
+using InputState = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses.InputState;
 
 namespace Lantedor.Sentinel.DeviceExtension.VertX
 {

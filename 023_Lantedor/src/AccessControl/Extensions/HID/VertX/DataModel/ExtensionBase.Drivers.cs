@@ -27,7 +27,7 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Sentinel.Common.Interfaces.XmlBusinessObject;
 using Lantedor.Threading;
 using Descriptor = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors.Descriptor;
-using InputState = Lantedor.Synergis.Common.Enumerations.InputState;
+using InputState = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses.InputState;
 using ZoneLinkingMapping = Lantedor.Sentinel.Common.XmlBusinessObjects.Unit.XmlUnit.ZoneLinkingMapping;
 using Lantedor.Synergis.Common.Enumerations;
 
@@ -38,7 +38,6 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         /// <summary>The service that compiles and dumps card databases, shared by every unit of the process.</summary>
         protected static IVertXCardBuilder s_cardBuilder;
 
-        protected ConfigurationManagerBase m_oConfigManager;
         protected VertXExtensionConnectionInfo m_oConnectionInfo;
         protected EepromManager m_oEEPROM;
         protected TamperDebounce m_oTamperDebounceOnTaskRestart;
@@ -63,39 +62,21 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         protected List<VertXInputExtension> m_hardwareTamperInputs = new List<VertXInputExtension>();
         protected List<OutputExtension> m_arrOutputs = new List<OutputExtension>();
         protected List<ReaderExtension> m_arrReaders = new List<ReaderExtension>();
-        protected readonly Hashtable m_htZoneIOLinkingMappings = new Hashtable();
-        protected readonly Hashtable m_htOriginalZoneIOLinkingMappings = new Hashtable();
         protected IDictionary<Guid, object> m_htZoneStates => ZoneStates;
 
         private DateTime m_offlineSyncExpiration;
 
-        public bool IsDisposed { get; protected set; }
-
-        /// <summary>The configuration files of the unit and what generating them needs.</summary>
-        public ConfigurationManagerBase ConfigManager => m_oConfigManager;
-
-        /// <summary>The descriptor of the unit as last applied by the host.</summary>
-        public Descriptor CurrentDescriptor { get; protected set; }
-
+        /// <summary>The descriptor whose settings were last sent to the unit.</summary>
         /// <summary>The descriptor whose settings were last sent to the unit.</summary>
         public Descriptor AppliedDescriptor { get; protected set; }
 
         /// <summary>The port of the host commands of a VertX unit.</summary>
         public const int CommandPort = 4050;
 
-        /// <summary>The datastore of the role.</summary>
-        public IDatastoreProxy Proxy { get; }
-
-        /// <summary>The unit's entity in the datastore.</summary>
-        public IBOAccessControlUnit ProxyUnit
-            => UnitGuid.HasValue ? Proxy?.EntityManager.GetEntity<IBOAccessControlUnit>(UnitGuid.Value) : null;
-
         /// <summary>How the role reaches the unit.</summary>
         public VertXExtensionConnectionInfo VertXConnectionInfo => m_oConnectionInfo;
 
         public VertXExtensionConnectionInfo HIDConnectionInfo => m_oConnectionInfo;
-
-        public bool IsConnected => m_fIsConnected;
 
         /// <summary>Set by a driver when it asks the role for an offline synchronisation it started itself.</summary>
         public bool IsRequestedOfflineSync { get; set; }
@@ -137,11 +118,6 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
             m_creationProgressReport?.RaiseCreationProgress(ManualUnitEnrollmentState.Contacting, 0, 0, 0);
         }
 
-        protected void RaiseExtensionDescriptorUpdated()
-        {
-            EventTarget.Enqueue(new ExtensionEvent.ExtensionDescriptorUpdated(DateTime.UtcNow, CurrentDescriptor));
-        }
-
         protected void RaiseFirmwareUpgradeStarted(DateTime timestampUtc)
         {
             EventTarget.Enqueue(new ExtensionEvent.FirmwareUpgradeStarted { TimestampUtc = timestampUtc, Origin = CurrentDescriptor?.UniqueID });
@@ -180,66 +156,6 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
             foreach (ZoneLinkingMapping mapping in m_htZoneIOLinkingMappings.Values.OfType<ZoneLinkingMapping>())
                 ZoneStates.Remove(mapping.ZoneGuid);
         }
-
-        public abstract TaskManagerBase VertXTaskManager { get; }
-
-        public abstract VertXApiBase VertXWrapper { get; }
-
-        public override IUnitConnectionInfo ConnectionInfo => m_oConnectionInfo;
-
-        public override IDeviceExtensionDescriptor DeviceExtensionDescriptor => CurrentDescriptor;
-
-        public override DateTime OfflineSyncExpiration => m_offlineSyncExpiration;
-
-        public IEnumerable<VertXInputExtension> InputExtensions => m_arrInputs ?? Enumerable.Empty<VertXInputExtension>();
-
-        public IEnumerable<OutputExtension> OutputExtensions => m_arrOutputs ?? Enumerable.Empty<OutputExtension>();
-
-        public IEnumerable<ReaderExtension> ReaderExtensions => m_arrReaders ?? Enumerable.Empty<ReaderExtension>();
-
-        public abstract string GetCardholderStatus(uint uniqueId);
-
-        public abstract void OnInterfaceStatusUpdated(InterfaceStatusEventLogMessage interfaceStatus);
-
-        public abstract void OnTaskRestarted(GatewayTask task);
-
-        public abstract int SetCommandOutputFunction(int nTarget, int nFunctionCode, int nState, CallType callType = CallType.Blocking);
-
-        public abstract void RequestPIN(int interfaceId, int readerAddress, TimeSpan timeout);
-
-        public abstract Version GetFirmwareVersion();
-
-        public abstract int SetLocalRelayTimer(int nRelayID, int nPeriodInMs);
-
-        public abstract void SetAutoUnlockSchedule(IDatastoreProxy oProxy, VoidDelegate<IOutputExtension, bool> pfCallback, List<Guid> lstCoverages,
-            List<Guid> lstExceptionCoverages, IDoorAutoUnlockOverride autoUnlockOverride, OutputExtension oOutputExtension);
-
-        public abstract void ClearUnlockSchedule(VoidDelegate<IOutputExtension, bool> pfCallback, OutputExtension oOutputExtension);
-
-        public abstract uint GetMaintenanceModeLogicalId(uint interfaceId, uint outputIndex);
-
-        public abstract int SetLogicalInput(uint logicalInput, bool isSet);
-
-        public abstract Dictionary<string, InputState> GetAllInputStates(ISet<string> inputUniqueIds);
-
-        public abstract FirmwareUpgradeResult StartFirmwareUpgrade(Stream slocalFile, bool upgradeDownstreamDevices);
-
-        public abstract Task<OfflineLogsDownloadResult> ProcessOfflineLogs(CancellationToken cancel);
-
-        public abstract void ClearCachedEEPROMSettings(List<Descriptor.EEPROMInterface> eepromInterfaces);
-
-        public abstract void ClearCachedEEPROMSetting(BoardType type, int interfaceID, ushort address);
-
-        public abstract uint GetEEPROMWriteCount(int interfaceID, ushort eepromAddress);
-
-        public abstract bool GetScheduleConfigLockdown();
-
-        /// <summary>Whether an alarm of the unit is handled as a live access request (else only logged).</summary>
-        protected virtual bool ShouldBeProcessedAsAccessRequest(EventLogMessage oMsg) => true;
-
-        /// <summary>Checks the certificate of the unit's web server.</summary>
-        protected virtual bool ValidationCallback(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
-            => sslPolicyErrors == SslPolicyErrors.None;
 
         /// <summary>A synchronisation did not complete: the next one sends everything again.</summary>
         public virtual void SyncFailed()

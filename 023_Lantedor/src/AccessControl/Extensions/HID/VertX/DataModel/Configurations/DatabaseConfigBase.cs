@@ -249,8 +249,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
             var files = ConfigManager.FileLocationManager;
             ConfigurationFile identTarget = newDBCommands ? ConfigurationFile.NewIdentDB : ConfigurationFile.IdentDB;
             ConfigurationFile accessTarget = newDBCommands ? ConfigurationFile.NewAccessDB : ConfigurationFile.AccessDB;
-            if (!ConfigManager.FileCache.Set(files[identTarget].FilePath, identFilePath, true) ||
-                !ConfigManager.FileCache.Set(files[accessTarget].FilePath, accessFilePath, true))
+            if (!ConfigManager.FileCache.SendLocalFile(files[identTarget].Folder, files[identTarget].FileName, identFilePath) ||
+                !ConfigManager.FileCache.SendLocalFile(files[accessTarget].Folder, files[accessTarget].FileName, accessFilePath))
                 return false;
 
             if (!newDBCommands)

@@ -1,136 +1,155 @@
+// The base of the VertX drivers' file caches: a local copy of each configuration file of one unit, kept
+// under the unit's folder, so a file is fetched from the unit once and sent back only when it changed.
+// The drivers supply the transfer itself (FTP, SCP or the secure channel).
 using System;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
 {
-    /// <summary>
-    /// A copy, on this machine, of the files of one unit: a file read from the unit is kept under the
-    /// unit's folder of the VertX file cache at its remote path, and a file sent to it is kept there too,
-    /// so that the next read needs no transfer. Each driver moves the files its own way.
-    /// </summary>
     public abstract class FileCacheBase
     {
         protected readonly ConfigurationManagerBase m_configManager;
+        private readonly object m_lock = new object();
         private string m_localFilePath;
+
+        public event VoidDelegate<string> Trace;
 
         protected FileCacheBase(ConfigurationManagerBase configManager)
         {
             m_configManager = configManager;
         }
 
-        public event VoidDelegate<string> Trace;
-
-        /// <summary>Set when the unit's cache folder had to be made: the unit then gets all its files again.</summary>
-        public bool LocalFilePathCreated { get; set; }
-
-        /// <summary>The unit's folder of the cache, named after its MAC address.</summary>
+        /// <summary>The unit's cache folder; made on first use, which sets LocalFilePathCreated.</summary>
         public string LocalFilePath
         {
             get
             {
-                if (m_localFilePath == null)
+                lock (m_lock)
                 {
-                    string path = Path.Combine(VertXFileLocation.GetVertXFileCachePath(true),
-                        VertXFileLocation.ConvertMacAddressToValidPathFormat(m_configManager.MacAddress ?? string.Empty));
-                    if (VertXFileLocation.CreateFolderIfNecessary(path))
+                    if (m_localFilePath == null)
                     {
-                        LocalFilePathCreated = true;
+                        m_localFilePath = Path.Combine(m_configManager.TempFolder, "Cache");
+                        if (!Directory.Exists(m_localFilePath))
+                        {
+                            Directory.CreateDirectory(m_localFilePath);
+                            LocalFilePathCreated = true;
+                        }
                     }
-                    m_localFilePath = path;
+                    return m_localFilePath;
                 }
-                return m_localFilePath;
             }
         }
 
-        /// <summary>Copies a file of the unit to a file of this machine.</summary>
-        protected abstract bool GetFile(string sRemotePath, string sLocalPath);
+        /// <summary>True once the cache folder had to be made: nothing of the unit is known locally.</summary>
+        public bool LocalFilePathCreated { get; set; }
 
-        /// <summary>Copies a file of this machine to the unit.</summary>
-        protected abstract bool SendFile(string sRemotePath, string sLocalPath);
+        protected abstract bool GetFile(string sRemotePath, string sLocalPath);
 
         protected virtual Task<bool> GetFileAsync(string sRemotePath, string sLocalPath, CancellationToken token)
             => Task.Run(() => GetFile(sRemotePath, sLocalPath), token);
 
+        protected abstract bool SendFile(string sRemotePath, string sLocalPath);
+
         protected virtual Task<bool> SendFileAsync(string sRemotePath, string sLocalPath, CancellationToken token)
             => Task.Run(() => SendFile(sRemotePath, sLocalPath), token);
 
-        /// <summary>The cached copy of a file of the unit, read from the unit when there is none or when bypassing the cache; null when the unit could not give it.</summary>
-        public string Get(string sRemotePath, bool bypassCache)
+        protected void OnTrace(string message) => Trace?.Invoke(message);
+
+        protected static string GetFileSize(string sLocalPath) =>
+            File.Exists(sLocalPath) ? new FileInfo(sLocalPath).Length + " bytes" : "no file";
+
+        /// <summary>The local copy of a unit file: the cached one, else fetched from the unit; null when it can't be had.</summary>
+        public string GetCachedFile(string remoteFolder, string fileName)
         {
-            string local = CachedPath(sRemotePath);
-            if (!bypassCache && File.Exists(local))
+            string local = LocalPathOf(remoteFolder, fileName);
+            if (File.Exists(local))
                 return local;
-            return GetFile(sRemotePath, local) ? local : null;
+            return GetFile(RemotePathOf(remoteFolder, fileName), local) && File.Exists(local) ? local : null;
         }
 
-        public async Task<string> GetAsync(string sRemotePath, bool bypassCache, CancellationToken token)
+        /// <summary>Fetches a unit file again, over the cached copy; null when it can't be had.</summary>
+        public string FetchFile(string remoteFolder, string fileName)
         {
-            string local = CachedPath(sRemotePath);
-            if (!bypassCache && File.Exists(local))
-                return local;
-            return await GetFileAsync(sRemotePath, local, token).ConfigureAwait(false) ? local : null;
+            string local = LocalPathOf(remoteFolder, fileName);
+            return GetFile(RemotePathOf(remoteFolder, fileName), local) && File.Exists(local) ? local : null;
         }
 
-        /// <summary>Sends a file to the unit and keeps it as the cached copy (unless bypassing the cache).</summary>
-        public bool Set(string sRemotePath, string sLocalPath, bool bypassCache)
+        public async Task<string> FetchFileAsync(string remoteFolder, string fileName, CancellationToken token)
         {
-            if (!SendFile(sRemotePath, sLocalPath))
+            string local = LocalPathOf(remoteFolder, fileName);
+            return await GetFileAsync(RemotePathOf(remoteFolder, fileName), local, token).ConfigureAwait(false) && File.Exists(local) ? local : null;
+        }
+
+        /// <summary>
+        /// Keeps the content as the unit's file and sends it when it differs from the cached copy (or always when
+        /// bypassing the cache). True when the unit holds the content afterwards; uploaded says whether it was sent.
+        /// </summary>
+        public bool StoreFile(string remoteFolder, string fileName, string content, bool bypassCache, out bool uploaded)
+        {
+            string local = LocalPathOf(remoteFolder, fileName);
+            uploaded = false;
+            if (!bypassCache && File.Exists(local) && File.ReadAllText(local) == content)
+                return true;
+            string pending = local + ".new";
+            File.WriteAllText(pending, content);
+            if (!SendFile(RemotePathOf(remoteFolder, fileName), pending))
+            {
+                File.Delete(pending);
                 return false;
-            Keep(sRemotePath, sLocalPath, bypassCache);
+            }
+            Replace(pending, local);
+            uploaded = true;
             return true;
         }
 
-        public async Task<bool> SetAsync(string sRemotePath, string sLocalPath, bool bypassCache, CancellationToken token)
+        public async Task<Tuple<bool, bool>> StoreFileAsync(string remoteFolder, string fileName, string content, CancellationToken token)
         {
-            if (!await SendFileAsync(sRemotePath, sLocalPath, token).ConfigureAwait(false))
-                return false;
-            Keep(sRemotePath, sLocalPath, bypassCache);
-            return true;
+            string local = LocalPathOf(remoteFolder, fileName);
+            if (File.Exists(local) && File.ReadAllText(local) == content)
+                return Tuple.Create(true, false);
+            string pending = local + ".new";
+            File.WriteAllText(pending, content);
+            if (!await SendFileAsync(RemotePathOf(remoteFolder, fileName), pending, token).ConfigureAwait(false))
+            {
+                File.Delete(pending);
+                return Tuple.Create(false, false);
+            }
+            Replace(pending, local);
+            return Tuple.Create(true, true);
         }
 
-        /// <summary>Forgets every cached file of the unit: the next reads go to the unit.</summary>
+        /// <summary>Forgets every cached file of the unit, so the next reads go to the unit.</summary>
+        /// <summary>Sends a file of this machine to the unit as it is (a binary file such as the card database), bypassing the cache.</summary>
+        public bool SendLocalFile(string remoteFolder, string fileName, string localPath)
+            => SendFile(RemotePathOf(remoteFolder, fileName), localPath);
+
         public void Clear()
         {
-            if (Directory.Exists(LocalFilePath))
+            lock (m_lock)
             {
-                foreach (string file in Directory.GetFiles(LocalFilePath, "*", SearchOption.AllDirectories))
-                    File.Delete(file);
+                if (m_localFilePath != null && Directory.Exists(m_localFilePath))
+                    Directory.Delete(m_localFilePath, true);
+                m_localFilePath = null;
             }
         }
 
-        private void Keep(string sRemotePath, string sLocalPath, bool bypassCache)
+        private static void Replace(string pending, string local)
         {
-            string cached = CachedPath(sRemotePath);
-            if (bypassCache)
-            {
-                if (File.Exists(cached))
-                    File.Delete(cached);
-            }
-            else if (!string.Equals(Path.GetFullPath(cached), Path.GetFullPath(sLocalPath), StringComparison.OrdinalIgnoreCase))
-            {
-                File.Copy(sLocalPath, cached, true);
-            }
+            if (File.Exists(local))
+                File.Delete(local);
+            File.Move(pending, local);
         }
 
-        private string CachedPath(string sRemotePath)
-        {
-            string relative = sRemotePath.Replace('\\', '/').TrimStart('/').Replace('/', Path.DirectorySeparatorChar);
-            string local = Path.Combine(LocalFilePath, relative);
-            Directory.CreateDirectory(Path.GetDirectoryName(local));
-            return local;
-        }
+        private static string RemotePathOf(string remoteFolder, string fileName) =>
+            (remoteFolder ?? string.Empty).Replace('\\', '/').TrimEnd('/') + "/" + fileName;
 
-        protected void OnTrace(string message)
+        private string LocalPathOf(string remoteFolder, string fileName)
         {
-            Trace?.Invoke(message);
-        }
-
-        protected static string GetFileSize(string sLocalPath)
-        {
-            return File.Exists(sLocalPath) ? DiskSpaceFetcher.GetHumanReadableMemorySize(new FileInfo(sLocalPath).Length) : "missing";
+            string folder = Path.Combine(LocalFilePath, (remoteFolder ?? string.Empty).Replace('\\', '/').Trim('/').Replace('/', Path.DirectorySeparatorChar));
+            Directory.CreateDirectory(folder);
+            return Path.Combine(folder, fileName);
         }
     }
 }
