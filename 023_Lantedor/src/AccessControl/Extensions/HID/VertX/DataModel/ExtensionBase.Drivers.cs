@@ -157,6 +157,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
                 ZoneStates.Remove(mapping.ZoneGuid);
         }
 
+        public override IUnitConnectionInfo ConnectionInfo => m_oConnectionInfo;
+
+        public override DateTime OfflineSyncExpiration => m_offlineSyncExpiration;
+
         /// <summary>A synchronisation did not complete: the next one sends everything again.</summary>
         public virtual void SyncFailed()
         {
