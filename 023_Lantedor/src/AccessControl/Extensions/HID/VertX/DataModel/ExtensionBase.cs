@@ -155,6 +155,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         /// <summary>The result of an offline synchronisation of a VertX unit.</summary>
         public class VertXSuccessfulOfflineSynchronizationResult : SuccessfulOfflineSynchronizationResult
         {
+            public int CredentialCount { get; set; }
+            public List<KeyValuePair<string, int>> AvailableMemory { get; set; }
+            public bool SaveDatabaseRequestFailed { get; set; }
+            public List<string> Warnings { get; set; } = new List<string>();
         }
     }
 }
