@@ -72,6 +72,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         {
             Proxy = proxy;
             CurrentDescriptor = descriptor;
+            AppliedDescriptor = descriptor;
         }
 
         /// <summary>Zone IO linking mappings by message id: as the unit has them, and as they are now.</summary>
@@ -98,7 +99,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
 
         public ILogger ExposedLogger => Logger;
 
-        public bool IsConnected { get; protected set; }
+        public bool IsConnected => m_fIsConnected;
 
         public bool IsDisposed { get; protected set; }
 
@@ -111,11 +112,11 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         public VertXIOLinkingUniqueValueProvider VertxUniqueIdProvider =>
             m_vertxUniqueIdProvider ?? (m_vertxUniqueIdProvider = new VertXIOLinkingUniqueValueProvider(m_oConfigManager));
 
-        public List<VertXInputExtension> InputExtensions { get; } = new List<VertXInputExtension>();
+        public List<VertXInputExtension> InputExtensions => m_arrInputs ?? new List<VertXInputExtension>();
 
-        public List<OutputExtension> OutputExtensions { get; } = new List<OutputExtension>();
+        public List<OutputExtension> OutputExtensions => m_arrOutputs ?? new List<OutputExtension>();
 
-        public List<ReaderExtension> ReaderExtensions { get; } = new List<ReaderExtension>();
+        public List<ReaderExtension> ReaderExtensions => m_arrReaders ?? new List<ReaderExtension>();
 
         public void RaiseExtensionDescriptorUpdated() => ExtensionDescriptorUpdated?.Invoke(this, EventArgs.Empty);
 
@@ -138,8 +139,6 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         public abstract uint GetMaintenanceModeLogicalId(uint interfaceId, uint outputIndex);
         public abstract int SetLogicalInput(uint logicalInput, bool isSet);
         public abstract Dictionary<string, Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses.InputState> GetAllInputStates(ISet<string> inputUniqueIds);
-        public abstract void SyncFailed();
-        public abstract void UpdateUnitStatistics(IOfflineSynchronizationInfo oInfo, DateTime syncStartUtc, VertXSuccessfulOfflineSynchronizationResult successResult, IBOAccessControlUnit boUnit);
         public abstract FirmwareUpgradeResult StartFirmwareUpgrade(Stream slocalFile, bool upgradeDownstreamDevices);
         public abstract Task<OfflineLogsDownloadResult> ProcessOfflineLogs(CancellationToken cancel);
         public abstract void ClearCachedEEPROMSettings(List<Descriptor.EEPROMInterface> eepromInterfaces);
@@ -156,6 +155,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         /// <summary>The result of an offline synchronisation of a VertX unit.</summary>
         public class VertXSuccessfulOfflineSynchronizationResult : SuccessfulOfflineSynchronizationResult
         {
+            public int CredentialCount { get; set; }
+            public List<KeyValuePair<string, int>> AvailableMemory { get; set; }
+            public bool SaveDatabaseRequestFailed { get; set; }
+            public List<string> Warnings { get; set; } = new List<string>();
         }
     }
 }

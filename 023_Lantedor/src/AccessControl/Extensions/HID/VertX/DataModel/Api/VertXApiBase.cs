@@ -612,7 +612,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api
             CommandError,
             RestartEventTimeout,
             NotSupported,
-            ManualResetEventForTaskRestartWasDisposed
+            ManualResetEventForTaskRestartWasDisposed,
+            // The name the legacy driver's task manager compares with; no file gives its value.
+            Accepted,
         }
 
         #endregion

@@ -47,11 +47,13 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
 
         protected abstract bool GetFile(string sRemotePath, string sLocalPath);
 
-        protected abstract Task<bool> GetFileAsync(string sRemotePath, string sLocalPath, CancellationToken token);
+        protected virtual Task<bool> GetFileAsync(string sRemotePath, string sLocalPath, CancellationToken token)
+            => Task.Run(() => GetFile(sRemotePath, sLocalPath), token);
 
         protected abstract bool SendFile(string sRemotePath, string sLocalPath);
 
-        protected abstract Task<bool> SendFileAsync(string sRemotePath, string sLocalPath, CancellationToken token);
+        protected virtual Task<bool> SendFileAsync(string sRemotePath, string sLocalPath, CancellationToken token)
+            => Task.Run(() => SendFile(sRemotePath, sLocalPath), token);
 
         protected void OnTrace(string message) => Trace?.Invoke(message);
 
@@ -119,6 +121,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
         }
 
         /// <summary>Forgets every cached file of the unit, so the next reads go to the unit.</summary>
+        /// <summary>Sends a file of this machine to the unit as it is (a binary file such as the card database), bypassing the cache.</summary>
+        public bool SendLocalFile(string remoteFolder, string fileName, string localPath)
+            => SendFile(RemotePathOf(remoteFolder, fileName), localPath);
+
         public void Clear()
         {
             lock (m_lock)
