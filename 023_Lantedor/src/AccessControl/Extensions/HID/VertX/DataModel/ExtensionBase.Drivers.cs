@@ -39,7 +39,6 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         protected static IVertXCardBuilder s_cardBuilder;
 
         protected VertXExtensionConnectionInfo m_oConnectionInfo;
-        protected EepromManager m_oEEPROM;
         protected TamperDebounce m_oTamperDebounceOnTaskRestart;
         protected TQueueMsgThread m_objThreadPool;
         protected IDatastoreProxy m_objDSProxy;
@@ -56,7 +55,6 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         protected DateTime m_unitConnectedDateTime;
         protected DateTime? m_dateOfflineToOnlineTransition;
         protected DateTime? m_dateLastAlarmReceivedForOfflineEventsProcessing;
-        protected List<InterfaceBoard> m_lstInterfaces = new List<InterfaceBoard>();
         protected List<byte> m_lstInterfaceID = new List<byte>();
         protected List<VertXInputExtension> m_arrInputs = new List<VertXInputExtension>();
         protected List<VertXInputExtension> m_hardwareTamperInputs = new List<VertXInputExtension>();
