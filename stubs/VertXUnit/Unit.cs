@@ -1,0 +1,193 @@
+// Stand-in for a VertX door controller: what the unit keeps (files under its folder, EEPROM bytes of each interface,
+// card records, firmware version, clock) and its answers to the host commands of the drivers' protocol
+// ("CCCC;LLLL;fields;": the reply to command N is code 1000 + N, its first field the result, 0 for success).
+// Listeners for each channel are started by Program (or a test); alarms go to every open host session.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace VertXUnit
+{
+    public sealed class Unit
+    {
+        private readonly object m_lock = new object();
+        private readonly Dictionary<int, byte[]> m_eeprom = new Dictionary<int, byte[]>();
+        private readonly List<CommandSession> m_sessions = new List<CommandSession>();
+        private TimeSpan m_clockOffset = TimeSpan.Zero;
+        private int m_alarmId;
+
+        public Unit(UnitConfiguration configuration)
+        {
+            Configuration = configuration;
+            Firmware = configuration.Firmware;
+            Directory.CreateDirectory(configuration.Folder);
+        }
+
+        public UnitConfiguration Configuration { get; }
+        public string Firmware { get; private set; }
+        public string ShortMac => Configuration.MacAddress.Substring(9);
+        public event Action<string> Log;
+
+        internal void Trace(string line) => Log?.Invoke(line);
+
+        /// <summary>The local file that stands for a path on the unit.</summary>
+        public string LocalPath(string unitPath)
+        {
+            var relative = unitPath.Replace('\\', '/').TrimStart('/');
+            if (relative.Split('/').Contains(".."))
+                throw new UnauthorizedAccessException(unitPath);
+            return Path.Combine(Configuration.Folder, relative);
+        }
+
+        /// <summary>The EEPROM of one interface (0 is the unit's own board): 64 KiB, erased to 0xFF.</summary>
+        public byte[] Eeprom(int target)
+        {
+            lock (m_lock)
+            {
+                if (!m_eeprom.TryGetValue(target, out var bytes))
+                {
+                    bytes = Enumerable.Repeat((byte)0xFF, 0x10000).ToArray();
+                    m_eeprom[target] = bytes;
+                }
+                return bytes;
+            }
+        }
+
+        internal void Attach(CommandSession session) { lock (m_sessions) m_sessions.Add(session); }
+        internal void Detach(CommandSession session) { lock (m_sessions) m_sessions.Remove(session); }
+
+        /// <summary>Number of host sessions past their handshake.</summary>
+        public int Sessions { get { lock (m_sessions) return m_sessions.Count; } }
+
+        /// <summary>Sends an alarm to every host session, as a bundle of one entry: "id;type;class;task;event;priority;time;MAC;details".</summary>
+        public void RaiseAlarm(int type, int classCode, int task, int eventCode, string details)
+        {
+            var now = Now;
+            var alarm = string.Format(CultureInfo.InvariantCulture, "1060;{0:d6};{1};{2};{3};{4};220;{5:HH:mm:ss} UTC {5:MM/dd/yyyy};{6};{7}^",
+                System.Threading.Interlocked.Increment(ref m_alarmId), type, classCode, task, eventCode, now, Configuration.MacAddress, details);
+            CommandSession[] sessions;
+            lock (m_sessions) sessions = m_sessions.ToArray();
+            foreach (var session in sessions)
+                session.Send(Format(1065, alarm));
+        }
+
+        /// <summary>A card presented at a reader (a card event as the unit logs it).</summary>
+        public void PresentCard(string cardNumber) => RaiseAlarm(1, 20, 2, 20, "0;0;" + cardNumber);
+
+        /// <summary>An input of the unit's board changing state.</summary>
+        public void SetInput(int input, bool active) => RaiseAlarm(19, 20, 4, 20, "0;0;" + input + ";" + (active ? 1 : 0));
+
+        private DateTime Now => DateTime.UtcNow + m_clockOffset;
+
+        public static string Format(int code, string body) => string.Format(CultureInfo.InvariantCulture, "{0:d4};{1:d4};{2}", code, body.Length + 10, body);
+
+        /// <summary>The reply to one host message, or null when the message is an acknowledgement that gets none.</summary>
+        public string Answer(string message)
+        {
+            if (message.Length < 10 || !int.TryParse(message.Substring(0, 4), out int code))
+                return Format(9910, "0;");
+            var fields = message.Substring(10).Split(';');
+            switch (code)
+            {
+                case 67: case 69: case 70: case 73: case 80: case 101: case 9990:
+                    return null;
+                case 79:
+                    return Format(1079, string.Join(";", Configuration.MacAddress, Configuration.Address, Configuration.Name, Configuration.Ident,
+                        Configuration.BoardType, Firmware, Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)) + ";");
+                case 19:
+                    return Format(1019, Now.ToString("0;MM;dd;yyyy;HH;mm;ss;", CultureInfo.InvariantCulture));
+                case 18:
+                    return Format(1018, SetClock(fields) ? "0;" : "-1;");
+                case 6:
+                    return Format(1006, ReadMemory(fields));
+                case 7:
+                    return Format(1007, WriteMemory(fields) + ";");
+                case 24:
+                    return Format(1024, Cards.Save(this, fields) + ";");
+                case 25:
+                    return Format(1025, Cards.Find(this, fields[0]));
+                case 22:
+                    return Format(1022, Cards.Delete(this, fields[0]) + ";");
+                case 52:
+                    return Format(1052, Cards.Changeover(this) + ";");
+                case 60:
+                    return Format(1062, "0;");
+                default:
+                    return Format(1000 + code, "0;");
+            }
+        }
+
+        /// <summary>Sets the clock from "MM;dd;yyyy;HH;mm;ss" (the order the unit reports it in).</summary>
+        private bool SetClock(string[] fields)
+        {
+            if (fields.Length < 6 || !DateTime.TryParseExact(string.Join(";", fields, 0, 6), "M;d;yyyy;H;m;s", CultureInfo.InvariantCulture,
+                    DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var time))
+                return false;
+            m_clockOffset = time - DateTime.UtcNow;
+            return true;
+        }
+
+        /// <summary>"target;memory type;address (hex);bytes;d" → "0;hex of the bytes;".</summary>
+        private string ReadMemory(string[] fields)
+        {
+            if (fields.Length < 4 || !int.TryParse(fields[0], out int target) || !TryHex(fields[2], out int address)
+                || !int.TryParse(fields[3], out int count) || count < 0 || address + count > 0x10000)
+                return "-1;";
+            var eeprom = Eeprom(target);
+            lock (m_lock)
+                return "0;" + string.Concat(eeprom.Skip(address).Take(count).Select(b => b.ToString("X2"))) + ";";
+        }
+
+        /// <summary>"target;address (hex);bytes;data (hex);commit": the value's bytes, most significant first.</summary>
+        private int WriteMemory(string[] fields)
+        {
+            if (fields.Length < 4 || !int.TryParse(fields[0], out int target) || !TryHex(fields[1], out int address)
+                || !int.TryParse(fields[2], out int count) || count < 1 || address + count > 0x10000)
+                return -1;
+            var data = fields[3];
+            var bytes = new byte[count];
+            if (data.Length == 2 * count && Regex.IsMatch(data, "^[0-9A-Fa-f]+$"))
+            {
+                for (int i = 0; i < count; i++)
+                    bytes[i] = byte.Parse(data.Substring(2 * i, 2), NumberStyles.HexNumber);
+            }
+            else if (ulong.TryParse(data, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out ulong value))
+            {
+                for (int i = count - 1; i >= 0; i--, value >>= 8)
+                    bytes[i] = (byte)value;
+            }
+            else
+            {
+                Encoding.ASCII.GetBytes(data.PadRight(count, '\0').Substring(0, count)).CopyTo(bytes, 0);
+            }
+            var eeprom = Eeprom(target);
+            lock (m_lock)
+                bytes.CopyTo(eeprom, address);
+            return 0;
+        }
+
+        private static bool TryHex(string text, out int value) =>
+            int.TryParse(text.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? text.Substring(2) : text, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value);
+
+        /// <summary>Installs the firmware package the host left at /mnt/transfer/update.rpm: kept under /mnt/flash/firmware,
+        /// and its "Version=a.b.c.d" line (when it has one) becomes the unit's firmware version.</summary>
+        internal string InstallFirmware()
+        {
+            var package = LocalPath("/mnt/transfer/update.rpm");
+            if (!File.Exists(package))
+                return "error: open of /mnt/transfer/update.rpm failed: No such file or directory";
+            var installed = LocalPath("/mnt/flash/firmware/update.rpm");
+            Directory.CreateDirectory(Path.GetDirectoryName(installed));
+            File.Copy(package, installed, true);
+            var version = Regex.Match(File.ReadAllText(package, Encoding.ASCII), @"Version=(\d+\.\d+\.\d+\.\d+)");
+            if (version.Success)
+                Firmware = version.Groups[1].Value;
+            Trace("Firmware installed: " + Firmware);
+            return "Installed firmware " + Firmware;
+        }
+    }
+}
