@@ -10,33 +10,14 @@ using System.Threading.Tasks;
 
 namespace VertXUnit
 {
-    internal sealed class FtpServer : IDisposable
+    internal sealed class FtpServer : TcpService
     {
-        private readonly Unit m_unit;
-        private readonly TcpListener m_listener;
-
-        public FtpServer(Unit unit, int port)
+        public FtpServer(Unit unit, int port) : base(unit, port)
         {
-            m_unit = unit;
-            m_listener = new TcpListener(unit.Configuration.Address, port);
-            m_listener.Start();
-            Task.Run(() => Accept());
         }
 
-        private async Task Accept()
+        protected override void Serve(TcpClient client)
         {
-            while (true)
-            {
-                TcpClient client;
-                try { client = await m_listener.AcceptTcpClientAsync().ConfigureAwait(false); }
-                catch (Exception) { return; }
-                _ = Task.Run(() => Serve(client));
-            }
-        }
-
-        private void Serve(TcpClient client)
-        {
-            using (client)
             using (var reader = new StreamReader(client.GetStream(), Encoding.ASCII))
             using (var writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true })
             {
@@ -45,14 +26,14 @@ namespace VertXUnit
                 TcpListener passive = null;
                 try
                 {
-                    writer.WriteLine("220 " + m_unit.Configuration.Name + " FTP server ready");
+                    writer.WriteLine("220 " + Unit.Configuration.Name + " FTP server ready");
                     string line;
                     while ((line = reader.ReadLine()) != null)
                     {
                         int space = line.IndexOf(' ');
                         var verb = (space < 0 ? line : line.Substring(0, space)).ToUpperInvariant();
                         var argument = space < 0 ? string.Empty : line.Substring(space + 1);
-                        m_unit.Trace("ftp: " + (verb == "PASS" ? "PASS ***" : line));
+                        Unit.Trace("ftp: " + (verb == "PASS" ? "PASS ***" : line));
                         if (!loggedOn && verb != "USER" && verb != "PASS" && verb != "QUIT")
                         {
                             writer.WriteLine("530 Please login with USER and PASS");
@@ -63,34 +44,34 @@ namespace VertXUnit
                         {
                             case "USER": user = argument; writer.WriteLine("331 Password required"); break;
                             case "PASS":
-                                loggedOn = user == m_unit.Configuration.Username && argument == m_unit.Configuration.Password;
+                                loggedOn = user == Unit.Configuration.Username && argument == Unit.Configuration.Password;
                                 writer.WriteLine(loggedOn ? "230 Logged in" : "530 Login incorrect");
                                 break;
                             case "SYST": writer.WriteLine("215 UNIX Type: L8"); break;
                             case "PWD": writer.WriteLine("257 \"" + directory + "\""); break;
                             case "CWD":
                                 var target = Full(argument);
-                                if (Directory.Exists(m_unit.LocalPath(target))) { directory = target; writer.WriteLine("250 OK"); }
+                                if (Directory.Exists(Unit.LocalPath(target))) { directory = target; writer.WriteLine("250 OK"); }
                                 else writer.WriteLine("550 No such directory");
                                 break;
                             case "TYPE": case "MODE": case "STRU": case "OPTS": case "NOOP": writer.WriteLine("200 OK"); break;
                             case "PASV":
                                 passive?.Stop();
-                                passive = new TcpListener(m_unit.Configuration.Address, 0);
+                                passive = new TcpListener(Unit.Configuration.Address, 0);
                                 passive.Start();
                                 int port = ((IPEndPoint)passive.LocalEndpoint).Port;
-                                writer.WriteLine("227 Entering Passive Mode (" + m_unit.Configuration.Address.ToString().Replace('.', ',') + "," + (port >> 8) + "," + (port & 255) + ")");
+                                writer.WriteLine("227 Entering Passive Mode (" + Unit.Configuration.Address.ToString().Replace('.', ',') + "," + (port >> 8) + "," + (port & 255) + ")");
                                 break;
                             case "SIZE":
-                                var sized = m_unit.LocalPath(Full(argument));
+                                var sized = Unit.LocalPath(Full(argument));
                                 writer.WriteLine(File.Exists(sized) ? "213 " + new FileInfo(sized).Length : "550 No such file");
                                 break;
                             case "DELE":
-                                var deleted = m_unit.LocalPath(Full(argument));
+                                var deleted = Unit.LocalPath(Full(argument));
                                 if (File.Exists(deleted)) { File.Delete(deleted); writer.WriteLine("250 Deleted"); }
                                 else writer.WriteLine("550 No such file");
                                 break;
-                            case "MKD": Directory.CreateDirectory(m_unit.LocalPath(Full(argument))); writer.WriteLine("257 Created"); break;
+                            case "MKD": Directory.CreateDirectory(Unit.LocalPath(Full(argument))); writer.WriteLine("257 Created"); break;
                             case "RETR": case "STOR": case "LIST": case "NLST":
                                 Transfer(verb, Full(argument), passive, writer);
                                 passive = null;
@@ -117,7 +98,7 @@ namespace VertXUnit
                 writer.WriteLine("425 Use PASV first");
                 return;
             }
-            var local = m_unit.LocalPath(verb == "LIST" || verb == "NLST" ? (path.EndsWith("/-l") || path.EndsWith("/-la") ? path.Substring(0, path.LastIndexOf('/')) : path) : path);
+            var local = Unit.LocalPath(verb == "LIST" || verb == "NLST" ? (path.EndsWith("/-l") || path.EndsWith("/-la") ? path.Substring(0, path.LastIndexOf('/')) : path) : path);
             if (verb == "RETR" && !File.Exists(local))
             {
                 passive.Stop();
@@ -138,7 +119,7 @@ namespace VertXUnit
                         Directory.CreateDirectory(Path.GetDirectoryName(local));
                         using (var file = File.Create(local))
                             stream.CopyTo(file);
-                        m_unit.Trace("File received: " + path);
+                        Unit.Trace("File received: " + path);
                         break;
                     default:
                         var names = Directory.Exists(local) ? Directory.EnumerateFileSystemEntries(local).Select(Path.GetFileName).OrderBy(n => n) : Enumerable.Empty<string>();
@@ -150,7 +131,5 @@ namespace VertXUnit
             passive.Stop();
             writer.WriteLine("226 Transfer complete");
         }
-
-        public void Dispose() => m_listener.Stop();
     }
 }

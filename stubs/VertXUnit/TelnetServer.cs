@@ -13,35 +13,16 @@ using System.Threading.Tasks;
 
 namespace VertXUnit
 {
-    internal sealed class TelnetServer : IDisposable
+    internal sealed class TelnetServer : TcpService
     {
-        private readonly Unit m_unit;
-        private readonly TcpListener m_listener;
-
-        public TelnetServer(Unit unit, int port)
+        public TelnetServer(Unit unit, int port) : base(unit, port)
         {
-            m_unit = unit;
-            m_listener = new TcpListener(unit.Configuration.Address, port);
-            m_listener.Start();
-            Task.Run(() => Accept());
         }
 
-        private async Task Accept()
-        {
-            while (true)
-            {
-                TcpClient client;
-                try { client = await m_listener.AcceptTcpClientAsync().ConfigureAwait(false); }
-                catch (Exception) { return; }
-                _ = Task.Run(() => Serve(client));
-            }
-        }
+        private string Prompt => "[" + Unit.Configuration.Username + "@" + Unit.Configuration.Name + "]# ";
 
-        private string Prompt => "[" + m_unit.Configuration.Username + "@" + m_unit.Configuration.Name + "]# ";
-
-        private void Serve(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
-            using (client)
             using (var stream = client.GetStream())
             {
                 try
@@ -50,13 +31,13 @@ namespace VertXUnit
                     stream.Write(new byte[] { 255, 251, 1, 255, 251, 3 }, 0, 6);
                     while (true)
                     {
-                        Write(stream, "\r\n" + m_unit.Configuration.Name + " login: ");
+                        Write(stream, "\r\n" + Unit.Configuration.Name + " login: ");
                         var user = ReadLine(stream);
                         Write(stream, "Password: ");
                         var password = ReadLine(stream);
                         if (user == null || password == null)
                             return;
-                        if (user == m_unit.Configuration.Username && password == m_unit.Configuration.Password)
+                        if (user == Unit.Configuration.Username && password == Unit.Configuration.Password)
                             break;
                         Write(stream, "\r\nLogin incorrect\r\n");
                     }
@@ -64,7 +45,7 @@ namespace VertXUnit
                     string line;
                     while ((line = ReadLine(stream)) != null && line.Trim() != "exit")
                     {
-                        m_unit.Trace("telnet: " + line);
+                        Unit.Trace("telnet: " + line);
                         var output = Run(line.Trim());
                         Write(stream, (output.Length > 0 ? output.Replace("\n", "\r\n") + "\r\n" : string.Empty) + Prompt);
                     }
@@ -81,7 +62,7 @@ namespace VertXUnit
             if (echo.Success)
             {
                 var text = Regex.Replace(echo.Groups[1].Value, @"\\(.)", m => m.Groups[1].Value == "n" ? "\n" : m.Groups[1].Value);
-                var file = m_unit.LocalPath(echo.Groups[2].Value);
+                var file = Unit.LocalPath(echo.Groups[2].Value);
                 Directory.CreateDirectory(Path.GetDirectoryName(file));
                 File.WriteAllText(file, text + "\n");
                 return string.Empty;
@@ -92,17 +73,17 @@ namespace VertXUnit
             switch (words[0])
             {
                 case "ifconfig":
-                    return "eth0      Link encap:Ethernet  HWaddr " + m_unit.Configuration.MacAddress + "  \n          inet addr:" + m_unit.Configuration.Address + "  Mask:255.255.255.0\n";
+                    return "eth0      Link encap:Ethernet  HWaddr " + Unit.Configuration.MacAddress + "  \n          inet addr:" + Unit.Configuration.Address + "  Mask:255.255.255.0\n";
                 case "ls":
-                    var folder = m_unit.LocalPath(words.Length > 1 ? words[1] : "/");
+                    var folder = Unit.LocalPath(words.Length > 1 ? words[1] : "/");
                     return Directory.Exists(folder) ? string.Join("\n", Directory.EnumerateFileSystemEntries(folder).Select(Path.GetFileName).OrderBy(n => n)) : "ls: " + words[1] + ": No such file or directory";
                 case "cat":
-                    var path = m_unit.LocalPath(words.Length > 1 ? words[1] : string.Empty);
+                    var path = Unit.LocalPath(words.Length > 1 ? words[1] : string.Empty);
                     return File.Exists(path) ? File.ReadAllText(path).TrimEnd('\n') : "cat: " + words.ElementAtOrDefault(1) + ": No such file or directory";
                 case "rm":
                     foreach (var target in words.Skip(1).Where(w => !w.StartsWith("-")))
                     {
-                        var local = m_unit.LocalPath(target);
+                        var local = Unit.LocalPath(target);
                         var directory = Path.GetDirectoryName(local);
                         if (Directory.Exists(directory))
                             foreach (var file in Directory.GetFiles(directory, Path.GetFileName(local)))
@@ -114,10 +95,10 @@ namespace VertXUnit
                 case "ps":
                     return " 101 root       2412 S   /mnt/apps/bin/monitor\n 102 root       5120 S   /mnt/apps/bin/commtask";
                 case "rpm":
-                    var package = m_unit.LocalPath(words.LastOrDefault() ?? string.Empty);
+                    var package = Unit.LocalPath(words.LastOrDefault() ?? string.Empty);
                     return File.Exists(package) ? "Preparing packages for installation..." : "error: open of " + words.LastOrDefault() + " failed: No such file or directory";
                 case "/tmp/rpm/rpm_post_install":
-                    return m_unit.InstallFirmware();
+                    return Unit.InstallFirmware();
                 case "reboot":
                     return "The system is going down NOW!\nSending SIGTERM to all processes";
                 default:
@@ -157,7 +138,5 @@ namespace VertXUnit
                     line.Append((char)b);
             }
         }
-
-        public void Dispose() => m_listener.Stop();
     }
 }

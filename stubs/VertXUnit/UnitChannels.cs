@@ -33,11 +33,11 @@ namespace VertXUnit
                 Task.Run(() => AnswerDiscovery(udp));
             }
             if (ports.Command != 0)
-                Listen(new TcpListener(address, ports.Command), null);
+                m_open.Add(new CommandService(unit, ports.Command, null));
             if (ports.Tls != 0)
             {
                 Certificate = TalrorixUnit.TlsFront.SelfSigned(unit.Configuration.Name);
-                Listen(new TcpListener(address, ports.Tls), Certificate);
+                m_open.Add(new CommandService(unit, ports.Tls, Certificate));
             }
             if (ports.Telnet != 0)
                 m_open.Add(new TelnetServer(unit, ports.Telnet));
@@ -65,43 +65,32 @@ namespace VertXUnit
             }
         }
 
-        private void Listen(TcpListener listener, X509Certificate2 certificate)
+        /// <summary>The host-command channel: plain or encrypted as the unit is configured, or TLS with a certificate.</summary>
+        private sealed class CommandService : TcpService
         {
-            listener.Start();
-            m_open.Add(new Stopper(listener.Stop));
-            Task.Run(async () =>
-            {
-                while (true)
-                {
-                    TcpClient client;
-                    try { client = await listener.AcceptTcpClientAsync().ConfigureAwait(false); }
-                    catch (Exception) { return; }
-                    _ = Task.Run(() => Serve(client, certificate));
-                }
-            });
-        }
+            private readonly X509Certificate2 m_certificate;
 
-        private void Serve(TcpClient client, X509Certificate2 certificate)
-        {
-            using (client)
+            public CommandService(Unit unit, int port, X509Certificate2 certificate) : base(unit, port) => m_certificate = certificate;
+
+            protected override void Serve(TcpClient client)
             {
                 client.NoDelay = true;
-                if (certificate == null)
+                if (m_certificate == null)
                 {
-                    new CommandSession(m_unit, client.GetStream(), m_unit.Configuration.Encrypted).Run();
+                    new CommandSession(Unit, client.GetStream(), Unit.Configuration.Encrypted).Run();
                     return;
                 }
                 var tls = new SslStream(client.GetStream(), false);
                 try
                 {
-                    tls.AuthenticateAsServer(certificate, false, System.Security.Authentication.SslProtocols.Tls12, false);
+                    tls.AuthenticateAsServer(m_certificate, false, System.Security.Authentication.SslProtocols.Tls12, false);
                 }
                 catch (Exception e)
                 {
-                    m_unit.Trace("TLS handshake refused: " + e.Message);
+                    Unit.Trace("TLS handshake refused: " + e.Message);
                     return;
                 }
-                new CommandSession(m_unit, tls, false).Run();
+                new CommandSession(Unit, tls, false).Run();
             }
         }
 
@@ -109,13 +98,6 @@ namespace VertXUnit
         {
             foreach (var open in m_open)
                 open.Dispose();
-        }
-
-        private sealed class Stopper : IDisposable
-        {
-            private readonly Action m_stop;
-            public Stopper(Action stop) => m_stop = stop;
-            public void Dispose() => m_stop();
         }
     }
 }
