@@ -23,8 +23,8 @@ namespace VertXUnit
         public Unit(UnitConfiguration configuration)
         {
             Configuration = configuration;
-            Firmware = configuration.Firmware;
             Directory.CreateDirectory(configuration.Folder);
+            Firmware = VersionOf(LocalPath(InstalledPackage)) ?? configuration.Firmware;
         }
 
         public UnitConfiguration Configuration { get; }
@@ -173,19 +173,26 @@ namespace VertXUnit
         private static bool TryHex(string text, out int value) =>
             int.TryParse(text.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? text.Substring(2) : text, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value);
 
-        /// <summary>Installs the firmware package the host left at /mnt/transfer/update.rpm: kept under /mnt/flash/firmware,
-        /// and its "Version=a.b.c.d" line (when it has one) becomes the unit's firmware version.</summary>
+        private const string InstalledPackage = "/mnt/flash/firmware/update.rpm";
+
+        /// <summary>The version a firmware package names in its "Version=a.b.c.d" line; null without one.</summary>
+        private static string VersionOf(string package)
+        {
+            var version = File.Exists(package) ? Regex.Match(File.ReadAllText(package, Encoding.ASCII), @"Version=(\d+\.\d+\.\d+\.\d+)") : Match.Empty;
+            return version.Success ? version.Groups[1].Value : null;
+        }
+
+        /// <summary>Installs the firmware package the host left at /mnt/transfer/update.rpm: kept under /mnt/flash/firmware (read
+        /// again when the unit starts), and its "Version=a.b.c.d" line (when it has one) becomes the unit's firmware version.</summary>
         internal string InstallFirmware()
         {
             var package = LocalPath("/mnt/transfer/update.rpm");
             if (!File.Exists(package))
                 return "error: open of /mnt/transfer/update.rpm failed: No such file or directory";
-            var installed = LocalPath("/mnt/flash/firmware/update.rpm");
+            var installed = LocalPath(InstalledPackage);
             Directory.CreateDirectory(Path.GetDirectoryName(installed));
             File.Copy(package, installed, true);
-            var version = Regex.Match(File.ReadAllText(package, Encoding.ASCII), @"Version=(\d+\.\d+\.\d+\.\d+)");
-            if (version.Success)
-                Firmware = version.Groups[1].Value;
+            Firmware = VersionOf(installed) ?? Firmware;
             Trace("Firmware installed: " + Firmware);
             return "Installed firmware " + Firmware;
         }
