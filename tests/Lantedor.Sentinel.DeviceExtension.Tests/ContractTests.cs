@@ -14,6 +14,7 @@ namespace Lantedor.Sentinel.DeviceExtension.Tests
         private class Credential : ICredential
         {
             public string DebugString => "c";
+            public Lantedor.Synergis.Common.Enumerations.CredentialType CredentialType => Lantedor.Synergis.Common.Enumerations.CredentialType.Card;
             public object Clone() => new Credential();
         }
 

@@ -85,6 +85,11 @@ namespace SMCUnitExample.Host
         public Task<EntityQueryResult> EntityQueryAsync(CustomEntityPageQuery query) => Task.FromResult(new EntityQueryResult(true, new Guid[0]));
         public EntityGuidResult ExecuteEntityQuery(EntityPageQuery query) => new EntityGuidResult(OfTypes(query.EntityTypes));
         public EntityGuidResult ExecuteEntityQuery(EntityTypeQuery query) => new EntityGuidResult(OfTypes(query.QueryTypeData));
+        public void EntityQuery(EntityTypeQuery query, ref List<Guid> results, ref SystemError error, ref int total)
+        {
+            results = OfTypes(query.QueryTypeData).ToList();
+            total = results.Count;
+        }
 
         private Guid[] OfTypes(ICollection<EntityType> types) => m_entities.Values.Where(e => types.Contains(e.Type)).Select(e => e.EntityGuid).ToArray();
         public EntityQueryResult ExecuteEntityQuery(ApplicationPageQuery query) => new EntityQueryResult(true, new Guid[0]);

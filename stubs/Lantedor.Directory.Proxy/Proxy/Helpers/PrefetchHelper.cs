@@ -21,9 +21,11 @@ namespace Lantedor.Directory.Proxy.Helpers
             proxy.EntityManager.EntityQuery(query);
         }
 
-        /// <summary>How many of the entities the proxy has.</summary>
+        /// <summary>Queries the entities of one type, so they are in the proxy's cache (the order of a cache is none); how many the proxy has.</summary>
         public static int PrefetchEntitiesStandard(IDatastoreProxy proxy, IEnumerable<Guid> entities, EntityType type, ValidFlags flags, SortingOption sorting)
         {
+            entities = new List<Guid>(entities);
+            PrefetchEntitiesStandard(proxy, entities, type, flags);
             var found = 0;
             foreach (var entity in entities)
             {

@@ -1,15 +1,18 @@
-// Stand-in for the host platform's raw (undecoded) Wiegand credential: its bits and their count.
+// Stand-in for the host platform's raw (undecoded) Wiegand credential: its bits as hexadecimal text and their count.
 using System;
 using Lantedor.Sentinel.Common.Interfaces.Credentials;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Sentinel.Credentials
 {
     public class TUndecodedWiegand : ICredential
     {
-        public TUndecodedWiegand(byte[] data, int bitLength) { Data = data; BitLength = bitLength; }
-        public byte[] Data { get; }
+        public TUndecodedWiegand(string rawData, int bitLength) { RawData = rawData; BitLength = bitLength; }
+        /// <summary>The bits as hexadecimal text, right-aligned in whole bytes.</summary>
+        public string RawData { get; }
         public int BitLength { get; }
-        public string DebugString => "Wiegand/" + BitLength + ":" + (Data == null ? "" : BitConverter.ToString(Data));
-        public object Clone() => new TUndecodedWiegand((byte[])Data?.Clone(), BitLength);
+        public CredentialType CredentialType => CredentialType.Card;
+        public string DebugString => "Wiegand/" + BitLength + ":" + RawData;
+        public object Clone() => new TUndecodedWiegand(RawData, BitLength);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host platform's credential kinds.
+// Stand-in for the host platform's credential kinds. A PIN is named three ways by its callers: one kind.
 using System;
 
 namespace Lantedor.Synergis.Common.Enumerations
@@ -8,7 +8,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         Unknown = 0,
         Card,
         Keypad,
-        Pin,
-        PinCredential,
+        Pin = Keypad,
+        PinCredential = Keypad,
     }
 }

@@ -1,3 +1,4 @@
+extern alias DirectoryProxy;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +12,8 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
+using SystemError = Lantedor.Synergis.Common.Interfaces.Status.SystemError;
+using PrefetchHelper = DirectoryProxy::Lantedor.Directory.Proxy.Helpers.PrefetchHelper;
 
 namespace Lantedor.Sentinel.DeviceExtension.VertX.AccessGroupComputation
 {

@@ -1,5 +1,6 @@
 // Stand-in for the host platform's credential contract.
 using System;
+using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Sentinel.Common.Interfaces.Credentials
 {
@@ -7,5 +8,8 @@ namespace Lantedor.Sentinel.Common.Interfaces.Credentials
     {
         /// <summary>A short text for logs.</summary>
         string DebugString { get; }
+
+        /// <summary>What kind of credential it is (a card, a PIN, …).</summary>
+        CredentialType CredentialType { get; }
     }
 }

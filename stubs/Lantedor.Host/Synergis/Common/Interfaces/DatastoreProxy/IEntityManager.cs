@@ -120,6 +120,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy
 
         /// <summary>Runs the query; the entities found, the error and the total count come back in the arguments.</summary>
         void EntityQuery(EntityPageQuery query, ref List<Guid> results, ref SystemError error, ref int total);
+        void EntityQuery(EntityTypeQuery query, ref List<Guid> results, ref SystemError error, ref int total);
         bool SafeUpdateDS(out SystemError systemError);
         System.Threading.Tasks.Task<EntityQueryResult> EntityQueryAsync(EntityPageQuery query);
 

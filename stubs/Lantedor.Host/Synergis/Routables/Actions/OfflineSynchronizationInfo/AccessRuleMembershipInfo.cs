@@ -1,15 +1,14 @@
-// Stand-in for the host platform's payload: access rules whose members changed.
+// Stand-in for the host platform's payload: a cardholder joined or left an access rule.
 using System;
-using System.Collections.Generic;
 using Lantedor.Synergis.Common.Enumerations;
 
 namespace Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo
 {
     public class AccessRuleMembershipInfo : OfflineSynchronizationInfoBase
     {
-        public AccessRuleMembershipInfo(IEnumerable<Guid> accessRules) : base(OfflineSynchronizationOperationType.AccessRuleMembershipModified, SerializationId.None)
-        { AccessRules = new List<Guid>(accessRules); }
-        public List<Guid> AccessRules { get; }
-        public override object Clone() => new AccessRuleMembershipInfo(AccessRules);
+        public AccessRuleMembershipInfo(Guid cardholder) : base(OfflineSynchronizationOperationType.AccessRuleMembershipModified, SerializationId.None)
+        { Cardholder = cardholder; }
+        public Guid Cardholder { get; }
+        public override object Clone() => new AccessRuleMembershipInfo(Cardholder);
     }
 }

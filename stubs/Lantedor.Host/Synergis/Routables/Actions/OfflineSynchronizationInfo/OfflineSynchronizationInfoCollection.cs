@@ -15,6 +15,10 @@ namespace Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo
         public OfflineSynchronizationInfoCollection Clone()
             => new OfflineSynchronizationInfoCollection(this.Select(i => (OfflineSynchronizationInfoBase)i.Clone()));
 
+        /// <summary>The items of that operation type.</summary>
+        public IEnumerable<OfflineSynchronizationInfoBase> this[OfflineSynchronizationOperationType type]
+            => this.Where(i => i.Type == type);
+
         /// <summary>The union of the items' operation types.</summary>
         public OfflineSynchronizationOperationType GetOfflineSynchronizationOperationTypes()
             => this.Aggregate(OfflineSynchronizationOperationType.NotSet, (acc, i) => acc | i.Type);

@@ -11,6 +11,7 @@ using Lantedor.Sentinel.Common.Interfaces.Credentials;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.Credentials;
 using Lantedor.Synergis.Common.Config.Enumerations;
+using OutputState = Lantedor.Synergis.Common.Enumerations.OutputState;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using Lantedor.Sentinel.Common.Interfaces.Credentials;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.Credentials;
+using CredentialType = Lantedor.Synergis.Common.Enumerations.CredentialType;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
 {

@@ -23,7 +23,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         int LogicalOrder { get; }
         Guid GetParentAPG();
         bool GetAllParents(ref List<Guid> parents, bool recursive);
-        IEnumerable<IBOAccessPointRule> ReferringRules(IAccessControlDataModel dataModel);
+        IEnumerable<Lantedor.Synergis.Common.DataSet.Entity.IAccessRule> ReferringRules(IAccessControlDataModel dataModel);
 
         Lantedor.Synergis.Common.Config.Enumerations.DeviceState DeviceState { get; }
         int SubType { get; }

@@ -15,8 +15,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         uint NormalGrantTime { get; }
         uint ExtendedGrantTime { get; }
         uint DoorRelockDelay { get; }
-        BehaviorType DoorForcedBehavior { get; }
-        BehaviorType DoorHeldBehavior { get; }
+        DoorForcedBehavior DoorForcedBehavior { get; }
+        DoorHeldBehavior DoorHeldBehavior { get; }
         IDoorAutoUnlockOverride AutoUnlockOverride { get; }
         List<Guid> UnlockingCoverages { get; }
         List<Guid> UnlockingExceptionsCoverages { get; }

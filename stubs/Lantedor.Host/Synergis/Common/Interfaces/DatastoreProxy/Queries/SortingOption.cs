@@ -5,6 +5,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Queries
     {
         SortedNone = 0,
         SortedByName,
+        SortOnName = SortedByName,
         NameAscending,
 
         SortByTimeOldestFirst,

@@ -1,3 +1,4 @@
+extern alias DirectoryProxy;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
 using Lantedor.Sentinel.Common.DataSet.EntityQuery;
 using Lantedor.Sentinel.Common.Interfaces.CustomFields;
@@ -13,6 +14,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using GsirVertXDM = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation.Model;
+using SortingOption = Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Queries.SortingOption;
+using CustomFieldHelper = Lantedor.Platform.Common.Core.CustomFields.CustomFieldHelper;
+using PrefetchHelper = DirectoryProxy::Lantedor.Directory.Proxy.Helpers.PrefetchHelper;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation
 {

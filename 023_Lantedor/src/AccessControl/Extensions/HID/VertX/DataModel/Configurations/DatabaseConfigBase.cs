@@ -190,7 +190,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
         public bool IsPinValid(string pin)
         {
             lock (m_credentials)
-                return m_credentials.Values.Any(c => c.IsActive && c.SynergisCredentials.OfType<TKeypad>().Any(p => p.Pin.ToString() == pin));
+                return m_credentials.Values.Any(c => c.IsActive && c.SynergisCredentials.OfType<TKeypad>().Any(p => p.Code == pin));
         }
 
         /// <summary>What a just-in-time update changed on the unit, kept in the local copy.</summary>

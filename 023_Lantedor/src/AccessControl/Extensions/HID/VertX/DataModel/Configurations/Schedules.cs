@@ -13,6 +13,7 @@ using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using SystemError = Lantedor.Synergis.Common.Interfaces.Status.SystemError;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
 {

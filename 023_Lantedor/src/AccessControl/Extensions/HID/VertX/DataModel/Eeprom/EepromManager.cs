@@ -1,3 +1,4 @@
+extern alias DirectoryProxy;
 using System;
 using Lantedor.Sentinel.Common.XmlBusinessObjects.Behavior;
 using System.Collections.Generic;
@@ -20,6 +21,7 @@ using Lantedor.Sentinel.DeviceExtension;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using PrefetchHelper = DirectoryProxy::Lantedor.Directory.Proxy.Helpers.PrefetchHelper;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
 {

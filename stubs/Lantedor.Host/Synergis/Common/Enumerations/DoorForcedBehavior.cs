@@ -1,0 +1,13 @@
+// Stand-in for the host platform's setting of a door's forced-open alarm: no events, events only, or events with the
+// reader's buzzer and what silences it.
+namespace Lantedor.Synergis.Common.Enumerations
+{
+    public enum DoorForcedBehavior
+    {
+        None = 0,
+        SendEvents,
+        BuzzerOnCardSwipeSilence,
+        BuzzerOnCloseSilence,
+        BuzzerOnAccessGrantedSilence,
+    }
+}
