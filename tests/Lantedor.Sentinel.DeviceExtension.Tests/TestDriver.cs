@@ -60,6 +60,8 @@ namespace Lantedor.Sentinel.DeviceExtension.Tests
             }
 
             public event Action<Lantedor.AccessControl.Core.Interfaces.EntityUpdatesGroupedBatch> Updates { add { } remove { } }
+
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOCardholderGroup GetCardholderGroup(Guid cardholderGroup) => null;
         }
 
         public override IUnitConnectionInfo ConnectionInfo => null;

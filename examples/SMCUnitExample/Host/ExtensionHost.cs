@@ -27,6 +27,7 @@ namespace SMCUnitExample.Host
             Container.RegisterInstance<IThreadPool>("ProxyInteractionThreadPool", pool);
             Container.RegisterInstance("RoleGuid", RoleGuid);
             Datastore = new HostDatastore(RoleGuid);
+            DataModel = new HostDataModel(Datastore);
             Datastore.Add(new HostRoleEntity(RoleGuid, "Access manager", Guid.NewGuid()));
 
             Descriptor = (SMCDescriptor)Activator.CreateInstance(Plugin.ExtensionDescriptorType);
@@ -47,7 +48,7 @@ namespace SMCUnitExample.Host
         public IUnityContainer Container { get; } = new UnityContainer();
         public Guid RoleGuid { get; } = Guid.NewGuid();
         public HostDatastore Datastore { get; }
-        public HostDataModel DataModel { get; } = new HostDataModel();
+        public HostDataModel DataModel { get; }
         public HostEventPort Events { get; } = new HostEventPort();
         public HostProgressReport Progress { get; } = new HostProgressReport();
         public SMCDescriptor Descriptor { get; }

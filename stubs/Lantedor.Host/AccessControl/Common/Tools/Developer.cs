@@ -9,6 +9,10 @@ namespace Lantedor.AccessControl.Common.Tools
         public static void RaiseAttention(string message)
             => Trace.TraceWarning("Developer attention: {0}", message);
 
+        /// <summary>Raises an attention with the formatted message.</summary>
+        public static void RaiseAttention(string format, params object[] args)
+            => RaiseAttention(string.Format(format, args));
+
         public static void RaiseAttentionWithContext(object context, string message)
             => Trace.TraceWarning("Developer attention ({0}): {1}", context, message);
 

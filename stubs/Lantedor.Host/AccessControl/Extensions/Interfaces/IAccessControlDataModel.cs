@@ -12,5 +12,8 @@ namespace Lantedor.AccessControl.Extensions.Interfaces
 
         /// <summary>Entity changes of the directory, grouped per batch.</summary>
         event Action<EntityUpdatesGroupedBatch> Updates;
+
+        /// <summary>The cardholder group of that id; null when the id is no cardholder group (a cardholder, or unknown).</summary>
+        Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOCardholderGroup GetCardholderGroup(Guid cardholderGroup);
     }
 }

@@ -63,5 +63,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The area's doors keep their unlock schedules locked until a first person is let in.</summary>
         bool FirstInRuleForUnlockSchedulesEnabled { get; }
+
+        /// <summary>The cardholders and cardholder groups whose access counts as the first person in.</summary>
+        IList<Guid> FirstInRuleSupervisors { get; }
     }
 }

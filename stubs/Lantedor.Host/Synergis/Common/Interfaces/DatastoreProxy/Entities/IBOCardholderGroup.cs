@@ -9,5 +9,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         bool GetAllRelatedAccessPointRules(ref List<Guid> rules);
 
         string EmailAddress { get; }
+
+        /// <summary>The group's own members (cardholders and groups), not those of its member groups.</summary>
+        IList<Guid> DirectMembers { get; }
     }
 }

@@ -5,7 +5,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 {
     public interface IZoneLinkingMapping
     {
-        Guid OwnerEntity { get; }
-        int MessageId { get; }
+        Guid ZoneGuid { get; }
+        string MessageId { get; }
     }
 }
