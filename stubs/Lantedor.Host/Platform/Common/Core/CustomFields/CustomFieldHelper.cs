@@ -70,6 +70,10 @@ namespace Lantedor.Platform.Common.Core.CustomFields
             return entity.GetCustomFieldValue(customField.Guid);
         }
 
+        /// <summary>The value of the custom field on the entity (null for no entity).</summary>
+        public static object GetCustomFieldValue(Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, ICustomField customField, ICustomFieldEntity entity)
+            => entity?.GetCustomFieldValue(customField.Guid);
+
         /// <summary>The column of a custom field in a report, for the entity type of that type data.</summary>
         public static string GetCustomFieldUniqueColumnName(ICustomField customField, EntityTypeData entityTypeData)
             => GetCustomFieldUniqueColumnName(customField, entityTypeData.Type);
