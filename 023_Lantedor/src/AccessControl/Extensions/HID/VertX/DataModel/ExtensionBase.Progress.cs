@@ -1,0 +1,14 @@
+using Lantedor.Synergis.Common.Enumerations;
+
+namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
+{
+    public abstract partial class ExtensionBase
+    {
+        /// <summary>One more step of the unit's initialisation, with the id of the text the add-unit wizard shows and its arguments.</summary>
+        protected void OnInitializing(bool starting, int stringId, params string[] arguments)
+        {
+            OnInitializing(starting);
+            m_creationProgressReport?.RaiseCreationProgress(ManualUnitEnrollmentState.Initializing, 0, m_nInitializingStepCount, stringId, arguments);
+        }
+    }
+}
