@@ -29,4 +29,6 @@ public enum Requests : int
     SetTimeMode,
     ReadTemperature,
     CommitDatabase,
+    // The secure driver's firmware install over its host channel (024's VertXApiWrapper.FirmwareUpdate).
+    FirmwareUpdate,
 }

@@ -60,6 +60,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using InputState = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses.InputState;
+using X509Certificate = System.Security.Cryptography.X509Certificates.X509Certificate;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
 {
@@ -609,7 +610,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
 
         #region IBaseExtension
 
-        public override void OnInterfaceStatusUpdated(Sentinel.DeviceExtension.VertX.Api.Responses.InterfaceStatusEventLogMessage interfaceStatus)
+        public override void OnInterfaceStatusUpdated(InterfaceStatusEventLogMessage interfaceStatus)
         {
             m_oVertXManager.OnInterfaceStatusUpdated(interfaceStatus.InterfaceId, interfaceStatus.Status == 1);
         }

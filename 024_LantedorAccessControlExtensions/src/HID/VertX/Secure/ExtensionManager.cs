@@ -600,7 +600,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
         }
 
         [Lantedor.Diagnostics.Logging.DebugMethod(DisplayName = "Force Unit Into Alternative FTP Transfert Mode", Description = "Force a unit into the alternative FTP transfert mode.", IsHidden = false, IsSecured = false)]
-        [Lantedor.Diagnostics.Logging.UserCommand(VertXCommands)]
+        [Lantedor.Platform.Interfaces.UserCommand(VertXCommands)]
         public void ForceUnitIntoAlternativeFtpTransfertMode(string shortMac)
         {
             try
@@ -623,7 +623,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
         }
 
         [Lantedor.Diagnostics.Logging.DebugMethod(DisplayName = "Reset Unit From Alternative FTP Transfert Mode", Description = "Reset a unit from the alternative FTP transfert mode.", IsHidden = false, IsSecured = false)]
-        [Lantedor.Diagnostics.Logging.UserCommand(VertXCommands)]
+        [Lantedor.Platform.Interfaces.UserCommand(VertXCommands)]
         public void ResetUnitFromAlternativeFtpTransfertMode(string shortMac)
         {
             try
@@ -646,7 +646,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
         }
 
         [Lantedor.Diagnostics.Logging.DebugMethod(DisplayName = "Download File", Description = "Download file from unit to local computer.", IsHidden = false, IsSecured = false)]
-        [Lantedor.Diagnostics.Logging.UserCommand(VertXCommands)]
+        [Lantedor.Platform.Interfaces.UserCommand(VertXCommands)]
         public void DownloadFile(string shortMac, string remotePath, string localPath)
         {
             try

@@ -50,7 +50,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
         {
             lock (m_requestTaskRestarts)
             {
-                if (task == GatewayTask.rs485_0 || task == GatewayTask.rs485_1)
+                if (task == GatewayTask.RS485_0 || task == GatewayTask.RS485_1)
                 {
                     // On EH400, a request for either rs485 task queues both. Both are also added
                     // to the persisted list, so the caller keeps waiting until each one restarts.
@@ -58,19 +58,19 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
                     {
                         //Force the UI to wait until the restart completes. If the sync is prioritized, we have to wait to see if the sync success or fail
                         //so we can't force the UI to wait over the sync. Second, this is because the EH400 bug.
-                        m_persistedOriginalTasks.Add(GatewayTask.rs485_0);
-                        m_persistedOriginalTasks.Add(GatewayTask.rs485_1);
+                        m_persistedOriginalTasks.Add(GatewayTask.RS485_0);
+                        m_persistedOriginalTasks.Add(GatewayTask.RS485_1);
 
-                        m_requestTaskRestarts.Add(GatewayTask.rs485_0);
-                        m_requestTaskRestarts.Add(GatewayTask.rs485_1);
+                        m_requestTaskRestarts.Add(GatewayTask.RS485_0);
+                        m_requestTaskRestarts.Add(GatewayTask.RS485_1);
                     }
 
                     //Force the IO Linkers to be restarted after the request of rs485_0 because rs485_0 is used by the IO linker.
                     if (task == GatewayTask.IOLinkers && m_unitType == BoardType.V1000)
                     {
-                        m_persistedOriginalTasks.Add(GatewayTask.rs485_0);
+                        m_persistedOriginalTasks.Add(GatewayTask.RS485_0);
 
-                        m_requestTaskRestarts.Add(GatewayTask.rs485_0);
+                        m_requestTaskRestarts.Add(GatewayTask.RS485_0);
                     }
                 }
 
@@ -124,7 +124,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
                         continue;
                     }
 
-                    if (task == GatewayTask.rs485_0)
+                    if (task == GatewayTask.RS485_0)
                     {
                         // The flag is set before the call, so it is true even if the rs485_0
                         // restart then fails.
@@ -174,20 +174,20 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
             // rs485_0 is dropped when the API is not used and the board type is unknown or V1000.
             if (!UseVertxAPIToRestartTasks() && (!m_unitType.HasValue || m_unitType == BoardType.V1000))
             {
-                if (tasksToRestart.Remove(GatewayTask.rs485_0))
+                if (tasksToRestart.Remove(GatewayTask.RS485_0))
                 {
-                    m_persistedOriginalTasks.Remove(GatewayTask.rs485_0);
-                    TraceDebug(() => string.Format("Removed task {0} because EH400 doesn't support it.", GatewayTask.rs485_0));
+                    m_persistedOriginalTasks.Remove(GatewayTask.RS485_0);
+                    TraceDebug(() => string.Format("Removed task {0} because EH400 doesn't support it.", GatewayTask.RS485_0));
                 }
             }
 
             // rs485_1 is kept only on EH400. An unknown board type drops it as well.
             if (m_unitType != BoardType.EH400)
             {
-                if (tasksToRestart.Remove(GatewayTask.rs485_1))
+                if (tasksToRestart.Remove(GatewayTask.RS485_1))
                 {
-                    m_persistedOriginalTasks.Remove(GatewayTask.rs485_1);
-                    TraceDebug(() => string.Format("Removed task {0} because it is only supported by V1000.", GatewayTask.rs485_1));
+                    m_persistedOriginalTasks.Remove(GatewayTask.RS485_1);
+                    TraceDebug(() => string.Format("Removed task {0} because it is only supported by V1000.", GatewayTask.RS485_1));
                 }
             }
 

@@ -15,7 +15,7 @@ using Lantedor.Diagnostics.Logging;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure.Workflows
 {
-    using Extension = Extensions.HID.VertXExtension;
+    using Extension = Extensions.HID.VertX.Secure.Extension;
     using VertXApiWrapper = Api.VertXApiWrapper;
     using ConfigurationManagerBase = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations.ConfigurationManagerBase;
     using HiOOperationModeTransitionStateMachine = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations.HiOOperationModeTransitionStateMachine;

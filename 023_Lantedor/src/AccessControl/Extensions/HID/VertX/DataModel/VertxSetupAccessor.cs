@@ -6,7 +6,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
     /// The unit's web setup pages (HTTP CGI, as the unit's ErrorLog.cgi): what enrolment reads before
     /// the host channel is up. The page paths are the tree's own (see the README).
     /// </summary>
-    public static class VertxSetupAccessor
+    public static partial class VertxSetupAccessor
     {
         /// <summary>The unit's gateway information page (it holds the unit's MAC address), read with the unit's password.</summary>
         public static string getGatewayInformation(string ip, string password)

@@ -31,6 +31,13 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
         /// <summary>
         /// Device is using the SSL protocol to communicate.
         /// </summary>
-        SSL = 1 << 3
+        SSL = 1 << 3,
+
+        // What the secure driver reads from the unit's web configuration; no file gives their bits, so they take the
+        // next free ones (the tree's own).
+        Http = 1 << 4,
+        Api = 1 << 5,
+        OpinOverTls = 1 << 6,
+        AdminAccessDisabled = 1 << 7
     }
 }
