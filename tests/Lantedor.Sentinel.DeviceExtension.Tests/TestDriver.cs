@@ -23,6 +23,7 @@ namespace Lantedor.Sentinel.DeviceExtension.Tests
         public bool IsDHCP { get; set; }
         public int DiscoveryPort { get; set; }
         public bool MixedMode { get; set; }
+        public string XmlData { get; set; }
         public IDevice BuildDeviceFromXml(string xml, Type deviceType) => throw new NotSupportedException();
     }
 

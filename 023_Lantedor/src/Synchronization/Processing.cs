@@ -8,6 +8,7 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupComputation;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
+using static Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations.ScheduleDescriptions;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;

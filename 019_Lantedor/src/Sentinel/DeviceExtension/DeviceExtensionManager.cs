@@ -36,10 +36,10 @@ namespace Lantedor.Sentinel.DeviceExtension
         }
 
         /// <summary>An input, output or reader of that extension type read from its XML, or null when no driver has the type.</summary>
-        public IDevice GetInput(byte extensionType, string deviceXml) => GetUnitDescriptor(extensionType)?.BuildDeviceFromXml(deviceXml, typeof(IInput));
+        public IInput GetInput(byte extensionType, string deviceXml) => GetUnitDescriptor(extensionType)?.BuildDeviceFromXml(deviceXml, typeof(IInput)) as IInput;
 
-        public IDevice GetOutput(byte extensionType, string deviceXml) => GetUnitDescriptor(extensionType)?.BuildDeviceFromXml(deviceXml, typeof(IOutput));
+        public IOutput GetOutput(byte extensionType, string deviceXml) => GetUnitDescriptor(extensionType)?.BuildDeviceFromXml(deviceXml, typeof(IOutput)) as IOutput;
 
-        public IDevice GetReader(byte extensionType, string deviceXml) => GetUnitDescriptor(extensionType)?.BuildDeviceFromXml(deviceXml, typeof(IReader));
+        public IReader GetReader(byte extensionType, string deviceXml) => GetUnitDescriptor(extensionType)?.BuildDeviceFromXml(deviceXml, typeof(IReader)) as IReader;
     }
 }

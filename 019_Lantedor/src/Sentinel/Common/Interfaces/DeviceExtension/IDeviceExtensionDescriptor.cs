@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
 {
-    public interface IDeviceExtensionDescriptor
+    public interface IDeviceExtensionDescriptor : IDeviceSpecificXMLFormatter
     {
         /// <summary>The extension type; one plug-in per type.</summary>
         byte ExtensionType { get; }
@@ -24,8 +24,5 @@ namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
 
         /// <summary>Access decisions are taken by the host and the unit together.</summary>
         bool MixedMode { get; }
-
-        /// <summary>Reads one of the unit's devices back from its XML.</summary>
-        IDevice BuildDeviceFromXml(string xml, Type deviceType);
     }
 }

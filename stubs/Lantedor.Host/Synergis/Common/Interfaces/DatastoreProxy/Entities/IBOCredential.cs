@@ -10,7 +10,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         Guid Cardholder { get; }
         CredentialType CredentialType { get; }
         string XmlData { get; }
-        uint UniqueNumericId { get; }
+        int UniqueNumericId { get; }
         Lantedor.Sentinel.Common.Interfaces.Credentials.ICredential Credential { get; }
     }
 }

@@ -34,6 +34,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         /// <summary>The access point of the door's lock (null when the door has no lock).</summary>
         IBOAccessPoint DoorLock { get; }
 
+        /// <summary>The access point of the door's buzzer output (null when the door has none).</summary>
+        IBOAccessPoint Buzzer { get; }
+
         bool IsLocked { get; }
 
         bool IsLockSensorUnsecured { get; }

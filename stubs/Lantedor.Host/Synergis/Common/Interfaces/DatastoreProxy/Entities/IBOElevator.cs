@@ -7,7 +7,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
     public interface IBOElevator : IBOEntity
     {
         IList<Guid> Devices { get; }
-        uint ElevatorRelayTimeout { get; }
+        int ElevatorRelayTimeout { get; }
         bool IsFreeAccessOnNormalOutput { get; }
         List<Guid> UnlockingCoverages { get; }
         List<Guid> UnlockingExceptionsCoverages { get; }

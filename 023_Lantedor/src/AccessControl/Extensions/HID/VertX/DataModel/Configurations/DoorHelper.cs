@@ -2,6 +2,7 @@ using System;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
@@ -234,6 +235,13 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
                 default:
                     return 0;
             }
+        }
+
+        /// <summary>The device of the door's buzzer access point, or Guid.Empty when the door or its buzzer is missing.</summary>
+        public static Guid GetBuzzerDeviceGuid(Guid doorGuid, IDatastoreProxy proxy)
+        {
+            var buzzer = proxy.EntityManager.GetEntity<IBODoor>(doorGuid)?.Buzzer;
+            return buzzer?.Device ?? Guid.Empty;
         }
 
         /// <summary>

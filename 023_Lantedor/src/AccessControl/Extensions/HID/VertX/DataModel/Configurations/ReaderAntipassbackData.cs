@@ -82,7 +82,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
                 List<Guid> guids_out = new List<Guid>();
                 // Parents are read from the reader's single access point. Only door sides among
                 // them count, and they are split by In and Out.
-                List<Guid> parents = m_oProxy.EntityManager.GetEntity<IBOAccessPoint>(accessPoints[0]).Parents;
+                IList<Guid> parents = m_oProxy.EntityManager.GetEntity<IBOAccessPoint>(accessPoints[0]).Parents;
                 // The order of items in Parents list is critical; keep it that way
                 foreach (Guid guid_ap_parent in parents)
                 {
@@ -111,7 +111,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
                         IBOAccessPoint apIn = m_oProxy.EntityManager.GetEntity<IBOAccessPoint>(guid);
                         if (apIn != null)
                         {
-                            List<Guid> listApParents = apIn.Parents;
+                            IList<Guid> listApParents = apIn.Parents;
                             if (listApParents.Count > 0)
                             {
                                 IBOEntity inArea = m_oProxy.EntityManager.GetEntity<IBOEntity>(listApParents[0]);
@@ -141,7 +141,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
                         IBOAccessPoint apOut = m_oProxy.EntityManager.GetEntity<IBOAccessPoint>(guid);
                         if (apOut != null)
                         {
-                            List<Guid> listApParents = apOut.Parents;
+                            IList<Guid> listApParents = apOut.Parents;
                             if (listApParents.Count > 0)
                             {
                                 IBOEntity inArea = m_oProxy.EntityManager.GetEntity<IBOEntity>(listApParents[0]);

@@ -7,6 +7,7 @@ using System.Text;
 
 using Lantedor.Collections;
 using Lantedor.Sentinel.DeviceExtension;
+using Lantedor.Sentinel.DSProxy.Helpers;
 using Lantedor.Synergis.Common;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
