@@ -9,6 +9,9 @@ namespace Lantedor.AccessControl.Common.Tools
         public static void RaiseAttention(string message)
             => Trace.TraceWarning("Developer attention: {0}", message);
 
+        public static void RaiseAttention(string format, params object[] args)
+            => RaiseAttention(string.Format(format, args));
+
         public static void RaiseAttentionWithContext(object context, string message)
             => Trace.TraceWarning("Developer attention ({0}): {1}", context, message);
 

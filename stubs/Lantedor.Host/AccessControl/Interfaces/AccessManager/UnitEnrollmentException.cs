@@ -11,6 +11,13 @@ namespace Lantedor.AccessControl.Interfaces.AccessManager
             ErrorCode = errorCode;
         }
 
+        /// <summary>A driver's own enrolment error: a failed unit operation whose HResult is the driver's code.</summary>
+        public UnitEnrollmentException(int driverErrorCode, string message)
+            : this(UnitErrorCode.UnitOperationFailed, message)
+        {
+            HResult = driverErrorCode;
+        }
+
         public UnitErrorCode ErrorCode { get; }
     }
 }

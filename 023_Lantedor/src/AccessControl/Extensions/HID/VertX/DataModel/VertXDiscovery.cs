@@ -163,7 +163,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
                     // When bound to every interface, each address from Helpers.GetAllBroadcasts
                     // gets a request. When bound to one address, only the limited broadcast
                     // address is used.
-                    IEnumerable<IPAddress> broadcastAddresses = oBindedEndpoint.Address.Equals(IPAddress.Any) ? Helpers.GetAllBroadcasts() : new[] { IPAddress.Broadcast };
+                    IEnumerable<IPAddress> broadcastAddresses = oBindedEndpoint.Address.Equals(IPAddress.Any) ? Helpers.NetworkHelper.GetAllBroadcasts() : new[] { IPAddress.Broadcast };
 
                     foreach (var broadcastAddress in broadcastAddresses)
                     {

@@ -13,6 +13,11 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
         /// <summary>
         /// No supervisor was defined
         /// </summary>
-        NoSupervisorsDefined = 1
+        NoSupervisorsDefined = 1,
+
+        /// <summary>
+        /// No schedule was defined
+        /// </summary>
+        NoSchedulesDefined
     }
 }

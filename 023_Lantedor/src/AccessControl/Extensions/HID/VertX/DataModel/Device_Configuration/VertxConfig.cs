@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Net;
 using System.Text;
+using Lantedor.Utils;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration
 {

@@ -573,7 +573,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers
                 // byte keeps the value non-negative, leaving 128 random bits, so the seed is a
                 // decimal string between 0 and 2^128 - 1.
                 randomNumber[16] = 0;
-                return new BigInteger(randomNumber).ToString();
+                return new System.Numerics.BigInteger(randomNumber).ToString();
             }
         }
 

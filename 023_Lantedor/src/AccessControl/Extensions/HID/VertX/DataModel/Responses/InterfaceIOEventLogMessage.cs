@@ -256,7 +256,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
 								}
 								else
 								{
-									oInputExtension.SetCurrentState(eState, dtTimestamp);
+									oInputExtension.SetCurrentState(eState, dtTimestamp, isOffline);
 								}
 								break;
 							case InputState.Normal:
@@ -266,7 +266,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
 								}
 								else
 								{
-									oInputExtension.SetCurrentState(eState, dtTimestamp);
+									oInputExtension.SetCurrentState(eState, dtTimestamp, isOffline);
 								}
 								break;
 							case InputState.OffTrouble:

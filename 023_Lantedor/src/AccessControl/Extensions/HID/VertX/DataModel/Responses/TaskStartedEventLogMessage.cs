@@ -46,7 +46,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
             Version = m_arrTokens[8];
             // Any other event code, or a task code missing from the map, yields
             // GatewayTask.Unknown and never throws.
-            if (EventCode == EventCode.TaskStarted)
+            if (EventCode == (uint)Responses.EventCode.TaskStarted)
             {
                 GatewayTask gt;
                 if (s_taskCodeToGatewayTask.TryGetValue(MessageTaskCode, out gt))

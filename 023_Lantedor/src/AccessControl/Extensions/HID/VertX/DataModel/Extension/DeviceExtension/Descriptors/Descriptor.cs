@@ -15,6 +15,8 @@ using System.Xml.Serialization;
 using System.Xml.XPath;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.FunctionCodes;
+using Lantedor.AccessControl.HID.Extensions.Vertx.DataModel.UI.VertX;
+using Lantedor.AccessControl.HID.Extensions.Vertx.DataModel.UI.Common;
 using Lantedor.AccessControl.Interfaces.AccessManager;
 using Lantedor.Platform.Audit;
 using Lantedor.Security;

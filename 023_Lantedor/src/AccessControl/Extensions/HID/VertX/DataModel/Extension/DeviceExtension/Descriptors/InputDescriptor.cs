@@ -508,7 +508,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
 		/// Constructor.
 		/// </summary>
 		public InputDescriptor()
-			: base(BoardType.Unknown)
+			: base(BoardType.Unknown, null, 0)
 		{ }
 
 		/// <summary>
