@@ -1,4 +1,5 @@
 using System.Net;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
 {
@@ -8,12 +9,15 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
     /// </summary>
     public static class VertxSetupAccessor
     {
-        /// <summary>The unit's gateway information page (it holds the unit's MAC address), read with the unit's password.</summary>
+        /// <summary>
+        /// The unit's gateway information page (it holds the unit's MAC address), read in secure mode (the only
+        /// mode enrolment reads it in) as the descriptor's secure-mode user with the unit's password.
+        /// </summary>
         public static string getGatewayInformation(string ip, string password)
         {
             using (var client = new WebClient())
             {
-                client.Credentials = new NetworkCredential("root", password);
+                client.Credentials = new NetworkCredential(Descriptor.s_adminUserName, password);
                 return client.DownloadString($"https://{ip}/cgi-bin/GatewayInformation.cgi");
             }
         }

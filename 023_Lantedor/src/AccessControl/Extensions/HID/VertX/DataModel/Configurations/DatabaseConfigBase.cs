@@ -100,7 +100,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
             get { lock (m_credentials) return m_credentials.Count; }
         }
 
-        /// <summary>How many credentials the unit can hold: more with an expansion card, and more again with the pre-index commands.</summary>
+        /// <summary>
+        /// How many credentials the unit can hold: more with an expansion card, and more again with the pre-index
+        /// commands. No file gives a unit's capacities: 22,000 and 125,000 are the tree's own (see the README).
+        /// </summary>
         public static int CredentialsLimit(ExpansionType expansionType, bool usePreIndexAndReloadDbCommands)
         {
             int limit = expansionType == ExpansionType.None ? 22000 : 125000;

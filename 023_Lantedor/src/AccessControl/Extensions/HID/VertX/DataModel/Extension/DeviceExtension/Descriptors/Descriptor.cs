@@ -95,7 +95,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
 
         private static string s_rootUserName = "root";
 
-        private static string s_adminUserName = "admin";
+        internal static string s_adminUserName = "admin";
 
         private static Version FirstEvoVersion;
 
