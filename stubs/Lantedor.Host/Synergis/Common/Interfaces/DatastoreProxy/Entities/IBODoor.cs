@@ -15,8 +15,8 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         uint NormalGrantTime { get; }
         uint ExtendedGrantTime { get; }
         uint DoorRelockDelay { get; }
-        BehaviorType DoorForcedBehavior { get; }
-        BehaviorType DoorHeldBehavior { get; }
+        DoorForcedBehavior DoorForcedBehavior { get; }
+        DoorHeldBehavior DoorHeldBehavior { get; }
         IDoorAutoUnlockOverride AutoUnlockOverride { get; }
         List<Guid> UnlockingCoverages { get; }
         List<Guid> UnlockingExceptionsCoverages { get; }
@@ -33,6 +33,9 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
 
         /// <summary>The access point of the door's lock (null when the door has no lock).</summary>
         IBOAccessPoint DoorLock { get; }
+
+        /// <summary>The access point of the door's buzzer output (null when the door has none).</summary>
+        IBOAccessPoint Buzzer { get; }
 
         bool IsLocked { get; }
 

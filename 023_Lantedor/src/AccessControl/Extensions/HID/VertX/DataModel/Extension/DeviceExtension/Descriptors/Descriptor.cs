@@ -15,6 +15,8 @@ using System.Xml.Serialization;
 using System.Xml.XPath;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.FunctionCodes;
+using Lantedor.AccessControl.HID.Extensions.Vertx.DataModel.UI.VertX;
+using Lantedor.AccessControl.HID.Extensions.Vertx.DataModel.UI.Common;
 using Lantedor.AccessControl.Interfaces.AccessManager;
 using Lantedor.Platform.Audit;
 using Lantedor.Security;
@@ -93,7 +95,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
 
         private static string s_rootUserName = "root";
 
-        private static string s_adminUserName = "admin";
+        internal static string s_adminUserName = "admin";
 
         private static Version FirstEvoVersion;
 
