@@ -1,4 +1,4 @@
-// Stand-in for the host platform's list conversion: the items of a list as another type they derive from or implement.
+// Stand-in for the host platform's list converter: a list of one element type as a list of another it implements.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,6 +7,6 @@ namespace Lantedor.Collections
 {
     public static class ListConverter
     {
-        public static List<T> ConvertTo<T>(IEnumerable items) => items.Cast<T>().ToList();
+        public static IList<T> ConvertTo<T>(IEnumerable source) => source.Cast<T>().ToList();
     }
 }

@@ -1,8 +1,9 @@
-// Stand-in for the host platform's kinds of unit extension (the numbers are the tree's own).
+// Stand-in for the host platform's extension kinds. The device extension's code is the 3 its callers
+// pass for it (DeviceExtensionManager lookups, ExtensionType.VertX).
 namespace Lantedor.Sentinel.Common.Config.Enumerations
 {
-    public enum EExtensionType
+    public enum EExtensionType : byte
     {
-        eDeviceExtension,
+        eDeviceExtension = 3,
     }
 }
