@@ -10,7 +10,6 @@ using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
-using BigInteger = System.Numerics.BigInteger;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers
 {
