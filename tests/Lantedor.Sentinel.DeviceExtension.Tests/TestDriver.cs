@@ -18,6 +18,7 @@ namespace Lantedor.Sentinel.DeviceExtension.Tests
         public byte ExtensionType => 42;
         public string ExtensionName => "Test";
         public string SerialNumber { get; set; } = "SN-1";
+        public string PhysicalAddress => SerialNumber;
         public byte ExtensionSubType { get; set; }
         public string FirmwareVersion { get; set; }
         public bool IsDHCP { get; set; }

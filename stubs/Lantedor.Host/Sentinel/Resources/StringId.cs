@@ -51,5 +51,6 @@ namespace Lantedor.Sentinel.Resources
         ReportMlpiRemoveDialogAction,
         ReportMlpiRemoveDialogMessage,
         ReportMlpiRemoveDialogTitle,
+        MemoryAlreadyAtFullCapabilities,
     }
 }

@@ -95,5 +95,7 @@ namespace Lantedor.Synergis.Common.Enumerations
         ChangeIntrusionAreaTable = Partitions,
         NonNoOperation = ~KeepAlive,
         All = -1L,
+        // The name 021's task manager compares with; no file gives its value, so the compiler numbers it.
+        DeltaSync,
     }
 }

@@ -12,6 +12,9 @@ namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
 
         string SerialNumber { get; }
 
+        /// <summary>The unit's MAC address.</summary>
+        string PhysicalAddress { get; }
+
         /// <summary>Model variant within the extension type.</summary>
         byte ExtensionSubType { get; }
 

@@ -1499,7 +1499,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
         /// <returns></returns>
         private ICommunicationClient GetCommunicationClient(IPEndPoint endPoint, string userName, string userPassword, out ConnectResult connectResult)
         {
-            connectResult = ConnectResult.Fail;
+            connectResult = ConnectResult.Failed;
             ICommunicationClient newCommunicationClient = null;
 
             bool preferSsh = ((Descriptor)DeviceExtensionDescriptor).IsEvo;
@@ -1510,7 +1510,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
                     newCommunicationClient = new SshClientWrapper();
                     return newCommunicationClient.UpdateConnectionInfo(endPoint, userName, userPassword);
                 }
-                else return ConnectResult.Fail;
+                else return ConnectResult.Failed;
             };
 
             Func<ConnectResult> tryTelnet = () =>
@@ -1523,7 +1523,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
             if (preferSsh)
             {
                 connectResult = trySsh();
-                if (connectResult == ConnectResult.Fail)
+                if (connectResult == ConnectResult.Failed)
                 {
                     connectResult = tryTelnet();
                 }
@@ -1531,7 +1531,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
             else
             {
                 connectResult = tryTelnet();
-                if (connectResult == ConnectResult.Fail)
+                if (connectResult == ConnectResult.Failed)
                 {
                     connectResult = trySsh();
                 }
@@ -1659,7 +1659,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
                     if (result != ConnectResult.Success || client == null)
                     {
                         // Check if the unit password is wrong
-                        if (result == ConnectResult.BadCredential)
+                        if (result == ConnectResult.InvalidCredential)
                         {
                             OnCreationFailure(VertXManualEnrollmentErrors.ErrorBadUserPassword);
                         }
@@ -1668,7 +1668,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
                             OnCreationFailure(VertXManualEnrollmentErrors.ErrorGateway);
                         }
 
-                        if (result == ConnectResult.PingFailed)
+                        if (result == ConnectResult.CannotConnect)
                         {
                             string messageFormat = $"Ping attempts failed. Cannot communicate with the unit. ({CurrentDescriptor.MacAddressShort})[{strAddress}]";
                             OnError(messageFormat);

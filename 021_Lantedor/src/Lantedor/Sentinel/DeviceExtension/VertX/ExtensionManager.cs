@@ -1221,10 +1221,10 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
                 Logger.Output.AppendFormat("*** ERROR: The Unit short MAC \"{1}\" is invalid{0}", Environment.NewLine, shortMac);
                 return null;
             }
-            var extensions = new List<AccessControl.Extensions.HID.VertX.DataModel.Extension.VertExtension>();
+            var extensions = new List<AccessControl.Extensions.HID.VertX.DataModel.ExtensionBase>();
             if (!bAllUnits)
             {
-                var extension = GetExtension(shortMac) as AccessControl.Extensions.HID.VertX.DataModel.Extension.VertExtension;
+                var extension = GetExtension(shortMac) as AccessControl.Extensions.HID.VertX.DataModel.ExtensionBase;
                 if (extension != null)
                 {
                     extensions.Add(extension);

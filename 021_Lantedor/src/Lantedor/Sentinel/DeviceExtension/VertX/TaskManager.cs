@@ -11,6 +11,8 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration
 using Lantedor.Sentinel.DeviceExtension.VertX.Api;
 using Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers;
 
+using dbSyncType = Lantedor.Synergis.Common.Enumerations.OfflineSynchronizationOperationType;
+
 namespace Lantedor.Sentinel.DeviceExtension.VertX
 {
   /// <summary>
@@ -355,8 +357,13 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
          (tasksToRestart.Remove(GatewayTask.IOLinker)))
       {
         m_persistedOriginalTasks.Remove(GatewayTask.IOLinker);
+        IOLinkerRestartSkipped = true;
         TraceDebug(() => String.Format("Removed task {0} because blackout coverage is in effect for the restart of this task.",
                                        GatewayTask.IOLinker));
+      }
+      else if(tasksToRestart.Contains(GatewayTask.IOLinker))
+      {
+        IOLinkerRestartSkipped = false;
       }
     }
 

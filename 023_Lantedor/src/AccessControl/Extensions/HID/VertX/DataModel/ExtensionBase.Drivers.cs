@@ -65,11 +65,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         private DateTime m_offlineSyncExpiration;
 
         /// <summary>The descriptor whose settings were last sent to the unit.</summary>
-        /// <summary>The descriptor whose settings were last sent to the unit.</summary>
         public Descriptor AppliedDescriptor { get; protected set; }
-
-        /// <summary>The port of the host commands of a VertX unit.</summary>
-        public const int CommandPort = 4050;
 
         /// <summary>How the role reaches the unit.</summary>
         public VertXExtensionConnectionInfo VertXConnectionInfo => m_oConnectionInfo;
@@ -91,6 +87,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         protected void OnTrace(string message)
         {
             Logger.TraceDebug($"[{CurrentDescriptor?.MacAddressShort}] {message}");
+            RaiseTrace(message, Lantedor.Diagnostics.Logging.Core.LogSeverity.Debug);
         }
 
         /// <summary>The enrolment of the unit failed: the add-unit wizard shows why.</summary>
@@ -100,14 +97,15 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
             m_creationProgressReport?.RaiseCreationProgress(ManualUnitEnrollmentState.Failed, (int)error, 0, 0);
         }
 
-        /// <summary>One more step of the unit's initialisation (or its start): the add-unit wizard shows the progress.</summary>
-        protected void OnInitializing(bool starting)
+        /// <summary>
+        /// The unit's initialisation goes on: a new step (newStep) or more of the current one; the add-unit wizard shows
+        /// the step count and the text of stringId with its parameters. ConnectAsync counts the steps from zero.
+        /// </summary>
+        protected void OnInitializing(bool newStep, int stringId = 0, params string[] parameters)
         {
-            if (starting)
-                m_nInitializingStepCount = 0;
-            else
+            if (newStep)
                 m_nInitializingStepCount++;
-            m_creationProgressReport?.RaiseCreationProgress(ManualUnitEnrollmentState.Initializing, 0, m_nInitializingStepCount, 0);
+            m_creationProgressReport?.RaiseCreationProgress(ManualUnitEnrollmentState.Initializing, 0, m_nInitializingStepCount, stringId, parameters ?? new string[0]);
         }
 
         /// <summary>The driver starts contacting the unit.</summary>

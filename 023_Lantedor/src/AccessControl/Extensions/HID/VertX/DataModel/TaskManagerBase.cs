@@ -162,6 +162,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
 
         protected ISet<GatewayTask> m_persistedOriginalTasks;
 
+        /// <summary>Set when a restart of the IO linker was dropped because its blackout window covered it; cleared when one is let through.</summary>
+        public bool IOLinkerRestartSkipped { get; protected set; }
+
         public void RegisterTaskRestartRequest(ISet<GatewayTask> tasksToBeRestarted)
         {
             // The caller's set is kept by reference, and FilterFakeTasks later removes one-time

@@ -118,9 +118,17 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
         {
         }
 
-        /// <summary>Whether both files fit in the memory the unit reports free (in bytes).</summary>
-        protected static bool EnoughSpaceRemaining(long availableMemory, string identFilePath, string accessFilePath) =>
-            new FileInfo(identFilePath).Length + new FileInfo(accessFilePath).Length <= availableMemory;
+        /// <summary>
+        /// Whether both files fit in the free bytes the unit reports for its main partition (the flash one); with no such
+        /// partition reported, in the largest one it reports.
+        /// </summary>
+        protected static bool EnoughSpaceRemaining(List<KeyValuePair<string, int>> availableMemory, string identFilePath, string accessFilePath)
+        {
+            var partitions = availableMemory ?? new List<KeyValuePair<string, int>>();
+            var main = partitions.Where(p => p.Key.StartsWith("/dev/flash2") || p.Key.StartsWith("ubi0")).ToList();
+            long free = (main.Count > 0 ? main : partitions).Select(p => (long)p.Value).DefaultIfEmpty(0).Max();
+            return new FileInfo(identFilePath).Length + new FileInfo(accessFilePath).Length <= free;
+        }
 
         /// <summary>Writes the card formats and card sets the card builder reads beside the input file.</summary>
         protected void WriteFormatFiles()
