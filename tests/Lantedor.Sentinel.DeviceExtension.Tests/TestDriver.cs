@@ -24,6 +24,7 @@ namespace Lantedor.Sentinel.DeviceExtension.Tests
         public bool IsDHCP { get; set; }
         public int DiscoveryPort { get; set; }
         public bool MixedMode { get; set; }
+        public string XmlData { get; set; }
         public IDevice BuildDeviceFromXml(string xml, Type deviceType) => throw new NotSupportedException();
     }
 
@@ -61,6 +62,8 @@ namespace Lantedor.Sentinel.DeviceExtension.Tests
             }
 
             public event Action<Lantedor.AccessControl.Core.Interfaces.EntityUpdatesGroupedBatch> Updates { add { } remove { } }
+
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOCardholderGroup GetCardholderGroup(Guid cardholderGroup) => null;
         }
 
         public override IUnitConnectionInfo ConnectionInfo => null;
