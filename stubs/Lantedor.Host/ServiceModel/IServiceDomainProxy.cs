@@ -9,5 +9,8 @@ namespace Lantedor.ServiceModel
         Task CreateServiceIfNotExistAsync(Type serviceType, string serviceId, object[] args);
 
         Task DestroyServiceAsync(string serviceId);
+
+        /// <summary>A proxy of the service of that contract at the location in the domain; null when there is none.</summary>
+        T CreateServiceProxy<T>(string serviceLocation) where T : class;
     }
 }

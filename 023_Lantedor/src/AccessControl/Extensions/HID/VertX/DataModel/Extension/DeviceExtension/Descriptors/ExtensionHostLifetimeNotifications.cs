@@ -7,6 +7,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
 	using Lantedor.Sentinel.DeviceExtension;
 	using Lantedor.Synergis.Common.Interfaces.AccessManager;
 	using Unity;
+	using AccessControlVertXSettings = Lantedor.Sentinel.Common.Config.Settings.AccessControlVertXSettings;
+	using GlobalServiceHost = Lantedor.ServiceModel.Publishing.Core.GlobalServiceHost;
 
 	public class ExtensionHostLifetimeNotifications : IHostlifetimeAware
 	{
