@@ -26,8 +26,10 @@ namespace Lantedor.Diagnostics.Logging
         public bool IsInformationEnabled => IsSeverityEnabled(LogSeverity.Information);
         public bool IsWarningEnabled => IsSeverityEnabled(LogSeverity.Warning);
         public bool IsErrorEnabled => IsSeverityEnabled(LogSeverity.Error);
+        public bool IsFatalEnabled => IsSeverityEnabled(LogSeverity.Fatal);
 
-        public bool IsSeverityEnabled(LogSeverity severity) => (Enabled & severity) != 0;
+        /// <summary>Whether the severity is on: in the logger's own set or subscribed for its name (GlobalLogManager.Subscribe).</summary>
+        public bool IsSeverityEnabled(LogSeverity severity) => ((Enabled | GlobalLogManager.Subscribed(FullName)) & severity) != 0;
 
         public SeverityTracer Debug => Tracer(LogSeverity.Debug);
         public SeverityTracer Performance => Tracer(LogSeverity.Performance);

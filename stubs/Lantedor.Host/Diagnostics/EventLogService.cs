@@ -13,6 +13,8 @@ namespace Lantedor.Diagnostics
 
         public static void WriteWarningEntryFormat(string format, params object[] args) => Trace.TraceWarning(format, args);
 
+        public static void WriteErrorEntryFormat(string format, params object[] args) => Trace.TraceError(format, args);
+
         public static void WriteInformationEntryFormat(string format, params object[] args) => Trace.TraceInformation(format, args);
     }
 }

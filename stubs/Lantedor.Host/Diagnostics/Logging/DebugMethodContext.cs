@@ -11,6 +11,14 @@ namespace Lantedor.Diagnostics.Logging
         /// <summary>The text answered to the console for the command running on this thread.</summary>
         public static StringBuilder Output => s_output ?? (s_output = new StringBuilder());
 
+        /// <summary>Turns those severities on for the logger of that name (a console command's "trace all").</summary>
+        public static void SubscribeLogger(Lantedor.Diagnostics.Logging.Core.LogSeverity severities, string loggerName)
+            => GlobalLogManager.Subscribe(loggerName, severities);
+
+        /// <summary>Turns off the severities SubscribeLogger turned on for the logger of that name.</summary>
+        public static void UnsubscribeLogger(Lantedor.Diagnostics.Logging.Core.LogSeverity severities, string loggerName)
+            => GlobalLogManager.Unsubscribe(loggerName, severities);
+
         /// <summary>Takes the answer written so far and starts a new one.</summary>
         public static string TakeOutput()
         {

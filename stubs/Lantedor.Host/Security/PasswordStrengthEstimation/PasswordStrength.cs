@@ -12,5 +12,6 @@ namespace Lantedor.Security.PasswordStrengthEstimation
         Strong,
         VeryStrong,
         NotApplicableNone,
+        Undefined,
     }
 }

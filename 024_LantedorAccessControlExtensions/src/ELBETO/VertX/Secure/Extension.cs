@@ -1371,7 +1371,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
                     CurrentDescriptor.WebAdminPasswordStrength = PasswordStrengthEstimator.MatchPasswordStrength(CurrentDescriptor.WebAdminPassword, null);
                 }
 
-                if (CurrentDescriptor.WebAdminPasswordStrength == PasswordStrengthEstimation.PasswordStrength.Undefined)
+                if (CurrentDescriptor.WebAdminPasswordStrength == Lantedor.Security.PasswordStrengthEstimation.PasswordStrength.Undefined)
                 {
                     CurrentDescriptor.WebAdminPasswordStrength = PasswordStrengthEstimator.MatchPasswordStrength(CurrentDescriptor.WebAdminPassword, null);
                 }

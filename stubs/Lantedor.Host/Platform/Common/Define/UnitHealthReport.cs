@@ -25,6 +25,14 @@ namespace Lantedor.Platform.Common.Define
                 Parameters = parameters;
             }
 
+            /// <summary>A result found at that time (UTC).</summary>
+            public VerificationResultItem(DateTime timestamp, VerificationResult result, object description, object details, params object[] parameters)
+                : this(result, description, details, parameters)
+            {
+                Timestamp = timestamp;
+            }
+
+            public DateTime Timestamp { get; set; }
             public VerificationResult Result { get; set; }
             public object Description { get; set; }
             public object Details { get; set; }

@@ -36,5 +36,6 @@ namespace Lantedor.Synergis.Common.Enumerations
         LockFeedback,
         Gate,
         DoorMonitor,
+        DoorReaderEntryPoint,
     }
 }

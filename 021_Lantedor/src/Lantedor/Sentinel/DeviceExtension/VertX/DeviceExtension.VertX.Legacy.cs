@@ -2027,7 +2027,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
                     continue;
                 }
 
-                ValidFlags flags = entity.ValidFlag;
+                ValidFlags flags = (ValidFlags)entity.ValidFlag;
                 if (!flags.HasFlag(ValidFlags.SpecificTable))
                 {
                     // only the specific table will affect how IOLinker is handed credentials
