@@ -9,6 +9,7 @@ using Lantedor.Sentinel.Common.XmlBusinessObjects.OutputBehavior;
 using Lantedor.Synergis.Common.Config.Enumerations;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Synergis.Routables.Notifications;
 
 namespace SMCUnitExample.Host
 {
@@ -37,10 +38,14 @@ namespace SMCUnitExample.Host
         public bool ZoneIOLinkInProgress { get; set; }
         public IEnumerable<Guid> InterfaceModules => new Guid[0];
         public IPAddress IPAddress { get; }
-        public IList<IZoneLinkingMapping> ZoneLinkingMappings { get; private set; } = new List<IZoneLinkingMapping>();
+        public ReadOnlyCollection<IZoneLinkingMapping> ZoneLinkingMappings { get; private set; } = new List<IZoneLinkingMapping>().AsReadOnly();
+
+        /// <summary>The unit's statistics as the driver last reported them.</summary>
+        public IDictionary<UnitStatistics, UnitStatisticsEntry> Statistics { get; } = new Dictionary<UnitStatistics, UnitStatisticsEntry>();
 
         public IEnumerable<Guid> GetUnitAccessPoints() => new Guid[0];
-        public void SetZoneLinkingMappings(IList<IZoneLinkingMapping> mappings) => ZoneLinkingMappings = mappings;
+        public void SetZoneLinkingMappings(IList<IZoneLinkingMapping> mappings) => ZoneLinkingMappings = new List<IZoneLinkingMapping>(mappings).AsReadOnly();
+        public void UpdateStats(UnitStatistics statistic, UnitStatisticsEntry entry) => Statistics[statistic] = entry;
         string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit.FirmwareVersion => throw new System.NotSupportedException();
         string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit.Manufacturer => throw new System.NotSupportedException();
         string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit.Model => throw new System.NotSupportedException();

@@ -13,6 +13,7 @@ namespace Lantedor.Diagnostics.Logging
         bool IsInformationEnabled { get; }
         bool IsWarningEnabled { get; }
         bool IsErrorEnabled { get; }
+        bool IsFatalEnabled { get; }
         bool IsSeverityEnabled(LogSeverity severity);
 
         /// <summary>The tracer of one severity, or null when that severity is off.</summary>

@@ -26,8 +26,22 @@ namespace Lantedor.Diagnostics.Logging
         public bool IsInformationEnabled => IsSeverityEnabled(LogSeverity.Information);
         public bool IsWarningEnabled => IsSeverityEnabled(LogSeverity.Warning);
         public bool IsErrorEnabled => IsSeverityEnabled(LogSeverity.Error);
+        public bool IsFatalEnabled => IsSeverityEnabled(LogSeverity.Fatal);
 
-        public bool IsSeverityEnabled(LogSeverity severity) => (Enabled & severity) != 0;
+        public bool IsSeverityEnabled(LogSeverity severity) =>
+            ((Enabled | (s_subscribed.TryGetValue(FullName ?? string.Empty, out var subscribed) ? subscribed : LogSeverity.Off)) & severity) != 0;
+
+        // Severities a web console subscribed to, by logger name, on top of each logger's own.
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, LogSeverity> s_subscribed =
+            new System.Collections.Concurrent.ConcurrentDictionary<string, LogSeverity>();
+
+        /// <summary>The loggers of that name also write these severities.</summary>
+        public static void Subscribe(LogSeverity severities, string fullName) =>
+            s_subscribed.AddOrUpdate(fullName ?? string.Empty, severities, (_, old) => old | severities);
+
+        /// <summary>The loggers of that name no longer write these severities beyond their own.</summary>
+        public static void Unsubscribe(LogSeverity severities, string fullName) =>
+            s_subscribed.AddOrUpdate(fullName ?? string.Empty, LogSeverity.Off, (_, old) => old & ~severities);
 
         public SeverityTracer Debug => Tracer(LogSeverity.Debug);
         public SeverityTracer Performance => Tracer(LogSeverity.Performance);

@@ -14,5 +14,7 @@ namespace Lantedor.Diagnostics
         public static void WriteWarningEntryFormat(string format, params object[] args) => Trace.TraceWarning(format, args);
 
         public static void WriteInformationEntryFormat(string format, params object[] args) => Trace.TraceInformation(format, args);
+
+        public static void WriteErrorEntryFormat(string format, params object[] args) => Trace.TraceError(format, args);
     }
 }

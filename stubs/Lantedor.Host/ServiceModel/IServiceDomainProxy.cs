@@ -9,5 +9,7 @@ namespace Lantedor.ServiceModel
         Task CreateServiceIfNotExistAsync(Type serviceType, string serviceId, object[] args);
 
         Task DestroyServiceAsync(string serviceId);
+
+        T CreateServiceProxy<T>(string serviceId) where T : class;
     }
 }

@@ -3,7 +3,7 @@ namespace Lantedor.ServiceModel
 {
     public interface IServicePortal
     {
-        IServiceDomainProxy CreateServiceDomainProxy(string serviceDomainUri);
+        ServiceDomainProxy CreateServiceDomainProxy(string serviceDomainUri);
 
         IServiceHostProxy CreateServiceHostProxy(string serviceHostUri);
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Lantedor.ServiceModel
 {
-    public class ServiceHostProxy
+    public class ServiceHostProxy : IServiceHostProxy
     {
         // Service domain -> location -> service.
         private readonly Dictionary<string, Dictionary<string, object>> m_domains = new Dictionary<string, Dictionary<string, object>>();
@@ -18,15 +18,46 @@ namespace Lantedor.ServiceModel
         public bool CreateServiceIfNotExist<TService, TContract>(ServiceDomainCreationInfo creationInfo, string location, out TContract service)
             where TService : TContract, new()
         {
+            object existing = GetOrAddService(creationInfo.ServiceDomain, location, () => new TService());
+            service = existing is TContract contract ? contract : default(TContract);
+            return existing is TContract;
+        }
+
+        /// <summary>The service at a location of a domain; null when there is none.</summary>
+        public object GetService(string serviceDomain, string location)
+        {
+            lock (m_domains)
+                return m_domains.TryGetValue(serviceDomain, out var services) && services.TryGetValue(location, out var service) ? service : null;
+        }
+
+        public object GetOrAddService(string serviceDomain, string location, System.Func<object> create)
+        {
             lock (m_domains)
             {
-                if (!m_domains.TryGetValue(creationInfo.ServiceDomain, out var services))
-                    m_domains[creationInfo.ServiceDomain] = services = new Dictionary<string, object>();
-                if (!services.TryGetValue(location, out var existing))
-                    services[location] = existing = new TService();
-                service = existing is TContract contract ? contract : default(TContract);
-                return existing is TContract;
+                if (!m_domains.TryGetValue(serviceDomain, out var services))
+                    m_domains[serviceDomain] = services = new Dictionary<string, object>();
+                if (!services.TryGetValue(location, out var service))
+                    services[location] = service = create();
+                return service;
             }
+        }
+
+        public void RemoveService(string serviceDomain, string location)
+        {
+            object service;
+            lock (m_domains)
+            {
+                if (!m_domains.TryGetValue(serviceDomain, out var services) || !services.TryGetValue(location, out service))
+                    return;
+                services.Remove(location);
+            }
+            ServiceProxy.RaiseServiceLost(service, "The service " + location + " was destroyed.");
+        }
+
+        public System.Threading.Tasks.Task<bool> ServiceDomainExistsAsync(string serviceDomainUri)
+        {
+            lock (m_domains)
+                return System.Threading.Tasks.Task.FromResult(m_domains.ContainsKey((serviceDomainUri ?? string.Empty).Trim('/')));
         }
 
         /// <summary>Drops the domain and its services; their proxies are told they are lost.</summary>

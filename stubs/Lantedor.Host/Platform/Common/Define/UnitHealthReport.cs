@@ -25,6 +25,14 @@ namespace Lantedor.Platform.Common.Define
                 Parameters = parameters;
             }
 
+            /// <summary>As above, with the time the verification was made.</summary>
+            public VerificationResultItem(DateTime timestampUtc, VerificationResult result, object description, object details, object[] parameters)
+                : this(result, description, details, parameters)
+            {
+                TimestampUtc = timestampUtc;
+            }
+
+            public DateTime TimestampUtc { get; set; }
             public VerificationResult Result { get; set; }
             public object Description { get; set; }
             public object Details { get; set; }

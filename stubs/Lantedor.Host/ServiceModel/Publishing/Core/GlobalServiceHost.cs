@@ -1,9 +1,15 @@
-// Stand-in for the host platform's process-wide service host (Lantedor.ServiceModel.Publishing.Core): the portal the
-// process reaches services through, set by the process that hosts one (none otherwise).
+// Stand-in for the host platform's process-wide service host (Lantedor.ServiceModel.Publishing.Core): the process's own
+// service domains, kept in-process, and the portal the process reaches services through, set by the process that hosts
+// one (none otherwise).
 namespace Lantedor.ServiceModel.Publishing.Core
 {
     public static class GlobalServiceHost
     {
         public static IServicePortal ServicePortal { get; set; }
+
+        public static ServiceHostProxy ServiceHostProxy { get; } = new ServiceHostProxy();
+
+        /// <summary>Whether a service domain was created in the process.</summary>
+        public static bool IsServiceDomainSet => ServiceHostProxy.HasServiceDomains;
     }
 }

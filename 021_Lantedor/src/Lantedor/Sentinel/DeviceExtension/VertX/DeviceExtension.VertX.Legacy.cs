@@ -46,6 +46,7 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Common.Interfaces.DeviceExtension;
 using Lantedor.Synergis.Routables;
 using Lantedor.Synergis.Routables.Events;
+using Lantedor.Synergis.Routables.Notifications;
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -1542,6 +1543,24 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
         }
 
         /// <summary>
+        /// Turns the unit's telnet, FTP and SSH on or off through its web setup (with the web administrator's password);
+        /// once done, the descriptor no longer asks for it.
+        /// </summary>
+        private void SetUnsafeProtocols(bool enable)
+        {
+            string ip = CurrentDescriptor.StaticIPAddress.ToString();
+            var config = VertxSetupAccessor.tryGetElbetoConfig(ValidationCallback, ip, CurrentDescriptor.WebAdminPassword);
+            if (config == null)
+            {
+                OnTrace("The unit's web setup could not be read: the unsafe protocols stay as they are");
+                return;
+            }
+
+            VertxSetupAccessor.toggleUnsafeProtocols(config.Value, ip, CurrentDescriptor.WebAdminPassword, enable, ValidationCallback);
+            CurrentDescriptor.UnsafeProtocolToggleRequired = false;
+        }
+
+        /// <summary>
         /// Builds the health report of the unit
         /// </summary>
         /// <returns>The health report, with a warning when secure mode is not used</returns>
@@ -1609,7 +1628,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
 
             m_objDSProxy = Proxy;
             m_ipLocalAddress = oLocalBindAddress;
-            m_oConnectionInfo = oConnectionInfo;
+            m_oConnectionInfo = (VertXExtensionConnectionInfo)oConnectionInfo;
 
             IPEndPoint oEndPoint = oConnectionInfo.EndPoint;
             CurrentDescriptor.ControlPort = 4050;
@@ -2025,7 +2044,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
                     continue;
                 }
 
-                ValidFlags flags = entity.ValidFlag;
+                ValidFlags flags = (ValidFlags)entity.ValidFlag;
                 if (!flags.HasFlag(ValidFlags.SpecificTable))
                 {
                     // only the specific table will affect how IOLinker is handed credentials

@@ -35,7 +35,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.Api
         private readonly HiOOperationModeTransitionStateMachine m_hioStateMachine;
         private int m_connectCookie;
         private BoardType m_controllerType = BoardType.Undefined;
-        private VoidDelegate<bool> m_onInitializing;
+        private VoidDelegate<bool, int, string[]> m_onInitializing;
 
         public event VoidDelegate<VertXApiWrapper> Connected;
         public event VoidDelegate<VertXApiWrapper> Disconnected;
@@ -73,7 +73,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.Api
         #region Connection
 
         /// <summary>Connects to the unit of the given MAC address at the end point; Connected or ConnectionError tells the outcome.</summary>
-        public void Init(string physicalAddress, IPEndPoint endPoint, VoidDelegate<bool> onInitializing, string sharedSeed)
+        public void Init(string physicalAddress, IPEndPoint endPoint, VoidDelegate<bool, int, string[]> onInitializing, string sharedSeed)
         {
             m_onInitializing = onInitializing;
             m_longMacAddress = physicalAddress.ToUpperInvariant().ToCharArray();
@@ -84,7 +84,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.Api
             StartAlarmPump();
 
             m_connectCookie = VertXCommandMessageManager.CreateNewMessage(physicalAddress);
-            onInitializing?.Invoke(true);
+            onInitializing?.Invoke(true, 0, null);
             VertXApi.AsyncContactController(m_connectCookie, endPoint.Address, endPoint.Port, sharedSeed);
         }
 

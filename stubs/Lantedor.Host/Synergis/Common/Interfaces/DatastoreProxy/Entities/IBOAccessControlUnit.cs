@@ -27,6 +27,12 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         IEnumerable<Guid> GetUnitAccessPoints();
         void SetZoneLinkingMappings(IList<IZoneLinkingMapping> mappings);
 
+        /// <summary>The zones linked to the unit's events, as SetZoneLinkingMappings last set them.</summary>
+        System.Collections.ObjectModel.ReadOnlyCollection<IZoneLinkingMapping> ZoneLinkingMappings { get; }
+
+        /// <summary>Keeps the latest value of one of the unit's statistics.</summary>
+        void UpdateStats(Lantedor.Synergis.Routables.Notifications.UnitStatistics statistic, Lantedor.Synergis.Routables.Notifications.UnitStatisticsEntry entry);
+
         /// <summary>The unit's interface modules.</summary>
         IEnumerable<Guid> InterfaceModules { get; }
 

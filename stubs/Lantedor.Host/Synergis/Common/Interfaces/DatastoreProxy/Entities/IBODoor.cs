@@ -17,7 +17,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         uint DoorRelockDelay { get; }
         DoorForcedBehavior DoorForcedBehavior { get; }
         DoorHeldBehavior DoorHeldBehavior { get; }
-        IDoorAutoUnlockOverride AutoUnlockOverride { get; }
+        IDoorAutoUnlockOverride AutoUnlockOverride { get; set; }
         List<Guid> UnlockingCoverages { get; }
         List<Guid> UnlockingExceptionsCoverages { get; }
         IBehavior GetBehavior(BehaviorType type);

@@ -3,6 +3,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
 	using System;
 	using Lantedor.Configuration;
 	using Lantedor.ServiceModel;
+	using Lantedor.ServiceModel.Publishing.Core;
+	using Lantedor.Sentinel.Common.Config.Settings;
 	using Lantedor.AccessControl.Extensions.HID.VertX.Utilities;
 	using Lantedor.Sentinel.DeviceExtension;
 	using Lantedor.Synergis.Common.Interfaces.AccessManager;
