@@ -16,5 +16,7 @@ namespace Lantedor.Diagnostics
         public static void WriteErrorEntryFormat(string format, params object[] args) => Trace.TraceError(format, args);
 
         public static void WriteInformationEntryFormat(string format, params object[] args) => Trace.TraceInformation(format, args);
+
+        public static void WriteErrorEntryFormat(string format, params object[] args) => Trace.TraceError(format, args);
     }
 }

@@ -46,6 +46,7 @@ using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Common.Interfaces.DeviceExtension;
 using Lantedor.Synergis.Routables;
 using Lantedor.Synergis.Routables.Events;
+using Lantedor.Synergis.Routables.Notifications;
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -1544,6 +1545,24 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
         }
 
         /// <summary>
+        /// Turns the unit's telnet, FTP and SSH on or off through its web setup (with the web administrator's password);
+        /// once done, the descriptor no longer asks for it.
+        /// </summary>
+        private void SetUnsafeProtocols(bool enable)
+        {
+            string ip = CurrentDescriptor.StaticIPAddress.ToString();
+            var config = VertxSetupAccessor.tryGetElbetoConfig(ValidationCallback, ip, CurrentDescriptor.WebAdminPassword);
+            if (config == null)
+            {
+                OnTrace("The unit's web setup could not be read: the unsafe protocols stay as they are");
+                return;
+            }
+
+            VertxSetupAccessor.toggleUnsafeProtocols(config.Value, ip, CurrentDescriptor.WebAdminPassword, enable, ValidationCallback);
+            CurrentDescriptor.UnsafeProtocolToggleRequired = false;
+        }
+
+        /// <summary>
         /// Builds the health report of the unit
         /// </summary>
         /// <returns>The health report, with a warning when secure mode is not used</returns>
@@ -1611,7 +1630,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
 
             m_objDSProxy = Proxy;
             m_ipLocalAddress = oLocalBindAddress;
-            m_oConnectionInfo = oConnectionInfo;
+            m_oConnectionInfo = (VertXExtensionConnectionInfo)oConnectionInfo;
 
             IPEndPoint oEndPoint = oConnectionInfo.EndPoint;
             CurrentDescriptor.ControlPort = 4050;
