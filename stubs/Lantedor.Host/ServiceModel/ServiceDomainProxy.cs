@@ -17,14 +17,13 @@ namespace Lantedor.ServiceModel
 
         public Task CreateServiceIfNotExistAsync(Type serviceType, string serviceId, object[] args)
         {
-            GlobalServiceHost.ServiceHostProxy.AddServiceIfNotExist(ServiceDomain, serviceId, () => Activator.CreateInstance(serviceType, args));
+            GlobalServiceHost.ServiceHostProxy.GetOrAddService(ServiceDomain, serviceId, () => Activator.CreateInstance(serviceType, args));
             return Task.CompletedTask;
         }
 
         public Task DestroyServiceAsync(string serviceId)
         {
-            if (GlobalServiceHost.ServiceHostProxy.RemoveService(ServiceDomain, serviceId) == false)
-                return Task.FromException(new ServiceNotFoundException("No service " + serviceId + " in the service domain " + ServiceDomain + "."));
+            GlobalServiceHost.ServiceHostProxy.RemoveService(ServiceDomain, serviceId);
             return Task.CompletedTask;
         }
 

@@ -11,32 +11,6 @@ namespace Lantedor.ServiceModel
 
         internal bool HasServiceDomains { get { lock (m_domains) return m_domains.Count > 0; } }
 
-        /// <summary>The service at the location in the domain; null when there is none.</summary>
-        internal object GetService(string serviceDomain, string location)
-        {
-            lock (m_domains)
-                return m_domains.TryGetValue(serviceDomain, out var services) && services.TryGetValue(location, out var service) ? service : null;
-        }
-
-        /// <summary>Puts the service made by <paramref name="create"/> at the location in the domain (created when missing), unless one is there.</summary>
-        internal void AddServiceIfNotExist(string serviceDomain, string location, System.Func<object> create)
-        {
-            lock (m_domains)
-            {
-                if (!m_domains.TryGetValue(serviceDomain, out var services))
-                    m_domains[serviceDomain] = services = new Dictionary<string, object>();
-                if (!services.ContainsKey(location))
-                    services[location] = create();
-            }
-        }
-
-        /// <summary>Removes the service at the location in the domain; false when there was none.</summary>
-        internal bool RemoveService(string serviceDomain, string location)
-        {
-            lock (m_domains)
-                return m_domains.TryGetValue(serviceDomain, out var services) && services.Remove(location);
-        }
-
         /// <summary>
         /// Creates the domain when missing and a TService at the location in it when none is there; gives the location's
         /// service. False when the location holds a service of another contract.

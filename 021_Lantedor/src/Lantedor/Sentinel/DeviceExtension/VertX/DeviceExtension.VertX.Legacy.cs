@@ -62,7 +62,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using InputState = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses.InputState;
 using UnitStatistics = Lantedor.Synergis.Routables.Notifications.UnitStatisticsType;
-using UnitStatisticsEntry = Lantedor.Synergis.Routables.Notifications.UnitStatisticsEntry;
 
 namespace Lantedor.Sentinel.DeviceExtension.VertX
 {
