@@ -41,11 +41,11 @@ namespace SMCUnitExample.Host
         public ReadOnlyCollection<IZoneLinkingMapping> ZoneLinkingMappings { get; private set; } = new List<IZoneLinkingMapping>().AsReadOnly();
 
         /// <summary>The unit's statistics as the driver last reported them.</summary>
-        public IDictionary<UnitStatistics, UnitStatisticsEntry> Statistics { get; } = new Dictionary<UnitStatistics, UnitStatisticsEntry>();
+        public IDictionary<UnitStatisticsType, UnitStatisticsEntry> Statistics { get; } = new Dictionary<UnitStatisticsType, UnitStatisticsEntry>();
 
         public IEnumerable<Guid> GetUnitAccessPoints() => new Guid[0];
         public void SetZoneLinkingMappings(IList<IZoneLinkingMapping> mappings) => ZoneLinkingMappings = new List<IZoneLinkingMapping>(mappings).AsReadOnly();
-        public void UpdateStats(UnitStatistics statistic, UnitStatisticsEntry entry) => Statistics[statistic] = entry;
+        public void UpdateStats(UnitStatisticsType statistic, UnitStatisticsEntry entry) => Statistics[statistic] = entry;
         string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit.FirmwareVersion => throw new System.NotSupportedException();
         string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit.Manufacturer => throw new System.NotSupportedException();
         string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit.Model => throw new System.NotSupportedException();

@@ -26,7 +26,7 @@ namespace Lantedor.Platform.Common.Define
             }
 
             /// <summary>As above, with the time the verification was made.</summary>
-            public VerificationResultItem(DateTime timestampUtc, VerificationResult result, object description, object details, object[] parameters)
+            public VerificationResultItem(DateTime timestampUtc, VerificationResult result, object description, object details, params object[] parameters)
                 : this(result, description, details, parameters)
             {
                 TimestampUtc = timestampUtc;

@@ -61,6 +61,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using InputState = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses.InputState;
+using UnitStatistics = Lantedor.Synergis.Routables.Notifications.UnitStatisticsType;
 
 namespace Lantedor.Sentinel.DeviceExtension.VertX
 {

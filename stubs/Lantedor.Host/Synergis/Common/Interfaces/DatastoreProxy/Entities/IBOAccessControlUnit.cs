@@ -31,7 +31,7 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         System.Collections.ObjectModel.ReadOnlyCollection<IZoneLinkingMapping> ZoneLinkingMappings { get; }
 
         /// <summary>Keeps the latest value of one of the unit's statistics.</summary>
-        void UpdateStats(Lantedor.Synergis.Routables.Notifications.UnitStatistics statistic, Lantedor.Synergis.Routables.Notifications.UnitStatisticsEntry entry);
+        void UpdateStats(Lantedor.Synergis.Routables.Notifications.UnitStatisticsType statistic, Lantedor.Synergis.Routables.Notifications.UnitStatisticsEntry entry);
 
         /// <summary>The unit's interface modules.</summary>
         IEnumerable<Guid> InterfaceModules { get; }
