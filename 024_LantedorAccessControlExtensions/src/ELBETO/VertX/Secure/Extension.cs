@@ -136,6 +136,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
         public IPEndPoint EndPoint => m_oConnectionInfo.EndPoint;
 
         internal Interfaces.FS.ICommunicationClient CommunicationClient => m_commClientWrapper?.CommClient;
+
+        internal string ShortMac => CurrentDescriptor.MacAddressShort;
         private CommunicationClientWrapper m_commClientWrapper = null;
 
         private Action<bool, string> m_offlineSyncEnabler;

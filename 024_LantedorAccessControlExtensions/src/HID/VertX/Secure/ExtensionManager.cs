@@ -25,6 +25,7 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExte
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
 using Lantedor.AccessControl.Extensions.HID.VertX.Interfaces.FS;
 using Lantedor.AccessControl.Extensions.HID.VertX.Secure.Interop;
+using static Lantedor.AccessControl.Extensions.HID.VertX.DataModel.ExtensionBase;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Diagnostics.Logging.Core;
 using Lantedor.Network.NetworkCapture;

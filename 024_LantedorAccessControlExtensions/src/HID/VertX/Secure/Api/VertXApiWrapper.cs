@@ -260,7 +260,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure.Api
         public override RestartTaskResult RestartTask(GatewayTask gatewayTask, out int errorCode)
         {
             errorCode = Result(12, (int)gatewayTask + ";", 1012);
-            return errorCode == 0 ? RestartTaskResult.Accepted : RestartTaskResult.CommandError;
+            return errorCode == 0 ? RestartTaskResult.Restarted : RestartTaskResult.CommandError;
         }
 
         public override int WriteEEPROMData(int nTarget, ushort nAddress, ushort nValue, bool lastWrite)

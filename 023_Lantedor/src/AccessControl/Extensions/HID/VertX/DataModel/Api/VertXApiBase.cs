@@ -615,6 +615,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api
             ManualResetEventForTaskRestartWasDisposed,
             // The name the legacy driver's task manager compares with; no file gives its value.
             Accepted,
+            // The name the secure driver's task manager compares with; no file gives its value.
+            Restarted,
         }
 
         #endregion

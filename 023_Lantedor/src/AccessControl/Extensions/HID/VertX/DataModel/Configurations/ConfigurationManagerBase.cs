@@ -141,7 +141,17 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
         public string GetFile(string remoteFolder, string fileName) => m_fileCache.GetCachedFile(remoteFolder, fileName);
 
         /// <summary>The local copy of a unit file, fetched from the unit again; null when it can't be had.</summary>
-        public string GetFileBypassingCache(string remoteFolder, string fileName) => m_fileCache.FetchFile(remoteFolder, fileName);
+        public string GetFileBypassingCache(string remoteFolder, string fileName, bool swallowIOErrors = true)
+        {
+            try
+            {
+                return m_fileCache.FetchFile(remoteFolder, fileName);
+            }
+            catch (IOException) when (swallowIOErrors)
+            {
+                return null;
+            }
+        }
 
         /// <summary>As GetFileBypassingCache; with swallowIOErrors false, a local file error reaches the caller.</summary>
         public async Task<string> GetFileBypassingCacheAsync(string remoteFolder, string fileName, CancellationToken token, bool swallowIOErrors = true)

@@ -10,5 +10,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
             OnInitializing(starting);
             m_creationProgressReport?.RaiseCreationProgress(ManualUnitEnrollmentState.Initializing, 0, m_nInitializingStepCount, stringId, arguments);
         }
+
+        /// <summary>The text of a unit's configuration file made of these lines (the unit's line ends).</summary>
+        protected static string Lines(params string[] lines) => string.Join("\n", lines) + "\n";
     }
 }
