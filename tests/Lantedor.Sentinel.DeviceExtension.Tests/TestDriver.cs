@@ -18,11 +18,13 @@ namespace Lantedor.Sentinel.DeviceExtension.Tests
         public byte ExtensionType => 42;
         public string ExtensionName => "Test";
         public string SerialNumber { get; set; } = "SN-1";
+        public string PhysicalAddress => SerialNumber;
         public byte ExtensionSubType { get; set; }
         public string FirmwareVersion { get; set; }
         public bool IsDHCP { get; set; }
         public int DiscoveryPort { get; set; }
         public bool MixedMode { get; set; }
+        public string XmlData { get; set; }
         public IDevice BuildDeviceFromXml(string xml, Type deviceType) => throw new NotSupportedException();
     }
 
@@ -60,6 +62,8 @@ namespace Lantedor.Sentinel.DeviceExtension.Tests
             }
 
             public event Action<Lantedor.AccessControl.Core.Interfaces.EntityUpdatesGroupedBatch> Updates { add { } remove { } }
+
+            public Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOCardholderGroup GetCardholderGroup(Guid cardholderGroup) => null;
         }
 
         public override IUnitConnectionInfo ConnectionInfo => null;

@@ -10,5 +10,11 @@ namespace Lantedor.Diagnostics
         public static bool FallbackOnApplication { get; set; }
 
         public static void WriteWarningEntry(string message) => Trace.TraceWarning(message);
+
+        public static void WriteWarningEntryFormat(string format, params object[] args) => Trace.TraceWarning(format, args);
+
+        public static void WriteErrorEntryFormat(string format, params object[] args) => Trace.TraceError(format, args);
+
+        public static void WriteInformationEntryFormat(string format, params object[] args) => Trace.TraceInformation(format, args);
     }
 }

@@ -25,6 +25,7 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExte
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
 using Lantedor.AccessControl.Extensions.HID.VertX.Interfaces.FS;
 using Lantedor.AccessControl.Extensions.HID.VertX.Secure.Interop;
+using static Lantedor.AccessControl.Extensions.HID.VertX.DataModel.ExtensionBase;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Diagnostics.Logging.Core;
 using Lantedor.Network.NetworkCapture;
@@ -600,7 +601,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
         }
 
         [Lantedor.Diagnostics.Logging.DebugMethod(DisplayName = "Force Unit Into Alternative FTP Transfert Mode", Description = "Force a unit into the alternative FTP transfert mode.", IsHidden = false, IsSecured = false)]
-        [Lantedor.Diagnostics.Logging.UserCommand(VertXCommands)]
+        [Lantedor.Platform.Interfaces.UserCommand(VertXCommands)]
         public void ForceUnitIntoAlternativeFtpTransfertMode(string shortMac)
         {
             try
@@ -623,7 +624,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
         }
 
         [Lantedor.Diagnostics.Logging.DebugMethod(DisplayName = "Reset Unit From Alternative FTP Transfert Mode", Description = "Reset a unit from the alternative FTP transfert mode.", IsHidden = false, IsSecured = false)]
-        [Lantedor.Diagnostics.Logging.UserCommand(VertXCommands)]
+        [Lantedor.Platform.Interfaces.UserCommand(VertXCommands)]
         public void ResetUnitFromAlternativeFtpTransfertMode(string shortMac)
         {
             try
@@ -646,7 +647,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
         }
 
         [Lantedor.Diagnostics.Logging.DebugMethod(DisplayName = "Download File", Description = "Download file from unit to local computer.", IsHidden = false, IsSecured = false)]
-        [Lantedor.Diagnostics.Logging.UserCommand(VertXCommands)]
+        [Lantedor.Platform.Interfaces.UserCommand(VertXCommands)]
         public void DownloadFile(string shortMac, string remotePath, string localPath)
         {
             try

@@ -3,7 +3,7 @@ using System;
 
 namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
 {
-    public interface IDeviceExtensionDescriptor
+    public interface IDeviceExtensionDescriptor : IDeviceSpecificXMLFormatter
     {
         /// <summary>The extension type; one plug-in per type.</summary>
         byte ExtensionType { get; }
@@ -12,8 +12,11 @@ namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
 
         string SerialNumber { get; }
 
+        /// <summary>The unit's MAC address.</summary>
+        string PhysicalAddress { get; }
+
         /// <summary>Model variant within the extension type.</summary>
-        byte ExtensionSubType { get; set; }
+        byte ExtensionSubType { get; }
 
         string FirmwareVersion { get; set; }
 
@@ -23,9 +26,6 @@ namespace Lantedor.Sentinel.Common.Interfaces.DeviceExtension
         int DiscoveryPort { get; set; }
 
         /// <summary>Access decisions are taken by the host and the unit together.</summary>
-        bool MixedMode { get; set; }
-
-        /// <summary>Reads one of the unit's devices back from its XML.</summary>
-        IDevice BuildDeviceFromXml(string xml, Type deviceType);
+        bool MixedMode { get; }
     }
 }

@@ -6,7 +6,6 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Actions;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations.CardExport;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension;
@@ -17,47 +16,35 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.SSH;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.UI;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.VertXInfo;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Workflows;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.XmlConverters;
 using Lantedor.AccessControl.Extensions.HID.VertX.Helpers;
 using Lantedor.AccessControl.Extensions.HID.VertX.Interop;
 using Lantedor.AccessControl.Extensions.Interfaces;
 using Lantedor.AccessControl.Interfaces.Devices;
-using Lantedor.AccessControl.Interfaces.Devices.Rules.InputManagement;
-using Lantedor.AccessControl.LogClient;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Platform.Common.Define;
 using Lantedor.Sentinel.Common;
 using Lantedor.Sentinel.Common.Config.Define;
-using Lantedor.Sentinel.Common.Credentials;
-using Lantedor.Sentinel.Common.Entities.Routables.Credentials;
-using Lantedor.Sentinel.Common.Entities.Routables.CredentialSchema;
 using Lantedor.Sentinel.Common.Enumerations;
-using Lantedor.Sentinel.Common.Extensions;
+using static Lantedor.Sentinel.Common.Extensions;
 using Lantedor.Sentinel.Common.Interfaces.Credentials;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.Common.Interfaces.XmlBusinessObject;
 using Lantedor.Sentinel.Common.XmlBusinessObjects;
-using Lantedor.Sentinel.Common.XmlBusinessObjects.Unit.XmlUnit;
+using static Lantedor.Sentinel.Common.XmlBusinessObjects.Unit.XmlUnit;
 using Lantedor.Sentinel.Credentials;
 using Lantedor.Sentinel.DeviceExtension.VertX.Api;
 using Lantedor.Sentinel.DeviceExtension.VertX.Api.Responses;
 using Lantedor.Sentinel.DeviceExtension.VertX.DataModel;
 using Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers;
-using Lantedor.Sentinel.DeviceExtension.VertX.Resources;
 using Lantedor.Sentinel.DeviceExtension.VertX.Workflow;
 using Lantedor.Sentinel.Resources;
-using Lantedor.Sentinel.Routables.Notifications;
-using Lantedor.Sentinel.Services.Routables.Common.Configuration;
-using Lantedor.Sentinel.Synergis.Common.Config.Define;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Common.Exceptions;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Workflows;
 using Lantedor.Synergis.Common.Interfaces.DeviceExtension;
 using Lantedor.Synergis.Routables;
-using Lantedor.Synergis.Routables.Credentials;
 using Lantedor.Synergis.Routables.Events;
 using Lantedor.Synergis.Routables.Notifications;
 using System;
@@ -73,6 +60,8 @@ using System.Net.NetworkInformation;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using InputState = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses.InputState;
+using UnitStatistics = Lantedor.Synergis.Routables.Notifications.UnitStatisticsType;
 
 namespace Lantedor.Sentinel.DeviceExtension.VertX
 {
@@ -1512,7 +1501,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
         /// <returns></returns>
         private ICommunicationClient GetCommunicationClient(IPEndPoint endPoint, string userName, string userPassword, out ConnectResult connectResult)
         {
-            connectResult = ConnectResult.Fail;
+            connectResult = ConnectResult.Failed;
             ICommunicationClient newCommunicationClient = null;
 
             bool preferSsh = ((Descriptor)DeviceExtensionDescriptor).IsEvo;
@@ -1523,7 +1512,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
                     newCommunicationClient = new SshClientWrapper();
                     return newCommunicationClient.UpdateConnectionInfo(endPoint, userName, userPassword);
                 }
-                else return ConnectResult.Fail;
+                else return ConnectResult.Failed;
             };
 
             Func<ConnectResult> tryTelnet = () =>
@@ -1536,7 +1525,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
             if (preferSsh)
             {
                 connectResult = trySsh();
-                if (connectResult == ConnectResult.Fail)
+                if (connectResult == ConnectResult.Failed)
                 {
                     connectResult = tryTelnet();
                 }
@@ -1544,7 +1533,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
             else
             {
                 connectResult = tryTelnet();
-                if (connectResult == ConnectResult.Fail)
+                if (connectResult == ConnectResult.Failed)
                 {
                     connectResult = trySsh();
                 }
@@ -1552,6 +1541,24 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
             Logger.TraceDebug($"GetCommunicationClient [{CurrentDescriptor.MacAddressShort}]: acquired communication client {newCommunicationClient.GetType().Name} indicates conn. result {connectResult}");
             newCommunicationClient.Trace += (s, s1) => ExtensionManager.Instance.Trace(s, s1);
             return newCommunicationClient;
+        }
+
+        /// <summary>
+        /// Turns the unit's telnet, FTP and SSH on or off through its web setup (with the web administrator's password);
+        /// once done, the descriptor no longer asks for it.
+        /// </summary>
+        private void SetUnsafeProtocols(bool enable)
+        {
+            string ip = CurrentDescriptor.StaticIPAddress.ToString();
+            var config = VertxSetupAccessor.tryGetElbetoConfig(ValidationCallback, ip, CurrentDescriptor.WebAdminPassword);
+            if (config == null)
+            {
+                OnTrace("The unit's web setup could not be read: the unsafe protocols stay as they are");
+                return;
+            }
+
+            VertxSetupAccessor.toggleUnsafeProtocols(config.Value, ip, CurrentDescriptor.WebAdminPassword, enable, ValidationCallback);
+            CurrentDescriptor.UnsafeProtocolToggleRequired = false;
         }
 
         /// <summary>
@@ -1622,7 +1629,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
 
             m_objDSProxy = Proxy;
             m_ipLocalAddress = oLocalBindAddress;
-            m_oConnectionInfo = oConnectionInfo;
+            m_oConnectionInfo = (VertXExtensionConnectionInfo)oConnectionInfo;
 
             IPEndPoint oEndPoint = oConnectionInfo.EndPoint;
             CurrentDescriptor.ControlPort = 4050;
@@ -1672,7 +1679,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
                     if (result != ConnectResult.Success || client == null)
                     {
                         // Check if the unit password is wrong
-                        if (result == ConnectResult.BadCredential)
+                        if (result == ConnectResult.InvalidCredential)
                         {
                             OnCreationFailure(VertXManualEnrollmentErrors.ErrorBadUserPassword);
                         }
@@ -1681,7 +1688,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
                             OnCreationFailure(VertXManualEnrollmentErrors.ErrorGateway);
                         }
 
-                        if (result == ConnectResult.PingFailed)
+                        if (result == ConnectResult.CannotConnect)
                         {
                             string messageFormat = $"Ping attempts failed. Cannot communicate with the unit. ({CurrentDescriptor.MacAddressShort})[{strAddress}]";
                             OnError(messageFormat);
@@ -2038,7 +2045,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
                     continue;
                 }
 
-                ValidFlags flags = entity.ValidFlag;
+                ValidFlags flags = (ValidFlags)entity.ValidFlag;
                 if (!flags.HasFlag(ValidFlags.SpecificTable))
                 {
                     // only the specific table will affect how IOLinker is handed credentials

@@ -8,14 +8,14 @@ using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.Interfaces
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configuration;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.ExtensionBase;
+using static Lantedor.AccessControl.Extensions.HID.VertX.DataModel.ExtensionBase;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Workflows;
 using Lantedor.Diagnostics.Logging;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure.Workflows
 {
-    using Extension = Extensions.HID.VertXExtension;
+    using Extension = Extensions.HID.VertX.Secure.Extension;
     using VertXApiWrapper = Api.VertXApiWrapper;
     using ConfigurationManagerBase = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations.ConfigurationManagerBase;
     using HiOOperationModeTransitionStateMachine = Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations.HiOOperationModeTransitionStateMachine;

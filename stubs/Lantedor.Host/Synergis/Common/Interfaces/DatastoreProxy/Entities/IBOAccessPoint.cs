@@ -18,12 +18,12 @@ namespace Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities
         Guid OutputAccessPoint { get; }
         IList<Guid> Parents { get; }
         IList<Guid> AccessPointRule { get; }
-        List<Guid> UnlockingCoverages { get; }
-        List<Guid> UnlockingExceptionsCoverages { get; }
+        List<Guid> UnlockingCoverages { get; set; }
+        List<Guid> UnlockingExceptionsCoverages { get; set; }
         int LogicalOrder { get; }
         Guid GetParentAPG();
         bool GetAllParents(ref List<Guid> parents, bool recursive);
-        IEnumerable<IBOAccessPointRule> ReferringRules(IAccessControlDataModel dataModel);
+        IEnumerable<Lantedor.Synergis.Common.DataSet.Entity.IAccessRule> ReferringRules(IAccessControlDataModel dataModel);
 
         Lantedor.Synergis.Common.Config.Enumerations.DeviceState DeviceState { get; }
         int SubType { get; }
