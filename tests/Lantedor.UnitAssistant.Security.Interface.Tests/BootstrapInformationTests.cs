@@ -203,6 +203,7 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
             public IBOServer MainServer => throw new NotImplementedException();
             public IList<ICustomField> GetRelatedCustomFields(EntityTypeData entityTypeData, bool includeInherited) => throw new NotImplementedException();
             public void EntityQuery(EntityPageQuery query, ref List<Guid> results, ref Lantedor.Synergis.Common.Interfaces.Status.SystemError error, ref int total) => throw new NotImplementedException();
+            public void EntityQuery(EntityTypeQuery query, ref List<Guid> results, ref Lantedor.Synergis.Common.Interfaces.Status.SystemError error, ref int total) => throw new NotImplementedException();
             public bool SafeUpdateDS(out Lantedor.Synergis.Common.Interfaces.Status.SystemError systemError) => throw new NotImplementedException();
             public Task<EntityQueryResult> EntityQueryAsync(EntityPageQuery query) => throw new NotImplementedException();
         }
