@@ -36,7 +36,6 @@ public enum ConfigurationFile
     // Names the drivers (021, 023, 024) use for the same and further files.
     Access,
     AccessFile,
-    AccessLvls,
     CardSetDB,
     CardSetFile,
     CfgFile,

@@ -86,7 +86,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
                 { "access", ConfigurationFile.Access },
                 { "newident", ConfigurationFile.NewIdent },
                 { "newaccess", ConfigurationFile.NewAccess },
-                { "accesslvls", ConfigurationFile.AccessLvls },
+                { "accesslvls", ConfigurationFile.AccessGroups },
                 { "cardsets", ConfigurationFile.CardSets },
                 { "commcfg", ConfigurationFile.CommCfg },
                 { "commhosts", ConfigurationFile.CommHosts },
