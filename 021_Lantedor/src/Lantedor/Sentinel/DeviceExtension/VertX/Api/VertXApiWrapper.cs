@@ -148,7 +148,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.Api
                         string alarm = VertXApi.GetNextAlarm();
                         if (alarm == null)
                         {
-                            Thread.Sleep(50);
+                            Thread.Sleep(VertXConfiguration.Config.PollAlarmSleep);
                             continue;
                         }
                         string mac = AlarmMacAddress(alarm);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Security.Cryptography;
@@ -58,6 +59,11 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
 
     private VertXConnectionManager()
     {
+      // The alarms of every unit wait in one ring file of the process until the drivers take them; it holds as many
+      // alarms as its two-byte cursors can count.
+      string folder = Path.Combine(Path.GetTempPath(), "VertX");
+      Directory.CreateDirectory(folder);
+      CircularFile.Initialize(Path.Combine(folder, "Alarms.dat"), ushort.MaxValue);
     }
 
     #region Properties

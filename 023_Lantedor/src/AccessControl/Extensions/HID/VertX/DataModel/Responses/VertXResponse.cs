@@ -215,6 +215,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
                     oResponse = new SimpleResponse(CommToHostMsg.GetPortGateway);
                     break;
                 case CommToHostMsg.DiscoverInterfaces:
+                case CommToHostMsg.DiscoverInterfaces2:
                     oResponse = new DiscoverInterfacesResponse(oMsg.Message);
                     break;
                 case CommToHostMsg.GetGatewayIpAddress:

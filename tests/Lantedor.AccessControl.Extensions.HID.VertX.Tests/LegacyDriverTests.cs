@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
+using Lantedor.ServiceModel;
+using Lantedor.ServiceModel.Publishing.Core;
+using Lantedor.Sentinel.DeviceExtension.VertX;
+using Lantedor.Sentinel.DeviceExtension.VertX.Api;
+using SMCUnitExample.Host;
+using Unity;
+using Xunit;
+
+namespace Lantedor.AccessControl.Extensions.HID.VertX.Tests
+{
+    public class LegacyDriverTests
+    {
+        // The process keeps one connection per unit: each test talks to a unit of its own.
+        private static int s_lastUnit;
+
+        /// <summary>
+        /// A unit on this machine that takes the driver's handshake and answers each command with the given frames; it
+        /// keeps the commands it read.
+        /// </summary>
+        private sealed class UnitOnLoopback : IDisposable
+        {
+            private readonly TcpListener m_listener = new TcpListener(IPAddress.Loopback, 0);
+            private readonly Func<string, string> m_answer;
+            public readonly StringBuilder Received = new StringBuilder();
+            public readonly string Mac = $"00:06:8E:00:21:{Interlocked.Increment(ref s_lastUnit):X2}";
+
+            public UnitOnLoopback(Func<string, string> answer)
+            {
+                m_answer = answer;
+                m_listener.Start();
+                new Thread(Serve) { IsBackground = true }.Start();
+            }
+
+            public int Port => ((IPEndPoint)m_listener.LocalEndpoint).Port;
+
+            private void Serve()
+            {
+                using (TcpClient client = m_listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = client.GetStream();
+                    var buffer = new byte[1024];
+                    int read;
+                    string pending = string.Empty;
+                    while ((read = stream.Read(buffer, 0, buffer.Length)) > 0)
+                    {
+                        pending += Encoding.ASCII.GetString(buffer, 0, read);
+                        lock (Received)
+                            Received.Append(Encoding.ASCII.GetString(buffer, 0, read));
+                        // One command a frame: its length is the second field.
+                        while (pending.Length >= 10 && pending.Length >= int.Parse(pending.Substring(5, 4)))
+                        {
+                            int length = int.Parse(pending.Substring(5, 4));
+                            string command = pending.Substring(0, length);
+                            pending = pending.Substring(length);
+                            string reply = command.StartsWith("0045;") ? $"1042;0038;{Mac};0;1.0;"
+                                : command.StartsWith("0070;") ? null : m_answer(command);
+                            if (reply != null)
+                                stream.Write(Encoding.ASCII.GetBytes(reply), 0, reply.Length);
+                        }
+                    }
+                }
+            }
+
+            public void Dispose() => m_listener.Stop();
+        }
+
+        /// <summary>A frame as the unit sends it: code, the frame's whole length, then the body.</summary>
+        private static string Frame(int code, string body) => $"{code:d4};{body.Length + 10:d4};{body}";
+
+        private static Extension CreateExtension(UnitOnLoopback unit)
+        {
+            // The role's part: its process's services (the encryption service the driver asks for) and its directory.
+            GlobalServiceHost.ServicePortal = new ProcessServicePortal();
+            ExtensionHostLifetimeNotifications.Instance.OnHostLoad(new UnityContainer());
+            var datastore = new HostDatastore(Guid.NewGuid());
+            var descriptor = new Descriptor(unit.Mac) { StaticIPAddress = IPAddress.Loopback, Username = "root", Password = "unit-password" };
+            return new Extension(datastore, new HostDataModel(datastore), descriptor, new HostEventPort(), "test");
+        }
+
+        private static VertXApiWrapper Connect(Extension extension, UnitOnLoopback unit)
+        {
+            var wrapper = (VertXApiWrapper)extension.VertXWrapper;
+            var connected = new ManualResetEventSlim();
+            wrapper.Connected += w => connected.Set();
+            wrapper.Init(unit.Mac, new IPEndPoint(IPAddress.Loopback, unit.Port), null, string.Empty);
+            Assert.True(connected.Wait(TimeSpan.FromSeconds(10)), "the unit's handshake was not accepted");
+            return wrapper;
+        }
+
+        [Fact]
+        public void HostCommandIsFramedAndTheUnitsAnswerParsed()
+        {
+            // 1095 answers the input status command: result, device state, the inputs' bits in hex.
+            using (var unit = new UnitOnLoopback(command => command.StartsWith("0095;") ? Frame(1095, "0;1;00 0F;") : null))
+            using (Extension extension = CreateExtension(unit))
+            {
+                var status = Connect(extension, unit).QueryInputStatus(3);
+
+                Assert.NotNull(status);
+                Assert.True(status.IsValid);
+                Assert.Equal(0, status.Result);
+                Assert.Equal(0x0FL, status.InputStates);
+                lock (unit.Received)
+                    Assert.Equal("0045;0010;0070;0010;0095;0012;3;", unit.Received.ToString());
+            }
+        }
+
+        [Fact]
+        public void UnitThatCannotProcessACommand()
+        {
+            // 9920: the unit could not process the command. To "upload current messages" (answered by 1062) that only
+            // means it had nothing to do; to any other command the pairing of commands and answers is lost and the
+            // driver drops the connection.
+            using (var unit = new UnitOnLoopback(command => Frame(9920, "-1;")))
+            using (Extension extension = CreateExtension(unit))
+            {
+                VertXApiWrapper wrapper = Connect(extension, unit);
+                var disconnected = new ManualResetEventSlim();
+                wrapper.Disconnected += w => disconnected.Set();
+
+                Assert.Equal(0, wrapper.UploadCurrentMessages());
+                Assert.False(disconnected.IsSet);
+
+                Assert.Equal(DateTime.MinValue, wrapper.GetTime());
+                Assert.True(disconnected.Wait(TimeSpan.FromSeconds(10)), "the connection was kept after an unexpected answer");
+                Assert.False(wrapper.IsConnected);
+            }
+        }
+    }
+}
