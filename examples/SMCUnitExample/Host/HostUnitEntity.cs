@@ -38,14 +38,14 @@ namespace SMCUnitExample.Host
         public bool ZoneIOLinkInProgress { get; set; }
         public IEnumerable<Guid> InterfaceModules => new Guid[0];
         public IPAddress IPAddress { get; }
-        public ReadOnlyCollection<IZoneLinkingMapping> ZoneLinkingMappings { get; private set; } = new List<IZoneLinkingMapping>().AsReadOnly();
+        public ReadOnlyCollection<IZoneLinkingMapping> ZoneLinkingMappings { get; private set; } = new ReadOnlyCollection<IZoneLinkingMapping>(new List<IZoneLinkingMapping>());
 
-        /// <summary>The unit's statistics as the driver last reported them.</summary>
+        /// <summary>The latest value of each statistic the extension recorded.</summary>
         public IDictionary<UnitStatisticsType, UnitStatisticsEntry> Statistics { get; } = new Dictionary<UnitStatisticsType, UnitStatisticsEntry>();
 
         public IEnumerable<Guid> GetUnitAccessPoints() => new Guid[0];
-        public void SetZoneLinkingMappings(IList<IZoneLinkingMapping> mappings) => ZoneLinkingMappings = new List<IZoneLinkingMapping>(mappings).AsReadOnly();
-        public void UpdateStats(UnitStatisticsType statistic, UnitStatisticsEntry entry) => Statistics[statistic] = entry;
+        public void SetZoneLinkingMappings(IList<IZoneLinkingMapping> mappings) => ZoneLinkingMappings = new ReadOnlyCollection<IZoneLinkingMapping>(new List<IZoneLinkingMapping>(mappings));
+        public void UpdateStats(UnitStatisticsType type, UnitStatisticsEntry entry) => Statistics[type] = entry;
         string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit.FirmwareVersion => throw new System.NotSupportedException();
         string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit.Manufacturer => throw new System.NotSupportedException();
         string Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessControlUnit.Model => throw new System.NotSupportedException();

@@ -10,6 +10,7 @@ namespace Lantedor.ServiceModel
 
         Task DestroyServiceAsync(string serviceId);
 
-        T CreateServiceProxy<T>(string serviceId) where T : class;
+        /// <summary>A proxy of the service of that contract at the location in the domain; null when there is none.</summary>
+        T CreateServiceProxy<T>(string serviceLocation) where T : class;
     }
 }

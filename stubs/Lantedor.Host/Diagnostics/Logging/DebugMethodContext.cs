@@ -11,10 +11,13 @@ namespace Lantedor.Diagnostics.Logging
         /// <summary>The text answered to the console for the command running on this thread.</summary>
         public static StringBuilder Output => s_output ?? (s_output = new StringBuilder());
 
-        /// <summary>The console's command asks the loggers of that name to also write these severities.</summary>
-        public static void SubscribeLogger(Core.LogSeverity severities, string loggerFullName) => Logger.Subscribe(severities, loggerFullName);
+        /// <summary>Turns those severities on for the logger of that name (a console command's "trace all").</summary>
+        public static void SubscribeLogger(Lantedor.Diagnostics.Logging.Core.LogSeverity severities, string loggerName)
+            => GlobalLogManager.Subscribe(loggerName, severities);
 
-        public static void UnsubscribeLogger(Core.LogSeverity severities, string loggerFullName) => Logger.Unsubscribe(severities, loggerFullName);
+        /// <summary>Turns off the severities SubscribeLogger turned on for the logger of that name.</summary>
+        public static void UnsubscribeLogger(Lantedor.Diagnostics.Logging.Core.LogSeverity severities, string loggerName)
+            => GlobalLogManager.Unsubscribe(loggerName, severities);
 
         /// <summary>Takes the answer written so far and starts a new one.</summary>
         public static string TakeOutput()

@@ -136,6 +136,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
         public IPEndPoint EndPoint => m_oConnectionInfo.EndPoint;
 
         internal Interfaces.FS.ICommunicationClient CommunicationClient => m_commClientWrapper?.CommClient;
+
+        internal string ShortMac => CurrentDescriptor.MacAddressShort;
         private CommunicationClientWrapper m_commClientWrapper = null;
 
         private Action<bool, string> m_offlineSyncEnabler;
@@ -1371,7 +1373,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
                     CurrentDescriptor.WebAdminPasswordStrength = PasswordStrengthEstimator.MatchPasswordStrength(CurrentDescriptor.WebAdminPassword, null);
                 }
 
-                if (CurrentDescriptor.WebAdminPasswordStrength == PasswordStrengthEstimation.PasswordStrength.Undefined)
+                if (CurrentDescriptor.WebAdminPasswordStrength == Lantedor.Security.PasswordStrengthEstimation.PasswordStrength.Undefined)
                 {
                     CurrentDescriptor.WebAdminPasswordStrength = PasswordStrengthEstimator.MatchPasswordStrength(CurrentDescriptor.WebAdminPassword, null);
                 }

@@ -25,14 +25,14 @@ namespace Lantedor.Platform.Common.Define
                 Parameters = parameters;
             }
 
-            /// <summary>As above, with the time the verification was made.</summary>
-            public VerificationResultItem(DateTime timestampUtc, VerificationResult result, object description, object details, params object[] parameters)
+            /// <summary>A result found at that time (UTC).</summary>
+            public VerificationResultItem(DateTime timestamp, VerificationResult result, object description, object details, params object[] parameters)
                 : this(result, description, details, parameters)
             {
-                TimestampUtc = timestampUtc;
+                Timestamp = timestamp;
             }
 
-            public DateTime TimestampUtc { get; set; }
+            public DateTime Timestamp { get; set; }
             public VerificationResult Result { get; set; }
             public object Description { get; set; }
             public object Details { get; set; }

@@ -1,6 +1,6 @@
-// Stand-in for the host platform's process-wide service host (Lantedor.ServiceModel.Publishing.Core): the process's own
-// service domains, kept in-process, and the portal the process reaches services through, set by the process that hosts
-// one (none otherwise).
+// Stand-in for the host platform's process-wide service host (Lantedor.ServiceModel.Publishing.Core): the portal the
+// process reaches services through, set by the process that hosts one (none otherwise), and the process's own host,
+// whose service domains and services run in-process here.
 namespace Lantedor.ServiceModel.Publishing.Core
 {
     public static class GlobalServiceHost

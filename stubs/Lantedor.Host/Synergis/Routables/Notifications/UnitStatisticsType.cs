@@ -1,5 +1,5 @@
-// Stand-in for the host platform's statistics a unit reports (members as the code names them; the legacy VertX driver
-// names four of them otherwise, the same statistics in the same order).
+// Stand-in for the host platform's kinds of unit statistics. The legacy driver names four of them otherwise
+// (add-on memory, target expansion card, credentials limit, credential count): the same statistics.
 namespace Lantedor.Synergis.Routables.Notifications
 {
     public enum UnitStatisticsType

@@ -1,6 +1,6 @@
 // Stand-in for the access manager role's VertX settings (configuration section of "AccessManager"): the service
-// domains that host the VertX encryption services of the legacy and secure drivers. No file gives their names: each
-// defaults to its own name (the tree's own).
+// domains and application of the VertX encryption services of the legacy and secure drivers. No file gives their
+// names: each defaults to its own name (the tree's own).
 using Lantedor.Configuration;
 
 namespace Lantedor.Sentinel.Common.Config.Settings
