@@ -17,8 +17,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Tests
 {
     public class LegacyDriverTests
     {
-        // The process keeps one connection per unit: each test talks to a unit of its own.
-        private static int s_lastUnit;
+        private const string Mac = "00:06:8E:00:21:01";
 
         /// <summary>
         /// A unit on this machine that takes the driver's handshake and answers each command with the given frames; it
@@ -29,7 +28,6 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Tests
             private readonly TcpListener m_listener = new TcpListener(IPAddress.Loopback, 0);
             private readonly Func<string, string> m_answer;
             public readonly StringBuilder Received = new StringBuilder();
-            public readonly string Mac = $"00:06:8E:00:21:{Interlocked.Increment(ref s_lastUnit):X2}";
 
             public UnitOnLoopback(Func<string, string> answer)
             {
@@ -74,13 +72,13 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Tests
         /// <summary>A frame as the unit sends it: code, the frame's whole length, then the body.</summary>
         private static string Frame(int code, string body) => $"{code:d4};{body.Length + 10:d4};{body}";
 
-        private static Extension CreateExtension(UnitOnLoopback unit)
+        private static Extension CreateExtension()
         {
             // The role's part: its process's services (the encryption service the driver asks for) and its directory.
             GlobalServiceHost.ServicePortal = new ProcessServicePortal();
             ExtensionHostLifetimeNotifications.Instance.OnHostLoad(new UnityContainer());
             var datastore = new HostDatastore(Guid.NewGuid());
-            var descriptor = new Descriptor(unit.Mac) { StaticIPAddress = IPAddress.Loopback, Username = "root", Password = "unit-password" };
+            var descriptor = new Descriptor(Mac) { StaticIPAddress = IPAddress.Loopback, Username = "root", Password = "unit-password" };
             return new Extension(datastore, new HostDataModel(datastore), descriptor, new HostEventPort(), "test");
         }
 
@@ -89,7 +87,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Tests
             var wrapper = (VertXApiWrapper)extension.VertXWrapper;
             var connected = new ManualResetEventSlim();
             wrapper.Connected += w => connected.Set();
-            wrapper.Init(unit.Mac, new IPEndPoint(IPAddress.Loopback, unit.Port), null, string.Empty);
+            wrapper.Init(Mac, new IPEndPoint(IPAddress.Loopback, unit.Port), null, string.Empty);
             Assert.True(connected.Wait(TimeSpan.FromSeconds(10)), "the unit's handshake was not accepted");
             return wrapper;
         }
@@ -99,7 +97,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Tests
         {
             // 1095 answers the input status command: result, device state, the inputs' bits in hex.
             using (var unit = new UnitOnLoopback(command => command.StartsWith("0095;") ? Frame(1095, "0;1;00 0F;") : null))
-            using (Extension extension = CreateExtension(unit))
+            using (Extension extension = CreateExtension())
             {
                 var status = Connect(extension, unit).QueryInputStatus(3);
 
@@ -119,7 +117,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Tests
             // means it had nothing to do; to any other command the pairing of commands and answers is lost and the
             // driver drops the connection.
             using (var unit = new UnitOnLoopback(command => Frame(9920, "-1;")))
-            using (Extension extension = CreateExtension(unit))
+            using (Extension extension = CreateExtension())
             {
                 VertXApiWrapper wrapper = Connect(extension, unit);
                 var disconnected = new ManualResetEventSlim();

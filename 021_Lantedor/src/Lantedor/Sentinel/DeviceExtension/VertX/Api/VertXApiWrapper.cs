@@ -397,6 +397,8 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.Api
         {
             if (m_disposed)
                 return;
+            // The unit's connection goes with its driver: a driver made again for the unit connects anew.
+            Terminate();
             m_disposed = true;
             VertXConnectionManager.Instance.ResponseReceived -= OnResponseReceived;
             VertXConnectionManager.Instance.UnitLost -= OnUnitLost;
