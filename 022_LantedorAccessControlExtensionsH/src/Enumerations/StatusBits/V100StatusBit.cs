@@ -55,7 +55,7 @@ public enum V100StatusBit
     Battery_Trouble = 0x17,
     Battery = 0x16,
 
-    #endregion Misc,
+    #endregion Misc
     // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
     S_OTHER_0_AlarmInput_A0_TERM_4,
     S_OTHER_0_AlarmInput_B0_TERM_5,

@@ -55,7 +55,7 @@ public enum V200StatusBit
     Input16_Trouble = 0x2F,
     Input16 = 0x2E,
 
-    #endregion,
+    #endregion
     // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
     S_OTHER_0_AlarmInput_A0_TERM_S1,
     S_OTHER_0_AlarmInput_B0_TERM_S2,

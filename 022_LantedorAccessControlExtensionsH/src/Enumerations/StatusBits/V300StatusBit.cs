@@ -22,7 +22,7 @@ public enum V300StatusBit
     Battery_Trouble = 0x0F,
     Battery = 0x0E,
 
-    #endregion,
+    #endregion
     // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
     S_OTHER_0_AlarmInput_A0_TERM_10,
     S_OTHER_0_AlarmInput_B0_TERM_12,
