@@ -7,9 +7,9 @@ namespace Lantedor.Network.NetworkCapture
     public class CaptureConfig
     {
         public string OutputFolder { get; set; }
-        public FileSize SizeLimit { get; set; } = FileSize.FromMegs(10);
-        public TimeSpan TimeLimit { get; set; } = TimeSpan.FromHours(1);
-        public uint RingBufferSize { get; set; } = 1;
+        public FileSize SizeLimit { get; set; }
+        public TimeSpan TimeLimit { get; set; }
+        public uint RingBufferSize { get; set; }
         public PhysicalAddress InterfaceMACAddress { get; set; }
         public CaptureFilter CaptureFilter { get; set; }
 
