@@ -101,14 +101,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
         }
 
         /// <summary>
-        /// How many credentials the unit can hold: more with an expansion card, and more again with the pre-index
-        /// commands. No file gives a unit's capacities: 22,000 and 125,000 are the tree's own (see the README).
+        /// How many credentials the unit can hold. No file of the tree gives a unit's capacity (with or without an
+        /// expansion card or the pre-index commands), so none is assumed: the limit is the largest count.
         /// </summary>
-        public static int CredentialsLimit(ExpansionType expansionType, bool usePreIndexAndReloadDbCommands)
-        {
-            int limit = expansionType == ExpansionType.None ? 22000 : 125000;
-            return usePreIndexAndReloadDbCommands ? limit * 2 : limit;
-        }
+        public static int CredentialsLimit(ExpansionType expansionType, bool usePreIndexAndReloadDbCommands) => int.MaxValue;
 
         /// <summary>Dumps the unit's database into a readable file; the path, or null when it can't be had.</summary>
         protected abstract string DumpFile();
