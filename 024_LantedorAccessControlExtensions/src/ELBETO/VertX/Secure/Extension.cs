@@ -69,6 +69,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
     {
         #region Properties
 
+        // The secure channel's alarms count in the process's VertX counters, as the legacy driver's do.
+        private static PerformanceCounter AlarmQueueDepthSecureMode => AlarmQueueDepthCounter;
+        private static PerformanceCounter AlarmCounterSecureMode => AlarmCounter;
+
         public class CommunicationClientWrapper : IDisposable
         {
             private Extension m_extension = null;
@@ -1583,7 +1587,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
 
                     // For a simulated unit, use the simulator address as the unit IP and as the host
 
-                    if (VertXConfiguration.Config.EnableSimulator && VertXConnectionInfo.EndPoint.Address != null && VertXConnectionInfo.EndPoint.Address.ToString().StartsWith(VertXConfiguration.Config.SimulatedElbetoIpPrefix))
+                    if (VertXConfiguration.Config.EnableSimulator && VertXConnectionInfo.EndPoint.Address != null && VertXConnectionInfo.EndPoint.Address.ToString().StartsWith(VertXConfiguration.Config.SimulatedHidIpPrefix))
                     {
                         ConfigManager.NetConfig.StaticIP = VertXConnectionInfo.EndPoint.Address;
                         ConfigManager.NetConfig.IsDHCP = false;

@@ -9,6 +9,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
     using System.Collections.Generic;
     using System.Linq;
     using FSICommunicationClient = Extensions.HID.VertX.Interfaces.FS.ICommunicationClient;
+    using SynchronizationType = Lantedor.Synergis.Common.Enumerations.OfflineSynchronizationOperationType;
 
     internal class TaskManager : TaskManagerBase
     {

@@ -86,6 +86,10 @@ namespace Lantedor.Synergis.Common.Enumerations
         PermissionLevels = LocationAccessPermissionLevels,
         TalrorixSettings = 1L << 62,
         HighEnsuranceArmingTraceDescriptor = 1L << 63,
+        // The names 021's and 024's task managers compare with; no file gives their values, so the compiler numbers
+        // them here, where they meet no other value (after All = -1 the next would be NotSet's 0).
+        DeltaSync,
+        Normal,
         AccessRights = AccessRuleMembershipModified,
         Holidays = Schedule,
         TimedAccessRulesScheduleHours = Schedules,
@@ -95,7 +99,5 @@ namespace Lantedor.Synergis.Common.Enumerations
         ChangeIntrusionAreaTable = Partitions,
         NonNoOperation = ~KeepAlive,
         All = -1L,
-        // The name 021's task manager compares with; no file gives its value, so the compiler numbers it.
-        DeltaSync,
     }
 }

@@ -466,7 +466,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
             lock (m_objLock)
             {
                 var eventLog = EventLogMessage.Build(strAlarm, base.CurrentDescriptor.Readers);
-                if (m_dateOfflineToOnlineTransition != null || eventLog is TaskStartedEventLogMessage)
+                if (IsOnlineEvent(eventLog))
                 {
                     AlarmCounter?.Increment();
                     eventLog.UseServerTime();

@@ -147,7 +147,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure.Api
                         // Only successfully parsed chains add boards to the combined result.
                         overAllResult.Merge(foundInterfaces);
                     }
-                    else if (foundInterfaces.Outcome.Code == InterfaceBoardParsingOutcomeCode.FailedDueToGarbage)
+                    else if (foundInterfaces.Outcome.Code == InterfaceBoardParsingOutcomeCode.InputWasGarbage)
                     {
                         Logger.TraceDebug($"DiscoverInterfaces [Mac: {ShortMac}]: Found garbage \"{vertXResponse}\"");
                         var o = resultsOutcome.Single(i => i.Chain == chain);

@@ -71,14 +71,14 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure.Api
         #region Connection
 
         /// <summary>The channel to the unit of the given MAC address is up: the extension's initialisation runs on it.</summary>
-        public async Task Init(string physicalAddress, IPEndPoint endPoint, VoidDelegate<bool> onInitializing, ICommunicationClient communicationClient, CancellationToken token)
+        public async Task Init(string physicalAddress, IPEndPoint endPoint, VoidDelegate<bool, int, string[]> onInitializing, ICommunicationClient communicationClient, CancellationToken token)
         {
             m_longMacAddress = physicalAddress.ToUpperInvariant().ToCharArray();
             m_fullMac = null;
             m_shortMacAddress = physicalAddress.Length > 9 ? physicalAddress.Substring(9).ToUpperInvariant() : physicalAddress.ToUpperInvariant();
             m_cMacAddressShort = m_shortMacAddress.ToCharArray();
             m_isConnected = communicationClient != null;
-            onInitializing?.Invoke(true);
+            onInitializing?.Invoke(true, 0, null);
             try
             {
                 await Extension.OnVertXConnected(token);

@@ -32,6 +32,29 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         /// <summary>Counts the events the units send while connected; null when the counter cannot be had.</summary>
         protected static PerformanceCounter AlarmCounter { get; set; }
 
+        private readonly List<EventLogMessage> m_offlineLogs = new List<EventLogMessage>();
+
+        /// <summary>An event of the unit is live once its offline logs were processed; a task restart always is.</summary>
+        protected bool IsOnlineEvent(EventLogMessage eventLog) => m_dateOfflineToOnlineTransition != null || eventLog is TaskStartedEventLogMessage;
+
+        /// <summary>Keeps an event the unit logged while offline until the offline logs are processed.</summary>
+        protected void OfflineLogReceived(EventLogMessage eventLog)
+        {
+            lock (m_offlineLogs)
+                m_offlineLogs.Add(eventLog);
+        }
+
+        /// <summary>The offline events received so far, in their order; the list starts again empty.</summary>
+        protected List<EventLogMessage> GetOfflineLogs()
+        {
+            lock (m_offlineLogs)
+            {
+                var logs = new List<EventLogMessage>(m_offlineLogs);
+                m_offlineLogs.Clear();
+                return logs;
+            }
+        }
+
         /// <summary>Each trace of the driver, with the unit's short MAC address, for the web console's trace commands.</summary>
         public event VoidDelegate<string, string, LogSeverity> Trace;
 

@@ -38,7 +38,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         /// <summary>The service that compiles and dumps card databases, shared by every unit of the process.</summary>
         protected static IVertXCardBuilder s_cardBuilder;
 
-        protected VertXExtensionConnectionInfo m_oConnectionInfo;
+        protected DeviceExtensionConnectionInfo m_oConnectionInfo;
         protected TamperDebounce m_oTamperDebounceOnTaskRestart;
         protected TQueueMsgThread m_objThreadPool;
         protected IDatastoreProxy m_objDSProxy;
@@ -68,9 +68,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         public Descriptor AppliedDescriptor { get; protected set; }
 
         /// <summary>How the role reaches the unit.</summary>
-        public VertXExtensionConnectionInfo VertXConnectionInfo => m_oConnectionInfo;
+        public VertXExtensionConnectionInfo VertXConnectionInfo => m_oConnectionInfo as VertXExtensionConnectionInfo;
 
-        public VertXExtensionConnectionInfo HIDConnectionInfo => m_oConnectionInfo;
+        public VertXExtensionConnectionInfo HIDConnectionInfo => VertXConnectionInfo;
 
         /// <summary>Set by a driver when it asks the role for an offline synchronisation it started itself.</summary>
         public bool IsRequestedOfflineSync { get; set; }

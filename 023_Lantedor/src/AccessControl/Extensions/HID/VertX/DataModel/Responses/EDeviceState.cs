@@ -18,6 +18,11 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
         /// <summary>
         /// Device in not configured.
         /// </summary>
-        NotConfigured
+        NotConfigured,
+
+        /// <summary>
+        /// Device was detected by the unit (the tree's own value: no file gives it).
+        /// </summary>
+        Detected
     }
 }
