@@ -256,7 +256,7 @@ namespace TelroTo.WebApi
                 return;
             }
 
-            request.Certificate = context.Request.IsSecureConnection ? context.Request.GetClientCertificate() : null;
+            request.Certificate = HubDispatcher.GetClientCertificate(context);
             request.IsLocal = context.Request.IsLocal;
             WriteJson(context, _proxyClient.EnrollSlave(request));
         }

@@ -183,9 +183,9 @@ namespace LorleTro.Tests
 
         /// <summary>
         /// A slave enrols through the master's enrolment route (017's master client, as the slave's
-        /// SlaveBusiness calls it), and an operator approves it through the approval route. Under
-        /// Mono the TLS client certificate does not reach the master's HttpListener, so the
-        /// master's engine refuses the enrolment as it refuses any slave without a certificate.
+        /// SlaveBusiness calls it), and an operator approves it through the approval route. The TLS
+        /// client certificate reaches the master's engine, which refuses it for its missing Client
+        /// Authentication EKU (Mono's TLS client presents no certificate that carries extensions).
         /// </summary>
         [Fact]
         public void The_master_hands_enrolment_and_password_checked_approval_to_its_engine()
@@ -195,7 +195,7 @@ namespace LorleTro.Tests
             var validators = new List<ICertificateValidator> { _service.Container.Resolve<ICertificateValidatorFactory>().GetPinCertificateValidator(options) };
             var master = _service.Container.Resolve<IMasterServiceFactory>().GetMasterService(options, validators);
             Assert.ThrowsAny<Exception>(() => master.Enroll(new SlaveEnrollmentRequest { GusId = gusId, Name = "slave" }));
-            Assert.True(SpinWait.SpinUntil(() => _service.Output.IndexOf("Slave enrollement request must contain a valid client certificate", StringComparison.Ordinal) >= 0 || _service.Output.Contains("Client certificate is required"), Wait), _service.Output);
+            Assert.True(SpinWait.SpinUntil(() => _service.Output.Contains("Client Certificate should contain EKU"), Wait), _service.Output);
 
             using (var client = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true }))
             {

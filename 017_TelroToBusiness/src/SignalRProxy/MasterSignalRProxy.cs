@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Security;
 using Microsoft.AspNet.SignalR.Client;
+using Microsoft.AspNet.SignalR.Client.Http;
 using Newtonsoft.Json.Linq;
 using TelroTo.Business.Model.MasterMessages;
 using TelroTo.Business.Model.ServiceOptions;
@@ -77,7 +81,7 @@ namespace TelroTo.Business.SignalRProxy
         private void Connect()
         {
             var connection = _connection;
-            connection?.Start().ContinueWith(task =>
+            connection?.Start(new CertificateHttpClient(connection)).ContinueWith(task =>
             {
                 if (task.IsFaulted)
                 {
@@ -154,6 +158,32 @@ namespace TelroTo.Business.SignalRProxy
         public void Dispose()
         {
             Stop();
+        }
+
+        /// <summary>
+        /// The client's own HTTP client hands the connection's certificates to a WebRequestHandler, which
+        /// Mono never presents; an HttpClientHandler does. It checks the master's certificate as the
+        /// WebRequestHandler would, through ServicePointManager's callback.
+        /// </summary>
+        private sealed class CertificateHttpClient : DefaultHttpClient
+        {
+            private readonly IConnection _connection;
+
+            public CertificateHttpClient(IConnection connection)
+            {
+                _connection = connection;
+            }
+
+            protected override HttpMessageHandler CreateHandler()
+            {
+                var handler = new HttpClientHandler
+                {
+                    ServerCertificateCustomValidationCallback = (message, certificate, chain, errors) =>
+                        ServicePointManager.ServerCertificateValidationCallback?.Invoke(message, certificate, chain, errors) ?? errors == SslPolicyErrors.None
+                };
+                handler.ClientCertificates.AddRange(_connection.Certificates);
+                return handler;
+            }
         }
     }
 }

@@ -94,7 +94,7 @@ namespace Microsoft.AspNet.SignalR.Hubs
                     current.HubNames = JArray.Parse(request.QueryString["connectionData"] ?? "[]")
                         .Select(h => (string)((JObject)h).GetValue("Name", StringComparison.OrdinalIgnoreCase))
                         .Where(_hubs.ContainsKey).Select(n => ConnectionManager.HubName(_hubs[n])).ToList();
-                    current.Request = new HubRequest(request);
+                    current.Request = new HubRequest(context);
                     try
                     {
                         await RunOnHubs(current, hub => hub.OnConnected());
@@ -111,7 +111,7 @@ namespace Microsoft.AspNet.SignalR.Hubs
                     Write(context, new JObject { ["Response"] = "started" });
                     return;
                 case "reconnect":
-                    current.Request = new HubRequest(request);
+                    current.Request = new HubRequest(context);
                     await RunOnHubs(current, hub => hub.OnReconnected());
                     await Poll(context, current);
                     return;
@@ -322,6 +322,20 @@ namespace Microsoft.AspNet.SignalR.Hubs
             _connections.Clear();
         }
 
+        /// <summary>
+        /// The TLS client certificate of a request, or null. Mono's GetClientCertificate gives a disposed
+        /// copy, so under Mono it is read from the connection's TLS stream (Mono.Security, by reflection).
+        /// </summary>
+        public static X509Certificate2 GetClientCertificate(HttpListenerContext context)
+        {
+            if (!context.Request.IsSecureConnection) return null;
+            var monoTls = Type.GetType("Mono.Security.Interface.MonoTlsProviderFactory, Mono.Security")?.GetMethod("GetMonoSslStream", new[] { typeof(HttpListenerContext) });
+            if (monoTls == null) return context.Request.GetClientCertificate();
+            var stream = monoTls.Invoke(null, new object[] { context });
+            var certificate = (X509Certificate)stream?.GetType().GetProperty("RemoteCertificate").GetValue(stream);
+            return certificate == null ? null : new X509Certificate2(certificate);
+        }
+
         private sealed class Connection
         {
             public string Id;
@@ -338,12 +352,13 @@ namespace Microsoft.AspNet.SignalR.Hubs
         /// <summary>The headers, query and client certificate of the request that (re)connected.</summary>
         private sealed class HubRequest : IRequest
         {
-            public HubRequest(HttpListenerRequest request)
+            public HubRequest(HttpListenerContext context)
             {
+                var request = context.Request;
                 Headers = new Values(request.Headers);
                 QueryString = new Values(request.QueryString);
                 Environment = new Dictionary<string, object>();
-                X509Certificate2 certificate = request.IsSecureConnection ? request.GetClientCertificate() : null;
+                X509Certificate2 certificate = GetClientCertificate(context);
                 if (certificate != null) Environment["ssl.ClientCertificate"] = certificate;
             }
 
