@@ -1,5 +1,5 @@
 // The unit's FTP server over its folder, for the drivers' file transfers (configuration files, card database,
-// firmware package): log-on with the unit's account, passive mode, STOR, RETR, SIZE, DELE, LIST/NLST, MKD, CWD, PWD.
+// firmware package): log-on with the unit's account, passive or active (PORT) mode, STOR, RETR, SIZE, DELE, LIST/NLST, MKD, CWD, PWD.
 using System;
 using System.IO;
 using System.Linq;
@@ -24,6 +24,7 @@ namespace VertXUnit
                 string user = null, directory = "/";
                 bool loggedOn = false;
                 TcpListener passive = null;
+                IPEndPoint active = null;
                 try
                 {
                     writer.WriteLine("220 " + Unit.Configuration.Name + " FTP server ready");
@@ -62,6 +63,11 @@ namespace VertXUnit
                                 int port = ((IPEndPoint)passive.LocalEndpoint).Port;
                                 writer.WriteLine("227 Entering Passive Mode (" + Unit.Configuration.Address.ToString().Replace('.', ',') + "," + (port >> 8) + "," + (port & 255) + ")");
                                 break;
+                            case "PORT":
+                                var numbers = argument.Split(',').Select(int.Parse).ToArray();
+                                active = new IPEndPoint(IPAddress.Parse(string.Join(".", numbers.Take(4))), numbers[4] << 8 | numbers[5]);
+                                writer.WriteLine("200 PORT command successful");
+                                break;
                             case "SIZE":
                                 var sized = Unit.LocalPath(Full(argument));
                                 writer.WriteLine(File.Exists(sized) ? "213 " + new FileInfo(sized).Length : "550 No such file");
@@ -73,8 +79,9 @@ namespace VertXUnit
                                 break;
                             case "MKD": Directory.CreateDirectory(Unit.LocalPath(Full(argument))); writer.WriteLine("257 Created"); break;
                             case "RETR": case "STOR": case "LIST": case "NLST":
-                                Transfer(verb, Full(argument), passive, writer);
+                                Transfer(verb, Full(argument), passive, active, writer);
                                 passive = null;
+                                active = null;
                                 break;
                             case "QUIT": writer.WriteLine("221 Bye"); return;
                             default: writer.WriteLine("502 Command not implemented"); break;
@@ -91,24 +98,26 @@ namespace VertXUnit
             }
         }
 
-        private void Transfer(string verb, string path, TcpListener passive, StreamWriter writer)
+        private void Transfer(string verb, string path, TcpListener passive, IPEndPoint active, StreamWriter writer)
         {
-            if (passive == null)
+            if (passive == null && active == null)
             {
-                writer.WriteLine("425 Use PASV first");
+                writer.WriteLine("425 Use PASV or PORT first");
                 return;
             }
             var local = Unit.LocalPath(verb == "LIST" || verb == "NLST" ? (path.EndsWith("/-l") || path.EndsWith("/-la") ? path.Substring(0, path.LastIndexOf('/')) : path) : path);
             if (verb == "RETR" && !File.Exists(local))
             {
-                passive.Stop();
+                passive?.Stop();
                 writer.WriteLine("550 No such file");
                 return;
             }
             writer.WriteLine("150 Opening data connection");
-            using (var data = passive.AcceptTcpClient())
-            using (var stream = data.GetStream())
+            using (var data = passive != null ? passive.AcceptTcpClient() : new TcpClient(active.AddressFamily))
             {
+                if (passive == null)
+                    data.Connect(active);
+                var stream = data.GetStream();
                 switch (verb)
                 {
                     case "RETR":
@@ -128,7 +137,7 @@ namespace VertXUnit
                         break;
                 }
             }
-            passive.Stop();
+            passive?.Stop();
             writer.WriteLine("226 Transfer complete");
         }
     }

@@ -25,6 +25,8 @@ namespace VertXUnit
             Configuration = configuration;
             Directory.CreateDirectory(configuration.Folder);
             Firmware = VersionOf(LocalPath(InstalledPackage)) ?? configuration.Firmware;
+            WriteInternalId();
+            WriteFactoryFiles();
         }
 
         public UnitConfiguration Configuration { get; }
@@ -173,6 +175,38 @@ namespace VertXUnit
         private static bool TryHex(string text, out int value) =>
             int.TryParse(text.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? text.Substring(2) : text, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value);
 
+        /// <summary>The unit's /mnt/flash/InternalID: its id (INTID, as the host last wrote it, else the configured one) and the
+        /// firmware version running (APPVERS).</summary>
+        private void WriteInternalId()
+        {
+            var file = LocalPath("/mnt/flash/InternalID");
+            var id = File.Exists(file) ? Regex.Match(File.ReadAllText(file), "INTID=(.*)").Groups[1].Value.Trim() : string.Empty;
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "INTID=" + (id.Length > 0 ? id : Configuration.Ident.ToString(CultureInfo.InvariantCulture)) + "\nAPPVERS=" + Firmware + "\n");
+        }
+
+        /// <summary>The files a unit leaves the factory with, where absent: /mnt/flash/CfgFile (where each configuration file is kept:
+        /// /mnt/data/config/, the stand-in's own layout), no host in CommHosts, and CommCfg's communication settings.</summary>
+        private void WriteFactoryFiles()
+        {
+            void Factory(string path, string contents)
+            {
+                var file = LocalPath(path);
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                if (!File.Exists(file))
+                    File.WriteAllText(file, contents);
+            }
+            var ids = new[] { "Ident", "Access", "NewIdent", "NewAccess", "AccessLvls", "CardSets", "CommCfg", "CommHosts", "DoorGroups", "Elevator",
+                "EventLog", "EventMsg", "Fmts", "Heartbeat", "HereIAm", "Holidays", "InterfaceBoards", "IoLinkerRules", "Keypads", "MsgPriority",
+                "PinReaders", "Readers", "Schedules" };
+            Factory("/mnt/flash/CfgFile", "# id path\n" + string.Concat(ids.Select(id => id.ToLowerInvariant() + " " + ConfigFolder + id + "\n")));
+            Factory(ConfigFolder + "CommHosts", "# cmd wait pings user script host channel rfu seed\n");
+            Factory(ConfigFolder + "CommCfg", "connect_on_start 0\nmaintain_host_connection 1\nconnection_port 4070\nlisten_port 4050\nreconnect_interval 15\n" +
+                "timeout 60\nuse_encryption " + (Configuration.Encrypted ? "1" : "0") + "\nmessage_response_time 10\n");
+        }
+
+        private const string ConfigFolder = "/mnt/data/config/";
+
         private const string InstalledPackage = "/mnt/flash/firmware/update.rpm";
 
         /// <summary>The version a firmware package names in its "Version=a.b.c.d" line; null without one.</summary>
@@ -193,6 +227,7 @@ namespace VertXUnit
             Directory.CreateDirectory(Path.GetDirectoryName(installed));
             File.Copy(package, installed, true);
             Firmware = VersionOf(installed) ?? Firmware;
+            WriteInternalId();
             Trace("Firmware installed: " + Firmware);
             return "Installed firmware " + Firmware;
         }

@@ -28,7 +28,8 @@ namespace VertXUnit
             var address = unit.Configuration.Address;
             if (ports.Discovery != 0)
             {
-                var udp = new UdpClient(new IPEndPoint(address, ports.Discovery));
+                // The discovery datagram is a broadcast: it is heard on every interface, as a unit does.
+                var udp = new UdpClient(new IPEndPoint(IPAddress.Any, ports.Discovery));
                 m_open.Add(udp);
                 Task.Run(() => AnswerDiscovery(udp));
             }

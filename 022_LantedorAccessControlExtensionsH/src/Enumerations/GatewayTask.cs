@@ -36,7 +36,6 @@ public enum GatewayTask
     FakeTask_NewElevatorFW = 2049,
     FakeTask_ReadersChanged = 2050,
     // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
-    MyKong,
     ERTReader,
     DbPreIndexRequested,
     DbPreIndex,
@@ -55,12 +54,8 @@ public enum GatewayTask
     AccessManager,
     SyncComplete,
     DoorSchedules,
-    Identification,
     RS485,
-    Communication,
     Unknown,
-    IOLinkerTask,
-    PostAccessProcessor,
     Fake1,
     Fake2,
     Fake3,
@@ -82,4 +77,11 @@ public enum GatewayTask
     EverythingNoDownload,
     DatabaseRebuild,
     Everything,
+    // Names the callers use for the tasks above.
+    // The connection-info restart: the task that reads CommCfg and CommHosts.
+    MyKong = CommTask,
+    Identification = Ident,
+    Communication = CommTask,
+    IOLinkerTask = IOLinker,
+    PostAccessProcessor = Pap,
 }

@@ -3,15 +3,10 @@
 // unit's configuration (address, account, pinned certificate), creates the extension through the container as the role
 // does and connects it.
 using System;
-using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.AccessControl.Tools;
-using Lantedor.Diagnostics.Logging;
-using Lantedor.Reflection;
-using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension.SMC;
@@ -26,7 +21,7 @@ namespace SMCUnitExample.Host
     {
         public ExtensionHost(UnitConfiguration unit)
         {
-            Plugin = FindPlugin(SmcExtensionType);
+            Plugin = PluginScan.Find(SmcExtensionType);
             Plugin.HostlifetimeNotifications.OnHostLoad(Container);
             var pool = new HostThreadPool();
             Container.RegisterInstance<IThreadPool>(pool);
@@ -62,18 +57,6 @@ namespace SMCUnitExample.Host
         public HostProgressReport Progress { get; } = new HostProgressReport();
         public SMCDescriptor Descriptor { get; }
         public SMCExtension Extension { get; }
-
-        /// <summary>
-        /// Finds the plug-in of an extension type as the role does: the plug-in folder's assemblies are scanned for the
-        /// descriptor they map, and the plug-in's entry is the one the same assembly maps.
-        /// </summary>
-        private static IDeviceExtensionPluginDescriptor FindPlugin(byte extensionType)
-        {
-            var known = new DiscoverDescriptorsFromFilesService(GlobalLogManager.GetClassLogger(typeof(ExtensionHost)), "Lantedor.AccessControl.Extensions.*.dll")
-                .TryGetPlugin(extensionType) ?? throw new InvalidOperationException("No plug-in of extension type " + extensionType + " in " + GlobalDefinitions.PluginFolder);
-            return (IDeviceExtensionPluginDescriptor)Activator.CreateInstance(known.SourceAssembly.GetCustomAttributes<AssemblyLevelMappingAttribute>()
-                .Single(m => m.Contract == typeof(IDeviceExtensionPluginDescriptor)).Implementation);
-        }
 
         /// <summary>Connects the extension to the unit its descriptor names, as an enrolment by the user.</summary>
         public Task<ExtensionConnectionResult> ConnectAsync(CancellationToken cancellationToken)

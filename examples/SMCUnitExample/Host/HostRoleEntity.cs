@@ -13,6 +13,7 @@ namespace SMCUnitExample.Host
             : base(EntityType.Role, name, roleGuid)
         {
             RoleServers = new Dictionary<Guid, RoleServerInfo> { [server] = new RoleServerInfo(0) };
+            CurrentServer = server;
             Agents = new List<Guid>();
         }
 
@@ -22,6 +23,7 @@ namespace SMCUnitExample.Host
         public Guid RoleType => Guid.Empty;
         public Guid RoleSubType => Guid.Empty;
         public Guid AssociatedRootArea => Guid.Empty;
+        public Guid CurrentServer { get; }
 
         public void GetAllChildren(ICollection<Guid> children, bool recursive)
         {
@@ -29,7 +31,6 @@ namespace SMCUnitExample.Host
                 children.Add(child);
         }
         bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.ConvertOwnedEntitiesToLocalOnRoleDelete { get => throw new System.NotSupportedException(); set => throw new System.NotSupportedException(); }
-        Guid Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.CurrentServer => throw new System.NotSupportedException();
         bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.Disabled => throw new System.NotSupportedException();
         List<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.GetOwnershipEntities(EntityType entityType, bool recursive, bool includeInactive) => throw new System.NotSupportedException();
         IList<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBORole.GetPartitions() => throw new System.NotSupportedException();

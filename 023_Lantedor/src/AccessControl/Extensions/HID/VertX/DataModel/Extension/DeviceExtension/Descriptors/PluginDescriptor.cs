@@ -11,6 +11,10 @@ using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension;
 using Lantedor.Synergis.Common.Enumerations;
 
+// The host's plug-in scan finds this driver by its descriptor, then takes this entry from the same assembly.
+[assembly: Lantedor.Reflection.AssemblyLevelMapping(typeof(IDeviceExtensionDescriptor), typeof(Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors.Descriptor))]
+[assembly: Lantedor.Reflection.AssemblyLevelMapping(typeof(IDeviceExtensionPluginDescriptor), typeof(Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors.PluginDescriptor))]
+
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors
 {
    public class PluginDescriptor : IDeviceExtensionPluginDescriptor

@@ -1,0 +1,95 @@
+// The access manager role's part for one VertX unit, as this example host plays it: it finds the plug-in by scanning
+// the plug-in folder and loads it (its services registered in the host container), discovers units as the role does,
+// makes the unit's descriptor and connection info from the unit's configuration, asks the plug-in for the extension
+// type of that connection (the legacy or the secure driver, loaded by file name), creates it through the container and
+// connects it.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.VertXInfo;
+using Lantedor.AccessControl.Tools;
+using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
+using Lantedor.Synergis.Common.Enumerations;
+using SMCUnitExample.Host;
+using Unity;
+using Unity.Resolution;
+
+namespace VertXUnitExample.Host
+{
+    public sealed class ExtensionHost : IDisposable
+    {
+        public ExtensionHost(UnitConfiguration unit)
+        {
+            // 023 loads the drivers by bare file name, from the current directory: the plug-in folder.
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            Plugin = PluginScan.Find((byte)ExtensionType.VertX);
+            Plugin.HostlifetimeNotifications.OnHostLoad(Container);
+            var pool = new HostThreadPool();
+            Container.RegisterInstance<IThreadPool>(pool);
+            Container.RegisterInstance<IThreadPool>("ProxyInteractionThreadPool", pool);
+            Container.RegisterInstance("RoleGuid", RoleGuid);
+            Datastore = new HostDatastore(RoleGuid);
+            DataModel = new HostDataModel(Datastore);
+            Datastore.Add(new HostRoleEntity(RoleGuid, "Access manager", Guid.NewGuid()));
+
+            Descriptor = (Descriptor)Activator.CreateInstance(Plugin.ExtensionDescriptorType);
+            Descriptor.StaticIPAddress = unit.Address;
+            Descriptor.Username = unit.Username ?? Descriptor.Username;
+            Descriptor.Password = unit.Password ?? Descriptor.Password;
+            // The descriptor's web administrator password starts as the platform's cipher of an empty text: it is set here.
+            Descriptor.WebAdminPassword = unit.WebAdminPassword;
+            Descriptor.SharedSeed = unit.SharedSeed;
+            Descriptor.SecureMode = unit.Secure;
+            ConnectionInfo = new VertXExtensionConnectionInfo(new IPEndPoint(unit.Address, Descriptor.ControlPort), Descriptor.Username, Descriptor.Password,
+                unit.SharedSeed, string.Empty, unit.Secure);
+
+            Extension = (ExtensionBase)Container.Resolve(Plugin.GetTypeExtension(ConnectionInfo),
+                new ParameterOverride("proxy", Datastore),
+                new ParameterOverride("dataModel", DataModel),
+                new ParameterOverride("oDescriptor", Descriptor),
+                new ParameterOverride("eventTarget", Events),
+                new ParameterOverride("creationSource", "VertXUnitExample"));
+        }
+
+        public IDeviceExtensionPluginDescriptor Plugin { get; }
+        public IUnityContainer Container { get; } = new UnityContainer();
+        public Guid RoleGuid { get; } = Guid.NewGuid();
+        public HostDatastore Datastore { get; }
+        public HostDataModel DataModel { get; }
+        public HostEventPort Events { get; } = new HostEventPort();
+        public HostProgressReport Progress { get; } = new HostProgressReport();
+        public Descriptor Descriptor { get; }
+        public VertXExtensionConnectionInfo ConnectionInfo { get; }
+        public ExtensionBase Extension { get; }
+
+        /// <summary>Discovers the units that answer the plug-in's discovery within the given time, as the role does.</summary>
+        public IReadOnlyList<IDeviceExtensionDescriptor> Discover(TimeSpan wait)
+        {
+            var found = new List<IDeviceExtensionDescriptor>();
+            var discovery = (IDeviceDiscovery)Activator.CreateInstance(Plugin.TypeDiscovery);
+            discovery.DiscoveryPort = VertXDiscovery.VERTX_DISCOVERYPORT;
+            discovery.OnUnitFound += d => { lock (found) found.Add(d); };
+            discovery.Init(IPAddress.Any, null);
+            discovery.TriggerDiscovery();
+            Thread.Sleep(wait);
+            discovery.Dispose();
+            lock (found)
+                return found.ToArray();
+        }
+
+        /// <summary>Connects the extension to the unit of its connection info, as an enrolment by the user.</summary>
+        public Task<ExtensionConnectionResult> ConnectAsync(CancellationToken cancellationToken)
+            => Extension.ConnectAsync(RoleGuid, IPAddress.Any, Progress, cancellationToken,
+                new ExtensionConnectionParameters { Info = ConnectionInfo }, true, false, false);
+
+        public void Dispose()
+        {
+            Extension.Dispose();
+            Container.Dispose();
+        }
+    }
+}

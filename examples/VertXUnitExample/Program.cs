@@ -1,0 +1,57 @@
+// Example host of the VertX plug-in (023 with its legacy driver 021): does the access manager role's part for one unit.
+// It finds the plug-in by scanning its folder, discovers the units that answer, makes the unit's descriptor and
+// connection info from the unit's configuration file, creates the extension the plug-in names for that connection
+// through the container, connects it and prints what the extension reported.
+//   mono VertXUnitExample.exe <unit configuration file>
+// The file holds "key=value" lines: Address (the unit's), Username, Password, SharedSeed and Secure=yes (the secure driver).
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
+using VertXUnitExample.Host;
+
+namespace VertXUnitExample
+{
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            if (args.Length < 1)
+            {
+                Console.Error.WriteLine("Usage: VertXUnitExample <unit configuration file>");
+                return 2;
+            }
+            try
+            {
+                return RunAsync(UnitConfiguration.Load(args[0])).GetAwaiter().GetResult();
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine("Failed: " + ex);
+                return 1;
+            }
+        }
+
+        private static async Task<int> RunAsync(UnitConfiguration unit)
+        {
+            using (var host = new ExtensionHost(unit))
+            {
+                Console.WriteLine("Plug-in of extension type {0}: extension {1} created", host.Plugin.ExtensionType, host.Extension.GetType().FullName);
+                foreach (var found in host.Discover(TimeSpan.FromSeconds(2)))
+                    Console.WriteLine("Discovered unit {0}", found);
+                host.Events.Received += e => Console.WriteLine("  event {0}", e);
+
+                var result = await host.ConnectAsync(CancellationToken.None);
+                foreach (var step in host.Progress.Steps)
+                    Console.WriteLine("  enrolment: {0}", step);
+                if (result is ExtensionConnectionResult.Error error)
+                {
+                    Console.WriteLine("Connection failed: {0}", error.Exception?.Message);
+                    return 1;
+                }
+                Console.WriteLine("Connected ({0}) to unit {1}, firmware {2}", result.GetType().Name, host.Descriptor.PhysicalAddress, host.Descriptor.FirmwareVersion);
+                return 0;
+            }
+        }
+    }
+}
