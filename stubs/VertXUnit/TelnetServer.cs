@@ -93,7 +93,7 @@ namespace VertXUnit
                 case "df":
                     return "Filesystem           1k-blocks      Used Available Use% Mounted on\n/dev/flash3              61440     20480     40960  33% /mnt/flash\n/dev/flash4              14336      1024     13312   7% /mnt/transfer";
                 case "ps":
-                    return " 101 root       2412 S   /mnt/apps/bin/monitor\n 102 root       5120 S   /mnt/apps/bin/commtask";
+                    return Unit.ProcessList();
                 case "rpm":
                     var package = Unit.LocalPath(words.LastOrDefault() ?? string.Empty);
                     return File.Exists(package) ? "Preparing packages for installation..." : "error: open of " + words.LastOrDefault() + " failed: No such file or directory";
@@ -103,7 +103,7 @@ namespace VertXUnit
                     return "The system is going down NOW!\nSending SIGTERM to all processes";
                 default:
                     if (words[0].StartsWith("/etc/init.d/") || words[0] == "/sbin/changeover" || words[0] == "/sbin/rollback" || words[0] == "pkill")
-                        return words[0].StartsWith("/etc/init.d/") ? (words.ElementAtOrDefault(1) ?? "start") + "ing " + words[0].Substring(12) + ": OK" : string.Empty;
+                        return words[0].StartsWith("/etc/init.d/") ? Unit.RunService(words[0].Substring(12), words.ElementAtOrDefault(1) ?? "start") : string.Empty;
                     return "sh: " + words[0] + ": not found";
             }
         }

@@ -205,6 +205,40 @@ namespace VertXUnit
                 "timeout 60\nuse_encryption " + (Configuration.Encrypted ? "1" : "0") + "\nmessage_response_time 10\n");
         }
 
+        /// <summary>The unit's tasks: the service script that starts each, and its program (the stand-in's own names).</summary>
+        private static readonly string[][] s_tasks =
+        {
+            new[] { "logger", "eventlogger" }, new[] { "rs4850", "rs485_0" }, new[] { "rs4851", "rs485_1" }, new[] { "ident", "identtask" },
+            new[] { "linker", "io_linker" }, new[] { "local", "localio" }, new[] { "comm", "commtask" }, new[] { "access", "accesstask" },
+            new[] { "pap", "pap" }, new[] { "mon", "monitor" },
+        };
+        private readonly Dictionary<string, int> m_pids = new Dictionary<string, int>();
+        private int m_lastPid = 100;
+
+        /// <summary>The running tasks as ps lists them ("PID USER VSZ STAT COMMAND"); each task started at the first listing.</summary>
+        internal string ProcessList()
+        {
+            lock (m_pids)
+                return string.Join("\n", s_tasks.Select(t => string.Format(CultureInfo.InvariantCulture, "{0,5} root       2412 S   /mnt/apps/bin/{1}",
+                    m_pids.TryGetValue(t[0], out var pid) ? pid : m_pids[t[0]] = ++m_lastPid, t[1])));
+        }
+
+        /// <summary>Runs a service script: start and restart give its task a new process id.</summary>
+        internal string RunService(string script, string action)
+        {
+            lock (m_pids)
+            {
+                if (!s_tasks.Any(t => t[0] == script))
+                    return "sh: /etc/init.d/" + script + ": not found";
+                if (action != "stop")
+                    m_pids[script] = ++m_lastPid;
+                else
+                    m_pids.Remove(script);
+            }
+            Trace("Service " + script + " " + action);
+            return action + "ing " + script + ": OK";
+        }
+
         private const string ConfigFolder = "/mnt/data/config/";
 
         private const string InstalledPackage = "/mnt/flash/firmware/update.rpm";

@@ -13,6 +13,8 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExte
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.VertXInfo;
 using Lantedor.AccessControl.Tools;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
+using Lantedor.ServiceModel;
+using Lantedor.ServiceModel.Publishing.Core;
 using Lantedor.Synergis.Common.Enumerations;
 using SMCUnitExample.Host;
 using Unity;
@@ -26,6 +28,8 @@ namespace VertXUnitExample.Host
         {
             // 023 loads the drivers by bare file name, from the current directory: the plug-in folder.
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            // The role's process reaches the services it hosts (the plug-in's encryption service among them) through its portal.
+            GlobalServiceHost.ServicePortal = GlobalServiceHost.ServicePortal ?? new ProcessServicePortal();
             Plugin = PluginScan.Find((byte)ExtensionType.VertX);
             Plugin.HostlifetimeNotifications.OnHostLoad(Container);
             var pool = new HostThreadPool();
