@@ -52,7 +52,6 @@ public enum ConfigurationFile
     AccessFile = AccessDB,
     NewIdent = NewIdentDB,
     NewAccess = NewAccessDB,
-    AccessLvls = AccessGroups,
     CardSetDB = CardSets,
     CardSetFile = CardSets,
     FormatParsFile = Fmts,
