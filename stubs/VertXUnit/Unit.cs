@@ -118,6 +118,8 @@ namespace VertXUnit
                     return Format(1052, Cards.Changeover(this) + ";");
                 case 60:
                     return Format(1062, "0;");
+                case 92:
+                    return Format(1092, "0;" + Configuration.Interfaces + ";");
                 default:
                     return Format(1000 + code, "0;");
             }
@@ -186,7 +188,8 @@ namespace VertXUnit
         }
 
         /// <summary>The files a unit leaves the factory with, where absent: /mnt/flash/CfgFile (where each configuration file is kept:
-        /// /mnt/data/config/, the stand-in's own layout), no host in CommHosts, and CommCfg's communication settings.</summary>
+        /// /mnt/data/config/, the stand-in's own layout), the configuration files the host reads at its connection (empty but for a
+        /// comment), no host in CommHosts, CommCfg's communication settings, and the network file with the unit's address.</summary>
         private void WriteFactoryFiles()
         {
             void Factory(string path, string contents)
@@ -200,6 +203,10 @@ namespace VertXUnit
                 "EventLog", "EventMsg", "Fmts", "Heartbeat", "HereIAm", "Holidays", "InterfaceBoards", "IoLinkerRules", "Keypads", "MsgPriority",
                 "PinReaders", "Readers", "Schedules" };
             Factory("/mnt/flash/CfgFile", "# id path\n" + string.Concat(ids.Select(id => id.ToLowerInvariant() + " " + ConfigFolder + id + "\n")));
+            foreach (var id in new[] { "AccessLvls", "DoorGroups", "Readers", "Elevator", "IoLinkerRules", "Keypads" })
+                Factory(ConfigFolder + id, "# " + id + "\n");
+            Factory(ConfigFolder + "owner", "# owner\n");
+            Factory("/etc/sysconfig/network-scripts/ifcfg-eth0", "DEVICE=eth0\nBOOTPROTO=static\nIPADDR=" + Configuration.Address + "\nNETMASK=255.0.0.0\nGATEWAY=" + Configuration.Address + "\n");
             Factory(ConfigFolder + "CommHosts", "# cmd wait pings user script host channel rfu seed\n");
             Factory(ConfigFolder + "CommCfg", "connect_on_start 0\nmaintain_host_connection 1\nconnection_port 4070\nlisten_port 4050\nreconnect_interval 15\n" +
                 "timeout 60\nuse_encryption " + (Configuration.Encrypted ? "1" : "0") + "\nmessage_response_time 10\n");

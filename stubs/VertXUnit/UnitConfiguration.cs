@@ -41,6 +41,9 @@ namespace VertXUnit
         public string BoardType => Get("BoardType", "V2000");
         public string Firmware => Get("Firmware", "3.5.1.1483");
         public string SharedSeed => this["SharedSeed"];
+        /// <summary>The interface boards the unit finds, as its discovery reports them ("interface status id type:" each; by
+        /// default one reader interface, interface 0, its id from the MAC).</summary>
+        public string Interfaces => Get("Interfaces", "0 1 " + MacAddress.Replace(":", "").Substring(4).ToLowerInvariant() + " a:");
         /// <summary>With a shared seed and Encrypted=yes the unit greets with 1043 and encrypts the session.</summary>
         public bool Encrypted => !string.IsNullOrEmpty(SharedSeed) && string.Equals(Get("Encrypted", "yes"), "yes", StringComparison.OrdinalIgnoreCase);
         public string Username => Get("Username", "root");

@@ -108,7 +108,9 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.Api
                 if (fields.Length > 1 && fields[1] == "0012")
                 {
                     m_isConnected = true;
-                    Connected?.Invoke(this);
+                    // The extension's initialisation waits on answers: it runs off the connection's thread, which starts
+                    // reading and sending only once this returns.
+                    System.Threading.ThreadPool.QueueUserWorkItem(_ => Connected?.Invoke(this));
                 }
                 else
                 {
@@ -290,9 +292,10 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.Api
                 return false;
             }
             interfaces = response.DiscoverInterfaces;
-            if (response.Result != 0 || interfaces.Outcome?.Code.IsFailure() == true)
+            // The answer's status is dropped with its text (DiscoverInterfacesResponse): its outcome tells a failure.
+            if (interfaces.Outcome?.Code.IsFailure() == true)
             {
-                error.ErrorMessage = interfaces.Outcome?.Message ?? $"Interface discovery failed ({response.Result}).";
+                error.ErrorMessage = interfaces.Outcome.Message;
                 return false;
             }
             error = new VertXError { Success = true };

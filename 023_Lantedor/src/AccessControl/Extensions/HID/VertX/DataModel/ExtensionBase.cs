@@ -11,6 +11,7 @@ using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
+using Lantedor.AccessControl.Extensions.HID.VertX.Common.Builder;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
@@ -54,9 +55,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         /// <summary>Depth of the queue of alarms waiting for processing; null when the counter cannot be had.</summary>
         public static PerformanceCounter AlarmQueueDepthCounter { get; private set; }
 
-        /// <summary>Called once when the host loads the plug-in.</summary>
+        /// <summary>Called once when the host loads the plug-in: the card builder the drivers compile card databases with.</summary>
         public static void OnHostLoad()
         {
+            s_cardBuilder = s_cardBuilder ?? new VertXCardBuilder();
         }
 
         /// <summary>Called once when the host shuts down: releases what OnHostLoad took.</summary>

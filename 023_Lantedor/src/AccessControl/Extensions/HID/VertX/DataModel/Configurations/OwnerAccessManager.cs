@@ -19,6 +19,11 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
 
         public override ConfigurationFile ConfigurationFileType => ConfigurationFile.Owner;
 
+        // Not kept within CfgFile: the owner file is always here (the path CfgFile adds for it), known before CfgFile is read.
+        public override string RemoteFolder => "/mnt/data/config/";
+
+        public override string Filename => "owner";
+
         public override bool IsValid => AccessManagerGuid != Guid.Empty;
 
         public Guid AccessManagerGuid { get; set; }
