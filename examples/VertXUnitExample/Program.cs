@@ -8,6 +8,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
 using VertXUnitExample.Host;
 
 namespace VertXUnitExample
@@ -38,7 +39,7 @@ namespace VertXUnitExample
             {
                 Console.WriteLine("Plug-in of extension type {0}: extension {1} created", host.Plugin.ExtensionType, host.Extension.GetType().FullName);
                 foreach (var found in host.Discover(TimeSpan.FromSeconds(2)))
-                    Console.WriteLine("Discovered unit {0}", found);
+                    Console.WriteLine("Discovered unit {0} ({1}) at {2}, firmware {3}", ((Descriptor)found).Nickname, found.PhysicalAddress, ((Descriptor)found).DiscoveredIPAddress, found.FirmwareVersion);
                 host.Events.Received += e => Console.WriteLine("  event {0}", e);
 
                 var result = await host.ConnectAsync(CancellationToken.None);
@@ -49,7 +50,8 @@ namespace VertXUnitExample
                     Console.WriteLine("Connection failed: {0}", error.Exception?.Message);
                     return 1;
                 }
-                Console.WriteLine("Connected ({0}) to unit {1}, firmware {2}", result.GetType().Name, host.Descriptor.PhysicalAddress, host.Descriptor.FirmwareVersion);
+                var descriptor = host.Extension.DeviceExtensionDescriptor;
+                Console.WriteLine("Connected ({0}) to unit {1}, firmware {2}", result.GetType().Name, descriptor.PhysicalAddress, descriptor.FirmwareVersion);
                 return 0;
             }
         }

@@ -13,7 +13,8 @@ namespace Lantedor.AccessControl.Utils
             var result = new System.Collections.Generic.List<System.Net.IPAddress>();
             foreach (var nic in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces())
             {
-                if (nic.OperationalStatus != System.Net.NetworkInformation.OperationalStatus.Up)
+                // Linux reports its loopback interface's state as unknown: it is up as long as it has addresses.
+                if (nic.OperationalStatus != System.Net.NetworkInformation.OperationalStatus.Up && nic.OperationalStatus != System.Net.NetworkInformation.OperationalStatus.Unknown)
                     continue;
                 foreach (var unicast in nic.GetIPProperties().UnicastAddresses)
                 {

@@ -101,7 +101,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
 
         public ILogger ExposedLogger => Logger;
 
-        public bool IsConnected => m_fIsConnected;
+        /// <summary>Whether the host-command connection to the unit is up (the driver checks it before it reports itself connected).</summary>
+        public bool IsConnected => VertXWrapper?.IsConnected == true;
 
         public bool IsDisposed { get; protected set; }
 

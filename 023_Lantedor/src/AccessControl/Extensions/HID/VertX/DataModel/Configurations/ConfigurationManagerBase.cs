@@ -118,8 +118,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
             set => m_eBoardType = value;
         }
 
-        /// <summary>The unit's firmware version as the unit reports it; empty until it is known.</summary>
-        public string FirmwareVersion { get; set; }
+        /// <summary>The unit's firmware version as its InternalID file gives it (APPVERS); 0.0.0.0 until it is read.</summary>
+        public string FirmwareVersion => InternalIdConfig.AppVersion;
 
         public Version GetFirmwareVersion() => Version.TryParse(FirmwareVersion, out Version version) ? version : null;
 
