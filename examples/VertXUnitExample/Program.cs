@@ -1,8 +1,9 @@
 // Example host of the VertX plug-in (023 with its legacy driver 021): does the access manager role's part for one unit.
 // It finds the plug-in by scanning its folder, discovers the units that answer, makes the unit's descriptor and
 // connection info from the unit's configuration file, creates the extension the plug-in names for that connection
-// through the container, connects it and prints what the extension reported.
-//   mono VertXUnitExample.exe <unit configuration file>
+// through the container, connects it, starts its events, installs a firmware package when asked, and prints the events
+// the unit sends for some seconds (5 by default).
+//   mono VertXUnitExample.exe <unit configuration file> [--seconds N] [--firmware <package file>]
 // The file holds "key=value" lines: Address (the unit's), Username, Password, SharedSeed and Secure=yes (the secure driver).
 using System;
 using System.Threading;
@@ -17,14 +18,23 @@ namespace VertXUnitExample
     {
         private static int Main(string[] args)
         {
-            if (args.Length < 1)
+            if (args.Length != 1 && args.Length != 3 && args.Length != 5)
             {
-                Console.Error.WriteLine("Usage: VertXUnitExample <unit configuration file>");
+                Console.Error.WriteLine("Usage: VertXUnitExample <unit configuration file> [--seconds N] [--firmware <package file>]");
                 return 2;
             }
             try
             {
-                return RunAsync(UnitConfiguration.Load(args[0])).GetAwaiter().GetResult();
+                int seconds = 5;
+                string firmware = null;
+                for (int i = 1; i + 1 < args.Length; i += 2)
+                {
+                    if (args[i] == "--seconds")
+                        seconds = int.Parse(args[i + 1]);
+                    else if (args[i] == "--firmware")
+                        firmware = args[i + 1];
+                }
+                return RunAsync(UnitConfiguration.Load(args[0]), seconds, firmware).GetAwaiter().GetResult();
             }
             catch (Exception ex)
             {
@@ -33,7 +43,7 @@ namespace VertXUnitExample
             }
         }
 
-        private static async Task<int> RunAsync(UnitConfiguration unit)
+        private static async Task<int> RunAsync(UnitConfiguration unit, int seconds, string firmware)
         {
             using (var host = new ExtensionHost(unit))
             {
@@ -41,7 +51,6 @@ namespace VertXUnitExample
                 foreach (var found in host.Discover(TimeSpan.FromSeconds(2)))
                     Console.WriteLine("Discovered unit {0} ({1}) at {2}, firmware {3}", ((Descriptor)found).Nickname, found.PhysicalAddress, ((Descriptor)found).DiscoveredIPAddress, found.FirmwareVersion);
                 host.Events.Received += e => Console.WriteLine("  event {0}", e);
-
                 var result = await host.ConnectAsync(CancellationToken.None);
                 foreach (var step in host.Progress.Steps)
                     Console.WriteLine("  enrolment: {0}", step);
@@ -52,6 +61,12 @@ namespace VertXUnitExample
                 }
                 var descriptor = host.Extension.DeviceExtensionDescriptor;
                 Console.WriteLine("Connected ({0}) to unit {1}, firmware {2}", result.GetType().Name, descriptor.PhysicalAddress, descriptor.FirmwareVersion);
+
+                host.Extension.StartProcessingEvents();
+                if (firmware != null)
+                    Console.WriteLine("Firmware upgrade: {0}", host.InstallFirmware(firmware));
+                Console.WriteLine("Events of the unit for {0} s:", seconds);
+                await Task.Delay(TimeSpan.FromSeconds(seconds));
                 return 0;
             }
         }

@@ -1,6 +1,6 @@
 // The unit's telnet shell, as the drivers use it: login and password prompts ("Login incorrect" for a wrong account),
 // a "[user@name]# " prompt, and the few commands they send, worked on the unit's folder: ifconfig (eth0 with the unit's
-// MAC), ls, cat, rm, echo "…" > file, df -k, ps, rpm -i and rpm_post_install (firmware install), service restarts,
+// MAC), pwd, ls, cat, rm, echo "…" > file, df -k, ps, rpm -i and rpm_post_install (firmware install), service restarts,
 // changeover, rollback, reboot. Anything else answers "not found".
 using System;
 using System.IO;
@@ -90,6 +90,8 @@ namespace VertXUnit
                                 File.Delete(file);
                     }
                     return string.Empty;
+                case "pwd":
+                    return "/";
                 case "df":
                     return "Filesystem           1k-blocks      Used Available Use% Mounted on\n/dev/flash3              61440     20480     40960  33% /mnt/flash\n/dev/flash4              14336      1024     13312   7% /mnt/transfer";
                 case "ps":

@@ -13,9 +13,11 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExte
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.VertXInfo;
 using Lantedor.AccessControl.Tools;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
+using Lantedor.Sentinel.DeviceExtension;
 using Lantedor.ServiceModel;
 using Lantedor.ServiceModel.Publishing.Core;
 using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
 using SMCUnitExample.Host;
 using Unity;
 using Unity.Resolution;
@@ -89,6 +91,27 @@ namespace VertXUnitExample.Host
         public Task<ExtensionConnectionResult> ConnectAsync(CancellationToken cancellationToken)
             => Extension.ConnectAsync(RoleGuid, IPAddress.Any, Progress, cancellationToken,
                 new ExtensionConnectionParameters { Info = ConnectionInfo }, true, false, false);
+
+        /// <summary>Installs a firmware package on the connected unit, as the role does on the user's request.</summary>
+        public FirmwareUpgradeResult InstallFirmware(string packageFile)
+        {
+            using (var package = System.IO.File.OpenRead(packageFile))
+                return Extension.StartFirmwareUpgrade(package, false);
+        }
+
+        /// <summary>Enrols the connected unit in the host's directory (named after its MAC address).</summary>
+        public HostUnitEntity EnrolUnit()
+        {
+            var unit = new HostUnitEntity(Descriptor.PhysicalAddress, Plugin.ExtensionType, Descriptor.Username, Descriptor.StaticIPAddress);
+            Datastore.Add(unit);
+            return unit;
+        }
+
+        /// <summary>Runs an offline synchronisation of the unit, as the role does when the extension asks for one.</summary>
+        public Task<SuccessfulOfflineSynchronizationResult> SynchronizeAsync(HostUnitEntity unit, OfflineSynchronizationOperationType type, CancellationToken cancellationToken)
+            => Extension.OfflineSynchronizationAsync(Guid.NewGuid(), Datastore,
+                new OfflineSynchronizationInfo(new OfflineSynchronizationInfoCollection { new SynchronizationRequest(type) }, unit.EntityGuid),
+                keepAlive => { }, cancellationToken);
 
         public void Dispose()
         {

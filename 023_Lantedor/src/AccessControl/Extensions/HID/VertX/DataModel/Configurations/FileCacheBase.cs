@@ -12,6 +12,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
     {
         protected readonly ConfigurationManagerBase m_configManager;
         private readonly object m_lock = new object();
+        /// <summary>One transfer at a time: the unit's file-transfer client takes one (the connection and its initialisation both use it).</summary>
+        private readonly object m_transfer = new object();
         private string m_localFilePath;
 
         public event VoidDelegate<string> Trace;
@@ -66,14 +68,16 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
             string local = LocalPathOf(remoteFolder, fileName);
             if (File.Exists(local))
                 return local;
-            return GetFile(RemotePathOf(remoteFolder, fileName), local) && File.Exists(local) ? local : null;
+            lock (m_transfer)
+                return GetFile(RemotePathOf(remoteFolder, fileName), local) && File.Exists(local) ? local : null;
         }
 
         /// <summary>Fetches a unit file again, over the cached copy; null when it can't be had.</summary>
         public string FetchFile(string remoteFolder, string fileName)
         {
             string local = LocalPathOf(remoteFolder, fileName);
-            return GetFile(RemotePathOf(remoteFolder, fileName), local) && File.Exists(local) ? local : null;
+            lock (m_transfer)
+                return GetFile(RemotePathOf(remoteFolder, fileName), local) && File.Exists(local) ? local : null;
         }
 
         public async Task<string> FetchFileAsync(string remoteFolder, string fileName, CancellationToken token)
@@ -94,7 +98,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
                 return true;
             string pending = local + ".new";
             File.WriteAllText(pending, content);
-            if (!SendFile(RemotePathOf(remoteFolder, fileName), pending))
+            bool sent;
+            lock (m_transfer)
+                sent = SendFile(RemotePathOf(remoteFolder, fileName), pending);
+            if (!sent)
             {
                 File.Delete(pending);
                 return false;
@@ -123,7 +130,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
         /// <summary>Forgets every cached file of the unit, so the next reads go to the unit.</summary>
         /// <summary>Sends a file of this machine to the unit as it is (a binary file such as the card database), bypassing the cache.</summary>
         public bool SendLocalFile(string remoteFolder, string fileName, string localPath)
-            => SendFile(RemotePathOf(remoteFolder, fileName), localPath);
+        {
+            lock (m_transfer)
+                return SendFile(RemotePathOf(remoteFolder, fileName), localPath);
+        }
 
         public void Clear()
         {
