@@ -1,0 +1,66 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
+using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
+using VertXUnitExample.Host;
+using Xunit;
+
+namespace VertXUnitExample.Tests
+{
+    /// <summary>The VertX plug-in as the role finds, creates and drives it (the example host), against the unit stand-in.</summary>
+    public class ExtensionHostTests : IDisposable
+    {
+        private readonly UnitFixture m_unit = new UnitFixture();
+
+        public void Dispose() => m_unit.Dispose();
+
+        [Fact]
+        public void The_plugin_folder_scan_finds_the_vertx_plugin_and_its_discovery_finds_the_unit()
+        {
+            using (var host = new ExtensionHost(m_unit.Host))
+            {
+                Assert.IsType<PluginDescriptor>(host.Plugin);
+                Assert.Equal("Lantedor.Sentinel.DeviceExtension.VertX.Extension", host.Extension.GetType().FullName);
+
+                var found = (Descriptor)Assert.Single(host.Discover(TimeSpan.FromSeconds(2)));
+                Assert.Equal(new object[] { "00:06:8E:01:02:03", "127.0.0.1", "3.5.1.1483" }, new object[] { found.PhysicalAddress, found.DiscoveredIPAddress, found.FirmwareVersion });
+            }
+        }
+
+        [Fact]
+        public async Task The_legacy_driver_connects_over_an_encrypted_session_and_sends_the_units_configuration_files()
+        {
+            var commands = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            m_unit.Unit.Log += line => commands.Enqueue(line);
+            using (var host = new ExtensionHost(m_unit.Host))
+            {
+                var result = await host.ConnectAsync(CancellationToken.None);
+
+                Assert.IsType<ExtensionConnectionResult.Connected>(result);
+                Assert.Contains("Host session opened (encrypted)", commands);
+                Assert.Contains(commands, c => c.StartsWith("<< 0079;"));
+                Assert.Equal("3.5.1.1483", host.Extension.DeviceExtensionDescriptor.FirmwareVersion);
+                // The unit now reports to this host, with the shared seed, encrypted, and knows the role that owns it.
+                Assert.Matches(@"^1\s+5\s+6\s+\*\s+\*\s+\S+\s+1\s+\*\s+s33d\s*$", m_unit.File("/mnt/data/config/CommHosts").Split('\n').Single(l => l.Length > 0 && !l.StartsWith("#")));
+                Assert.Contains("use_encryption 1", m_unit.File("/mnt/data/config/CommCfg"));
+                Assert.Contains("AccessManager=" + host.RoleGuid, m_unit.File("/mnt/data/config/owner"));
+                await Task.Delay(500);
+            }
+        }
+
+        [Fact]
+        public async Task A_wrong_unit_password_fails_the_enrolment_as_a_bad_user_password()
+        {
+            m_unit.Host.Password = "wrong";
+            using (var host = new ExtensionHost(m_unit.Host))
+            {
+                var error = await Assert.ThrowsAnyAsync<Exception>(() => host.ConnectAsync(CancellationToken.None));
+
+                Assert.Contains("Telnet connection could not be established", error.Message);
+                Assert.Contains(host.Progress.Steps, s => s.Contains("error=" + (int)Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.VertXManualEnrollmentErrors.ErrorBadUserPassword));
+            }
+        }
+    }
+}

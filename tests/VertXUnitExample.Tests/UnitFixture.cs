@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using VertXUnit;
+
+
+namespace VertXUnitExample.Tests
+{
+    /// <summary>A VertX unit stand-in on this machine (its folder fresh), and the example host's configuration of it.</summary>
+    public sealed class UnitFixture : IDisposable
+    {
+        public UnitFixture()
+        {
+            Folder = Path.Combine(Path.GetTempPath(), "vertx-tests-" + Guid.NewGuid().ToString("N"));
+            Unit = new Unit(new VertXUnit.UnitConfiguration(new[] { "Address=127.0.0.1", "Mac=00:06:8E:01:02:03", "Name=VertX-Lobby", "SharedSeed=s33d",
+                "Username=root", "Password=pass", "Folder=" + Folder }));
+            Channels = new UnitChannels(Unit, new UnitPorts());
+            Host = new VertXUnitExample.Host.UnitConfiguration
+            {
+                Address = IPAddress.Loopback, Username = "root", Password = "pass", WebAdminPassword = "pass", SharedSeed = "s33d",
+            };
+        }
+
+        public string Folder { get; }
+        public Unit Unit { get; }
+        public UnitChannels Channels { get; }
+        public VertXUnitExample.Host.UnitConfiguration Host { get; }
+
+        /// <summary>The text of one of the unit's files.</summary>
+        public string File(string unitPath) => System.IO.File.ReadAllText(Unit.LocalPath(unitPath));
+
+        public void Dispose()
+        {
+            Channels.Dispose();
+            Directory.Delete(Folder, true);
+        }
+    }
+}
