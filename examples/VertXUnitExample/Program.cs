@@ -62,7 +62,9 @@ namespace VertXUnitExample
                 var descriptor = host.Extension.DeviceExtensionDescriptor;
                 Console.WriteLine("Connected ({0}) to unit {1}, firmware {2}", result.GetType().Name, descriptor.PhysicalAddress, descriptor.FirmwareVersion);
 
-                host.Extension.StartProcessingEvents();
+                host.EnrolUnit();
+                var offlineLogs = await host.StartEventsAsync();
+                Console.WriteLine("Offline logs: {0}", offlineLogs);
                 if (firmware != null)
                     Console.WriteLine("Firmware upgrade: {0}", host.InstallFirmware(firmware));
                 Console.WriteLine("Events of the unit for {0} s:", seconds);

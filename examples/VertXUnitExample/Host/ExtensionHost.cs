@@ -92,6 +92,13 @@ namespace VertXUnitExample.Host
             => Extension.ConnectAsync(RoleGuid, IPAddress.Any, Progress, cancellationToken,
                 new ExtensionConnectionParameters { Info = ConnectionInfo }, true, false, false);
 
+        /// <summary>Starts the unit's events as the role does once the unit is connected: its offline logs first, then the live events.</summary>
+        public Task<OfflineLogsDownloadResult> StartEventsAsync()
+        {
+            Extension.StartProcessingEvents();
+            return Extension.ProcessOfflineLogs(CancellationToken.None);
+        }
+
         /// <summary>Installs a firmware package on the connected unit, as the role does on the user's request.</summary>
         public FirmwareUpgradeResult InstallFirmware(string packageFile)
         {
@@ -99,11 +106,12 @@ namespace VertXUnitExample.Host
                 return Extension.StartFirmwareUpgrade(package, false);
         }
 
-        /// <summary>Enrols the connected unit in the host's directory (named after its MAC address).</summary>
+        /// <summary>Enrols the connected unit in the host's directory (named after its MAC address) and tells the extension which it is.</summary>
         public HostUnitEntity EnrolUnit()
         {
             var unit = new HostUnitEntity(Descriptor.PhysicalAddress, Plugin.ExtensionType, Descriptor.Username, Descriptor.StaticIPAddress);
             Datastore.Add(unit);
+            Extension.IsExistingUnit(unit.EntityGuid);
             return unit;
         }
 
