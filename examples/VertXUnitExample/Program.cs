@@ -1,11 +1,12 @@
 // Example host of the VertX plug-in (023 with its legacy driver 021): does the access manager role's part for one unit.
 // It finds the plug-in by scanning its folder, discovers the units that answer, makes the unit's descriptor and
 // connection info from the unit's configuration file, creates the extension the plug-in names for that connection
-// through the container, connects it, starts its events, installs a firmware package when asked, and prints the events
-// the unit sends for some seconds (5 by default).
-//   mono VertXUnitExample.exe <unit configuration file> [--seconds N] [--firmware <package file>]
+// through the container, connects it, starts its events, runs a web-console debug command or installs a firmware package
+// when asked, and prints the events the unit sends for some seconds (5 by default).
+//   mono VertXUnitExample.exe <unit configuration file> [--seconds N] [--firmware <package file>] [--debug <command> <arguments>…]
 // The file holds "key=value" lines: Address (the unit's), Username, Password, SharedSeed and Secure=yes (the secure driver).
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
@@ -18,23 +19,26 @@ namespace VertXUnitExample
     {
         private static int Main(string[] args)
         {
-            if (args.Length != 1 && args.Length != 3 && args.Length != 5)
+            if (args.Length < 1)
             {
-                Console.Error.WriteLine("Usage: VertXUnitExample <unit configuration file> [--seconds N] [--firmware <package file>]");
+                Console.Error.WriteLine("Usage: VertXUnitExample <unit configuration file> [--seconds N] [--firmware <package file>] [--debug <command> <arguments>…]");
                 return 2;
             }
             try
             {
                 int seconds = 5;
                 string firmware = null;
-                for (int i = 1; i + 1 < args.Length; i += 2)
+                string[] debugCommand = null;
+                for (int i = 1; i + 1 < args.Length && debugCommand == null; i += 2)
                 {
                     if (args[i] == "--seconds")
                         seconds = int.Parse(args[i + 1]);
                     else if (args[i] == "--firmware")
                         firmware = args[i + 1];
+                    else if (args[i] == "--debug")
+                        debugCommand = args.Skip(i + 1).ToArray();
                 }
-                return RunAsync(UnitConfiguration.Load(args[0]), seconds, firmware).GetAwaiter().GetResult();
+                return RunAsync(UnitConfiguration.Load(args[0]), seconds, firmware, debugCommand).GetAwaiter().GetResult();
             }
             catch (Exception ex)
             {
@@ -43,7 +47,7 @@ namespace VertXUnitExample
             }
         }
 
-        private static async Task<int> RunAsync(UnitConfiguration unit, int seconds, string firmware)
+        private static async Task<int> RunAsync(UnitConfiguration unit, int seconds, string firmware, string[] debugCommand)
         {
             using (var host = new ExtensionHost(unit))
             {
@@ -65,6 +69,11 @@ namespace VertXUnitExample
                 host.EnrolUnit();
                 var offlineLogs = await host.StartEventsAsync();
                 Console.WriteLine("Offline logs: {0}", offlineLogs);
+                if (debugCommand != null)
+                {
+                    ExtensionHost.RunDebugCommand(debugCommand[0], debugCommand.Skip(1).ToArray());
+                    Console.WriteLine("Web-console command {0} run", debugCommand[0]);
+                }
                 if (firmware != null)
                     Console.WriteLine("Firmware upgrade: {0}", host.InstallFirmware(firmware));
                 Console.WriteLine("Events of the unit for {0} s:", seconds);

@@ -51,6 +51,25 @@ namespace VertXUnitExample.Tests
         }
 
         [Fact]
+        public async Task A_web_console_debug_command_reaches_the_connected_unit()
+        {
+            var commands = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            m_unit.Unit.Log += line => commands.Enqueue(line);
+            using (var host = new ExtensionHost(m_unit.Host))
+            {
+                Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
+                int before = commands.Count(c => c.StartsWith("<< 0079;"));
+
+                ExtensionHost.RunDebugCommand("SendCommandToVertX", host.Descriptor.MacAddressShort, "79", "", "1079");
+
+                for (int i = 0; i < 20 && commands.Count(c => c.StartsWith("<< 0079;")) == before; i++)
+                    await Task.Delay(100);
+                Assert.Equal(before + 1, commands.Count(c => c.StartsWith("<< 0079;")));
+                await Task.Delay(500);
+            }
+        }
+
+        [Fact]
         public async Task A_wrong_unit_password_fails_the_enrolment_as_a_bad_user_password()
         {
             m_unit.Host.Password = "wrong";

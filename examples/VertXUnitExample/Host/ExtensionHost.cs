@@ -5,13 +5,18 @@
 // connects it.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.VertXInfo;
 using Lantedor.AccessControl.Tools;
+using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension;
 using Lantedor.ServiceModel;
@@ -104,6 +109,17 @@ namespace VertXUnitExample.Host
         {
             using (var package = System.IO.File.OpenRead(packageFile))
                 return Extension.StartFirmwareUpgrade(package, false);
+        }
+
+        /// <summary>
+        /// Runs a command of the role's web console on the plug-in's debug methods (023's DebugMethodController): the
+        /// method the [DebugMethod] of that display name marks, with the given text arguments turned into its parameters.
+        /// </summary>
+        public static void RunDebugCommand(string name, params string[] arguments)
+        {
+            var method = typeof(DebugMethodController).GetMethods(BindingFlags.Public | BindingFlags.Static)
+                .Single(m => m.GetCustomAttribute<DebugMethodAttribute>()?.DisplayName == name);
+            method.Invoke(null, method.GetParameters().Select((p, i) => Convert.ChangeType(arguments[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
         }
 
         /// <summary>Enrols the connected unit in the host's directory (named after its MAC address) and tells the extension which it is.</summary>
