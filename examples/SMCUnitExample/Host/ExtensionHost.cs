@@ -6,55 +6,30 @@ using System;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
-using Lantedor.AccessControl.Tools;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension.SMC;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
-using Unity;
-using Unity.Resolution;
 
 namespace SMCUnitExample.Host
 {
-    public sealed class ExtensionHost : IDisposable
+    public sealed class ExtensionHost : RoleHost
     {
-        public ExtensionHost(UnitConfiguration unit)
+        public ExtensionHost(UnitConfiguration unit) : base(SmcExtensionType)
         {
-            Plugin = PluginScan.Find(SmcExtensionType);
-            Plugin.HostlifetimeNotifications.OnHostLoad(Container);
-            var pool = new HostThreadPool();
-            Container.RegisterInstance<IThreadPool>(pool);
-            Container.RegisterInstance<IThreadPool>("ProxyInteractionThreadPool", pool);
-            Container.RegisterInstance("RoleGuid", RoleGuid);
-            Datastore = new HostDatastore(RoleGuid);
-            DataModel = new HostDataModel(Datastore);
-            Datastore.Add(new HostRoleEntity(RoleGuid, "Access manager", Guid.NewGuid()));
-
             Descriptor = (SMCDescriptor)Activator.CreateInstance(Plugin.ExtensionDescriptorType);
             Descriptor.RequestBase = unit.RequestBase;
             Descriptor.Username = unit.Username ?? Descriptor.Username;
             Descriptor.Password = unit.Password ?? Descriptor.Password;
             Descriptor.CertificateID = unit.PinnedCertificate;
 
-            Extension = (SMCExtension)Container.Resolve(Plugin.GetTypeExtension(null),
-                new ParameterOverride("proxy", Datastore),
-                new ParameterOverride("dataModel", DataModel),
-                new ParameterOverride("oDescriptor", Descriptor),
-                new ParameterOverride("eventsTarget", Events),
-                new ParameterOverride("creationSource", "SMCUnitExample"));
+            Extension = (SMCExtension)CreateExtension(Plugin.GetTypeExtension(null), Descriptor, "eventsTarget", "SMCUnitExample");
         }
 
         /// <summary>The extension type of SMC units, as the role has it from the unit it enrols.</summary>
         public const byte SmcExtensionType = 8;
 
-        public IDeviceExtensionPluginDescriptor Plugin { get; }
-        public IUnityContainer Container { get; } = new UnityContainer();
-        public Guid RoleGuid { get; } = Guid.NewGuid();
-        public HostDatastore Datastore { get; }
-        public HostDataModel DataModel { get; }
-        public HostEventPort Events { get; } = new HostEventPort();
-        public HostProgressReport Progress { get; } = new HostProgressReport();
         public SMCDescriptor Descriptor { get; }
         public SMCExtension Extension { get; }
 
@@ -78,10 +53,10 @@ namespace SMCUnitExample.Host
                 new OfflineSynchronizationInfo(new OfflineSynchronizationInfoCollection { new SynchronizationRequest(type) }, unit.EntityGuid),
                 keepAlive => { }, cancellationToken);
 
-        public void Dispose()
+        public override void Dispose()
         {
             Extension.Dispose();
-            Container.Dispose();
+            base.Dispose();
         }
     }
 }

@@ -15,38 +15,24 @@ using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.VertXInfo;
-using Lantedor.AccessControl.Tools;
 using Lantedor.Diagnostics.Logging;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension;
 using Lantedor.ServiceModel;
 using Lantedor.ServiceModel.Publishing.Core;
 using Lantedor.Synergis.Common.Enumerations;
-using Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
 using SMCUnitExample.Host;
-using Unity;
-using Unity.Resolution;
 
 namespace VertXUnitExample.Host
 {
-    public sealed class ExtensionHost : IDisposable
+    public sealed class ExtensionHost : RoleHost
     {
-        public ExtensionHost(UnitConfiguration unit)
+        public ExtensionHost(UnitConfiguration unit) : base((byte)ExtensionType.VertX)
         {
             // 023 loads the drivers by bare file name, from the current directory: the plug-in folder.
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             // The role's process reaches the services it hosts (the plug-in's encryption service among them) through its portal.
             GlobalServiceHost.ServicePortal = GlobalServiceHost.ServicePortal ?? new ProcessServicePortal();
-            Plugin = PluginScan.Find((byte)ExtensionType.VertX);
-            Plugin.HostlifetimeNotifications.OnHostLoad(Container);
-            var pool = new HostThreadPool();
-            Container.RegisterInstance<IThreadPool>(pool);
-            Container.RegisterInstance<IThreadPool>("ProxyInteractionThreadPool", pool);
-            Container.RegisterInstance("RoleGuid", RoleGuid);
-            Datastore = new HostDatastore(RoleGuid);
-            DataModel = new HostDataModel(Datastore);
-            Datastore.Add(new HostRoleEntity(RoleGuid, "Access manager", Guid.NewGuid()));
-
             Descriptor = (Descriptor)Activator.CreateInstance(Plugin.ExtensionDescriptorType);
             Descriptor.StaticIPAddress = unit.Address;
             Descriptor.Username = unit.Username ?? Descriptor.Username;
@@ -58,21 +44,9 @@ namespace VertXUnitExample.Host
             ConnectionInfo = new VertXExtensionConnectionInfo(new IPEndPoint(unit.Address, Descriptor.ControlPort), Descriptor.Username, Descriptor.Password,
                 unit.SharedSeed, string.Empty, unit.Secure);
 
-            Extension = (ExtensionBase)Container.Resolve(Plugin.GetTypeExtension(ConnectionInfo),
-                new ParameterOverride("proxy", Datastore),
-                new ParameterOverride("dataModel", DataModel),
-                new ParameterOverride("oDescriptor", Descriptor),
-                new ParameterOverride("eventTarget", Events),
-                new ParameterOverride("creationSource", "VertXUnitExample"));
+            Extension = (ExtensionBase)CreateExtension(Plugin.GetTypeExtension(ConnectionInfo), Descriptor, "eventTarget", "VertXUnitExample");
         }
 
-        public IDeviceExtensionPluginDescriptor Plugin { get; }
-        public IUnityContainer Container { get; } = new UnityContainer();
-        public Guid RoleGuid { get; } = Guid.NewGuid();
-        public HostDatastore Datastore { get; }
-        public HostDataModel DataModel { get; }
-        public HostEventPort Events { get; } = new HostEventPort();
-        public HostProgressReport Progress { get; } = new HostProgressReport();
         public Descriptor Descriptor { get; }
         public VertXExtensionConnectionInfo ConnectionInfo { get; }
         public ExtensionBase Extension { get; }
@@ -131,16 +105,10 @@ namespace VertXUnitExample.Host
             return unit;
         }
 
-        /// <summary>Runs an offline synchronisation of the unit, as the role does when the extension asks for one.</summary>
-        public Task<SuccessfulOfflineSynchronizationResult> SynchronizeAsync(HostUnitEntity unit, OfflineSynchronizationOperationType type, CancellationToken cancellationToken)
-            => Extension.OfflineSynchronizationAsync(Guid.NewGuid(), Datastore,
-                new OfflineSynchronizationInfo(new OfflineSynchronizationInfoCollection { new SynchronizationRequest(type) }, unit.EntityGuid),
-                keepAlive => { }, cancellationToken);
-
-        public void Dispose()
+        public override void Dispose()
         {
             Extension.Dispose();
-            Container.Dispose();
+            base.Dispose();
         }
     }
 }
