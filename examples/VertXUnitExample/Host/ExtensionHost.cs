@@ -27,10 +27,8 @@ namespace VertXUnitExample.Host
 {
     public sealed class ExtensionHost : RoleHost
     {
-        public ExtensionHost(UnitConfiguration unit) : base((byte)ExtensionType.VertX)
+        public ExtensionHost(UnitConfiguration unit) : base(FromPluginFolder((byte)ExtensionType.VertX))
         {
-            // 023 loads the drivers by bare file name, from the current directory: the plug-in folder.
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             // The role's process reaches the services it hosts (the plug-in's encryption service among them) through its portal.
             GlobalServiceHost.ServicePortal = GlobalServiceHost.ServicePortal ?? new ProcessServicePortal();
             Descriptor = (Descriptor)Activator.CreateInstance(Plugin.ExtensionDescriptorType);
@@ -50,6 +48,13 @@ namespace VertXUnitExample.Host
         public Descriptor Descriptor { get; }
         public VertXExtensionConnectionInfo ConnectionInfo { get; }
         public ExtensionBase Extension { get; }
+
+        /// <summary>023 loads the drivers by bare file name, from the current directory (already while the plug-in is scanned): the plug-in folder.</summary>
+        private static byte FromPluginFolder(byte extensionType)
+        {
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            return extensionType;
+        }
 
         /// <summary>Discovers the units that answer the plug-in's discovery within the given time, as the role does.</summary>
         public IReadOnlyList<IDeviceExtensionDescriptor> Discover(TimeSpan wait)
