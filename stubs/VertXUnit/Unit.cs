@@ -25,6 +25,8 @@ namespace VertXUnit
             Configuration = configuration;
             Directory.CreateDirectory(configuration.Folder);
             Firmware = VersionOf(LocalPath(InstalledPackage)) ?? configuration.Firmware;
+            WriteInternalId();
+            WriteFactoryFiles();
         }
 
         public UnitConfiguration Configuration { get; }
@@ -116,6 +118,8 @@ namespace VertXUnit
                     return Format(1052, Cards.Changeover(this) + ";");
                 case 60:
                     return Format(1062, "0;");
+                case 92:
+                    return Format(1092, "0;" + Configuration.Interfaces + ";");
                 default:
                     return Format(1000 + code, "0;");
             }
@@ -173,6 +177,77 @@ namespace VertXUnit
         private static bool TryHex(string text, out int value) =>
             int.TryParse(text.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? text.Substring(2) : text, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value);
 
+        /// <summary>The unit's /mnt/flash/InternalID: its id (INTID, as the host last wrote it, else the configured one) and the
+        /// firmware version running (APPVERS).</summary>
+        private void WriteInternalId()
+        {
+            var file = LocalPath("/mnt/flash/InternalID");
+            var id = File.Exists(file) ? Regex.Match(File.ReadAllText(file), "INTID=(.*)").Groups[1].Value.Trim() : string.Empty;
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "INTID=" + (id.Length > 0 ? id : Configuration.Ident.ToString(CultureInfo.InvariantCulture)) + "\nAPPVERS=" + Firmware + "\n");
+        }
+
+        /// <summary>The files a unit leaves the factory with, where absent: /mnt/flash/CfgFile (where each configuration file is kept:
+        /// /mnt/data/config/, the stand-in's own layout), the configuration files the host reads at its connection (empty but for a
+        /// comment), no host in CommHosts, CommCfg's communication settings, and the network file with the unit's address.</summary>
+        private void WriteFactoryFiles()
+        {
+            void Factory(string path, string contents)
+            {
+                var file = LocalPath(path);
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                if (!File.Exists(file))
+                    File.WriteAllText(file, contents);
+            }
+            var ids = new[] { "Ident", "Access", "NewIdent", "NewAccess", "AccessLvls", "CardSets", "CommCfg", "CommHosts", "DoorGroups", "Elevator",
+                "EventLog", "EventMsg", "Fmts", "Heartbeat", "HereIAm", "Holidays", "InterfaceBoards", "IoLinkerRules", "Keypads", "MsgPriority",
+                "PinReaders", "Readers", "Schedules" };
+            Factory("/mnt/flash/CfgFile", "# id path\n" + string.Concat(ids.Select(id => id.ToLowerInvariant() + " " + ConfigFolder + id + "\n")));
+            foreach (var id in new[] { "AccessLvls", "DoorGroups", "Readers", "Elevator", "IoLinkerRules", "Keypads" })
+                Factory(ConfigFolder + id, "# " + id + "\n");
+            Factory(ConfigFolder + "owner", "# owner\n");
+            Factory("/etc/sysconfig/network-scripts/ifcfg-eth0", "DEVICE=eth0\nBOOTPROTO=static\nIPADDR=" + Configuration.Address + "\nNETMASK=255.0.0.0\nGATEWAY=" + Configuration.Address + "\n");
+            Factory(ConfigFolder + "CommHosts", "# cmd wait pings user script host channel rfu seed\n");
+            Factory(ConfigFolder + "CommCfg", "connect_on_start 0\nmaintain_host_connection 1\nconnection_port 4070\nlisten_port 4050\nreconnect_interval 15\n" +
+                "timeout 60\nuse_encryption " + (Configuration.Encrypted ? "1" : "0") + "\nmessage_response_time 10\n");
+        }
+
+        /// <summary>The unit's tasks: the service script that starts each, and its program (the stand-in's own names).</summary>
+        private static readonly string[][] s_tasks =
+        {
+            new[] { "logger", "eventlogger" }, new[] { "rs4850", "rs485_0" }, new[] { "rs4851", "rs485_1" }, new[] { "ident", "identtask" },
+            new[] { "linker", "io_linker" }, new[] { "local", "localio" }, new[] { "comm", "commtask" }, new[] { "access", "accesstask" },
+            new[] { "pap", "pap" }, new[] { "mon", "monitor" },
+        };
+        private readonly Dictionary<string, int> m_pids = new Dictionary<string, int>();
+        private int m_lastPid = 100;
+
+        /// <summary>The running tasks as ps lists them ("PID USER VSZ STAT COMMAND"); each task started at the first listing.</summary>
+        internal string ProcessList()
+        {
+            lock (m_pids)
+                return string.Join("\n", s_tasks.Select(t => string.Format(CultureInfo.InvariantCulture, "{0,5} root       2412 S   /mnt/apps/bin/{1}",
+                    m_pids.TryGetValue(t[0], out var pid) ? pid : m_pids[t[0]] = ++m_lastPid, t[1])));
+        }
+
+        /// <summary>Runs a service script: start and restart give its task a new process id.</summary>
+        internal string RunService(string script, string action)
+        {
+            lock (m_pids)
+            {
+                if (!s_tasks.Any(t => t[0] == script))
+                    return "sh: /etc/init.d/" + script + ": not found";
+                if (action != "stop")
+                    m_pids[script] = ++m_lastPid;
+                else
+                    m_pids.Remove(script);
+            }
+            Trace("Service " + script + " " + action);
+            return action + "ing " + script + ": OK";
+        }
+
+        private const string ConfigFolder = "/mnt/data/config/";
+
         private const string InstalledPackage = "/mnt/flash/firmware/update.rpm";
 
         /// <summary>The version a firmware package names in its "Version=a.b.c.d" line; null without one.</summary>
@@ -193,6 +268,7 @@ namespace VertXUnit
             Directory.CreateDirectory(Path.GetDirectoryName(installed));
             File.Copy(package, installed, true);
             Firmware = VersionOf(installed) ?? Firmware;
+            WriteInternalId();
             Trace("Firmware installed: " + Firmware);
             return "Installed firmware " + Firmware;
         }

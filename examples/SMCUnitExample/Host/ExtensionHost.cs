@@ -3,77 +3,35 @@
 // unit's configuration (address, account, pinned certificate), creates the extension through the container as the role
 // does and connects it.
 using System;
-using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
-using Lantedor.AccessControl.Tools;
-using Lantedor.Diagnostics.Logging;
-using Lantedor.Reflection;
-using Lantedor.Sentinel.Common.Config.Define;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension;
 using Lantedor.Sentinel.DeviceExtension.SMC;
 using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
-using Unity;
-using Unity.Resolution;
 
 namespace SMCUnitExample.Host
 {
-    public sealed class ExtensionHost : IDisposable
+    public sealed class ExtensionHost : RoleHost
     {
-        public ExtensionHost(UnitConfiguration unit)
+        public ExtensionHost(UnitConfiguration unit) : base(SmcExtensionType)
         {
-            Plugin = FindPlugin(SmcExtensionType);
-            Plugin.HostlifetimeNotifications.OnHostLoad(Container);
-            var pool = new HostThreadPool();
-            Container.RegisterInstance<IThreadPool>(pool);
-            Container.RegisterInstance<IThreadPool>("ProxyInteractionThreadPool", pool);
-            Container.RegisterInstance("RoleGuid", RoleGuid);
-            Datastore = new HostDatastore(RoleGuid);
-            DataModel = new HostDataModel(Datastore);
-            Datastore.Add(new HostRoleEntity(RoleGuid, "Access manager", Guid.NewGuid()));
-
             Descriptor = (SMCDescriptor)Activator.CreateInstance(Plugin.ExtensionDescriptorType);
             Descriptor.RequestBase = unit.RequestBase;
             Descriptor.Username = unit.Username ?? Descriptor.Username;
             Descriptor.Password = unit.Password ?? Descriptor.Password;
             Descriptor.CertificateID = unit.PinnedCertificate;
 
-            Extension = (SMCExtension)Container.Resolve(Plugin.GetTypeExtension(null),
-                new ParameterOverride("proxy", Datastore),
-                new ParameterOverride("dataModel", DataModel),
-                new ParameterOverride("oDescriptor", Descriptor),
-                new ParameterOverride("eventsTarget", Events),
-                new ParameterOverride("creationSource", "SMCUnitExample"));
+            Extension = (SMCExtension)CreateExtension(Plugin.GetTypeExtension(null), Descriptor, "eventsTarget", "SMCUnitExample");
         }
 
         /// <summary>The extension type of SMC units, as the role has it from the unit it enrols.</summary>
         public const byte SmcExtensionType = 8;
 
-        public IDeviceExtensionPluginDescriptor Plugin { get; }
-        public IUnityContainer Container { get; } = new UnityContainer();
-        public Guid RoleGuid { get; } = Guid.NewGuid();
-        public HostDatastore Datastore { get; }
-        public HostDataModel DataModel { get; }
-        public HostEventPort Events { get; } = new HostEventPort();
-        public HostProgressReport Progress { get; } = new HostProgressReport();
         public SMCDescriptor Descriptor { get; }
         public SMCExtension Extension { get; }
-
-        /// <summary>
-        /// Finds the plug-in of an extension type as the role does: the plug-in folder's assemblies are scanned for the
-        /// descriptor they map, and the plug-in's entry is the one the same assembly maps.
-        /// </summary>
-        private static IDeviceExtensionPluginDescriptor FindPlugin(byte extensionType)
-        {
-            var known = new DiscoverDescriptorsFromFilesService(GlobalLogManager.GetClassLogger(typeof(ExtensionHost)), "Lantedor.AccessControl.Extensions.*.dll")
-                .TryGetPlugin(extensionType) ?? throw new InvalidOperationException("No plug-in of extension type " + extensionType + " in " + GlobalDefinitions.PluginFolder);
-            return (IDeviceExtensionPluginDescriptor)Activator.CreateInstance(known.SourceAssembly.GetCustomAttributes<AssemblyLevelMappingAttribute>()
-                .Single(m => m.Contract == typeof(IDeviceExtensionPluginDescriptor)).Implementation);
-        }
 
         /// <summary>Connects the extension to the unit its descriptor names, as an enrolment by the user.</summary>
         public Task<ExtensionConnectionResult> ConnectAsync(CancellationToken cancellationToken)
@@ -95,10 +53,10 @@ namespace SMCUnitExample.Host
                 new OfflineSynchronizationInfo(new OfflineSynchronizationInfoCollection { new SynchronizationRequest(type) }, unit.EntityGuid),
                 keepAlive => { }, cancellationToken);
 
-        public void Dispose()
+        public override void Dispose()
         {
             Extension.Dispose();
-            Container.Dispose();
+            base.Dispose();
         }
     }
 }

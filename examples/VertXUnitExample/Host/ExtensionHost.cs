@@ -1,0 +1,119 @@
+// The access manager role's part for one VertX unit, as this example host plays it: it finds the plug-in by scanning
+// the plug-in folder and loads it (its services registered in the host container), discovers units as the role does,
+// makes the unit's descriptor and connection info from the unit's configuration, asks the plug-in for the extension
+// type of that connection (the legacy or the secure driver, loaded by file name), creates it through the container and
+// connects it.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.VertXInfo;
+using Lantedor.Diagnostics.Logging;
+using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
+using Lantedor.Sentinel.DeviceExtension;
+using Lantedor.ServiceModel;
+using Lantedor.ServiceModel.Publishing.Core;
+using Lantedor.Synergis.Common.Enumerations;
+using SMCUnitExample.Host;
+
+namespace VertXUnitExample.Host
+{
+    public sealed class ExtensionHost : RoleHost
+    {
+        public ExtensionHost(UnitConfiguration unit) : base(FromPluginFolder((byte)ExtensionType.VertX))
+        {
+            // The role's process reaches the services it hosts (the plug-in's encryption service among them) through its portal.
+            GlobalServiceHost.ServicePortal = GlobalServiceHost.ServicePortal ?? new ProcessServicePortal();
+            Descriptor = (Descriptor)Activator.CreateInstance(Plugin.ExtensionDescriptorType);
+            Descriptor.StaticIPAddress = unit.Address;
+            Descriptor.Username = unit.Username ?? Descriptor.Username;
+            Descriptor.Password = unit.Password ?? Descriptor.Password;
+            // The descriptor's web administrator password starts as the platform's cipher of an empty text: it is set here.
+            Descriptor.WebAdminPassword = unit.WebAdminPassword;
+            Descriptor.SharedSeed = unit.SharedSeed;
+            Descriptor.SecureMode = unit.Secure;
+            ConnectionInfo = new VertXExtensionConnectionInfo(new IPEndPoint(unit.Address, Descriptor.ControlPort), Descriptor.Username, Descriptor.Password,
+                unit.SharedSeed, string.Empty, unit.Secure);
+
+            Extension = (ExtensionBase)CreateExtension(Plugin.GetTypeExtension(ConnectionInfo), Descriptor, "eventTarget", "VertXUnitExample");
+        }
+
+        public Descriptor Descriptor { get; }
+        public VertXExtensionConnectionInfo ConnectionInfo { get; }
+        public ExtensionBase Extension { get; }
+
+        /// <summary>023 loads the drivers by bare file name, from the current directory (already while the plug-in is scanned): the plug-in folder.</summary>
+        private static byte FromPluginFolder(byte extensionType)
+        {
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            return extensionType;
+        }
+
+        /// <summary>Discovers the units that answer the plug-in's discovery within the given time, as the role does.</summary>
+        public IReadOnlyList<IDeviceExtensionDescriptor> Discover(TimeSpan wait)
+        {
+            var found = new List<IDeviceExtensionDescriptor>();
+            var discovery = (IDeviceDiscovery)Activator.CreateInstance(Plugin.TypeDiscovery);
+            discovery.DiscoveryPort = VertXDiscovery.VERTX_DISCOVERYPORT;
+            discovery.OnUnitFound += d => { lock (found) found.Add(d); };
+            discovery.Init(IPAddress.Any, null);
+            discovery.TriggerDiscovery();
+            Thread.Sleep(wait);
+            discovery.Dispose();
+            lock (found)
+                return found.ToArray();
+        }
+
+        /// <summary>Connects the extension to the unit of its connection info, as an enrolment by the user.</summary>
+        public Task<ExtensionConnectionResult> ConnectAsync(CancellationToken cancellationToken)
+            => Extension.ConnectAsync(RoleGuid, IPAddress.Any, Progress, cancellationToken,
+                new ExtensionConnectionParameters { Info = ConnectionInfo }, true, false, false);
+
+        /// <summary>Starts the unit's events as the role does once the unit is connected: its offline logs first, then the live events.</summary>
+        public Task<OfflineLogsDownloadResult> StartEventsAsync()
+        {
+            Extension.StartProcessingEvents();
+            return Extension.ProcessOfflineLogs(CancellationToken.None);
+        }
+
+        /// <summary>Installs a firmware package on the connected unit, as the role does on the user's request.</summary>
+        public FirmwareUpgradeResult InstallFirmware(string packageFile)
+        {
+            using (var package = System.IO.File.OpenRead(packageFile))
+                return Extension.StartFirmwareUpgrade(package, false);
+        }
+
+        /// <summary>
+        /// Runs a command of the role's web console on the plug-in's debug methods (023's DebugMethodController): the
+        /// method the [DebugMethod] of that display name marks, with the given text arguments turned into its parameters.
+        /// </summary>
+        public static void RunDebugCommand(string name, params string[] arguments)
+        {
+            var method = typeof(DebugMethodController).GetMethods(BindingFlags.Public | BindingFlags.Static)
+                .Single(m => m.GetCustomAttribute<DebugMethodAttribute>()?.DisplayName == name);
+            method.Invoke(null, method.GetParameters().Select((p, i) => Convert.ChangeType(arguments[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+        }
+
+        /// <summary>Enrols the connected unit in the host's directory (named after its MAC address) and tells the extension which it is.</summary>
+        public HostUnitEntity EnrolUnit()
+        {
+            var unit = new HostUnitEntity(Descriptor.PhysicalAddress, Plugin.ExtensionType, Descriptor.Username, Descriptor.StaticIPAddress);
+            Datastore.Add(unit);
+            Extension.IsExistingUnit(unit.EntityGuid);
+            return unit;
+        }
+
+        public override void Dispose()
+        {
+            Extension.Dispose();
+            base.Dispose();
+        }
+    }
+}

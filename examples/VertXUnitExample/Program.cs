@@ -1,0 +1,85 @@
+// Example host of the VertX plug-in (023 with its legacy driver 021): does the access manager role's part for one unit.
+// It finds the plug-in by scanning its folder, discovers the units that answer, makes the unit's descriptor and
+// connection info from the unit's configuration file, creates the extension the plug-in names for that connection
+// through the container, connects it, starts its events, runs a web-console debug command or installs a firmware package
+// when asked, and prints the events the unit sends for some seconds (5 by default).
+//   mono VertXUnitExample.exe <unit configuration file> [--seconds N] [--firmware <package file>] [--debug <command> <arguments>…]
+// The file holds "key=value" lines: Address (the unit's), Username, Password, SharedSeed and Secure=yes (the secure driver).
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
+using VertXUnitExample.Host;
+
+namespace VertXUnitExample
+{
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            if (args.Length < 1)
+            {
+                Console.Error.WriteLine("Usage: VertXUnitExample <unit configuration file> [--seconds N] [--firmware <package file>] [--debug <command> <arguments>…]");
+                return 2;
+            }
+            try
+            {
+                int seconds = 5;
+                string firmware = null;
+                string[] debugCommand = null;
+                for (int i = 1; i + 1 < args.Length && debugCommand == null; i += 2)
+                {
+                    if (args[i] == "--seconds")
+                        seconds = int.Parse(args[i + 1]);
+                    else if (args[i] == "--firmware")
+                        firmware = args[i + 1];
+                    else if (args[i] == "--debug")
+                        debugCommand = args.Skip(i + 1).ToArray();
+                }
+                return RunAsync(UnitConfiguration.Load(args[0]), seconds, firmware, debugCommand).GetAwaiter().GetResult();
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine("Failed: " + ex);
+                return 1;
+            }
+        }
+
+        private static async Task<int> RunAsync(UnitConfiguration unit, int seconds, string firmware, string[] debugCommand)
+        {
+            using (var host = new ExtensionHost(unit))
+            {
+                Console.WriteLine("Plug-in of extension type {0}: extension {1} created", host.Plugin.ExtensionType, host.Extension.GetType().FullName);
+                foreach (var found in host.Discover(TimeSpan.FromSeconds(2)))
+                    Console.WriteLine("Discovered unit {0} ({1}) at {2}, firmware {3}", ((Descriptor)found).Nickname, found.PhysicalAddress, ((Descriptor)found).DiscoveredIPAddress, found.FirmwareVersion);
+                host.Events.Received += e => Console.WriteLine("  event {0}", e);
+                var result = await host.ConnectAsync(CancellationToken.None);
+                foreach (var step in host.Progress.Steps)
+                    Console.WriteLine("  enrolment: {0}", step);
+                if (result is ExtensionConnectionResult.Error error)
+                {
+                    Console.WriteLine("Connection failed: {0}", error.Exception?.Message);
+                    return 1;
+                }
+                var descriptor = host.Extension.DeviceExtensionDescriptor;
+                Console.WriteLine("Connected ({0}) to unit {1}, firmware {2}", result.GetType().Name, descriptor.PhysicalAddress, descriptor.FirmwareVersion);
+
+                host.EnrolUnit();
+                var offlineLogs = await host.StartEventsAsync();
+                Console.WriteLine("Offline logs: {0}", offlineLogs);
+                if (debugCommand != null)
+                {
+                    ExtensionHost.RunDebugCommand(debugCommand[0], debugCommand.Skip(1).ToArray());
+                    Console.WriteLine("Web-console command {0} run", debugCommand[0]);
+                }
+                if (firmware != null)
+                    Console.WriteLine("Firmware upgrade: {0}", host.InstallFirmware(firmware));
+                Console.WriteLine("Events of the unit for {0} s:", seconds);
+                await Task.Delay(TimeSpan.FromSeconds(seconds));
+                return 0;
+            }
+        }
+    }
+}
