@@ -13,7 +13,7 @@ namespace VertXUnit
         {
             if (args.Length < 1)
             {
-                Console.Error.WriteLine("Usage: VertXUnit <unit.conf> [--discovery P] [--command P] [--tls P] [--telnet P] [--ftp P] [--seconds N]  (port 0: channel off)");
+                Console.Error.WriteLine("Usage: VertXUnit <unit.conf> [--discovery P] [--command P] [--tls P] [--telnet P] [--ftp P] [--web P] [--seconds N]  (port 0: channel off)");
                 return 2;
             }
             var ports = new UnitPorts();
@@ -28,6 +28,7 @@ namespace VertXUnit
                     case "--tls": ports.Tls = value; break;
                     case "--telnet": ports.Telnet = value; break;
                     case "--ftp": ports.Ftp = value; break;
+                    case "--web": ports.Web = value; break;
                     case "--seconds": seconds = value; break;
                     default: Console.Error.WriteLine("Unknown option " + args[i]); return 2;
                 }
@@ -38,9 +39,9 @@ namespace VertXUnit
             using (var stop = new ManualResetEventSlim())
             {
                 Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
-                Console.WriteLine("VertX unit {0} ({1}) on {2}: discovery {3}, commands {4}, TLS {5}, telnet {6}, FTP {7}; folder {8}",
+                Console.WriteLine("VertX unit {0} ({1}) on {2}: discovery {3}, commands {4}, TLS {5}, telnet {6}, FTP {7}, web {9}; folder {8}",
                     unit.Configuration.Name, unit.Configuration.MacAddress, unit.Configuration.Address, ports.Discovery, ports.Command, ports.Tls,
-                    ports.Telnet, ports.Ftp, unit.Configuration.Folder);
+                    ports.Telnet, ports.Ftp, unit.Configuration.Folder, ports.Web);
                 new Thread(() =>
                 {
                     string line;

@@ -119,7 +119,10 @@ namespace VertXUnit
                 case 60:
                     return Format(1062, "0;");
                 case 92:
-                    return Format(1092, "0;" + Configuration.Interfaces + ";");
+                    // The boards are on RS-485 chain 0; another chain's probe finds none.
+                    return Format(1092, "0;" + (fields[0] == "0" || fields[0].Length == 0 ? Configuration.Interfaces : "0 -1 00000000 ?:") + ";");
+                case 29: case 30: case 33:
+                    return Format(1000 + code, UnitFiles.Answer(this, code, fields));
                 default:
                     return Format(1000 + code, "0;");
             }

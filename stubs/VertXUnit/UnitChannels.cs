@@ -1,6 +1,6 @@
 // Starts the unit's channels on its configured address: discovery (UDP), the host-command channel (TCP: plain or
 // encrypted as the unit's configuration says), the same channel over TLS with a self-signed certificate made at
-// start, telnet and FTP. A port of 0 leaves that channel off.
+// start (or the one uploaded through the web setup), telnet, FTP and the HTTPS web setup. A port of 0 leaves that channel off.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -14,7 +14,7 @@ namespace VertXUnit
 {
     public sealed class UnitPorts
     {
-        public int Discovery = 4070, Command = 4050, Tls = 4433, Telnet = 23, Ftp = 21;
+        public int Discovery = 4070, Command = 4050, Tls = 4433, Telnet = 23, Ftp = 21, Web = 443;
     }
 
     public sealed class UnitChannels : IDisposable
@@ -35,11 +35,12 @@ namespace VertXUnit
             }
             if (ports.Command != 0)
                 m_open.Add(new CommandService(unit, ports.Command, null));
-            if (ports.Tls != 0)
-            {
+            if (ports.Tls != 0 || ports.Web != 0)
                 Certificate = TalrorixUnit.TlsFront.SelfSigned(unit.Configuration.Name);
+            if (ports.Tls != 0)
                 m_open.Add(new CommandService(unit, ports.Tls, Certificate));
-            }
+            if (ports.Web != 0)
+                m_open.Add(new WebSetup(unit, ports.Web, Certificate));
             if (ports.Telnet != 0)
                 m_open.Add(new TelnetServer(unit, ports.Telnet));
             if (ports.Ftp != 0)
@@ -84,13 +85,14 @@ namespace VertXUnit
                 var tls = new SslStream(client.GetStream(), false);
                 try
                 {
-                    tls.AuthenticateAsServer(m_certificate, false, System.Security.Authentication.SslProtocols.Tls12, false);
+                    tls.AuthenticateAsServer(WebSetup.OpinCertificate(Unit, m_certificate), false, System.Security.Authentication.SslProtocols.Tls12, false);
                 }
                 catch (Exception e)
                 {
                     Unit.Trace("TLS handshake refused: " + e.Message);
                     return;
                 }
+                Unit.Trace("TLS session, certificate " + tls.LocalCertificate?.Subject);
                 new CommandSession(Unit, tls, false).Run();
             }
         }

@@ -10,11 +10,12 @@ namespace VertXUnitExample.Tests
     /// <summary>A VertX unit stand-in on this machine (its folder fresh), and the example host's configuration of it.</summary>
     public sealed class UnitFixture : IDisposable
     {
-        public UnitFixture()
+        /// <param name="settings">"Key=Value" lines of the unit's configuration beside the common ones.</param>
+        public UnitFixture(params string[] settings)
         {
             Folder = Path.Combine(Path.GetTempPath(), "vertx-tests-" + Guid.NewGuid().ToString("N"));
             Unit = new Unit(new VertXUnit.UnitConfiguration(new[] { "Address=127.0.0.1", "Mac=00:06:8E:01:02:03", "Name=VertX-Lobby", "SharedSeed=s33d",
-                "Username=root", "Password=pass", "Folder=" + Folder }));
+                "Username=root", "Password=pass", "Folder=" + Folder }.Concat(settings)));
             Channels = new UnitChannels(Unit, new UnitPorts());
             Host = new VertXUnitExample.Host.UnitConfiguration
             {

@@ -43,7 +43,6 @@ public enum ConfigurationFile
     RequestedIdentFile,
     Schedule_Config,
     TaskFile,
-    TempFile,
     TimeHolidays,
     // The same files under the names CfgFile's ids and the drivers give them.
     Ident = IdentDB,
@@ -55,5 +54,6 @@ public enum ConfigurationFile
     CardSetDB = CardSets,
     CardSetFile = CardSets,
     FormatParsFile = Fmts,
+    TempFile = Fmts,
     Keypads = KeyPadFile,
 }

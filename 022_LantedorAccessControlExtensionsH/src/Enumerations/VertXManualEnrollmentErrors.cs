@@ -231,8 +231,9 @@ public enum VertXManualEnrollmentErrors
     InvalidSslCertificate,
     UnitFirmwareLessThanMinimum,
     HioModeTransitionFailed,
-    Success,
     FailToSetTimeZone,
     Unknown,
     NotConnected,
+    // No error, under the name the secure driver's initialisation compares with.
+    Success = None,
 }

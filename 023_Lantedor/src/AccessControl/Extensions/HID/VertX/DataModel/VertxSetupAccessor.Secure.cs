@@ -19,6 +19,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
     {
         private const string ConfigPage = "cgi-bin/Config.cgi";
 
+        /// <summary>The public key of the certificate each unit's web setup presented and the driver's validation accepted.</summary>
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> s_acceptedKeys = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
+
         /// <summary>The unit's supplemental configuration text (it holds a "Version=a.b.c.d" line).</summary>
         public static string getSupplementalConfiguration(string ip, string password)
             => Encoding.ASCII.GetString(Request(ip, password, "cgi-bin/SupplementalConfiguration.cgi", null, null));
@@ -84,12 +87,17 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         public static FSharpMap<string, string> toMap(this IDictionary<string, string> settings)
             => new FSharpMap<string, string>(settings.Select(setting => Tuple.Create(setting.Key, setting.Value)));
 
-        /// <summary>GET (no body) or POST of a page of the unit's web setup over HTTPS; the answer's bytes.</summary>
+        /// <summary>GET (no body) or POST of a page of the unit's web setup over HTTPS; the answer's bytes. A call without a
+        /// validation of its own accepts a trusted certificate or the one the driver's validation last accepted for that unit.</summary>
         private static byte[] Request(string ip, string password, string page, byte[] body, RemoteCertificateValidationCallback validation)
         {
             var request = (HttpWebRequest)WebRequest.Create($"https://{ip}/{page}");
             request.Credentials = new NetworkCredential("root", password);
-            request.ServerCertificateValidationCallback = validation;
+            request.ServerCertificateValidationCallback = validation == null
+                ? (RemoteCertificateValidationCallback)((sender, certificate, chain, errors) => errors == SslPolicyErrors.None
+                    || s_acceptedKeys.TryGetValue(ip, out var key) && key == certificate?.GetPublicKeyString())
+                : (sender, certificate, chain, errors) => validation(sender, certificate, chain, errors)
+                    && (s_acceptedKeys[ip] = certificate.GetPublicKeyString()) != null;
             if (body != null)
             {
                 request.Method = "POST";

@@ -187,6 +187,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
                 case BoardType.V1000:
                     return GetDefaultsForV1000((V1000StatusBit)statusBit);
                 case BoardType.V2000:
+                // The V100 and V2000 share their status bits: the defaults of either are the V2000's.
+                case BoardType.V100or2000:
                     return GetDefaultsForV2000((V2000StatusBit)statusBit);
                 case BoardType.Edge:
                     return GetDefaultsForEdge((EdgeStatusBit)statusBit);
@@ -341,12 +343,20 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
                 case V2000StatusBit.S_OTHER_0_AlarmInput_A0_TERM_S1:
                 case V2000StatusBit.S_OTHER_0_AlarmInput_B0_TERM_S2:
                 case V2000StatusBit.S_OTHER_0_AlarmInput_C0_TERM_S3:
+                // The board's own three inputs under their status bit names.
+                case V2000StatusBit.Tamper:
+                case V2000StatusBit.ACFailure:
+                case V2000StatusBit.Battery:
                     return ADLimits_V2000_AlarmInput_NO_2State;
                 case V2000StatusBit.S_D0:
                 case V2000StatusBit.S_D1:
+                case V2000StatusBit.Door1Monitor:
+                case V2000StatusBit.Door2Monitor:
                     return ADLimits_V2000_DoorSwitch_NC_2State;
                 case V2000StatusBit.S_REX0:
                 case V2000StatusBit.S_REX1:
+                case V2000StatusBit.Door1Rex:
+                case V2000StatusBit.Door2Rex:
                     return ADLimits_V2000_RexSwitch_NO_2State;
                 default:
                     // ReSharper disable once NotResolvedInText
