@@ -3,9 +3,11 @@
 // connection info from the unit's configuration file, creates the extension the plug-in names for that connection
 // through the container, connects it, starts its events, runs a web-console debug command or installs a firmware package
 // when asked, and prints the events the unit sends for some seconds (5 by default).
-//   mono VertXUnitExample.exe <unit configuration file> [--seconds N] [--firmware <package file>] [--debug <command> <arguments>…]
+//   mono VertXUnitExample.exe <unit configuration file> [--seconds N] [--firmware <package file>]
+//       [--eeprom <interface> <address (hex)> <value (hex)>] [--debug <command> <arguments>…]
 // The file holds "key=value" lines: Address (the unit's), Username, Password, SharedSeed and Secure=yes (the secure driver).
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -21,13 +23,14 @@ namespace VertXUnitExample
         {
             if (args.Length < 1)
             {
-                Console.Error.WriteLine("Usage: VertXUnitExample <unit configuration file> [--seconds N] [--firmware <package file>] [--debug <command> <arguments>…]");
+                Console.Error.WriteLine("Usage: VertXUnitExample <unit configuration file> [--seconds N] [--firmware <package file>] [--eeprom <interface> <address (hex)> <value (hex)>] [--debug <command> <arguments>…]");
                 return 2;
             }
             try
             {
                 int seconds = 5;
                 string firmware = null;
+                string[] eeprom = null;
                 string[] debugCommand = null;
                 for (int i = 1; i + 1 < args.Length && debugCommand == null; i += 2)
                 {
@@ -35,10 +38,15 @@ namespace VertXUnitExample
                         seconds = int.Parse(args[i + 1]);
                     else if (args[i] == "--firmware")
                         firmware = args[i + 1];
+                    else if (args[i] == "--eeprom" && i + 3 < args.Length)
+                    {
+                        eeprom = args.Skip(i + 1).Take(3).ToArray();
+                        i += 2;
+                    }
                     else if (args[i] == "--debug")
                         debugCommand = args.Skip(i + 1).ToArray();
                 }
-                return RunAsync(UnitConfiguration.Load(args[0]), seconds, firmware, debugCommand).GetAwaiter().GetResult();
+                return RunAsync(UnitConfiguration.Load(args[0]), seconds, firmware, eeprom, debugCommand).GetAwaiter().GetResult();
             }
             catch (Exception ex)
             {
@@ -47,7 +55,7 @@ namespace VertXUnitExample
             }
         }
 
-        private static async Task<int> RunAsync(UnitConfiguration unit, int seconds, string firmware, string[] debugCommand)
+        private static async Task<int> RunAsync(UnitConfiguration unit, int seconds, string firmware, string[] eeprom, string[] debugCommand)
         {
             using (var host = new ExtensionHost(unit))
             {
@@ -73,6 +81,15 @@ namespace VertXUnitExample
                 {
                     ExtensionHost.RunDebugCommand(debugCommand[0], debugCommand.Skip(1).ToArray());
                     Console.WriteLine("Web-console command {0} run", debugCommand[0]);
+                }
+                if (eeprom != null)
+                {
+                    // The user changes one EEPROM setting of the unit, given as the web console's WriteEEPROM takes it.
+                    int interfaceId = int.Parse(eeprom[0], CultureInfo.InvariantCulture);
+                    ushort address = ushort.Parse(eeprom[1], NumberStyles.HexNumber), value = ushort.Parse(eeprom[2], NumberStyles.HexNumber);
+                    Console.WriteLine("Settings applied: {0}", await host.ApplyEepromSettingAsync(interfaceId, address, value));
+                    Console.WriteLine("EEPROM of interface {0} at 0x{1:X4}, read back from the unit: 0x{2:X4}", interfaceId, address,
+                        host.ReadEepromWord(interfaceId, address, value, TimeSpan.FromSeconds(5)));
                 }
                 if (firmware != null)
                     Console.WriteLine("Firmware upgrade: {0}", host.InstallFirmware(firmware));

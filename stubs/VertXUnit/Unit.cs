@@ -135,10 +135,10 @@ namespace VertXUnit
             return true;
         }
 
-        /// <summary>"target;memory type;address (hex);bytes;d" → "0;hex of the bytes;".</summary>
+        /// <summary>"target;memory type;address;bytes;d" (the address a decimal number) → "0;hex of the bytes, in memory order;".</summary>
         private string ReadMemory(string[] fields)
         {
-            if (fields.Length < 4 || !int.TryParse(fields[0], out int target) || !TryHex(fields[2], out int address)
+            if (fields.Length < 4 || !int.TryParse(fields[0], out int target) || !int.TryParse(fields[2], out int address)
                 || !int.TryParse(fields[3], out int count) || count < 0 || address + count > 0x10000)
                 return "-1;";
             var eeprom = Eeprom(target);
@@ -146,36 +146,20 @@ namespace VertXUnit
                 return "0;" + string.Concat(eeprom.Skip(address).Take(count).Select(b => b.ToString("X2"))) + ";";
         }
 
-        /// <summary>"target;address (hex);bytes;data (hex);commit": the value's bytes, most significant first.</summary>
+        /// <summary>"target;address;bytes;value;commit": address and value decimal numbers, the value's bytes kept least
+        /// significant first (as the driver reads a word back).</summary>
         private int WriteMemory(string[] fields)
         {
-            if (fields.Length < 4 || !int.TryParse(fields[0], out int target) || !TryHex(fields[1], out int address)
-                || !int.TryParse(fields[2], out int count) || count < 1 || address + count > 0x10000)
+            if (fields.Length < 4 || !int.TryParse(fields[0], out int target) || !int.TryParse(fields[1], out int address)
+                || !int.TryParse(fields[2], out int count) || count < 1 || count > 8 || address + count > 0x10000
+                || !ulong.TryParse(fields[3], NumberStyles.None, CultureInfo.InvariantCulture, out ulong value))
                 return -1;
-            var data = fields[3];
-            var bytes = new byte[count];
-            if (data.Length == 2 * count && Regex.IsMatch(data, "^[0-9A-Fa-f]+$"))
-            {
-                for (int i = 0; i < count; i++)
-                    bytes[i] = byte.Parse(data.Substring(2 * i, 2), NumberStyles.HexNumber);
-            }
-            else if (ulong.TryParse(data, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out ulong value))
-            {
-                for (int i = count - 1; i >= 0; i--, value >>= 8)
-                    bytes[i] = (byte)value;
-            }
-            else
-            {
-                Encoding.ASCII.GetBytes(data.PadRight(count, '\0').Substring(0, count)).CopyTo(bytes, 0);
-            }
             var eeprom = Eeprom(target);
             lock (m_lock)
-                bytes.CopyTo(eeprom, address);
+                for (int i = 0; i < count; i++, value >>= 8)
+                    eeprom[address + i] = (byte)value;
             return 0;
         }
-
-        private static bool TryHex(string text, out int value) =>
-            int.TryParse(text.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? text.Substring(2) : text, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value);
 
         /// <summary>The unit's /mnt/flash/InternalID: its id (INTID, as the host last wrote it, else the configured one) and the
         /// firmware version running (APPVERS).</summary>

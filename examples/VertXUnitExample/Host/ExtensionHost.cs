@@ -11,6 +11,7 @@ using System.Reflection;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
+using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
@@ -104,10 +105,41 @@ namespace VertXUnitExample.Host
         /// <summary>Enrols the connected unit in the host's directory (named after its MAC address) and tells the extension which it is.</summary>
         public HostUnitEntity EnrolUnit()
         {
-            var unit = new HostUnitEntity(Descriptor.PhysicalAddress, Plugin.ExtensionType, Descriptor.Username, Descriptor.StaticIPAddress);
-            Datastore.Add(unit);
-            Extension.IsExistingUnit(unit.EntityGuid);
-            return unit;
+            Unit = new HostUnitEntity(Descriptor.PhysicalAddress, Plugin.ExtensionType, Descriptor.Username, Descriptor.StaticIPAddress);
+            Datastore.Add(Unit);
+            Extension.IsExistingUnit(Unit.EntityGuid);
+            return Unit;
+        }
+
+        /// <summary>The enrolled unit's entity.</summary>
+        public HostUnitEntity Unit { get; private set; }
+
+        /// <summary>
+        /// Changes one EEPROM setting of the enrolled unit and saves its settings as the role does when the user changes them:
+        /// the unit's entity takes the descriptor's XML and the extension applies it (it writes the EEPROM values that differ
+        /// from the unit's to the unit, away from the caller).
+        /// </summary>
+        public Task<bool> ApplyEepromSettingAsync(int interfaceId, ushort address, ushort value)
+        {
+            var settings = (Descriptor)Extension.CurrentDescriptor.Clone();
+            // The unit's own controller board is interface 0 of the EEPROM settings (as EepromManager records its defaults).
+            var board = interfaceId == 0 ? Extension.ConfigManager.ControllerType : Extension.GetBoardTypeFromAddress((byte)interfaceId);
+            settings.SetEEPROMSetting(board, interfaceId, address, value);
+            Unit.SpecificExtensionXml = settings.XmlData;
+            return Extension.ApplySettingsAsync(ConnectionInfo, settings.XmlData, CancellationToken.None);
+        }
+
+        /// <summary>A word of an interface's EEPROM read from the unit by the driver, once it holds the expected value or the wait is over.</summary>
+        public ushort ReadEepromWord(int interfaceId, ushort address, ushort expected, TimeSpan wait)
+        {
+            for (var end = DateTime.UtcNow + wait; ; Thread.Sleep(100))
+            {
+                // The unit answers the word's two bytes in memory order, low byte first.
+                var bytes = ushort.Parse(Extension.VertXWrapper.QueryInterfaceMemory(interfaceId, MemoryType.EEPROM, address, 2), NumberStyles.HexNumber);
+                var word = (ushort)((bytes << 8) | (bytes >> 8));
+                if (word == expected || DateTime.UtcNow > end)
+                    return word;
+            }
         }
 
         public override void Dispose()

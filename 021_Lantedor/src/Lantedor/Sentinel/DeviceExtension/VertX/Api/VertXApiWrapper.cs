@@ -369,7 +369,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.Api
         public override string QueryInterfaceMemory(int nTarget, MemoryType eType, ushort usAddress, int nNBytes)
         {
             var response = Call(c => VertXApi.AsyncReadInterfaceMemory(c, m_cMacAddressShort, nTarget, (int)eType, usAddress.ToString().ToCharArray(), nNBytes));
-            return response != null && response.IsValid ? response.RawMessage : null;
+            return response is InterfaceMemoryResponse memory && memory.IsValid ? memory.ValueRead : null;
         }
 
         public override RestartTaskResult RestartTask(GatewayTask gatewayTask, out int errorCode)

@@ -1998,8 +1998,12 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
                 eepromValues = ConstructEepromValuesFromProxy(m_extension.DSProxy, m_extension.UnitGuid.Value);
             }
 
-            //Get the cache
+            //Get the cache; with none yet (a unit's first connection), the commit reads the unit first and writes what differs
             EepromDescriptor cachedDescriptor = GetCachedDescriptor();
+            if (cachedDescriptor == null)
+            {
+                return true;
+            }
 
             //Determine the differences that are found between the values of the unit and the cached values of the descriptors.
             List<Descriptor.EEPROMInterface> differences = GetEEPROMDifferences(eepromValues, cachedDescriptor);
