@@ -70,6 +70,25 @@ namespace VertXUnitExample.Tests
         }
 
         [Fact]
+        public async Task An_alarm_of_the_unit_reaches_the_hosts_event_port()
+        {
+            using (var host = new ExtensionHost(m_unit.Host))
+            {
+                Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
+                host.EnrolUnit();
+                await host.StartEventsAsync();
+
+                m_unit.Unit.SetInput(1001, true);
+
+                ExtensionEvent.InterfaceAcFailStatusUpdated acFailed = null;
+                for (int i = 0; i < 50 && acFailed == null; i++, await Task.Delay(100))
+                    acFailed = host.Events.Events.OfType<ExtensionEvent.InterfaceAcFailStatusUpdated>().FirstOrDefault();
+                Assert.True(acFailed?.State);
+                Assert.Equal(host.Descriptor.UniqueID, acFailed.InterfaceUniqueId);
+            }
+        }
+
+        [Fact]
         public async Task A_wrong_unit_password_fails_the_enrolment_as_a_bad_user_password()
         {
             m_unit.Host.Password = "wrong";

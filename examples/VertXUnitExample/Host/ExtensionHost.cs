@@ -39,6 +39,8 @@ namespace VertXUnitExample.Host
             Descriptor.WebAdminPassword = unit.WebAdminPassword;
             Descriptor.SharedSeed = unit.SharedSeed;
             Descriptor.SecureMode = unit.Secure;
+            // The unit's settings as the role keeps them: its AC and battery failures are monitored.
+            Descriptor.MonitorACFailed = Descriptor.MonitorBatFailed = true;
             ConnectionInfo = new VertXExtensionConnectionInfo(new IPEndPoint(unit.Address, Descriptor.ControlPort), Descriptor.Username, Descriptor.Password,
                 unit.SharedSeed, string.Empty, unit.Secure);
 

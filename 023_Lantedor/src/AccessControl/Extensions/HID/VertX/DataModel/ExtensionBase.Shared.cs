@@ -52,7 +52,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
             {
                 TimestampUtc = timestampUtc,
                 InterfaceUniqueId = CurrentDescriptor.UniqueID,
-                State = state == PlatformInputState.Engaged,
+                State = state == PlatformInputState.Alarm,
             });
 
         public void ProcessBatteryFail(DateTime timestampUtc, PlatformInputState state) =>
@@ -60,7 +60,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
             {
                 TimestampUtc = timestampUtc,
                 InterfaceUniqueId = CurrentDescriptor.UniqueID,
-                State = state == PlatformInputState.Engaged,
+                State = state == PlatformInputState.Alarm,
             });
 
         /// <summary>Asks the unit for the input status of the descriptor's interface and hands it to that interface's inputs.</summary>
