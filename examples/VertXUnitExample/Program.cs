@@ -10,6 +10,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
+using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
 using VertXUnitExample.Host;
 
@@ -66,9 +67,11 @@ namespace VertXUnitExample
                 var descriptor = host.Extension.DeviceExtensionDescriptor;
                 Console.WriteLine("Connected ({0}) to unit {1}, firmware {2}", result.GetType().Name, descriptor.PhysicalAddress, descriptor.FirmwareVersion);
 
-                host.EnrolUnit();
+                var unitEntity = host.EnrolUnit();
                 var offlineLogs = await host.StartEventsAsync();
                 Console.WriteLine("Offline logs: {0}", offlineLogs);
+                var sync = await host.SynchronizeAsync(unitEntity, OfflineSynchronizationOperationType.All, CancellationToken.None);
+                Console.WriteLine("Offline synchronisation (All) done, expires {0:o}", sync.ExpirationUtc);
                 if (debugCommand != null)
                 {
                     ExtensionHost.RunDebugCommand(debugCommand[0], debugCommand.Skip(1).ToArray());

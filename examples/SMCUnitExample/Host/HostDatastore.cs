@@ -142,7 +142,12 @@ namespace SMCUnitExample.Host
         int Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.BeginEntityQuery(EntityTypeQuery query) => throw new System.NotSupportedException();
         void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.EndEntityQuery(IAsyncResult asyncResult) => throw new System.NotSupportedException();
         bool Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.EntityExist(Guid entity) => throw new System.NotSupportedException();
-        void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.EntityQuery(EntityPageQuery query, ref List<Guid> results, ref SystemError error, ref int total) => throw new System.NotSupportedException();
+        void Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.EntityQuery(EntityPageQuery query, ref List<Guid> results, ref SystemError error, ref int total)
+        {
+            // The host's cardholder groups hold no visitors.
+            results = (query as CardholderGroupPageQuery)?.VisitorGroupsOnly == true ? new List<Guid>() : OfTypes(query.EntityTypes).ToList();
+            total = results.Count;
+        }
         System.Threading.Tasks.Task<EntityQueryResult> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.EntityQueryAsync(EntityPageQuery query) => throw new System.NotSupportedException();
         event EventHandler<EntityQueryCompletedEventArgs> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IEntityManager.EntityQueryCompleted { add { } remove { } }
         IList<ICustomField> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy.GetRelatedCustomFields(EntityType entityType, bool includeInherited) => throw new System.NotSupportedException();

@@ -21,6 +21,7 @@ using Lantedor.Sentinel.DeviceExtension;
 using Lantedor.ServiceModel;
 using Lantedor.ServiceModel.Publishing.Core;
 using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Routables.Actions.OfflineSynchronizationInfo;
 using SMCUnitExample.Host;
 
 namespace VertXUnitExample.Host
@@ -31,6 +32,7 @@ namespace VertXUnitExample.Host
         {
             // The role's process reaches the services it hosts (the plug-in's encryption service among them) through its portal.
             GlobalServiceHost.ServicePortal = GlobalServiceHost.ServicePortal ?? new ProcessServicePortal();
+            Datastore.Add(new HostCardholderGroupEntity(Lantedor.Synergis.Common.Guids.AllCardholders, "All cardholders"));
             Descriptor = (Descriptor)Activator.CreateInstance(Plugin.ExtensionDescriptorType);
             Descriptor.StaticIPAddress = unit.Address;
             Descriptor.Username = unit.Username ?? Descriptor.Username;
@@ -82,6 +84,12 @@ namespace VertXUnitExample.Host
             Extension.StartProcessingEvents();
             return Extension.ProcessOfflineLogs(CancellationToken.None);
         }
+
+        /// <summary>Runs an offline synchronisation of the unit, as the role does when the extension asks for one.</summary>
+        public Task<SuccessfulOfflineSynchronizationResult> SynchronizeAsync(HostUnitEntity unit, OfflineSynchronizationOperationType type, CancellationToken cancellationToken)
+            => Extension.OfflineSynchronizationAsync(Guid.NewGuid(), Datastore,
+                new OfflineSynchronizationInfo(new OfflineSynchronizationInfoCollection { new SynchronizationRequest(type) }, unit.EntityGuid),
+                keepAlive => { }, cancellationToken);
 
         /// <summary>Installs a firmware package on the connected unit, as the role does on the user's request.</summary>
         public FirmwareUpgradeResult InstallFirmware(string packageFile)

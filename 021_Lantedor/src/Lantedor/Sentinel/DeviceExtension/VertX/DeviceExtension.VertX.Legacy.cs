@@ -1763,6 +1763,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
                     {
                         CurrentDescriptor.PhysicalAddress = CommunicationClient.MacAddress;
                     }
+                    ConfigManager.MacAddress = CurrentDescriptor.PhysicalAddress;
 
                     // Fetch the logs and .config folders if configured to do so.
                     if (VertXConfiguration.Config.FetchVarLogMessagesOnConnect)

@@ -14,7 +14,7 @@ namespace Lantedor.Sentinel.Common.DataSet.EntityQuery
         {
             if (!Contains(entityType))
             {
-                Add(entityType);
+                base.Add(entityType);
             }
             if (subTypes != null && subTypes.Length > 0)
             {

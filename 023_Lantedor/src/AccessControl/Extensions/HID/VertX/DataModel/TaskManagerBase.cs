@@ -80,6 +80,11 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
             s_taskLookup.Add(GatewayTask.Fake1, new VertXTask(GatewayTask.Fake1, "Fake1", "Fake1", "Fake1"));
             s_taskLookup.Add(GatewayTask.Fake2, new VertXTask(GatewayTask.Fake2, "Fake2", "Fake2", "Fake2"));
             s_taskLookup.Add(GatewayTask.Fake3, new VertXTask(GatewayTask.Fake3, "Fake3", "Fake3", "Fake3"));
+            // The other tasks the configuration files and the synchronisation ask to restart are known under their own
+            // names, so that their requests are taken; being in no restart order below, none of them is restarted.
+            foreach (GatewayTask task in Enum.GetValues(typeof(GatewayTask)))
+                if (!s_taskLookup.ContainsKey(task))
+                    s_taskLookup.Add(task, new VertXTask(task, task.ToString(), task.ToString(), task.ToString()));
 
             // Restarting either RS485 chain also pulls Access into the inclusive restart set.
             s_taskLookup[GatewayTask.RS485_0].RegisterOptimizableTask(GatewayTask.Access);
