@@ -51,6 +51,23 @@ namespace VertXUnitExample.Tests
         }
 
         [Fact]
+        public async Task An_offline_synchronisation_of_the_enrolled_unit_runs_to_its_end_and_reads_the_units_free_memory()
+        {
+            using (var host = new ExtensionHost(m_unit.Host))
+            {
+                Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
+                var unit = host.EnrolUnit();
+                await host.StartEventsAsync();
+
+                var result = Assert.IsType<Lantedor.AccessControl.Extensions.HID.VertX.DataModel.ExtensionBase.VertXSuccessfulOfflineSynchronizationResult>(
+                    await host.SynchronizeAsync(unit, Lantedor.Synergis.Common.Enumerations.OfflineSynchronizationOperationType.All, CancellationToken.None));
+
+                Assert.Empty(result.Warnings);
+                Assert.Contains(new System.Collections.Generic.KeyValuePair<string, int>("/dev/flash3", 40960), result.AvailableMemory);
+            }
+        }
+
+        [Fact]
         public async Task A_web_console_debug_command_reaches_the_connected_unit()
         {
             var commands = new System.Collections.Concurrent.ConcurrentQueue<string>();
