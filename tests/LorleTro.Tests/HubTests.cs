@@ -48,7 +48,7 @@ namespace LorleTro.Tests
             ClientCertificate = new X509Certificate2(Path.Combine(folder, "slave.pfx"), "secret");
             // The master's certificate is self-signed: this client trusts it.
             ServicePointManager.ServerCertificateValidationCallback = (s, c, ch, e) => true;
-            var data = GlobalConstants.GetProgramDataFolderUpdaterService();
+            var data = Directory.CreateDirectory(GlobalConstants.GetProgramDataFolderUpdaterService()).FullName;
             File.WriteAllText(Path.Combine(data, GlobalConstants.PROGRAM_DATA_MASTER_PARAMETERS_FILE), "<MasterGusParameters><IsMaster>true</IsMaster></MasterGusParameters>");
             File.WriteAllText(Path.Combine(data, GlobalConstants.PROGRAM_DATA_PARAMETERS_FILE),
                 $"<UpdaterServiceParameters><Password>{Protection.CreateNonDecryptableHash(Password)}</Password></UpdaterServiceParameters>");
