@@ -95,7 +95,16 @@ namespace VertXUnitExample
                         host.ReadEepromWord(interfaceId, address, value, TimeSpan.FromSeconds(5)));
                 }
                 if (firmware != null)
-                    Console.WriteLine("Firmware upgrade: {0}", host.InstallFirmware(firmware));
+                {
+                    var upgrade = host.InstallFirmware(firmware);
+                    Console.WriteLine("Firmware upgrade: {0} ({1})", upgrade.Success ? "succeeded" : "failed", upgrade.ErrorMessage);
+                    if (upgrade.Success)
+                    {
+                        // The unit restarts on its new firmware: the role connects it again, and the driver reads the version it runs.
+                        result = await host.ConnectAsync(CancellationToken.None);
+                        Console.WriteLine("Reconnected ({0}) to unit {1}, firmware {2}", result.GetType().Name, descriptor.PhysicalAddress, host.Extension.DeviceExtensionDescriptor.FirmwareVersion);
+                    }
+                }
                 Console.WriteLine("Events of the unit for {0} s:", seconds);
                 await Task.Delay(TimeSpan.FromSeconds(seconds));
                 return 0;

@@ -72,6 +72,9 @@ namespace VertXUnit
             }
         }
 
+        /// <summary>Ends the session, as the unit's restart does.</summary>
+        public void End() => m_stream.Dispose();
+
         public void Send(string message)
         {
             m_unit.Trace(">> " + message);

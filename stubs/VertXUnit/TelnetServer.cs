@@ -1,7 +1,7 @@
 // The unit's telnet shell, as the drivers use it: login and password prompts ("Login incorrect" for a wrong account),
 // a "[user@name]# " prompt, and the few commands they send, worked on the unit's folder: ifconfig (eth0 with the unit's
 // MAC), pwd, ls, cat, rm, echo "…" > file, df -k, ps, rpm -i and rpm_post_install (firmware install), service restarts,
-// changeover, rollback, reboot. Anything else answers "not found".
+// changeover (the unit restarts on the installed firmware), rollback, reboot. Anything else answers "not found".
 using System;
 using System.IO;
 using System.Linq;
@@ -98,13 +98,15 @@ namespace VertXUnit
                     return Unit.ProcessList();
                 case "rpm":
                     var package = Unit.LocalPath(words.LastOrDefault() ?? string.Empty);
-                    return File.Exists(package) ? "Preparing packages for installation..." : "error: open of " + words.LastOrDefault() + " failed: No such file or directory";
+                    return File.Exists(package) ? string.Empty : "error: open of " + words.LastOrDefault() + " failed: No such file or directory";
                 case "/tmp/rpm/rpm_post_install":
                     return Unit.InstallFirmware();
+                case "/sbin/changeover":
+                    return Unit.Changeover();
                 case "reboot":
                     return "The system is going down NOW!\nSending SIGTERM to all processes";
                 default:
-                    if (words[0].StartsWith("/etc/init.d/") || words[0] == "/sbin/changeover" || words[0] == "/sbin/rollback" || words[0] == "pkill")
+                    if (words[0].StartsWith("/etc/init.d/") || words[0] == "/sbin/rollback" || words[0] == "pkill")
                         return words[0].StartsWith("/etc/init.d/") ? Unit.RunService(words[0].Substring(12), words.ElementAtOrDefault(1) ?? "start") : string.Empty;
                     return "sh: " + words[0] + ": not found";
             }

@@ -244,8 +244,8 @@ namespace VertXUnit
             return version.Success ? version.Groups[1].Value : null;
         }
 
-        /// <summary>Installs the firmware package the host left at /mnt/transfer/update.rpm: kept under /mnt/flash/firmware (read
-        /// again when the unit starts), and its "Version=a.b.c.d" line (when it has one) becomes the unit's firmware version.</summary>
+        /// <summary>Installs the firmware package the host left at /mnt/transfer/update.rpm: kept under /mnt/flash/firmware, where
+        /// the unit starts it from after the changeover.</summary>
         internal string InstallFirmware()
         {
             var package = LocalPath("/mnt/transfer/update.rpm");
@@ -254,10 +254,22 @@ namespace VertXUnit
             var installed = LocalPath(InstalledPackage);
             Directory.CreateDirectory(Path.GetDirectoryName(installed));
             File.Copy(package, installed, true);
-            Firmware = VersionOf(installed) ?? Firmware;
+            Trace("Firmware package installed: " + (VersionOf(installed) ?? "no version"));
+            return "rpm_post_install: complete.";
+        }
+
+        /// <summary>The changeover to the installed firmware: the unit restarts, its host sessions end, and it runs the installed
+        /// package's version (its "Version=a.b.c.d" line, when it has one) from then on.</summary>
+        internal string Changeover()
+        {
+            Firmware = VersionOf(LocalPath(InstalledPackage)) ?? Firmware;
             WriteInternalId();
-            Trace("Firmware installed: " + Firmware);
-            return "Installed firmware " + Firmware;
+            CommandSession[] sessions;
+            lock (m_sessions) sessions = m_sessions.ToArray();
+            foreach (var session in sessions)
+                session.End();
+            Trace("Restarted, firmware " + Firmware);
+            return string.Empty;
         }
     }
 }

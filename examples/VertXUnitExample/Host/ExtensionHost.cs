@@ -67,7 +67,13 @@ namespace VertXUnitExample.Host
             var found = new List<IDeviceExtensionDescriptor>();
             var discovery = (IDeviceDiscovery)Activator.CreateInstance(Plugin.TypeDiscovery);
             discovery.DiscoveryPort = VertXDiscovery.VERTX_DISCOVERYPORT;
-            discovery.OnUnitFound += d => { lock (found) found.Add(d); };
+            discovery.OnUnitFound += d =>
+            {
+                lock (found) found.Add(d);
+                // The role enrols a discovered unit with the board type its discovery gives.
+                if (((Descriptor)d).DiscoveredIPAddress == Descriptor.StaticIPAddress.ToString())
+                    Descriptor.BoardType = ((Descriptor)d).BoardType;
+            };
             discovery.Init(IPAddress.Any, null);
             discovery.TriggerDiscovery();
             Thread.Sleep(wait);

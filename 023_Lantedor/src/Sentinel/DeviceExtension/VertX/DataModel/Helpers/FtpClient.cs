@@ -269,11 +269,9 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers
                 byte[] data = memory.ToArray();
 
                 // The whole stream is held in memory first, so memory use grows with file size.
-                // This overload skips the failure-state and fallback handling.
-                using (var serverStream = this.OpenWrite(remotePath))
-                {
-                    serverStream.Write(data, 0, data.Length);
-                }
+                // This overload skips the failure-state and fallback handling. UploadData closes the data stream before it
+                // waits for the server's answer (Mono's OpenWrite stream waits first and never ends).
+                this.UploadData(remotePath, data);
             }
         }
 
