@@ -67,17 +67,45 @@ namespace VertXUnit
             return 0;
         }
 
-        /// <summary>Changing over to the new database drops the records marked deleted.</summary>
+        /// <summary>
+        /// Changing over to the new database drops the records marked deleted; a new database the host sent (NewIdent and
+        /// NewAccess) becomes the unit's own (Ident and Access) and its records replace the cards.
+        /// </summary>
         public static int Changeover(Unit unit)
         {
             lock (s_lock)
             {
-                var cards = Load(unit);
+                var cards = LoadNewDatabase(unit) ?? Load(unit);
                 foreach (var deleted in cards.Where(c => c.Value[FieldCount] == "1").Select(c => c.Key).ToList())
                     cards.Remove(deleted);
                 Store(unit, cards);
             }
             return 0;
+        }
+
+        /// <summary>
+        /// The records of the new database the host sent, each ident line ("unique id;card;bit length;active;extended
+        /// access;antipassback exemption;elevator group") with the access groups its access line ("unique id;groups")
+        /// gives; null when none was sent. The files then become the unit's own.
+        /// </summary>
+        private static Dictionary<string, string[]> LoadNewDatabase(Unit unit)
+        {
+            string ident = unit.LocalPath("/mnt/data/config/NewIdent"), access = unit.LocalPath("/mnt/data/config/NewAccess");
+            if (!File.Exists(ident) || !File.Exists(access))
+                return null;
+            var groups = File.ReadAllLines(access).Select(l => l.Split(';')).Where(f => f.Length > 1).ToDictionary(f => f[0], f => f[1].Split(','));
+            var cards = new Dictionary<string, string[]>();
+            foreach (var f in File.ReadAllLines(ident).Select(l => l.Split(';')).Where(f => f.Length >= 7))
+            {
+                var accessGroups = (groups.TryGetValue(f[0], out var g) ? g : new string[0]).Where(x => x.Length > 0).Concat(Enumerable.Repeat("0", 8)).Take(8);
+                cards[f[1]] = new[] { "0", "0", f[1], "", f[3], f[0] }.Concat(accessGroups)
+                    .Concat(new[] { f[5], "0", f[4], "0", "0", "0", "0", "0", f[6], f[6], "0", "0", "0" }).ToArray();
+            }
+            File.Copy(ident, unit.LocalPath("/mnt/data/config/Ident"), true);
+            File.Copy(access, unit.LocalPath("/mnt/data/config/Access"), true);
+            File.Delete(ident);
+            File.Delete(access);
+            return cards;
         }
     }
 }

@@ -36,14 +36,10 @@ public enum ConfigurationFile
     // Names the drivers (021, 023, 024) use for the same and further files.
     CfgFile,
     EtcConfdHostname,
-    EventSchedulesFile,
-    Holiday_Config,
     InternalID,
     RequestedAccessFile,
     RequestedIdentFile,
-    Schedule_Config,
     TaskFile,
-    TimeHolidays,
     // The same files under the names CfgFile's ids and the drivers give them.
     Ident = IdentDB,
     IdentFile = IdentDB,
@@ -56,4 +52,8 @@ public enum ConfigurationFile
     FormatParsFile = Fmts,
     TempFile = Fmts,
     Keypads = KeyPadFile,
+    Schedule_Config = Schedules,
+    EventSchedulesFile = Schedules,
+    Holiday_Config = Holidays,
+    TimeHolidays = Holidays,
 }

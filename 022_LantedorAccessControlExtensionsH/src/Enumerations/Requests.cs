@@ -16,19 +16,21 @@ public enum Requests : int
     SaveIOLinker,
     ExecuteChangeover,
     QueryInputStatus,
-    // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
-    SynchronizationRequest,
-    FetchElevatorDataFromMemory,
-    DownloadSchedulesToInterface,
-    UpdateUserInfo,
-    VerifyInterface,
-    Version,
-    CardAndKeypad,
-    SystemSettings,
-    SystemQuery,
-    SetTimeMode,
-    ReadTemperature,
-    CommitDatabase,
     // The secure driver's firmware install over its host channel (024's VertXApiWrapper.FirmwareUpdate).
     FirmwareUpdate,
+    // The names the synchronisation's processing phase (023) requests under are the saves above that its steps need
+    // (what each step changes: IO linker rules, schedules, readers, elevator, card database, access and door groups;
+    // the on-the-fly access group "changes the group, elevator and schedule tables").
+    Version = SaveIOLinker,
+    SystemSettings = SaveSchedules,
+    VerifyInterface = SaveReaders,
+    CardAndKeypad = SaveElevator,
+    SystemQuery = SaveAccessGroups,
+    SetTimeMode = SaveDatabase,
+    ReadTemperature = SaveDoorGroups,
+    SynchronizationRequest = SaveAccessGroups,
+    FetchElevatorDataFromMemory = SaveElevator,
+    DownloadSchedulesToInterface = SaveSchedules,
+    UpdateUserInfo = SaveDatabase,
+    CommitDatabase = ExecuteChangeover,
 }

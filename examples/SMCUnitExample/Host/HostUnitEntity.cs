@@ -23,7 +23,9 @@ namespace SMCUnitExample.Host
             IPAddress = address;
         }
 
-        public IEnumerable<Guid> Devices => new Guid[0];
+        /// <summary>The unit's devices the directory holds (none until the host adds them).</summary>
+        public List<Guid> DeviceList { get; } = new List<Guid>();
+        public IEnumerable<Guid> Devices => DeviceList;
         public IList<Guid> Doors { get; } = new List<Guid>();
         public IList<Guid> Elevators { get; } = new List<Guid>();
         public IList<Guid> Areas { get; } = new List<Guid>();

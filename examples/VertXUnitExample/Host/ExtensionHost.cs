@@ -47,8 +47,11 @@ namespace VertXUnitExample.Host
             ConnectionInfo = new VertXExtensionConnectionInfo(new IPEndPoint(unit.Address, Descriptor.ControlPort), Descriptor.Username, Descriptor.Password,
                 unit.SharedSeed, string.Empty, unit.Secure);
 
+            m_card = unit.Card;
             Extension = (ExtensionBase)CreateExtension(Plugin.GetTypeExtension(ConnectionInfo), Descriptor, "eventTarget", "VertXUnitExample");
         }
+
+        private readonly string m_card;
 
         public Descriptor Descriptor { get; }
         public VertXExtensionConnectionInfo ConnectionInfo { get; }
@@ -117,8 +120,36 @@ namespace VertXUnitExample.Host
         {
             Unit = new HostUnitEntity(Descriptor.PhysicalAddress, Plugin.ExtensionType, Descriptor.Username, Descriptor.StaticIPAddress);
             Datastore.Add(Unit);
+            if (m_card != null)
+                AddDoorGrantingCard(m_card);
             Extension.IsExistingUnit(Unit.EntityGuid);
             return Unit;
+        }
+
+        /// <summary>
+        /// The unit's door as the role holds it once the user has set it up: the controller's first reader (interface 0,
+        /// position 0) reads for the door's entrance, and one access rule grants that door at all times to a cardholder
+        /// whose credential is the card ("bit length:raw bits in hex").
+        /// </summary>
+        private void AddDoorGrantingCard(string card)
+        {
+            var bits = card.Split(':');
+            var reader = new ReaderDescriptor(Descriptor.PhysicalAddress, 0, 0, Extension.ConfigManager.ControllerType);
+            var device = new HostDeviceEntity("Door reader", reader.UniqueID, reader.XmlData, Unit.EntityGuid);
+            var entrance = new HostAccessPointEntity("Door entrance", device.EntityGuid);
+            var rule = new HostAccessRuleEntity("Door access");
+            var cardholder = new HostCardholderEntity("Card", "Holder");
+            var credential = new HostCredentialEntity("Card " + bits[1], cardholder.EntityGuid,
+                string.Format("<Wiegand BitLength=\"{0}\">{1}</Wiegand>", bits[0], bits[1]), 1);
+            Unit.DeviceList.Add(device.EntityGuid);
+            device.AccessPoint.Add(entrance.EntityGuid);
+            entrance.Rules.Add(rule);
+            rule.AccessPoints.Add(entrance.EntityGuid);
+            rule.Members.Add(cardholder.EntityGuid);
+            cardholder.AccessPointRules.Add(rule.EntityGuid);
+            cardholder.AddCredential(credential.EntityGuid);
+            foreach (var entity in new HostEntity[] { device, entrance, rule, cardholder, credential })
+                Datastore.Add(entity);
         }
 
         /// <summary>The enrolled unit's entity.</summary>

@@ -15,8 +15,10 @@ namespace VertXUnitExample.Host
         public string WebAdminPassword { get; set; }
         public string SharedSeed { get; set; }
         public bool Secure { get; set; }
+        /// <summary>A card the unit's door grants, as "bit length:raw bits in hex" (e.g. 26:0002C5B7); none when null.</summary>
+        public string Card { get; set; }
 
-        /// <summary>Reads "key=value" lines (Address, Username, Password, WebAdminPassword, SharedSeed, Secure=yes) of a file; others are skipped.</summary>
+        /// <summary>Reads "key=value" lines (Address, Username, Password, WebAdminPassword, SharedSeed, Secure=yes, Card) of a file; others are skipped.</summary>
         public static UnitConfiguration Load(string path)
         {
             var values = File.ReadAllLines(path).Where(l => l.Contains("=") && !l.TrimStart().StartsWith("#"))
@@ -30,6 +32,7 @@ namespace VertXUnitExample.Host
                 WebAdminPassword = Value(nameof(WebAdminPassword)) ?? Value(nameof(Password)),
                 SharedSeed = Value(nameof(SharedSeed)) ?? string.Empty,
                 Secure = Value(nameof(Secure)) == "yes",
+                Card = Value(nameof(Card)),
             };
         }
     }

@@ -32,9 +32,9 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.AccessGroupComputation
 
         public static IEnumerable<IBODevice> GetAllReaders(IDatastoreProxy proxy, IBOAccessControlUnit unit)
         {
-            // Only card-reader devices of the unit count as readers; other device types are left
-            // out.
-            return unit.Devices.BOEntityOfType<IBODevice>(proxy).Where(dev => dev.DeviceType == DeviceType.CardReader);
+            // Only reader devices of the unit count as readers (as the unit's readers file and doors take them); other
+            // device types are left out.
+            return unit.Devices.BOEntityOfType<IBODevice>(proxy).Where(dev => dev.DeviceType == DeviceType.Reader);
         }
 
         public static IEnumerable<IBOAccessPoint> GetAllAccessPoints(IDatastoreProxy proxy, IBOAccessControlUnit unit)
