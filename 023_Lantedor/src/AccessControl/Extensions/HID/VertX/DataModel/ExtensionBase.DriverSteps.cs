@@ -273,12 +273,15 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
 
         private static readonly HashSet<string> UnitAlarmBits = new HashSet<string> { "Tamper", "ACFailure", "Battery" };
 
-        /// <summary>The status bits and function codes of a kind of board; null for a board the drivers make no devices of.</summary>
+        /// <summary>The status bits and function codes of a kind of board; null for a board the drivers make no devices of. The
+        /// reader interface board the discovery names 'a' (Acrel) has the V100's: the IO events' bits of an IO base board
+        /// (InterfaceIOEventLogMessage) are the V100's tamper, AC, battery, monitor and REX bits.</summary>
         private static Tuple<Type, Type> StatusBitsAndFunctionCodes(BoardType boardType)
         {
             switch (boardType)
             {
-                case BoardType.V100: return Tuple.Create(typeof(V100StatusBit), typeof(V100FunctionCode));
+                case BoardType.V100:
+                case BoardType.AcrelInterfaceBoard: return Tuple.Create(typeof(V100StatusBit), typeof(V100FunctionCode));
                 case BoardType.V200: return Tuple.Create(typeof(V200StatusBit), typeof(V200FunctionCode));
                 case BoardType.V300: return Tuple.Create(typeof(V300StatusBit), typeof(V300FunctionCode));
                 case BoardType.V1000: return Tuple.Create(typeof(V1000StatusBit), typeof(V1000FunctionCode));

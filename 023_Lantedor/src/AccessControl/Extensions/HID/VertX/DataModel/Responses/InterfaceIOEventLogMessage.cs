@@ -621,6 +621,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
 				case BoardType.EdgeEvoT11:
 				case BoardType.SynergisMercury:
 				case BoardType.EdgeEvoOpenSupervised:
+				case BoardType.AcrelInterfaceBoard:
 					{
 						switch (nIOEventNumber)
 						{
