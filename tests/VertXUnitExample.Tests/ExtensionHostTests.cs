@@ -106,6 +106,27 @@ namespace VertXUnitExample.Tests
         }
 
         [Fact]
+        public async Task An_input_change_of_the_units_reader_interface_reaches_the_event_port_as_its_input_device()
+        {
+            using (var host = new ExtensionHost(m_unit.Host))
+            {
+                Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
+                host.EnrolUnit();
+                await host.StartEventsAsync();
+
+                m_unit.Unit.SetInput(1003, true);
+
+                ExtensionEvent.InputStateUpdate changed = null;
+                for (int i = 0; i < 50 && changed == null; i++, await Task.Delay(100))
+                    changed = host.Events.Events.OfType<ExtensionEvent.InputStateUpdate>().FirstOrDefault();
+                var monitor = host.Descriptor.Inputs.OfType<InputDescriptor>().Single(d => d.InterfaceID == 0
+                    && d.InputID == (int)Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.StatusBits.V100StatusBit.Door1Monitor);
+                Assert.Equal(monitor.UniqueID, changed?.Device);
+                Assert.Equal(Lantedor.Synergis.Common.Enumerations.InputState.Open, changed.State);
+            }
+        }
+
+        [Fact]
         public async Task A_wrong_unit_password_fails_the_enrolment_as_a_bad_user_password()
         {
             m_unit.Host.Password = "wrong";
