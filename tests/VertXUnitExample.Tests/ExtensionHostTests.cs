@@ -91,15 +91,7 @@ namespace VertXUnitExample.Tests
         {
             using (var host = new ExtensionHost(m_unit.Host))
             {
-                Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
-                host.EnrolUnit();
-                await host.StartEventsAsync();
-
-                m_unit.Unit.SetInput(1001, true);
-
-                ExtensionEvent.InterfaceAcFailStatusUpdated acFailed = null;
-                for (int i = 0; i < 50 && acFailed == null; i++, await Task.Delay(100))
-                    acFailed = host.Events.Events.OfType<ExtensionEvent.InterfaceAcFailStatusUpdated>().FirstOrDefault();
+                var acFailed = await EventAfterInputChange<ExtensionEvent.InterfaceAcFailStatusUpdated>(host, 1001);
                 Assert.True(acFailed?.State);
                 Assert.Equal(host.Descriptor.UniqueID, acFailed.InterfaceUniqueId);
             }
@@ -110,20 +102,27 @@ namespace VertXUnitExample.Tests
         {
             using (var host = new ExtensionHost(m_unit.Host))
             {
-                Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
-                host.EnrolUnit();
-                await host.StartEventsAsync();
-
-                m_unit.Unit.SetInput(1003, true);
-
-                ExtensionEvent.InputStateUpdate changed = null;
-                for (int i = 0; i < 50 && changed == null; i++, await Task.Delay(100))
-                    changed = host.Events.Events.OfType<ExtensionEvent.InputStateUpdate>().FirstOrDefault();
+                var changed = await EventAfterInputChange<ExtensionEvent.InputStateUpdate>(host, 1003);
                 var monitor = host.Descriptor.Inputs.OfType<InputDescriptor>().Single(d => d.InterfaceID == 0
                     && d.InputID == (int)Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.StatusBits.V100StatusBit.Door1Monitor);
                 Assert.Equal(monitor.UniqueID, changed?.Device);
                 Assert.Equal(Lantedor.Synergis.Common.Enumerations.InputState.Open, changed.State);
             }
+        }
+
+        /// <summary>Connects and enrols the unit, starts its events, activates the unit's IO event number and waits for the event it brings.</summary>
+        private async Task<T> EventAfterInputChange<T>(ExtensionHost host, int ioEventNumber) where T : ExtensionEvent
+        {
+            Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
+            host.EnrolUnit();
+            await host.StartEventsAsync();
+
+            m_unit.Unit.SetInput(ioEventNumber, true);
+
+            T received = null;
+            for (int i = 0; i < 50 && received == null; i++, await Task.Delay(100))
+                received = host.Events.Events.OfType<T>().FirstOrDefault();
+            return received;
         }
 
         [Fact]
