@@ -54,6 +54,26 @@ namespace VertXUnit
             return string.Join(";", reply);
         }
 
+        /// <summary>
+        /// A card read at the first reader of the unit's first reader interface board: the unit decides from its database and
+        /// logs the event. A card it holds in an access group is granted (card id event of the access task, 21: valid card)
+        /// and one in no group denied (29: no time zone), both by the card's unique id; a card it does not hold is denied by
+        /// the identification task (card and number event, 22: unknown card), with the card's raw bits and bit length.
+        /// </summary>
+        public static void Present(Unit unit, string cardNumber, int bitLength)
+        {
+            var board = unit.Configuration.Boards.FirstOrDefault(w => w[3] == "a");
+            var reader = (board?[0] ?? "0") + ";0;";
+            string[] f;
+            lock (s_lock)
+                if (!Load(unit).TryGetValue(cardNumber, out f) || f[FieldCount] == "1")
+                    f = null;
+            if (f == null)
+                unit.RaiseAlarm(2, 20, 1, 22, reader + cardNumber + ";" + bitLength);
+            else
+                unit.RaiseAlarm(1, 20, 2, f.Skip(6).Take(8).Any(g => g.Length > 0 && g != "0") ? 21 : 29, reader + f[5]);
+        }
+
         public static int Delete(Unit unit, string cardNumber)
         {
             lock (s_lock)

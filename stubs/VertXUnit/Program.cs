@@ -1,6 +1,6 @@
 // Stand-in for a VertX door controller on this machine: runs the unit described by a configuration file (address,
 // MAC, name, board, firmware, shared seed, accounts, folder) until Ctrl+C or the given number of seconds.
-// Lines on standard input act on the unit: "card <number>" presents a card, "input <n> <0|1>" changes an input.
+// Lines on standard input act on the unit: "card <raw bits in hex> [bit length]" presents a card, "input <n> <0|1>" changes an input.
 using System;
 using System.Globalization;
 using System.Threading;
@@ -49,7 +49,7 @@ namespace VertXUnit
                     {
                         var words = line.Split(' ');
                         if (words[0] == "card" && words.Length > 1)
-                            unit.PresentCard(words[1]);
+                            unit.PresentCard(words[1], words.Length > 2 ? int.Parse(words[2], CultureInfo.InvariantCulture) : 26);
                         else if (words[0] == "input" && words.Length > 2)
                             unit.SetInput(int.Parse(words[1], CultureInfo.InvariantCulture), words[2] == "1");
                     }

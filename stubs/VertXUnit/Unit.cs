@@ -77,8 +77,8 @@ namespace VertXUnit
                 session.Send(Format(1065, alarm));
         }
 
-        /// <summary>A card presented at a reader (a card event as the unit logs it).</summary>
-        public void PresentCard(string cardNumber) => RaiseAlarm(1, 20, 2, 20, "0;0;" + cardNumber);
+        /// <summary>A card (its raw bits in hex, as the card records hold it) presented at the unit's reader: granted or denied by the unit.</summary>
+        public void PresentCard(string cardNumber, int bitLength = 26) => Cards.Present(this, cardNumber, bitLength);
 
         /// <summary>An input of the unit's board changing state.</summary>
         public void SetInput(int input, bool active) => RaiseAlarm(19, 20, 4, 20, "0;0;" + input + ";" + (active ? 1 : 0));
@@ -193,6 +193,8 @@ namespace VertXUnit
             foreach (var id in new[] { "AccessLvls", "DoorGroups", "Readers", "Elevator", "IoLinkerRules", "Keypads" })
                 Factory(ConfigFolder + id, "# " + id + "\n");
             Factory(ConfigFolder + "owner", "# owner\n");
+            Factory(ConfigFolder + "InterfaceBoards", "# interface board firmware speed\n" + string.Concat(Configuration.Boards
+                .Where(w => "aio".Contains(w[3])).Select(w => w[0] + " " + w[3] + " /mnt/apps/firmware/" + w[3] + ".hex 38400\n")));
             Factory("/etc/sysconfig/network-scripts/ifcfg-eth0", "DEVICE=eth0\nBOOTPROTO=static\nIPADDR=" + Configuration.Address + "\nNETMASK=255.0.0.0\nGATEWAY=" + Configuration.Address + "\n");
             Factory(ConfigFolder + "CommHosts", "# cmd wait pings user script host channel rfu seed\n");
             Factory(ConfigFolder + "CommCfg", "connect_on_start 0\nmaintain_host_connection 1\nconnection_port 4070\nlisten_port 4050\nreconnect_interval 15\n" +

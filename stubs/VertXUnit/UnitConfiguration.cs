@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 
 namespace VertXUnit
@@ -44,6 +45,8 @@ namespace VertXUnit
         /// <summary>The interface boards the unit finds, as its discovery reports them ("interface status id type:" each; by
         /// default one reader interface, interface 0, its id from the MAC).</summary>
         public string Interfaces => Get("Interfaces", "0 1 " + MacAddress.Replace(":", "").Substring(4).ToLowerInvariant() + " a:");
+        /// <summary>The boards of Interfaces, each "interface status id type" in its words.</summary>
+        public IEnumerable<string[]> Boards => Interfaces.Split(':').Select(b => b.Trim().Split(' ')).Where(w => w.Length == 4);
         /// <summary>With a shared seed and Encrypted=yes the unit greets with 1043 and encrypts the session.</summary>
         public bool Encrypted => !string.IsNullOrEmpty(SharedSeed) && string.Equals(Get("Encrypted", "yes"), "yes", StringComparison.OrdinalIgnoreCase);
         public string Username => Get("Username", "root");

@@ -127,14 +127,15 @@ namespace VertXUnitExample.Host
         }
 
         /// <summary>
-        /// The unit's door as the role holds it once the user has set it up: the controller's first reader (interface 0,
-        /// position 0) reads for the door's entrance, and one access rule grants that door at all times to a cardholder
+        /// The unit's door as the role holds it once the user has set it up: the controller's first reader (the first the
+        /// driver found, else interface 0, position 0) reads for the door's entrance, and one access rule grants that door at all times to a cardholder
         /// whose credential is the card ("bit length:raw bits in hex").
         /// </summary>
         private void AddDoorGrantingCard(string card)
         {
             var bits = card.Split(':');
-            var reader = new ReaderDescriptor(Descriptor.PhysicalAddress, 0, 0, Extension.ConfigManager.ControllerType);
+            var reader = Extension.CurrentDescriptor.Readers?.OfType<ReaderDescriptor>().FirstOrDefault()
+                ?? new ReaderDescriptor(Descriptor.PhysicalAddress, 0, 0, Extension.ConfigManager.ControllerType);
             var device = new HostDeviceEntity("Door reader", reader.UniqueID, reader.XmlData, Unit.EntityGuid);
             var entrance = new HostAccessPointEntity("Door entrance", device.EntityGuid);
             var rule = new HostAccessRuleEntity("Door access");

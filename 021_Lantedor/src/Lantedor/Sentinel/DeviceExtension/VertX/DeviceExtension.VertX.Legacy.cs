@@ -660,7 +660,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
                         break;
 
                     case BoardType.V1000:
-                        List<byte> interfaceId = ConfigManager.InterfaceBoardConfig.GetAllInterfaces(BoardType.LNL_4420);
+                        List<byte> interfaceId = ConfigManager.InterfaceBoardConfig.GetAllInterfaces(BoardType.Access);
                         readers = new ReaderDescriptor[interfaceId.Count * 2];
                         int i = 0;
                         foreach (byte id in interfaceId)

@@ -374,8 +374,36 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         }
 
         /// <summary>
+        /// A card read at a reader while connected goes to that reader's extension: as an access request the role answers,
+        /// with the unit's decision as its disposition, where the driver processes the event so; else as the access the unit
+        /// granted or denied.
+        /// </summary>
+        private void OnCardRead(EventLogMessage log, OfflineLogEntry.AccessDecision access)
+        {
+            var reader = m_arrReaders.FirstOrDefault(r => r.Descriptor.UniqueID == access.ReaderId);
+            var credentials = access.Credentials.ToArray();
+            if (reader == null)
+            {
+                OnTrace("No reader extension for the card event's reader " + access.ReaderId);
+            }
+            else if (ShouldBeProcessedAsAccessRequest(log))
+            {
+                reader.ProcessAccessRequest(credentials[0], credentials.ElementAtOrDefault(1), access.IsGranted
+                    ? MixedModeAccessRequestEventArgs.AccessDisposition.Granted : MixedModeAccessRequestEventArgs.AccessDisposition.Denied, log.MessageTime);
+            }
+            else if (access.Decision is AccessControl.Interfaces.AccessDecision.Denied denied)
+            {
+                reader.ProcessDenied(log.MessageTime, credentials[0], denied.Reason);
+            }
+            else
+            {
+                reader.ProcessAccesGranted(log.MessageTime, credentials[0]);
+            }
+        }
+
+        /// <summary>
         /// An event the unit sent while connected: a task restart and an interface's status go to the driver, an input
-        /// change to its input extension, and an event a zone is linked to sets the zone's state and raises its zone event.
+        /// change to its input extension, a card read to its reader extension, and an event a zone is linked to sets the zone's state and raises its zone event.
         /// </summary>
         protected void OnAlarmReceived(EventLogMessage log)
         {
@@ -397,6 +425,11 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
             if (log is IInputStateConvertible input)
             {
                 input.UpdateInputState(this, log.MessageTime, null);
+            }
+
+            if (log is IAccessLogConvertible card && card.ConvertToAccessLog(this) is OfflineLogEntry.AccessDecision access)
+            {
+                OnCardRead(log, access);
             }
 
             if (log is IIOEventNumber io && m_htZoneIOLinkingMappings[io.IOEventNumber.ToString()] is ZoneLinkingMapping mapping

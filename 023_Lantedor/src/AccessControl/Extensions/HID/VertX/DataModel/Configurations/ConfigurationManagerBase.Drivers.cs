@@ -60,7 +60,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
             foreach (ConfigurationFileBase file in new ConfigurationFileBase[]
                      {
                          InternalIdConfig, NetConfig, OwnerAccessManager, KeyPadFileConfig, AccessGroupConfig, DoorGroupConfig,
-                         ReadersConfig, ElevatorConfig, IOLinkerConfig,
+                         InterfaceBoardConfig, ReadersConfig, ElevatorConfig, IOLinkerConfig,
                      })
             {
                 progressCallback?.Invoke(false, 0, new[] { file.Filename });

@@ -1,0 +1,43 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Lantedor.AccessControl.Interfaces.AccessResponses;
+using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
+using VertXUnitExample.Host;
+using Xunit;
+
+namespace VertXUnitExample.Tests
+{
+    /// <summary>Cards read at the unit's reader while the host is connected (a V1000, whose readers the driver makes from its reader interface boards).</summary>
+    public class CardEventTests : IDisposable
+    {
+        private readonly UnitFixture m_unit = new UnitFixture("BoardType=V1000");
+
+        public void Dispose() => m_unit.Dispose();
+
+        [Fact]
+        public async Task A_card_the_sync_sent_arrives_as_granted_at_the_reader_and_an_unknown_card_as_denied()
+        {
+            m_unit.Host.Card = "26:0002C5B7";
+            using (var host = new ExtensionHost(m_unit.Host))
+            {
+                Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
+                var unit = host.EnrolUnit();
+                await host.StartEventsAsync();
+                await host.SynchronizeAsync(unit, Lantedor.Synergis.Common.Enumerations.OfflineSynchronizationOperationType.All, CancellationToken.None);
+                var reader = host.Extension.CurrentDescriptor.Readers.First().UniqueID;
+
+                m_unit.Unit.PresentCard("0002C5B7");
+                m_unit.Unit.PresentCard("0001E240");
+
+                ExtensionEvent.AccessResponseReported[] access = null;
+                for (int i = 0; i < 50 && access?.Length != 2; i++, await Task.Delay(100))
+                    access = host.Events.Events.OfType<ExtensionEvent.AccessResponseReported>().ToArray();
+                Assert.Equal(new[] { reader, reader }, access.Select(a => a.DeviceUniqueId));
+                Assert.IsType<AccessGrantedResponse>(access[0].Event);
+                Assert.IsType<AccessDeniedResponse>(access[1].Event);
+            }
+        }
+    }
+}
