@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.AccessControl.Interfaces.AccessResponses;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
-using VertXUnitExample.Host;
 using Xunit;
 
 namespace VertXUnitExample.Tests
@@ -19,13 +17,8 @@ namespace VertXUnitExample.Tests
         [Fact]
         public async Task A_card_the_sync_sent_arrives_as_granted_at_the_reader_and_an_unknown_card_as_denied()
         {
-            m_unit.Host.Card = "26:0002C5B7";
-            using (var host = new ExtensionHost(m_unit.Host))
+            using (var host = await m_unit.SynchronizedHostGrantingAsync("26:0002C5B7"))
             {
-                Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
-                var unit = host.EnrolUnit();
-                await host.StartEventsAsync();
-                await host.SynchronizeAsync(unit, Lantedor.Synergis.Common.Enumerations.OfflineSynchronizationOperationType.All, CancellationToken.None);
                 var reader = host.Extension.CurrentDescriptor.Readers.First().UniqueID;
 
                 m_unit.Unit.PresentCard("0002C5B7");

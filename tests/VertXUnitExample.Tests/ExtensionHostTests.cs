@@ -70,15 +70,8 @@ namespace VertXUnitExample.Tests
         [Fact]
         public async Task An_offline_synchronisation_sends_the_card_database_and_access_groups_of_a_card_granted_on_the_units_door()
         {
-            m_unit.Host.Card = "26:0002C5B7";
-            using (var host = new ExtensionHost(m_unit.Host))
+            using (await m_unit.SynchronizedHostGrantingAsync("26:0002C5B7"))
             {
-                Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
-                var unit = host.EnrolUnit();
-                await host.StartEventsAsync();
-
-                await host.SynchronizeAsync(unit, Lantedor.Synergis.Common.Enumerations.OfflineSynchronizationOperationType.All, CancellationToken.None);
-
                 // The unit changed over to the new database: it holds the card, in access group 1 (the door's first reader).
                 Assert.StartsWith("0;0002C5B7;0;0;;1;1;0;1;", m_unit.Unit.Answer("0025;0018;0002C5B7;").Substring(10));
                 Assert.Contains("\n1 1 ", m_unit.File("/mnt/data/config/AccessLvls"));

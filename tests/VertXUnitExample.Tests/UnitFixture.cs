@@ -2,7 +2,12 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
+using VertXUnitExample.Host;
 using VertXUnit;
+using Xunit;
 
 
 namespace VertXUnitExample.Tests
@@ -27,6 +32,19 @@ namespace VertXUnitExample.Tests
         public Unit Unit { get; }
         public UnitChannels Channels { get; }
         public VertXUnitExample.Host.UnitConfiguration Host { get; }
+
+        /// <summary>A host whose directory holds the unit's door granting the card, connected to the unit, the unit enrolled, its
+        /// events started and its offline synchronisation (All) run.</summary>
+        public async Task<ExtensionHost> SynchronizedHostGrantingAsync(string card)
+        {
+            Host.Card = card;
+            var host = new ExtensionHost(Host);
+            Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
+            var unit = host.EnrolUnit();
+            await host.StartEventsAsync();
+            await host.SynchronizeAsync(unit, Lantedor.Synergis.Common.Enumerations.OfflineSynchronizationOperationType.All, CancellationToken.None);
+            return host;
+        }
 
         /// <summary>The text of one of the unit's files.</summary>
         public string File(string unitPath) => System.IO.File.ReadAllText(Unit.LocalPath(unitPath));

@@ -403,7 +403,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
 
         /// <summary>
         /// An event the unit sent while connected: a task restart and an interface's status go to the driver, an input
-        /// change to its input extension, a card read to its reader extension, and an event a zone is linked to sets the zone's state and raises its zone event.
+        /// change to its input extension, a card read to its reader extension, and an event a zone is linked to sets the
+        /// zone's state and raises its zone event.
         /// </summary>
         protected void OnAlarmReceived(EventLogMessage log)
         {
