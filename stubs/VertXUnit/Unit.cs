@@ -123,8 +123,18 @@ namespace VertXUnit
                     return Format(1092, "0;" + (fields[0] == "0" || fields[0].Length == 0 ? Configuration.Interfaces : "0 -1 00000000 ?:") + ";");
                 case 29: case 30: case 33:
                     return Format(1000 + code, UnitFiles.Answer(this, code, fields));
-                default:
+                case 12: case 13:
+                    // Each configuration file is read when it is used, so a task restarted or stopped has nothing to reload.
+                    Trace((code == 12 ? "Task restarted: " : "Task stopped: ") + fields[0]);
                     return Format(1000 + code, "0;");
+                case 88:
+                    // The time zone the host sets is kept where the unit's system reads it.
+                    File.WriteAllText(LocalPath("/etc/TZ"), fields[0] + "\n");
+                    return Format(1088, "0;");
+                default:
+                    // A command the stand-in does not carry out is answered as one the unit does not know.
+                    Trace("Unknown command " + code);
+                    return Format(9910, "0;");
             }
         }
 
