@@ -27,13 +27,15 @@ public enum V1000StatusBit
     Battery_Trouble = 0x0D,
     Battery = 0x0C,
     #endregion
-    // Names the callers (021, 023, 024) use; no file gives their values, so the compiler numbers them.
-    S_OTHER_0_AlarmInput_A0_TERM_S1,
-    S_OTHER_0_AlarmInput_B0_TERM_S2,
-    S_OTHER_0_AlarmInput_C0_TERM_S3,
-    S_I0_A_Standard_Input_P0_TERM_5,
-    S_I0_B_Standard_Input_P0_TERM_6,
-    PowerSupplySts,
+    // Names the callers (021, 023, 024) use; no file gives their values, so they follow the bits above.
+    PowerSupplySts = Battery_Trouble + 1,
     BatteryStatus,
     Input0,
+    // The unit's alarm and standard inputs by their terminals: the bits EepromDefaultValueInitializer asks their A/D
+    // defaults for (8, 10, 12, 0 and 2).
+    S_OTHER_0_AlarmInput_A0_TERM_S1 = Tamper,
+    S_OTHER_0_AlarmInput_B0_TERM_S2 = ACFailure,
+    S_OTHER_0_AlarmInput_C0_TERM_S3 = Battery,
+    S_I0_A_Standard_Input_P0_TERM_5 = Input1,
+    S_I0_B_Standard_Input_P0_TERM_6 = Input2,
 }

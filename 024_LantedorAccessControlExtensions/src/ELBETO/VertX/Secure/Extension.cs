@@ -749,9 +749,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
                         readers[0] = new ReaderDescriptor(CurrentDescriptor.PhysicalAddress, (byte)0, (byte)0, ConfigManager.ControllerType);
                         readers[1] = new ReaderDescriptor(CurrentDescriptor.PhysicalAddress, (byte)0, (byte)1, ConfigManager.ControllerType);
                         break;
-                    case Common.Enumerations.BoardType.eIBSHC4:
+                    case Common.Enumerations.BoardType.V1000:
                         //Find all readers connected to board IB16A
-                        var interfaceList = m_lstInterfaces.Where(x => x.BoardType == Common.Enumerations.BoardType.eIBSIB16A).Select(x => x.InterfaceID).ToList();
+                        var interfaceList = m_lstInterfaces.Where(x => x.BoardType == Common.Enumerations.BoardType.AcrelInterfaceBoard).Select(x => x.InterfaceID).ToList();
                         readers = new ReaderDescriptor[interfaceList.Count * 2];
 
                         int index = 0;

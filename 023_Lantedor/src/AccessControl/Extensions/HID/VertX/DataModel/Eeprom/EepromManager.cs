@@ -1070,6 +1070,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
                 // the method before the collected settings are cleared.
                 switch (interfaceBoard.BoardType)
                 {
+                    // The reader interface board discovery names 'a' (Acrel) has the V100's settings.
+                    case BoardType.AcrelInterfaceBoard:
                     case BoardType.V100:
                         if (configManager.ControllerType == BoardType.EH400)
                         {
