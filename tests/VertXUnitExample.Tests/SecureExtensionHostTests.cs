@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
@@ -34,6 +35,36 @@ namespace VertXUnitExample.Tests
                 Assert.Contains("TLS session, certificate CN=127.0.0.1", log);
                 Assert.Contains(log, line => line.StartsWith("<< 0019;"));
                 await Task.Delay(500);
+            }
+        }
+    }
+
+    /// <summary>Cards read at a V1000's reader while the secure driver (024) is connected: the driver makes its readers from the
+    /// unit's reader interface board and hands a fresh card event to the reader as an access request.</summary>
+    public class SecureCardEventTests : IDisposable
+    {
+        private readonly UnitFixture m_unit = new UnitFixture("Firmware=3.7.0.100", "BoardType=V1000");
+
+        public void Dispose() => m_unit.Dispose();
+
+        [Fact]
+        public async Task A_card_arrives_as_an_access_request_at_the_reader_with_the_units_decision()
+        {
+            m_unit.Host.Secure = true;
+            using (var host = await m_unit.SynchronizedHostGrantingAsync("26:0002C5B7"))
+            {
+                var reader = host.Extension.CurrentDescriptor.Readers.First().UniqueID;
+
+                m_unit.Unit.PresentCard("0002C5B7");
+                m_unit.Unit.PresentCard("0001E240");
+
+                ExtensionEvent.MixedModeEventRaised[] requests = null;
+                for (int i = 0; i < 50 && requests?.Length != 2; i++, await Task.Delay(100))
+                    requests = host.Events.Events.OfType<ExtensionEvent.MixedModeEventRaised>().ToArray();
+                Assert.Equal(new[] { reader, reader }, requests.Select(r => r.DeviceUniqueId));
+                Assert.Equal(new[] { MixedModeAccessRequestEventArgs.AccessDisposition.Granted, MixedModeAccessRequestEventArgs.AccessDisposition.Denied },
+                    requests.Select(r => r.Event.Disposition).ToArray());
+                Assert.Equal("Wiegand/26:0002C5B7", requests[0].Event.Credentials.First().DebugString);
             }
         }
     }
