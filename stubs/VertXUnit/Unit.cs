@@ -123,6 +123,8 @@ namespace VertXUnit
                     return Format(1092, "0;" + (fields[0] == "0" || fields[0].Length == 0 ? Configuration.Interfaces : "0 -1 00000000 ?:") + ";");
                 case 29: case 30: case 33:
                     return Format(1000 + code, UnitFiles.Answer(this, code, fields));
+                case 54: case 55: case 83: case 84:
+                    return Format(1000 + code, LocalInputs.Answer(this, code, fields));
                 case 12: case 13:
                     // Each configuration file is read when it is used, so a task restarted or stopped has nothing to reload.
                     Trace((code == 12 ? "Task restarted: " : "Task stopped: ") + fields[0]);
