@@ -20,13 +20,7 @@ namespace VertXUnitExample.Tests
             using (var host = await m_unit.SynchronizedHostGrantingAsync("26:0002C5B7"))
             {
                 var reader = host.Extension.CurrentDescriptor.Readers.First().UniqueID;
-
-                m_unit.Unit.PresentCard("0002C5B7");
-                m_unit.Unit.PresentCard("0001E240");
-
-                ExtensionEvent.AccessResponseReported[] access = null;
-                for (int i = 0; i < 50 && access?.Length != 2; i++, await Task.Delay(100))
-                    access = host.Events.Events.OfType<ExtensionEvent.AccessResponseReported>().ToArray();
+                var access = await m_unit.PresentGrantedThenUnknownCardAsync<ExtensionEvent.AccessResponseReported>(host);
                 Assert.Equal(new[] { reader, reader }, access.Select(a => a.DeviceUniqueId));
                 Assert.IsType<AccessGrantedResponse>(access[0].Event);
                 Assert.IsType<AccessDeniedResponse>(access[1].Event);

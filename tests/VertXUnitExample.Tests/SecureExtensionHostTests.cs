@@ -54,13 +54,7 @@ namespace VertXUnitExample.Tests
             using (var host = await m_unit.SynchronizedHostGrantingAsync("26:0002C5B7"))
             {
                 var reader = host.Extension.CurrentDescriptor.Readers.First().UniqueID;
-
-                m_unit.Unit.PresentCard("0002C5B7");
-                m_unit.Unit.PresentCard("0001E240");
-
-                ExtensionEvent.MixedModeEventRaised[] requests = null;
-                for (int i = 0; i < 50 && requests?.Length != 2; i++, await Task.Delay(100))
-                    requests = host.Events.Events.OfType<ExtensionEvent.MixedModeEventRaised>().ToArray();
+                var requests = await m_unit.PresentGrantedThenUnknownCardAsync<ExtensionEvent.MixedModeEventRaised>(host);
                 Assert.Equal(new[] { reader, reader }, requests.Select(r => r.DeviceUniqueId));
                 Assert.Equal(new[] { MixedModeAccessRequestEventArgs.AccessDisposition.Granted, MixedModeAccessRequestEventArgs.AccessDisposition.Denied },
                     requests.Select(r => r.Event.Disposition).ToArray());

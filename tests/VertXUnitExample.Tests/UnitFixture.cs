@@ -46,6 +46,18 @@ namespace VertXUnitExample.Tests
             return host;
         }
 
+        /// <summary>Presents the card the host's directory grants, then an unknown one, at the unit, and returns the first two events of
+        /// the given kind that reach the host's event port.</summary>
+        public async Task<T[]> PresentGrantedThenUnknownCardAsync<T>(ExtensionHost host)
+        {
+            Unit.PresentCard("0002C5B7");
+            Unit.PresentCard("0001E240");
+            T[] events = null;
+            for (int i = 0; i < 50 && events?.Length != 2; i++, await Task.Delay(100))
+                events = host.Events.Events.OfType<T>().ToArray();
+            return events;
+        }
+
         /// <summary>The text of one of the unit's files.</summary>
         public string File(string unitPath) => System.IO.File.ReadAllText(Unit.LocalPath(unitPath));
 
