@@ -34,6 +34,8 @@ namespace VertXUnitExample.Host
             // The role's process reaches the services it hosts (the plug-in's encryption service among them) through its portal.
             GlobalServiceHost.ServicePortal = GlobalServiceHost.ServicePortal ?? new ProcessServicePortal();
             Datastore.Add(new HostCardholderGroupEntity(Lantedor.Synergis.Common.Guids.AllCardholders, "All cardholders"));
+            Datastore.Add(new HostScheduleEntity());
+            Datastore.Add(new HostSystemConfigurationEntity());
             Descriptor = (Descriptor)Activator.CreateInstance(Plugin.ExtensionDescriptorType);
             Descriptor.StaticIPAddress = unit.Address;
             Descriptor.Username = unit.Username ?? Descriptor.Username;
@@ -144,18 +146,20 @@ namespace VertXUnitExample.Host
                 ?? new ReaderDescriptor(Descriptor.PhysicalAddress, 0, 0, Extension.ConfigManager.ControllerType);
             var device = new HostDeviceEntity("Door reader", reader.UniqueID, reader.XmlData, Unit.EntityGuid);
             var entrance = new HostAccessPointEntity("Door entrance", device.EntityGuid);
+            var door = new HostDoorEntity("Door", Unit.EntityGuid, device, entrance, new HostAccessPointEntity("Door exit", Guid.Empty));
             var rule = new HostAccessRuleEntity("Door access");
             var cardholder = new HostCardholderEntity("Card", "Holder");
             var credential = new HostCredentialEntity("Card " + bits[1], cardholder.EntityGuid,
                 string.Format("<Wiegand BitLength=\"{0}\">{1}</Wiegand>", bits[0], bits[1]), 1);
             Unit.DeviceList.Add(device.EntityGuid);
+            Unit.Doors.Add(door.EntityGuid);
             device.AccessPoint.Add(entrance.EntityGuid);
             entrance.Rules.Add(rule);
             rule.AccessPoints.Add(entrance.EntityGuid);
             rule.Members.Add(cardholder.EntityGuid);
             cardholder.AccessPointRules.Add(rule.EntityGuid);
             cardholder.AddCredential(credential.EntityGuid);
-            foreach (var entity in new HostEntity[] { device, entrance, rule, cardholder, credential })
+            foreach (var entity in new HostEntity[] { device, entrance, door, rule, cardholder, credential })
                 Datastore.Add(entity);
         }
 

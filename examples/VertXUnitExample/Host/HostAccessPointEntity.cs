@@ -29,7 +29,8 @@ namespace VertXUnitExample.Host
         Guid Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessPoint.Area => throw new NotSupportedException();
         Guid Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessPoint.Elevator => throw new NotSupportedException();
         Guid Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessPoint.OutputAccessPoint => throw new NotSupportedException();
-        IList<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessPoint.Parents => throw new NotSupportedException();
+        /// <summary>The door side is in no area.</summary>
+        public IList<Guid> Parents { get; } = new List<Guid>();
         List<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessPoint.UnlockingCoverages { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
         List<Guid> Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessPoint.UnlockingExceptionsCoverages { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
         int Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOAccessPoint.LogicalOrder => throw new NotSupportedException();

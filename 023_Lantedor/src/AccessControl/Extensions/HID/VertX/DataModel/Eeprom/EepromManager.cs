@@ -2763,6 +2763,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
             switch (eBoardType)
             {
                 case BoardType.V100:
+                case BoardType.AcrelInterfaceBoard:
                     aMemoryMap = isEvoContext ? m_aEvoV100AddressMap : m_aV100AddressMap;
                     break;
                 case BoardType.V200:
