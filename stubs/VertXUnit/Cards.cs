@@ -56,8 +56,8 @@ namespace VertXUnit
 
         /// <summary>
         /// A card read at the first reader of the unit's first reader interface board: the unit decides from its database and
-        /// logs the event. A card it holds in an access group is granted (card id event of the access task, 21: valid card)
-        /// and one in no group denied (29: no time zone), both by the card's unique id; a card it does not hold is denied by
+        /// logs the event. A card it holds in an access group whose schedule covers the unit's time is granted (card id event
+        /// of the access task, 21: valid card) and another denied (29: no time zone), both by the card's unique id; a card it does not hold is denied by
         /// the identification task (card and number event, 22: unknown card), with the card's raw bits and bit length.
         /// </summary>
         public static void Present(Unit unit, string cardNumber, int bitLength)
@@ -71,7 +71,7 @@ namespace VertXUnit
             if (f == null)
                 unit.RaiseAlarm(2, 20, 1, 22, reader + cardNumber + ";" + bitLength);
             else
-                unit.RaiseAlarm(1, 20, 2, f.Skip(6).Take(8).Any(g => g.Length > 0 && g != "0") ? 21 : 29, reader + f[5]);
+                unit.RaiseAlarm(1, 20, 2, AccessSchedules.Allow(unit, f.Skip(6).Take(8).Where(g => g.Length > 0 && g != "0"), unit.Now) ? 21 : 29, reader + f[5]);
         }
 
         public static int Delete(Unit unit, string cardNumber)

@@ -83,7 +83,8 @@ namespace VertXUnit
         /// <summary>An input of the unit's board changing state.</summary>
         public void SetInput(int input, bool active) => RaiseAlarm(19, 20, 4, 20, "0;0;" + input + ";" + (active ? 1 : 0));
 
-        private DateTime Now => DateTime.UtcNow + m_clockOffset;
+        /// <summary>The unit's clock, as the host set it.</summary>
+        internal DateTime Now => DateTime.UtcNow + m_clockOffset;
 
         public static string Format(int code, string body) => string.Format(CultureInfo.InvariantCulture, "{0:d4};{1:d4};{2}", code, body.Length + 10, body);
 

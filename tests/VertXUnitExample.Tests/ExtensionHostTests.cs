@@ -72,9 +72,11 @@ namespace VertXUnitExample.Tests
         {
             using (await m_unit.SynchronizedHostGrantingAsync("26:0002C5B7"))
             {
-                // The unit changed over to the new database: it holds the card, in access group 1 (the door's first reader).
+                // The unit changed over to the new database: it holds the card, in access group 1 (the door's first reader), whose
+                // schedule (the rule's Always schedule) covers every day.
                 Assert.StartsWith("0;0002C5B7;0;0;;1;1;0;1;", m_unit.Unit.Answer("0025;0018;0002C5B7;").Substring(10));
-                Assert.Contains("\n1 1 ", m_unit.File("/mnt/data/config/AccessLvls"));
+                Assert.Contains("\n1 1 201", m_unit.File("/mnt/data/config/AccessLvls"));
+                Assert.Contains("\ni 201 6 0 0 0 0 23 59 59", m_unit.File("/mnt/data/config/Schedules"));
             }
         }
 
