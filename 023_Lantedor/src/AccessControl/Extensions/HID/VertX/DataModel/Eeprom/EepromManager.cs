@@ -1071,6 +1071,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
                 switch (interfaceBoard.BoardType)
                 {
                     case BoardType.V100:
+                    case BoardType.AcrelInterfaceBoard: // the reader interface board the discovery names 'a', the V100
                         if (configManager.ControllerType == BoardType.EH400)
                         {
                             //Special case for EH-400 connected to a VX100
