@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
-using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom;
+using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using VertXUnitExample.Host;
@@ -31,10 +31,11 @@ namespace VertXUnitExample.Tests
                 Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
                 host.EnrolUnit();
 
-                Assert.True(await host.ApplyEepromSettingAsync(0, (ushort)AddressMapVertx.Door1NormalGrantTime, 50));
+                // The address 022 gives the setting, a word above a byte's range.
+                Assert.True(await host.ApplyEepromSettingAsync(0, EEPROMConstants.V2000EEPROM.Door1ExtendedGrantTime, 600));
 
-                Assert.Equal(50, host.ReadEepromWord(0, (ushort)AddressMapVertx.Door1NormalGrantTime, 50, TimeSpan.FromSeconds(5)));
-                Assert.Equal(new byte[] { 50, 0 }, new ArraySegment<byte>(m_unit.Unit.Eeprom(0), (ushort)AddressMapVertx.Door1NormalGrantTime, 2));
+                Assert.Equal(600, host.ReadEepromWord(0, EEPROMConstants.V2000EEPROM.Door1ExtendedGrantTime, 600, TimeSpan.FromSeconds(5)));
+                Assert.Equal(new byte[] { 0x58, 0x02 }, new ArraySegment<byte>(m_unit.Unit.Eeprom(0), EEPROMConstants.V2000EEPROM.Door1ExtendedGrantTime, 2));
                 await Task.Delay(500);
             }
         }

@@ -9,11 +9,11 @@ using Xunit;
 
 namespace VertXUnitExample.Tests
 {
-    /// <summary>A firmware install through the legacy driver, as the example host starts it, on a unit without interface boards (a MAC
-    /// of its own: the driver's files of a unit, kept by MAC, outlive its restart).</summary>
+    /// <summary>A firmware install through the legacy driver, as the example host starts it, on a unit with its reader interface board
+    /// (a MAC of its own: the driver's files of a unit, kept by MAC, outlive its restart).</summary>
     public class FirmwareInstallTests : IDisposable
     {
-        private readonly UnitFixture m_unit = new UnitFixture("Interfaces=0 -1 00000000 ?:", "Mac=00:06:8E:01:02:04");
+        private readonly UnitFixture m_unit = new UnitFixture("Mac=00:06:8E:01:02:04");
 
         public void Dispose() => m_unit.Dispose();
 
