@@ -1070,9 +1070,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
                 // the method before the collected settings are cleared.
                 switch (interfaceBoard.BoardType)
                 {
-                    // The reader interface board discovery names 'a' (Acrel) has the V100's settings.
-                    case BoardType.AcrelInterfaceBoard:
                     case BoardType.V100:
+                    case BoardType.AcrelInterfaceBoard: // the reader interface board the discovery names 'a', the V100
                         if (configManager.ControllerType == BoardType.EH400)
                         {
                             //Special case for EH-400 connected to a VX100
@@ -2765,6 +2764,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
             switch (eBoardType)
             {
                 case BoardType.V100:
+                case BoardType.AcrelInterfaceBoard:
                     aMemoryMap = isEvoContext ? m_aEvoV100AddressMap : m_aV100AddressMap;
                     break;
                 case BoardType.V200:
