@@ -1,6 +1,5 @@
-// No file of the tree holds these addresses apart from the few 022's EEPROMConstants gives: the
-// rest are the tree's own, laid out one after another in the order first listed, sized as read and
-// written, so no two settings share a byte. They are not a real unit's: the drivers talk to the unit stand-in only.
+// The addresses are those 022's EEPROMConstants.V100EEPROM gives the first reader's settings under their other names
+// (Reader1Type, Reader1AliveEnable, Reader1ReportEnabled, Reader1AliveTime; the second reader's are 6 bytes on).
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors
 {
     /// <summary>
@@ -8,9 +7,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
     /// </summary>
     public enum HID_Vertx_V100_Settings_Address : ushort
     {
-        Card_Reader_Config_Address = 287,
-        Card_Reader_I_m_Alive_Time_Address = 288,
-        Card_Reader_I_m_Alive_Enabled_Address = 289,
-        Card_Reader_I_m_Alive_Report_Enabled_Address = 290,
+        Card_Reader_Config_Address = 30466,
+        Card_Reader_I_m_Alive_Time_Address = 30469,
+        Card_Reader_I_m_Alive_Enabled_Address = 30467,
+        Card_Reader_I_m_Alive_Report_Enabled_Address = 30468,
     }
 }
