@@ -28,7 +28,7 @@ namespace VertXUnit
 
         private static IEnumerable<string[]> Lines(Unit unit, string file)
         {
-            var path = unit.LocalPath("/mnt/data/config/" + file);
+            var path = unit.LocalPath(Unit.ConfigFolder + file);
             return File.Exists(path)
                 ? File.ReadAllLines(path).Where(l => !l.StartsWith("#")).Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).Where(f => f.Length > 0)
                 : Enumerable.Empty<string[]>();

@@ -110,7 +110,7 @@ namespace VertXUnit
         /// </summary>
         private static Dictionary<string, string[]> LoadNewDatabase(Unit unit)
         {
-            string ident = unit.LocalPath("/mnt/data/config/NewIdent"), access = unit.LocalPath("/mnt/data/config/NewAccess");
+            string ident = unit.LocalPath(Unit.ConfigFolder + "NewIdent"), access = unit.LocalPath(Unit.ConfigFolder + "NewAccess");
             if (!File.Exists(ident) || !File.Exists(access))
                 return null;
             var groups = File.ReadAllLines(access).Select(l => l.Split(';')).Where(f => f.Length > 1).ToDictionary(f => f[0], f => f[1].Split(','));
@@ -121,8 +121,8 @@ namespace VertXUnit
                 cards[f[1]] = new[] { "0", "0", f[1], "", f[3], f[0] }.Concat(accessGroups)
                     .Concat(new[] { f[5], "0", f[4], "0", "0", "0", "0", "0", f[6], f[6], "0", "0", "0" }).ToArray();
             }
-            File.Copy(ident, unit.LocalPath("/mnt/data/config/Ident"), true);
-            File.Copy(access, unit.LocalPath("/mnt/data/config/Access"), true);
+            File.Copy(ident, unit.LocalPath(Unit.ConfigFolder + "Ident"), true);
+            File.Copy(access, unit.LocalPath(Unit.ConfigFolder + "Access"), true);
             File.Delete(ident);
             File.Delete(access);
             return cards;

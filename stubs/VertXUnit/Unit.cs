@@ -17,6 +17,7 @@ namespace VertXUnit
         private readonly object m_lock = new object();
         private readonly Dictionary<int, byte[]> m_eeprom = new Dictionary<int, byte[]>();
         private readonly List<CommandSession> m_sessions = new List<CommandSession>();
+        private readonly LocalInputs m_localInputs = new LocalInputs();
         private TimeSpan m_clockOffset = TimeSpan.Zero;
         private int m_alarmId;
 
@@ -125,7 +126,7 @@ namespace VertXUnit
                 case 29: case 30: case 33:
                     return Format(1000 + code, UnitFiles.Answer(this, code, fields));
                 case 54: case 55: case 83: case 84:
-                    return Format(1000 + code, LocalInputs.Answer(this, code, fields));
+                    return Format(1000 + code, m_localInputs.Answer(code, fields));
                 case 12: case 13:
                     // Each configuration file is read when it is used, so a task restarted or stopped has nothing to reload.
                     Trace((code == 12 ? "Task restarted: " : "Task stopped: ") + fields[0]);
@@ -248,7 +249,7 @@ namespace VertXUnit
             return action + "ing " + script + ": OK";
         }
 
-        private const string ConfigFolder = "/mnt/data/config/";
+        internal const string ConfigFolder = "/mnt/data/config/";
 
         private const string InstalledPackage = "/mnt/flash/firmware/update.rpm";
 
