@@ -85,7 +85,7 @@ namespace Lantedor.Workspace
         public event EventHandler IsMultipleMonitorPropertyChanged;
 
         /// <summary>
-        /// The host's start: creates the general services and the modules that the plug-in assemblies of the application's
+        /// The host's start: registers its own services, creates the general services and the modules that the plug-in assemblies of the application's
         /// folder declare, initializes and loads the modules, then ends the start (<see cref="Initialize"/>). Each logon and
         /// logoff of the proxy loads the modules again, so that what needs a logged-on user comes and goes with it.
         /// </summary>
@@ -93,9 +93,14 @@ namespace Lantedor.Workspace
         {
             var types = PluginTypes(AppDomain.CurrentDomain.BaseDirectory, t => t.IsDefined(typeof(GeneralServiceAttribute), false) || ModuleBase.Is(t, typeof(ModuleBase)));
             var services = types.Where(t => t.IsDefined(typeof(GeneralServiceAttribute), false)).ToList();
-            foreach (var type in services.OrderBy(t => t.GetCustomAttribute<GeneralServiceAttribute>().Order))
+            // The workspace's own services come first; the tile content builder service is 033's general service.
+            var own = new object[]
             {
-                var service = Create(type);
+                new ActionService(), new AreaContentService(), new AreaWidgetService(), new ContextualActionsService(), new DeviceStatusService(), new EntityBrowserService(),
+                new EventService(), new InputDetectionService(), new SearchService(), new SystemStatusService(), new UnitEnrollmentService(), new WidgetService(),
+            };
+            foreach (var service in own.Concat(services.OrderBy(t => t.GetCustomAttribute<GeneralServiceAttribute>().Order).Select(Create)))
+            {
                 if (service != null)
                 {
                     Services.Register(service);
