@@ -10,22 +10,33 @@ using Xunit;
 
 namespace VertXUnitExample.Tests
 {
-    /// <summary>The unit's EEPROM settings as the role saves them, through the example host, against the unit stand-in.</summary>
+    /// <summary>The unit's EEPROM settings as the role saves them, through the example host and either driver, against the unit stand-in.</summary>
     public class EepromSettingsTests : IDisposable
     {
         private readonly UnitFixture m_unit = new UnitFixture();
+        private readonly TextWriter m_console = Console.Error;
+        private readonly StringWriter m_log = new StringWriter();
 
         public EepromSettingsTests()
         {
+            // The drivers' traces, where a setting they failed to read shows.
+            Console.SetError(TextWriter.Synchronized(m_log));
             // The fixture's unit is fresh from the factory: the host keeps no EEPROM cache of it from an earlier run.
             File.Delete(Path.Combine(VertXFileLocation.GetVertXEepromCachePath(true), VertXFileLocation.ConvertMacAddressToValidPathFormat("00:06:8E:01:02:03") + ".xml"));
         }
 
-        public void Dispose() => m_unit.Dispose();
-
-        [Fact]
-        public async Task A_changed_eeprom_setting_is_written_to_the_unit_and_read_back()
+        public void Dispose()
         {
+            Console.SetError(m_console);
+            m_unit.Dispose();
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public async Task A_changed_eeprom_setting_is_written_to_the_unit_and_read_back(bool secure)
+        {
+            m_unit.Host.Secure = secure;
             using (var host = new ExtensionHost(m_unit.Host))
             {
                 Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
@@ -38,6 +49,9 @@ namespace VertXUnitExample.Tests
                 Assert.Equal(new byte[] { 0x58, 0x02 }, new ArraySegment<byte>(m_unit.Unit.Eeprom(0), EEPROMConstants.V2000EEPROM.Door1ExtendedGrantTime, 2));
                 await Task.Delay(500);
             }
+            // The driver read the unit's settings (the host kept no cache of them), each of them without a failure.
+            Assert.Contains("End Initialize EEPROM Cache Descriptor", m_log.ToString());
+            Assert.DoesNotContain("Failed to Read", m_log.ToString());
         }
     }
 }

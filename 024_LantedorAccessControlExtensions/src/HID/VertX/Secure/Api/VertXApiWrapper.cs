@@ -254,7 +254,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure.Api
         public override string QueryInterfaceMemory(int nTarget, MemoryType eType, ushort usAddress, int nNBytes)
         {
             var response = Call(6, $"{nTarget};{(int)eType};{usAddress};{nNBytes};d;", 1006);
-            return response.IsValid ? response.RawMessage : null;
+            return response is InterfaceMemoryResponse memory && memory.IsValid ? memory.ValueRead : null;
         }
 
         public override RestartTaskResult RestartTask(GatewayTask gatewayTask, out int errorCode)
