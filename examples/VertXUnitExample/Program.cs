@@ -1,8 +1,8 @@
 // Example host of the VertX plug-in (023 with its legacy driver 021): does the access manager role's part for one unit.
 // It finds the plug-in by scanning its folder, discovers the units that answer, makes the unit's descriptor and
 // connection info from the unit's configuration file, creates the extension the plug-in names for that connection
-// through the container, connects it, starts its events, runs a web-console debug command or installs a firmware package
-// when asked, and prints the events the unit sends for some seconds (5 by default).
+// through the container, connects it, starts its events, runs a web-console debug command (printing the console's reply)
+// or installs a firmware package when asked, and prints the events the unit sends for some seconds (5 by default).
 //   mono VertXUnitExample.exe <unit configuration file> [--seconds N] [--firmware <package file>]
 //       [--eeprom <interface> <address (hex)> <value (hex)>] [--debug <command> <arguments>…]
 // The file holds "key=value" lines: Address (the unit's), Username, Password, SharedSeed and Secure=yes (the secure driver).
@@ -82,8 +82,8 @@ namespace VertXUnitExample
                 Console.WriteLine("Offline synchronisation (All) done, expires {0:o}", sync.ExpirationUtc);
                 if (debugCommand != null)
                 {
-                    ExtensionHost.RunDebugCommand(debugCommand[0], debugCommand.Skip(1).ToArray());
-                    Console.WriteLine("Web-console command {0} run", debugCommand[0]);
+                    string reply = ExtensionHost.RunDebugCommand(debugCommand[0], debugCommand.Skip(1).ToArray());
+                    Console.WriteLine("Web-console command {0} run: {1}", debugCommand[0], reply);
                 }
                 if (eeprom != null)
                 {

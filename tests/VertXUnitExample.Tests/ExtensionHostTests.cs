@@ -81,7 +81,7 @@ namespace VertXUnitExample.Tests
         }
 
         [Fact]
-        public async Task A_web_console_debug_command_reaches_the_connected_unit()
+        public async Task A_web_console_debug_command_reaches_the_connected_unit_and_the_console_gets_the_units_return_value()
         {
             var commands = new System.Collections.Concurrent.ConcurrentQueue<string>();
             m_unit.Unit.Log += line => commands.Enqueue(line);
@@ -90,11 +90,15 @@ namespace VertXUnitExample.Tests
                 Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
                 int before = commands.Count(c => c.StartsWith("<< 0079;"));
 
-                ExtensionHost.RunDebugCommand("SendCommandToVertX", host.Descriptor.MacAddressShort, "79", "", "1079");
+                var reply = ExtensionHost.RunDebugCommand("SendCommandToVertX", host.Descriptor.MacAddressShort, "79", "", "1079");
 
                 for (int i = 0; i < 20 && commands.Count(c => c.StartsWith("<< 0079;")) == before; i++)
                     await Task.Delay(100);
                 Assert.Equal(before + 1, commands.Count(c => c.StartsWith("<< 0079;")));
+                Assert.StartsWith("Sending command to unit", reply);
+                Assert.EndsWith("Return value:\r\n     - [0]\r\n", reply);
+                // A MAC that no unit has: the console gets the method's own answer.
+                Assert.StartsWith("Unable to retrieve the Extension", ExtensionHost.RunDebugCommand("SendCommandToVertX", "FF:FF:FF", "79", "", "1079"));
                 await Task.Delay(500);
             }
         }

@@ -115,12 +115,14 @@ namespace VertXUnitExample.Host
         /// <summary>
         /// Runs a command of the role's web console on the plug-in's debug methods (023's DebugMethodController): the
         /// method the [DebugMethod] of that display name marks, with the given text arguments turned into its parameters.
+        /// Returns the console's reply: what the method wrote to its context's output.
         /// </summary>
-        public static void RunDebugCommand(string name, params string[] arguments)
+        public static string RunDebugCommand(string name, params string[] arguments)
         {
             var method = typeof(DebugMethodController).GetMethods(BindingFlags.Public | BindingFlags.Static)
                 .Single(m => m.GetCustomAttribute<DebugMethodAttribute>()?.DisplayName == name);
             method.Invoke(null, method.GetParameters().Select((p, i) => Convert.ChangeType(arguments[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+            return DebugMethodContext.TakeOutput();
         }
 
         /// <summary>Enrols the connected unit in the host's directory (named after its MAC address) and tells the extension which it is.</summary>
