@@ -17,11 +17,11 @@ namespace TelroTo.Common
         CompletedDownload = 8,
         Download = 9,
         DownloadOnlyInProgress = 10,
-        GoodToGo = 11,
-        InstallationInProgress = 12,
+        GoodToGo = Idle,
+        InstallationInProgress = Installing,
         NotConfigured = 13,
-        Ready = 14,
-        Updating = 15,
+        Ready = Idle,
+        Updating = Installing,
         NotAvailable = 16
     }
 }
