@@ -263,6 +263,35 @@ namespace TelroTo.Business.Model.Serialization.InstallationRequests.V1
         /// Represents an error code for failed license upgrade.
         /// </summary>
         LicenseActivationFailed = 4000201,
+        DiskSpaceNotChecked = 4000202,
+        EXTRACTION_FAILED = 4000203,
+        Exit1603InstallerError = 4000204,
+        FailedToDetectDotNetFrameworkVersion = 4000205,
+        FailedToExtractItem = 4000206,
+        GPK_ECODE_INTERNAL_ERROR = 4000207,
+        GPK_ECODE_INVALID_SIGNATURE = 4000208,
+        GUS_LICENSING_CANNOT_PUSH_VALID_LICENSE_TO_SC = 4000209,
+        GUS_LICENSING_CANT_RECEIVE_LICENSE_INFO = 4000210,
+        GpackHashValueIsMissing = 4000211,
+        InstallationAlreadyRunning = 4000212,
+        InstallationError = 4000213,
+        InstallationPreparationFailed = 4000214,
+        InstallationUnexpectedError = 4000215,
+        InstallationValidationFailed = 4000216,
+        ItemResourceExtractFailed = 4000217,
+        MachineRebootLimit = 4000218,
+        MissingDiskSpaceToInstallItem = 4000219,
+        OutOfSpaceToExtractItem = 4000220,
+        OutOfSpaceToInstallItem = 4000221,
+        PreInstallationFailed = 4000222,
+        SciExceptionAfterInstallation = 4000223,
+        ServerConfigurationFailedValidation = 4000224,
+        TimeOutOccurredWhileInstalling = 4000225,
+        UnhandledExceptionOccurredWhileInstalling = 4000226,
+        CouldNotCompleteInstallationAfterDownload = 4000227,
+        Download_AlreadyDownloaded = 4000228,
+        Download_DiskSpaceMissing = 4000229,
+        Download_GpackSignatureNotValid = 4000230
 
         #endregion
     }

@@ -8,6 +8,7 @@ namespace TelroTo.Business.Model.Serialization.UpdateList.V2
         None,
         Success,
         Warning,
-        Failure
+        Failure,
+        RebootRequired
     }
 }

@@ -8,6 +8,8 @@ namespace TelroTo.Business.Model.Serialization.UpdateList.V2
         None,
         Optional,
         Recommended,
-        Critical
+        Critical,
+        Important = 1,
+        Low = 2
     }
 }

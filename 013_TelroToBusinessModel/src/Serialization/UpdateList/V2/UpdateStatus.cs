@@ -8,6 +8,9 @@ namespace TelroTo.Business.Model.Serialization.UpdateList.V2
         None,
         Wait,
         Doing,
-        Done
+        Done,
+        Completed,
+        InProgress,
+        Preparing
     }
 }

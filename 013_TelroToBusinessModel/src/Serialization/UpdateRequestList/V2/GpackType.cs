@@ -19,6 +19,20 @@ namespace TelroTo.Business.Model.Serialization.UpdateRequestList.V2
         Plugin = 800000,
         Windows = 900000,
         Firmware = 1000000,
-        StreamvaultControlPanel = 1100000
+        StreamvaultControlPanel = 1100000,
+        SupportedVersion = 1200000,
+        Gunify = 1300000,
+        GunifyFixSuite = 1400000,
+        OneUpdater = 1500000,
+        SoftwareUpdate = 1600000,
+        SoftwarePatch = 1700000,
+        SystemCompatibility = 1800000,
+        Hotfix = 1900000,
+        GrUpgrader = 2000000,
+        LicenseVerifier = 2100000,
+        LicenseUpdaterHelper = 2200000,
+        ClientInstallerHelper = 2300000,
+        RecommendedFirmware = 2400000,
+        PrivilegedStatement = 2500000
     }
 }

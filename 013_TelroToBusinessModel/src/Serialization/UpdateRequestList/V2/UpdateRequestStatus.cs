@@ -10,6 +10,11 @@ namespace TelroTo.Business.Model.Serialization.UpdateRequestList.V2
         Doing,
         Done,
         Failed,
-        Cancelled
+        Cancelled,
+        Approved,
+        Installed,
+        InProgress = Doing,
+        Downloading = 9,
+        Downloaded
     }
 }
