@@ -5,21 +5,25 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using OnlineUpdateService;
+using TelroTo.Business.Managers;
 using TelroTo.Business.Model;
 using TelroTo.Business.Model.DownloadRequests;
 using TelroTo.Business.Model.Updates;
 using TelroTo.Common;
+using TelroTo.Common.Constants;
 using TelroTo.Core;
 using Unity;
 using Xunit;
 
 namespace LorleTro.Tests
 {
-    /// <summary>A check for updates against the online-update stand-in, on an engine of its own (a failed download leaves the engine busy).</summary>
+    /// <summary>A check for updates against the online-update stand-in, the downloads that follow it and the lists the engine saves.</summary>
     public class UpdateCheckTests : IClassFixture<EngineFixture>, IDisposable
     {
         private readonly IUpdateServiceBehavior _engine;
+        private readonly IUpdateRequestManager _requests;
         private readonly IApplicationParameters _parameters;
         private readonly IInternetCheckerSetting _internetCheck;
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "online-" + Guid.NewGuid());
@@ -29,6 +33,7 @@ namespace LorleTro.Tests
         public UpdateCheckTests(EngineFixture fixture)
         {
             _engine = fixture.Engine;
+            _requests = fixture.Container.Resolve<IUpdateRequestManager>();
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             _address = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
@@ -51,26 +56,80 @@ namespace LorleTro.Tests
         }
 
         [Fact]
-        public void Checked_updates_come_back_by_kind_and_their_unsigned_gpack_is_refused_after_its_download()
+        public void Checked_updates_come_back_by_kind_and_their_refused_downloads_are_saved_as_failed_on_an_idle_engine()
         {
             File.WriteAllText(Path.Combine(_folder, "files", "sc.gpack"), "not a signed gpack");
+            File.WriteAllText(Path.Combine(_folder, "files", "plugin.gpack"), "not a signed gpack");
             File.WriteAllText(Path.Combine(_folder, "updates.json"), "{\"Updates\":[" +
-                "{\"Id\":9001,\"Name\":\"sc\",\"Version\":\"5.11.0.0\",\"Type\":300000,\"DownloadUrl\":\"" + _address + "files/sc.gpack\",\"FileSize\":18,\"$type\":\"GenericUpdate\"}," +
-                "{\"$type\":\"WindowsUpdate\",\"Id\":9002,\"Name\":\"kb\",\"Version\":\"10.0.1\",\"Type\":900000,\"ReleaseId\":\"22H2\"}]}");
+                "{\"$type\":\"LantedorUpdate\",\"Id\":9001,\"Name\":\"sc\",\"Version\":\"5.11.0.0\",\"Type\":300000,\"DownloadUrl\":\"" + _address + "files/sc.gpack\",\"FileSize\":18}," +
+                "{\"Id\":9002,\"Name\":\"plugin\",\"Version\":\"1.2.0.0\",\"Type\":800000,\"DownloadUrl\":\"" + _address + "files/plugin.gpack\",\"FileSize\":18,\"$type\":\"GenericUpdate\"}]}");
 
             var updates = _engine.CheckForUpdate(false).ToList();
-            Assert.IsType<GenericUpdate>(updates.Single(u => u.Id == 9001));
-            Assert.Equal("22H2", Assert.IsType<WindowsUpdate>(updates.Single(u => u.Id == 9002)).ReleaseId);
+            Assert.Equal(UpdateType.SecurityCenter, Assert.IsType<LantedorUpdate>(updates.Single(u => u.Id == 9001)).Type);
+            Assert.Equal(UpdateType.Plugin, Assert.IsType<GenericUpdate>(updates.Single(u => u.Id == 9002)).Type);
 
-            var request = _engine.StartUpdateDownloads(new[] { 9001 });
-            DownloadRequest download = null;
-            for (var i = 0; i < 300 && !(download?.ErrorCodes?.Any() ?? false); i++)
+            var request = _engine.StartUpdateDownloads(new[] { 9001, 9002 });
+            for (var i = 0; i < 300 && _engine.GetUpdateServiceState() != UpdateServiceState.Idle; i++) Thread.Sleep(100);
+            Assert.Equal(UpdateServiceState.Idle, _engine.GetUpdateServiceState());
+            var refusals = _engine.GetUpdateRequest(request).DownloadRequests.Select(d => _engine.GetDownloadRequest(d.Id).ErrorCodes).ToList();
+            Assert.Equal(2, refusals.Count);
+            Assert.All(refusals, codes => Assert.Equal(new[] { DownloadErrorCode.InvalidDownloadSignaure }, codes));
+
+            // The download is recorded in the installation results with both items failed, and the request is saved.
+            var download = _engine.GetLatestInstallationResults().InstallationRequestsList.Single(r => r.Items.Items.Any(item => item.Id == 9001));
+            Assert.True(download.IsDownloadOnly);
+            Assert.Equal(2, download.Items.Items.Count);
+            Assert.All(download.Items.Items, item => Assert.Equal(InstallationProgress.Failed, item.InstallationState));
+            Assert.NotNull(ReadBack(c => c.Resolve<IUpdateRequestManager>(), r => r.Id == request));
+
+            Assert.Equal(2, _engine.CheckForUpdate(false).Count());
+        }
+
+        [Fact]
+        public async Task The_automatic_update_after_a_check_downloads_on_an_idle_engine_and_leaves_it_idle()
+        {
+            // An update of a product that is updated automatically.
+            File.WriteAllText(Path.Combine(_folder, "files", "panel.gpack"), "not a signed gpack");
+            File.WriteAllText(Path.Combine(_folder, "updates.json"), "{\"Updates\":[{\"$type\":\"GenericUpdate\",\"Id\":9004,\"Name\":\"panel\",\"Version\":\"1.0.0.0\",\"Type\":800000," +
+                "\"ProductId\":\"" + ProductIds.ControlPanelProductId + "\",\"DownloadUrl\":\"" + _address + "files/panel.gpack\",\"FileSize\":18}]}");
+
+            Assert.True(await _engine.AutoOnlineCheck());
+
+            var request = _requests.GetMultiple(r => r.Operations.OfType<DownloadOperation>().Any(o => o.GpackId == 9004)).Single();
+            Assert.Equal(new[] { DownloadErrorCode.InvalidDownloadSignaure }, _engine.GetDownloadRequest(request.DownloadRequests.Single().Id).ErrorCodes);
+            Assert.Equal(UpdateServiceState.Idle, _engine.GetUpdateServiceState());
+            Assert.Single(_engine.CheckForUpdate(false));
+        }
+
+        [Fact]
+        public void An_update_of_a_type_after_1100000_is_saved_in_the_update_list_and_read_back()
+        {
+            File.WriteAllText(Path.Combine(_folder, "updates.json"), "{\"Updates\":[{\"$type\":\"GenericUpdate\",\"Id\":9005,\"Name\":\"fr\",\"Version\":\"1.0.0.0\",\"Type\":1100027}]}");
+
+            Assert.Equal(UpdateType.LanguagePack, _engine.CheckForUpdate(false).Single().Type);
+
+            Assert.Equal(UpdateType.LanguagePack, ReadBack(c => c.Resolve<IUpdateManager>(), u => u.Id == 9005).Type);
+        }
+
+        /// <summary>What a later start of the service reads back from the file an engine's manager saves a few seconds after a change.</summary>
+        private static TEntity ReadBack<TId, TEntity>(Func<IUnityContainer, IEntityManager<TId, TEntity>> manager, Func<TEntity, bool> selector)
+            where TEntity : class
+        {
+            var container = UnityConfig.GetConfiguredContainer();
+            try
             {
-                Thread.Sleep(100);
-                var id = _engine.GetUpdateRequest(request).DownloadRequests.FirstOrDefault()?.Id;
-                download = id == null ? null : _engine.GetDownloadRequest(id.Value);
+                var saved = manager(container);
+                for (var i = 0; i < 300 && !saved.GetMultiple(selector).Any(); i++)
+                {
+                    Thread.Sleep(100);
+                    saved.Load();
+                }
+                return saved.GetMultiple(selector).Single();
             }
-            Assert.Equal(new[] { DownloadErrorCode.InvalidDownloadSignaure }, download.ErrorCodes);
+            finally
+            {
+                container.Dispose();
+            }
         }
 
         [Fact]
