@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TelroTo.Business.Model.ServiceOptions;
+using TelroTo.Common.Extensions;
 using TelroTo.Common.Helpers;
 using TelroTo.Common.Logging;
 using TelroTo.OnlineServiceProxy.Models.Online;
@@ -59,6 +60,7 @@ namespace TelroTo.OnlineServiceProxy
             {
                 handler.ClientCertificateOptions = ClientCertificateOption.Manual;
                 handler.ClientCertificates.Add(clientCertificate);
+                handler.PresentClientCertificates();
             }
             if (_certificateValidators.Count > 0)
             {

@@ -10,6 +10,7 @@ using Newtonsoft.Json.Linq;
 using TelroTo.Business.Model.MasterMessages;
 using TelroTo.Business.Model.ServiceOptions;
 using TelroTo.Common.Constants;
+using TelroTo.Common.Extensions;
 using TelroTo.Common.Helpers;
 using TelroTo.Common.Logging;
 
@@ -162,8 +163,9 @@ namespace TelroTo.Business.SignalRProxy
 
         /// <summary>
         /// The client's own HTTP client hands the connection's certificates to a WebRequestHandler, which
-        /// Mono never presents; an HttpClientHandler does. It checks the master's certificate as the
-        /// WebRequestHandler would, through ServicePointManager's callback.
+        /// Mono never presents; an HttpClientHandler does, once told to present them as they are. It
+        /// checks the master's certificate as the WebRequestHandler would, through ServicePointManager's
+        /// callback.
         /// </summary>
         private sealed class CertificateHttpClient : DefaultHttpClient
         {
@@ -182,6 +184,7 @@ namespace TelroTo.Business.SignalRProxy
                         ServicePointManager.ServerCertificateValidationCallback?.Invoke(message, certificate, chain, errors) ?? errors == SslPolicyErrors.None
                 };
                 handler.ClientCertificates.AddRange(_connection.Certificates);
+                handler.PresentClientCertificates();
                 return handler;
             }
         }
