@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using TelroTo.Business;
@@ -13,6 +14,8 @@ using TelroTo.OnlineServiceProxy.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
+using System.Xml;
+using System.Xml.Linq;
 using Microsoft.AspNet.SignalR.Client;
 using Newtonsoft.Json.Linq;
 using TelroTo.Business.Helpers;
@@ -29,8 +32,9 @@ namespace LorleTro.Tests
     /// <summary>
     /// The update service started as a console program (the master: its master parameters say so,
     /// and its password is set), with a self-signed certificate bound to its HTTPS port the way
-    /// Mono's HttpListener reads it; the test process is the other side: slaves (017's
-    /// MasterSignalRProxy from LorleTro's container) and web and legacy clients.
+    /// Mono's HttpListener reads it; the other side are slave services (LorleTro again, see
+    /// <see cref="StartSlave"/>) and the test process: slaves (017's MasterSignalRProxy and master
+    /// client from LorleTro's container) and web and legacy clients.
     /// </summary>
     public class RunningServiceFixture : IDisposable
     {
@@ -41,20 +45,22 @@ namespace LorleTro.Tests
 
         public RunningServiceFixture()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "lorletro-hubs-" + Guid.NewGuid().ToString("N"));
-            var listenerFolder = Directory.CreateDirectory(Path.Combine(folder, ".mono", "httplistener")).FullName;
-            MakeCertificate("-r -n CN=localhost -sv 4595.pvk 4595.cer", listenerFolder);
-            MakeCertificate("-r -n CN=slave -p12 slave.pfx secret slave.cer", folder);
-            ClientCertificate = new X509Certificate2(Path.Combine(folder, "slave.pfx"), "secret");
+            Folder = Path.Combine(Path.GetTempPath(), "lorletro-hubs-" + Guid.NewGuid().ToString("N"));
+            var listenerFolder = Directory.CreateDirectory(Path.Combine(Folder, ".mono", "httplistener")).FullName;
+            Run("makecert", "-r -n CN=localhost -sv 4595.pvk 4595.cer", listenerFolder);
+            // The slave services trust it (cert-sync takes PEM).
+            Run("openssl", $"x509 -inform der -in '{listenerFolder}/4595.cer' -out master.pem", Folder);
+            ClientCertificate = MakeCertificate(Folder, "slave", "clientAuth");
             // The master's certificate is self-signed: this client trusts it.
             ServicePointManager.ServerCertificateValidationCallback = (s, c, ch, e) => true;
             var data = Directory.CreateDirectory(GlobalConstants.GetProgramDataFolderUpdaterService()).FullName;
             File.WriteAllText(Path.Combine(data, GlobalConstants.PROGRAM_DATA_MASTER_PARAMETERS_FILE), "<MasterGusParameters><IsMaster>true</IsMaster></MasterGusParameters>");
+            PasswordHash = Protection.CreateNonDecryptableHash(Password);
             File.WriteAllText(Path.Combine(data, GlobalConstants.PROGRAM_DATA_PARAMETERS_FILE),
-                $"<UpdaterServiceParameters><Password>{Protection.CreateNonDecryptableHash(Password)}</Password></UpdaterServiceParameters>");
+                $"<UpdaterServiceParameters><Password>{PasswordHash}</Password></UpdaterServiceParameters>");
 
             var running = new ManualResetEventSlim();
-            _process = ServiceConsoleTests.StartConsole(_output, running, folder);
+            _process = ServiceConsoleTests.StartConsole(_output, running, Folder);
             if (!running.Wait(TimeSpan.FromSeconds(90)))
             {
                 Dispose();
@@ -65,32 +71,122 @@ namespace LorleTro.Tests
             ProxyFactory = Container.Resolve<IMasterSignalRProxyFactory>();
         }
 
+        public string Folder { get; }
+        public string PasswordHash { get; }
         public X509Certificate2 ClientCertificate { get; }
         public IUnityContainer Container { get; }
         public IMasterSignalRProxyFactory ProxyFactory { get; }
         public string Output { get { lock (_output) return _output.ToString(); } }
 
-        private static void MakeCertificate(string arguments, string folder)
+        private static void Run(string program, string arguments, string folder)
         {
-            using (var makecert = Process.Start(new ProcessStartInfo("makecert", arguments) { WorkingDirectory = folder, UseShellExecute = false, RedirectStandardOutput = true }))
+            using (var process = Process.Start(new ProcessStartInfo(program, arguments) { WorkingDirectory = folder, UseShellExecute = false, RedirectStandardOutput = true }))
             {
-                makecert.StandardOutput.ReadToEnd();
-                makecert.WaitForExit();
+                process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+            }
+        }
+
+        /// <summary>
+        /// A self-signed certificate for the given extended key usages, in folder/name.pfx (password
+        /// "secret", in the PKCS#12 encryption Mono reads).
+        /// </summary>
+        public static X509Certificate2 MakeCertificate(string folder, string name, string usages)
+        {
+            Run("openssl", $"req -x509 -newkey rsa:2048 -nodes -keyout {name}.key -out {name}.crt -subj /CN={name} -days 2 -addext extendedKeyUsage={usages}", folder);
+            Run("openssl", $"pkcs12 -export -in {name}.crt -inkey {name}.key -out {name}.pfx -passout pass:secret -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1", folder);
+            return new X509Certificate2(Path.Combine(folder, name + ".pfx"), "secret");
+        }
+
+        /// <summary>
+        /// Starts a slave service beside the master, as the README says: in its own mount and host
+        /// name namespaces, with its own data folder (its parameters name this master, its GusId and
+        /// its GUS certificate), machine store (that certificate, with its private key) and web port,
+        /// trusting the master's certificate.
+        /// </summary>
+        public SlaveService StartSlave() => new SlaveService(Folder);
+
+        internal static void Stop(Process process)
+        {
+            if (!process.HasExited)
+            {
+                process.StandardInput.Write("\u001b[24~");
+                process.StandardInput.Flush();
+                if (!process.WaitForExit(60000)) process.Kill();
             }
         }
 
         public void Dispose()
         {
-            if (!_process.HasExited)
-            {
-                _process.StandardInput.Write("\u001b[24~");
-                _process.StandardInput.Flush();
-                if (!_process.WaitForExit(60000)) _process.Kill();
-            }
+            Stop(_process);
 
             // The engine tests want a service that is not the master.
             File.Delete(Path.Combine(GlobalConstants.GetProgramDataFolderUpdaterService(), GlobalConstants.PROGRAM_DATA_MASTER_PARAMETERS_FILE));
+            Directory.Delete(Folder, true);
         }
+    }
+
+    /// <summary>A LorleTro slave service (see <see cref="RunningServiceFixture.StartSlave"/>), stopped on Dispose.</summary>
+    public sealed class SlaveService : IDisposable
+    {
+        private readonly Process _process;
+        private readonly StringBuilder _output = new StringBuilder();
+        private readonly string _parameters;
+
+        public SlaveService(string masterFolder)
+        {
+            GusId = "slave-" + Guid.NewGuid().ToString("N");
+            var folder = Directory.CreateDirectory(Path.Combine(masterFolder, GusId)).FullName;
+            Directory.CreateDirectory(Path.Combine(folder, "data"));
+            Directory.CreateDirectory(Path.Combine(folder, "mono"));
+            // A GUS certificate: Server and Client Authentication.
+            var certificate = RunningServiceFixture.MakeCertificate(folder, "gus", "serverAuth,clientAuth");
+            _parameters = Path.Combine(folder, "data", GlobalConstants.PROGRAM_DATA_PARAMETERS_FILE);
+            File.WriteAllText(_parameters, "<UpdaterServiceParameters><SerializerVersion>2</SerializerVersion>" +
+                $"<UniqueIdentifier>{GusId}</UniqueIdentifier><CertificateThumbprint>{certificate.Thumbprint}</CertificateThumbprint>" +
+                "<MasterGus><Address>localhost</Address></MasterGus></UpdaterServiceParameters>");
+            var bin = AppDomain.CurrentDomain.BaseDirectory;
+            var binConfig = Path.Combine(bin, "LorleTro.exe.config");
+            var config = XDocument.Load(binConfig);
+            config.Root.Element("appSettings").Elements().Single(e => (string)e.Attribute("key") == "WebApiPort").SetAttributeValue("value", "4596");
+            config.Save(Path.Combine(folder, "LorleTro.exe.config"));
+            File.WriteAllText(Path.Combine(folder, "start.sh"), string.Join("\n",
+                "set -e; exec 2>&1",
+                $"hostname {GusId}",
+                "mount --bind data \"" + GlobalConstants.GetProgramDataFolderUpdaterService() + "\"",
+                "mount --bind mono /usr/share/.mono",
+                $"mount --bind LorleTro.exe.config '{binConfig}'",
+                "certmgr -add -c -m -p secret My gus.pfx > /dev/null",
+                "cert-sync ../master.pem > /dev/null",
+                $"cd '{bin}'",
+                "exec script \"$@\""));
+
+            var running = new ManualResetEventSlim();
+            _process = ServiceConsoleTests.StartConsole(_output, running, folder, folder);
+            if (!running.Wait(TimeSpan.FromSeconds(90)))
+            {
+                Dispose();
+                throw new InvalidOperationException("no \"Service running\": " + Output);
+            }
+        }
+
+        public string GusId { get; }
+        public string Output { get { lock (_output) return _output.ToString(); } }
+
+        /// <summary>A value of the slave's saved parameters, or null while the file is being written.</summary>
+        public string Saved(string name)
+        {
+            try
+            {
+                return XDocument.Parse(HubTests.Read(_parameters)).Root.Element(name)?.Value;
+            }
+            catch (XmlException)
+            {
+                return null;
+            }
+        }
+
+        public void Dispose() => RunningServiceFixture.Stop(_process);
     }
 
     public class HubTests : IClassFixture<RunningServiceFixture>
@@ -125,7 +221,7 @@ namespace LorleTro.Tests
             {
                 // The master's engine tells the slave it knows its enrolment state: it has no record of it.
                 Assert.True(messages.TryTake(out var message, Wait), "no message from the master: " + _service.Output);
-                Assert.IsType<EnrollmentStateMessage>(message);
+                Assert.Equal(SlaveEnrollmentState.Refused, Assert.IsType<EnrollmentStateMessage>(message).EnrollmentState);
                 Assert.True(proxy.IsConnected());
             }
 
@@ -181,17 +277,64 @@ namespace LorleTro.Tests
             }
         }
 
+        /// <summary>A file's text, or nothing while there is none.</summary>
+        internal static string Read(string file)
+        {
+            try
+            {
+                return File.ReadAllText(file);
+            }
+            catch (IOException)
+            {
+                return "";
+            }
+        }
+
+        [Fact]
+        public void A_slave_service_enrols_at_its_start_with_its_GUS_certificate_and_the_master_keeps_its_request()
+        {
+            using (var slave = _service.StartSlave())
+            {
+                Assert.True(SpinWait.SpinUntil(() => slave.Saved("EnrollmentState") == "Pending", Wait), slave.Output + _service.Output);
+                var requests = Path.Combine(GlobalConstants.CacheFolderPath, "SlaveEnrollmentRequestList.xml");
+                Assert.True(SpinWait.SpinUntil(() => Read(requests).Contains(slave.GusId), Wait), _service.Output);
+            }
+        }
+
         /// <summary>
-        /// A slave enrols through the master's enrolment route (017's master client, as the slave's
-        /// SlaveBusiness calls it), and an operator approves it through the approval route. The TLS
-        /// client certificate reaches the master's engine, which refuses it for its missing Client
-        /// Authentication EKU (Mono's TLS client presents no certificate that carries extensions).
+        /// The operator approves a slave service connected to the master's hub (with the service
+        /// password only); the approval reaches the slave, its hub session is then authenticated and
+        /// the master pushes it its configuration, which carries the master's service password.
         /// </summary>
         [Fact]
-        public void The_master_hands_enrolment_and_password_checked_approval_to_its_engine()
+        public void An_approved_slave_service_is_authenticated_on_the_hub_and_applies_the_configuration_its_master_pushes()
+        {
+            using (var slave = _service.StartSlave())
+            using (var client = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true }))
+            {
+                Assert.True(SpinWait.SpinUntil(() => slave.Output.Contains("Connected to Master"), Wait), slave.Output + _service.Output);
+                var approve = $"https://localhost:4595/Web/Enrollments/Slaves/{slave.GusId}/Approve";
+                Assert.Equal(HttpStatusCode.Unauthorized, client.PostAsync(approve, null).Result.StatusCode);
+                client.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", "ScAuthentication " + RunningServiceFixture.Password);
+                Assert.Equal(HttpStatusCode.OK, client.PostAsync(approve, null).Result.StatusCode);
+
+                Assert.True(SpinWait.SpinUntil(() => slave.Saved("EnrollmentState") == "Approved", Wait), slave.Output);
+                Assert.True(SpinWait.SpinUntil(() => slave.Saved("Password") == _service.PasswordHash, Wait), slave.Output + _service.Output);
+            }
+        }
+
+        /// <summary>
+        /// A slave whose certificate carries extensions but not the Client Authentication EKU enrols
+        /// through the master's enrolment route (017's master client, as the slave's SlaveBusiness
+        /// calls it): the certificate reaches the master's engine, which refuses it and keeps no
+        /// record of the slave, so the approval route finds none.
+        /// </summary>
+        [Fact]
+        public void A_slave_whose_certificate_lacks_the_Client_Authentication_EKU_is_refused()
         {
             var gusId = "slave-" + Guid.NewGuid();
-            var options = new MasterServiceOptions { BaseAddress = new Uri("https://localhost:4595/"), GusId = gusId, ClientCertificate = _service.ClientCertificate };
+            var certificate = RunningServiceFixture.MakeCertificate(_service.Folder, "server-only", "serverAuth");
+            var options = new MasterServiceOptions { BaseAddress = new Uri("https://localhost:4595/"), GusId = gusId, ClientCertificate = certificate };
             var validators = new List<ICertificateValidator> { _service.Container.Resolve<ICertificateValidatorFactory>().GetPinCertificateValidator(options) };
             var master = _service.Container.Resolve<IMasterServiceFactory>().GetMasterService(options, validators);
             Assert.ThrowsAny<Exception>(() => master.Enroll(new SlaveEnrollmentRequest { GusId = gusId, Name = "slave" }));
@@ -199,10 +342,8 @@ namespace LorleTro.Tests
 
             using (var client = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true }))
             {
-                var approve = $"https://localhost:4595/Web/Enrollments/Slaves/{gusId}/Approve";
-                Assert.Equal(HttpStatusCode.Unauthorized, client.PostAsync(approve, null).Result.StatusCode);
                 client.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", "ScAuthentication " + RunningServiceFixture.Password);
-                // The engine knows no such slave.
+                var approve = $"https://localhost:4595/Web/Enrollments/Slaves/{gusId}/Approve";
                 Assert.Equal(HttpStatusCode.InternalServerError, client.PostAsync(approve, null).Result.StatusCode);
                 Assert.True(SpinWait.SpinUntil(() => _service.Output.Contains("machine was not found"), Wait), _service.Output);
             }

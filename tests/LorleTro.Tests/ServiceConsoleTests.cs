@@ -11,16 +11,21 @@ namespace LorleTro.Tests
 {
     public class ServiceConsoleTests
     {
-        /// <summary>Starts LorleTro.exe -console under `script`, collecting its output; running is set once it runs.</summary>
-        internal static Process StartConsole(StringBuilder output, ManualResetEventSlim running, string configHome = null)
+        /// <summary>
+        /// Starts LorleTro.exe -console under `script`, collecting its output; running is set once it runs.
+        /// With a slave folder it runs in mount and host name namespaces of its own, which the folder's
+        /// start.sh sets up before it hands on to `script`.
+        /// </summary>
+        internal static Process StartConsole(StringBuilder output, ManualResetEventSlim running, string configHome = null, string slaveFolder = null)
         {
             var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LorleTro.exe");
-            var start = new ProcessStartInfo("script", $"-qfec \"mono '{exe}' -console\" /dev/null")
+            var console = $"-qfec \"mono '{exe}' -console\" /dev/null";
+            var start = new ProcessStartInfo(slaveFolder == null ? "script" : "unshare", slaveFolder == null ? console : "-m -u sh start.sh " + console)
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
-                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+                WorkingDirectory = slaveFolder ?? AppDomain.CurrentDomain.BaseDirectory,
             };
             start.EnvironmentVariables["TERM"] = "xterm";
             if (configHome != null) start.EnvironmentVariables["XDG_CONFIG_HOME"] = configHome;
