@@ -49,6 +49,70 @@ namespace TelroTo.Business.Model.AutoMapper
                         return GpackType.Firmware;
                     case UpdateType.StreamvaultControlPanel:
                         return GpackType.StreamvaultControlPanel;
+                    case UpdateType.CompatibilityPack:
+                        return GpackType.CompatibilityPack;
+                    case UpdateType.ControlPanel:
+                        return GpackType.ControlPanel;
+                    case UpdateType.Grapevine:
+                        return GpackType.Grapevine;
+                    case UpdateType.Gsu:
+                        return GpackType.Gsu;
+                    case UpdateType.Gus:
+                        return GpackType.Gus;
+                    case UpdateType.LorleTroManager:
+                        return GpackType.LorleTroManager;
+                    case UpdateType.Miscellaneous:
+                        return GpackType.Miscellaneous;
+                    case UpdateType.MobileServer:
+                        return GpackType.MobileServer;
+                    case UpdateType.Sam:
+                        return GpackType.Sam;
+                    case UpdateType.SecureTool:
+                        return GpackType.SecureTool;
+                    case UpdateType.SecurityCenterPatch:
+                        return GpackType.SecurityCenterPatch;
+                    case UpdateType.SecurityCenterServicePack:
+                        return GpackType.SecurityCenterServicePack;
+                    case UpdateType.SystemAvailabilityMonitorAgent:
+                        return GpackType.SystemAvailabilityMonitorAgent;
+                    case UpdateType.UpdateServiceFullBinaries:
+                        return GpackType.UpdateServiceFullBinaries;
+                    case UpdateType.UpdateServiceInstaller:
+                        return GpackType.UpdateServiceInstaller;
+                    case UpdateType.UpdaterService:
+                        return GpackType.UpdaterService;
+                    case UpdateType.WindowsUpdate:
+                        return GpackType.WindowsUpdate;
+                    case UpdateType.TelroTo:
+                        return GpackType.TelroTo;
+                    case UpdateType.LantedorClearanceSelf:
+                        return GpackType.LantedorClearanceSelf;
+                    case UpdateType.ProductUpdateInformation:
+                        return GpackType.ProductUpdateInformation;
+                    case UpdateType.ProductUpdateInformationHistory:
+                        return GpackType.ProductUpdateInformationHistory;
+                    case UpdateType.RecommendedFirmwares:
+                        return GpackType.RecommendedFirmwares;
+                    case UpdateType.SystemReporting:
+                        return GpackType.SystemReporting;
+                    case UpdateType.BetaProgram:
+                        return GpackType.BetaProgram;
+                    case UpdateType.SelectedModels:
+                        return GpackType.SelectedModels;
+                    case UpdateType.FullUpdate:
+                        return GpackType.FullUpdate;
+                    case UpdateType.LanguagePack:
+                        return GpackType.LanguagePack;
+                    case UpdateType.AuthenticationConfiguration:
+                        return GpackType.AuthenticationConfiguration;
+                    case UpdateType.Alerts:
+                        return GpackType.Alerts;
+                    case UpdateType.MasterConfiguration:
+                        return GpackType.MasterConfiguration;
+                    case UpdateType.CustomPublicApiEndPoints:
+                        return GpackType.CustomPublicApiEndPoints;
+                    case UpdateType.SlaveUpdates:
+                        return GpackType.SlaveUpdates;
                     default:
                         // Any value that is not listed throws.
                         throw new ArgumentOutOfRangeException(nameof(source), source, null);
