@@ -62,7 +62,6 @@ namespace TelroTo.Core.AutoMapper
             CreateMap<DownloadResult, UpdateResult>();
             CreateMap<DownloadRequest, TelroTo.Business.Model.DownloadRequests.DownloadRequest>();
             CreateMap<Modules.Download.Business.Models.Download, TelroTo.Business.Model.DownloadRequests.Download>();
-            CreateMap<GpackType, Business.Model.Gpacks.GpackType>();
             CreateMap<DownloadState, TelroTo.Business.Model.DownloadRequests.DownloadState>();
             CreateMap<DownloadStatus, TelroTo.Business.Model.DownloadRequests.DownloadStatus>();
             CreateMap<DownloadResult, TelroTo.Business.Model.DownloadRequests.DownloadResult>();
@@ -70,7 +69,9 @@ namespace TelroTo.Core.AutoMapper
 
         private void MapBusinessToDownloadModule()
         {
-            CreateMap<Business.Model.Gpacks.GpackType, GpackType>();   
+            // No map between Business.Model.Gpacks.GpackType and GpackType, either way: a map converts
+            // by number, while AutoMapper's own enum mapping takes each member to its namesake
+            // (LanguagePack is 1100027 there, 2000000 here) and only the others by number.
             // Every listed GpackType has a GpackItemType of the same name.
             CreateMap<GpackType, GpackItemType>()
                 .ConvertUsing((src, dest) =>
