@@ -13,9 +13,14 @@ using TelroTo.Business.Model.DownloadRequests;
 using TelroTo.Business.Model.Updates;
 using TelroTo.Common;
 using TelroTo.Common.Constants;
+using TelroTo.Common.Helpers;
+using TelroTo.Common.Logging;
+using TelroTo.Common.Xml.Serializers;
 using TelroTo.Core;
+using TelroTo.Modules.Download.Managers;
 using Unity;
 using Xunit;
+using DownloadGpackType = TelroTo.Modules.Download.Business.Models.GpackType;
 
 namespace LorleTro.Tests
 {
@@ -59,14 +64,14 @@ namespace LorleTro.Tests
         public void Checked_updates_come_back_by_kind_and_their_refused_downloads_are_saved_as_failed_on_an_idle_engine()
         {
             File.WriteAllText(Path.Combine(_folder, "files", "sc.gpack"), "not a signed gpack");
-            File.WriteAllText(Path.Combine(_folder, "files", "plugin.gpack"), "not a signed gpack");
+            File.WriteAllText(Path.Combine(_folder, "files", "fr.gpack"), "not a signed gpack");
             File.WriteAllText(Path.Combine(_folder, "updates.json"), "{\"Updates\":[" +
                 "{\"$type\":\"LantedorUpdate\",\"Id\":9001,\"Name\":\"sc\",\"Version\":\"5.11.0.0\",\"Type\":300000,\"DownloadUrl\":\"" + _address + "files/sc.gpack\",\"FileSize\":18}," +
-                "{\"Id\":9002,\"Name\":\"plugin\",\"Version\":\"1.2.0.0\",\"Type\":800000,\"DownloadUrl\":\"" + _address + "files/plugin.gpack\",\"FileSize\":18,\"$type\":\"GenericUpdate\"}]}");
+                "{\"Id\":9002,\"Name\":\"fr\",\"Version\":\"1.2.0.0\",\"Type\":1100027,\"DownloadUrl\":\"" + _address + "files/fr.gpack\",\"FileSize\":18,\"$type\":\"GenericUpdate\"}]}");
 
             var updates = _engine.CheckForUpdate(false).ToList();
             Assert.Equal(UpdateType.SecurityCenter, Assert.IsType<LantedorUpdate>(updates.Single(u => u.Id == 9001)).Type);
-            Assert.Equal(UpdateType.Plugin, Assert.IsType<GenericUpdate>(updates.Single(u => u.Id == 9002)).Type);
+            Assert.Equal(UpdateType.LanguagePack, Assert.IsType<GenericUpdate>(updates.Single(u => u.Id == 9002)).Type);
 
             var request = _engine.StartUpdateDownloads(new[] { 9001, 9002 });
             for (var i = 0; i < 300 && _engine.GetUpdateServiceState() != UpdateServiceState.Idle; i++) Thread.Sleep(100);
@@ -75,27 +80,30 @@ namespace LorleTro.Tests
             Assert.Equal(2, refusals.Count);
             Assert.All(refusals, codes => Assert.Equal(new[] { DownloadErrorCode.InvalidDownloadSignaure }, codes));
 
-            // The download is recorded in the installation results with both items failed, and the request is saved.
+            // The download is recorded in the installation results with both items failed, and the request and the downloads are saved.
             var download = _engine.GetLatestInstallationResults().InstallationRequestsList.Single(r => r.Items.Items.Any(item => item.Id == 9001));
             Assert.True(download.IsDownloadOnly);
             Assert.Equal(2, download.Items.Items.Count);
             Assert.All(download.Items.Items, item => Assert.Equal(InstallationProgress.Failed, item.InstallationState));
             Assert.NotNull(ReadBack(c => c.Resolve<IUpdateRequestManager>(), r => r.Id == request));
+            Assert.Equal(DownloadGpackType.LanguagePack, ReadBack(c => new DownloadRequestManager(c.Resolve<ILogHelperFactory>(), c.Resolve<IMappingHelper>(),
+                c.Resolve<IVersionedXmlSerializer>(), GlobalConstants.CacheFolderPath), r => r.Download.Id == 9002).Download.Type);
 
             Assert.Equal(2, _engine.CheckForUpdate(false).Count());
         }
 
-        [Fact]
-        public async Task The_automatic_update_after_a_check_downloads_on_an_idle_engine_and_leaves_it_idle()
+        [Theory]
+        [InlineData(9004, 800000, ProductIds.ControlPanelProductId)] // an update of a product that is updated automatically
+        [InlineData(9006, 1100001, null)] // a compatibility pack, the mandatory update type
+        public async Task The_automatic_update_after_a_check_downloads_on_an_idle_engine_and_leaves_it_idle(int id, int type, string productId)
         {
-            // An update of a product that is updated automatically.
             File.WriteAllText(Path.Combine(_folder, "files", "panel.gpack"), "not a signed gpack");
-            File.WriteAllText(Path.Combine(_folder, "updates.json"), "{\"Updates\":[{\"$type\":\"GenericUpdate\",\"Id\":9004,\"Name\":\"panel\",\"Version\":\"1.0.0.0\",\"Type\":800000," +
-                "\"ProductId\":\"" + ProductIds.ControlPanelProductId + "\",\"DownloadUrl\":\"" + _address + "files/panel.gpack\",\"FileSize\":18}]}");
+            File.WriteAllText(Path.Combine(_folder, "updates.json"), "{\"Updates\":[{\"$type\":\"GenericUpdate\",\"Id\":" + id + ",\"Name\":\"panel\",\"Version\":\"1.0.0.0\",\"Type\":" + type + "," +
+                "\"ProductId\":\"" + (productId ?? Guid.Empty.ToString()) + "\",\"DownloadUrl\":\"" + _address + "files/panel.gpack\",\"FileSize\":18}]}");
 
             Assert.True(await _engine.AutoOnlineCheck());
 
-            var request = _requests.GetMultiple(r => r.Operations.OfType<DownloadOperation>().Any(o => o.GpackId == 9004)).Single();
+            var request = _requests.GetMultiple(r => r.Operations.OfType<DownloadOperation>().Any(o => o.GpackId == id)).Single();
             Assert.Equal(new[] { DownloadErrorCode.InvalidDownloadSignaure }, _engine.GetDownloadRequest(request.DownloadRequests.Single().Id).ErrorCodes);
             Assert.Equal(UpdateServiceState.Idle, _engine.GetUpdateServiceState());
             Assert.Single(_engine.CheckForUpdate(false));
