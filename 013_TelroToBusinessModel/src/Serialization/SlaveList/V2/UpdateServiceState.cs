@@ -10,6 +10,13 @@ namespace TelroTo.Business.Model.Serialization.SlaveList.V2
         Installing,
         Downloading,
         Processing,
-        Locked
+        Locked,
+        Busy = 6,
+        CheckingForUpdates = 7,
+        CompletedDownload = 8,
+        Download = 9,
+        DownloadOnlyInProgress = 10,
+        NotConfigured = 13,
+        NotAvailable = 16
     }
 }
