@@ -95,7 +95,7 @@ namespace TelroTo.Core
 
         /// <summary>
         /// When the master connection is down the state is dropped after a log line; nothing is
-        /// queued for a later send.
+        /// queued: what the slave holds is sent when the connection comes up (TrySendCachedState).
         /// </summary>
         private void SendGusStateToMaster(GusState gusState)
         {

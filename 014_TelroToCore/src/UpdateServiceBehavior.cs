@@ -419,6 +419,7 @@ namespace TelroTo.Core
 
         private void MasterSignalRProxyOnConnectedEvent(object sender, EventArgs args)
         {
+            Task.Run(() => TrySendCachedState());
         }
 
         /// <summary>
