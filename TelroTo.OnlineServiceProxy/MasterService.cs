@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography.X509Certificates;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using TelroTo.Business.Model;
 using TelroTo.Business.Model.Alerts;
 using TelroTo.Business.Model.Items;
@@ -32,6 +35,9 @@ namespace TelroTo.OnlineServiceProxy
 
         private string WithId(string route) => route.Replace("{id}", Uri.EscapeDataString(_masterOptions.GusId ?? string.Empty));
 
+        /// <summary>Products and updates are abstract: each names its kind ("$type"), as the answers of the online service do.</summary>
+        private static JArray WithKinds<T>(IEnumerable<T> items) => JArray.FromObject(items.ToList(), JsonSerializer.Create(AnswerSettings));
+
         public SlaveEnrollmentState Enroll(SlaveEnrollmentRequest enrollmentRequest)
             => Post<SlaveEnrollmentState>(GlobalConstants.SLAVE_ENROLL_REST_API_ROUTE, new
             {
@@ -47,9 +53,9 @@ namespace TelroTo.OnlineServiceProxy
 
         public void SendGusState(GusState gusState) => Put<object>(GlobalConstants.SLAVE_GUS_STATE_REST_API_ROUTE, gusState);
 
-        public void SendProducts(IEnumerable<Product> products) => Put<object>(WithId(GlobalConstants.V2_SLAVE_PRODUCTS_REST_API_ROUTE), products);
+        public void SendProducts(IEnumerable<Product> products) => Put<object>(WithId(GlobalConstants.V2_SLAVE_PRODUCTS_REST_API_ROUTE), WithKinds(products));
 
-        public void SendUpdates(IEnumerable<Update> updates) => Put<object>(WithId(GlobalConstants.V2_SLAVE_UPDATES_REST_API_ROUTE), updates);
+        public void SendUpdates(IEnumerable<Update> updates) => Put<object>(WithId(GlobalConstants.V2_SLAVE_UPDATES_REST_API_ROUTE), WithKinds(updates));
 
         public void SendAlerts(IEnumerable<Alert> alerts) => Put<object>(WithId(GlobalConstants.V2_SLAVE_ALERTS_REST_API_ROUTE), alerts);
 

@@ -30,7 +30,7 @@ namespace TelroTo.OnlineServiceProxy
         public const string ForwardedUrlHeader = "GUS-Forwarded-Url";
 
         /// <summary>Answers name the kind of each abstract update they hold (see <see cref="UpdateKindBinder"/>).</summary>
-        private static readonly JsonSerializerSettings AnswerSettings = new JsonSerializerSettings
+        protected static readonly JsonSerializerSettings AnswerSettings = new JsonSerializerSettings
         {
             TypeNameHandling = TypeNameHandling.Auto,
             SerializationBinder = new UpdateKindBinder()

@@ -1,7 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Security.Cryptography.X509Certificates;
 using TelroTo.Business.Model;
+using TelroTo.Business.Model.Alerts;
+using TelroTo.Business.Model.Callbacks;
+using TelroTo.Business.Model.Items;
+using TelroTo.Business.Model.Products;
+using TelroTo.Business.Model.SignalR;
+using TelroTo.Business.Model.Updates;
 using TelroTo.Common.Constants;
+using TelroTo.Common.Extensions;
 using TelroTo.Common.Helpers;
 using TelroTo.Core;
 using TelroTo.Core.Models;
@@ -90,6 +100,47 @@ namespace TelroTo.Web.Proxy
         public bool ApproveSlave(string slaveId)
         {
             return _updateServiceBehavior.ApproveSlave(slaveId);
+        }
+
+        /// <summary>
+        /// The id of the approved slave that presented this TLS client certificate, the one this master
+        /// pinned and activated for it (as its hub session is authenticated), and, when an id is named,
+        /// whose id that is; null for any other, or when several slaves hold the certificate and none is named.
+        /// </summary>
+        public string GetApprovedSlaveId(X509Certificate2 certificate, string slaveId)
+        {
+            var thumbprint = certificate?.GetCertificateThumbprintSha256();
+            var slaves = _updateServiceBehavior.GetSlaves(slave => thumbprint != null && slave.EnrollmentState == SlaveEnrollmentState.Approved
+                && string.Equals(slave.ThumbprintSha256, thumbprint, StringComparison.OrdinalIgnoreCase) && (slaveId == null || slave.IdEquals(slaveId))).ToList();
+            return slaves.Count == 1 && _updateServiceBehavior.GetSlavePinnedCertificate(slaves[0].Id)?.Active == true ? slaves[0].Id : null;
+        }
+
+        public void SetSlaveGusState(string slaveId, GusState gusState)
+        {
+            _updateServiceBehavior.SetSlaveGusState(slaveId, gusState);
+        }
+
+        public void SetSlaveProducts(string slaveId, List<Product> products)
+        {
+            _updateServiceBehavior.SetSlaveProducts(slaveId, products);
+        }
+
+        public void SetSlaveUpdates(string slaveId, List<Update> updates)
+        {
+            _updateServiceBehavior.SetSlaveUpdates(slaveId, updates);
+        }
+
+        public void SetSlaveAlerts(string slaveId, List<Alert> alerts)
+        {
+            _updateServiceBehavior.SetSlaveAlerts(slaveId, alerts);
+        }
+
+        /// <summary>
+        /// A slave's answer to the master's request for its update results (the request's id).
+        /// </summary>
+        public void SetSlaveUpdateResults(Guid requestId, InstallationRequests updateResults)
+        {
+            _updateServiceBehavior.SetSlaveUpdateResults(new AsyncCallback<InstallationRequests>(requestId, updateResults));
         }
 
         public void DownloadGpackItemForPeer(GpackItemAndRegexWrapper item)

@@ -4,16 +4,23 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using TelroTo.Business.Model;
+using TelroTo.Business.Model.Alerts;
+using TelroTo.Business.Model.Items;
+using TelroTo.Business.Model.Products;
+using TelroTo.Business.Model.SignalR;
+using TelroTo.Business.Model.Updates;
 using TelroTo.Common.Constants;
 using TelroTo.Common.Helpers;
 using TelroTo.Common.RequestHandlers;
 using TelroTo.Core.Models;
+using TelroTo.OnlineServiceProxy;
 using TelroTo.Web.Proxy;
 using Unity;
 using WebModels = TelroTo.Web.Proxy.Models;
@@ -26,7 +33,8 @@ namespace TelroTo.WebApi
     /// after it (GetHttpsWebApiPort), on every address of this machine; with WebApiPort 4594 these
     /// are the REST ports 4594/4595 that installers and peers call. Requests reach the engine
     /// through the proxy client: a slave enrols with its client certificate, and an operator
-    /// approves it with the service password. The SignalR hubs (Master, Web, SignalrHub) answer under /signalr/,
+    /// approves it with the service password; an approved slave reports its state, products, updates,
+    /// alerts and update results with the same certificate. The SignalR hubs (Master, Web, SignalrHub) answer under /signalr/,
     /// created from the service's container.
     /// </summary>
     public class WebApiHost : IDisposable
@@ -37,8 +45,14 @@ namespace TelroTo.WebApi
         private const string ApiPrefix = "/api/";
         private const string SignalRPrefix = "/signalr/";
 
-        private static readonly Regex ApproveSlaveRoute = new Regex(
-            "^" + GlobalConstants.SLAVE_APPROVE_REST_API_ROUTE.Replace("{id}", "(?<id>[^/]+)") + "$", RegexOptions.IgnoreCase);
+        private static readonly Regex ApproveSlaveRoute = SlaveRoute(GlobalConstants.SLAVE_APPROVE_REST_API_ROUTE);
+
+        /// <summary>A slave's products and updates each name their kind ("$type").</summary>
+        private static readonly JsonSerializerSettings Kinds = new JsonSerializerSettings
+        {
+            TypeNameHandling = TypeNameHandling.Auto,
+            SerializationBinder = new UpdateKindBinder()
+        };
 
         private readonly IUnityContainer _container;
         private readonly IMappingHelper _mappingHelper;
@@ -48,6 +62,7 @@ namespace TelroTo.WebApi
         private readonly ILogger _logger;
         private readonly List<HttpListener> _listeners = new List<HttpListener>();
         private readonly Dictionary<string, Action<HttpListenerContext>> _routes;
+        private readonly Dictionary<Regex, Action<HttpListenerContext, string>> _slaveReports;
         private HubDispatcher _hubDispatcher;
 
         public WebApiHost(IUnityContainer container, IMappingHelper mappingHelper, WebProxyClient proxyClient, IMediator mediator)
@@ -79,6 +94,16 @@ namespace TelroTo.WebApi
                 ["GET " + GlobalConstants.REST_API_ROUTE_PROXY_GET_MASTER_PARAMETERS] = c => WriteJson(c, _proxyClient.GetMasterGusParameters()),
                 ["GET " + GlobalConstants.REST_API_ROUTE_PROXY_GET_CURRENT_DOWNLOAD_INFO] = c =>
                     WriteJson(c, _mappingHelper.Map<DownloadDetail, Models.CurrentDownloadInformation>(_proxyClient.GetCurrentDownloadInformation())),
+            };
+
+            _slaveReports = new Dictionary<Regex, Action<HttpListenerContext, string>>
+            {
+                [SlaveRoute(GlobalConstants.SLAVE_GUS_STATE_REST_API_ROUTE)] = (c, id) => Hand<GusState>(c, state => _proxyClient.SetSlaveGusState(id, state)),
+                [SlaveRoute(GlobalConstants.V2_SLAVE_PRODUCTS_REST_API_ROUTE)] = (c, id) => Hand<List<Product>>(c, products => _proxyClient.SetSlaveProducts(id, products), Kinds),
+                [SlaveRoute(GlobalConstants.V2_SLAVE_UPDATES_REST_API_ROUTE)] = (c, id) => Hand<List<Update>>(c, updates => _proxyClient.SetSlaveUpdates(id, updates), Kinds),
+                [SlaveRoute(GlobalConstants.V2_SLAVE_ALERTS_REST_API_ROUTE)] = (c, id) => Hand<List<Alert>>(c, alerts => _proxyClient.SetSlaveAlerts(id, alerts)),
+                [SlaveRoute(GlobalConstants.V2_SLAVE_UPDATE_RESULTS_REST_API_ROUTE)] = (c, id) => Hand<InstallationRequests>(c, results =>
+                    _proxyClient.SetSlaveUpdateResults(Guid.Parse(c.Request.QueryString["requestId"]), results)),
             };
         }
 
@@ -166,6 +191,10 @@ namespace TelroTo.WebApi
                 else if (context.Request.HttpMethod == "GET" && path.StartsWith(ApiPrefix + GlobalConstants.SHARED_GPACK_FOLDER_NAME + "/", StringComparison.OrdinalIgnoreCase))
                 {
                     GetSharedGpack(context, Uri.UnescapeDataString(path.Substring((ApiPrefix + GlobalConstants.SHARED_GPACK_FOLDER_NAME + "/").Length)));
+                }
+                else if (context.Request.HttpMethod == "PUT" && _slaveReports.Keys.FirstOrDefault(r => r.IsMatch(path.Substring(1).TrimEnd('/'))) is Regex report)
+                {
+                    TakeSlaveReport(context, report.Match(path.Substring(1).TrimEnd('/')).Groups["id"], _slaveReports[report]);
                 }
                 else if (_routes.TryGetValue(context.Request.HttpMethod + " " + path.Substring(1).TrimEnd('/'), out var route))
                 {
@@ -274,6 +303,41 @@ namespace TelroTo.WebApi
         }
 
         /// <summary>
+        /// A slave reports to this master. It is heard only as a slave the master has approved: by the
+        /// TLS client certificate it presents (read as the enrolment route reads it), which must be the
+        /// one the master holds for it, and, on a route that names an id, by that id. Any other is
+        /// answered 403 and the engine is not told.
+        /// </summary>
+        private void TakeSlaveReport(HttpListenerContext context, Group id, Action<HttpListenerContext, string> report)
+        {
+            var slaveId = _proxyClient.GetApprovedSlaveId(HubDispatcher.GetClientCertificate(context), id.Success ? Uri.UnescapeDataString(id.Value) : null);
+            if (slaveId == null)
+            {
+                _logger.TraceWarning($"Refused a report to {context.Request.Url.AbsolutePath}: it is not from an approved slave with that id and certificate");
+                context.Response.StatusCode = (int)HttpStatusCode.Forbidden;
+                return;
+            }
+
+            report(context, slaveId);
+        }
+
+        /// <summary>
+        /// Hands what a slave reported to the engine; a body that is none is answered 400.
+        /// </summary>
+        private static void Hand<T>(HttpListenerContext context, Action<T> hand, JsonSerializerSettings settings = null) where T : class
+        {
+            var body = ReadJson<T>(context.Request, settings);
+            if (body == null)
+            {
+                context.Response.StatusCode = (int)HttpStatusCode.BadRequest;
+                return;
+            }
+
+            hand(body);
+            context.Response.StatusCode = (int)HttpStatusCode.OK;
+        }
+
+        /// <summary>
         /// A peer downloads a gpack this service shares. Only a file directly in the shared folder
         /// is served.
         /// </summary>
@@ -295,13 +359,16 @@ namespace TelroTo.WebApi
             }
         }
 
-        private static T ReadJson<T>(HttpListenerRequest request) where T : class
+        /// <summary>A route of the slaves' (GlobalConstants), its {id} taken as the group "id".</summary>
+        private static Regex SlaveRoute(string route) => new Regex("^" + route.Replace("{id}", "(?<id>[^/]+)") + "$", RegexOptions.IgnoreCase);
+
+        private static T ReadJson<T>(HttpListenerRequest request, JsonSerializerSettings settings = null) where T : class
         {
             using (var reader = new StreamReader(request.InputStream, request.ContentEncoding ?? Encoding.UTF8))
             {
                 try
                 {
-                    return JsonConvert.DeserializeObject<T>(reader.ReadToEnd());
+                    return JsonConvert.DeserializeObject<T>(reader.ReadToEnd(), settings);
                 }
                 catch (JsonException)
                 {
