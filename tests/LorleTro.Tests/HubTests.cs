@@ -10,6 +10,7 @@ using TelroTo.Business;
 using TelroTo.Business.Factories;
 using SlaveEnrollmentRequest = TelroTo.Business.Model.SlaveEnrollmentRequest;
 using SlaveEnrollmentState = TelroTo.Business.Model.SlaveEnrollmentState;
+using TelroTo.OnlineServiceProxy;
 using TelroTo.OnlineServiceProxy.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
@@ -19,13 +20,16 @@ using System.Xml.Linq;
 using Microsoft.AspNet.SignalR.Client;
 using Newtonsoft.Json.Linq;
 using TelroTo.Business.Helpers;
+using TelroTo.Business.Model.Alerts;
 using TelroTo.Business.Model.MasterMessages;
 using TelroTo.Business.Model.ServiceOptions;
 using TelroTo.Business.SignalRProxy;
+using TelroTo.Common;
 using TelroTo.Common.Constants;
 using TelroTo.Common.Helpers;
 using Unity;
 using Xunit;
+using GusState = TelroTo.Business.Model.SignalR.GusState;
 
 namespace LorleTro.Tests
 {
@@ -106,14 +110,16 @@ namespace LorleTro.Tests
         /// </summary>
         public SlaveService StartSlave() => new SlaveService(Folder);
 
+        /// <summary>F12, again each second (a key that comes while the console is being set up is lost), then a kill after a minute.</summary>
         internal static void Stop(Process process)
         {
-            if (!process.HasExited)
+            for (var i = 0; i < 60 && !process.HasExited; i++)
             {
                 process.StandardInput.Write("\u001b[24~");
                 process.StandardInput.Flush();
-                if (!process.WaitForExit(60000)) process.Kill();
+                process.WaitForExit(1000);
             }
+            if (!process.HasExited) process.Kill();
         }
 
         public void Dispose()
@@ -129,15 +135,21 @@ namespace LorleTro.Tests
     /// <summary>A LorleTro slave service (see <see cref="RunningServiceFixture.StartSlave"/>), stopped on Dispose.</summary>
     public sealed class SlaveService : IDisposable
     {
-        private readonly Process _process;
+        private Process _process;
         private readonly StringBuilder _output = new StringBuilder();
         private readonly string _parameters;
+        private readonly string _folder;
 
         public SlaveService(string masterFolder)
         {
             GusId = "slave-" + Guid.NewGuid().ToString("N");
-            var folder = Directory.CreateDirectory(Path.Combine(masterFolder, GusId)).FullName;
-            Directory.CreateDirectory(Path.Combine(folder, "data"));
+            var folder = _folder = Directory.CreateDirectory(Path.Combine(masterFolder, GusId)).FullName;
+            // What it has to report: a product found installed (its own machine registry) and a compatibility alert.
+            var uninstall = Directory.CreateDirectory(Path.Combine(folder, @"registry/LocalMachine/software/microsoft/windows/currentversion/uninstall/patroller")).FullName;
+            File.WriteAllText(Path.Combine(uninstall, "values.xml"), "<values><value name=\"DisplayName\" type=\"string\">Lantedor AutoVu Patroller 6.1</value>" +
+                "<value name=\"DisplayVersion\" type=\"string\">6.1.2.3</value></values>");
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "data", "Cache")).FullName, "CompatibilityAlertList.xml"),
+                "<CompatibilityAlertList version=\"1\"><Items><CompatibilityAlert><Message>Patroller 6.1 is not compatible</Message><Level>Warning</Level></CompatibilityAlert></Items></CompatibilityAlertList>");
             Directory.CreateDirectory(Path.Combine(folder, "mono"));
             // A GUS certificate: Server and Client Authentication.
             var certificate = RunningServiceFixture.MakeCertificate(folder, "gus", "serverAuth,clientAuth");
@@ -155,14 +167,26 @@ namespace LorleTro.Tests
                 $"hostname {GusId}",
                 "mount --bind data \"" + GlobalConstants.GetProgramDataFolderUpdaterService() + "\"",
                 "mount --bind mono /usr/share/.mono",
+                "export MONO_REGISTRY_PATH=\"$PWD/registry\"",
                 $"mount --bind LorleTro.exe.config '{binConfig}'",
                 "certmgr -add -c -m -p secret My gus.pfx > /dev/null",
                 "cert-sync ../master.pem > /dev/null",
                 $"cd '{bin}'",
                 "exec script \"$@\""));
+            Start();
+        }
 
+        /// <summary>Stops the service and starts it again.</summary>
+        public void Restart()
+        {
+            RunningServiceFixture.Stop(_process);
+            Start();
+        }
+
+        private void Start()
+        {
             var running = new ManualResetEventSlim();
-            _process = ServiceConsoleTests.StartConsole(_output, running, folder, folder);
+            _process = ServiceConsoleTests.StartConsole(_output, running, _folder, _folder);
             if (!running.Wait(TimeSpan.FromSeconds(90)))
             {
                 Dispose();
@@ -290,6 +314,37 @@ namespace LorleTro.Tests
             }
         }
 
+        /// <summary>The master's saved record of a slave (Cache/SlaveList.xml), or null while there is none.</summary>
+        private static XElement SavedSlave(string gusId)
+        {
+            try
+            {
+                return XDocument.Parse(Read(Path.Combine(GlobalConstants.CacheFolderPath, "SlaveList.xml"))).Descendants("Slave").SingleOrDefault(s => (string)s.Element("Id") == gusId);
+            }
+            catch (XmlException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>The operator approves a slave connected to the master's hub, with the service password.</summary>
+        private static void Approve(string gusId)
+        {
+            using (var client = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true }))
+            {
+                client.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", "ScAuthentication " + RunningServiceFixture.Password);
+                Assert.Equal(HttpStatusCode.OK, client.PostAsync($"https://localhost:4595/Web/Enrollments/Slaves/{gusId}/Approve", null).Result.StatusCode);
+            }
+        }
+
+        /// <summary>017's client of the master, as a slave's SlaveBusiness builds it.</summary>
+        private IMasterService Master(string gusId, X509Certificate2 certificate)
+        {
+            var options = new MasterServiceOptions { BaseAddress = new Uri("https://localhost:4595/"), GusId = gusId, ClientCertificate = certificate };
+            var validators = new List<ICertificateValidator> { _service.Container.Resolve<ICertificateValidatorFactory>().GetPinCertificateValidator(options) };
+            return _service.Container.Resolve<IMasterServiceFactory>().GetMasterService(options, validators);
+        }
+
         [Fact]
         public void A_slave_service_enrols_at_its_start_with_its_GUS_certificate_and_the_master_keeps_its_request()
         {
@@ -334,10 +389,7 @@ namespace LorleTro.Tests
         {
             var gusId = "slave-" + Guid.NewGuid();
             var certificate = RunningServiceFixture.MakeCertificate(_service.Folder, "server-only", "serverAuth");
-            var options = new MasterServiceOptions { BaseAddress = new Uri("https://localhost:4595/"), GusId = gusId, ClientCertificate = certificate };
-            var validators = new List<ICertificateValidator> { _service.Container.Resolve<ICertificateValidatorFactory>().GetPinCertificateValidator(options) };
-            var master = _service.Container.Resolve<IMasterServiceFactory>().GetMasterService(options, validators);
-            Assert.ThrowsAny<Exception>(() => master.Enroll(new SlaveEnrollmentRequest { GusId = gusId, Name = "slave" }));
+            Assert.ThrowsAny<Exception>(() => Master(gusId, certificate).Enroll(new SlaveEnrollmentRequest { GusId = gusId, Name = "slave" }));
             Assert.True(SpinWait.SpinUntil(() => _service.Output.Contains("Client Certificate should contain EKU"), Wait), _service.Output);
 
             using (var client = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = (m, c, ch, e) => true }))
@@ -346,6 +398,68 @@ namespace LorleTro.Tests
                 var approve = $"https://localhost:4595/Web/Enrollments/Slaves/{gusId}/Approve";
                 Assert.Equal(HttpStatusCode.InternalServerError, client.PostAsync(approve, null).Result.StatusCode);
                 Assert.True(SpinWait.SpinUntil(() => _service.Output.Contains("machine was not found"), Wait), _service.Output);
+            }
+        }
+
+        /// <summary>
+        /// An approved slave service that starts again sends its master what it holds as its connection
+        /// comes up: its state, its products (a Patroller found installed) and its alerts (a compatibility
+        /// alert). The master keeps them with its record of the slave (what its GetSlave gives, which it
+        /// pushes to its web clients) and saves the products and alerts in its slave list.
+        /// </summary>
+        [Fact]
+        public void An_approved_slave_service_sends_its_state_products_and_alerts_to_its_master_when_its_connection_comes_up()
+        {
+            using (var slave = _service.StartSlave())
+            using (var web = new HubConnection("http://localhost:4594/"))
+            {
+                Assert.True(SpinWait.SpinUntil(() => slave.Output.Contains("Connected to Master"), Wait), slave.Output + _service.Output);
+                Approve(slave.GusId);
+                Assert.True(SpinWait.SpinUntil(() => slave.Saved("EnrollmentState") == "Approved", Wait), slave.Output);
+                var records = new ConcurrentQueue<JObject>();
+                web.CreateHubProxy("Web").On<JObject, JToken>("slave", (record, operation) => records.Enqueue(record));
+                Assert.True(web.Start().Wait(Wait));
+
+                // Its products are found before the connection comes up, and pushed only then.
+                slave.Restart();
+                Assert.True(SpinWait.SpinUntil(() => SavedSlave(slave.GusId)?.Element("Products")?.Element("LantedorProduct") != null
+                    && SavedSlave(slave.GusId).Element("Alerts")?.Element("Alert")?.Element("Message")?.Value == "Patroller 6.1 is not compatible", TimeSpan.FromSeconds(40)), slave.Output + _service.Output);
+                var product = SavedSlave(slave.GusId).Element("Products").Element("LantedorProduct");
+                Assert.Equal(ProductIds.Patroller.ToString(), product.Element("Id").Value);
+                Assert.Equal("6.1.2.3", product.Element("Version").Value);
+                Assert.True(SpinWait.SpinUntil(() => records.Any(record => (string)record["Id"] == slave.GusId && (int)record["AlertCount"] == 1
+                    && (int?)record["State"]?["UpdateState"] == (int)UpdateServiceState.Idle), Wait), string.Join("\n", records));
+            }
+        }
+
+        /// <summary>
+        /// A slave's report is heard only from a slave the master has approved, by the certificate the
+        /// master holds for it and under its own id: a pending slave's state and alerts, and an approved
+        /// slave's alerts under the pending slave's id, are refused and change nothing, while the approved
+        /// slave's own alerts are kept.
+        /// </summary>
+        [Fact]
+        public void A_report_from_a_slave_that_is_not_approved_or_that_names_another_slave_is_refused_and_changes_nothing()
+        {
+            var approved = "slave-" + Guid.NewGuid();
+            var pending = "slave-" + Guid.NewGuid();
+            var pendingCertificate = RunningServiceFixture.MakeCertificate(_service.Folder, "pending", "clientAuth");
+            Assert.Equal(SlaveEnrollmentState.Pending, Master(pending, pendingCertificate).Enroll(new SlaveEnrollmentRequest { GusId = pending, Name = "pending" }));
+            Master(approved, _service.ClientCertificate).Enroll(new SlaveEnrollmentRequest { GusId = approved, Name = "approved" });
+            var (proxy, messages) = Slave(approved);
+            using (proxy)
+            {
+                Assert.True(messages.TryTake(out _, Wait), "no message from the master: " + _service.Output);
+                Approve(approved);
+                var refused = new[] { new Alert { Message = "refused", Level = AlertLevel.Warning } };
+                Assert.Contains("403", Assert.ThrowsAny<Exception>(() => Master(pending, pendingCertificate).SendGusState(new GusState { UpdateState = UpdateServiceState.Busy })).Message);
+                Assert.Contains("403", Assert.ThrowsAny<Exception>(() => Master(pending, pendingCertificate).SendAlerts(refused)).Message);
+                Assert.Contains("403", Assert.ThrowsAny<Exception>(() => Master(pending, _service.ClientCertificate).SendAlerts(refused)).Message);
+                Master(approved, _service.ClientCertificate).SendAlerts(new[] { new Alert { Message = "kept", Level = AlertLevel.Warning } });
+
+                Assert.True(SpinWait.SpinUntil(() => SavedSlave(approved)?.Element("Alerts")?.Element("Alert")?.Element("Message")?.Value == "kept", Wait), _service.Output);
+                Assert.Empty(SavedSlave(pending).Element("Alerts").Elements());
+                Assert.DoesNotContain("refused", Read(Path.Combine(GlobalConstants.CacheFolderPath, "SlaveList.xml")));
             }
         }
     }
