@@ -29,8 +29,11 @@ namespace TelroTo.OnlineServiceProxy
     {
         public const string ForwardedUrlHeader = "GUS-Forwarded-Url";
 
-        /// <summary>Answers name the kind of each abstract update they hold (see <see cref="UpdateKindBinder"/>).</summary>
-        protected static readonly JsonSerializerSettings AnswerSettings = new JsonSerializerSettings
+        /// <summary>
+        /// Answers name the kind of each abstract update they hold, and a slave's reports to its master the kind of
+        /// each product and update (see <see cref="UpdateKindBinder"/>).
+        /// </summary>
+        public static readonly JsonSerializerSettings AnswerSettings = new JsonSerializerSettings
         {
             TypeNameHandling = TypeNameHandling.Auto,
             SerializationBinder = new UpdateKindBinder()

@@ -47,13 +47,6 @@ namespace TelroTo.WebApi
 
         private static readonly Regex ApproveSlaveRoute = SlaveRoute(GlobalConstants.SLAVE_APPROVE_REST_API_ROUTE);
 
-        /// <summary>A slave's products and updates each name their kind ("$type").</summary>
-        private static readonly JsonSerializerSettings Kinds = new JsonSerializerSettings
-        {
-            TypeNameHandling = TypeNameHandling.Auto,
-            SerializationBinder = new UpdateKindBinder()
-        };
-
         private readonly IUnityContainer _container;
         private readonly IMappingHelper _mappingHelper;
         private readonly WebProxyClient _proxyClient;
@@ -99,8 +92,8 @@ namespace TelroTo.WebApi
             _slaveReports = new Dictionary<Regex, Action<HttpListenerContext, string>>
             {
                 [SlaveRoute(GlobalConstants.SLAVE_GUS_STATE_REST_API_ROUTE)] = (c, id) => Hand<GusState>(c, state => _proxyClient.SetSlaveGusState(id, state)),
-                [SlaveRoute(GlobalConstants.V2_SLAVE_PRODUCTS_REST_API_ROUTE)] = (c, id) => Hand<List<Product>>(c, products => _proxyClient.SetSlaveProducts(id, products), Kinds),
-                [SlaveRoute(GlobalConstants.V2_SLAVE_UPDATES_REST_API_ROUTE)] = (c, id) => Hand<List<Update>>(c, updates => _proxyClient.SetSlaveUpdates(id, updates), Kinds),
+                [SlaveRoute(GlobalConstants.V2_SLAVE_PRODUCTS_REST_API_ROUTE)] = (c, id) => Hand<List<Product>>(c, products => _proxyClient.SetSlaveProducts(id, products), WebServiceBase.AnswerSettings),
+                [SlaveRoute(GlobalConstants.V2_SLAVE_UPDATES_REST_API_ROUTE)] = (c, id) => Hand<List<Update>>(c, updates => _proxyClient.SetSlaveUpdates(id, updates), WebServiceBase.AnswerSettings),
                 [SlaveRoute(GlobalConstants.V2_SLAVE_ALERTS_REST_API_ROUTE)] = (c, id) => Hand<List<Alert>>(c, alerts => _proxyClient.SetSlaveAlerts(id, alerts)),
                 [SlaveRoute(GlobalConstants.V2_SLAVE_UPDATE_RESULTS_REST_API_ROUTE)] = (c, id) => Hand<InstallationRequests>(c, results =>
                     _proxyClient.SetSlaveUpdateResults(Guid.Parse(c.Request.QueryString["requestId"]), results)),
@@ -179,7 +172,8 @@ namespace TelroTo.WebApi
             try
             {
                 var path = context.Request.Url.AbsolutePath;
-                var approve = ApproveSlaveRoute.Match(path.Substring(1).TrimEnd('/'));
+                var relative = path.Substring(1).TrimEnd('/');
+                var approve = ApproveSlaveRoute.Match(relative);
                 if (approve.Success && context.Request.HttpMethod == "POST")
                 {
                     ApproveSlave(context, Uri.UnescapeDataString(approve.Groups["id"].Value));
@@ -192,11 +186,11 @@ namespace TelroTo.WebApi
                 {
                     GetSharedGpack(context, Uri.UnescapeDataString(path.Substring((ApiPrefix + GlobalConstants.SHARED_GPACK_FOLDER_NAME + "/").Length)));
                 }
-                else if (context.Request.HttpMethod == "PUT" && _slaveReports.Keys.FirstOrDefault(r => r.IsMatch(path.Substring(1).TrimEnd('/'))) is Regex report)
+                else if (context.Request.HttpMethod == "PUT" && _slaveReports.Keys.FirstOrDefault(r => r.IsMatch(relative)) is Regex report)
                 {
-                    TakeSlaveReport(context, report.Match(path.Substring(1).TrimEnd('/')).Groups["id"], _slaveReports[report]);
+                    TakeSlaveReport(context, report.Match(relative).Groups["id"], _slaveReports[report]);
                 }
-                else if (_routes.TryGetValue(context.Request.HttpMethod + " " + path.Substring(1).TrimEnd('/'), out var route))
+                else if (_routes.TryGetValue(context.Request.HttpMethod + " " + relative, out var route))
                 {
                     route(context);
                 }
