@@ -15,14 +15,14 @@ namespace TelroTo.Common
         SecurityCenterSdk = 8,
         SecurityCenterMobile = 9,
         StreamvaultControlPanel = 13,
-        // Members below are the ones the other update-service parts use; they are appended so the values above stay.
-        AutoUpdate = 14,
-        Gus = 15,
-        LantedorAutoUpdater = 16,
-        SecurityCenterServer = 17,
-        SecurityCenterWithSdk = 18,
-        StreamVaultControlPanel = 19,
-        SysAvailabilityMonitorAgent = 20,
-        UpdateService = 21
+        // Members below are the names the other update-service parts use for the products above; each takes its namesake's value.
+        AutoUpdate = SelfUpdater,
+        Gus = UpdaterService,
+        LantedorAutoUpdater = SelfUpdater,
+        SecurityCenterServer = SecurityCenter,
+        SecurityCenterWithSdk = SecurityCenterSdk,
+        StreamVaultControlPanel = StreamvaultControlPanel,
+        SysAvailabilityMonitorAgent = SystemAvailabilityMonitorAgent,
+        UpdateService = UpdaterService
     }
 }

@@ -140,14 +140,26 @@ namespace LorleTro.Tests
         private readonly string _parameters;
         private readonly string _folder;
 
+        /// <summary>The Lantedor products in the slave's machine registry, by uninstall key: display name and version.</summary>
+        public static readonly Dictionary<string, (string Name, string Version)> Products = new Dictionary<string, (string Name, string Version)>
+        {
+            ["patroller"] = ("Lantedor AutoVu Patroller 6.1", "6.1.2.3"),
+            ["gus"] = ("Lantedor Update Service", "5.12.0.1"),
+            ["sam"] = ("Lantedor System Availability Monitor Agent", "2.7.0.9"),
+            ["svcp"] = ("Lantedor StreamVault Control Panel", "3.1.0.4"),
+        };
+
         public SlaveService(string masterFolder)
         {
             GusId = "slave-" + Guid.NewGuid().ToString("N");
             var folder = _folder = Directory.CreateDirectory(Path.Combine(masterFolder, GusId)).FullName;
-            // What it has to report: a product found installed (its own machine registry) and a compatibility alert.
-            var uninstall = Directory.CreateDirectory(Path.Combine(folder, @"registry/LocalMachine/software/microsoft/windows/currentversion/uninstall/patroller")).FullName;
-            File.WriteAllText(Path.Combine(uninstall, "values.xml"), "<values><value name=\"DisplayName\" type=\"string\">Lantedor AutoVu Patroller 6.1</value>" +
-                "<value name=\"DisplayVersion\" type=\"string\">6.1.2.3</value></values>");
+            // What it has to report: the products found installed (its own machine registry) and a compatibility alert.
+            foreach (var product in Products)
+            {
+                var uninstall = Directory.CreateDirectory(Path.Combine(folder, @"registry/LocalMachine/software/microsoft/windows/currentversion/uninstall", product.Key)).FullName;
+                File.WriteAllText(Path.Combine(uninstall, "values.xml"), $"<values><value name=\"DisplayName\" type=\"string\">{product.Value.Name}</value>" +
+                    $"<value name=\"DisplayVersion\" type=\"string\">{product.Value.Version}</value></values>");
+            }
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "data", "Cache")).FullName, "CompatibilityAlertList.xml"),
                 "<CompatibilityAlertList version=\"1\"><Items><CompatibilityAlert><Message>Patroller 6.1 is not compatible</Message><Level>Warning</Level></CompatibilityAlert></Items></CompatibilityAlertList>");
             Directory.CreateDirectory(Path.Combine(folder, "mono"));
@@ -424,9 +436,15 @@ namespace LorleTro.Tests
                 slave.Restart();
                 Assert.True(SpinWait.SpinUntil(() => SavedSlave(slave.GusId)?.Element("Products")?.Element("LantedorProduct") != null
                     && SavedSlave(slave.GusId).Element("Alerts")?.Element("Alert")?.Element("Message")?.Value == "Patroller 6.1 is not compatible", TimeSpan.FromSeconds(40)), slave.Output + _service.Output);
-                var product = SavedSlave(slave.GusId).Element("Products").Element("LantedorProduct");
-                Assert.Equal(ProductIds.Patroller.ToString(), product.Element("Id").Value);
-                Assert.Equal("6.1.2.3", product.Element("Version").Value);
+                // Each product found installed is one of the slave's products, with its version.
+                var products = SavedSlave(slave.GusId).Element("Products").Elements("LantedorProduct").ToDictionary(p => p.Element("Id").Value, p => p.Element("Version").Value);
+                Assert.Equal(new Dictionary<string, string>
+                {
+                    [ProductIds.Patroller.ToString()] = "6.1.2.3",
+                    [ProductIds.LorleTro.ToString()] = "5.12.0.1",
+                    [ProductIds.SystemAvailabilityMonitor.ToString()] = "2.7.0.9",
+                    [ProductIds.StreamvaultControlPanel.ToString()] = "3.1.0.4",
+                }, products);
                 Assert.True(SpinWait.SpinUntil(() => records.Any(record => (string)record["Id"] == slave.GusId && (int)record["AlertCount"] == 1
                     && (int?)record["State"]?["UpdateState"] == (int)UpdateServiceState.Idle), Wait), string.Join("\n", records));
             }
