@@ -141,7 +141,7 @@ namespace LorleTro.Tests
         private readonly string _folder;
 
         /// <summary>The Lantedor products in the slave's machine registry, by uninstall key: display name and version.</summary>
-        public static readonly Dictionary<string, (string Name, string Version)> Products = new Dictionary<string, (string Name, string Version)>
+        private static readonly Dictionary<string, (string Name, string Version)> Products = new Dictionary<string, (string Name, string Version)>
         {
             ["patroller"] = ("Lantedor AutoVu Patroller 6.1", "6.1.2.3"),
             ["gus"] = ("Lantedor Update Service", "5.12.0.1"),
