@@ -1,5 +1,7 @@
 // Stand-in for the host platform's installer library (Lantedor.Deployment): a product known to
-// Windows Installer on this machine, with its name and features, asked from msi.dll.
+// Windows Installer on this machine, with its name and features, asked from msi.dll. Where there is
+// no Windows Installer (not Windows), it knows no product: AllProducts lists none.
+using System;
 using System.Collections.Generic;
 using System.Text;
 
@@ -17,11 +19,13 @@ namespace Lantedor.Deployment
 
         public string ProductCode { get; }
 
-        /// <summary>Every product that Windows Installer lists on this machine.</summary>
+        /// <summary>Every product that Windows Installer lists on this machine; none where it is absent.</summary>
         public static IEnumerable<ProductInstallation> AllProducts
         {
             get
             {
+                if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                    yield break;
                 for (uint index = 0; ; index++)
                 {
                     var code = new StringBuilder(GUID_LENGTH);

@@ -6,6 +6,8 @@
 //        answer gives first in the update, where the update service reads it
 //   POST api/v1/Gpacks         -> the entries of gpacks.json whose GpackId was asked for
 //   GET  api/v1/ProductReleases -> product-releases.json
+//   GET  api/v1/ProductBlueprints -> product-blueprints.json
+//   POST api/v1/InstallationRequests -> keeps the body as installation-requests/<new guid>.json, answers true
 //   GET  api/v1/Status         -> 200
 //   GET  files/<name>          -> the file files/<name>
 // Anything else answers 404. The JWT is unsigned: the update service only reads it.
@@ -82,6 +84,16 @@ namespace OnlineUpdateService
             else if (path.Equals("api/v1/ProductReleases", StringComparison.OrdinalIgnoreCase))
             {
                 Write(context.Response, 200, ReadOr("product-releases.json", "[]"));
+            }
+            else if (path.Equals("api/v1/ProductBlueprints", StringComparison.OrdinalIgnoreCase))
+            {
+                Write(context.Response, 200, ReadOr("product-blueprints.json", "[]"));
+            }
+            else if (path.Equals("api/v1/InstallationRequests", StringComparison.OrdinalIgnoreCase))
+            {
+                var requests = Directory.CreateDirectory(Path.Combine(_folder, "installation-requests")).FullName;
+                File.WriteAllText(Path.Combine(requests, Guid.NewGuid() + ".json"), body);
+                Write(context.Response, 200, "true");
             }
             else if (path.Equals("api/v1/Status", StringComparison.OrdinalIgnoreCase))
             {

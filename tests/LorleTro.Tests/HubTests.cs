@@ -147,6 +147,7 @@ namespace LorleTro.Tests
             ["gus"] = ("Lantedor Update Service", "5.12.0.1"),
             ["sam"] = ("Lantedor System Availability Monitor Agent", "2.7.0.9"),
             ["svcp"] = ("Lantedor StreamVault Control Panel", "3.1.0.4"),
+            ["sc"] = ("Lantedor Security Center 5.10", "5.10.2.0"),
         };
 
         public SlaveService(string masterFolder)
@@ -437,13 +438,14 @@ namespace LorleTro.Tests
                 Assert.True(SpinWait.SpinUntil(() => SavedSlave(slave.GusId)?.Element("Products")?.Element("LantedorProduct") != null
                     && SavedSlave(slave.GusId).Element("Alerts")?.Element("Alert")?.Element("Message")?.Value == "Patroller 6.1 is not compatible", TimeSpan.FromSeconds(40)), slave.Output + _service.Output);
                 // Each product found installed is one of the slave's products, with its version.
-                var products = SavedSlave(slave.GusId).Element("Products").Elements("LantedorProduct").ToDictionary(p => p.Element("Id").Value, p => p.Element("Version").Value);
+                var products = SavedSlave(slave.GusId).Element("Products").Elements().ToDictionary(p => p.Element("Id").Value, p => p.Element("Version").Value);
                 Assert.Equal(new Dictionary<string, string>
                 {
                     [ProductIds.Patroller.ToString()] = "6.1.2.3",
                     [ProductIds.LorleTro.ToString()] = "5.12.0.1",
                     [ProductIds.SystemAvailabilityMonitor.ToString()] = "2.7.0.9",
                     [ProductIds.StreamvaultControlPanel.ToString()] = "3.1.0.4",
+                    [ProductIds.SecurityCenter.ToString()] = "5.10.2.0",
                 }, products);
                 Assert.True(SpinWait.SpinUntil(() => records.Any(record => (string)record["Id"] == slave.GusId && (int)record["AlertCount"] == 1
                     && (int?)record["State"]?["UpdateState"] == (int)UpdateServiceState.Idle), Wait), string.Join("\n", records));

@@ -6,10 +6,14 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
+using Microsoft.Win32;
+using Newtonsoft.Json.Linq;
 using OnlineUpdateService;
+using TelroTo.Business.Interfaces;
 using TelroTo.Business.Managers;
 using TelroTo.Business.Model;
 using TelroTo.Business.Model.DownloadRequests;
+using TelroTo.Business.Model.Products;
 using TelroTo.Business.Model.Updates;
 using TelroTo.Common;
 using TelroTo.Common.Constants;
@@ -29,21 +33,26 @@ namespace LorleTro.Tests
     {
         private readonly IUpdateServiceBehavior _engine;
         private readonly IUpdateRequestManager _requests;
+        private readonly IProductBusiness _products;
         private readonly IApplicationParameters _parameters;
         private readonly IInternetCheckerSetting _internetCheck;
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "online-" + Guid.NewGuid());
         private readonly OnlineUpdateServiceStandIn _service;
         private readonly string _address;
+        private static readonly Guid Blueprint = Guid.NewGuid();
 
         public UpdateCheckTests(EngineFixture fixture)
         {
             _engine = fixture.Engine;
             _requests = fixture.Container.Resolve<IUpdateRequestManager>();
+            _products = fixture.Container.Resolve<IProductBusiness>();
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             _address = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
             probe.Stop();
             Directory.CreateDirectory(Path.Combine(_folder, "files"));
+            // The engine keeps the blueprints of its first fetch for a day, whichever test fetches first.
+            File.WriteAllText(Path.Combine(_folder, "product-blueprints.json"), "[{\"Id\":\"" + Blueprint + "\",\"Name\":\"Acme Widget\",\"Regex\":\"^Acme Widget Studio \\\\d+$\",\"HiddenFromUI\":false}]");
             _service = new OnlineUpdateServiceStandIn(_address, _folder);
 
             // The service's settings point at the stand-in: its address, and its status page as the internet check.
@@ -85,11 +94,37 @@ namespace LorleTro.Tests
             Assert.True(download.IsDownloadOnly);
             Assert.Equal(2, download.Items.Items.Count);
             Assert.All(download.Items.Items, item => Assert.Equal(InstallationProgress.Failed, item.InstallationState));
+            // And its result reaches the online update service.
+            var sent = Path.Combine(_folder, "installation-requests");
+            Assert.True(SpinWait.SpinUntil(() => Directory.Exists(sent) && Directory.GetFiles(sent).Any(), TimeSpan.FromSeconds(10)));
+            var sentItems = Directory.GetFiles(sent).Select(f => JObject.Parse(File.ReadAllText(f))["Items"]["Items"]).Single(items => items.Any(item => (int)item["Id"] == 9001));
+            Assert.Equal(new[] { InstallationProgress.Failed, InstallationProgress.Failed }, sentItems.Select(item => item["InstallationState"].ToObject<InstallationProgress>()).ToArray());
             Assert.NotNull(ReadBack(c => c.Resolve<IUpdateRequestManager>(), r => r.Id == request));
             Assert.Equal(DownloadGpackType.LanguagePack, ReadBack(c => new DownloadRequestManager(c.Resolve<ILogHelperFactory>(), c.Resolve<IMappingHelper>(),
                 c.Resolve<IVersionedXmlSerializer>(), GlobalConstants.CacheFolderPath), r => r.Download.Id == 9002).Download.Type);
 
             Assert.Equal(2, _engine.CheckForUpdate(false).Count());
+        }
+
+        [Fact]
+        public void An_installed_product_that_a_blueprint_names_is_a_generic_product()
+        {
+            var entry = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\acme-" + Blueprint;
+            using (var key = Registry.LocalMachine.CreateSubKey(entry))
+            {
+                key.SetValue("DisplayName", "Acme Widget Studio 4");
+                key.SetValue("DisplayVersion", "4.1.0.3");
+            }
+            try
+            {
+                var product = Assert.IsType<GenericProduct>(_products.RefreshProducts().Single(p => p.Id == Blueprint));
+                Assert.Equal("Acme Widget", product.Name);
+                Assert.Equal(new Version(4, 1, 0, 3), product.Version);
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(entry);
+            }
         }
 
         [Theory]

@@ -161,6 +161,7 @@ namespace TelroTo.Business.Model.Items
 
         public string PrerequisiteName { get; set; }
 
+        [Newtonsoft.Json.JsonIgnore]
         public string ProductDisplayName
         {
             get
