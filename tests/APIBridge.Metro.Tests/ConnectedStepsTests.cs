@@ -88,6 +88,20 @@ namespace APIBridge.Metro.Tests
             Assert.Equal("Dock Cam - WF102-5002", m_directory.Find(TestDirectory.Renamed).Name);
             Assert.Equal("VD - Lobby Cam - WF101-5001", m_directory.Find(TestDirectory.Shown).Name);
         }
+
+        [Fact]
+        public void SyncDecoderNamesNamesADecoderRenamedBeforeFromItsOriginalName()
+        {
+            var vm = new DecoderNameSyncViewModel();
+            vm.LoadAsync().Wait();
+            vm.SyncAsync().Wait();
+            ((AnalogMonitor)m_directory.Find(TestDirectory.Renamed)).ConnectedEntity = TestDirectory.Lobby;
+
+            vm.LoadAsync().Wait();
+            vm.SyncAsync().Wait();
+
+            Assert.Equal("Lobby Cam - WF102-5002", m_directory.Find(TestDirectory.Renamed).Name);
+        }
     
         [Fact]
         public void ConnectLogsOnAndSavedCredentialsComeBackWithTheirPasswordProtected()

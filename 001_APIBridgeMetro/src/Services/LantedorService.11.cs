@@ -312,14 +312,16 @@ namespace APIBridge.Metro.Services
                         string removalPattern = @"- Analog Monitor - \d+\b"; // Matches '- Analog Monitor - ' followed by digits
                         
                         // Get the Whitelabel Prefix (e.g., WF327) from the monitor name
-                        string whitelabelPrefix = System.Text.RegularExpressions.Regex.Match(monitor.Name, @"^(WF\d{3})").Value;
+                        // A monitor renamed by an earlier association keeps its original name in the Description
+                        string sourceName = OriginalMonitorName(monitor);
+                        string whitelabelPrefix = System.Text.RegularExpressions.Regex.Match(sourceName, @"^(WF\d{3})").Value;
                         // When there is no leading "WF" plus three digits, the text before the
                         // first hyphen is used. A name with no hyphen gives the whole trimmed name
                         // as the prefix.
                         if (string.IsNullOrEmpty(whitelabelPrefix))
                         {
                             // Fallback: Extract prefix generically before the first hyphen if WFxxx pattern fails
-                             whitelabelPrefix = monitor.Name.Split('-')[0].Trim();
+                             whitelabelPrefix = sourceName.Split('-')[0].Trim();
                         }
                         
                         // Format: camera name - whitelabel prefix - UDP port
@@ -370,6 +372,16 @@ namespace APIBridge.Metro.Services
             }
         }
         
+        /// <summary>
+        /// The monitor's name before its first rename, as the Description keeps it ("Original: name - Updated: …"
+        /// or "Original: name | Updated: …"); the current name when the Description holds none.
+        /// </summary>
+        private static string OriginalMonitorName(Lantedor.Sdk.Entities.AnalogMonitor monitor)
+        {
+            var originalMatch = System.Text.RegularExpressions.Regex.Match(monitor.Description ?? "", @"^Original: (.*) [-|] Updated: ");
+            return originalMatch.Success ? originalMatch.Groups[1].Value : monitor.Name;
+        }
+
         /// <summary>
         /// Each pair goes through UpdateMonitorAssociationAsync one at a time. Success is true only
         /// if every pair succeeded, and Data is true if at least one did. An empty dictionary gives

@@ -64,12 +64,15 @@ namespace APIBridge.Metro.Services
                         var analogSuffixPattern = @"- Analog Monitor - \d+\b";
                         // Takes a leading code of "WF" plus exactly three digits; a name like
                         // "WF0123 - X" yields "WF012".
-                        var monitorCode = System.Text.RegularExpressions.Regex.Match(monitor.Name, @"^(WF\d{3})").Value;
+                        // A monitor renamed before is read by its original name, which its
+                        // Description keeps.
+                        var sourceName = OriginalMonitorName(monitor);
+                        var monitorCode = System.Text.RegularExpressions.Regex.Match(sourceName, @"^(WF\d{3})").Value;
                         if (string.IsNullOrEmpty(monitorCode))
                         {
                             // Falls back to the text before the first hyphen, so "Lobby - Analog
                             // Monitor - 2" gives "Lobby"; a name without a hyphen is used whole.
-                            monitorCode = monitor.Name.Split('-')[0].Trim();
+                            monitorCode = sourceName.Split('-')[0].Trim();
                         }
 
                         // Example: camera "Gate Cam", code "WF012", port 5004 gives "Gate Cam -
