@@ -87,9 +87,10 @@ namespace APIBridge.Metro.Services
                         if (Regex.IsMatch(monitorName, @"^WF\d{3}") && cameraIndex < totalCameras)
                         {
                             // Cameras are handed out in query row order, one per matching monitor.
-                            // The index advances only when the camera entity loads, so a missing
-                            // camera makes the next monitor try the same row again.
+                            // The index advances even when the camera entity fails to load, so a
+                            // missing camera leaves only this monitor without an association.
                             Camera? camera = _sdk.GetEntity((Guid)cameraResult.Data.Rows[cameraIndex]["Guid"]) as Camera;
+                            cameraIndex++;
                             if (camera != null)
                             {
                                 // Store the association
@@ -101,8 +102,6 @@ namespace APIBridge.Metro.Services
 
                                 _logger.Log(LogLevel.Info,
                                     $"Associating: {monitorName} -> {camera.Name}");
-
-                                cameraIndex++;
                             }
                         }
                         else
@@ -336,6 +335,8 @@ namespace APIBridge.Metro.Services
 
                                     return sameIp && proto;
                                 }) ?? allPaths.FirstOrDefault(p => p != null)!;
+
+                                if (dedicatedPath == null) return row;
 
                                 Uri rtspUri = dedicatedPath!.BuildUrl(matched.IPAddress, MediaBrokerProtocol.RTSP);
 
@@ -1239,7 +1240,9 @@ namespace APIBridge.Metro.Services
                 EnsureConnected();
 
                 string docs = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-                string camDumpPath = Path.Combine(docs, "Cameras_dump_completed_20260612_145058.jsonl");
+                string camDumpPath = Directory.GetFiles(docs, "Cameras_dump_completed_*.jsonl")
+                    .OrderByDescending(f => f, StringComparer.Ordinal).FirstOrDefault()
+                    ?? Path.Combine(docs, "Cameras_dump_completed_20260612_145058.jsonl");
                 string outPath = Path.Combine(docs,
                     $"Cameras_dump_filled_{DateTime.Now:yyyyMMdd_HHmmss}.jsonl");
 
