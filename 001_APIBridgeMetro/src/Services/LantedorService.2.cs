@@ -699,10 +699,9 @@ namespace APIBridge.Metro.Services
                 }
 
                 double elapsed = (DateTime.Now - startTime).TotalMilliseconds;
-                // done also holds GUIDs loaded from earlier runs. The dump counts as complete once
-                // the number of GUIDs seen reaches the current row count, whichever run wrote
-                // them.
-                bool isComplete = done.Count >= total;
+                // The dump counts as complete once every row of the current query is in the file,
+                // whichever run wrote it; GUIDs of units removed since do not count.
+                bool isComplete = skipped + added >= total;
                 string finalPath = progressPath;
 
                 if (isComplete)
@@ -977,9 +976,9 @@ namespace APIBridge.Metro.Services
                 }
 
                 double elapsed = (DateTime.Now - startTime).TotalMilliseconds;
-                // done counts GUIDs from this run and from the progress file, so completion may
-                // span several runs.
-                bool isComplete = done.Count >= total;
+                // Rows of the current query found in the progress file or written this run, so
+                // completion may span several runs.
+                bool isComplete = skipped + added >= total;
                 string finalPath = progressPath;
 
                 if (isComplete)

@@ -83,9 +83,12 @@ namespace APIBridge.Metro.Services
                 var rows = queryResult.Data?.Rows?.Count ?? 0;
                 _logger.Log(LogLevel.Info, $"[MON-DUMP] Query returned {rows} rows in {(DateTime.Now - sw).TotalMilliseconds:F0}ms. Already done: {doneGuids.Count}. To process: {rows - doneGuids.Count}.");
 
-                // A failed query is reported the same way as an empty one, with Success=true and
-                // the progress path as Data.
-                if (!queryResult.Success || rows == 0)
+                // A failed query throws and is reported with Success=false; an empty one returns
+                // Success=true with the progress path as Data.
+                if (!queryResult.Success)
+                    throw new InvalidOperationException("Configuration query failed");
+
+                if (rows == 0)
                 {
                     return new LantedorOperationResult<string>
                     {
@@ -290,9 +293,9 @@ namespace APIBridge.Metro.Services
                 }
 
                 var elapsed = (DateTime.Now - sw).TotalMilliseconds;
-                // Uses >= because the file may already hold more GUIDs than the query now returns,
-                // for example if monitors were removed since the earlier run.
-                var complete = doneGuids.Count >= rows;
+                // Counts only rows of the current query found done (skipped) or written this run,
+                // so GUIDs of monitors removed since an earlier run do not count.
+                var complete = skipped + wrote >= rows;
                 var resultPath = outputPath;
 
                 if (complete)

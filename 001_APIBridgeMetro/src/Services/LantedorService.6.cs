@@ -370,10 +370,9 @@ namespace APIBridge.Metro.Services
                 }
 
                 var elapsed = (DateTime.Now - _tCamDump).TotalMilliseconds;
-                // The count includes guids from earlier runs and the file. Because it is compared
-                // against the current row count, cameras removed on the server since a previous
-                // run can still make this reach total.
-                bool complete = alreadyDone.Count >= total;
+                // Counts only rows of the current query found done (skipped) or written this run,
+                // so guids of cameras removed since an earlier run do not count.
+                bool complete = skipped + added >= total;
 
                 // Rename finished files so file-presence-based pickers in the UI show OPEN not RESUME.
                 var finalPath = progressFile;

@@ -204,7 +204,7 @@ namespace APIBridge.Metro.Services
             if (skipped > 0)
                 logger.Log(LogLevel.Info, $"[J-MON] Resume: {skipped} guid(s) already in file, will skip");
 
-            int added = 0, nulls = 0, errors = 0, privDenied = 0, reconnects = 0;
+            int added = 0, resumed = 0, nulls = 0, errors = 0, privDenied = 0, reconnects = 0;
             int consecutiveNulls = 0;
 
             // The file is opened in append mode, so records from earlier runs are kept.
@@ -218,7 +218,7 @@ namespace APIBridge.Metro.Services
                     Guid g;
                     try { g = (Guid)row["Guid"]; }
                     catch { errors++; continue; }
-                    if (done.Contains(g)) continue;
+                    if (done.Contains(g)) { resumed++; continue; }
 
                     // The session is checked before each fetch so that a dropped connection is
                     // repaired instead of being recorded as many nulls.
@@ -304,9 +304,8 @@ namespace APIBridge.Metro.Services
                 }
             }
 
-            // Complete when the file holds at least as many Guids as the query returned; earlier
-            // runs count toward this.
-            var isComplete = done.Count >= Total;
+            // Complete when every row of the query is in the file; earlier runs count toward this.
+            var isComplete = resumed + added >= Total;
             if (isComplete)
             {
                 try
@@ -352,7 +351,7 @@ namespace APIBridge.Metro.Services
             if (done.Count > 0)
                 logger.Log(LogLevel.Info, $"[J-VU] Resume: {done.Count} guid(s) already in file");
 
-            int added = 0, nulls = 0, errors = 0, privDenied = 0, reconnects = 0;
+            int added = 0, resumed = 0, nulls = 0, errors = 0, privDenied = 0, reconnects = 0;
             int consecutiveNulls = 0;
 
             using (var sw = new StreamWriter(OutputFile, append: true))
@@ -363,7 +362,7 @@ namespace APIBridge.Metro.Services
                     Guid g;
                     try { g = (Guid)row["Guid"]; }
                     catch { errors++; continue; }
-                    if (done.Contains(g)) continue;
+                    if (done.Contains(g)) { resumed++; continue; }
 
                     if (!pe.IsLive()) {
                         // The same reconnect rules apply as in the monitor job; here the stop
@@ -416,7 +415,7 @@ namespace APIBridge.Metro.Services
                 }
             }
 
-            var isComplete = done.Count >= Total;
+            var isComplete = resumed + added >= Total;
             if (isComplete)
             {
                 try {

@@ -114,7 +114,7 @@ namespace APIBridge.Metro.Services
 
             // The counters cover this run only. done also holds GUIDs from earlier runs, so
             // done.Count can be larger than added.
-            int added = 0, nulls = 0, errors = 0, privDenied = 0, reconnects = 0;
+            int added = 0, resumed = 0, nulls = 0, errors = 0, privDenied = 0, reconnects = 0;
             int consecutiveNulls = 0;
 
             // ── Phase 3: per-camera property reads ────────────────────────────────
@@ -131,7 +131,7 @@ namespace APIBridge.Metro.Services
 
                     // A GUID that is already in the file is skipped before any session check or
                     // GetEntity call. On resume, those rows cost nothing against the server.
-                    if (done.Contains(g)) continue;
+                    if (done.Contains(g)) { resumed++; continue; }
 
                     // Session watchdog check.
                     if (!pe.IsLive())
@@ -246,7 +246,7 @@ namespace APIBridge.Metro.Services
             } // using sw
 
             // ── Rename to _completed_ when all cameras are done ────────────────────
-            bool complete = done.Count >= Total;
+            bool complete = resumed + added >= Total;
             if (complete)
             {
                 try
