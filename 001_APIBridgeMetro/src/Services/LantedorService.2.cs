@@ -535,15 +535,15 @@ namespace APIBridge.Metro.Services
                 int total = result.Data?.Rows?.Count ?? 0;
                 _logger.Log(LogLevel.Info, $"[VU-DUMP] Query returned {total} rows in {(DateTime.Now - startTime).TotalMilliseconds:F0}ms. To process: {total - done.Count}.");
 
-                // A failed query is reported with Success = true and the progress path, the same
-                // as an empty result, so callers cannot tell the two apart from the flag alone.
+                // A failed query is reported as a failure; an empty result as Success with the
+                // progress path.
                 if (!result.Success || total == 0)
                 {
                     return new LantedorOperationResult<string>
                     {
-                        Success = true,
+                        Success = result.Success,
                         Data = progressPath,
-                        Message = "Query returned 0 rows.",
+                        Message = result.Success ? "Query returned 0 rows." : "Entity configuration query failed.",
                         OperationType = LantedorOperationType.Query
                     };
                 }
@@ -803,9 +803,9 @@ namespace APIBridge.Metro.Services
                 {
                     return new LantedorOperationResult<string>
                     {
-                        Success = true,
+                        Success = result.Success,
                         Data = progressPath,
-                        Message = "Query returned 0 rows.",
+                        Message = result.Success ? "Query returned 0 rows." : "Entity configuration query failed.",
                         OperationType = LantedorOperationType.Query
                     };
                 }

@@ -200,13 +200,14 @@ namespace APIBridge.Metro.Services
                 int total = queryResult.Data?.Rows?.Count ?? 0;
                 _logger.Log(LogLevel.Info, $"[CAM-DUMP] Query returned {total} rows. Already done: {alreadyDone.Count}. To process: {total - alreadyDone.Count}.");
 
-                // A failed query is reported as Success with the progress path and a 0-rows
-                // message. The progress file is neither written nor renamed here.
+                // A failed query is reported as a failure; an empty result is reported as Success
+                // with the progress path and a 0-rows message. The progress file is neither
+                // written nor renamed here.
                 if (!queryResult.Success || total == 0)
                 {
-                    result.Success = true;
+                    result.Success = queryResult.Success;
                     result.Data = progressFile;
-                    result.Message = "Query returned 0 rows.";
+                    result.Message = queryResult.Success ? "Query returned 0 rows." : "Entity configuration query failed.";
                     return result;
                 }
 
