@@ -220,7 +220,9 @@ namespace APIBridge.Metro.Services
                 cameras.AddRange(camResult.Data);
             var analogMonitors = new List<AnalogMonitor>(preloadedMonitors);
             if (monResult.Success && monResult.Data != null)
-                analogMonitors.AddRange(monResult.Data);
+                analogMonitors.AddRange(string.IsNullOrEmpty(ipFilter)
+                    ? monResult.Data
+                    : monResult.Data.Where(m => MatchesArchiverIpFilter(m, ipFilter)));
 
             _logger.Log(LogLevel.Info, string.Format(
                 "[STREAM] Final tallies for XML: cameras={0} (pre={1}, new={2}), monitors={3} (pre={4}, new={5})",
