@@ -194,6 +194,12 @@ namespace APIBridge.Metro.Services
                         as EntityConfigurationQuery;
             query.EntityTypeFilter.Add(EntityType.AnalogMonitor);
             var result = await Task.Run(() => query.Query()).ConfigureAwait(false);
+            if (!result.Success || result.Data == null)
+            {
+                logger.Log(LogLevel.Warning, "[J-MON] EntityConfigurationQuery returned no data");
+                Message = "Entity query failed — STOPPED. Re-run to resume.";
+                return;
+            }
             Total = result.Data?.Rows?.Count ?? 0;
             logger.Log(LogLevel.Info, $"[J-MON] Query: {Total} rows");
 
@@ -344,6 +350,12 @@ namespace APIBridge.Metro.Services
             // The type is added to both EntityTypeFilter and EntityTypes on the same query.
             query.EntityTypes.Add(EntityType.VideoUnit);
             var result = await Task.Run(() => query.Query()).ConfigureAwait(false);
+            if (!result.Success || result.Data == null)
+            {
+                logger.Log(LogLevel.Warning, "[J-VU] EntityConfigurationQuery returned no data");
+                Message = "Entity query failed — STOPPED. Re-run to resume.";
+                return;
+            }
             Total = result.Data?.Rows?.Count ?? 0;
             logger.Log(LogLevel.Info, $"[J-VU] Query: {Total} rows");
 

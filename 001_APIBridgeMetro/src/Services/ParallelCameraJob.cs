@@ -102,6 +102,12 @@ namespace APIBridge.Metro.Services
             query.EntityTypes.Add(EntityType.Camera);
 
             var qr = await Task.Run(() => query.Query()).ConfigureAwait(false);
+            if (!qr.Success || qr.Data == null)
+            {
+                logger.Log(LogLevel.Warning, "[J-CAM] EntityConfigurationQuery returned no data");
+                Message = "Entity query failed — STOPPED. Re-run to resume.";
+                return;
+            }
             // Total is the raw row count, including rows whose Guid cannot be read. Those rows are
             // never added to done, so a single bad row keeps the run from being marked complete.
             Total = qr.Data?.Rows?.Count ?? 0;
