@@ -55,7 +55,7 @@ namespace APIBridge.Metro.Services
             try { roots.Add(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles)); } catch { }
 
             var found = new List<InstalledSdk>();
-            foreach (var root in roots)
+            foreach (var root in roots.Distinct(StringComparer.OrdinalIgnoreCase))
             {
                 if (string.IsNullOrEmpty(root) || !Directory.Exists(root)) continue;
                 foreach (var folder in KnownVersionFolders)
