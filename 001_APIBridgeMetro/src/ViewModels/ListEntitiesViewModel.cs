@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Threading;
 using System.Threading.Tasks;
 using APIBridge.Metro.Commands;
 using APIBridge.Metro.Services;
@@ -24,6 +25,7 @@ namespace APIBridge.Metro.ViewModels
         };
         private string _selectedEntityType = "All Entities";
         private bool _isLoading;
+        private readonly SemaphoreSlim _loadLock = new SemaphoreSlim(1, 1);
 
         private LoggingService LoggingService => _loggingService ?? (_loggingService = LoggingService.Instance);
         private LantedorService LantedorService => _lantedorService ?? (_lantedorService = App.LantedorService);
@@ -100,7 +102,7 @@ namespace APIBridge.Metro.ViewModels
         private void OnSelectedEntityTypeChanged(string value)
         {
             // Fire-and-forget from a property setter; LoadEntitiesAsync handles its own
-            // exceptions. Rapid type changes can start overlapping loads that both write into
+            // exceptions. Rapid type changes queue loads that run one after another against
             // Entities.
             _ = LoadEntitiesAsync();
         }
@@ -110,6 +112,7 @@ namespace APIBridge.Metro.ViewModels
         /// </summary>
         private async Task LoadEntitiesAsync()
         {
+            await _loadLock.WaitAsync();
             try
             {
                 IsLoading = true;
@@ -148,6 +151,7 @@ namespace APIBridge.Metro.ViewModels
             finally
             {
                 IsLoading = false;
+                _loadLock.Release();
             }
         }
 
