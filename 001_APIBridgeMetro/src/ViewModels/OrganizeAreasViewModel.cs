@@ -55,8 +55,8 @@ namespace APIBridge.Metro.ViewModels
             get => _areaNameSuffix;
             set
             {
-                // A new suffix only renames targets in the current plan; the target GUIDs and
-                // statuses stay as Discover left them until Discover runs again.
+                // A new suffix renames targets in the current plan and re-resolves their GUIDs
+                // against the areas Discover found; Discover still has to run for fresh areas.
                 if (SetProperty(ref _areaNameSuffix, value))
                 {
                     RecomputeTargets();
@@ -349,9 +349,15 @@ namespace APIBridge.Metro.ViewModels
                 // Items whose IP couldn't be parsed keep their empty target name.
                 if (string.IsNullOrEmpty(a.LastOctet)) continue;
                 a.TargetAreaName = a.LastOctet + AreaNameSuffix;
+                var choice = DiscoveredAreas.LastOrDefault(d => string.Equals(d.Name, a.TargetAreaName, StringComparison.OrdinalIgnoreCase));
+                // An item whose target area stays the same keeps its status ("Already in target").
+                if (choice != null && choice.AreaGuid == a.TargetAreaGuid) continue;
+                a.TargetAreaGuid = choice?.AreaGuid;
+                a.Status = choice != null ? "Will move" : $"No subarea named '{a.TargetAreaName}'";
+                if (choice == null) a.IsSelected = false;
             }
-            // Only the names are refreshed here; the target GUIDs are
-            // refreshed by Discover, which would also clear the user's selection.
+            // Names and target GUIDs are refreshed here from the discovered areas; a full
+            // refresh is done by Discover, which would also clear the user's selection.
             OnPropertyChanged(nameof(Assignments));
         }
 
