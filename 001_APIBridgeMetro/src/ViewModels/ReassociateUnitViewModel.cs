@@ -89,6 +89,7 @@ namespace APIBridge.Metro.ViewModels
 
         private List<AnalogMonitor> _cachedMonitors;
         private Dictionary<Guid, Camera> _cachedCameras;
+        private DecoderUnitChoice _loadedUnit;
 
         public ReassociateUnitViewModel()
         {
@@ -305,6 +306,7 @@ namespace APIBridge.Metro.ViewModels
             try
             {
                 Items.Clear();
+                _loadedUnit = SelectedUnit;
                 IEnumerable<AnalogMonitor> monitors;
                 string scopeLabel;
 
@@ -389,7 +391,7 @@ namespace APIBridge.Metro.ViewModels
 
             // Only the all-units scope asks for confirmation. IP groups and single units run as
             // soon as Run is clicked.
-            if (SelectedUnit?.IsAllUnits == true)
+            if (_loadedUnit?.IsAllUnits == true)
             {
                 var confirm = MessageBox.Show(
                     $"You picked ALL UNITS. This will RemoveFromAnalogMonitor + DisplayOnAnalogMonitor on {targets.Count} monitors across every archiver in the deployment.\n\nThis can take a long time and stress the SDK session. Continue?",
@@ -408,7 +410,7 @@ namespace APIBridge.Metro.ViewModels
                 int total = targets.Count;
                 // Blocks from one run share this START and DONE framing, so they can be told apart
                 // in the operation log.
-                AppendLog($"=== START reassociate · scope={(SelectedUnit?.IsAllUnits == true ? "ALL UNITS" : SelectedUnit?.IpAddress)} · targets={total}");
+                AppendLog($"=== START reassociate · scope={(_loadedUnit?.IsAllUnits == true ? "ALL UNITS" : _loadedUnit?.IpAddress)} · targets={total}");
                 StatusMessage = $"Reassociating 0/{total}...";
                 // Targets are processed strictly one after another, each awaiting its SDK calls,
                 // so at most one monitor is ever between remove and re-apply. A failure on one
@@ -455,7 +457,7 @@ namespace APIBridge.Metro.ViewModels
                 }
                 AppendLog($"=== DONE  ok={ok}  fail={fail}  total={total}");
                 StatusMessage = $"Done. Reassociated {ok}, failed {fail}, total {total}.";
-                LoggingService.LogSuccess($"[Reassoc] unit={SelectedUnit?.Display} ok={ok} fail={fail} total={total}");
+                LoggingService.LogSuccess($"[Reassoc] unit={_loadedUnit?.Display} ok={ok} fail={fail} total={total}");
             }
             catch (Exception ex)
             {

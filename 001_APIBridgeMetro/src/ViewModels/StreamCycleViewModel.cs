@@ -48,6 +48,7 @@ namespace APIBridge.Metro.ViewModels
         private List<AnalogMonitor> _cachedMonitors;
 
         private DecoderUnitChoice _selectedUnit;
+        private DecoderUnitChoice _analyzedUnit;
         public DecoderUnitChoice SelectedUnit
         {
             get => _selectedUnit;
@@ -325,6 +326,7 @@ namespace APIBridge.Metro.ViewModels
             try
             {
                 Rows.Clear();
+                _analyzedUnit = SelectedUnit;
 
                 List<AnalogMonitor> targets;
                 string scopeDesc;
@@ -447,7 +449,7 @@ namespace APIBridge.Metro.ViewModels
 
             // Only the ALL UNITS scope asks for confirmation; IP and VideoUnit scopes start at
             // once.
-            if (SelectedUnit?.IsAllUnits == true &&
+            if (_analyzedUnit?.IsAllUnits == true &&
                 MessageBox.Show(
                     $"You picked ALL UNITS. This will read + cycle + restore on {rows.Count} camera(s) " +
                     $"({alreadyDone} already done will be skipped).\n\nDwell: {DwellSeconds}s.\n" +
@@ -579,7 +581,7 @@ namespace APIBridge.Metro.ViewModels
                 }
 
                 StatusMessage = $"Done. Cycled {ok}, failed {fail}, skipped {skipped}, reconnects {reconnects} (reconnectFails {reconnectFails}), total {total} (resumed past {alreadyDone}). Re-click Run Cycle to retry any Pending/FAILED rows.";
-                LoggingService.LogSuccess($"[StreamCycle] scope={SelectedUnit?.Display} ok={ok} fail={fail} skipped={skipped} reconn={reconnects} reconnFails={reconnectFails} total={total}");
+                LoggingService.LogSuccess($"[StreamCycle] scope={_analyzedUnit?.Display} ok={ok} fail={fail} skipped={skipped} reconn={reconnects} reconnFails={reconnectFails} total={total}");
             }
             catch (Exception ex)
             {
