@@ -478,7 +478,7 @@ namespace APIBridge.Metro.ViewModels
                 foreach (var r in rows)
                 {
                     // Cancellation is checked once per row, so a row whose swap has already
-                    // finished is still restored unless the cancel comes during its dwell.
+                    // finished is still restored.
                     if (ct.IsCancellationRequested)
                     {
                         StatusMessage = $"Cancelled at {idx}/{total}. ok={ok} fail={fail} skipped={skipped}. Re-click Run Cycle to resume.";
@@ -551,11 +551,10 @@ namespace APIBridge.Metro.ViewModels
                     // Dwell
                     if (DwellSeconds > 0)
                     {
-                        // Cancelling during the dwell breaks out before the restore, so that
-                        // camera stays on targetMode and its Status keeps showing "Switching to
-                        // …".
+                        // Cancelling during the dwell ends the wait early; the restore still
+                        // runs, and the loop stops at the next row's cancellation check.
                         try { await Task.Delay(DwellSeconds * 1000, ct); }
-                        catch (TaskCanceledException) { break; }
+                        catch (TaskCanceledException) { }
                     }
 
                     // ---- 3. Restore ----
