@@ -174,7 +174,8 @@ namespace APIBridge.Metro.ViewModels
             {
                 // Runs only when the service is already connected. Otherwise the user has to start
                 // discovery.
-                Task.Run(async () => await DiscoverUnitsAsync());
+                // Started on the constructing (UI) thread, so the bound collections are filled there.
+                _ = DiscoverUnitsAsync();
             }
         }
 
