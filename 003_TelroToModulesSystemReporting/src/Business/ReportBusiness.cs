@@ -188,11 +188,20 @@ namespace TelroTo.Modules.SystemReporting.Business
 
         /// <summary>
         /// The directory's version is preferred. The version installed on this machine is the
-        /// fallback when the directory gives none or gives one that cannot be parsed.
+        /// fallback when the directory cannot be read, gives none or gives one that cannot be parsed.
         /// </summary>
         public InventoryReport GetInventoryReport()
         {
-            var systemReportVersion = GetDirectorySecurityCenterVersion();
+            Version systemReportVersion = null;
+            try
+            {
+                systemReportVersion = GetDirectorySecurityCenterVersion();
+            }
+            catch (Exception exception)
+            {
+                _logger.TraceOnline(Modules.SYSTEM_REPORTING, LogSeverityLevel.Debug,
+                    "Failed to retrieve the Security Center version from the directory.", exception.Message, exception);
+            }
 
             if (systemReportVersion == null)
             {
