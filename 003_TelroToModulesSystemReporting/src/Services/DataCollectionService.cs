@@ -90,11 +90,11 @@ namespace TelroTo.Modules.SystemReporting.Services
         {
             var settings = _dataCollectionSettingsManager.GetSettings();
 
-            // Returning early here skips the Change call below, so the one-shot timer stays
-            // disarmed until the service is loaded again. Turning the policy or the setting back
-            // on has no effect before then.
+            // Returning early here still re-arms the one-shot timer, so turning the policy or the
+            // setting back on takes effect at the next interval.
             if (!IsCollectionPolicyOnOrAnonymous() || !settings.EnableDataCollection)
             {
+                _dataCollectorTimerHelper.Change(GetDataCollectionScheduleSendTimeout(), -1);
                 return;
             }
 
