@@ -49,6 +49,7 @@ namespace TelroTo.Modules.Download.Business
         private readonly IDownloadModuleStateRepository _downloadModuleStateRepository;
         private readonly IDownloadHelper _downloadHelper;
         private readonly IMasterGusParameters _masterGusParameters;
+        private static readonly object ParallelDownloadLock = new object();
 
         public DownloadBusiness(ILogHelperFactory logHelperFactory,
             IUpdaterServiceParameters parameters,
@@ -327,7 +328,14 @@ namespace TelroTo.Modules.Download.Business
                 return;
             }
 
-            DownloadRequest parallelDownloadRequest = GetParallelDownloadRequest(downloadRequest);
+            DownloadRequest parallelDownloadRequest;
+            // The check for a parallel request and the change to Doing happen under one lock, so
+            // two requests for the same gpack cannot both miss each other.
+            lock (ParallelDownloadLock)
+            {
+                parallelDownloadRequest = GetParallelDownloadRequest(downloadRequest);
+                _downloadRequestRepository.UpdateDownloadRequest(downloadRequest.Id, request => request.State = new DownloadState(DownloadStatus.Doing, DownloadResult.None, 0d));
+            }
             // A proxy request that loops back to this service is not allowed to wait on the
             // parallel request. That parallel request may be waiting on this one, so both would
             // wait until they expire.
@@ -505,7 +513,7 @@ namespace TelroTo.Modules.Download.Business
 
             // A previous copy is deleted first, because File.Move throws when the destination
             // already exists. If the delete fails, the error is only logged and the move below
-            // fails and is logged as well.
+            // fails, is logged and is rethrown.
             if (File.Exists(downloadFilePath))
             {
                 try
@@ -530,6 +538,7 @@ namespace TelroTo.Modules.Download.Business
             catch (Exception ex)
             {
                 _logger.TraceError(ex, CommonResources.STE_LOG_FAILED_MOVE_GPACK);
+                throw;
             }
         }
 
