@@ -27,7 +27,7 @@ namespace TelroTo.Modules.Download.Services
         #endregion
 
         #region Properties
-        public override string Name { get; }
+        public override string Name { get; } = nameof(DownloadCleanupService);
         #endregion
 
         #region Constructors
