@@ -758,12 +758,15 @@ namespace BrataVik
                                 }
                             }
                             
-                            sw.WriteLine("</decoders>");
+                            sw.WriteLine("</monitor_unit>");
                         }
                         
-                        Console.WriteLine($"Data written to file: {fileName}");
+                        sw.WriteLine("</monitor_device>");
                     }
+                    sw.WriteLine("</decoders>");
+                    sw.WriteLine("</wink>");
                 }
+                Console.WriteLine($"Data written to file: {fileName}");
             }
             catch (Exception ex)
             {
