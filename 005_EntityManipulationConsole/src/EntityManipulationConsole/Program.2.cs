@@ -245,12 +245,12 @@ namespace EntityManipulationConsole
                 Console.WriteLine($"Camera query result: Success={cameraResult?.Success}, Data={cameraResult?.Data}, Rows={cameraResult?.Data?.Rows?.Count}");
                 Console.WriteLine($"Analog monitor query result: Success={analogMonitorResult?.Success}, Data={analogMonitorResult?.Data}, Rows={analogMonitorResult?.Data?.Rows?.Count}");
 
-                // Both queries must succeed and each return at least one row before anything
-                // changes. If either is empty or fails, the existing cameras and decoders lists
-                // are left as they were, so a system with cameras but no analog monitors keeps its
-                // earlier inventory.
+                // Both queries must succeed and the camera query must return at least one row
+                // before anything changes. An empty analog monitor result is allowed. If either
+                // query fails or no cameras are returned, the existing cameras and decoders lists
+                // are left as they were.
                 if (cameraResult != null && cameraResult.Success && cameraResult.Data != null && cameraResult.Data.Rows.Count > 0 &&
-                    analogMonitorResult != null && analogMonitorResult.Success && analogMonitorResult.Data != null && analogMonitorResult.Data.Rows.Count > 0)
+                    analogMonitorResult != null && analogMonitorResult.Success && analogMonitorResult.Data != null)
                 {
                     Console.WriteLine("Clearing existing camera and decoder lists.");
                     // Both lists are cleared together and refilled in this call, so after a full
