@@ -96,14 +96,21 @@ namespace EntityManipulationConsole
                                 Console.WriteLine($"Firmware Version: {videoUnit.FirmwareVersion}");
                                 Console.WriteLine($"Model: {videoUnit.Model}");
 
-                                // Dumps every public property of the unit by reflection. Unlike
-                                // the monitor dump below, a getter that throws here is not caught
+                                // Dumps every public property of the unit by reflection. Like
+                                // the monitor dump below, a getter that throws here is caught
                                 // per property.
                                 var Vtype = videoUnit.GetType();
                                 foreach (var prop in Vtype.GetProperties())
                                 {
-                                    var vvalue = prop.GetValue(videoUnit);
-                                    Console.WriteLine($"{prop.Name} - {vvalue}");
+                                    try
+                                    {
+                                        var vvalue = prop.GetValue(videoUnit);
+                                        Console.WriteLine($"{prop.Name} - {vvalue}");
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        Console.WriteLine($"{prop.Name} - Error retrieving value - {ex.Message}");
+                                    }
                                 }
                                 Console.WriteLine();
                             }
