@@ -23,10 +23,10 @@ namespace TelroTo.Modules.RecommendedFirmware.Business.Models
 
             // Status, texts, GpackId and UpdateFlags are not compared, so entries that differ only
             // in those count as equal.
-            return x.Manufacturer.Equals(y.Manufacturer)
-                   && x.OriginalFirmwareVersion.Equals(y.OriginalFirmwareVersion)
-                   && x.ModelName.Equals(y.ModelName)
-                   && x.FirmwareVersion.Equals(y.FirmwareVersion)
+            return object.Equals(x.Manufacturer, y.Manufacturer)
+                   && object.Equals(x.OriginalFirmwareVersion, y.OriginalFirmwareVersion)
+                   && object.Equals(x.ModelName, y.ModelName)
+                   && object.Equals(x.FirmwareVersion, y.FirmwareVersion)
                    && x.EntityType.Equals(y.EntityType)
                    && IsSpecificConfigEquals(x, y);
         }

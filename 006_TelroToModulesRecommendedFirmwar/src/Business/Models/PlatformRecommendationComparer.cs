@@ -23,10 +23,10 @@ namespace TelroTo.Modules.RecommendedFirmware.Business.Models
 
             // Status, texts, GpackId and UpdateFlags are not compared, so entries that differ only
             // in those count as equal.
-            return x.Manufacturer.Equals(y.Manufacturer)
-                   && x.OriginalPlatformVersion.Equals(y.OriginalPlatformVersion)
-                   && x.ModelName.Equals(y.ModelName)
-                   && x.PlatformVersion.Equals(y.PlatformVersion)
+            return object.Equals(x.Manufacturer, y.Manufacturer)
+                   && object.Equals(x.OriginalPlatformVersion, y.OriginalPlatformVersion)
+                   && object.Equals(x.ModelName, y.ModelName)
+                   && object.Equals(x.PlatformVersion, y.PlatformVersion)
                    && x.EntityType.Equals(y.EntityType);
         }
 
