@@ -24,9 +24,9 @@ namespace TelroTo.Modules.RecommendedFirmware.Business.Models
             // Manufacturer, model name and firmware version are compared by ordinal,
             // case-sensitive string equality.
             return x.EntityType.Equals(y.EntityType)
-                   && x.Manufacturer.Equals(y.Manufacturer)
-                   && x.ModelName.Equals(y.ModelName)
-                   && x.FirmwareVersion.Equals(y.FirmwareVersion)
+                   && string.Equals(x.Manufacturer, y.Manufacturer)
+                   && string.Equals(x.ModelName, y.ModelName)
+                   && string.Equals(x.FirmwareVersion, y.FirmwareVersion)
                    && IsSpecificConfigEquals(x, y);
         }
 
