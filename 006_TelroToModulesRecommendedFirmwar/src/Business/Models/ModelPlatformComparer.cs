@@ -11,11 +11,21 @@ namespace TelroTo.Modules.RecommendedFirmware.Business.Models
     {
         public bool Equals(ModelPlatform x, ModelPlatform y)
         {
-            // There is no null check here, so a null argument or a null string field throws.
+            // Null arguments and null string fields compare equal only to null.
+            if (ReferenceEquals(x, y))
+            {
+                return true;
+            }
+
+            if (x == null || y == null)
+            {
+                return false;
+            }
+
             return x.EntityType.Equals(y.EntityType)
-                   && x.Manufacturer.Equals(y.Manufacturer)
-                   && x.ModelName.Equals(y.ModelName)
-                   && x.PlatformVersion.Equals(y.PlatformVersion);
+                   && object.Equals(x.Manufacturer, y.Manufacturer)
+                   && object.Equals(x.ModelName, y.ModelName)
+                   && object.Equals(x.PlatformVersion, y.PlatformVersion);
         }
 
         public int GetHashCode(ModelPlatform obj)
