@@ -78,6 +78,21 @@ namespace TelroTo.Modules.RecommendedFirmware.Tests
             }
         }
 
+        [Fact]
+        public void A_pass_that_cannot_reach_the_online_service_keeps_the_local_recommendations()
+        {
+            using (var host = new ServiceHost(Directory()))
+            {
+                host.Container.Resolve<IReportBusiness>().UpdateRecommendedFirmwareVersionWithoutIsNeeded();
+                Assert.Equal(3, LocalReport(host).RecommendedFirmwares.Count);
+
+                host.Reports.Dispose();
+                host.Container.Resolve<IReportBusiness>().UpdateRecommendedFirmwareVersionWithoutIsNeeded();
+
+                Assert.Equal(new[] { "MR50", "P1375", "VertX V100" }, LocalReport(host).RecommendedFirmwares.Select(f => f.ModelName).OrderBy(n => n));
+            }
+        }
+
         [Theory]
         [InlineData(false, "5.10.2.0")]
         [InlineData(true, "5.6.0.0")]

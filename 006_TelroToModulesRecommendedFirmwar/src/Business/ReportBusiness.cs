@@ -209,6 +209,11 @@ namespace TelroTo.Modules.RecommendedFirmware.Business
             _logger.TraceInformation(CommonResources.STE_FIRMWARE_VERSION_REST_SENDING);
 
             var recommendations = GetRecommendedFirmwareReport(firmwareReport);
+            if (recommendations == null)
+            {
+                _logger.TraceError(CommonResources.STE_UPDATE_FIRMWARE_RECOMMENDATIONS_FAILED);
+                return;
+            }
 
             _logger.TraceInformation(CommonResources.STE_FIRMWARE_VERSION_COMPUTE_DONE);
 
@@ -337,10 +342,10 @@ namespace TelroTo.Modules.RecommendedFirmware.Business
                 LogException(ex, CommonResources.STE_LOG_ERROR_GET_RECOMMENDED_FIRMWARE_REPORT);
             }
 
-            // Every caught fault ends here with an empty report, so callers cannot tell a failure
-            // from a server that returned no recommendations. GetAndPutRecommendedFirmwareVersion
-            // then pushes this empty report to the local server.
-            return new RecommendedFirmwareReport();
+            // Every caught fault ends here with null, so callers can tell a failure from a server
+            // that returned no recommendations. GetAndPutRecommendedFirmwareVersion then keeps
+            // the stored local recommendations.
+            return null;
         }
 
         /// <summary>
@@ -622,10 +627,10 @@ namespace TelroTo.Modules.RecommendedFirmware.Business
                     DirectoryLanguage = GetDirectoryLanguage()
                 };
 
-                // GetRecommendedFirmwareReport never throws for service faults and returns an
-                // empty report instead. The merge below then adds nothing and only the timestamps
-                // change.
-                var serverFirmwareRecommendations = GetRecommendedFirmwareReport(firmwareReport);
+                // GetRecommendedFirmwareReport never throws for service faults and returns null
+                // instead, which is replaced here by an empty report. The merge below then adds
+                // nothing and only the timestamps change.
+                var serverFirmwareRecommendations = GetRecommendedFirmwareReport(firmwareReport) ?? new RecommendedFirmwareReport();
                 UpdateFirmwareRecommendations(localFirmwareRecommendations, serverFirmwareRecommendations);
                 UpdatePlatformRecommendations(localFirmwareRecommendations, serverFirmwareRecommendations);
 
@@ -722,15 +727,14 @@ namespace TelroTo.Modules.RecommendedFirmware.Business
                         return false;
                     }
 
-                    // Equals is called on the local PlatformVersion, which is not part of the null
-                    // guard above, so a local entry with a null PlatformVersion throws here. The
-                    // exception is caught by the catch in UpdateUnitsRecommendation.
+                    // PlatformVersion is not part of the null guard above, so it is compared with
+                    // the static Equals, which accepts a null on either side.
                     return
                         x.EntityType.Equals(recommendedPlatform.EntityType) &&
                         x.OriginalPlatformVersion.Equals(recommendedPlatform.OriginalPlatformVersion) &&
                         x.Manufacturer.Equals(recommendedPlatform.Manufacturer) &&
                         x.ModelName.Equals(recommendedPlatform.ModelName) &&
-                        x.PlatformVersion.Equals(recommendedPlatform.PlatformVersion);
+                        Equals(x.PlatformVersion, recommendedPlatform.PlatformVersion);
                 });
 
                 if (matchingFirmware == null)
