@@ -91,7 +91,7 @@ namespace LorleTro
         private void OnWebApiRequiresReboot(object sender, EventArgs eventArgs)
         {
             // Here we can only Restart the Host.
-            _webApiHost.Dispose();
+            _webApiHost?.Dispose();
             // The event handler does not start the host twice; the old host is disposed first so
             // the new one can take over.
             StartWebApiHost();
