@@ -50,5 +50,14 @@ namespace TelroTo.Common.Tests
             Assert.Equal("x\"y\\", arguments.Name);
             Assert.Equal("-f \"a.msi\" \"b.msi\" -q -n \"x\\\"y\\\\\" ", arguments.CreateArguments());
         }
+
+        [Fact]
+        public void A_free_value_after_an_option_s_value_leaves_that_value()
+        {
+            var arguments = new ArgumentsParser<SelfUpdaterArguments>().Parse(new[] { "-service", "LorleTro", "extra", "-n", "Lantedor Update Service" });
+
+            Assert.Equal("LorleTro", arguments.ServiceName);
+            Assert.Equal("Lantedor Update Service", arguments.ApplicationName);
+        }
     }
 }

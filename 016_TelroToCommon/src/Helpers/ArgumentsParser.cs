@@ -141,6 +141,7 @@ namespace TelroTo.Common.Helpers
                 if (argument.HasValue)
                 {
                     AddValueToOption(argument.Value, cmdArg, objectOwner);
+                    argument = null;
                     continue;
                 }
 
