@@ -33,6 +33,10 @@ namespace TelroTo.Common.Helpers
             set
             {
                 bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
+                if (!result)
+                {
+                    throw new TimeoutException();
+                }
                 try
                 {
                     List[index] = value;
@@ -50,6 +54,10 @@ namespace TelroTo.Common.Helpers
         public void Add(T t)
         {
             bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
+            if (!result)
+            {
+                throw new TimeoutException();
+            }
             try
             {
                 List.Add(t);
@@ -66,6 +74,10 @@ namespace TelroTo.Common.Helpers
         public void AddRange(IEnumerable<T> l)
         {
             bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
+            if (!result)
+            {
+                throw new TimeoutException();
+            }
             try
             {
                 List.AddRange(l);
@@ -82,6 +94,10 @@ namespace TelroTo.Common.Helpers
         public void Remove(T t)
         {
             bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
+            if (!result)
+            {
+                throw new TimeoutException();
+            }
             try
             {
                 List.Remove(t);
@@ -98,6 +114,10 @@ namespace TelroTo.Common.Helpers
         public void RemoveAll(Predicate<T> match)
         {
             bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
+            if (!result)
+            {
+                throw new TimeoutException();
+            }
             try
             {
                 List.RemoveAll(match);
@@ -114,6 +134,10 @@ namespace TelroTo.Common.Helpers
         public void Clear()
         {
             bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
+            if (!result)
+            {
+                throw new TimeoutException();
+            }
             try
             {
                 List.Clear();
@@ -146,6 +170,10 @@ namespace TelroTo.Common.Helpers
         public void Insert(int index, T item)
         {
             bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
+            if (!result)
+            {
+                throw new TimeoutException();
+            }
             try
             {
                 List.Insert(index, item);
@@ -162,6 +190,10 @@ namespace TelroTo.Common.Helpers
         public void RemoveAt(int index)
         {
             bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
+            if (!result)
+            {
+                throw new TimeoutException();
+            }
             try
             {
                 List.RemoveAt(index);
@@ -210,6 +242,10 @@ namespace TelroTo.Common.Helpers
         bool ICollection<T>.Remove(T item)
         {
             bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
+            if (!result)
+            {
+                throw new TimeoutException();
+            }
             try
             {
                 return List.Remove(item);
@@ -225,17 +261,32 @@ namespace TelroTo.Common.Helpers
 
         public IEnumerator<T> GetEnumerator()
         {
-            return List.GetEnumerator();
+            bool result = ReaderWriterLock.TryEnterReadLock(InternalTimeout);
+            try
+            {
+                return new List<T>(List).GetEnumerator();
+            }
+            finally
+            {
+                if (result)
+                {
+                    ReaderWriterLock.ExitReadLock();
+                }
+            }
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return List.GetEnumerator();
+            return GetEnumerator();
         }
 
         public void ExecuteWithWriterLock(Action action)
         {
             bool result = ReaderWriterLock.TryEnterWriteLock(ExternalWriterTimeout);
+            if (!result)
+            {
+                throw new TimeoutException();
+            }
             try
             {
                 action.Invoke();
