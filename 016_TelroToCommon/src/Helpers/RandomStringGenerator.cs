@@ -6,8 +6,8 @@ namespace TelroTo.Common.Helpers
     public class RandomStringGenerator
     {
         /// <summary>
-        /// Seeded from the clock and shared without locking; Random is not thread safe, so
-        /// concurrent calls can corrupt its state.
+        /// Seeded from the clock and shared; Random is not thread safe, so
+        /// every use of it takes a lock on it.
         /// </summary>
         private static Random random = new Random((int)DateTime.Now.Ticks);
 
@@ -19,7 +19,11 @@ namespace TelroTo.Common.Helpers
             {
                 // Picks one of 26 values from 65 upward, the uppercase letters A to Z; for example
                 // 0.5 gives 26 * 0.5 + 65 = 78, which is 'N'.
-                char character = Convert.ToChar(Convert.ToInt32(Math.Floor(26 * random.NextDouble() + 65)));
+                char character;
+                lock (random)
+                {
+                    character = Convert.ToChar(Convert.ToInt32(Math.Floor(26 * random.NextDouble() + 65)));
+                }
                 stringBuilder.Append(character);
             }
 
