@@ -18,6 +18,7 @@ namespace TelroTo.Common.Helpers
         private bool _suspended;
         private bool _triggeredWhileSuspended;
         private bool _timerAlreadySet;
+        private bool _disposed;
 
         public Throttler(bool discardOnAction, Action action, int timeBeforeReTrigger, int? timeBeforeFirstAction = null)
         {
@@ -32,6 +33,11 @@ namespace TelroTo.Common.Helpers
 
         public void Dispose()
         {
+            lock (_lock)
+            {
+                _disposed = true;
+            }
+
             Suspend();
             _timerHelper.Dispose();
         }
@@ -40,6 +46,9 @@ namespace TelroTo.Common.Helpers
         {
             lock (_lock)
             {
+                if (_disposed)
+                    return;
+
                 _callDateTime = DateTime.Now;
                 _timerAlreadySet = false;
 
