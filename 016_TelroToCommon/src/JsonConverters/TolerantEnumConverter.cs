@@ -48,12 +48,10 @@ namespace TelroTo.Common.JsonConverters
                     // an undefined combination; such results are rejected just below.
                     object result = System.Enum.Parse(enumType, enumVal.ToString());
                     decimal resultDecimal;
-                    if (decimal.TryParse(result.ToString(), out resultDecimal))
+                    if (!decimal.TryParse(result.ToString(), out resultDecimal))
                     {
-                        return null;
+                        return result;
                     }
-
-                    return result;
                 }
             }
 
