@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using TelroTo.Business.Cleanup;
 using TelroTo.Business.Diagnostics;
+using TelroTo.Business.Events;
 using TelroTo.Business.Helpers;
 using TelroTo.Business.Interfaces;
 using TelroTo.Business.Managers;
@@ -64,6 +65,29 @@ namespace TelroTo.Business.Tests
             var entry = entries.Single();
             Assert.Equal(DiagnosticCode.ProxyConfiguredAndWorking, entry.Code);
             Assert.Equal(DiagnosticType.Failure, entry.Type);
+        }
+
+        [Fact]
+        public void A_diagnostic_read_by_code_and_set_again_is_reported_as_changed()
+        {
+            var manager = new DiagnosticManager(TestSupport.Logs);
+            var changes = new List<DiagnosticChangedEventArgs>();
+            manager.DiagnosticsChanged += (sender, e) => { lock (changes) changes.Add(e); };
+            manager.SetDiagnostic(new DiagnosticEntry { Code = DiagnosticCode.FirmwareCollectionEndpoint, Type = DiagnosticType.Success });
+
+            var entry = manager.GetDiagnosticsByCodes(new[] { DiagnosticCode.FirmwareCollectionEndpoint }).Single();
+            entry.Type = DiagnosticType.Inconclusive;
+
+            Assert.Equal(DiagnosticType.Success, manager.GetDiagnostics().Single().Type);
+            manager.SetDiagnostic(entry);
+            DiagnosticChangedEventArgs change = null;
+            for (var i = 0; i < 100 && change == null; i++)
+            {
+                lock (changes) change = changes.SingleOrDefault(e => e.NewDiagnosticEntry.Type == DiagnosticType.Inconclusive);
+                if (change == null) System.Threading.Thread.Sleep(50);
+            }
+            Assert.NotNull(change);
+            Assert.True(change.DiagnosticTypeChanged());
         }
     }
 }

@@ -57,12 +57,12 @@ namespace TelroTo.Business.Helpers
 
             if (codes == null || !codes.Any())
             {
-                // An empty filter returns deep copies, while a non-empty filter returns the stored
-                // entries themselves and is evaluated lazily.
+                // An empty filter returns deep copies of all entries; a non-empty filter returns
+                // deep copies of the matching entries.
                 return _diagnostics.Values.DeepClone().ToList();
             }
 
-            return _diagnostics.Where(x => codes.Contains(x.Value.Code)).Select(x => x.Value);
+            return _diagnostics.Where(x => codes.Contains(x.Value.Code)).Select(x => x.Value).ToList().DeepClone();
         }
 
         public IEnumerable<DiagnosticEntry> GetDiagnosticsByTypes(IEnumerable<DiagnosticType> diagnosticTypes)
@@ -74,7 +74,7 @@ namespace TelroTo.Business.Helpers
                 return _diagnostics.Values.DeepClone().ToList();
             }
 
-            return _diagnostics.Where(x => types.Contains(x.Value.Type)).Select(x => x.Value);
+            return _diagnostics.Where(x => types.Contains(x.Value.Type)).Select(x => x.Value).ToList().DeepClone();
         }
 
         public void SetDiagnostic(DiagnosticEntry diagnosticEntry)
