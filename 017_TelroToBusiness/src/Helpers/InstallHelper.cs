@@ -59,6 +59,15 @@ namespace TelroTo.Business.Helpers
             }
 
             var eventLog = new EventLog("Application", ".");
+            EntryWrittenEventHandler entryWritten = (sender, e) =>
+            {
+                lock (m_events)
+                {
+                    m_events.Add(e.Entry);
+                    m_installerTraces.AppendLine(e.Entry.Message);
+                }
+            };
+            eventLog.EntryWritten += entryWritten;
             eventLog.EnableRaisingEvents = true;
             int result;
 
@@ -71,13 +80,22 @@ namespace TelroTo.Business.Helpers
                 Console.WriteLine(e);
                 return -1;
             }
+            finally
+            {
+                eventLog.EnableRaisingEvents = false;
+                eventLog.EntryWritten -= entryWritten;
+                eventLog.Dispose();
+            }
 
             m_logger.TraceInformation(string.Format(CommonResources.STE_LOG_APPLICATION_EVENT_LOG, processName));
             // Writes every event collected in m_events to the log. The list is never cleared, so
             // each later call writes the earlier events again.
-            m_events.ForEach(x => m_logger.TraceInformation(
-                string.Format(CommonResources.STE_LOG_EVENT_TRACE, x.InstanceId, x.Message, x.TimeGenerated.ToString(CultureInfo.InvariantCulture))
-            ));
+            lock (m_events)
+            {
+                m_events.ForEach(x => m_logger.TraceInformation(
+                    string.Format(CommonResources.STE_LOG_EVENT_TRACE, x.InstanceId, x.Message, x.TimeGenerated.ToString(CultureInfo.InvariantCulture))
+                ));
+            }
             return result;
         }
 
