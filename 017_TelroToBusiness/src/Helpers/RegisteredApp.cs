@@ -66,13 +66,15 @@ namespace TelroTo.Business.Helpers
 
         /// <summary>
         /// Takes the 36 characters after the first "{", e.g. "MsiExec.exe /X{XXXXXXXX-...}" yields
-        /// the bare GUID without braces. With no "{", IndexOf gives -1, so start is 0 and the first
-        /// 36 characters are taken; a string shorter than that throws.
+        /// the bare GUID without braces. With no "{", or fewer than 36 characters after it, an empty
+        /// string is returned.
         /// </summary>
         private string ExtractGuidFromUninstallString(string uninstallString)
         {
             var uninstallGuidPattern = uninstallString;
             var start = uninstallGuidPattern.IndexOf("{", StringComparison.InvariantCultureIgnoreCase) + 1;
+            if (start == 0 || start + 36 > uninstallGuidPattern.Length)
+                return string.Empty;
             return uninstallGuidPattern.Substring(start, 36);
         }
     }
