@@ -46,5 +46,23 @@ namespace TelroTo.Business.Tests
                 Assert.Contains("Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("service:")), request);
             }
         }
+
+        [Fact]
+        public void The_version_of_a_server_admin_that_names_its_system_in_parentheses_is_read()
+        {
+            File.WriteAllText(Path.Combine(_folder, "REST_v2_ServerAdmin.json"),
+                "{\"Directory_License_ValidationKey\":\"key\",\"Directory_License_License\":\"licence\",\"LantedorServer_General_IsMainServer\":true," +
+                "\"LantedorServer_General_Version\":\"Version 5.7 (Microsoft Windows NT 6.1.7601 Service Pack 1)\"}");
+
+            using (var server = new PlatformRestServerStandIn(GusCertificateHelper.GenerateGusCertificate(addCertificateToStore: false), _folder))
+            {
+                var parameters = new Fake<IMasterGusParameters>()
+                    .Set("SecurityCenterDirectory", "127.0.0.1")
+                    .Set("ServerAdminEndpoint", new ServerAdminEndpoint { Port = server.Port, Type = ServerAdminEndpointType.Rest_V2 });
+                var rest = new ScRestManager(parameters.Object, TestSupport.Logs, new Fake<ICryptographyHelper>().Object);
+
+                Assert.Equal(new Version(5, 7, 0, 0), rest.GetServerAdmin().InstalledVersion);
+            }
+        }
     }
 }

@@ -325,7 +325,8 @@ namespace TelroTo.Business.Helpers
                 // exception is swallowed and null is returned.
                 if (L != -1 && R != -1)
                 {
-                    return GetParsedVersionOrDefault(versionStr.Substring(L + 1, R - L - 1));
+                    version = GetParsedVersionOrDefault(versionStr.Substring(L + 1, R - L - 1));
+                    if (version != null) return version;
                 }
 
                 //Security Center SDK undocumented version string: e.g. Build Version: Version 5.7 (Microsoft Windows NT 6.1.7601 Service Pack 1)
