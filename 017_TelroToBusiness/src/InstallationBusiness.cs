@@ -1199,9 +1199,9 @@ namespace TelroTo.Business
         /// </summary>
         public string ObfuscateData(string logs, CollectionPolicy collectionPolicy)
         {
-            // Every policy except Anonymous gets masked marks. Anonymous logs are returned
+            // Only the Anonymous policy gets masked marks. Logs under other policies are returned
             // unchanged.
-            if (collectionPolicy != CollectionPolicy.Anonymous)
+            if (collectionPolicy == CollectionPolicy.Anonymous)
             {
                 return _dataObfuscator.ObfuscateLogsWithMarks(logs);
             }
