@@ -820,7 +820,7 @@ namespace TelroTo.Business.Installers
             // An exit code of 0 is only taken as done when the registry reports the expected
             // version. Otherwise a program item is marked as needing a reboot instead of failing.
             // Content and asset types skip that check because they never register a version.
-            if (exitCode == 0 && !this.IsInstallationCompleted() && !isContentOrAssetItem)
+            if (exitCode == 0 && !isContentOrAssetItem && !this.IsInstallationCompleted())
             {
                 this.Item.InstallationNeedsReboot = true;
                 installationResult = InstallationProgress.PendingReboot;
