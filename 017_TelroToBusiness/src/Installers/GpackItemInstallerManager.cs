@@ -500,8 +500,8 @@ namespace TelroTo.Business.Installers
 
         /// <summary>
         /// Any one failed condition rejects the item. The disk-space check comes last, so it only
-        /// runs when every cheaper condition has passed. IsPrerequisiteInstalled can throw when a
-        /// prerequisite is missing, and that exception is not caught here.
+        /// runs when every cheaper condition has passed. IsPrerequisiteInstalled returns false when a
+        /// prerequisite is missing.
         /// </summary>
         internal bool ValidateInstallationPreparation(GpackItemInstaller installer, bool criticalItemFailed)
         {
@@ -599,12 +599,11 @@ namespace TelroTo.Business.Installers
 
             //Check if item we depend upon is already installed
             var update = GetUpdateByHash(item.PrerequisiteHash);
-            // An unknown prerequisite hash is treated as an exception, not just as an unmet
-            // prerequisite.
+            // An unknown prerequisite hash is treated as an unmet prerequisite.
             if (update == null)
             {
                 item.AddDetail(CommonResources.STE_ERROR_PREREQUISITE_NOT_FOUND);
-                throw new CustomException(CommonResources.STE_ERROR_PREREQUISITE_NOT_FOUND, new CustomFault(CommonResources.STE_ERROR_PREREQUISITE_NOT_FOUND));
+                return false;
             }
             var produiCodeIsInstalled = IsProductAtMinimalVersion(update);
             if (!produiCodeIsInstalled)
