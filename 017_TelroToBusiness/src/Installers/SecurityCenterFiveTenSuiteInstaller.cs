@@ -114,8 +114,9 @@ namespace TelroTo.Business.Installers
                     {
                         Logger.TraceInformation("Successfully upgraded to SQL Server 2019 Express");
                         Item.AddDetail(string.Format(CommonResources.STE_MESSAGE_SQL_SERVER_EXPRESS_UPGRADE_SUCCESS, _securityCenterFiveTenSuiteInstallationInformation.CurrentSqlServerExpressInstance));
-                        // On a confirmed upgrade the method returns here, so the installation
-                        // information file is left on disk and not deleted below.
+                        // On a confirmed upgrade the installation information file is deleted
+                        // here before the method returns.
+                        DeleteInstallationInformation(typeof(SecurityCenterFiveTenSuiteInstallationInformation));
                         return;
                     }
                     else
