@@ -153,16 +153,21 @@ namespace TelroTo.Business.Managers
                 throw new ArgumentNullException(nameof(updateDelegate));
 
             // Throws if more than one entity matches. The delegate then changes the stored
-            // instance directly, without any locking.
+            // instance directly, while holding that instance's lock.
             var existing = _entities.SingleOrDefault(x => selector(x.Value));
 
             if (existing.Value == null)
                 return default;
 
-            updateDelegate(existing.Value);
-            OnEntityChanged(Copy(existing.Value), EntityOperationType.Updated);
+            TEntity changed;
+            lock (existing.Value)
+            {
+                updateDelegate(existing.Value);
+                changed = Copy(existing.Value);
+            }
+            OnEntityChanged(changed, EntityOperationType.Updated);
             var _ = SaveAsync();
-            return Copy(existing.Value);
+            return Copy(changed);
         }
 
         public virtual IEnumerable<TEntity> UpdateMultiple(Func<TEntity, bool> selector, Action<TEntity> updateDelegate)
@@ -184,7 +189,8 @@ namespace TelroTo.Business.Managers
             // results list is locked because List is not.
             Parallel.ForEach(existingEntities, (existing) =>
             {
-                updateDelegate(existing.Value);
+                lock (existing.Value)
+                    updateDelegate(existing.Value);
                 OnEntityChanged(Copy(existing.Value), EntityOperationType.Updated);
                 var copy = Copy(existing.Value);
                 lock (copyList)
@@ -283,7 +289,11 @@ namespace TelroTo.Business.Managers
 
         private TEntity Copy(TEntity entity)
         {
-            return entity == null ? default : entity.DeepClone();
+            if (entity == null)
+                return default;
+
+            lock (entity)
+                return entity.DeepClone();
         }
 
         #endregion
