@@ -290,7 +290,7 @@ namespace TelroTo.Business
                 return false;
             }
 
-            if (directory == null)
+            if (string.IsNullOrWhiteSpace(directory))
             {
                 errors.Add(ErrorTypes.DIRECTORY, CommonResources.STE_CHANGE_SECURITY_CENTER_DIRECTORY_EMPTY_ERROR);
                 return false;

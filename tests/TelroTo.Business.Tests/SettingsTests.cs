@@ -52,6 +52,32 @@ namespace TelroTo.Business.Tests
         }
 
         [Fact]
+        public void A_configuration_without_download_settings_is_reported_as_an_error()
+        {
+            var business = CreateBusiness();
+            _parameters.Set("DownloadSettings", new DownloadSettings { DownloadPath = Path.GetTempPath() });
+            var errors = new Dictionary<int, string>();
+
+            business.SetDownloadSettings(null, errors);
+
+            Assert.Equal(new[] { (int)TypeChange.DownloadSettings }, errors.Keys);
+        }
+
+        [Fact]
+        public void An_empty_security_center_directory_is_reported_as_an_error()
+        {
+            var masterParameters = new Fake<IMasterGusParameters>().Set("SecurityCenterDirectory", "localhost");
+            var master = new MasterBusiness(null, null, masterParameters.Object, null, null, new Fake<TelroTo.Business.Managers.ISlaveManager>().Object,
+                TestSupport.Logs, new Fake<IGusTypeManager>().Object, null, null, null, null, null, null, null, _parameters.Object,
+                null, null, null, null, null, null, new Fake<IUpdateWebServiceFactory>().Object);
+            var errors = new Dictionary<int, string>();
+
+            Assert.False(master.ChangeSecurityCenterDirectory(string.Empty, errors));
+
+            Assert.Equal(new[] { ErrorTypes.DIRECTORY }, errors.Keys);
+        }
+
+        [Fact]
         public void Hidden_operations_refuse_a_token_that_does_not_match_the_hashed_one()
         {
             var business = CreateBusiness();
