@@ -116,10 +116,10 @@ namespace TelroTo.Business
             var notifications = new List<Notification>();
 
             IEnumerable<Slave> gusCollection = _slaveManager.GetMultiple();
-            // With no managed machines, configuration notifications are skipped as well, since the
-            // early return comes before them.
+            // With no managed machines, only this master's configuration notifications are returned.
             if (gusCollection is null || !gusCollection.Any())
             {
+                notifications.AddRange(GetConfigurationNotifications(Environment.MachineName, _updaterServiceParameters.UniqueIdentifier));
                 return notifications;
             }
 

@@ -77,6 +77,24 @@ namespace TelroTo.Business.Tests
         }
 
         [Fact]
+        public void A_master_with_no_slaves_yet_notifies_its_own_configuration_errors()
+        {
+            var gusType = new Fake<TelroTo.Business.Helpers.IGusTypeManager>().On("GetGusType", args => GusType.Master);
+            var diagnostics = new Fake<TelroTo.Business.Helpers.IDiagnosticManager>().On("GetDiagnosticsByTypes", args => new List<TelroTo.Common.Diagnostics.DiagnosticEntry>
+            {
+                new TelroTo.Common.Diagnostics.DiagnosticEntry { Type = TelroTo.Common.Diagnostics.DiagnosticType.Error, Code = TelroTo.Common.Diagnostics.DiagnosticCode.LowDiskSpaceOnMachine }
+            });
+
+            using (var slaves = new SlaveManager(TestSupport.Logs, TestSupport.Mapping, Serializer(), _folder))
+            {
+                var notifications = new NotificationBusiness(TestSupport.Logs, null, slaves, new Fake<IUpdaterServiceParameters>().Object, gusType.Object, diagnostics.Object)
+                    .GetNotificationsOrDefault();
+
+                Assert.Single(notifications);
+            }
+        }
+
+        [Fact]
         public void The_legacy_hub_wrapper_sends_the_service_state_to_every_client()
         {
             var invocations = new List<HubInvocation>();
