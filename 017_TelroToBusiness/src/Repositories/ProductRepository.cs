@@ -436,10 +436,12 @@ namespace TelroTo.Business.Repositories
                         var categoryType = GetInstalledSoftwareType(item.Type);
                         if (categoryType != null)
                         {
-                            // Add throws on a duplicate key, and the catch below then discards the
-                            // whole request. This can happen because SecurityCenter,
+                            // Only the first item of each type is kept, because SecurityCenter,
                             // FrameworkPatch and Model all map to SecurityCenter.
-                            updatableSoftwareVersions.Add(categoryType.Value, item.InstalledVersion);
+                            if (!updatableSoftwareVersions.ContainsKey(categoryType.Value))
+                            {
+                                updatableSoftwareVersions.Add(categoryType.Value, item.InstalledVersion);
+                            }
                         }
                     }
                 }
