@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using TelroTo.Business.Interfaces;
 using TelroTo.Business.Model;
 
@@ -12,6 +13,8 @@ namespace TelroTo.Business.Schedule
     {
         #region private members
         private readonly MaintenanceScheduler _maintenanceScheduler;
+        private static int _liveWrapperCount;
+        private int _disposed;
 
         #endregion private members
 
@@ -44,6 +47,7 @@ namespace TelroTo.Business.Schedule
             _maintenanceScheduler = MaintenanceScheduler.Instance;
             _maintenanceScheduler.MaintenanceRequested += OnMaintenanceRequested;
             _maintenanceScheduler.CheckForUpdatesRequested += OnCheckForUpdatesRequested;
+            Interlocked.Increment(ref _liveWrapperCount);
         }
 
         #endregion
@@ -55,13 +59,19 @@ namespace TelroTo.Business.Schedule
         /// </summary>
         public void Dispose()
         {
-            // Dispose shuts down the shared scheduler, which also stops maintenance for any other
-            // wrapper holding the same instance.
+            // The shared scheduler is shut down only when the last wrapper holding it is disposed.
+            if (Interlocked.Exchange(ref _disposed, 1) == 1)
+            {
+                return;
+            }
             if (_maintenanceScheduler != null)
             {
                 _maintenanceScheduler.MaintenanceRequested -= OnMaintenanceRequested;
                 _maintenanceScheduler.CheckForUpdatesRequested -= OnCheckForUpdatesRequested;
-                _maintenanceScheduler.Dispose();
+                if (Interlocked.Decrement(ref _liveWrapperCount) == 0)
+                {
+                    _maintenanceScheduler.Dispose();
+                }
             }
         }
 
