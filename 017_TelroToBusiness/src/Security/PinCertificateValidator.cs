@@ -24,7 +24,16 @@ namespace TelroTo.Business.Security
 
         public bool Validate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
         {
-            var pinnedCertificate = GetPinnedCertificate();
+            PinnedCertificate pinnedCertificate;
+            try
+            {
+                pinnedCertificate = GetPinnedCertificate();
+            }
+            catch (Exception)
+            {
+                // The pinned certificate could not be read ==> disallow the connection
+                return false;
+            }
 
             // There is no pinned certificate ==> pin the callback certificate once its chain has been validated
             if (pinnedCertificate == null)
@@ -90,7 +99,7 @@ namespace TelroTo.Business.Security
             catch (Exception e)
             {
                 _logger.TraceWarning(e, "Unable to retreive pinned certificate");
-                return null;
+                throw;
             }
         }
 
