@@ -944,7 +944,7 @@ namespace TelroTo.Business
             catch (Exception exception)
             {
                 errors.Add((int)TypeChange.DownloadSettings, CommonResources.STE_FAILED_TO_SET_DOWNLOAD_PATH);
-                _logger.TraceError(exception, string.Format(CommonResources.STE_LOG_FAILED_CHANGE_DOWNLOAD_FOLDER, downloadSettings.DownloadPath));
+                _logger.TraceError(exception, string.Format(CommonResources.STE_LOG_FAILED_CHANGE_DOWNLOAD_FOLDER, downloadSettings?.DownloadPath));
             }
         }
 

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using TelroTo.Business.Exceptions;
 using TelroTo.Business.Helpers;
 using TelroTo.Business.Interfaces;
