@@ -24,6 +24,7 @@ namespace TelroTo.Business.SignalR.Managers {
         /// it until it is removed.
         /// </summary>
         private readonly ConcurrentDictionary<string, ConcurrentQueue<Session>> _sessions;
+        private readonly object _queueLock = new object();
 
         public SessionManager(ISlaveManager slaveManager, IClientCertificateManager clientCertificateManager) {
             _slaveManager = slaveManager;
@@ -168,23 +169,19 @@ namespace TelroTo.Business.SignalR.Managers {
 
             // First step: verify that the slave has some sessions
             ConcurrentQueue<Session> concurrentQueue;
-            if (_sessions.TryGetValue(gusId, out concurrentQueue)) {
-                // The slave has sessions, use a variable to be used to peek sessions in the sessions list
-                Session session;
-                while (concurrentQueue.TryPeek(out session)) {
-                    // The sessions list isn't empty, use a variable to be used to dequeue a session from the sessions list
+            lock (_queueLock) {
+                if (_sessions.TryGetValue(gusId, out concurrentQueue)) {
+                    // The slave has sessions, use a variable to hold each session dequeued from the sessions list
                     Session item;
+                    while (concurrentQueue.TryDequeue(out item)) {
+                        // Clone the session
+                        sessions.Add(item.DeepClone());
+                    }
 
-                    // Dequeue the session in the list
-                    concurrentQueue.TryDequeue(out item);
-
-                    // Clone the session
-                    sessions.Add(item.DeepClone());
-                }
-
-                // Remove session from dictionary if it's empty
-                if (concurrentQueue.IsEmpty) {
-                    _sessions.TryRemove(gusId, out _);
+                    // Remove session from dictionary if it's empty
+                    if (concurrentQueue.IsEmpty) {
+                        _sessions.TryRemove(gusId, out _);
+                    }
                 }
             }
 
@@ -218,11 +215,13 @@ namespace TelroTo.Business.SignalR.Managers {
         private void Enqueue(Session session) {
             // TryAdd does nothing if a queue already exists, so concurrent callers share a single
             // queue per machine.
-            _sessions.TryAdd(session.GusId, new ConcurrentQueue<Session>());
+            lock (_queueLock) {
+                _sessions.TryAdd(session.GusId, new ConcurrentQueue<Session>());
 
-            ConcurrentQueue<Session> concurrentQueue;
-            if (_sessions.TryGetValue(session.GusId, out concurrentQueue)) {
-                concurrentQueue.Enqueue(session);
+                ConcurrentQueue<Session> concurrentQueue;
+                if (_sessions.TryGetValue(session.GusId, out concurrentQueue)) {
+                    concurrentQueue.Enqueue(session);
+                }
             }
         }
 
