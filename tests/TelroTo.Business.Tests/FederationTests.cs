@@ -115,5 +115,31 @@ namespace TelroTo.Business.Tests
             Assert.Equal("setServiceState", sent.Method);
             Assert.Null(sent.ConnectionIds);
         }
+
+        [Fact]
+        public void A_slave_that_has_sent_no_state_yet_is_pushed_to_web_clients_with_its_windows()
+        {
+            var invocations = new List<HubInvocation>();
+            var manager = (ConnectionManager)GlobalHost.ConnectionManager;
+            Action<HubInvocation> record = invocations.Add;
+            var master = new Fake<TelroTo.Business.Interfaces.IMasterBusiness>().On("GetGusVersionComparison", args => GusVersionComparison.Same);
+            var windows = new TelroTo.Business.Model.Products.Windows { Version = new Version(19041, 1234, 0, 0) };
+            manager.Sent += record;
+            try
+            {
+                new WebHubWrapper(TestSupport.Mapping, master.Object, new Fake<IUpdaterServiceParameters>().Object, new Fake<TelroTo.Business.Interfaces.IProductBusiness>().Object)
+                    .SendSlave(new Slave { Id = "gus-1", Name = "server1", EnrollmentState = SlaveEnrollmentState.Pending, Products = new List<TelroTo.Business.Model.Products.Product> { windows } }, EntityOperationType.Added);
+            }
+            finally
+            {
+                manager.Sent -= record;
+            }
+
+            var sent = invocations.Single();
+            Assert.Equal("Web", sent.Hub);
+            Assert.Equal("slave", sent.Method);
+            var product = ((TelroTo.Business.Model.SignalR.Web.Slave)sent.Args[0]).Products.Single();
+            Assert.Equal(new Version(19041, 1234, 0, 0), product.InstalledVersion);
+        }
     }
 }

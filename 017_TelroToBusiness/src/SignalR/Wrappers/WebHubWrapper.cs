@@ -125,10 +125,13 @@ namespace TelroTo.Business.SignalR.Wrappers
             // culture of this process, not of the browser.
             slaveToSend.LastSync = slave.LastSync.ToString("G");
 
-            // slave.State is dereferenced here before the null check below, so a server with no
-            // State fails at this point.
-            var gusVersionComparison = _masterBusiness.GetGusVersionComparison(slave.State.Version);
-            slaveToSend.State.GusVersionComparison = _mappingHelper.Map<Common.GusVersionComparison, TelroTo.Business.Model.SignalR.Web.GusVersionComparison>(gusVersionComparison);
+            // A server with no State is compared with a null version, and no comparison is set on
+            // the mapped State.
+            var gusVersionComparison = _masterBusiness.GetGusVersionComparison(slave.State?.Version);
+            if (slaveToSend.State != null)
+            {
+                slaveToSend.State.GusVersionComparison = _mappingHelper.Map<Common.GusVersionComparison, TelroTo.Business.Model.SignalR.Web.GusVersionComparison>(gusVersionComparison);
+            }
 
             var products = new List<LocalProductsAndUpdatesResult>();
             var updates = new List<CheckForUpdateProductResult>();
@@ -150,7 +153,7 @@ namespace TelroTo.Business.SignalR.Wrappers
                     new LocalProductsAndUpdatesResult
                     {
                         ProductType = GpackItemType.Gus,
-                        InstalledVersion = slave.State.Version,
+                        InstalledVersion = slave.State?.Version,
                         ProductId = ProductIds.LorleTro
                     }
                 };
