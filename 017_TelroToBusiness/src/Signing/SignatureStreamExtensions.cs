@@ -74,9 +74,9 @@ namespace TelroTo.Business.Signing
             if (bytesRead < formatBytes.Length) { throw new InvalidDataException("Unable to read signature format"); }
 
             var formatString = System.Text.Encoding.ASCII.GetString(formatBytes);
-            // An unknown tag maps to Unknown and is rejected, so unsigned files fail here.
+            // An unknown tag maps to None and is rejected, so unsigned files fail here.
             var format = (SigningFormat)EnumHelper.MapEnumFromAttributeValue<SerializedValueAttribute>(typeof(SigningFormat), formatString);
-            if (format == SigningFormat.Unknown) { throw new InvalidDataException("Invalid signature format"); }
+            if (format == SigningFormat.None) { throw new InvalidDataException("Invalid signature format"); }
 
             var lengthBytes = new Byte[SignatureLengthSize];
             offset -= lengthBytes.Length;
