@@ -117,6 +117,17 @@ namespace Lantedor.Sentinel.DeviceExtension.Tests
         }
 
         [Fact]
+        public void Persistent_set_operations_are_saved_and_read_back()
+        {
+            var file = Path.Combine(m_dir, "ops.xml");
+            var set = new PersistentHashSet<int>(file, true) { 1, 2 };
+            set.UnionWith(new[] { 3, 4 });
+            set.ExceptWith(new[] { 1 });
+
+            Assert.True(new PersistentHashSet<int>(file, true).SetEquals(new[] { 2, 3, 4 }));
+        }
+
+        [Fact]
         public void Unreadable_persisted_file_fails_only_when_persistence_is_enforced()
         {
             var file = Path.Combine(m_dir, "bad.xml");

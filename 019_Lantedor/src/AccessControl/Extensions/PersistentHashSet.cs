@@ -180,10 +180,10 @@ namespace Lantedor.AccessControl.Extensions
         /// <param name="other">The collection to remove items from</param>
         public void ExceptWith(IEnumerable<T> other)
         {
-            // The set operations here and below change only memory. They neither save nor change
-            // IsPersisted, so their effect survives only until the next Add, Remove or Clear
-            // writes the file.
+            // The set operations here and below save the file after changing memory, as Add and
+            // Remove do.
             m_hashSet.ExceptWith(other);
+            SaveToDisk();
         }
 
         /// <summary>
@@ -202,6 +202,7 @@ namespace Lantedor.AccessControl.Extensions
         public void IntersectWith(IEnumerable<T> other)
         {
             m_hashSet.IntersectWith(other);
+            SaveToDisk();
         }
 
         /// <summary>
@@ -288,6 +289,7 @@ namespace Lantedor.AccessControl.Extensions
         public void SymmetricExceptWith(IEnumerable<T> other)
         {
             m_hashSet.SymmetricExceptWith(other);
+            SaveToDisk();
         }
 
         /// <summary>
@@ -297,6 +299,7 @@ namespace Lantedor.AccessControl.Extensions
         public void UnionWith(IEnumerable<T> other)
         {
             m_hashSet.UnionWith(other);
+            SaveToDisk();
         }
 
         /// <summary>
