@@ -144,9 +144,9 @@ namespace Lantedor.Sentinel.DeviceExtension
                             this.Logger.TraceError("More than one DLL implementing extension type={0}", extensionType);
                         }
 
-                        // The sort uses CompareTo, which compares ImageRuntimeVersion strings, so
-                        // the last element has the greatest runtime version string.
-                        Array.Sort(iDescriptorAssemblies);
+                        // The sort compares assembly versions, so the last element has the
+                        // greatest assembly version.
+                        Array.Sort(iDescriptorAssemblies, (a, b) => a.SourceAssembly.GetName().Version.CompareTo(b.SourceAssembly.GetName().Version));
                         KnownDescriptorImplementation iDescriptorAssembly = iDescriptorAssemblies[iDescriptorAssemblies.Length - 1];
                         this.m_knownPluginsByType.Add(extensionType, iDescriptorAssembly);
                         returnDescriptors.Add(iDescriptorAssembly.ExtensionDescriptor);
@@ -170,8 +170,12 @@ namespace Lantedor.Sentinel.DeviceExtension
                         // mappings continue.
                         var assembly = System.Reflection.Assembly.LoadFrom(mapping.AssemblyFile);
                         // If the created type is not an IDeviceExtensionDescriptor, the descriptor
-                        // is null and the logging below throws outside the try.
-                        con = new KnownDescriptorImplementation(assembly.CreateInstance(mapping.TypeFullName) as IDeviceExtensionDescriptor, assembly);
+                        // is null and that mapping is skipped.
+                        var descriptor = assembly.CreateInstance(mapping.TypeFullName) as IDeviceExtensionDescriptor;
+                        if (descriptor != null)
+                        {
+                            con = new KnownDescriptorImplementation(descriptor, assembly);
+                        }
                     }
                     catch (Exception ex)
                     {
