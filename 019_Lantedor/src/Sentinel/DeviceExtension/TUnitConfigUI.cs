@@ -187,7 +187,7 @@ namespace Lantedor.Sentinel.DeviceExtension
                 EntityGuidQuery query = new EntityGuidQuery(EntityQueryType.View);
                 foreach (var deviceGuid in m_oProxyUnit.Devices)
                 {
-                    query.AddQuery(deviceGuid, EntityType.Directory, ValidFlags.Name | ValidFlags.TypeGuid | ValidFlags.State);
+                    query.AddQuery(deviceGuid, EntityType.Device, ValidFlags.Name | ValidFlags.TypeGuid | ValidFlags.State);
                 }
 
                 // Query the device entities.
