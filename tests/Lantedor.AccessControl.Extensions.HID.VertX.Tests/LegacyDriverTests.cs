@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
+using Lantedor.AccessControl.Extensions.HID.VertX.Interop;
 using Lantedor.ServiceModel;
 using Lantedor.ServiceModel.Publishing.Core;
 using Lantedor.Sentinel.DeviceExtension.VertX;
@@ -107,6 +108,39 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Tests
                 Assert.Equal(0x0FL, status.InputStates);
                 lock (unit.Received)
                     Assert.Equal("0045;0010;0070;0010;0095;0012;3;", unit.Received.ToString());
+            }
+        }
+
+        [Fact]
+        public void AlarmsOfAFullRingFileAreAllPendingWhenTheFileIsOpenedAgain()
+        {
+            // The ring file the units' alarms wait in until the driver takes them, opened again as the process's next start
+            // opens it: a ring of three here, in place of the process's own, which is given back at the end.
+            string processRing = Path.Combine(Path.GetTempPath(), "VertX", "Alarms.dat");
+            string ring = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dat");
+            Assert.NotNull(VertXConnectionManager.Instance);
+            CircularFile.Dispose();
+            try
+            {
+                Assert.True(CircularFile.Initialize(ring, 3));
+                CircularFile.Write("a1");
+                CircularFile.Write("a2");
+                CircularFile.Write("a3");
+                Assert.Equal("a1", CircularFile.RemoveAlarm());
+                CircularFile.Write("a4");
+                Assert.Equal(3, CircularFile.PendingAlarmCount);
+                CircularFile.Dispose();
+
+                Assert.True(CircularFile.Initialize(ring, 3));
+                Assert.Equal(3, CircularFile.PendingAlarmCount);
+                Assert.Equal(new[] { "a2", "a3", "a4" }, new[] { CircularFile.RemoveAlarm(), CircularFile.RemoveAlarm(), CircularFile.RemoveAlarm() });
+                Assert.Equal(0, CircularFile.PendingAlarmCount);
+                CircularFile.Dispose();
+            }
+            finally
+            {
+                File.Delete(ring);
+                CircularFile.Initialize(processRing, ushort.MaxValue);
             }
         }
 

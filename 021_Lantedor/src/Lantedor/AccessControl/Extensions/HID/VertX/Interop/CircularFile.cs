@@ -125,9 +125,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
                     m_fileStream = File.Open(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.Read);
                 m_lastWrite = LastWrite;
                 m_lastRead = LastRead;
-                // In memory the ring starts flagged empty whatever byte 4 holds, so equal cursors
-                // then count as no pending alarms.
-                m_isEmpty = true;
+                // In memory the ring takes its empty flag from byte 4, so equal cursors count as
+                // no pending alarms only when the file is flagged empty.
+                m_fileStream.Seek(4, SeekOrigin.Begin);
+                m_isEmpty = m_fileStream.ReadByte() == 1;
                 result = true;
             }
             catch (Exception)
