@@ -14,6 +14,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
         /// waiting or arriving later.
         /// </summary>
         private ManualResetEvent m_event;
+        private static readonly ManualResetEvent s_completedEvent = new ManualResetEvent(true);
 
         /// <summary>
         ///     Constructor.
@@ -38,7 +39,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
         ~VertXAsyncResult()
         {
             // The finalizer passes false, so the event is left alone; only an explicit Dispose
-            // signals and closes it.
+            // signals and releases it.
             Dispose(false);
         }
 
@@ -66,7 +67,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
         /// </returns>
         public WaitHandle AsyncWaitHandle
         {
-            get { return m_event; }
+            get { return m_event ?? s_completedEvent; }
         }
 
         /// <summary>
@@ -182,10 +183,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
                     {
                         if (m_event != null)
                         {
-                            // Set before Close so any thread blocked on the handle wakes instead
+                            // Set and left open so any thread holding the handle wakes instead
                             // of waiting forever. Cleanup errors are swallowed.
                             m_event.Set();
-                            m_event.Close();
                             m_event = null;
                         }
                     }
