@@ -200,7 +200,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
           try
           {
             connection.Log("Asking for shutdown");
-            if (connection.ShortMac != null)
+            if (IsStored(connection))
             {
               SendTerminate(connection.ShortMac.ToCharArray());
             }
@@ -215,10 +215,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
         // longer see this connection.
         lock (m_connectionLock)
         {
-          if (connection.ShortMac != null)
+          if (IsStored(connection))
             m_connectionDictionary.Remove(connection.ShortMac);
 
-          if (connection.Address != null)
+          if (connection.Address != null && !m_connectionDictionary.Values.Any(c => c.Address == connection.Address))
             m_connectedAddresses.Remove(connection.Address);
         }
 
@@ -525,6 +525,17 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
       connection.Disconnected -= OnConnectionLost;
       connection.ConnectionRefused -= OnConnectionRefused;
       connection.Dispose();
+    }
+
+    /// <summary>
+    /// True if the given connection is the one stored for its short MAC
+    /// </summary>
+    private bool IsStored(VertXConnection connection)
+    {
+      lock (m_connectionLock)
+      {
+        return connection.ShortMac != null && m_connectionDictionary.TryGetValue(connection.ShortMac, out var stored) && stored == connection;
+      }
     }
 
     /// <summary>
