@@ -203,7 +203,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
                 VertXAsyncResult result = null;
                 try
                 {
-                    result = m_asyncResultQueue.Dequeue();
+                    lock (m_asyncResultQueue) result = m_asyncResultQueue.Dequeue();
                 }
                 catch (System.InvalidOperationException) { }
                 
@@ -388,6 +388,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
             {
                 Log("Failed to encrypt message for VertX unit");
                 Log(ex.ToString());
+                throw;
             }
 
             return Encoding.ASCII.GetBytes(message);
@@ -739,7 +740,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
         {
             if (!Disposed)
             {
-                m_asyncResultQueue.Enqueue(result);
+                lock (m_asyncResultQueue) m_asyncResultQueue.Enqueue(result);
                 m_jobEvent.Set();
             }
         }
@@ -960,7 +961,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
                                 // Peek rather than Dequeue keeps the item visible to Dispose,
                                 // which fails any still-queued cookies, while the reply is
                                 // awaited.
-                                result = m_asyncResultQueue.Peek();
+                                lock (m_asyncResultQueue) result = m_asyncResultQueue.Peek();
                             }
                             catch (InvalidOperationException)
                             {
@@ -995,7 +996,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
                                 {
                                     try
                                     {
-                                        m_asyncResultQueue.Dequeue();
+                                        lock (m_asyncResultQueue) m_asyncResultQueue.Dequeue();
                                     }
                                     catch (InvalidOperationException)
                                     {
@@ -1033,7 +1034,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
                                         ExtensionManager.Instance.Trace(ShortMac, System.Diagnostics.TraceLevel.Warning, string.Format("The wait of up to {0} for message {1} to be answered was prematurely interrupted after {2}. Maybe an out of order message was received and we decided to reset the connection with the unit.", ShowTime(result.Timeout), result.Message, ShowTime(waited)));
                                     }
 
-                                    m_asyncResultQueue.Dequeue();
+                                    lock (m_asyncResultQueue) m_asyncResultQueue.Dequeue();
                                 }
                                 catch (Exception)
                                 {
@@ -1062,7 +1063,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
                                 EventLogService.WriteErrorEntryFormat("Last response from [{1}] is not a known message number: \"{0}\"", m_lastResponse, ShortMac);
                                 try
                                 {
-                                    m_asyncResultQueue.Dequeue();
+                                    lock (m_asyncResultQueue) m_asyncResultQueue.Dequeue();
                                 }
                                 catch (InvalidOperationException)
                                 {
@@ -1092,7 +1093,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
                             {
                                 try
                                 {
-                                    m_asyncResultQueue.Dequeue();
+                                    lock (m_asyncResultQueue) m_asyncResultQueue.Dequeue();
                                 }
                                 catch (InvalidOperationException)
                                 {
@@ -1148,7 +1149,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
                                 
                                 try
                                 {
-                                    m_asyncResultQueue.Dequeue();
+                                    lock (m_asyncResultQueue) m_asyncResultQueue.Dequeue();
                                 }
                                 catch (InvalidOperationException)
                                 {
