@@ -360,7 +360,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
                     }
                 }
 
-                m_connectionResult.SetResult(new ExtensionConnectionResult.Connected());
+                m_connectionResult.TrySetResult(new ExtensionConnectionResult.Connected());
             }
         }
 
