@@ -686,6 +686,11 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
         public void ResetDoorForced(string shortMac, int interfaceId, int door)
         {
             var extension = GetExtension(shortMac);
+            if (extension == null)
+            {
+                Logger.Output.Append("Unable to retrieve the Extension. Possible cause: invalid short Mac address or unit not connected.");
+                return;
+            }
 
             foreach (var outputExtension in extension.OutputExtensions)
             {
