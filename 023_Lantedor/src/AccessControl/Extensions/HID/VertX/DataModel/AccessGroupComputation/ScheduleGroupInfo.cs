@@ -110,17 +110,12 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupCompu
         }
 
         /// <summary>
-        /// Only the first guid of each list is used, so groups that are equal by Key also get equal
+        /// The hash is taken from Key, so groups that are equal by Key also get equal
         /// hashes.
         /// </summary>
         public override int GetHashCode()
         {
-            int hashCode = 0;
-            if (m_lstPositiveScheduleInfo.Count > 0)
-                hashCode |= m_lstPositiveScheduleInfo[0].EntityGuid.GetHashCode();
-            if (m_lstNegativeScheduleInfo.Count > 0)
-                hashCode |= m_lstNegativeScheduleInfo[0].EntityGuid.GetHashCode();
-            return hashCode;
+            return Key.GetHashCode();
         }
 
         public void AddSchedule(ScheduleInfo oSchedule)
@@ -129,6 +124,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupCompu
             // in the same list is ignored. The lists are re-sorted by hash in ComputeKey, so this
             // guid order does not last.
             List<ScheduleInfo> dest = oSchedule.IsPositiveRule ? m_lstPositiveScheduleInfo : m_lstNegativeScheduleInfo;
+            if (dest.Contains(oSchedule))
+                return;
 
             for (int i = 0; i < dest.Count; i++)
             {
