@@ -247,7 +247,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
             {
                 if (lstCaptives.Count > 0)
                 {
-                    inPerim = outPerim = captiveArea;
+                    inPerim = outPerim = (captiveArea == Guid.Empty || lstCaptives.Contains(captiveArea)) ? captiveArea : lstCaptives[0];
                 }
             }
 
@@ -300,7 +300,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
                 if (lstParameterters == null || lstParameterters.Count == 0)
                 {
                     lstAreas.RemoveAt(i);
-                    return;
+                    continue;
                 }
 
                 int numberDoors = 0;
@@ -326,7 +326,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
                 if (numberDoors == lstParameterters.Count)
                 {
                     lstAreas.RemoveAt(i);
-                    return;
+                    continue;
                 }
 
                 // An anti-passback area partly served by other units is kept but listed as
