@@ -40,8 +40,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
         #region Members
 
         /// <summary>
-        /// Filled only by Analyze and never cleared there, so a second retrieve keeps earlier
-        /// entries; the owner entry is appended again on each pass.
+        /// Filled only by Analyze, which clears it before each pass, so a retrieve replaces
+        /// earlier entries and the owner entry appears once.
         /// </summary>
         private readonly Collection<FileLocation> m_lstFileLocations = new Collection<FileLocation>();
 
@@ -212,6 +212,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
             // Null or empty input leaves the list as it was, does not add the owner entry, and
             // returns false.
             if (aStrings == null || aStrings.Length == 0) { return false; }
+            m_lstFileLocations.Clear();
             foreach (string sLine in aStrings)
             {
                 // Comment lines, blank lines and lines with an unknown id or bad parameter produce
