@@ -51,6 +51,19 @@ namespace VertXUnitExample.Tests
         }
 
         [Fact]
+        public async Task A_unit_whose_CommCfg_has_no_encryption_setting_is_connected_and_gets_it()
+        {
+            System.IO.File.WriteAllText(m_unit.Unit.LocalPath("/mnt/data/config/CommCfg"),
+                "connect_on_start 0\nmaintain_host_connection 1\nconnection_port 4070\nlisten_port 4050\nreconnect_interval 15\ntimeout 60\nmessage_response_time 10\n");
+            using (var host = new ExtensionHost(m_unit.Host))
+            {
+                Assert.IsType<ExtensionConnectionResult.Connected>(await host.ConnectAsync(CancellationToken.None));
+                Assert.Contains("use_encryption 1", m_unit.File("/mnt/data/config/CommCfg"));
+                await Task.Delay(500);
+            }
+        }
+
+        [Fact]
         public async Task An_offline_synchronisation_of_the_enrolled_unit_runs_to_its_end_and_reads_the_units_free_memory()
         {
             using (var host = new ExtensionHost(m_unit.Host))

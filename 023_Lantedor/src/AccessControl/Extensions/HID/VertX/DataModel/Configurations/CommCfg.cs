@@ -224,14 +224,20 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
             Dictionary<string, string> readConfiguration = ExtractConfiguration(cleanedLines);
 
             // common code section to ensure the class is not dirty after updating the configuration
-            m_configuration["use_encryption"] = readConfiguration["use_encryption"];
-            // A device key that is not among the expected keys also throws KeyNotFoundException
-            // here.
+            string readEncryption;
+            if (!readConfiguration.TryGetValue("use_encryption", out readEncryption))
+            {
+                IsDirty = true;
+                return false;
+            }
+            m_configuration["use_encryption"] = readEncryption;
+            // A device key that is not among the expected keys also marks dirty here.
             foreach (KeyValuePair<string, string> keyValue in readConfiguration)
             {
                 // Any differing value marks dirty and stops early; a device file missing a key is
                 // not flagged.
-                if (keyValue.Value != m_configuration[keyValue.Key])
+                string expectedValue;
+                if (!m_configuration.TryGetValue(keyValue.Key, out expectedValue) || keyValue.Value != expectedValue)
                 {
                     IsDirty = true;
                     return false;
@@ -279,8 +285,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
             }
             else
             {
-                // Empty when nothing matched; callers still index it, which throws for
-                // use_encryption.
+                // Empty when nothing matched; Analyze then finds no use_encryption and marks
+                // dirty.
                 dictionary = new Dictionary<string, string>(0);
             }
 
