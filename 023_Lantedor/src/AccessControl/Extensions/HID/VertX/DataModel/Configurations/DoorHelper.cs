@@ -166,6 +166,13 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
                 return 0;
             }
 
+            if (outputDescriptor.Board != BoardType.IM100 &&
+                outputDescriptor.Board != BoardType.SpesRp40 &&
+                outputDescriptor.Board != BoardType.SpesRm400)
+            {
+                return 0;
+            }
+
             return CanGetDoorSide(outputDescriptor) ? GetDoorSideByBoard(outputDescriptor) : 0u;
         }
 
