@@ -166,9 +166,12 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
             if (m_nScheduleId != other.ScheduleId)
                 return Comparer<uint>.Default.Compare(m_nScheduleId, other.ScheduleId);
 
-            // Only this entry's kind is checked. A holiday entry compared with a weekday entry of
-            // the same schedule compares dates, and the weekday entry's date is left at its
-            // default.
+            // Entries of different kinds are ordered by kind first, weekday entries before
+            // holiday entries, so dates are only compared between holiday entries.
+            nCompare = Comparer<bool>.Default.Compare(IsHolidaySchedule, other.IsHolidaySchedule);
+            if (nCompare != 0)
+                return nCompare;
+
             if (IsHolidaySchedule)
             {
                 nCompare = m_dtHoliday.CompareTo(other.m_dtHoliday);
