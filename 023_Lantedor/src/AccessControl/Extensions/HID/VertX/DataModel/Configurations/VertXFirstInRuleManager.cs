@@ -318,8 +318,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
                         }
 
                         allowedSupervisors.Add(Guids.AllCardholders);
-                        // This flag also marks the AllCardholders case, so reaching this point
-                        // still causes the MaxSupervisorsExceeded exception below.
+                        // This flag also marks the AllCardholders case, which the check below
+                        // exempts from the MaxSupervisorsExceeded exception.
                         maxSupervisorExceeded = true;
 
                         break;
@@ -357,7 +357,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
                 throw new FirstInRuleConfigurationException(Environment.StackTrace, FirstInRuleExceptionReasons.NoSupervisorsDefined);
             }
 
-            if (maxSupervisorExceeded)
+            if (maxSupervisorExceeded && !allowedSupervisors.Contains(Guids.AllCardholders))
             {
                 throw new FirstInRuleConfigurationException(Environment.StackTrace, FirstInRuleExceptionReasons.MaxSupervisorsExceeded);
             }
