@@ -872,17 +872,21 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
                                     sbZoneSchedule.AppendFormat(sbZoneSchedule.Length > 0 ? "|S({0})" : "(S({0})", uiSchedID);
                                 }
                                 
-                                sbZoneSchedule.Append(")");
+                                if (sbZoneSchedule.Length > 0)
+                                {
+                                    sbZoneSchedule.Insert(0, " & ");
+                                    sbZoneSchedule.Append(")");
+                                }
                                 // When a grace period is set, its expression replaces the plain
                                 // rising-edge trigger, so actions follow the delayed events.
                                 var graceExpression = GetGracePeriodExpression(nSourceEventType, uniqueValueProvider);
                                 if (!string.IsNullOrEmpty(graceExpression))
                                 {
-                                    sourceEventsPR = string.Format("{0} & {1}", graceExpression, sbZoneSchedule);
+                                    sourceEventsPR = string.Format("{0}{1}", graceExpression, sbZoneSchedule);
                                 }
                                 else
                                 {
-                                    sourceEventsPR = string.Format("{0}L({1}) & {2}", ActiveFilter, logicValueId, sbZoneSchedule);
+                                    sourceEventsPR = string.Format("{0}L({1}){2}", ActiveFilter, logicValueId, sbZoneSchedule);
                                 }
                             }
                             else
