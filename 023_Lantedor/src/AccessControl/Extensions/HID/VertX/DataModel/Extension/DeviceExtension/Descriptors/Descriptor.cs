@@ -418,9 +418,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
                         throw new NullReferenceException(string.Format("Cannot obtain a Descriptor from XML: \"{0}\"", value));
                     }
 
-                    // FirmwareVersion and AppVersion share one field, but m_szAppVersion is set
-                    // directly below, so the parsed-version cache is not cleared; a version read
-                    // before this call can stay stale.
+                    // FirmwareVersion and AppVersion share one field; it is set through
+                    // FirmwareVersion below, so the parsed-version cache is cleared.
                     PhysicalAddress         = descriptor.m_szPhysicalAddress;
                     IsDHCP                  = descriptor.IsDHCP;
                     m_szDhcpNameResolution  = descriptor.m_szDhcpNameResolution;
@@ -433,7 +432,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
                     m_ipTranslatedHostAddress = descriptor.m_ipTranslatedHostAddress != null ? new IPAddress(descriptor.m_ipTranslatedHostAddress.GetAddressBytes()) : null;
                     InternalID              = descriptor.InternalID;
                     BoardType               = descriptor.BoardType;
-                    m_szAppVersion          = descriptor.m_szAppVersion;
+                    FirmwareVersion         = descriptor.m_szAppVersion;
                     m_szNickname            = descriptor.m_szNickname;
                     DiscoveryPort           = descriptor.DiscoveryPort;
                     MonitorACFailed         = descriptor.MonitorACFailed;
@@ -2312,8 +2311,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
                 return antipassback.Mode == AntipassbackMode.Hard || antipassback.Mode == AntipassbackMode.Soft;
             }
 
-            // When first-person rule is enabled in configuration this falls through to the checks
-            // below; if none matches, it ends as "Not specified" and false.
+            // Supported only when first-person rule is enabled in configuration.
             if (capability == UnitCapabilities.FirstPersonRuleOnSchedules)
             {
                 if (!VertXConfiguration.Config.EnableFirstPersonRule)
@@ -2321,6 +2319,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
                     details = new UnitCapabilityNotSupportedResponse(TLanguage.GetString((int)ResourceNumber.VertXDb_Schedule_Mandatory_Error_Message));
                     return false;
                 }
+
+                details = null;
+                return true;
             }
 
             var doorHeldOpen = capability as UnitCapabilities.ProduceDoorHeldOpenEvents;
