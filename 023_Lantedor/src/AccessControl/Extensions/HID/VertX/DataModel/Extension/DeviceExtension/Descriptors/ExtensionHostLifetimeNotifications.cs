@@ -18,6 +18,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
 
 		private IVertXEncryption m_vertXEncryption;
 
+		private IVertXEncryption m_secureVertXEncryption;
+
 		/// <summary>
 		/// Created on first access; the private constructor leaves this property as the only way to
 		/// get an instance.
@@ -122,9 +124,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
 			// Same application name as the regular service, but in the secure domain.
 			var serviceDomainCreationInfo = new ServiceDomainCreationInfo(settings.SecureEncryptionDomain, LoadingStrategyType.LoadOnStart, settings.EncryptionApplicationName);
 
-			if (GlobalServiceHost.ServiceHostProxy.CreateServiceIfNotExist<VertXEncryptionService, IVertXEncryption>(serviceDomainCreationInfo, ServiceLocation.VertXEncryptionService, out m_vertXEncryption))
+			if (GlobalServiceHost.ServiceHostProxy.CreateServiceIfNotExist<VertXEncryptionService, IVertXEncryption>(serviceDomainCreationInfo, ServiceLocation.VertXEncryptionService, out m_secureVertXEncryption))
 			{
-				ServiceProxy.SubscribeServiceLost<IVertXEncryption>(m_vertXEncryption, new EventHandler<ServiceLostEventArgs>(OnSecureVertXServiceDestroyed));
+				ServiceProxy.SubscribeServiceLost<IVertXEncryption>(m_secureVertXEncryption, new EventHandler<ServiceLostEventArgs>(OnSecureVertXServiceDestroyed));
 			}
 		}
 
@@ -140,8 +142,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
 			if (m_vertXEncryption != null)
 				ServiceProxy.UnsubscribeServiceLost<IVertXEncryption>(m_vertXEncryption, new EventHandler<ServiceLostEventArgs>(OnVertXServiceDestroyed));
 
-			if (m_vertXEncryption != null)
-				ServiceProxy.UnsubscribeServiceLost<IVertXEncryption>(m_vertXEncryption, new EventHandler<ServiceLostEventArgs>(OnSecureVertXServiceDestroyed));
+			if (m_secureVertXEncryption != null)
+				ServiceProxy.UnsubscribeServiceLost<IVertXEncryption>(m_secureVertXEncryption, new EventHandler<ServiceLostEventArgs>(OnSecureVertXServiceDestroyed));
 
 			var settings = GlobalConfigurationManager.GetConfigurationSection<AccessControlVertXSettings>("AccessManager");
 			GlobalServiceHost.ServiceHostProxy.DestroyServiceDomain(settings.EncryptionDomain);
