@@ -150,7 +150,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
         protected InputState GetSpecificInputState(string inputUniqueId, InputStatusResponse status)
         {
             var descriptor = (InputDescriptor)InputExtensions.First(i => i.Descriptor.UniqueID == inputUniqueId).Descriptor;
-            if ((status.InputStates & descriptor.TroubleBitMask) == descriptor.TroubleBitMask)
+            if ((status.InputStates & descriptor.TroubleBitMask) != 0)
             {
                 return InputState.Trouble;
             }

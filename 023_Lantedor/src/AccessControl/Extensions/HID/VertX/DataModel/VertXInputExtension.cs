@@ -359,7 +359,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
             }
 
             // Check if input is in some sort of trouble
-            if ((oResponse.InputStates & m_oDescriptor.TroubleBitMask) == m_oDescriptor.TroubleBitMask)
+            if ((oResponse.InputStates & m_oDescriptor.TroubleBitMask) != 0)
             {
                 SetCurrentState(LantedorInputStates.Trouble, dtTimestamp, false /*isOffline*/);
             }

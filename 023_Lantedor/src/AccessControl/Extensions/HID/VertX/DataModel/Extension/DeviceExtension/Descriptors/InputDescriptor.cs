@@ -138,15 +138,17 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
 		/// </summary>
 		public object Clone()
 		{
-			// The copy leaves out the door-forced bit, NormallyOpen, IsCustomContactType,
-			// DeviceGuid and the cached friendly name. The door-forced bit therefore keeps its
-			// default of -1, and DoorForcedBitMask returns 0 on a clone.
+			// The copy leaves out the cached friendly name, which is rebuilt on first read.
 			var oInput = new InputDescriptor
 			{
 				m_sDeviceSerial = m_sDeviceSerial,
 				InterfaceID = InterfaceID,
 				m_nInputStateBit = m_nInputStateBit,
 				m_nInputTroubleBit = m_nInputTroubleBit,
+				m_nDoorForcedStatusBit = m_nDoorForcedStatusBit,
+				NormallyOpen = m_fNormallyOpen,
+				IsCustomContactType = IsCustomContactType,
+				DeviceGuid = DeviceGuid,
 				XmlBoardType = XmlBoardType,
 				EvoModule = EvoModule,				
 				Supervised = m_eSupState,
@@ -198,9 +200,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
 				{
 				}
 
-				// Only the serial, interface, state bit, board type and module are copied back.
-				// Trouble bit, NormallyOpen and Supervised from the XML are not applied to this
-				// instance.
+				// Only the serial, interface, state bit, board type, module, NormallyOpen and
+				// Supervised are copied back. The trouble bit is not applied to this instance.
 				if (inputDescriptor != null)
 				{
 					m_sDeviceSerial = inputDescriptor.m_sDeviceSerial;
@@ -208,6 +209,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
 					m_nInputStateBit = inputDescriptor.m_nInputStateBit;
 					m_xmlBoardType = inputDescriptor.XmlBoardType;
 					EvoModule = inputDescriptor.EvoModule;
+					m_fNormallyOpen = inputDescriptor.NormallyOpen;
+					m_eSupState = inputDescriptor.Supervised;
 				}
 			}
 		}
@@ -271,9 +274,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
 		[XmlIgnore]
 		public long TroubleBitMask
 		{
-			// The trouble bit has no negative guard, unlike the door-forced mask, so the default
-			// of -1 throws here.
-			get { return m_aStatusBitMask[m_nInputTroubleBit]; }
+			// A negative trouble bit means the input has no such status, and it yields an
+			// empty mask of 0.
+			get { return m_nInputTroubleBit < 0 ? 0 : m_aStatusBitMask[m_nInputTroubleBit]; }
 		}
 
 		/// <summary>
