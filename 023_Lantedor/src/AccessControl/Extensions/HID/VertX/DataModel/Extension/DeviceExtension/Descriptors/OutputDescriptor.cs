@@ -163,6 +163,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
                   m_evoModuleInfo = oDescriptor.EvoModule;
                   m_nNormalGrantTime = oDescriptor.m_nNormalGrantTime;
                   m_nExtendedGrantTime = oDescriptor.m_nExtendedGrantTime;
+                  m_fNormallyOpen = oDescriptor.m_fNormallyOpen;
                }
             }
          }
@@ -804,6 +805,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
          // EvoModuleInfo object.
          oCast.EvoModule = m_evoModuleInfo;
          oCast.NormalGrantTime = m_nNormalGrantTime;
+         oCast.NormallyOpen = m_fNormallyOpen;
          oCast.ExtendedGrantTime = m_nExtendedGrantTime;         
       }
 
