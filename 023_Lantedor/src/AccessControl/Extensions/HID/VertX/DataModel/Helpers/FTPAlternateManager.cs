@@ -47,8 +47,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers
             {
                 if (s_unitsWithIssue.ContainsKey(unitIP))
                 {
-                    // The alarm flag is only updated on a repeat failure. A first failure never
-                    // sets it, even when the allowed count is 1.
+                    // The alarm flag is updated on every failure, including a first one.
                     s_unitsWithIssue[unitIP]++;
                     // No need to check this, if a failure was already detected.
                     if (UnitFailureDetected == false)
@@ -60,6 +59,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers
                 {
                     // A null IP throws here, because a Dictionary does not accept null keys.
                     s_unitsWithIssue.Add(unitIP, 1);
+                    if (UnitFailureDetected == false)
+                    {
+                        UnitFailureDetected = IsAnyUnitInFailureState();
+                    }
                 }
             }
         }
