@@ -941,7 +941,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
             }
             catch(Exception ex)
             {
-                m_extension.ExposedLogger.TraceInformation($"Error: resetting elevator output. {ex}.");
+                m_extension?.ExposedLogger.TraceInformation($"Error: resetting elevator output. {ex}.");
             }
         }
 
