@@ -504,8 +504,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
         public object Clone()
         {
             // The clone gets a new list but shares the same InterfaceBoard objects, so module
-            // assignments on one are seen by the other. Outcome is not copied and stays null.
+            // assignments on one are seen by the other. The Outcome object is shared as well.
             var result = new DiscoverInterfaces();
+            result.m_outcome = m_outcome;
             var intfLst = new List<InterfaceBoard>();
             intfLst.AddRange(m_lstInterfaces);
             result.m_lstInterfaces = intfLst;
