@@ -1,5 +1,8 @@
 using System;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses;
+using Lantedor.AccessControl.Extensions.HID.VertX.Interfaces.FS;
+using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
 using Xunit;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Tests
@@ -9,6 +12,19 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Tests
     /// </summary>
     public class ResponseTests
     {
+        [Fact]
+        public void AnEventWhoseTimeIsNotUtcTakesTheTimeItWasReceived()
+        {
+            // The secure driver hands on its alarms with no drift estimate.
+            var before = DateTime.UtcNow;
+            var message = EventLogMessage.Build(new Alarm("000042;7;20;7;24;220;12:30:00 EST 03/15/2024;00:06:8E:01:02:03;", TimeSpan.Zero), new IReader[0]);
+            Assert.True(message.IsValid);
+            Assert.InRange(message.MessageTime, before, DateTime.UtcNow);
+
+            var utc = EventLogMessage.Build(new Alarm("000043;7;20;7;24;220;12:30:00 UTC 03/15/2024;00:06:8E:01:02:03;", TimeSpan.Zero), new IReader[0]);
+            Assert.Equal(new DateTime(2024, 3, 15, 12, 30, 0, DateTimeKind.Utc), utc.MessageTime);
+        }
+
         [Fact]
         public void AnOutputKeepsItsNormallyOpenSettingWhenSavedAndCopied()
         {

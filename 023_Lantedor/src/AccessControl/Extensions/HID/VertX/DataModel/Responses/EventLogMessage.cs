@@ -171,7 +171,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
             // If the log was received at connection, the drift is not known. Response: (Alarm.DriftEstimate == TimeSpan.Zero.
             var result = Build(strippedData, arrReaders);
             // A zero drift still switches to drift-applied time, clamped to the server clock.
-            result.UseRealTime(alarm.DriftEstimate);
+            if (result.m_dtMessageTime != DateTime.MinValue)
+            {
+                result.UseRealTime(alarm.DriftEstimate);
+            }
 
             return result;
         }
