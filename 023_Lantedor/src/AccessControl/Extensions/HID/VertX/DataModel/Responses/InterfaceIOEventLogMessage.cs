@@ -153,7 +153,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
 		{
 			return readers
 				.Select(boDevice => GetVertXReader(boDevice.XmlData, extensionType))
-				.Select(oVertXReader => (oVertXReader.ReaderPosition != 0) ? null : oVertXReader)
+				.Select(oVertXReader => (oVertXReader?.ReaderPosition != 0) ? null : oVertXReader)
 				.FirstOrDefault(oVertXReader => oVertXReader != null);
 		}
 
