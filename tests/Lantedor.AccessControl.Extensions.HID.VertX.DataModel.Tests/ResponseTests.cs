@@ -1,5 +1,6 @@
 using System;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses;
 using Lantedor.AccessControl.Extensions.HID.VertX.Interfaces.FS;
 using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
@@ -12,6 +13,18 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Tests
     /// </summary>
     public class ResponseTests
     {
+        [Fact]
+        public void AnErrorCodeOfTheUnitIsDescribedByItsOwnDescription()
+        {
+            // A clock read the unit answers with -100 (memory allocation error).
+            var response = new SystemTimeResponse("1019;0;-100;0;0;0;0;0;0;");
+            Assert.False(response.IsValid);
+            Assert.Equal("Memory allocation error", response.Error);
+
+            Assert.Equal("VERTX COMMAND RETURNED ERROR: Memory allocation error", (-100).GetVertxErrorCodeDescription());
+            Assert.Equal("VERTX COMMAND RETURNED ERROR: 12345", 12345.GetVertxErrorCodeDescription());
+        }
+
         [Fact]
         public void AnEventWhoseTimeIsNotUtcTakesTheTimeItWasReceived()
         {

@@ -458,10 +458,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers
             try
             {
                 VertXErrorCodes enumErrorCode = (VertXErrorCodes)errorCode;
-                // The attribute is read from the enum type itself, not from the field for this
-                // value. So every code that finds an attribute gets that same type-level
-                // description.
-                object[] enumAttribute = enumErrorCode.GetType().GetCustomAttributes(typeof(ErrorDescriptionAttribute), false);
+                // The attribute is read from the enum member's field; a code with no member finds
+                // none.
+                var field = enumErrorCode.GetType().GetField(enumErrorCode.ToString());
+                object[] enumAttribute = field != null ? field.GetCustomAttributes(typeof(ErrorDescriptionAttribute), false) : new object[0];
 
                 if (enumAttribute.Length > 0)
                 {

@@ -287,7 +287,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
                 // found.
                 var message = Convert.ToString(errorCode);
                 var errorType = (VertXErrorCodes)errorCode;
-                var attributes = errorType.GetType().GetCustomAttributes(typeof(ErrorDescriptionAttribute), false);
+                var field = errorType.GetType().GetField(errorType.ToString());
+                var attributes = field != null ? field.GetCustomAttributes(typeof(ErrorDescriptionAttribute), false) : new object[0];
                 if (attributes.Length > 0)
                 {
                     message = ((ErrorDescriptionAttribute)attributes[0]).ErrorDescription;
