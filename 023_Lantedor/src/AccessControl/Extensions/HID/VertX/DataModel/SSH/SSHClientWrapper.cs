@@ -93,9 +93,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.SSH
                 SendCommand(reboot);
             }
 
-            // Returns false even after the reboot command is sent, so callers cannot use the
-            // result to detect success.
-            return false;
+            // Returns true once the reboot command has been sent.
+            return true;
         }
 
         public ConnectResult Reconnect()
