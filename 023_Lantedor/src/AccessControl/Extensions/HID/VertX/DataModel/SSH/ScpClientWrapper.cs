@@ -60,9 +60,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.SSH
             CheckIfDisposed();
             if (m_scpClient != null)
             {
-                // The old client is closed but the field still points to it until Connect
-                // succeeds; if Connect throws, the field keeps the closed client.
+                // The old client is closed and the field cleared before connecting again.
                 CloseConnection(m_scpClient);
+                m_scpClient = null;
             }
 
             m_scpClient = Connect(m_hostAddress, m_userName, m_password);
@@ -89,9 +89,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.SSH
             }
             catch
             {
-                // After a failed connect the field may still reference the previously closed
-                // client rather than null.
+                // After a failed connect the field is cleared so the next transfer connects again.
                 CloseConnection(m_scpClient);
+                m_scpClient = null;
                 return false;
             }
         }
