@@ -260,6 +260,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
                     BeginSetDoorHeldOpenTimeV100(pfCallback, nDoorHeldTime);
                     break;
                 case BoardType.V100r4:
+                case BoardType.V2000:
                     BeginSetDoorHeldOpenTimeV2000(pfCallback, nDoorHeldTime);
                     break;
                 case BoardType.EdgeEVO:
@@ -288,6 +289,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
             // treats only 1 as active.
             ushort value = (ushort)(isRexUnlocking ? 0x0001 : 0x0000);
             ushort address = m_oDescriptor.AutomaticRequestToExitEEPROMAddress;
+            if (address == 0)
+            {
+                address = 0x7E00;
+            }
             if (!(m_oExtension.DeviceExtensionDescriptor is global::Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors.Descriptor descriptor))
             {
                 return;
