@@ -20,11 +20,11 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Workflows
 
         public InterfaceCodeDownloadWorkflow(string sInterfaceId, ExtensionBase oExtension)
         {
-            // A null id keeps -1. A non-numeric id makes TryParse write 0, which later passes the
-            // 0..31 range check.
+            // A null, empty or non-numeric id keeps -1.
             if (sInterfaceId != null)
             {
-                int.TryParse(sInterfaceId, out m_nInterfaceId);
+                if (!int.TryParse(sInterfaceId, out m_nInterfaceId))
+                    m_nInterfaceId = -1;
             }
             m_oExtension = oExtension;
         }
@@ -188,10 +188,14 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Workflows
                         sError = string.Format(TLanguage.GetString(2229), nQueryResult);
                     }
                 }
+                catch (System.Exception ex)
+                {
+                    sError = string.IsNullOrEmpty(ex.Message) ? ex.GetType().FullName : ex.Message;
+                }
                 finally
                 {
                     // Runs on every path, including exceptions, so listeners are always told the
-                    // run ended. An exception still goes on past this point.
+                    // run ended. An exception is reported through the error.
                     OnCompleted(sError);
                 }
             }
