@@ -366,14 +366,16 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX
         public void ClearEEPROMSetting(BoardType boardType, int interfaceId, ushort address)
         {
             var strKey = $"{boardType}|{interfaceId}";
-            // These checks run before the lock. The lists they capture are the ones copied later,
-            // so a write made in between can be replaced by this removal.
+            // These checks run before the lock and are repeated inside it, so the lists copied
+            // later are the current ones.
             var isValuesChanged = m_EEPROMValues.TryGetValue(strKey, out var values) && values.ContainsKey(address);
             var isDisabledChanged = m_EEPROMDisabledInputs.TryGetValue(strKey, out var disabled) && disabled.ContainsKey(address);
             if (isDisabledChanged || isValuesChanged)
             {
                 lock (m_dictionaryUpdateLock)
                 {
+                    isValuesChanged = m_EEPROMValues.TryGetValue(strKey, out values) && values.ContainsKey(address);
+                    isDisabledChanged = m_EEPROMDisabledInputs.TryGetValue(strKey, out disabled) && disabled.ContainsKey(address);
                     if (isValuesChanged)
                     {
                         // Copy-on-write, as in SetEEPROMSetting: the old list is left untouched
@@ -449,11 +451,11 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX
         {
             get
             {
-                // The array size is taken from the count at this moment, while the loop walks the
-                // live dictionary.
-                var arrReturned = new EEPROMInterface[m_EEPROMValues.Count];
+                // The array size and the loop both use one snapshot of the dictionary.
+                var eepromValues = m_EEPROMValues.ToArray();
+                var arrReturned = new EEPROMInterface[eepromValues.Length];
                 var nCntr = 0;
-                foreach (var entry in m_EEPROMValues)
+                foreach (var entry in eepromValues)
                 {
                     // Splits the key back into the board type name and the interface number. This
                     // relies on the "Type|InterfaceID" format used by every writer.
