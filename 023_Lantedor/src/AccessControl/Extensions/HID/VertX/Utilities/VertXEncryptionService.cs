@@ -50,12 +50,15 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Utilities
 
         public byte[] GetKey(string variableMessage, string sharedSeed)
         {
-            // Keys are always 32 bytes; the native return code is not checked here, so a failed
-            // call yields the zero-filled array.
+            // Keys are always 32 bytes; a non-zero native return code throws.
             var key = new byte[32];
             lock (s_encryptionLock)
             {
-                vertx_generate_key2(variableMessage, sharedSeed, key, (uint)key.Length);
+                var errCode = vertx_generate_key2(variableMessage, sharedSeed, key, (uint)key.Length);
+                if (errCode != 0)
+                {
+                    throw new Exception("Vertx Key Generation returned error code: " + errCode);
+                }
             }
 
             return key;
