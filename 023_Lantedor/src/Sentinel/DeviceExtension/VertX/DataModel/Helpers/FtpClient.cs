@@ -155,6 +155,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers
                 remotePath = remotePath.Substring(1);
 
             var request = (FtpWebRequest)WebRequest.Create(this.BaseAddress + remotePath);
+            request.UsePassive = VertXConfiguration.Config.UsePassiveFtp;
             request.Method = "LIST";
             request.Credentials = this.Credentials;
 
@@ -309,12 +310,13 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers
                 }
 
                 var ftpProc = Process.Start(m_appPath.Value, arguments);
-                // After a 30 min timeout the process is killed but no exception is thrown, so the
-                // caller sees success. A missing helper program is also only logged.
+                // After a 30 min timeout the process is killed and an IOException is thrown.
+                // A missing helper program is only logged.
                 if (!ftpProc.WaitForExit((int)TimeSpan.FromMinutes(30).TotalMilliseconds))
                 {
                     m_logger.TraceInformation("Warning: The alternative FTP client did not exit in the expected amount of time. Killing the process.");
                     ftpProc.Kill();
+                    throw new IOException("FTPClientApp did not exit in the expected amount of time.");
                 }
                 else
                 {
@@ -348,6 +350,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers
                 {
                     m_logger.TraceInformation("Warning: The alternative FTP client did not exit in the expected amount of time. Killing the process.");
                     ftpProc.Kill();
+                    throw new IOException("FTPClientApp did not exit in the expected amount of time.");
                 }
                 else
                 {
