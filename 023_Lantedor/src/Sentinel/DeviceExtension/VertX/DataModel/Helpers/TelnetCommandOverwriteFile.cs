@@ -11,6 +11,6 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers
         /// </summary>
         /// <param name="filePath">The path of the file to overwrite.</param>
         /// <param name="fileContents">The new contents of the file</param>
-        public TelnetCommandOverwriteFile(string filePath, string fileContents) : base(string.Format("echo \"{0}\" > {1}", fileContents.Replace("\"", "\\\"").Replace("$", "\\$").Replace("`", "\\`").Replace("\n", "\\n").Replace("*", "\\*"), filePath)) { }
+        public TelnetCommandOverwriteFile(string filePath, string fileContents) : base(string.Format("echo \"{0}\" > {1}", fileContents.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("$", "\\$").Replace("`", "\\`").Replace("\n", "\\n"), filePath)) { }
     }
 }
