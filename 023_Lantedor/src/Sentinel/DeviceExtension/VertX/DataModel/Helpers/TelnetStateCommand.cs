@@ -219,7 +219,16 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers
                 return;
             }
 
-            m_socket = null;
+            if (m_socket != null)
+            {
+                try { m_socket.Shutdown(SocketShutdown.Both); }
+                catch { }
+
+                try { m_socket.Close(); }
+                catch { }
+
+                m_socket = null;
+            }
             
             // OnCommandFailure and FireConnectionLost run only for drops nobody asked for. The
             // disconnect command is always queued.
