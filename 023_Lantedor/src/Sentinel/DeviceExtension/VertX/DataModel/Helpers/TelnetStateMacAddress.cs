@@ -158,10 +158,14 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers
 
                     return;
                 }
+
+                Trace("No eth0 MAC address found");
+                FireDisconnected();
+                return;
             }
 
-            // If the prompt has arrived but no eth0 address matched, the code keeps receiving
-            // instead of failing, and waits until the connection drops or the buffer fills.
+            // Until the prompt has arrived, the code keeps receiving, and waits until the
+            // connection drops or the buffer fills.
             m_socket.BeginReceive(m_dataBuffer, m_dataReceptionCursor, m_dataBuffer.Length - m_dataReceptionCursor,
                 SocketFlags.None, OnDataReceived, null);
         }
