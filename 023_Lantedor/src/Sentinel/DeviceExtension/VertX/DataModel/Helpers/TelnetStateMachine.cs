@@ -77,6 +77,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers
             if (!m_disposed)
             {
                 if (disposing)
+                lock (m_lock)
                 {
                     // The current state is disposed directly without LeaveState, so no exit logic
                     // of that state runs on dispose.
