@@ -92,6 +92,12 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers
 
         private void OnPingCompleted(object sender, System.Net.NetworkInformation.PingCompletedEventArgs e)
         {
+            if (e.Cancelled || e.Error != null || e.Reply == null)
+            {
+                Trace("Ping error: no reply");
+                FireConnectionFailed();
+                return;
+            }
             switch (e.Reply.Status)
             {
                 case System.Net.NetworkInformation.IPStatus.Success:
