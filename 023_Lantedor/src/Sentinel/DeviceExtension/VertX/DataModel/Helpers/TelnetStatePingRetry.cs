@@ -82,6 +82,13 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers
 
         private void OnPingCompleted(object sender, System.Net.NetworkInformation.PingCompletedEventArgs e)
         {
+            if (e.Error != null || e.Reply == null)
+            {
+                Trace(string.Format("Ping error: {0}", e.Error != null ? e.Error.Message : "no reply"));
+                FireConnectionFailed();
+                return;
+            }
+
             switch (e.Reply.Status)
             {
                 case System.Net.NetworkInformation.IPStatus.Success:
