@@ -162,7 +162,7 @@ namespace Lantedor.AccessControl.MobileCredential.Common.HIDOrigo
                 ?.Select(x => x.Substring(x.LastIndexOf("/") + 1));
 
             // An empty list of ids returns an empty sequence without making any per-user requests.
-            if (!userIds.Any())
+            if (userIds == null || !userIds.Any())
             {
                 Logger?.Warning?.Trace("No user found with external id {0}.", externalId);
                 return Enumerable.Empty<MobileUser>();
@@ -773,6 +773,13 @@ namespace Lantedor.AccessControl.MobileCredential.Common.HIDOrigo
 
             try
             {
+                // Without a current token there is nothing to keep alive, so the tick is skipped
+                // instead of waiting for authentication.
+                if (!Ready.IsSet)
+                {
+                    return;
+                }
+
                 // Any action against the client would achieve this purpose.
                 await GetCustomerInfo(m_authCancellationTokenSource.Token);
             }
