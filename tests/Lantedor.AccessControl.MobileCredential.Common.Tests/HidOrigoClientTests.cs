@@ -180,6 +180,24 @@ namespace Lantedor.AccessControl.MobileCredential.Common.Tests
         }
 
         [Fact]
+        public async Task A_throttled_request_that_is_cancelled_ends_without_waiting_for_its_retry()
+        {
+            using (var client = Client())
+            using (var cancellation = new CancellationTokenSource())
+            {
+                await client.AuthenticateClient(None);
+                m_cloud.ThrottleNext(1);
+                var watch = Stopwatch.StartNew();
+                cancellation.CancelAfter(TimeSpan.FromSeconds(1));
+
+                await Assert.ThrowsAnyAsync<OperationCanceledException>(() => client.GetCustomerInfo(cancellation.Token));
+
+                // The retry would come 5 s after the 403.
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(4), watch.Elapsed + " before the cancelled request ended");
+            }
+        }
+
+        [Fact]
         public async Task Throttled_requests_and_requests_over_the_client_limit_wait_and_go_through()
         {
             using (var client = Client(requestLimit: 1, requestWindow: TimeSpan.FromSeconds(3)))

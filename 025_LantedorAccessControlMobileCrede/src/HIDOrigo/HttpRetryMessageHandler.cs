@@ -106,7 +106,7 @@ namespace Lantedor.AccessControl.MobileCredential.Common.HIDOrigo
             // retries have finished.
             var policy = Policy.WrapAsync(authenticationRetryPolicy, retryPolicy, waitAndRetryPolicy);
 
-            return policy.ExecuteAsync(() => SendRateLimitedRequestAsync(request, cancellationToken));
+            return policy.ExecuteAsync(ct => SendRateLimitedRequestAsync(request, ct), cancellationToken);
         }
 
         async private Task AuthenticateAsync(HttpRequestMessage request)
