@@ -22,6 +22,7 @@ namespace Lantedor.Codec.AvCodec {
         private unsafe AVCodecContext* m_avCodecContext;
         private unsafe AVFilterContext* m_avFilterSourceContext;
         private unsafe AVFilterContext* m_avFilterSinkContext;
+        private unsafe AVFilterGraph* m_filterGraph;
         private unsafe AVPacket* m_packet;
         private bool m_isDisposed;
         private bool m_filterInitialized;
@@ -171,14 +172,13 @@ namespace Lantedor.Codec.AvCodec {
             }
 
             int retCode;
-            // Taking the address of data[dataOffset] throws IndexOutOfRangeException when the
-            // offset equals the array length, which includes a zero-length packet at the end of
-            // the array.
-            fixed (byte* pData = &data[dataOffset]) {
+            // The whole array is pinned and the offset is added to its address, so an offset
+            // equal to the array length, as in a zero-length packet, is accepted.
+            fixed (byte* pData = data) {
                 // The packet borrows the pinned managed bytes, so it is only valid inside the
                 // fixed block; the decoder copies the data on send because the packet is not
                 // reference counted.
-                m_packet->data = pData;
+                m_packet->data = pData + dataOffset;
                 m_packet->size = dataLen;
                 m_packet->pts = presentationTimeStamp;
                 (retCode, isFrameFinished) = Decode(allocatedFrame.Frame);
@@ -333,15 +333,25 @@ namespace Lantedor.Codec.AvCodec {
 
             var args =
                 $"video_size={frame.Width}x{frame.Height}:pix_fmt={frame.Frame->format}:time_base={timeBase.num}/{timeBase.den}:pixel_aspect={m_avCodecContext->sample_aspect_ratio.num}/{m_avCodecContext->sample_aspect_ratio.den}";
-            // The graph pointer is held only in a local variable; Cleanup frees the two filter
-            // contexts but not the graph.
+            // The graph pointer is kept in a field so Cleanup can free it after the two filter
+            // contexts; a graph left by an earlier failed attempt is freed first.
+            if (m_filterGraph != null) {
+                fixed (AVFilterGraph** graph = &m_filterGraph) {
+                    avfilter_graph_free(graph);
+                }
+                m_avFilterSourceContext = null;
+                m_avFilterSinkContext = null;
+            }
             var filterGraph = avfilter_graph_alloc();
+            m_filterGraph = filterGraph;
 
             fixed (AVFilterContext** src = &m_avFilterSourceContext) {
                 ret = avfilter_graph_create_filter(src, buffer, "in", args, null, filterGraph);
             }
 
             if (ret < 0) {
+                avfilter_inout_free(&inputs);
+                avfilter_inout_free(&outputs);
                 throw new InvalidOperationException(
                     $"Cannot create filter at {nameof(InitFilter)} with following args: {args} Error code: {ret}");
             }
@@ -351,6 +361,8 @@ namespace Lantedor.Codec.AvCodec {
             }
 
             if (ret < 0) {
+                avfilter_inout_free(&inputs);
+                avfilter_inout_free(&outputs);
                 throw new InvalidOperationException(
                     $"Unable to create buffer sink at {nameof(InitFilter)} Error code: {ret}");
             }
@@ -368,6 +380,8 @@ namespace Lantedor.Codec.AvCodec {
             inputs->next = null;
 
             ret = avfilter_graph_parse_ptr(filterGraph, e_Filter_Descr, &outputs, &inputs, null);
+            avfilter_inout_free(&inputs);
+            avfilter_inout_free(&outputs);
 
             if (ret < 0) {
                 throw new InvalidOperationException(
@@ -388,6 +402,12 @@ namespace Lantedor.Codec.AvCodec {
             // Each call sends exactly one packet and receives at most one frame, so when one
             // packet yields several frames the rest are not read in this call.
             var response = avcodec_send_packet(m_avCodecContext, m_packet);
+
+            // A pending frame blocks the send; it is read first and the packet is sent again.
+            if (response == AVERROR(ffmpeg.EAGAIN) && avcodec_receive_frame(m_avCodecContext, frame) >= 0) {
+                response = avcodec_send_packet(m_avCodecContext, m_packet);
+                return (returnCode: response < 0 && response != ffmpeg.AVERROR_EOF ? response : 0, isFrameFinished: true);
+            }
             
             if (response < 0) {
                 // Eof means that there is no more output, it should not be considered an error, but the decode
@@ -438,6 +458,12 @@ namespace Lantedor.Codec.AvCodec {
 
             if (m_avFilterSourceContext != null) {
                 avfilter_free(m_avFilterSourceContext);
+            }
+
+            if (m_filterGraph != null) {
+                fixed (AVFilterGraph** graph = &m_filterGraph) {
+                    avfilter_graph_free(graph);
+                }
             }
             
             m_packet = null;

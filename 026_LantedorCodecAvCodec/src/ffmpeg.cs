@@ -43,7 +43,9 @@ namespace Lantedor.AvCodec
         // libavfilter
         [DllImport(AvFilterLibrary)] public static extern AVFilter* avfilter_get_by_name([MarshalAs(UnmanagedType.LPStr)] string name);
         [DllImport(AvFilterLibrary)] public static extern AVFilterInOut* avfilter_inout_alloc();
+        [DllImport(AvFilterLibrary)] public static extern void avfilter_inout_free(AVFilterInOut** inout);
         [DllImport(AvFilterLibrary)] public static extern AVFilterGraph* avfilter_graph_alloc();
+        [DllImport(AvFilterLibrary)] public static extern void avfilter_graph_free(AVFilterGraph** graph);
         [DllImport(AvFilterLibrary)] public static extern int avfilter_graph_create_filter(AVFilterContext** filt_ctx, AVFilter* filt, [MarshalAs(UnmanagedType.LPStr)] string name, [MarshalAs(UnmanagedType.LPStr)] string args, void* opaque, AVFilterGraph* graph_ctx);
         [DllImport(AvFilterLibrary)] public static extern int avfilter_graph_parse_ptr(AVFilterGraph* graph, [MarshalAs(UnmanagedType.LPStr)] string filters, AVFilterInOut** inputs, AVFilterInOut** outputs, void* log_ctx);
         [DllImport(AvFilterLibrary)] public static extern int avfilter_graph_config(AVFilterGraph* graphctx, void* log_ctx);
