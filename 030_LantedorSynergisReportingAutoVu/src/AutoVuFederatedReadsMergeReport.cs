@@ -231,9 +231,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                 var reads = autoVuDataSet.Reads;
                 if (reads != null)
                 {
-                    // A lifted addition: if TotalCount is still null, it stays null here instead
-                    // of taking this server's row count.
-                    TotalCount += reads.Count;
+                    // A null total is treated as 0, so this server's row count is added to it.
+                    TotalCount = (TotalCount ?? 0) + reads.Count;
                     reads.Dispose();
                     return;
                 }

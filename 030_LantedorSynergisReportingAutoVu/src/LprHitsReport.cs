@@ -755,10 +755,9 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                 }
                 else if (result.Hits != null)
                 {
-                    // Here TotalCount is still null unless an earlier batch set it, and null plus
-                    // a count stays null. Reads is counted even though Hits is the table checked
-                    // and disposed.
-                    TotalCount = TotalCount + result.Reads.Count;
+                    // A null total is treated as 0 before this batch's hits are added.
+                    TotalCount = TotalCount == null ? 0 : TotalCount;
+                    TotalCount = TotalCount + result.Hits.Count;
                     result.Hits.Dispose();
                 }
                 else
