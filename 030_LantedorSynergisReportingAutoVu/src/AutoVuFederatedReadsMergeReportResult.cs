@@ -171,7 +171,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                         object ruleGuidValue = row["LprRuleGuid"];
                         // The permit's own guid fills the rule guid only when the read carries
                         // none.
-                        if (ruleGuidValue == null || ruleGuidValue.Equals(Guid.Empty))
+                        if (ruleGuidValue == null || Convert.IsDBNull(ruleGuidValue) || ruleGuidValue.Equals(Guid.Empty))
                         {
                             row["LprRuleGuid"] = itemFromCache.EntityGuid;
                         }
