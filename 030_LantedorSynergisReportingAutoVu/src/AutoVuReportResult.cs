@@ -77,6 +77,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                             var metadata = AutoVuReportHelper.ExtractMetadataValues((string)xmlMetadataValue, Proxy);
 
                             IBOSystemConfiguration systemConfiguration = Proxy.EntityManager.SystemConfiguration;
+                            var customFieldKeys = new HashSet<string>();
                             foreach (var metadatum in metadata)
                             {
                                 //It was a custom field indexed by the guid, we need to index it by the name now
@@ -90,6 +91,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                                         {
                                             var datacolumn = columns[customFieldName];
                                             row[datacolumn.Ordinal] = metadatum.Value;
+                                            customFieldKeys.Add(customFieldName);
                                         }
                                     }
                                 }
@@ -114,7 +116,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                             // VehicleSpeed type.
                             foreach (var key in columns.Keys)
                             {
-                                if (!metadata.ContainsKey(key))
+                                if (!metadata.ContainsKey(key) && !customFieldKeys.Contains(key))
                                 {
                                     if (string.CompareOrdinal(key, "MD_Speed") == 0)
                                     {                                      
