@@ -16,12 +16,12 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Converters
         public override object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             // Returns Collapsed unless values hold a filter name and the available filter list;
-            // First throws if the name is absent from the list.
+            // also Collapsed if the name is absent from the list.
             if (!(values[0] is string filterName)) return Visibility.Collapsed;
 
             if (!(values[1] is List<AvailableFilterType> filterNames)) return Visibility.Collapsed;
 
-            return filterNames.First(x => x.UserReadableName == filterName).FilterValueType == FilterValueType.Text ? Visibility.Visible : Visibility.Collapsed;
+            return filterNames.FirstOrDefault(x => x.UserReadableName == filterName)?.FilterValueType == FilterValueType.Text ? Visibility.Visible : Visibility.Collapsed;
         }
     }
 }
