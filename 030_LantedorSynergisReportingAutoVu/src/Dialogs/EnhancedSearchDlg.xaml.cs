@@ -361,7 +361,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Dialogs
                 isFilterCorrectlyReverted = enhancedCriteria.FilterValue.Revert();
             }
 
-            if (enhancedCriteria.Name != null && !isFilterCorrectlyReverted)
+            if (enhancedCriteria.Name != null && !isFilterCorrectlyReverted &&
+                AvailableFiltersNameType.Any(x => x.Name == enhancedCriteria.Name))
             {
                 enhancedCriteria.FilterValue = EnhancedSearchFilter.GenerateFilterValue(AvailableFiltersNameType
                                                                                         .First(x => x.Name == enhancedCriteria.Name),
@@ -397,7 +398,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Dialogs
             if (expressionType == ExpressionType.Xor)
             {
                 observableEnhancedCriteria.AvailableExpressionTypes = ObservableEnhancedCriteria.NoXorExpressionTypes;
-                observableEnhancedCriteria.ExpressionType = expressionType == ExpressionType.Xor ? ExpressionType.Or : expressionType;
+                observableEnhancedCriteria.ExpressionType = observableEnhancedCriteria.ExpressionType == ExpressionType.Xor ? ExpressionType.Or : observableEnhancedCriteria.ExpressionType;
 
                 return;
             }
