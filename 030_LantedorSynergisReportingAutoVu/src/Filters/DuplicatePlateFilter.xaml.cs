@@ -94,13 +94,15 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
             if (Value is DuplicatePlateCriteria)
             {
                 m_criteria = (DuplicatePlateCriteria)Value;
+                var travelTime = m_criteria.TravelTime;
+                var unitType = (DistanceMeasurement)m_criteria.DistanceMeasurementUnitType;
                 // Each assignment below fires the change callback, which writes the properties
                 // back into m_criteria and raises OnValueChanged.
                 Distance = m_criteria.Distance;
-                TravelTime = m_criteria.TravelTime;
+                TravelTime = travelTime;
                 // The criteria store the unit as an int, and it is cast to the enum here. It is
                 // cast back to int when saved.
-                DistanceMeasurementUnitType = (DistanceMeasurement)m_criteria.DistanceMeasurementUnitType;
+                DistanceMeasurementUnitType = unitType;
             }
 
             ValidateState();
@@ -108,6 +110,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 
         protected void OnDuplicateFilterChanged()
         {
+            if (m_criteria == null)
+                return;
             // This writes all three properties back every time, not only the one that changed.
             m_criteria.Distance = Distance;
             m_criteria.TravelTime = TravelTime;
