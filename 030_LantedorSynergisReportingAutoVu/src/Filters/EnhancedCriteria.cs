@@ -108,7 +108,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
                     criteriaJson?.Property("Dispatcher")?.Remove();
                     // The concrete type comes from DependencyObjectType.SystemType in the JSON, so
                     // only types that Type.GetType can resolve from that name come back.
-                    var type = Type.GetType((string)criteriaJson?["DependencyObjectType"]?["SystemType"]!);
+                    var typeName = (string?)criteriaJson?["DependencyObjectType"]?["SystemType"];
+                    var type = typeName == null ? null : Type.GetType(typeName);
                     // Any resolved type that does not derive from Criteria is rejected before it
                     // is instantiated.
                     if (type != null && !typeof(Criteria).IsAssignableFrom(type))
@@ -116,7 +117,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
                         throw new InvalidCastException($"Type '{type.FullName}' is not a criteria type.");
                     }
 
-                    m_criteria = (Criteria)criteriaJson!.ToObject(type!)!;
+                    m_criteria = criteriaJson == null ? null : (Criteria)criteriaJson.ToObject(type!)!;
                 }
 
                 return m_criteria;
