@@ -347,7 +347,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
                         // 5 is valid. An empty list leaves the state invalid.
                         if (Inventories.Count > 0)
                         {
-                            newIsStateValid = Inventories.Last().Id != Inventory.Id;
+                            newIsStateValid = Inventories.Last().Id != inventoryComparisonCriteria.Inventory;
                         }
                         break;
                     // Source: Specific
@@ -359,7 +359,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
                         {
                             IsApplied = false;
                         }
-                        newIsStateValid = InventorySourceFilterData.InventoryId != Inventory.Id;
+                        newIsStateValid = InventorySourceFilterData.InventoryId != inventoryComparisonCriteria.Inventory;
                         break;
                     // Source: Untagged reads
                     case InventorySourceType.UntaggedReads:
