@@ -204,21 +204,22 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 
             /// <summary>
             /// Sets the parent from its children: all checked sets it checked, all unchecked sets
-            /// it unchecked, a mix sets it partly checked. With no children, count is zero and both
-            /// counts equal it; the first branch wins and the item becomes checked.
+            /// it unchecked, a mix or a partly checked child sets it partly checked. With no
+            /// children, count is zero and both counts equal it; the first branch wins and the
+            /// item becomes checked.
             /// </summary>
             private void EvaluatePartialCheck()
             {
                 bool isPartiallyChecked = false;
 
                 int count = m_children.Count;
-                int countIsChecked = m_children.Count((i) => i.IsChecked);
-                int countIsUnchecked = m_children.Count((i) => !i.IsChecked);
+                int countIsChecked = m_children.Count((i) => i.IsChecked && !i.IsPartialyChecked);
+                int countIsUnchecked = m_children.Count((i) => !i.IsChecked && !i.IsPartialyChecked);
 
                 if (countIsChecked == count)
                 {
-                    // InternalCheck keeps this change from raising IsCheckedChanged again, so a
-                    // parent that follows its children does not bubble the change a second time.
+                    // InternalCheck keeps this change from raising IsCheckedChanged, so the change
+                    // is raised only once, below.
                     InternalCheck(true);
                 }
                 else if (countIsUnchecked == count)
@@ -233,6 +234,12 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
                 // Set last, because InternalCheck goes through OnIsCheckedChanged, and when that
                 // call is not internal it clears the flag.
                 IsPartialyChecked = isPartiallyChecked;
+
+                // Lets the parent of this item work out its own state again.
+                if (IsCheckedChanged != null)
+                {
+                    IsCheckedChanged(this, EventArgs.Empty);
+                }
             }
 
             #endregion
@@ -262,6 +269,13 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
                 // because their changes are internal.
                 foreach (var item in Children)
                 {
+                    if (!m_isInternalCheck)
+                    {
+                        // A user change sets the whole branch, even a child already in that state.
+                        item.InternalCheck(!IsChecked);
+                        item.IsPartialyChecked = false;
+                    }
+
                     item.InternalCheck(IsChecked);
                 }
 
@@ -650,7 +664,21 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 
         private void OnReportFilter_FilterValueChanged(object sender, EventArgs e)
         {
+            Guid previousParking = Parking;
+
             Synchronize();
+
+            if (Parking != previousParking)
+            {
+                if (IsApplied)
+                {
+                    BuildCriteria();
+                }
+                else
+                {
+                    Value = null;
+                }
+            }
         }
 
         #endregion
