@@ -65,6 +65,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 
         private readonly ObservableCollection<InventoryItem> m_inventories = new ObservableCollection<InventoryItem>();
         private IBOLprMlpiRule m_rule;
+        private bool m_isUpdatingInventories;
 
         #endregion
 
@@ -246,7 +247,10 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
         {
             // Choosing an inventory also switches to Specific. Clearing it to null does this too,
             // and that leaves the filter invalid.
-            SourceType = InventorySourceType.Specific;
+            if (!m_isUpdatingInventories)
+            {
+                SourceType = InventorySourceType.Specific;
+            }
             BuildCriteria();
         }
 
@@ -271,9 +275,9 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
                 previousInventory = Inventory.Id;
             }
 
-            // Clearing the list before Inventory is replaced fires OnInventoryChanged, which
-            // forces Specific. A Latest or UntaggedReads choice is lost each time the list
-            // reloads.
+            // Clearing the list before Inventory is replaced fires OnInventoryChanged. While the
+            // list reloads, the source type is kept as it is.
+            m_isUpdatingInventories = true;
             m_inventories.Clear();
             InventoryItem itemInventory = null;
 
@@ -293,6 +297,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
             }
 
             Inventory = itemInventory;
+            m_isUpdatingInventories = false;
         }
 
         #endregion
