@@ -235,6 +235,11 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
                     // This returns null when the saved key no longer matches a configured field of
                     // an allowed type. Field names are compared case-sensitively here.
                     Metadata testMetadata = GetMetadataForField(item.Key);
+                    if (testMetadata == null)
+                    {
+                        continue;
+                    }
+
                     TypedFieldItem typedFieldItem = GetMetadataTypedFieldItem(Workspace, item.Key, item.CustomFieldGuid, testMetadata.ValueType, item.Value, testMetadata.KnownValues);
                     if (typedFieldItem != null)
                     {
