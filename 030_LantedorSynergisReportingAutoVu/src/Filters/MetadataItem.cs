@@ -62,6 +62,6 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
         public override bool Equals(object obj) => Equals(obj as MetadataItem);
 
         /// <inheritdoc/>
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked((((Key?.GetHashCode() ?? 0) * 397) ^ (Value?.GetHashCode() ?? 0)) * 397 ^ CustomFieldGuid.GetHashCode());
     }
 }
