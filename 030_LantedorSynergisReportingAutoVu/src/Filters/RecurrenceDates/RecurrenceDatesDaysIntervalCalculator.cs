@@ -20,22 +20,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
         /// <summary>Initializes the first interval.</summary>
         protected override void InitializeFirstInterval()
         {
-            var firstIntervalStart = AdjustDateToMidnight(CurrentStartDateTime);
+            var firstIntervalStart = AdjustDateToMidnight(RemoveUtcOffset(CurrentStartDateTime));
             ComputeIntervalTime(firstIntervalStart);
-        }
-
-        /// <summary>Removes the utc offset before starting calculation.</summary>
-        /// <param name="dateTime">Date time where the utc offset and daylight saving time need to be removed.</param>
-        protected DateTime RemoveUtcOffset(DateTime dateTime)
-        {
-            var daylightSaving = UserSpecificTimeZone.SupportsDaylightSavingTime &&
-                UserSpecificTimeZone.IsDaylightSavingTime(dateTime)
-                ? -1
-                : 0;
-            var daylightShiftSpan = new TimeSpan(daylightSaving, 0, 0);
-
-            // A DST instant gets one more hour added, since daylightShiftSpan is -1h.
-            return dateTime + UserSpecificTimeZone.BaseUtcOffset - daylightShiftSpan;
         }
     }
 }

@@ -30,6 +30,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
         /// </summary>
         protected override void AdvanceToNextInterval()
         {
+            // The dates below are the user's local days, not those of the UTC start.
+            CurrentStartDateTime = RemoveUtcOffset(CurrentStartDateTime);
             var lastSelectedIntervalStart = CurrentStartDateTime;
             // On the last selected weekday of the week, jump RepeatRate weeks ahead and return to
             // that week's Sunday (DayOfWeek 0). With days {Mon, Fri}, RepeatRate 2 and Friday the
@@ -59,6 +61,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
         /// </summary>
         protected override void InitializeFirstInterval()
         {
+            // The dates below are the user's local days, not those of the UTC start.
+            CurrentStartDateTime = RemoveUtcOffset(CurrentStartDateTime);
             // The range's start day counts as the first interval when it is a selected weekday.
             var firstIntervalStart = IsDayValid(CurrentStartDateTime)
                 ? CurrentStartDateTime
