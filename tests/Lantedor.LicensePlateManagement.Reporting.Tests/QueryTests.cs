@@ -1,11 +1,14 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters;
+using Lantedor.Platform.Common;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Synergis.Reporting.AutoVu.Enumerations;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;
 using Xunit;
 using LpmEnums = Lantedor.LicensePlateManagement.Contracts.Enumerations;
+using RangeBound = Lantedor.Sentinel.Windows.Data.DataRanges.FieldRangeType;
 
 namespace Lantedor.LicensePlateManagement.Reporting.Tests
 {
@@ -26,6 +29,38 @@ namespace Lantedor.LicensePlateManagement.Reporting.Tests
             var plates = Assert.IsType<ReadReportQueryFilter>(Assert.Single(byPlate.ConvertToReportQueryFilters(null)));
             Assert.Equal(ReadFilter.PlateList, plates.Name);
             Assert.Equal(new[] { "ABC1", "XYZ2" }, (IEnumerable<string>)plates.Value);
+        }
+
+        /// <summary>The recurrence dates a report queries within a period, as UTC start and end pairs.</summary>
+        private static IEnumerable<string> Recurrences(RecurrenceDatesCriteria criteria, DateTime fromUtc, DateTime toUtc) =>
+            criteria.ComputeRecurrenceDates(new Lantedor.Sentinel.Windows.Data.DataRanges.DataRange<DateTime>(fromUtc, RangeBound.GreaterThanOrEqualTo, toUtc, RangeBound.LessThanOrEqualTo))
+                .Select(r => $"{r.StartTime:yyyy-MM-dd HH:mm}-{r.EndTime:yyyy-MM-dd HH:mm}");
+
+        [Fact]
+        public void DailyRecurrenceTimesFallOnTheUsersOwnDays()
+        {
+            // A user in Tokyo (UTC+9) asks for 10 to 12 March, each day from 08:00 to 10:00, then each night from 22:00 to 02:00.
+            var daily = new RecurrenceDatesCriteria(TimeZoneInfo.FindSystemTimeZoneById("Asia/Tokyo"))
+            {
+                RecurrenceUnitType = DurationUnit.Day, RepeatRate = 1, IsSpecificTime = true,
+                TimeFrom = new DateTime(2026, 1, 1, 8, 0, 0), TimeTo = new DateTime(2026, 1, 1, 10, 0, 0)
+            };
+            var from = new DateTime(2026, 3, 9, 15, 0, 0);
+            var to = new DateTime(2026, 3, 12, 15, 0, 0);
+
+            Assert.Equal(new[] { "2026-03-09 23:00-2026-03-10 01:00", "2026-03-10 23:00-2026-03-11 01:00", "2026-03-11 23:00-2026-03-12 01:00" }, Recurrences(daily, from, to));
+
+            daily.TimeFrom = new DateTime(2026, 1, 1, 22, 0, 0);
+            daily.TimeTo = new DateTime(2026, 1, 1, 2, 0, 0);
+            Assert.Equal(new[] { "2026-03-10 13:00-2026-03-10 17:00", "2026-03-11 13:00-2026-03-11 17:00", "2026-03-12 13:00-2026-03-12 17:00" }, Recurrences(daily, from, to));
+
+            // Each Tuesday from 08:00 to 10:00, over a week and a day from Tuesday 10 March.
+            var weekly = new RecurrenceDatesCriteria(TimeZoneInfo.FindSystemTimeZoneById("Asia/Tokyo"))
+            {
+                RecurrenceUnitType = DurationUnit.Week, RepeatRate = 1, IsSpecificTime = true, WeekDays = { WeekDays.Tuesday },
+                TimeFrom = new DateTime(2026, 1, 1, 8, 0, 0), TimeTo = new DateTime(2026, 1, 1, 10, 0, 0)
+            };
+            Assert.Equal(new[] { "2026-03-09 23:00-2026-03-10 01:00", "2026-03-16 23:00-2026-03-17 01:00" }, Recurrences(weekly, from, to.AddDays(5)));
         }
     }
 }

@@ -159,7 +159,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
                 {
                     // TimeTo is placed on the same calendar day and converted with the standard
                     // offset, and another hour is removed when that instant falls in DST.
-                    newDate = new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, TimeTo.Hour, TimeTo.Minute, TimeTo.Second, DateTimeKind.Utc) - UserSpecificTimeZone.BaseUtcOffset;
+                    var localDate = dateTime + UserSpecificTimeZone.BaseUtcOffset;
+                    newDate = new DateTime(localDate.Year, localDate.Month, localDate.Day, TimeTo.Hour, TimeTo.Minute, TimeTo.Second, DateTimeKind.Utc) - UserSpecificTimeZone.BaseUtcOffset;
                     if (UserSpecificTimeZone.SupportsDaylightSavingTime && UserSpecificTimeZone.IsDaylightSavingTime(newDate))
                     {
                         newDate = newDate + new TimeSpan(-1, 0, 0);
@@ -173,7 +174,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
                 // Check for crossing the day boundary for any reason
                 if (newDate <= CurrentStartDateTime)
                 {
-                    newDate = AdjustDateToMidnight(newDate.AddDays(1)) + daylightSaving;
+                    newDate = newDate.AddDays(1);
                 }
 
                 // Whole-day intervals are cut at the range end; specific-time intervals are not.
@@ -203,7 +204,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
                 var newDate = dateTime;
                 if (IsSpecificTime)
                 {
-                    newDate = new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, TimeFrom.Hour, TimeFrom.Minute, TimeFrom.Second, DateTimeKind.Utc) - UserSpecificTimeZone.BaseUtcOffset;
+                    var localDate = dateTime + UserSpecificTimeZone.BaseUtcOffset;
+                    newDate = new DateTime(localDate.Year, localDate.Month, localDate.Day, TimeFrom.Hour, TimeFrom.Minute, TimeFrom.Second, DateTimeKind.Utc) - UserSpecificTimeZone.BaseUtcOffset;
                     if (UserSpecificTimeZone.SupportsDaylightSavingTime && UserSpecificTimeZone.IsDaylightSavingTime(newDate))
                     {
                         newDate = newDate + new TimeSpan(-1, 0, 0);
