@@ -24,6 +24,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
         /// </summary>
         protected override void AdvanceToNextInterval()
         {
+            // The dates below are the user's local days, not those of the UTC start.
+            CurrentStartDateTime = RemoveUtcOffset(CurrentStartDateTime);
             var prevIntervalEnd = CurrentEndDateTime;
             switch (RecurrenceType)
             {
@@ -45,6 +47,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
         /// </summary>
         protected override void InitializeFirstInterval()
         {
+            // The dates below are the user's local days, not those of the UTC start.
+            CurrentStartDateTime = RemoveUtcOffset(CurrentStartDateTime);
             var firstIntervalStart = CurrentEndDateTime;
             switch (RecurrenceType)
             {
@@ -94,6 +98,26 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
         
         #region Private Methods
 
+        private static bool DayOccursInYears(int year, int month, int day, int yearStep)
+        {
+            // The Gregorian calendar repeats every 400 years.
+            for (var i = 0; i < 400; i++)
+            {
+                var y = year + i * yearStep;
+                if (y < DateTime.MinValue.Year || y > DateTime.MaxValue.Year)
+                {
+                    return false;
+                }
+
+                if (day <= DateTime.DaysInMonth(y, month))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
         private DateTime? CalculateFirstCurrentStartDateAbsolute()
         {
             if (OnDayNumber == 0)
@@ -102,7 +126,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
             }
 
             //Check if date exist never occur (31 feb / 31 sep)
-            if(OnDayNumber > DateTime.DaysInMonth(this.CurrentStartDateTime.Year, this.CurrentStartDateTime.Month) && RepeatRate % 12 == 0)
+            if(RepeatRate % 12 == 0 && !DayOccursInYears(this.CurrentStartDateTime.Year, this.CurrentStartDateTime.Month, OnDayNumber, RepeatRate / 12))
             {
                 return default;
             }
