@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Lantedor.LicensePlateManagement.DataSet.ReportQuery.ReportQueryFilters;
 using Lantedor.Platform.Common;
+using Lantedor.Platform.Common.DateAndTime;
+using Lantedor.Platform.Windows.Controls;
 using Lantedor.Platform.Windows.Controls.Filters;
 using Lantedor.Synergis.Reporting.AutoVu.Enumerations;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;
@@ -61,6 +63,27 @@ namespace Lantedor.LicensePlateManagement.Reporting.Tests
                 TimeFrom = new DateTime(2026, 1, 1, 8, 0, 0), TimeTo = new DateTime(2026, 1, 1, 10, 0, 0)
             };
             Assert.Equal(new[] { "2026-03-09 23:00-2026-03-10 01:00", "2026-03-16 23:00-2026-03-17 01:00" }, Recurrences(weekly, from, to.AddDays(5)));
+        }
+
+        [Fact]
+        public void RecurrencesOnFebruary29thComeInEveryLeapYearTheyReach()
+        {
+            var utc = TimeZoneInfo.Utc;
+            var to = new DateTime(2033, 1, 1);
+            RecurrenceDatesCriteria Of(DurationUnit unit, int rate) => new RecurrenceDatesCriteria(utc) { RecurrenceUnitType = unit, RepeatRate = rate, RecurrenceType = DateTimeRangeType.Absolute, OnDayNumber = 29, OfMonth = Month.February };
+
+            // Every 12 months on the 29th, from February 2025: each February 29th.
+            Assert.Equal(new[] { "2028-02-29 00:00-2028-03-01 00:00", "2032-02-29 00:00-2032-03-01 00:00" }, Recurrences(Of(DurationUnit.Month, 12), new DateTime(2025, 2, 1), to));
+
+            // Every 4 years on February 29th from 2026: no year of that series is a leap year.
+            Assert.Empty(Recurrences(Of(DurationUnit.Year, 4), new DateTime(2026, 1, 1), to));
+
+            // Every year on the last Monday of February, from 2016 when it is the 29th: each year's, not only the leap years'.
+            var lastMonday = Of(DurationUnit.Year, 1);
+            lastMonday.RecurrenceType = DateTimeRangeType.Relative;
+            lastMonday.OnTheOrdinal = DayOrdinal.Last;
+            lastMonday.OnTheWeekDay = WeekDays.Monday;
+            Assert.Equal(new[] { "2016-02-29", "2017-02-27", "2018-02-26", "2019-02-25" }, Recurrences(lastMonday, new DateTime(2016, 1, 1), new DateTime(2019, 12, 31)).Select(r => r.Substring(0, 10)));
         }
     }
 }

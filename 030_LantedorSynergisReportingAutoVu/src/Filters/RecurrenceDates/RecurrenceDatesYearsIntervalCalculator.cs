@@ -23,13 +23,15 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
         /// </summary>
         protected override void AdvanceToNextInterval()
         {
+            // The dates below are the user's local days, not those of the UTC start.
+            CurrentStartDateTime = RemoveUtcOffset(CurrentStartDateTime);
             var prevIntervalEnd = CurrentEndDateTime;
             switch (RecurrenceType)
             {
                 case DateTimeRangeType.Relative:
-                    // Feb 29 skips to the next matching leap year; elsewhere an overflow gives
+                    // The step starts from the first of the month; an overflow gives
                     // MaxValue, which ends the loop.
-                    var lastIntervalStart = TryAddYears(CurrentStartDateTime, RepeatRate) ?? DateTime.MaxValue;
+                    var lastIntervalStart = TryAddYears(new DateTime(CurrentStartDateTime.Year, CurrentStartDateTime.Month, 1), RepeatRate) ?? DateTime.MaxValue;
                     prevIntervalEnd = AdjustDateToMidnight(GetOrdinalWeekDayOfMonth(lastIntervalStart, OnTheWeekDay, OnTheDayOrdinal));
                     break;
                 case DateTimeRangeType.Absolute:
@@ -46,6 +48,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
         /// </summary>
         protected override void InitializeFirstInterval()
         {
+            // The dates below are the user's local days, not those of the UTC start.
+            CurrentStartDateTime = RemoveUtcOffset(CurrentStartDateTime);
             var firstIntervalStart = CurrentEndDateTime;
             switch (RecurrenceType)
             {
@@ -133,9 +137,9 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
                     return default(DateTime?);
                 }
 
-                // From an odd year with an even rate, every candidate stays odd and so is never a
-                // leap year; without this check the search below would never end.
-                if (OnDayNumber == 29 && CurrentStartDateTime.Year % 2 != 0 && RepeatRate % 2 == 0)
+                // When the start year and the rate never reach a year divisible by four, no candidate
+                // is a leap year; without this check the search below would never end.
+                if (OnDayNumber == 29 && (CurrentStartDateTime.Year % 4) % (RepeatRate % 4 == 0 ? 4 : RepeatRate % 2 == 0 ? 2 : 1) != 0)
                 {
                     return default(DateTime?);
                 }
@@ -183,7 +187,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
             // and the ordinal weekday is recomputed there.
             if (DateTime.Compare(firstIntervalStart.Value, CurrentStartDateTime) < 0)
             {
-                firstIntervalStart = TryAddYears(firstIntervalStart.Value, RepeatRate);
+                firstIntervalStart = TryAddYears(new DateTime(firstIntervalStart.Value.Year, firstIntervalStart.Value.Month, 1), RepeatRate);
             }
 
             return firstIntervalStart.HasValue
