@@ -497,9 +497,9 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 
             // With no stored value, a new criteria spans the whole day with a rate of 1 and day 1.
             // It uses the user's selected time zone, or the machine's zone when none is selected.
+            m_timeZoneInfo = Proxy.EntityManager.CurrentUser.SelectedTimeZone ?? TimeZoneInfo.Local;
             if (Value == null)
             {
-                m_timeZoneInfo = Proxy.EntityManager.CurrentUser.SelectedTimeZone ?? TimeZoneInfo.Local;
                 m_criteria = new RecurrenceDatesCriteria(m_timeZoneInfo)
                 {
                     TimeFrom = m_beginningOfDay,
@@ -698,6 +698,11 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
             Dispatcher.SafeInvoke(() =>
             {
                 base.ValidateState();
+                if (m_dateTimeFilter == null)
+                {
+                    return;
+                }
+
                 var dateTimeFilterValue = (DateTimeCriteria) m_dateTimeFilter.Value;
                 dateRange = DateTimeCriteria.FlattenTime(Proxy, dateTimeFilterValue);
             });
