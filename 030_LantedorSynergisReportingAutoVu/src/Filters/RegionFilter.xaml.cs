@@ -247,7 +247,12 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
         /// </summary>
         private void OnButtonFitIntoViewClicked(object sender, RoutedEventArgs e)
         {
-            // m_mapEngine is not checked for null here, unlike the import and find handlers.
+            // Like the import and find handlers, nothing happens without a mapping engine.
+            if (m_mapEngine == null)
+            {
+                return;
+            }
+
             m_mapEngine.OptimizeMap();
             SetRegionVisibility(true);
         }
@@ -296,9 +301,12 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
             // Names are 1-based positions: with 3 regions listed, the new one is named "4". After
             // a deletion a later name can repeat an existing one.
             polygon.Name = (Regions.Count + 1).ToString();
-            // The polygon is added to the criteria here and again by OnRegions_CollectionChanged
-            // when the item is added below, unless initialization is in progress.
-            m_criteria.Regions.Add(polygon);
+            // The polygon reaches the criteria through OnRegions_CollectionChanged when the item
+            // is added below; only while initialization is in progress is it added here.
+            if (m_isInitializing)
+            {
+                m_criteria.Regions.Add(polygon);
+            }
             // The engine is told before the item is listed, so a RegionAdded event raised
             // synchronously finds no entry in m_regions and adds its own item.
             m_mapEngine.AddRegion(polygon.UniqueId, polygon);
@@ -373,7 +381,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
             //Clear selectedRegion when Mapengine changed
             if (e.OldValue is IMonitorContext)
             {
-                m_mapEngine.ClearSelectedRegions();
+                m_mapEngine?.ClearSelectedRegions();
                 UnsubscribeMapEngineEvents();
                 m_mapEngine = null;
             }
@@ -620,6 +628,15 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
                     }
                 }
             }
+            else if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                m_regions.Clear();
+                if (!m_isInitializing)
+                {
+                    m_criteria.Regions.Clear();
+                    OnValueChanged();
+                }
+            }
         }
 
         /// <summary>
@@ -652,8 +669,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
         /// </summary>
         public override void Reset()
         {
-            // Clear raises a Reset action, which this handler ignores, so m_regions and the
-            // criteria keep their entries.
+            // Clear raises a Reset action, which empties m_regions and, outside initialization,
+            // the criteria.
             Regions.Clear();
         }
 
@@ -826,7 +843,9 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
             // Order matters: the engine drawings are removed and the list is emptied before
             // regions are rebuilt from the criteria.
             InternalClearRegions();
+            m_isInitializing = true;
             Reset();
+            m_isInitializing = false;
 
             // An inactive page or an unapplied filter leaves the map and list empty.
             if (!m_page.IsActive)
