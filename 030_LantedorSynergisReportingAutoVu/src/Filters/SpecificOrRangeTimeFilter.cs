@@ -378,16 +378,19 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 				base.Summary = TLanguage.GetString(5712);
 				return;
 			}
-			// Value is normally a SpecificOrRangeTimeCriteria, so this cast gives null and the
-			// summary is cleared.
-			DateTimeCriteria dateTimeCriteria = base.Value as DateTimeCriteria;
-			if (dateTimeCriteria == null)
+			// Value is normally a SpecificOrRangeTimeCriteria; its time range is summarised unless
+			// a specific time is chosen, in which case the whole criteria is summarised.
+			SpecificOrRangeTimeCriteria specificOrRangeTimeCriteria = base.Value as SpecificOrRangeTimeCriteria;
+			bool isSpecificTime = specificOrRangeTimeCriteria != null && specificOrRangeTimeCriteria.IsSpecificTime;
+			DateTimeCriteria dateTimeCriteria = (specificOrRangeTimeCriteria != null) ? specificOrRangeTimeCriteria.TimeRange : (base.Value as DateTimeCriteria);
+			Lantedor.Synergis.Windows.Data.Criterias.Criteria summaryCriteria = isSpecificTime ? (base.Value as Lantedor.Synergis.Windows.Data.Criterias.Criteria) : dateTimeCriteria;
+			if (summaryCriteria == null)
 			{
 				base.Summary = null;
 				return;
 			}
 			// The compact edition shows the short summary form.
-			Lantedor.Synergis.Windows.Data.Criterias.CriteriaSummary criteriaSummary = ((!FeatureAvailabilityManager.IsSecurityCenterCompact) ? ((Lantedor.Synergis.Windows.Data.Criterias.Criteria)dateTimeCriteria).GetSummary(base.Proxy) : dateTimeCriteria.GetShortSummary(base.Proxy));
+			Lantedor.Synergis.Windows.Data.Criterias.CriteriaSummary criteriaSummary = ((isSpecificTime || !FeatureAvailabilityManager.IsSecurityCenterCompact) ? summaryCriteria.GetSummary(base.Proxy) : dateTimeCriteria.GetShortSummary(base.Proxy));
 			if (criteriaSummary.Count <= 0)
 			{
 				base.Summary = null;
