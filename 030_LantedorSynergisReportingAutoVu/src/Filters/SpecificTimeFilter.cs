@@ -58,9 +58,9 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 
 		protected void OnAnyChanged()
 		{
-			// Only SpecificTime is copied into the criteria; IsNow changes still raise
-			// OnValueChanged but leave m_criteria.IsNow unchanged.
+			// Both SpecificTime and IsNow are copied into the criteria before raising OnValueChanged.
 			m_criteria.SpecificTime = SpecificTime;
+			m_criteria.IsNow = IsNow;
 			OnValueChanged();
 		}
 
@@ -81,8 +81,9 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters
 			{
 				// Takes the stored criteria by reference, so later edits change that same object.
 				m_criteria = (SpecificTimeCriteria)base.Value;
+				bool isNow = m_criteria.IsNow;
 				SpecificTime = m_criteria.SpecificTime;
-				IsNow = m_criteria.IsNow;
+				IsNow = isNow;
 			}
 			ValidateState();
 		}
