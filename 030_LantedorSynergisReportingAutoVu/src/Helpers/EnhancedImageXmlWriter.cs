@@ -308,6 +308,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Helpers
             if (availableHeight - labelHeight <= 0)
             {
                 labelHeight = availableHeight * .05;
+                imageHeight = availableHeight - labelHeight;
             }
 
             const double approxBorderSize = .95;
