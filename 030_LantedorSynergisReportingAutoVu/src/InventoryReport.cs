@@ -295,10 +295,10 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                         rq.FilterManager.AddOrUpdateFilter(ReadFilter.InventoryId, inventoryId, ExpressionType.Equal, FieldRangeType.Inclusive);
 
                         // Make sure to extend the query's time range to capture all reads included in the selected inventories.
-                        var boInventoryStart = boInventory.StartDate - m_queryOffset;
+                        var boInventoryStart = (boInventory.StartDate == DateTime.MinValue ? new DateTime(1900, 1, 1) : boInventory.StartDate) - m_queryOffset;
                         // The range only ever grows here, so a comparison inventory never narrows
-                        // the window chosen by the source. Note that StartDate is not guarded
-                        // against DateTime.MinValue on this path, unlike the source inventory.
+                        // the window chosen by the source. An unset StartDate is handled the same
+                        // way as for the source inventory.
                         if (boInventoryStart < beginDate)
                             beginDate = boInventoryStart;
                         var boInventoryEnd = boInventory.EndDate + m_queryOffset;
