@@ -571,11 +571,11 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                         rowsToDelete.Add(rightRow); // Mark as duplicate read.
                         rightRow[actionColumn] = DBNull.Value;
 
-                        // A DBNull zone or row name makes these casts throw;
+                        // A DBNull zone or row name reads as empty;
                         // MergeAssociatedColumns leaves the names unset when the rule or location
                         // can't be resolved.
-                        var zone1 = (string)rightRow["MlpiZoneName"] + "|" + (string)rightRow["MlpiRowName"];
-                        var zone2 = (string)leftRow["MlpiZoneName"] + "|" + (string)leftRow["MlpiRowName"];
+                        var zone1 = (rightRow["MlpiZoneName"] as string) + "|" + (rightRow["MlpiRowName"] as string);
+                        var zone2 = (leftRow["MlpiZoneName"] as string) + "|" + (leftRow["MlpiRowName"] as string);
                         if (zone1 == zone2)
                         {
                             var elapsedSource = (int)leftRow["ElapsedTime"];
