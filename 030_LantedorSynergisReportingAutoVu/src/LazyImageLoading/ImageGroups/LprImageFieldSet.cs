@@ -81,9 +81,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.ImageGroups
             Guard.ArgumentNotNull(imageData, "imageData");
 
             var plateReadInfo = GetPlateReadInfo(row);
-            // Assumes this set gives info for the row; a row with no info throws a null reference
-            // here.
-            if (!plateReadInfo.ImageKey.Equals(imageData.ImageKey))
+            // A row with no info for this set reports no change.
+            if (plateReadInfo == null || !plateReadInfo.ImageKey.Equals(imageData.ImageKey))
             {
                 return false;
             }
@@ -153,7 +152,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.LazyImageLoading.ImageGroups
         private bool AreImagesEqual(string column, DataRow row, byte[] imageData)
         {
             // A DBNull cell is never equal, so the first load always writes.
-            return row[column] != DBNull.Value &&
+            return row[column] != DBNull.Value && imageData != null &&
                    ((byte[]) row[column]).SequenceEqual(imageData);
         }
 
