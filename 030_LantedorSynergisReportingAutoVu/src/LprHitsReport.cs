@@ -226,6 +226,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
             if (dataTable == null || dataTable.Rows.Count == 0)
             {
                 s_logger.TraceWarning($"Could not create map. Data table is empty.");
+                WaitWindow.Instance.CloseDialog();
                 return null;
             }
             // Visuals from an earlier print are cleared so that each image shows only this table's

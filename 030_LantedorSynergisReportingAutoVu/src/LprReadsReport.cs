@@ -519,10 +519,11 @@ namespace Lantedor.Synergis.Reporting.AutoVu
 
             WaitWindow.Instance.Show(() => new EmoWaitingDlg(TLanguage.GetString(4441)));
 
-            // The wait dialog opened above is not closed on this early return.
+            // The wait dialog opened above is closed on this early return too.
             if (o is not DataTable table || table.Rows.Count == 0)
             {
                 Logger.TraceWarning("Could not create map. Data table is empty.");
+                WaitWindow.Instance.CloseDialog();
                 return null;
             }
 
