@@ -386,8 +386,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu
             else
             {
                 // With no time filter the search falls back to sessions active at the current
-                // local time.
-                data.SpecificTime = DateTime.Now;
+                // UTC time.
+                data.SpecificTime = DateTime.UtcNow;
                 data.IsSpecificTime = true;
             }
 
