@@ -219,8 +219,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.PatternAnalysis
         }
 
         // The limit is one above MaximumResultCount, with -1 meaning unlimited, presumably so that
-        // exceeding the limit can be detected. BuildRegionQuery overwrites this with the exact
-        // maximum for region queries.
+        // exceeding the limit can be detected. BuildRegionQuery keeps it for region queries.
         protected override IQuery CreateReportQuery()
         {
             var mrhFilter = Filter as MultiRegionHitReportFilter;
@@ -457,10 +456,6 @@ namespace Lantedor.Synergis.Reporting.AutoVu.PatternAnalysis
 
             //[DEV-59189]: Transfer UserToImpersonate
             query.UserToImpersonate = UserToImpersonate;
-            
-            // This overrides the value set in CreateReportQuery, so each region query uses the
-            // exact maximum rather than maximum + 1.
-            query.MaxResultsCount = MaximumResultCount;
 
             if (filter.Patrollers != null)
             {

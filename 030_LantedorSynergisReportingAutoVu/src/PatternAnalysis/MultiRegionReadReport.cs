@@ -249,7 +249,6 @@ namespace Lantedor.Synergis.Reporting.AutoVu.PatternAnalysis
             query.QueryMode = QueryMode;
             query.GetOnlyTotalCount = IsReportCountOnly;
             query.UserToImpersonate = UserToImpersonate;
-            query.MaxResultsCount = MaximumResultCount;
 
             if (filter.Patrollers != null)
             {
