@@ -27,11 +27,11 @@ namespace Lantedor.Media.Common
     public class DecodingModeChangeEventArgs : EventArgs
     {
         [DataMember]
-        public DecoderType DecoderType { get; }
+        public DecoderType DecoderType { get; private set; }
         [DataMember]
-        public VideoFrameFormat FrameFormat { get; }
+        public VideoFrameFormat FrameFormat { get; private set; }
         [DataMember]
-        public DecoderSelectionInquiries Inquiries { get; }
+        public DecoderSelectionInquiries Inquiries { get; private set; }
 
         /// <summary>
         /// This is settable, unlike the other members. The full constructor derives it from the

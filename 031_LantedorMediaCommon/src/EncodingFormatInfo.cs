@@ -13,13 +13,13 @@ namespace Lantedor.Media.Common
         /// The encoding type extracted from given or default encoding type
         /// </summary>
         [DataMember]
-        public EncodingType EncodingType { get; }
+        public EncodingType EncodingType { get; private set; }
 
         /// <summary>
         /// The Payload Analysis container, which contains the parsed sample data and the determined encoding type
         /// </summary>
         [DataMember]
-        public IPayloadAnalysis PayloadAnalysis { get; }
+        public IPayloadAnalysis PayloadAnalysis { get; private set; }
 
         /// <summary>
         /// Constructor

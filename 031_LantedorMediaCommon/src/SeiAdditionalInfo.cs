@@ -7,7 +7,7 @@ namespace Lantedor.Media.Common;
 public class SeiAdditionalInfo : IStreamAdditionalInfo
 {
     [DataMember]
-    public byte[] SeiPayload { get; }
+    public byte[] SeiPayload { get; private set; }
 
     public StreamAdditionalInfoKind Kind => StreamAdditionalInfoKind.Sei;
 

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Threading;
 using Lantedor.Media.Common;
 using Lantedor.Media.Common.Hardware;
@@ -134,5 +136,36 @@ public class UnionTests
         Assert.Equal(4, text.Eval(i => i, s => s.Length));
         Assert.Equal<Union<int, string>>(Union<int, string>.Create(4), number);
         Assert.NotEqual(number, text);
+    }
+}
+
+public class DataContractTests
+{
+    private static T RoundTrip<T>(T value, params Type[] knownTypes)
+    {
+        var serializer = new DataContractSerializer(typeof(T), knownTypes);
+        using (var stream = new MemoryStream())
+        {
+            serializer.WriteObject(stream, value);
+            stream.Position = 0;
+            return (T)serializer.ReadObject(stream);
+        }
+    }
+
+    [Fact]
+    public void DecodingModeChangeAndCodec_TravelThroughTheDataContractSerializer()
+    {
+        var inquiries = new DecoderSelectionInquiries();
+        inquiries.AddDecision(new DecoderSelectionDecision(DecoderType.Nvidia, new DecoderSelectionLog(DecoderAllocationDecision.Accepted, "selected")));
+
+        var change = RoundTrip(new DecodingModeChangeEventArgs(DecoderType.AvCodec, VideoFrameFormat.Nv12, inquiries));
+
+        Assert.Equal(DecoderType.AvCodec, change.DecoderType);
+        Assert.Equal(VideoFrameFormat.Nv12, change.FrameFormat);
+        Assert.Equal(DecoderType.Nvidia, change.Inquiries.SelectedDecoderType);
+
+        var codec = new SupportedCodec(EncodingType.H264, new EncoderParameters(2000000, true, 30, new Resolution(1920, 1080), 80, 15));
+        Assert.Equal(codec, RoundTrip(codec, typeof(EncoderParameters)));
+        Assert.Equal(MotionDetectionError.NoMotionData, RoundTrip(MotionDetectionError.NoMotionData));
     }
 }

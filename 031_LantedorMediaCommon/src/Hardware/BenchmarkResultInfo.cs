@@ -15,13 +15,13 @@ namespace Lantedor.Media.Common.Hardware
         /// Gets the max frame rates at 1080p for every card, identified by device path
         /// </summary>
         [DataMember]
-        public Dictionary<string, int> MaxFrameRatesAt1080PPerCard { get; }
+        public Dictionary<string, int> MaxFrameRatesAt1080PPerCard { get; private set; }
 
         /// <summary>
         /// Gets a value indicating the benchmark failure
         /// </summary>
         [DataMember]
-        public bool RenderFail { get; }
+        public bool RenderFail { get; private set; }
 
         /// <summary>
         /// Creates a new instance of <see cref="BenchmarkResultInfo"/>
