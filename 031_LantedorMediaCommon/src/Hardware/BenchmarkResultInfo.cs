@@ -40,12 +40,11 @@ namespace Lantedor.Media.Common.Hardware
         /// <inheritdoc />
         public bool Equals(BenchmarkResultInfo other)
         {
-            // Two results are equal only if their dictionaries have the same count.
-            if (other != null && other.MaxFrameRatesAt1080PPerCard.Count == MaxFrameRatesAt1080PPerCard.Count)
+            // Two results are equal only if their dictionaries have the same count and RenderFail matches.
+            if (other != null && other.RenderFail == RenderFail && other.MaxFrameRatesAt1080PPerCard.Count == MaxFrameRatesAt1080PPerCard.Count)
             {
-                // Keys are compared pairwise in enumeration order. Frame rates and RenderFail take
-                // no part in equality.
-                return other.MaxFrameRatesAt1080PPerCard.Zip(MaxFrameRatesAt1080PPerCard, Tuple.Create).All(value => value.Item1.Key == value.Item2.Key);
+                // Every card must be present in the other result with the same frame rate, regardless of order.
+                return MaxFrameRatesAt1080PPerCard.All(pair => other.MaxFrameRatesAt1080PPerCard.TryGetValue(pair.Key, out var rate) && rate == pair.Value);
             }
 
             return false;
@@ -60,8 +59,17 @@ namespace Lantedor.Media.Common.Hardware
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // This is the dictionary's own hash, based on its reference and not its content.
-            return MaxFrameRatesAt1080PPerCard.GetHashCode();
+            // This hash is based on the content, independent of enumeration order.
+            unchecked
+            {
+                int hash = (MaxFrameRatesAt1080PPerCard.Count * 397) ^ (RenderFail ? 1 : 0);
+                foreach (var rate in MaxFrameRatesAt1080PPerCard.Values)
+                {
+                    hash += rate * 31;
+                }
+
+                return hash;
+            }
         }
     }
 }
