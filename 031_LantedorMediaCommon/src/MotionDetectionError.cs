@@ -11,11 +11,13 @@ namespace Lantedor.Media.Common
         /// <summary>
         /// No error
         /// </summary>
+        [EnumMember]
         None,
 
         /// <summary>
         /// The motion detection was performed on a frame without motion detection data (VideoU hybrid feed).
         /// </summary>
+        [EnumMember]
         NoMotionData,
     }
 }

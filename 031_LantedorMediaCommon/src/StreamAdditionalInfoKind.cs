@@ -12,10 +12,15 @@ namespace Lantedor.Media.Common
         /// The numeric values are explicit because they may be persisted or exchanged, so existing
         /// numbers must not be renumbered.
         /// </summary>
+        [EnumMember]
         None = 0,
+        [EnumMember]
         Aggregate = 1,
+        [EnumMember]
         Sei = 2,
+        [EnumMember]
         MotionMap = 3,
+        [EnumMember]
         JpegMarker = 4
     }
 }
