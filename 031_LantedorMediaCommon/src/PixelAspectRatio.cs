@@ -132,7 +132,7 @@ namespace Lantedor.Media.Common {
         public PixelAspectRatio Rotate(VideoRotation r) {
             // Any angle that is not a multiple of 180, such as 90 or 270, swaps the terms, because
             // the frame's axes trade places.
-            if (r.Angle % 180 != 0) {
+            if (r.Angle % 180 != 0 && this != Unknown) {
                 return new PixelAspectRatio(Denominator, Numerator);
             } else {
                 return this;

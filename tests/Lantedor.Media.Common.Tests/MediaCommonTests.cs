@@ -51,6 +51,17 @@ public class VideoFrameDimensionTests
     }
 
     [Fact]
+    public void Rotate_KeepsAnUnknownAspectRatio()
+    {
+        var dimension = VideoFrameDimension.FromResolution(new Resolution(720, 576), PixelAspectRatio.Unknown);
+
+        var rotated = dimension.Rotate(new VideoRotation(90));
+
+        Assert.Equal(PixelAspectRatio.Unknown, rotated.PixelAspectRatio);
+        Assert.Equal(new Resolution(576, 720), rotated.RenderingResolution);
+    }
+
+    [Fact]
     public void Downscale_FitsTheRenderingResolutionInTheMaximum()
     {
         var dimension = VideoFrameDimension.FromResolution(new Resolution(3840, 2160));
