@@ -174,7 +174,7 @@ namespace Lantedor.Media.Common {
         /// <summary>
         /// Return whether or not the speed is 1x.
         /// </summary>
-        public bool IsNormalSpeed => AbsoluteRealSpeed == NominalSpeedValue;
+        public bool IsNormalSpeed => AbsoluteRealSpeed == Normal.NominalSpeedValue;
 
         /// <summary>
         /// True if playspeed is live.
