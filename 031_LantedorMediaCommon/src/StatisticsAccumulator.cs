@@ -84,7 +84,7 @@ namespace Lantedor.Media.Common
         public void Add(double metric)
         {
             // Thread safe access to accumulator cursor...
-            var index = Interlocked.Increment(ref m_cursor) % RingBuffer.Length;
+            var index = (int)((uint)Interlocked.Increment(ref m_cursor) % (uint)RingBuffer.Length);
             // The cursor is incremented before the modulo, so the first value lands in slot 1 and
             // slot 0 is written last in each lap. With length 100, the 101st value overwrites slot
             // 1.
