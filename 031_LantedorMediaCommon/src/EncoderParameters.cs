@@ -19,37 +19,37 @@ namespace Lantedor.Media.Common
         /// Bitrate in bits per second.
         /// </summary>
         [DataMember]
-        public int Bitrate { get; }
+        public int Bitrate { get; private set; }
 
         /// <summary>
         /// True if the video bitrate should remain constant.
         /// </summary>
         [DataMember]
-        public bool ConstantBitrate { get; }
+        public bool ConstantBitrate { get; private set; }
 
         /// <summary>
         /// Gets the group of picture size.
         /// </summary>
         [DataMember]
-        public int GopSize { get; }
+        public int GopSize { get; private set; }
 
         /// <summary>
         /// Gets the maximum resolution and if the video image should be resized or not.
         /// </summary>
         [DataMember]
-        public Resolution MaximumResolution { get; }
+        public Resolution MaximumResolution { get; private set; }
 
         /// <summary>
         /// A number from 1 to 100 where 100 is the best image quality though also the biggest image size.
         /// </summary>
         [DataMember]
-        public int ImageQuality { get;  }
+        public int ImageQuality { get; private set; }
 
         /// <summary>
         /// Target frame rate on which to send the stream, normally 30 fps.
         /// </summary>
         [DataMember]
-        public int TargetFrameRate { get; }
+        public int TargetFrameRate { get; private set; }
 
         /// <summary>Initializes a new instance of the <see cref="EncoderParameters"/> class.</summary>
         /// <param name="bitrate">The bitrate in bits per second.</param>

@@ -24,7 +24,7 @@ namespace Lantedor.Media.Common
         /// Encoder parameters for this codec.
         /// </summary>
         [DataMember]
-        public IEncoderParameters EncoderParameters { get; }
+        public IEncoderParameters EncoderParameters { get; private set; }
 
         /// <summary>
         /// Construct a mint instance of <see cref="SupportedCodec"/>
