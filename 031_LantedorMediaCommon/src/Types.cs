@@ -78,12 +78,12 @@ namespace Lantedor.Media.Common
             /// The hash ignores which case holds the item, so Case1 and Case2 with equal items
             /// share a hash. Equals still tells them apart.
             /// </summary>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T1>.Default.GetHashCode(Item);
             /// <summary>
             /// This prints the name of the type argument, not the case. When T1 and T2 are the same
             /// type, a Case1 and a Case2 with equal items print alike.
             /// </summary>
-            public override string ToString() => (typeof(T1).Name + " { " + Item.ToString() + " } ");
+            public override string ToString() => (typeof(T1).Name + " { " + Item + " } ");
         }
 
         /// <summary>
@@ -125,8 +125,8 @@ namespace Lantedor.Media.Common
                 return Equals(other as Case2);
             }
 
-            public override int GetHashCode() => Item.GetHashCode();
-            public override string ToString() => (typeof(T2).Name + " { " + Item.ToString() + " } ");
+            public override int GetHashCode() => EqualityComparer<T2>.Default.GetHashCode(Item);
+            public override string ToString() => (typeof(T2).Name + " { " + Item + " } ");
         }
 
         /// <summary>
@@ -167,8 +167,8 @@ namespace Lantedor.Media.Common
                 return Equals(other as Case3);
             }
 
-            public override int GetHashCode() => Item.GetHashCode();
-            public override string ToString() => (typeof(T3).Name + " { " + Item.ToString() + " } ");
+            public override int GetHashCode() => EqualityComparer<T3>.Default.GetHashCode(Item);
+            public override string ToString() => (typeof(T3).Name + " { " + Item + " } ");
         }
 
 
@@ -210,8 +210,8 @@ namespace Lantedor.Media.Common
                 return Equals(other as Case4);
             }
 
-            public override int GetHashCode() => Item.GetHashCode();
-            public override string ToString() => (typeof(T4).Name + " { " + Item.ToString() + " } ");
+            public override int GetHashCode() => EqualityComparer<T4>.Default.GetHashCode(Item);
+            public override string ToString() => (typeof(T4).Name + " { " + Item + " } ");
         }
 
         /// <summary>
@@ -252,8 +252,8 @@ namespace Lantedor.Media.Common
                 return Equals(other as Case5);
             }
 
-            public override int GetHashCode() => Item.GetHashCode();
-            public override string ToString() => (typeof(T5).Name + " { " + Item.ToString() + " } ");
+            public override int GetHashCode() => EqualityComparer<T5>.Default.GetHashCode(Item);
+            public override string ToString() => (typeof(T5).Name + " { " + Item + " } ");
         }
 
         /// <summary>
@@ -294,8 +294,8 @@ namespace Lantedor.Media.Common
                 return Equals(other as Case6);
             }
 
-            public override int GetHashCode() => Item.GetHashCode();
-            public override string ToString() => (typeof(T6).Name + " { " + Item.ToString() + " } ");
+            public override int GetHashCode() => EqualityComparer<T6>.Default.GetHashCode(Item);
+            public override string ToString() => (typeof(T6).Name + " { " + Item + " } ");
         }
 
         /// <summary>
@@ -336,8 +336,8 @@ namespace Lantedor.Media.Common
                 return Equals(other as Case7);
             }
 
-            public override int GetHashCode() => Item.GetHashCode();
-            public override string ToString() => (typeof(T7).Name + " { " + Item.ToString() + " } ");
+            public override int GetHashCode() => EqualityComparer<T7>.Default.GetHashCode(Item);
+            public override string ToString() => (typeof(T7).Name + " { " + Item + " } ");
         }
 
         /// <summary>
@@ -378,8 +378,8 @@ namespace Lantedor.Media.Common
                 return Equals(other as Case8);
             }
 
-            public override int GetHashCode() => Item.GetHashCode();
-            public override string ToString() => (typeof(T8).Name + " { " + Item.ToString() + " } ");
+            public override int GetHashCode() => EqualityComparer<T8>.Default.GetHashCode(Item);
+            public override string ToString() => (typeof(T8).Name + " { " + Item + " } ");
         }
 
         /// <summary>
@@ -420,8 +420,8 @@ namespace Lantedor.Media.Common
                 return Equals(other as Case9);
             }
 
-            public override int GetHashCode() => Item.GetHashCode();
-            public override string ToString() => (typeof(T9).Name + " { " + Item.ToString() + " } ");
+            public override int GetHashCode() => EqualityComparer<T9>.Default.GetHashCode(Item);
+            public override string ToString() => (typeof(T9).Name + " { " + Item + " } ");
         }
 
         /// <summary>
@@ -462,8 +462,8 @@ namespace Lantedor.Media.Common
                 return Equals(other as Case10);
             }
 
-            public override int GetHashCode() => Item.GetHashCode();
-            public override string ToString() => (typeof(T10).Name + " { " + Item.ToString() + " } ");
+            public override int GetHashCode() => EqualityComparer<T10>.Default.GetHashCode(Item);
+            public override string ToString() => (typeof(T10).Name + " { " + Item + " } ");
         }
 
         /// <summary>
@@ -504,8 +504,8 @@ namespace Lantedor.Media.Common
                 return Equals(other as Case11);
             }
 
-            public override int GetHashCode() => Item.GetHashCode();
-            public override string ToString() => (typeof(T11).Name + " { " + Item.ToString() + " } ");
+            public override int GetHashCode() => EqualityComparer<T11>.Default.GetHashCode(Item);
+            public override string ToString() => (typeof(T11).Name + " { " + Item + " } ");
         }
 
         /// <summary>
@@ -546,8 +546,8 @@ namespace Lantedor.Media.Common
                 return Equals(other as Case12);
             }
 
-            public override int GetHashCode() => Item.GetHashCode();
-            public override string ToString() => (typeof(T12).Name + " { " + Item.ToString() + " } ");
+            public override int GetHashCode() => EqualityComparer<T12>.Default.GetHashCode(Item);
+            public override string ToString() => (typeof(T12).Name + " { " + Item + " } ");
         }
 
         /// <summary>
@@ -588,8 +588,8 @@ namespace Lantedor.Media.Common
                 return Equals(other as Case13);
             }
 
-            public override int GetHashCode() => Item.GetHashCode();
-            public override string ToString() => (typeof(T13).Name + " { " + Item.ToString() + " } ");
+            public override int GetHashCode() => EqualityComparer<T13>.Default.GetHashCode(Item);
+            public override string ToString() => (typeof(T13).Name + " { " + Item + " } ");
         }
 
         /// <summary>
@@ -630,8 +630,8 @@ namespace Lantedor.Media.Common
                 return Equals(other as Case14);
             }
 
-            public override int GetHashCode() => Item.GetHashCode();
-            public override string ToString() => (typeof(T14).Name + " { " + Item.ToString() + " } ");
+            public override int GetHashCode() => EqualityComparer<T14>.Default.GetHashCode(Item);
+            public override string ToString() => (typeof(T14).Name + " { " + Item + " } ");
         }
 
         /// <summary>
