@@ -320,7 +320,7 @@ namespace Lantedor.Media.Common
                 // Equal Items give equal hashes, which keeps this consistent with Equals above. If
                 // a mutable Item changes after the union is placed in a hash set or used as a
                 // dictionary key, the stored hash no longer matches it.
-                return Item.GetHashCode();
+                return EqualityComparer<T1>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
@@ -328,7 +328,7 @@ namespace Lantedor.Media.Common
                 // typeof(T1) is the declared type parameter, not the runtime type of Item. For
                 // example, with T1 = object holding a string, the result starts with "Object". The
                 // output always ends in " } " with a trailing space.
-                return typeof(T1).Name + " { " + Item.ToString() + " } ";
+                return typeof(T1).Name + " { " + Item + " } ";
             }
         }
 
@@ -393,12 +393,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T2>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T2).Name + " { " + Item.ToString() + " } ";
+                return typeof(T2).Name + " { " + Item + " } ";
             }
         }
 
@@ -459,12 +459,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T3>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T3).Name + " { " + Item.ToString() + " } ";
+                return typeof(T3).Name + " { " + Item + " } ";
             }
         }
 
@@ -525,12 +525,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T4>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T4).Name + " { " + Item.ToString() + " } ";
+                return typeof(T4).Name + " { " + Item + " } ";
             }
         }
 
@@ -591,12 +591,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T5>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T5).Name + " { " + Item.ToString() + " } ";
+                return typeof(T5).Name + " { " + Item + " } ";
             }
         }
 
@@ -657,12 +657,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T6>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T6).Name + " { " + Item.ToString() + " } ";
+                return typeof(T6).Name + " { " + Item + " } ";
             }
         }
 
@@ -723,12 +723,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T7>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T7).Name + " { " + Item.ToString() + " } ";
+                return typeof(T7).Name + " { " + Item + " } ";
             }
         }
 
@@ -789,12 +789,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T8>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T8).Name + " { " + Item.ToString() + " } ";
+                return typeof(T8).Name + " { " + Item + " } ";
             }
         }
 
@@ -855,12 +855,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T9>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T9).Name + " { " + Item.ToString() + " } ";
+                return typeof(T9).Name + " { " + Item + " } ";
             }
         }
 
@@ -921,12 +921,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T10>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T10).Name + " { " + Item.ToString() + " } ";
+                return typeof(T10).Name + " { " + Item + " } ";
             }
         }
 
@@ -987,12 +987,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T11>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T11).Name + " { " + Item.ToString() + " } ";
+                return typeof(T11).Name + " { " + Item + " } ";
             }
         }
         /// <summary>
