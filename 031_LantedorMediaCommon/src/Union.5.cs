@@ -127,7 +127,7 @@ namespace Lantedor.Media.Common
                 // Equal items give equal hashes, which keeps this consistent with Equals.
                 // Different cases holding equal items may share a hash, which is allowed because
                 // Equals still tells them apart.
-                return Item.GetHashCode();
+                return EqualityComparer<T1>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
@@ -135,7 +135,7 @@ namespace Lantedor.Media.Common
                 // Name is the short type name without namespace, and a generic type carries its
                 // arity suffix, e.g. "List`1". A Case1 holding 5 with T1 = int prints "Int32 { 5 }
                 // ", trailing space included.
-                return typeof(T1).Name + " { " + Item.ToString() + " } ";
+                return typeof(T1).Name + " { " + Item + " } ";
             }
         }
 
@@ -210,12 +210,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T2>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T2).Name + " { " + Item.ToString() + " } ";
+                return typeof(T2).Name + " { " + Item + " } ";
             }
         }
 
@@ -290,12 +290,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T3>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T3).Name + " { " + Item.ToString() + " } ";
+                return typeof(T3).Name + " { " + Item + " } ";
             }
         }
 
@@ -370,12 +370,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T4>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T4).Name + " { " + Item.ToString() + " } ";
+                return typeof(T4).Name + " { " + Item + " } ";
             }
         }
 
@@ -450,12 +450,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T5>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T5).Name + " { " + Item.ToString() + " } ";
+                return typeof(T5).Name + " { " + Item + " } ";
             }
         }
 
@@ -530,12 +530,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T6>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T6).Name + " { " + Item.ToString() + " } ";
+                return typeof(T6).Name + " { " + Item + " } ";
             }
         }
 
@@ -610,12 +610,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T7>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T7).Name + " { " + Item.ToString() + " } ";
+                return typeof(T7).Name + " { " + Item + " } ";
             }
         }
 
@@ -690,12 +690,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T8>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T8).Name + " { " + Item.ToString() + " } ";
+                return typeof(T8).Name + " { " + Item + " } ";
             }
         }
 
@@ -770,12 +770,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T9>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T9).Name + " { " + Item.ToString() + " } ";
+                return typeof(T9).Name + " { " + Item + " } ";
             }
         }
 
@@ -850,12 +850,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T10>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T10).Name + " { " + Item.ToString() + " } ";
+                return typeof(T10).Name + " { " + Item + " } ";
             }
         }
 
@@ -930,12 +930,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T11>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T11).Name + " { " + Item.ToString() + " } ";
+                return typeof(T11).Name + " { " + Item + " } ";
             }
         }
 
@@ -1010,12 +1010,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T12>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T12).Name + " { " + Item.ToString() + " } ";
+                return typeof(T12).Name + " { " + Item + " } ";
             }
         }
 
@@ -1090,12 +1090,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T13>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T13).Name + " { " + Item.ToString() + " } ";
+                return typeof(T13).Name + " { " + Item + " } ";
             }
         }
 
@@ -1170,12 +1170,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T14>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T14).Name + " { " + Item.ToString() + " } ";
+                return typeof(T14).Name + " { " + Item + " } ";
             }
         }
 
@@ -1250,12 +1250,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T15>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T15).Name + " { " + Item.ToString() + " } ";
+                return typeof(T15).Name + " { " + Item + " } ";
             }
         }
 
