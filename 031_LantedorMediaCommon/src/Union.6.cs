@@ -98,7 +98,7 @@ namespace Lantedor.Media.Common
             {
                 // The hash comes from the item alone, so Case1 and Case2 holding equal values may
                 // share a hash code. That is allowed because Equals still tells them apart.
-                return Item.GetHashCode();
+                return EqualityComparer<T1>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
@@ -106,7 +106,7 @@ namespace Lantedor.Media.Common
                 // For T1 as int and an item of 5 this yields "Int32 { 5 } ", trailing space
                 // included. typeof(...).Name carries no namespace and no generic arguments, so a
                 // List<string> item is labelled "List`1".
-                return typeof(T1).Name + " { " + Item.ToString() + " } ";
+                return typeof(T1).Name + " { " + Item + " } ";
             }
         }
 
@@ -175,12 +175,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T2>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T2).Name + " { " + Item.ToString() + " } ";
+                return typeof(T2).Name + " { " + Item + " } ";
             }
         }
 
@@ -249,12 +249,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T3>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T3).Name + " { " + Item.ToString() + " } ";
+                return typeof(T3).Name + " { " + Item + " } ";
             }
         }
 
@@ -323,12 +323,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T4>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T4).Name + " { " + Item.ToString() + " } ";
+                return typeof(T4).Name + " { " + Item + " } ";
             }
         }
 
@@ -397,12 +397,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T5>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T5).Name + " { " + Item.ToString() + " } ";
+                return typeof(T5).Name + " { " + Item + " } ";
             }
         }
 
@@ -471,12 +471,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T6>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T6).Name + " { " + Item.ToString() + " } ";
+                return typeof(T6).Name + " { " + Item + " } ";
             }
         }
 
@@ -545,12 +545,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T7>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T7).Name + " { " + Item.ToString() + " } ";
+                return typeof(T7).Name + " { " + Item + " } ";
             }
         }
 
@@ -619,12 +619,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T8>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T8).Name + " { " + Item.ToString() + " } ";
+                return typeof(T8).Name + " { " + Item + " } ";
             }
         }
 
@@ -693,12 +693,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T9>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T9).Name + " { " + Item.ToString() + " } ";
+                return typeof(T9).Name + " { " + Item + " } ";
             }
         }
 
@@ -767,12 +767,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T10>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T10).Name + " { " + Item.ToString() + " } ";
+                return typeof(T10).Name + " { " + Item + " } ";
             }
         }
 
@@ -841,12 +841,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T11>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T11).Name + " { " + Item.ToString() + " } ";
+                return typeof(T11).Name + " { " + Item + " } ";
             }
         }
 
@@ -915,12 +915,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T12>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T12).Name + " { " + Item.ToString() + " } ";
+                return typeof(T12).Name + " { " + Item + " } ";
             }
         }
 
@@ -989,12 +989,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T13>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T13).Name + " { " + Item.ToString() + " } ";
+                return typeof(T13).Name + " { " + Item + " } ";
             }
         }
 
@@ -1063,12 +1063,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T14>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T14).Name + " { " + Item.ToString() + " } ";
+                return typeof(T14).Name + " { " + Item + " } ";
             }
         }
 
@@ -1137,12 +1137,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T15>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T15).Name + " { " + Item.ToString() + " } ";
+                return typeof(T15).Name + " { " + Item + " } ";
             }
         }
 
@@ -1211,12 +1211,12 @@ namespace Lantedor.Media.Common
 
             public override int GetHashCode()
             {
-                return Item.GetHashCode();
+                return EqualityComparer<T16>.Default.GetHashCode(Item);
             }
 
             public override string ToString()
             {
-                return typeof(T16).Name + " { " + Item.ToString() + " } ";
+                return typeof(T16).Name + " { " + Item + " } ";
             }
         }
 
