@@ -21,8 +21,7 @@ namespace Lantedor.Media.Common
 
             /// <summary>
             /// This is set once by the constructor and never changes, so equality and hash results
-            /// stay stable for the life of the value. GetHashCode and ToString call members on it
-            /// directly, so they need a non-null item.
+            /// stay stable for the life of the value.
             /// </summary>
             public readonly T1 Item;
 
@@ -82,10 +81,10 @@ namespace Lantedor.Media.Common
             public override bool Equals(object other) => Equals(other as Case1);
 
             /// <inheritdoc/>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T1>.Default.GetHashCode(Item);
 
             /// <inheritdoc/>
-            public override string ToString() => typeof(T1).Name + " { " + Item.ToString() + " } ";
+            public override string ToString() => typeof(T1).Name + " { " + Item + " } ";
         }
 
         /// <summary>
@@ -158,10 +157,10 @@ namespace Lantedor.Media.Common
             public override bool Equals(object other) => Equals(other as Case2);
 
             /// <inheritdoc/>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T2>.Default.GetHashCode(Item);
 
             /// <inheritdoc/>
-            public override string ToString() => typeof(T2).Name + " { " + Item.ToString() + " } ";
+            public override string ToString() => typeof(T2).Name + " { " + Item + " } ";
         }
 
         /// <summary>
@@ -229,10 +228,10 @@ namespace Lantedor.Media.Common
             public override bool Equals(object other) => Equals(other as Case3);
 
             /// <inheritdoc/>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T3>.Default.GetHashCode(Item);
 
             /// <inheritdoc/>
-            public override string ToString() => typeof(T3).Name + " { " + Item.ToString() + " } ";
+            public override string ToString() => typeof(T3).Name + " { " + Item + " } ";
         }
 
         /// <summary>
@@ -300,10 +299,10 @@ namespace Lantedor.Media.Common
             public override bool Equals(object other) => Equals(other as Case4);
 
             /// <inheritdoc/>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T4>.Default.GetHashCode(Item);
 
             /// <inheritdoc/>
-            public override string ToString() => typeof(T4).Name + " { " + Item.ToString() + " } ";
+            public override string ToString() => typeof(T4).Name + " { " + Item + " } ";
         }
 
         /// <summary>
@@ -371,10 +370,10 @@ namespace Lantedor.Media.Common
             public override bool Equals(object other) => Equals(other as Case5);
 
             /// <inheritdoc/>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T5>.Default.GetHashCode(Item);
 
             /// <inheritdoc/>
-            public override string ToString() => typeof(T5).Name + " { " + Item.ToString() + " } ";
+            public override string ToString() => typeof(T5).Name + " { " + Item + " } ";
         }
 
         /// <summary>
@@ -442,10 +441,10 @@ namespace Lantedor.Media.Common
             public override bool Equals(object other) => Equals(other as Case6);
 
             /// <inheritdoc/>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T6>.Default.GetHashCode(Item);
 
             /// <inheritdoc/>
-            public override string ToString() => typeof(T6).Name + " { " + Item.ToString() + " } ";
+            public override string ToString() => typeof(T6).Name + " { " + Item + " } ";
         }
 
         /// <summary>
@@ -513,10 +512,10 @@ namespace Lantedor.Media.Common
             public override bool Equals(object other) => Equals(other as Case7);
 
             /// <inheritdoc/>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T7>.Default.GetHashCode(Item);
 
             /// <inheritdoc/>
-            public override string ToString() => typeof(T7).Name + " { " + Item.ToString() + " } ";
+            public override string ToString() => typeof(T7).Name + " { " + Item + " } ";
         }
 
         /// <summary>
@@ -584,10 +583,10 @@ namespace Lantedor.Media.Common
             public override bool Equals(object other) => Equals(other as Case8);
 
             /// <inheritdoc/>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T8>.Default.GetHashCode(Item);
 
             /// <inheritdoc/>
-            public override string ToString() => typeof(T8).Name + " { " + Item.ToString() + " } ";
+            public override string ToString() => typeof(T8).Name + " { " + Item + " } ";
         }
 
         /// <summary>
@@ -655,10 +654,10 @@ namespace Lantedor.Media.Common
             public override bool Equals(object other) => Equals(other as Case9);
 
             /// <inheritdoc/>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T9>.Default.GetHashCode(Item);
 
             /// <inheritdoc/>
-            public override string ToString() => typeof(T9).Name + " { " + Item.ToString() + " } ";
+            public override string ToString() => typeof(T9).Name + " { " + Item + " } ";
         }
 
         /// <summary>
@@ -726,10 +725,10 @@ namespace Lantedor.Media.Common
             public override bool Equals(object other) => Equals(other as Case10);
 
             /// <inheritdoc/>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T10>.Default.GetHashCode(Item);
 
             /// <inheritdoc/>
-            public override string ToString() => typeof(T10).Name + " { " + Item.ToString() + " } ";
+            public override string ToString() => typeof(T10).Name + " { " + Item + " } ";
         }
 
         /// <summary>

@@ -19,8 +19,7 @@ namespace Lantedor.Media.Common
             /// </summary>
             public readonly T1 Item;
             /// <summary>
-            /// Accepts null for reference types without checking; the later GetHashCode and
-            /// ToString calls then throw.
+            /// Accepts null for reference types without checking.
             /// </summary>
             public Case1(T1 item) { Item = item; }
             /// <summary>
@@ -73,18 +72,16 @@ namespace Lantedor.Media.Common
             /// </summary>
             public override bool Equals(object other) { return Equals(other as Case1); }
             /// <summary>
-            /// Calls GetHashCode on the item directly, so a case holding a null item throws here
-            /// while Equals on the same value still works. The hash is the bare item hash, so cases
-            /// of different kinds with equal items share a hash code; Equals still tells them
-            /// apart.
+            /// Hashes the item with the default comparer that Equals uses, so a null item hashes
+            /// too. The hash is the bare item hash, so cases of different kinds with equal items
+            /// share a hash code; Equals still tells them apart.
             /// </summary>
-            public override int GetHashCode() { return Item.GetHashCode(); }
+            public override int GetHashCode() { return EqualityComparer<T1>.Default.GetHashCode(Item); }
             /// <summary>
             /// Prints the type argument's short name, not the case number, so cases whose type
-            /// arguments share a name print alike. A null item throws because ToString is called on
-            /// it.
+            /// arguments share a name print alike. A null item prints as nothing.
             /// </summary>
-            public override string ToString() { return typeof(T1).Name + " { " + Item.ToString() + " } "; }
+            public override string ToString() { return typeof(T1).Name + " { " + Item + " } "; }
         }
         public sealed class Case2 : Union<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13>
         {
@@ -122,8 +119,8 @@ namespace Lantedor.Media.Common
             { if (f2 != null) f2(Item); }
             public bool Equals(Case2 other) { return !ReferenceEquals(other, null) && EqualityComparer<T2>.Default.Equals(Item, other.Item); }
             public override bool Equals(object other) { return Equals(other as Case2); }
-            public override int GetHashCode() { return Item.GetHashCode(); }
-            public override string ToString() { return typeof(T2).Name + " { " + Item.ToString() + " } "; }
+            public override int GetHashCode() { return EqualityComparer<T2>.Default.GetHashCode(Item); }
+            public override string ToString() { return typeof(T2).Name + " { " + Item + " } "; }
         }
         public sealed class Case3 : Union<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13>
         {
@@ -161,8 +158,8 @@ namespace Lantedor.Media.Common
             { if (f3 != null) f3(Item); }
             public bool Equals(Case3 other) { return !ReferenceEquals(other, null) && EqualityComparer<T3>.Default.Equals(Item, other.Item); }
             public override bool Equals(object other) { return Equals(other as Case3); }
-            public override int GetHashCode() { return Item.GetHashCode(); }
-            public override string ToString() { return typeof(T3).Name + " { " + Item.ToString() + " } "; }
+            public override int GetHashCode() { return EqualityComparer<T3>.Default.GetHashCode(Item); }
+            public override string ToString() { return typeof(T3).Name + " { " + Item + " } "; }
         }
         public sealed class Case4 : Union<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13>
         {
@@ -200,8 +197,8 @@ namespace Lantedor.Media.Common
             { if (f4 != null) f4(Item); }
             public bool Equals(Case4 other) { return !ReferenceEquals(other, null) && EqualityComparer<T4>.Default.Equals(Item, other.Item); }
             public override bool Equals(object other) { return Equals(other as Case4); }
-            public override int GetHashCode() { return Item.GetHashCode(); }
-            public override string ToString() { return typeof(T4).Name + " { " + Item.ToString() + " } "; }
+            public override int GetHashCode() { return EqualityComparer<T4>.Default.GetHashCode(Item); }
+            public override string ToString() { return typeof(T4).Name + " { " + Item + " } "; }
         }
         public sealed class Case5 : Union<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13>
         {
@@ -239,8 +236,8 @@ namespace Lantedor.Media.Common
             { if (f5 != null) f5(Item); }
             public bool Equals(Case5 other) { return !ReferenceEquals(other, null) && EqualityComparer<T5>.Default.Equals(Item, other.Item); }
             public override bool Equals(object other) { return Equals(other as Case5); }
-            public override int GetHashCode() { return Item.GetHashCode(); }
-            public override string ToString() { return typeof(T5).Name + " { " + Item.ToString() + " } "; }
+            public override int GetHashCode() { return EqualityComparer<T5>.Default.GetHashCode(Item); }
+            public override string ToString() { return typeof(T5).Name + " { " + Item + " } "; }
         }
         public sealed class Case6 : Union<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13>
         {
@@ -278,8 +275,8 @@ namespace Lantedor.Media.Common
             { if (f6 != null) f6(Item); }
             public bool Equals(Case6 other) { return !ReferenceEquals(other, null) && EqualityComparer<T6>.Default.Equals(Item, other.Item); }
             public override bool Equals(object other) { return Equals(other as Case6); }
-            public override int GetHashCode() { return Item.GetHashCode(); }
-            public override string ToString() { return typeof(T6).Name + " { " + Item.ToString() + " } "; }
+            public override int GetHashCode() { return EqualityComparer<T6>.Default.GetHashCode(Item); }
+            public override string ToString() { return typeof(T6).Name + " { " + Item + " } "; }
         }
         public sealed class Case7 : Union<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13>
         {
@@ -317,8 +314,8 @@ namespace Lantedor.Media.Common
             { if (f7 != null) f7(Item); }
             public bool Equals(Case7 other) { return !ReferenceEquals(other, null) && EqualityComparer<T7>.Default.Equals(Item, other.Item); }
             public override bool Equals(object other) { return Equals(other as Case7); }
-            public override int GetHashCode() { return Item.GetHashCode(); }
-            public override string ToString() { return typeof(T7).Name + " { " + Item.ToString() + " } "; }
+            public override int GetHashCode() { return EqualityComparer<T7>.Default.GetHashCode(Item); }
+            public override string ToString() { return typeof(T7).Name + " { " + Item + " } "; }
         }
         public sealed class Case8 : Union<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13>
         {
@@ -356,8 +353,8 @@ namespace Lantedor.Media.Common
             { if (f8 != null) f8(Item); }
             public bool Equals(Case8 other) { return !ReferenceEquals(other, null) && EqualityComparer<T8>.Default.Equals(Item, other.Item); }
             public override bool Equals(object other) { return Equals(other as Case8); }
-            public override int GetHashCode() { return Item.GetHashCode(); }
-            public override string ToString() { return typeof(T8).Name + " { " + Item.ToString() + " } "; }
+            public override int GetHashCode() { return EqualityComparer<T8>.Default.GetHashCode(Item); }
+            public override string ToString() { return typeof(T8).Name + " { " + Item + " } "; }
         }
         public sealed class Case9 : Union<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13>
         {
@@ -395,8 +392,8 @@ namespace Lantedor.Media.Common
             { if (f9 != null) f9(Item); }
             public bool Equals(Case9 other) { return !ReferenceEquals(other, null) && EqualityComparer<T9>.Default.Equals(Item, other.Item); }
             public override bool Equals(object other) { return Equals(other as Case9); }
-            public override int GetHashCode() { return Item.GetHashCode(); }
-            public override string ToString() { return typeof(T9).Name + " { " + Item.ToString() + " } "; }
+            public override int GetHashCode() { return EqualityComparer<T9>.Default.GetHashCode(Item); }
+            public override string ToString() { return typeof(T9).Name + " { " + Item + " } "; }
         }
         public sealed class Case10 : Union<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13>
         {
@@ -434,8 +431,8 @@ namespace Lantedor.Media.Common
             { if (f10 != null) f10(Item); }
             public bool Equals(Case10 other) { return !ReferenceEquals(other, null) && EqualityComparer<T10>.Default.Equals(Item, other.Item); }
             public override bool Equals(object other) { return Equals(other as Case10); }
-            public override int GetHashCode() { return Item.GetHashCode(); }
-            public override string ToString() { return typeof(T10).Name + " { " + Item.ToString() + " } "; }
+            public override int GetHashCode() { return EqualityComparer<T10>.Default.GetHashCode(Item); }
+            public override string ToString() { return typeof(T10).Name + " { " + Item + " } "; }
         }
         public sealed class Case11 : Union<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13>
         {
@@ -473,8 +470,8 @@ namespace Lantedor.Media.Common
             { if (f11 != null) f11(Item); }
             public bool Equals(Case11 other) { return !ReferenceEquals(other, null) && EqualityComparer<T11>.Default.Equals(Item, other.Item); }
             public override bool Equals(object other) { return Equals(other as Case11); }
-            public override int GetHashCode() { return Item.GetHashCode(); }
-            public override string ToString() { return typeof(T11).Name + " { " + Item.ToString() + " } "; }
+            public override int GetHashCode() { return EqualityComparer<T11>.Default.GetHashCode(Item); }
+            public override string ToString() { return typeof(T11).Name + " { " + Item + " } "; }
         }
         public sealed class Case12 : Union<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13>
         {
@@ -512,8 +509,8 @@ namespace Lantedor.Media.Common
             { if (f12 != null) f12(Item); }
             public bool Equals(Case12 other) { return !ReferenceEquals(other, null) && EqualityComparer<T12>.Default.Equals(Item, other.Item); }
             public override bool Equals(object other) { return Equals(other as Case12); }
-            public override int GetHashCode() { return Item.GetHashCode(); }
-            public override string ToString() { return typeof(T12).Name + " { " + Item.ToString() + " } "; }
+            public override int GetHashCode() { return EqualityComparer<T12>.Default.GetHashCode(Item); }
+            public override string ToString() { return typeof(T12).Name + " { " + Item + " } "; }
         }
         public sealed class Case13 : Union<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13>
         {
@@ -551,8 +548,8 @@ namespace Lantedor.Media.Common
             { if (f13 != null) f13(Item); }
             public bool Equals(Case13 other) { return !ReferenceEquals(other, null) && EqualityComparer<T13>.Default.Equals(Item, other.Item); }
             public override bool Equals(object other) { return Equals(other as Case13); }
-            public override int GetHashCode() { return Item.GetHashCode(); }
-            public override string ToString() { return typeof(T13).Name + " { " + Item.ToString() + " } "; }
+            public override int GetHashCode() { return EqualityComparer<T13>.Default.GetHashCode(Item); }
+            public override string ToString() { return typeof(T13).Name + " { " + Item + " } "; }
         }
         
         /// <summary>

@@ -231,14 +231,14 @@ namespace Lantedor.Media.Common
 			{
 				// Must stay consistent with Equals: equal items give equal hashes because both
 				// rely on the item's own equality.
-				return Item.GetHashCode();
+				return EqualityComparer<T1>.Default.GetHashCode(Item);
 			}
 
 			public override string ToString()
 			{
 				// Output form: kind name, then the value in braces with a trailing space. For
 				// example, an Int32 of 5 prints "Int32 { 5 } ".
-				return typeof(T1).Name + " { " + Item.ToString() + " } ";
+				return typeof(T1).Name + " { " + Item + " } ";
 			}
 		}
 
@@ -299,12 +299,12 @@ namespace Lantedor.Media.Common
 
 			public override int GetHashCode()
 			{
-				return Item.GetHashCode();
+				return EqualityComparer<T2>.Default.GetHashCode(Item);
 			}
 
 			public override string ToString()
 			{
-				return typeof(T2).Name + " { " + Item.ToString() + " } ";
+				return typeof(T2).Name + " { " + Item + " } ";
 			}
 		}
 
@@ -363,12 +363,12 @@ namespace Lantedor.Media.Common
 
 			public override int GetHashCode()
 			{
-				return Item.GetHashCode();
+				return EqualityComparer<T3>.Default.GetHashCode(Item);
 			}
 
 			public override string ToString()
 			{
-				return typeof(T3).Name + " { " + Item.ToString() + " } ";
+				return typeof(T3).Name + " { " + Item + " } ";
 			}
 		}
 
@@ -427,12 +427,12 @@ namespace Lantedor.Media.Common
 
 			public override int GetHashCode()
 			{
-				return Item.GetHashCode();
+				return EqualityComparer<T4>.Default.GetHashCode(Item);
 			}
 
 			public override string ToString()
 			{
-				return typeof(T4).Name + " { " + Item.ToString() + " } ";
+				return typeof(T4).Name + " { " + Item + " } ";
 			}
 		}
 
@@ -491,12 +491,12 @@ namespace Lantedor.Media.Common
 
 			public override int GetHashCode()
 			{
-				return Item.GetHashCode();
+				return EqualityComparer<T5>.Default.GetHashCode(Item);
 			}
 
 			public override string ToString()
 			{
-				return typeof(T5).Name + " { " + Item.ToString() + " } ";
+				return typeof(T5).Name + " { " + Item + " } ";
 			}
 		}
 
@@ -555,12 +555,12 @@ namespace Lantedor.Media.Common
 
 			public override int GetHashCode()
 			{
-				return Item.GetHashCode();
+				return EqualityComparer<T6>.Default.GetHashCode(Item);
 			}
 
 			public override string ToString()
 			{
-				return typeof(T6).Name + " { " + Item.ToString() + " } ";
+				return typeof(T6).Name + " { " + Item + " } ";
 			}
 		}
 
@@ -619,12 +619,12 @@ namespace Lantedor.Media.Common
 
 			public override int GetHashCode()
 			{
-				return Item.GetHashCode();
+				return EqualityComparer<T7>.Default.GetHashCode(Item);
 			}
 
 			public override string ToString()
 			{
-				return typeof(T7).Name + " { " + Item.ToString() + " } ";
+				return typeof(T7).Name + " { " + Item + " } ";
 			}
 		}
 
@@ -683,12 +683,12 @@ namespace Lantedor.Media.Common
 
 			public override int GetHashCode()
 			{
-				return Item.GetHashCode();
+				return EqualityComparer<T8>.Default.GetHashCode(Item);
 			}
 
 			public override string ToString()
 			{
-				return typeof(T8).Name + " { " + Item.ToString() + " } ";
+				return typeof(T8).Name + " { " + Item + " } ";
 			}
 		}
 
@@ -747,12 +747,12 @@ namespace Lantedor.Media.Common
 
 			public override int GetHashCode()
 			{
-				return Item.GetHashCode();
+				return EqualityComparer<T9>.Default.GetHashCode(Item);
 			}
 
 			public override string ToString()
 			{
-				return typeof(T9).Name + " { " + Item.ToString() + " } ";
+				return typeof(T9).Name + " { " + Item + " } ";
 			}
 		}
 

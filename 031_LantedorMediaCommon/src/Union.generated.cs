@@ -76,10 +76,10 @@ namespace Lantedor.Media.Common
             /// </summary>
             public override bool Equals(object other) => Equals(other as Case1);
             /// <summary>
-            /// A null Item makes this call throw NullReferenceException, unlike Equals, which
-            /// accepts null Items.
+            /// The item is hashed with the same default comparer Equals uses, so a null Item is
+            /// accepted here too.
             /// </summary>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T1>.Default.GetHashCode(Item);
             /// <summary>
             /// Prints the type name and the item: an int 5 gives "Int32 { 5 } " with a trailing
             /// space, and a null Item prints as nothing.
@@ -165,9 +165,9 @@ namespace Lantedor.Media.Common
             public bool Equals(Case1 other) => !ReferenceEquals(other, null) && EqualityComparer<T1>.Default.Equals(Item, other.Item);
             public override bool Equals(object other) => Equals(other as Case1);
             /// <summary>
-            /// A null Item throws here in the same way as in the single-type union.
+            /// A null Item is hashed in the same way as in the single-type union.
             /// </summary>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T1>.Default.GetHashCode(Item);
             public override string ToString() => typeof(T1).Name + " { " + Item + " } ";
         }
         /// <summary>
@@ -199,7 +199,7 @@ namespace Lantedor.Media.Common
             /// </summary>
             public bool Equals(Case2 other) => !ReferenceEquals(other, null) && EqualityComparer<T2>.Default.Equals(Item, other.Item);
             public override bool Equals(object other) => Equals(other as Case2);
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T2>.Default.GetHashCode(Item);
             public override string ToString() => typeof(T2).Name + " { " + Item + " } ";
         }
         #endregion
@@ -284,10 +284,9 @@ namespace Lantedor.Media.Common
             public bool Equals(Case1 other) => !ReferenceEquals(other, null) && EqualityComparer<T1>.Default.Equals(Item, other.Item);
             public override bool Equals(object other) => Equals(other as Case1);
             /// <summary>
-            /// A null Item throws NullReferenceException here, so only cases with non-null items
-            /// can be used as hash keys.
+            /// A null Item is hashed by the default comparer, so any case can be used as a hash key.
             /// </summary>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T1>.Default.GetHashCode(Item);
             public override string ToString() => typeof(T1).Name + " { " + Item + " } ";
         }
         /// <summary>
@@ -315,7 +314,7 @@ namespace Lantedor.Media.Common
 
             public bool Equals(Case2 other) => !ReferenceEquals(other, null) && EqualityComparer<T2>.Default.Equals(Item, other.Item);
             public override bool Equals(object other) => Equals(other as Case2);
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T2>.Default.GetHashCode(Item);
             public override string ToString() => typeof(T2).Name + " { " + Item + " } ";
         }
         /// <summary>
@@ -347,7 +346,7 @@ namespace Lantedor.Media.Common
             /// </summary>
             public bool Equals(Case3 other) => !ReferenceEquals(other, null) && EqualityComparer<T3>.Default.Equals(Item, other.Item);
             public override bool Equals(object other) => Equals(other as Case3);
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T3>.Default.GetHashCode(Item);
             public override string ToString() => typeof(T3).Name + " { " + Item + " } ";
         }
         #endregion
@@ -439,9 +438,9 @@ namespace Lantedor.Media.Common
             public bool Equals(Case1 other) => !ReferenceEquals(other, null) && EqualityComparer<T1>.Default.Equals(Item, other.Item);
             public override bool Equals(object other) => Equals(other as Case1);
             /// <summary>
-            /// A null Item throws NullReferenceException here, although Equals accepts it.
+            /// A null Item is hashed by the default comparer, as Equals accepts it.
             /// </summary>
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T1>.Default.GetHashCode(Item);
             public override string ToString() => typeof(T1).Name + " { " + Item + " } ";
         }
         /// <summary>
@@ -469,7 +468,7 @@ namespace Lantedor.Media.Common
 
             public bool Equals(Case2 other) => !ReferenceEquals(other, null) && EqualityComparer<T2>.Default.Equals(Item, other.Item);
             public override bool Equals(object other) => Equals(other as Case2);
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T2>.Default.GetHashCode(Item);
             public override string ToString() => typeof(T2).Name + " { " + Item + " } ";
         }
         /// <summary>
@@ -497,7 +496,7 @@ namespace Lantedor.Media.Common
 
             public bool Equals(Case3 other) => !ReferenceEquals(other, null) && EqualityComparer<T3>.Default.Equals(Item, other.Item);
             public override bool Equals(object other) => Equals(other as Case3);
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T3>.Default.GetHashCode(Item);
             public override string ToString() => typeof(T3).Name + " { " + Item + " } ";
         }
         /// <summary>
@@ -525,7 +524,7 @@ namespace Lantedor.Media.Common
 
             public bool Equals(Case4 other) => !ReferenceEquals(other, null) && EqualityComparer<T4>.Default.Equals(Item, other.Item);
             public override bool Equals(object other) => Equals(other as Case4);
-            public override int GetHashCode() => Item.GetHashCode();
+            public override int GetHashCode() => EqualityComparer<T4>.Default.GetHashCode(Item);
             /// <summary>
             /// For a generic item type the name keeps its arity suffix, such as "List`1", since
             /// Type.Name is used rather than a formatted name.

@@ -148,6 +148,15 @@ public class UnionTests
         Assert.Equal<Union<int, string>>(Union<int, string>.Create(4), number);
         Assert.NotEqual(number, text);
     }
+
+    [Fact]
+    public void Union_HoldingNullHashesAndPrints()
+    {
+        Union<int, string> none = (string)null;
+
+        Assert.Contains(none, new HashSet<Union<int, string>> { (string)null });
+        Assert.Equal("String {  } ", none.ToString());
+    }
 }
 
 public class DataContractTests
