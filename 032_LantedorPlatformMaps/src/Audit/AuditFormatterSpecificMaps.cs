@@ -178,6 +178,7 @@ namespace Lantedor.Platform.Maps.Audit
 			else
 			{
 				// Any non-opacity entry other than Add, including Remove, uses the removal text.
+				itemChanged = auditDataListItemAddition.ItemName;
 				message = auditDataListItemAddition.ChangeType == ListItemAdditionType.Add
 				? TLanguage.GetString(13143, culture)
 				: TLanguage.GetString(13144, culture);
