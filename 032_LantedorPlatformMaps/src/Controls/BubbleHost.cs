@@ -139,7 +139,7 @@ namespace Lantedor.Platform.Maps.Controls
         /// </summary>
         public void Refresh()
         {
-            if (m_mapInstance != null && View != null)
+            if (m_mapInstance != null && View != null && Bubble != null)
             {
                 if (View is PolygonShapeItem)
                 {
