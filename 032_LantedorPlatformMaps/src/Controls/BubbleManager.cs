@@ -41,6 +41,8 @@ namespace Lantedor.Platform.Maps.Controls
         private readonly Queue<TileBox> m_tileBoxPool = new Queue<TileBox>(16);
         private IDatastoreProxy m_proxy;
         private readonly List<EntityMapItem> m_entitiesOnMap = new List<EntityMapItem>();
+        private readonly Dictionary<EntityMapItem, KeyValuePair<MouseEventHandler, MouseEventHandler>> m_entityMouseHandlers =
+            new Dictionary<EntityMapItem, KeyValuePair<MouseEventHandler, MouseEventHandler>>();
         private IWorkspace m_workspace;
         /// <summary>
         /// Per-map copies of bubbles that were moved before their tile closed. Entries are added by
@@ -163,8 +165,12 @@ namespace Lantedor.Platform.Maps.Controls
             {
                 // Each call builds a new closure bound to this tile box, so the handler knows
                 // which tile to update.
-                mapItem.MouseEnter += OnEntityMapItemMouseEnter(tileBox);
-                mapItem.MouseLeave += OnEntityMapItemMouseLeave(tileBox);
+                MouseEventHandler enterHandler = OnEntityMapItemMouseEnter(tileBox);
+                MouseEventHandler leaveHandler = OnEntityMapItemMouseLeave(tileBox);
+                mapItem.MouseEnter += enterHandler;
+                mapItem.MouseLeave += leaveHandler;
+                m_entityMouseHandlers[mapItem] =
+                    new KeyValuePair<MouseEventHandler, MouseEventHandler>(enterHandler, leaveHandler);
             }
 
             var host = new TileBubbleHost(bubble, tileBox);
@@ -618,10 +624,12 @@ namespace Lantedor.Platform.Maps.Controls
 
             m_tileBubbles.Remove(view);
 
-            if (view is EntityMapItem entityMapItem)
+            if (view is EntityMapItem entityMapItem &&
+                m_entityMouseHandlers.TryGetValue(entityMapItem, out KeyValuePair<MouseEventHandler, MouseEventHandler> handlers))
             {
-                entityMapItem.MouseEnter -= OnEntityMapItemMouseEnter(tileBox);
-                entityMapItem.MouseLeave -= OnEntityMapItemMouseLeave(tileBox);
+                entityMapItem.MouseEnter -= handlers.Key;
+                entityMapItem.MouseLeave -= handlers.Value;
+                m_entityMouseHandlers.Remove(entityMapItem);
             }
             if (viewCallback != null)
             {
