@@ -11,7 +11,7 @@ public sealed class MapFloorDataItemRow : MapFloorDataItem
     /// <summary>
     /// Dependency property for AreaId.
     /// </summary>
-    public static readonly DependencyProperty AreaIdProperty = DependencyProperty.Register("AreaId", typeof(Guid), typeof(FloorsSettingsDlg), new PropertyMetadata(Guid.Empty));
+    public static readonly DependencyProperty AreaIdProperty = DependencyProperty.Register(nameof(AreaId), typeof(Guid), typeof(MapFloorDataItemRow), new PropertyMetadata(Guid.Empty));
 
     /// <summary>
     /// Dependency property for CustomIcon.
