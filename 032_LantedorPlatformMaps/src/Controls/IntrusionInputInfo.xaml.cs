@@ -290,7 +290,7 @@ namespace Lantedor.Platform.Maps.Controls
             // Keeps only the areas of the parent unit whose Inputs list contains this input.
             var parentNames = parent.IntrusionAreas
                                     .Select(area => m_workspace.Proxy.EntityManager.GetEntity<IBOIntrusionArea>(area))
-                                    .Where(area => area.Inputs.Contains(device.EntityGuid))
+                                    .Where(area => area != null && area.Inputs.Contains(device.EntityGuid))
                                     .Select(area => area.Name)
                                     .ToList();
             // Names are shown one per line; for example, ["North", "Lobby"] becomes
