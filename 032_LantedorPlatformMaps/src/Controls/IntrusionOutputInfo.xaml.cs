@@ -124,6 +124,7 @@ namespace Lantedor.Platform.Maps.Controls
                 // Assigned before InitializeComponent so the trigger list is already in place when
                 // the XAML bindings are first evaluated.
                 OutputTriggerList = new OutputTriggerList(workspace, mapDevice);
+                IsAnyOutputBehaviour = true;
             }
 
             InitializeComponent();
