@@ -68,9 +68,9 @@ namespace Lantedor.Platform.Maps.Controls
                 LockZoom = map.LockZoom;
             }
 
-            // The map is reloaded when the resolved id differs from the current one while a map
-            // service exists, or the same id is kept with no service, or the parent map changed.
-            if ((actualMapId != m_mapId) == (m_mapService != null) || m_parentMapId != ParentMapId)
+            // The map is reloaded when the resolved id differs from the current one, when no map
+            // service exists, or when the parent map changed.
+            if (actualMapId != m_mapId || m_mapService == null || m_parentMapId != ParentMapId)
             {
                 m_mapId = actualMapId;
                 m_parentMapId = ParentMapId;
