@@ -515,9 +515,9 @@ namespace Lantedor.Platform.Maps.Controls
             {
                 if (m_hiddenEventsItems.Any(i => i.UniqueId == view.UniqueId))
                 {
-                    // Remove uses the list's own equality, not UniqueId. A different instance with
-                    // the same UniqueId may therefore stay in the list.
-                    m_hiddenEventsItems.Remove(view);
+                    // The stored entry is matched by UniqueId, so it is removed even when it is a
+                    // different instance from the given view.
+                    m_hiddenEventsItems.Remove(m_hiddenEventsItems.First(i => i.UniqueId == view.UniqueId));
                 }
 
                 // Bubbles are refreshed even when the view was not hidden.
