@@ -183,10 +183,10 @@ namespace Lantedor.Platform.Maps.Controls
                             // and view is dropped.
                             this.SelectedItems?.RemoveAll(t => t != this.RequestedEntity.EntityGuid);
 
-                            // This lambda reads view.MapObject before the null check below, so
-                            // view must not be null when RequestedEntity is set.
+                            // This lambda reads view.MapObject only when view is not null; with
+                            // no view nothing is removed here.
                             this.m_currentlySelected?.RemoveAll(
-                                x => x.MapObject.Guid != view.MapObject.Guid);
+                                x => view != null && x.MapObject.Guid != view.MapObject.Guid);
 
                             if (view != null)
                             {
