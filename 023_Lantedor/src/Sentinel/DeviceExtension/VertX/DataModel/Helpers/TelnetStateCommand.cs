@@ -84,16 +84,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers
                 // closing is treated as requested and not reported as a failure.
                 m_disconnectRequested = true;
 
-                if (m_socket != null)
-                {
-                    try { m_socket.Shutdown(SocketShutdown.Both); }
-                    catch { }
-
-                    try { m_socket.Close(); }
-                    catch { }
-
-                    m_socket = null;
-                }
+                CloseSocket();
 
                 if (m_command != null)
                 {
@@ -205,6 +196,20 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers
         }
 
 
+        private void CloseSocket()
+        {
+            if (m_socket != null)
+            {
+                try { m_socket.Shutdown(SocketShutdown.Both); }
+                catch { }
+
+                try { m_socket.Close(); }
+                catch { }
+
+                m_socket = null;
+            }
+        }
+
         private void FireDisconnected()
         {
             lock (m_disconnectSync)
@@ -219,16 +224,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers
                 return;
             }
 
-            if (m_socket != null)
-            {
-                try { m_socket.Shutdown(SocketShutdown.Both); }
-                catch { }
-
-                try { m_socket.Close(); }
-                catch { }
-
-                m_socket = null;
-            }
+            CloseSocket();
             
             // OnCommandFailure and FireConnectionLost run only for drops nobody asked for. The
             // disconnect command is always queued.
