@@ -24,6 +24,17 @@ namespace TelroTo.Common.Helpers
             get { return false; }
         }
 
+        // Throws when the write lock is not taken in time, so that no writer goes on without it.
+        private bool EnterWriteLock(int timeout)
+        {
+            if (!ReaderWriterLock.TryEnterWriteLock(timeout))
+            {
+                throw new TimeoutException();
+            }
+
+            return true;
+        }
+
         public T this[int index]
         {
             get
@@ -32,11 +43,7 @@ namespace TelroTo.Common.Helpers
             }
             set
             {
-                bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
-                if (!result)
-                {
-                    throw new TimeoutException();
-                }
+                bool result = EnterWriteLock(InternalTimeout);
                 try
                 {
                     List[index] = value;
@@ -53,11 +60,7 @@ namespace TelroTo.Common.Helpers
 
         public void Add(T t)
         {
-            bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
-            if (!result)
-            {
-                throw new TimeoutException();
-            }
+            bool result = EnterWriteLock(InternalTimeout);
             try
             {
                 List.Add(t);
@@ -73,11 +76,7 @@ namespace TelroTo.Common.Helpers
 
         public void AddRange(IEnumerable<T> l)
         {
-            bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
-            if (!result)
-            {
-                throw new TimeoutException();
-            }
+            bool result = EnterWriteLock(InternalTimeout);
             try
             {
                 List.AddRange(l);
@@ -93,11 +92,7 @@ namespace TelroTo.Common.Helpers
 
         public void Remove(T t)
         {
-            bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
-            if (!result)
-            {
-                throw new TimeoutException();
-            }
+            bool result = EnterWriteLock(InternalTimeout);
             try
             {
                 List.Remove(t);
@@ -113,11 +108,7 @@ namespace TelroTo.Common.Helpers
 
         public void RemoveAll(Predicate<T> match)
         {
-            bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
-            if (!result)
-            {
-                throw new TimeoutException();
-            }
+            bool result = EnterWriteLock(InternalTimeout);
             try
             {
                 List.RemoveAll(match);
@@ -133,11 +124,7 @@ namespace TelroTo.Common.Helpers
 
         public void Clear()
         {
-            bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
-            if (!result)
-            {
-                throw new TimeoutException();
-            }
+            bool result = EnterWriteLock(InternalTimeout);
             try
             {
                 List.Clear();
@@ -169,11 +156,7 @@ namespace TelroTo.Common.Helpers
 
         public void Insert(int index, T item)
         {
-            bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
-            if (!result)
-            {
-                throw new TimeoutException();
-            }
+            bool result = EnterWriteLock(InternalTimeout);
             try
             {
                 List.Insert(index, item);
@@ -189,11 +172,7 @@ namespace TelroTo.Common.Helpers
 
         public void RemoveAt(int index)
         {
-            bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
-            if (!result)
-            {
-                throw new TimeoutException();
-            }
+            bool result = EnterWriteLock(InternalTimeout);
             try
             {
                 List.RemoveAt(index);
@@ -241,11 +220,7 @@ namespace TelroTo.Common.Helpers
 
         bool ICollection<T>.Remove(T item)
         {
-            bool result = ReaderWriterLock.TryEnterWriteLock(InternalTimeout);
-            if (!result)
-            {
-                throw new TimeoutException();
-            }
+            bool result = EnterWriteLock(InternalTimeout);
             try
             {
                 return List.Remove(item);
@@ -282,11 +257,7 @@ namespace TelroTo.Common.Helpers
 
         public void ExecuteWithWriterLock(Action action)
         {
-            bool result = ReaderWriterLock.TryEnterWriteLock(ExternalWriterTimeout);
-            if (!result)
-            {
-                throw new TimeoutException();
-            }
+            bool result = EnterWriteLock(ExternalWriterTimeout);
             try
             {
                 action.Invoke();
