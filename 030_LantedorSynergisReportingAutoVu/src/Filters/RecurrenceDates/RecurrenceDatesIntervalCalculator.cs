@@ -120,6 +120,27 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
             return newDate;
         }
 
+        /// <summary>Tells whether the day of the month comes in one of the years reached from the year by steps of yearStep.</summary>
+        protected static bool DayOccursInYears(int year, int month, int day, int yearStep)
+        {
+            // The Gregorian calendar repeats every 400 years.
+            for (var i = 0; i < 400; i++)
+            {
+                var y = year + i * yearStep;
+                if (y < DateTime.MinValue.Year || y > DateTime.MaxValue.Year)
+                {
+                    return false;
+                }
+
+                if (day <= DateTime.DaysInMonth(y, month))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
         /// <summary>Removes the utc offset before starting calculation.</summary>
         /// <param name="dateTime">Date time where the utc offset and daylight saving time need to be removed.</param>
         protected DateTime RemoveUtcOffset(DateTime dateTime)

@@ -98,26 +98,6 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
         
         #region Private Methods
 
-        private static bool DayOccursInYears(int year, int month, int day, int yearStep)
-        {
-            // The Gregorian calendar repeats every 400 years.
-            for (var i = 0; i < 400; i++)
-            {
-                var y = year + i * yearStep;
-                if (y < DateTime.MinValue.Year || y > DateTime.MaxValue.Year)
-                {
-                    return false;
-                }
-
-                if (day <= DateTime.DaysInMonth(y, month))
-                {
-                    return true;
-                }
-            }
-
-            return false;
-        }
-
         private DateTime? CalculateFirstCurrentStartDateAbsolute()
         {
             if (OnDayNumber == 0)

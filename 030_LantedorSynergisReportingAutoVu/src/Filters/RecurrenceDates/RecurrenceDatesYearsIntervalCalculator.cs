@@ -137,17 +137,17 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Filters.RecurrenceDates
                     return default(DateTime?);
                 }
 
-                // When the start year and the rate never reach a year divisible by four, no candidate
+                // When the start year and the rate never reach a leap year, no candidate
                 // is a leap year; without this check the search below would never end.
-                if (OnDayNumber == 29 && (CurrentStartDateTime.Year % 4) % (RepeatRate % 4 == 0 ? 4 : RepeatRate % 2 == 0 ? 2 : 1) != 0)
+                if (OnDayNumber == 29 && !DayOccursInYears(CurrentStartDateTime.Year, (int)Month.February, OnDayNumber, RepeatRate))
                 {
                     return default(DateTime?);
                 }
 
                 //Find next leap year from the current start date
                 var year = CurrentStartDateTime.Year;
-                // Steps by RepeatRate until reaching a leap year. A rate of 0 here would loop
-                // forever.
+                // Steps by RepeatRate until reaching a leap year, which the check above makes sure
+                // comes.
                 while(OnDayNumber == 29 && !DateTime.IsLeapYear(year))
                 {
                     year = year + RepeatRate;
