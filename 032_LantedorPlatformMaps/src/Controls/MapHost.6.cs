@@ -178,7 +178,7 @@ namespace Lantedor.Platform.Maps.Controls
                 // The views are deselected before their bubbles are detached.
                 view.IsSelected = false;
 
-                m_currentlySelected.RemoveAll(x => x.UniqueId == view.Id);
+                m_currentlySelected.RemoveAll(x => x.UniqueId == view.UniqueId);
             }
 
             m_bubbleManager.Detach(views);
@@ -444,9 +444,8 @@ namespace Lantedor.Platform.Maps.Controls
             availableBubble.Bubble.IsMoved = true;
             availableBubble.Bubble.MovedOffset = previousBubbleControl.MovedPixelLocation;
             availableBubble.Bubble.MovedCoordinateLocation = previousBubbleControl.MovedCoordinateLocation;
-            // TileBox.IsPinned is set to the opposite of the previous bubble's pinned state, while
-            // the bubble keeps that state.
-            availableBubble.TileBox.IsPinned = !previousBubbleControl.IsPinned;
+            // TileBox.IsPinned and the bubble both keep the previous bubble's pinned state.
+            availableBubble.TileBox.IsPinned = previousBubbleControl.IsPinned;
             availableBubble.Bubble.IsPinned = previousBubbleControl.IsPinned;
 
             SelectItem(currentView, true);
