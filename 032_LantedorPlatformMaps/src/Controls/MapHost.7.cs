@@ -531,6 +531,11 @@ namespace Lantedor.Platform.Maps.Controls
 					TaskEx.FireAndForget(Dispatcher.InvokeAsync(updateState).Task);
 				}
 			}
+			catch
+			{
+				// A cancelled or failed pass produces no items. The steps below still run, and
+				// IsCalculatingItems is cleared only if this pass was not replaced.
+			}
 			finally
 			{
 				m_isQueryUpdatingMapObjects = false;
