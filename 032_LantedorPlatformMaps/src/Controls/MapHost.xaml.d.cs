@@ -104,14 +104,14 @@ public partial class MapHost : UserControl, IMapHost
                                              && centerY >= lassoTop && centerY <= lassoTop + LassoRectangle.ActualHeight;
                         if (isInsideLasso)
                         {
-                            // Layouts go to their own list; any other entity, including a layout
-                            // already recorded, falls through to the items list if it is not
+                            // Layouts go to their own list; any other entity goes to the items
+                            // list. Either way an id is added only if it is not
                             // already there.
                             if (entity is MOTileLayout && layoutsHit.All(id => id != entityId))
                             {
                                 layoutsHit.Add(entityId);
                             }
-                            else if (itemsHit.All(id => id != entityId))
+                            else if (!(entity is MOTileLayout) && itemsHit.All(id => id != entityId))
                             {
                                 itemsHit.Add(entityId);
                             }
