@@ -172,7 +172,7 @@ public partial class MapHostDlg : ModalPopup
             m_mapHost.ClearSelection();
             // Set after clearing the host selection, so a later Close keeps the SelectedEntity
             // already reported instead of resetting it again.
-            HasSelectedEntity = true;
+            HasSelectedEntity = SelectedEntity != Guid.Empty;
         }
         base.Close();
     }
@@ -202,7 +202,7 @@ public partial class MapHostDlg : ModalPopup
 
     private void OnBackButtonClick(object sender, RoutedEventArgs e)
     {
-        // Close runs first and sets HasSelectedEntity to true. The reset below it makes going back
+        // Close runs first and may leave HasSelectedEntity true. The reset below it makes going back
         // report that nothing was picked.
         Close();
         HasSelectedEntity = false;
