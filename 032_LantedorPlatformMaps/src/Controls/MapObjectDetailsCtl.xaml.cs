@@ -59,7 +59,7 @@ namespace Lantedor.Platform.Maps.Controls
 
             // Link.Value throws when Link has no value, so every map object shown must be linked.
             var linkedEntity = proxy.EntityManager.GetEntity<IBOEntity>(mapObject.Link.Value);
-            var moType = new MapObjectDetailsItem("Entity Type", moDataType) { MapObjectData = mapObject.Data };
+            var moType = new MapObjectDetailsItem("Entity Type", moDataType) { MapObjectData = mapObject.Data ?? string.Empty };
             m_mapObjectDetails.Add(moType);
 
             // "None" shows when the proxy finds no entity for the link.
