@@ -444,13 +444,14 @@ namespace Lantedor.Platform.Maps.Controls
                 }
             }
 
-            // The old image is cleared and IsReady reset so the next visible state rebuilds the
-            // background for the new map.
+            // The old image is cleared and IsReady reset so the background is rebuilt for the new
+            // map, at once if the panel stays visible, else when it next becomes visible.
             MapImage = null;
             IsReady = false;
             IsMapSupported = isMapSupported;
 
             EvaluateVisibility();
+            OnIsMiniMapVisibleChanged();
 
             m_logger.TraceDebug($"Setting mini map to {m_mapId}. IsMapSupported = {isMapSupported}");
         }
@@ -658,10 +659,10 @@ namespace Lantedor.Platform.Maps.Controls
 
                 using (Graphics gr = Graphics.FromImage(miniMap))
                 {
-                    gr.DrawImage(leftTopTile, 0, 0);
-                    gr.DrawImage(rightTopTile, tileWidth, 0);
-                    gr.DrawImage(leftBottomTile, 0, tileHeight); 
-                    gr.DrawImage(rightBottomTile, tileWidth, tileHeight);
+                    gr.DrawImage(leftTopTile, 0, 0, tileWidth, tileHeight);
+                    gr.DrawImage(rightTopTile, tileWidth, 0, tileWidth, tileHeight);
+                    gr.DrawImage(leftBottomTile, 0, tileHeight, tileWidth, tileHeight); 
+                    gr.DrawImage(rightBottomTile, tileWidth, tileHeight, tileWidth, tileHeight);
                 }
             }
             else
@@ -874,19 +875,25 @@ namespace Lantedor.Platform.Maps.Controls
                     return;
                 }
 
+                Guid mapId = m_mapId;
                 try
                 {
                     m_isLoadingBackground = true;
-                    IBOMap mapEntity = m_workspace?.Proxy?.EntityManager.GetEntity<IBOMap>(m_mapId);
+                    IBOMap mapEntity = m_workspace?.Proxy?.EntityManager.GetEntity<IBOMap>(mapId);
                     if (mapEntity != null)
                     {
-                        MapImage = await CreateFirstZoomLevelImageAsync(mapEntity);
+                        BitmapSource image = await CreateFirstZoomLevelImageAsync(mapEntity);
 
-                        UpdateMiniMapBackground(mapEntity);
-                        // IsReady is set even when the image came back null, because
-                        // CreateFirstZoomLevelImageAsync logs and swallows its own errors. A
-                        // failed image is therefore not retried until SetMap is called again.
-                        IsReady = true;
+                        if (mapId == m_mapId)
+                        {
+                            MapImage = image;
+
+                            UpdateMiniMapBackground(mapEntity);
+                            // IsReady is set even when the image came back null, because
+                            // CreateFirstZoomLevelImageAsync logs and swallows its own errors. A
+                            // failed image is therefore not retried until SetMap is called again.
+                            IsReady = true;
+                        }
                     }
                 }
                 catch (Exception ex)
@@ -897,6 +904,11 @@ namespace Lantedor.Platform.Maps.Controls
                 finally
                 {
                     m_isLoadingBackground = false;
+                }
+
+                if (mapId != m_mapId)
+                {
+                    await UpdateMiniMapAsync();
                 }
             }
         }
