@@ -158,7 +158,7 @@ namespace Lantedor.Platform.Maps.Controls
         {
             if (m_dicPolygons.TryGetValue(id, out var p))
             {
-                m_polygons.Remove(p);
+                m_polygons.RemoveAll(item => item.UniqueId == id);
                 m_dicPolygons.Remove(id);
                 // The zone is taken out of both collections before the map region is removed, and
                 // Removed gets the stored copy.
@@ -215,10 +215,10 @@ namespace Lantedor.Platform.Maps.Controls
             if (Map != null)
             {
                 MapSurfaceEditor = Map.Overlay.FindFirstVisualChildOfType<MapSurfaceEditor>();
-                MapSurfaceEditor.IsEditable = true;
                 // Set default surface editor values
                 if (MapSurfaceEditor != null)
                 {
+                    MapSurfaceEditor.IsEditable = true;
                     const double defaultOpacity = 0.7;
 
                     MapSurfaceEditor.ItemOpacity = defaultOpacity;
