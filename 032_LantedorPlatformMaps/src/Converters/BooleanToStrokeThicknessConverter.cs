@@ -10,9 +10,9 @@ namespace Lantedor.Platform.Maps.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Non-bool input gives 0, hiding the stroke; the result is an int although the
-            // declared target is Double.
-            return value is bool ? (bool)value ? 1 : 0 : (object)0;
+            // Non-bool input gives 0, hiding the stroke; the result is a Double, matching the
+            // declared target.
+            return value is bool ? (bool)value ? 1.0 : 0.0 : (object)0.0;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
