@@ -382,8 +382,10 @@ namespace Lantedor.Platform.Maps.Designer
             }
 
             // Each toolbar item is initialized with no owner and wrapped in a DesignerToolbarItem.
-            // Designer.ToolbarItems is not cleared first, so every call appends one more wrapper
-            // per item.
+            // Designer.ToolbarItems is cleared first, so a repeated call rebuilds the wrappers
+            // instead of appending them.
+            Designer.ToolbarItems.Clear();
+
             foreach (MapToolbarItem mapToolbarItem in ToolbarItems)
             {
                 mapToolbarItem.Initialize(Workspace, null);
@@ -406,10 +408,12 @@ namespace Lantedor.Platform.Maps.Designer
                 return;
             }
 
+            Designer.MenuItems.Clear();
+
             foreach (MenuItem menuItem in m_menuItems)
             {
                 // Menu items are added as they are, without a wrapper. As with toolbar items, the
-                // target collection is not cleared first.
+                // target collection is cleared first.
                 Designer.MenuItems.Add(menuItem);
 
                 foreach (var subItem in menuItem.Items)

@@ -724,6 +724,9 @@ namespace Lantedor.Platform.Maps.Editor.Designer
                 return;
             }
 
+            // Cleared first, like the tool categories, so a repeated call does not duplicate items.
+            Designer.ToolbarItems.Clear();
+
             foreach (MapToolbarItem mapToolbarItem in ToolbarItems)
             {
                 // Each item is initialized with the workspace before it is wrapped for the
@@ -747,7 +750,9 @@ namespace Lantedor.Platform.Maps.Editor.Designer
             }
 
             // Only top-level items are added to the designer menu. Nested MapMenuItem entries are
-            // initialized through UpdateMenuItem but stay under their parent.
+            // initialized through UpdateMenuItem but stay under their parent. Cleared first, so a
+            // repeated call does not add the same items twice.
+            Designer.MenuItems.Clear();
             foreach (MenuItem item in m_menuItems)
             {
                 if (item is MapMenuItem)
