@@ -118,9 +118,9 @@ namespace Lantedor.Platform.Maps.Designer.ToolbarItems
         protected override void OnPreviewMouseLeftButtonUp(MouseButtonEventArgs e)
         {
             base.OnPreviewMouseLeftButtonUp(e);
-            // Releasing the left button anywhere inside the item closes the popup, unless a
-            // subclass returns true from KeepFocusOnClick.
-            if (!KeepFocusOnClick)
+            // Releasing the left button anywhere inside the item, except over the main button which
+            // toggles the popup itself, closes the popup, unless a subclass returns true from KeepFocusOnClick.
+            if (!KeepFocusOnClick && !(Template?.FindName("PART_MainButton", this) is Button mainButton && mainButton.IsMouseOver))
             {
                 IsPopupOpen = false;
             }
