@@ -508,6 +508,7 @@ namespace Lantedor.Platform.Maps.Editor.Designer
         {
             //If is in preview mode, we need to close preview control resource and open the expanded window
             var videoService = Workspace.Services.Get<IVideoService>();
+            CloseExpandedVideo();
             // The window is kept so CloseExpandedVideo can close it. Without a video service, it
             // is set to null.
             m_expandedWindow =
@@ -518,6 +519,7 @@ namespace Lantedor.Platform.Maps.Editor.Designer
         {
             // Does nothing when no expanded window was opened.
             m_expandedWindow?.Close();
+            m_expandedWindow = null;
         }
 
         private void DisposeVideoPreviewControl()
@@ -592,6 +594,7 @@ namespace Lantedor.Platform.Maps.Editor.Designer
             }
             else
             {
+                CloseExpandedVideo();
                 ShowPreviewVideo();
                 m_previewMinimized = false;
             }
