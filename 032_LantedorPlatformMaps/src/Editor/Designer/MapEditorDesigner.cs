@@ -422,7 +422,7 @@ namespace Lantedor.Platform.Maps.Editor.Designer
 
         /// <summary>
         /// Order matters: the old overlay is closed before it is replaced, and the new overlay is
-        /// opened only after the designer holds it.
+        /// opened only after the designer, when present, holds it.
         /// </summary>
         private void OnCanvasOverlayChanged(MapDesignerOverlayTool previousTool, MapDesignerOverlayTool newTool)
         {
@@ -431,7 +431,10 @@ namespace Lantedor.Platform.Maps.Editor.Designer
                 previousTool.OnClosed();
             }
 
-            Designer.SurfaceEditorOverlay = newTool;
+            if (Designer != null)
+            {
+                Designer.SurfaceEditorOverlay = newTool;
+            }
 
             if (newTool != null)
             {
@@ -657,6 +660,7 @@ namespace Lantedor.Platform.Maps.Editor.Designer
                 // The surface editor is set up first, so the canvas events are wired before tools
                 // and widgets are initialized against this control.
                 UpdateSurfaceEditor();
+                Designer.SurfaceEditorOverlay = CanvasOverlay;
                 UpdateToolbarItems();
                 UpdateMenuItems();
                 UpdateToolCategories();
