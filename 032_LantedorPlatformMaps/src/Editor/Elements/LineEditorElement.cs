@@ -214,7 +214,7 @@ namespace Lantedor.Platform.Maps.Editor.Elements
         {
             var points = new List<Point>();
 
-            var innerLineStartPoint = m_startPosition;
+            var innerLineStartPoint = new Point(X, Y);
             // The end is computed as start plus (X2, Y2). This holds only while X1 and Y1 stay at
             // 0, which the normalization keeps.
             var innerLineEndPoint = new Point(innerLineStartPoint.X + m_line.X2, innerLineStartPoint.Y + m_line.Y2);
