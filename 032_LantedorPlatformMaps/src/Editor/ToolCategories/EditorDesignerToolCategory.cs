@@ -1,6 +1,7 @@
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
 using Lantedor.Platform.Maps.Editor.Tools.EditorDesignerTools;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Windows;
@@ -27,6 +28,7 @@ namespace Lantedor.Platform.Maps.Editor.ToolCategories
             typeof(EditorDesignerToolCategory));
 
         private readonly ObservableCollection<EditorDesignerTool> m_tools = new ObservableCollection<EditorDesignerTool>();
+        private readonly List<object> m_logicalTools = new List<object>();
 
         /// <summary>
         ///     Gets or sets the name of the tool category.
@@ -105,6 +107,7 @@ namespace Lantedor.Platform.Maps.Editor.ToolCategories
                     // Tools become logical children so resource lookup and inherited property
                     // values flow from the category into them.
                     this.AddLogicalChild(tool);
+                    m_logicalTools.Add(tool);
                 }
             }
             else if (e.Action == NotifyCollectionChangedAction.Remove)
@@ -112,17 +115,19 @@ namespace Lantedor.Platform.Maps.Editor.ToolCategories
                 foreach (var tool in e.OldItems)
                 {
                     this.RemoveLogicalChild(tool);
+                    m_logicalTools.Remove(tool);
                 }
             }
             else if (e.Action == NotifyCollectionChangedAction.Reset)
             {
-                if (this.LogicalChildren != null)
+                // A Reset carries no OldItems, and LogicalChildren of a ContentControl yields only
+                // its Content, so the tools taken in above are released from m_logicalTools.
+                foreach (var tool in m_logicalTools)
                 {
-                    while (this.LogicalChildren.MoveNext())
-                    {
-                        this.RemoveLogicalChild(this.LogicalChildren.Current);
-                    }
+                    this.RemoveLogicalChild(tool);
                 }
+
+                m_logicalTools.Clear();
             }
 
             // Runs after every kind of collection change, including Reset, so visibility always

@@ -1,6 +1,7 @@
 namespace Lantedor.Platform.Windows.Controls.Tools.Categories
 {
     using System;
+    using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Collections.Specialized;
     using System.Windows;
@@ -18,6 +19,7 @@ namespace Lantedor.Platform.Windows.Controls.Tools.Categories
         /// every change for the life of the instance.
         /// </summary>
         private readonly ObservableCollection<DesignerTool> m_tools = new ObservableCollection<DesignerTool>();
+        private readonly List<object> m_logicalTools = new List<object>();
 
         /// <summary>
         /// No default value is registered, so Title is null until set.
@@ -97,6 +99,7 @@ namespace Lantedor.Platform.Windows.Controls.Tools.Categories
                 foreach (object newItem in e.NewItems)
                 {
                     AddLogicalChild(newItem);
+                    m_logicalTools.Add(newItem);
                 }
             }
             else if (e.Action == NotifyCollectionChangedAction.Remove)
@@ -104,12 +107,16 @@ namespace Lantedor.Platform.Windows.Controls.Tools.Categories
                 foreach (object newItem in e.OldItems)
                 {
                     RemoveLogicalChild(newItem);
+                    m_logicalTools.Remove(newItem);
                 }
             }
-            else if (e.Action == NotifyCollectionChangedAction.Reset && LogicalChildren != null)
+            else if (e.Action == NotifyCollectionChangedAction.Reset)
             {
-                while (LogicalChildren.MoveNext())
-                    RemoveLogicalChild(LogicalChildren.Current);
+                // A Reset carries no OldItems, and LogicalChildren of a ContentControl yields only
+                // its Content, so the tools taken in above are released from m_logicalTools.
+                foreach (object tool in m_logicalTools)
+                    RemoveLogicalChild(tool);
+                m_logicalTools.Clear();
             }
         }
 
