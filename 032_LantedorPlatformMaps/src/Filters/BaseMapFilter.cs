@@ -154,7 +154,7 @@ namespace Lantedor.Platform.Maps.Filters
         private void OnCanvasModeChanged(object sender, EventArgs e)
         {
             // Fetches the host only once a mapping page is active and none is held yet.
-            if (Workspace.ActiveMonitor.ActivePage is IMappingPage && m_mapHost == null)
+            if (Workspace.ActiveMonitor.ActivePage is IMappingPage && m_mapHost == null && m_mapEngine != null)
             {
                 m_mapHost = GetMapHost(m_mapEngine);
             }
@@ -203,7 +203,7 @@ namespace Lantedor.Platform.Maps.Filters
                     }
 
                     // Render objects on map if so needed.
-                    if(mapEngine.IsMapLoaded)
+                    if(mapEngine != null && mapEngine.IsMapLoaded)
                     {
                         RenderPolygons();
                     }
@@ -465,7 +465,7 @@ namespace Lantedor.Platform.Maps.Filters
 
         private void UnsubscribeFromReportPage()
         {
-            if (Workspace.ActiveMonitor.ActivePage is IMappingPage mappingPage)
+            if (Workspace?.ActiveMonitor?.ActivePage is IMappingPage mappingPage)
             {
                 mappingPage.CanvasModeChanged -= OnCanvasModeChanged;
             }
