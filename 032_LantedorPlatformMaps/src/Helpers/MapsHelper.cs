@@ -1546,6 +1546,7 @@ namespace Lantedor.Platform.Maps.Helpers
             }
 
             var configurers = new List<IEsriConfigurer>();
+            IEsriConfigurer localConfiguer = null;
 
             foreach (var item in list)
             {
@@ -1577,10 +1578,13 @@ namespace Lantedor.Platform.Maps.Helpers
                 }
 
                 // Create local configurer
-                var localConfiguer = esriEngine.CreateConfigurer("Default.ESRI.xml", EsriConstants.LocalLayersConfigurer);
-                if (localConfiguer != null)
+                if (localConfiguer == null)
                 {
-                    configurers.Add(localConfiguer);
+                    localConfiguer = esriEngine.CreateConfigurer("Default.ESRI.xml", EsriConstants.LocalLayersConfigurer);
+                    if (localConfiguer != null)
+                    {
+                        configurers.Add(localConfiguer);
+                    }
                 }
             }
 
@@ -2053,14 +2057,14 @@ namespace Lantedor.Platform.Maps.Helpers
                                         {
                                             double centerLatitude = rect.Latitude;
                                             double centerLongitude = rect.Longitude;
-                                            double relativeHeight = rect.RelativeHeight;
-                                            double relativeWidth = rect.RelativeWidth;
+                                            double relativeHeight = rect.RelativeHeight / 2;
+                                            double relativeWidth = rect.RelativeWidth / 2;
                                             List<System.Windows.Point> points = new List<System.Windows.Point>(4)
                                             {
                                                 new System.Windows.Point(centerLongitude - relativeWidth, centerLatitude + relativeHeight),
                                                 new System.Windows.Point(centerLongitude + relativeWidth, centerLatitude + relativeHeight),
-                                                new System.Windows.Point(centerLongitude - relativeWidth, centerLatitude - relativeHeight),
-                                                new System.Windows.Point(centerLongitude + relativeWidth, centerLatitude - relativeHeight)
+                                                new System.Windows.Point(centerLongitude + relativeWidth, centerLatitude - relativeHeight),
+                                                new System.Windows.Point(centerLongitude - relativeWidth, centerLatitude - relativeHeight)
                                             };
 
                                             foreach (var index in GeofenceFromPoints(_locations, points))
