@@ -153,7 +153,7 @@ namespace Lantedor.Platform.Maps.Items
             HandleSingleClick();
 
             var actionService = Workspace.Services.Get<IActionService>();
-            if (actionService != null)
+            if (actionService != null && Actions != null)
             {
                 // Hot actions that cannot be converted are skipped. Nothing launches if none
                 // convert.
