@@ -168,7 +168,7 @@ namespace Lantedor.Platform.Maps.Items
                 // The play button is offered only for a selected, running plan with a non-blank
                 // definition, and only when the current user holds RunActionPlan on it. In every
                 // other case the popup is hidden.
-                if (IsSelected && m_boActionPlan.Running && !String.IsNullOrWhiteSpace(m_boActionPlan.ActionPlanDefinition) && 
+                if (IsSelected && m_boActionPlan != null && m_boActionPlan.Running && !String.IsNullOrWhiteSpace(m_boActionPlan.ActionPlanDefinition) && 
                     Proxy.SecurityManager.IsPrivilegeGranted(Privilege.RunActionPlan, Proxy.CurrentUserGuid, m_boActionPlan.EntityGuid))
                 {
                     EnsureContentBuilt();
