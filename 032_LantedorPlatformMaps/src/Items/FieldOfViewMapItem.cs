@@ -725,9 +725,11 @@ namespace Lantedor.Platform.Maps.Items
 		            ShowFieldOfView = moFieldOfViewEntity.ShowFieldOfView;
 		        }
 		    }
-            // Subscribes on every call, including the call from OnApplyTemplate.
+            // Subscribes on every call, including the call from OnApplyTemplate, after removing
+            // any earlier subscription so the handler is attached only once.
             if (MapEngine != null)
             {
+                MapEngine.ViewChanged -= OnMapEngineViewChanged;
                 MapEngine.ViewChanged += OnMapEngineViewChanged;
             }
 		}
