@@ -137,8 +137,14 @@ public abstract class LinksItem : IdentityItem, ILinksItem
         }
     }
 
-    private void OnLinksBoxCloseRequested(object sender, EventArgs e)
+    private void OnLinksBoxCloseRequested(object sender, DependencyPropertyChangedEventArgs e)
     {
+        // The box is closed when its bubble hides it (close button, auto-hide or another content).
+        if ((bool)e.NewValue || !IsLinksBoxOpen)
+        {
+            return;
+        }
+
         IsLinksBoxOpen = false;
 
         HideNotification();
@@ -208,6 +214,7 @@ public abstract class LinksItem : IdentityItem, ILinksItem
             }
 
             linksBox.EntityClicked += OnLinksBoxEntityClicked;
+            linksBox.IsVisibleChanged += OnLinksBoxCloseRequested;
 
             m_popupContent = linksBox;
         }
@@ -410,10 +417,14 @@ public abstract class LinksItem : IdentityItem, ILinksItem
     {
         if (MapObject is MOLink linksObject)
         {
-            // Links is replaced by the map object's collection without moving the
-            // CollectionChanged handler, so tooltip updates follow only the collection subscribed
-            // in the constructor.
-            Links = linksObject.Links;
+            // Links is replaced by the map object's collection (or an empty one) and the
+            // CollectionChanged handler moves with it, so tooltip updates follow the shown collection.
+            if (Links != null)
+            {
+                Links.CollectionChanged -= OnLinksChanged;
+            }
+            Links = linksObject.Links ?? [];
+            Links.CollectionChanged += OnLinksChanged;
 
             if (m_popupContent is LinksBox box)
             {
