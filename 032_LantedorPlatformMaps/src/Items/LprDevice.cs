@@ -152,13 +152,13 @@ namespace Lantedor.Platform.Maps.Items
         }
 
         /// <summary>
-        /// Only acts when the item is already selected. Otherwise the click is left unhandled.
+        /// Only acts when the item is not yet selected. Otherwise the click is left unhandled.
         /// </summary>
         protected override bool HandleSingleClick()
         {
             if (MapHost != null
              && EntityId != Guid.Empty
-             && IsSelected)
+             && !IsSelected)
             {
                 MapHost.SelectItem(this, true);
                 return true;

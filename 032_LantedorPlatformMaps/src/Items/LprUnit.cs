@@ -191,11 +191,11 @@ namespace Lantedor.Platform.Maps.Items
         /// <returns><see langword="true"/> if the click was handled, <see langword="false"/> otherwise</returns>
         protected override bool HandleSingleClick()
         {
-            // Only acts when the item is already selected and has an entity. Otherwise the click
+            // Only acts when the item is not yet selected and has an entity. Otherwise the click
             // is left unhandled.
             if (MapHost != null
              && EntityId != Guid.Empty
-             && IsSelected)
+             && !IsSelected)
             {
                 MapHost.SelectItem(this, true);
                 return true;

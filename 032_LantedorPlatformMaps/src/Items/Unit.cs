@@ -85,11 +85,11 @@ namespace Lantedor.Platform.Maps.Items
 
         protected override bool HandleSingleClick()
         {
-            // A click only selects the unit when it is hosted, bound to an entity and already
+            // A click only selects the unit when it is hosted, bound to an entity and not yet
             // selected. Otherwise it returns false and leaves the click unhandled.
             if (MapHost != null &&
                 EntityId != Guid.Empty &&
-                IsSelected)
+                !IsSelected)
             {
                 MapHost.SelectItem(this, true);
                 return true;
