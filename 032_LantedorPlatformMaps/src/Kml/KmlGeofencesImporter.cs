@@ -139,8 +139,8 @@ namespace Lantedor.Platform.Maps.Kml
                     try
                     {
                         // Seeded with opposite extremes so the first vertex sets every bound. With
-                        // no drawn vertices they stay at these extremes, and viewArea is still
-                        // built from them and success is set.
+                        // no drawn vertices they stay at these extremes, and viewArea is left
+                        // null while success is still set.
                         var minLat = double.MaxValue;
                         var minLng = double.MaxValue;
                         var maxLat = double.MinValue;
@@ -259,7 +259,10 @@ namespace Lantedor.Platform.Maps.Kml
 
                         // The corner order is north, west, south, east; e.g. lats 45..46 and lngs
                         // 7..8 give (46, 7, 45, 8).
-                        viewArea = new LatLngRectangle(maxLat, minLng, minLat, maxLng);
+                        if (selection.Count > 0)
+                        {
+                            viewArea = new LatLngRectangle(maxLat, minLng, minLat, maxLng);
+                        }
 
                         success = true;
                     }
