@@ -25,10 +25,11 @@ namespace Lantedor.Platform.Maps.Layers.Visual
         private readonly MapLine m_line;
         private readonly MapPolygon m_polygon;
         /// <summary>
-        /// Filled in the constructor, and also appended to each time GeometryFromPoints draws a
-        /// hole.
+        /// Filled in the constructor, and also holds the hole points added by GeometryFromPoints
+        /// during the latest render.
         /// </summary>
         private readonly List<Coordinate> m_coordinates = new List<Coordinate>();
+        private readonly int m_outerCoordinateCount;
 
         /// <summary>
         /// Gets the name of the item used for identification.
@@ -107,6 +108,7 @@ namespace Lantedor.Platform.Maps.Layers.Visual
             m_polygon = polygon;
 
             InitializeMapObject(polygon.MapPoints);
+            m_outerCoordinateCount = m_coordinates.Count;
         }
 
         #endregion Constructors
@@ -384,6 +386,8 @@ namespace Lantedor.Platform.Maps.Layers.Visual
                 // Callers must check IsInnerBoundaryDefined first.
                 throw new InvalidOperationException("Calling GetCombinedGeometry without inner boundaries is not allowed");
             }
+
+            m_coordinates.RemoveRange(m_outerCoordinateCount, m_coordinates.Count - m_outerCoordinateCount);
 
             foreach (var mapPointList in MapPolygon.MapInnerPoints)
             {
