@@ -195,9 +195,9 @@ namespace Lantedor.Platform.Maps.Layers.Visual
             // cleared and collapsed.
             if ( !position.IsEmpty )
             {
-                RenderVisual( new Point( position.X, position.Y ), true );
-
                 Visibility = System.Windows.Visibility.Visible;
+
+                RenderVisual( new Point( position.X, position.Y ), true );
 
                 VisualOpacity = 1.0;
             }
@@ -318,12 +318,12 @@ namespace Lantedor.Platform.Maps.Layers.Visual
                     {
                         lock ( s_bufferUri )
                         {
-                            // A hit returns straight away, including a null entry stored after a
-                            // failed load, so a failing URI yields null rather than the default
-                            // image until the next cleanup tick.
-                            if ( s_bufferUri.TryGetValue( mapIcon.IconUri, out target ) )
+                            // A hit returns straight away; a null entry stored after a failed
+                            // load yields the default image until the next cleanup tick.
+                            ImageSource cached;
+                            if ( s_bufferUri.TryGetValue( mapIcon.IconUri, out cached ) )
                             {
-                                return target;
+                                return cached ?? target;
                             }
                         }
 
@@ -432,7 +432,7 @@ namespace Lantedor.Platform.Maps.Layers.Visual
                         break;
 
                     case ExternalSystem.HotSpotUnits.Fraction:
-                        xpos = xpos - width * hotSpotX;
+                        xpos = xpos - width * m_symbol.IconUri.HotSpotX;
                         break;
 
                     case ExternalSystem.HotSpotUnits.InsetPixels:
@@ -471,7 +471,7 @@ namespace Lantedor.Platform.Maps.Layers.Visual
                     case ExternalSystem.HotSpotUnits.Fraction:
                         // The fraction is taken from the bottom, so 0 aligns the bottom of the
                         // image with the point and 1 aligns the top.
-                        ypos = ypos - height + hotSpotY * height;
+                        ypos = ypos - height + m_symbol.IconUri.HotSpotY * height;
                         break;
 
                     case ExternalSystem.HotSpotUnits.InsetPixels:
