@@ -66,9 +66,8 @@ namespace Lantedor.Platform.Maps.Layers.Visuals
             // tick and the interval is counted from when the handler finishes.
             m_timerRefresh.Stop();
             TimerTick?.Invoke(sender, new RefreshableKmlEventArgs(Url, XmlLayer));
-            // Restarts even if a handler disposed the layer, and then throws because the field is
-            // null.
-            m_timerRefresh.Start();
+            // Skips the restart if a handler disposed the layer, because the field is then null.
+            m_timerRefresh?.Start();
         }
 
         /// <summary>
