@@ -69,7 +69,8 @@ namespace Lantedor.Platform.Maps.Logic.Cluster
             {
                 // Clustering runs off the UI thread. The canvas can be disposed meanwhile, which
                 // is why it is read with a null check here.
-                clusterItems = await Task.Run(() => ClusteringHandler.Clusterize(Dispatcher, FilterItems(itemsToClusterize), m_mapCanvas?.MapEngine, token));
+                var filteredItems = FilterItems(itemsToClusterize);
+                clusterItems = await Task.Run(() => ClusteringHandler.Clusterize(Dispatcher, filteredItems, m_mapCanvas?.MapEngine, token));
             }
 
             if (token.IsCancellationRequested)
