@@ -275,10 +275,9 @@ namespace Lantedor.Platform.Maps.Logic.SmartClick
 
             foreach (MOShape item in blockingItems.OrderByDescending(item => item.Altitude)) // the highest item takes precedence
             {
-                // In this overload the centre is built as (Latitude, Longitude), while corners and
-                // the camera use (X = longitude, Y = latitude). Rotation pivots on that point as
-                // it stands.
-                Point itemPoint = new Point(item.Latitude, item.Longitude);
+                // In this overload the centre, the corners and the camera all use
+                // (X = longitude, Y = latitude). Rotation pivots on the centre.
+                Point itemPoint = new Point(item.Longitude, item.Latitude);
 
                 for (int i = 0; i < item.Points.Count; i++)
                 {
