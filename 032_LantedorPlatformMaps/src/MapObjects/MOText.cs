@@ -125,7 +125,7 @@ namespace Lantedor.Platform.Maps.MapObjects
                 BorderThickness = textSerializedData.BorderThickness;
                 // FontFamily is built from the saved string. A missing FontFamily element leaves
                 // that string null.
-                FontFamily = new FontFamily(textSerializedData.FontFamily);
+                FontFamily = textSerializedData.FontFamily != null ? new FontFamily(textSerializedData.FontFamily) : null;
                 FontSize = textSerializedData.FontSize;
                 // Only italic and normal survive a reload; any other font style reads back as
                 // normal.
