@@ -22,5 +22,17 @@ namespace Lantedor.Platform.Maps.Tests
             Assert.Equal(line.Points, read.Points);
             Assert.Equal(3, read.X2);
         }
+
+        [Fact]
+        public void MapObjectsWhoseDataHoldsAControlCharacterStillComeBackFromTheirXml()
+        {
+            // A vertical tab typed into a text object: the XML keeps it raw, which no XML reader takes.
+            var saved = new MapObjectsSerializer { MapObjects = new List<MapObjectSerializer> { new MapObjectSerializer { XmlData = "<Text>a\u000Bb</Text>", Points = new List<Point>() } } };
+
+            var read = MapObjectsSerializer.Deserialize(saved.Serialize());
+
+            Assert.NotNull(read);
+            Assert.Equal("<Text>ab</Text>", Assert.Single(read.MapObjects).XmlData);
+        }
     }
 }

@@ -3,6 +3,7 @@ namespace Lantedor.Platform.Maps.MapObjects
     using Lantedor.Platform.Interfaces.Maps;
     using System;
     using System.Collections.Generic;
+    using System.Text.RegularExpressions;
     using System.Windows;
     using System.Xml;
     using System.Xml.Serialization;
@@ -133,7 +134,9 @@ namespace Lantedor.Platform.Maps.MapObjects
                 {
                     var xmlSerializer = new XmlSerializer(typeof(MapObjectsSerializer));
 
-                    using (var reader = new System.IO.StringReader(xml))
+                    // Serialize writes control characters in Data as they are, which no XML reader
+                    // takes, so they are dropped before reading and the map objects still load.
+                    using (var reader = new System.IO.StringReader(Regex.Replace(xml, @"[\x00-\x08\x0B\x0C\x0E-\x1F]", string.Empty)))
                     {
                         deserializedMapObjects = xmlSerializer.Deserialize(reader) as MapObjectsSerializer;
                     }
