@@ -166,6 +166,8 @@ namespace Lantedor.Platform.Maps.Monitoring.Controls
                     {
                         // Without a cardholder there is no name or photo to reveal, so the panel
                         // is pinned visible.
+                        CardholderName = string.Empty;
+                        CardholderImage = null;
                         m_controlAnimater.SetIsControlAlwaysVisible(true);
                     }
                 }
