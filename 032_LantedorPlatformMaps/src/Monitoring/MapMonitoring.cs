@@ -271,12 +271,19 @@ namespace Lantedor.Platform.Maps.Monitoring
                                     // An empty build result moves on to the next token.
                                     if (objects is not null && objects.Any())
                                     {
-                                        mapObjects.AddRange(objects);
-                                        
                                         lock (m_datums)
                                         {
+                                            // Another pass may have recorded this datum while
+                                            // this build was awaited; its objects are kept.
+                                            if (m_datums.ContainsKey(key))
+                                            {
+                                                break;
+                                            }
+
                                             m_datums.Add(key, new DatumInstance(statefulDatum, objects));
                                         }
+
+                                        mapObjects.AddRange(objects);
 
                                         // One successful build per datum. Later tokens are not
                                         // used, so a datum tied to several shown entities is drawn
