@@ -25,6 +25,7 @@ namespace Lantedor.Platform.Maps.Storage
             #region Members
 
             private readonly CloudBlockBlob m_blob;
+            private bool m_disposed;
 
             #endregion
 
@@ -49,6 +50,11 @@ namespace Lantedor.Platform.Maps.Storage
             {
                 // The whole buffer is rewound and uploaded when the stream is disposed, so nothing
                 // reaches the blob before that. An upload exception propagates out of Dispose.
+                if (m_disposed)
+                {
+                    return;
+                }
+                m_disposed = true;
                 Flush();
                 Seek(0, SeekOrigin.Begin);
 
