@@ -107,12 +107,16 @@ namespace Lantedor.Platform.Maps.Storage
         /// <returns></returns>
         public virtual Stream GetStream(string fileKey, FileAccess access)
         {
-            // Read opens an existing file and throws if it is missing. Any other access creates
-            // the file when absent and keeps existing content without truncating it.
+            // Read opens an existing file and throws if it is missing. Write creates the file or
+            // replaces its content. ReadWrite creates the file when absent and keeps existing content.
             FileMode fileMode = FileMode.OpenOrCreate;
             if (access == FileAccess.Read)
             {
                 fileMode = FileMode.Open;
+            }
+            else if (access == FileAccess.Write)
+            {
+                fileMode = FileMode.Create;
             }
 
             var path = Path.Combine(m_outputFolder, fileKey);
