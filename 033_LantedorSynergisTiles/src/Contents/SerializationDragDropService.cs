@@ -28,6 +28,7 @@ namespace Lantedor.Synergis.Tiles.Contents
         private readonly IList<Assembly> m_assembliesRegistered = new List<Assembly>();
         private readonly Dictionary<string, ContractTypeLink> m_serializableContentTypeTable = new Dictionary<string, ContractTypeLink>();
         private readonly Dictionary<Type, XmlSerializer> m_typeSerializerTable = new Dictionary<Type, XmlSerializer>();
+        private readonly object m_lock = new object();
         private Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace m_workspace;
 
         #endregion Fields
@@ -38,9 +39,12 @@ namespace Lantedor.Synergis.Tiles.Contents
         {
             // Unsubscribing first stops workspace events from queueing further registration work.
             UnsubscribeWorkspace();
-            m_serializableContentTypeTable.Clear();
-            m_typeSerializerTable.Clear();
-            m_assembliesRegistered.Clear();
+            lock (m_lock)
+            {
+                m_serializableContentTypeTable.Clear();
+                m_typeSerializerTable.Clear();
+                m_assembliesRegistered.Clear();
+            }
             // Drops pending tasks queued with this service as owner, such as those from
             // ValidateRegisterType.
             DispatcherThreadPool.Default.ClearPendingTasks(this);
@@ -63,9 +67,15 @@ namespace Lantedor.Synergis.Tiles.Contents
                     // return null.
                     xmlReader.MoveToContent();
 
-                    if (m_serializableContentTypeTable.ContainsKey(xmlReader.Name))
+                    ContractTypeLink contractTypeLink;
+                    bool found;
+                    lock (m_lock)
                     {
-                        var contractTypeLink = m_serializableContentTypeTable[xmlReader.Name];
+                        found = m_serializableContentTypeTable.TryGetValue(xmlReader.Name, out contractTypeLink);
+                    }
+
+                    if (found)
+                    {
                         var serializer = GetXmlSerializer(contractTypeLink.SurrogateType);
 
                         if (serializer != null)
@@ -117,10 +127,13 @@ namespace Lantedor.Synergis.Tiles.Contents
             var xmlTypeAttributeName = GetXmlTypeAttributeName(surrogateType);
             // Surrogates without an XmlType name, or whose name is already taken, are ignored
             // without error.
-            if (!string.IsNullOrEmpty(xmlTypeAttributeName) && !m_serializableContentTypeTable.ContainsKey(xmlTypeAttributeName))
+            lock (m_lock)
             {
-                m_serializableContentTypeTable.Add(xmlTypeAttributeName,
-                                                      new ContractTypeLink(contentType, surrogateType));
+                if (!string.IsNullOrEmpty(xmlTypeAttributeName) && !m_serializableContentTypeTable.ContainsKey(xmlTypeAttributeName))
+                {
+                    m_serializableContentTypeTable.Add(xmlTypeAttributeName,
+                                                          new ContractTypeLink(contentType, surrogateType));
+                }
             }
         }
 
@@ -182,9 +195,12 @@ namespace Lantedor.Synergis.Tiles.Contents
             }
 
             var xmlTypeAttributeName = GetXmlTypeAttributeName(surrogateType);
-            if (!string.IsNullOrEmpty(xmlTypeAttributeName) && m_serializableContentTypeTable.ContainsKey(xmlTypeAttributeName))
+            lock (m_lock)
             {
-                m_serializableContentTypeTable.Remove(xmlTypeAttributeName);
+                if (!string.IsNullOrEmpty(xmlTypeAttributeName) && m_serializableContentTypeTable.ContainsKey(xmlTypeAttributeName))
+                {
+                    m_serializableContentTypeTable.Remove(xmlTypeAttributeName);
+                }
             }
         }
 
@@ -276,26 +292,29 @@ namespace Lantedor.Synergis.Tiles.Contents
         private XmlSerializer GetXmlSerializer(Type surrogateType)
         {
             // Serializers are built on first use and cached per surrogate type.
-            if (!m_typeSerializerTable.TryGetValue(surrogateType, out XmlSerializer xmlSerializer))
+            lock (m_lock)
             {
-                try
+                if (!m_typeSerializerTable.TryGetValue(surrogateType, out XmlSerializer xmlSerializer))
                 {
-                    var xmlMappings = new List<XmlMapping>() { GetXmlMapping(surrogateType) };
-                    var serializers = XmlSerializer.FromMappings(xmlMappings.ToArray());
-                    if (serializers.Length == 1)
+                    try
                     {
-                        xmlSerializer = serializers[0];
+                        var xmlMappings = new List<XmlMapping>() { GetXmlMapping(surrogateType) };
+                        var serializers = XmlSerializer.FromMappings(xmlMappings.ToArray());
+                        if (serializers.Length == 1)
+                        {
+                            xmlSerializer = serializers[0];
+                        }
+
+                        m_typeSerializerTable.Add(surrogateType, serializers[0]);
                     }
+                    catch (Exception)
+                    {
+                        // Ignore
+                    }
+                }
 
-                    m_typeSerializerTable.Add(surrogateType, serializers[0]);
-                }
-                catch (Exception)
-                {
-                    // Ignore
-                }
+                return xmlSerializer;
             }
-
-            return xmlSerializer;
         }
 
         private string GetXmlTypeAttributeName(Type classType)
@@ -347,7 +366,7 @@ namespace Lantedor.Synergis.Tiles.Contents
 
                 foreach (var t in types)
                 {
-                    m_typeSerializerTable.Add(t, serializers[index]);
+                    m_typeSerializerTable[t] = serializers[index];
                     index++;
                 }
             }
@@ -435,12 +454,15 @@ namespace Lantedor.Synergis.Tiles.Contents
             // loaded module.
             ThreadPool.QueueUserWorkItem(_ =>
             {
-                var assemblies = new List<Assembly>() { Assembly.GetExecutingAssembly() };
-                foreach (var module in m_workspace.Modules)
+                lock (m_lock)
                 {
-                    assemblies.Add(module.GetType().Assembly);
+                    var assemblies = new List<Assembly>() { Assembly.GetExecutingAssembly() };
+                    foreach (var module in m_workspace.Modules)
+                    {
+                        assemblies.Add(module.GetType().Assembly);
+                    }
+                    RegisterAssemblies(assemblies.ToArray());
                 }
-                RegisterAssemblies(assemblies.ToArray());
             });
         }
 
@@ -451,14 +473,17 @@ namespace Lantedor.Synergis.Tiles.Contents
                 // When modules load, every registered assembly's serializers are dropped and
                 // rebuilt, so array overrides include newly found surrogate types. Name-to-type
                 // links stay, and RegisterType keeps the first link for each name.
-                UnregisterAssemblies(m_assembliesRegistered.ToArray());
-
-                var assemblies = new List<Assembly>() { Assembly.GetExecutingAssembly() };
-                foreach (var module in m_workspace.Modules)
+                lock (m_lock)
                 {
-                    assemblies.Add(module.GetType().Assembly);
+                    UnregisterAssemblies(m_assembliesRegistered.ToArray());
+
+                    var assemblies = new List<Assembly>() { Assembly.GetExecutingAssembly() };
+                    foreach (var module in m_workspace.Modules)
+                    {
+                        assemblies.Add(module.GetType().Assembly);
+                    }
+                    RegisterAssemblies(assemblies.ToArray());
                 }
-                RegisterAssemblies(assemblies.ToArray());
             });
         }
 
