@@ -61,7 +61,7 @@ namespace Lantedor.Synergis.Tiles.Contents
         /// <summary>
         /// Gets whether the entity exists.
         /// </summary>
-        public override bool IsValid => Proxy.EntityManager.GetEntity<IBOEntity>(EntityGuid) != null;
+        public override bool IsValid => Proxy != null && Proxy.EntityManager.GetEntity<IBOEntity>(EntityGuid) != null;
 
         #endregion
 

@@ -94,7 +94,7 @@ namespace Lantedor.Synergis.Tiles.Contents
         /// Valid only while the entity manager still resolves the Guid, so a deleted entity makes
         /// the content invalid.
         /// </summary>
-        public override bool IsValid => Proxy.EntityManager.GetEntity<IBOEntity>(EntityGuid) != null;
+        public override bool IsValid => Proxy != null && Proxy.EntityManager.GetEntity<IBOEntity>(EntityGuid) != null;
 
         #endregion
 

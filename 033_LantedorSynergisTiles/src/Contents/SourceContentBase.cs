@@ -204,7 +204,7 @@ namespace Lantedor.Synergis.Tiles.Contents
             get
             {
                 // The group is valid only while the entity with Guid Source can be resolved.
-                return Proxy.EntityManager.GetEntity<IBOEntity>(Source) != null;
+                return Proxy != null && Proxy.EntityManager.GetEntity<IBOEntity>(Source) != null;
             }
         }
 
