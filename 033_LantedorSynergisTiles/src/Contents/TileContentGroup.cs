@@ -733,6 +733,10 @@ namespace Lantedor.Synergis.Tiles.Contents
 
         public void ClearContents()
         {
+            foreach (var content in m_contents)
+            {
+                UnsubscribeContent(content);
+            }
             m_contents.Clear();
             m_preparedContents.Clear();
         }
@@ -1477,6 +1481,10 @@ namespace Lantedor.Synergis.Tiles.Contents
             protected set
             {
                 // Clear raises a Reset notification before the new items are added one by one.
+                foreach (var content in m_contents)
+                {
+                    UnsubscribeContent(content);
+                }
                 m_contents.Clear();
                 m_preparedContents.Clear();
 
