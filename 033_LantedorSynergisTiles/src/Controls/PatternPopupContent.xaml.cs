@@ -610,6 +610,13 @@ namespace Lantedor.Synergis.Tiles.Controls
 
         private void OnLayoutSet()
         {
+            // While a load is running the panels do not exist yet. OnPatternsLoaded syncs the
+            // selection once they are built.
+            if (IsLoading)
+            {
+                return;
+            }
+
             UpdateSelectionFromPattern();
         }
 
