@@ -456,7 +456,7 @@ namespace Lantedor.Synergis.Tiles.Designer
 						foreach (var key in Presenter.PointsToLinesDictionnary.Keys.ToList())
 						{
 							PatternDesignerGridLineCtl lineCtl = Presenter.PointsToLinesDictionnary[key];
-							if (consecutiveLines.Contains(lineCtl))
+							if (consecutiveLines.Contains(lineCtl) || linesToRemove.Contains(lineCtl))
 							{
 								Presenter.PointsToLinesDictionnary.Remove(key);
 							}
