@@ -44,7 +44,7 @@ namespace Lantedor.Synergis.Tiles.Events
             m_events.Add(@event);
             OnPropertyChanged("Count");
             OnPropertyChanged("Item[]");
-            OnCollectionChanged(NotifyCollectionChangedAction.Add, @event, m_events.Count);
+            OnCollectionChanged(NotifyCollectionChangedAction.Add, @event, m_events.Count - 1);
             OnModified();
         }
 
