@@ -45,7 +45,10 @@ namespace Lantedor.Synergis.Tiles.Helpers
 		{
 			// This also drops the null entries seeded by InsertDefaultTypes, which are not
 			// re-added, so those names go through Type.GetType again.
-			this.m_dicTypes.Clear();
+			lock (this.m_dicTypes)
+			{
+				this.m_dicTypes.Clear();
+			}
 			TypeStore.Log("Type store has been cleaned.\r\n");
 		}
 
@@ -58,14 +61,17 @@ namespace Lantedor.Synergis.Tiles.Helpers
 			message.AppendLine("---------------------------------------------------------");
 			message.AppendLine("-- Type store diagnostic                               --");
 			message.AppendLine("---------------------------------------------------------");
-			message.AppendLine(string.Format("Count = {0}", m_dicTypes.Count));
-			message.AppendLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
-
-			int nIndex = 1;
-			foreach (KeyValuePair<string, Type> kvp in this.m_dicTypes)
+			lock (this.m_dicTypes)
 			{
-				// IsValid=False marks a name cached as unresolved.
-				message.AppendLine(string.Format("{0:00}: {1} (IsValid={2})", nIndex++, kvp.Key, (kvp.Value != null)));
+				message.AppendLine(string.Format("Count = {0}", m_dicTypes.Count));
+				message.AppendLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
+
+				int nIndex = 1;
+				foreach (KeyValuePair<string, Type> kvp in this.m_dicTypes)
+				{
+					// IsValid=False marks a name cached as unresolved.
+					message.AppendLine(string.Format("{0:00}: {1} (IsValid={2})", nIndex++, kvp.Key, (kvp.Value != null)));
+				}
 			}
 
 			message.AppendLine("---------------------------------------------------------");
@@ -103,22 +109,25 @@ namespace Lantedor.Synergis.Tiles.Helpers
 		public Type Get(string typeName)
 		{
 			Type type = null;
-			// A null typeName throws from ContainsKey, outside the try below.
-			if (this.m_dicTypes.ContainsKey(typeName))
+			lock (this.m_dicTypes)
 			{
-				type = this.m_dicTypes[typeName];
-			}
-			else
-			{
-				try
+				// A null typeName throws from ContainsKey, outside the try below.
+				if (this.m_dicTypes.ContainsKey(typeName))
 				{
-					type = Type.GetType(typeName);
-					// Failed lookups are cached too: a null from Type.GetType is stored, so later
-					// calls for that name return null without calling it again.
-					this.m_dicTypes.Add(typeName, type);
+					type = this.m_dicTypes[typeName];
 				}
-				catch
+				else
 				{
+					try
+					{
+						type = Type.GetType(typeName);
+						// Failed lookups are cached too: a null from Type.GetType is stored, so later
+						// calls for that name return null without calling it again.
+						this.m_dicTypes.Add(typeName, type);
+					}
+					catch
+					{
+					}
 				}
 			}
 
@@ -216,15 +225,18 @@ namespace Lantedor.Synergis.Tiles.Helpers
 					}
 				}
 
-				foreach (Type currentType in types)
+				lock (this.m_dicTypes)
 				{
-					string strTypeName = currentType.FullName;
-					// The ContainsKey check keeps the first type found for a name and leaves the
-					// seeded null entries unchanged, where Add would throw.
-					if (!string.IsNullOrEmpty(strTypeName) &&
-						!this.m_dicTypes.ContainsKey(strTypeName))
+					foreach (Type currentType in types)
 					{
-						this.m_dicTypes.Add(strTypeName, currentType);
+						string strTypeName = currentType.FullName;
+						// The ContainsKey check keeps the first type found for a name and leaves the
+						// seeded null entries unchanged, where Add would throw.
+						if (!string.IsNullOrEmpty(strTypeName) &&
+							!this.m_dicTypes.ContainsKey(strTypeName))
+						{
+							this.m_dicTypes.Add(strTypeName, currentType);
+						}
 					}
 				}
 			}
