@@ -86,6 +86,7 @@ namespace Lantedor.Platform.Tiles.Overlay
             // stored, but the HwndChanged subscription hooks it once a handle arrives.
             if (!m_windowHandles.ContainsKey(hchild))
             {
+                UsesPerPixelOpacity = container.UsesPerPixelOpacity;
                 HookHwnd(hchild, container.ResizeRedraw, container.Placement);
                 container.HwndChanged += OnTilePluginHwndChanged;
             }
@@ -208,7 +209,7 @@ namespace Lantedor.Platform.Tiles.Overlay
             WindowsAPI.SetWindowLong(hwnd, (int)GWL.GWL_STYLE, style);
 
             // Layered plus transparent lets mouse input pass through the window. The flag comes
-            // from the last presenter whose handle changed.
+            // from the presenter being hooked.
             if (UsesPerPixelOpacity)
             {
                 var exStyle = WindowsAPI.GetWindowLong(hwnd, (int)GWL.GWL_EXSTYLE);
