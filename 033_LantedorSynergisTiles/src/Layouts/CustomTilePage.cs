@@ -153,6 +153,8 @@ namespace Lantedor.Synergis.Tiles.Layouts
                     catch (Exception ex)
                     {
                         Console.WriteLine(ex.ToString());
+                        m_instance = null;
+                        return;
                     }
                 }
 
@@ -221,13 +223,18 @@ namespace Lantedor.Synergis.Tiles.Layouts
         {
             base.FillSerializationData(data);
 
-            // Without an adapter, Type and Data are left unset.
+            // Without an adapter, Type and Data are kept from stored data that failed to load, if any.
             if (data is CustomTilePageSerializationData serializationData && m_instance != null)
             {
                 serializationData.Type = m_instance.Type;
 
                 var contractData = m_instance.Serialize();
                 serializationData.Data = contractData;
+            }
+            else if (data is CustomTilePageSerializationData pendingData && m_serializedData != null)
+            {
+                pendingData.Type = m_serializedData.Type;
+                pendingData.Data = m_serializedData.Data;
             }
         }
 
