@@ -150,7 +150,7 @@ namespace Lantedor.Synergis.Tiles.Layouts
                 e.Cancel = !this.CanClose();               
             };
 
-            this.Dispatcher.SafeBeginInvoke(loggingOff);
+            this.Dispatcher.Invoke(loggingOff);
         }
 
         /// <summary>
