@@ -84,6 +84,7 @@ namespace Lantedor.Synergis.Tiles.Plugins
         {
             // Detaches the EntityInvalidated handler that Initialize attached.
             UnsubscribeProxy();
+            base.Dispose(disposing);
         }
 
         #endregion Protected methods
