@@ -288,11 +288,10 @@ namespace Lantedor.Synergis.Tiles
             // Listen for collection change event for right and bottom
             m_plugins.CollectionChanged += OnCollectionPluginsCollectionChanged;
 
-            // The animation objects are built only if EnableAnimations is already true at this
-            // point. The line above sets it to false, so they stay null here. The animated
-            // branches of ExpandSelectedTile and CollapseSelectedTile use these fields and must
-            // not run while they are null.
-            if (EnableAnimations == true)
+            // The animation objects are always built here, so the animated branches of
+            // ExpandSelectedTile and CollapseSelectedTile can run whenever EnableAnimations is
+            // turned on later.
+            if (m_expansionStoryboard == null)
             {
                 var time = new Duration(TimeSpan.FromMilliseconds(ExpansionTimeSpan));
 
@@ -776,7 +775,8 @@ namespace Lantedor.Synergis.Tiles
                 ClearExpandEffect();
             }
 
-            // IsApplyingLayout stays true until the deferred action in DeferApplyLayout runs.
+            // IsApplyingLayout stays true until the deferred action in DeferApplyLayout runs, or
+            // until a layout that is not in canvas mode is met below.
             IsApplyingLayout = true;
             var displayedLayout = Layout;
             var unpackedContent = (ITileContentGroup)null;
@@ -790,6 +790,8 @@ namespace Lantedor.Synergis.Tiles
 
             if (displayedLayout is { IsCanvasMode: false })
             {
+                IsApplyingLayout = false;
+                ReconnectTiles();
                 return;
             }
 
@@ -1211,7 +1213,7 @@ namespace Lantedor.Synergis.Tiles
                             if (content == null)
                             {
                                 string validformat = GetDraggableFormat(item);
-                                content = item.GetData(validformat) as ITileContentGroup;
+                                content = validformat != null ? item.GetData(validformat) as ITileContentGroup : null;
                             }
 
                             if (content != null && IsContentSupported(content))
@@ -2029,7 +2031,11 @@ namespace Lantedor.Synergis.Tiles
                 double canvasRatio = m_grid.ActualWidth / m_grid.ActualHeight;
                 double selectedTileRatio = m_selectedTile.GetDesiredRatio();
 
-                if (canvasRatio > selectedTileRatio)
+                if (selectedTileRatio == 0)
+                {
+                    m_selectedTile.Margin = new Thickness(ExpansionOffset);
+                }
+                else if (canvasRatio > selectedTileRatio)
                 {
                     double tileHeight = m_grid.ActualHeight - ExpansionOffset;
                     double tileWidth = m_grid.ActualWidth - tileHeight * selectedTileRatio;
@@ -2067,6 +2073,7 @@ namespace Lantedor.Synergis.Tiles
                     dpd.RemoveValueChanged(DisplayedLayout, OnSelectedStateChanged);
                 }
                 UnsubscribeProxy();
+                UnsubscribeLayout(Layout as TileLayout);
 
                 foreach (ITileViewerView view in m_plugins)
                 {
