@@ -2388,8 +2388,8 @@ namespace Lantedor.Synergis.Tiles
             if (!AssignSingleTileContentPassword(content))
                 return;
 
-            // IsDirty takes the result of this call.
-            IsDirty = SetStateContent(state, content);
+            // IsDirty is set when this call changes the content.
+            IsDirty |= SetStateContent(state, content);
         }
 
         /// <summary>
@@ -3541,12 +3541,12 @@ namespace Lantedor.Synergis.Tiles
             {
                 if (ignoreAlarmArmed)
                 {
-                    return m_states.Find(state => !state.IsLocked && state.Content == null);
+                    return m_states.Find(state => !state.IsLocked && state.Content == null && m_states.IndexOf(state) < Pattern.Count);
                 }
                 else
                 {
                     // With ignoreAlarmArmed false, armed tiles are skipped as well.
-                    return m_states.Find(state => !state.IsLocked && state.Content == null && !state.IsAlarmArmed);
+                    return m_states.Find(state => !state.IsLocked && state.Content == null && !state.IsAlarmArmed && m_states.IndexOf(state) < Pattern.Count);
                 }
             }
             return null;
