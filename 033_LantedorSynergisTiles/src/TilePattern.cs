@@ -295,7 +295,7 @@ namespace Lantedor.Synergis.Tiles
             {
                 spans.Add(1);
             }
-            pattern.ColumnSpans = pattern.RowSpans = spans;
+            pattern.RowSpans = new List<int>(pattern.ColumnSpans = spans);
             return pattern;
         }
 
@@ -576,7 +576,7 @@ namespace Lantedor.Synergis.Tiles
 
         public override int GetHashCode()
         {
-            return string.Format("{0}{1}{2}{3}{4}", m_name, m_category, m_columns, m_rows, m_id).GetHashCode();
+            return string.Format("{0}{1}{2}{3}{4}", m_name, m_category, m_columns, m_rows, m_categoryId).GetHashCode();
         }
 
 
