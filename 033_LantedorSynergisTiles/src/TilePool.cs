@@ -119,7 +119,7 @@ namespace Lantedor.Synergis.Tiles
                 throw new ArgumentNullException();
             }
 
-            foreach (var tile in tiles)
+            foreach (var tile in new List<Tile>(tiles))
             {
                 // Removes only the first occurrence; tiles not in the pool are ignored and are not
                 // disposed. Modified is raised even if nothing was removed.
