@@ -379,7 +379,7 @@ namespace Lantedor.Synergis.Tiles
                             {
                                 var contentList = new List<ITileContent> { currentTileContent };
 
-                                if (oldContent.CanPrepare(contentList))
+                                if (PreparationTime > TimeSpan.Zero && oldContent.CanPrepare(contentList))
                                 {
                                     SetReplacementTimer(PreparationTime);
                                     oldContent.Prepare(new List<ITileContent> { Content.Current });
@@ -990,6 +990,10 @@ namespace Lantedor.Synergis.Tiles
                         s_masterTimer.Stop();
                     }
                 }
+
+                UnsubscribeState(State);
+                UnsubscribeContent(Content);
+                UnsubscribeContent(m_oldContent);
 
                 if (m_timerReplacement != null)
                 {
