@@ -385,7 +385,7 @@ namespace Lantedor.Platform.Windows.Controls
             CanUseSource = true;
 
             //Backward compatbility to fix SR3 bug 22227 & 22606.
-            SupportUseSource = m_supportUseSource && actionUsage == ActionUsage.BeautificationInterface;
+            SupportUseSource = m_supportUseSource || actionUsage == ActionUsage.BeautificationInterface;
         }
 
         /// <summary>
@@ -595,7 +595,9 @@ namespace Lantedor.Platform.Windows.Controls
         /// <param name="e">Event args.</param>
         private static void OnPropertyUseProximityChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            (d as ActionConfigCtlBase)?.OnUseSourceChanged();
+            var ctl = d as ActionConfigCtlBase;
+            ctl?.OnUseProximityChanged();
+            ctl?.OnModified();
         }
 
         /// <summary>
