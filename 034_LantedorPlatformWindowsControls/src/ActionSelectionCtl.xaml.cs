@@ -69,7 +69,7 @@ namespace Lantedor.Platform.Windows.Controls
         /// Dependency property for Tokens.
         /// </summary>
         public static readonly DependencyProperty TokensProperty =
-            DependencyProperty.Register("Tokens", typeof(IList<ITokenItem>), typeof(ActionSelectionCtl), new PropertyMetadata(OnTokensPropertyChanged));
+            DependencyProperty.Register("Tokens", typeof(IEnumerable<ITokenItem>), typeof(ActionSelectionCtl), new PropertyMetadata(OnTokensPropertyChanged));
 
         private static readonly DependencyProperty MissingPrivilegesErrorProperty =
             DependencyProperty.Register("MissingPrivilegesError", typeof(string), 
@@ -519,10 +519,12 @@ namespace Lantedor.Platform.Windows.Controls
                     return;
                 }
 
-                // Same type as the current selection: the existing control is updated in place
-                // instead of being recreated, so no selection change is raised. This assumes a
-                // control exists whenever ActionType is not None.
-                if (this.ActionType == this.m_action.ActionType)
+                // Same type (and, for custom actions, same custom type) as the current selection:
+                // the existing control, if any, is updated in place instead of being recreated, so
+                // no selection change is raised.
+                if (this.ActionType == this.m_action.ActionType
+                    && !(this.m_action is CustomAction sameTypeCustomAction
+                        && sameTypeCustomAction.CustomActionType != this.SelectedActionTypeItem?.CustomActionType))
                 {
                     if (this.m_actionCtl is IParameterizedActionConfigCtl parameterizedActionCtl)
                     {
@@ -530,7 +532,7 @@ namespace Lantedor.Platform.Windows.Controls
                     }
                     else
                     {
-                        this.m_actionCtl.UpdateAction(this.m_action);
+                        this.m_actionCtl?.UpdateAction(this.m_action);
                     }
                     return;
                 }
