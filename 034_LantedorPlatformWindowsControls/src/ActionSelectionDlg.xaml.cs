@@ -138,6 +138,8 @@ namespace Lantedor.Platform.Windows.Controls
                 // The debouncer is created in the constructor, so it is never null here.
                 m_debouncerUpdateMailServer.Dispose();
             }
+
+            base.Dispose(disposing);
         }
 
         #region Events
