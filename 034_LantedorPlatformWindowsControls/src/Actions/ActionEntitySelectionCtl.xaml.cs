@@ -245,13 +245,17 @@ namespace Lantedor.Platform.Windows.Controls.Actions
         {
             base.UpdateAction(action);
 
-            // This runs before the refresh flag is set, so OnSelectedEntityChanged writes the
-            // recipient back and raises OnModified.
-            SelectedEntity = Action.Recipient;
-
             try
             {
                 m_isRefreshing = true;
+
+                // The selection is loaded inside the flag, so OnSelectedEntityChanged does not
+                // write the recipient back or raise OnModified. The combo is synced here instead.
+                SelectedEntity = Action.Recipient;
+                if (m_comboEntityBrowser != null && SelectedEntity != m_comboEntityBrowser.SelectedEntity)
+                {
+                    m_comboEntityBrowser.SelectEntity(SelectedEntity);
+                }
 
                 // UseSource is set from the recipient inside the flag, so OnUseSourceChanged does
                 // not reset SelectedEntity.
