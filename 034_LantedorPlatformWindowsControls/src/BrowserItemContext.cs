@@ -54,8 +54,8 @@ public class BrowserItemContext : IEquatable<BrowserItemContext>
     /// </returns>
     public bool Equals(BrowserItemContext? other)
     {
-        // Equals is overridden without GetHashCode, so hash-based collections still use reference
-        // hashing for this type.
+        // GetHashCode combines the same fields that Equals compares, so hash-based collections
+        // treat equal contexts as one.
         if (other == null)
         {
             return false;
@@ -63,4 +63,10 @@ public class BrowserItemContext : IEquatable<BrowserItemContext>
 
         return other.EntityGuid == EntityGuid && other.SpecificPartition == SpecificPartition;
     }
+
+    /// <inheritdoc />
+    public override bool Equals(object? obj) => Equals(obj as BrowserItemContext);
+
+    /// <inheritdoc />
+    public override int GetHashCode() => EntityGuid.GetHashCode() ^ SpecificPartition.GetHashCode();
 }
