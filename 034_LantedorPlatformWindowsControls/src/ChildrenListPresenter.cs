@@ -87,6 +87,7 @@ namespace Lantedor.Platform.Windows.Controls
         private Synergis.Common.Interfaces.DatastoreProxy.Entities.IBOEntity m_boEntity;
         private ICollectionView m_view;
         private bool m_isRefreshing;
+        private bool m_refreshPending;
         protected Dictionary<Guid, EntityItem> m_dicItems = new Dictionary<Guid, EntityItem>();
         private readonly List<EntityItem> m_itemsView = new List<EntityItem>();
         private readonly HashSet<Guid> m_hashMembers = new HashSet<Guid>();
@@ -157,8 +158,12 @@ namespace Lantedor.Platform.Windows.Controls
         /// </summary>
         public void Refresh()
         {
-            // A refresh requested while another is running is dropped, not queued.
-            if (m_isRefreshing) return;
+            // A refresh requested while another is running is queued and runs when that one ends.
+            if (m_isRefreshing)
+            {
+                m_refreshPending = true;
+                return;
+            }
             OnRefreshing();
             // Stale children disappear at once, before the background query finishes.
             ClearItems();
@@ -371,12 +376,17 @@ namespace Lantedor.Platform.Windows.Controls
                     }
                 }
                 catch (Exception) { }
-            };
-            // Posted asynchronously, so OnRefreshed runs on the worker thread and can fire before
-            // the items are inserted.
-            Dispatcher.BeginInvoke(DispatcherPriority.Normal, action);
 
-            OnRefreshed();
+                OnRefreshed();
+                if (m_refreshPending)
+                {
+                    m_refreshPending = false;
+                    Refresh();
+                }
+            };
+            // Posted asynchronously, so OnRefreshed runs on the UI thread after the items are
+            // inserted.
+            Dispatcher.BeginInvoke(DispatcherPriority.Normal, action);
         }
 
         protected virtual bool EnsureQueryIsNeeded()
