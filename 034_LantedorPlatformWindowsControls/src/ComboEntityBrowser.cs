@@ -549,9 +549,9 @@ namespace Lantedor.Platform.Windows.Controls
         /// </summary>
         public string SupportsTransparency
         {
-            get => (string)GetValue(SupportsTransparencyProperty);
+            get => ((bool)GetValue(SupportsTransparencyProperty)).ToString();
 
-            set => SetValue(SupportsTransparencyProperty, value);
+            set => SetValue(SupportsTransparencyProperty, bool.Parse(value));
         }
 
         /// <summary>
