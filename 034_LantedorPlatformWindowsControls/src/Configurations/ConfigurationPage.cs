@@ -654,7 +654,7 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
                     e.Cancel = result.HasValue && !result.Value;
                 }
             };
-            this.Dispatcher.SafeBeginInvoke(action);
+            this.Dispatcher.Invoke(action);
         }
 
         /// <summary>
@@ -1978,7 +1978,7 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
             }
             else
             {
-                if (items.Count() == 0)
+                if (items == null || items.Count() == 0)
                 {
                     DisplayEntity(Guid.Empty);
                     ShowPreviewVideo();
