@@ -171,13 +171,13 @@ namespace Lantedor.Platform.Windows.Controls.Configurations.CustomConfigPage
         }
 
         /// <summary>
-        /// Each page gets its own BeforeSave, and abort holds only the last page's answer: an
-        /// earlier page that aborts skips its own Save, but the group still saves if the last page
-        /// does not abort.
+        /// Each page gets its own BeforeSave: a page that aborts skips its own Save, and the group
+        /// does not save if any page aborts.
         /// </summary>
         protected override bool SaveState(bool beforeUnloading)
         {
             var abort = false;
+            var anyAbort = false;
             foreach (var customConfigPage in ConfigPages)
             {
                 customConfigPage.BeforeSave(beforeUnloading, out abort);
@@ -185,10 +185,14 @@ namespace Lantedor.Platform.Windows.Controls.Configurations.CustomConfigPage
                 {
                     customConfigPage.Save();
                 }
+                else
+                {
+                    anyAbort = true;
+                }
             }
 
-            // Short-circuits, so the base save runs only when the last page did not abort.
-            return !abort && base.SaveState(beforeUnloading);
+            // Short-circuits, so the base save runs only when no page aborted.
+            return !anyAbort && base.SaveState(beforeUnloading);
         }
 
         #endregion
