@@ -51,7 +51,7 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
         /// Dependency property for <see cref="DoNotShowAgain"/>.
         /// </summary>
         public static readonly DependencyProperty DoNotShowAgainProperty = DependencyProperty.Register(
-            "IsChecked",
+            nameof(DoNotShowAgain),
             typeof(bool),
             typeof(MovedPagePresenter));
         #endregion
