@@ -820,7 +820,7 @@ public partial class RightPane : UserControl, IDisposable
     private void InsertPluginPages(IBOEntity boEntity, ref List<IConfigurationTabPage> pages)
     {
         DisposePlugins();
-        int insertIndex = 1;
+        int insertIndex = Math.Min(1, pages.Count);
         if (Workspace.Services.Get<IConfigurationService>() is { } configurationService)
         {
             IList<IEntityConfigurationPage> additionalPages = configurationService.AddAdditionnalConfigurationPages(boEntity, Workspace);
