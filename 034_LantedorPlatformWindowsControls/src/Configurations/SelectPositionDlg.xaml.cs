@@ -119,8 +119,8 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
         /// <param name="e">Parameters built by the OS related to the event that initiated the call.</param>
         protected override void OnPreviewMouseUp(MouseButtonEventArgs e)
         {
-            // Runs on every mouse up in the window, after the map's own handler has placed the
-            // pin, so Latitude and Longitude follow the pin.
+            // Runs on every mouse up in the window, before the map's own handler; that handler
+            // refreshes again once it places the pin, so Latitude and Longitude follow the pin.
             RefreshCoordinates();
         }
         #endregion Overrides
@@ -240,6 +240,7 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
                     m_dropPinLayer.Position = cordinate;
                     m_dropPinLayer.IsPinVisible = true;
                     IsLocationSet = true;
+                    RefreshCoordinates();
                 }
             }
         }
