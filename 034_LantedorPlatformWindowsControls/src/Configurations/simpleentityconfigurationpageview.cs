@@ -910,8 +910,8 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
       {
         if (this.m_segment.Items[index] == selectedItem)
         {
-          this.m_isScrolling = true;
           double sectionScrollOffset = this.GetSectionScrollOffset(index);
+          this.m_isScrolling = this.IsLoaded && sectionScrollOffset != this.m_scrollViewer.VerticalOffset;
           this.m_scrollViewer.ScrollToPosition(sectionScrollOffset);
           break;
         }
