@@ -217,10 +217,10 @@ namespace Lantedor.Platform.Windows.Controls
         public void GetLocalEntityList(EntityType currentImportedEntityType)
         {
             m_CurrentImportedEntityType = currentImportedEntityType;
-            // Visitors take two steps. Visitor ids are fetched first, and they are excluded from
+            // Cardholders take two steps. Visitor ids are fetched first, and they are excluded from
             // the local list once OnProxy_VisitorQueryCompleted fires. Other types go straight to
             // the local query with nothing extra excluded.
-            if( currentImportedEntityType == EntityType.Visitor)
+            if( currentImportedEntityType == EntityType.Cardholder)
             {
                 CardholderPageQuery entityQuery = new CardholderPageQuery(EntityType.Visitor);
                 // Subscribe before starting the query so the handler is in place when the
