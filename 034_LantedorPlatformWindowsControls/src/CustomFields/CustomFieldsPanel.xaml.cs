@@ -246,6 +246,12 @@ namespace Lantedor.Platform.Windows.Controls.CustomFields
                 ctl.UnsubscribeCustomFieldItems(e.OldValue as INotifyCollectionChanged);
                 ctl.UpdateGroupCollection();
                 ctl.SubscribeCustomFieldItems(e.NewValue as INotifyCollectionChanged);
+                if (ctl.CustomFieldItems != null)
+                {
+                    ctl.SetReadOnlyCustomFields();
+                }
+
+                ctl.HasMandatoryFields = ctl.CustomFieldItems != null && ctl.CustomFieldItems.Any(field => field.IsMandatory);
             }
         }
 
@@ -310,6 +316,7 @@ namespace Lantedor.Platform.Windows.Controls.CustomFields
         {
             // Registered with handledEventsToo so wheel events swallowed by child controls still
             // scroll the panel.
+            m_list.RemoveHandler(MouseWheelEvent, new RoutedEventHandler(OnHandleMouseWheel));
             m_list.AddHandler(MouseWheelEvent, new RoutedEventHandler(OnHandleMouseWheel), true);
         }
 
