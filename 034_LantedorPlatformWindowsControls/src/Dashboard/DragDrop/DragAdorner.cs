@@ -203,12 +203,12 @@ namespace Lantedor.Platform.Windows.Controls.Dashboard.DragDrop
         }
         if (DragStrategyHelper.IsDown(data.Strategy))
         {
-          // These bounds are measured from m_topOffset, while the height uses topLeft.Y.
-          if (pos.Y >= this.m_topOffset + this.m_minSize.Height && pos.Y <= this.m_topOffset + this.m_maxSize.Height)
+          // These bounds and the height are both measured from topLeft.Y.
+          if (pos.Y >= topLeft.Y + this.m_minSize.Height && pos.Y <= topLeft.Y + this.m_maxSize.Height)
             orCreateWidgetView.Height = pos.Y - topLeft.Y;
-          else if (pos.Y < this.m_topOffset + this.m_minSize.Height)
+          else if (pos.Y < topLeft.Y + this.m_minSize.Height)
             orCreateWidgetView.Height = this.m_minSize.Height;
-          else if (pos.Y > this.m_topOffset + this.m_maxSize.Height)
+          else if (pos.Y > topLeft.Y + this.m_maxSize.Height)
             orCreateWidgetView.Height = this.m_maxSize.Height;
         }
       }
