@@ -52,6 +52,11 @@ namespace Lantedor.Platform.Windows.Controls
                     // Create before delete, so a failed creation cannot leave the dashboard with
                     // no task at all; the returned Guid replaces taskId for the caller.
                     var newTask = helper.CreateTask(newName, TaskGuids.Dashboard, existingTask.Context, Guid.Empty, true);
+                    if (newTask is null)
+                    {
+                        return Guid.Empty;
+                    }
+
                     helper.DeleteTask(existingTask.Guid);
                     return newTask.Guid;
                 }
@@ -69,6 +74,11 @@ namespace Lantedor.Platform.Windows.Controls
                     }
 
                     var newTask = helper.CreateTask(newName, TaskGuids.Dashboard, existingTask.Context, partition, false);
+                    if (newTask is null)
+                    {
+                        return Guid.Empty;
+                    }
+
                     helper.DeleteTask(existingTask.Guid);
                     return newTask.Guid;
                 }
