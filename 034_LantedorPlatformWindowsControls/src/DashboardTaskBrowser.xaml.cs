@@ -358,6 +358,7 @@ namespace Lantedor.Platform.Windows.Controls
 
             if (HomeService != null)
             {
+                m_createdTasks.Clear();
                 HomeService.BuildPrivateTreeViewHierarchy();
 
                 foreach (var f in HomeService.PrivateTaskGroup.OrderBy(i => i.Name))
@@ -404,9 +405,8 @@ namespace Lantedor.Platform.Windows.Controls
 
             // m_createdTasks gathers every task already placed inside a folder, so it can be
             // skipped later as a loose top-level item. It is cleared here, before any folder is
-            // walked. InitializePrivateTasks runs first in RefreshAllTasksAsync, so the private
-            // filter reads the list from the previous refresh. On the first refresh that list is
-            // empty.
+            // walked. InitializePrivateTasks runs first in RefreshAllTasksAsync and clears the
+            // list itself before walking its own folders.
             m_createdTasks.Clear();
             await HomeService.BuildPublicTreeViewHierarchyAsync();
             // Two steps, in order: first the ids of all user tasks, then one batch query for their
@@ -563,14 +563,23 @@ namespace Lantedor.Platform.Windows.Controls
         /// <returns>The home item.</returns>
         public IUserHomeItem GetItem(Guid itemId)
         {
-            // Root item.
-            if (DisplayedFolders[0].Id == itemId)
+            foreach (var section in DisplayedFolders)
             {
-                return DisplayedFolders[0];
+                // Root item.
+                if (section.Id == itemId)
+                {
+                    return section;
+                }
+
+                var childItems = GetChildOfChild(section);
+                var found = childItems.FirstOrDefault(item => item.Id == itemId);
+                if (found != null)
+                {
+                    return found;
+                }
             }
 
-            var childItems = GetChildOfChild(DisplayedFolders[0]);
-            return childItems.FirstOrDefault(item => item.Id == itemId);
+            return null;
         }
 
         /// <summary>
