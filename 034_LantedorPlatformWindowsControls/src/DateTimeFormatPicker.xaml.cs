@@ -203,6 +203,8 @@ namespace Lantedor.Platform.Windows.Controls
             // already see the entries.
             Initialize();
             InitializeComponent();
+            OnDateFormatChanged();
+            OnTimeFormatChanged();
         }
 
         /// <summary>
@@ -353,11 +355,10 @@ namespace Lantedor.Platform.Windows.Controls
                 // Return null if the property is valid
                 try
                 {
-                    // The lookup uses the padded string, so a custom format listed without a
-                    // trailing space does not bypass the checks here, unlike in the change
-                    // handlers; && binds tighter than ||, so each name pairs with its own list.
-                    if (propertyName == DateFormatProperty.Name && !CustomDateFormats.Contains(inputs) ||
-                        propertyName == TimeFormatProperty.Name && !CustomTimeFormats.Contains(inputs))
+                    // The lookup uses the unpadded pattern, as in the change handlers; && binds
+                    // tighter than ||, so each name pairs with its own list.
+                    if (propertyName == DateFormatProperty.Name && !CustomDateFormats.Contains(DateFormat) ||
+                        propertyName == TimeFormatProperty.Name && !CustomTimeFormats.Contains(TimeFormat))
                     {
                         var result = DateTime.Now.ToString(inputs, CultureInfo.InvariantCulture);
                         var checkDate = DateTime.ParseExact(result, inputs, CultureInfo.InvariantCulture);
