@@ -52,7 +52,7 @@ namespace Lantedor.Platform.Windows.Controls
         public static readonly DependencyProperty MaxDateProperty = DependencyProperty.Register("MaxDate", typeof(DateTime), typeof(DateTimeRangePicker), new PropertyMetadata(DateTime.MaxValue));
 
         /// <summary>
-        /// The earliest selectable date. MaxDate is derived from it in UpdateMaxDate.
+        /// The earliest selectable date.
         /// </summary>
         public static readonly DependencyProperty MinDateProperty = DependencyProperty.Register("MinDate", typeof(DateTime), typeof(DateTimeRangePicker), new PropertyMetadata(new DateTime(1997, 1, 1)));
 
@@ -866,8 +866,8 @@ namespace Lantedor.Platform.Windows.Controls
             else
             {
                 // With a start time enabled, the start is placed InitialOffset before the current
-                // TimeTo. This reads TimeTo before TimeTo is reassigned below.
-                SetCurrentValue(TimeFromProperty, TimeTo - InitialOffset);
+                // moment, so it does not depend on the TimeTo value assigned below.
+                SetCurrentValue(TimeFromProperty, now - InitialOffset);
             }
 
             if (!IsToTimeSet)
@@ -943,7 +943,7 @@ namespace Lantedor.Platform.Windows.Controls
 
         private void UpdateMaxDate()
         {
-            // TimeSpan.MaxValue means no maximum. It is checked first because adding it to MinDate
+            // TimeSpan.MaxValue means no maximum. It is checked first because adding it to TimeFrom
             // would overflow.
             if (MaximumOffset == TimeSpan.MaxValue)
             {
@@ -951,9 +951,9 @@ namespace Lantedor.Platform.Windows.Controls
             }
             else
             {
-                // The latest selectable date is MinDate plus the maximum span. For example, a
-                // 30-day maximum allows dates up to 30 days after MinDate.
-                MaxDate = MinDate + MaximumOffset;
+                // The latest selectable date is TimeFrom plus the maximum span. For example, a
+                // 30-day maximum allows dates up to 30 days after TimeFrom.
+                MaxDate = TimeFrom + MaximumOffset;
             }
         }
 
