@@ -350,8 +350,8 @@ namespace Lantedor.Platform.Windows.Controls
 
         /// <summary>
         /// Categories are initialized with whatever Workspace holds at that moment, which is null
-        /// before Initialize(IWorkspace). Their tools are initialized and subscribed only by
-        /// UpdateTools.
+        /// before Initialize(IWorkspace). Their tools are initialized and subscribed here once
+        /// Initialize(IWorkspace) has run, and otherwise by UpdateTools.
         /// </summary>
         private void OnToolCategoriesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -362,6 +362,14 @@ namespace Lantedor.Platform.Windows.Controls
                 foreach (DesignerToolCategory category in e.NewItems)
                 {
                     category.Initialize(Workspace, this);
+                    if (Workspace != null)
+                    {
+                        foreach (var tool in category.Tools)
+                        {
+                            tool.Initialize(Workspace, this);
+                            SubscribeTool(tool);
+                        }
+                    }
                 }
             }
 
