@@ -477,7 +477,7 @@ namespace Lantedor.Platform.Windows.Controls.Diagnostics
                 {
                     //Verify deprecation
                     RoleDescriptor descriptor = RolesProvider.GetRoleDescriptor(role.RoleType, true);
-                    if (descriptor.Deprecated)
+                    if (descriptor != null && descriptor.Deprecated)
                     {
                         var deprecatedDef = GlobalTypes.GetExternalSystemDefinition(descriptor.RoleType);
                         roleResponse.LogItems.Add(new DiagnosticLogItem(string.Format(TLanguage.GetString(17964), TLanguage.GetString(deprecatedDef.NameResourceID)), Result.Fail, GetDeprecatedRoleString(descriptor)));
@@ -524,7 +524,7 @@ namespace Lantedor.Platform.Windows.Controls.Diagnostics
 
                         // Each assigned server below the descriptor's minimum version gets its own
                         // warning entry.
-                        if (descriptor.MinimumServerVersion != null && role.RoleServers.Count > 0)
+                        if (descriptor != null && descriptor.MinimumServerVersion != null && role.RoleServers.Count > 0)
                         {
                             foreach (var roleServer in role.RoleServers)
                             {
