@@ -206,9 +206,23 @@ namespace Lantedor.Platform.Windows.Controls.Dialogs
                 m_cancellationTokenSource = new CancellationTokenSource();
 
                 Task<bool> downloadTask = null;
+                async Task<bool> PerformWithRetryAsync()
+                {
+                    var attempt = await PerformDownloadAsync(downloadUrl, destinationFilePath, isModal);
+                    // In modal mode ShowDialog is still blocking, so a Retry starts the next
+                    // attempt here while the window stays open.
+                    while (!attempt && isModal && m_retry)
+                    {
+                        m_retry = false;
+                        m_mutexClose.Reset();
+                        m_cancellationTokenSource = new CancellationTokenSource();
+                        attempt = await PerformDownloadAsync(downloadUrl, destinationFilePath, isModal);
+                    }
+                    return attempt;
+                }
                 void DownloadDelegate()
                 {
-                    downloadTask = PerformDownloadAsync(downloadUrl, destinationFilePath, isModal);
+                    downloadTask = PerformWithRetryAsync();
                 }
 
                 // The download is queued on the dispatcher before the window is shown, because
@@ -297,8 +311,14 @@ namespace Lantedor.Platform.Windows.Controls.Dialogs
                 // while Error is null.
                 Error = EmoMessageBox.BuildFlowDocumentFromException(e, errorLogPath);
                 // Blocks until Retry or closing sets the event, or until the token is cancelled; a
-                // cancellation while waiting throws out of this method instead of returning false.
-                await TaskEx.WaitAsync(m_mutexClose, m_cancellationTokenSource.Token);
+                // cancellation while waiting ends the wait and the method returns false.
+                try
+                {
+                    await TaskEx.WaitAsync(m_mutexClose, m_cancellationTokenSource.Token);
+                }
+                catch (OperationCanceledException)
+                {
+                }
             }
             finally
             {
