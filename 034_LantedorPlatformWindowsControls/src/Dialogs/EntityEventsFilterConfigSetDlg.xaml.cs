@@ -287,7 +287,7 @@ namespace Lantedor.Platform.Windows.Controls.Dialogs
                 if (eventInsertData.EntityType == EntityType.IBEventFilterConfiguration)
                 {
                     IBOEventFilterConfiguration myFilter = Proxy.EntityManager.GetEntity<IBOEventFilterConfiguration>(eventInsertData.EntityGuid);
-                    if (myFilter != null)
+                    if (myFilter != null && myFilter.AssociatedEntity == m_selectedEntity.EntityGuid)
                     {
                         // ConfigurationPosition indexes m_filters directly, so it must lie between
                         // 0 and 2.
