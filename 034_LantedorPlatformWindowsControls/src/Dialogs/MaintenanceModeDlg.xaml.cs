@@ -515,6 +515,11 @@ namespace Lantedor.Platform.Windows.Controls.Dialogs
         {
             // Every selection change overwrites Reason, so text the operator typed is replaced
             // when another reason is picked.
+            if (SelectedMaintenanceReason == null)
+            {
+                return;
+            }
+
             Reason = SelectedMaintenanceReason.Description;
         }
 
@@ -1188,8 +1193,8 @@ namespace Lantedor.Platform.Windows.Controls.Dialogs
                 IsInMaintenanceMode = defaultStatus.IsEnabled;
 
                 m_initialPresetTime = defaultStatus.EndTime;
-                Reason = defaultStatus.Reason;
                 ReasonId = defaultStatus.ReasonId;
+                Reason = defaultStatus.Reason;
 
                 if (defaultStatus.EndTime != null)
                 {
