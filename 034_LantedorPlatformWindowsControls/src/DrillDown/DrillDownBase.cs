@@ -1428,6 +1428,17 @@ namespace Lantedor.Platform.Windows.Controls.DrillDown
 
             expandChildrenTask.ContinueWith((x) =>
             {
+              if (x.IsFaulted)
+              {
+                GlobalLogManager.GetClassLogger(GetType()).Warning?.Trace(x.Exception, "ExpandChildrenForAdding failed");
+                Task.Factory.StartNew(() =>
+                {
+                  waitingDlg.IsWaiting = false;
+                  waitingDlg.WaitingMessages.Clear();
+                }, CancellationToken.None, TaskCreationOptions.None, uiScheduler);
+                return;
+              }
+
               var entitiesAndChildren = expandChildrenTask.Result;
               // The edited entity is added to its expanded children so that it joins the selected
               // partitions together with them.
@@ -1438,7 +1449,7 @@ namespace Lantedor.Platform.Windows.Controls.DrillDown
                 // This continuation runs on the UI thread through uiScheduler because it touches
                 // the waiting dialog. fModified is captured by the closure, so the value returned
                 // below depends on this having run before the method reaches its return.
-                fModified = true;
+                fModified = !y.IsFaulted && y.Result;
                 waitingDlg.IsWaiting = false;
                 waitingDlg.WaitingMessages.Clear();
               }, uiScheduler);
@@ -1784,15 +1795,26 @@ namespace Lantedor.Platform.Windows.Controls.DrillDown
               var uiScheduler = TaskScheduler.FromCurrentSynchronizationContext();
               var expandChildrenTask = Task<HashSet<Guid>>.Factory.StartNew(() => EntityRelation.ExpandChildrenForRemoving(Proxy, areas, roles));
 
-              // As on insertion, this runs off the UI thread. Only the inner continuation is
-              // marshalled back through uiScheduler to update the waiting dialog and fModified.
+              // As on insertion, this runs off the UI thread. Updates to the waiting dialog and
+              // fModified are marshalled back through uiScheduler.
               expandChildrenTask.ContinueWith((x) =>
               {
+                if (x.IsFaulted)
+                {
+                  GlobalLogManager.GetClassLogger(GetType()).Warning?.Trace(x.Exception, "ExpandChildrenForRemoving failed");
+                  Task.Factory.StartNew(() =>
+                  {
+                    waitingDlg.IsWaiting = false;
+                    waitingDlg.WaitingMessages.Clear();
+                  }, CancellationToken.None, TaskCreationOptions.None, uiScheduler);
+                  return;
+                }
+
                 expandChildrenTask.Result.Add(CurrentEntity.EntityGuid);
                 Task<bool> task = Task.Factory.StartNew(() => EntityRelation.RemoveChildrenExpanded(Proxy, expandChildrenTask.Result, partitions));
                 task.ContinueWith(y =>
                 {
-                  fModified = true;
+                  fModified = !y.IsFaulted && y.Result;
                   waitingDlg.IsWaiting = false;
                   waitingDlg.WaitingMessages.Clear();
                 }, uiScheduler);

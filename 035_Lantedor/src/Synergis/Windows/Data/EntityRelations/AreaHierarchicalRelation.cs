@@ -1,6 +1,7 @@
 #nullable disable
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
@@ -230,6 +231,12 @@ public sealed class AreaHierarchicalRelation : EntityRelation
                 // Starts with an empty accumulator list; the result holds the descendants and the
                 // area itself is appended afterwards.
                 var expandChildrenTask = Task.Factory.StartNew(() => ExpandChildrenForAdding(Proxy, new List<Guid> { child.EntityGuid }, new List<Guid>()));
+                // A failed expansion still ends the dialog wait.
+                expandChildrenTask.ContinueWith(x =>
+                    {
+                        waitingDlg.IsWaiting = false;
+                        waitingDlg.WaitingMessages.Clear();
+                    }, CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, uiScheduler);
                 expandChildrenTask.ContinueWith(x =>
                     {
                         var entitiesAndChildren = expandChildrenTask.Result;
@@ -242,7 +249,7 @@ public sealed class AreaHierarchicalRelation : EntityRelation
                             {
                                 // Set inside the continuation, so its effect on the return value
                                 // depends on whether the dialog blocked until the work finished.
-                                success = true;
+                                success |= !y.IsFaulted && y.Result;
 
                                 if (waitingDlg != null)
                                 {
@@ -406,6 +413,12 @@ public sealed class AreaHierarchicalRelation : EntityRelation
                     var waitingDlg = new EmoWaitingDlg(TLanguage.GetString(9327));
                     var uiScheduler = TaskScheduler.FromCurrentSynchronizationContext();
                     var expandChildrenTask = Task.Factory.StartNew(() => ExpandChildrenForRemoving(Proxy, new List<Guid> { child.EntityGuid }, new List<Guid>()));
+                    // A failed expansion still ends the dialog wait.
+                    expandChildrenTask.ContinueWith(x =>
+                        {
+                            waitingDlg.IsWaiting = false;
+                            waitingDlg.WaitingMessages.Clear();
+                        }, CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, uiScheduler);
                     expandChildrenTask.ContinueWith(x =>
                         {
                             // A HashSet here, unlike the list in AddChild, so the area is not
@@ -422,7 +435,7 @@ public sealed class AreaHierarchicalRelation : EntityRelation
                             var childrenRemoveTask = Task.Factory.StartNew(() => RemoveChildrenExpanded(Proxy, entitiesAndChildren, new List<IBOPartition> { specificPartition }));
                             childrenRemoveTask.ContinueWith(y =>
                                 {
-                                    success = true;
+                                    success |= !y.IsFaulted && y.Result;
 
                                     if (waitingDlg != null)
                                     {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using Lantedor.Epsilon.Common.Interfaces.Workspace;
@@ -178,7 +179,13 @@ namespace Lantedor.Synergis.Windows.Data.EntityRelations
                                                                                              waitingDlg.IsWaiting = false;
                                                                                              waitingDlg.WaitingMessages.Clear();
                                                                                          }, uiScheduler);
-                                                                   }, TaskContinuationOptions.NotOnFaulted);
+                                                                   }, TaskContinuationOptions.NotOnFaulted)
+                                                                   // A failed expansion cancels the step above; the dialog wait still ends.
+                                                                   .ContinueWith(_ =>
+                                                                                 {
+                                                                                     waitingDlg.IsWaiting = false;
+                                                                                     waitingDlg.WaitingMessages.Clear();
+                                                                                 }, CancellationToken.None, TaskContinuationOptions.OnlyOnCanceled, uiScheduler);
 
                     // Owner and location are set after the tasks start; the dialog is shown last
                     // so the UI thread waits on it while the work proceeds.
@@ -295,7 +302,13 @@ namespace Lantedor.Synergis.Windows.Data.EntityRelations
                                                                                          waitingDlg.IsWaiting = false;
                                                                                          waitingDlg.WaitingMessages.Clear();
                                                                                      }, uiScheduler);
-                                                               }, TaskContinuationOptions.NotOnFaulted);
+                                                               }, TaskContinuationOptions.NotOnFaulted)
+                                                               // A failed expansion cancels the step above; the dialog wait still ends.
+                                                               .ContinueWith(_ =>
+                                                                             {
+                                                                                 waitingDlg.IsWaiting = false;
+                                                                                 waitingDlg.WaitingMessages.Clear();
+                                                                             }, CancellationToken.None, TaskContinuationOptions.OnlyOnCanceled, uiScheduler);
 
                         waitingDlg.Owner = Workspace.ActiveMonitor.Window;
                         waitingDlg.WindowStartupLocation = WindowStartupLocation.CenterOwner;
