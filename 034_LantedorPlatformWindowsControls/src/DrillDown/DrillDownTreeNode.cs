@@ -125,14 +125,14 @@ namespace Lantedor.Platform.Windows.Controls.DrillDown
                 icon.SetBinding(Image.SourceProperty, binding);
 
                 //Text
-                var label = new TextBlock() { Foreground = System.Windows.Media.Brushes.White, Margin = new Thickness(2), VerticalAlignment = VerticalAlignment.Center };
+                var label = new TextBlock() { Margin = new Thickness(2), VerticalAlignment = VerticalAlignment.Center };
                 binding = new Binding() { Source = this, Path = new PropertyPath(nameof(Text)) };
                 label.SetBinding(TextBlock.TextProperty, binding);
 
                 //items count
                 Binding stringFormat;
                 Binding visibilityBinding;
-                var itemsCountLabel = new TextBlock() { Foreground = System.Windows.Media.Brushes.White, Margin = new Thickness(2), VerticalAlignment = VerticalAlignment.Center };
+                var itemsCountLabel = new TextBlock() { Margin = new Thickness(2), VerticalAlignment = VerticalAlignment.Center };
                 // Shows the count in parentheses, e.g. ItemsCount 5 gives "(5)".
                 stringFormat = new Binding() { Source = this, Path = new PropertyPath(nameof(ItemsCount)), StringFormat = "({0})" };
                 // ShowItemsCount defaults to false, so the count stays hidden until a caller turns
