@@ -286,9 +286,9 @@ namespace Lantedor.Platform.Windows.Controls.Email
 
             if (action is EmailAction mailAction)
             {
-                // When the action has no message, the plain text is cleared but MessagePreview
-                // keeps its earlier value.
+                // When the action has no message, the plain text and MessagePreview are cleared.
                 m_plainMessage = string.Empty;
+                MessagePreview = string.Empty;
                 if (string.IsNullOrEmpty(mailAction.Message) == false)
                 {
                     FlowDocument document = new FlowDocument();
