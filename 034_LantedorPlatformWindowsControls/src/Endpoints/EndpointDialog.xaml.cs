@@ -126,9 +126,10 @@ namespace Lantedor.Platform.Windows.Controls.Endpoints
             }
             EndpointItem.Role = role.EntityGuid;
             // Clearing the server list can raise the server combo's SelectionChanged; that handler
-            // returns early when the combo has no items, and Server keeps its previous Guid, so
-            // validity may still pass with a server from an earlier role.
+            // returns early when the combo has no items, so Server is reset here, while the list is
+            // empty, and a server must be picked again for the new role.
             EndpointItem.Servers.Clear();
+            EndpointItem.Server = Guid.Empty;
             EndpointItem.Servers.AddRange(serverDictionary);
             VerifyValidity();
         }
