@@ -17,7 +17,7 @@ namespace Lantedor.Platform.Windows.Controls.Endpoints
         public static readonly DependencyProperty IsEditableProperty = DependencyProperty.Register(nameof(IsEditable),
                                                                                             typeof(bool),
                                                                                             typeof(EndpointItem),
-                                                                                            new PropertyMetadata(null));
+                                                                                            new PropertyMetadata(false));
 
         /// <summary>
         /// Backing store for the <see cref="Error"/> property
@@ -140,8 +140,8 @@ namespace Lantedor.Platform.Windows.Controls.Endpoints
         {
             get
             {
-                // The registered default is null, which is not a bool, so WPF rejects this
-                // registration when the type initializer runs.
+                // The registered default is false, which matches the bool type of this
+                // property.
                 return (bool)GetValue(IsEditableProperty);
             }
             set
