@@ -18,13 +18,13 @@ namespace Lantedor.Platform.Windows.Controls.Endpoints.Helpers
         }
 
         /// <summary>
-        /// Hashes the raw URL, so two items that Equals treats as equal but differ in case or
-        /// spaces get different hashes. A null URL throws here.
+        /// Hashes the trimmed, lowercased URL, so two items that Equals treats as equal get
+        /// the same hash. A null URL hashes as zero.
         /// </summary>
         public int GetHashCode(EndpointItem obj)
         {
             //xor overriden properties
-            var hashEntityUrl = obj.URL.GetHashCode() ^ obj.IsEditable.GetHashCode() ^ obj.Role.GetHashCode() ^ obj.Server.GetHashCode() ^ obj.Overwritten.GetHashCode() ^ obj.IsNew.GetHashCode();
+            var hashEntityUrl = (obj.URL?.Trim().ToLower().GetHashCode() ?? 0) ^ obj.IsEditable.GetHashCode() ^ obj.Role.GetHashCode() ^ obj.Server.GetHashCode() ^ obj.Overwritten.GetHashCode() ^ obj.IsNew.GetHashCode();
             return hashEntityUrl.GetHashCode();
         }
     }
