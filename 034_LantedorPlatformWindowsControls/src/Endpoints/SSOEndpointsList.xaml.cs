@@ -552,9 +552,14 @@ namespace Lantedor.Platform.Windows.Controls.Endpoints
             }
 
             // The row's existing server dictionary is refilled in place rather than replaced, so
-            // the bound combo box sees the change. The selected Server value is not reset.
+            // the bound combo box sees the change. A Server value not in the new list is reset.
             item.Servers.Clear();
             item.Servers.AddRange(servers);
+            if (!item.Servers.Any(s => s.Key == item.Server))
+            {
+                item.Server = item.Servers.FirstOrDefault().Key;
+                Validate();
+            }
         }
 
         #endregion
