@@ -115,12 +115,14 @@ namespace Lantedor.Platform.Windows.Controls {
 
         /// <summary>
         /// Runs only once both the model view and the list exist. It points ModelView.Entities at
-        /// SelectedEntities and then rebuilds ModelView.SelectedEntities from the list's current
+        /// SelectedEntities when one is bound and then rebuilds ModelView.SelectedEntities from the list's current
         /// selection, so the two start out equal.
         /// </summary>
         private void OnModelViewChanged() {
             if (ModelView != null && m_itemsList != null) {
-                ModelView.Entities = SelectedEntities;
+                if (SelectedEntities != null) {
+                    ModelView.Entities = SelectedEntities;
+                }
                 // The collection is cleared in place rather than replaced, so anything bound to it
                 // keeps the same instance.
                 ModelView.SelectedEntities.Clear();
