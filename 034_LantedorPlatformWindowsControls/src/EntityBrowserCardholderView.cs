@@ -271,9 +271,10 @@ namespace Lantedor.Platform.Windows.Controls
                 ct.ThrowIfCancellationRequested();
 
                 // Walks up group ancestry one level per query, so the whole parent chain is loaded
-                // before display. Groups already loaded are requested again, so a cycle in group
-                // parents keeps this loop running until cancellation.
+                // before display. Each group is requested at most once, so a cycle in group
+                // parents still ends the loop.
                 var currentLevelGuids = new List<Guid>(queryResult.Results);
+                var requestedGuids = new HashSet<Guid>(currentLevelGuids);
                 while (currentLevelGuids.Count > 0)
                 {
                     var nextLevelQuery = new Sentinel.Common.DataSet.EntityQuery.EntityGuidQuery();
@@ -286,6 +287,8 @@ namespace Lantedor.Platform.Windows.Controls
                             {
                                 foreach (var parentGuid in entity.Parents)
                                 {
+                                    if (!requestedGuids.Add(parentGuid))
+                                        continue;
                                     nextLevelQuery.AddQuery(parentGuid,
                                         EntityType.CardholderGroup,
                                         ValidFlags.References | ValidFlags.Identity | ValidFlags.Relationships | ValidFlags.Validity | ValidFlags.Config);

@@ -133,8 +133,8 @@ namespace Lantedor.Platform.Windows.Controls
 
                 // Traverse user list
                 var toFetchParents = new HashSet<Guid>(m_loggedOnEntities);
-                // Walks up the group hierarchy level by level until a level has no parents. A
-                // cycle between groups would keep this loop running.
+                // Walks up the group hierarchy level by level until a level has no new parents.
+                // Each group is fetched at most once, so a cycle between groups still ends the loop.
                 while (toFetchParents.Count > 0)
                 {
                     guidQuery = new EntityGuidQuery();
@@ -154,6 +154,7 @@ namespace Lantedor.Platform.Windows.Controls
                         entity?.Parents.ForEach(parent => newFetchers.Add(parent));
                     }
 
+                    newFetchers.ExceptWith(m_loggedOnEntities);
                     toFetchParents = newFetchers;
                     // Parents are added to the set only after they are queued, so each level's
                     // groups are fetched on the next pass.
