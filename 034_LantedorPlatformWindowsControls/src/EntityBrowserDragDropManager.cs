@@ -690,7 +690,7 @@ namespace Lantedor.Platform.Windows.Controls
 
 				// EndEdit runs on a pool thread whether the save succeeded or not. No scheduler is
 				// given here.
-				updateTask.ContinueWith(x =>
+				var endEditTask = updateTask.ContinueWith(x =>
 				{
 					foreach (var entity in editedEntities)
 					{
@@ -711,6 +711,7 @@ namespace Lantedor.Platform.Windows.Controls
 				// ShowDialogIfNeeded may return before the task completes, so Result blocks until
 				// UpdateDS is done.
 				var updateSuccess = updateTask.Result;
+				endEditTask.Wait();
 
 				if (!updateSuccess)
 				{
