@@ -366,8 +366,8 @@ namespace Lantedor.Platform.Windows.Controls
                 if (ShowLogicalId && !string.IsNullOrWhiteSpace(filter.TextFilter) && int.TryParse(filter.TextFilter, out logicalId))
                 {
                     EntityPageQuery postQueryLogicalId = CreatePageQuery();
-                    // Name is cleared so this query filters only on LogicalId. Unlike the name
-                    // query, it does not restrict to ExternalSystem.
+                    // Name is cleared so this query filters on LogicalId rather than name. Like the
+                    // name query, it restricts to ExternalSystem when one is set.
                     postQueryLogicalId.Name = null;
                     postQueryLogicalId.LogicalId = logicalId;
                     if (postQueryLogicalId.EntityTypes.Contains(EntityType.Role))
@@ -380,6 +380,10 @@ namespace Lantedor.Platform.Windows.Controls
                     if (EntityOwnerTypes != null)
                     {
                         postQueryLogicalId.EntityExternalSystemTypes = EntityOwnerTypes;
+                    }
+                    if (ExternalSystem != Guid.Empty)
+                    {
+                        postQueryLogicalId.ExternalSystem = ExternalSystem;
                     }
                     postQueryLogicalId.Page = 1;
                     postQueryLogicalId.PageSize = -1;
