@@ -157,7 +157,8 @@ namespace Lantedor.Platform.Windows.Controls
         {
             // Completions from other consumers of the shared entity manager, and from queries
             // dropped by Cancel (ids reset to -1), are ignored here.
-            if (e.UniqueId != m_queryId && e.UniqueId != m_logicalIdQueryId)
+            if (Interlocked.CompareExchange(ref m_queryId, -1, e.UniqueId) != e.UniqueId
+                && Interlocked.CompareExchange(ref m_logicalIdQueryId, -1, e.UniqueId) != e.UniqueId)
                 return;
 
             // The proxy event can arrive off the UI thread, so the insert is moved onto the
@@ -269,8 +270,10 @@ namespace Lantedor.Platform.Windows.Controls
         /// </summary>
         public override void Cancel()
         {
-            m_queryId = -1;
-            m_logicalIdQueryId = -1;
+            if (Interlocked.Exchange(ref m_queryId, -1) != -1)
+                StopRefresh();
+            if (Interlocked.Exchange(ref m_logicalIdQueryId, -1) != -1)
+                StopRefresh();
         }
 
         /// <summary>
@@ -422,10 +425,9 @@ namespace Lantedor.Platform.Windows.Controls
                                 expandingCount++;
                                 await root.ExpandAsync(ct);
                                 ct.ThrowIfCancellationRequested();
-                                // Every expanded root calls StopRefresh against the single
-                                // StartRefresh above. Each await completes before the next root
-                                // begins, so the two counters are always equal at this point.
-                                if (++expandedCount == expandingCount)
+                                // Only the last expanded root calls StopRefresh against the
+                                // single StartRefresh above.
+                                if (++expandedCount == Roots.Count)
                                 {
                                     // This snippet is here for the empty browser to send the event AlwaysVisibleItemsReady.
                                     StopRefresh();
@@ -436,7 +438,7 @@ namespace Lantedor.Platform.Windows.Controls
 
                     // If no root was auto-expanded, the single StartRefresh is balanced here
                     // instead.
-                    if (!expandRoots)
+                    if (!expandRoots || Roots.Count == 0)
                     {
                         // This snippet is here for the empty browser to send the event AlwaysVisibleItemsReady.
                         StopRefresh();
@@ -573,8 +575,10 @@ namespace Lantedor.Platform.Windows.Controls
         /// </summary>
         protected virtual void ExecuteQuery(EntityPageQuery query)
         {
-            m_queryId = Proxy.EntityManager.BeginEntityQuery(query);
+            var previousId = Interlocked.Exchange(ref m_queryId, Proxy.EntityManager.BeginEntityQuery(query));
             StartRefresh();
+            if (previousId != -1)
+                StopRefresh();
         }
 
         /// <summary>
@@ -582,8 +586,10 @@ namespace Lantedor.Platform.Windows.Controls
         /// </summary>
         protected virtual void ExecuteLogicalIdQuery(EntityPageQuery query)
         {
-            m_logicalIdQueryId = Proxy.EntityManager.BeginEntityQuery(query);
+            var previousId = Interlocked.Exchange(ref m_logicalIdQueryId, Proxy.EntityManager.BeginEntityQuery(query));
             StartRefresh();
+            if (previousId != -1)
+                StopRefresh();
         }
 
         /// <summary>

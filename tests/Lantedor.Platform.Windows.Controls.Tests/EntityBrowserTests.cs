@@ -13,9 +13,27 @@ using Xunit;
 
 namespace Lantedor.Platform.Windows.Controls.Tests
 {
-    /// <summary>The entity browser's views: what they ask the server for.</summary>
+    /// <summary>The entity browser's views: what they ask the server for and when they are done refreshing.</summary>
     public class EntityBrowserTests
     {
+        private sealed class RootlessView : EntityBrowserHierarchicalView
+        {
+            protected override List<BrowserItem> CreateRootItems() => new List<BrowserItem>();
+        }
+
+        [Fact]
+        public async Task AHierarchicalViewWithoutRootsEndsItsRefresh()
+        {
+            var view = new RootlessView();
+            int refreshing = 0, refreshed = 0;
+            view.Refreshing += (s, e) => refreshing++;
+            view.Refreshed += (s, e) => refreshed++;
+
+            await view.RefreshAsync(null, CancellationToken.None);
+
+            Assert.Equal((1, 1), (refreshing, refreshed));
+        }
+
         [Fact]
         public async Task TheCardholderPrefetchAsksForEachParentGroupOnceEvenWhenGroupsAreEachOthersParents()
         {
