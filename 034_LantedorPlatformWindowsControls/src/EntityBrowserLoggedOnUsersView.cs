@@ -167,9 +167,9 @@ namespace Lantedor.Platform.Windows.Controls
                 await base.RefreshAsync(filter, ct);
                 ct.ThrowIfCancellationRequested();
             }
-            catch (OperationCanceledException)
+            catch (Exception)
             {
-                // The refresh is stopped on cancel as well, so the view does not stay in the
+                // The refresh is stopped on cancel or error as well, so the view does not stay in the
                 // refreshing state.
                 StopRefresh();
                 throw;
