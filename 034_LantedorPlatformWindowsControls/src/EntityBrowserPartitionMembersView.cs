@@ -60,7 +60,7 @@ namespace Lantedor.Platform.Windows.Controls
                     {
                         if (entityType == EntityType.Role)
                         {
-                            foreach (var roleType in EntityTypes.RoleTypes)
+                            foreach (var roleType in EntityTypes.RoleTypes ?? Enumerable.Empty<Guid>())
                             {
                                 if (SystemPartitionExternalSystemTypes.Contains(RoleGuids.GetExternalSystemType(roleType)))
                                 {
