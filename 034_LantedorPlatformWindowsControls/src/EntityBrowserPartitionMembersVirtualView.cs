@@ -30,9 +30,14 @@ namespace Lantedor.Platform.Windows.Controls
         {
             base.OnBeforeSearchQueryLaunched(query);
 
-            // Restricts results to the current partition and hides deleted entities.
-            query.Partition = Partition.EntityGuid.ObjectToList();
+            // Hides deleted entities and, when a partition is set, restricts results to it.
             query.State.StateMustBeOff(States.Deleted);
+            if (Partition == null)
+            {
+                return;
+            }
+
+            query.Partition = Partition.EntityGuid.ObjectToList();
 
             //Remove the partition itself from the search.
             query.ExcludedGuids.Add(Partition.EntityGuid);
