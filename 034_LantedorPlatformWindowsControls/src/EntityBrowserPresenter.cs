@@ -585,12 +585,12 @@ namespace Lantedor.Platform.Windows.Controls
                 try
                 {
                     await SetCheckedItemsAsync(checkedItemsSnapshot, uncheckedItemsSnapshot);
-                    OnQueryCompletedConcluded();
                 }
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex);
                 }
+                OnQueryCompletedConcluded();
             }
             else
             {
@@ -815,20 +815,24 @@ namespace Lantedor.Platform.Windows.Controls
             // Starting a refresh cancels the one before it. A superseded refresh ends quietly
             // through the swallowed OperationCanceledException.
             m_refreshCancellationToken?.Cancel();
-            m_refreshCancellationToken = new CancellationTokenSource();
+            var cts = new CancellationTokenSource();
+            m_refreshCancellationToken = cts;
             try
             {
-                await RefreshAsync(isUserAction, null, m_refreshCancellationToken.Token);
+                await RefreshAsync(isUserAction, null, cts.Token);
             }
             catch (OperationCanceledException)
             {
             }
             finally
             {
-                // This nulls the field even if a newer refresh has already replaced it, so the
-                // newer token source can lose its reference before it completes.
-                m_refreshCancellationToken?.Dispose();
-                m_refreshCancellationToken = null;
+                // The field is cleared only if no newer refresh has replaced it, so the newer
+                // token source keeps its reference until it completes.
+                if (m_refreshCancellationToken == cts)
+                {
+                    m_refreshCancellationToken = null;
+                }
+                cts.Dispose();
             }
         }
 
