@@ -82,8 +82,8 @@ namespace Lantedor.Platform.Windows.Controls
                             entities.Add(entity);
                         }
                         // Behaviours owned by this controller and the two built-in behaviours are
-                        // always listed. An entity can pass both tests and be added twice.
-                        if (entity.Owners.MasterRole == OwnerGuid ||
+                        // always listed. An entity that passes both tests is added only once.
+                        else if (entity.Owners.MasterRole == OwnerGuid ||
                             entity.EntityGuid == Guids.ActiveOutputBehavior ||
                             entity.EntityGuid == Guids.NormalOutputBehavior)
                         {
