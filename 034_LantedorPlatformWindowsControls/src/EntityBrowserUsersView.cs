@@ -107,7 +107,7 @@ namespace Lantedor.Platform.Windows.Controls
                         {
                             // The flags ask for child-relation data, so that parent groups arrive
                             // with their membership already loaded.
-                            query.AddQuery(parentParent, EntityType.User, ValidFlags.HasChildrenChanged |
+                            query.AddQuery(parentParent, EntityType.Group, ValidFlags.HasChildrenChanged |
                                                                           ValidFlags.ChildRelationChanged |
                                                                           ValidFlags.NewChildRelation |
                                                                           ValidFlags.RemovedChildRelation);
