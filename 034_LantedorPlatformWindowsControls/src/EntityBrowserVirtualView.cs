@@ -360,7 +360,7 @@ namespace Lantedor.Platform.Windows.Controls
             IEnumerable<Guid> guids;
             if (Filter != null && Filter.DataSource != null)
             {
-                guids = Filter.DataSource;
+                guids = Filter.DataSource.Skip(startIndex).Take(count).ToList();
             }
             else
             {
