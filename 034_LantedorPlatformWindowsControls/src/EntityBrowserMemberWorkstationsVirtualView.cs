@@ -31,8 +31,11 @@ namespace Lantedor.Platform.Windows.Controls
             // the page query, so search results stay consistent with them.
             base.OnBeforeSearchQueryLaunched(query);
             query.State.StateMustBeOff(States.Non_Exportable);
-            // Member must be set here; unlike FetchCount, this method has no null check.
-            query.ExcludedGuids.Add(Member.EntityGuid);
+            // As in FetchCount, the member is only excluded when one is set.
+            if (Member != null)
+            {
+                query.ExcludedGuids.Add(Member.EntityGuid);
+            }
         }
 
 

@@ -31,8 +31,11 @@ namespace Lantedor.Platform.Windows.Controls
             // the page query.
             base.OnBeforeSearchQueryLaunched(query);
             query.State.StateMustBeOff(States.Non_Exportable);
-            // Workstation must be set here; unlike FetchCount, this method has no null check.
-            query.ExcludedGuids.Add(Workstation.EntityGuid);
+            // As in FetchCount, the workstation is only excluded when one is set.
+            if (Workstation != null)
+            {
+                query.ExcludedGuids.Add(Workstation.EntityGuid);
+            }
         }
 
 
