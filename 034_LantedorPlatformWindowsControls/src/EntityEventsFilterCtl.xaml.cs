@@ -408,7 +408,7 @@ namespace Lantedor.Platform.Windows.Controls
                     break;
 
                 case nameof(FilterName):
-                    OnFilterNameChanged?.Raise(ctl);
+                    OnFilterNameChanged?.Raise(this);
                     break;
             }
 
