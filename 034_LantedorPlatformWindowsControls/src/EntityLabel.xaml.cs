@@ -122,6 +122,8 @@ public class EntityLabel : ContentControl, IComponentConnector
         string text = Text;
         if (string.IsNullOrEmpty(text) || Workspace == null)
         {
+            m_text.Document = new FlowDocument();
+            ToolTip = null;
             return;
         }
         Paragraph paragraph = new Paragraph();
@@ -149,7 +151,7 @@ public class EntityLabel : ContentControl, IComponentConnector
                 sb.Append(str);
             }
 
-            Guid guid = new Guid(match.Value);
+            Guid guid = new Guid(match.Value.Trim('{', '}'));
             IBOEntity entity = Workspace.Proxy.EntityManager.GetEntity<IBOEntity>(guid);
             if (entity?.Type == Synergis.Common.Enumerations.EntityType.Agent && entity is IBOAgent agent)
             {
