@@ -96,9 +96,9 @@ namespace Lantedor.Platform.Windows.Controls
             {
                 return 0;
             }
-            // Ordinal rules are not used; string.CompareTo is culture-sensitive. A null Name on
-            // this instance throws NullReferenceException.
-            return Name.CompareTo(other.Name);
+            // Ordinal rules are not used; string.Compare is culture-sensitive. A null Name
+            // sorts before any non-null Name.
+            return string.Compare(Name, other.Name);
         }
 
         /// <summary>
