@@ -119,6 +119,10 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         {
             // The fresh criteria has a null SelectedActions, which ValidateState treats as invalid
             // and SelectedActionsGuids reports as an empty list.
+            foreach (ActionFilterItem item in m_availableActions)
+            {
+                item.IsChecked = false;
+            }
             Value = new ActionCriteria();
         }
 
@@ -264,11 +268,11 @@ namespace Lantedor.Platform.Windows.Controls.Filters
                     if (actionDescriptor.ActionType == ActionType.GeneralCustomAction)
                     {
                         var customActionTypeDescriptor = ActionBuilder.GetCustomActionTypeDescriptor(actionDescriptor.CustomActionType);
-                        var fileId = customActionTypeDescriptor.GetIconGuid();
-                        var fileCacheInfo = Proxy.FileCacheManager.GetFile(fileId);
-                        var icon = fileCacheInfo?.GetImageSource();
                         if (customActionTypeDescriptor != null)
                         {
+                            var fileId = customActionTypeDescriptor.GetIconGuid();
+                            var fileCacheInfo = Proxy.FileCacheManager.GetFile(fileId);
+                            var icon = fileCacheInfo?.GetImageSource();
                             actionFilterItem = new ActionFilterItem(icon, customActionTypeDescriptor.GetTypeName(System.Globalization.CultureInfo.InvariantCulture), actionDescriptor.ActionType, actionDescriptor.CustomActionType);
                         }
                         else
