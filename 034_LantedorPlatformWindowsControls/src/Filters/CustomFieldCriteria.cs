@@ -32,11 +32,16 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         public CustomFieldCriterionBase this[Guid guid]
         {
             // Reading a GUID that was never added throws KeyNotFoundException.
-            get => m_mapCustomFields[guid];
+            get
+            {
+                SyncMap();
+                return m_mapCustomFields[guid];
+            }
 
             set
             {
                 // Setting an unknown GUID is silently ignored; use Add to introduce a new field.
+                SyncMap();
                 if (m_mapCustomFields.ContainsKey(guid))
                 {
                     m_mapCustomFields[guid] = value;
@@ -110,6 +115,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         {
             // Dictionary.Add throws on a duplicate GUID before the list is touched, so the two
             // collections never diverge.
+            SyncMap();
             m_mapCustomFields.Add(customField.CustomFieldGuid, customField);
             Values.Add(customField);
         }
@@ -120,6 +126,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         /// <param name="customField">The custom field.</param>
         public void Remove(CustomFieldCriterionBase customField)
         {
+            SyncMap();
             if (m_mapCustomFields.ContainsKey(customField.CustomFieldGuid))
             {
                 m_mapCustomFields.Remove(customField.CustomFieldGuid);
@@ -136,6 +143,19 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         {
             m_mapCustomFields.Clear();
             Values.Clear();
+        }
+
+        /// <summary>
+        /// Rebuilds the GUID map from Values when the list was filled directly, as by XML deserialization.
+        /// </summary>
+        private void SyncMap()
+        {
+            if (m_mapCustomFields.Count == Values.Count)
+                return;
+
+            m_mapCustomFields.Clear();
+            foreach (var v in Values)
+                m_mapCustomFields[v.CustomFieldGuid] = v;
         }
 
         public override CriteriaSummary GetSummary(IDatastoreProxy proxy)
