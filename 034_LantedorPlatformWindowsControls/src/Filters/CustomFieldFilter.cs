@@ -395,7 +395,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
             // Save the Menu Items of Entity Names
             var entityMenuItems = new Dictionary<EntityTypeData, MenuItem>();
 
-            var groupMenuItems = new Dictionary<string, MenuItem>();
+            var groupMenuItems = new Dictionary<Tuple<ItemsControl, string>, MenuItem>();
             
             var contextMenu = m_filter.GetContextMenu();
             if (contextMenu != null)
@@ -442,19 +442,19 @@ namespace Lantedor.Platform.Windows.Controls.Filters
                         {
                             if (FeatureAvailabilityManager.Instance.IsAvailable(customField.Value.EntityType))
                             {
-                                // Group submenus are keyed by name alone across all entity types,
-                                // so a group name reused under a second entity type keeps pointing
-                                // at the first submenu created.
-                                if (!groupMenuItems.ContainsKey(groupName))
+                                // Group submenus are keyed by parent menu and name, so a group
+                                // name reused under a second entity type gets its own submenu.
+                                var groupKey = Tuple.Create(currentMenuItem, groupName);
+                                if (!groupMenuItems.ContainsKey(groupKey))
                                 {
                                     var menuItem = new MenuItem { Header = groupName };
-                                    groupMenuItems.Add(groupName, menuItem);
+                                    groupMenuItems.Add(groupKey, menuItem);
                                     currentMenuItem.Items.Add(menuItem);
                                     currentMenuItem = menuItem;
                                 }
                                 else
                                 {
-                                    currentMenuItem = groupMenuItems[groupName];
+                                    currentMenuItem = groupMenuItems[groupKey];
                                 }
                             }
                         }
