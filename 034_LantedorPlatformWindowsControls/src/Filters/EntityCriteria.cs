@@ -78,10 +78,9 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         /// <param name="value">EntityCriteria to copy.</param>
         public EntityCriteria(EntityCriteria value)
         {
-            // The two lists are shared with the source, not copied, so changes through either
-            // criteria affect both.
-            IncludedEntities = value.IncludedEntities;
-            ExcludedEntities = value.ExcludedEntities;
+            // The two lists are copied, so changes through either criteria do not affect the other.
+            IncludedEntities = value.IncludedEntities?.ToList();
+            ExcludedEntities = value.ExcludedEntities?.ToList();
             RequiresExpansion = value.RequiresExpansion;
         }
 
