@@ -479,9 +479,9 @@ namespace Lantedor.Platform.Windows.Controls.Filters
                 }
             }
 
-            // Count is of distinct entity types, so two custom items under CustomEntity count as
-            // one and lose the single name.
-            if (entityTypes.Count != 1)
+            // Count is of ticked items, so two custom items under CustomEntity do not keep a
+            // single name.
+            if (m_items.Count(item => item.IsChecked) != 1)
             {
                 singleSelectionText = string.Empty;
             }
@@ -578,8 +578,8 @@ namespace Lantedor.Platform.Windows.Controls.Filters
                 return;
             }
 
-            // The count is of distinct entity types, not of ticked items.
-            Summary = string.Format(TLanguage.GetString(1811 /*{0} items*/), selectedTypes.Count());
+            // The count is of ticked items, not of distinct entity types.
+            Summary = string.Format(TLanguage.GetString(1811 /*{0} items*/), m_items.Count(item => item.IsChecked));
         }
         #endregion Methods
     }
