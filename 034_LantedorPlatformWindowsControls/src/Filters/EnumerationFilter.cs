@@ -717,9 +717,8 @@ namespace Lantedor.Platform.Windows.Controls.Filters
                 // their group name when the generator status changes again.
                 for (int i = 0; i < m_tvEnums.Items.Count; i++)
                 {
-                    // TreeView creates TreeViewItem containers, which are not ListBoxItem, so this
-                    // cast gives null for them.
-                    ListBoxItem lbItem = m_tvEnums.ItemContainerGenerator.ContainerFromIndex(i) as ListBoxItem;
+                    // TreeView creates TreeViewItem containers, so the container is taken as one.
+                    TreeViewItem lbItem = m_tvEnums.ItemContainerGenerator.ContainerFromIndex(i) as TreeViewItem;
                     if (lbItem != null)
                     {
                         var radioButton = FindFirstElementInVisualTree<RadioButton>(lbItem);
