@@ -92,11 +92,11 @@ namespace Lantedor.Platform.Windows.Controls.Filters
             EventFilterConfig eventFilterConfig2 = null;
             // A config may be passed either as a subclass type, which is instantiated with its
             // parameterless constructor, or as an instance.
-            if (objParams[startIndex] is Type type && type.IsSubclassOf(typeof(EventFilterConfig)))
+            if (startIndex < objParams.Length && objParams[startIndex] is Type type && type.IsSubclassOf(typeof(EventFilterConfig)))
             {
                 eventFilterConfig2 = (EventFilterConfig)Activator.CreateInstance(type);
             }
-            else if (objParams[startIndex] is EventFilterConfig eventFilterConfig3)
+            else if (startIndex < objParams.Length && objParams[startIndex] is EventFilterConfig eventFilterConfig3)
             {
                 eventFilterConfig2 = eventFilterConfig3;
             }
