@@ -27,10 +27,10 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
         public static readonly DependencyProperty WatermarkProperty = DependencyProperty.Register("Watermark", typeof(string), typeof(QuickSearchTextBox), new PropertyMetadata(TLanguage.GetString(2482)));
         private static readonly ResultItem NoResultItem = new ResultItem { Name = TLanguage.GetString(5035) };
         /// <summary>
-        /// The sentinel priority lets ClearSearch recognise this item. Both fixed items are static,
-        /// so all instances share them.
+        /// The sentinel priority lets ClearSearch recognise this item. The no-result item is static
+        /// and shared by all instances; this item belongs to each instance.
         /// </summary>
-        private static readonly ResultItem SeeAllResultsItem = new ResultItem { Name = TLanguage.GetString(9783), Priority = SeeAllResultsPriority };
+        private readonly ResultItem SeeAllResultsItem = new ResultItem { Name = TLanguage.GetString(9783), Priority = SeeAllResultsPriority };
         private readonly DispatcherTimer m_timer;
         private const int SeeAllResultsPriority = 99999;
         private ICollectionView m_resultsView;
@@ -368,10 +368,10 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
             {
                 // The pending debounced query is cancelled so it cannot fire after Return.
                 m_timer.Stop();
-                // With a selection, Return runs that item and clears the selection, so the next
+                // With a selection in the open popup, Return runs that item and clears the selection, so the next
                 // Return without a selection launches a full search. The no-result item has no
                 // Execute and does nothing.
-                if (m_resultList.SelectedIndex >= 0)
+                if (m_popup.IsOpen && m_resultList.SelectedIndex >= 0)
                 {
                     var item = m_resultList.SelectedItem as ResultItem;
                     Execute(item);
