@@ -219,12 +219,12 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
         {
             // Takes a snapshot so that service changes during the loop do not disturb the
             // enumeration.
-            var activeDiagnostics = DiagnosticService.ActiveDiagnostics.ToList();
+            var activeDiagnostics = DiagnosticService?.ActiveDiagnostics.ToList();
 
             var targetProgress = 0.0;
             var active = false;
 
-            if (activeDiagnostics.Count > 0)
+            if (activeDiagnostics?.Count > 0)
             {
                 foreach (var diagnostic in activeDiagnostics)
                 {
@@ -240,15 +240,15 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
             }
 
 
+            // When nothing is running the bar shows 100, whatever the average was.
+            TotalProgress = active ? targetProgress : 100;
+
             var bgService = ((Lantedor.Workspace.IWorkspace)Workspace).Services.Get<IBackgroundProcessNotificationService>();
-            if (bgService != null)
+            if (bgService != null && DiagnosticService != null)
             {
                 // Send notification for global progress
                 bgService.UpdateProgress(DiagnosticService.NotificationId, TotalProgress);
             }
-
-            // When nothing is running the bar shows 100, whatever the average was.
-            TotalProgress = active ? targetProgress : 100;
             // Cancel All is shown only while at least one diagnostic is still active.
             m_cancelAll.Visibility = active ? Visibility.Visible : Visibility.Collapsed;
         }
