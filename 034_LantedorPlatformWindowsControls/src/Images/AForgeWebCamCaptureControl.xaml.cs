@@ -271,13 +271,15 @@ namespace Lantedor.Platform.Windows.Controls.Images
 				if (SelectedVideoSource == null)
 				{
 					SelectedVideoSource = new VideoCaptureDevice(CaptureDevices[m_currentlySelectedIndex].MonikerString);
+					SelectedVideoSource.Start();
 				}
 				else
 				{
 					// The old device must be fully stopped, and its shared memory released, before
 					// a new one opens the same hardware.
-					Stop();
+					SelectedVideoSource.SignalToStop();
 					SelectedVideoSource.WaitForStop();
+					Stop();
 
 					SelectedVideoSource = new VideoCaptureDevice(CaptureDevices[m_currentlySelectedIndex].MonikerString);
 					SelectedVideoSource.Start();
@@ -520,7 +522,7 @@ namespace Lantedor.Platform.Windows.Controls.Images
 		/// </summary>
 		private void StartWebCapture()
 		{
-			SelectedVideoSource.Start();
+			SelectedVideoSource?.Start();
 			// Queued so sizing runs after capture has started.
 			this.Dispatcher.BeginInvoke(new Action(UpdateVideoSize));
 		}
