@@ -1116,6 +1116,12 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor
             // a second time.
             this.m_selectRadio.IsChecked = true;
             Source = OriginalSource;
+
+            if (string.IsNullOrEmpty(m_sourceFilePath) && Source != null)
+            {
+                m_sourceFilePath = this.SaveTempFile(this.Source);
+            }
+
             this.m_image.ResetZoomFactor();
         }
 
