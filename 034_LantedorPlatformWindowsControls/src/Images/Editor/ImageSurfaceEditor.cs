@@ -79,9 +79,9 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor
         public override void OnSelectedElementMoved(MovedEventArgs e)
         {
             Rect snappedBox;
-            // A move snaps the box passed as OldBox and overwrites NewBox with the result before
+            // A move snaps the box passed as NewBox and overwrites NewBox with the result before
             // adjusting the element and calling the base.
-            SnapElementToVirtualGrid(ImageToSurfaceWidthRatio, ImageToSurfaceHeightRatio, e.OldBox, out snappedBox);
+            SnapElementToVirtualGrid(ImageToSurfaceWidthRatio, ImageToSurfaceHeightRatio, e.NewBox, out snappedBox);
             e.NewBox = snappedBox;
             AdjustSelectedElement(e.NewBox);
             base.OnSelectedElementMoved(e);
