@@ -172,9 +172,9 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools
         {
             UpdateImage();
 
-            if (m_dashboard.ShouldUseBlur)
+            if (m_dashboard.ShouldUseBlur && Source != null)
             {
-                // Source is dereferenced here without a null check.
+                // Source is dereferenced here after the null check above.
                 var blurImageRequest = new BlurImageRequest(Source.Clone(), m_dashboard.BlurValue, ZoomFactor);
                 if (blurImageRequest.RenderRequired(m_lastImageRendered))
                 {
