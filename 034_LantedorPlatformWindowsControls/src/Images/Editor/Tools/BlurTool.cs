@@ -376,6 +376,8 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools
             // determine width and height based on the pos
             double sizeX = mosuePos.X - m_pointOfOrigin.X;
             double sizeY = mosuePos.Y - m_pointOfOrigin.Y;
+            Canvas.SetLeft(BlurredImageRectangle, m_pointOfOrigin.X);
+            Canvas.SetTop(BlurredImageRectangle, m_pointOfOrigin.Y);
 
             // Dragging up or left moves the rectangle's top-left corner to the pointer and uses
             // the absolute size, because WPF sizes cannot be negative.

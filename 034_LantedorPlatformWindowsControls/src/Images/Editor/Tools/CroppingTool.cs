@@ -415,6 +415,8 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools
             // (60, 80) give left 60, width 40, and height 30.
             var mouseDeltaX = tempMousePos.X - m_pointOfOrigin.X;
             var mouseDeltaY = tempMousePos.Y - m_pointOfOrigin.Y;
+            Canvas.SetLeft(CroppingRectangle, m_pointOfOrigin.X);
+            Canvas.SetTop(CroppingRectangle, m_pointOfOrigin.Y);
 
             // If negative, set new left/top, and make positive.
             if (mouseDeltaX < 0)
