@@ -326,6 +326,7 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools.Dashboards
                 this.applyButtonFocusCaptureTimer.Stop();
                 this.applyButtonFocusCaptureTimer = null;
             }
+            m_isTryingToGiveFocus = false;
         }
 
         /// <summary>

@@ -95,6 +95,7 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools.Dashboards
 				applyButtonFocusCaptureTimer.Stop();
 				applyButtonFocusCaptureTimer = null;
 			}
+			m_isTryingToGiveFocus = false;
 		}
 		/// <summary>
 		/// Does nothing when nothing can be applied, Apply already has keyboard focus, or a retry

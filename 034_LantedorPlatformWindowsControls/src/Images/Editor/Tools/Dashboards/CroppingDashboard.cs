@@ -670,6 +670,7 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools.Dashboards
                 this.applyButtonFocusCaptureTimer.Stop();
                 this.applyButtonFocusCaptureTimer = null;
             }
+            m_isTryingToGiveFocus = false;
 
             // Cropping handling.
             m_isActivated = false;
