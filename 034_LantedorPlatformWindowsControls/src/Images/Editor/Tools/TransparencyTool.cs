@@ -182,6 +182,7 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools
 			}
 			m_editorDlg.ResetCapturedSource();
 			UnsubscribeFromAll();
+			IsPipetteActivated = false;
 			m_dashboard.Deactivate();
 			ImageSurfaceCanvas.Cursor = DefaultCursor;
 		}
