@@ -220,14 +220,17 @@ namespace Lantedor.Platform.Windows.Controls.Images
             {
                 // The frame travels through the system clipboard, so another process holding the
                 // clipboard makes this return null.
-                CopyToClipboard();
+                if (!CopyToClipboard())
+                {
+                    return null;
+                }
                 IDataObject data = Clipboard.GetDataObject();
                 if (data.GetDataPresent(DataFormats.Bitmap))
                 {
                     return (Bitmap)(data.GetData(DataFormats.Bitmap));
                 }
             }
-            catch (System.Runtime.InteropServices.COMException)
+            catch (System.Runtime.InteropServices.ExternalException)
             {
                 // Access Denied: Other processes may be blocking our access
             }
