@@ -5,6 +5,7 @@ using System.Net;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Web;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -414,10 +415,10 @@ public partial class PassiveAuthLogonControl: UserControl, IDisposable
                 return;
             }
 
-            // Both values are HTML-encoded before being placed inside single-quoted strings in the
-            // script.
-            var encodedUserName = WebUtility.HtmlEncode(DefaultUsername);
-            var encodedUsernameSelector = WebUtility.HtmlEncode(PassiveAuthLogonControlConfigSection.InitialValues.UsernameQuerySelector);
+            // Both values are JavaScript-string-encoded before being placed inside single-quoted
+            // strings in the script.
+            var encodedUserName = HttpUtility.JavaScriptStringEncode(DefaultUsername);
+            var encodedUsernameSelector = HttpUtility.JavaScriptStringEncode(PassiveAuthLogonControlConfigSection.InitialValues.UsernameQuerySelector);
 
             // The 500 ms delay lets the page build its inputs first. The email field is filled
             // only when empty, so repeated finish events do not overwrite what the user typed.
@@ -581,6 +582,12 @@ public partial class PassiveAuthLogonControl: UserControl, IDisposable
             {
                 try
                 {
+                    if (PassiveAuthClient is null)
+                    {
+                        TransitionToError(TLanguage.GetString(196));
+                        break;
+                    }
+
                     PassiveAuthClient.Browser = m_browser;
                     PassiveAuthClient.ConfigureForDirectory(DirectoryHostName, DirectoryPort, DirectoryHttpsPort, m_directoryCert);
                     var signInResult = await PassiveAuthClient.AuthenticateAsync(m_cancellationTokenSource.Token);
