@@ -224,9 +224,8 @@ namespace Lantedor.Platform.Windows.Controls.Logon.TestConfiguration
                     }
                     break;
                 case TestSSOAuthStep.StepSix:
-                    // StepSix reaches Completed only when a second message contains the StepSix
-                    // description, because this check uses StepSix and not a later step.
-                    if (message.Contains(TestSSOAuthStep.StepSix.GetDescription()))
+                    // StepSix reaches Completed when a message contains the Completed description.
+                    if (message.Contains(TestSSOAuthStep.Completed.GetDescription()))
                     {
                         CurrentTestSSOAuthStep = TestSSOAuthStep.Completed;
                     }
