@@ -195,7 +195,7 @@ namespace Lantedor.Platform.Windows.Controls.Logon.TestConfiguration
                 var parameters = new ConsoleParametersEventArgs(IsActivatePII);
                 // Gives logger registration a 20 s limit counted from now; cancelling the token
                 // makes the awaited Task.Run throw.
-                m_cancellationTokenSource.CancelAfter(20000);
+                m_cancellationTokenSource?.CancelAfter(20000);
                 await Task.Run(() =>
                 {
                     // Handlers run on a pool thread, not the UI thread, and must set LoginStatus
