@@ -295,6 +295,10 @@ namespace Lantedor.Platform.Windows.Controls.Logon.TestConfiguration
                     m_loggerSubscriptions.Add(new LogConfig(logConfig.Severity, logConfig.LoggerName));
                 }
             }
+            catch (Exception ex)
+            {
+                m_logger.Warning?.Trace(ex, "Unable to read the server or logger configuration section. Using the default values.");
+            }
             finally
             {
                 LogConfigs defaultConfigs = new LogConfigs();
@@ -619,7 +623,7 @@ namespace Lantedor.Platform.Windows.Controls.Logon.TestConfiguration
             }
             catch
             {
-                m_passiveAuthLogonTestControl.AbortAuthLogonTest();
+                Dispatcher.InvokeAsync(() => m_passiveAuthLogonTestControl.AbortAuthLogonTest());
             }
         }
 
@@ -836,9 +840,8 @@ namespace Lantedor.Platform.Windows.Controls.Logon.TestConfiguration
                 {
                     if (extension == ".log")
                     {
-                        // For .log output, logText is overwritten on each pass, so only the last
-                        // visible entry's text is written.
-                        logText = consoleLog.ParseOutputLogFormat();
+                        // For .log output, each visible entry's text is appended to logText.
+                        logText += consoleLog.ParseOutputLogFormat();
                     }
                     else
                     {
@@ -1044,7 +1047,7 @@ namespace Lantedor.Platform.Windows.Controls.Logon.TestConfiguration
                         // This loop walks the same subscription list that SetupSSOTestAsync used,
                         // so each named static logger is visited once per LogConfig entry. Local
                         // listeners and remote subscriptions are handled together for each entry.
-                        staticLogger.AddListener(HandlerLocalLoggers, logConfig.Severity);
+                        staticLogger.RemoveListener(HandlerLocalLoggers, logConfig.Severity);
                     }
 
                     // The null-conditional covers windows closed before the server administrator

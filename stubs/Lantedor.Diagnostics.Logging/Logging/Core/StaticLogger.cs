@@ -24,5 +24,12 @@ namespace Lantedor.Diagnostics.Logging.Core
             lock (m_listeners)
                 m_listeners.Add(new KeyValuePair<Delegate, LogSeverity>(handler, severity));
         }
+
+        /// <summary>Unregisters a handler registered for that severity.</summary>
+        public void RemoveListener<TEventArgs>(EventHandler<TEventArgs> handler, LogSeverity severity)
+        {
+            lock (m_listeners)
+                m_listeners.Remove(new KeyValuePair<Delegate, LogSeverity>(handler, severity));
+        }
     }
 }
