@@ -284,13 +284,12 @@ namespace Lantedor.Platform.Windows.Controls.Logon.TestConfiguration
         /// </summary>
         public bool ConsoleLogFilter(string searchText)
         {
-            // Non-short-circuit |, so a null field such as LoggerName throws rather than being
-            // skipped.
-            return FormatedMessage.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0
-                | HostName.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0
-                | LoggerName.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0
-                | ServiceDomain.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0
-                | Context.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0;
+            // Non-short-circuit |; a null field such as LoggerName counts as no match.
+            return (FormatedMessage?.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) ?? -1) >= 0
+                | (HostName?.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) ?? -1) >= 0
+                | (LoggerName?.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) ?? -1) >= 0
+                | (ServiceDomain?.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) ?? -1) >= 0
+                | (Context?.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) ?? -1) >= 0;
         }
 
         /// <summary>
