@@ -55,9 +55,9 @@ public partial class ExecutionParametersPanel : UserControl
         {
             if (sender is MacroExecutionParameter parameter)
             {
-                // Compares by reference unless the value type overloads the operator; an unchanged
+                // Compares by value, since Value boxes a new object on every read; an unchanged
                 // value neither touches the context nor raises Modified.
-                if (parameter.ProxyParameter.Value != parameter.Value)
+                if (!Equals(parameter.ProxyParameter.Value, parameter.Value))
                 {
                     // The proxy XML parameter is updated first and then pushed into the context,
                     // which is the object the window serializes.
@@ -135,7 +135,8 @@ public partial class ExecutionParametersPanel : UserControl
             }
             else
             {
-                // An existing editor keeps its old ProxyParameter and only takes the new value.
+                // An existing editor takes the new ProxyParameter and then the new value.
+                existingParameter.ProxyParameter = parameter;
                 existingParameter.Value = parameter.Value;
             }
         }
