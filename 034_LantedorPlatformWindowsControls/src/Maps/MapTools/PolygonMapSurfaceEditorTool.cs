@@ -208,6 +208,10 @@ namespace Lantedor.Platform.Windows.Controls.Maps.MapTools
             {
                 var oldPolygon = MapOwner.Regions[guid].Polygon;
                 var newPolygon = polygon.ToPolygon(MapOwner.MapEngine, guid);
+                if (newPolygon == null)
+                {
+                    return;
+                }
                 // The region keeps its existing name, since the name is not recalculated from
                 // pixels.
                 newPolygon.Name = oldPolygon.Name;
