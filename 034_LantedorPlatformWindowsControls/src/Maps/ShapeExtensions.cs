@@ -82,9 +82,12 @@ namespace Lantedor.Platform.Windows.Controls.Maps
 
             foreach (Point point in shape.Points)
             {
-                // A point the engine cannot convert is not checked here, unlike in the rectangle
-                // overload.
+                // As in the rectangle overload, a point the engine cannot convert gives null.
                 var coordinate = mapEngine.PixelToCoordinate(point);
+                if (coordinate == null)
+                {
+                    return null;
+                }
                 poly.Add(new XmlCoordinate(coordinate.Longitude, coordinate.Latitude));
             }
 
