@@ -545,9 +545,16 @@ namespace Lantedor.Platform.Windows.Controls
 		/// </summary>
 		public List<EntityTypeItem> GetTypeItems(bool supportsHierarchicalViews)
 		{
-			// Reset because InsertAllItem may not recreate it. A stale All item would otherwise
-			// still be picked by GetInitialView.
+			// Reset because the Insert helpers may not recreate them. A stale item would otherwise
+			// still be picked by GetInitialView or matched by GetBrowserEntityTypes.
 			m_allItem = null;
+			m_logicalViewItem = null;
+			m_applicationsItem = null;
+			m_cardholdersItem = null;
+			m_rolesItem = null;
+			m_systemsItem = null;
+			m_usersItem = null;
+			m_mapsItem = null;
 			ApplicationEntityTypes.Clear();
 			RolesEntityTypes.Clear();
 			SystemEntityTypes.Clear();
