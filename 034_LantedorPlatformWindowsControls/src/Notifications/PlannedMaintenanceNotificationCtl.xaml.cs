@@ -292,7 +292,7 @@ namespace Lantedor.Platform.Windows.Controls.Notifications
 						var message = m_maintenanceConfiguration.NotificationMessage;
 						bool useUserMessage = !string.IsNullOrEmpty(message);
 
-						DateTime now = DateTime.Now;
+						DateTime now = timeZone != null ? TimeZoneInfo.ConvertTime(DateTime.Now, timeZone) : DateTime.Now;
 						// Zero or a negative number of minutes means the banner appears one day
 						// before the start.
 						if (window <= TimeSpan.Zero) // if the notification window is empty, use one day by default
