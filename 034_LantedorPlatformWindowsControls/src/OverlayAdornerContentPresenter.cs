@@ -403,7 +403,10 @@ namespace Lantedor.Platform.Windows.Controls
         /// <param name="e">Event arguments.</param>
         private void ForwardEvent(MouseButtonEventArgs e)
         {
-            if (!e.Handled && ForwardEvents)
+            // Button-specific events reach the tile when the forwarded generic event is cracked there.
+            if (!e.Handled && ForwardEvents
+                && e.RoutedEvent != MouseLeftButtonDownEvent && e.RoutedEvent != MouseLeftButtonUpEvent
+                && e.RoutedEvent != MouseRightButtonDownEvent && e.RoutedEvent != MouseRightButtonUpEvent)
             {
                 // Fresh arguments are built so the tile gets its own routing pass, with this
                 // adorner as the source.
