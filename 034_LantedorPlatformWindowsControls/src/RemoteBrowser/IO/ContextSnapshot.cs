@@ -158,15 +158,15 @@ namespace Lantedor.Platform.Windows.Controls.RemoteBrowser.IO
         }
 
         /// <summary>
-        /// Hashes the same fields Equals compares. The SecureString hashes come from GetHashCode,
-        /// not from content, which IsEqualTo compares.
+        /// Hashes the same fields Equals compares. The SecureString values contribute only their
+        /// lengths, so snapshots that IsEqualTo considers equal hash alike.
         /// </summary>
         public override int GetHashCode()
         {
             return Path.GetHashCode()
                 ^ Username.GetHashCode()
-                ^ Password1.GetHashCode()
-                ^ Password2.GetHashCode();
+                ^ Password1.Length.GetHashCode()
+                ^ (Password2.Length.GetHashCode() << 16);
         }
 
         /// <summary>
