@@ -64,6 +64,17 @@ namespace Lantedor.Platform.Windows.Controls.Tests
         }
 
         [Fact]
+        public void AFileMatchesAFilterWhosePatternsAreSeparatedBySemicolons()
+        {
+            var regex = new PathExtensionValidator().GetRegexFromFilter("Firmware (*.sfw, *.smc)|*.sfw;*.smc|Packages (*.gpack)|*.gpack");
+
+            Assert.Matches(regex, @"C:\Firmware\unit.smc");
+            Assert.Matches(regex, @"C:\Firmware\unit.sfw");
+            Assert.Matches(regex, @"C:\Firmware\update.gpack");
+            Assert.DoesNotMatch(regex, @"C:\Firmware\notes.txt");
+        }
+
+        [Fact]
         public void SecuritySettingsExpandWhenAnyCheckIsRelaxedAndReportEachChange()
         {
             using var settings = new ExtensionSecuritySettingsViewModel();

@@ -289,6 +289,10 @@ namespace Lantedor.Platform.Windows.Controls.RemoteBrowser
             if (string.IsNullOrEmpty(fileType))
                 return null;
 
+            // A list such as "*.kml;*.kmz" matches any of its patterns.
+            if (fileType.Contains(";"))
+                return new Regex(string.Join("|", fileType.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(type => GetRegex(type.Trim()))));
+
             var builder = new StringBuilder();
             builder.Append("^");
             builder.Append("(?i)");

@@ -38,12 +38,12 @@ namespace Lantedor.Platform.Windows.Controls.RemoteBrowser.IO
                     builder.Append("|");
             }
 
-            // Whitespace is removed first. Then "." and "*" are converted, so "*.txt|*.csv"
+            // Whitespace is removed first. Then "." and "*" are converted and ";" becomes "|", so "*.txt|*.csv"
             // becomes "^(.*\.txt|.*\.csv)$". Other regex characters pass through as they are.
             builder = new StringBuilder(Regex.Replace(builder.ToString(), @"\s+", ""));
             builder.Insert(0, "^(");
             builder.Append(")$");
-            builder = builder.Replace(".", @"\.").Replace("*", ".*");
+            builder = builder.Replace(".", @"\.").Replace("*", ".*").Replace(";", "|");
 
             return new Regex(builder.ToString(), RegexOptions.IgnoreCase);
         }
