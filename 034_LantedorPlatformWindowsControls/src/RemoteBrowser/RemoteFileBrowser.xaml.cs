@@ -846,8 +846,9 @@ namespace Lantedor.Platform.Windows.Controls.RemoteBrowser
 			}
 
 			// Drops the first character of the filter value, so "*.txt" gives ".txt". A filter of
-			// "*.*" gives ".*", which is appended literally.
+			// "*.*" gives ".*", which holds a wildcard and so is not appended.
 			string extension = CurrentFolder.FileType?.Remove(0, 1) ?? string.Empty;
+			if (extension.Contains("*")) extension = string.Empty;
 			return Path.Combine(CurrentFolder.FullName, SelectedItemName + extension);
 		}
 
