@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Windows;
+using Lantedor.Platform.Windows.Controls.RemoteBrowser;
 using Lantedor.Platform.Windows.Controls.RemoteBrowser.IO;
 using Lantedor.Platform.Windows.Controls.Toast.Converter;
 using Lantedor.Platform.Windows.Controls.UnitExtensions;
@@ -72,6 +74,20 @@ namespace Lantedor.Platform.Windows.Controls.Tests
             Assert.Matches(regex, @"C:\Firmware\unit.sfw");
             Assert.Matches(regex, @"C:\Firmware\update.gpack");
             Assert.DoesNotMatch(regex, @"C:\Firmware\notes.txt");
+        }
+
+        [Fact]
+        public void AStartingFolderOpensAsAChainOfItsOwnSegments()
+        {
+            var server = new RemoteFolder(null, null, false) { Name = "server", FullName = "server" };
+            server.LoadRoot(new List<string> { "share", "video", "2024" });
+
+            var share = server.Children[0];
+            var video = share.Children[0];
+            var year = video.Children[0];
+            Assert.Equal(Path.Combine("server", "share"), share.FullName);
+            Assert.Equal(Path.Combine("server", "share", "video"), video.FullName);
+            Assert.Equal(Path.Combine("server", "share", "video", "2024"), year.FullName);
         }
 
         [Fact]

@@ -146,7 +146,7 @@ namespace Lantedor.Platform.Windows.Controls.RemoteBrowser
             var newFolder = new RemoteFolder(this, Owner, false)
             {
                 Name = items[0],
-                FullName = FullName + Path.DirectorySeparatorChar + Name,
+                FullName = FullName + Path.DirectorySeparatorChar + items[0],
                 IsRoot = true,
                 IsSelected =  true
             };
