@@ -106,7 +106,6 @@ namespace Lantedor.Platform.Windows.Controls
         /// <summary>
         /// Gets the typeface used by the control
         /// </summary>
-        [ThreadStatic]
         public static readonly Typeface TypeFace = new Typeface("Segoe UI");
 
         #endregion Constants
