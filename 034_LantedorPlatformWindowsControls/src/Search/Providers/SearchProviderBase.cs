@@ -755,8 +755,8 @@ namespace Lantedor.Platform.Windows.Controls.Search.Providers
         /// <param name="index">The index.</param>
         protected void AddField(Field field, int index)
         {
-            // The name map, not the collection, decides duplicates. A field removed by ClearFields
-            // stays blocked because the map is never cleared.
+            // The name map, not the collection, decides duplicates. ClearFields clears the map
+            // together with the collection.
             if (field != null && !m_fieldsNamesToFields.ContainsKey(field.Name))
             {
                 this.m_fields.Insert(index, field);
@@ -883,6 +883,7 @@ namespace Lantedor.Platform.Windows.Controls.Search.Providers
         /// </summary>
         protected void ClearFields()
         {
+            m_fieldsNamesToFields.Clear();
             if (this.m_fields == null)
             {
                 this.m_fields = new FieldCollection();
