@@ -175,6 +175,7 @@ namespace Lantedor.Platform.Windows.Controls.Search
         /// </summary>
         void OnClear()
         {
+            m_queryTimer.Stop();
             ResetEntranceAndExit();
 
             // Shrinking to the button width is what OnTextBoxAnimationCompleted uses to know that
