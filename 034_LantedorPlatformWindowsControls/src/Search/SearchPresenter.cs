@@ -390,13 +390,17 @@ namespace Lantedor.Platform.Windows.Controls.Search
             //test if the entity is already in the list
             if (EntityTypeMask.Contains(entityType))
             {
-                // A type that is already present is left as it is. Because the early return does
-                // not check bSelected, this overload never removes a type.
+                // A type that is already present is removed when deselected, otherwise it is left
+                // as it is.
+                if (!bSelected)
+                {
+                    EntityTypes.Remove(entityType);
+                }
                 return;
             }
 
             //test if it is a real selection and if the entity has the right to be accessed
-            if (Proxy.SecurityManager.IsEntityTypeDisplayed(entityType)
+            if (bSelected && Proxy.SecurityManager.IsEntityTypeDisplayed(entityType)
                 && FeatureAvailabilityManager.Instance.IsAvailable(entityType))
             {
                 // A type is added only if it passes three checks: the security manager shows it,
