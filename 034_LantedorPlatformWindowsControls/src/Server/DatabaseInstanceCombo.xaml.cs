@@ -371,9 +371,6 @@ namespace Lantedor.Platform.Windows.Controls.Server
 
                                    m_combo.Text = newText;
 
-                                   // change the DatabaseServer to the current text
-                                   DatabaseServer = m_combo.Text;
-
                                    // update the refreshing field that indicates there is still a request going
                                    IsRefreshing = false;
 
