@@ -241,7 +241,7 @@ namespace Lantedor.Platform.Windows.Controls.Server
 
                 if (!string.IsNullOrEmpty(m_textUserName.Text))
                 {
-                    m_textPassword.Password = "12345";
+                    m_comboDatabaseInstance.SetCredentials(m_textUserName.Text, m_textPassword.Password);
                 }
             }
         }
