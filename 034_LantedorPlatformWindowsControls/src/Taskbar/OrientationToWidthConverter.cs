@@ -22,8 +22,8 @@ namespace Lantedor.Platform.Windows.Controls.Taskbar
         /// or <b>null</b> if the value is not an orientation.</returns>
         public object Convert( object value, Type typeTarget, object parameter, CultureInfo culture )
         {
-            // The result is boxed, so the binding target decides how the int 80 is read as a
-            // width.
+            // The result is boxed, so the width is returned as a double to match the target
+            // width property.
             if ( value is Orientation )
             {
                 Orientation val = ( Orientation )value;
@@ -32,7 +32,7 @@ namespace Lantedor.Platform.Windows.Controls.Taskbar
                 if ( val == Orientation.Horizontal )
                     return DependencyProperty.UnsetValue;
                 if ( val == Orientation.Vertical )
-                    return 80;
+                    return 80.0;
             }
             // A non-Orientation value gives null, not UnsetValue, so it takes a different path in
             // the binding than the horizontal case.
