@@ -115,19 +115,21 @@ namespace Lantedor.Platform.Windows.Controls.Taskbar
             {
                 //Get the host window
                 m_parentWindow = null;
-                // Walks the visual tree upward until a Window is found. This requires the viewer
-                // to already be hosted in a Window, because a null parent would make GetParent
-                // throw before the loop could end.
+                // Walks the visual tree upward until a Window is found. If the viewer is not yet
+                // hosted in a Window, the walk stops at the top of the tree and no window is hooked.
                 DependencyObject parent = m_pageListScrollViewer;
                 do
                 {
                     parent = VisualTreeHelper.GetParent(parent);
                     m_parentWindow = parent as Window;
                 }
-                while (m_parentWindow == null);
+                while (m_parentWindow == null && parent != null);
 
                 //Hook the window related events
-                m_parentWindow.StateChanged += new EventHandler(OnParentWindowStateChanged);
+                if (m_parentWindow != null)
+                {
+                    m_parentWindow.StateChanged += new EventHandler(OnParentWindowStateChanged);
+                }
             }
 
             /// <summary>
@@ -378,14 +380,14 @@ namespace Lantedor.Platform.Windows.Controls.Taskbar
         }
 
         /// <summary>
-        /// Runs on the finalizer thread, where the invalidator's unhooking from the window's
-        /// StateChanged event happens off the UI thread.
+        /// Runs on the finalizer thread, so the invalidator's unhooking from the window's
+        /// StateChanged event is posted to the UI thread.
         /// </summary>
         ~PageListScrollViewer()
         {
             if (m_measureInvalidator != null)
             {
-                m_measureInvalidator.Dispose();
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(m_measureInvalidator.Dispose));
             }
         }
 
@@ -666,8 +668,8 @@ namespace Lantedor.Platform.Windows.Controls.Taskbar
         }
 
         /// <summary>
-        /// The parent Window is searched during initialization, so the control must already be
-        /// inside a window's visual tree at this point.
+        /// The parent Window is searched during initialization; if the control is not yet inside
+        /// a window's visual tree at this point, no window is hooked.
         /// </summary>
         protected override void OnInitialized(EventArgs e)
         {
