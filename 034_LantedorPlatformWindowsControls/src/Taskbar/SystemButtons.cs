@@ -165,9 +165,12 @@ namespace Lantedor.Platform.Windows.Controls.Taskbar
         protected override void OnLostFocus(RoutedEventArgs e)
         {
             base.OnLostFocus(e);
-            // Losing focus hands the command context back to local. This throws if Initialize
+            // Losing focus hands the command context back to local. Nothing is done if Initialize
             // never received a workspace, because Workspace stays null.
-            Workspace.CommandManager.Context.IsLocal = true;
+            if (Workspace is not null)
+            {
+                Workspace.CommandManager.Context.IsLocal = true;
+            }
         }
 
         #endregion Protected Methods
