@@ -197,8 +197,8 @@ public sealed class MotionEvent : ITimelineEvent, IDisposable, IEquatable<ITimel
     public void Merge(ITimelineEvent eventToMerge)
     {
         // This runs before Duration is overwritten, so only the first merge records the pre-merge
-        // duration. The new Duration runs from this event's start to the other event's end: 20 s
-        // at 10:00:00 merged with 20 s at 10:00:15 gives 35 s.
+        // duration. The new Duration runs from this event's start to the later of the two ends:
+        // 20 s at 10:00:00 merged with 20 s at 10:00:15 gives 35 s.
         if (m_originalDuration == TimeSpan.Zero)
         {
             // Since we store only one value for whole merge collection, we need to remember the
@@ -207,7 +207,7 @@ public sealed class MotionEvent : ITimelineEvent, IDisposable, IEquatable<ITimel
         }
 
         // get the max end time of the 2 events to get the event duration 
-        Duration = eventToMerge.EventTime + eventToMerge.Duration - EventTime;
+        Duration = TimeSpan.FromTicks(Math.Max(Duration.Ticks, (eventToMerge.EventTime + eventToMerge.Duration - EventTime).Ticks));
 
         // Merging a non-motion event extends Duration but leaves Value and the average untouched.
         if (eventToMerge is MotionEvent motionEvent)

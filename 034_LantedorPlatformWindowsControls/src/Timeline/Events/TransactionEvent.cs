@@ -215,13 +215,13 @@ public sealed class TransactionEvent : ITimelineEvent, IDisposable, IEquatable<I
     {
         // This records the duration from before the first merge. Later merges keep the first
         // value, so Reset always goes back to the constructed duration. The new span runs from
-        // this event's start to the other event's end.
+        // this event's start to the later of the two ends.
         if (m_originalDuration == TimeSpan.Zero)
         {
             m_originalDuration = Duration;
         }
         // get the max end time of the 2 events to get the event duration 
-        Duration = eventToMerge.EventTime + eventToMerge.Duration - EventTime;
+        Duration = TimeSpan.FromTicks(Math.Max(Duration.Ticks, (eventToMerge.EventTime + eventToMerge.Duration - EventTime).Ticks));
     }
 
     /// <summary>

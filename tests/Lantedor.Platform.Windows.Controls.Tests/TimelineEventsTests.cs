@@ -1,0 +1,24 @@
+using System;
+using Lantedor.Platform.Windows.Controls.Timeline.Events;
+using Xunit;
+
+namespace Lantedor.Platform.Windows.Controls.Tests
+{
+    /// <summary>The playback timeline's events: how merging neighbours stretches them.</summary>
+    public class TimelineEventsTests
+    {
+        private static readonly DateTime Ten = new DateTime(2024, 5, 1, 10, 0, 0, DateTimeKind.Utc);
+
+        [Fact]
+        public void MergingAMotionThatEndsEarlierKeepsTheLaterEnd()
+        {
+            var motion = new MotionEvent(Guid.NewGuid(), Guid.NewGuid(), Ten, TimeSpan.FromSeconds(60), 40);
+
+            motion.Merge(new MotionEvent(motion.Source, motion.Camera, Ten.AddSeconds(10), TimeSpan.FromSeconds(20), 60));
+            Assert.Equal(TimeSpan.FromSeconds(60), motion.Duration);
+
+            motion.Merge(new MotionEvent(motion.Source, motion.Camera, Ten.AddSeconds(50), TimeSpan.FromSeconds(20), 60));
+            Assert.Equal(TimeSpan.FromSeconds(70), motion.Duration);
+        }
+    }
+}
