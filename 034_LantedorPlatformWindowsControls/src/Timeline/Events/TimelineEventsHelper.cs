@@ -254,6 +254,8 @@ namespace Lantedor.Platform.Windows.Controls.Timeline.Events
                     sequenceEvent = except;
                     isFirstTimeSwitchingInsertedEvent = true;
                 }
+
+                current = next;
             }
 
             return extractedSequences;
