@@ -13,10 +13,8 @@ public sealed class TransactionEvent : ITimelineEvent, IDisposable, IEquatable<I
 {
     #region Fields
 
-    [ThreadStatic]
     private static readonly SolidColorBrush s_solidBrush;
 
-    [ThreadStatic]
     private static readonly LinearGradientBrush s_gradientBrush;
 
     /// <summary>
@@ -94,9 +92,11 @@ public sealed class TransactionEvent : ITimelineEvent, IDisposable, IEquatable<I
     public event EventHandler<PopupEventArgs>? Popup;
 
     /// <summary>
-    /// Zero means not merged. Merge sets it once and Reset clears it.
+    /// Duration before the first merge. Merge sets it once and Reset clears it.
     /// </summary>
     private TimeSpan m_originalDuration = TimeSpan.Zero;
+
+    private bool m_isMerged;
 
 
     /// <summary>
@@ -216,9 +216,10 @@ public sealed class TransactionEvent : ITimelineEvent, IDisposable, IEquatable<I
         // This records the duration from before the first merge. Later merges keep the first
         // value, so Reset always goes back to the constructed duration. The new span runs from
         // this event's start to the later of the two ends.
-        if (m_originalDuration == TimeSpan.Zero)
+        if (!m_isMerged)
         {
             m_originalDuration = Duration;
+            m_isMerged = true;
         }
         // get the max end time of the 2 events to get the event duration 
         Duration = TimeSpan.FromTicks(Math.Max(Duration.Ticks, (eventToMerge.EventTime + eventToMerge.Duration - EventTime).Ticks));
@@ -229,12 +230,12 @@ public sealed class TransactionEvent : ITimelineEvent, IDisposable, IEquatable<I
     /// </summary>
     public void Reset()
     {
-        // A merge of a zero-duration event leaves m_originalDuration at zero, so Reset leaves its
-        // Duration unchanged.
-        if (m_originalDuration != TimeSpan.Zero)
+        // Only a merged event is restored, including one whose original duration was zero.
+        if (m_isMerged)
         {
             Duration = m_originalDuration;
             m_originalDuration = TimeSpan.Zero;
+            m_isMerged = false;
         }
     }
 
