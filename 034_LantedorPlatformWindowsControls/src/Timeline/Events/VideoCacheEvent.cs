@@ -127,8 +127,8 @@ namespace Lantedor.Platform.Windows.Controls.Timeline.Events
 
         public bool CanMerge(ITimelineEvent eventToMerge)
         {
-            // Returns true for every event, whether or not it is a cache range.
-            return true;
+            // Only cache ranges of the same camera can be merged.
+            return eventToMerge is VideoCacheEvent other && other.Camera == Camera;
         }
 
         public void Merge(ITimelineEvent eventToMerge)
