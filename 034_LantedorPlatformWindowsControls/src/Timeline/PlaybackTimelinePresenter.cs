@@ -682,9 +682,10 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
         {
             // Providers are notified on a pool thread. Implementations of AcceptSequences must
             // tolerate being called off the UI thread.
+            var providers = Providers.ToList();
             ThreadPool.QueueUserWorkItem(state =>
             {
-                foreach (ITimelineProvider provider in Providers)
+                foreach (ITimelineProvider provider in providers)
                 {
                     try
                     {
