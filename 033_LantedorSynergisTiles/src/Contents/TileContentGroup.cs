@@ -1480,13 +1480,8 @@ namespace Lantedor.Synergis.Tiles.Contents
             }
             protected set
             {
-                // Clear raises a Reset notification before the new items are added one by one.
-                foreach (var content in m_contents)
-                {
-                    UnsubscribeContent(content);
-                }
-                m_contents.Clear();
-                m_preparedContents.Clear();
+                // ClearContents raises a Reset notification before the new items are added one by one.
+                ClearContents();
 
                 if (value != null)
                 {
