@@ -452,7 +452,7 @@ namespace Lantedor.Platform.Windows.Controls.ActionPlans
                 {
                     // Only the transitions of the first state are searched for source conditions.
                     // Proxy and Workspace must already be set through Initialize.
-                    var transitions = eventRuleDefinition.States.FirstOrDefault()?.Transitions;
+                    var transitions = eventRuleDefinition.States.FirstOrDefault()?.Transitions ?? Enumerable.Empty<IRuleTransition>();
                     var dataSourceRules = Proxy.CorrelationManager?.Registrations;
 
                     foreach (var trigger in eventRuleDefinition.Triggers.Distinct())
@@ -464,7 +464,7 @@ namespace Lantedor.Platform.Windows.Controls.ActionPlans
                             // Picks the transitions whose "EventType" condition holds this
                             // trigger's guid as a string, then the "Source" condition of each,
                             // which may be null.
-                            var sourceRules = EmptyIfNull(transitions).Where(t => t.Conditions.Any(c => c.FieldName == "EventType" && Guid.TryParse(c.Value as string, out var guid) && guid == trigger))
+                            var sourceRules = transitions.Where(t => t.Conditions.Any(c => c.FieldName == "EventType" && Guid.TryParse(c.Value as string, out var guid) && guid == trigger))
                                                          .Select(t => t.Conditions.FirstOrDefault(c => c.FieldName == "Source"));
 
                             var eventTypes = new HashSet<EntityTypeData>();
@@ -584,11 +584,6 @@ namespace Lantedor.Platform.Windows.Controls.ActionPlans
         private void UpdateCode()
         {
             m_workflowEditor.Text = RetrieveCode();
-        }
-
-        private static IEnumerable<T> EmptyIfNull<T>(IEnumerable<T> source)
-        {
-            return source ?? Enumerable.Empty<T>();
         }
 
         private static void OnPropertyAreActionsValidChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
