@@ -226,6 +226,11 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
         /// </summary>
         private readonly List<ITimelineEvent> m_lstCleanupEvents = new List<ITimelineEvent>();
 
+        /// <summary>
+        /// The events created only for drawing by the last sequence arrangement.
+        /// </summary>
+        private readonly List<ITimelineEvent> m_lstVisualEvents = new List<ITimelineEvent>();
+
         #endregion Private Fields
 
         #region Constructor
@@ -442,20 +447,30 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
         {
             m_layerSequences.Clear();
 
+            foreach (var visualEvent in m_lstVisualEvents)
+            {
+                UnsubscribeEvent(visualEvent);
+                visualEvent.Dispose();
+                m_lstCleanupEvents.Remove(visualEvent);
+            }
+            m_lstVisualEvents.Clear();
+
             var gapEnhancementSize = GapEnhancementSize;
             // Entries flagged createdForVisual were made for drawing only; this control owns them
-            // and disposes them in DisposeEvents.
+            // and disposes them on the next arrange or in DisposeEvents.
             var sequencesArranged = TimelineEventsHelper.ArrangeSequences(m_presenter.SequencesNotSorted, gapEnhancementSize);
 
             foreach ((ITimelineEvent timelineEvent, bool createdForVisual) in sequencesArranged)
             {
-                // Popup handlers are added on every arrange, so a sequence arranged several times
-                // can be subscribed more than once.
+                // Any existing popup handler is removed first, so a sequence arranged several
+                // times stays subscribed once.
+                UnsubscribeEvent(timelineEvent);
                 SubscribeEvent(timelineEvent);
 
                 if (createdForVisual)
                 {
                     m_lstCleanupEvents.Add(timelineEvent);
+                    m_lstVisualEvents.Add(timelineEvent);
                 }
 
                 InsertEvent(timelineEvent);
