@@ -154,8 +154,9 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
         /// </summary>
         private void HandleMouseUp()
         {
-            StopDragging();
-            // StopDragging runs first, so DragCompleted handlers already see IsDragging as false.
+            IsDragging = false;
+            ReleaseMouseCapture();
+            // The drag state is cleared first, so DragCompleted handlers already see IsDragging as false.
             var p = Mouse.GetPosition(this);
             this.RaiseEvent(new DragCompletedEventArgs(p.X, p.Y, false));
         }
