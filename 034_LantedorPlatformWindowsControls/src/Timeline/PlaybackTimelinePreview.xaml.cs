@@ -548,7 +548,7 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
             if (!isTickMinutes)
                 countFirstTick += (long)((long)beginTime.Hour * (long)3600000);
             if (!isTickHours)
-                countFirstTick += (long)((long)beginTime.Day * (long)86400000);
+                countFirstTick += (long)((long)(beginTime.Day - 1) * (long)86400000);
 
             TimeSpan interval = EndTime - BeginTime;
 

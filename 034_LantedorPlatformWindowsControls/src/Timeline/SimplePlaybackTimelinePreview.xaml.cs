@@ -274,7 +274,7 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
             }
             if (!drawHours)
             {
-                millisecs += BeginTime.Day * 86400000L;
+                millisecs += (BeginTime.Day - 1) * 86400000L;
             }
 
             TimeSpan timeSpan = EndTime - BeginTime;
