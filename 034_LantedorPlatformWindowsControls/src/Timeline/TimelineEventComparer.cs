@@ -36,9 +36,9 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
 
         public int GetHashCode(ITimelineEvent obj)
         {
-            // The hash uses full-precision times, so events that Equals treats as equal but that
-            // differ in milliseconds usually hash differently, and hashed collections keep both.
-            return obj.EventTime.GetHashCode() ^ obj.Duration.GetHashCode();
+            // The hash uses times trimmed to the second, so events that Equals treats as equal
+            // hash the same.
+            return TrimMilliseconds(obj.EventTime).GetHashCode() ^ obj.Duration.GetHashCode();
         }
 
         #endregion Implementation of IEqualityComparer<in ITimelineEvent>
