@@ -81,7 +81,7 @@ namespace Lantedor.Platform.Windows.Controls.Timeline
                 // The index is counted with the shape count taken off. With 4 shapes, index 6
                 // becomes Canvas position 2. A result below zero or past the end appends the
                 // element instead.
-                index = count - index;
+                index = index - count;
                 UIElement element = visual as UIElement;
                 if (index < 0 || index > Children.Count)
                 {
