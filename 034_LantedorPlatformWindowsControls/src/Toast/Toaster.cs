@@ -176,10 +176,12 @@ namespace Lantedor.Platform.Windows.Controls.Toast
             if (m_toasts.Count == MaxToast)
                 HideAndRemoveToast(m_toasts[0]);
 
-            // The timer is created but not started here; OnToastMouseOverChanged and the mouse
-            // hook start any timer that is not running.
+            // The timer is started here unless the pointer rests on a toast; OnToastMouseOverChanged
+            // and the mouse hook start any timer that is not running.
             DispatcherTimer toastTimer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(ToastVisibilityTime) };
             toastTimer.Tick += OnTimerTick;
+            if (!m_isMouseOverAToast)
+                toastTimer.Start();
             // The timer is added before the toast so both lists grow in the same order and the
             // indices stay paired.
             m_toastTimers.Add(toastTimer);
