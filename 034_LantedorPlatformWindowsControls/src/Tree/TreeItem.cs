@@ -76,7 +76,7 @@ namespace Lantedor.Platform.Windows.Controls.Tree
             if (value != true)
             {
                 _shouldPropagate = false;
-                IsChecked = (Children?.Any(c => c.IsChecked == true) == true) ? null : new bool?(false);
+                IsChecked = (Children?.Any(c => c.IsChecked != false) == true) ? null : new bool?(false);
                 _shouldPropagate = true;
             }
             else
@@ -103,9 +103,9 @@ namespace Lantedor.Platform.Windows.Controls.Tree
                         child.IsChecked = value;
                     }
                 }
-
-                m_parent?.OnChildIsCheckedChanged(previous, value);
             }
+
+            m_parent?.OnChildIsCheckedChanged(previous, value);
         }
 
         private bool _shouldPropagate = true;
