@@ -107,7 +107,8 @@ namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
                 // Without a usable default, a mandatory field gets the empty MinValue marker so
                 // validation fails until a date is picked; an optional field gets the current
                 // time.
-                milliseconds = IsMandatory ? DateTime.MinValue.Ticks : DateTime.Now.Ticks;
+                SetValue(IsMandatory ? DateTime.MinValue : DateTime.Now);
+                return;
             }
             // ToLocalTime on a DateTime of unspecified kind treats it as UTC.
             SetValue(MillisecondsToDateTime(milliseconds).ToLocalTime());
