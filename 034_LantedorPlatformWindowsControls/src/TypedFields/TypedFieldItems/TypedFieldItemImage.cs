@@ -365,6 +365,13 @@ namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
         protected override void OnValueChanged()
         {
             base.OnValueChanged();
+            if (!m_isUpdatingGuid && ImageData != null)
+            {
+                // A changed guid replaces the picture on hand, so it is cleared before the reload.
+                m_isUpdatingData = true;
+                ImageData = null;
+                m_isUpdatingData = false;
+            }
             UpdateImageDataFromImageGuid();
         }
 
