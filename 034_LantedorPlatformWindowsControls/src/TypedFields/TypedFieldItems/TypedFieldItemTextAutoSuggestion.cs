@@ -126,8 +126,8 @@ namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
 
         /// <summary>
         /// Custom values accept anything. Empty text counts as valid only when the field is
-        /// mandatory. In multi-select mode each piece is only start-trimmed, so "a ;b" checks "a "
-        /// and fails unless that exact entry exists.
+        /// mandatory (the list's coercion keeps "" only there, for validation to reject). In
+        /// multi-select mode each piece is trimmed on both sides, so "a ;b" checks "a" and "b".
         /// </summary>
         private bool IsSelectionValid(string stringValue)
         {
@@ -143,7 +143,7 @@ namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
 
             if (SupportMultiSelection)
             {
-                IEnumerable<string> values = stringValue.Split(Delimiters).Select(v => v.TrimStart());
+                IEnumerable<string> values = stringValue.Split(Delimiters).Select(v => v.Trim());
                 return values.All(s => IsPossibleValue(s));
             }
 
