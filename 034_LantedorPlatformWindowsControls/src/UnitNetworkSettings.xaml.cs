@@ -384,9 +384,9 @@ namespace Lantedor.Platform.Windows.Controls
 		/// <summary>
 		/// Displays a tooltip and a red underline under the hostname field if there is a certificate mismatch warning for the current hostname
 		/// </summary>
-		public string DisplayHostNameCertificateWarning
+		public bool DisplayHostNameCertificateWarning
 		{
-			get { return (string)GetValue(DisplayHostNameCertificateWarningProperty); }
+			get { return (bool)GetValue(DisplayHostNameCertificateWarningProperty); }
 			set { SetValue(DisplayHostNameCertificateWarningProperty, value); }
 		}
 
