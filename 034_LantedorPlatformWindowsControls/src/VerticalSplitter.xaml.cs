@@ -458,6 +458,43 @@ namespace Lantedor.Platform.Windows.Controls
                 _dockPanelLeft.Style = (Style)FindResource("DockPanelStyle");
                 _dockPanelRight.Style = (Style)FindResource("HighlightingDockPanelStyle");
             }
+
+            if (IsCollapsed)
+            {
+                // The widths above are the expanded layout, so both sides are shown expanded and
+                // the collapsed state is then applied again to the current collapsible side.
+                ResetCollapsedVisuals();
+                OnIsCollapsedChanged();
+            }
+        }
+
+        /// <summary>
+        /// Shows the expanded headers and content of both sides.
+        /// </summary>
+        private void ResetCollapsedVisuals()
+        {
+            if (LeftControl != null)
+            {
+                LeftControl.Visibility = System.Windows.Visibility.Visible;
+            }
+
+            if (RightControl != null)
+            {
+                RightControl.Visibility = System.Windows.Visibility.Visible;
+            }
+
+            _titleLeft.Visibility = System.Windows.Visibility.Visible;
+            _HeaderLeftBorder.Visibility = System.Windows.Visibility.Visible;
+            _HeaderLeftGlass.Visibility = System.Windows.Visibility.Visible;
+            _titleLeftCollapsed.Visibility = System.Windows.Visibility.Collapsed;
+            _dockPanelLeft.Margin = new Thickness(4);
+            _imageButtonLeft.Source = (ImageSource)ImageProvider.GetImageSource(SmallImage.SmallImage382);
+            _titleRight.Visibility = System.Windows.Visibility.Visible;
+            _HeaderRightBorder.Visibility = System.Windows.Visibility.Visible;
+            _HeaderRightGlass.Visibility = System.Windows.Visibility.Visible;
+            _titleRightCollapsed.Visibility = System.Windows.Visibility.Collapsed;
+            _dockPanelRight.Margin = new Thickness(4);
+            _imageButtonRight.Source = (ImageSource)ImageProvider.GetImageSource(SmallImage.SmallImage383);
         }
 
         /// <summary>
@@ -584,7 +621,12 @@ namespace Lantedor.Platform.Windows.Controls
                 // collapsed.
                 IsGridSplitterVisible = !IsCollapsed;
 
-                if (IsCollapsed)
+                if (column != (CollapsedSide == CollapsedSides.Left ? _columnLeft : _columnRight))
+                {
+                    // The side that is not collapsible always takes the remaining space.
+                    column.Width = new GridLength(1, GridUnitType.Star);
+                }
+                else if (IsCollapsed)
                 {
                     // A collapsed pane that is shown again returns as the 25-pixel strip, not at
                     // its full width.
