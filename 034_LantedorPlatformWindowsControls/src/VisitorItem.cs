@@ -486,6 +486,10 @@ namespace Lantedor.Platform.Windows.Controls
             {
                 Escorts = new List<Guid>();
             }
+            else
+            {
+                Escorts.Clear();
+            }
 
             // Guid.Empty marks an unused escort slot, so only assigned escorts are added to the
             // list.
