@@ -201,7 +201,7 @@ namespace Lantedor.Platform.Windows.Controls
             {
                 string userInfo = source.UserInfo;
                 byte[] userInfoBytes = Encoding.ASCII.GetBytes(userInfo);
-                string headers = "Authorization: Basic " + Convert.ToBase64String(userInfoBytes) + "\r\n";
+                string headers = string.IsNullOrEmpty(userInfo) ? null : "Authorization: Basic " + Convert.ToBase64String(userInfoBytes) + "\r\n";
                 string address = source.ToString();
                 if (!string.IsNullOrEmpty(userInfo))
                 {
