@@ -154,8 +154,8 @@ namespace Lantedor.Platform.Windows.Controls
                     CreateCategoryForWidgets(category.Name, categoryWidgetList, filter);
                 }
             }
-            // Uncategorized widgets bypass the privilege check that categorized widgets pass
-            // through.
+            // Uncategorized widgets pass through the same privilege check as categorized
+            // widgets.
             AddUncategorizedWidgets(widgets, filter);
         }
 
@@ -226,7 +226,7 @@ namespace Lantedor.Platform.Windows.Controls
             var categoriesList = new List<WidgetTool>();
             foreach (WidgetTool widget in widgets)
             {
-                if (widget.Category == null)
+                if (widget.Category == null && widget.HasPrivilege(m_workspace))
                 {
                     categoriesList.Add(widget);
                 }
