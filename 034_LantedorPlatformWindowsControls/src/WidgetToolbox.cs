@@ -149,7 +149,7 @@ namespace Lantedor.Platform.Windows.Controls
             {
                 if (parent == e.Source)
                 {
-                    m_draggedWidget = e.Source as WidgetTool;
+                    m_draggedWidget = ItemContainerGenerator.ItemFromContainer(parent) as WidgetTool;
                 }
                 else
                 {
