@@ -107,8 +107,7 @@ namespace Lantedor.Platform.Windows.Controls.Widgets
             // and must cope with controls that do not exist yet.
             SelectedItems = new ObservableCollection<object>();
             // Adds and removes inside the collection are handled the same way as a replaced
-            // collection.
-            SelectedItems.CollectionChanged += OnSelectedItemsCollectionChanged;
+            // collection; the property-changed handler subscribes to each assigned collection.
         }
 
         #endregion
@@ -120,7 +119,10 @@ namespace Lantedor.Platform.Windows.Controls.Widgets
         /// </summary>
         public virtual void Dispose()
         {
-            SelectedItems.CollectionChanged -= OnSelectedItemsCollectionChanged;
+            if (SelectedItems != null)
+            {
+                SelectedItems.CollectionChanged -= OnSelectedItemsCollectionChanged;
+            }
         }
 
         private static void OnPropertySelectedItemsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -128,6 +130,18 @@ namespace Lantedor.Platform.Windows.Controls.Widgets
             var widget = d as DesignerWidget;
             if (widget != null)
             {
+                var oldItems = e.OldValue as ObservableCollection<object>;
+                if (oldItems != null)
+                {
+                    oldItems.CollectionChanged -= widget.OnSelectedItemsCollectionChanged;
+                }
+
+                var newItems = e.NewValue as ObservableCollection<object>;
+                if (newItems != null)
+                {
+                    newItems.CollectionChanged += widget.OnSelectedItemsCollectionChanged;
+                }
+
                 // While the widget loads values from the new selection, FireConfigurationChanged
                 // stays silent, so loading is not reported as a user edit.
                 widget.m_isRefreshing = true;
