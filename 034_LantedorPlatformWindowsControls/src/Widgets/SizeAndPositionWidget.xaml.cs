@@ -81,8 +81,8 @@ namespace Lantedor.Platform.Windows.Controls.Widgets
         #region Fields
 
         /// <summary>
-        /// Ratio of the shorter side to the longer side, captured by CalculateRatio. Because it is
-        /// always at most 1, the fixed-ratio handlers multiply by it in both directions.
+        /// Ratio of the width to the height, captured by CalculateRatio. The fixed-ratio handlers
+        /// multiply by it to derive the width and divide by it to derive the height.
         /// </summary>
         private double m_fixedRatio;
         /// <summary>
@@ -344,9 +344,9 @@ namespace Lantedor.Platform.Windows.Controls.Widgets
 
                 if (IsFixedRatio)
                 {
-                    // The same short-over-long ratio as the height path. For a 200x100 element the
-                    // ratio is 0.5, so a new width of 300 gives a height of 150.
-                    SelectedItem.Height = SelectedItem.Width * m_fixedRatio;
+                    // The same width-over-height ratio as the height path. For a 200x100 element the
+                    // ratio is 2, so a new width of 300 gives a height of 150.
+                    SelectedItem.Height = SelectedItem.Width / m_fixedRatio;
                 }
 
                 FireConfigurationChanged();
@@ -501,16 +501,8 @@ namespace Lantedor.Platform.Windows.Controls.Widgets
         {
             if (SelectedItem != null)
             {
-                // The smaller side is always divided by the larger one, giving a ratio between 0
-                // and 1.
-                if (SelectedItem.Height < SelectedItem.Width)
-                {
-                    m_fixedRatio = SelectedItem.Height / SelectedItem.Width;
-                }
-                else
-                {
-                    m_fixedRatio = SelectedItem.Width / SelectedItem.Height;
-                }
+                // The width is always divided by the height, whichever side is longer.
+                m_fixedRatio = SelectedItem.Width / SelectedItem.Height;
             }
         }
 
