@@ -56,23 +56,19 @@ namespace Lantedor.Platform.Windows.Controls
                 try
                 {
                     var xslCompTransf = new XslCompiledTransform();
-                    // Both inputs are turned into bytes with the system's default ANSI code page,
-                    // so characters outside that code page can be lost before parsing.
-                    var memStrm = new MemoryStream(Encoding.Default.GetBytes(xslPage.Xsl));
-                    var txtRdr = new XmlTextReader(memStrm);
+                    // Both inputs are read as the strings they are, so no encoding, not even one
+                    // their XML declaration names, is applied to them.
+                    var txtRdr = new XmlTextReader(new StringReader(xslPage.Xsl));
                     // A null resolver stops the readers from fetching external entities, DTDs or
                     // other external resources while parsing the stylesheet and the data.
                     txtRdr.XmlResolver = null;
 
                     xslCompTransf.Load(txtRdr);
-                    memStrm.Close();
                     txtRdr.Close();
 
-                    memStrm = new MemoryStream(Encoding.Default.GetBytes(xslPage.Xml));
-                    txtRdr = new XmlTextReader(memStrm);
+                    txtRdr = new XmlTextReader(new StringReader(xslPage.Xml));
                     txtRdr.XmlResolver = null;
                     var xPathDoc = new XPathDocument(txtRdr);
-                    memStrm.Close();
                     txtRdr.Close();
 
                     var tranMemStrm = new MemoryStream();

@@ -124,5 +124,14 @@ namespace Lantedor.Platform.Windows.Controls.Tests
             Assert.Equal(60, TimeUnitHelper.GetRefreshIntervalInSec(RelativeTimeUnit.Seconds, 30));
             Assert.Equal(86400, TimeUnitHelper.GetRefreshIntervalInSec(RelativeTimeUnit.Weeks, 3)); // above the largest unit: one day
         }
+
+        [Fact]
+        public void AnXslPageTransformsXmlThatWasWrittenToAString()
+        {
+            const string xsl = "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:template match=\"/\"><p><xsl:value-of select=\"order/@id\"/></p></xsl:template></xsl:stylesheet>";
+            var page = new XslPage("<?xml version=\"1.0\" encoding=\"utf-16\"?><order id=\"PO-42\"/>", xsl); // what XmlWriter gives on a StringWriter
+
+            Assert.Equal("<p>PO-42</p>", page.ConvertToHtml());
+        }
     }
 }
