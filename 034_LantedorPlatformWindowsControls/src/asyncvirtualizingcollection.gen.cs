@@ -65,8 +65,19 @@ namespace Lantedor.Platform.Windows.Controls
             var ar = new AsyncResult(callback, state);
             Action workAction = () =>
             {
-                method();
-                ar.Complete(null);
+                Exception error = null;
+                try
+                {
+                    method();
+                }
+                catch (Exception ex)
+                {
+                    // The failure is handed to the result, so its waiters resume and the worker
+                    // thread goes on with the next queued work.
+                    error = ex;
+                }
+
+                ar.Complete(error);
             };
 
             m_queueMsgThread.QueueMessage(workAction);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Lantedor.Platform.Windows.Data.Tests;
@@ -9,6 +10,7 @@ using Lantedor.Synergis.Common.Enumerations;
 using Lantedor.Synergis.Common.Interfaces;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy;
 using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Lantedor.Windows.Data.VirtualizingCollection;
 using Xunit;
 
 namespace Lantedor.Platform.Windows.Controls.Tests
@@ -63,6 +65,20 @@ namespace Lantedor.Platform.Windows.Controls.Tests
             await (Task)prefetch.Invoke(null, new object[] { new List<IBOEntity> { groups[first] }, proxy, null, cts.Token });
 
             Assert.Equal(new[] { second, first }, asked);
+        }
+
+        [Fact]
+        public void TheVirtualListsQueuedWorkEndsWithTheFailureOfItsProvider()
+        {
+            var provider = Fake<IItemsProvider<BrowserItem>>.Of((n, a) => throw new InvalidOperationException("offline"));
+            var type = typeof(BrowserItem).Assembly.GetType("Lantedor.Platform.Windows.Controls.AsyncVirtualizingCollection");
+            var list = (AsyncVirtualizingCollection<BrowserItem>)Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new object[] { provider, 10, true }, null);
+
+            var counting = (AsyncResult)list.InvalidateCount();
+
+            Assert.True(counting.AsyncWaitHandle.WaitOne(5000)); // it hung before
+            Assert.Throws<InvalidOperationException>(() => counting.EndInvoke());
+            ((IDisposable)list).Dispose();
         }
     }
 }
