@@ -606,9 +606,9 @@ namespace Lantedor.Platform.Windows.Controls
                 // selected, removing 2 is permitted and removing all 3 is not.
                 if (IsEmptyGuidAllowed || SelectedEntities.Count > selectedItems.Count)
                 {
-                    // Removal is enabled if any selected row is removable. RemoveItems still
-                    // removes every selected row, including synchronized ones that CanRemoveItem
-                    // would reject.
+                    // Removal is enabled if any selected row is removable. RemoveItems removes
+                    // only the removable rows and skips synchronized ones that CanRemoveItem
+                    // rejects.
                     if (selectedItems.Any(CanRemoveItem))
                     {
                         e.CanExecute = true;
@@ -1027,7 +1027,7 @@ namespace Lantedor.Platform.Windows.Controls
         {
             var guidsToRemove = new List<Guid>();
 
-            foreach (EntityItem item in selectedItems)
+            foreach (EntityItem item in selectedItems.Where(CanRemoveItem))
             {
                 if (item is UnknownsItem)
                 {
