@@ -59,6 +59,12 @@ namespace Lantedor.Platform.Windows.Data.Tests
         }
 
         [Fact]
+        public void APrintedEnumCellIsItsMembersText()
+        {
+            Assert.Equal("Monday", new Converters.EnumToTextFieldConverter().ConvertForPrinting(DayOfWeek.Monday, null, null));
+        }
+
+        [Fact]
         public void ADistanceIsItsValueAndItsUnitsNameOrNothingForAnotherValue()
         {
             var converter = new DistanceConverter { UseAbbreviation = false };

@@ -38,7 +38,7 @@ namespace Lantedor.Platform.Windows.Data.Converters
             try
             {
                 // The enum type must come in as the converter parameter. ConvertForPrinting passes
-                // null, so it always returns null.
+                // the type of the value itself.
                 Type enumType = parameter as Type;
                 if (enumType != null && enumType.IsEnum)
                 {
@@ -69,7 +69,7 @@ namespace Lantedor.Platform.Windows.Data.Converters
         /// </summary>
         public override object ConvertForPrinting(object value, DataRow row, FieldConversionSettings settings)
         {
-            return Convert(value, typeof(string), null, CultureInfo.CurrentCulture);
+            return Convert(value, typeof(string), value != null ? value.GetType() : null, CultureInfo.CurrentCulture);
         }
     }
 }
