@@ -27,13 +27,13 @@ namespace Lantedor.Platform.Windows.Data.Converters
         {
             if (value is ListBoxItem item)
             {
-                // FindParent can return null when the item is not in a ListBox. That would throw
-                // below.
+                // FindParent can return null when the item is not in a ListBox. Such an item counts
+                // as not first.
                 ListBox parent = item.FindParent<ListBox>(true);
 
                 // IndexFromContainer gives -1 for a container not yet generated, which counts as
                 // not first.
-                int indexOf = parent.ItemContainerGenerator.IndexFromContainer(item);
+                int indexOf = parent?.ItemContainerGenerator.IndexFromContainer(item) ?? -1;
                 bool isFirst = indexOf == 0;
 
                 if (Inverted)
