@@ -89,11 +89,11 @@ namespace Lantedor.Platform.Windows.Data.Mvvm
         /// Executes the command.
         /// </summary>
         /// <param name="parameter">The parameter to use</param>
-        public void Execute(object parameter)
+        public async void Execute(object parameter)
         {
-            // The returned task is not awaited here, so an exception thrown by the action surfaces
-            // on that task, not to the caller of Execute.
-            ExecuteAsync(parameter);
+            // The returned task is awaited here, so an exception thrown by the action is rethrown
+            // on the calling synchronization context rather than left on an unobserved task.
+            await ExecuteAsync(parameter);
         }
 
         /// <summary>
