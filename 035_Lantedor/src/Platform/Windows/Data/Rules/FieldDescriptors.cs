@@ -229,6 +229,11 @@ namespace Lantedor.Platform.Windows.Data.Rules
             // To mitigate this, we force only the zone entity type to appear for this particular event type
             if (s_zoneEventTypes.Contains(eventTypeData) || eventTypeData.Type < 0)
             {
+                // A custom event keeps its declared entity type beside the zone.
+                if (eventTypeData.EventType != EventType.Custom)
+                {
+                    entityTypes.Clear();
+                }
                 entityTypes.Add(EntityType.Zone);
             }
 
