@@ -300,8 +300,7 @@ namespace Lantedor.Platform.Windows.Data.Rules
                             if (!string.IsNullOrEmpty(condition.Variable))
                             {
                                 // field descriptor to field descriptor condition
-                                conditionModel.Variable = filters
-                                    .FirstOrDefault(f => f.FieldName == condition.Variable);
+                                conditionModel.Variable = filters?.FirstOrDefault(f => f.FieldName == condition.Variable);
                             }
                             else
                             {
