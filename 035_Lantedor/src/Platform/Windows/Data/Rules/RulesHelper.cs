@@ -229,7 +229,7 @@ namespace Lantedor.Platform.Windows.Data.Rules
                 }
 
                 /// Add Related entities.
-                var relatedEntityTypes = instantiated.Type.GetEventConditionnalEntityTypes(sourceFieldDescriptor.EntityTypes.FirstOrDefault());
+                var relatedEntityTypes = instantiated.Type.GetEventConditionnalEntityTypes(sourceFieldDescriptor != null ? sourceFieldDescriptor.EntityTypes.FirstOrDefault() : default);
                 if (relatedEntityTypes.Any())
                 {
                     var entityFieldDescriptor = new EntityFieldDescriptor(nameof(VehicleCheckInEvent.RelatedEntities), 0, TLanguage.GetString(18802)/*Related entities*/, relatedEntityTypes);
