@@ -311,11 +311,11 @@ namespace Lantedor.Synergis.Windows.Data.Application
                 var platformApp = PlatformApplication.Current;
                 if (platformApp != null)
                 {
-                    // Set the UseBranding property to false without changing the global UseBranding flag since we want the UserGroup branding to be still applied...
+                    // Set the UseBranding property to the inverse of the ignore flag without changing the global UseBranding flag since we want the UserGroup branding to be still applied...
                     var mode = platformApp.Mode;
                     // Only the platform mode flag is changed; s_useBranding and Current are not
                     // affected.
-                    mode.UseBranding = false;
+                    mode.UseBranding = !value;
                     platformApp.SetApplicationMode(mode);
                 }
             }
