@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
+using System.Linq;
 using System.IO;
 using System.Net;
 using System.Runtime.Serialization;
@@ -132,10 +133,12 @@ namespace Lantedor.Synergis.Windows.Data.Cloud
 
         private void OnUploadWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            CloudFile cloudFile = (CloudFile)e.Result;
+            CloudFile cloudFile = e.Error == null
+                ? (CloudFile)e.Result
+                : m_workers.FirstOrDefault(pair => pair.Value == sender).Key;
             // The key is the same instance passed to RunWorkerAsync. CloudFile overrides only
             // GetHashCode, so key matching uses reference equality.
-            if (m_workers.TryGetValue(cloudFile, out BackgroundWorker worker))
+            if (cloudFile != null && m_workers.TryGetValue(cloudFile, out BackgroundWorker worker))
             {
                 m_workers.Remove(cloudFile);
 
@@ -232,6 +235,7 @@ namespace Lantedor.Synergis.Windows.Data.Cloud
             catch (Exception ex)
             {
                 m_logger.TraceError(ex, "OnUploadWorkerDoWork");
+                throw;
             }
             finally
             {
