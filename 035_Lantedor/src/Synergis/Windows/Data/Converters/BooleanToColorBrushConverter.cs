@@ -46,8 +46,7 @@ namespace Lantedor.Synergis.Windows.Data.Converters
                 // Both colours default to transparent black when XAML does not set them, so an
                 // unconfigured converter draws nothing visible.
                 Color myColor = bool2Display ? TrueColor : FalseColor;
-                System.Windows.Media.BrushConverter brushConv = new System.Windows.Media.BrushConverter();
-                rBrushToReturn = (Brush)brushConv.ConvertFrom(myColor);
+                rBrushToReturn = new SolidColorBrush(myColor);
             }
             return rBrushToReturn;
         }
