@@ -108,6 +108,9 @@ namespace Lantedor.Synergis.Windows.Data.Converters
                     else
                         return null;
 
+                    if (Proxy == null)
+                        return null;
+
                     image = Proxy.FileCacheManager.GetPicture(imageGuid);
                     if (image != null)
                     {
@@ -156,7 +159,7 @@ namespace Lantedor.Synergis.Windows.Data.Converters
                 encoder.Frames.Add(BitmapFrame.Create(bitmapSource));
                 encoder.Save(ms);
                 // The bytes are taken from the stream before it is disposed.
-                return ms.GetBuffer();
+                return ms.ToArray();
             }
         }
         #endregion
