@@ -73,7 +73,7 @@ namespace Lantedor.Synergis.Windows.Data.Converters
             if (value is DateTime)
             {
                 DateTime dt = (DateTime)value;
-                // The machine-zone result stands unless a time zone service is set.
+                // The machine-zone result stands unless a time zone service or a TimeZoneInfo is set.
                 returnvalue = dt.ToUniversalTime();
                 if (this.TimeZoneService != null)
                 {
@@ -85,6 +85,10 @@ namespace Lantedor.Synergis.Windows.Data.Converters
                     {
                         returnvalue = this.TimeZoneService.ConvertTimeToUTC(dt, this.EntityGuid);
                     }
+                }
+                else if (this.TimeZoneInfo != null)
+                {
+                    returnvalue = Lantedor.TimeZone.TimeZoneUtil.ToUniversalTime(dt, this.TimeZoneInfo);
                 }
             }
 
