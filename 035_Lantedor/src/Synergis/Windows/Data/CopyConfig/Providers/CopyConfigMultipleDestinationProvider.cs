@@ -49,7 +49,7 @@ namespace Lantedor.Synergis.Windows.Data.CopyConfig.Providers
         {
             // Without a proxy, or without an entity manager, the result is null, not an empty
             // list.
-            if (proxy != null)
+            if (proxy != null && proxy.EntityManager != null)
             {
                 EntityGuidQuery entityGuidQuery = new EntityGuidQuery();
 
