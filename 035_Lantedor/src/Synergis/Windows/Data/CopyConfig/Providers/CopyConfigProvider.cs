@@ -85,7 +85,10 @@ namespace Lantedor.Synergis.Windows.Data.CopyConfig.Providers
                     query.AddQuery(id, EntityType.Entity, ValidFlags.IsDeleted);
                 }
 
-                proxy.EntityManager.EntityQuery(query);
+                if (proxy.EntityManager != null)
+                {
+                    proxy.EntityManager.EntityQuery(query);
+                }
 
                 // Works on a copy so the caller's exclusion list is not changed. exclusion must
                 // not be null, and entries already present are not added twice.
