@@ -127,6 +127,19 @@ namespace Lantedor.Platform.Windows.Data.Tests
         }
 
         [Fact]
+        public void AFederatedDoorGivesBackTheLocalCameraItHoldsItself()
+        {
+            var relation = EntityRelation.GetManager(EntityType.Door, m_workspace);
+            var door = Entity<IBODoor>(EntityType.Door);
+            door.SetupGet(d => d.IsFederated).Returns(true);
+            var camera = Entity<IBOCamera>(EntityType.Camera).Object;
+
+            Assert.True(relation.AddChild(door.Object, camera));
+            Assert.True(relation.RemoveChild(door.Object, camera));
+            door.Verify(d => d.RemoveCamera(camera.EntityGuid));
+        }
+
+        [Fact]
         public void CardholderRefusesASynchronisedCredential()
         {
             var relation = EntityRelation.GetManager(EntityType.Cardholder, m_workspace);

@@ -103,6 +103,13 @@ namespace Lantedor.Synergis.Windows.Data.EntityRelations
                     // Fetch door sides
                     door.FetchDoorSides(out var inSideAccessPoint, out var outSideAccessPoint);
 
+                    // A federated door holds a local camera directly, as done when adding.
+                    if (door.IsFederated && !child.IsFederated)
+                    {
+                        door.RemoveCamera(child.EntityGuid);
+                        childRemoved = true;
+                    }
+
                     // Both sides are cleared because a camera may sit on either access point,
                     // while adding only uses the in side.
                     if (inSideAccessPoint != null)
