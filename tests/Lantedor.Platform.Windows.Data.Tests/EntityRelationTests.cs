@@ -95,6 +95,14 @@ namespace Lantedor.Platform.Windows.Data.Tests
         }
 
         [Fact]
+        public void TheUserGroupRelationRefusesADropOntoAnotherEntity()
+        {
+            var relation = EntityRelation.GetManager(EntityType.UserGroup, m_workspace);
+
+            Assert.False(relation.SupportsAdd(Entity<IBOPartition>(EntityType.Partition).Object, Entity<IBOUser>(EntityType.User).Object));
+        }
+
+        [Fact]
         public void UserGroupAddsAChildOnceAndKeepsItOnAMoveWithinTheGroup()
         {
             var relation = EntityRelation.GetManager(EntityType.UserGroup, m_workspace);

@@ -94,9 +94,8 @@ namespace Lantedor.Synergis.Windows.Data.EntityRelations
                 return false;
             }
 
-            // destinationUserGroup is not null-checked here, so this line assumes the destination
-            // is a user group.
-            if( destinationUserGroup.HasSyncedParent() || ( sourceUserGroup != null && sourceUserGroup.HasSyncedParent() ) )
+            // A destination that is not a user group is refused here, as is any synced group.
+            if( destinationUserGroup == null || destinationUserGroup.HasSyncedParent() || ( sourceUserGroup != null && sourceUserGroup.HasSyncedParent() ) )
             {
                 // Drag and drop not supported with synced user groups.
                 return false;
