@@ -150,9 +150,9 @@ namespace Lantedor.Synergis.Windows.Data.Fields
 
             // Throws InvalidCastException if the source is not a CustomFieldField.
             CustomFieldField source2 = (CustomFieldField)source;
-            source2.Icon = this.Icon;
-            source2.Title = this.Title;
-            source2.CustomField = CustomField;
+            this.Icon = source2.Icon;
+            this.Title = source2.Title;
+            this.CustomField = source2.CustomField;
         }
 
         /// <summary>
