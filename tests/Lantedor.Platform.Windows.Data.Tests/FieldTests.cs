@@ -108,6 +108,20 @@ namespace Lantedor.Platform.Windows.Data.Tests.Reporting
         }
 
         [Fact]
+        public void AClonedColumnKeepsItsTypeSortingAndApplicationTypes()
+        {
+            var field = new Field("Name", typeof(string), true) { IsSortable = false, PrintedType = typeof(int) };
+            field.SupportedApplicationTypes.Remove(ApplicationType.SecurityDesk);
+
+            var clone = (Field)field.Clone();
+
+            Assert.Equal(typeof(string), clone.Type);
+            Assert.False(clone.IsSortable);
+            Assert.Equal(typeof(int), clone.PrintedType);
+            Assert.Equal(field.SupportedApplicationTypes, clone.SupportedApplicationTypes);
+        }
+
+        [Fact]
         public void TheCredentialCodeColumnIsShownOnlyToAUserGrantedAdvancedCredentialInformation()
         {
             var proxy = Fake<IDatastoreProxy>.Of();

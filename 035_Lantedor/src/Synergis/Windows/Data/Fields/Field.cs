@@ -326,11 +326,11 @@ namespace Lantedor.Synergis.Windows.Data.Fields
         }
 
         /// <summary>
-        /// Used only by Clone, which fills the state through CloneCore. m_supportedApplicationTypes
-        /// stays null on clones made this way.
+        /// Used only by Clone, which fills the state through CloneCore.
         /// </summary>
         private Field()
         {
+            m_supportedApplicationTypes = GetAllApplicationTypes();
         }
 
         /// <summary>
@@ -824,10 +824,15 @@ namespace Lantedor.Synergis.Windows.Data.Fields
         /// <param name="source">The source.</param>
         protected virtual void CloneCore(Field source)
         {
-            // IsSortable, Type, Security, RequiredPrivilege, SortComparer, PrintedType,
-            // Description, ExportSettings and SupportCharts are not copied. A clone keeps its own
-            // defaults for these.
+            // Security, SortComparer, Description, ExportSettings and SupportCharts are not
+            // copied. A clone keeps its own defaults for these.
             Name = source.Name;
+            Type = source.Type;
+            IsSortable = source.IsSortable;
+            RequiredPrivilege = source.RequiredPrivilege;
+            m_printedType = source.m_printedType;
+            m_supportedApplicationTypes.Clear();
+            m_supportedApplicationTypes.AddRange(source.m_supportedApplicationTypes);
             IsDisplayable = source.IsDisplayable;
             IsPrintable = source.IsPrintable;
             IsCustomReportField = source.IsCustomReportField;
