@@ -222,7 +222,7 @@ namespace Lantedor.Synergis.Windows.Data.Fields
         /// <param name="field">Column to remove</param>
         public void Remove(IField field)
         {
-            // Remove raises no Modified event, unlike Add, Insert, Move and Clear.
+            // Remove raises Modified, like Add, Insert, Move and Clear.
             CheckReentrancy();
             int index = m_fields.IndexOf(field);
             if (index >= 0)
@@ -233,6 +233,7 @@ namespace Lantedor.Synergis.Windows.Data.Fields
                 OnCollectionChanged(NotifyCollectionChangedAction.Remove, field, index);
                 OnPropertyChanged("Count");
                 OnPropertyChanged("Item[]");
+                OnModified();
             }
         }
 
