@@ -244,7 +244,7 @@ namespace Lantedor.Synergis.Windows.Data
 
             // Payloads are compared as exact strings, so XML that differs only in formatting is
             // not equal.
-            var x = m_hotAction.Payload;
+            var x = m_hotAction != null ? m_hotAction.Payload : string.Empty;
             var other = string.Empty;
 
             if (y.m_hotAction != null)
@@ -252,7 +252,7 @@ namespace Lantedor.Synergis.Windows.Data
                 other = y.m_hotAction.Payload;
             }
 
-            return x.Equals(other);
+            return string.Equals(x, other);
         }
         #endregion
 
