@@ -682,6 +682,10 @@ namespace Lantedor.Synergis.Windows.Data.Layouts
             catch (Exception ex)
             {
                 Logger.TraceError(ex);
+                if (fieldPreferences == null)
+                {
+                    fieldPreferences = new List<FieldPreference>();
+                }
             }
         }
 
