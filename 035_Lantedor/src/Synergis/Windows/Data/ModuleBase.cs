@@ -396,7 +396,8 @@ namespace Lantedor.Synergis.Windows.Data
                     {
                         // Offline types are recorded before any proxy-attribute check, so the
                         // proxy checks never apply to them.
-                        m_discoveredTypes.Add(new TypeDefinition(Workspace, type, false, DiscoveredType.AvailableOffline));
+                        if (m_discoveredTypes.All(c => c.Type != type))
+                            m_discoveredTypes.Add(new TypeDefinition(Workspace, type, false, DiscoveredType.AvailableOffline));
                         continue;
                     }
 
