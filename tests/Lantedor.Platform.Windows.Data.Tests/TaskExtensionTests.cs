@@ -1,7 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.Tasks;
+using Lantedor.Synergis.Windows.Data.Modules.Loaders;
 using Lantedor.Synergis.Windows.Data.Tasks;
+using Lantedor.Workspace;
+using Lantedor.Workspace.Tasks;
 using Xunit;
 
 namespace Lantedor.Platform.Windows.Data.Tests
@@ -22,6 +27,27 @@ namespace Lantedor.Platform.Windows.Data.Tests
             public override bool IsValid => true;
             public override List<Guid> TaskTypes => m_taskTypes;
             public override bool Execute(string name) => true;
+        }
+
+        private sealed class FirstBuilder : ITaskExtensionBuilder
+        {
+            public IEnumerable<ITaskExtension> Build() => new[] { new SampleTask() };
+        }
+
+        private sealed class SecondBuilder : ITaskExtensionBuilder
+        {
+            public IEnumerable<ITaskExtension> Build() => new[] { new SampleTask() };
+        }
+
+        [Fact]
+        public void UnloadingOneBuilderKeepsTheTasksOfTheOthers()
+        {
+            var workspace = new HostWorkspace(ApplicationType.ConfigTool);
+            var loader = new TaskExtensionBuildersLoader(workspace);
+            loader.Load(new[] { typeof(FirstBuilder), typeof(SecondBuilder) });
+
+            Assert.True(loader.Unload(new[] { typeof(FirstBuilder) }));
+            Assert.Single(workspace.TaskExtensions.Children);
         }
 
         [Fact]

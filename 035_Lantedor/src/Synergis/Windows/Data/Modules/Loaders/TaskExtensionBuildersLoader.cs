@@ -30,6 +30,11 @@ namespace Lantedor.Synergis.Windows.Data.Modules.Loaders
         private readonly IList<ITaskExtension> m_taskExtensions = new List<ITaskExtension>();
 
         /// <summary>
+        /// The extensions added by each builder this loader has processed.
+        /// </summary>
+        private readonly IDictionary<ITaskExtensionBuilder, IList<ITaskExtension>> m_builderExtensions = new Dictionary<ITaskExtensionBuilder, IList<ITaskExtension>>();
+
+        /// <summary>
         /// Constructor for the TaskExtensionBuildersLoader.
         /// </summary>
         /// <param name="workspace">Workspace instance.</param>
@@ -50,12 +55,19 @@ namespace Lantedor.Synergis.Windows.Data.Modules.Loaders
             {
                 // Build is called outside the try, so a builder that throws is not traced here.
                 var taskExtensions = instance.Build();
+                IList<ITaskExtension> builderExtensions;
+                if (!m_builderExtensions.TryGetValue(instance, out builderExtensions))
+                {
+                    builderExtensions = new List<ITaskExtension>();
+                    m_builderExtensions[instance] = builderExtensions;
+                }
                 foreach (var taskExtension in taskExtensions)
                 {
                     try
                     {
                         Workspace.TaskExtensions.Add(taskExtension);
                         m_taskExtensions.Add(taskExtension);
+                        builderExtensions.Add(taskExtension);
                         // True as soon as one extension was added; failures of the others are
                         // traced and skipped.
                         restulst |= true;
@@ -80,18 +92,25 @@ namespace Lantedor.Synergis.Windows.Data.Modules.Loaders
             var restulst = false;
             if (Workspace != null)
             {
-                // Removes every extension ever added by any builder, whatever instance is passed,
-                // and the list is never cleared.
-                foreach (var taskExtension in m_taskExtensions)
+                // Removes only the extensions added by the given builder and forgets them.
+                IList<ITaskExtension> builderExtensions;
+                if (m_builderExtensions.TryGetValue(instance, out builderExtensions))
                 {
-                    try
+                    foreach (var taskExtension in builderExtensions)
                     {
-                        Workspace.TaskExtensions.Remove(taskExtension.Id);
+                        try
+                        {
+                            Workspace.TaskExtensions.Remove(taskExtension.Id);
+                        }
+                        catch (Exception e)
+                        {
+                            TraceUnloadingError(taskExtension.GetType(), e);
+                        }
+
+                        m_taskExtensions.Remove(taskExtension);
                     }
-                    catch (Exception e)
-                    {
-                        TraceUnloadingError(taskExtension.GetType(), e);
-                    }
+
+                    m_builderExtensions.Remove(instance);
                 }
 
                 // Reports true even when each removal failed and was only traced.
