@@ -124,8 +124,9 @@ namespace Lantedor.Synergis.Windows.Data.Notifications
                 return 0;
             }
 
-            // If the other object is one that implements INotification, but is not similar to this one, this one is bigger. The type is non-equivalent.
-            return 1;
+            // If the other object is one that implements INotification, but is not similar to this one, order by message type, then by body.
+            int typeComparison = ((int)MessageType).CompareTo((int)other.MessageType);
+            return typeComparison != 0 ? typeComparison : string.CompareOrdinal(Body, other.Body);
         }
 
         #endregion constructors
