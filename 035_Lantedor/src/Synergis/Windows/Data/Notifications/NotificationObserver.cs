@@ -201,6 +201,13 @@ namespace Lantedor.Synergis.Windows.Data.Notifications
         {
             // Duplicates are matched by body only, not by type. A repeat bumps the count and
             // timestamp of the first match instead of adding a new row.
+            // The lookup and the add both run on the UI dispatcher thread that owns the collection.
+            if (m_currentDispatcher != null && !m_currentDispatcher.CheckAccess())
+            {
+                m_currentDispatcher.BeginInvoke(new Action(() => AddNotification(objNewNotification)));
+                return;
+            }
+
             bool isKnownNotification = false;
 
             // We update existing notification
