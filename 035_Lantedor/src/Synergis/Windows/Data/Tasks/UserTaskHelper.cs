@@ -131,9 +131,9 @@ namespace Lantedor.Synergis.Windows.Data.Tasks
                 }
                 else if (scope == UserTaskScope.Public)
                 {
-                    // Blocks on the async query; calling this from a thread the query needs to
-                    // resume on can deadlock.
-                    IList<Guid> list = GetPublicTasksAsync().Result;
+                    // Blocks on the async query, which runs on the thread pool so that it does not
+                    // need to resume on the calling thread.
+                    IList<Guid> list = Task.Run(() => GetPublicTasksAsync()).Result;
                     // Name and parent are prefetched in one batch so the loop below does not fetch
                     // each task separately.
                     PrefetchHelper.PrefetchEntitiesStandard(Workspace.Proxy, list, ValidFlags.Name | ValidFlags.ParentGuid);
