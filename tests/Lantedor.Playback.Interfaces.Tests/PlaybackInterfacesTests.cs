@@ -38,6 +38,12 @@ public class PlaybackInterfacesTests
         Assert.Throws<ArgumentNullException>(() => (StringId<KeyId>)(string)null);
     }
 
+    [Fact]
+    public void NullableGuidId_KeepsNullThroughTheRoundTrip()
+    {
+        Assert.Null((Guid?)(GuidId<CameraId>?)(Guid?)null);
+    }
+
     private sealed class Rehydration : IRehydration
     {
         public GuidId<CameraId> CameraId { get; set; }

@@ -109,7 +109,7 @@ namespace Lantedor.Playback
 
         public static explicit operator GuidId<T>?(Guid? g)
         {
-            return g.HasValue ? new GuidId<T>(g.Value) : default(GuidId<T>);
+            return g.HasValue ? new GuidId<T>(g.Value) : (GuidId<T>?)null;
         }
 
         public static explicit operator Guid?(GuidId<T>? id)
