@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Lantedor.Media.Core;
 using Lantedor.Media.Core.PlatformIntegration;
 using Lantedor.Media.MediaExtensions;
@@ -124,6 +126,31 @@ namespace Lantedor.Sdk.Media.Extension.Tests
 
             recreated.Dispose();
             Assert.Equal(0, provider.SessionCount);
+        }
+
+        private sealed class HostingContext : IHostingContext
+        {
+            public HostingContext(string sessionId) => SessionId = sessionId;
+            public string SessionId { get; }
+            public IRequestChannel RequestChannel => null;
+            public void RaiseUnhandledException(Exception exception) { }
+            public T Load<T>() where T : class, IMediaExtension => (T)(IMediaExtension)new TestRequestHandler();
+            public void Unload(IMediaExtension extension) => extension.Dispose();
+        }
+
+        [Fact]
+        public void A_reader_waiting_for_a_writer_does_not_hold_up_other_sessions()
+        {
+            var (first, second) = (new HostingContext("first"), new HostingContext("second"));
+            ServiceRepository<IMediaExtension>.Create(first);
+            ServiceRepository<IMediaExtension>.Create(second);
+            using (ServiceRepository<IMediaExtension>.GetWriteAccess(first))
+            {
+                Task.Run(() => ServiceRepository<IMediaExtension>.GetReadAccess(first).Dispose());
+                Thread.Sleep(100);
+                Assert.True(Task.Run(() => ServiceRepository<IMediaExtension>.GetReadAccess(second).Dispose()).Wait(2000));
+            }
+            ServiceRepository<IMediaExtension>.Clean();
         }
 
         [Fact]

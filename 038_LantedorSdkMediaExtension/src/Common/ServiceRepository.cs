@@ -58,18 +58,19 @@ namespace Lantedor.Sdk.Media.Extension.Common
         /// </returns>
         public static IServiceAccess<TService> GetAccess(Lantedor.Sdk.Media.Extension.Contract.IHostingContext hostingContext, bool? readonlyAccess)
         {
+            ServiceContainer<TService> container;
             lock (SyncRoot)
             {
-                if (!Repository.TryGetValue(hostingContext.SessionId, out ServiceContainer<TService> container))
+                if (!Repository.TryGetValue(hostingContext.SessionId, out container))
                 {
                     // Returns null when the session has no service; callers must check.
                     return null;
                 }
-
-                return readonlyAccess.HasValue == false
-                           ? container.GetFreeAccess()
-                           : container.GetAccess(readonlyAccess.Value);
             }
+
+            return readonlyAccess.HasValue == false
+                       ? container.GetFreeAccess()
+                       : container.GetAccess(readonlyAccess.Value);
         }
 
         public static IServiceAccess<TService> GetReadAccess(Lantedor.Sdk.Media.Extension.Contract.IHostingContext hostingContext)
