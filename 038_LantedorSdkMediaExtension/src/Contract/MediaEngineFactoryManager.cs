@@ -134,9 +134,8 @@ namespace Lantedor.Sdk.Media.Extension.Contract
             //Enumerate all assemblies looking for types implementing a specific interface.
             var clientExtensions = new List<IExtensionContract>();
 
-            // The same file found twice is loaded twice, giving duplicate contracts that later
-            // conflict in FindContract.
-            foreach (string file in files)
+            // A file found more than once is loaded only once, so its contracts are not duplicated.
+            foreach (string file in files.Select(Path.GetFullPath).Distinct(StringComparer.OrdinalIgnoreCase))
             {
                 IEnumerable<Type> foundTypes;
                 try
