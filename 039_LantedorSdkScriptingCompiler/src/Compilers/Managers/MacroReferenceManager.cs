@@ -233,7 +233,7 @@ namespace Lantedor.Sdk.Scripting.Compiler.Compilers.Managers
                 {
                     try
                     {
-                        var executableDirectory = new FileInfo(Path.Combine(SdkFolderLocation, fileName));
+                        var executableDirectory = new FileInfo(Path.Combine(SdkFolderLocation.Replace(PathSeparatorWindows, Path.DirectorySeparatorChar.ToString()), fileName));
 
                         if (executableDirectory.Exists)
                         {
