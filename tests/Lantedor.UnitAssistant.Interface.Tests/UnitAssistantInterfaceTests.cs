@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
+using Lantedor.UnitAssistant.Interface.AgentEvent;
 using Lantedor.UnitAssistant.Interface.Configuration;
 using Lantedor.UnitAssistant.Interface.Helper;
 using Lantedor.UnitAssistant.Interface.Routables;
@@ -57,6 +58,14 @@ namespace Lantedor.UnitAssistant.Interface.Tests
 
             Assert.Equal("unit 7", DataContractSerializationHelper.Deserialize<Probe>(xml).Name);
             Assert.Null(DataContractSerializationHelper.Deserialize<Probe>("<Other/>"));
+        }
+
+        [Fact]
+        public void An_agent_event_round_trips_as_a_data_contract()
+        {
+            var xml = DataContractSerializationHelper.Serialize(new AgentEventArgs("unit 7 online"));
+
+            Assert.Equal("unit 7 online", DataContractSerializationHelper.Deserialize<AgentEventArgs>(xml)?.Payload);
         }
     }
 }

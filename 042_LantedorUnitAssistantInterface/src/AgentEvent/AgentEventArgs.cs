@@ -21,6 +21,6 @@ namespace Lantedor.UnitAssistant.Interface.AgentEvent
         }
 
         [DataMember]
-        public string Payload { get; }
+        public string Payload { get; private set; }
     }
 }
