@@ -174,14 +174,13 @@ namespace Lantedor.UnitAssistant.Interface.Settings
         }
 
         /// <summary>
-        /// The hash uses the dictionaries' reference hashes while Equals compares contents, so two
-        /// equal instances can hash differently.
+        /// The hash uses only the number of merged pairs, which equal instances always share.
         /// </summary>
         public override int GetHashCode()
         {
             unchecked
             {
-                return ((KnownSettings != null ? KnownSettings.GetHashCode() : 0) * 397) ^ (UnknownSettings != null ? UnknownSettings.GetHashCode() : 0);
+                return ToDictionary().Count * 397;
             }
         }
 
