@@ -44,9 +44,9 @@ namespace Lantedor.UnitAssistant.Security.Interface.CertificateManagement
         /// </summary>
         private static string ExtractName(string nameComponent, string subjectName)
         {
-            // The prefix is used as a regex pattern, not literal text, and is not anchored to the
-            // line start, so "C=" also matches inside "DC=".
-            var match = Regex.Match(subjectName, $"{nameComponent}(.+){Environment.NewLine}");
+            // The prefix is used as a regex pattern, not literal text, and is anchored to the
+            // line start, so "C=" does not match inside "DC=".
+            var match = Regex.Match(subjectName, $"^{nameComponent}(.+){Environment.NewLine}", RegexOptions.Multiline);
             if (match.Success)
             {
                 return match.Groups[1].Value;
