@@ -1,6 +1,9 @@
 using System.Security;
+using Lantedor.UnitAssistant.Interface.Helper;
 using Lantedor.UnitAssistant.Interface.Provider;
+using Lantedor.UnitAssistant.Security.Interface.UserManagement;
 using Lantedor.UnitAssistant.Security.Interface.UserManagement.Policy;
+using Lantedor.UnitAssistant.Security.Interface.UserManagement.Routables;
 using Xunit;
 
 namespace Lantedor.UnitAssistant.Security.Interface.Tests
@@ -47,6 +50,14 @@ namespace Lantedor.UnitAssistant.Security.Interface.Tests
         {
             Assert.False(Validate("Gatehouse42Gatehouse42", out _));
             Assert.False(Validate("Gatéhouse42", out _));
+        }
+
+        [Fact]
+        public void A_password_change_response_round_trips_as_a_data_contract()
+        {
+            var xml = DataContractSerializationHelper.Serialize(new ChangeActiveUserPasswordResponse(UserManagementErrorCode.AccountBlocked));
+
+            Assert.Equal(UserManagementErrorCode.AccountBlocked, DataContractSerializationHelper.Deserialize<ChangeActiveUserPasswordResponse>(xml)?.Result);
         }
     }
 }

@@ -20,14 +20,13 @@ namespace Lantedor.UnitAssistant.Security.Interface.CertificateManagement.Routab
         }
 
         /// <summary>
-        /// Get-only properties: serialization depends on the DataContract serializer writing to
-        /// backing fields, not on setters.
+        /// The DataContract serializer reads these back through their private setters.
         /// </summary>
         [DataMember]
-        public Guid UnitGuid { get; }
+        public Guid UnitGuid { get; private set; }
         [DataMember]
-        public X509Certificate2 Certificate { get; }
+        public X509Certificate2 Certificate { get; private set; }
         [DataMember]
-        public CertificateUpdateReason CertificateUpdateReason { get; }
+        public CertificateUpdateReason CertificateUpdateReason { get; private set; }
     }
 }

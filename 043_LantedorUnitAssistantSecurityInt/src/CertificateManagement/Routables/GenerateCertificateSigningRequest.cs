@@ -19,13 +19,14 @@ namespace Lantedor.UnitAssistant.Security.Interface.CertificateManagement.Routab
         }
 
         /// <summary>
-        /// The members stay get-only; changing these contracts changes what the role receives.
+        /// The setters are private, for the DataContract serializer; changing these contracts
+        /// changes what the role receives.
         /// </summary>
         [DataMember]
-        public Guid UnitGuid { get; }
+        public Guid UnitGuid { get; private set; }
         [DataMember]
-        public CertificateSigningRequestParameters CertificateSigningRequestParameters { get; }
+        public CertificateSigningRequestParameters CertificateSigningRequestParameters { get; private set; }
         [DataMember]
-        public CertificateUpdateReason CertificateUpdateReason { get; }
+        public CertificateUpdateReason CertificateUpdateReason { get; private set; }
     }
 }

@@ -15,6 +15,6 @@ namespace Lantedor.UnitAssistant.Security.Interface.CertificateManagement.Routab
         }
 
         [DataMember]
-        public Guid UnitGuid { get; }
+        public Guid UnitGuid { get; private set; }
     }
 }

@@ -21,10 +21,10 @@ namespace Lantedor.UnitAssistant.Security.Interface.CertificateManagement.Routab
         }
 
         [DataMember]
-        public List<Guid> EntityGuids { get; }
+        public List<Guid> EntityGuids { get; private set; }
 
         [DataMember]
-        public TargetedEntities TargetedEntities { get; }
+        public TargetedEntities TargetedEntities { get; private set; }
 
     }
 }

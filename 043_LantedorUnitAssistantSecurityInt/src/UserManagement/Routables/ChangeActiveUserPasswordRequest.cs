@@ -21,10 +21,10 @@ namespace Lantedor.UnitAssistant.Security.Interface.UserManagement.Routables
         }
 
         [DataMember]
-        public Guid UnitGuid { get; }
+        public Guid UnitGuid { get; private set; }
 
         [DataMember]
-        public SecureStringContainer Password { get; }
+        public SecureStringContainer Password { get; private set; }
 
         //~ Begin IPrivilegedActionRequest Members
         public void EvaluateSecurityParameters(IPrivilegeCheckContext securityContext,

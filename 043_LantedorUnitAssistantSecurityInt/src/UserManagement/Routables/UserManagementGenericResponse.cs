@@ -2,6 +2,7 @@ using System.Runtime.Serialization;
 
 namespace Lantedor.UnitAssistant.Security.Interface.UserManagement.Routables
 {
+    [DataContract]
     public class UserManagementGenericResponse
     {
         /// <summary>
@@ -14,6 +15,6 @@ namespace Lantedor.UnitAssistant.Security.Interface.UserManagement.Routables
         }
 
         [DataMember]
-        public UserManagementErrorCode Result { get; }
+        public UserManagementErrorCode Result { get; private set; }
     }
 }
