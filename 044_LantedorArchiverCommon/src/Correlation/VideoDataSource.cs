@@ -275,6 +275,10 @@ namespace Lantedor.Archiver.Common.Correlation
             var cameras = new List<Guid>();
 
             var strGuids = entityFilter?.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            if (strGuids == null)
+            {
+                return;
+            }
 
             foreach (var strGuid in strGuids)
             {
