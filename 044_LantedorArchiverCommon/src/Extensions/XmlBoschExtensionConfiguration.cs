@@ -313,7 +313,7 @@ namespace Lantedor.Archiver.Common.Extensions
             // Sorts the list in place; a null list is left untouched.
             if (VRMServers != null)
             {
-                VRMServers.Sort((x, y) => (int)Math.Abs(x.Priority - y.Priority));
+                VRMServers.Sort((x, y) => x.Priority.CompareTo(y.Priority));
             }
         }
 
