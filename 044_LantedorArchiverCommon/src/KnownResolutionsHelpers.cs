@@ -35,8 +35,8 @@ namespace Lantedor.Archiver.Common
             var isNtsc = videoSignalRate == VideoSignalRate.Rate60;
             var isPal = videoSignalRate == VideoSignalRate.Rate50;
             var isAutoDetect = x == 0 && y == 0;
-            var shouldBePal = isPal || isAutoDetect;
-            var shouldBeNtsc = isNtsc || isAutoDetect;
+            var shouldBePal = isPal || (isAutoDetect && !isNtsc);
+            var shouldBeNtsc = isNtsc;
             // Branches are tried in order and the first match wins, so reordering them can change
             // the result where sizes repeat.
             if ((shouldBePal || x == 176 && y == 120) && (shouldBeNtsc || xp == 176 && yp == 144))
