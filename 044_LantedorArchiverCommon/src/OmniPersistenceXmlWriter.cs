@@ -31,7 +31,8 @@ namespace Lantedor.Archiver.Common
 
         public void AddValue(string name, string value, int type)
         {
-            _builder.AppendFormat("{2}<{0} ElementType=\"1\" ValueType=\"{3}\">{1}</{0}>\r\n", name, value, _indent, type);
+            // Only & and < break the element text, so only they are escaped; all else is written as given.
+            _builder.AppendFormat("{2}<{0} ElementType=\"1\" ValueType=\"{3}\">{1}</{0}>\r\n", name, value?.Replace("&", "&amp;").Replace("<", "&lt;"), _indent, type);
         }
 
         public void AddValue(string name, string value, uint type)
@@ -61,7 +62,7 @@ namespace Lantedor.Archiver.Common
 
         public void AddValue(string name, string value)
         {
-            _builder.AppendFormat("{2}<{0} ElementType=\"1\" ValueType=\"1\">{1}</{0}>\r\n", name, value, _indent);
+            AddValue(name, value, (int)XmlValueType.String);
         }
 
         public void AddFolder(string name, int type)

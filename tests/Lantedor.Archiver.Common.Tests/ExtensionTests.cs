@@ -26,6 +26,15 @@ namespace Lantedor.Archiver.Common.Tests
         }
 
         [Fact]
+        public void A_password_with_markup_characters_is_written_as_loadable_xml()
+        {
+            var extension = new BoschExtension(1800) { SpecificSettings = new XmlBoschExtensionConfiguration { DefaultPassword = "a&b<c" }.Serialize() };
+
+            var xml = System.Xml.Linq.XElement.Parse("<Extension>" + extension.ToOmnicastXml(0, 4) + "</Extension>");
+            Assert.Equal("a&b<c", xml.Element("Password").Value);
+        }
+
+        [Fact]
         public void Unreadable_settings_give_the_defaults()
         {
             var read = XmlAxisExtensionConfiguration.Deserialize("<not-axis/>");
