@@ -35,14 +35,14 @@ namespace Lantedor.Archiver.Common
 
         public static XmlFileClosedEvent Deserialize(string xml)
         {
-            // Parsing reads child elements named F, S, P and C, not the attributes the serializer
-            // writes; if any of them is missing, Element returns null and reading its Value
+            // Parsing reads the attributes F, S, P and C that the serializer
+            // writes; if any of them is missing, Attribute returns null and reading its Value
             // throws.
             var element = XElement.Parse(xml);
-            var fileNo = int.Parse(element.Element("F").Value);
-            var sourceNo = int.Parse(element.Element("S").Value);
-            var path = element.Element("P").Value;
-            var collectionId = Guid.Parse(element.Element("C").Value);
+            var fileNo = int.Parse(element.Attribute("F").Value);
+            var sourceNo = int.Parse(element.Attribute("S").Value);
+            var path = element.Attribute("P").Value;
+            var collectionId = Guid.Parse(element.Attribute("C").Value);
             return new XmlFileClosedEvent { FileNo = fileNo, SourceNo = sourceNo, Path = path, CollectionId = collectionId };
         }
     }
