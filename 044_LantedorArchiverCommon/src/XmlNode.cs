@@ -277,9 +277,7 @@ namespace Lantedor.Archiver.Common
         /// <returns>Cloned object.</returns>
         public XmlNode Clone()
         {
-            // Only the members listed are carried over. The others (backup path and retention,
-            // locator id and certificate, network, priority, device ports and more) keep the
-            // parameterless constructor's defaults. DatabaseConfiguration is cloned and must not
+            // All members are carried over. DatabaseConfiguration is cloned and must not
             // be null, while DriveGroups and LocatorEndPoints are the same list instances as in
             // the source.
             return new XmlNode
@@ -295,7 +293,21 @@ namespace Lantedor.Archiver.Common
                 DefaultRetention = DefaultRetention,
                 ArchivingEnabled = ArchivingEnabled,
                 RedundantArchiving = RedundantArchiving,
-                ArchivingStreamUsage = ArchivingStreamUsage
+                ArchivingStreamUsage = ArchivingStreamUsage,
+                ArchiveBackupPath = ArchiveBackupPath,
+                BackupRetentionPeriod = BackupRetentionPeriod,
+                ArchiveTransferMaxBandwidth = ArchiveTransferMaxBandwidth,
+                DeleteOldBackupFilesOnDiskFull = DeleteOldBackupFilesOnDiskFull,
+                EnableAutomaticBackupCleanup = EnableAutomaticBackupCleanup,
+                LocatorCertificate = LocatorCertificate,
+                LocatorId = LocatorId,
+                SecureCommunication = SecureCommunication,
+                ServerName = ServerName,
+                ArchivingPriority = ArchivingPriority,
+                Network = Network,
+                Compatibility = Compatibility,
+                DeviceStartPort = DeviceStartPort,
+                DeviceEndPort = DeviceEndPort
             };
         }
         #endregion
@@ -325,7 +337,7 @@ namespace Lantedor.Archiver.Common
             if (node == null) return false;
             if (ServerId != node.ServerId) return false;
             if (AgentId != node.AgentId) return false;
-            if (NetworkPhysicalAddress != node.NetworkPhysicalAddress) return false;
+            if (!object.Equals(NetworkPhysicalAddress, node.NetworkPhysicalAddress)) return false;
             if (RtspPort != node.RtspPort) return false;
             if (UnitControlRtspPort != node.UnitControlRtspPort) return false;
             if (ArchivingEnabled != node.ArchivingEnabled) return false;
