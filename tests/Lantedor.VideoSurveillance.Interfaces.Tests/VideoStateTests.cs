@@ -1,4 +1,5 @@
 using Lantedor.Synergis.Common.Interfaces.Services;
+using Lantedor.VideoSurveillance.Interfaces.Services;
 using Xunit;
 
 namespace Lantedor.VideoSurveillance.Interfaces.Tests
@@ -36,6 +37,14 @@ namespace Lantedor.VideoSurveillance.Interfaces.Tests
         {
             Assert.True(VideoExportState.Undefined.IsAnError());
             Assert.False(VideoExportState.MissingFiles.IsAnError());
+        }
+
+        [Fact]
+        public void ACopyOfAnExportCompletionKeepsItsContext()
+        {
+            var completed = new VideoExportCompletedEventArgs(null, "export.g64", VideoExportState.Successful, string.Empty, "incident 7");
+
+            Assert.Equal("incident 7", new VideoExportCompletedEventArgs(completed).SequenceContext);
         }
     }
 }

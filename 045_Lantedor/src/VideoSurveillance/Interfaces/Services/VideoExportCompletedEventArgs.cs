@@ -81,7 +81,7 @@ namespace Lantedor.VideoSurveillance.Interfaces.Services
         /// </summary>
         /// <param name="args">Another <see cref="VideoExportCompletedEventArgs"/> instance.</param>
         public VideoExportCompletedEventArgs(VideoExportCompletedEventArgs args)
-            : this(args.Sequence, args.FilePath, args.State, args.ErrorDescription)
+            : this(args.Sequence, args.FilePath, args.State, args.ErrorDescription, args.SequenceContext)
         {
         }
     }
