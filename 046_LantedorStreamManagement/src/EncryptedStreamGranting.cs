@@ -126,8 +126,8 @@ namespace Lantedor.StreamManagement
                 return true;
 
             // The key sequences are compared in order, so the same sequences in a different order
-            // are not equal. Both UniqueSource and TimeZoneIndex must be non-null or this throws.
-            bool isEquals = other.UniqueSource.Equals(UniqueSource) && other.TimeZoneIndex.Equals(TimeZoneIndex) && SerializationVersion == other.SerializationVersion
+            // are not equal. TimeZoneIndex must be non-null or this throws.
+            bool isEquals = object.Equals(other.UniqueSource, UniqueSource) && other.TimeZoneIndex.Equals(TimeZoneIndex) && SerializationVersion == other.SerializationVersion
                 && EncryptionKeySequences.Count == other.EncryptionKeySequences.Count;
             if (isEquals)
             {
@@ -162,12 +162,12 @@ namespace Lantedor.StreamManagement
 
         public override int GetHashCode()
         {
-            // The list's hash is the reference hash of the list, so two equal grantings built
-            // separately usually hash differently.
-            return UniqueSource.GetHashCode() ^
+            // The list contributes only its count, so equal grantings built separately hash
+            // the same.
+            return (UniqueSource?.GetHashCode() ?? 0) ^
                 TimeZoneIndex.GetHashCode() ^
                 SerializationVersion.GetHashCode() ^
-                EncryptionKeySequences.GetHashCode();
+                EncryptionKeySequences.Count.GetHashCode();
         }
     }
 }

@@ -107,6 +107,15 @@ public class StreamGrantingTests
         Assert.Equal(granting, loaded);
         Assert.Equal(new byte[] { 1, 2, 3, 4 }, loaded.EncryptionKeySequences[0].SerializableEncryptionKeyFrames[0].EncryptionKeyFrame.EncryptionKeys.Single().Key);
     }
+
+    [Fact]
+    public void Grantings_WithoutSourceAreEqualAndHashAlike()
+    {
+        var granting = new EncryptedStreamGranting();
+
+        Assert.Equal(granting, new EncryptedStreamGranting());
+        Assert.Equal(granting.GetHashCode(), new EncryptedStreamGranting().GetHashCode());
+    }
 }
 
 public class RtspErrorTests
