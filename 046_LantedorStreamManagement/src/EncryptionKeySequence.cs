@@ -57,9 +57,9 @@ namespace Lantedor.StreamManagement
             }
             set
             {
-                // Parsing uses the current culture and no DateTimeKind is set. Equals compares the
+                // Parsing uses the invariant culture and no DateTimeKind is set. Equals compares the
                 // formatted strings, so the kind and sub-0.1 ms ticks are ignored there.
-                StartTime = DateTime.Parse(value);
+                StartTime = DateTime.Parse(value, CultureInfo.InvariantCulture);
             }
         }
 
@@ -81,7 +81,7 @@ namespace Lantedor.StreamManagement
             }
             set
             {
-                EndTime = DateTime.Parse(value);
+                EndTime = DateTime.Parse(value, CultureInfo.InvariantCulture);
             }
         }
 
@@ -175,9 +175,9 @@ namespace Lantedor.StreamManagement
 
         public override int GetHashCode()
         {
-            // The hash uses the raw ticks and the list reference, while Equals uses formatted
-            // strings and list contents, so equal sequences can hash differently.
-            return StartTime.GetHashCode() ^ EndTime.GetHashCode() ^ SerializableEncryptionKeyFrames.GetHashCode();
+            // The hash uses the formatted strings and the frame count, which Equals also compares,
+            // so equal sequences hash the same.
+            return StartTimeString.GetHashCode() ^ EndTimeString.GetHashCode() ^ SerializableEncryptionKeyFrames.Count.GetHashCode();
         }
     }
 }

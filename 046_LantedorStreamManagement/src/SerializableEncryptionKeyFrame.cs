@@ -67,8 +67,8 @@ namespace Lantedor.StreamManagement
             {
                 string timestamp = reader.GetAttribute("FrameTimeStamp");
                 // If the attribute is missing, Parse gets null and throws. Parsing uses the
-                // current culture, while writing uses the invariant culture.
-                EncryptionKeyFrame.Timestamp = DateTime.Parse(timestamp);
+                // invariant culture, as writing does.
+                EncryptionKeyFrame.Timestamp = DateTime.Parse(timestamp, CultureInfo.InvariantCulture);
 
                 // ReadToFollowing is not limited to this element, so it can run past the frame's
                 // end tag and take key data from later elements.
@@ -153,9 +153,9 @@ namespace Lantedor.StreamManagement
 
         public override int GetHashCode()
         {
-            // This hash is taken from the wrapped frame, not from the timestamp and bytes that
-            // Equals compares, so it may not agree with Equals.
-            return EncryptionKeyFrame.GetHashCode();
+            // The hash uses the formatted timestamp, which Equals also compares, so equal frames
+            // hash the same.
+            return EncryptionKeyFrame.Timestamp.ToString(DateTimeStringFormat, CultureInfo.InvariantCulture).GetHashCode();
         }
     }
 }
