@@ -70,18 +70,24 @@ namespace Lantedor.StreamManagement
                 // invariant culture, as writing does.
                 EncryptionKeyFrame.Timestamp = DateTime.Parse(timestamp, CultureInfo.InvariantCulture);
 
-                // ReadToFollowing is not limited to this element, so it can run past the frame's
-                // end tag and take key data from later elements.
-                while (reader.ReadToFollowing("Base64StringKeyData"))
+                // The subtree reader limits ReadToFollowing to the key data of this frame.
+                using (XmlReader frameReader = reader.ReadSubtree())
                 {
-                    // Read start element
-                    reader.Read();
+                    while (frameReader.ReadToFollowing("Base64StringKeyData"))
+                    {
+                        // Read start element
+                        frameReader.Read();
 
-                    // Read base64
-                    var encryptionKeyData = EncryptionKeyData.Read(Convert.FromBase64String(reader.ReadString()));
-                    EncryptionKeyFrame.AddKey(encryptionKeyData);
+                        // Read base64
+                        var encryptionKeyData = EncryptionKeyData.Read(Convert.FromBase64String(frameReader.ReadString()));
+                        EncryptionKeyFrame.AddKey(encryptionKeyData);
+                    }
                 }
             }
+
+            // Move past the EKFrame element and consume the wrapper end tag.
+            reader.Read();
+            reader.ReadEndElement();
         }
 
         /// <summary>

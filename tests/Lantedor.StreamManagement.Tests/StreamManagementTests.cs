@@ -109,6 +109,24 @@ public class StreamGrantingTests
     }
 
     [Fact]
+    public void Sequence_KeepsEachFramesKeysThroughXml()
+    {
+        var frames = new[] { 1, 2 }.Select(i =>
+        {
+            var frame = new EncryptionKeyFrame { Timestamp = new DateTime(2024, 5, 1, 10, i, 0) };
+            frame.AddKey(new EncryptionKeyData(Guid.NewGuid(), new[] { (byte)i }));
+            return new SerializableEncryptionKeyFrame(frame);
+        }).ToList();
+        var serializer = new XmlSerializer(typeof(EncryptionKeySequence));
+        var writer = new StringWriter();
+        serializer.Serialize(writer, new EncryptionKeySequence(new DateTime(2024, 5, 1, 10, 0, 0), new DateTime(2024, 5, 1, 11, 0, 0), frames));
+
+        var loaded = (EncryptionKeySequence)serializer.Deserialize(new StringReader(writer.ToString()));
+
+        Assert.Equal(new byte[][] { new byte[] { 1 }, new byte[] { 2 } }, loaded.SerializableEncryptionKeyFrames.Select(f => f.EncryptionKeyFrame.EncryptionKeys.Single().Key));
+    }
+
+    [Fact]
     public void Grantings_WithoutSourceAreEqualAndHashAlike()
     {
         var granting = new EncryptedStreamGranting();
