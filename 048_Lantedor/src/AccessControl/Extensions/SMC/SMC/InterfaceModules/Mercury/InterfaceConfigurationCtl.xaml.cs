@@ -39,7 +39,7 @@ namespace Lantedor.AccessControl.Extensions.SMC.SMC.InterfaceModules.Mercury {
 
         public IEnumerable<InterfaceItem> AllInterfaces {
             get {
-                var allInterfaces = m_interfaces;
+                var allInterfaces = new List<InterfaceItem>(m_interfaces);
 
                 foreach (var deletedInterface in m_deletedInterfaces) {
                     allInterfaces.Add(deletedInterface);
@@ -177,6 +177,10 @@ namespace Lantedor.AccessControl.Extensions.SMC.SMC.InterfaceModules.Mercury {
                             InterfaceName = childInterface.Name,
                             InterfaceType = childInterface.InterfaceType,
                             Address = xml?.Address ?? -1,
+                            Port = xml != null ? MercuryInterfaceHelper.ConvertIntegerToPortType(xml.Port, m_upstreamInterfaceType) : default(MercuryPort),
+                            PowerInputMeaning = xml?.PowerInputMeaning ?? default(PowerInputMeaning),
+                            Router = (xml as MercuryLockInterfaceXml)?.Router ?? 0,
+                            IPAddress = (xml as MercuryLockInterfaceXml)?.IPAddress ?? (xml as MercuryIPInterfaceXml)?.IPAddress ?? string.Empty,
                             DoorLockNumber = doorLockNumber
                         });
                     }
@@ -218,7 +222,7 @@ namespace Lantedor.AccessControl.Extensions.SMC.SMC.InterfaceModules.Mercury {
                             var eConfig = new InterfaceModuleConfiguration {
                                 EntityGuid = item.EntityGuid,
                                 InterfaceType = item.InterfaceType,
-                                InterfaceName = string.Format("{0} - {1}", item.InterfaceType.GetDescription(), item.Address),
+                                InterfaceName = item.InterfaceName ?? string.Format("{0} - {1}", item.InterfaceType.GetDescription(), item.Address),
                                 SpecificXml = interfaceXML,
                                 ToBeDeleted = item.ToBeDeleted
                             };
@@ -260,7 +264,7 @@ namespace Lantedor.AccessControl.Extensions.SMC.SMC.InterfaceModules.Mercury {
                             var eConfig = new InterfaceModuleConfiguration {
                                 EntityGuid = item.EntityGuid,
                                 InterfaceType = item.InterfaceType,
-                                InterfaceName = string.Format("{0} - {1}", item.InterfaceType.GetDescription(), item.Address),
+                                InterfaceName = item.InterfaceName ?? string.Format("{0} - {1}", item.InterfaceType.GetDescription(), item.Address),
                                 SpecificXml = interfaceXML,
                                 ToBeDeleted = i >= iterateList.Count
                             };
