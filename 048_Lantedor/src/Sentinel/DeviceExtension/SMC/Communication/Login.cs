@@ -102,7 +102,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Communication
             if (!Uri.TryCreate(requestBase, UriKind.RelativeOrAbsolute, out var uri))
                 return false;
 
-            return uri.IsLoopback;
+            return uri.IsAbsoluteUri && uri.IsLoopback;
         }
 
         /// <summary>
