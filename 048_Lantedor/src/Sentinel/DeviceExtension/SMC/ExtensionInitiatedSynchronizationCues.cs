@@ -111,10 +111,9 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
                                 if (entity.DeviceType == DeviceType.Input)
                                 {
                                     offlineSyncType = AddToRequestOfflineSync("Input specific table change detected", OfflineSynchronizationOperationType.InputTable, offlineSyncType);
-                                    // This break leaves the device loop entirely, so devices after
-                                    // the first monitored input in the batch are not examined for
-                                    // readers.
-                                    break;
+                                    // Nothing else remains to check for this device, so the loop
+                                    // moves on to the next device in the batch.
+                                    continue;
                                 }
                             }
                         }
