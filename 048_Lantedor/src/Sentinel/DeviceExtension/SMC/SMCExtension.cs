@@ -147,9 +147,8 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
             var reports = Conn.LastReportedUnitHealthReport;
 
             var items = new List<UnitHealthReport.VerificationResultItem>();
-            // Both failed and warning results map to PassedWithWarnings, so the health report
-            // never carries Failed; the FailedDetails branch of the switches below is therefore
-            // never taken.
+            // Failed results map to Failed and take the FailedDetails branch of the switches
+            // below; warning results map to PassedWithWarnings.
             items.AddRange(reports.Values.Select(v =>
             {
                 // state
@@ -157,7 +156,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
 
                 if (v.Result.IsFailed)
                 {
-                    state = UnitHealthReport.VerificationResultItem.VerificationResult.PassedWithWarnings;
+                    state = UnitHealthReport.VerificationResultItem.VerificationResult.Failed;
                 }
                 else if (v.Result.IsPassedWithWarnings)
                 {
