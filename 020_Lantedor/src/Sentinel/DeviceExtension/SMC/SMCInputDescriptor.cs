@@ -127,8 +127,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
         // Make it a deep copy, so unchanged descriptors still return a new copy.
         public object Clone()
         {
-            // Fields not listed in CopyTo, such as InterfaceName, start at their defaults in the
-            // clone.
+            // Fields not listed in CopyTo start at their defaults in the clone.
             var clone = new SMCInputDescriptor();
             CopyTo(clone);
             return clone;
@@ -176,6 +175,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
             target.Model = Model;
             target.InterfaceType = InterfaceType;
             target.InterfaceModuleName = InterfaceModuleName;
+            target.InterfaceName = InterfaceName;
         }
 
         public static SMCInputDescriptor CreateFromInputModel(string smcSerialNumber, SMCInputModel inputModel)

@@ -197,8 +197,8 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
         /// </summary>
         private void CopyTo(SMCInputDescriptor target)
         {
-            // InterfaceName is not assigned here, so copies and reloaded descriptors keep their
-            // own value for it.
+            // InterfaceName is assigned here as well, so copies and reloaded descriptors take its
+            // value from the source.
             target.CanChangeNONC = this.CanChangeNONC;
             target.Description = this.Description;
             target.DeviceSerial = this.DeviceSerial;
@@ -220,6 +220,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
             target.Model = this.Model;
             target.InterfaceType = this.InterfaceType;
             target.InterfaceModuleName = this.InterfaceModuleName;
+            target.InterfaceName = this.InterfaceName;
         }
 
         #endregion
