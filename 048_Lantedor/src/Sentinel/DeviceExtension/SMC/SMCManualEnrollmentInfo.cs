@@ -57,7 +57,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
                 colTreeNodes.Add($"{TLanguage.GetString(370)}: {discoveredExtensionInfo.ExtensionName}");
             }
 
-            colTreeNodes.Add($"{TLanguage.GetString(368)}: {_ipAddress.ToString()}");
+            colTreeNodes.Add($"{TLanguage.GetString(368)}: {_ipAddress?.ToString()}");
         }
     }
 }
