@@ -61,6 +61,17 @@ namespace Lantedor.AccessControl.Extensions.Talrorix.Tests
                 DeviceDescriptorCommon.GetReaderXmlType(descriptor.InterfaceType));
         }
 
+        [Fact]
+        public void Reader_clone_keeps_its_mixed_mode()
+        {
+            var model = new SMCReaderModel("d", false, "R", "/Devices/Bus/Port1/Mod2/Rd1", null, "/Devices/Bus/Port1/Mod2/", "AD400", true, "m",
+                true, "", DeviceType.Reader, DeviceReaderType.Unknown, new List<DeviceReaderType>(), DeviceReaderEncryptionStatus.Encrypted);
+
+            var clone = (SMCReaderDescriptor)SMCReaderDescriptor.CreateFromReaderModel("SMC-1", model, true).Clone();
+
+            Assert.True(clone.HandleAccessDecisionsAsMixedMode);
+        }
+
         [Theory]
         [InlineData("MR50", "", AccessControlInterfaceType.Mercury_MR50)]
         [InlineData("Onboard", "A1610 Powered by Lantedor", AccessControlInterfaceType.Onboard_A1610)]

@@ -93,6 +93,8 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
         private void InternalSetXmlData(string value)
         {
             var xml = Deserialize(value);
+            if (xml != null)
+                xml.FriendlyName = FriendlyName;
             xml?.CopyTo(this);
         }
 

@@ -81,6 +81,8 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
         private void InternalSetXmlData(string value)
         {
             var xml = Deserialize(value);
+            if (xml != null)
+                xml.FriendlyName = FriendlyName;
             xml?.CopyTo(this);
         }
 
@@ -125,6 +127,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
             (uncastedTarget as SMCReaderDescriptor).Description = Description;
             (uncastedTarget as SMCReaderDescriptor).DeviceSerial = DeviceSerial;
             (uncastedTarget as SMCReaderDescriptor).FriendlyName = FriendlyName;
+            (uncastedTarget as SMCReaderDescriptor).HandleAccessDecisionsAsMixedMode = HandleAccessDecisionsAsMixedMode;
             (uncastedTarget as SMCReaderDescriptor).Href = Href;
             (uncastedTarget as SMCReaderDescriptor).InterfaceModuleGuid = InterfaceModuleGuid;
             (uncastedTarget as SMCReaderDescriptor).InterfaceModuleUniqueId = InterfaceModuleUniqueId;

@@ -127,6 +127,10 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
         {
             // When Deserialize returns null, nothing is copied and this instance stays unchanged.
             SMCInputDescriptor smcInputDescriptor = SMCInputDescriptor.Deserialize(value);
+            if (smcInputDescriptor != null)
+            {
+                smcInputDescriptor.FriendlyName = this.FriendlyName;
+            }
             smcInputDescriptor?.CopyTo(target: this);
         }
 

@@ -118,6 +118,10 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
         private void InternalSetXmlData(string value)
         {
             SMCOutputDescriptor smcInputDescriptor = SMCOutputDescriptor.Deserialize(value);
+            if (smcInputDescriptor != null)
+            {
+                smcInputDescriptor.FriendlyName = this.FriendlyName;
+            }
             // A null deserialization result leaves every field as it was.
             smcInputDescriptor?.CopyTo(uncastedTarget: this);
         }

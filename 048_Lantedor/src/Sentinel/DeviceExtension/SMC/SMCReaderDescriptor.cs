@@ -74,6 +74,9 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
             // The XML is parsed into a separate instance and then copied over, so a null result
             // changes nothing.
             SMCReaderDescriptor smcReaderDescriptor = SMCReaderDescriptor.Deserialize(value);
+            if (smcReaderDescriptor != null) {
+                smcReaderDescriptor.FriendlyName = this.FriendlyName;
+            }
             smcReaderDescriptor?.CopyTo(uncastedTarget: this);
         }
 
@@ -149,6 +152,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
             (uncastedTarget as SMCReaderDescriptor).Description = this.Description;
             (uncastedTarget as SMCReaderDescriptor).DeviceSerial = this.DeviceSerial;
             (uncastedTarget as SMCReaderDescriptor).FriendlyName = this.FriendlyName;
+            (uncastedTarget as SMCReaderDescriptor).HandleAccessDecisionsAsMixedMode = this.HandleAccessDecisionsAsMixedMode;
             (uncastedTarget as SMCReaderDescriptor).Href = this.Href;
             (uncastedTarget as SMCReaderDescriptor).InterfaceModuleGuid = this.InterfaceModuleGuid;
             (uncastedTarget as SMCReaderDescriptor).InterfaceModuleUniqueId = this.InterfaceModuleUniqueId;
