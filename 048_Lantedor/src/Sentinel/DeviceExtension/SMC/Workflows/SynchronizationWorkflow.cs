@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Threading;
@@ -338,9 +339,9 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
         /// <summary>
         /// Keeps asking the controller to open a synchronization session until it returns an id.
         /// Only web failures are retried; any other exception propagates. A fourth web failure
-        /// gives up, so at most three failed probes are tolerated. 503 with Retry-After ends the
-        /// attempt with a retry time, 503 without it and other statuses probe again at once, and
-        /// 404 makes up a local id instead of retrying.
+        /// gives up, so at most three failed probes are tolerated. 503 with a Retry-After of seconds,
+        /// a time span or a date ends the attempt with a retry time, 503 without a usable one and
+        /// other statuses probe again at once, and 404 makes up a local id instead of retrying.
         /// </summary>
         public static async Task<SyncContext> AcquireAsync(IRequestSender requestSender)
         {
@@ -393,8 +394,15 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
                                 {
                                     var timeUntilNextAttempt = response.Headers.Get("Retry-After");
                                     if (timeUntilNextAttempt != null)
-                                        throw new SynchronizationNotAvailableNowTryAgainLater("Unable to acquire sync context", DateTime.UtcNow + TimeSpan.Parse(timeUntilNextAttempt));
-                                    //No Retry-After header, probe again soon
+                                    {
+                                        if (int.TryParse(timeUntilNextAttempt.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out var retrySeconds))
+                                            throw new SynchronizationNotAvailableNowTryAgainLater("Unable to acquire sync context", DateTime.UtcNow.AddSeconds(retrySeconds));
+                                        if (TimeSpan.TryParse(timeUntilNextAttempt, CultureInfo.InvariantCulture, out var retryDelay))
+                                            throw new SynchronizationNotAvailableNowTryAgainLater("Unable to acquire sync context", DateTime.UtcNow + retryDelay);
+                                        if (DateTimeOffset.TryParse(timeUntilNextAttempt, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out var retryDate))
+                                            throw new SynchronizationNotAvailableNowTryAgainLater("Unable to acquire sync context", retryDate.UtcDateTime);
+                                    }
+                                    //No usable Retry-After header, probe again soon
                                     break;
                                 }
                             case HttpStatusCode.NotFound:
