@@ -140,5 +140,12 @@ namespace Lantedor.AccessControl.Extensions.SMC.Tests
                 Assert.False(System.IO.Directory.Exists(old.Unit.UnitFolder(old.Port)));
             }
         }
+
+        [Fact]
+        public async Task A_package_name_is_accepted_while_the_units_firmware_version_is_not_known_yet()
+        {
+            using (var host = Host(m_unit.RequestBase))
+                Assert.True((await host.Extension.TestValidFirmwareUpgrade("SMC_10.3.0.0.bin")).Success);
+        }
     }
 }

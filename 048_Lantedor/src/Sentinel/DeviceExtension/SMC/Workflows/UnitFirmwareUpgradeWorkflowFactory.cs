@@ -29,11 +29,11 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
             if (regex.IsMatch(filename))
             {
                 var matchedfileVersion = regex.Match(filename).Groups[1].Value;
-                // If parsing fails, the version stays null; comparisons with null are false in C#,
+                // If parsing fails, the version stays null; a null version skips the comparison,
                 // so an unparsable version never blocks the upgrade.
                 System.Version.TryParse(matchedfileVersion, out var filenameVersion);
                 System.Version.TryParse(descriptor.FirmwareVersion, out var currentFirmwareVersion);
-                if (currentFirmwareVersion < new System.Version(10, 0) && filenameVersion >= new System.Version(10, 1))
+                if (currentFirmwareVersion != null && filenameVersion != null && currentFirmwareVersion < new System.Version(10, 0) && filenameVersion >= new System.Version(10, 1))
                 {
                     Logger.Debug?.Trace($"Cannot upgrade from version {currentFirmwareVersion} to {filenameVersion}. The controller must be updated to 10.0 GA before proceeding.");
                     failureDetails = Platform.Common.Define.UpgradeErrorDetails.ControllerSmcUnsupportedImage;
