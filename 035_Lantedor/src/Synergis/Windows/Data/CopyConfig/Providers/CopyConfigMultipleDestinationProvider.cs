@@ -77,12 +77,9 @@ namespace Lantedor.Synergis.Windows.Data.CopyConfig.Providers
                     }
                 }
 
-                if (proxy.EntityManager != null)
-                {
-                    // Distinct removes repeats from the children and the exclusions before the
-                    // hierarchy is expanded to DestinationTypes.
-                    return proxy.EntityManager.ExpandHierarchy(children.Distinct().ToList(), listOfDestinationExclusion.Distinct().ToList(), DestinationTypes);
-                }
+                // Distinct removes repeats from the children and the exclusions before the
+                // hierarchy is expanded to DestinationTypes.
+                return proxy.EntityManager.ExpandHierarchy(children.Distinct().ToList(), listOfDestinationExclusion.Distinct().ToList(), DestinationTypes);
             }
 
             return null;

@@ -76,7 +76,7 @@ namespace Lantedor.Synergis.Windows.Data.CopyConfig.Providers
 
         public virtual List<System.Guid> ExpandDestination(IDatastoreProxy proxy, IList<System.Guid> inclusion, IList<System.Guid> exclusion)
         {
-            if (proxy != null)
+            if (proxy != null && proxy.EntityManager != null)
             {
                 var query = new EntityGuidQuery();
                 // inclusion must not be null, or this loop throws.
@@ -85,10 +85,7 @@ namespace Lantedor.Synergis.Windows.Data.CopyConfig.Providers
                     query.AddQuery(id, EntityType.Entity, ValidFlags.IsDeleted);
                 }
 
-                if (proxy.EntityManager != null)
-                {
-                    proxy.EntityManager.EntityQuery(query);
-                }
+                proxy.EntityManager.EntityQuery(query);
 
                 // Works on a copy so the caller's exclusion list is not changed. exclusion must
                 // not be null, and entries already present are not added twice.
@@ -104,10 +101,7 @@ namespace Lantedor.Synergis.Windows.Data.CopyConfig.Providers
                     }
                 }
 
-                if (proxy.EntityManager != null)
-                {
-                    return proxy.EntityManager.ExpandHierarchy(inclusion, excludeEntities, !AllowsSynchronizedEntities, DestinationTypes);
-                }
+                return proxy.EntityManager.ExpandHierarchy(inclusion, excludeEntities, !AllowsSynchronizedEntities, DestinationTypes);
             }
 
             // Returns null, not an empty list, when proxy or its EntityManager is null, so callers
