@@ -25,11 +25,6 @@ namespace Lantedor.Synergis.Windows.Data.Modules.Loaders
         }
 
         /// <summary>
-        /// Collects the extensions of every builder this loader has processed, not of one builder.
-        /// </summary>
-        private readonly IList<ITaskExtension> m_taskExtensions = new List<ITaskExtension>();
-
-        /// <summary>
         /// The extensions added by each builder this loader has processed.
         /// </summary>
         private readonly IDictionary<ITaskExtensionBuilder, IList<ITaskExtension>> m_builderExtensions = new Dictionary<ITaskExtensionBuilder, IList<ITaskExtension>>();
@@ -66,7 +61,6 @@ namespace Lantedor.Synergis.Windows.Data.Modules.Loaders
                     try
                     {
                         Workspace.TaskExtensions.Add(taskExtension);
-                        m_taskExtensions.Add(taskExtension);
                         builderExtensions.Add(taskExtension);
                         // True as soon as one extension was added; failures of the others are
                         // traced and skipped.
@@ -106,8 +100,6 @@ namespace Lantedor.Synergis.Windows.Data.Modules.Loaders
                         {
                             TraceUnloadingError(taskExtension.GetType(), e);
                         }
-
-                        m_taskExtensions.Remove(taskExtension);
                     }
 
                     m_builderExtensions.Remove(instance);
