@@ -157,10 +157,10 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 			}
 			// Falls back to 100 when the reporting setting cannot be read, because any exception
 			// from the settings lookup is swallowed.
-			int num = 100;
+			int maxSystemsWarning = 100;
 			try
 			{
-				num = (int)ApplicationSettings.Reporting.Settings.MaxSystemsWarning;
+				maxSystemsWarning = (int)ApplicationSettings.Reporting.Settings.MaxSystemsWarning;
 			}
 			catch
 			{
@@ -172,10 +172,10 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 				List<Guid> checkedSubSystems = entityBrowserLogicalView.GetCheckedSubSystems();
 				// The warning is raised only when the limit is strictly exceeded, e.g. 101
 				// subsystems against a limit of 100.
-				if (checkedSubSystems != null && checkedSubSystems.Count > num)
+				if (checkedSubSystems != null && checkedSubSystems.Count > maxSystemsWarning)
 				{
-					string @string = TLanguage.GetString(5872);
-					return string.Format(@string, checkedSubSystems.Count, num);
+					string format = TLanguage.GetString(5872);
+					return string.Format(format, checkedSubSystems.Count, maxSystemsWarning);
 				}
 			}
 			return null;
@@ -211,12 +211,12 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 				throw new ArgumentNullException();
 			}
 			EntityTypeCollectionData entityTypeCollectionData = new EntityTypeCollectionData();
-			EntityTypeCollectionData entityTypeCollectionData2 = new EntityTypeCollectionData();
-			int num = objParams.Length;
-			bool flag;
-			if (num > 0)
+			EntityTypeCollectionData entityTypesToExclude = new EntityTypeCollectionData();
+			int paramCount = objParams.Length;
+			bool supportsHierarchicalViews;
+			if (paramCount > 0)
 			{
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < paramCount; i++)
 				{
 					if (objParams[i] is Type type)
 					{
@@ -273,7 +273,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 							IEntityTypeCollectionData excludedEntityTypes = entityFilterConfig.ExcludedEntityTypes;
 							if (excludedEntityTypes != null)
 							{
-								entityTypeCollectionData2.AddRange(excludedEntityTypes);
+								entityTypesToExclude.AddRange(excludedEntityTypes);
 							}
 							if (entityFilterConfig.SelectableEntityTypes != null)
 							{
@@ -323,12 +323,12 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 			else
 			{
 				Array values = Enum.GetValues(typeof(EntityType));
-				foreach (EntityType item2 in values)
+				foreach (EntityType entityType in values)
 				{
-					EntityTypeDefinition entityDefinition = GlobalTypes.GetEntityDefinition(item2);
+					EntityTypeDefinition entityDefinition = GlobalTypes.GetEntityDefinition(entityType);
 					if (entityDefinition.IsDisplayed && entityDefinition.IsQueryable)
 					{
-						entityTypeCollectionData.Add(item2);
+						entityTypeCollectionData.Add(entityType);
 					}
 				}
 			}
@@ -340,11 +340,11 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 				// Without a proxy there is no security check, and every collected type is added.
 				if (Proxy != null)
 				{
-					foreach (EntityType item3 in entityTypeCollectionData)
+					foreach (EntityType entityType in entityTypeCollectionData)
 					{
-						if (Proxy.SecurityManager.IsEntityTypeDisplayed(item3))
+						if (Proxy.SecurityManager.IsEntityTypeDisplayed(entityType))
 						{
-							m_entityBrowser.EntityTypes.Add(item3, entityTypeCollectionData[item3].ToArray());
+							m_entityBrowser.EntityTypes.Add(entityType, entityTypeCollectionData[entityType].ToArray());
 						}
 					}
 				}
@@ -354,33 +354,33 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 				}
 			}
 			// Exclusions are applied after inclusion, so a type named in both ends up excluded.
-			if (entityTypeCollectionData2.Count > 0)
+			if (entityTypesToExclude.Count > 0)
 			{
-				m_entityBrowser.EntityTypes.RemoveRange(entityTypeCollectionData2);
+				m_entityBrowser.EntityTypes.RemoveRange(entityTypesToExclude);
 			}
 			// Hierarchical views are supported only when every remaining type is hierarchical; an
 			// empty set leaves this true.
-			flag = true;
+			supportsHierarchicalViews = true;
 			foreach (EntityType entityType in m_entityBrowser.EntityTypes)
 			{
 				if (!GlobalTypes.HierarchichalEntityTypes.Contains(entityType))
 				{
-					flag = false;
+					supportsHierarchicalViews = false;
 					break;
 				}
 			}
-			m_entityBrowser.SupportsHierarchicalViews = flag;
+			m_entityBrowser.SupportsHierarchicalViews = supportsHierarchicalViews;
 		}
 
 		protected override void InitializeValue()
 		{
-			bool flag = false;
+			bool includedEntityExists = false;
 			if (base.Value is EntityCriteria entityCriteria)
 			{
 				// Works on a copy, so the stored criteria keep their own lists.
-				EntityCriteria entityCriteria2 = new EntityCriteria(entityCriteria);
-				List<Guid> includedEntities = entityCriteria2.IncludedEntities;
-				List<Guid> excludedEntities = entityCriteria2.ExcludedEntities;
+				EntityCriteria criteriaCopy = new EntityCriteria(entityCriteria);
+				List<Guid> includedEntities = criteriaCopy.IncludedEntities;
+				List<Guid> excludedEntities = criteriaCopy.ExcludedEntities;
 				// Checked entities are restored only if at least one included id still resolves to
 				// an entity; otherwise the state is marked invalid and the tree is left unchecked.
 				if (includedEntities != null && includedEntities.Count > 0)
@@ -390,19 +390,19 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 						IBOEntity entity = Proxy.EntityManager.GetEntity<IBOEntity>(item);
 						if (entity != null)
 						{
-							flag = true;
+							includedEntityExists = true;
 							break;
 						}
 					}
 				}
-				if (flag)
+				if (includedEntityExists)
 				{
 					m_entityBrowser.IncludedCheckedEntities = includedEntities;
 					m_entityBrowser.ExcludedCheckedEntities = excludedEntities;
 				}
 				entityCriteria.Browser = m_entityBrowser?.Browser;
 			}
-			base.IsStateValid = flag;
+			base.IsStateValid = includedEntityExists;
 			UpdateSummary();
 		}
 
@@ -492,8 +492,8 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 			{
 				// The value counts as empty when it has no ids or only Guid.Empty ids. This
 				// assumes IncludedEntities is non-null.
-				bool flag = entityCriteria.IncludedEntities.Any((Guid includedEntity) => Guid.Empty != includedEntity);
-				base.IsEmpty = (entityCriteria.IncludedEntities.Count == 0 || !flag);
+				bool hasNonEmptyId = entityCriteria.IncludedEntities.Any((Guid includedEntity) => Guid.Empty != includedEntity);
+				base.IsEmpty = (entityCriteria.IncludedEntities.Count == 0 || !hasNonEmptyId);
 			}
 			else
 			{
