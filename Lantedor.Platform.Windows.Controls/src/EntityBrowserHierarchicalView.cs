@@ -1037,17 +1037,17 @@ namespace Lantedor.Platform.Windows.Controls
         /// </summary>
         protected override bool UpdateItem(IBOEntity entity, EntityUpdateInfo update)
         {
-            var flag = base.UpdateItem(entity, update);
+            var isUpdated = base.UpdateItem(entity, update);
 
             if (!TryGetValue(entity.EntityGuid, out IList<BrowserItem> items))
-                return flag;
+                return isUpdated;
 
             // A snapshot, because the membership updates below can change the underlying list.
             items = new List<BrowserItem>(items);
 
             // Update of the full item (full load)
             if (update.ValidFlags.HasFlag(ValidFlags.Loaded) && !update.ValidFlags.HasFlag(ValidFlags.LightLoaded))
-                return flag;
+                return isUpdated;
 
             // LightLoaded
             // Should be production mode. UpdateAll
@@ -1056,7 +1056,7 @@ namespace Lantedor.Platform.Windows.Controls
                 // We should at least have one relevant entity to update membership tree.
                 if (this is EntityBrowserRoleView)
                 {
-                    return flag;
+                    return isUpdated;
                 }
 
                 // Check for any relevant
@@ -1066,7 +1066,7 @@ namespace Lantedor.Platform.Windows.Controls
                 }
             }
 
-            return flag;
+            return isUpdated;
         }
 
         protected virtual async Task InsertEntities(IList<Guid> lst)

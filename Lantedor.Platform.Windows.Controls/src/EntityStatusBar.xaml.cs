@@ -172,7 +172,7 @@ public class EntityStatusBar : UserControl, IWorkspaceExtension, IDisposable, IC
 
     private void Update()
     {
-        bool flag = false;
+        bool showErrors = false;
         if (m_entity is { CanDiagnose: true })
         {
             bool isInBackwardCompatibilityMode = false;
@@ -193,21 +193,21 @@ public class EntityStatusBar : UserControl, IWorkspaceExtension, IDisposable, IC
                     {
                         ErrorMessage = TLanguage.GetString(10408);
                         ErrorSeverity = Severity.Error;
-                        flag = true;
+                        showErrors = true;
                     }
 
                     break;
                 case RunningState.Unknown:
                     ErrorMessage = TLanguage.GetString(9421);
                     ErrorSeverity = Severity.Warning;
-                    flag = true;
+                    showErrors = true;
                     break;
                 case RunningState.Running:
                     if (isInBackwardCompatibilityMode)
                     {
                         ErrorMessage = TLanguage.GetString(9422);
                         ErrorSeverity = Severity.Info;
-                        flag = true;
+                        showErrors = true;
                     }
 
                     break;
@@ -216,8 +216,8 @@ public class EntityStatusBar : UserControl, IWorkspaceExtension, IDisposable, IC
             CanUserDiagnoseCurrentEntity = m_entity.LoggedOnUserHasAccess(EntityAccessLevel.Show);
         }
 
-        ShowErrors = flag;
-        if (!flag)
+        ShowErrors = showErrors;
+        if (!showErrors)
         {
             ErrorMessage = string.Empty;
         }

@@ -176,8 +176,8 @@ namespace Lantedor.Platform.Windows.Controls
             {
                 // Here the administrator check is applied on set. Setting this before Initialize
                 // stores false, and it stays false until set again.
-                bool value2 = value && Proxy != null && Proxy.IsAdministrator;
-                this.SetValue(ShowSystemPartitionProperty, value2);
+                bool showSystemPartition = value && Proxy != null && Proxy.IsAdministrator;
+                this.SetValue(ShowSystemPartitionProperty, showSystemPartition);
             }
         }
 

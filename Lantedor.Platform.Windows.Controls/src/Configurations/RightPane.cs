@@ -754,11 +754,11 @@ public partial class RightPane : UserControl, IDisposable
                     }
                 }
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
                 // A failure outside the page-loading block, such as the privilege check, is shown
                 // to the user rather than logged.
-                EmoMessageBox.ShowException(ex2);
+                EmoMessageBox.ShowException(ex);
             }
         }
         return (from c in result

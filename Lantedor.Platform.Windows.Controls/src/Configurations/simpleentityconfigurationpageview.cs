@@ -219,24 +219,24 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
     /// </summary>
     private void OnProxyEntityInvalidated(object sender, EntityInvalidatedEventArgs e)
     {
-      bool flag = false;
+      bool watermarkChanged = false;
       foreach (EventUpdateData update in e.Updates)
       {
         if (update.EntityGuid == this.Entity)
         {
           if (update.ValidFlag.HasFlag(ValidFlags.Picture))
           {
-            flag = true;
+            watermarkChanged = true;
             break;
           }
           if (update.EntityType == EntityType.SecurityCenterUserOptions && update.ValidFlag.HasFlag(ValidFlags.Name))
           {
-            flag = true;
+            watermarkChanged = true;
             break;
           }
         }
       }
-      if (!flag)
+      if (!watermarkChanged)
         return;
       this.UpdateWatermark();
     }

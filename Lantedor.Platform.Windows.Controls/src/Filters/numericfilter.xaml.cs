@@ -89,7 +89,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 
     protected override void ValidateState()
     {
-      bool flag = true;
+      bool isValid = true;
       this.Warnings.Clear();
       // An unapplied filter is always valid and shows no warning.
       if (this.IsApplied && this.NumericSearch != null)
@@ -97,13 +97,13 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         // No bound ticked is invalid, as is a reversed range such as From 10, To 5; equal bounds
         // pass.
         if (!this.NumericSearch.IsFromChecked && !this.NumericSearch.IsToChecked)
-          flag = false;
+          isValid = false;
         if (this.NumericSearch.IsFromChecked && this.NumericSearch.IsToChecked)
-          flag = this.NumericSearch.To >= this.NumericSearch.From;
-        if (!flag)
+          isValid = this.NumericSearch.To >= this.NumericSearch.From;
+        if (!isValid)
           this.Warnings.Add(new Warning(this.Title, TLanguage.GetString(3623)));
       }
-      this.IsStateValid = flag;
+      this.IsStateValid = isValid;
     }
 
     private void SetNumericUpDownSettings(

@@ -599,18 +599,18 @@ namespace Lantedor.Platform.Windows.Controls.HomePage
 
                     foreach (var taskGroup in currentGroups)
                     {
-                        var item2 = new UserFolderItem(Workspace, taskGroup.Name, taskGroup.Guid, this, ImageProvider.GetImageSource(Images.LargeImage.PersonalView));
+                        var folderItem = new UserFolderItem(Workspace, taskGroup.Name, taskGroup.Guid, this, ImageProvider.GetImageSource(Images.LargeImage.PersonalView));
 
                         // Every folder goes into AllTasks, but only the direct children of the
                         // current folder are shown.
-                        if (taskGroups.Any(x => x.Guid == taskGroup.Guid) && !isUpdatingSearchResults && !this.Tasks.Contains(item2))
+                        if (taskGroups.Any(x => x.Guid == taskGroup.Guid) && !isUpdatingSearchResults && !this.Tasks.Contains(folderItem))
                         {
-                            Tasks.Add(item2);
+                            Tasks.Add(folderItem);
                         }
 
-                        if (!this.AllTasks.Contains(item2))
+                        if (!this.AllTasks.Contains(folderItem))
                         {
-                            this.AllTasks.Add(item2);
+                            this.AllTasks.Add(folderItem);
                         }
                     }
                 }

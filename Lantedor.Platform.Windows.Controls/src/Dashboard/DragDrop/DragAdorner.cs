@@ -130,10 +130,10 @@ namespace Lantedor.Platform.Windows.Controls.Dashboard.DragDrop
           {
             // The new width grows as the pointer moves left of the previous left edge. For
             // example, size 200, left 100 and pointer 60 give a width of 240.
-            double num = size.Width + this.m_leftOffset - pos.X;
-            if (num > 0.0 && num <= this.m_maxSize.Width)
+            double newWidth = size.Width + this.m_leftOffset - pos.X;
+            if (newWidth > 0.0 && newWidth <= this.m_maxSize.Width)
             {
-              if (num < this.m_minSize.Width)
+              if (newWidth < this.m_minSize.Width)
               {
                 orCreateWidgetView.Width = this.m_minSize.Width;
                 // The left edge is pinned so that the right edge stays at the starting span width.
@@ -143,7 +143,7 @@ namespace Lantedor.Platform.Windows.Controls.Dashboard.DragDrop
               }
               else
               {
-                orCreateWidgetView.Width = num;
+                orCreateWidgetView.Width = newWidth;
                 topLeft.X = pos.X;
               }
             }
@@ -173,10 +173,10 @@ namespace Lantedor.Platform.Windows.Controls.Dashboard.DragDrop
         {
           if (pos.Y < this.m_topOffset + this.m_minSize.Height)
           {
-            double num = size.Height + this.m_topOffset - pos.Y;
-            if (num > 0.0 && num <= this.m_maxSize.Height)
+            double newHeight = size.Height + this.m_topOffset - pos.Y;
+            if (newHeight > 0.0 && newHeight <= this.m_maxSize.Height)
             {
-              if (num < this.m_minSize.Height)
+              if (newHeight < this.m_minSize.Height)
               {
                 orCreateWidgetView.Height = this.m_minSize.Height;
                 topLeft.Y += data.InitialRowSpan * DashboardPanel.CellSize.Height - this.m_minSize.Height;
@@ -184,7 +184,7 @@ namespace Lantedor.Platform.Windows.Controls.Dashboard.DragDrop
               }
               else
               {
-                orCreateWidgetView.Height = num;
+                orCreateWidgetView.Height = newHeight;
                 topLeft.Y = pos.Y;
               }
             }

@@ -181,9 +181,9 @@ namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
             {
                 dateTimeValue = MillisecondsToDateTime(longValue);
             }
-            else if (long.TryParse(DefaultValue.ToString(), out var value1))
+            else if (long.TryParse(DefaultValue.ToString(), out var milliseconds))
             {
-                dateTimeValue = MillisecondsToDateTime(value1);
+                dateTimeValue = MillisecondsToDateTime(milliseconds);
             }
             else
             {

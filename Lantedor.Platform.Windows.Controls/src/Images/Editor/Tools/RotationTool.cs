@@ -41,25 +41,25 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools
 		}
 		public void GenerateModification()
 		{
-			double num;
+			double angle;
 			switch (RotationDirection)
 			{
 			case RotationDirection.Clockwise:
-				num = 90.0;
+				angle = 90.0;
 				break;
 			case RotationDirection.Counterclockwise:
-				num = -90.0;
+				angle = -90.0;
 				break;
 			default:
 				throw new NotSupportedException();
 			}
 			// Always true for the two supported directions.
-			if (num != 0.0)
+			if (angle != 0.0)
 			{
 				// The dialog's Rotation is updated before the bitmap is built, so it changes even
 				// if building the rotated bitmap fails below.
-				m_editorDlg.Rotation += num;
-				TransformedBitmap source = new TransformedBitmap(Source, new RotateTransform(num, 0.5, 0.5));
+				m_editorDlg.Rotation += angle;
+				TransformedBitmap source = new TransformedBitmap(Source, new RotateTransform(angle, 0.5, 0.5));
 				try
 				{
 					// Copying into a WriteableBitmap builds the rotated pixels here, inside the

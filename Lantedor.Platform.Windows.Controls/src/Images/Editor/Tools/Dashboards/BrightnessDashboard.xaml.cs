@@ -33,8 +33,8 @@ namespace Lantedor.Platform.Windows.Controls.Images.Editor.Tools.Dashboards
 			// The timer is one-shot and is restarted only when Focus fails and retries remain.
 			// Otherwise the cycle ends and a new request can start another.
 			applyButtonFocusCaptureTimer.Stop();
-			bool flag = m_applyButton.Focus();
-			if (!flag && m_giveFocusAttempt < s_maxGiveFocusAttempt)
+			bool isFocused = m_applyButton.Focus();
+			if (!isFocused && m_giveFocusAttempt < s_maxGiveFocusAttempt)
 			{
 				m_giveFocusAttempt++;
 				applyButtonFocusCaptureTimer.Start();
