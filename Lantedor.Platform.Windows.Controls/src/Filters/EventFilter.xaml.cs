@@ -84,33 +84,33 @@ namespace Lantedor.Platform.Windows.Controls.Filters
             }
             // Indirect source events take precedence over any further arguments, and the
             // enumerator always receives an empty entity type list here.
-            if (objParams[0] is string argument2 && argument2 == "IndirectSourceEvents")
+            if (objParams[0] is string firstArgument && firstArgument == "IndirectSourceEvents")
             {
                 m_enumerator.SetIndirectSourceEventType(Proxy, list.ToArray());
                 return;
             }
-            EventFilterConfig eventFilterConfig2 = null;
+            EventFilterConfig config = null;
             // A config may be passed either as a subclass type, which is instantiated with its
             // parameterless constructor, or as an instance.
             if (startIndex < objParams.Length && objParams[startIndex] is Type type && type.IsSubclassOf(typeof(EventFilterConfig)))
             {
-                eventFilterConfig2 = (EventFilterConfig)Activator.CreateInstance(type);
+                config = (EventFilterConfig)Activator.CreateInstance(type);
             }
-            else if (startIndex < objParams.Length && objParams[startIndex] is EventFilterConfig eventFilterConfig3)
+            else if (startIndex < objParams.Length && objParams[startIndex] is EventFilterConfig configInstance)
             {
-                eventFilterConfig2 = eventFilterConfig3;
+                config = configInstance;
             }
 
-            if (eventFilterConfig2 != null)
+            if (config != null)
             {
                 // A non-empty role type wins over the config's entity types; only the exclusions
                 // are carried along with it.
-                if (eventFilterConfig2.RoleType != Guid.Empty)
+                if (config.RoleType != Guid.Empty)
                 {
-                    m_enumerator.SetRoleTypeFilter(Proxy, eventFilterConfig2.RoleType, eventFilterConfig2.Exclusions);
+                    m_enumerator.SetRoleTypeFilter(Proxy, config.RoleType, config.Exclusions);
                     return;
                 }
-                m_enumerator.SetEntityEventTypes(Proxy, eventFilterConfig2.EntityTypes, eventFilterConfig2.Exclusions, true);
+                m_enumerator.SetEntityEventTypes(Proxy, config.EntityTypes, config.Exclusions, true);
                 return;
             }
             // Arguments that are not EntityType are ignored, so a call with no entity types ends

@@ -49,8 +49,8 @@ namespace Lantedor.Platform.Windows.Controls.Dashboard.DragDrop
       {
         IsHitTestVisible = false
       };
-      WidgetContainer orCreateWidgetView = dashboard.GetOrCreateWidgetView(widget, true);
-      this.m_body.Children.Add((UIElement) orCreateWidgetView);
+      WidgetContainer widgetView = dashboard.GetOrCreateWidgetView(widget, true);
+      this.m_body.Children.Add((UIElement) widgetView);
       this.m_body.Children.Add((UIElement) this.m_overlay);
       this.m_adornerLayer = adornerLayer;
       // Registering here means the preview becomes visible as soon as it is constructed.
@@ -108,7 +108,7 @@ namespace Lantedor.Platform.Windows.Controls.Dashboard.DragDrop
     {
       if (data == null)
         return pos;
-      WidgetContainer orCreateWidgetView = dashboard.GetOrCreateWidgetView(this.m_widget, true);
+      WidgetContainer widgetView = dashboard.GetOrCreateWidgetView(this.m_widget, true);
       Point point1 = new Point(pos.X, pos.Y);
       Point topLeft = data.TopLeft;
       if (scrollViewer != null)
@@ -135,7 +135,7 @@ namespace Lantedor.Platform.Windows.Controls.Dashboard.DragDrop
             {
               if (newWidth < this.m_minSize.Width)
               {
-                orCreateWidgetView.Width = this.m_minSize.Width;
+                widgetView.Width = this.m_minSize.Width;
                 // The left edge is pinned so that the right edge stays at the starting span width.
                 // For example, 3 columns of 100 with a minimum of 150 move the edge by 150.
                 topLeft.X += data.InitialColSpan * DashboardPanel.CellSize.Width - this.m_minSize.Width;
@@ -143,13 +143,13 @@ namespace Lantedor.Platform.Windows.Controls.Dashboard.DragDrop
               }
               else
               {
-                orCreateWidgetView.Width = newWidth;
+                widgetView.Width = newWidth;
                 topLeft.X = pos.X;
               }
             }
             else
             {
-              orCreateWidgetView.Width = this.m_maxSize.Width;
+              widgetView.Width = this.m_maxSize.Width;
               topLeft.X += data.InitialColSpan * DashboardPanel.CellSize.Width - this.m_maxSize.Width;
               point1.X = topLeft.X;
             }
@@ -163,11 +163,11 @@ namespace Lantedor.Platform.Windows.Controls.Dashboard.DragDrop
         if (DragStrategyHelper.IsRight(data.Strategy))
         {
           if (pos.X >= topLeft.X + this.m_minSize.Width && pos.X <= topLeft.X + this.m_maxSize.Width)
-            orCreateWidgetView.Width = pos.X - topLeft.X;
+            widgetView.Width = pos.X - topLeft.X;
           else if (pos.X < topLeft.X + this.m_minSize.Width)
-            orCreateWidgetView.Width = this.m_minSize.Width;
+            widgetView.Width = this.m_minSize.Width;
           else if (pos.X > topLeft.X + this.m_maxSize.Width)
-            orCreateWidgetView.Width = this.m_maxSize.Width;
+            widgetView.Width = this.m_maxSize.Width;
         }
         if (DragStrategyHelper.IsUp(data.Strategy))
         {
@@ -178,19 +178,19 @@ namespace Lantedor.Platform.Windows.Controls.Dashboard.DragDrop
             {
               if (newHeight < this.m_minSize.Height)
               {
-                orCreateWidgetView.Height = this.m_minSize.Height;
+                widgetView.Height = this.m_minSize.Height;
                 topLeft.Y += data.InitialRowSpan * DashboardPanel.CellSize.Height - this.m_minSize.Height;
                 point1.Y = topLeft.Y;
               }
               else
               {
-                orCreateWidgetView.Height = newHeight;
+                widgetView.Height = newHeight;
                 topLeft.Y = pos.Y;
               }
             }
             else
             {
-              orCreateWidgetView.Height = this.m_maxSize.Height;
+              widgetView.Height = this.m_maxSize.Height;
               topLeft.Y += data.InitialRowSpan * DashboardPanel.CellSize.Height - this.m_maxSize.Height;
               point1.Y = topLeft.Y;
             }
@@ -205,11 +205,11 @@ namespace Lantedor.Platform.Windows.Controls.Dashboard.DragDrop
         {
           // These bounds and the height are both measured from topLeft.Y.
           if (pos.Y >= topLeft.Y + this.m_minSize.Height && pos.Y <= topLeft.Y + this.m_maxSize.Height)
-            orCreateWidgetView.Height = pos.Y - topLeft.Y;
+            widgetView.Height = pos.Y - topLeft.Y;
           else if (pos.Y < topLeft.Y + this.m_minSize.Height)
-            orCreateWidgetView.Height = this.m_minSize.Height;
+            widgetView.Height = this.m_minSize.Height;
           else if (pos.Y > topLeft.Y + this.m_maxSize.Height)
-            orCreateWidgetView.Height = this.m_maxSize.Height;
+            widgetView.Height = this.m_maxSize.Height;
         }
       }
       // Stored for the transform; adornerLayer.Update then re-applies it.
