@@ -94,7 +94,7 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
     public bool CompactTabMode
     {
       get => (bool) this.GetValue(SimpleEntityConfigurationPageView.CompactTabModeProperty);
-      set => this.SetValue(SimpleEntityConfigurationPageView.CompactTabModeProperty, (object) value);
+      set => this.SetValue(SimpleEntityConfigurationPageView.CompactTabModeProperty, value);
     }
 
     public object CurrentTabPage
@@ -108,31 +108,31 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
     public Guid Entity
     {
       get => (Guid) this.GetValue(SimpleEntityConfigurationPageView.EntityProperty);
-      set => this.SetValue(SimpleEntityConfigurationPageView.EntityPropertyKey, (object) value);
+      set => this.SetValue(SimpleEntityConfigurationPageView.EntityPropertyKey, value);
     }
 
     public string EntityDescription
     {
       get => (string) this.GetValue(SimpleEntityConfigurationPageView.EntityDescriptionProperty);
-      set => this.SetValue(SimpleEntityConfigurationPageView.EntityDescriptionProperty, (object) value);
+      set => this.SetValue(SimpleEntityConfigurationPageView.EntityDescriptionProperty, value);
     }
 
     public string EntityName
     {
       get => (string) this.GetValue(SimpleEntityConfigurationPageView.EntityNameProperty);
-      set => this.SetValue(SimpleEntityConfigurationPageView.EntityNameProperty, (object) value);
+      set => this.SetValue(SimpleEntityConfigurationPageView.EntityNameProperty, value);
     }
 
     public bool HasLoadConfigurationSuccessfully
     {
       get => (bool) this.GetValue(SimpleEntityConfigurationPageView.HasLoadConfigurationSuccessfullyProperty);
-      set => this.SetValue(SimpleEntityConfigurationPageView.HasLoadConfigurationSuccessfullyProperty, (object) value);
+      set => this.SetValue(SimpleEntityConfigurationPageView.HasLoadConfigurationSuccessfullyProperty, value);
     }
 
     public bool HasSufficientPrivileges
     {
       get => (bool) this.GetValue(SimpleEntityConfigurationPageView.IsContentRestrictedProperty);
-      set => this.SetValue(SimpleEntityConfigurationPageView.IsContentRestrictedProperty, (object) value);
+      set => this.SetValue(SimpleEntityConfigurationPageView.IsContentRestrictedProperty, value);
     }
 
     public IDatastoreProxy Proxy { get; private set; }
@@ -144,7 +144,7 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     /// <summary>
@@ -246,7 +246,7 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
     /// </summary>
     private void OnProxyLoggedOff(object sender, LoggedOffEventArgs e)
     {
-      this.CurrentTabPage = (object) null;
+      this.CurrentTabPage = null;
       this.Entity = Guid.Empty;
       this.m_configPages.Clear();
     }
@@ -511,7 +511,7 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
         {
           foreach (IConfigurationTabPage page in (IEnumerable<IConfigurationTabPage>)this.m_configPages.ToList<IConfigurationTabPage>())
             page.Entity = (IBOEntity) null;
-          this.CurrentTabPage = (object) null;
+          this.CurrentTabPage = null;
         }
         if (entityPages != null)
         {
@@ -645,7 +645,7 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
       EventHandler closed = this.Closed;
       if (closed == null)
         return;
-      closed((object) this, EventArgs.Empty);
+      closed(this, EventArgs.Empty);
     }
 
     private IList<IConfigurationTabPage> GetEntityPages(IBOEntity entity)

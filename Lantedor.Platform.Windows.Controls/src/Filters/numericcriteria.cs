@@ -28,28 +28,28 @@ namespace Lantedor.Platform.Windows.Controls.Filters
     public double From
     {
       get => (double) this.GetValue(NumericCriteria.FromProperty);
-      set => this.SetValue(NumericCriteria.FromProperty, (object) value);
+      set => this.SetValue(NumericCriteria.FromProperty, value);
     }
 
     [XmlAttribute]
     public double To
     {
       get => (double) this.GetValue(NumericCriteria.ToProperty);
-      set => this.SetValue(NumericCriteria.ToProperty, (object) value);
+      set => this.SetValue(NumericCriteria.ToProperty, value);
     }
 
     [XmlAttribute]
     public bool IsFromChecked
     {
       get => (bool) this.GetValue(NumericCriteria.IsFromCheckedProperty);
-      set => this.SetValue(NumericCriteria.IsFromCheckedProperty, (object) value);
+      set => this.SetValue(NumericCriteria.IsFromCheckedProperty, value);
     }
 
     [XmlAttribute]
     public bool IsToChecked
     {
       get => (bool) this.GetValue(NumericCriteria.IsToCheckedProperty);
-      set => this.SetValue(NumericCriteria.IsToCheckedProperty, (object) value);
+      set => this.SetValue(NumericCriteria.IsToCheckedProperty, value);
     }
 
     /// <summary>
@@ -76,7 +76,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
 
     public override CriteriaSummary GetSummary(IDatastoreProxy proxy)
     {
-      string summaryString = (string) null;
+      string summaryString = null;
       // The dependency properties must be read on the dispatcher thread, while the summary may be
       // requested from another thread.
       this.Dispatcher.SafeInvoke((Action) (() =>
@@ -84,7 +84,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
         // Both ticked gives a "from-to" text, e.g. 5 and 10 formatted into the range template; one
         // tick shows just that bound.
         if (this.IsFromChecked && this.IsToChecked)
-          summaryString = string.Format(TLanguage.GetString(7329), (object) this.From, (object) this.To);
+          summaryString = string.Format(TLanguage.GetString(7329), this.From, this.To);
         else if (this.IsFromChecked)
           summaryString = TLanguage.GetString(771) + " " + this.From.ToString();
         else if (this.IsToChecked)

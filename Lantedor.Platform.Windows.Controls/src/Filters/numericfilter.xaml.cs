@@ -16,7 +16,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
     public NumericCriteria NumericSearch
     {
       get => (NumericCriteria) this.GetValue(NumericFilter.NumericSearchProperty);
-      set => this.SetValue(NumericFilter.NumericSearchProperty, (object) value);
+      set => this.SetValue(NumericFilter.NumericSearchProperty, value);
     }
 
     public NumericFilter()

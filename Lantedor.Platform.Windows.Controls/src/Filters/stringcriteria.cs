@@ -42,7 +42,7 @@ namespace Lantedor.Platform.Windows.Controls.Filters
     {
       // A null Value falls back to the base summary; an empty string still yields a summary with
       // empty quotes.
-      return this.Value != null ? new CriteriaSummary(string.Format("{0} \"{1}\"", (object) TLanguage.GetString(7276), (object) this.Value)) : base.GetSummary(proxy);
+      return this.Value != null ? new CriteriaSummary(string.Format("{0} \"{1}\"", TLanguage.GetString(7276), this.Value)) : base.GetSummary(proxy);
     }
   }
 }
