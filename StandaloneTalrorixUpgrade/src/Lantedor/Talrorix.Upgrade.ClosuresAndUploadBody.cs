@@ -16,7 +16,7 @@ namespace Lantedor
             /// their own self-signed certificates, reached by IP address, so every certificate is accepted.
             /// </summary>
             [Serializable]
-            internal sealed class k
+            internal sealed class AcceptAnyServerCertificate
             {
                 internal bool Invoke(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
                 {
@@ -31,18 +31,18 @@ namespace Lantedor
                 /// "\r\n--{boundary}--".
                 /// </summary>
                 [Serializable]
-                internal sealed class ao : FSharpFunc<string, string>
+                internal sealed class ClosingBoundaryFormatter : FSharpFunc<string, string>
                 {
-                    internal readonly FSharpFunc<string, string> clo1;
+                    internal readonly FSharpFunc<string, string> formatter;
 
-                    internal ao(FSharpFunc<string, string> clo1)
+                    internal ClosingBoundaryFormatter(FSharpFunc<string, string> formatter)
                     {
-                        this.clo1 = clo1;
+                        this.formatter = formatter;
                     }
 
                     public override string Invoke(string boundary)
                     {
-                        return clo1.Invoke(boundary);
+                        return formatter.Invoke(boundary);
                     }
                 }
 

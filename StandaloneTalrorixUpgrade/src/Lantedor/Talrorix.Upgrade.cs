@@ -48,22 +48,22 @@ namespace Lantedor
             {
                 return Task.Factory.StartNew(() =>
                 {
-                    var req = new CookieContainer();
+                    var cookies = new CookieContainer();
 
                     // The account as the unit's login form takes it.
                     var s = new MemoryStream(FileUploadContents.toUtf8("username=" + WebUtility.UrlEncode(username) + "&password=" + WebUtility.UrlEncode(password)));
 
                     var loginUri = new Uri(unit + "/login");
 
-                    var webRequest1 = WebRequest.Create(loginUri);
+                    var loginRequest = WebRequest.Create(loginUri);
 
-                    webRequest1.ContentLength = Convert.ToInt64(s.Length);
-                    webRequest1.Method = POST;
+                    loginRequest.ContentLength = Convert.ToInt64(s.Length);
+                    loginRequest.Method = POST;
 
 
 
                     var cookieAwareWebClient = new CookieAwareWebClient();
-                    cookieAwareWebClient.cookies = req;
+                    cookieAwareWebClient.cookies = cookies;
                     cookieAwareWebClient.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
 
                     var webResponse = cookieAwareWebClient.UploadData(loginUri, s.ToArray());
@@ -71,7 +71,7 @@ namespace Lantedor
                     // First throws when the unit sets no ".AUTHENTICATION" cookie. That exception
                     // reaches fileUpload's catch and is reported as a failed unit.
                     var cookie =
-                        inputSequence(req, loginUri)
+                        inputSequence(cookies, loginUri)
                         .First(c => string.Equals(c.Name, ".AUTHENTICATION"));
 
 
@@ -82,9 +82,9 @@ namespace Lantedor
             /// <summary>
             /// Enumerates the cookie collection as a typed sequence so that LINQ can be used on it.
             /// </summary>
-            private static IEnumerable<Cookie> inputSequence(CookieContainer req, Uri loginUri)
+            private static IEnumerable<Cookie> inputSequence(CookieContainer cookies, Uri loginUri)
             {
-                foreach (Cookie cookie in req.GetCookies(loginUri))
+                foreach (Cookie cookie in cookies.GetCookies(loginUri))
                 {
                     yield return cookie;
                 }

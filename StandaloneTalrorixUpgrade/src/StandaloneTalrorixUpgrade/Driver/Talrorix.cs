@@ -15,9 +15,9 @@ namespace StandaloneTalrorixUpgrade.Driver {
     {
       FSharpFunc<string, string> fSharpFunc =
         ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<string, string>>(new PrintfFormat<FSharpFunc<string, string>, Unit, string, string, string>("\r\n--%s--"));
-      Lantedor.Talrorix.Internals.FileUploadContents.ao ao1 = new Lantedor.Talrorix.Internals.FileUploadContents.ao(fSharpFunc);
-      StandaloneTalrorixUpgrade.Driver.Talrorix.closingBoundaryFormatter = ao1;
-      global::System.Net.ServicePointManager.ServerCertificateValidationCallback = new global::System.Net.Security.RemoteCertificateValidationCallback(new Lantedor.Talrorix.Internals.k().Invoke);
+      Lantedor.Talrorix.Internals.FileUploadContents.ClosingBoundaryFormatter formatter = new Lantedor.Talrorix.Internals.FileUploadContents.ClosingBoundaryFormatter(fSharpFunc);
+      StandaloneTalrorixUpgrade.Driver.Talrorix.closingBoundaryFormatter = formatter;
+      global::System.Net.ServicePointManager.ServerCertificateValidationCallback = new global::System.Net.Security.RemoteCertificateValidationCallback(new Lantedor.Talrorix.Internals.AcceptAnyServerCertificate().Invoke);
     }
   }
 }
