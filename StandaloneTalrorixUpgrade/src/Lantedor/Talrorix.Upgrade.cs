@@ -57,7 +57,7 @@ namespace Lantedor
 
                     var loginRequest = WebRequest.Create(loginUri);
 
-                    loginRequest.ContentLength = Convert.ToInt64(s.Length);
+                    loginRequest.ContentLength = s.Length;
                     loginRequest.Method = POST;
 
 
