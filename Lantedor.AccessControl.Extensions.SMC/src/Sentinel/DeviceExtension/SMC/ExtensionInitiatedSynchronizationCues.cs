@@ -77,15 +77,15 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
                 {
 
                     //  >_ Door behaviors
-                    if (allUpdates.TryGetValue(EntityType.Door, out var value) && value.Any(update => update.UpdateType == UpdateType.Modified && update.ValidFlag.HasFlag(ValidFlags.Data16) && MonitoredEntitiesStrategy.IsMonitored(EntityType.Door, update.EntityGuid)))
+                    if (allUpdates.TryGetValue(EntityType.Door, out var doorUpdates) && doorUpdates.Any(update => update.UpdateType == UpdateType.Modified && update.ValidFlag.HasFlag(ValidFlags.Data16) && MonitoredEntitiesStrategy.IsMonitored(EntityType.Door, update.EntityGuid)))
                     {
                         offlineSyncType = AddToRequestOfflineSync("Door behavior change detected", OfflineSynchronizationOperationType.DoorTable, offlineSyncType);
                     }
 
                     //  >_ Input specific
-                    if (allUpdates.TryGetValue(EntityType.Device, out var value2))
+                    if (allUpdates.TryGetValue(EntityType.Device, out var deviceUpdates))
                     {
-                        foreach (var update in value2)
+                        foreach (var update in deviceUpdates)
                         {
                             var validFlag = update.ValidFlag;
                             // Only modified devices owned by this unit are inspected; added or
@@ -144,7 +144,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
 
 
                     //  >_ Interface modules 
-                    if (allUpdates.TryGetValue(EntityType.InterfaceModule, out var value3) && value3.Where(update => update.ValidFlag.HasFlag(ValidFlags.Data1))
+                    if (allUpdates.TryGetValue(EntityType.InterfaceModule, out var interfaceModuleUpdates) && interfaceModuleUpdates.Where(update => update.ValidFlag.HasFlag(ValidFlags.Data1))
                                                                                                      .Select(x => x.EntityGuid)
                                                                                                      .Where(interfaceGuid => MonitoredEntitiesStrategy.IsMonitored(EntityType.InterfaceModule, interfaceGuid))
                                                                                                      .Any())
@@ -153,18 +153,18 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
                     }
 
                     //  >_ Permission level
-                    if (allUpdates.TryGetValue(EntityType.WeeklySchedule, out var value4) && value4.Any(update => update.ValidFlag.HasFlag(ValidFlags.Data23)))
+                    if (allUpdates.TryGetValue(EntityType.WeeklySchedule, out var weeklyScheduleUpdates) && weeklyScheduleUpdates.Any(update => update.ValidFlag.HasFlag(ValidFlags.Data23)))
                     {
                         offlineSyncType = AddToRequestOfflineSync("Detected potential permission level change", OfflineSynchronizationOperationType.PermissionLevels, offlineSyncType);
                     }
 
                     //  >_ Intrusion Server specific
-                    if (allUpdates.TryGetValue(EntityType.IntrusionArea, out var value5) && value5.Any(update => update.ValidFlag.HasFlag(ValidFlags.Data1) && update.UpdateType == UpdateType.Modified))
+                    if (allUpdates.TryGetValue(EntityType.IntrusionArea, out var intrusionAreaUpdates) && intrusionAreaUpdates.Any(update => update.ValidFlag.HasFlag(ValidFlags.Data1) && update.UpdateType == UpdateType.Modified))
                     {
                         // Resolves the intrusion unit of each changed area; areas without a unit
                         // are dropped. Only ICT intrusion units lead to a resync, which then
                         // covers intrusion areas, schedules and doors together.
-                        var affectedIctServers = ProxyHelpers.BOEntityOfType<IBOIntrusionArea>(value5.Where(x => x != null && x.ValidFlag.HasFlag(ValidFlags.Data1)).Select(x => x.EntityGuid), this.Proxy, true)
+                        var affectedIctServers = ProxyHelpers.BOEntityOfType<IBOIntrusionArea>(intrusionAreaUpdates.Where(x => x != null && x.ValidFlag.HasFlag(ValidFlags.Data1)).Select(x => x.EntityGuid), this.Proxy, true)
                                                              .Where(x => x != null && x.IntrusionUnit != Guid.Empty)
                                                              .Select(x => this.Proxy.EntityManager.GetEntity<IBOIntrusionUnit>(x.IntrusionUnit));
 
@@ -175,12 +175,12 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
                     }
 
                     //  >_ Intrusion direction + access rule
-                    if (allUpdates.TryGetValue(EntityType.AccessPoint, out var value6) && value6.Any(update => update.ValidFlag.HasFlag(ValidFlags.Data7)))
+                    if (allUpdates.TryGetValue(EntityType.AccessPoint, out var accessPointUpdates) && accessPointUpdates.Any(update => update.ValidFlag.HasFlag(ValidFlags.Data7)))
                     {
                         // Only access points that belong to an intrusion panel area or relay
                         // matter; the rule fires when such an access point's parent area is linked
                         // to an intrusion area.
-                        var accessPointRuleChanges = ProxyHelpers.BOEntityOfType<IBOAccessPoint>(value6.Where(x => x != null && x.ValidFlag.HasFlag(ValidFlags.Data7)).Select(x => x.EntityGuid), this.Proxy, true)
+                        var accessPointRuleChanges = ProxyHelpers.BOEntityOfType<IBOAccessPoint>(accessPointUpdates.Where(x => x != null && x.ValidFlag.HasFlag(ValidFlags.Data7)).Select(x => x.EntityGuid), this.Proxy, true)
                                                                 .Where(x => x.AccessPointType == AccessPointType.IntrusionPanelArea || x.AccessPointType == AccessPointType.IntrusionPanelRelay);
 
                         foreach (var ap in accessPointRuleChanges)
@@ -197,18 +197,18 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
                     }
 
                     //  >_ Detect Zone Change
-                    if (allUpdates.TryGetValue(EntityType.Area, out var value7) && value7.Any(update => update.ValidFlag.HasFlag(ValidFlags.Data6)))
+                    if (allUpdates.TryGetValue(EntityType.Area, out var areaUpdates) && areaUpdates.Any(update => update.ValidFlag.HasFlag(ValidFlags.Data6)))
                     {
                         offlineSyncType = AddToRequestOfflineSync("Detected event 2 action change on a zone", OfflineSynchronizationOperationType.DoorTable, offlineSyncType);
                     }
 
                     //  >_ CardPlus specific
-                    if (allUpdates.TryGetValue(EntityType.Server, out var value8) && value8.Any(update => update.ValidFlag.HasFlag(ValidFlags.Data8)))
+                    if (allUpdates.TryGetValue(EntityType.Server, out var serverUpdates) && serverUpdates.Any(update => update.ValidFlag.HasFlag(ValidFlags.Data8)))
                     {
                         // Any monitored server in the batch counts, whether or not that particular
                         // server carried the flag; the flag check above only requires one such
                         // update in the list.
-                        var affectedCardplus = value8.Select(x => x.EntityGuid)
+                        var affectedCardplus = serverUpdates.Select(x => x.EntityGuid)
                                                     .Where(serverGuid => MonitoredEntitiesStrategy.IsMonitored(EntityType.Server, serverGuid))
                                                      .Any();
                         if (affectedCardplus)
