@@ -183,9 +183,9 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
 
                 // string ids or names
                 var descid = TryGetStringIdFromStringName(v.Description);
-                var descid2 = TryGetStringIdFromStringName(details);
+                var detailsId = TryGetStringIdFromStringName(details);
                 var descValue = descid == null ? (object)v.Description : descid.Value;
-                var descValue2 = descid2 == null ? (object)details : descid2.Value;
+                var detailsValue = detailsId == null ? (object)details : detailsId.Value;
 
                 // parameters
                 var parameters = detailsParams.Select(d =>
@@ -194,7 +194,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
                     return id == null ? (object)d : id.Value;
                 }).ToArray();
 
-                return new UnitHealthReport.VerificationResultItem(state, descValue, descValue2, parameters);
+                return new UnitHealthReport.VerificationResultItem(state, descValue, detailsValue, parameters);
             }));
 
             // freeaccess and password

@@ -151,7 +151,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
             readonly ICommunicatorFactory CommunicatorFactory;
             // Params
             readonly IPAddress localBoundAddress;
-            readonly IDeviceExtensionDescriptor extensionDescriptor0;
+            readonly IDeviceExtensionDescriptor extensionDescriptor;
             readonly ICreationProgressReport progressReport;
             readonly CancellationToken cancellationToken;
             readonly ExtensionConnectionParameters parameters;
@@ -169,7 +169,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
                 IErrorSupervisor errorSupervisor, 
                 IAccessControlDataModel dataModel,
                 IPAddress localBoundAddress, 
-                IDeviceExtensionDescriptor extensionDescriptor0, 
+                IDeviceExtensionDescriptor extensionDescriptor, 
                 ICreationProgressReport progressReport, 
                 CancellationToken cancellationToken, 
                 ExtensionConnectionParameters parameters, 
@@ -187,7 +187,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
                 this.errorSupervisor = errorSupervisor;
                 this.DataModel = dataModel;
                 this.localBoundAddress = localBoundAddress;
-                this.extensionDescriptor0 = extensionDescriptor0;
+                this.extensionDescriptor = extensionDescriptor;
                 this.progressReport = progressReport;
                 this.cancellationToken = cancellationToken;
                 this.parameters = parameters;
@@ -208,7 +208,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
                 {
                     try
                     {
-                        Result = await ConnectAsync0(localBoundAddress, extensionDescriptor0, progressReport,
+                        Result = await ConnectAsync(localBoundAddress, extensionDescriptor, progressReport,
                                 cancellationToken, parameters, isManualEnrollment, autoDiscoveryInitiated, true,
                                 allowTakeover)
                             .ConfigureAwait(false);
@@ -246,12 +246,12 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
                 // Still null only when the bound attempt was skipped or failed on local binding.
                 if (Result == null)
                 {
-                    Result = await ConnectAsync0(localBoundAddress, extensionDescriptor0, progressReport, cancellationToken, parameters,
+                    Result = await ConnectAsync(localBoundAddress, extensionDescriptor, progressReport, cancellationToken, parameters,
                             isManualEnrollment, autoDiscoveryInitiated, false, allowTakeover)
                         .ConfigureAwait(false);
                 }
 
-                // ConnectAsync0 either returns a result or throws, so this is only a guard.
+                // ConnectAsync either returns a result or throws, so this is only a guard.
                 if (Result == null)
                 {
                     Developer.RaiseAttention("attempts should crash, this is unusual");
@@ -265,7 +265,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
             /// <summary>
             /// Connect to the SMC, binding to the provided local address only when enforceLocalBinding is set
             /// </summary>
-            async Task<ConnectionResult> ConnectAsync0(IPAddress localBindAddress, IDeviceExtensionDescriptor descriptor,
+            async Task<ConnectionResult> ConnectAsync(IPAddress localBindAddress, IDeviceExtensionDescriptor descriptor,
             ICreationProgressReport progressReport, CancellationToken cancellationToken,
             ExtensionConnectionParameters parameters, bool isManualEnrollment, bool autoDiscoveryInitiated,
             bool enforceLocalBinding,

@@ -63,12 +63,12 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
             {
                 // The descriptor read before sending is used as the expected value, so if it was
                 // replaced while the upgrade ran, the flag update is skipped.
-                SMCDescriptor descriptorClone1 = descriptor;
-                SMCDescriptor descriptorClone2 = descriptorClone1.Clone() as SMCDescriptor;
+                SMCDescriptor expectedDescriptor = descriptor;
+                SMCDescriptor upgradedDescriptor = expectedDescriptor.Clone() as SMCDescriptor;
                 // Records whether attached controllers still need upgrading after this unit
                 // upgrade.
-                descriptorClone2.InterfaceUpdateRequired = UpgradeDownstreamDevices;
-                DescriptorSource.CompareExchange(descriptorClone1, descriptorClone2);
+                upgradedDescriptor.InterfaceUpdateRequired = UpgradeDownstreamDevices;
+                DescriptorSource.CompareExchange(expectedDescriptor, upgradedDescriptor);
 
                 return new FirmwareUpgradeResult
                 {

@@ -444,13 +444,13 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
         public static async Task<SuccessfulSynchronizationResult> SynchronizeAsync(CancellationToken cancellationToken, IOfflineSynchronizationInfo syncInfo, IBOAccessControlUnit boUnit,
             IDatastoreProxy proxy, IRequestSender communicator, IStoresProvider storesProvider, ILogger logger, GuardsState guardsState, TalrorixConfig talrorixConfig,
             IDeviceExtensionDescriptor unitDescriptor,
-            Action<SynchronizationStage> progressReport0, Action<TimeSpan> keepAlive, SyncContext sync, bool firstSynchronizationSinceConnected, Guid roleGuid,
+            Action<SynchronizationStage> progressReport, Action<TimeSpan> keepAlive, SyncContext sync, bool firstSynchronizationSinceConnected, Guid roleGuid,
             ICustomFieldToSynchronizePolicy customFieldStrategy,
             ICardholderAndGroupAndDelegationScanner groupScanner, IZoneScanner zoneScanner, IPeersScanner peersScanner, IInterfaceModuleScanner interfaceModuleScanner, IDevicePropertiesScanner devicePropertiesScanner, ITopologyLinkScanner topologyLinkScanner, IScheduleScanner scheduleScanner, IAccessRuleScanner accessRulesScanner, IAreaScanner areaScanner, IIoZoneScanner ioZoneScanner, IAccessPointGroupScanner apgScanner, SynchronizationStageHistoryTracker trackStageTime, Guid workflowId)
         {
             // The tracker forwards stage starts and completions to the history tracker with UTC
             // timestamps.
-            var progress = new StageTracker(progressReport0, keepAlive, cancellationToken, logger, workflowId);
+            var progress = new StageTracker(progressReport, keepAlive, cancellationToken, logger, workflowId);
             progress.StageStarted = (stage) => trackStageTime.Started(DateTime.UtcNow, stage);
             progress.StageCompletedSuccesfully = (stage) => trackStageTime.CompletedSuccessfully(DateTime.UtcNow, stage);
 
