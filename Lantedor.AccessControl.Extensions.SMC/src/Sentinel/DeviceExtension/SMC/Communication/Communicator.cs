@@ -114,8 +114,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Communication
         public static Communicator Initialize(CommunicationConfiguration info,
             IErrorSupervisor errorSupervisor)
         {
-            var communicator = new Communicator(info, errorSupervisor);
-            return communicator;
+            return new Communicator(info, errorSupervisor);
         }
 
         /// <summary>

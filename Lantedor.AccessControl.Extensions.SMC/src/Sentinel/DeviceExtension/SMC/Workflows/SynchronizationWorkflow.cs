@@ -506,8 +506,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
                 // Statistics failures never fail the run: RetrieveCardholderStatsAsync returns an
                 // empty list instead. When the stores stage is not a Stages.SyncStores, the
                 // incoming guards state is kept.
-                var results = new SuccessfulSynchronizationResult(await RetrieveCardholderStatsAsync(cancellationToken, communicator, logger), (syncStores as Stages.SyncStores)?.NextGuardsState ?? guardsState);
-                return results;
+                return new SuccessfulSynchronizationResult(await RetrieveCardholderStatsAsync(cancellationToken, communicator, logger), (syncStores as Stages.SyncStores)?.NextGuardsState ?? guardsState);
 
             }
             finally
