@@ -24,7 +24,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
 
         private readonly ReaderDescriptor m_oDescriptor;
         private ExtensionBase m_oExtension;
-        // Tamper Debounce on Task Restart feature implementation for VERTCOM-4774
+        // Tamper Debounce on Task Restart feature implementation
         private readonly TamperDebounce m_oTamperDebounceOnTaskRestart;
         /// <summary>
         /// Output state value passed with the deny output code in DenyAccess.

@@ -9,7 +9,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations
 {
     /// <summary>
     /// This class holds the InternalID of a gateway. The file's content doesn't change
-    /// after having been initialized by the Access Control Configuration Application(GOC-12444).
+    /// after having been initialized by the Access Control Configuration Application.
     /// </summary>
     public sealed class InternalID : ConfigurationFileBase
     {

@@ -568,7 +568,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configura
         /// Gets or sets a value indicating whether the telnet connection should be reset on unit sync.
         /// </summary>
         /// <value>Even if a TCP connection is required by the unit during downloads, we can optionally decide to close the TCP connection once the download has been completed so that we allow other modules to use the TCP connection. If <c>true</c> the TCP connection will be reset; if <c>false</c> the TCP connection will not be reset.</value>
-        /// <note>Was added for CLT-15374 due to a change in behaviour of control points (stop completed</note>
+        /// <note>Was added due to a change in behaviour of control points (stop completed</note>
         /// <note>Used to be AV48.16</note>
         [ConfigurationProperty(Name = "ResetTelnetConnectionOnSync", DefaultValue = true, IsRequired = false)]
         [PropertyDescription("Gets or sets a value indicating whether the telnet connection should be reset on unit sync.")]
