@@ -673,7 +673,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
             CurrentDescriptor.IsEncrypted = ConfigManager.IsEncrypted;
             
 
-            // VERTXC-483: When connecting a redundant unit, its IP might not have been set by the administrator and its MAC address might not have been known when queueing the pre-assigned unit.
+            // When connecting a redundant unit, its IP might not have been set by the administrator and its MAC address might not have been known when queueing the pre-assigned unit.
             // At this point we are sure all the network settings of the unit are already set and it's safe to update the stored entity.
             // So now, we update the network information of the unit, replacing the dummy IP address assigned when queuing the pre-assigned unit and VertX single/dual reader config.
             if (VertxConfig.CanUpdateUnitNetworkInfo(CurrentDescriptor.MacAddressShort))
@@ -1253,7 +1253,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
 
             base.SyncFailed();
 
-            //VERTXC-479: When offframe connection fails, cached values should be cleaned up, otherwise if the unit is reconnected, the cached values that survive the failure will be used
+            //When offframe connection fails, cached values should be cleaned up, otherwise if the unit is reconnected, the cached values that survive the failure will be used
             //and the entire EEPROM refresh will be omitted.
             ConfigManager.ClearCache(CurrentDescriptor.PhysicalAddress);
 
@@ -1749,7 +1749,6 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
                 }
                 catch (KeyNotFoundException)
                 {
-                    // VERTXC-437
                     throw new VertxConnectionException(VertXManualEnrollmentErrors.SecureModeNotAvailable, "Secure mode is not available for the firmware on this controller");
                 }
 
@@ -1849,7 +1848,6 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Secure
         }
 
         // Note: If you introduce a new enrollment step, the corresponding error MUST be added here!
-        // See AC-3061.
         private void HandleEnrollmentErrors(Exception ex, string macAddress, string ipAddress)
         {
             // Yeah we're creating a new list of stuff, but it only happens on enrollment failure and thus don't need to be optimized yet
