@@ -882,7 +882,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
 
             VertXExtensionConnectionInfo oConnectionInfo = (VertXExtensionConnectionInfo)connectionInfo;
 
-            //#3689 The trace was causing the Biometric Reader Setup to be super slow
+            //The trace was causing the Biometric Reader Setup to be super slow
             if (Logger.IsDebugEnabled)
             {
                 BODiffer.Element before = m_boDiffer.Build(AppliedDescriptor.XmlDataWithoutUpdate);
@@ -2277,7 +2277,7 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
                                         }
                                     }
 
-                                    // IEX-51 - Compare Entry Time from HID to last stored ouput event.
+                                    // Compare Entry Time from HID to last stored ouput event.
                                     if (log is IInputStateConvertible)
                                     {
                                         var inputLog = (IInputStateConvertible)log;

@@ -122,7 +122,6 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
       //check if the rs485_0 process is restarted
       rs485_0WasRestarted = false;
 
-      //Variable to support EAC-1665
       bool useVertxAPI = UseVertxAPIToRestartTasks();
 
       //Remove all tasks from list that are not required or can be combined.
