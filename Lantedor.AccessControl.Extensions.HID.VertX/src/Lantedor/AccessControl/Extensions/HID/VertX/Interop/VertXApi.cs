@@ -245,8 +245,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
 			// value, so this method completes synchronously.
 			var asyncAwaiter = vertXCardBuilder.BeginBuildCards(sPath, sInputFile, sIdentFile, sAccessFile, sFmtsFile, sCardsetFile, sLogFile, nLoglvl, null, null);
 
-			int result = await Task.FromResult(vertXCardBuilder.EndBuildCards(asyncAwaiter));
-			return result;
+			return await Task.FromResult(vertXCardBuilder.EndBuildCards(asyncAwaiter));
 
 		}
 
@@ -270,8 +269,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
 
 			// This also completes synchronously, because EndDumpCardFile blocks before the await.
 			var asyncAwaiter = vertXCardBuilder.BeginDumpCardFile(path, identFile, accessFile, formatFile, cardsetFile, outputFile, logFile, logLevel, null, null);
-			int result = await Task.FromResult(vertXCardBuilder.EndDumpCardFile(asyncAwaiter));
-			return result;
+			return await Task.FromResult(vertXCardBuilder.EndDumpCardFile(asyncAwaiter));
 
 		}
 
@@ -431,8 +429,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
 		{
 			string cmdTextCore = string.Format("{0};", uniqueID);
 			// This blocks until the reply 1077 arrives.
-			int id = VertXConnectionManager.Instance.Send(macAddress, Format(77, cmdTextCore), 1077).Result;
-			return id;
+			return VertXConnectionManager.Instance.Send(macAddress, Format(77, cmdTextCore), 1077).Result;
 		}
 
 		public static void ShutdownDll()
@@ -645,8 +642,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
 
 			// This blocks the caller until the controller replies with 1024 and returns that
 			// send's result code.
-			int retransmit = VertXConnectionManager.Instance.Send(macAddr, Format(24, appendedData), 1024).Result;
-			return retransmit;
+			return VertXConnectionManager.Instance.Send(macAddr, Format(24, appendedData), 1024).Result;
 		}
 
 		/// <summary>
