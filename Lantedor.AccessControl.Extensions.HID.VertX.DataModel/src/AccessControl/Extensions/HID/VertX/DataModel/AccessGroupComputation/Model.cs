@@ -313,8 +313,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.AccessGroupCompu
         public uint GetNextCredentialId()
         {
             // Pre-increment, so the first id handed out after construction or reset is 1.
-            var unique = ++m_nUniqueCredentialId;
-            return unique;
+            return ++m_nUniqueCredentialId;
         }
 
         public RelayInfoCollection RegisterRelayGroup(IEnumerable<RelayInfo> lstRelays)

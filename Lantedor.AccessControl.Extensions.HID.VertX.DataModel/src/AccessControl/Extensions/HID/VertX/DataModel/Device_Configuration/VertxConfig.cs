@@ -1087,8 +1087,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Device_Configura
             DateTime now = DateTime.Now;
             // Both ends are inclusive and start must not be later than end. A window that crosses
             // midnight, such as 22:00 to 02:00, never matches. This uses local time.
-            var timeIsInCoverage = now.TimeOfDay >= IOLinkerBlackOutStart && now.TimeOfDay <= IOLinkerBlackOutEnd;
-            return timeIsInCoverage;
+            return now.TimeOfDay >= IOLinkerBlackOutStart && now.TimeOfDay <= IOLinkerBlackOutEnd;
         }
 
         /// <summary>

@@ -1817,9 +1817,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
 
         public IEnumerable<EEPROMInterface> GetEEPROMInterfaces()
         {
-            IList<EEPROMInterface> result = EEPROMValues.ToList();
-
-            return result;
+            return EEPROMValues.ToList();
         }
 
         public SortedList<ushort, bool> GetDisabledInputs(BoardType boardType, int interfaceId)
@@ -1838,11 +1836,9 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.Device
         {
             SortedList<ushort, bool> inputs;
             var key = String.Format("{0}|{1}", boardType, interfaceId);
-            bool bDisabled = (m_EEPROMDisabledInputs.TryGetValue(key, out inputs))
+            return (m_EEPROMDisabledInputs.TryGetValue(key, out inputs))
                                 && inputs.ContainsKey(usAddress)
                                 && inputs[usAddress];
-
-            return bDisabled;
         }
 
         public bool TryGetEEPROMSetting(BoardType boardType, int interfaceID, ushort address, out ushort currentSetting, out string errorMsg)
