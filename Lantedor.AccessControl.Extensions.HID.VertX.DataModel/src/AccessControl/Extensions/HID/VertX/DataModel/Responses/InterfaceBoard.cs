@@ -29,7 +29,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
             // on the first line.
             var str = this.EvoModulesInfo.Aggregate(string.Empty, (s, emi) => s + string.Format("{0}    {1} Grp {2}", Environment.NewLine, emi.ModuleType, emi.Group));
             // With no modules, only the single summary line is returned.
-            return string.Format("IF: {0} Found: {1} IID: {2} Type: {3}{4}", (object)this.InterfaceID, (object)this.BoardFound, (object)this.InternalID, (object)this.BoardType, (object)str);
+            return string.Format("IF: {0} Found: {1} IID: {2} Type: {3}{4}", this.InterfaceID, this.BoardFound, this.InternalID, this.BoardType, str);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
         /// The counts are written as "used;total;", so (12, 500) becomes "12;500;".
         /// </summary>
         public NumberOfCardsResponse(int nCardUsed, int nCardTotal)
-          : this(string.Format("{0};{1};", (object)nCardUsed, (object)nCardTotal))
+          : this(string.Format("{0};{1};", nCardUsed, nCardTotal))
         {
         }
 
