@@ -65,10 +65,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
 
         internal override void Read(ExtensionBase extension, int nInterfaceID)
         {
-            string configBlock6 = extension.ConfigManager.VertXManager.QueryInterfaceMemory(nInterfaceID, m_eMemoryType,
+            string memoryHex = extension.ConfigManager.VertXManager.QueryInterfaceMemory(nInterfaceID, m_eMemoryType,
                 Address, m_nExpectedLen);
             // A null or empty reply throws, which leaves m_strValue as it was before the call.
-            if (string.IsNullOrEmpty(configBlock6))
+            if (string.IsNullOrEmpty(memoryHex))
             {
                 throw new Exception("EEPROM read failed");
             }
@@ -78,7 +78,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
             {
                 // Each byte arrives as two hex characters, so byte i is read from characters 2i to
                 // 2i+1; a reply shorter than 2 * m_nExpectedLen characters throws from Substring.
-                var readByte = byte.Parse(configBlock6.Substring(i*2, 2), System.Globalization.NumberStyles.HexNumber);
+                var readByte = byte.Parse(memoryHex.Substring(i*2, 2), System.Globalization.NumberStyles.HexNumber);
                 // A zero byte ends the text, so anything after the first zero is dropped and a
                 // leading zero gives an empty string rather than null.
                 if (readByte == 0)

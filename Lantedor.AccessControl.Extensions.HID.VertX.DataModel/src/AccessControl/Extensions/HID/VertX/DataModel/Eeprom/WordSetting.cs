@@ -63,19 +63,19 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
 
         internal override void Read(ExtensionBase extension, int nInterfaceID)
         {
-            string configBlock6 = extension.ConfigManager.VertXManager.QueryInterfaceMemory(nInterfaceID, m_eMemoryType, Address, 2);
+            string memoryHex = extension.ConfigManager.VertXManager.QueryInterfaceMemory(nInterfaceID, m_eMemoryType, Address, 2);
 
-            if (string.IsNullOrEmpty(configBlock6))
+            if (string.IsNullOrEmpty(memoryHex))
             {
                 throw new Exception("EEPROM read failed");
             }
 
             // The reply is parsed as one 16-bit number and its two bytes are swapped, for example
             // "3412" gives 0x1234.
-            ushort lowByte = ushort.Parse(configBlock6, System.Globalization.NumberStyles.HexNumber);
-            m_usValue = (ushort) (lowByte & 0xFF);
+            ushort readWord = ushort.Parse(memoryHex, System.Globalization.NumberStyles.HexNumber);
+            m_usValue = (ushort) (readWord & 0xFF);
             m_usValue <<= 8;
-            m_usValue |= (ushort) ((lowByte >> 8) & 0xFF);
+            m_usValue |= (ushort) ((readWord >> 8) & 0xFF);
         }
 
         internal override RomSettingBase Clone()

@@ -26,17 +26,17 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
         {
             this.Code = 1019;
             var source = new string[8];
-            var strArray1 = sDate.Split('/');
-            var strArray2 = sTime.Split(':');
+            var dateParts = sDate.Split('/');
+            var timeParts = sTime.Split(':');
             // The tokens are reordered into the reply layout: result, month, day, year, hour,
             // minute, second, zone.
             source[0] = "0";
-            source[1] = strArray1[1];
-            source[2] = strArray1[2];
-            source[3] = strArray1[0];
-            source[4] = strArray2[0];
-            source[5] = strArray2[1];
-            source[6] = strArray2[2];
+            source[1] = dateParts[1];
+            source[2] = dateParts[2];
+            source[3] = dateParts[0];
+            source[4] = timeParts[0];
+            source[5] = timeParts[1];
+            source[6] = timeParts[2];
             source[7] = szTimeZone;
             // The base receives null, so the raw text and validity are set here from the rebuilt
             // tokens.
