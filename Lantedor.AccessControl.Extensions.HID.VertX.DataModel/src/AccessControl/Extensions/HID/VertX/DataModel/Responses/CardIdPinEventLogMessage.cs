@@ -67,8 +67,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
             {
               // The schedule is compared against local time, and the flag is true when the time is
               // outside the keypad coverage.
-              bool flag = !oVertXExtension.Proxy.EntityManager.GetEntity<IBOSchedule>(iboDevice.CardKeypadCoverage).IsTimeCover(MessageTime.ToLocalTime());
-              if (flag && oVertXExtension.ConfigManager.DatabaseConfig.IsPinValid(Pin))
+              bool outsideKeypadCoverage = !oVertXExtension.Proxy.EntityManager.GetEntity<IBOSchedule>(iboDevice.CardKeypadCoverage).IsTimeCover(MessageTime.ToLocalTime());
+              if (outsideKeypadCoverage && oVertXExtension.ConfigManager.DatabaseConfig.IsPinValid(Pin))
                 pointDeniedEventSubType = AccessPointDeniedEventSubType.Unlock;
               else
                 pointDeniedEventSubType = AccessPointDeniedEventSubType.NotInSchedule;

@@ -56,12 +56,12 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
         /// </summary>
         protected override bool Parse(string[] arrTokens)
         {
-            bool flag = false;
+            bool parsed = false;
             // TryParse is used, so bad numbers return false instead of throwing. A failure on the
             // second field can still leave the first count already set.
             if (arrTokens.Length >= 3 && this.ParseResult(arrTokens) && (int.TryParse(arrTokens[1], out this.m_nCardUsed) && int.TryParse(arrTokens[2], out this.m_nCardTotal)))
-                flag = true;
-            return flag;
+                parsed = true;
+            return parsed;
         }
     }
 }

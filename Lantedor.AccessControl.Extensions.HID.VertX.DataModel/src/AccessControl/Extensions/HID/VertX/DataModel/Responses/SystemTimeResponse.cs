@@ -52,15 +52,15 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
 
         protected override bool Parse(string[] arrTokens)
         {
-            bool flag = false;
+            bool parsed = false;
             if (arrTokens.Length >= 7 && this.ParseResult(arrTokens))
             {
                 // The DateTime has an unspecified Kind, and the zone token is not applied.
                 // Out-of-range fields throw.
                 m_dtDeviceDateTime = new DateTime(int.Parse(arrTokens[3]), int.Parse(arrTokens[1]), int.Parse(arrTokens[2]), int.Parse(arrTokens[4]), int.Parse(arrTokens[5]), int.Parse(arrTokens[6]));
-                flag = true;
+                parsed = true;
             }
-            return flag;
+            return parsed;
         }
     }
 }

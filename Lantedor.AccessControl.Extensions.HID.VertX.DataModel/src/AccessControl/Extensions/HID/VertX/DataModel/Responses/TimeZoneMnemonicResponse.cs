@@ -30,11 +30,11 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
 
         protected override bool Parse(string[] arrTokens)
         {
-            bool flag = false;
+            bool parsed = false;
             // Seven tokens are needed even though only token 1 is read.
             if (arrTokens.Length >= 7 && this.ParseResult(arrTokens))
-                flag = int.TryParse(arrTokens[1], out this.m_nTZMnemonic);
-            return flag;
+                parsed = int.TryParse(arrTokens[1], out this.m_nTZMnemonic);
+            return parsed;
         }
     }
 }

@@ -23,13 +23,13 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
 
         protected override bool Parse(string[] arrTokens)
         {
-            bool flag = false;
+            bool parsed = false;
             switch (arrTokens.Length)
             {
                 // A lone token is taken as the zone name with no result code in front.
                 case 1:
                     this.m_szTimeZone = arrTokens[0];
-                    flag = true;
+                    parsed = true;
                     break;
                 default:
                     // With more tokens, the result must pass ParseResult, and token 1 is the zone.
@@ -37,12 +37,12 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses
                     if (arrTokens.Length > 1 && this.ParseResult(arrTokens))
                     {
                         this.m_szTimeZone = arrTokens[1];
-                        flag = true;
+                        parsed = true;
                         break;
                     }
                     break;
             }
-            return flag;
+            return parsed;
         }
     }
 }
