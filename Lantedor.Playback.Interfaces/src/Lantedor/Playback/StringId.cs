@@ -62,8 +62,8 @@ namespace Lantedor.Playback
 
         public static StringId<T> CastTo(string value) => (StringId<T>) value;
 
-        public static bool operator ==(StringId<T> left, StringId<T> right) => object.Equals((object) left, (object) right);
+        public static bool operator ==(StringId<T> left, StringId<T> right) => object.Equals(left, right);
 
-        public static bool operator !=(StringId<T> left, StringId<T> right) => !object.Equals((object) left, (object) right);
+        public static bool operator !=(StringId<T> left, StringId<T> right) => !object.Equals(left, right);
     }
 }
