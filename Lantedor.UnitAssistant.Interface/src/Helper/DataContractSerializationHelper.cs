@@ -73,8 +73,7 @@ namespace Lantedor.UnitAssistant.Interface.Helper
                     var serializer = new DataContractSerializer(typeof(T));
                     try
                     {
-                        var obj = (T)serializer.ReadObject(xmlReader);
-                        return obj;
+                        return (T)serializer.ReadObject(xmlReader);
                     }
                     catch (Exception)
                     {
