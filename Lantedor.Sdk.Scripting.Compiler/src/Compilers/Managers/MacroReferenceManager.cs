@@ -139,12 +139,12 @@ namespace Lantedor.Sdk.Scripting.Compiler.Compilers.Managers
                 return executableDirectory.DirectoryName;
             }
 
-            var executableDirectory2 = new FileInfo(Path.Combine(Utilities.GetCurrentProcessBinariesPath(), SdkDll));
+            var processBinariesDirectory = new FileInfo(Path.Combine(Utilities.GetCurrentProcessBinariesPath(), SdkDll));
 
-            if (executableDirectory2.Exists)
+            if (processBinariesDirectory.Exists)
             {
-                Logger.Info?.Trace($@"Sdk Folder Resolver (#1) found the Sdk location was : " + executableDirectory2.DirectoryName);
-                return executableDirectory2.DirectoryName;
+                Logger.Info?.Trace($@"Sdk Folder Resolver (#1) found the Sdk location was : " + processBinariesDirectory.DirectoryName);
+                return processBinariesDirectory.DirectoryName;
             }
 
             string sdkShortcutPath = Environment.GetEnvironmentVariable(SdkEnvironmentalVariable);
