@@ -317,11 +317,11 @@ namespace APIBridge.Metro.Services
                 try
                 {
                     var tag = DateTime.Now.ToString("yyyyMMdd_HHmmss");
-                    var done2 = Path.Combine(docs, "AnalogMonitors_parallel_completed_" + tag + ".jsonl");
+                    var completedFile = Path.Combine(docs, "AnalogMonitors_parallel_completed_" + tag + ".jsonl");
                     // A timestamped name marks the file as finished, so the next run starts a
                     // fresh progress file instead of skipping everything.
-                    File.Move(OutputFile, done2);
-                    OutputFile = done2;
+                    File.Move(OutputFile, completedFile);
+                    OutputFile = completedFile;
                 }
                 catch (Exception ex) { logger.Log(LogLevel.Warning, $"[J-MON] Rename progress→completed failed: {ex.Message}"); }
             }
@@ -434,9 +434,9 @@ namespace APIBridge.Metro.Services
                     var tag = DateTime.Now.ToString("yyyyMMdd_HHmmss");
                     // This rename works the same way as in the monitor job, so a completed export
                     // is not reused on the next run.
-                    var done2 = System.IO.Path.Combine(docs, "VideoUnits_parallel_completed_" + tag + ".jsonl");
-                    System.IO.File.Move(OutputFile, done2);
-                    OutputFile = done2;
+                    var completedFile = System.IO.Path.Combine(docs, "VideoUnits_parallel_completed_" + tag + ".jsonl");
+                    System.IO.File.Move(OutputFile, completedFile);
+                    OutputFile = completedFile;
                 } catch (Exception ex) { logger.Log(LogLevel.Warning, $"[J-VU] Rename failed: {ex.Message}"); }
             }
             Message = $"{added} written this run, {nulls} nulls, {errors} errors, {privDenied} priv-denied, {reconnects} reconnects, total {done.Count}/{Total}. " +
