@@ -409,7 +409,7 @@ namespace Lantedor.Archiver.Common.Correlation
             var cameraEventQuery = ConvertQuery(query);
 
             // Request the data
-            var cameraEventResults = await Proxy.ReportManager.QueryAsync(cameraEventQuery, timeout: TimeSpan.FromMilliseconds(30000), cancellation);
+            var cameraEventResults = await Proxy.ReportManager.QueryAsync(cameraEventQuery, timeout: TimeSpan.FromMilliseconds(QueryTimeoutMs), cancellation);
             // Convert the response to the expected format
             foreach (var queryResult in cameraEventResults?.Results)
             {
