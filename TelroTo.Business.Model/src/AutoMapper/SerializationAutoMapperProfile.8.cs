@@ -1,8 +1,0 @@
-using AutoMapper;
-
-namespace TelroTo.Business.Model.AutoMapper
-{
-    public partial class SerializationAutoMapperProfile : Profile
-    {
-    }
-}
