@@ -1,15 +1,70 @@
-using System;
-
 namespace TelroTo.Business.Model.Gpacks
 {
-	/// <summary>
-	/// None is obsolete; use a concrete type.
-	/// </summary>
-	public enum GpackType
-	{
-		[Obsolete]
-		None = 0,
-		ComponentPack = 1,
-		ServiceRelease = 2
-	}
+    /// <summary>
+    /// Values are stored, so never renumber them; each product family takes a block of 100000, and
+    /// a second member of a block takes the next number, as in 100001 and 300001.
+    /// </summary>
+    public enum GpackType
+    {
+        None = 0,
+        LorleTro = 100000,
+        LantedorSelfUpdater = 100001,
+        SystemAvailabilityMonitor = 200000,
+        SecurityCenterSr = 300000,
+        SecurityCenterCu = 300001,
+        SecurityCenterSdk = 400000,
+        SecurityCenterMobile = 500000,
+        Patroller = 600000,
+        Talrorix = 700000,
+        Plugin = 800000,
+        Windows = 900000,
+        Firmware = 1000000,
+        StreamvaultControlPanel = 1100000,
+        CompatibilityPack = 1100001,
+        ControlPanel = 1100002,
+        Grapevine = 1100003,
+        Gsu = 1100004,
+        Gus = 1100005,
+        LorleTroManager = 1100006,
+        Miscellaneous = 1100007,
+        MobileServer = 1100008,
+        Sam = 1100009,
+        SecureTool = 1100010,
+        SecurityCenterPatch = 1100011,
+        SecurityCenterServicePack = 1100012,
+        SystemAvailabilityMonitorAgent = 1100013,
+        UpdateServiceFullBinaries = 1100014,
+        UpdateServiceInstaller = 1100015,
+        UpdaterService = 1100016,
+        WindowsUpdate = 1100017,
+        TelroTo = 1100018,
+        LantedorClearanceSelf = 1100019,
+        ProductUpdateInformation = 1100020,
+        ProductUpdateInformationHistory = 1100021,
+        RecommendedFirmwares = 1100022,
+        SystemReporting = 1100023,
+        BetaProgram = 1100024,
+        SelectedModels = 1100025,
+        FullUpdate = 1100026,
+        LanguagePack = 1100027,
+        AuthenticationConfiguration = 1100028,
+        Alerts = 1100029,
+        MasterConfiguration = 1100030,
+        CustomPublicApiEndPoints = 1100031,
+        SlaveUpdates = 1100032,
+        SupportedVersion = 1200000,
+        Gunify = 1300000,
+        GunifyFixSuite = 1400000,
+        OneUpdater = 1500000,
+        SoftwareUpdate = 1600000,
+        SoftwarePatch = 1700000,
+        SystemCompatibility = 1800000,
+        Hotfix = 1900000,
+        GrUpgrader = 2000000,
+        LicenseVerifier = 2100000,
+        LicenseUpdaterHelper = 2200000,
+        ClientInstallerHelper = 2300000,
+        RecommendedFirmware = 2400000,
+        PrivilegedStatement = 2500000
+    }
 }
