@@ -1,19 +1,27 @@
-namespace TelroTo.Business.SignalR.Managers {
-    using System;
-    using System.Collections.Generic;
-    using Events;
-    using Model.SignalR;
+using System;
+using System.Collections.Generic;
+using TelroTo.Business.Events;
+using TelroTo.Business.Model.SignalR;
 
+namespace TelroTo.Business.SignalR.Managers
+{
     /// <summary>
-    /// Keeps one queue of sessions per machine id; the head of each queue is the session callers
-    /// see.
+    /// SignalR sessions by service id; adding authenticates by default and raises
+    /// SessionAuthenticated.
     /// </summary>
-    public interface ISessionManager {
+    public interface ISessionManager
+    {
         event EventHandler<SessionAuthenticatedEventArgs> SessionAuthenticated;
 
+        /// <summary>
+        /// Passing false adds the session without authenticating it.
+        /// </summary>
         bool Add(Session session, bool authenticate = true);
+        /// <summary>
+        /// Removal needs both the service id and the connection id.
+        /// </summary>
         bool Remove(string gusId, string connectionId);
-        IEnumerable<Session> GetSessions();
         Session GetSession(string gusId);
+        IEnumerable<Session> GetSessions();
     }
 }
