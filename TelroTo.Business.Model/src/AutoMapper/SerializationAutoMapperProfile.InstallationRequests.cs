@@ -48,7 +48,7 @@ namespace TelroTo.Business.Model.AutoMapper
             // Loading a saved product: an empty ProductId is filled from the product type, so
             // files saved without an id still load with one. Any non-empty id is kept as saved.
             this.CreateMap<InstallationRequests.V1.GpackItem, GpackItem>()
-                .ForMember(dest => dest.ProductId, opt => opt.MapFrom((item, _) => item.ProductId != Guid.Empty ? item.ProductId : (Guid)GetProductId(item.Type)))
+                .ForMember(dest => dest.ProductId, opt => opt.MapFrom((item, _) => item.ProductId != Guid.Empty ? item.ProductId : GetProductId(item.Type)))
                 .ForMember(dest => dest.Description, opt => opt.Ignore())
                 .ForMember(dest => dest.InstallationNeedsReboot, opt => opt.Ignore())
                 .ForMember(dest => dest.InstalledVersion, opt => opt.MapFrom((src, _) =>
