@@ -58,8 +58,7 @@ namespace TelroTo.Business.Model.Items
         {
             var fileName = Type == GpackItemType.UpdaterService ? string.Format(UPDATER_SERVICE_FILE_NAME, Version) : string.Format(SELF_UPDATER_FILE_NAME, Version);
             var folderName = Type == GpackItemType.UpdaterService ? UPDATER_SERVICE_FOLDER_NAME : SELF_UPDATER_FOLDER_NAME;
-            var installerPath = Path.Combine(ItemPath, folderName, fileName);
-            return installerPath;
+            return Path.Combine(ItemPath, folderName, fileName);
         }
     }
 }
