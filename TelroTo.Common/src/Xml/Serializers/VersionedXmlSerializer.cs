@@ -346,8 +346,7 @@ namespace TelroTo.Common.Xml.Serializers
         private VersionedSerializableAttribute GetVersionedSerializableAttribute(Type type, bool useInheritage = true)
         {
             // Only the first attribute is used if several are present.
-            var usedAttribute = type.GetCustomAttributes(typeof(VersionedSerializableAttribute), useInheritage).FirstOrDefault() as VersionedSerializableAttribute;
-            return usedAttribute;
+            return type.GetCustomAttributes(typeof(VersionedSerializableAttribute), useInheritage).FirstOrDefault() as VersionedSerializableAttribute;
         }
     }
 }
