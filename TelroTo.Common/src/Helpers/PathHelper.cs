@@ -32,7 +32,7 @@ namespace TelroTo.Common.Helpers
 
         public static string SanitizeFileName(string toSanitize, char replaceChar)
         {
-            return PathHelper.SanitizeFileName(toSanitize, replaceChar.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+            return PathHelper.SanitizeFileName(toSanitize, replaceChar.ToString(CultureInfo.InvariantCulture));
         }
 
         public static string SanitizeFileName(string toSanitize, string replacement, bool allowSpaces = true)
@@ -42,7 +42,7 @@ namespace TelroTo.Common.Helpers
 
         public static string SanitizeFilePath(string toSanitize, char replaceChar)
         {
-            return PathHelper.SanitizeFilePath(toSanitize, replaceChar.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+            return PathHelper.SanitizeFilePath(toSanitize, replaceChar.ToString(CultureInfo.InvariantCulture));
         }
 
         public static string SanitizeFilePath(string toSanitize, string replacement, bool allowSpaces = true)
@@ -52,7 +52,7 @@ namespace TelroTo.Common.Helpers
 
         public static string SanitizeAll(string toSanitize, char replaceChar)
         {
-            return PathHelper.SanitizeAll(toSanitize, replaceChar.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+            return PathHelper.SanitizeAll(toSanitize, replaceChar.ToString(CultureInfo.InvariantCulture));
         }
 
         public static string SanitizeAll(string toSanitize, string replacement, bool allowSpaces = true)
