@@ -41,13 +41,13 @@ namespace TelroTo.Common.Helpers
                 {
                     // Default list properties must be created by the argument type's constructor,
                     // because the parser adds to the list and never creates it.
-                    var innerException = (IList)option.BoundProperty.GetValue(objectOwner, null);
-                    if (innerException == null)
+                    var values = (IList)option.BoundProperty.GetValue(objectOwner, null);
+                    if (values == null)
                     {
                         throw new InvalidOperationException(CommonResources.STE_REQUIRE_I_ENUMERABLE_INITIALIZED_EXCEPTION);
                     }
 
-                    innerException.Add(value);
+                    values.Add(value);
                     continue;
                 }
 
