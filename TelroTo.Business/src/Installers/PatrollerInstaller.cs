@@ -26,7 +26,7 @@ namespace TelroTo.Business.Installers
         /// <summary>
         /// 1000 ms * 60 * 60 = 3,600,000 ms.
         /// </summary>
-        private const int TIME_TO_WAIT = (int)(1000 * 60 * 60); // 1 hour
+        private const int TIME_TO_WAIT = 1000 * 60 * 60; // 1 hour
 
         protected override string InstallerArguments
         {

@@ -21,7 +21,7 @@ namespace TelroTo.Business.Installers
         /// <summary>
         /// 1000 ms * 60 * 20 = 1,200,000 ms.
         /// </summary>
-        private const int TIME_TO_WAIT = (int)(1000 * 60 * 20); // 20 minutes
+        private const int TIME_TO_WAIT = 1000 * 60 * 20; // 20 minutes
 
         #endregion
 
