@@ -199,7 +199,7 @@ namespace TelroTo.Business.Installers
                 Item.InstallationNeedsReboot = true;
                 returnValue = InstallationProgress.RestartRequiredToContinue;
             }
-            else if (exitCode == -1)
+            else if (exitCode == ERROR_INSTALLATION_TIMED_OUT)
             {
                 throw new CustomException(CommonResources.STE_INSTALLATION_FAILED_TIME_OUT, new CustomFault(CommonResources.STE_INSTALLATION_FAILED_TIME_OUT));
             }
@@ -209,7 +209,7 @@ namespace TelroTo.Business.Installers
                 var message = string.Format(CommonResources.STE_INSTALLATION_CURRENTLY_RUNNING, Item.Name);
                 throw new CustomException(message, new CustomFault(message));
             }
-            else if (exitCode == 112 || exitCode == -2147024784)
+            else if (exitCode == ERROR_MISSING_DISK_SPACE || exitCode == -2147024784)
             {
                 throw new CustomException(CommonResources.STE_LOG_MISSING_DISK_SPACE_INSTALLATION,
                     new CustomFault(CommonResources.STE_LOG_MISSING_DISK_SPACE_INSTALLATION));
