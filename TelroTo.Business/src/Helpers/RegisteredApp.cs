@@ -15,7 +15,7 @@ namespace TelroTo.Business.Helpers
         /// </summary>
         public const string REGEX_OMNICAST_CLIENT = @"^Lantedor Omnicast Client \d{1,2}\.\d{1,2}$";
         public const string REGEX_OMNICAST_SERVER = @"^Lantedor Omnicast Server \d{1,2}\.\d{1,2}$";
-        //HACK: Workaround for Bug#89838 - Omnicast Compatibility Package is detected by our agent as SC server
+        //HACK: Workaround - Omnicast Compatibility Package is detected by our agent as SC server
         public const string REGEX_OMNICAST_COMPATIBILITY_PACK = @"^Lantedor Omnicast \d{1,2}\.\d{1,2} Compatibility Package$";
         public const string REGEX_SECURITY_CENTER_MINOR = @"^Lantedor Security Center \d{1,2}\.\d{1,2}$";
         public const string REGEX_SECURITY_CENTER_SDK = @"^Lantedor Security Center \d{1,2}\.\d{1,2} SDK$";
