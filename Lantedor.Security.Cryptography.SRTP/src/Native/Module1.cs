@@ -38,14 +38,14 @@ internal static unsafe class Module1
     }
 
     /// <summary>TSRTPHandler::TSRTPHandler(): a handler that has not brought up libsrtp yet.</summary>
-    internal static TSRTPHandler* ov(TSRTPHandler* handler)
+    internal static TSRTPHandler* ConstructHandler(TSRTPHandler* handler)
     {
         handler->m_initialized = 0;
         return handler;
     }
 
     /// <summary>TSRTPHandler::~TSRTPHandler(): shuts libsrtp down if this handler brought it up.</summary>
-    internal static void ow(TSRTPHandler* handler)
+    internal static void DestroyHandler(TSRTPHandler* handler)
     {
         if (handler->m_initialized != 0)
         {
@@ -55,7 +55,7 @@ internal static unsafe class Module1
     }
 
     /// <summary>TSRTPHandler::Initialize(): srtp_init; returns libsrtp's srtp_err_status_t.</summary>
-    internal static uint ox(TSRTPHandler* handler)
+    internal static uint InitializeHandler(TSRTPHandler* handler)
     {
         int status = srtp_init();
         if (status == 0)
@@ -66,7 +66,7 @@ internal static unsafe class Module1
     }
 
     /// <summary>msclr's delete of a string the marshal_context handed out.</summary>
-    internal static void pi(sbyte* ptr)
+    internal static void FreeString(sbyte* ptr)
     {
         if (ptr != null)
         {

@@ -15,7 +15,7 @@ namespace msclr.interop
     }
 
     /// <summary>
-    /// Releases _ptr through Module1.pi on both dispose paths.
+    /// Releases _ptr through Module1.FreeString on both dispose paths.
     /// </summary>
     internal class delete_me_wrapper : context_node_base, IDisposable
     {
@@ -23,7 +23,7 @@ namespace msclr.interop
 
         private unsafe void FreePointer()
         {
-            Module1.pi(_ptr);
+            Module1.FreeString(_ptr);
             // Keeps this object reachable until the native call has finished with _ptr.
             GC.KeepAlive(this);
         }
@@ -33,7 +33,7 @@ namespace msclr.interop
         {
             if (disposing)
             {
-                Module1.pi(_ptr);
+                Module1.FreeString(_ptr);
                 GC.KeepAlive(this);
             }
             else

@@ -25,7 +25,7 @@ namespace Lantedor.Security.Cryptography.SRTP
             {
                 // A failed allocation leaves the handler null, and every later call checks for
                 // null before use.
-                handler = memory != null ? Module1.ov(memory) : null;
+                handler = memory != null ? Module1.ConstructHandler(memory) : null;
                 constructed = true;
             }
             finally
@@ -54,7 +54,7 @@ namespace Lantedor.Security.Cryptography.SRTP
             if (pCppSRTPHandler != null)
             {
                 // Runs the native teardown before the memory is freed.
-                Module1.ow(pCppSRTPHandler);
+                Module1.DestroyHandler(pCppSRTPHandler);
                 Module1.delete(pCppSRTPHandler, 4u);
             }
             m_pCppSRTPHandler = null;
@@ -68,7 +68,7 @@ namespace Lantedor.Security.Cryptography.SRTP
             if (pCppSRTPHandler != null)
             {
                 // Converts the native result to SrtpResultCode; a missing handler reports Ok.
-                cppReturn = (SrtpResultCode)(int)Module1.ox(pCppSRTPHandler);
+                cppReturn = (SrtpResultCode)(int)Module1.InitializeHandler(pCppSRTPHandler);
             }
             // Keeps this object alive until the native call returns, so a finalizer cannot free
             // the handler mid-call.
