@@ -59,10 +59,10 @@ namespace Lantedor.Platform.Maps.Controls
 				if (map != null && mapEngine != null)
 				{
 					Guid mapIdentifier = map.EntityGuid;
-					List<IMapObjectView> list = new List<IMapObjectView>();
-					List<IMapObject> list2 = new List<IMapObject>();
-					bool flag = false;
-					bool flag2 = false;
+					List<IMapObjectView> newViews = new List<IMapObjectView>();
+					List<IMapObject> newMapObjects = new List<IMapObject>();
+					bool hasNewShape = false;
+					bool hasNewIdentityView = false;
 					foreach (IMapObject item in items)
 					{
 						Guid entityGuid = item.Guid;
@@ -71,30 +71,30 @@ namespace Lantedor.Platform.Maps.Controls
 						// also added only once.
 						if (!this.m_views.ContainsKey(entityGuid))
 						{
-							list2.Add(item);
+							newMapObjects.Add(item);
 							if (item is MOShape)
 							{
-								flag = true;
+								hasNewShape = true;
 							}
 						}
 					}
-					if (list2.Count > 0)
+					if (newMapObjects.Count > 0)
 					{
 						Guid mappingIdentifier = MappingHelper.GetMappingIdentifier(mapEngine);
 						MapContext mapContext = new MapContext(mapIdentifier, false, mappingIdentifier);
-						IList<IMapObjectView> list3 = this.m_mapService.CreateViews(list2, mapContext);
-						if (list3 != null)
+						IList<IMapObjectView> createdViews = this.m_mapService.CreateViews(newMapObjects, mapContext);
+						if (createdViews != null)
 						{
-							foreach (IMapObjectView mapObjectView in list3)
+							foreach (IMapObjectView mapObjectView in createdViews)
 							{
 								Guid id = mapObjectView.Id;
 								if (!this.m_views.ContainsKey(id))
 								{
-									list.Add(mapObjectView);
+									newViews.Add(mapObjectView);
 									this.m_views.TryAdd(id, mapObjectView);
 									if (mapObjectView is IIdentityItem)
 									{
-										flag2 = true;
+										hasNewIdentityView = true;
 									}
 								}
 								// The blocking and cluster checks run for every returned view,
@@ -119,11 +119,11 @@ namespace Lantedor.Platform.Maps.Controls
 					}
 					// The monitor filter is rebuilt only when an identity view was added, since
 					// only those affect which entities are watched.
-					if (flag2)
+					if (hasNewIdentityView)
 					{
 						this.UpdateEntityMonitorFilter();
 					}
-					foreach (IMapObject mapObject in list2)
+					foreach (IMapObject mapObject in newMapObjects)
 					{
 						IMapObjectView mapObjectView2;
 						if (this.m_views.TryGetValue(mapObject.Guid, out mapObjectView2) && mapObjectView2 is Cluster)
@@ -136,13 +136,13 @@ namespace Lantedor.Platform.Maps.Controls
 							}
 						}
 					}
-					if (list.Count > 0)
+					if (newViews.Count > 0)
 					{
-						TaskEx.FireAndForget(this.PrefetchViewsAsync(list));
+						TaskEx.FireAndForget(this.PrefetchViewsAsync(newViews));
 					}
 					// A new shape can block fields of view, so all fields of view are recalculated
 					// after the new views exist.
-					if (flag)
+					if (hasNewShape)
 					{
 						this.InvalidateFieldOfViews(null);
 					}
@@ -154,19 +154,19 @@ namespace Lantedor.Platform.Maps.Controls
 				this.m_LastUpdateTime.Text = "Time to refresh items: " + this.m_calculateItemTime.Elapsed.ToString();
 			}
 			CancellationTokenSource queryCancellationTokenSource = this.m_queryCancellationTokenSource;
-			bool flag3;
+			bool isQueryLive;
 			if (queryCancellationTokenSource == null)
 			{
-				flag3 = false;
+				isQueryLive = false;
 			}
 			else
 			{
 				CancellationToken token = queryCancellationTokenSource.Token;
-				flag3 = !token.IsCancellationRequested;
+				isQueryLive = !token.IsCancellationRequested;
 			}
-			// The busy flag is cleared only when this pass's token is still live. A cancelled pass
+			// The busy hasNewShape is cleared only when this pass's token is still live. A cancelled pass
 			// leaves it set for the query that replaced it.
-			if (flag3)
+			if (isQueryLive)
 			{
 				this.IsCalculatingItems = false;
 			}
@@ -176,9 +176,9 @@ namespace Lantedor.Platform.Maps.Controls
 		{
 			if (alarm != null)
 			{
-				bool flag = false;
+				bool zoomed = false;
 				IBOMap map = this.GetMap(this.MapId);
-				List<Guid> list = new List<Guid>
+				List<Guid> candidates = new List<Guid>
 				{
 					alarm.EntityGuid
 				};
@@ -188,33 +188,33 @@ namespace Lantedor.Platform.Maps.Controls
 				{
 					if (fields != null)
 					{
-						Guid guid = fields.GetValueOrDefault<Guid>("AlarmSourceGuid");
-						if (guid != Guid.Empty)
+						Guid alarmSourceGuid = fields.GetValueOrDefault<Guid>("AlarmSourceGuid");
+						if (alarmSourceGuid != Guid.Empty)
 						{
-							list.Add(guid);
+							candidates.Add(alarmSourceGuid);
 						}
 					}
 					HashSet<Guid> alarmAttachedEntities = MapFieldsCollectionHelper.GetAlarmAttachedEntities(this.m_proxy, alarm.EntityGuid);
 					if (alarmAttachedEntities != null)
 					{
-						list.AddRange(alarmAttachedEntities);
+						candidates.AddRange(alarmAttachedEntities);
 					}
 				}
 				// The first candidate linked from an object on the current map wins, in list
 				// order: the alarm, then its source, then attached entities.
 				if (map != null)
 				{
-					foreach (Guid attachedEntity in list)
+					foreach (Guid attachedEntity in candidates)
 					{
 						if (map.MapObjects.FirstOrDefault((Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities.IMapObject f) => f.Link.HasValue && f.Link == attachedEntity) != null)
 						{
 							this.ZoomOnEntity(new RequestedEntityContext(attachedEntity, fields, null));
-							flag = true;
+							zoomed = true;
 							break;
 						}
 					}
 				}
-				if (!flag)
+				if (!zoomed)
 				{
 					if (this.m_mapService.IsEntitySelectionPopupOpen)
 					{
@@ -222,22 +222,22 @@ namespace Lantedor.Platform.Maps.Controls
 					}
 					// With changeMapAutomatically set, the first area is picked with no prompt.
 					// Otherwise the user is asked to choose, which may return null.
-					IBOEntity selectedMap = changeMapAutomatically ? this.m_mapService.GetAreasFromEntities(list).FirstOrDefault<IBOEntity>() : this.m_mapService.SelectAreaFromEntities(list);
+					IBOEntity selectedMap = changeMapAutomatically ? this.m_mapService.GetAreasFromEntities(candidates).FirstOrDefault<IBOEntity>() : this.m_mapService.SelectAreaFromEntities(candidates);
 					if (selectedMap != null)
 					{
 						// The entity placed on the chosen area is recorded. If none matches,
 						// Guid.Empty is stored as the request.
-						Guid guid2 = Guid.Empty;
-						foreach (Guid guid3 in list)
+						Guid requestedEntityId = Guid.Empty;
+						foreach (Guid candidate in candidates)
 						{
-							IList<IBOEntity> areasFromEntity = this.m_mapService.GetAreasFromEntity(guid3);
+							IList<IBOEntity> areasFromEntity = this.m_mapService.GetAreasFromEntity(candidate);
 							if (areasFromEntity.Any<IBOEntity>() && areasFromEntity.FirstOrDefault((IBOEntity a) => a.EntityGuid.Equals(selectedMap.EntityGuid)) != null)
 							{
-								guid2 = guid3;
+								requestedEntityId = candidate;
 								break;
 							}
 						}
-						this.RequestedEntity = new RequestedEntityContext(guid2, fields, null);
+						this.RequestedEntity = new RequestedEntityContext(requestedEntityId, fields, null);
 						if (this.MapId == selectedMap.EntityGuid)
 						{
 							this.ZoomOnEntity(this.RequestedEntity);
@@ -374,8 +374,8 @@ namespace Lantedor.Platform.Maps.Controls
 		{
 			// MapLockChanged fires only when the combined state changes, for example when LockZoom
 			// turns on while LockDisplay is already on it does not fire.
-			bool flag = this.LockZoom || this.LockDisplay;
-			if (this.m_isMapLocked != flag)
+			bool isMapLocked = this.LockZoom || this.LockDisplay;
+			if (this.m_isMapLocked != isMapLocked)
 			{
 				EventHandler mapLockChanged = this.MapLockChanged;
 				if (mapLockChanged != null)
@@ -383,7 +383,7 @@ namespace Lantedor.Platform.Maps.Controls
 					mapLockChanged(this, EventArgs.Empty);
 				}
 			}
-			this.m_isMapLocked = flag;
+			this.m_isMapLocked = isMapLocked;
 		}
 
 		private void OnZoomChanged()

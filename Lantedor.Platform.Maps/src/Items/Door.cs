@@ -243,15 +243,15 @@ namespace Lantedor.Platform.Maps.Items
 
 		public override bool IsUpdateRequired(Lantedor.Synergis.Routables.Events.EventUpdateData updateData)
 		{
-			bool flag = base.IsUpdateRequired(updateData);
+			bool updateRequired = base.IsUpdateRequired(updateData);
 			if (updateData.EntityGuid == base.EntityId)
 			{
-				flag |= updateData.ValidFlag.HasFlag(Lantedor.Synergis.Common.Enumerations.ValidFlags.DoorCustomIcons);
-				flag |= updateData.ValidFlag.HasFlag(Lantedor.Synergis.Common.Enumerations.ValidFlags.AccessPointAlarms);
-				// A change in the custom icon is caught even when the update carries no icon flag.
-				flag |= (this.m_boDoor != null && this.m_boDoor.CustomIcon != this.m_customIconId);
+				updateRequired |= updateData.ValidFlag.HasFlag(Lantedor.Synergis.Common.Enumerations.ValidFlags.DoorCustomIcons);
+				updateRequired |= updateData.ValidFlag.HasFlag(Lantedor.Synergis.Common.Enumerations.ValidFlags.AccessPointAlarms);
+				// A change in the custom icon is caught even when the update carries no icon updateRequired.
+				updateRequired |= (this.m_boDoor != null && this.m_boDoor.CustomIcon != this.m_customIconId);
 			}
-			return flag;
+			return updateRequired;
 		}
 
 		public override System.Collections.Generic.IEnumerable<Lantedor.Epsilon.Common.Interfaces.Pages.PrefetchQueryData> Prefetch()

@@ -156,8 +156,8 @@ namespace Lantedor.Platform.Maps.Items
 
         public override bool IsUpdateRequired(EventUpdateData updateData)
         {
-            bool flag = base.IsUpdateRequired(updateData);
-            if (flag)
+            bool updateRequired = base.IsUpdateRequired(updateData);
+            if (updateRequired)
             {
                 return true;
             }
@@ -169,10 +169,10 @@ namespace Lantedor.Platform.Maps.Items
                 // new photo is picked up.
                 if (entity != null && entity.ThumbnailId != m_customIconId)
                 {
-                    flag = true;
+                    updateRequired = true;
                 }
             }
-            return flag;
+            return updateRequired;
         }
 
         public void ShowContent()

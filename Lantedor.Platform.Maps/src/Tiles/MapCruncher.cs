@@ -120,7 +120,7 @@ namespace Lantedor.Platform.Maps.Tiles {
                 var stride = source.PixelWidth * (source.Format.BitsPerPixel + 7) / 8;
                 var imageSize = stride * source.PixelHeight;
 
-                var b = true;
+                var isEmpty = true;
                 var pixels = new byte[imageSize];
                 source.CopyPixels(pixels, stride, 0);
 
@@ -128,12 +128,12 @@ namespace Lantedor.Platform.Maps.Tiles {
                 // black.
                 foreach(var aByte in pixels) {
                     if(aByte != 0) {
-                        b = false;
+                        isEmpty = false;
                         break;
                     }
                 }
 
-                return b;
+                return isEmpty;
             }
         }
 
