@@ -617,7 +617,7 @@ namespace Lantedor.Platform.Maps.Controls
 
             var viewAreaTemp = IsViewAreaValid(m_previousView.Center, map);
 
-            // MOG-4713 support old map and tile map data
+            // Support old map and tile map data
             // in case Esri that we need to convert on map load
             if (!viewAreaTemp && MapEngine.IsMapLoaded == false && MapEngine is IEsriEngine)
             {

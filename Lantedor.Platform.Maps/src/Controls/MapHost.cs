@@ -717,7 +717,7 @@ namespace Lantedor.Platform.Maps.Controls
         }
         #endregion
 
-        #region Properties Scale Indicator Features (DDF-9219)
+        #region Properties Scale Indicator Features
 
         /// <summary>
         /// Gets or sets whether the scale indicator is visible.

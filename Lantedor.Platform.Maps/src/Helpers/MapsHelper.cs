@@ -216,7 +216,7 @@ namespace Lantedor.Platform.Maps.Helpers
             try
             {
                 // NOTE:
-                // Load the version corresponding to the current bit size. MAP-34019, MAP-27548
+                // Load the version corresponding to the current bit size.
                 var folder = IntPtr.Size > 4 ? System.IO.Path.Combine(Lantedor.Synergis.Common.Config.Define.Product.InstallationFolder, "x64\\") : System.IO.Path.Combine(Lantedor.Synergis.Common.Config.Define.Product.InstallationFolder, "x86\\");
                 // The native library is loaded up front from the folder matching the process
                 // bitness. A failure is only logged and the class still initialises.
@@ -254,7 +254,7 @@ namespace Lantedor.Platform.Maps.Helpers
                     {
                         // The default is true, so auto scale stays on unless the setting
                         // explicitly parses as false.
-                        autoScaleEntities = value; // MAP-31608, there was a stackoverflow here, while fetching the current AutoScale value from the settings system.
+                        autoScaleEntities = value; // There was a stackoverflow here, while fetching the current AutoScale value from the settings system.
                     }
 
                     var minScaleSettings = advancedSettings.FirstOrDefault(x => string.Equals(x.Name, "Maps.MinScale", StringComparison.InvariantCultureIgnoreCase));
@@ -598,7 +598,7 @@ namespace Lantedor.Platform.Maps.Helpers
             MapItemBounds bounds;
             if (map.GeoReference != null && map.GeoReference.IsValid)
             {
-                //Compute overflowed top-left and bottom-right coordinates. (MAP-35907)
+                //Compute overflowed top-left and bottom-right coordinates.
                 var pxTopLeft = mapEngine.LogicalToPixel(new Point(-0.2, -0.2));
                 var pxTopRight = mapEngine.LogicalToPixel(new Point(1.2, -0.2));
                 var pxBottomRight = mapEngine.LogicalToPixel(new Point(1.2, 1.2));
@@ -1235,7 +1235,6 @@ namespace Lantedor.Platform.Maps.Helpers
         /// <summary>
         /// Returns logical list of all entities that are linked to an entity.
         /// Most of the time the list will contain only the entity itself, but for a device, it will also contain its logical parent.
-        /// Added to fix MAP-36484
         /// </summary>
         /// <param name="proxy">Proxy to fetch entities</param>
         /// <param name="entityId">Entity id to use</param>

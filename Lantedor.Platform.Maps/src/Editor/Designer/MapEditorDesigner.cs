@@ -450,8 +450,8 @@ namespace Lantedor.Platform.Maps.Editor.Designer
         /// The Lantedor map control takes the keyboard handling very seriously,
         /// to the point of preventing the controls keyboards handlers from
         /// ever getting invoked if they are in the visual tree of the map control.
-        /// This is a known issue in the Lantedor Map Control and was noted ticket #89273.
-        /// The workaround suggested in this ticket is to subclass the Lantedor Map Control
+        /// This is a known issue in the Lantedor Map Control.
+        /// The workaround suggested for it is to subclass the Lantedor Map Control
         /// and implement the OnKeyDown handler with the original implementation as well as
         /// a method we could inherit from. Not only does this mean that we’ll not
         /// have to copy-paste code all over the place but it also means that other Map Classes

@@ -142,7 +142,6 @@ namespace Lantedor.Platform.Maps.Layers.Visual
             {
                 if (isVisible)
                 {
-                    // Mantis-20833
                     if (Visibility == Visibility.Visible)
                     {
                         var points = GetPoints();
