@@ -225,8 +225,8 @@ namespace Lantedor.Platform.Maps.Items
 					return;
 				}
 				System.Windows.Point point = new System.Windows.Point(smartClickPosition.X, smartClickPosition.Y);
-				double top = (double)System.Windows.Controls.Canvas.GetTop(this);
-				double left = (double)System.Windows.Controls.Canvas.GetLeft(this);
+				double top = System.Windows.Controls.Canvas.GetTop(this);
+				double left = System.Windows.Controls.Canvas.GetLeft(this);
 				System.Windows.Point position = new System.Windows.Point(point.X - left, point.Y - top);
 				this.m_fovAdorner.MovePtzToPixelCoordinates(position, smartClickPosition);
 			}

@@ -36,7 +36,7 @@ namespace Lantedor.Platform.Maps.Items
         {
             // Pin's own default style key makes the theme style for Pin apply.
             FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(Pin), 
-                (PropertyMetadata)new FrameworkPropertyMetadata((object)typeof(Pin)));
+                new FrameworkPropertyMetadata(typeof(Pin)));
         }
 
         public Pin()
