@@ -790,8 +790,7 @@ namespace Lantedor.Platform.Maps.Controls
 
                     if (map != null)
                     {
-                        var selected = SmartClickHandler.OnSmartClick(m_workspace, GetViews(), smartClickPosition, map, MapEngine, this);
-                        return selected;
+                        return SmartClickHandler.OnSmartClick(m_workspace, GetViews(), smartClickPosition, map, MapEngine, this);
                     }
                 }
             }

@@ -695,8 +695,7 @@ namespace Lantedor.Platform.Maps.Controls
             }
             else
             {
-                var activeLayers = new List<Guid>();
-                return activeLayers;
+                return new List<Guid>();
             }
         }
 

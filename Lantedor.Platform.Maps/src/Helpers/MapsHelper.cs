@@ -472,8 +472,7 @@ namespace Lantedor.Platform.Maps.Helpers
         {
             if (mapItem == null)
             {
-                IList<Control> _menuItems = new List<Control>();
-                return _menuItems;
+                return new List<Control>();
             }
 
             return BuildMenuItems(workspace, mapInstance, mapItem, entity, mapItem.Location);

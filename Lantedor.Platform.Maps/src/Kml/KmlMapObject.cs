@@ -236,8 +236,7 @@ namespace Lantedor.Platform.Maps.Kml
 
         public string GetDebugSummary()
         {
-            var builder = "KmlMapObject " + m_layerName;
-            return builder;
+            return "KmlMapObject " + m_layerName;
         }
 
         private void OnInvalidated()

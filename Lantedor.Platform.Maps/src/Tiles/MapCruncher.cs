@@ -504,8 +504,7 @@ namespace Lantedor.Platform.Maps.Tiles {
             this.m_lastProgress = 0;
 
             this.OnStarted();
-            var retval = await this.StartCrunchingTasks(m_crunchQueue);
-            return retval;
+            return await this.StartCrunchingTasks(m_crunchQueue);
         }
 
         /// <summary>
