@@ -68,7 +68,7 @@ public class TileContent : Content, ITileContent, IContent, System.ICloneable, I
   {
     // The current instance is filled in place and returned as the deserialized result.
     this.ApplySerializationData(obj as TileContent.TileContentSerializationData);
-    return (object) this;
+    return this;
   }
 
   public virtual void EvaluateCommand(IWorkspaceCommand command, EvaluateCommandEventArgs args) => this.m_commandHandlerCollection.EvaluateCommand(command, args);
@@ -78,8 +78,8 @@ public class TileContent : Content, ITileContent, IContent, System.ICloneable, I
   public override object SerializeSurrogate()
   {
     TileContent.TileContentSerializationData serializationData = new TileContent.TileContentSerializationData();
-    this.FillSerializationData((Content.ContentSerializationData) serializationData);
-    return (object) serializationData;
+    this.FillSerializationData(serializationData);
+    return serializationData;
   }
 
   public virtual void SetupSequencing()
@@ -97,7 +97,7 @@ public class TileContent : Content, ITileContent, IContent, System.ICloneable, I
     Action<IWorkspaceCommand, EvaluateCommandEventArgs> evaluateCommand,
     Action<IWorkspaceCommand, ExecuteCommandEventArgs> executeCommand)
   {
-    this.m_commandHandlerCollection.Add((ICommandHandler) new Lantedor.Synergis.Windows.Data.Commands.CommandHandler(commandId, evaluateCommand, executeCommand));
+    this.m_commandHandlerCollection.Add(new Lantedor.Synergis.Windows.Data.Commands.CommandHandler(commandId, evaluateCommand, executeCommand));
   }
 
   protected virtual void AddCommandHandlers()
@@ -162,7 +162,7 @@ public class TileContent : Content, ITileContent, IContent, System.ICloneable, I
     {
       IOptionsExtension optionsExtension = this.Workspace.Options["General"];
       if (optionsExtension != null)
-        this.m_dwellTime = TimeSpan.FromSeconds((double) (int) optionsExtension[("EntityCyclingDwellTime")]);
+        this.m_dwellTime = TimeSpan.FromSeconds((int) optionsExtension[("EntityCyclingDwellTime")]);
     }
     // Handlers are added after base initialization and the dwell time are settled.
     this.AddCommandHandlers();

@@ -33,7 +33,7 @@ public abstract class ContentBuilderExtensionBase : IContentBuilderExtension, IW
 
   public Lantedor.Epsilon.Common.Interfaces.Workspace.IWorkspace Workspace { get; private set; }
 
-  public virtual Type GetObjectType(string objectTypeName) => (Type) null;
+  public virtual Type GetObjectType(string objectTypeName) => null;
 
   public void Initialize(Lantedor.Workspace.IWorkspace workspace)
   {
@@ -45,7 +45,7 @@ public abstract class ContentBuilderExtensionBase : IContentBuilderExtension, IW
     if (!((Lantedor.Workspace.IWorkspace) this.Workspace).IsInitialized)
       this.Workspace.Initialized += new EventHandler<InitializedEventArgs>(this.OnWorkspaceInitialized);
     else
-      this.OnWorkspaceInitialized((object) this, (InitializedEventArgs) null);
+      this.OnWorkspaceInitialized(this, null);
     // The proxy and the subclass Initialize hook come after the service hook is wired.
     this.Initialize(this.Workspace.Proxy);
   }
@@ -79,10 +79,10 @@ public abstract class ContentBuilderExtensionBase : IContentBuilderExtension, IW
       return this.Build((DataRow) input);
     // Dictionaries go to the same enumerable overload as other sequences.
     if (input is IDictionary<string, object>)
-      return this.Build((IEnumerable) (IDictionary<string, object>) input);
+      return this.Build((IEnumerable) input);
     if (input is IEnumerable)
       return this.Build((IEnumerable) input);
-    return (ITileContentGroup) null;
+    return null;
   }
 
   protected virtual void Initialize()
@@ -93,7 +93,7 @@ public abstract class ContentBuilderExtensionBase : IContentBuilderExtension, IW
   {
     // An id with no matching entity yields null rather than an exception.
     IBOEntity entity1 = this.Proxy.EntityManager.GetEntity<IBOEntity>(entity);
-    return entity1 != null ? this.Build(entity1) : (ITileContentGroup) null;
+    return entity1 != null ? this.Build(entity1) : null;
   }
 
   protected virtual ITileContentGroup Build(IBOEntity entity)
@@ -107,7 +107,7 @@ public abstract class ContentBuilderExtensionBase : IContentBuilderExtension, IW
     if (string.IsNullOrEmpty(fieldFromEntityType))
       return this.BuildSpecialized(entity);
     FieldsCollection data = new FieldsCollection(1);
-    data.Add(fieldFromEntityType, (object) entityGuid);
+    data.Add(fieldFromEntityType, entityGuid);
     return this.Build(data);
   }
 
@@ -133,9 +133,9 @@ public abstract class ContentBuilderExtensionBase : IContentBuilderExtension, IW
     return this.Build(data);
   }
 
-  protected virtual ITileContentGroup Build(FieldsCollection data) => (ITileContentGroup) null;
+  protected virtual ITileContentGroup Build(FieldsCollection data) => null;
 
-  protected virtual ITileContentGroup Build(IEnumerable data) => (ITileContentGroup) null;
+  protected virtual ITileContentGroup Build(IEnumerable data) => null;
 
   protected IEntityContentGroup BuildSourceEntityContent(FieldsCollection fields) => this.BuildSourceEntityContent(fields, "SourceEntityGuid");
 
@@ -150,12 +150,12 @@ public abstract class ContentBuilderExtensionBase : IContentBuilderExtension, IW
       // instead.
       if (entity is IBOAccessPoint boAccessPoint)
         valueOrDefault = boAccessPoint.GetParentAPG();
-      return this.m_contentBuilderService.Build((object) valueOrDefault, ContentTypes.Entity) as IEntityContentGroup;
+      return this.m_contentBuilderService.Build(valueOrDefault, ContentTypes.Entity) as IEntityContentGroup;
     }
-    return (IEntityContentGroup) null;
+    return null;
   }
 
-  protected virtual ITileContentGroup BuildSpecialized(IBOEntity boEntity) => (ITileContentGroup) null;
+  protected virtual ITileContentGroup BuildSpecialized(IBOEntity boEntity) => null;
 
   public virtual IList<ITileContent> BuildSubContents(
     Guid source,
@@ -164,8 +164,8 @@ public abstract class ContentBuilderExtensionBase : IContentBuilderExtension, IW
     out ITileContent current)
   {
     // By default there are no sub contents: an empty list, never null, and no current content.
-    current = (ITileContent) null;
-    return (IList<ITileContent>) new List<ITileContent>();
+    current = null;
+    return new List<ITileContent>();
   }
 
   public virtual void FillPrefetchQuery(IEntityQuery query, Guid entity, int queryId)
