@@ -585,7 +585,7 @@ namespace Lantedor.Synergis.Tiles
 
     private void AppendContextualActions()
     {
-      int num;
+      int insertIndex;
 
       // Remove previous ones
       foreach (Control item in new List<Control>(EnumerableExtras.Cast<Control>(m_cmsMenu.Items)))
@@ -621,7 +621,7 @@ namespace Lantedor.Synergis.Tiles
 
       // Rebuild
       IList<MenuItem> menu;
-      num = 0;
+      insertIndex = 0;
       var cas = Workspace.Services.Get<IContextualActionsService>();
       if (cas is not null)
       {
@@ -631,7 +631,7 @@ namespace Lantedor.Synergis.Tiles
         menu = cas.BuildMenuItems(context, int.MinValue, -1);
         foreach (MenuItem item in menu)
         {
-          m_cmsMenu.Items.Insert(num++, item);
+          m_cmsMenu.Items.Insert(insertIndex++, item);
           m_contextualActions.Add(item);
         }
 
@@ -641,22 +641,22 @@ namespace Lantedor.Synergis.Tiles
           // Actions with priority 0 and above go just above the item before m_menuClearTile, which
           // is the separator. For example, with m_menuClearTile at index 9 they are inserted from
           // index 8 on, pushing the separator down.
-          num = m_cmsMenu.Items.IndexOf(m_menuClearTile) - 1;
-          if (num < 0)
+          insertIndex = m_cmsMenu.Items.IndexOf(m_menuClearTile) - 1;
+          if (insertIndex < 0)
           {
-            num = 0;
+            insertIndex = 0;
           }
 
           foreach (MenuItem item in menu)
           {
-            m_cmsMenu.Items.Insert(num++, item);
+            m_cmsMenu.Items.Insert(insertIndex++, item);
             m_contextualActions.Add(item);
           }
         }
       }
 
       // Rebuild plugins' menu items.
-      num = 0;
+      insertIndex = 0;
       // Plugin items are inserted from index 0 again, so they end up above the contextual actions
       // added earlier.
       foreach (KeyValuePair<Control, IList<Control>> action in m_pluginMenuItems)
@@ -706,7 +706,7 @@ namespace Lantedor.Synergis.Tiles
             }
           }
 
-          m_cmsMenu.Items.Insert(num++, action.Key);
+          m_cmsMenu.Items.Insert(insertIndex++, action.Key);
         }
       }
 

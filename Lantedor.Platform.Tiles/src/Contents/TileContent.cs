@@ -127,29 +127,29 @@ public class TileContent : Content, ITileContent, IContent, System.ICloneable, I
     // blank titles rather than ones from an earlier entity.
     this.Title = string.Empty;
     this.FullPathTitle = string.Empty;
-    Guid valueOrDefault = this.GetValueOrDefault<Guid>(entity);
-    if (valueOrDefault == Guid.Empty || this.Proxy == null)
+    Guid entityGuid = this.GetValueOrDefault<Guid>(entity);
+    if (entityGuid == Guid.Empty || this.Proxy == null)
       return;
-    IBOEntity entity1 = this.Proxy.EntityManager.GetEntity<IBOEntity>(valueOrDefault);
-    if (entity1 == null)
+    IBOEntity boEntity = this.Proxy.EntityManager.GetEntity<IBOEntity>(entityGuid);
+    if (boEntity == null)
       return;
-    string name = entity1.Name;
+    string name = boEntity.Name;
     this.Title = name;
     this.FullPathTitle = name;
-    this.LogicalId = entity1.LogicalID;
+    this.LogicalId = boEntity.LogicalID;
     // Only hierarchical entity types can get a full path; other types keep the plain name as
     // FullPathTitle.
-    if (!Define.GlobalTypes.HierarchichalEntityTypes.Contains(entity1.Type))
+    if (!Define.GlobalTypes.HierarchichalEntityTypes.Contains(boEntity.Type))
       return;
     IOptionsExtension optionsExtension = this.Workspace.Options["Visuals"];
     // A missing "Visuals" extension means the plain name is kept; the stored value is cast
     // directly to bool.
-    bool flag = optionsExtension != null && (bool) optionsExtension[("DisplayFullEntityName")];
+    bool displayFullEntityName = optionsExtension != null && (bool) optionsExtension[("DisplayFullEntityName")];
     // Not awaited, so FullPathTitle and AllPaths change later, after this method has returned,
     // replacing the plain name set above.
-    if (flag)
+    if (displayFullEntityName)
 #pragma warning disable CS4014
-      this.ExtractFullPathAsync(valueOrDefault);
+      this.ExtractFullPathAsync(entityGuid);
 #pragma warning restore CS4014
   }
 
@@ -170,9 +170,9 @@ public class TileContent : Content, ITileContent, IContent, System.ICloneable, I
 
   private async Task ExtractFullPathAsync(Guid id)
   {
-    FullPathResult resultAsync = await EntityHelper.DetermineFullPathTitleAsync(this.Proxy, id, true);
-    this.FullPathTitle = resultAsync.FullPath;
-    this.AllPaths = resultAsync.AllPaths;
+    FullPathResult fullPathResult = await EntityHelper.DetermineFullPathTitleAsync(this.Proxy, id, true);
+    this.FullPathTitle = fullPathResult.FullPath;
+    this.AllPaths = fullPathResult.AllPaths;
   }
 
   [DataContract(Name = "TileContent", Namespace = "Lantedor.Synergis.Tiles.Contents")]

@@ -62,17 +62,17 @@ public abstract class ContentBuilderExtensionBase : IContentBuilderExtension, IW
   /// </summary>
   public virtual ITileContentGroup Build(object input)
   {
-    FieldsCollection input1 = input as FieldsCollection;
-    if (input1 != null)
-      return this.Build(input1);
+    FieldsCollection fields = input as FieldsCollection;
+    if (fields != null)
+      return this.Build(fields);
     if (input is Guid)
     {
       Guid entity = (Guid) input;
       return this.Build(entity);
     }
-    IBOEntity entity1 = input as IBOEntity;
-    if (entity1 != null)
-      return this.Build(entity1);
+    IBOEntity boEntity = input as IBOEntity;
+    if (boEntity != null)
+      return this.Build(boEntity);
     if (input is DataRowView)
       return this.Build((DataRowView) input);
     if (input is DataRow)
@@ -92,8 +92,8 @@ public abstract class ContentBuilderExtensionBase : IContentBuilderExtension, IW
   protected virtual ITileContentGroup Build(Guid entity)
   {
     // An id with no matching entity yields null rather than an exception.
-    IBOEntity entity1 = this.Proxy.EntityManager.GetEntity<IBOEntity>(entity);
-    return entity1 != null ? this.Build(entity1) : null;
+    IBOEntity boEntity = this.Proxy.EntityManager.GetEntity<IBOEntity>(entity);
+    return boEntity != null ? this.Build(boEntity) : null;
   }
 
   protected virtual ITileContentGroup Build(IBOEntity entity)
@@ -141,16 +141,16 @@ public abstract class ContentBuilderExtensionBase : IContentBuilderExtension, IW
 
   protected IEntityContentGroup BuildSourceEntityContent(FieldsCollection fields, string sourceField)
   {
-    Guid valueOrDefault = fields.GetValueOrDefault<Guid>(sourceField);
+    Guid sourceEntityGuid = fields.GetValueOrDefault<Guid>(sourceField);
     // A missing or empty source id, or a service not yet obtained, yields null.
-    if (this.m_contentBuilderService != null && valueOrDefault != Guid.Empty)
+    if (this.m_contentBuilderService != null && sourceEntityGuid != Guid.Empty)
     {
-      IBOEntity entity = this.Proxy.EntityManager.GetEntity<IBOEntity>(valueOrDefault);
+      IBOEntity entity = this.Proxy.EntityManager.GetEntity<IBOEntity>(sourceEntityGuid);
       // An access point is replaced by the id from GetParentAPG, so content is built for that
       // instead.
       if (entity is IBOAccessPoint boAccessPoint)
-        valueOrDefault = boAccessPoint.GetParentAPG();
-      return this.m_contentBuilderService.Build(valueOrDefault, ContentTypes.Entity) as IEntityContentGroup;
+        sourceEntityGuid = boAccessPoint.GetParentAPG();
+      return this.m_contentBuilderService.Build(sourceEntityGuid, ContentTypes.Entity) as IEntityContentGroup;
     }
     return null;
   }
@@ -176,9 +176,9 @@ public abstract class ContentBuilderExtensionBase : IContentBuilderExtension, IW
   {
     if (data == null || string.IsNullOrEmpty(field) || !data.Contains(field))
       return false;
-    object obj = data[field];
+    object fieldValue = data[field];
     // Only a boxed non-empty Guid counts; the same id stored as a string does not.
-    return obj is Guid && (Guid) obj != Guid.Empty;
+    return fieldValue is Guid && (Guid) fieldValue != Guid.Empty;
   }
 
   protected virtual void OnWorkspaceInitialized(object sender, InitializedEventArgs e) => this.m_contentBuilderService = this.Workspace.Services.Get<ITileContentBuilderService>();
