@@ -287,11 +287,10 @@ namespace Lantedor.Synergis.Tiles.Helpers
         public static bool IsValidDragSource(DependencyObject ctl, DependencyObject dragSource)
         {
             // Prevent dropping onto yourself or your children
-            DependencyObject dragSource2 = dragSource;
             // A null drag source is always accepted.
-            if (dragSource2 != null)
+            if (dragSource != null)
             {
-                var iter = dragSource2;
+                var iter = dragSource;
                 // Walks from the drag source up its visual parents. ctl is rejected if it is the
                 // source itself or any ancestor of it.
                 while (iter != null)
