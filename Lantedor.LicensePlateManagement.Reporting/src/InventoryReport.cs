@@ -421,7 +421,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
         /// </summary>
         protected override void MergeQueryResult(ReportQueryResultReceivedEventArgs e)
         {
-            var autoVuData = (AutoVuDataSet)(object)e.Result;
+            var autoVuData = (AutoVuDataSet)e.Result;
 
             if (autoVuData.Reads != null)
             {

@@ -12,7 +12,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu;
 /// </summary>
 internal sealed class PatrollerFilterConfig : EntityFilterConfig
 {
-  public override IEntityTypeCollectionData EntityTypes => (IEntityTypeCollectionData) new EntityTypeCollectionData()
+  public override IEntityTypeCollectionData EntityTypes => new EntityTypeCollectionData()
   {
     EntityType.Patroller
   };
@@ -23,7 +23,7 @@ internal sealed class PatrollerFilterConfig : EntityFilterConfig
   /// </summary>
   public override bool IsCheckable => false;
 
-  public override IList<EntityType> SelectableEntityTypes => (IList<EntityType>) new List<EntityType>()
+  public override IList<EntityType> SelectableEntityTypes => new List<EntityType>()
   {
     EntityType.Patroller
   };
