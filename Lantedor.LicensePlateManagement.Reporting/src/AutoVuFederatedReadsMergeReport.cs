@@ -88,8 +88,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
         public override Lantedor.Synergis.Common.Interfaces.Reporting.IField CreateField(string fieldName)
         {
             var field = BuildField(Workspace, fieldName);
-            var result = field ?? base.CreateField(fieldName);
-            return result;
+            return field ?? base.CreateField(fieldName);
         }
 
         /// <summary>
