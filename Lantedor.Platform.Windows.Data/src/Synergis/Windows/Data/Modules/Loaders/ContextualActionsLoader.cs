@@ -49,8 +49,7 @@ namespace Lantedor.Synergis.Windows.Data.Modules.Loaders
         protected override IContextualAction Create(Type type)
         {
             // Adds nothing to the base creation; the result is returned as is, null included.
-            IContextualAction result = base.Create(type);
-            return result;
+            return base.Create(type);
         }
 
         /// <inheritdoc />
