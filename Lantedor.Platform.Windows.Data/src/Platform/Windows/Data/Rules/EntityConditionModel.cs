@@ -61,25 +61,25 @@ namespace Lantedor.Platform.Windows.Data.Rules
         {
             // Only entity field descriptors carry entity types; for other descriptors
             // SelectableEntityTypes stays unset.
-            if (field is EntityFieldDescriptor field2)
+            if (field is EntityFieldDescriptor entityField)
             {
                 // Related cardholder and related visitor fields also accept cardholder groups,
                 // each added with its own byte payload, before the selectable set is copied.
-                if (field2.EntityTypes.Contains(EntityType.RelatedCardholders))
+                if (entityField.EntityTypes.Contains(EntityType.RelatedCardholders))
                 {
                     // This casts to the writable collection, so the descriptor's own type list
                     // gains the group entry, not just this model's copy.
-                    var i = (IEntityTypeCollection)field2.EntityTypes;
+                    var i = (IEntityTypeCollection)entityField.EntityTypes;
                     i.Add(EntityType.CardholderGroup, new byte[] { 1 });
                 }
-                if (field2.EntityTypes.Contains(EntityType.RelatedVisitors))
+                if (entityField.EntityTypes.Contains(EntityType.RelatedVisitors))
                 {
-                    var i = (IEntityTypeCollection)field2.EntityTypes;
+                    var i = (IEntityTypeCollection)entityField.EntityTypes;
                     i.Add(EntityType.CardholderGroup, new byte[] { 4 });
                 }
 
                 // The copy is taken after the group types are added, so it includes them.
-                SelectableEntityTypes = new EntityTypeCollectionData(field2.EntityTypes);
+                SelectableEntityTypes = new EntityTypeCollectionData(entityField.EntityTypes);
             }
         }
 

@@ -373,10 +373,10 @@ namespace Lantedor.Synergis.Windows.Data.EntityRelations
             if (!HasAccess(parent, child))
                 return false;
 
-            // The name says the opposite of what the value means: true means the user holds at
-            // least Manage access on the child, and that becomes the result.
-            bool insufficientRights = Proxy.SecurityManager.AreAccessLevelsOnLoggedOnUserSufficient(EntityAccessLevel.Manage, child.EntityGuid);
-            return insufficientRights;
+            // True means the user holds at least Manage access on the child, and that becomes the
+            // result.
+            bool sufficientRights = Proxy.SecurityManager.AreAccessLevelsOnLoggedOnUserSufficient(EntityAccessLevel.Manage, child.EntityGuid);
+            return sufficientRights;
         }
 
         /// <summary>

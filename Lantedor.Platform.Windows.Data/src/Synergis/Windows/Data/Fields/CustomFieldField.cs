@@ -149,10 +149,10 @@ namespace Lantedor.Synergis.Windows.Data.Fields
             base.CloneCore(source);
 
             // Throws InvalidCastException if the source is not a CustomFieldField.
-            CustomFieldField source2 = (CustomFieldField)source;
-            this.Icon = source2.Icon;
-            this.Title = source2.Title;
-            this.CustomField = source2.CustomField;
+            CustomFieldField customFieldSource = (CustomFieldField)source;
+            this.Icon = customFieldSource.Icon;
+            this.Title = customFieldSource.Title;
+            this.CustomField = customFieldSource.CustomField;
         }
 
         /// <summary>
