@@ -499,7 +499,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                 allowedTypes.Add(EntityType.LprCamera);
 
                 AppendErrorIfSelectedEntityLowerThanSpecifiedVersion(includedEntities, excludedEntities, allowedTypes, Lantedor.LicensePlateManagement.Common.FeatureFlags.FeatureVersions.AdvancedTimestampHitsReportMinimumVersion,
-                     string.Format(TLanguage.GetString((Int32)17390), TLanguage.GetString((Int32)201338231)));
+                     string.Format(TLanguage.GetString(17390), TLanguage.GetString(201338231)));
             }
 
             if (lprHitsReportFilter.EnhancedCriterias != null && lprHitsReportFilter.EnhancedCriterias.Any())
@@ -534,7 +534,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                 allowedTypes.Add(EntityType.LprCamera);
 
                 AppendErrorIfSelectedEntityLowerThanSpecifiedVersion(includedEntities, excludedEntities, allowedTypes, Lantedor.LicensePlateManagement.Common.FeatureFlags.FeatureVersions.EnhancedReportSearchMinimumVersion,
-                     string.Format(TLanguage.GetString((Int32)17390), TLanguage.GetString((Int32)17235)));
+                     string.Format(TLanguage.GetString(17390), TLanguage.GetString(17235)));
             }
 
             // The version errors appended above are thrown here, before the query is sent. A
@@ -627,17 +627,17 @@ namespace Lantedor.Synergis.Reporting.AutoVu
             // add on top of the default commands
             base.InsertDefaultCommands();
 
-            var commandProtect = new ReportCommand(this, Sentinel.Resources.ImageProvider.GetImageSource(Sentinel.Common.Enumerations.Images.SmallImage.Protected), TLanguage.GetString((Int32)4591));
+            var commandProtect = new ReportCommand(this, Sentinel.Resources.ImageProvider.GetImageSource(Sentinel.Common.Enumerations.Images.SmallImage.Protected), TLanguage.GetString(4591));
             commandProtect.EvaluateCanExecute += OnCommandProtectCanExecute;
             commandProtect.Executed += OnCommandProtectExecuted;
             AddCommand(commandProtect);
 
-            var commandUnprotect = new ReportCommand(this, Sentinel.Resources.ImageProvider.GetImageSource(Sentinel.Common.Enumerations.Images.SmallImage.Unprotected), TLanguage.GetString((Int32)4592));
+            var commandUnprotect = new ReportCommand(this, Sentinel.Resources.ImageProvider.GetImageSource(Sentinel.Common.Enumerations.Images.SmallImage.Unprotected), TLanguage.GetString(4592));
             commandUnprotect.EvaluateCanExecute += OnCommandUnprotectCanExecute;
             commandUnprotect.Executed += OnCommandUnprotectExecuted;
             AddCommand(commandUnprotect);
 
-            var commandDeleteLPRHit = new ReportCommand(this, Sentinel.Resources.ImageProvider.GetImageSource(Sentinel.Common.Enumerations.Images.SmallImage.Delete), TLanguage.GetString((Int32)12823));
+            var commandDeleteLPRHit = new ReportCommand(this, Sentinel.Resources.ImageProvider.GetImageSource(Sentinel.Common.Enumerations.Images.SmallImage.Delete), TLanguage.GetString(12823));
             commandDeleteLPRHit.EvaluateCanExecute += OnCommandDeleteHitCanExecute;
             commandDeleteLPRHit.Executed += OnCommandDeleteHitExecuted;
             AddCommand(commandDeleteLPRHit);

@@ -459,12 +459,12 @@ namespace Lantedor.Synergis.Reporting.AutoVu
 
             // Commands are created after the base commands, so they appear after them in the
             // toolbar.
-            m_enforceCommand = new ReportCommand(this, (ImageSource)ImageProvider.GetImageSource(Images.SmallImage.EnforceVehicleInViolation), TLanguage.GetString(8099));
+            m_enforceCommand = new ReportCommand(this, ImageProvider.GetImageSource(Images.SmallImage.EnforceVehicleInViolation), TLanguage.GetString(8099));
             m_enforceCommand.EvaluateCanExecute += OnCommandEnforceCanExecute;
             m_enforceCommand.Executed += OnCommandEnforceExecuted;
             AddCommand(m_enforceCommand);
 
-            m_closeCommand = new ReportCommand(this, (ImageSource)ImageProvider.GetImageSource(Images.SmallImage.StopSmall), TLanguage.GetString(15935));
+            m_closeCommand = new ReportCommand(this, ImageProvider.GetImageSource(Images.SmallImage.StopSmall), TLanguage.GetString(15935));
             m_closeCommand.EvaluateCanExecute += OnCommandForceCloseSessionsCanExecute;
             m_closeCommand.Executed += OnCommandForceCloseSessionsExecute;
             AddCommand(m_closeCommand);

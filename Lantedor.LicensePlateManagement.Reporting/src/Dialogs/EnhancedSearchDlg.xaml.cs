@@ -167,7 +167,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Dialogs
 
                 // Once the first group is gone, the next group becomes first and its top operator
                 // combo is hidden, since nothing comes before it to combine with.
-                ListBoxItem lbi = ((ListBox)DependencyObjectHelper.FindFirstVisualChildOfType<ListBox>(this)).FindFirstVisualChildOfType<ListBoxItem>();
+                ListBoxItem lbi = DependencyObjectHelper.FindFirstVisualChildOfType<ListBox>(this).FindFirstVisualChildOfType<ListBoxItem>();
 
                 if (EnhancedCriteriaList.Count > 0)
                 {
@@ -187,7 +187,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.Dialogs
                 }
                 else
                 {
-                    ((ListBoxItem)((ListBox)DependencyObjectHelper.FindFirstVisualChildOfType<ListBox>(this))
+                    ((ListBoxItem)DependencyObjectHelper.FindFirstVisualChildOfType<ListBox>(this)
                                   .FindVisualChildren<ListBox>().ElementAt(rootIndex)
                                   .FindFirstVisualChildOfType<ListBoxItem>()).FindVisualChildren<ComboBox>().First(x => (string)x.Tag == "ExpressionType").
                                                                               Visibility = Visibility.Visible;
