@@ -628,7 +628,7 @@ namespace TelroTo.Core
             }
 
             // Only mandatory updates for now.
-            var mandatoryGusUpdates = updates.Where(x => (int)x.Type == 100000 || (int)x.Type == 100001);
+            var mandatoryGusUpdates = updates.Where(x => x.Type == UpdateType.LorleTro || x.Type == UpdateType.LantedorSelfUpdater);
             if (!mandatoryGusUpdates.Any())
             {
                 return;
@@ -765,7 +765,7 @@ namespace TelroTo.Core
 
             // The master itself must not have a pending update of type 100000. If it does, no
             // slave update is sent.
-            var needToUpdateGus = legacyMasterGus?.Updates?.FirstOrDefault(x => (int)x.Type == 100000);
+            var needToUpdateGus = legacyMasterGus?.Updates?.FirstOrDefault(x => x.Type == UpdateType.LorleTro);
 
             if (needToUpdateGus != null)
             {
@@ -783,7 +783,7 @@ namespace TelroTo.Core
 
                 // A slave with a pending mandatory GUS update must select the update service, and
                 // only that. Its other products can be updated only afterwards.
-                if (gus.Updates.Any(x => (int)x.Type == 100000))
+                if (gus.Updates.Any(x => x.Type == UpdateType.LorleTro))
                 {
                     if (!slave.ProductUpdateInformations.ProductUpdateInformation.Any(x => x.Type == GpackItemType.LorleTro))
                     {
