@@ -7,11 +7,11 @@ using TelroTo.Modules.Core.Models;
 using TelroTo.Modules.SystemReporting.Business.Models;
 using TelroTo.Modules.SystemReporting.Models;
 using ArchiverStatsReportSettingsV1 = TelroTo.Modules.SystemReporting.Managers.Models.Settings.Serialization.V1.ArchiverStatsReportSettings;
-using DataCollectionSettings = TelroTo.Modules.SystemReporting.Managers.Models.Settings.Serialization.V1.DataCollectionSettings;
-using DataCollectionLogEntry = TelroTo.Modules.SystemReporting.Managers.Models.Settings.Serialization.V1.DataCollectionLogEntry;
+using DataCollectionSettingsV1 = TelroTo.Modules.SystemReporting.Managers.Models.Settings.Serialization.V1.DataCollectionSettings;
+using DataCollectionLogEntryV1 = TelroTo.Modules.SystemReporting.Managers.Models.Settings.Serialization.V1.DataCollectionLogEntry;
 using DiagnosticReportSettingsV1 = TelroTo.Modules.SystemReporting.Managers.Models.Settings.Serialization.V1.DiagnosticReportSettings;
-using DataCollectionSettingsV1 = TelroTo.Modules.SystemReporting.Models.DataCollectionSettings;
-using DataCollectionLogEntryV1 = TelroTo.Modules.SystemReporting.Models.DataCollectionLogEntry;
+using DataCollectionSettings = TelroTo.Modules.SystemReporting.Models.DataCollectionSettings;
+using DataCollectionLogEntry = TelroTo.Modules.SystemReporting.Models.DataCollectionLogEntry;
 using Product = TelroTo.Modules.Core.Models.Product;
 using MachineReportSettingsV1 = TelroTo.Modules.SystemReporting.Managers.Models.Settings.Serialization.V1.MachineReportSettings;
 using InventoryReportSettingsV1 = TelroTo.Modules.SystemReporting.Managers.Models.Settings.Serialization.V1.InventoryReportSettings;
@@ -136,10 +136,10 @@ namespace TelroTo.Modules.SystemReporting.AutoMapper
             // Here absent values do not keep a default: a missing flag becomes false and a missing
             // interval becomes zero minutes, so a stored 15 gives a 15-minute span and nothing
             // gives TimeSpan.Zero.
-            CreateMap<DataCollectionSettings, DataCollectionSettingsV1>().ConvertUsing(src => new DataCollectionSettingsV1(src.EnableDataCollection.GetValueOrDefault(), TimeSpan.FromMinutes(src.DataCollectionIntervalInMinutes.GetValueOrDefault())));
+            CreateMap<DataCollectionSettingsV1, DataCollectionSettings>().ConvertUsing(src => new DataCollectionSettings(src.EnableDataCollection.GetValueOrDefault(), TimeSpan.FromMinutes(src.DataCollectionIntervalInMinutes.GetValueOrDefault())));
             // Log entries are rebuilt through the constructor with the four stored values passed
             // unchanged, nulls included.
-            CreateMap<DataCollectionLogEntry, DataCollectionLogEntryV1>().ConvertUsing(src => new DataCollectionLogEntryV1(src.SourceFilePath, src.OperationResult, src.HashValue, src.TimeStamp));
+            CreateMap<DataCollectionLogEntryV1, DataCollectionLogEntry>().ConvertUsing(src => new DataCollectionLogEntry(src.SourceFilePath, src.OperationResult, src.HashValue, src.TimeStamp));
         }
     }
 }
