@@ -43,15 +43,15 @@ namespace SendRequestToGUS
                     {
                         try
                         {
-                            var value1 = args[i];
-                            if (IsArgumentTitle(value1))
+                            var argumentTitle = args[i];
+                            if (IsArgumentTitle(argumentTitle))
                             {
                                 // Reading past the end, or a flag given twice (Add throws on the
                                 // duplicate key), only drops that pair.
-                                var value2 = args[++i];
-                                if (!IsArgumentTitle(value2))
+                                var argumentValue = args[++i];
+                                if (!IsArgumentTitle(argumentValue))
                                 {
-                                    record.Add(value1, value2);
+                                    record.Add(argumentTitle, argumentValue);
                                 }
                             }
                         }
