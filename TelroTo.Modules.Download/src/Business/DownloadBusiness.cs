@@ -509,7 +509,7 @@ namespace TelroTo.Modules.Download.Business
             // The file is moved in two steps: first to "<target>.tmp" next to the target, then
             // renamed to the target. The target name therefore appears only once the whole file is
             // in the download folder.
-            string tempDownloadFilePath2 = downloadFilePath + ".tmp";
+            string tempFilePathInDownloadFolder = downloadFilePath + ".tmp";
 
             // A previous copy is deleted first, because File.Move throws when the destination
             // already exists. If the delete fails, the error is only logged and the move below
@@ -528,11 +528,11 @@ namespace TelroTo.Modules.Download.Business
 
             try
             {
-                File.Move(tempDownloadFilePath, tempDownloadFilePath2);
+                File.Move(tempDownloadFilePath, tempFilePathInDownloadFolder);
 
-                if (File.Exists(tempDownloadFilePath2))
+                if (File.Exists(tempFilePathInDownloadFolder))
                 {
-                    File.Move(tempDownloadFilePath2, downloadFilePath);
+                    File.Move(tempFilePathInDownloadFolder, downloadFilePath);
                 }
             }
             catch (Exception ex)
