@@ -878,7 +878,7 @@ namespace TelroTo.Modules.Download.Business
                         case 2:
                             {
 
-                                var ex = (Exception)exception;
+                                var ex = exception;
                                 _logger.TraceError(ex, "Download request failed, falling back to legacy download request.");
                                 return await LegacyTryRequestPeerToDownload(hostname, download);
                             }
