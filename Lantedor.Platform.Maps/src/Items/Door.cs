@@ -248,7 +248,7 @@ namespace Lantedor.Platform.Maps.Items
 			{
 				updateRequired |= updateData.ValidFlag.HasFlag(Lantedor.Synergis.Common.Enumerations.ValidFlags.DoorCustomIcons);
 				updateRequired |= updateData.ValidFlag.HasFlag(Lantedor.Synergis.Common.Enumerations.ValidFlags.AccessPointAlarms);
-				// A change in the custom icon is caught even when the update carries no icon updateRequired.
+				// A change in the custom icon is caught even when the update carries no icon flag.
 				updateRequired |= (this.m_boDoor != null && this.m_boDoor.CustomIcon != this.m_customIconId);
 			}
 			return updateRequired;
