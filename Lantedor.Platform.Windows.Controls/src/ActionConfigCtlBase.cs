@@ -384,7 +384,7 @@ namespace Lantedor.Platform.Windows.Controls
             // reads them at the moment UseSource is set or coerced.
             CanUseSource = true;
 
-            //Backward compatbility to fix SR3 bug 22227 & 22606.
+            //Backward compatbility.
             SupportUseSource = m_supportUseSource || actionUsage == ActionUsage.BeautificationInterface;
         }
 

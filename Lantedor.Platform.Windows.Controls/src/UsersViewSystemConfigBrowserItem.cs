@@ -40,7 +40,7 @@ namespace Lantedor.Platform.Windows.Controls
         public override Task UpdateToolTipTextAsync()
         {
             // In SaaS environments, all users are attached to the SystemConfig.
-            // DC-112336: Setting the system name when on Saas
+            // Setting the system name when on Saas
             if (System.Windows.Application.Current is SaasApplication)
             {
                 // In SaaS every user hangs off the SystemConfig, so the tooltip is the system

@@ -454,7 +454,7 @@ namespace Lantedor.Synergis.Reporting.AutoVu.PatternAnalysis
             query.QueryMode = QueryMode;
             query.GetOnlyTotalCount = IsReportCountOnly;
 
-            //[DEV-59189]: Transfer UserToImpersonate
+            //Transfer UserToImpersonate
             query.UserToImpersonate = UserToImpersonate;
 
             if (filter.Patrollers != null)

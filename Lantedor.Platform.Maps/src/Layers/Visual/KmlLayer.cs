@@ -120,14 +120,14 @@ namespace Lantedor.Platform.Maps.Layers.Visual
                 return;
             }
 
-            // Mantis 15037 - No hit test in designer
+            // No hit test in designer
             if (IsInDesigner)
             {
                 return;
             }
 
-            // Mantis #27824. Causing lag in EventsLogODMap with much more events
-            // And this should not be used because logic flow changed so long time ago (Mantis#26732)
+            // Causing lag in EventsLogODMap with much more events
+            // And this should not be used because logic flow changed so long time ago
             if (m_isMoving)
             {
                 return;

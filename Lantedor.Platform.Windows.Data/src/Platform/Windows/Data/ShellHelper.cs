@@ -72,7 +72,7 @@ namespace Lantedor.Platform.Windows.Data
                 return false;
             }
 
-            //SAS-56975: In the edge configurator, a Cameo9000 can't be edited
+            //In the edge configurator, a Cameo9000 can't be edited
             var isEdgeConfigurator = workspace.ApplicationType == ApplicationType.EdgeConfigurator || workspace.ApplicationType == ApplicationType.EdgeConfiguratorService;
             // The checks below run in a fixed order, and each one can only refuse; the entity
             // access level is checked last.

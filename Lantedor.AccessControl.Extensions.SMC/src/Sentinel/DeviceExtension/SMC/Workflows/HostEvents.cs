@@ -431,7 +431,7 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC.Workflows
     }
 
     /// <summary>
-    /// Note: MK-10642 duplication given crash/restart policy during offline logs processing.
+    /// Note: duplication given crash/restart policy during offline logs processing.
     /// Each time SMC reboots, it resends the offline events it still has in memory, 
     /// but only after it removes the first X events.
     /// These first events have not been fully ack by server and will be resent during reconnect.

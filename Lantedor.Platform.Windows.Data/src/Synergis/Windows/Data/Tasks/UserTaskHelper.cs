@@ -436,7 +436,7 @@ namespace Lantedor.Synergis.Windows.Data.Tasks
                         pb.AddChild(newTask.Guid);
                     }
 
-                    // Remember the last selected partition, so the next time the user wants to save, we won't ask the partition again (defect #00845644)
+                    // Remember the last selected partition, so the next time the user wants to save, we won't ask the partition again
                     Proxy.EntityManager.CurrentUser.LastSelectedPartition = partition;
                 }
             }
