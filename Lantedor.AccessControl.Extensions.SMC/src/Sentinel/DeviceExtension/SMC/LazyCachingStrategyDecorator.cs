@@ -38,13 +38,13 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
   /// </summary>
   internal class LazyCachingCustomFieldToSynchronizeStrategyFactory : ICustomFieldStrategyFactory, IDisposable
   {
-    public class _ : ICustomFieldToSynchronizePolicy, IDisposable
+    public class RefreshingPolicy : ICustomFieldToSynchronizePolicy, IDisposable
     {
       private ICustomFieldToSynchronizePolicy m_snapshot;
       public readonly Action refresh;
       private readonly IDatastoreProxy m_proxy;
 
-      public _(IDatastoreProxy proxy, ICustomFieldStrategyFactory nextFactory)
+      public RefreshingPolicy(IDatastoreProxy proxy, ICustomFieldStrategyFactory nextFactory)
       {
         this.m_proxy = proxy;
 
@@ -87,11 +87,11 @@ namespace Lantedor.Sentinel.DeviceExtension.SMC
       }
     }
 
-    private readonly _ m_instance;
+    private readonly RefreshingPolicy m_instance;
 
     public LazyCachingCustomFieldToSynchronizeStrategyFactory(IDatastoreProxy proxy, ICustomFieldStrategyFactory nextFactory)
     {
-      this.m_instance = new _(proxy, nextFactory);
+      this.m_instance = new RefreshingPolicy(proxy, nextFactory);
     }
 
     public ICustomFieldToSynchronizePolicy Create()
