@@ -1,5 +1,6 @@
 using TelroTo.Business.Helpers;
 using TelroTo.Business.Model;
+using TelroTo.Business.Model.AsyncResults;
 using TelroTo.Business.Model.Items;
 using TelroTo.Common.Helpers;
 using TelroTo.Common.Logging;
@@ -32,8 +33,10 @@ namespace TelroTo.Business.InstallerValidators
 
             Dictionary<int, bool> portCheckResults = null;
             Dictionary<string, bool> serviceCheckResult = null;
-            var portValidationResult = false;
-            var serviceValidationResult = false;
+            // Start as true so a failed version check, which skips these checks, reports no port or
+            // service failure.
+            var portValidationResult = true;
+            var serviceValidationResult = true;
             try
             {
                 // Service and port checks only run when the version check added no failure.
@@ -46,12 +49,16 @@ namespace TelroTo.Business.InstallerValidators
             }
             catch (Exception e)
             {
+                portValidationResult = false;
+                serviceValidationResult = false;
                 m_logger.TraceError(e, CommonResources.STE_LOG_FAILED_VALIDATION_MOBILE_INSTALLATION);
             }
 
             // Logged after the try so partial results gathered before an exception are still
             // recorded.
+            if (!portValidationResult) returnResults.Validations.Add(new InstallationValidationResult(CommonResources.STE_INSTALL_FAILED_TO_VALIDATE_PORTS, 0, InstallationValidationResult.MessageType.Error));
             if (portCheckResults != null) LogListeningPorts(portCheckResults, portValidationResult);
+            if (!serviceValidationResult) returnResults.Validations.Add(new InstallationValidationResult(CommonResources.STE_INSTALL_FAILED_TO_START_LANTEDOR_SERVICE, 0, InstallationValidationResult.MessageType.Error));
             if (serviceCheckResult != null) LogRunningServices(serviceCheckResult, serviceValidationResult);
 
             return returnResults;
