@@ -29,6 +29,14 @@ namespace TelroTo.Common.Tests
         }
 
         [Fact]
+        public void New_password_hashes_take_at_least_ten_thousand_iterations()
+        {
+            var hash = Protection.CreateNonDecryptableHash("secret");
+
+            Assert.True(int.Parse(hash.Split(':')[0]) >= 10000);
+        }
+
+        [Fact]
         public void WindowsProtect_round_trips_and_needs_the_same_entropy()
         {
             var protectedText = Protection.WindowsProtect("user:pass", DataProtectionScope.CurrentUser, "entropy-a");

@@ -70,7 +70,7 @@ namespace TelroTo.Common.Helpers
 
         public const int SALT_BYTE_SIZE = 24;
         public const int HASH_BYTE_SIZE = 24;
-        public const int PBKDF2_ITERATIONS = 1000;
+        public const int PBKDF2_ITERATIONS = 10000;
 
         public const int ITERATION_INDEX = 0;
         public const int SALT_INDEX = 1;
