@@ -45,12 +45,12 @@ namespace TelroTo.Business.Model.Items
             _installationStepsBuilder = new StringBuilder();
             Warnings = new List<string>();
             ErrorCodes = new List<GusErrorCode>();
-            // Type is still unset here as well, so Order is -1 regardless of the type argument.
-            Order = DefaultOrder;
             Name = name;
             Id = id;
             ProductId = productId;
             Type = type;
+            // Set after Type, which DefaultOrder reads.
+            Order = DefaultOrder;
             GpackLocation = gpackPath;
             // Throws when gpackPath is null because Path.Combine rejects null.
             ItemPath = Path.Combine(GpackLocation, Id.ToString());
