@@ -3,10 +3,12 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using APIBridge.Metro.Commands;
+using APIBridge.Metro.Services;
 using APIBridge.Metro.ViewModels;
 using Lantedor.Sdk;
 using Lantedor.Sdk.Entities;
@@ -249,6 +251,20 @@ namespace APIBridge.Metro.Tests
             var xml = File.ReadAllText(m_folders.New("LantedorForge_PARALLEL_*.xml").Single());
             Assert.Contains("Lobby Cam", xml);
             Assert.Contains("WF103 - Analog monitor - 3", xml);
+        }
+    
+        [Fact]
+        public void PooledEngineWaitsForTheSessionWhileTheEngineIsConnecting()
+        {
+            using (var pe = new PooledEngine(0, App.LoggingService))
+            {
+                var raise = (EventHandler<LogonStatusChangedEventArgs>)typeof(Engine).GetField("LogonStatusChanged", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pe.Engine);
+                raise(pe.Engine, new LogonStatusChangedEventArgs("localhost", ConnectionStateCode.Connecting));
+                Task.Delay(1200).ContinueWith(_ => pe.Engine.LogOn("localhost", "op", "pw"));
+
+                Assert.True(pe.ConnectAsync("localhost", "op", "not yet", false).Result);
+                Assert.True(pe.IsLive());
+            }
         }
     
         [Fact]

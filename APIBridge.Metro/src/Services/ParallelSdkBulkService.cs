@@ -314,10 +314,10 @@ namespace APIBridge.Metro.Services
                 switch (e.Status)
                 {
                     case ConnectionStateCode.Connected:
-                    // Connecting is counted as connected, so IsConnected can be true before the
-                    // session is usable; that is why the pool also checks IsLive.
-                    case ConnectionStateCode.Connecting:
                         IsConnected = true;
+                        break;
+                    // The session is not usable yet, so Connecting leaves IsConnected as it is.
+                    case ConnectionStateCode.Connecting:
                         break;
                     case ConnectionStateCode.Disconnected:
                     case ConnectionStateCode.Shutdown:
