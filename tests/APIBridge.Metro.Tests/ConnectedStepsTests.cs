@@ -211,6 +211,19 @@ namespace APIBridge.Metro.Tests
         }
     
         [Fact]
+        public void AssociateMonitorsEvenlyNamesEachMonitorOnceWhenCamerasOutnumberThem()
+        {
+            m_directory.Add(new Camera { Name = "Yard Cam" });
+            var vm = new UpdateDecoderNamesViewModel();
+            Run(vm.PreviewAssociationsCommand, () => !vm.IsLoading && vm.HasPreview);
+
+            Run(vm.ApplyAssociationsCommand, () => !vm.IsLoading && !vm.HasPreview);
+
+            Assert.Equal("Lobby Cam - WF102-5002", m_directory.Find(TestDirectory.Renamed).Name);
+            Assert.Equal("Dock Cam - WF103-5003", m_directory.Find(TestDirectory.Free).Name);
+        }
+    
+        [Fact]
         public void ApplyAssociationsReassociatesEachMonitorOfTheUnitWithItsCamera()
         {
             var vm = new AssociateMonitorsViewModel();

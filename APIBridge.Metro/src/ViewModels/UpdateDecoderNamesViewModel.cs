@@ -159,26 +159,27 @@ namespace APIBridge.Metro.ViewModels
                     return;
                 }
                 
-                // TotalMonitors is non-zero here because of the return above. For example, 10
-                // cameras on 4 monitors gives 2 each with a remainder of 2.
-                CamerasPerMonitor = TotalCameras / TotalMonitors;
-                UnassignedCameras = TotalCameras % TotalMonitors;
+                // TotalMonitors is non-zero here because of the return above. A monitor carries one
+                // name, so it takes at most one camera: for example, 10 cameras on 4 monitors gives
+                // 1 each and leaves 6 unassigned, while 3 cameras on 4 monitors gives 0 each with a
+                // remainder of 3.
+                CamerasPerMonitor = Math.Min(1, TotalCameras / TotalMonitors);
+                UnassignedCameras = TotalCameras - CamerasPerMonitor * TotalMonitors;
                 
                 // Generate preview associations
                 int cameraIndex = 0;
                 foreach (var monitor in monitors)
                 {
                     int camerasForThisMonitor = CamerasPerMonitor;
-                    // The first UnassignedCameras monitors in list order take one extra camera. In
-                    // the 10-on-4 example, monitors 0 and 1 get 3 cameras and monitors 2 and 3 get
-                    // 2, so every camera is used exactly once.
-                    if (UnassignedCameras > 0 && monitors.IndexOf(monitor) < UnassignedCameras)
+                    // With fewer cameras than monitors, the first UnassignedCameras monitors in list
+                    // order take one camera each. In the 3-on-4 example, monitors 0 to 2 get one
+                    // camera and monitor 3 none, so every camera is used exactly once.
+                    if (CamerasPerMonitor == 0 && monitors.IndexOf(monitor) < UnassignedCameras)
                     {
                         camerasForThisMonitor++;
                     }
                     
-                    // A monitor given several cameras produces several rows that share the same
-                    // MonitorGuid.
+                    // Each monitor produces at most one row, so Apply renames it once.
                     for (int i = 0; i < camerasForThisMonitor && cameraIndex < allCameras.Count; i++)
                     {
                         var camera = allCameras[cameraIndex++];
