@@ -1,9 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Configurations;
+using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
 using Lantedor.Sentinel.Common.Config;
+using Lantedor.Sentinel.Common.Interfaces.DeviceExtension;
+using Lantedor.Sentinel.Common.XmlBusinessObjects.Behavior;
+using Lantedor.Synergis.Common.Enumerations;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.Entities;
+using Moq;
+using SMCUnitExample.Host;
 using Xunit;
 
 namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Tests
@@ -34,6 +44,30 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Tests
                 Assert.True(readBack.SaveConfig(restart));
                 Assert.Empty(restart);
             }
+        }
+
+        [Fact]
+        public void AnOverrideInputOfASingleDoorSecuredAreaLeavesTheDoorsExitLockEnabled()
+        {
+            Guid unit = Guid.NewGuid(), sensor = Guid.NewGuid(), strike = Guid.NewGuid(), overrideInput = Guid.NewGuid();
+            Guid sensorPoint = Guid.NewGuid(), strikePoint = Guid.NewGuid(), door = Guid.NewGuid(), area = Guid.NewGuid();
+            var sas = new StringWriter();
+            new XmlSerializer(typeof(XmlSas)).Serialize(sas, new XmlSas { GuidOverride = overrideInput });
+            var datastore = new HostDatastore(Guid.NewGuid());
+            datastore.Add(Mock.Of<IBODevice>(d => d.EntityGuid == sensor && d.PhysicalParent == unit && d.XmlData == new InputDescriptor("", 0, BoardType.V100, 3, -1, -1).XmlData));
+            datastore.Add(Mock.Of<IBODevice>(d => d.EntityGuid == overrideInput && d.PhysicalParent == unit && d.XmlData == new InputDescriptor("", 0, BoardType.V100, 5, -1, -1).XmlData));
+            datastore.Add(Mock.Of<IBODevice>(d => d.EntityGuid == strike && d.PhysicalParent == unit && d.XmlData == new OutputDescriptor("", 0, BoardType.V100, 0).XmlData));
+            datastore.Add(Mock.Of<IBOAccessPoint>(p => p.EntityGuid == sensorPoint && p.AccessPointType == AccessPointType.Sensor && p.Device == sensor));
+            datastore.Add(Mock.Of<IBOAccessPoint>(p => p.EntityGuid == strikePoint && p.AccessPointType == AccessPointType.Strike && p.Device == strike));
+            datastore.Add(Mock.Of<IBODoor>(d => d.EntityGuid == door && d.Children == new List<Guid> { sensorPoint, strikePoint }));
+            datastore.Add(Mock.Of<IBOArea>(a => a.EntityGuid == area && a.PerimeterDoors == new List<Guid> { door }
+                && a.GetBehavior(BehaviorType.SecuredAreaSystem) == Mock.Of<IBehavior>(b => b.Active && b.XmlData == sas.ToString())));
+            var descriptor = new Descriptor("00:06:8E:00:00:01") { Outputs = new IOutput[] { new OutputDescriptor("", 0, BoardType.V100, 0) } };
+
+            // No other door's sensor and no lock-down input: nothing disables the exit lock, override or not.
+            var manager = new SasManager(datastore, Mock.Of<IBOAccessControlUnit>(u => u.EntityGuid == unit && u.Areas == new List<Guid> { area }), descriptor);
+            manager.Compute();
+            Assert.Equal("SET O(0,160) FALSE\n", manager.ToString());
         }
 
         [Fact]

@@ -182,8 +182,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Api
                                     // Insert parenthesis in front
                                     sbInput.Insert(0, '(');
                                     sbInput.Append(")&!");
+                                    sbInput.Append(area.InputOverride.Value.ToString());    // No need for parenthesis here because override preceded by !
                                 }
-                                sbInput.Append(area.InputOverride.Value.ToString());    // No need for parenthesis here because override preceded by !
                             }
                         }
 
