@@ -2411,7 +2411,6 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Eeprom
                         //Or physical connection issue/firmware upgrade.
                         //Skip to next eepromPair.
                         m_commitLogger.TraceInformation($"Warning: Failed to commit [IF{interfaceSettings.InterfaceID}]{setting}. Interface is unreachable.");
-                        writeEepromFailure = false;
                     }
                     catch (ArgumentOutOfRangeException)
                     {
