@@ -19,7 +19,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Tests
             // The unit's account, as its enrolment gives it (the stand-in cipher reads back only what this process wrote).
             var descriptor = new Descriptor(mac) { Password = "unitpass", WebAdminPassword = "unitpass" };
             var datastore = new HostDatastore(Guid.NewGuid());
-            Extension = new LegacyExtension(datastore, new HostDataModel(datastore), descriptor, new HostEventPort(), "tests");
+            Extension = new LegacyExtension(datastore, new HostDataModel(datastore), descriptor, Events, "tests");
             Config = Extension.ConfigManager;
             Config.MacAddress = mac;
             // The unit's list of its configuration files, as the unit gives it.
@@ -28,6 +28,8 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Tests
         }
 
         public LegacyExtension Extension { get; }
+        /// <summary>The port the extension hands its events to, once it processes them.</summary>
+        public HostEventPort Events { get; } = new HostEventPort();
         public ConfigurationManagerBase Config { get; }
 
         /// <summary>Puts a file in the unit's local cache, where the configuration manager finds the unit's copy.</summary>

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Helpers;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Responses;
@@ -36,6 +38,22 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Tests
 
             var utc = EventLogMessage.Build(new Alarm("000043;7;20;7;24;220;12:30:00 UTC 03/15/2024;00:06:8E:01:02:03;", TimeSpan.Zero), new IReader[0]);
             Assert.Equal(new DateTime(2024, 3, 15, 12, 30, 0, DateTimeKind.Utc), utc.MessageTime);
+        }
+
+        [Fact]
+        public void AnInputStatusWithTheDoorForcedBitSetRaisesTheDoorForcedOpenEvent()
+        {
+            using (var unit = new LegacyUnit())
+            using (var input = new VertXInputExtension(unit.Extension, new InputDescriptor("", 0, BoardType.V100, 3, -1, 4)))
+            {
+                unit.Extension.StartProcessingEvents();
+                var descriptor = (InputDescriptor)input.Descriptor;
+                // The unit's answer to a status query of the interface while connected: the door open and forced.
+                input.ProcessInputStatus(new InputStatusResponse((descriptor.StateBitMask | descriptor.DoorForcedBitMask).ToString("X"), (int)EDeviceState.Online), DateTime.UtcNow);
+
+                var forced = Assert.Single(unit.Events.Events.OfType<ExtensionEvent.DoorForcedOpenFromInput>());
+                Assert.Equal(descriptor.UniqueID, forced.DeviceUniqueId);
+            }
         }
 
         [Fact]

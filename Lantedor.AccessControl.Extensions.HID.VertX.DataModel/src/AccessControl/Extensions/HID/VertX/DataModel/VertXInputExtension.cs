@@ -380,7 +380,7 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.DataModel
             // Check to see if the input is in forced state.
             if ((oResponse.InputStates & m_oDescriptor.DoorForcedBitMask) != 0)
             {
-                DoorForcedOpen(dtTimestamp, true);
+                DoorForcedOpen(dtTimestamp, false /*isOffline*/);
             }
         }
 
