@@ -40,8 +40,7 @@ namespace Lantedor.Media.Common
             {
                 // The 95th percentile is the sorted element at index min(n-1, ceil(n*0.95)). For
                 // n=100 that is index 95, the 96th smallest value. For n=1 the index is clamped to
-                // 0. An empty buffer makes First() throw InvalidOperationException. Slots never
-                // written still hold 0 and count in every statistic.
+                // 0. An empty buffer makes First() throw InvalidOperationException.
                 P95 = data.OrderBy(d => d).Skip(Math.Min(data.Length - 1, (int)Math.Ceiling(data.Length * 0.95))).First();
                 Average = data.Average();
                 Min = data.Min();
@@ -97,9 +96,12 @@ namespace Lantedor.Media.Common
         /// <returns>new <see cref="Statistics"/> value for the moment this call is made.</returns>
         public Statistics GetStats()
         {
-            // The live buffer is passed in, not a copy. Add calls running at the same time can
-            // change values between the sort, average, min and max passes.
-            return new Statistics(RingBuffer);
+            // Before the first lap ends only slots 1 to the count added are written, and only those
+            // are passed in (none added yet: the zeroed buffer). After that the live buffer is
+            // passed in, not a copy: Add calls running at the same time can change values between
+            // the sort, average, min and max passes.
+            var count = (uint)Volatile.Read(ref m_cursor);
+            return new Statistics(count > 0 && count < RingBuffer.Length ? RingBuffer.Skip(1).Take((int)count).ToArray() : RingBuffer);
         }
     }
 

@@ -135,6 +135,22 @@ public class BatcherTests
     }
 }
 
+public class StatisticsAccumulatorTests
+{
+    [Fact]
+    public void GetStats_CountsOnlyTheValuesAdded()
+    {
+        var acc = new StatisticsAccumulator();
+        foreach (var v in new[] { 10.0, 20, 30, 40, 50 }) acc.Add(v);
+
+        var stats = acc.GetStats();
+
+        Assert.Equal(10, stats.Min);
+        Assert.Equal(30, stats.Average);
+        Assert.Equal(50, stats.P95);
+    }
+}
+
 public class UnionTests
 {
     [Fact]
