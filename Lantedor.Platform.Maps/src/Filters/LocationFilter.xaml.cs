@@ -148,11 +148,11 @@ namespace Lantedor.Platform.Maps.Filters
             var filter = Value as LocationCriteria;
             if (filter != null)
             {
-                // Set before m_criteria is swapped, so the change handler writes to the previous
-                // criteria; the render below draws the restored one.
+                // Swapped first, so the change handler writes the flag into the restored criteria
+                // and leaves it in Value; the render below draws it.
+                m_criteria = filter;
                 IsInverted = filter.IsInverted;
                 RegionCount = filter.Regions.Count;
-                m_criteria = filter;
             }
             else
             {
