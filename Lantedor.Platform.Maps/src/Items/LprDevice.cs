@@ -57,7 +57,7 @@ namespace Lantedor.Platform.Maps.Items
         {
             get
             {
-                return EntityTypeId.LPRUnit;
+                return EntityTypeId.LPRDevice;
             }
         }
 
