@@ -24,6 +24,16 @@ namespace Lantedor.Platform.Maps.Tests
         }
 
         [Fact]
+        public void APolygonSavedToXmlComesBackWithItsText()
+        {
+            var polygon = new MOPolygon { Text = "Lobby", Points = new List<Point> { new Point(0, 0), new Point(1, 0), new Point(0, 1) } };
+
+            var read = new MOPolygon();
+            Assert.True(read.Deserialize(Guid.Empty, polygon.Serialize(Guid.Empty)));
+            Assert.Equal("Lobby", read.Text);
+        }
+
+        [Fact]
         public void MapObjectsWhoseDataHoldsAControlCharacterStillComeBackFromTheirXml()
         {
             // A vertical tab typed into a text object: the XML keeps it raw, which no XML reader takes.

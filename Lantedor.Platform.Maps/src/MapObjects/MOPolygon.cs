@@ -63,14 +63,14 @@ namespace Lantedor.Platform.Maps.MapObjects
         /// <param name="data">The serialized data for the derived item</param>
         protected override void FillWithSerializedData(Synergis.Common.Interfaces.DatastoreProxy.IDatastoreProxy proxy, Guid mapId, SerializedData data)
         {
-            // The base fill runs first, so the shape fields are loaded before IsPolyline.
+            // The base fill runs first, so the shape fields are loaded before IsPolyline and Text.
             base.FillWithSerializedData(proxy, mapId, data);
 
-            // Only IsPolyline is restored here; Text is not in the serialized data.
             var polygonSerializedData = data as PolygonSerializedData;
             if (polygonSerializedData != null)
             {
                 IsPolyline = polygonSerializedData.IsPolyline;
+                Text = polygonSerializedData.Text;
             }
         }
 
@@ -93,8 +93,8 @@ namespace Lantedor.Platform.Maps.MapObjects
             /// <param name="polygon">Polygon to initialize the serialized data from.</param>
             public PolygonSerializedData(MOPolygon polygon) : base(polygon)
             {
-                // Text is not saved, so it is lost on a save and reload.
                 IsPolyline = polygon.IsPolyline;
+                Text = polygon.Text;
             }
 
             /// <summary>
@@ -102,6 +102,12 @@ namespace Lantedor.Platform.Maps.MapObjects
             /// </summary>
             [XmlElement("IsPolyline")]
             public bool IsPolyline { get; set; }
+
+            /// <summary>
+            /// Gets or sets the text
+            /// </summary>
+            [XmlElement("Text")]
+            public string Text { get; set; }
         }
     }
 }
