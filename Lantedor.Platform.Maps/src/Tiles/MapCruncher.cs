@@ -593,6 +593,9 @@ namespace Lantedor.Platform.Maps.Tiles {
 
         private bool ExecuteQueue(PriorityQueue<CruncherTask> queue, CancellationToken token) {
             bool errorOccured = false;
+            // Tiles hold it shared while they run; a status action, which records its level
+            // complete, holds it alone, so it runs once the tiles taken before it are done.
+            var levelLock = new ReaderWriterLockSlim();
             // Each worker drains the shared queue under a lock until the queue is empty or the run
             // is cancelled.
             Action pFunc = () => {
@@ -612,15 +615,35 @@ namespace Lantedor.Platform.Maps.Tiles {
                                 if(task is GenerateTileAction) {
                                     ++this.m_processedImagesCount;
                                 }
+                                // Taken in queue order, while no other worker can dequeue.
+                                if(task is UpdateStatusAction) {
+                                    levelLock.EnterWriteLock();
+                                } else {
+                                    levelLock.EnterReadLock();
+                                }
                             }
                         }
-                        if(task != null && !token.IsCancellationRequested) {
-                            if(!task.Execute(token)) {
-                                // Shared across workers and only ever set to true, so one failing
-                                // task makes the whole run report failure.
-                                errorOccured = true;
+                        try {
+                            // After a failed task no level is recorded complete, as its tiles
+                            // may be missing.
+                            if(task != null && !token.IsCancellationRequested && !(errorOccured && task is UpdateStatusAction)) {
+                                if(!task.Execute(token)) {
+                                    // Shared across workers and only ever set to true, so one failing
+                                    // task makes the whole run report failure.
+                                    errorOccured = true;
+                                }
+                                OnProgressChanged();
                             }
-                            OnProgressChanged();
+                        } catch {
+                            // Set before the lock is let go, so a waiting status action sees it.
+                            errorOccured = true;
+                            throw;
+                        } finally {
+                            if(task is UpdateStatusAction) {
+                                levelLock.ExitWriteLock();
+                            } else if(task != null) {
+                                levelLock.ExitReadLock();
+                            }
                         }
                         if(isLastIteration) {
                             break;
@@ -655,6 +678,7 @@ namespace Lantedor.Platform.Maps.Tiles {
                 Parallel.For(0, queue.Count, parallelOptions, body);
             }
 
+            levelLock.Dispose();
             return !errorOccured;
         }
 
