@@ -468,10 +468,11 @@ namespace Lantedor.Platform.Windows.Controls.HomePage{
                         }
                     }
 
-                    // Reload default list if user is connected and list is empty. 
-                    if (m_tools.Count == 0 && Workspace.IsConnected)
+                    // Reload default list if user is connected and list is empty or holds only the export
+                    // tool, which then follows the default tools.
+                    if (m_tools.All(item => item.CommandId == WorkspaceCommands.LaunchExportTool) && Workspace.IsConnected)
                     {
-                        m_tools.AddRange(m_toolsOrigin);
+                        m_tools.InsertRange(0, m_toolsOrigin);
                     }
 
                     // Define favorites
