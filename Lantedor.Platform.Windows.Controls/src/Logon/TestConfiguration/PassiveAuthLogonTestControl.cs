@@ -327,6 +327,13 @@ namespace Lantedor.Platform.Windows.Controls.Logon.TestConfiguration
             {
                 try
                 {
+                    // Server info set to null also releases the wait: there is no server to sign in to.
+                    if (PassiveAuthClient is null)
+                    {
+                        OnPassiveAuthError(null, m_cancellationTokenSource.Token);
+                        return;
+                    }
+
                     PassiveAuthClient.Browser = m_browser;
                     PassiveAuthClient.ConfigureForDirectory(DirectoryHostName, DirectoryPort, DirectoryHttpsPort, m_directoryCert);
                     PassiveAuthClient.ConfigureTestEnvironment();
