@@ -80,9 +80,8 @@ namespace Lantedor.Platform.Windows.Controls.Maps
         protected override void OnMapEngineChanged()
         {
             base.OnMapEngineChanged();
-            // A pending area belongs to the engine that was replaced, so it is dropped here and
-            // not applied to the new one.
-            m_deferredViewArea = LatLngRectangle.Empty;
+            // A pending area is kept for the new engine: LoadMapEngine assigns it on a later
+            // dispatcher pass, after a caller may have set ViewArea, and OnMapEngineMapLoaded applies it.
         }
 
         /// <summary>
