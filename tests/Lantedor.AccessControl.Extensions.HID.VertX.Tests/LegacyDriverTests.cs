@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
 using Lantedor.AccessControl.Extensions.HID.VertX.Interop;
 using Lantedor.ServiceModel;
@@ -60,8 +61,14 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Tests
                             pending = pending.Substring(length);
                             string reply = command.StartsWith("0045;") ? $"1042;0038;{Mac};0;1.0;"
                                 : command.StartsWith("0070;") ? null : m_answer(command);
-                            if (reply != null)
-                                stream.Write(Encoding.ASCII.GetBytes(reply), 0, reply.Length);
+                            // A '|' in a reply ends one write: what follows comes in the driver's next read.
+                            string[] pieces = reply?.Split('|') ?? new string[0];
+                            for (int i = 0; i < pieces.Length; i++)
+                            {
+                                if (i > 0)
+                                    Thread.Sleep(100);
+                                stream.Write(Encoding.ASCII.GetBytes(pieces[i]), 0, pieces[i].Length);
+                            }
                         }
                     }
                 }
@@ -108,6 +115,21 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Tests
                 Assert.Equal(0x0FL, status.InputStates);
                 lock (unit.Received)
                     Assert.Equal("0045;0010;0070;0010;0095;0012;3;", unit.Received.ToString());
+            }
+        }
+
+        [Fact]
+        public void AnswerWhoseLengthFieldIsSplitBetweenTwoReadsIsParsed()
+        {
+            // The first read ends within the answer's length field; the rest of the frame comes in the next read.
+            using (var unit = new UnitOnLoopback(command => command.StartsWith("0095;") ? Frame(1095, "0;1;00 0F;").Insert(7, "|") : null))
+            using (Extension extension = CreateExtension())
+            {
+                VertXApiWrapper wrapper = Connect(extension, unit);
+                var status = Task.Run(() => wrapper.QueryInputStatus(3));
+
+                Assert.True(status.Wait(TimeSpan.FromSeconds(10)), "the split answer was not taken");
+                Assert.Equal(0x0FL, status.Result.InputStates);
             }
         }
 

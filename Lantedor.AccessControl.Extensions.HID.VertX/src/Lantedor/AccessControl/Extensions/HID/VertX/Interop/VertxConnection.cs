@@ -900,8 +900,10 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Interop
             }
 
             // If bytes remain but no usable length could be read, the whole buffer is dropped.
-            // Later frames can then only resynchronise from a fresh start.
-            if (messageLength == 0 && m_bytesReceivedSoFarCount > 0)
+            // Later frames can then only resynchronise from a fresh start. Fewer bytes than the
+            // length needs are the start of the next frame and stay buffered, unless only spaces.
+            if (messageLength == 0 && m_bytesReceivedSoFarCount > 0
+                && (m_bytesReceivedSoFarCount >= (EncryptionKey != null ? 4 : 9) || m_bytesReceivedSoFar.All(b => b == (byte)' ')))
             {
                 Log("The message the controller is sending seems to be garbage. Ignoring it.");
                 m_bytesReceivedSoFar.Clear();
