@@ -448,7 +448,7 @@ namespace LorleTro.Tests
                     [ProductIds.SecurityCenter.ToString()] = "5.10.2.0",
                 }, products);
                 Assert.True(SpinWait.SpinUntil(() => records.Any(record => (string)record["Id"] == slave.GusId && (int)record["AlertCount"] == 1
-                    && (int?)record["State"]?["UpdateState"] == (int)UpdateServiceState.Idle), Wait), string.Join("\n", records));
+                    && (int?)record.SelectToken("State.UpdateState") == (int)UpdateServiceState.Idle), Wait), string.Join("\n", records));
             }
         }
 
