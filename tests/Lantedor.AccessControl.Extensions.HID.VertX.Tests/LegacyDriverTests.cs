@@ -19,7 +19,14 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Tests
 {
     public class LegacyDriverTests
     {
-        private const string Mac = "00:06:8E:00:21:01";
+        private static int s_tests;
+        /// <summary>
+        /// Each test's unit has a MAC of its own: the driver keeps its connections by MAC for the process, and a connection
+        /// of the test before that closes late would otherwise end this test's.
+        /// </summary>
+        private static string Mac;
+
+        public LegacyDriverTests() => Mac = $"00:06:8E:00:21:{++s_tests:X2}";
 
         /// <summary>
         /// A unit on this machine that takes the driver's handshake and answers each command with the given frames; it
