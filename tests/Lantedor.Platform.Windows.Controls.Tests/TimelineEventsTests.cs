@@ -20,5 +20,17 @@ namespace Lantedor.Platform.Windows.Controls.Tests
             motion.Merge(new MotionEvent(motion.Source, motion.Camera, Ten.AddSeconds(50), TimeSpan.FromSeconds(20), 60));
             Assert.Equal(TimeSpan.FromSeconds(70), motion.Duration);
         }
+
+        [Fact]
+        public void MergingALongTermStorageSpanThatEndsEarlierKeepsTheLaterEnd()
+        {
+            var archived = new SequenceInLongTermStorageEvent(Guid.NewGuid(), Guid.NewGuid(), Ten, TimeSpan.FromMinutes(60));
+
+            archived.Merge(new SequenceInLongTermStorageEvent(archived.Source, archived.Camera, Ten.AddMinutes(10), TimeSpan.FromMinutes(20)));
+            Assert.Equal(TimeSpan.FromMinutes(60), archived.Duration);
+
+            archived.Merge(new SequenceInLongTermStorageEvent(archived.Source, archived.Camera, Ten.AddMinutes(50), TimeSpan.FromMinutes(20)));
+            Assert.Equal(TimeSpan.FromMinutes(70), archived.Duration);
+        }
     }
 }

@@ -157,10 +157,10 @@ namespace Lantedor.Platform.Windows.Controls.Timeline.Events
         /// <param name="eventToMerge">The merged timeline event</param>
         public void Merge(ITimelineEvent eventToMerge)
         {
-            // Stretches this event to end where the merged event ends while keeping its own start.
-            // Begin 10:00 and a merged event 10:05 to 10:20 give 20 minutes. A merged event ending
-            // before this start gives a negative duration.
-            Duration = eventToMerge.EventTime + eventToMerge.Duration - EventTime;
+            // Stretches this event to the later of the two ends while keeping its own start.
+            // Begin 10:00 and a merged event 10:05 to 10:20 give 20 minutes; a merged event that
+            // ends before this one's end leaves the duration as it was.
+            Duration = TimeSpan.FromTicks(Math.Max(Duration.Ticks, (eventToMerge.EventTime + eventToMerge.Duration - EventTime).Ticks));
         }
 
         /// <summary>
