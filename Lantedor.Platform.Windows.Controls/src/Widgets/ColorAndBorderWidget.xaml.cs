@@ -360,8 +360,12 @@ namespace Lantedor.Platform.Windows.Controls.Widgets
             if (ElementFill != null)
             {
                 ElementFill.Freeze();
-                // The brush must be a SolidColorBrush; any other brush type throws at the cast.
-                m_fillPicker.CurrentColor = ((SolidColorBrush)ElementFill).Color;
+                // Only a SolidColorBrush has one color to show; a gradient or image brush leaves the
+                // picker as it was.
+                if (ElementFill is SolidColorBrush fill)
+                {
+                    m_fillPicker.CurrentColor = fill.Color;
+                }
 
                 // Only edits made while no selection is loading are written to all selected items
                 // and reported.
@@ -390,7 +394,10 @@ namespace Lantedor.Platform.Windows.Controls.Widgets
             if (ElementStroke != null)
             {
                 ElementStroke.Freeze();
-                m_strokePicker.CurrentColor = ((SolidColorBrush)ElementStroke).Color;
+                if (ElementStroke is SolidColorBrush stroke)
+                {
+                    m_strokePicker.CurrentColor = stroke.Color;
+                }
 
                 if (!m_isElementChange)
                 {
