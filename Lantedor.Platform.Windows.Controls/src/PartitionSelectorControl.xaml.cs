@@ -497,6 +497,16 @@ namespace Lantedor.Platform.Windows.Controls
             // Without the feature, the selection is fixed to the root partition.
             if (!FeatureAvailabilityManager.Instance.IsAvailable("9260e773-4d06-4778-99e6-a638b2e4e6e1"))
                 m_comboSelectPartition.SelectEntity(Lantedor.Synergis.Common.Guids.RootPartition);
+
+            // The existing names are kept trimmed and lower-case, as ValidatePartition compares a
+            // new name, so a new partition cannot take the name of one that exists.
+            m_lstPartitionNames.Clear();
+            foreach (Guid partitionGuid in Proxy.EntityManager.GetEntityList(EntityType.Partition))
+            {
+                IBOPartition partition = Proxy.EntityManager.GetEntity<IBOPartition>(partitionGuid);
+                if (partition != null)
+                    m_lstPartitionNames.Add(partition.Name.Trim().ToLower());
+            }
         }
 
         /// <summary>
