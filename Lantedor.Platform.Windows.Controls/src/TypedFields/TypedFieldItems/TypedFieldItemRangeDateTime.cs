@@ -91,6 +91,11 @@ namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
                 }
             }
 
+            /// <summary>
+            /// True for the search into the future, whose range runs from now to the quanta ahead.
+            /// </summary>
+            internal bool IsInFuture { get; set; }
+
             internal override void ResetToDefaultValue()
             {
                 Quanta = QuantaDefault;
@@ -99,6 +104,18 @@ namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
 
             internal override ITypedFieldRange ToTypedFieldRange(CustomFieldRange<DateTime> customFieldRangeDateTime)
             {
+                if (IsInFuture)
+                {
+                    // For example, with a unit of Hour and a quanta of 3 at 12:00 UTC the range is
+                    // 12:00 inclusive to 15:00 exclusive.
+                    DateTime now = DateTime.UtcNow;
+                    customFieldRangeDateTime.LowerBound = now;
+                    customFieldRangeDateTime.LowerBoundOperator = FieldRangeType.GreaterThanOrEquals;
+                    customFieldRangeDateTime.UpperBound = now.Add(new TimeSpan(Quanta * TimeHelper.GetTickCountPerTimeUnit(TimeUnit)));
+                    customFieldRangeDateTime.UpperBoundOperator = FieldRangeType.LessThan;
+                    return customFieldRangeDateTime;
+                }
+
                 // Recomputed from the current UTC time on every call, so the lower bound moves
                 // forward each time the range is built. No upper bound is set, which leaves the
                 // range open towards now.
@@ -300,7 +317,7 @@ namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
             : base(guidValue, CustomFieldType.DateTime)
         {
             m_relativeDate = new RelativeDateSearch();
-            m_relativeInFutureDate = new RelativeDateSearch();
+            m_relativeInFutureDate = new RelativeDateSearch { IsInFuture = true };
             m_absoluteDate = new AbsoluteDateSearch();
             // Picks the active search from the base's DateTimeRangeType before the change handlers
             // are attached.
