@@ -338,8 +338,9 @@ namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
             RelativeDateInFuture.ResetToDefaultValue();
             AbsoluteDate.ResetToDefaultValue();
 
-            // Always falls back to the relative search, whatever DateTimeRangeType holds, and
-            // raises no change notification of its own.
+            // Falls back to the default range type, Relative, and to its relative search, so the
+            // built range matches the type.
+            DateTimeRangeType = DateTimeRangeType.Relative;
             m_currentSearchData = RelativeDate;
         }
 
