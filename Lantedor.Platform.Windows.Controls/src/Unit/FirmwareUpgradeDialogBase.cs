@@ -529,11 +529,11 @@ namespace Lantedor.Platform.Windows.Controls.Unit
             
             if (recommendedFirmware != null)
             {
-                recommendedFirmware.Status = RecommendedFirmwareStatus.RecommendationFound;
                 recommendedFirmware.EntityType = type.GetDescription();
 
                 if (recommendedFirmware.Status != RecommendedFirmwareStatus.HardCodedInvalid)
                 {
+                    recommendedFirmware.Status = RecommendedFirmwareStatus.RecommendationFound;
                     UpdateFlags updateFlags = (UpdateFlags)recommendedFirmware.UpdateFlags;
                     // The flags are OR-ed into the dialog's fields, so calling this for several
                     // modules accumulates the warnings. A later module without the flag never
