@@ -270,7 +270,8 @@ namespace Lantedor.Platform.Windows.Controls.Unit
             }
             m_recommendedRadioButton.IsChecked = IsUpgradeFirmwareRecommendedAvailableToDownload;
             m_selectFileRadioButton.IsChecked = !IsUpgradeFirmwareRecommendedAvailableToDownload;
-            UpgradeFirmwareMode = UpgradeFirmwareMode.RecommendedAvailableAndSelected;
+            // Without a recommended package the file selection is checked and no file is chosen yet.
+            UpgradeFirmwareMode = IsUpgradeFirmwareRecommendedAvailableToDownload == true ? UpgradeFirmwareMode.RecommendedAvailableAndSelected : UpgradeFirmwareMode.NoRecommendationAvailableNoFileSelected;
         }
 
         private void SetFileFilter()
