@@ -82,7 +82,7 @@ namespace Lantedor.Synergis.Windows.Data.CopyConfig.Providers
                 // inclusion must not be null, or this loop throws.
                 foreach (var id in inclusion)
                 {
-                    query.AddQuery(id, EntityType.Entity, ValidFlags.IsDeleted);
+                    query.AddQuery(id, EntityType.Entity, ValidFlags.NotDeleted);
                 }
 
                 proxy.EntityManager.EntityQuery(query);
