@@ -73,6 +73,9 @@ namespace Lantedor.Platform.Windows.Data.Tests
         [AllowedMachines("NO-SUCH-MACHINE")]
         public sealed class OtherMachineWidget : WidgetDouble { }
 
+        [FrontendMachines]
+        public sealed class FrontendMachinesWidget : WidgetDouble { }
+
         [PrivilegeSecurity(Privilege.AllowAlarmManagement)]
         public sealed class PrivilegedWidget : WidgetDouble { }
 
@@ -121,6 +124,14 @@ namespace Lantedor.Platform.Windows.Data.Tests
             Assert.DoesNotContain(typeof(PrivilegedWidget), widgets.Widgets);
             Assert.DoesNotContain(typeof(AdminWidget), widgets.Widgets);
             Assert.Contains(typeof(OfflineAdminWidget), widgets.Widgets);
+        }
+
+        [Fact]
+        public void TypeKeptOffTheFrontendMachinesLoadsOnAnotherMachine()
+        {
+            var (_, widgets) = Host();
+
+            Assert.Contains(typeof(FrontendMachinesWidget), widgets.Widgets);
         }
     }
 }

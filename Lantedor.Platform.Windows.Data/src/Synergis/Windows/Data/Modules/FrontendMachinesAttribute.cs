@@ -8,7 +8,7 @@ namespace Lantedor.Synergis.Windows.Data.Modules
         /// <summary>
         /// Gets value that indicates if the feature is available or not.
         /// </summary>
-        public override bool IsAvailable => false;
+        public override bool IsAvailable => !base.IsAvailable;
         /// <summary>
         /// Constructor, adds an AllowedMachine (that will never be access granted).
         /// </summary>
