@@ -478,9 +478,13 @@ namespace Lantedor.Platform.Maps.Editor.Designer
                     // binding.
                     if ((gesture.Key == e.Key) && (gesture.Modifiers == Keyboard.Modifiers) && ib.Command != null)
                     {
-                        // Runs with 0 as the command parameter. Every matching binding runs; the
-                        // loop does not stop at the first match.
-                        ib.Command.Execute(0);
+                        // Runs with the binding's command parameter when the command can execute.
+                        // Every matching binding runs; the loop does not stop at the first match.
+                        if (ib.Command.CanExecute(ib.CommandParameter))
+                        {
+                            ib.Command.Execute(ib.CommandParameter);
+                        }
+
                         e.Handled = true;
                     }
                 }
