@@ -664,7 +664,12 @@ namespace Lantedor.Platform.Maps.Tiles {
                     var task = Task.Factory.StartNew(pFunc, token, TaskCreationOptions.AttachedToParent, this.m_taskScheduler);
                     tasks.Add(task);
                 }
-                Task.WaitAll(tasks.ToArray());
+                try {
+                    Task.WaitAll(tasks.ToArray());
+                } catch(AggregateException) {
+                    // The workers catch their own errors, so only workers that Stop cancelled
+                    // before they started end here; the run is reported as stopped below.
+                }
             } else {
                 Action<int, ParallelLoopState> body = (a, b) => {
                     pFunc();
@@ -675,11 +680,16 @@ namespace Lantedor.Platform.Maps.Tiles {
                 };
                 // Each iteration runs the full drain loop. Iterations that start after the queue
                 // is empty exit at once, and MaxDegreeOfParallelism caps how many run together.
-                Parallel.For(0, queue.Count, parallelOptions, body);
+                try {
+                    Parallel.For(0, queue.Count, parallelOptions, body);
+                } catch(OperationCanceledException) {
+                    // Stop cancelled the loop; the run is reported as stopped below.
+                }
             }
 
             levelLock.Dispose();
-            return !errorOccured;
+            // A run that Stop cancelled has not made every tile, so it does not report success.
+            return !errorOccured && !token.IsCancellationRequested;
         }
 
         private void Initialize(ITilesStorage storage, TaskScheduler taskScheduler, Guid version, int maxZoomLevel, Thickness cropBox, int dpi, int backgroundColor, double rotation, bool saveThumbnail, int sourceDocumentPageId = 0) {
