@@ -697,9 +697,10 @@ namespace Lantedor.Synergis.Tiles.Contents
             foreach (var child in Contents)
             {
                 IEntityContent entityChild = child as IEntityContent;
-                // Entity children whose own entity is already in the list are skipped whole, so
-                // their ids are not added twice. Ids from other children can still repeat.
-                if (entityChild != null && ids.Contains(entityChild.EntityGuid) == false)
+                // Non-entity children always add their ids. Entity children whose own entity is
+                // already in the list are skipped whole, so their ids are not added twice. Ids
+                // from other children can still repeat.
+                if (entityChild == null || ids.Contains(entityChild.EntityGuid) == false)
                 {
                     IList<Guid> childIds = child.GetMonitorableEntities();
                     if (childIds != null && childIds.Count > 0)
