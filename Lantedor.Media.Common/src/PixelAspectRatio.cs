@@ -21,7 +21,7 @@ namespace Lantedor.Media.Common {
         /// <summary>
         /// Numerator of the fraction representing the pixel aspect ratio.
         /// </summary>
-        [DataMember]
+        [field: DataMember(Name = nameof(Numerator))]
         public int Numerator {
             get;
         }
@@ -29,7 +29,7 @@ namespace Lantedor.Media.Common {
         /// <summary>
         /// Denominator of the fraction representing the pixel aspect ratio.
         /// </summary>
-        [DataMember]
+        [field: DataMember(Name = nameof(Denominator))]
         public int Denominator {
             get;
         }

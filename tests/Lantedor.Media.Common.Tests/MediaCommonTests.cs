@@ -204,4 +204,10 @@ public class DataContractTests
         Assert.Equal(codec, RoundTrip(codec, typeof(EncoderParameters)));
         Assert.Equal(MotionDetectionError.NoMotionData, RoundTrip(MotionDetectionError.NoMotionData));
     }
+
+    [Fact]
+    public void PixelAspectRatio_TravelsThroughTheDataContractSerializer()
+    {
+        Assert.Equal(new PixelAspectRatio(16, 15), RoundTrip(new PixelAspectRatio(32, 30)));
+    }
 }
