@@ -17,6 +17,7 @@ namespace Lantedor.Sdk.Media.Extension.Tests
         public sealed class TestExporter : IExportExtension
         {
             public static bool Fail;
+            public static bool Synchronous;
             public string FriendlyName { get; set; }
             public IHostingContext HostingContext { get; set; }
             public event EventHandler<SdkExport.ExportStartedEventArgs> ExportingNewFile;
@@ -30,6 +31,13 @@ namespace Lantedor.Sdk.Media.Extension.Tests
                 StatisticsReceived?.Invoke(this, new SdkExport.ExportStatisticsEventArgs(100, 2000));
                 // Ends later, as a real export does.
                 bool result = !Fail;
+                if (Synchronous)
+                {
+                    // Ends before BeginExport returns, as a quick or synchronous export does.
+                    var done = Task.FromResult(result);
+                    callback(done);
+                    return done;
+                }
                 var task = Task.Run(async () => { await Task.Delay(20); return result; });
                 task.ContinueWith(t => callback(t));
                 return task;
@@ -117,6 +125,30 @@ namespace Lantedor.Sdk.Media.Extension.Tests
             {
                 TestExporter.Fail = false;
             }
+        }
+
+        [Fact]
+        public async Task An_export_that_ends_before_begin_returns_reports_its_file_before_its_end()
+        {
+            var factory = new ExternalMediaFactory("exp");
+            factory.AddContract(new Contract());
+            var engine = factory.CreateExportEngine(new Configuration(), null);
+            var events = new List<string>();
+            engine.ExportStarted += (s, e) => events.Add("started " + e.FilePath);
+            engine.ExportEnded += (s, e) => events.Add("ended with " + engine.ExportFileList.Count + " file");
+
+            TestExporter.Synchronous = true;
+            try
+            {
+                await engine.ExportAsync(new Configuration());
+            }
+            finally
+            {
+                TestExporter.Synchronous = false;
+            }
+
+            Assert.Equal(new[] { "started /tmp/export-1.g64", "ended with 1 file" }, events);
+            Assert.Equal("/tmp/export-1.g64", Assert.Single(engine.ExportFileList).FilePath);
         }
     }
 }

@@ -243,14 +243,15 @@ namespace Lantedor.Sdk.Media.Extension.Engines
                 Format = ExportFormat.SDK,
                 FilePath = configuration.OutputPath,
             };
-            Extension.BeginExport(new Sdk.Media.Export.ExportParameters(parameters),
-                                                        OnExportCompleted, null);
             // Extensions without RaiseStartFileExportingEvent never announce files. The output
-            // path is then announced once, right after the export begins.
+            // path is then announced once, right before the export begins, since the extension may
+            // end it before BeginExport returns.
             if (!Can(ExportFormat.SDK, ExportExtensionCapabilities.RaiseStartFileExportingEvent))
             {
                 InvokeExportStarted(configuration.OutputPath);
             }
+            Extension.BeginExport(new Sdk.Media.Export.ExportParameters(parameters),
+                                                        OnExportCompleted, null);
             // The task is already complete when returned. The end of the export is signalled only
             // by ExportEnded.
             return Task.FromResult(true);
