@@ -154,6 +154,19 @@ namespace Lantedor.Sdk.Media.Extension.Tests
         }
 
         [Fact]
+        public void A_writer_waits_for_the_reader_and_then_gets_access()
+        {
+            var context = new HostingContext("shared");
+            ServiceRepository<IMediaExtension>.Create(context);
+            var reader = ServiceRepository<IMediaExtension>.GetReadAccess(context);
+            var writer = Task.Run(() => ServiceRepository<IMediaExtension>.GetWriteAccess(context).Dispose());
+            Assert.False(writer.Wait(100));
+            reader.Dispose();
+            Assert.True(writer.Wait(2000));
+            ServiceRepository<IMediaExtension>.Clean();
+        }
+
+        [Fact]
         public void Capabilities_convert_between_the_sdk_and_the_player()
         {
             var playback = EnumerationConverter<Events.VideoPlaybackCapabilities>.ConvertToInternal(Video.VideoPlaybackCapabilities.Pause | Video.VideoPlaybackCapabilities.Seek);

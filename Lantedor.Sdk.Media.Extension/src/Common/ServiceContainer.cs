@@ -94,11 +94,13 @@ namespace Lantedor.Sdk.Media.Extension.Common
             {
                 if (readOnly)
                 {
-                    // The count is clamped at zero so an extra Free cannot make it negative.
+                    // The count is clamped at zero so an extra Free cannot make it negative; at
+                    // zero, writers waiting in Hold for the readers to leave are woken.
                     m_concurrentReadCount--;
-                    if (m_concurrentReadCount < 0)
+                    if (m_concurrentReadCount <= 0)
                     {
                         m_concurrentReadCount = 0;
+                        Monitor.PulseAll(m_accessLock);
                     }
                 }
                 else
@@ -163,6 +165,12 @@ namespace Lantedor.Sdk.Media.Extension.Common
         {
             lock (m_accessLock)
             {
+                // Case 4: a writer waits while readers hold access, until the last one's Free.
+                while (!readOnly && !m_isExclusivelyLocked && m_concurrentReadCount > 0)
+                {
+                    Monitor.Wait(m_accessLock);
+                }
+
                 // Fast path under the access lock; any other state falls through to wait on
                 // m_writerLock.
                 if (!m_isExclusivelyLocked)
@@ -190,8 +198,9 @@ namespace Lantedor.Sdk.Media.Extension.Common
             //"lockTaken" will remain false when an exception is thrown, if the thread was interupted or if any unexpected event occured.
             bool lockTaken = false;
 
-            // Blocks while a writer holds the lock; once entered, the state is checked again
-            // through recursion.
+            // Blocks while a writer holds the lock; once entered, it is released at once, so that
+            // no writer taking it under the access lock waits on this thread, and the state is
+            // checked again through recursion.
             Monitor.Enter(m_writerLock, ref lockTaken);
 
             //Verify the lock was taken which means that the readOnly demand has succeed.
@@ -200,17 +209,10 @@ namespace Lantedor.Sdk.Media.Extension.Common
                 return;
             }
 
-            try
-            {
-                //Recursively&iteratively calling this method by its name is a way to evaluate the lock status again with new criteria.
-                Hold(readOnly);
-            }
-            finally
-            {
-                // The temporary writer lock taken for re-checking is released here, while a
-                // writer's own hold taken inside the recursion remains.
-                Monitor.Exit(m_writerLock);
-            }
+            Monitor.Exit(m_writerLock);
+
+            //Recursively&iteratively calling this method by its name is a way to evaluate the lock status again with new criteria.
+            Hold(readOnly);
         }
         #endregion
     }
