@@ -20,8 +20,8 @@ namespace Lantedor.UnitAssistant.Interface.Tests
 
             Assert.Equal(4, modules.Count);
             var loadable = modules.Where(m => m.IsEnabled && m.IsValid()).ToList();
-            Assert.Equal(new[] { "Lantedor.UnitAssistant.Maintenance.dll" }, loadable.Select(m => m.AssemblyName));
-            Assert.Equal("Lantedor.UnitAssistant.Maintenance.MaintenanceModule", loadable[0].TypeName);
+            Assert.Equal(new[] { "Lantedor.UnitAssistant.Maintenance.MaintenanceModule", "Lantedor.UnitAssistant.Security.SecurityModule",
+                "Lantedor.UnitAssistant.Diagnostic.DiagnosticModule" }, loadable.Select(m => m.TypeName));
         }
 
         [Fact]

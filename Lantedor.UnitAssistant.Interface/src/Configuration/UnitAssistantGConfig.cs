@@ -61,11 +61,13 @@ namespace Lantedor.UnitAssistant.Interface.Configuration
                             {
                                 IsEnabled = true,
                                 AssemblyName = "Lantedor.UnitAssistant.Security.dll",
+                                TypeName = "Lantedor.UnitAssistant.Security.SecurityModule"
                             },
                     new ComponentInfo()
                             {
                                 IsEnabled = true,
                                 AssemblyName = "Lantedor.UnitAssistant.Diagnostic.dll",
+                                TypeName = "Lantedor.UnitAssistant.Diagnostic.DiagnosticModule"
                             }
                 };
             }
