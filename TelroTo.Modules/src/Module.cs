@@ -149,7 +149,7 @@ namespace TelroTo.Modules
                 this.Unload();
             }
 
-            // Services that never reached Loaded do not unsubscribe themselves.
+            // Services that were never unloaded have not unsubscribed themselves.
             if (_publisher != null)
             {
                 foreach (var service in _services.Where(s => !s.IsDisposed))

@@ -310,15 +310,15 @@ namespace TelroTo.Modules
             try
             {
                 this.UnloadService();
-                // The handler is unsubscribed only when UnloadService succeeds; if it throws, the
-                // subscription stays in place.
-                _publisher.MessagePublished -= this.OnMessageReceived;
             }
             catch (Exception exception)
             {
                 this._logger.TraceError(exception, CommonResources.STE_LOG_ERROR_WHILE_UNLOADING_SERVICE, this.Name);
             }
 
+            // The handler is unsubscribed even when unloading was rejected, so the publisher neither
+            // keeps the disposed service alive nor delivers to it.
+            _publisher.MessagePublished -= this.OnMessageReceived;
             // Dispose(bool) runs even when unloading failed, so derived cleanup is always reached.
             this.Dispose(disposing);
         }

@@ -93,6 +93,21 @@ namespace TelroTo.Modules.Tests
         }
 
         [Fact]
+        public void A_service_disposed_before_it_loaded_receives_no_more_messages()
+        {
+            var container = CreateContainer();
+            var publisher = container.Resolve<IPublisher>();
+            var service = new UploadService(container.Resolve<ILogHelperFactory>(), publisher);
+            publisher.MessagePublished += service.OnMessageReceived;
+            service.Initialize();
+
+            service.Dispose();
+            publisher.Publish(new ReportReady { Report = "after dispose" });
+
+            Assert.Empty(service.Received);
+        }
+
+        [Fact]
         public void Publisher_delivers_to_every_subscriber_even_when_one_throws()
         {
             var publisher = new Publisher(new LogHelperFactory());
