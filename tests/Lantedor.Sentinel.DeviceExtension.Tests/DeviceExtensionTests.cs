@@ -104,7 +104,8 @@ namespace Lantedor.Sentinel.DeviceExtension.Tests
             Assert.Equal(OfflineSynchronizationOperationType.Schedule | OfflineSynchronizationOperationType.FastCredentialAccessStatus,
                 info.SynchronizationType);
             info.ObsoleteForHidExtensionOnly_MutateToCredentialSynchronizationType();
-            Assert.True(info.SynchronizationType.HasFlag(OfflineSynchronizationOperationType.Cardholder));
+            Assert.Equal(OfflineSynchronizationOperationType.Schedule | OfflineSynchronizationOperationType.FastCredentialAccessStatus
+                | OfflineSynchronizationOperationType.Credentials, info.SynchronizationType);
         }
     }
 }

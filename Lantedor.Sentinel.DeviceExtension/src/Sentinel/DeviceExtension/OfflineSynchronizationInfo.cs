@@ -30,7 +30,7 @@ namespace Lantedor.Sentinel.DeviceExtension
         {
             get
             {
-                // Once mutated, the reported type always includes Cardholder on top of the types
+                // Once mutated, the reported type always includes Credentials on top of the types
                 // from the collection.
                 if (!m_hidExtensionAskedUsToLie)
                     return OfflineSynchronizationInfos
@@ -38,7 +38,7 @@ namespace Lantedor.Sentinel.DeviceExtension
                 else
                     return OfflineSynchronizationInfos
                         .GetOfflineSynchronizationOperationTypes() |
-                           OfflineSynchronizationOperationType.Cardholder;
+                           OfflineSynchronizationOperationType.Credentials;
             }
         }
 
