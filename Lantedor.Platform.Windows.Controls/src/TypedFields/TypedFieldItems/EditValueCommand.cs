@@ -39,9 +39,9 @@ namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
         /// <inheritdoc />
         public void Execute(object parameter)
         {
-            // The flag is cleared before the item reacts, so OnIsMandatoryChanged stops clearing
+            // The flag is set before the item reacts, so OnIsMandatoryChanged stops clearing
             // the date to MinValue.
-            m_typedFieldItem.HasCurrentlyDefaultForbiddenValue = false;
+            m_typedFieldItem.HasCurrentlyDefaultForbiddenValue = true;
             m_typedFieldItem.OnEditValueClicked();
         }
     }

@@ -91,8 +91,8 @@ namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
         }
 
         /// <summary>
-        /// True while the field still holds the value that stands for "not set" (e.g. a date the user has not
-        /// picked yet).
+        /// True once the user has set the value through the edit command, so neither the default value nor the
+        /// "not set" marker (e.g. MinValue for a date) replaces it.
         /// </summary>
         public bool HasCurrentlyDefaultForbiddenValue
         {

@@ -191,8 +191,8 @@ namespace Lantedor.Platform.Windows.Controls.TypedFields.TypedFieldItems
         {
             base.OnIsMandatoryChanged();
 
-            // In configuration mode a mandatory field is cleared to MinValue unless it already
-            // holds the forbidden default.
+            // In configuration mode a mandatory field is cleared to MinValue unless the user has
+            // already set a date through the edit command.
             if (IsMandatory && IsConfigurationMode && !HasCurrentlyDefaultForbiddenValue)
             {
                 SetValue(DateTime.MinValue);
