@@ -32,5 +32,23 @@ namespace Lantedor.Platform.Windows.Controls.Tests
             archived.Merge(new SequenceInLongTermStorageEvent(archived.Source, archived.Camera, Ten.AddMinutes(50), TimeSpan.FromMinutes(20)));
             Assert.Equal(TimeSpan.FromMinutes(70), archived.Duration);
         }
+
+        [Fact]
+        public void MergingASpanLyingInsideASequenceBlockingOrCacheEventKeepsItsEnd()
+        {
+            var source = Guid.NewGuid();
+            var camera = Guid.NewGuid();
+            var sequence = new SequenceEvent(source, camera, Ten, TimeSpan.FromMinutes(60));
+            var blocking = new BlockingEvent(source, camera, Ten, TimeSpan.FromMinutes(60), 1);
+            var cache = new VideoCacheEvent(source, camera, Ten, TimeSpan.FromMinutes(60));
+
+            sequence.Merge(new SequenceEvent(source, camera, Ten.AddMinutes(10), TimeSpan.FromMinutes(20)));
+            blocking.Merge(new BlockingEvent(source, camera, Ten.AddMinutes(10), TimeSpan.FromMinutes(20), 1));
+            cache.Merge(new VideoCacheEvent(source, camera, Ten.AddMinutes(10), TimeSpan.FromMinutes(20)));
+
+            Assert.Equal(TimeSpan.FromMinutes(60), sequence.Duration);
+            Assert.Equal(TimeSpan.FromMinutes(60), blocking.Duration);
+            Assert.Equal(TimeSpan.FromMinutes(60), cache.Duration);
+        }
     }
 }

@@ -225,9 +225,9 @@ namespace Lantedor.Platform.Windows.Controls.Timeline.Events
            // number of merges.
            if (m_originalDuration == TimeSpan.Zero)
                 m_originalDuration = Duration;
-            // Keeps this start and ends at the merged event's end. For example, start 10:00 and a
+            // Keeps this start and ends at the later of the two ends. For example, start 10:00 and a
             // merged event at 10:03 lasting 10 minutes give 13 minutes.
-            Duration = eventToMerge.EventTime + eventToMerge.Duration - EventTime;
+            Duration = TimeSpan.FromTicks(Math.Max(Duration.Ticks, (eventToMerge.EventTime + eventToMerge.Duration - EventTime).Ticks));
         }
 
         /// <summary>

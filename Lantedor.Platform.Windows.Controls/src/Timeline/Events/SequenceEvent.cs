@@ -128,11 +128,10 @@ namespace Lantedor.Platform.Windows.Controls.Timeline.Events
         /// <inheritdoc/>
         public void Merge(ITimelineEvent eventToMerge)
         {
-            // Extends this event to end where eventToMerge ends. It assumes eventToMerge ends
-            // after EventTime. Example: this starts at 10:00 and the other runs 10:05 to 10:20, so
-            // Duration becomes 20 minutes. If the other ends earlier, Duration shrinks or goes
-            // negative.
-            Duration = (eventToMerge.EventTime + eventToMerge.Duration) - EventTime;
+            // Extends this event to the later of the two ends. Example: this starts at 10:00 and
+            // the other runs 10:05 to 10:20, so Duration becomes 20 minutes. If the other ends
+            // earlier, Duration stays as it was.
+            Duration = TimeSpan.FromTicks(Math.Max(Duration.Ticks, ((eventToMerge.EventTime + eventToMerge.Duration) - EventTime).Ticks));
         }
 
         /// <inheritdoc/>

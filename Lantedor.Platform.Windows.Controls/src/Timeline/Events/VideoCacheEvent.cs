@@ -140,10 +140,10 @@ namespace Lantedor.Platform.Windows.Controls.Timeline.Events
                 m_originalDuration = Duration;
             }
 
-            // Duration becomes the span from this event's start to the merged event's end. For
+            // Duration becomes the span from this event's start to the later of the two ends. For
             // example, a start of 10:00 and a merged range from 10:03 lasting 10 minutes gives 13
             // minutes.
-            Duration = eventToMerge.EventTime + eventToMerge.Duration - EventTime;
+            Duration = TimeSpan.FromTicks(Math.Max(Duration.Ticks, (eventToMerge.EventTime + eventToMerge.Duration - EventTime).Ticks));
         }
 
         public void Reset()
