@@ -1,16 +1,21 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Lantedor.AccessControl.Extensions.HID.VertX.Common.DataTypes;
+using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations;
+using Lantedor.AccessControl.Extensions.HID.VertX.Common.Enumerations.Interfaces;
 using Lantedor.AccessControl.Extensions.HID.VertX.DataModel.Extension.DeviceExtension.Descriptors;
 using Lantedor.AccessControl.Extensions.HID.VertX.Interop;
 using Lantedor.ServiceModel;
 using Lantedor.ServiceModel.Publishing.Core;
 using Lantedor.Sentinel.DeviceExtension.VertX;
 using Lantedor.Sentinel.DeviceExtension.VertX.Api;
+using Lantedor.Sentinel.DeviceExtension.VertX.DataModel.Helpers;
 using SMCUnitExample.Host;
 using Unity;
 using Xunit;
@@ -82,6 +87,42 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Tests
             }
 
             public void Dispose() => m_listener.Stop();
+        }
+
+        /// <summary>
+        /// A unit's shell that answers only once connected: <c>ps</c> lists its comm task, under a new process id after
+        /// each restart of the task.
+        /// </summary>
+        private sealed class UnitShell : ICommunicationClient
+        {
+            private int m_commTaskPid = 100;
+            public bool IsConnected { get; private set; }
+            public ConnectResult Reconnect() { IsConnected = true; return ConnectResult.Success; }
+            public bool SendCommandWithResponse(string command, out string response)
+            {
+                if (IsConnected && command == "/etc/init.d/comm restart")
+                    m_commTaskPid++;
+                response = IsConnected && command == "ps" ? $"  {m_commTaskPid} root       1024 S   commtask\n" : string.Empty;
+                return IsConnected;
+            }
+            public bool SendCommandWithResponse(string command, out string response, TimeSpan timeout) => SendCommandWithResponse(command, out response);
+            public event VoidDelegate ConnectionLost { add { } remove { } }
+            public event VoidDelegate<bool> ConnectionError { add { } remove { } }
+            public event VoidDelegate<string> TraceReceived { add { } remove { } }
+            public event VoidDelegate<string, string> Trace { add { } remove { } }
+            public void Dispose(bool disposed) { }
+            public ConnectResult UpdateConnectionInfo(IPEndPoint iPEndPoint, string userName, string password) => Reconnect();
+            public void Disconnect() => IsConnected = false;
+            public IPEndPoint LocalEndPoint => new IPEndPoint(IPAddress.Loopback, 0);
+            public bool RebootUnit() => false;
+            public bool WaitForBootupCompletion() => false;
+            public List<KeyValuePair<string, int>> GetAvailableMemory() => new List<KeyValuePair<string, int>>();
+            public ExpansionType GetExpansionType() => ExpansionType.None;
+            public Dictionary<BoardType, BoardFirmwareLocation> GetFirmwareLocation() => new Dictionary<BoardType, BoardFirmwareLocation>();
+            public bool IsNetworkConnectionValid() => IsConnected;
+            public string MacAddress => Mac;
+            public void OnConnectionLost() => IsConnected = false;
+            public void OnStateMachineMacAddressReceived(string fullMac) { }
         }
 
         /// <summary>A frame as the unit sends it: code, the frame's whole length, then the body.</summary>
@@ -193,6 +234,19 @@ namespace Lantedor.AccessControl.Extensions.HID.VertX.Tests
                 Assert.True(disconnected.Wait(TimeSpan.FromSeconds(10)), "the connection was kept after an unexpected answer");
                 Assert.False(wrapper.IsConnected);
             }
+        }
+
+        [Fact]
+        public void TaskRestartedThroughTheShellOfADisconnectedUnitIsCheckedAgainstItsProcessIdFromBeforeTheRestart()
+        {
+            // No host-command session, so the comm task is restarted through the shell, which the commit reconnects
+            // first; the task is left pending in the caller's set until a new process id shows it restarted.
+            var pending = new HashSet<GatewayTask> { GatewayTask.Communication };
+            var taskManager = new TaskManager(Mac.Replace(':', '-'), new UnitShell());
+            taskManager.RegisterTaskRestartRequest(pending);
+
+            Assert.True(taskManager.CommitTaskRestarts());
+            Assert.Empty(pending);
         }
     }
 }

@@ -145,13 +145,6 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
       // process-ID scans.
       lock(m_lockCommit)
       {
-        //Search process id table for all tasks in this list so that
-        //we'll have the old process ID listed so we can ensure new PID's were obtained as a result of a restart
-        var orignalPidList =
-          useVertxAPI ?
-            new Dictionary<GatewayTask, IEnumerable<int>>() :
-            GetProcessId(listOfAllTasksForProcessId, useVertxAPI);
-
         // Only the shell path needs the shell connection, so reconnection is skipped when the API
         // is used.
         if(m_communicationClient.IsConnected == false && useVertxAPI == false)
@@ -160,6 +153,13 @@ namespace Lantedor.Sentinel.DeviceExtension.VertX
           //not connected so reconnect
           m_communicationClient.Reconnect();
         }
+
+        //Search process id table for all tasks in this list so that
+        //we'll have the old process ID listed so we can ensure new PID's were obtained as a result of a restart
+        var orignalPidList =
+          useVertxAPI ?
+            new Dictionary<GatewayTask, IEnumerable<int>>() :
+            GetProcessId(listOfAllTasksForProcessId, useVertxAPI);
 
         TraceDebug(() =>
                    {
