@@ -236,9 +236,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                     return;
                 }
 
-                // A response with neither statistics nor reads clears the total, discarding counts
-                // already summed from other servers.
-                TotalCount = null;
+                // A response with neither statistics nor reads adds nothing and, as a null count
+                // cell does, leaves the total summed from other servers as it is.
             }
         }
 

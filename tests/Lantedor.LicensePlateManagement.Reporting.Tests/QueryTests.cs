@@ -6,6 +6,9 @@ using Lantedor.Platform.Common;
 using Lantedor.Platform.Common.DateAndTime;
 using Lantedor.Platform.Windows.Controls;
 using Lantedor.Platform.Windows.Controls.Filters;
+using Lantedor.Sentinel.Common.DataSet;
+using Lantedor.Synergis.Common.Interfaces.DatastoreProxy.EventArgs;
+using Lantedor.Synergis.Reporting.AutoVu;
 using Lantedor.Synergis.Reporting.AutoVu.Enumerations;
 using Lantedor.Synergis.Reporting.AutoVu.Filters;
 using Xunit;
@@ -84,6 +87,26 @@ namespace Lantedor.LicensePlateManagement.Reporting.Tests
             lastMonday.OnTheOrdinal = DayOrdinal.Last;
             lastMonday.OnTheWeekDay = WeekDays.Monday;
             Assert.Equal(new[] { "2016-02-29", "2017-02-27", "2018-02-26", "2019-02-25" }, Recurrences(lastMonday, new DateTime(2016, 1, 1), new DateTime(2019, 12, 31)).Select(r => r.Substring(0, 10)));
+        }
+
+        /// <summary>A reads report that takes a server's answer to its query as the proxy hands it over.</summary>
+        private sealed class ReadsReport : LprReadsReport
+        {
+            public void Receive(System.Data.DataSet answer) => MergeQueryResult(new ReportQueryResultReceivedEventArgs { Result = answer });
+        }
+
+        [Fact]
+        public void ACountOnlyRunKeepsTheCountsOfOtherServersWhenOneAnswersNeitherStatisticsNorReads()
+        {
+            var report = new ReadsReport { IsReportCountOnly = true };
+            var counted = new AutoVuDataSet();
+            counted.Tables.Add(new AutoVuDataSet.StatisticsDataTable());
+            counted.Statistics.Rows.Add(10);
+
+            report.Receive(counted);
+            report.Receive(new AutoVuDataSet());
+
+            Assert.Equal(10, report.TotalCount);
         }
     }
 }
