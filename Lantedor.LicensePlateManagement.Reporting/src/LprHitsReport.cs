@@ -763,7 +763,8 @@ namespace Lantedor.Synergis.Reporting.AutoVu
                 }
                 else
                 {
-                    TotalCount = null;
+                    // A batch with neither statistics nor hits adds nothing and leaves the total
+                    // summed from the others as it is.
                 }
             }
         }

@@ -108,5 +108,25 @@ namespace Lantedor.LicensePlateManagement.Reporting.Tests
 
             Assert.Equal(10, report.TotalCount);
         }
+
+        /// <summary>A hits report that takes a batch of its query's answer as the proxy hands it over.</summary>
+        private sealed class HitsReport : LprHitsReport
+        {
+            public void Receive(System.Data.DataSet answer) => MergeQueryResult(new ReportQueryResultReceivedEventArgs { Result = answer });
+        }
+
+        [Fact]
+        public void ACountOnlyHitsRunKeepsTheCountsOfOtherBatchesWhenOneHoldsNeitherStatisticsNorHits()
+        {
+            var report = new HitsReport { IsReportCountOnly = true };
+            var counted = new AutoVuDataSet();
+            counted.Tables.Add(new AutoVuDataSet.StatisticsDataTable());
+            counted.Statistics.Rows.Add(10);
+
+            report.Receive(counted);
+            report.Receive(new AutoVuDataSet());
+
+            Assert.Equal(10, report.TotalCount);
+        }
     }
 }
