@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using Lantedor.Platform.Windows.Controls.Timeline.Events;
+using Lantedor.Synergis.Common.Interfaces.PlaybackTimeline;
 using Xunit;
 
 namespace Lantedor.Platform.Windows.Controls.Tests
@@ -49,6 +53,23 @@ namespace Lantedor.Platform.Windows.Controls.Tests
             Assert.Equal(TimeSpan.FromMinutes(60), sequence.Duration);
             Assert.Equal(TimeSpan.FromMinutes(60), blocking.Duration);
             Assert.Equal(TimeSpan.FromMinutes(60), cache.Duration);
+        }
+
+        [Fact]
+        public void ArrangingTwoSequencesThatStartTogetherKeepsBothByPriority()
+        {
+            var arrange = typeof(SequenceEvent).Assembly.GetType("Lantedor.Platform.Windows.Controls.Timeline.Events.TimelineEventsHelper")
+                                               .GetMethod("ArrangeSequences", BindingFlags.Static | BindingFlags.NonPublic);
+            var sequence = new SequenceEvent(Guid.Empty, Guid.Empty, Ten, TimeSpan.FromMinutes(30));
+            var archived = new SequenceInLongTermStorageEvent(Guid.Empty, Guid.Empty, Ten, TimeSpan.FromMinutes(60));
+
+            // Either input order: the recording (priority 0) covers the first half, the archived rest follows it.
+            foreach (var input in new[] { new ITimelineEvent[] { archived, sequence }, new ITimelineEvent[] { sequence, archived } })
+            {
+                var arranged = (IEnumerable<(ITimelineEvent sequenceEvent, bool isEnhanced)>)arrange.Invoke(null, new object[] { input, TimeSpan.FromSeconds(30) });
+                Assert.Equal(new[] { (Ten, TimeSpan.FromMinutes(30), 0), (Ten.AddMinutes(30), TimeSpan.FromMinutes(30), -2) },
+                             arranged.Select(a => (a.sequenceEvent.EventTime, a.sequenceEvent.Duration, a.sequenceEvent.Priority)).ToArray());
+            }
         }
     }
 }

@@ -85,16 +85,14 @@ namespace Lantedor.Platform.Windows.Controls.Timeline.Events
                     current = current.Previous;
                 }
 
-                if (current == null)
+                // Sequences before the insert point can no longer change, so they are merged and
+                // released before insertion. A sequence starting no later than every held one
+                // releases nothing and is placed by priority from the first held one.
+                if (current != null)
                 {
-                    // A sequence starting no later than every held one is dropped and nothing is
-                    // returned for it.
-                    return sequences;
+                    sequences.AddRange(ExtractFirstSequencesJoinedByPriority(previousSequences, current));
                 }
 
-                // Sequences before the insert point can no longer change, so they are merged and
-                // released before insertion.
-                sequences.AddRange(ExtractFirstSequencesJoinedByPriority(previousSequences, current));
                 sequences.AddRange(InsertSequenceFromTheFirstElement(previousSequences, sequenceEvent));
             }
 
