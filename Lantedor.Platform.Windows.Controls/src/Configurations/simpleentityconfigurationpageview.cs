@@ -324,7 +324,8 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
 
     /// <summary>
     /// The service raises this for any edited page. Commit and Rollback are re-evaluated, and the
-    /// page selected in the side list is recorded once for the next commit or rollback.
+    /// page selected in the side list and every page holding changes (all sections show at once,
+    /// so the edited one need not be selected) are recorded once for the next commit or rollback.
     /// </summary>
     private void OnTabConfigurationChanged(object sender, EventArgs e)
     {
@@ -333,9 +334,13 @@ namespace Lantedor.Platform.Windows.Controls.Configurations
         WorkspaceCommands.Commit,
         WorkspaceCommands.Rollback
       }, (object) null);
-      if (!(this.m_segment.SelectedItem is IConfigurationTabPage selectedItem) || this.m_modifiedTabPages.Contains(selectedItem))
-        return;
-      this.m_modifiedTabPages.Add(selectedItem);
+      if (this.m_segment.SelectedItem is IConfigurationTabPage selectedItem && !this.m_modifiedTabPages.Contains(selectedItem))
+        this.m_modifiedTabPages.Add(selectedItem);
+      foreach (IConfigurationTabPage configurationTabPage in (IEnumerable) this.m_segment.Items)
+      {
+        if (configurationTabPage.HasConfigurationChanged && !this.m_modifiedTabPages.Contains(configurationTabPage))
+          this.m_modifiedTabPages.Add(configurationTabPage);
+      }
     }
 
     private void OnTabConfigurationUnChanged(object sender, EventArgs e)
