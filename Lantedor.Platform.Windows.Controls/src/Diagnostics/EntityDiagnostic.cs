@@ -380,9 +380,9 @@ namespace Lantedor.Platform.Windows.Controls.Diagnostics
                     if (m_pastWarnings.Count > 0)
                     {
                         // A row more than one minute newer than the first kept row starts a new
-                        // group: the list is cleared and holds only that row. With oldest-first
+                        // group: the list is cleared and holds only that row. With newest-first
                         // sorting, the list ends up holding the latest burst of warnings, e.g.
-                        // rows at 10:00, 10:00:30 and 10:05 leave only the 10:05 row.
+                        // rows at 10:05, 10:04:30 and 10:00 leave the 10:05 and 10:04:30 rows.
                         if (row.EventTimestamp > m_pastWarnings[0].EventTimestamp.Add(new TimeSpan(0, 0, 1, 0)))
                         {
                             m_pastWarnings.Clear();
@@ -655,10 +655,10 @@ namespace Lantedor.Platform.Windows.Controls.Diagnostics
             reportQuery.QueryEntities.Add(entityGuid, new ReportQueryBase.ReportQueryData(Entity.EntityGuid, Entity.Type));
             reportQuery.MaxResultsCount = MaximumWarningsCount;
             // The query covers the given number of days up to now in UTC, e.g. 20 days back from
-            // the current time, with at most MaximumWarningsCount results.
+            // the current time, with at most MaximumWarningsCount results, the latest ones.
             var beginTime = DateTime.UtcNow - new TimeSpan(m_pastDaysQueried, 0, 0, 0);
             reportQuery.TimeRange = new DataRange<DateTime>(beginTime, FieldRangeType.GreaterThan);
-            reportQuery.SortOrder = SortingOption.SortByTimeOldestFirst;
+            reportQuery.SortOrder = SortingOption.NewestFirst;
             var async = m_workspace.Proxy.ReportManager.BeginReportQuery(reportQuery);
             var result = m_workspace.Proxy.ReportManager.EndReportQuery(async);
 
