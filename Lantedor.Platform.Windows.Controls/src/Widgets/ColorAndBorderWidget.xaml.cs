@@ -382,10 +382,9 @@ namespace Lantedor.Platform.Windows.Controls.Widgets
         {
             if (!m_isElementChange)
             {
-                // Unlike the other handlers, the event is raised before the items get the new
-                // opacity, so a listener reading them still sees the old value.
-                FireConfigurationChanged();
                 SetSelectedItemsProperty(UIElement.OpacityProperty, ElementOpacity);
+
+                FireConfigurationChanged();
             }
         }
 
