@@ -138,5 +138,22 @@ namespace Lantedor.Sentinel.DeviceExtension.Tests
             Assert.False(lenient.IsPersisted);
             Assert.Empty(lenient);
         }
+
+        [Fact]
+        public void Set_built_while_its_file_was_locked_keeps_the_stored_elements_on_add()
+        {
+            var file = Path.Combine(m_dir, "locked.xml");
+            new PersistentHashSet<int>(file, true) { 1, 2 };
+            PersistentHashSet<int> lenient;
+            using (File.Open(file, FileMode.Open, FileAccess.Read, FileShare.None))
+            {
+                lenient = new PersistentHashSet<int>(file, false);
+            }
+
+            Assert.Empty(lenient);
+            lenient.Add(3);
+
+            Assert.True(new PersistentHashSet<int>(file, true).SetEquals(new[] { 1, 2, 3 }));
+        }
     }
 }

@@ -24,6 +24,11 @@ namespace Lantedor.AccessControl.Extensions
         /// </summary>
         private readonly object m_fileSyncObject;
         private HashSet<T> m_hashSet;
+        /// <summary>
+        /// Set when the file could not be loaded, so the in-memory set holds only what was added
+        /// since and not what the file holds.
+        /// </summary>
+        private bool m_loadFailed;
 
         /// <summary>
         /// Gets the number of elements that are contained in a set.
@@ -131,8 +136,10 @@ namespace Lantedor.AccessControl.Extensions
         public void Clear()
         {
             // Memory is cleared first, so a failed delete leaves the set empty while the old file
-            // remains and would load again on the next start.
+            // remains and would load again on the next start. The empty set is the whole truth
+            // again, so a later save does not merge a file that failed to load back in.
             m_hashSet.Clear();
+            m_loadFailed = false;
 
             try
             {
@@ -360,11 +367,14 @@ namespace Lantedor.AccessControl.Extensions
 
                         IsPersisted = true;
                     }
+
+                    m_loadFailed = false;
                 }
             }
             catch (Exception e)
             {
                 IsPersisted = false;
+                m_loadFailed = true;
 
                 if (EnforcePersistence)
                 {
@@ -380,6 +390,16 @@ namespace Lantedor.AccessControl.Extensions
         /// </summary>
         private void SaveToDisk()
         {
+            // After a failed load the file is read again first and the in-memory elements are
+            // added to what it holds, so its stored elements are not overwritten. Elements removed
+            // in memory that the file still holds come back this way.
+            if (m_loadFailed)
+            {
+                HashSet<T> changes = m_hashSet;
+                LoadFromFile();
+                m_hashSet.UnionWith(changes);
+            }
+
             try
             {
                 lock (m_fileSyncObject)
@@ -393,6 +413,7 @@ namespace Lantedor.AccessControl.Extensions
                     }
 
                     IsPersisted = true;
+                    m_loadFailed = false;
                 }
             }
             catch (Exception e)
