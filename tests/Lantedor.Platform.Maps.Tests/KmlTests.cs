@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using Lantedor.Mapping.Interface;
 using Lantedor.Platform.Interfaces.LicensePlateManagement;
@@ -64,6 +65,36 @@ namespace Lantedor.Platform.Maps.Tests
             var fence = lines.Single(l => l.Layer == "Site").Line;
             Assert.Equal(3, fence.Width);
             Assert.Equal(unchecked((int)0xFFFF0000), fence.Color);
+        }
+
+        [Fact]
+        public void AKmzListingItsDocumentBeforeItsImageGivesThePlacemarkTheStoredImage()
+        {
+            // doc.kml comes first in the archive, as KMZ tools write it; pin.png comes after it.
+            var path = Path.Combine(Path.GetTempPath(), "maps-kmz-" + System.Guid.NewGuid() + ".kmz");
+            var image = new byte[] { 0x89, 0x50, 0x4E, 0x47 };
+            using (var zip = new ZipArchive(File.Create(path), ZipArchiveMode.Create))
+            {
+                using (var writer = new StreamWriter(zip.CreateEntry("doc.kml").Open()))
+                {
+                    writer.Write("<kml xmlns='http://www.opengis.net/kml/2.2'><Document><Style id='pin'><IconStyle><Icon><href>pin.png</href></Icon></IconStyle></Style>"
+                        + "<Placemark><name>Gate</name><description><![CDATA[<img src='pin.png'>]]></description><styleUrl>#pin</styleUrl><Point><coordinates>-73.5,45.5</coordinates></Point></Placemark>"
+                        + "</Document></kml>");
+                }
+                using (var entry = zip.CreateEntry("pin.png").Open())
+                {
+                    entry.Write(image, 0, image.Length);
+                }
+            }
+            var parser = new KmlFileParser();
+            var symbols = new List<MapSymbol>();
+            parser.SymbolCreated += (s, e) => symbols.Add(e.MapSymbol);
+            Assert.True(parser.ParseAsync(path).GetAwaiter().GetResult());
+            File.Delete(path);
+
+            var gate = Assert.Single(symbols);
+            Assert.Equal(image, gate.IconUri.IconEmbedded);
+            Assert.Equal("<img src='data:image/png;base64,iVBORw=='>", gate.Description);
         }
     }
 }

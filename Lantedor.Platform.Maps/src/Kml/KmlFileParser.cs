@@ -126,7 +126,8 @@ namespace Lantedor.Platform.Maps.Kml
             {
                 double totalFilesSize = 0;
                 KmzFile kmzFile = KmzFile.Open(stream);
-                foreach (string path in kmzFile.Files)
+                // The images are stored before the documents whose placemarks look them up.
+                foreach (string path in kmzFile.Files.OrderBy(p => p.EndsWith(KmlExt, StringComparison.OrdinalIgnoreCase) || p.EndsWith(KmzExt, StringComparison.OrdinalIgnoreCase)))
                 {
                     ext = Path.GetExtension(path);
                     if (ext != null && (ext.Equals(KmzExt, StringComparison.OrdinalIgnoreCase) || ext.Equals(KmlExt, StringComparison.OrdinalIgnoreCase)))
@@ -221,7 +222,8 @@ namespace Lantedor.Platform.Maps.Kml
                         using (Stream stream = CreateStreamFromLink(link))
                         {
                             KmzFile kmzFile = KmzFile.Open(stream);
-                            foreach (string path in kmzFile.Files)
+                            // The images are stored before the documents whose placemarks look them up.
+                            foreach (string path in kmzFile.Files.OrderBy(p => p.EndsWith(KmlExt, StringComparison.OrdinalIgnoreCase) || p.EndsWith(KmzExt, StringComparison.OrdinalIgnoreCase)))
                             {
                                 ext = Path.GetExtension(path);
                                 if (ext != null && (ext.Equals(KmzExt, StringComparison.OrdinalIgnoreCase) || ext.Equals(KmlExt, StringComparison.OrdinalIgnoreCase)))
