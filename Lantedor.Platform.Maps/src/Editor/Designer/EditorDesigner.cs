@@ -146,6 +146,7 @@ namespace Lantedor.Platform.Maps.Editor.Designer
         /// designer is disposed.
         /// </summary>
         private IEntityPreviewControl m_innerPreviewControl;
+        private readonly List<object> m_logicalItems = new List<object>();
         #endregion
 
         #region Properties
@@ -626,6 +627,7 @@ namespace Lantedor.Platform.Maps.Editor.Designer
                 foreach (var newItem in e.NewItems)
                 {
                     AddLogicalChild(newItem);
+                    m_logicalItems.Add(newItem);
                 }
             }
             else if (e.Action == NotifyCollectionChangedAction.Remove)
@@ -633,18 +635,17 @@ namespace Lantedor.Platform.Maps.Editor.Designer
                 foreach (var oldItem in e.OldItems)
                 {
                     RemoveLogicalChild(oldItem);
+                    m_logicalItems.Remove(oldItem);
                 }
             }
             else if (e.Action == NotifyCollectionChangedAction.Reset)
             {
-                // A Reset carries no OldItems, so every current logical child of this control is
-                // detached instead.
-                if (LogicalChildren != null)
+                // A Reset carries no OldItems and this control gives no LogicalChildren, so the
+                // items taken in above that none of the three collections still holds are detached.
+                foreach (var oldItem in m_logicalItems.Except(ToolbarItems).Except(ToolCategories).Except(Widgets).ToList())
                 {
-                    while (LogicalChildren.MoveNext())
-                    {
-                        RemoveLogicalChild(LogicalChildren.Current);
-                    }
+                    RemoveLogicalChild(oldItem);
+                    m_logicalItems.Remove(oldItem);
                 }
             }
         }
