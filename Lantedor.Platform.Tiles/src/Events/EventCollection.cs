@@ -73,17 +73,16 @@ namespace Lantedor.Synergis.Tiles.Events
             OnPropertyChanged("Count");
             OnPropertyChanged("Item[]");
             // An InvalidOperationException from a collection-changed handler is swallowed here.
-            // The rows stay added, but Modified is then not raised.
+            // The rows stay added, and Modified is still raised.
             try
             {
                 var scea = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new List<DataRow>(events), index);
                 OnCollectionChanged(scea);
-
-                OnModified();
             }
             catch (InvalidOperationException)
             {
             }
+            OnModified();
         }
 
 
@@ -168,7 +167,7 @@ namespace Lantedor.Synergis.Tiles.Events
             {
                 m_events.Remove(dataRow);
             }
-            // Unlike AddRange, Count, Item[] and Modified are still raised here even if a handler
+            // As in AddRange, Count, Item[] and Modified are still raised here even if a handler
             // throws InvalidOperationException.
             try
             {
