@@ -1057,6 +1057,7 @@ namespace Lantedor.AccessControl.Extensions.SMC.SMC.InterfaceModules.Mercury {
         private void OnCommandAddCanExecute(object sender, CanExecuteRoutedEventArgs e) {
             if (IsModifiedThroughBusWindow) {
                 e.CanExecute = false;
+                return;
             }
 
             var canExecute = Workspace.Privileges.HasPrivilege(AccessControlUnitGuid, Privilege.AddAccessControlUnits);
@@ -1095,6 +1096,7 @@ namespace Lantedor.AccessControl.Extensions.SMC.SMC.InterfaceModules.Mercury {
         private void OnCommandEditCanExecute(object sender, CanExecuteRoutedEventArgs e) {
             if (IsModifiedThroughBusWindow) {
                 e.CanExecute = false;
+                return;
             }
 
             e.CanExecute = m_lstChildInterfaces.SelectedItem != null;
@@ -1143,6 +1145,7 @@ namespace Lantedor.AccessControl.Extensions.SMC.SMC.InterfaceModules.Mercury {
         private void OnCommandRemoveCanExecute(object sender, CanExecuteRoutedEventArgs e) {
             if (IsModifiedThroughBusWindow) {
                 e.CanExecute = false;
+                return;
             }
 
             var canExecute = Workspace.Privileges.HasPrivilege(AccessControlUnitGuid, Privilege.DeleteAccessControlUnits);
