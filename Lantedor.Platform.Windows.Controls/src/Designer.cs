@@ -42,6 +42,8 @@ namespace Lantedor.Platform.Windows.Controls
         public static readonly DependencyProperty WidgetsProperty;
         public static readonly DependencyProperty BrowserContentProperty;
 
+        private readonly List<object> m_logicalItems = new List<object>();
+
         public bool IsDirty
         {
             get => (bool)GetValue(IsDirtyProperty);
@@ -262,6 +264,7 @@ namespace Lantedor.Platform.Windows.Controls
                 foreach (var item in e.NewItems)
                 {
                     AddLogicalChild(item);
+                    m_logicalItems.Add(item);
                 }
             }
             else if (e.Action == NotifyCollectionChangedAction.Remove)
@@ -269,13 +272,17 @@ namespace Lantedor.Platform.Windows.Controls
                 foreach (var item in e.OldItems)
                 {
                     RemoveLogicalChild(item);
+                    m_logicalItems.Remove(item);
                 }
             }
-            else if (e.Action == NotifyCollectionChangedAction.Reset && LogicalChildren != null)
+            else if (e.Action == NotifyCollectionChangedAction.Reset)
             {
-                while (LogicalChildren.MoveNext())
+                // A Reset carries no OldItems and this control gives no LogicalChildren, so the
+                // items taken in above that none of the three collections still holds are detached.
+                foreach (var item in m_logicalItems.Except(ToolbarItems).Except(ToolCategories).Except(Widgets).ToList())
                 {
-                    RemoveLogicalChild(LogicalChildren.Current);
+                    RemoveLogicalChild(item);
+                    m_logicalItems.Remove(item);
                 }
             }
         }
